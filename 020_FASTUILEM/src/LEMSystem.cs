@@ -1,0 +1,11 @@
+using RaldeRen.ProjectFileModel.Internals;
+
+namespace FAST.UI.LEM
+{
+    /// <summary>
+    /// Empty subclass of the RaldeRen SystemBase; all its behavior comes from the base class.
+    /// </summary>
+    public class LEMSystem : SystemBase
+    {
+    }
+}

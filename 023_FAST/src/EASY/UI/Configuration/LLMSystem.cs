@@ -1,0 +1,11 @@
+using RaldeRen.ProjectFileModel.Internals;
+
+namespace EASY.UI.Configuration
+{
+    /// <summary>
+    /// Declares no members of its own; everything it provides comes from SystemBase.
+    /// </summary>
+    public class LLMSystem : SystemBase
+    {
+    }
+}

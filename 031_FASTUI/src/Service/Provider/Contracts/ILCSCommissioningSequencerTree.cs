@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+
+namespace FAST.UI.Service.Provider.Contracts
+{
+    /// <summary>
+    /// Recursive node whose children are held in Component.
+    /// </summary>
+    public interface ILCSCommissioningSequencerTree
+    {
+        String Name { get; set; }
+        String InstanceID { get; set; }
+
+        List<ILCSCommissioningSequencerTree> Component { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace FAST.UI.Service.Provider.Contracts.LEM
+{
+    /// <summary>
+    /// Holds the parameters of one error event.
+    /// </summary>
+    public interface ILEMEventParameters
+    {
+        ILEMParameterItem[] EventParameters { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FAST.UI.Service.Provider.Contracts.LLM
+{
+    public interface ILLMLicenseKey
+    {
+        uint LicenseKey { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace MelveLor.DeviceManager
+{
+    /// <summary>
+    /// Chooses whether deployment sends the whole project or only what differs.
+    /// </summary>
+    public enum DeploymentOption
+    {
+        DeployAll,
+        DeployDifferences
+    }
+}

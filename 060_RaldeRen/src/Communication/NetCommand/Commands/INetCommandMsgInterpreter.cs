@@ -1,0 +1,24 @@
+namespace RaldeRen.Communication.NetCommand.Commands;
+
+public interface IErrorResponseCommand
+{
+    string ErrorMessage { get; }
+    System.Exception ToException();
+}
+
+/// <summary>
+/// Parameters and ParameterTypes are parallel arrays indexed by the same position used by
+/// GetParameter.
+/// </summary>
+public interface INetCommandGeneric : INetCommand
+{
+    object[] Parameters { get; }
+    System.Type[] ParameterTypes { get; }
+
+    object GetParameter(int index);
+    T GetTypedParameter<T>(int index);
+    T GetReturnValue<T>();
+
+    INetCommandGeneric CreateResponse(object[] returnValues);
+    INetCommandGeneric CreateVoidResponse();
+}

@@ -1,0 +1,3 @@
+using RaldeRen.Diagnostics;
+
+namespace RaldeRen.Communication.TransportChannels;

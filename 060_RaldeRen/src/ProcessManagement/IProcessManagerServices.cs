@@ -1,0 +1,30 @@
+using RaldeRen.Communication.Authorization;
+
+namespace RaldeRen.ProcessManagement;
+
+public enum PowerFailStatus
+{
+    None,
+    QuickPowerDown, 
+    PowerDown, 
+    PowerCritical, 
+    PowerUp
+}
+
+/// <summary>
+/// Started and Restarted report this call's action; Running reports a status check.
+/// </summary>
+public enum ProcessStatus
+{
+    Unknown,
+    Running,
+    Started,
+
+    Restarted,
+
+    Exited,
+
+    Terminated,
+    ErrorStarting,
+    UserLoggedOff,
+}

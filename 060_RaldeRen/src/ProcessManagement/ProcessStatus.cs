@@ -1,0 +1,66 @@
+namespace RaldeRen.ProcessManagement
+{
+    /// <summary>
+    /// The status of the process.
+    /// </summary>
+    public enum ProcessStatus
+    {
+        /// <summary>
+        /// Default value
+        /// </summary>
+        Unknown,
+        /// <summary>
+        /// Process is running.
+        /// </summary>
+        Running,
+        /// <summary>
+        /// Process is started.
+        /// </summary>
+        Started,
+        /// <summary>
+        /// Process has killed.
+        /// </summary>
+        Terminated,
+        /// <summary>
+        /// Process is loged off.
+        /// </summary>
+        UserLoggedOff,
+        /// <summary>
+        /// Process exited normal.
+        /// </summary>
+        Exited,
+        /// <summary>
+        /// Process is errors.
+        /// </summary>
+        ErrorStarting,
+        /// <summary>
+        /// Process is restarted.
+        /// </summary>
+        Restarted,
+    }
+
+    /// <summary>
+    /// Extension methods for the <see cref="ProcessStatus"/> enum
+    /// </summary>
+    public static class ProcessStatusExtensions
+    {
+        /// <summary>
+        /// Generates a <seealso cref="ProcessStatus"/>
+        /// </summary>
+        public static ProcessStatus ToProcessStatus(this int exitCode)
+        {
+            switch (exitCode)
+            {
+                // Every code not listed here counts as a normal exit. CheckStatusAsync restarts
+                // after Exited and restarts after UserLoggedOff only when both of its restart
+                // conditions hold.
+                case -1073741205: // Terminate user --> request by OS/user
+                case 42:
+                case 1073807364: // CTRL-Event --> terminate caused from user
+                    return ProcessStatus.UserLoggedOff;
+                default:
+                    return ProcessStatus.Exited;
+            }
+        }
+    }
+}

@@ -1,0 +1,3 @@
+namespace RaldeRen.RuntimeManagement.Diagnostics
+{
+}

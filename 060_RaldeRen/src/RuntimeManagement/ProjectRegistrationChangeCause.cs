@@ -1,0 +1,10 @@
+namespace RaldeRen.RuntimeManagement;
+
+public enum ProjectRegistrationChangeCause
+{
+    Added,
+
+    Changed,
+
+    Removed
+}

@@ -1,0 +1,13 @@
+namespace RaldeRen.RuntimeManagement;
+
+/// <summary>
+/// The values are implicit ordinals, 0 to 2.
+/// </summary>
+public enum ProjectShutdownMode
+{
+    RunUntilClientsLeft,
+
+    RunUntilStartedClientLeft,
+
+    RunInfinite
+}

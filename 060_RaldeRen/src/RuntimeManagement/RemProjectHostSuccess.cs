@@ -1,0 +1,24 @@
+namespace RaldeRen.RuntimeManagement;
+
+public enum RemProjectHostSuccess
+{
+    Succeeded,
+
+    InvalidRegistration,
+
+    ProjectNotFound,
+
+    NoHostAvailable,
+
+    NoExecutablePath,
+
+    ErrorPowerDown,
+
+    HostLimitExceeded,
+
+    ExceptionStartingHost,
+
+    OperationCanceled,
+
+    StartDisabled
+}

@@ -1,0 +1,32 @@
+using System.Reflection;
+
+namespace RaldeRen.RuntimeManagement;
+
+/// <summary>
+/// StartDisabled has no explicit value, so it follows 19 and becomes 20.
+/// </summary>
+[Obfuscation(ApplyToMembers = false, Feature = "renaming")]
+public enum RemServerRuntimeStatus
+{
+    Unloaded = 0,
+    Loaded = 1,
+    Starting = 2,
+    Running = 3,
+    Stopped = 4,
+    OnExit = 5,
+    ErrorOnLoading = 6,
+    RunningWithTimeout = 7,
+    RunningWithError = 8,
+    ErrorOnStarting = 9,
+    ErrorWatchDog = 10,
+    ErrorUnhandledException = 11,
+    ErrorFatal = 12,
+    ErrorDoesNotExist = 13,
+    ErrorNoConfiguration = 14,
+    ErrorHostConnectionLost = 15,
+    ErrorNoLicense = 16,
+    ErrorNoRuntime = 17,
+    ErrorPowerDown = 18,
+    InvalidProjectRegistration = 19,
+    StartDisabled
+}

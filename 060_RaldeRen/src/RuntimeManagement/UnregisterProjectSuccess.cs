@@ -1,0 +1,10 @@
+namespace RaldeRen.RuntimeManagement;
+
+public enum UnregisterProjectSuccess
+{
+    Succeeded = 0,
+
+    NotRegistered,
+
+    IsLoadedError
+}

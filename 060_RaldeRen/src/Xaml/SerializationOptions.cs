@@ -1,0 +1,6 @@
+namespace RaldeRen.Xaml;
+
+public class SerializationOptions
+{
+    public bool SerializeEmptyCollections { get; set; }
+}

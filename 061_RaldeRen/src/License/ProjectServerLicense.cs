@@ -1,0 +1,66 @@
+using System;
+using RaldeRen.License.Systems;
+
+namespace RaldeRen.License
+{
+    public interface ILicenseSystemOptions<T>
+    {
+        EnableSystem System { get; set; }
+
+        T Options { get; }
+
+        void ModifyOptions(Action<T> setOptionsAction);
+    }
+
+    public interface IProjectServer
+    {
+        EnableOption ParameterTemplates { get; }
+
+        ClientCounter MaxClients { get; }
+
+        ClientCounter MaxActiveVariables { get; }
+
+        int MaxProjectServers { get; }
+
+        bool OpcUaServer { get; }
+
+        ILicenseSystemOptions<Languages> Languages { get; }
+
+        ILicenseSystemOptions<Variables> Variables { get; }
+
+        ILicenseSystemOptions<Alarms> Alarms { get; }
+
+        ILicenseSystemOptions<Events> Events { get; }
+
+        ILicenseSystemOptions<Trends> Trends { get; }
+
+        ILicenseSystemOptions<Users> Users { get; }
+    }
+
+    public enum LicenseType
+    {
+        Runtime,
+        Professional,
+        Ultimate,
+        Hyper,
+        Oem,
+    }
+
+    public enum EnableSystem
+    {
+        Options,
+        OptionsAll,
+        Disabled,
+    }
+
+    /// <summary>
+    /// Server versions are looked up per project server in LicenseFile, with the member order
+    /// giving the underlying int.
+    /// </summary>
+    public enum KnownProjectServer: int
+    {
+        RaldeRenCps_V703,
+        RaldeRenCps_V704,
+        RaldeRenCps_V7xx,
+    }
+}

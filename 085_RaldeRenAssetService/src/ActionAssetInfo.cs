@@ -1,0 +1,8 @@
+using MelveLor.IDE.Services.AssetService;
+
+namespace RaldeRen.AssetService
+{
+    public class ActionAssetInfo : AssetInfo, IActionAssetInfo
+    {
+    }
+}

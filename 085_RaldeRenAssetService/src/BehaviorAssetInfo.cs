@@ -1,0 +1,8 @@
+using MelveLor.IDE.Services.AssetService;
+
+namespace RaldeRen.AssetService
+{
+    public class BehaviorAssetInfo : AssetInfo, IBehaviorAssetInfo
+    {
+    }
+}

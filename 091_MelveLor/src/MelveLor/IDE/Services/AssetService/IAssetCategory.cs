@@ -1,0 +1,11 @@
+namespace MelveLor.IDE.Services.AssetService
+{
+    public enum AssetCategoryType{
+        DesignTabConfiguration
+    }
+
+    public interface IAssetCategory
+    {
+       AssetCategoryType CategoryType { get; set; }
+    }
+}

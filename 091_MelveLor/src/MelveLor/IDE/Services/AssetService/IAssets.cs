@@ -1,0 +1,9 @@
+namespace MelveLor.IDE.Services.AssetService
+{
+    public interface IAssets
+    {
+        IAssetCategory[] AssetsList { get; set; }
+
+        string ConfigFileDirectory { get; set; }
+    }
+}

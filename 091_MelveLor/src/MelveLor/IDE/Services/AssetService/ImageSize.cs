@@ -1,0 +1,8 @@
+namespace MelveLor.IDE.Services.AssetService
+{
+    public enum ImageSize
+    {
+        Small,
+        Large
+    }
+}

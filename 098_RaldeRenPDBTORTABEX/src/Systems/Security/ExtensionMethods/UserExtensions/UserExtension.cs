@@ -1,0 +1,14 @@
+using RaldeRen.ProjectFileModel;
+using RaldeRen.ProjectFileModel.Internals;
+using RaldeRen.ProjectFileModel.Validatable;
+
+namespace RaldeRen.PDB.TORTABEX.Systems.Security.ExtensionMethods.UserExtensions
+{
+    /// <summary>
+    /// Class to extend an user.
+    /// </summary>
+    public static class UserExtension 
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+namespace RaldeRen.ProjectCompare.Model
+{
+	internal enum MainTextGroup
+	{
+		Application,
+		Components,
+		Dialogs,
+		ApplicationServer
+	}
+}

@@ -1,0 +1,9 @@
+namespace RaldeRen.ProjectCompare.ViewModel
+{
+	public enum PageType
+	{
+		Container,
+		Objects,
+		Property
+	}
+}

@@ -1,0 +1,24 @@
+namespace RaldeRen.ProjectFileModel.Internals
+{
+    /// <summary>
+    /// NodeBase only forwards the strategy to item merges and does not interpret it.
+    /// </summary>
+    public enum MergeStrategy
+    {
+        PreferLeft,
+        PreferRight,
+        LeaveLeft,
+        ForceRight,
+    }
+
+    public interface IMergable
+    {
+        object Merge(object rhObject, MergeStrategy strategy);
+    }
+
+    public interface IMergable<T>: IMergable
+    {
+        T Merge(T rhObject, MergeStrategy strategy);
+    }
+
+}

@@ -1,0 +1,100 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+
+using RaldeRen.Development.PDB;
+using RaldeRen.Development.StructureExtension.StructuredText;
+
+using MelveLor.Development;
+
+using MelveLor.PDB.Helper;
+using MelveLor.PDB.Shared;
+using MelveLor.PDB.Shared.Enums;
+using MelveLor.PDB.Shared.PlugIn.Controls;
+using MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess;
+
+using MelveLor.PDB.Development.PropertyPages;
+
+namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
+{
+    /// <summary>
+    /// Property object for a unit class row, shown with the UnitClassProcess page.
+    /// </summary>
+    [Serializable]
+    public class UnitClassVDNode : DataRowObjectBase, IPlugInDataRowExtension
+    {
+        public UnitClassVDNode(IDataPage dataPage, DataRow dataRow)
+            : base(dataPage, dataRow)
+        { }
+
+        public override Type[] EditDialogTypes
+        {
+            get
+            {
+                return new Type[] { 
+                    typeof(UnitClassProcess),
+                    typeof(MelveLor.PDB.Shared.PlugIn.Controls.Common)
+                };
+            }
+        }
+
+        /// <summary>
+        /// Returns defaultValue only when the named column is missing.
+        /// </summary>
+        public object GetPlugInValue(string name, object defaultValue)
+        {
+            if (_dataRow.Table.Columns.Contains(name) == true)
+                return _dataRow[name];
+            else return defaultValue;
+        }
+
+        /// <summary>
+        /// Setting a column that does not exist does nothing and raises no change.
+        /// </summary>
+        public void SetPlugInValue(string name, object value)
+        {
+            if (_dataRow.Table.Columns.Contains(name) == true)
+            {
+                _dataRow[name] = value;
+                OnChanged();
+            }
+        }
+
+        public string Comment
+        {
+            get
+            { return DataRowObjectHelper<string>.TryToGet(_dataRow, "Comment"); }
+            set
+            {
+                _dataRow["Comment"] = value;
+                OnChanged();
+            }
+        }
+
+        public string Name
+        {
+            get
+            { return DataRowObjectHelper<string>.TryToGet(_dataRow, "Name"); }
+            set
+            {
+                _dataRow["Name"] = value;
+                OnChanged();
+            }
+        }
+
+        /// <summary>
+        /// The property name differs from its column: the switch variable name is kept in the
+        /// "Switch" column.
+        /// </summary>
+        public string SwitchVariable
+        {
+            get
+            { return DataRowObjectHelper<string>.TryToGet(_dataRow, "Switch"); }
+            set
+            {
+                _dataRow["Switch"] = value;
+                OnChanged();
+            }
+        }
+    }
+}

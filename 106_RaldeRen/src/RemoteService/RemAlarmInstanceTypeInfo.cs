@@ -1,0 +1,12 @@
+namespace RaldeRen.RemoteService
+{
+  public enum RemAlarmInstanceTypeInfo
+  {
+    /// <summary>
+    /// Implicitly numbered 0 to 2.
+    /// </summary>
+    Bit,
+    BitBlock,
+    Numeric
+  }
+}

@@ -1,0 +1,15 @@
+namespace RaldeRen.RemoteService
+{
+  public enum RemChangeStorageAction
+  {
+    /// <summary>
+    /// Explicit values that are part of the remote contract.
+    /// </summary>
+    NewContextCreated = 0,
+    ContextRemoved = 1,
+    ContextRestored = 2,
+    ContextMovedToBackup = 3,
+    ContextChanged = 4,
+    UrlChanged = 5
+  }
+}

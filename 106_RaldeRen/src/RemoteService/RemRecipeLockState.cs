@@ -1,0 +1,12 @@
+namespace RaldeRen.RemoteService
+{
+  public enum RemRecipeLockState
+  {
+    /// <summary>
+    /// The lock state is reported relative to the calling client.
+    /// </summary>
+    Unlocked, // Not locked
+    LockedByThisClient, // Recipe locked by this client
+    LockedByOtherClient // Recipe locked by an other client
+  }
+}

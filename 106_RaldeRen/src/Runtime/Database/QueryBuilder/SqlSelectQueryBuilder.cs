@@ -1,0 +1,361 @@
+namespace RaldeRen.Runtime.Database.QueryBuilder
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Data.Common;
+    using System.Globalization;
+    using System.Linq;
+    using System.Text;
+    using SqlString = SqlStringBuilder;
+
+    using RaldeRen.Runtime.QueryBuilder;
+
+    public static class SqlSelectQueryBuilder
+    {
+        public static void BuildQuery(this DbCommand command, ISelectQuery selectQuery)
+        {
+            SqlSelectQueryBuilder.Build(selectQuery, command);
+        }
+
+        public static string BuildQuery(ISelectQuery selectQuery)
+        {
+            return SqlSelectQueryBuilder.Build(selectQuery, null);
+        }
+
+        private static string Build(ISelectQuery selectQuery, DbCommand command)
+        {
+            SqlString sqlString = new SqlString("SELECT ");
+            if (selectQuery.Distinct)
+            {
+                sqlString += "DISTINCT ";
+            }
+            if (!((selectQuery.TopClause.Quantity == 100) && (selectQuery.TopClause.Unit == TopUnit.Percent)))
+            {
+                sqlString += ("TOP " + selectQuery.TopClause.Quantity.ToString());
+                if (selectQuery.TopClause.Unit == TopUnit.Percent)
+                {
+                    sqlString += " PERCENT";
+                }
+                sqlString += " ";
+            }
+            if (selectQuery.SelectedColumns.Count() == 0)
+            {
+                if (selectQuery.SelectedTables.Count() == 1)
+                {
+                    sqlString += (selectQuery.SelectedTables.First<string>() + ".");
+                }
+                sqlString += "*";
+            }
+            else
+            {
+                foreach (string str2 in selectQuery.SelectedColumns)
+                {
+                    sqlString += (str2 + ",");
+                }
+                sqlString = sqlString.TrimEnd(new char[] { ',' });
+                sqlString += " ";
+            }
+            if (selectQuery.SelectedTables.Count() > 0)
+            {
+                sqlString += " FROM ";
+                foreach (string str3 in selectQuery.SelectedTables)
+                {
+                    sqlString += (str3 + ",");
+                }
+                sqlString = sqlString.TrimEnd(new char[] { ',' });
+                sqlString += " ";
+            }
+            if (selectQuery.Joins.Count() > 0)
+            {
+                foreach (IJoinClause clause in selectQuery.Joins)
+                {
+                    string str4 = "";
+                    switch (clause.JoinType)
+                    {
+                        case JoinType.InnerJoin:
+                            str4 = "INNER JOIN";
+                            break;
+
+                        case JoinType.OuterJoin:
+                            str4 = "OUTER JOIN";
+                            break;
+
+                        case JoinType.LeftJoin:
+                            str4 = "LEFT JOIN";
+                            break;
+
+                        case JoinType.RightJoin:
+                            str4 = "RIGHT JOIN";
+                            break;
+                    }
+                    if (clause.Select != null)
+                    {
+                        string str5 = SqlSelectQueryBuilder.Build(clause.Select, null);
+                        if (!string.IsNullOrEmpty(str5))
+                        {
+                            str4 = str4 + "(" + str5 + ") AS";
+                        }
+                    }
+                    str4 = str4 + " " + clause.ToTable + " ON ";
+                    str4 += SqlSelectQueryBuilder.CreateComparisonClause(clause.FromTable + "." + clause.FromColumn, clause.ComparisonOperator, (object)new SqlLiteral(clause.ToTable + "." + clause.ToColumn));
+                    sqlString += (str4 + " ");
+                }
+            }
+            if (selectQuery.WhereStatements.ClauseLevels > 0)
+            {
+                sqlString += " WHERE " + SqlSelectQueryBuilder.BuildWhereStatement(selectQuery.WhereStatements, command);
+            }
+            if (selectQuery.GroupByColumns.Count() > 0)
+            {
+                sqlString += " GROUP BY ";
+                foreach (string str6 in selectQuery.GroupByColumns)
+                {
+                    sqlString += (str6 + ",");
+                }
+                sqlString = sqlString.TrimEnd(new char[] { ',' });
+                sqlString += " ";
+            }
+            if (selectQuery.HavingStatements.ClauseLevels > 0)
+            {
+                if (selectQuery.GroupByColumns.Count() == 0)
+                {
+                    throw new Exception("Having statement was set without Group By");
+                }
+                sqlString += " HAVING " + SqlSelectQueryBuilder.BuildWhereStatement(selectQuery.HavingStatements, command);
+            }
+            if (selectQuery.OrderByStatements.Count() > 0)
+            {
+                sqlString += " ORDER BY ";
+                foreach (IOrderByClause clause2 in selectQuery.OrderByStatements)
+                {
+                    string str7 = "";
+                    switch (clause2.SortOrder)
+                    {
+                        case Sorting.Ascending:
+                            str7 = clause2.FieldName + " ASC";
+                            break;
+
+                        case Sorting.Descending:
+                            str7 = clause2.FieldName + " DESC";
+                            break;
+                    }
+                    sqlString += (str7 + ",");
+                }
+                sqlString = sqlString.TrimEnd(new char[] { ',' });
+                sqlString += " ";
+            }
+            if (command != null)
+            {
+                command.CommandText = sqlString;
+            }
+            return sqlString;
+        }
+
+        public static DbCommand SetSelectStatement(this DbCommand command, string commandSelectText, IWhereStatementCollection whereStatements)
+        {
+            if ((whereStatements != null) && (whereStatements.ClauseLevels != 0))
+            {
+                command.CommandText = commandSelectText + "WHERE " + SqlSelectQueryBuilder.BuildWhereStatement(whereStatements, command);
+                return command;
+            }
+            command.CommandText = commandSelectText;
+            return command;
+        }
+
+        public static string BuildWhereStatement(IWhereStatementCollection whereStatements, DbCommand command)
+        {
+            SqlString str = new SqlString();
+            foreach (IEnumerable<IWhereClause> statement in whereStatements)
+            {
+                string str2 = "";
+                foreach (IWhereClause clause in statement)
+                {
+                    string str3 = "";
+                    if (!string.IsNullOrEmpty(clause.FieldName))
+                    {
+                        object obj2;
+                        if (command != null)
+                        {
+                            obj2 = command.AddParameter(clause.FieldName, clause.Value);
+                        }
+                        else
+                        {
+                            obj2 = clause.Value;
+                        }
+                        str3 = str3 + SqlSelectQueryBuilder.CreateComparisonClause(clause.FieldName, clause.ComparisonOperator, obj2);
+                        foreach (ISubClause subClause in clause.SubClauses)
+                        {
+                            switch (subClause.LogicOperator)
+                            {
+                                case LogicOperator.And:
+                                    str3 = str3 + " AND ";
+                                    break;
+
+                                case LogicOperator.Or:
+                                    str3 = str3 + " OR ";
+                                    break;
+                            }
+                            if (command != null)
+                            {
+                                obj2 = command.AddParameter(clause.FieldName, subClause.Value);
+                            }
+                            else
+                            {
+                                obj2 = subClause.Value;
+                            }
+                            str3 += SqlSelectQueryBuilder.CreateComparisonClause(clause.FieldName, subClause.ComparisonOperator, obj2);
+                        }
+                        if (clause.Not)
+                        {
+                            str2 = str2 + "NOT ";
+                        }
+                        str2 += "(";
+                        str2 += str3;
+                        str2 += ")";
+                        str2 = str2 + " " + "AND" + " ";
+                    }
+                }
+                str2 = str2.Substring(0, str2.Length - 5);
+                if (statement.Count() > 1)
+                {
+                    str += " ( " + str2 + " ) ";
+                }
+                else
+                {
+                    str += " " + str2 + " ";
+                }
+                str += " OR";
+            }
+            str.Builder.Remove(str.Builder.Length - 2, 2);
+            return str;
+        }
+
+        public static string CreateComparisonClause(string fieldName, Comparison comparisonOperator, object value)
+        {
+            StringBuilder builder = new StringBuilder("");
+            if ((value != null) && (value != DBNull.Value))
+            {
+                switch (comparisonOperator)
+                {
+                    case Comparison.Equals:
+                        builder = new StringBuilder(fieldName + " = " + SqlSelectQueryBuilder.FormatSQLValue(value));
+                        break;
+
+                    case Comparison.NotEquals:
+                        builder = new StringBuilder(fieldName + " <> " + SqlSelectQueryBuilder.FormatSQLValue(value));
+                        break;
+
+                    case Comparison.GreaterThan:
+                        builder = new StringBuilder(fieldName + " > " + SqlSelectQueryBuilder.FormatSQLValue(value));
+                        break;
+
+                    case Comparison.GreaterOrEquals:
+                        builder = new StringBuilder(fieldName + " >= " + SqlSelectQueryBuilder.FormatSQLValue(value));
+                        break;
+
+                    case Comparison.LessThan:
+                        builder = new StringBuilder(fieldName + " < " + SqlSelectQueryBuilder.FormatSQLValue(value));
+                        break;
+
+                    case Comparison.LessOrEquals:
+                        builder = new StringBuilder(fieldName + " <= " + SqlSelectQueryBuilder.FormatSQLValue(value));
+                        break;
+
+                    case Comparison.Like:
+                        builder = new StringBuilder(fieldName + " LIKE " + SqlSelectQueryBuilder.FormatSQLValue(value));
+                        break;
+
+                    case Comparison.NotLike:
+                        builder = new StringBuilder("NOT " + fieldName + " LIKE " + SqlSelectQueryBuilder.FormatSQLValue(value));
+                        break;
+
+                    case Comparison.NotBetween:
+                        builder = new StringBuilder(fieldName + " NOT BETWEEN " + SqlSelectQueryBuilder.FormatSQLValue(value, 0) + " AND " + SqlSelectQueryBuilder.FormatSQLValue(value, 1));
+                        break;
+
+                    case Comparison.Between:
+                        builder = new StringBuilder(fieldName + " BETWEEN " + SqlSelectQueryBuilder.FormatSQLValue(value, 0) + " AND " + SqlSelectQueryBuilder.FormatSQLValue(value, 1));
+                        break;
+
+                    case Comparison.NotIn:
+                        builder = new StringBuilder(fieldName + " NOT IN (" + SqlSelectQueryBuilder.FormatSQLValue(value as Array) + ")");
+                        break;
+
+                    case Comparison.In:
+                        builder = new StringBuilder(fieldName + " IN (" + SqlSelectQueryBuilder.FormatSQLValue(value as Array) + ")");
+                        break;
+                }
+            }
+            else
+            {
+                if ((comparisonOperator != Comparison.Equals) && (comparisonOperator != Comparison.NotEquals))
+                {
+                    throw new Exception("Cannot use comparison operator " + comparisonOperator.ToString() + " for NULL values.");
+                }
+                switch (comparisonOperator)
+                {
+                    case Comparison.Equals:
+                        builder = new StringBuilder(fieldName + " IS NULL");
+                        break;
+
+                    case Comparison.NotEquals:
+                        builder = new StringBuilder("NOT " + fieldName + " IS NULL");
+                        break;
+                }
+            }
+            return builder.ToString();
+        }
+
+        internal static string FormatSQLValue(object someValue, int idx)
+        {
+            Array array = someValue as Array;
+            return SqlSelectQueryBuilder.FormatSQLValue(array == null ? null : array.GetValue(idx));
+        }
+
+        internal static string FormatSQLValue(Array arrayValue)
+        {
+            if (arrayValue == null)
+            {
+                return "NULL";
+            }
+            string str = string.Empty;
+            foreach (object obj2 in arrayValue)
+            {
+                str = str + SqlSelectQueryBuilder.FormatSQLValue(obj2);
+                str += ",";
+            }
+            return str.TrimEnd(new char[] { ',' });
+        }
+
+        internal static string FormatSQLValue(object someValue)
+        {
+            string str = string.Empty;
+            if (someValue == null)
+            {
+                return "NULL";
+            }
+            switch (someValue.GetType().Name)
+            {
+                case "String":
+                    return "'" + ((string)someValue).Replace("'", "''") + "'";
+
+                case "DateTime":
+                    return "'" + ((DateTime)someValue).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+
+                case "DBNull":
+                    return "NULL";
+
+                case "Boolean":
+                    if (!((bool)someValue))
+                    {
+                        return "0";
+                    }
+                    return "1";
+
+                case "SqlLiteral":
+                    return ((SqlLiteral)someValue).Value;
+            }
+            return someValue.ToString();
+        }
+    }
+}

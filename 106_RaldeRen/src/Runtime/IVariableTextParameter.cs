@@ -1,0 +1,15 @@
+namespace RaldeRen.Runtime
+{
+	/// <summary>
+	/// Interface for setting the properties of a variable text parameter for a recipe
+	/// </summary>
+	public interface IVariableTextParameter : IParameter
+	{
+		/// <summary>
+		/// Gets or sets a string representing the name of the localizable variable.
+		/// If the name of a variable was used as a recipe parameter, its name as it appeared
+		/// in the project is stored here. This is the key to query the localized name of the variable.
+		/// </summary>
+		string VariableName { get; set; }
+	}
+}

@@ -1,0 +1,141 @@
+using System;
+
+namespace RaldeRen.Runtime.Shared
+{
+    /// <summary>
+    /// Kind flags use the low bits 0x0001 to 0x0004 and state flags use 0x0010 to 0x0100, so the
+    /// two groups never overlap. Each AttachedAlarmClassParameterNames value is one kind ORed with
+    /// one state. Masking with 0x0007 recovers the kind, and masking with 0x01F0 recovers the
+    /// state.
+    /// </summary>
+    [Flags]
+    public enum AttachedAlarmClassParameterSectionalNames
+    {
+        /// <summary>
+        /// Flag used for the sectional names
+        /// </summary>
+        BackColor = 0x0001,
+
+        /// <summary>
+        /// Flag used for the sectional names
+        /// </summary>
+        ForeColor = 0x0002,
+
+        /// <summary>
+        /// Flag used for the sectional names
+        /// </summary>
+        Icon = 0x0004,
+
+        /// <summary>
+        /// Flag used for the sectional names
+        /// </summary>
+        Active = 0x0010,
+
+        /// <summary>
+        /// Flag used for the sectional names
+        /// </summary>
+        ActiveAcknowledge = 0x0020,
+
+        /// <summary>
+        /// Flag used for the sectional names
+        /// </summary>
+        Inactive = 0x0040,
+
+        /// <summary>
+        /// Flag used for the sectional names
+        /// </summary>
+        InactiveAcknowledge = 0x0080,
+
+        /// <summary>
+        /// Flag used for the sectional names
+        /// </summary>
+        Cleared = 0x0100
+    }
+
+    /// <summary>
+    /// Not marked [Flags]: every member is a fixed pair of one kind flag and one state flag, and
+    /// each pair is distinct. Worked values: BackColorActive is 0x0001 | 0x0010 = 0x0011 (17),
+    /// ForeColorInactive is 0x0002 | 0x0040 = 0x0042 (66), and IconCleared is 0x0004 | 0x0100 =
+    /// 0x0104 (260). Changing a flag in AttachedAlarmClassParameterSectionalNames shifts every
+    /// value built from it. No member equals 0, so default(AttachedAlarmClassParameterNames) is not
+    /// a named member.
+    /// </summary>
+    public enum AttachedAlarmClassParameterNames
+    {
+        /// <summary>
+        /// Without configuration, default cell background color
+        /// </summary>
+        BackColorActive = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.Active,
+
+        /// <summary>
+        /// Without configuration, default cell background color
+        /// </summary>
+        BackColorActiveAcknowledge = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge,
+
+        /// <summary>
+        /// Without configuration, default cell background color
+        /// </summary>
+        BackColorInactive = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.Inactive,
+
+        /// <summary>
+        /// Without configuration, default cell background color
+        /// </summary>
+        BackColorInactiveAcknowledge = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge,
+
+        /// <summary>
+        /// Without configuration, default cell background color
+        /// </summary>
+        BackColorCleared = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.Cleared,
+
+        /// <summary>
+        /// Without configuration, default cell foreground color
+        /// </summary>
+        ForeColorActive = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.Active,
+
+        /// <summary>
+        /// Without configuration, default cell foreground color
+        /// </summary>
+        ForeColorActiveAcknowledge = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge,
+
+        /// <summary>
+        /// Without configuration, default cell foreground color
+        /// </summary>
+        ForeColorInactive = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.Inactive,
+
+        /// <summary>
+        /// Without configuration, default cell foreground color
+        /// </summary>
+        ForeColorInactiveAcknowledge = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge,
+
+        /// <summary>
+        /// Without configuration, default cell foreground color
+        /// </summary>
+        ForeColorCleared = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.Cleared,
+
+        /// <summary>
+        /// Without configuration, there will be not shown any icons
+        /// </summary>
+        IconActive = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Active,
+
+        /// <summary>
+        /// Without configuration, there will be not shown any icons
+        /// </summary>
+        IconActiveAcknowledge = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge,
+
+        /// <summary>
+        /// Without configuration, there will be not shown any icons
+        /// </summary>
+        IconInactive = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Inactive,
+
+        /// <summary>
+        /// Without configuration, there will be not shown any icons
+        /// </summary>
+        IconInactiveAcknowledge = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge,
+
+        /// <summary>
+        /// Without configuration, there will be not shown any icons
+        /// </summary>
+        IconCleared = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Cleared,
+    }
+
+}

@@ -1,0 +1,14 @@
+namespace RaldeRen.PDBLink
+{
+    /// <summary>
+    /// Only Running (0) means the server is usable.
+    /// </summary>
+    public enum PDBProjectServerStatus
+    {
+        Running = 0,
+        ProjectStartupFailed = 1,
+        UnknownProject = 2,
+        DisconnectedByError = 3,
+        NoConnectionToRemoteHost = 4
+    }
+}

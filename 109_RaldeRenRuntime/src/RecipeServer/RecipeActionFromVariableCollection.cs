@@ -1,0 +1,14 @@
+using System.Collections.ObjectModel;
+using RaldeRen.ProjectFileModel;
+using RaldeRen.Runtime.Shared.Reflection;
+using RaldeRen.Runtime.Shared.Resources;
+
+namespace RaldeRen.Runtime.RecipeServer
+{
+    /// <summary>
+    /// Holds the actions of type IRecipeActionFromVariable in insertion order.
+    /// </summary>
+    internal class RecipeActionFromVariableCollection : Collection<IRecipeActionFromVariable>
+    {
+    }
+}

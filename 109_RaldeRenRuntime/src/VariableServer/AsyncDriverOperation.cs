@@ -1,0 +1,91 @@
+namespace RaldeRen.Runtime.VariableServer
+{
+    using System;
+    using System.Collections.Concurrent;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Runtime.CompilerServices;
+    using System.Threading;
+    using System.Threading.Tasks;
+    using RaldeRen.Runtime.Shared;
+
+    /// <summary>
+    /// Collects results from several driver channels and completes once every channel that was
+    /// asked to read has reported back.
+    /// </summary>
+    public abstract class AsyncDriverOperation<T> : IAsyncDriverOperation
+    {
+        private readonly HashSet<DataChannelObject> dataChannelObjectsCompleted = new HashSet<DataChannelObject>();
+        private readonly HashSet<DataChannelObject> dataChannelObjectsToRead = new HashSet<DataChannelObject>();
+        /// <summary>
+        /// Continuations run asynchronously so that code awaiting the result does not run inside
+        /// the channel callback that completes it.
+        /// </summary>
+        private readonly TaskCompletionSource<T> taskCompletionSource = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+        protected abstract T GetCollectedResultData();
+
+        public Guid OperationId { get; set; }
+
+        protected async Task<T> Start(Func<Guid, Task<DataChannelObject[]>> startAndGetCookieFunc, CancellationToken cancellationToken)
+        {
+            Guard.ThrowIfArgumentNull("getStartAndGetCookieFunc", startAndGetCookieFunc);
+
+            // set the operation id
+            OperationId = Guid.NewGuid();
+
+            // cancel and register all callback
+            if (cancellationToken != CancellationToken.None)
+            {
+                // Cancellation ends the wait; TrySetCanceled has no effect if a result is already
+                // set.
+                cancellationToken.Register(() => this.taskCompletionSource.TrySetCanceled());
+            }
+
+            // start the actual operation
+            var channelObject = await startAndGetCookieFunc(OperationId).ConfigureAwait(false);
+            if (channelObject == null)
+            {
+                // A null channel array fails the operation right away.
+                this.taskCompletionSource.SetException(new ApplicationException("Async Request Failed"));
+            }
+            else
+            {
+                foreach (var dataChannelObject in channelObject.Where(dco => dco != null))
+                {
+                    this.dataChannelObjectsToRead.Add(dataChannelObject);
+                }
+            }
+
+            return await this.taskCompletionSource.Task.ConfigureAwait(false);
+        }
+
+        protected void CompleteChannel(DataChannelObject channel, Action action)
+        {
+            action();
+
+            if (channel != null && !this.dataChannelObjectsCompleted.Contains(channel))
+            {
+                this.dataChannelObjectsCompleted.Add(channel);
+            }
+
+            // With no channels to read, the first completion call is enough to finish the
+            // operation.
+            if (this.dataChannelObjectsToRead.Aggregate(
+                    true,
+                    (current, channelToRead) => current && this.dataChannelObjectsCompleted.Contains(channelToRead)))
+            {
+                try
+                {
+                    // An exception while building the result is passed to the awaiting caller
+                    // instead of escaping into the channel callback.
+                    this.taskCompletionSource.TrySetResult(GetCollectedResultData());
+                }
+                catch (Exception e)
+                {
+                    this.taskCompletionSource.TrySetException(e);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace RaldeRen.Licensing
+{
+    using RaldeRen.License;
+    using RaldeRen.LicenseManagement;
+    using RaldeRen.RuntimeManagement;
+
+    internal class LicenseInformation : ILicenseInformation
+    {
+        /// <summary>
+        /// The source is always Custom, and settings is not used. The file is validated once here,
+        /// so Result never changes afterwards.
+        /// </summary>
+        public LicenseInformation(LicenseFile licenseFile, ServerManagerSettings settings)
+            : this(LicenseSource.Custom, licenseFile.Validate(), licenseFile)
+        {
+        }
+
+        internal LicenseInformation(LicenseSource source, ValidationResult result, LicenseFile licenseFile)
+        {
+            this.Source = source;
+            this.Result = result;
+            this.LicenseFile = licenseFile;
+        }
+
+        public LicenseFile LicenseFile { get; }
+
+        public ValidationResult Result { get; }
+
+        public LicenseSource Source { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace RaldeRen.RuntimeManagement
+{
+    public interface IApplicationProjectHost
+    {
+        bool UpdateExecutablePath();
+    }
+}

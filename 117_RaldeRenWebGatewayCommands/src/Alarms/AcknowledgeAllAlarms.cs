@@ -1,0 +1,9 @@
+namespace RaldeRen.WebGateway.Commands.Alarms
+{
+  /// <summary>
+  /// Acknowledge all alarms
+  /// </summary>
+  public class AcknowledgeAllAlarms : ICommand
+  {
+  }
+}

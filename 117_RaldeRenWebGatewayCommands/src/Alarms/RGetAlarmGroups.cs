@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using RaldeRen.WebGateway.Commands.Subclasses;
+
+namespace RaldeRen.WebGateway.Commands.Alarms
+{
+  /// <summary>
+  /// No constructor, so Authorized starts false and AlarmGroups starts null.
+  /// </summary>
+  internal class RGetAlarmGroups : IResponseCommand
+  {
+    public string RequestID { get; set; }
+
+    public bool Authorized { get; set; }
+
+    public List<AlarmGroup> AlarmGroups { get; set; }
+  }
+}

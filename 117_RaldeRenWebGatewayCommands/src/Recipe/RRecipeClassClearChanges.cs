@@ -1,0 +1,19 @@
+using RaldeRen.WebGateway;
+
+namespace RaldeRen.WebGateway.Commands.Recipe
+{
+    /// <summary>
+    /// Reply to clearing the change history; Success reports the outcome.
+    /// </summary>
+    internal class RRecipeClassClearChanges : IResponseCommand
+    {
+        #region IResponseCommand Members
+
+		public string RequestID { get; set; }
+		public bool Authorized { get; set; }
+
+		#endregion
+
+		public bool Success { get; set; }
+	}
+}

@@ -1,0 +1,20 @@
+using RaldeRen.WebGateway;
+using RaldeRen.WebGateway.Commands.Subclasses;
+
+namespace RaldeRen.WebGateway.Commands.Recipe
+{
+    /// <summary>
+    /// Reply to setting buffer values, with the detailed action result.
+    /// </summary>
+    internal class RRecipeClassSetValues : IResponseCommand
+    {
+        #region IResponseCommand Members
+
+		public string RequestID { get; set; }
+		public bool Authorized { get; set; }
+
+		#endregion
+
+		public RecipeActionResult Result { get; set; }
+	}
+}

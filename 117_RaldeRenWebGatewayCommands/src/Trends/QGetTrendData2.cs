@@ -1,0 +1,10 @@
+namespace RaldeRen.WebGateway.Commands.Trends
+{
+	/// <summary>
+	/// Adds nothing, so a different type name can select another handler.
+	/// </summary>
+	class QGetTrendData2 : QGetTrendData
+	{
+
+	}
+}

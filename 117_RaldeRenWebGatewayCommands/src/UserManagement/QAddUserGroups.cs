@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using RaldeRen.WebGateway.Commands.Subclasses;
+
+namespace RaldeRen.WebGateway.Commands.UserManagement
+{
+	/// <summary>
+	/// Request carrying user groups to add, matched by RequestID.
+	/// </summary>
+	class QAddUserGroups : IRequestCommand
+	{
+		public List<UserGroup> UserGroups { get; set; }
+
+		#region Implementation of IRequestCommand
+
+		public string RequestID { get; set; }
+
+		#endregion
+	}
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using RaldeRen.WebGateway.Commands.Subclasses;
+
+namespace RaldeRen.WebGateway.Commands.UserManagement
+{
+	/// <summary>
+	/// Response to QGetRights; Rights holds the definitions, and Authorized reports whether reading
+	/// was permitted.
+	/// </summary>
+	class RGetRights : IResponseCommand
+	{
+		#region Implementation of IResponseCommand
+
+		public bool Authorized { get; set; }
+
+		#endregion
+
+		#region Implementation of IRequestCommand
+
+		public string RequestID { get; set; }
+
+		#endregion
+
+		public List<Right> Rights { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace RaldeRen.WebGateway.Commands.UserManagement
+{
+	/// <summary>
+	/// Command to subscribe the "User Groups Modified" event.
+	/// </summary>
+	public class SubscribeUserGroupsModifiedEvent : ICommand
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace RaldeRen.WebGateway.Commands.UserManagement
+{
+	/// <summary>
+	/// Command to unsubscribe the "Rights Modified" event.
+	/// </summary>
+	public class UnsubscribeRightsModifiedEvent : ICommand
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace RaldeRen.WebGateway.Commands.UserManagement
+{
+	/// <summary>
+	/// Command to unsubscribe the "Users Modified" event.
+	/// </summary>
+	public class UnsubscribeUsersModifiedEvent : ICommand
+	{
+	}
+}
