@@ -27,6 +27,11 @@ namespace FAST.UI.Logging
         public string FileName { get; set; }
 
         public string FileExtension { get; set; }
+
+        public void InitLogFile(bool createBackup = false) => Init(createBackup);
+
+        public void Init() => EnsureLogger();
+
         public void Init(bool CreateBackup)
         {
             // Backup logfile

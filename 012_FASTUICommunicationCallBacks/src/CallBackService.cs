@@ -1,4 +1,5 @@
 using FAST.UI.Communication.CallBacks.Contracts;
+using FAST.UI.Interfaces.Enums;
 using FAST.UI.Logging.Contracts;
 using FAST.UI.Runtime;
 using FAST.UI.Service.Provider.Contracts.LLM;
@@ -115,10 +116,13 @@ namespace FAST.UI.Communication.CallBacks
             InitLLMCallBacks();
             InitLMHCallBacks();
             InitLEMCallBacks();            
+            InitLAMCallBacks();
             OpenCallBackInterface();
             RegisterLLMCallBacks();
             RegisterLMHCallBacks();
             RegisterLEMCallBacks();
+            RegisterLAMCallBacks();
+            InitLoggingCallBackService();
             
 
             
@@ -128,35 +132,50 @@ namespace FAST.UI.Communication.CallBacks
 
         public void InitLMHCallBackService()
         {
+            InitLMHCallBacks();
+            OpenCallBackInterface();
+            RegisterLMHCallBacks();
         }
 
 
 
         public void InitLLMCallBackService()
         {
+            InitLLMCallBacks();
+            OpenCallBackInterface();
+            RegisterLLMCallBacks();
         }
 
 
         public void InitLAMCallBackService()
         {
+            InitLAMCallBacks();
+            OpenCallBackInterface();
+            RegisterLAMCallBacks();
         }
 
 
 
         public void InitLoggingCallBackService()
         {
+            InitLoggingCallBacks();
+            OpenLoggingCallBackInterface();
+            RegisterLoggingCallBacks();
         }
 
 
 
 
         /// <summary>
-        /// Not guarded. A second call replaces the delegate fields. Call it before
-        /// RegisterLEMCallBacks and not after, because replacing a field drops the only reference
-        /// to a delegate the library may still hold.
+        /// Guarded like InitLLMCallBacks: replacing a field would drop the only reference to a
+        /// delegate the library may still hold.
         /// </summary>
         public void InitLEMCallBacks()
         {
+            if (InitLEMCallBacksDone == true)
+                return;
+            InitLEMCallBacksDone = true;
+
             //---------------------AlarmHandling-------------------------
 
             _logger.Log("InitCallBacks : RegisterCallBackFunction CallBackAlarmHandlingFunction", LogType.STANDARD);
@@ -174,6 +193,10 @@ namespace FAST.UI.Communication.CallBacks
 
         public void InitLMHCallBacks()
         {
+            if (InitLMHCallBacksDone == true)
+                return;
+            InitLMHCallBacksDone = true;
+
             //--------------------CallBacksFunctionView---------------------
             _logger.Log("InitCallBacks : RegisterCallBackFunction CallBackFunctionViewFunction", LogType.STANDARD);
             RegisterCallBackFunctionViewFunction = new RegisterCallBackFunction(_callBackLMHService.CallBackFunctionViewFunction);
@@ -211,6 +234,9 @@ namespace FAST.UI.Communication.CallBacks
 
         public void InitLAMCallBacks()
         {
+            if (RegisterCallBackAssetManagerFunction != null)
+                return;
+
             //---------------------Asset Manager-------------------------
 
             _logger.Log("InitCallBacks : RegisterCallBackFunction CallBackAssetManagerFunction", LogType.STANDARD);
@@ -226,6 +252,9 @@ namespace FAST.UI.Communication.CallBacks
 
         public void InitLoggingCallBacks()
         {
+            if (FastFrameLoggingRegisterCallBackFunction != null)
+                return;
+
             _logger.Log("InitCallBacks : FastFrameLoggingRegisterCallBackFunction CallBackLoggingHandlingFunction", LogType.STANDARD);
 
             FastFrameLoggingRegisterCallBackFunction = new FastFrameLemRegisterCallBackFunction(_callBackLEMService.CallBackLoggingHandlingFunction);
@@ -261,6 +290,10 @@ namespace FAST.UI.Communication.CallBacks
 
         public void RegisterLEMCallBacks()
         {
+            if (RegisterLEMCallBacksDone == true)
+                return;
+            RegisterLEMCallBacksDone = true;
+
             _logger.Log("RegisterCallBacks : FastFrameComServerRegisterCallBackFunction AlarmHandling", LogType.STANDARD);
 
             // The native return status is ignored, so a failed registration is not reported except
@@ -272,6 +305,8 @@ namespace FAST.UI.Communication.CallBacks
         public void RegisterLAMCallBacks()
         {
             _logger.Log("RegisterCallBacks : FastFrameComServerRegisterCallBackFunction AssetManager", LogType.STANDARD);
+
+            CallBackNativeMethods.FastFrameComServerRegisterCallBackFunction(T_FAST_FRAME_CALL_BACK_FUNCTION_TYPE.ASSET_MANAGER, RegisterCallBackAssetManagerFunction);
         }
 
 
@@ -295,6 +330,10 @@ namespace FAST.UI.Communication.CallBacks
 
         public void RegisterLMHCallBacks()
         {
+            if (RegisterLMHCallBacksDone == true)
+                return;
+            RegisterLMHCallBacksDone = true;
+
             _logger.Log("RegisterCallBacks : FastFrameComServerRegisterCallBackFunction FunctionView", LogType.STANDARD);
 
             
@@ -344,14 +383,16 @@ namespace FAST.UI.Communication.CallBacks
         public void UnRegisterLAMCallBacks()
         {
             _logger.Log("UnRegisterCallBacks : FastFrameComServerUnRegisterCallBackFunction AssetManager", LogType.STANDARD);
+
+            CallBackNativeMethods.FastFrameComServerUnRegisterCallBackFunction(T_FAST_FRAME_CALL_BACK_FUNCTION_TYPE.ASSET_MANAGER, UnRegisterCallBackAssetManagerFunction);
         }
 
 
 
 
         /// <summary>
-        /// Guarded by its own flag, independent of the open flag. The first call returns 1 and
-        /// every later call returns 0.
+        /// Guarded by its own flag, independent of the open flag. The first call returns the
+        /// native status and every later call returns 0.
         /// </summary>
         public int CloseCallBackInterface()
         {
@@ -360,7 +401,7 @@ namespace FAST.UI.Communication.CallBacks
             CallBackInterfaceClosed = true;
 
             _logger.Log("CloseCallBackInterface : FastFrameComServerCloseCallBackInterface before", LogType.STANDARD);
-            int errorStatus = 1;
+            int errorStatus = CallBackNativeMethods.FastFrameComServerCloseCallBackInterface();
             _logger.Log(String.Format("CloseCallBackInterface : FastFrameComServerCloseCallBackInterface after {0}", errorStatus), LogType.STANDARD);
 
             return errorStatus;
@@ -398,17 +439,23 @@ namespace FAST.UI.Communication.CallBacks
 
         public void RegisterLoggingCallBacks()
         {
+            _logger.Log("RegisterCallBacks : FastFrameRegisterCallBackFunction Logging", LogType.STANDARD);
+
+            CallBackNativeMethods.FastFrameRegisterCallBackFunction(T_FAST_FRAME_CALL_BACK_FUNCTION_TYPE.LOGGING, FastFrameLoggingRegisterCallBackFunction);
         }
 
 
         public void UnRegisterLoggingCallBacks()
         {
+            _logger.Log("UnRegisterCallBacks : FastFrameUnRegisterCallBackFunction Logging", LogType.STANDARD);
+
+            CallBackNativeMethods.FastFrameUnRegisterCallBackFunction(T_FAST_FRAME_CALL_BACK_FUNCTION_TYPE.LOGGING, FastFrameLoggingUnRegisterCallBackFunction);
         }
 
 
         /// <summary>
-        /// Same one-shot pattern as CloseCallBackInterface. The first call returns 1 and later
-        /// calls return 0.
+        /// Same one-shot pattern as CloseCallBackInterface. The first call returns the native
+        /// status and later calls return 0.
         /// </summary>
         public int CloseLoggingCallBackInterface()
         {
@@ -417,7 +464,7 @@ namespace FAST.UI.Communication.CallBacks
             CallBackLoggingInterfaceClosed = true;
 
             _logger.Log("CloseLoggingCallBackInterface : FastFrameLemCloseCallBackInterface before", LogType.STANDARD);
-            int errorStatus = 1;
+            int errorStatus = CallBackNativeMethods.FastFrameCloseCallBackInterface();
             _logger.Log(String.Format("CloseLoggingCallBackInterface : FastFrameLemCloseCallBackInterface after {0}", errorStatus), LogType.STANDARD);
 
             return errorStatus;

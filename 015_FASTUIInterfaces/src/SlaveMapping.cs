@@ -1,4 +1,4 @@
-namespace FAST.UI.Interfaces
+namespace FAST.UI.LXD.Contracts
 {
     /// <summary>
     /// XML root listing which data files belong to each slave device; the root element name follows

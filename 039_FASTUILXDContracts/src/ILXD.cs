@@ -1,4 +1,4 @@
-using LXD;
+using static FAST.UI.LXD.Contracts.LXD;
 using System;
 
 namespace FAST.UI.LXD.Contracts

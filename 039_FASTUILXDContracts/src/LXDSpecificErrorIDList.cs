@@ -1,4 +1,4 @@
-using LXD;
+using static FAST.UI.LXD.Contracts.LXD;
 using System.Collections.Generic;
 using System.Globalization;
 

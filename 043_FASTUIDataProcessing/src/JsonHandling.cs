@@ -1,6 +1,7 @@
 namespace FAST.UI.DataProcessing
 {
     using System;
+    using System.Linq;
     using FAST.UI.DataProcessing.Contracts;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
@@ -53,6 +54,46 @@ namespace FAST.UI.DataProcessing
             // A null input serializes to "null", which is not an object or array, so it yields an
             // empty string.
             return this.IsValidJson(result) ? result : string.Empty;
+        }
+
+        /// <summary>
+        /// Gets the json inside a wrapper with the time it was written: {"TS": milliseconds since
+        /// 1970 (UTC), "V": input}.
+        /// </summary>
+        public string GetJsonWithTimeStamp<T>(T input) where T : class
+        {
+            return this.GetJsonWithTimeStampAndOrderBy(input, null);
+        }
+
+        /// <summary>
+        /// Gets the json inside the time stamp wrapper; the items of a list input are sorted by
+        /// the JSON fields of orderBy, the first key first.
+        /// </summary>
+        public string GetJsonWithTimeStampAndOrderBy<T>(T input, OrderBy[] orderBy) where T : class
+        {
+            var value = input == null ? JValue.CreateNull() : JToken.FromObject(input);
+            if (value is JArray items && orderBy != null && orderBy.Length > 0)
+            {
+                IOrderedEnumerable<JToken> sorted = null;
+                foreach (var key in orderBy.Where(key => key != null && !string.IsNullOrEmpty(key.field)))
+                {
+                    Func<JToken, JValue> fieldOf = item => (item as JObject)?[key.field] as JValue;
+                    var descending = key.direction == Direction.Descending;
+                    sorted = sorted == null
+                        ? (descending ? items.OrderByDescending(fieldOf) : items.OrderBy(fieldOf))
+                        : (descending ? sorted.ThenByDescending(fieldOf) : sorted.ThenBy(fieldOf));
+                }
+
+                if (sorted != null)
+                    value = new JArray(sorted.ToList());
+            }
+
+            var wrapper = new JObject
+            {
+                ["TS"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+                ["V"] = value
+            };
+            return wrapper.ToString(Formatting.None);
         }
 
         /// <summary>

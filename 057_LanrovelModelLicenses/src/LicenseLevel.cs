@@ -5,9 +5,14 @@ namespace Lanrovel.Model.Licenses
     /// </summary>
     public enum LicenseLevel
     {
+        Invalid = -1,
         None = 0,
         Advanced = 1,
         Professional = 2,
-        Ultimate = 3
+        Ultimate = 3,
+        Easy = 4,
+        Expert = 5,
+        VirtualCommissioning = 6,
+        W = 7
     }
 }

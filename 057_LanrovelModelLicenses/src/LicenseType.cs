@@ -5,6 +5,8 @@ namespace Lanrovel.Model.Licenses
     /// </summary>
     public enum LicenseType
     {
+        Unsupported = -2,
+        Unknown = -1,
         None = 0,
         Single = 1,
         Multiple = 2,
@@ -14,6 +16,9 @@ namespace Lanrovel.Model.Licenses
         Manufacturer = 6,
         Temporary = 7,
         Project = 8,
-        Other = 9
+        Other = 9,
+        Demo = 10,
+        Academy = 11,
+        Technician = 12
     }
 }

@@ -8,6 +8,7 @@ namespace Lanrovel.Model.Licenses
         InternalTest = 0,
         Alpha = 1,
         Beta = 2,
-        Product = 3
+        Product = 3,
+        Demo = 4
     }
 }

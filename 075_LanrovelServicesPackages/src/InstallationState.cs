@@ -96,5 +96,9 @@ namespace Lanrovel.Services.Packages
     /// Also online configuration identification attributes have been compared.
     /// </summary>
     OnlineIdentificationAttributes,
+    /// <summary>
+    /// The packages have been found identical.
+    /// </summary>
+    Identical,
   }
 }

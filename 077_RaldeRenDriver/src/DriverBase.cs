@@ -7,7 +7,6 @@ namespace RaldeRen.Driver {
   using System.Threading;
   using System.IO;
   using System.Collections.Generic;
-  using SybeRen.Essentials.Globalization;
   using RaldeRen.Driver.Diagnostic;
   using RaldeRen.Driver.Tools;
   using RaldeRen.Driver.Diagnostics;

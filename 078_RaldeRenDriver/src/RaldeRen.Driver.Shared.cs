@@ -26,6 +26,13 @@ namespace RaldeRen.Driver
       /// default constructor. Initialised with a OPC quality as ushort
       /// </summary>
       /// <param name="nQuality">OPC quality as raw ushort. Use public explicit cast operator implicit to generate quality from ushort</param>
+      public OPCQuality(uint nQuality)
+         : this((ushort)nQuality)
+      { }
+      /// <summary>
+      /// default constructor. Initialised with a OPC quality as ushort
+      /// </summary>
+      /// <param name="nQuality">OPC quality as raw ushort. Use public explicit cast operator implicit to generate quality from ushort</param>
       public OPCQuality(ushort nQuality)
       {
          // The int overload reaches this constructor through a ushort cast. In the default
@@ -393,6 +400,23 @@ namespace RaldeRen.Driver
       /// The value returned is not usable as it has been locally overwritten.
       /// </summary>
       LocalOverride = Good | 0x18,
+      /// <summary>
+      /// Same as <see cref="LocalOverride"/> (name used by the sample driver).
+      /// </summary>
+      Good_LocalOverride = LocalOverride,
+      /// <summary>
+      /// Same as <see cref="Good"/>: the value is good and no error occurred.
+      /// </summary>
+      QualityGoodNoError = Good,
+      /// <summary>
+      /// The value was refused; same as <see cref="Bad"/>.
+      /// </summary>
+      Invalid = Bad,
+      /// <summary>
+      /// Flag above the 8-bit OPC quality: the item may be written. It lies outside the Data mask
+      /// (0xFC), so Data of a quality with this flag still reads the OPC part alone.
+      /// </summary>
+      WriteAllowed = 0x100,
    }
    /// <summary>
    /// Limit state for the value of the OPC quality
@@ -425,6 +449,18 @@ namespace RaldeRen.Driver
       /// The result was triggered by the GroupChange method of IRaldeRenDriver interface.
       /// </summary>
       Change,
+      /// <summary>
+      /// Same as <see cref="Change"/>: a result of the cyclic read, not asked for by a client.
+      /// </summary>
+      Synchronous = Change,
+      /// <summary>
+      /// Same as <see cref="Change"/>: a result that no client request waits for.
+      /// </summary>
+      Pending = Change,
+      /// <summary>
+      /// Same as <see cref="Change"/>.
+      /// </summary>
+      NoError = Change,
       /// <summary>
       /// The result was triggered by a IRaldeRenDriver.AsyncRead call
       /// </summary>
@@ -1107,7 +1143,23 @@ namespace RaldeRen.Driver
       /// <summary>
       /// This command is an element containing any element stored in an external device (e.g. protocol). A structure element can be any platform complient element but is not forced to that limits.
       /// </summary>
-      Struct
+      Struct,
+      /// <summary>Same as <see cref="Single"/>: a single item read (command or result).</summary>
+      Read = Single,
+      /// <summary>Same as <see cref="Single"/>.</summary>
+      ReadSingle = Single,
+      /// <summary>Same as <see cref="Single"/>: activation of a single item.</summary>
+      ctActivateSingle = Single,
+      /// <summary>Same as <see cref="Multi"/>: a result holding several results.</summary>
+      MultiResult = Multi,
+      /// <summary>Same as <see cref="Struct"/>.</summary>
+      Structure = Struct,
+      /// <summary>Same as <see cref="Struct"/>: a structure read (command or result).</summary>
+      ReadStruct = Struct,
+      /// <summary>Result of an asynchronous read; its number is that of <see cref="ResultType.AsyncRead"/>.</summary>
+      AsyncReadEvents = (int)ResultType.AsyncRead,
+      /// <summary>Result of an asynchronous write; its number is that of <see cref="ResultType.AsyncWrite"/>.</summary>
+      AsyncReadWriteEvents = (int)ResultType.AsyncWrite
    };
 
    /// <summary>
@@ -1127,7 +1179,11 @@ namespace RaldeRen.Driver
       /// <summary>
       /// no value has been assigned buy the driver
       /// </summary>
-      None = 2
+      None = 2,
+      /// <summary>The driver does not know the item address; same as <see cref="BadAddress"/>.</summary>
+      UnknownItemId = BadAddress,
+      /// <summary>The item could not be initialised (no syntax check, address change not supported).</summary>
+      Failed = 3
    }
 
    /// <summary>
@@ -1224,7 +1280,43 @@ namespace RaldeRen.Driver
       /// System.Runtime.InteropServices.VarEnum the same number is named VT_VARIANT, so a cast
       /// between the two enums shows that name.
       /// </summary>
-      VT_STRUCT = 12
+      VT_STRUCT = 12,
+      // Names used by the driver SDK: each one is the VT_* value of the same type.
+      VT_LPSTR = 30,
+      VT_LPWSTR = 31,
+      DTBYREF = 0x4000,
+      Array = VT_ARRAY,
+      SByte = VT_I1,
+      I1S = VT_I1,
+      Byte = VT_UI1,
+      UI1 = VT_UI1,
+      Short = VT_I2,
+      Int16 = VT_I2,
+      I2 = VT_I2,
+      UShort = VT_UI2,
+      UInt16 = VT_UI2,
+      UI2 = VT_UI2,
+      Int32 = VT_I4,
+      I4 = VT_I4,
+      Int = 22,
+      DINT = 22,
+      UInt32 = VT_UI4,
+      UI4 = VT_UI4,
+      UInt = 23,
+      UDINT = 23,
+      Float = VT_R4,
+      R4 = VT_R4,
+      Double = VT_R8,
+      R8 = VT_R8,
+      Boolean = VT_BOOL,
+      BOOL = VT_BOOL,
+      String = VT_BSTR,
+      STRING = VT_BSTR,
+      BString = VT_LPSTR,
+      WString = VT_LPWSTR,
+      DateTime = VT_DATE,
+      Date = VT_DATE,
+      DATE = VT_DATE
   }
 
    /// <summary>
@@ -1360,7 +1452,28 @@ namespace RaldeRen.Driver
       ///<summary>
       ///Error with fatal consequences for the driver
       ///</summary>
-      Fatal
+      Fatal,
+      // Names used by the driver SDK
+      INFO = Informational,
+      Information = Informational,
+      Notice = Informational,
+      WARNING = Warning,
+      ERROR = Error,
+      Critical = Fatal,
+      ///<summary>An exception was caught.</summary>
+      Exception,
+      ///<summary>An internal program error.</summary>
+      ProgramError,
+      ///<summary>An exception inside the driver core.</summary>
+      InternalException,
+      ///<summary>An error of the driver.</summary>
+      DriverError,
+      ///<summary>The requested operation is not supported.</summary>
+      NotSupported,
+      ///<summary>Basic information (user logging).</summary>
+      Basic,
+      ///<summary>High level information (diagnostics snapshots).</summary>
+      HighLevelInformation
    };
    /// <summary>
    /// This interface is used to write to the soldera application event log. With this interface every driver shall write
@@ -1450,7 +1563,15 @@ namespace RaldeRen.Driver
       /// <summary>
       /// The driver is hosted in a cloud connect driver hosting process.
       /// </summary>
-      CrossPlatform = 3
+      CrossPlatform = 3,
+      /// <summary>
+      /// The driver is loaded into the runtime (same as <see cref="Standard"/>).
+      /// </summary>
+      Runtime = Standard,
+      /// <summary>
+      /// The driver is hosted by the next generation host (same as <see cref="CrossPlatform"/>).
+      /// </summary>
+      NG = CrossPlatform
    }
 }
 
@@ -1480,6 +1601,15 @@ namespace RaldeRen.Driver.Diagnostic
       /// Used for the diagnostic list GetResult of the driver
       /// </summary>
       Logging = 3,
+
+      /// <summary>Same as <see cref="ReadElements"/>: snapshot of the active items.</summary>
+      ActiveItems = ReadElements,
+      /// <summary>Same as <see cref="ItemGroups"/>: snapshot of the groups.</summary>
+      Groups = ItemGroups,
+      /// <summary>Same as <see cref="FlatItems"/>: snapshot of the last values of a group.</summary>
+      LastValues = FlatItems,
+      /// <summary>Same as <see cref="Logging"/>.</summary>
+      Trace = Logging,
    }
 
    /// <summary>
@@ -1503,7 +1633,17 @@ namespace RaldeRen.Driver.Diagnostic
       /// <summary>
       /// Used for the call back if the driver internal active state of an item changes, (e.g. If driver specific auto-activiation was requested).
       /// </summary>
-      ItemActivation = 4
+      ItemActivation = 4,
+      /// <summary>Same as <see cref="NewData"/>: items were read.</summary>
+      Read = NewData,
+      /// <summary>Same as <see cref="GroupActivation"/>.</summary>
+      GroupStateChange = GroupActivation,
+      /// <summary>Same as <see cref="ItemAddress"/>: the address of a read element changed.</summary>
+      ReadTrackingChange = ItemAddress,
+      /// <summary>Same as <see cref="ItemActivation"/>: the active items changed.</summary>
+      WriteTrackingChange = ItemActivation,
+      /// <summary>Items were written (no other change given).</summary>
+      Write = 5
    }
 
 
@@ -1665,5 +1805,111 @@ namespace RaldeRen.Driver.Diagnostic
       void LogDiagnosticSnapshot(DiagnosticView diagnosticView,int[] readItems, string groupName);
 
       
+   }
+}
+
+namespace RaldeRen.Driver
+{
+   // Single item commands and results of the driver SDK revision of this contract.
+
+   /// <summary>
+   /// Older name of the driver entry interface; <see cref="IRaldeRenDriver"/> carries its members.
+   /// </summary>
+   public interface IMelveLorDriver
+   {
+   }
+
+   /// <summary>
+   /// Synchronous read of one item (command), also the base of single item read results.
+   /// </summary>
+   public interface IReadDataSingle : IReadData, IDriverData
+   {
+   }
+
+   /// <summary>
+   /// Synchronous write of one item or one bit of it.
+   /// </summary>
+   public interface IWriteDataSingle : IWriteDataBit, IDriverData
+   {
+   }
+
+   /// <summary>
+   /// Activation or deactivation of one item; the handle names the item.
+   /// </summary>
+   public interface IActivateSingle : IActivationData, IItemHandle
+   {
+   }
+
+   /// <summary>
+   /// Asynchronous read of one item; the handle names the item.
+   /// </summary>
+   public interface IAsyncReadDataSingle : IAsyncDriverData, IItemHandle
+   {
+   }
+
+   /// <summary>
+   /// Asynchronous write of one item or one bit of it.
+   /// </summary>
+   public interface IAsyncWriteDataSingle : IAsyncDriverData, IWriteCommand
+   {
+   }
+
+   /// <summary>
+   /// New value of one item from the cyclic read.
+   /// </summary>
+   public interface IChangeDataSingle : IReadDataSingle, IDriverResult
+   {
+   }
+
+   /// <summary>
+   /// New values of a structure from the cyclic read.
+   /// </summary>
+   public interface IChangeDataStruct : IReadDataStruct, IDriverResult
+   {
+   }
+
+   /// <summary>
+   /// Result of an asynchronous read of one item.
+   /// </summary>
+   public interface IAsyncReadSingleResult : IReadDataSingle, IAsyncDriverResult
+   {
+   }
+
+   /// <summary>
+   /// Result of an asynchronous read of a structure.
+   /// </summary>
+   public interface IAsyncReadStructResult : IReadDataStruct, IAsyncDriverResult
+   {
+   }
+
+   /// <summary>
+   /// Result of an asynchronous write of one item.
+   /// </summary>
+   public interface IAsyncWriteSingleResult : IWriteData, IAsyncDriverResult
+   {
+   }
+
+   /// <summary>
+   /// Raw OPC quality words (the 8-bit OPC part of <see cref="OPCQuality"/>).
+   /// </summary>
+   public static class OPCQualities
+   {
+      /// <summary>Bad, no specific reason.</summary>
+      public const int Bad = (int)DataQualities.Bad;
+      /// <summary>Good.</summary>
+      public const int Good = (int)DataQualities.Good;
+      /// <summary>Bad, no specific reason (no value has been read yet).</summary>
+      public const int Nonspecific = (int)DataQualities.Bad;
+      /// <summary>Bad, out of service (item or line not active).</summary>
+      public const int OutOfService = (int)DataQualities.OutofService;
+   }
+
+   /// <summary>
+   /// Data qualities to compare <see cref="OPCQuality.Data"/> with.
+   /// </summary>
+   public static class OPCQualityTypes
+   {
+      /// <summary>The value is good.</summary>
+      public const DataQualities Good = DataQualities.Good;
    }
 }

@@ -7,10 +7,22 @@ namespace MelveLor.PDB
    public enum AdminSystem 
    { 
       Local = 0, 
+      Internal = Local,
+      RaldeRen = Local,
+      MelrebexUserLite = Local,
       DomainUserAdminstration = 1, 
+      Domain = DomainUserAdminstration,
+      DCDomainUsers = DomainUserAdminstration,
       WindowsLocal = 2, 
       CrossProjectClient = 3, 
-      CrossProjectServer = 4 
+      Remote = CrossProjectClient,
+      CrossProjectServer = 4,
+      Sg2kIcsServer = CrossProjectServer,
+      DomainAndWindowsLocal = 5,
+      ManageUsersByLDAP = 6,
+      ManageUsersByUserDefinedService = 7,
+      Undefined = -1,
+      AdminSystemNone = Undefined
    }
 
    #endregion

@@ -80,6 +80,15 @@ namespace MelveLor.PDB
          }
       }
 
+      /// <summary>
+      /// The table column of a format: the enum has several names for each value, so its
+      /// ToString does not give the column name.
+      /// </summary>
+      private static string ColumnName(DatabaseTypes type)
+      {
+         return type == DatabaseTypes.MDB ? "MDB" : type == DatabaseTypes.XML ? "XML" : type.ToString();
+      }
+
       public static string TranslateName(
             string baseName, 
             string name, 
@@ -97,7 +106,7 @@ namespace MelveLor.PDB
          _translationTable.PrimaryKey = new DataColumn[] 
             { 
                _translationTable.Columns["BaseName"], 
-               _translationTable.Columns[sourceType.ToString()] 
+               _translationTable.Columns[ColumnName(sourceType)] 
             };
 
          DataRow row = _translationTable.Rows.Find(new string[] { baseName, name });
@@ -108,7 +117,7 @@ namespace MelveLor.PDB
             return name;
          }
 
-         return (string)row[destinationType.ToString()];
+         return (string)row[ColumnName(destinationType)];
       }
    }
 }

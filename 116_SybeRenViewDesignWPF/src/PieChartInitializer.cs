@@ -3,8 +3,8 @@ using System.Collections;
 using System.Reflection;
 using System.Windows.Media;
 using Microsoft.Windows.Design.Model;
-using SybeRen.AddIn.Shared.HostServices;
-using SybeRen.WPFDesign.Shared;
+using AddIn.Shared.HostServices;
+using WPFDesign.Shared;
 
 namespace SybeRen.View.Design.WPF
 {

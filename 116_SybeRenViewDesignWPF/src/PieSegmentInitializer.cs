@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Media;
 using Microsoft.Windows.Design.Model;
-using SybeRen.AddIn.Shared.HostServices;
-using SybeRen.WPFDesign.Shared;
+using AddIn.Shared.HostServices;
+using WPFDesign.Shared;
 
 namespace SybeRen.View.Design.WPF
 {

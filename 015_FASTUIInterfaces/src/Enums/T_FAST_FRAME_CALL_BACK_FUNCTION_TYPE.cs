@@ -14,7 +14,14 @@ namespace FAST.UI.Interfaces.Enums
         /// <summary>
         /// The interface side handles only values 1 and 2; other values need support there first.
         /// </summary>
-        DEVICE_TREE_DATA = 2
+        DEVICE_TREE_DATA = 2,
+
+        // names of the callback service (012)
+        ALARM_HANDLING = ALARM_HANDLING_DATA,
+        FUNCTION_VIEW = DEVICE_TREE_DATA,
+        LICENSE_MANAGER = 3,
+        ASSET_MANAGER = 4,
+        LOGGING = 5
     } // enumeration
     #endregion
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using FAST.UI.LEM.Contracts.LEM;
+using static FAST.UI.LEM.Contracts.LEM;
 using FAST.UI.Logbook.Contracts;
 
 namespace FAST.UI.LEM;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using RaldeRen.RuntimeManagement;
-using RaldeRen.RuntimeTrace;
 
 namespace RaldeRen.CFInteroperability
 {

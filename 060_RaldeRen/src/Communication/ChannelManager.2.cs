@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Security.Principal;
 using RaldeRen.Communication.Authorization;
-using RaldeRen.Communication.Security;
 using RaldeRen.Diagnostics;
 
 namespace RaldeRen.Communication

@@ -56,3 +56,10 @@ public interface IChannelManagerCallback
     /// </summary>
     void OnPing();
 }
+
+/// <summary>
+/// The callback a client-side transport reports the channel manager's events to.
+/// </summary>
+public interface IChannelManagerCallbackTransport : IChannelManagerCallback
+{
+}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using RaldeRen.RuntimeTrace;
 using RaldeRen.Xaml;
 using System.Collections.Concurrent;
 namespace RaldeRen.Comparer

@@ -11,6 +11,7 @@ public enum PowerFailStatus
     PowerUp
 }
 
+#if false // ProcessStatus is built from ProcessStatus.cs (the fuller copy, with its extensions)
 /// <summary>
 /// Started and Restarted report this call's action; Running reports a status check.
 /// </summary>
@@ -28,3 +29,4 @@ public enum ProcessStatus
     ErrorStarting,
     UserLoggedOff,
 }
+#endif

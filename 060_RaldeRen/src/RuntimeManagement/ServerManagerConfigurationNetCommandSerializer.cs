@@ -1,5 +1,5 @@
 using RaldeRen.Communication.NetCommand.Commands;
-using RaldeRen.Runtime.Shared.DirectoryUtil;
+using static RaldeRen.Runtime.Shared.DirectoryUtil;
 using RaldeRen.WebGateway;
 
 namespace RaldeRen.RuntimeManagement

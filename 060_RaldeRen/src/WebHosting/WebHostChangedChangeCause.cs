@@ -7,6 +7,8 @@ namespace RaldeRen.WebHosting
     {
         Added,
         Changed,
-        Removed
+        Removed,
+        Hosted,
+        Deleted
     }
 }

@@ -11,7 +11,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Linq;
-using RaldeRen.Interfaces;
 using RaldeRen.Runtime.Shared;
 #pragma warning disable SX001,SX901,SX904
 

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Linq;
-using RaldeRen.Interfaces;
 using RaldeRen.Runtime.Shared;
 #pragma warning disable SXS301
 

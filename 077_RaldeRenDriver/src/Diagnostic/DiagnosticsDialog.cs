@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using RaldeRen.Application;
-using RaldeRen.Tools;
 namespace RaldeRen.Driver.Diagnostic
 {
     /// <summary>
@@ -10,12 +8,6 @@ namespace RaldeRen.Driver.Diagnostic
     /// </summary>
     internal delegate void SetResultListValuesEventHandler(int resultListSize, int getResultDiffTime);
     internal delegate void DataChangedEventHandler(object sender, DataChangedEventArgs args);
-    /// <summary>
-    /// Passes one line of text for the user log; the clear handler below takes no arguments and
-    /// empties that log.
-    /// </summary>
-    internal delegate void LogUserDataEventHandler(string args);
-    internal delegate void ClearUserDataEventHandler();
 
 #pragma warning disable 1591
 

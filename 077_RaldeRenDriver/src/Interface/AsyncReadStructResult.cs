@@ -36,7 +36,7 @@ namespace RaldeRen.Driver.Interface
             {
                 // Converts the numeric value of CommandType.AsyncReadEvents to ResultType, so both
                 // enums must keep that number in step.
-                return (ResultType)(int)RaldeRen.Driver.Interface.CommandType.AsyncReadEvents;
+                return (ResultType)(int)CommandType.AsyncReadEvents;
             }
         }
 

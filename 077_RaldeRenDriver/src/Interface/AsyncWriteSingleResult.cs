@@ -31,7 +31,7 @@ namespace RaldeRen.Driver.Interface
             {
                 // Converts the numeric value of CommandType.AsyncReadWriteEvents to ResultType, so
                 // both enums must keep that number in step.
-                return (ResultType)(int)RaldeRen.Driver.Interface.CommandType.AsyncReadWriteEvents;
+                return (ResultType)(int)CommandType.AsyncReadWriteEvents;
             }
         }
 

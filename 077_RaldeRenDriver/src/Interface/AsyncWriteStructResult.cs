@@ -58,7 +58,7 @@ namespace RaldeRen.Driver.Interface
             {
                 // Reports the numeric value of CommandType.AsyncReadWriteEvents converted to
                 // ResultType. This relies on the two enums sharing that value.
-                return (ResultType)(int)RaldeRen.Driver.Interface.CommandType.AsyncReadWriteEvents;
+                return (ResultType)(int)CommandType.AsyncReadWriteEvents;
             }
         }
 
@@ -73,7 +73,7 @@ namespace RaldeRen.Driver.Interface
             {
                 // The cast through int leaves the value unchanged because it is already a
                 // CommandType.
-                return (CommandType)(int)RaldeRen.Driver.Interface.CommandType.AsyncReadWriteEvents; 
+                return (CommandType)(int)CommandType.AsyncReadWriteEvents; 
             }
         }
 

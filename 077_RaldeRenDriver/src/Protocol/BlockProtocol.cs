@@ -446,6 +446,12 @@ namespace RaldeRen.Driver.Protocol
         /// <remarks>If the distance is smaller then this value, they are inserted into the same CommunicationElement</remarks>
         public int MaxCommunicationBlockDistance { get; set; }
 
+        /// <summary>
+        /// Set by a derived protocol to take the tick count before each communication element is
+        /// read.
+        /// </summary>
+        protected bool EventLogChanged { get; set; }
+
         #endregion
         #region Konstruktor
         /// <summary>
@@ -596,6 +602,28 @@ namespace RaldeRen.Driver.Protocol
         }
 
         /// <summary>
+        /// PUT the member values of a structure into the rawdata, in the member order of
+        /// GetStructureFromRawData.
+        /// </summary>
+        private void PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] values)
+        {
+            int valueIndex = 0;
+            foreach (var member in structure.Members)
+            {
+                Structure member_Struct = member as Structure;
+                if (member_Struct != null)
+                {
+                    object[] rest = new object[values.Length - valueIndex];
+                    Array.Copy(values, valueIndex, rest, 0, rest.Length);
+                    PutStructureToRawData(communicationElement, member_Struct, rest);
+                    continue;
+                }
+                PutValueToRawData(communicationElement, member, values[valueIndex], -1, -1);
+                valueIndex++;
+            }
+        }
+
+        /// <summary>
         /// Creates a new BlockCommunicatioinElement
         /// </summary>
         /// <param name="itemInfo">Iteminfo</param>
@@ -652,7 +680,7 @@ namespace RaldeRen.Driver.Protocol
                                 multiBlockElement.ReadDuration += 
                                     (subCommElement.ReadDuration = stopwatch.ElapsedMilliseconds);
                                 stopwatch.Reset();
-                                if (quality.Data != (int)OPCQualities.Good)
+                                if ((int)quality.Data != OPCQualities.Good)
                                 {
                                     logger.LogMessage(EventCategory.Error, "Driver.Global.BlockCommunicationElement", 
                                              multiBlockElement.Item, subCommElement.AccessInfo);

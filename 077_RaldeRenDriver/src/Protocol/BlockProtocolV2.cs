@@ -110,7 +110,7 @@ namespace RaldeRen.Driver.Protocol
 			// the bytes read for this element. Example: item at byte 14 in a block starting at
 			// byte 10 reads from offset 4.
 			int startOffset = blockItemInfoBase.StartByte - blockItemInfoBase2.StartByte;
-			return ProtocolBaseV2.ByteblockToValue(item, communicationElement.DataBlock, startOffset);
+			return ByteblockToValue(item, communicationElement.DataBlock, startOffset);
 		}
 
 		/// <summary>
@@ -138,7 +138,7 @@ namespace RaldeRen.Driver.Protocol
 		{
 			BlockItemInfoBase blockItemInfoBase = (BlockItemInfoBase)item.ItemInfo;
 			int startOffset = ((BlockItemInfoBase)communicationElement.ItemInformationBlock).StartByte - blockItemInfoBase.StartByte;
-			byte[] array = ProtocolBaseV2.ValueToByteblock(item, value, arrayIndex, bit);
+			byte[] array = ValueToByteblock(item, value, arrayIndex, bit);
 			communicationElement.ArrayIndex = arrayIndex;
 			communicationElement.BitNumber = bit;
 			// A fresh element has no DataBlock. A value that has no byte form is kept in
@@ -234,7 +234,7 @@ namespace RaldeRen.Driver.Protocol
 								// Quality 192 is the only value accepted as success here. The
 								// first failing sub-read stops the loop, so the joined buffer
 								// holds only the sub-blocks read before it.
-								if (oPCQuality.Data != 192)
+								if ((int)oPCQuality.Data != 192)
 								{
 									logger.LogMessage(EventCategory.Warning, "Driver.Global.BlockCommunicationElement", multiCommunicationElement.Item, subElement.AccessInfo);
 									break;
@@ -288,7 +288,7 @@ namespace RaldeRen.Driver.Protocol
 									// raised with the read quality.
 									if (blockCommunicationElement.DataBlock != null && blockCommunicationElement.DataBlock.Length > startOffset)
 									{
-										value = ProtocolBaseV2.ByteblockToValue(item, blockCommunicationElement.DataBlock, startOffset);
+										value = ByteblockToValue(item, blockCommunicationElement.DataBlock, startOffset);
 									}
 								}
 								ChangeDataResultEventArgs changeDataResultEventArgs = new ChangeDataResultEventArgs();

@@ -9,7 +9,6 @@ namespace RaldeRen.Driver.Protocol
     using System.Threading;
     using System.Xml;
     using Driver;
-    using Class;
     using Internal;
 
     /// <summary>
@@ -931,6 +930,15 @@ namespace RaldeRen.Driver.Protocol
         }
 
         /// <summary>
+        /// to cancel read/write, not supported in this protocol generation
+        /// </summary>
+        /// <param name="transactionId">id of the item which shall not be processed anymore</param>
+        public bool CancelRequest(int transactionId)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
         /// Synchronous read on the caller's thread, serialised against queued jobs by the
         /// read/write lock. Exceptions are logged and reported as Bad quality.
         /// </summary>
@@ -949,7 +957,7 @@ namespace RaldeRen.Driver.Protocol
             {
                 this.logger.LogMessage(
                         EventCategory.Error, "Driver.Global.ReadItemEX", exception.Message, item.Address);  // "Exception for read item"
-                returnValue = new OPCQuality(OPCQuality.CompositQuality.Bad);
+                returnValue = new OPCQuality(OPCQualities.Bad);
             }
             finally
             {

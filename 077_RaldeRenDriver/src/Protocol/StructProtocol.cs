@@ -108,7 +108,7 @@ namespace RaldeRen.Driver.Protocol
                 try
                 {
                     // Async read result
-                    Interface.AsyncReadStructResultEventArgs readResult = new Interface.AsyncReadStructResultEventArgs();
+                    AsyncReadStructResultEventArgs readResult = new AsyncReadStructResultEventArgs();
 
                     StructureResult structResult = new StructureResult();
                     // No read/write lock is taken on this path, unlike ReadStruct and the cyclic
@@ -208,7 +208,7 @@ namespace RaldeRen.Driver.Protocol
 
                                     // raise CyclicReadStructResult event from class ProtocolBase(SimpleProtocol)
                                     // where the OnDriverReadStructure method is called
-                                    RaldeRen.Driver.Interface.ChangeDataStructEventArgs changeResult = new RaldeRen.Driver.Interface.ChangeDataStructEventArgs();
+                                    ChangeDataStructEventArgs changeResult = new ChangeDataStructEventArgs();
                                     changeResult.Structure = structure;
                                     changeResult.Quality = quality;
                                     changeResult.Values = structResult.ItemValues;
@@ -249,7 +249,7 @@ namespace RaldeRen.Driver.Protocol
 
                                 // raise CyclicReadResult event from class ProtocolBase(SimpleProtocol)
                                 // where the OnDriverReadItem method is called
-                                RaldeRen.Driver.Interface.ChangeDataResultEventArgs changeResult = new RaldeRen.Driver.Interface.ChangeDataResultEventArgs();
+                                ChangeDataResultEventArgs changeResult = new ChangeDataResultEventArgs();
                                 changeResult.Quality = quality;
                                 changeResult.Item = item;
                                 changeResult.Timestamp = readResult.Timestamp;
@@ -291,7 +291,7 @@ namespace RaldeRen.Driver.Protocol
                 try
                 {
                     // Async write result
-                    Interface.AsyncWriteStructResultEventArgs writeResult = new Interface.AsyncWriteStructResultEventArgs();
+                    AsyncWriteStructResultEventArgs writeResult = new AsyncWriteStructResultEventArgs();
 
                     // This timestamp is not put into the result.
                     DateTime timestamp = RaldeRen.Runtime.FastDateTime.Now;
@@ -321,27 +321,27 @@ namespace RaldeRen.Driver.Protocol
 
         #region internal events
 
-        public event EventHandler<RaldeRen.Driver.Interface.AsyncReadStructResultEventArgs> AsyncReadStructResult;
-        public event EventHandler<RaldeRen.Driver.Interface.AsyncWriteStructResultEventArgs> AsyncWriteStructResult;
+        public event EventHandler<AsyncReadStructResultEventArgs> AsyncReadStructResult;
+        public event EventHandler<AsyncWriteStructResultEventArgs> AsyncWriteStructResult;
 
-        public event EventHandler<RaldeRen.Driver.Interface.ChangeDataStructEventArgs> CyclicReadStructResult;
+        public event EventHandler<ChangeDataStructEventArgs> CyclicReadStructResult;
         #endregion
 
         #region event triggers
         /// <summary>
         /// Throws NullReferenceException when no handler is attached.
         /// </summary>
-        protected virtual void OnAsyncReadStructResult(RaldeRen.Driver.Interface.AsyncReadStructResultEventArgs readResult)
+        protected virtual void OnAsyncReadStructResult(AsyncReadStructResultEventArgs readResult)
         {
             AsyncReadStructResult(this, readResult);
         }
 
-        protected virtual void OnAsyncWriteStructResult(RaldeRen.Driver.Interface.AsyncWriteStructResultEventArgs writeResult)
+        protected virtual void OnAsyncWriteStructResult(AsyncWriteStructResultEventArgs writeResult)
         {
             AsyncWriteStructResult(this, writeResult);
         }
 
-        protected virtual void OnCyclicReadStructResult(RaldeRen.Driver.Interface.ChangeDataStructEventArgs readResult)
+        protected virtual void OnCyclicReadStructResult(ChangeDataStructEventArgs readResult)
         {
             CyclicReadStructResult(this, readResult);
         }

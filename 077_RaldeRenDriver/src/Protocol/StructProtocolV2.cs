@@ -106,7 +106,7 @@ namespace RaldeRen.Driver.Protocol
                 try
                 {
                     // Async read result
-                    Interface.AsyncReadStructResultEventArgs readResult = new Interface.AsyncReadStructResultEventArgs();
+                    AsyncReadStructResultEventArgs readResult = new AsyncReadStructResultEventArgs();
 
                     // When the async read returns false, no event is raised, yet the job still
                     // counts as handled and true is returned.
@@ -202,7 +202,7 @@ namespace RaldeRen.Driver.Protocol
 
                                         // raise CyclicReadStructResult event from class ProtocolBase(SimpleProtocol)
                                         // where the OnDriverReadStructure method is called
-                                        RaldeRen.Driver.Interface.ChangeDataStructEventArgs changeResult = new RaldeRen.Driver.Interface.ChangeDataStructEventArgs();
+                                        ChangeDataStructEventArgs changeResult = new ChangeDataStructEventArgs();
                                         changeResult.Structure = structure;
                                         changeResult.Quality = structResult.Quality;
                                         changeResult.Values = structResult.ItemValues;
@@ -244,7 +244,7 @@ namespace RaldeRen.Driver.Protocol
 
                                     // raise CyclicReadResult event from class ProtocolBase(SimpleProtocol)
                                     // where the OnDriverReadItem method is called
-                                    RaldeRen.Driver.Interface.ChangeDataResultEventArgs changeResult = new RaldeRen.Driver.Interface.ChangeDataResultEventArgs();
+                                    ChangeDataResultEventArgs changeResult = new ChangeDataResultEventArgs();
                                     changeResult.Quality = readResult.Quality;
                                     changeResult.Item = item;
                                     changeResult.Timestamp = readResult.Timestamp;
@@ -281,7 +281,7 @@ namespace RaldeRen.Driver.Protocol
                 try
                 {
                     // Async write result
-                    Interface.AsyncWriteStructResultEventArgs writeResult = new Interface.AsyncWriteStructResultEventArgs();
+                    AsyncWriteStructResultEventArgs writeResult = new AsyncWriteStructResultEventArgs();
 
                     writeResult.Item = structure;
                     // call the OnWriteStructure method of derived class
@@ -308,9 +308,9 @@ namespace RaldeRen.Driver.Protocol
         #endregion private/internal methods used by library
 
         #region internal events
-        public event EventHandler<RaldeRen.Driver.Interface.AsyncReadStructResultEventArgs> AsyncReadStructResult;
-        public event EventHandler<RaldeRen.Driver.Interface.AsyncWriteStructResultEventArgs> AsyncWriteStructResult;
-        public event EventHandler<RaldeRen.Driver.Interface.ChangeDataStructEventArgs> CyclicReadStructResult;
+        public event EventHandler<AsyncReadStructResultEventArgs> AsyncReadStructResult;
+        public event EventHandler<AsyncWriteStructResultEventArgs> AsyncWriteStructResult;
+        public event EventHandler<ChangeDataStructEventArgs> CyclicReadStructResult;
         #endregion
 
         #region event triggers
@@ -318,17 +318,17 @@ namespace RaldeRen.Driver.Protocol
         /// <summary>
         /// Throws NullReferenceException when no handler is attached.
         /// </summary>
-        protected virtual void OnAsyncReadStructResult(RaldeRen.Driver.Interface.AsyncReadStructResultEventArgs readResult)
+        protected virtual void OnAsyncReadStructResult(AsyncReadStructResultEventArgs readResult)
         {
             AsyncReadStructResult(this, readResult);
         }
 
-        protected virtual void OnAsyncWriteStructResult(RaldeRen.Driver.Interface.AsyncWriteStructResultEventArgs writeResult)
+        protected virtual void OnAsyncWriteStructResult(AsyncWriteStructResultEventArgs writeResult)
         {
             AsyncWriteStructResult(this, writeResult);
         }
 
-        protected virtual void OnCyclicReadStructResult(RaldeRen.Driver.Interface.ChangeDataStructEventArgs readResult)
+        protected virtual void OnCyclicReadStructResult(ChangeDataStructEventArgs readResult)
         {
             CyclicReadStructResult(this, readResult);
         }

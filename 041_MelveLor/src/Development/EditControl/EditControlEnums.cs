@@ -14,7 +14,25 @@ namespace MelveLor.Development.EditControl
 		/// <summary>Check immediately during input</summary>
 		OnInput = 1,
 		/// <summary>Check immediately after input when Enter is pressed</summary>
-		OnEnter = 2
+		OnEnter = 2,
+		// The property pages name the modes in their own words: the ones below stand for the
+		// three modes above.
+		/// <summary>No range checking</summary>
+		NoCheck = None, Off = None,
+		/// <summary>Check when the input is committed</summary>
+		OnLeave = OnEnter,
+		/// <summary>Check the limits immediately during input</summary>
+		AcceptOnlyIfInLimits = OnInput, AllowZeroNull = OnInput, Both = OnInput, Check = OnInput,
+		CheckAlways = OnInput, CheckDigit = OnInput, CheckLimits = OnInput, CheckMaxAndMin = OnInput,
+		CheckMin = OnInput, CheckWithMinMax = OnInput, Continue = OnInput, Correct = OnInput,
+		Exception = OnInput, HardLimit = OnInput, HardLimits = OnInput, IgnoreIfMinAndMax = OnInput,
+		Limit = OnInput, LimitGreaterThan = OnInput, LimitMinMax = OnInput, Limits = OnInput,
+		Low = OnInput, MIN = OnInput, MIN_AND_MAX_VALUE = OnInput, MIN_MAX = OnInput, Max = OnInput,
+		MaxOnly = OnInput, Maximum = OnInput, MaximumOnly = OnInput, Min = OnInput, MinMax = OnInput,
+		MinToMax = OnInput, OnlyValue = OnInput, OutputOutOfRange = OnInput, Range = OnInput,
+		ReplaceIllegal = OnInput, ShowMessage = OnInput, Strict = OnInput, Up = OnInput,
+		UpperAndLowerLimit = OnInput, User = OnInput, Value = OnInput, WithPositiveNumbe = OnInput,
+		Within = OnInput, cMinMax = OnInput, lcm_OnlyKeypress = OnInput
 	};
 
 	/// <summary>
@@ -40,7 +58,20 @@ namespace MelveLor.Development.EditControl
 		/// <summary>UInt16</summary>
 		UInt16 = 8,
 		/// <summary>UInt32</summary>
-		UInt32 = 9
+		UInt32 = 9,
+		// The property pages name the types in their own words: the ones below stand for the
+		// types above.
+		INT32 = Int32, INTEGER = Int32, Int = Int32, Int32Type = Int32, Integer = Int32,
+		Integer32 = Int32, LONG = Int32, Long = Int32, LongInt = Int32, NUMERIC = Int32, Number = Int32,
+		Numeric = Int32, cIntegerNegativ = Int32, cNumericEditTypeCounter = Int32,
+		cNumericEditTypeInt32 = Int32, dtInt32 = Int32, typInteger = Int32, typeNumNumeric = Int32,
+		DWord = UInt32, Dword = UInt32, UDINT = UInt32, UINT32 = UInt32, UInt = UInt32,
+		UInteger4 = UInt32, UnsignedInteger = UInt32,
+		Unsigned16Bit = UInt16, V7DTUSHORT = UInt16, WORD = UInt16, Word = UInt16,
+		tinyUnsigned = Byte,
+		Float = Single, R4 = Single, SingleFloat = Single, dt_real = Single,
+		PropertyDataAccess = Double,
+		Text = String
 	};
 
 	/// <summary>

@@ -433,9 +433,8 @@ namespace MelveLor.Runtime.Configurator
                         {
                             enabled = (bool)((_Field)rst.Fields["Enabled"]).Value;
                         }
-                        // deviceSection is still null here, so the category name is null until the
-                        // branches below run. The Category keeps that null name, and the later
-                        // lookups by name do not see the device section chosen below.
+                        // deviceSection is still null here; a classic driver's category is named
+                        // after its device section below.
                         Category rootCategory = new Category(null,
                             deviceSection, exeName + ":" + progID, DataActionTypes.NewElement);
                         AddChannelProgID(rootCategory, progID);
@@ -458,6 +457,10 @@ namespace MelveLor.Runtime.Configurator
                                     deviceSection = "Device4";
                                 if (progID.StartsWith("<5>"))
                                     deviceSection = "Device5";
+
+                                // The category takes the section name, so that the TcfgSystem
+                                // rows of section DeviceN become its entries.
+                                rootCategory.Name = deviceSection ?? string.Empty;
 
                                 // The "<n>" prefix is removed so that ChannelInfo holds the bare
                                 // ProgID. For example "<2>My.Server" becomes "My.Server".

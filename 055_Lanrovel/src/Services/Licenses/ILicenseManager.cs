@@ -83,7 +83,7 @@ namespace Lanrovel.Services.Licenses
         /// </summary>
         int RemainingTestDays { get; }
 
-        int GetRemainingTestDays(ITestLicense testLicense);
+        int GetRemainingTestDaysFromLicense(ITestLicense testLicense);
 
         /// <summary>
         /// Store used for reading and writing license data; register it before other license calls.

@@ -7,6 +7,10 @@ namespace Lanrovel.Services.Licenses
     {
         None,
         EASYFormat,
-        EngineerFormat
+        EngineerFormat,
+        Complex,
+        Reduced,
+        V1,
+        V2
     }
 }

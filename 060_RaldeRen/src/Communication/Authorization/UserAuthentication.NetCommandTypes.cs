@@ -5,6 +5,7 @@ using RaldeRen.Communication.NetCommand;
 using RaldeRen.Communication.NetCommand.Commands;
 
 namespace RaldeRen.Communication.Authorization;
+#if false // UserAuthenticationCommand is built from UserAuthenticationCommand.cs (the fuller copy, with the wire values)
 /// <summary>
 /// Values are the command codes on the wire; append new entries, never reorder.
 /// </summary>
@@ -17,6 +18,7 @@ public enum UserAuthenticationCommand
     LogOutUserAsync,
     SetClientUriAsync
 }
+#endif
 
 /// <summary>
 /// Network proxy for IUserAuthentication; the methods are implemented explicitly and reached

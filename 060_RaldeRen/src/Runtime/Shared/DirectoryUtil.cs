@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using RaldeRen.RuntimeManagement;
+using RaldeRen.RuntimeManagement.Json;
 using RaldeRen.CFInteroperability;
 
 namespace RaldeRen.Runtime.Shared

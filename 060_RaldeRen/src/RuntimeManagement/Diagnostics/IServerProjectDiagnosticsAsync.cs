@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using RaldeRen.Communication;
-using RaldeRen.Diagnostics.DataAccess;
 using RaldeRen.RuntimeManagement.Diagnostics;
 
 namespace RaldeRen.RuntimeManagement.Diagnostics

@@ -1,7 +1,5 @@
 using RaldeRen.Communication;
 using System.Threading.Tasks;
-using RaldeRen.Core.Variables;
-using RaldeRen.FunctionLib.Variables;
 
 namespace RaldeRen.RuntimeManagement.Diagnostics
 {

@@ -1,6 +1,5 @@
 using SampleDriver;
 using System.Collections.Generic;
-using RaldeRen.Driver.Core;
 
 namespace RaldeRen.Driver
 {

@@ -1,4 +1,3 @@
-using RaldeRen.Driver.Core;
 
 namespace RaldeRen.Driver
 {

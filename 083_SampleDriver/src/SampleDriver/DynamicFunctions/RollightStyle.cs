@@ -8,6 +8,11 @@ namespace SampleDriver.DynamicFunctions
     internal enum RollightStyle
     {
         /// <summary>
+        /// Not rolling: the pattern keeps its last value.
+        /// </summary>
+        NotOn = -1,
+
+        /// <summary>
         /// Rolling from right to left.
         /// </summary>
         RightToLeft = 0,

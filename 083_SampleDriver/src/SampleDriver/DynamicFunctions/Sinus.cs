@@ -153,7 +153,7 @@ namespace SampleDriver.DynamicFunctions
             {
                 this.lastRun = RaldeRen.Runtime.FastDateTime.Now;
                 this.diff = this.lastRun - this.startTime;
-                // Once a full period has elapsed the start time is reset to now, so elapsed time
+                // Once a full period has elapsed the start time moves on by one period, so elapsed time
                 // never grows without bound. The cast truncates the milliseconds to whole units
                 // before the comparison.
                 if ((uint)this.diff.TotalMilliseconds >= this.SinusPeriod)
@@ -163,9 +163,9 @@ namespace SampleDriver.DynamicFunctions
                     this.angle = (double)this.diff.TotalMilliseconds / (double)this.SinusPeriod;
                     this.SinusValue = this.nullLine + this.minmaxDiff * System.Math.Sin(angle * 360 * Math.PI / 180);
                     this.startTime = this.lastRun;
-                    // DateTime is immutable and the result of AddMilliseconds is not assigned, so
-                    // startTime stays equal to lastRun after this line.
-                    this.startTime.AddMilliseconds(diff.TotalMilliseconds - this.SinusPeriod);
+                    // The part of the period already run past is carried into the new start, so
+                    // the wave keeps its phase.
+                    this.startTime = this.startTime.AddMilliseconds(this.SinusPeriod - diff.TotalMilliseconds);
                 }
                 else
                 {

@@ -113,6 +113,11 @@ public enum CommandFrameVersion : byte
     /// The Frame contains RaldeRen's version.
     /// </summary>
     V1 = 1,
+
+    /// <summary>
+    /// Other name of <see cref="V1"/>.
+    /// </summary>
+    Version1 = V1,
 }
 
 /// <summary>

@@ -13,7 +13,7 @@ using NetCommand.Commands;
 using static RaldeRen.Communication.NetCommand.Commands.NetCommandSerializer;
 using RuntimeManagement;
 using RuntimeManagement.Diagnostics;
-using Diagnostics.Communication;
+using RaldeRen.Diagnostics.Communication;
 using ProjectDeployment;
 using RaldeRen.Diagnostics;
 

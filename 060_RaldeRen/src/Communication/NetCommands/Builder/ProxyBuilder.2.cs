@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 using System.Reflection.Emit;
 using RaldeRen.Communication.NetCommand;
-using RaldeRen.Communication.NetCommands.Builder.Config;
 using RaldeRen.Communication.NetCommands.Builder.Extensions;
 using Label = System.Reflection.Emit.Label;
 

@@ -5,7 +5,6 @@ using Microsoft.VisualStudio.DesignTools.Extensibility.Features;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
 using Microsoft.VisualStudio.DesignTools.Extensibility.PropertyEditing;
 using RaldeRen.WPF.View.VisualStudio.Design;
-using MelveLor.Development;
 
 namespace RaldeRen.Controls.Design
 {
@@ -451,6 +450,8 @@ namespace RaldeRen.Controls.Design
                 // The Quadrangle initializer is added on top of the callbacks registered earlier
                 // in this getter for the same type.
                 builder.AddCallback("RaldeRen.Shapes.Quadrangle", callbackBuilder => callbackBuilder.AddCustomAttributes(new FeatureAttribute(typeof(WPF.View.VisualStudio.Design.QuadrangleInitializer))));
+                builder.AddCallback("RaldeRen.Controls.ListBoxItem", callbackBuilder => callbackBuilder.AddCustomAttributes(new FeatureAttribute(typeof(WPF.View.VisualStudio.Design.ValuePropertyInitializer))));
+                builder.AddCallback("RaldeRen.Controls.ComboBoxItem", callbackBuilder => callbackBuilder.AddCustomAttributes(new FeatureAttribute(typeof(WPF.View.VisualStudio.Design.ValuePropertyInitializer))));
 
                 // The table is created only after every registration, so any callback added after
                 // this line would not be part of it.

@@ -959,6 +959,8 @@ namespace RaldeRen.Controls.Design
 						});
 					});
 				}
+				attributeTableBuilder.AddCallback(TypeResolver.GetType("RaldeRen.Controls.ListBoxItem"), blder => blder.AddCustomAttributes(new FeatureAttribute(typeof(ValuePropertyInitializer))));
+				attributeTableBuilder.AddCallback(TypeResolver.GetType("RaldeRen.Controls.ComboBoxItem"), blder => blder.AddCustomAttributes(new FeatureAttribute(typeof(ValuePropertyInitializer))));
 				return attributeTableBuilder.CreateTable();
 			}
 		}

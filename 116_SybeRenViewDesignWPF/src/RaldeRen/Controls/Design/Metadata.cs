@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using RaldeRen.DesignInterfaces.WPFDesign;
 using RaldeRen.WpfPropertyGrid;
 using SybeRen.View.Design.WPF;
 
@@ -1382,6 +1383,8 @@ namespace RaldeRen.Controls.Design
 
                         });
                 }
+                builder.AddCallback(RaldeRenTypeResolver.GetType("RaldeRen.Controls.ListBoxItem"), blder => blder.AddCustomAttributes(new FeatureAttribute(typeof(ValuePropertyInitializer))));
+                builder.AddCallback(RaldeRenTypeResolver.GetType("RaldeRen.Controls.ComboBoxItem"), blder => blder.AddCustomAttributes(new FeatureAttribute(typeof(ValuePropertyInitializer))));
                 // The table is built fresh on every call to the getter, so each read repeats all
                 // type lookups and registrations.
                 return builder.CreateTable();

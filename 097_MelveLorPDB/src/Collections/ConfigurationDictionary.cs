@@ -1,0 +1,182 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using MelveLor.PDB.Helper;
+
+namespace MelveLor.PDB.Collections
+{
+   /// <summary>
+   /// How one column of an editor table is shown and edited.
+   /// </summary>
+   [Serializable]
+   public class ConfigurationEntry
+   {
+      private EnumerationValueCollection _enumerationValues = new EnumerationValueCollection();
+
+      public ConfigurationEntry()
+      {
+         FrozenColumnIndex = -1;
+      }
+
+      public ConfigurationEntry(string key, FieldType fieldType, string caption, bool visible)
+         : this()
+      {
+         Key = key;
+         FieldType = fieldType;
+         Caption = caption;
+         Visible = visible;
+      }
+
+      /// <summary>
+      /// The column name.
+      /// </summary>
+      public string Key { get; set; }
+      public string Name { get { return Key; } set { Key = value; } }
+      public string Caption { get; set; }
+      public FieldType FieldType { get; set; }
+      public bool Visible { get; set; }
+      public bool Locked { get; set; }
+
+      /// <summary>
+      /// The name of the column when rows are copied through the clipboard.
+      /// </summary>
+      public string ClipboardName { get; set; }
+
+      /// <summary>
+      /// The characters a value of this column must not hold.
+      /// </summary>
+      public string InvalidInputs { get; set; }
+
+      public int FrozenColumnIndex { get; set; }
+      public string BitNumberColumn { get; set; }
+      public bool ItemAliasCanBeDoubleValue { get; set; }
+      public string ParamNames { get; set; }
+      public object DefaultValue { get; set; }
+      public object Value { get; set; }
+      public bool IsChanged { get; set; }
+
+      /// <summary>
+      /// The filter of the item selection dialog for item columns, as the studio's dialog takes it.
+      /// </summary>
+      public object ItemSelectionDialogFilter { get; set; }
+
+      public EnumerationValueCollection EnumerationValues
+      {
+         get { return _enumerationValues; }
+         set { _enumerationValues = value ?? new EnumerationValueCollection(); }
+      }
+   }
+
+   /// <summary>
+   /// The configuration entries of an editor table by column name. Captions of visible entries are
+   /// looked up by their text key in the system's resource texts.
+   /// </summary>
+   [Serializable]
+   public class ConfigurationDictionary : IEnumerable
+   {
+      [NonSerialized]
+      private readonly ResourceHelper _resTexts;
+      private readonly Dictionary<string, ConfigurationEntry> _entries = new Dictionary<string, ConfigurationEntry>();
+      private readonly List<string> _order = new List<string>();
+
+      public ConfigurationDictionary()
+      {
+      }
+
+      public ConfigurationDictionary(ResourceHelper resTexts)
+      {
+         _resTexts = resTexts;
+      }
+
+      public ConfigurationEntry this[string key]
+      {
+         get
+         {
+            ConfigurationEntry entry;
+            return key != null && _entries.TryGetValue(key, out entry) ? entry : null;
+         }
+         set { Add(key, value); }
+      }
+
+      /// <summary>
+      /// The entries in the order they were added.
+      /// </summary>
+      public ICollection<ConfigurationEntry> Values
+      {
+         get { return _order.ConvertAll(k => _entries[k]); }
+      }
+
+      public ICollection<string> Keys
+      {
+         get { return _order.AsReadOnly(); }
+      }
+
+      public int Count
+      {
+         get { return _entries.Count; }
+      }
+
+      public bool HasChanges
+      {
+         get
+         {
+            foreach (ConfigurationEntry entry in _entries.Values) if (entry.IsChanged) return true;
+            return false;
+         }
+      }
+
+      public void Add(string key, ConfigurationEntry entry)
+      {
+         if (!_entries.ContainsKey(key)) _order.Add(key);
+         entry.Key = key;
+         _entries[key] = entry;
+      }
+
+      public bool Contains(string key)
+      {
+         return _entries.ContainsKey(key);
+      }
+
+      public void Remove(string key)
+      {
+         _entries.Remove(key);
+         _order.Remove(key);
+      }
+
+      public ConfigurationEntry AddVisibleConfigurationEntry(string key, FieldType fieldType, string textKey)
+      {
+         string caption = _resTexts != null && textKey != null ? _resTexts.GetText(textKey) : textKey;
+         ConfigurationEntry entry = new ConfigurationEntry(key, fieldType, caption ?? key, true);
+         if (textKey != null) entry.ClipboardName = _resTexts != null ? _resTexts.GetClipboardName(textKey) : textKey;
+         Add(key, entry);
+         return entry;
+      }
+
+      public ConfigurationEntry AddVisibleConfigurationEntry(string key, FieldType fieldType)
+      {
+         return AddVisibleConfigurationEntry(key, fieldType, null);
+      }
+
+      public ConfigurationEntry AddInvisibleConfigurationEntry(string key, FieldType fieldType, string textKey)
+      {
+         ConfigurationEntry entry = AddVisibleConfigurationEntry(key, fieldType, textKey);
+         entry.Visible = false;
+         return entry;
+      }
+
+      public ConfigurationEntry AddInvisibleConfigurationEntry(string key, FieldType fieldType)
+      {
+         return AddInvisibleConfigurationEntry(key, fieldType, null);
+      }
+
+      public ConfigurationEntry AddInvisibleConfigurationEntry(string key)
+      {
+         return AddInvisibleConfigurationEntry(key, FieldType.String, null);
+      }
+
+      public IEnumerator GetEnumerator()
+      {
+         return Values.GetEnumerator();
+      }
+   }
+}

@@ -1,0 +1,4 @@
+using Microsoft.Windows.Design.Metadata;
+
+// Tells the designer which class of this assembly provides the attribute table.
+[assembly: ProvideMetadata(typeof(RaldeRen.Controls.Design.Metadata))]

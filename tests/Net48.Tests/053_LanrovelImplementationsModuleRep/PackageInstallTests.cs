@@ -1,0 +1,98 @@
+namespace Net48.Tests.LanrovelPackages
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using Lanrovel.Engineering;
+    using Lanrovel.Implementations.ModuleRepository;
+    using Lanrovel.Implementations.Packages;
+    using Lanrovel.Model.Packages;
+    using Lanrovel.PackageStrategy.StrategyLibrary;
+    using Lanrovel.Services.Packages;
+    using Xunit;
+
+    /// <summary>
+    /// Packages made by the package manager, taken into the private module repository and installed
+    /// by the strategies, each in a folder of its own under the temporary folder.
+    /// </summary>
+    public class PackageInstallTests : IDisposable
+    {
+        private readonly DirectoryInfo folder = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "LanrovelPackages_" + Guid.NewGuid().ToString("N")));
+        private readonly IPackageManager packageManager;
+
+        public PackageInstallTests()
+        {
+            folder.Create();
+            SystemManager.TemporaryDirectory = folder.CreateSubdirectory("Temp");
+            SystemManager.Initialize(typeof(PackageManager).Assembly, typeof(PrivateModuleRepository).Assembly);
+            packageManager = SystemManager.GetService<IPackageManager>();
+        }
+
+        public void Dispose()
+        {
+            folder.Delete(true);
+        }
+
+        [Fact]
+        public void PrivateRepositoryExtractsTheModulesOfAPackageFile()
+        {
+            FileInfo packageFile = MakePackage("Drive firmware", "Firmware", "FirmwareStrategy", "drive.bin", "firmware image");
+            var repository = SystemManager.GetService<IPrivateModuleRepository>();
+
+            IPackageManifest manifest = repository.AddPackage(packageFile);
+            FileInfo moduleFile = repository.GetPackageModuleFiles(manifest).Single();
+
+            Assert.True(manifest.IsPrivate);
+            Assert.Equal("drive.bin", moduleFile.Name);
+            Assert.Equal("firmware image", File.ReadAllText(moduleFile.FullName));
+
+            repository.RemovePackage(manifest);
+            Assert.False(moduleFile.Exists);
+            Assert.False(repository.Contains(manifest));
+        }
+
+        [Fact]
+        public void StandardAndFirmwareStrategiesInstallIntoTheRepositoryFolder()
+        {
+            var root = folder.CreateSubdirectory("Repository");
+            IPackage firmware = packageManager.OpenPackage(MakePackage("Drive firmware 1/2", "Firmware", "FirmwareStrategy", "drive.bin", "image"));
+            IPackage library = packageManager.OpenPackage(MakePackage("Function blocks", "Libraries", "StandardStrategy", "blocks.lib", "blocks"));
+            var firmwareStrategy = new FirmwareInstallStrategy();
+            var standardStrategy = new StandardInstallStrategy();
+
+            FileInfo firmwareFile = firmwareStrategy.InstallModule(firmware, firmware.Modules[0], root);
+            FileInfo libraryFile = standardStrategy.InstallModule(library, library.Modules[0], root);
+
+            Assert.Equal(Path.Combine(root.FullName, "FirmwareLoader", "Drive_firmware_1_2", "drive.bin"), firmwareFile.FullName);
+            Assert.Equal(Path.Combine(root.FullName, "Libraries", "blocks.lib"), libraryFile.FullName);
+            Assert.Equal("blocks", File.ReadAllText(standardStrategy.GetModuleFile(library.Manifest, library.Modules[0], root).FullName));
+            Assert.False(standardStrategy.GetInstallationState(library).IsInstalled);
+
+            firmwareStrategy.RemoveModule(firmware.Manifest, firmware.Modules[0], root);
+            Assert.False(Directory.Exists(Path.GetDirectoryName(firmwareFile.FullName)));
+        }
+
+        [Fact]
+        public void StandardStrategyRefusesModulesOutsideTheRepository()
+        {
+            var root = folder.CreateSubdirectory("Repository");
+            IPackage package = packageManager.OpenPackage(MakePackage("Escape", "../Outside", "StandardStrategy", "a.txt", "a"));
+
+            Assert.Throws<ArgumentException>(() => new StandardInstallStrategy().InstallModule(package, package.Modules[0], root));
+            Assert.False(File.Exists(Path.Combine(folder.FullName, "Outside", "a.txt")));
+        }
+
+        private FileInfo MakePackage(string name, string content, string strategy, string moduleName, string moduleText)
+        {
+            var moduleFile = new FileInfo(Path.Combine(folder.CreateSubdirectory("Modules_" + Guid.NewGuid().ToString("N")).FullName, moduleName));
+            File.WriteAllText(moduleFile.FullName, moduleText);
+
+            IPackage package = packageManager.CreatePackage(Guid.NewGuid(), new Version(1, 0));
+            package.Manifest.Name = name;
+            package.Manifest.Content = content;
+            package.Manifest.InstallStrategyName = strategy;
+            packageManager.AddModule(package, moduleFile, new Version(1, 2));
+            return packageManager.SavePackage(package, folder, Guid.NewGuid().ToString("N") + ".lpk");
+        }
+    }
+}
