@@ -51,17 +51,6 @@ namespace Lanrovel.Implementations.Packages.Model
             }
         }
 
-        /// <summary>
-        /// Adds a manifest.
-        /// </summary>
-        public void Add(IPackageManifest manifest)
-        {
-            if (!ContainsPackage(manifest))
-            {
-                manifests.Add(manifest);
-            }
-        }
-
         protected virtual void Reset()
         {
             manifests.Clear();

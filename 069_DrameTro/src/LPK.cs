@@ -230,9 +230,8 @@ namespace DrameTro
 
       foreach (var packageModule in this.Modules)
       {
-        // Matching uses the path suffix, ignoring case, so "a.dll" also matches a path ending in
-        // "Data.dll"; the first match in name order wins.
-        if (packageModule.Path.EndsWith(moduleFileName, StringComparison.OrdinalIgnoreCase))
+        // Matching uses the file name at the end of the path, ignoring case.
+        if (packageModule.Path.EndsWith(@"\" + moduleFileName, StringComparison.OrdinalIgnoreCase))
         {
           return packageModule;
         }

@@ -239,18 +239,18 @@ namespace Parser.Sample
             {
                 foreach (SampleBranch branch in curBranches)
                 {
-                    // This compares segment text rather than position. A path such as "A.B.A" can
-                    // therefore match "A" at the first level.
-                    if (splittedID[i].Equals(splittedID.Last()))
+                    // The last segment names the branch itself, so a path such as "A.B.A" is
+                    // only matched at its third level.
+                    if (i == splittedID.Length - 1)
                     {
                         if (!branch.Name.Equals(splittedID[i])) continue;
                         return branch;
                     }
                     if (branch.Name.Equals(splittedID[i]))
                     {
-                        // The lookup descends into the matching child and keeps scanning the
-                        // current list, so a later sibling with the same name replaces it.
+                        // The lookup descends into the first matching child.
                         curBranches = branch.SampleBranches;
+                        break;
                     }
                 }
             }

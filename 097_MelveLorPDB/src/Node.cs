@@ -44,6 +44,22 @@ namespace MelveLor.PDB
          get { return _children; }
       }
 
+      /// <summary>
+      /// The changed database values become the node's values.
+      /// </summary>
+      public void ApplyChanges()
+      {
+         DBParameters.ApplyChanges();
+      }
+
+      /// <summary>
+      /// The database values go back to the ones the node was read with.
+      /// </summary>
+      public void RejectChanges()
+      {
+         DBParameters.RejectChanges();
+      }
+
       public override string ToString()
       {
          return Text;

@@ -346,11 +346,6 @@ namespace Xceed.FileSystem
     /// <summary>A folder held in memory.</summary>
     public class MemoryFolder : StoredFolder
     {
-        public MemoryFolder()
-            : this(Guid.NewGuid().ToString("N"), string.Empty)
-        {
-        }
-
         public MemoryFolder(string rootName, string fullName)
             : base(MemoryStore.Get(rootName), fullName)
         {
@@ -397,33 +392,5 @@ namespace Xceed.FileSystem
         }
 
         public override void Delete() => this.file.Delete();
-    }
-
-    /// <summary>A folder on disk.</summary>
-    public class DiskFolder : AbstractFolder
-    {
-        private readonly DirectoryInfo directory;
-
-        public DiskFolder(string fullName) => this.directory = new DirectoryInfo(fullName);
-
-        public override string Name => this.directory.Name;
-
-        public override string FullName => this.directory.FullName;
-
-        public override bool Exists => Directory.Exists(this.directory.FullName);
-
-        public override void Delete() => this.directory.Delete(true);
-
-        public override AbstractFile GetFile(string relativeName) => new DiskFile(System.IO.Path.Combine(this.directory.FullName, relativeName));
-
-        public override AbstractFolder GetFolder(string relativeName) => new DiskFolder(System.IO.Path.Combine(this.directory.FullName, relativeName));
-
-        public override AbstractFile[] GetFiles(bool recursive, params object[] filters) =>
-            this.directory.GetFiles("*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly)
-                .Select(f => (AbstractFile)new DiskFile(f.FullName)).Where(f => Matches(f.Name, filters)).ToArray();
-
-        public override AbstractFolder[] GetFolders(bool recursive, params object[] filters) =>
-            this.directory.GetDirectories("*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly)
-                .Select(d => (AbstractFolder)new DiskFolder(d.FullName)).Where(f => Matches(f.Name, filters)).ToArray();
     }
 }

@@ -127,7 +127,5 @@ namespace Xceed.Zip
         public override bool Exists => this.HostFile.Exists;
 
         public string DefaultDecryptionPassword { get; set; }
-
-        public string DefaultEncryptionPassword { get; set; }
     }
 }

@@ -6,52 +6,6 @@ using System.Globalization;
 namespace FAST.UI.Runtime
 {
     /// <summary>
-    /// Shows enum values in their Description text instead of the member name.
-    /// </summary>
-    public class EnumDescriptionTypeConverter : EnumConverter
-    {
-        public EnumDescriptionTypeConverter(Type type)
-            : base(type)
-        {
-        }
-
-        public override object
-        ConvertTo(ITypeDescriptorContext context, CultureInfo culture,
-            object value, Type destinationType)
-        {
-            // Only conversion to string is handled here; every other target type goes to
-            // EnumConverter.
-            if (destinationType == typeof(string))
-            {
-                // A null value gives an empty string rather than an exception.
-                if (value != null)
-                {
-                    // A value that matches no named member, such as an undefined number or a
-                    // combined flag, gets no field, and this also returns an empty string.
-                    FieldInfo fi = value.GetType().GetField(value.ToString());
-                    if (fi != null)
-                    {
-                        var attributes =
-                            (DescriptionAttribute[])fi.GetCustomAttributes(
-                            typeof(DescriptionAttribute), false);
-                        // When the Description is missing or empty, the member name is used, so
-                        // the result is never blank for a named member.
-                        return ((attributes.Length > 0)
-                            && (!String.IsNullOrEmpty(attributes[0].Description)))
-                            ? attributes[0].Description
-                            : value.ToString();
-                    }
-                }
-
-                return string.Empty;
-            }
-
-            return base.ConvertTo(context, culture, value, destinationType);
-        }
-    }
-
-
-    /// <summary>
     /// LMH_COMPONENT_TYPE
     /// </summary>
     public enum LMH_COMPONENT_TYPE : uint
@@ -85,6 +39,11 @@ namespace FAST.UI.Runtime
         LMH_COMPONENT_TYPE_Linux_Runtime = 0x67,
         LMH_COMPONENT_TYPE_IEC_Runtime = 0x66,
         LMH_COMPONENT_TYPE_Device = 0x65,
+
+        // names the service providers (030) use
+        LMH_COMPONENT_TYPE_HARDWARE = LMH_COMPONENT_TYPE_Device,
+        LMH_COMPONENT_RUNTIME = LMH_COMPONENT_TYPE_Linux_Runtime,
+        LMH_COMPONENT_APPLICATION = LMH_COMPONENT_TYPE_General_Application_Module,
     }
 
     /// <summary>
@@ -154,6 +113,11 @@ namespace FAST.UI.Runtime
         E_LMH_INVALID_PROCESS_ID = -59,
         E_LMH_PROCESS_NOT_AVAILABLE = -60,
         E_LMH_INVALID_NAME_INSTANCE_PATH_COMBINATION = -61,
+
+        // names the service providers (030) use
+        LMH_SUCCESS = E_LMH_INTERFACE_OK,
+        LMH_NOT_SUPPORTED = E_LMH_SERVICE_NOT_AVAILABLE,
+        LMH_ERR_BASE_SERVICE_ALREADY_REGISTERED = E_LMH_COMPONENT_ALREADY_REGISTERED,
     }
 
     /// <summary>
@@ -171,6 +135,10 @@ namespace FAST.UI.Runtime
         LMH_SERVICE_LSH = 0x3,
         LMH_SERVICE_LLM = 0x4,
         LMH_SERVICE_max = 0x5,
+
+        // names the service providers (030) use
+        LMH_SERVICE_ERRORMANAGEMENT = LMH_SERVICE_LEM,
+        SERVICE_ID_LLM = LMH_SERVICE_LLM,
     }
 
     /// <summary>
@@ -191,5 +159,6 @@ namespace FAST.UI.Runtime
     public enum LMH_SUBTYPE_UI_RUNTIME : uint
     {
         LMH_SUBTYPE_UI_CLIENT_CONNECTION = 0x3,
+        SPID_UI_RT = LMH_SUBTYPE_UI_CLIENT_CONNECTION,
     }
 }

@@ -12,7 +12,11 @@ namespace FAST.UI.Runtime
         LEM_LA_COMMUNICATION = 5,
         LEM_LA_KINEMATICS = 6,
         LEM_LA_MOTION = 7,
-        LEM_LA_TECH_APPLICATION = 8
+        LEM_LA_TECH_APPLICATION = 8,
+
+        // names the service providers (030) use
+        LMH_LEM_LAYER_FUNCTIONAL = LEM_LA_TECH_APPLICATION,
+        LEM_LAYER_DATAPROCESSING = 9
     }
 
     public enum LEM_EVENT_CONTROL : Byte
@@ -23,7 +27,11 @@ namespace FAST.UI.Runtime
         /// The value 255 marks this field as unused, here and in the priority and target group
         /// enums below.
         /// </summary>
-        EVENT_CONTROL_NOT_USED = 255
+        EVENT_CONTROL_NOT_USED = 255,
+
+        // names the service providers (030) use
+        LEM_EVENT_CONTROL_NONE = NO_ACK_NEEDED,
+        LEM_EVENT_CONTROL_DEFAULT = EVENT_CONTROL_NOT_USED
     }
 
     public enum LEM_EVENT_PRIORITY : Byte
@@ -34,7 +42,12 @@ namespace FAST.UI.Runtime
         PRIO_3 = 3,
         PRIO_4 = 4,
         PRIO_5 = 5,
-        PRIORITY_INFO_NOT_USED = 255
+        PRIORITY_INFO_NOT_USED = 255,
+
+        // names the service providers (030) use
+        LEM_EVENT_PRIORITY_HIGHEST = PRIO_0,
+        LEM_EVENT_PRIORITY_LOW = PRIO_5,
+        LEM_EVENT_PRIORITY_DEFAULT = PRIORITY_INFO_NOT_USED
     }
 
     public enum LEM_EVENT_TARGET_GROUP : Byte
@@ -48,7 +61,11 @@ namespace FAST.UI.Runtime
         /// Jumps from 5 to 12; the values must match the runtime's numbers.
         /// </summary>
         MANUFACTURER_GROUP_2 = 12,
-        GROUP_INFO_NOT_USED = 255
+        GROUP_INFO_NOT_USED = 255,
+
+        // names the service providers (030) use
+        LEM_EVENT_TARGET_GROUP_4 = USER_GROUP_4,
+        LEM_EVENT_TARGET_GROUP_NOTIFY_012 = MANUFACTURER_GROUP_2
     }
 
     /// <summary>
@@ -68,7 +85,12 @@ namespace FAST.UI.Runtime
         LEM_SEV_FAULT_QSP = 20,
         LEM_SEV_FAULT_QSP_CINH = 21,
         LEM_SEV_FAULT_CINH = 23,
-        LEM_SEV_FAULT = 30
+        LEM_SEV_FAULT = 30,
+
+        // names the service providers (030) use
+        LEM_SEVERITY_RECOVER = LEM_SEV_INFORMATION,
+        LEM_SEVERITY_WARNING = LEM_SEV_WARNING,
+        LEM_SEVERITY_ERROR = LEM_SEV_FAULT
     }
 
     /// <summary>
@@ -79,6 +101,12 @@ namespace FAST.UI.Runtime
         FAST_UI_RUNTIME_STARTED  = 0x0,
         FAST_UI_RUNTIME_STOPPED  = 0x1,
         FAST_UI_RUNTIME_UNIVERSE = 0x42,
-        FAST_UI_RUNTIME_TEST     = 0x1234
+        FAST_UI_RUNTIME_TEST     = 0x1234,
+
+        // names the service providers (030) use; a test error is cleared by its own id
+        LEM_EVENT_RESERVED_FIRST = FAST_UI_RUNTIME_STARTED,
+        LEM_EVENT_TEST_PLUGIN = FAST_UI_RUNTIME_TEST,
+        LEM_EVENT_TEST_CLEAR = FAST_UI_RUNTIME_TEST,
+        LEM_EVENT_MAINTENANCE_MANUAL_LEM_CLEAR_COMPONENT_ERRORS = 0x2
     }
 }

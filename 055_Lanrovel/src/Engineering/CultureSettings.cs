@@ -9,25 +9,20 @@ namespace Lanrovel.Engineering
     /// </summary>
     public static class CultureSettings
     {
-        private static CultureInfo language;
-        private static CultureInfo regionalSettings;
-
         /// <summary>
-        /// Gets or sets the user interface language; the thread's UI culture until one is set.
+        /// Gets the user interface language (the thread's UI culture).
         /// </summary>
         public static CultureInfo Language
         {
-            get { return language ?? Thread.CurrentThread.CurrentUICulture; }
-            set { language = value; }
+            get { return Thread.CurrentThread.CurrentUICulture; }
         }
 
         /// <summary>
-        /// Gets or sets the regional settings; the thread's culture until one is set.
+        /// Gets the regional settings (the thread's culture).
         /// </summary>
         public static CultureInfo RegionalSettings
         {
-            get { return regionalSettings ?? Thread.CurrentThread.CurrentCulture; }
-            set { regionalSettings = value; }
+            get { return Thread.CurrentThread.CurrentCulture; }
         }
 
         /// <summary>

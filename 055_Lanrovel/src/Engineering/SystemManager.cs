@@ -6,6 +6,7 @@ namespace Lanrovel.Engineering
     using System.Linq;
     using System.Reflection;
     using Adapter;
+    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// The system container of the engineering tools: it registers the classes marked with
@@ -147,7 +148,7 @@ namespace Lanrovel.Engineering
         }
 
         /// <summary>
-        /// Fills each empty writable property marked with a dependency attribute whose type is a
+        /// Fills each writable property marked with <see cref="DependencyAttribute"/> whose type is a
         /// registered service.
         /// </summary>
         /// <param name="target">The object to fill.</param>
@@ -161,7 +162,7 @@ namespace Lanrovel.Engineering
             var properties = target.GetType()
                 .GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(p => p.CanWrite && p.GetIndexParameters().Length == 0
-                    && p.GetCustomAttributes(true).Any(a => a.GetType().Name == "DependencyAttribute"));
+                    && p.IsDefined(typeof(DependencyAttribute), true));
             foreach (var property in properties)
             {
                 bool registered;

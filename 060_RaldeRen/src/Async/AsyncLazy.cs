@@ -46,8 +46,6 @@ public class AsyncLazy<T>
     /// </summary>
     public bool IsStarted => instance.IsValueCreated;
 
-    public Task<T> Task => instance.Value;
-
     public Task<T> GetValueAsync(CancellationToken cancellationToken = default)
     {
         var task = instance.Value;

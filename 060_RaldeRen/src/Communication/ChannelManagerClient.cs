@@ -49,7 +49,7 @@ namespace RaldeRen.Communication
                 MachineName = Environment.MachineName,
                 OSVersion = Environment.OSVersion.ToString(),
                 DotNetVersion = Environment.Version.ToString(),
-                ConnectionState = ConnectionState.Disconnected,
+                ConnectionState = Communication.ConnectionState.Disconnected,
             };
             pingTimer = new PingTimer(PingServer);
         }
@@ -75,6 +75,11 @@ namespace RaldeRen.Communication
         /// The channels currently registered at the hub.
         /// </summary>
         public IEnumerable<ChannelInfo> RegisteredChannels => GetChannelInfos();
+
+        /// <summary>
+        /// The clients currently connected to the hub.
+        /// </summary>
+        public IEnumerable<ClientInfo> ConnectedClients => GetClientInfos().Where(c => c.ConnectionState == Communication.ConnectionState.Connected);
 
         public event EventHandler<TransportConnectionStateChangedEventArgs> Connected;
         public event EventHandler<TransportConnectionStateChangedEventArgs> Disconnected;
@@ -331,18 +336,24 @@ namespace RaldeRen.Communication
         }
 
         /// <summary>
-        /// Joins a registered channel. The hub tells only the other clients about a join, so this
-        /// client records its own membership and raises ClientJoined itself.
+        /// Joins a channel. The hub tells only the other clients about a join, so this client
+        /// records its own membership and raises ClientJoined itself once the hub has taken the
+        /// request (the hub ignores a join of a channel nobody has registered yet; the channel is
+        /// joined again when it is registered).
         /// </summary>
         public void JoinChannel(Uri uri)
         {
             GetConnectedTransport().JoinChannel(uri, ClientInfo.Id);
             var channelInfo = GetChannelInfo(uri);
-            if (channelInfo != null && !channelInfo.Subscribers.Contains(ClientInfo))
+            if (channelInfo != null)
             {
+                if (channelInfo.Subscribers.Contains(ClientInfo))
+                {
+                    return;
+                }
                 channelInfo.AddSubscriber(ClientInfo);
-                OnRemoteClientJoined(new ClientJoinedEventArgs { Channel = channelInfo, Client = ClientInfo });
             }
+            OnRemoteClientJoined(new ClientJoinedEventArgs { Channel = channelInfo ?? new ChannelInfo(uri), Client = ClientInfo });
         }
 
         public void LeaveChannel(Uri uri)

@@ -75,7 +75,7 @@ namespace RaldeRen.Diagnostics
                     // The proxy is shut down before the tracer is disposed.
                     debugTraceProxy.Exit();
                 }
-                instance?.Dispose();
+                (instance as IDisposable)?.Dispose();
                 instance = null;
             }
         }

@@ -171,6 +171,31 @@ namespace RaldeRen.Diagnostics
             this.WriteLine(DebugTraceLevel.Error, group, text);
         }
 
+        public void TraceError(TEnum group, string format, params object[] args)
+        {
+            this.WriteLine(DebugTraceLevel.Error, group, format, args);
+        }
+
+        public void TraceInformation(TEnum group, string format, params object[] args)
+        {
+            this.WriteLine(DebugTraceLevel.Informational, group, format, args);
+        }
+
+        public void TraceException(TEnum group, string format, params object[] args)
+        {
+            this.WriteLine(DebugTraceLevel.Exception, group, format, args);
+        }
+
+        public void TraceVerbose(TEnum group, string text)
+        {
+            this.WriteLine(DebugTraceLevel.Verbose, group, text);
+        }
+
+        public void TraceVerbose(TEnum group, string format, params object[] args)
+        {
+            this.WriteLine(DebugTraceLevel.Verbose, group, format, args);
+        }
+
         protected virtual Enum OnConvertToTrace(TraceEventType flags)
         {
             if (this.traceGroupConverter != null)

@@ -37,6 +37,10 @@ namespace RaldeRen.ProcessManagement
         /// Process is restarted.
         /// </summary>
         Restarted,
+        /// <summary>
+        /// Process start is requested and waits to be carried out.
+        /// </summary>
+        Waiting,
     }
 
     /// <summary>

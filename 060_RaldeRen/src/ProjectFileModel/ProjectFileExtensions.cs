@@ -174,7 +174,7 @@ public static class ProjectFileExtensions
 
         // Unlike TryGetRunSingleAsClientServer, this legacy path reads a Single project type as
         // client/server and never writes to the registry.
-        return projectListKey.GetEnumValue("ProjectType", TorrerelRegistryKeys.ProjectType.Unknown)==TorrerelRegistryKeys.ProjectType.Single;            
+        return projectListKey.GetEnumValue<TorrerelRegistryKeys.ProjectType>("ProjectType", TorrerelRegistryKeys.ProjectType.Unknown)==TorrerelRegistryKeys.ProjectType.Single;            
     }
 
     /// <summary>

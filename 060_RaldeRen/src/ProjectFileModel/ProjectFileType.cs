@@ -9,5 +9,6 @@ public enum ProjectFileType
     Default,
     Tortabex,
     Mdb,
-    RaldeRenXml
+    RaldeRenXml,
+    Development
 }

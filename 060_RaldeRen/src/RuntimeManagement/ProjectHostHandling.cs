@@ -35,5 +35,23 @@ public enum ProjectHostHandling
 
     WebSite,
 
-    WebApp
+    WebApp,
+
+    Static,
+
+    Dynamic,
+
+    Manual,
+
+    ManualDedicated,
+
+    /// <summary>
+    /// Flag: the project is hosted in the caller's session.
+    /// </summary>
+    CurrentSessionHost = 0x100,
+
+    /// <summary>
+    /// Flag: a request is passed on to the host of the service session.
+    /// </summary>
+    RedirectToServiceHost = 0x200,
 }

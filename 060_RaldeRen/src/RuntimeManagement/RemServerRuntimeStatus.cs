@@ -28,5 +28,11 @@ public enum RemServerRuntimeStatus
     ErrorNoRuntime = 17,
     ErrorPowerDown = 18,
     InvalidProjectRegistration = 19,
-    StartDisabled
+    StartDisabled,
+    ErrorNoDatabase,
+    ErrorNoHostConnection,
+    ByIndividualClient,
+    ByIndividualClientWithoutClientControl,
+    Started,
+    FullyClosed
 }

@@ -11,6 +11,12 @@ namespace RaldeRen.WebGateway
         None = 0,
         WebSocket = 1,
         [Obsolete("Not supported anymore.", true)] WebSocketPlusHttp = 2,
-        [Obsolete("Not supported anymore.", true)] Azure = 3
+        [Obsolete("Not supported anymore.", true)] Azure = 3,
+
+        /// <summary>
+        /// The gateway as a WebSocket server, as the gateway programs name it.
+        /// </summary>
+        Server = WebSocket,
+        WebProjectionGateway = WebSocket,
     }
 }

@@ -144,7 +144,21 @@ namespace RaldeRen.Driver.Diagnostic
 
     public void CloseDialog()
     {
+      if( InvokeRequired )
+      {
+        BeginInvoke( new MethodInvoker( CloseDialog ) );
+        return;
+      }
+      dialogClosed = true;
+      Close();
     } // end CloseDialog
+
+    protected override void OnFormClosed( FormClosedEventArgs e )
+    {
+      dialogClosed = true;
+      base.OnFormClosed( e );
+      Closed?.Invoke( this, EventArgs.Empty );
+    }
 
     /// <summary>
     /// Returns three spaces per indent level of a dotted name. "A.B.C" has 2 dots, reduced to 1,

@@ -12,15 +12,22 @@ namespace Net48.Tests.LanrovelLicenses
     /// The licence manager as the tools get it from the system container, on a licence store
     /// (the user's registry) emptied for the test.
     /// </summary>
-    public class LicenseManagerTests
+    public class LicenseManagerTests : IDisposable
     {
+        private const string StoreKey = @"Software\Lanrovel\EASY Starter\License";
+
         private readonly ILicenseManager licenseManager;
 
         public LicenseManagerTests()
         {
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\Lanrovel\EASY Starter\License", false);
+            Registry.CurrentUser.DeleteSubKeyTree(StoreKey, false);
             SystemManager.Initialize(typeof(LicenseManager).Assembly);
             this.licenseManager = SystemManager.GetService<ILicenseManager>();
+        }
+
+        public void Dispose()
+        {
+            Registry.CurrentUser.DeleteSubKeyTree(StoreKey, false);
         }
 
         [Fact]

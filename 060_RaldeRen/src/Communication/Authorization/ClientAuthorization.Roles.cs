@@ -17,4 +17,14 @@ public enum AuthorizationRoles
     Execute = 4,
 
     Admin = 16,
+
+    /// <summary>
+    /// Reading, as the license manager names viewing.
+    /// </summary>
+    Read = View,
+
+    /// <summary>
+    /// Writing, as the license manager names configuring.
+    /// </summary>
+    Write = Config,
 }

@@ -204,6 +204,19 @@ namespace RaldeRen.Communication.NetCommand
             TraceTransfer("PostNetCommand", recipient, command);
         }
 
+        /// <summary>
+        /// Posts the command; with whenNotConnected false nothing is posted while the client is
+        /// not connected to the channel manager.
+        /// </summary>
+        public void PostNetCommand(ClientInfo recipient, INetCommand command, bool whenNotConnected)
+        {
+            if (!whenNotConnected && channelClient?.IsConnected != true)
+            {
+                return;
+            }
+            PostNetCommand(recipient, command);
+        }
+
         public void BroadcastNetCommand(INetCommand command)
         {
             GetChannelOrThrow().BroadcastBytes(command.Serialize(), Trace);

@@ -40,6 +40,16 @@ namespace RaldeRen.Runtime.Shared
             CertificateStoreDirectory,
             RuntimeDebugDirectory,
             LicenseDirectory,
+
+            /// <summary>
+            /// Other name of <see cref="ProjectDir"/>.
+            /// </summary>
+            Project = ProjectDir,
+
+            /// <summary>
+            /// The runtime's installation, named by its version (see <see cref="RuntimeVersion"/>).
+            /// </summary>
+            InstallPath = RuntimeVersion,
         }
 
         public const string VersionStringFormat = "7.{0}";

@@ -33,7 +33,7 @@ namespace RaldeRen.Runtime.Shared
 			check = File.Exists(appConfig);
 			if (check.Value)
 			{
-				configuration = new ConfigurationBuilder()
+				configuration = new Microsoft.Extensions.Configuration.ConfigurationBuilder()
 					.AddJsonFile(AppSettingsJsonFileName, true, true)
 					.Build();
 			}
@@ -51,7 +51,7 @@ namespace RaldeRen.Runtime.Shared
 				return configuration.GetSection(typeof(T).GetName())[key];
 			}
 			// Old Application Config
-			return ConfigurationManager.AppSettings.GetValue<T>(key);
+			return System.Configuration.ConfigurationManager.AppSettings.GetValue<T>(key);
 		}
 
 		public bool UseNamedPipes => GetValue().AsBoolOrTrue();

@@ -27,6 +27,11 @@ namespace RaldeRen.Runtime.Shared
             PlugIn,
             SystemPlugIn,
             PlugInConfiguration,
+
+            /// <summary>
+            /// The standard (single station) project, as older entries name it.
+            /// </summary>
+            Standard = Single,
         }
 
         #endregion

@@ -16,9 +16,9 @@ public interface INetCommandGeneric : INetCommand
     System.Type[] ParameterTypes { get; }
 
     object GetParameter(int index);
-    T GetTypedParameter<T>(int index);
+    T GetTypedParameter<T>(int parameterIndex);
     T GetReturnValue<T>();
 
-    INetCommandGeneric CreateResponse(object[] returnValues);
+    INetCommandGeneric CreateResponse(params object[] returnValues);
     INetCommandGeneric CreateVoidResponse();
 }

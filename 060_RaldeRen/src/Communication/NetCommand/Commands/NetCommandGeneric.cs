@@ -23,11 +23,11 @@ namespace RaldeRen.Communication.NetCommand.Commands
             return null;
         }
 
-        public T GetTypedParameter<T>(int index)
+        public T GetTypedParameter<T>(int parameterIndex)
         {
-            if (Parameters != null && Parameters.Length > index)
+            if (Parameters != null && Parameters.Length > parameterIndex)
             {
-                object value = Parameters[index];
+                object value = Parameters[parameterIndex];
 
                 if (value is T)
                 {
@@ -199,7 +199,7 @@ namespace RaldeRen.Communication.NetCommand.Commands
             return Header.Command.ToString();
         }
 
-        public INetCommandGeneric CreateResponse(object[] returnValues)
+        public INetCommandGeneric CreateResponse(params object[] returnValues)
         {
             return new NetCommandGeneric<TCmd>(Header.Command, CommandDirection.Response, returnValues, Serializer);
         }

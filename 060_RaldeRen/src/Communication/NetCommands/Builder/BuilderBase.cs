@@ -7,6 +7,17 @@ namespace RaldeRen.Communication.NetCommands.Builder
 {
 	public abstract class BuilderBase<TService> : BuilderBase
 	{
+#if NET8_0_OR_GREATER
+		/// <summary>
+		/// Members of a service interface the builders reflect over.
+		/// </summary>
+		protected internal const System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes RequiredMemberTypes =
+			System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.PublicMethods
+			| System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.PublicProperties
+			| System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.PublicEvents
+			| System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.Interfaces;
+#endif
+
 		#region constructors
 
 		protected BuilderBase(bool persistModule = false)

@@ -90,7 +90,7 @@ public class ProxyBuilder<
         }
 
         sw.Stop();
-        TraceSource.WriteLine(Diagnostics.DebugTraceLevel.Informational, ProxyStubBuilderTraceGroups.Proxy, $"Generated proxy for interface type '{typeof(TService).Name}' in {sw.ElapsedMilliseconds}ms.");
+        TraceSource.WriteLine(RaldeRen.Diagnostics.DebugTraceLevel.Informational, ProxyStubBuilderTraceGroups.Proxy, $"Generated proxy for interface type '{typeof(TService).Name}' in {sw.ElapsedMilliseconds}ms.");
         return result;
     }
 
@@ -139,7 +139,7 @@ public class ProxyBuilder<
             {
                 if (BuilderBase.builtTypeCache.TryGetValue(this.ProxyTypeKey, out var cachedType))
                 {
-                    TraceSource.WriteLine(Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Proxy, "Resusing cached proxy type");
+                    TraceSource.WriteLine(RaldeRen.Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Proxy, "Resusing cached proxy type");
                     return cachedType;
                 }
             }
@@ -180,7 +180,7 @@ public class ProxyBuilder<
     {
         using var durTracker = TraceSource.GetDurationTracker(ProxyStubBuilderTraceGroups.Performance, nameof(this.BuildProperties));
         var properties = this.Interfaces.GetProperties();
-        this.TraceSource.WriteLine(Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Proxy, "BuildProperties: {0}", string.Join(", ", properties.Select(mi => mi.Name)));
+        this.TraceSource.WriteLine(RaldeRen.Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Proxy, "BuildProperties: {0}", string.Join(", ", properties.Select(mi => mi.Name)));
         foreach (var propertyInfo in properties)
         {
             this.BuildProperty(typeBuilder, propertyInfo);
@@ -223,7 +223,7 @@ public class ProxyBuilder<
     {
         using var durTracker = TraceSource.GetDurationTracker(ProxyStubBuilderTraceGroups.Performance, nameof(this.BuildEvents));
         var eventInfos = this.Interfaces.GetEvents();
-        this.TraceSource.WriteLine(Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Proxy, "BuildEvents: {0}", string.Join(", ", eventInfos.Select(mi => mi.Name)));
+        this.TraceSource.WriteLine(RaldeRen.Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Proxy, "BuildEvents: {0}", string.Join(", ", eventInfos.Select(mi => mi.Name)));
         foreach (var eventInfo in eventInfos)
         {
             this.BuildEvent(typeBuilder, eventInfo);
@@ -278,7 +278,7 @@ public class ProxyBuilder<
     {
         using var durTracker = TraceSource.GetDurationTracker(ProxyStubBuilderTraceGroups.Performance, nameof(this.BuildMethods));
         var methodInfos = this.Interfaces.GetMethods().Where(mi => !mi.IsSpecialName);
-        this.TraceSource.WriteLine(Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Proxy, "BuildMethods: {0}", string.Join(", ", methodInfos.Select(mi => mi.Name)));
+        this.TraceSource.WriteLine(RaldeRen.Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Proxy, "BuildMethods: {0}", string.Join(", ", methodInfos.Select(mi => mi.Name)));
         foreach (var methodInfo in methodInfos)
         {
             this.BuildMethod(typeBuilder, methodInfo);

@@ -81,7 +81,7 @@ namespace RaldeRen.Communication.NetCommands.Builder
             if (!string.IsNullOrEmpty(name))
                 stubObject.SetNameField(name);
             stopwatch.Stop();
-            TraceSource.WriteLine(Diagnostics.DebugTraceLevel.Informational, ProxyStubBuilderTraceGroups.Stub
+            TraceSource.WriteLine(RaldeRen.Diagnostics.DebugTraceLevel.Informational, ProxyStubBuilderTraceGroups.Stub
                                  , string.Format("Generated stub for interface type '{0}' in {1}ms."
                                                 , typeof(TService).Name
                                                 , stopwatch.ElapsedMilliseconds));
@@ -108,7 +108,7 @@ namespace RaldeRen.Communication.NetCommands.Builder
                 {
                     if (!ignoreCache && BuilderBase.builtTypeCache.TryGetValue(StubTypeKey, out stubType))
                     {
-                        TraceSource.WriteLine(Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Stub,
+                        TraceSource.WriteLine(RaldeRen.Diagnostics.DebugTraceLevel.Verbose, ProxyStubBuilderTraceGroups.Stub,
                                              "Resusing cached stub type");
                         return stubType;
                     }

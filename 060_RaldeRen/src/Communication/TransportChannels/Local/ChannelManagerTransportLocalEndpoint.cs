@@ -229,7 +229,7 @@ namespace RaldeRen.Communication.TransportChannels.Local
                 ClientCallbackEntry callbackEntry = null;
                 if (this.connectedCallbacks.TryRemove(client, out callbackEntry))
                 {
-                    _ = ChannelManagerHost.SingletonInstance.Disconnect(callbackEntry.ClientInfo.Id);
+                    ChannelManagerHost.SingletonInstance.Disconnect(callbackEntry.ClientInfo.Id);
                 }
 
                 lock (((ICollection)this.serverStreams).SyncRoot)
@@ -323,7 +323,7 @@ namespace RaldeRen.Communication.TransportChannels.Local
                                     ClientCallbackEntry entry;
                                     if (this.connectedCallbacks.TryRemove(item.Key, out entry))
                                     {
-                                        _ = ChannelManagerHost.SingletonInstance.Disconnect(clientInfo.Id);
+                                        ChannelManagerHost.SingletonInstance.Disconnect(clientInfo.Id);
                                     }
                                 }
                             }
@@ -342,7 +342,7 @@ namespace RaldeRen.Communication.TransportChannels.Local
                                 };
                             });
 
-                            _ = ChannelManagerHost.SingletonInstance.Connect(clientInfo, callbackEntry);
+                            ChannelManagerHost.SingletonInstance.Connect(clientInfo, callbackEntry);
 
                             return new NetCommandGeneric<ChannelManagerTransportCommands>(header.Command, CommandDirection.Response, new object[0], genericNetCommand.Serializer, CommandFrameVersion.V1, header.CommandVersion);
                         }
@@ -352,7 +352,7 @@ namespace RaldeRen.Communication.TransportChannels.Local
                             // the hub is not notified.
                             if (this.connectedCallbacks.TryGetValue(client, out ClientCallbackEntry clientCallback))
                             {
-                                _ = ChannelManagerHost.SingletonInstance.Ping(clientCallback.ClientInfo);
+                                ChannelManagerHost.SingletonInstance.Ping(clientCallback.ClientInfo);
                             }
                             return genericNetCommand.CreateVoidResponse();
                         }

@@ -19,6 +19,12 @@ namespace FAST.UI.Service.Provider.Contracts.LLM
         LLM_COMMAND_DEACTIVATE_APPLICATION_CREDIT = 0x6,
         LLM_COMMAND_GET_LICENSE_KEY = 0x7,
         LLM_COMMAND_RETURN_LICENSE_KEY = 0x8,
-        LLM_COMMAND_max = 0x9
+        LLM_COMMAND_max = 0x9,
+
+        // names the service providers (030) use
+        LLMGetComponentList = LLM_COMMAND_WRITE_COMPONENTLIST_TO_FILE,
+        LLMGetTotalAppCred = LLM_COMMAND_GET_TOTAL_APPLICATION_CREDIT,
+        LLMGetLicenseData = LLM_COMMAND_GET_LICENSE_KEY,
+        LLMReturnLicenseKey = LLM_COMMAND_RETURN_LICENSE_KEY
     }
 }

@@ -19,6 +19,12 @@ namespace FAST.UI.Service.Provider.Contracts.LLM
         [Description("INTERFACE_OK")]
         E_LLM_INTERFACE_OK = 0,
 
+        [Description("INTERFACE_OK")]
+        LLM_ERROR_CODE_NONE = E_LLM_INTERFACE_OK,
+
+        [Description("INTERFACE_OK")]
+        OK = E_LLM_INTERFACE_OK,
+
         /// <summary>
         /// Failure codes count down from -5001. The sequence has gaps (-5010 to -5015, -5017,
         /// -5018, -5020, -5040, -5044, -5050), so the set of valid values cannot be derived from a

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using MelveLor;
+using MelveLor.PDB;
 using System;
 
 namespace RaldeRen.IDE.Shared.Services

@@ -1,7 +1,6 @@
 using System;
-using System.Text;
 
-namespace MelveLor.PDB.Collections
+namespace MelveLor.PDB
 {
    /// <summary>
    /// The characters that a name or value must not hold, by where the value ends up.

@@ -1,0 +1,16 @@
+using System.Xml.Linq;
+using MelveLor.Development.Services;
+
+namespace MelveLor.Development
+{
+    /// <summary>
+    /// The settings section of the studio's device manager.
+    /// </summary>
+    public class DeviceSettingsSection : SettingsSection
+    {
+        public DeviceSettingsSection(XElement element)
+            : base(element)
+        {
+        }
+    }
+}

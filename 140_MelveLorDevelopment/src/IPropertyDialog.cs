@@ -1,0 +1,9 @@
+namespace MelveLor.Development
+{
+    /// <summary>
+    /// A property page the studio shows for a node or device.
+    /// </summary>
+    public interface IPropertyDialog
+    {
+    }
+}

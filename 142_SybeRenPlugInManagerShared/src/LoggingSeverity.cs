@@ -1,0 +1,11 @@
+namespace SybeRen.PlugInManager.Shared
+{
+    /// <summary>
+    /// How serious an entry written to the studio's output window is.
+    /// </summary>
+    public enum LoggingSeverity
+    {
+        Info,
+        Error
+    }
+}
