@@ -24,7 +24,7 @@ namespace MelveLor.DeviceManager
             // the class is not an IDeviceCommunicator. Every such failure is swallowed.
             try
             {
-                var asm = Assembly.Load(assemblyName);
+                var asm = System.Reflection.Assembly.Load(assemblyName);
                 if (asm != null)
                 {
                     deviceCommunicator = (IDeviceCommunicator)asm.CreateInstance(className);

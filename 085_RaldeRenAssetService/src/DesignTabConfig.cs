@@ -6,7 +6,7 @@ using MelveLor.IDE.Services.AssetService;
 namespace RaldeRen.AssetService
 {
     [ContentProperty("DesignTabGroups")]
-    public class DesignTabConfig : ContentControl, IDesignTabConfig
+    public class DesignTabConfig : ContentControl, IDesignTabConfig, IAssetCategory
     {
         public DesignTabConfig()
         {

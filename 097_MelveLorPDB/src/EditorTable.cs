@@ -47,6 +47,11 @@ namespace MelveLor.PDB
       public EditFunctions Functions { get; set; }
 
       /// <summary>
+      /// Whether a new row's text column starts with the row's name.
+      /// </summary>
+      public bool UseNameForDefaultTextOnNewRow { get; set; } = true;
+
+      /// <summary>
       /// The node whose page holds this table.
       /// </summary>
       public Node ParentNode { get; set; }
@@ -123,18 +128,64 @@ namespace MelveLor.PDB
          table.Functions = Functions;
          table.ParentNode = ParentNode;
          table.TranslationBaseName = TranslationBaseName;
+         table.UseNameForDefaultTextOnNewRow = UseNameForDefaultTextOnNewRow;
          return table;
       }
    }
 
    /// <summary>Editor table of alarms.</summary>
-   [Serializable] public class AlarmEditorTable : EditorTable { }
+   [Serializable]
+   public class AlarmEditorTable : EditorTable
+   {
+      /// <summary>
+      /// The alarm kind in parentheses, as the Type column shows a kind without a type name:
+      /// "Bit" gives "(Bit)".
+      /// </summary>
+      public static string GetATypeParenthesis(string aType)
+      {
+         return "(" + aType + ")";
+      }
+
+      /// <summary>
+      /// The Type column's text: the type name followed by the kind in parentheses, or the kind
+      /// alone when there is no type name.
+      /// </summary>
+      public static string GetAlarmType(string aType, string typeName)
+      {
+         return string.IsNullOrEmpty(typeName) ? GetATypeParenthesis(aType) : typeName + " " + GetATypeParenthesis(aType);
+      }
+   }
+
    /// <summary>Editor table of variables (items).</summary>
-   [Serializable] public class ItemEditorTable : EditorTable { }
+   [Serializable]
+   public class ItemEditorTable : EditorTable
+   {
+      /// <summary>
+      /// The character that separates the parts of an item's name (its channel's separator).
+      /// </summary>
+      public string Separator { get; private set; }
+
+      public void SetSeparator(string separator)
+      {
+         Separator = separator;
+      }
+
+      /// <summary>
+      /// Whether the item access is written by itself when an item is changed.
+      /// </summary>
+      public bool AllowAutoWriteItemAccess { get; set; } = true;
+   }
    /// <summary>Editor table of driver variables.</summary>
    [Serializable] public class DRVItemEditorTable : ItemEditorTable { }
    /// <summary>Editor table of users.</summary>
-   [Serializable] public class UserEditorTable : EditorTable { }
+   [Serializable]
+   public class UserEditorTable : EditorTable
+   {
+      /// <summary>
+      /// The name a new user gets.
+      /// </summary>
+      public string TemplateName { get; set; }
+   }
    /// <summary>Editor table of rights.</summary>
    [Serializable] public class RightsEditorTable : EditorTable { }
    /// <summary>Editor table of logging events.</summary>

@@ -30,8 +30,8 @@ namespace RaldeRen.ProcessManagement
         private readonly object processLock = new object();
         /// <summary>
         /// Completed with the final status when an exit is handled, and OnShutdownAsync awaits it.
-        /// It is never replaced here, so once completed, later shutdowns see the earlier result at
-        /// once.
+        /// Each start or attach of a process begins with a fresh one, so a shutdown waits for the
+        /// exit of the current process rather than seeing an earlier process's result.
         /// </summary>
         private TaskCompletionSource<ProcessStatus> processHasExitSource = new TaskCompletionSource<ProcessStatus>();
         private volatile ProcessStatus status;
@@ -334,8 +334,8 @@ namespace RaldeRen.ProcessManagement
                 TrackMethod("No running process.");
                 result = status;
             }
-            // Completes at most once for the lifetime of this manager, because TrySetResult
-            // ignores any later calls.
+            // Completes at most once per started process, because TrySetResult ignores any later
+            // calls.
             processHasExitSource?.TrySetResult(result);
             ProcessHasExit?.Invoke(processId);
             return result;
@@ -493,6 +493,7 @@ namespace RaldeRen.ProcessManagement
                 {
                     return status;
                 }
+                processHasExitSource = new TaskCompletionSource<ProcessStatus>();
             }
             assemblyPath = GetAssemblyPath();
             TrackMethod("assembly path:" + assemblyPath);
@@ -567,6 +568,7 @@ namespace RaldeRen.ProcessManagement
                 // Exited is raised only when EnableRaisingEvents is set. Without it, an attached
                 // process would never be seen to exit.
                 proc.EnableRaisingEvents = true;
+                processHasExitSource = new TaskCompletionSource<ProcessStatus>();
                 proc.Exited += process_Exited;
                 lock (processLock)
                 {

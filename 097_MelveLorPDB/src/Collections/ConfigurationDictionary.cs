@@ -60,6 +60,26 @@ namespace MelveLor.PDB.Collections
       /// </summary>
       public object ItemSelectionDialogFilter { get; set; }
 
+      private readonly System.Collections.Generic.List<string> _systemNames = new System.Collections.Generic.List<string>();
+
+      /// <summary>
+      /// Names reserved by the system, which a value of this column must not take.
+      /// </summary>
+      public System.Collections.Generic.IList<string> SystemNames
+      {
+         get { return _systemNames; }
+      }
+
+      public void AddSystemName(string name)
+      {
+         if (name != null && !_systemNames.Contains(name)) _systemNames.Add(name);
+      }
+
+      /// <summary>
+      /// The helper that keeps the column's names unique, as the editor takes it.
+      /// </summary>
+      public object UniqueNamesHelper { get; set; }
+
       public EnumerationValueCollection EnumerationValues
       {
          get { return _enumerationValues; }
@@ -172,6 +192,34 @@ namespace MelveLor.PDB.Collections
       public ConfigurationEntry AddInvisibleConfigurationEntry(string key)
       {
          return AddInvisibleConfigurationEntry(key, FieldType.String, null);
+      }
+
+      /// <summary>
+      /// A visible text column of one language; a key "L&lt;lcid&gt;" gets the language's name as
+      /// caption.
+      /// </summary>
+      public ConfigurationEntry AddLanguageConfigurationEntry(string key)
+      {
+         string caption = key;
+         int lcid;
+         if (key != null && key.Length > 1 && key[0] == 'L' && int.TryParse(key.Substring(1), out lcid))
+         {
+            try
+            {
+               caption = System.Globalization.CultureInfo.GetCultureInfo(lcid).DisplayName;
+            }
+            catch (System.Globalization.CultureNotFoundException)
+            {
+            }
+         }
+         ConfigurationEntry entry = new ConfigurationEntry(key, FieldType.String, caption, true);
+         Add(key, entry);
+         return entry;
+      }
+
+      public ConfigurationEntry AddLanguageConfigurationEntry(int lcid)
+      {
+         return AddLanguageConfigurationEntry("L" + lcid);
       }
 
       public IEnumerator GetEnumerator()

@@ -19,6 +19,17 @@ namespace MelveLor.PDB.Collections
          OriginalValue = value;
       }
 
+      public DBParameter(object value, object defaultValue)
+         : this(value)
+      {
+         DefaultValue = defaultValue;
+      }
+
+      /// <summary>
+      /// The value a new entry gets.
+      /// </summary>
+      public object DefaultValue { get; set; }
+
       public object Value
       {
          get { return _value; }

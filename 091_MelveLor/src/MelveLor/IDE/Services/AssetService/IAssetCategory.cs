@@ -1,7 +1,8 @@
 namespace MelveLor.IDE.Services.AssetService
 {
     public enum AssetCategoryType{
-        DesignTabConfiguration
+        DesignTabConfiguration,
+        Design = DesignTabConfiguration
     }
 
     public interface IAssetCategory

@@ -1,0 +1,89 @@
+using RaldeRen.ProcessManagement;
+using RaldeRen.Runtime;
+using Xunit;
+
+namespace Net.Tests.RaldeRenCore
+{
+    public class ProcessManagerTests
+    {
+        /// <summary>Arguments of the child: the seconds "sleep" waits.</summary>
+        private class SleepParameters : ProcessParameters
+        {
+            public string Seconds { get; set; }
+
+            protected override bool OnSetPropertyFromArgument(string argument, string value) => false;
+
+            protected override void OnAddArgumentsToList(IList<string> arguments) => arguments.Add(Seconds);
+        }
+
+        private class SleepProcessManager : ProcessManager<SleepParameters>
+        {
+            public SleepProcessManager(string directory)
+            {
+                Name = "sleep";
+                SetAssemblyDirectory(directory);
+                Parameters = new SleepParameters();
+            }
+        }
+
+        private static bool IsAlive(int processId)
+        {
+            try
+            {
+                using var process = System.Diagnostics.Process.GetProcessById(processId);
+                return !process.HasExited;
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        private static string SleepDirectory => new[] { "/bin", "/usr/bin" }.FirstOrDefault(d => File.Exists(Path.Combine(d, "sleep")));
+
+        [Fact]
+        public async Task StartsWatchesAndStopsChildProcessAndReportsStatusChanges()
+        {
+            Assert.NotNull(SleepDirectory);
+            var manager = new SleepProcessManager(SleepDirectory);
+            var changes = new List<(ProcessStatus From, ProcessStatus To)>();
+            var exited = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            manager.StatusChanged += (s, e) =>
+            {
+                lock (changes)
+                {
+                    changes.Add((e.PreviousStatus, e.CurrentStatus));
+                }
+                if (e.CurrentStatus == ProcessStatus.Exited)
+                {
+                    exited.TrySetResult(true);
+                }
+            };
+
+            // A child that ends by itself is seen to exit.
+            manager.Parameters.Seconds = "0.2";
+            Assert.Equal(ProcessStatus.Running, await manager.StartAsync());
+            Assert.Same(exited.Task, await Task.WhenAny(exited.Task, Task.Delay(TimeSpan.FromSeconds(20))));
+
+            // Started again, a child that would run long is stopped.
+            manager.Parameters.Seconds = "60";
+            Assert.Equal(ProcessStatus.Running, await manager.StartAsync());
+            var childId = manager.Process.Id;
+            Assert.Equal(ProcessStatus.Terminated, await manager.ShutdownAsync(TimeSpan.FromMilliseconds(500)));
+            Assert.False(IsAlive(childId));
+
+            lock (changes)
+            {
+                Assert.Equal(new[]
+                {
+                    (ProcessStatus.Unknown, ProcessStatus.Started),
+                    (ProcessStatus.Started, ProcessStatus.Running),
+                    (ProcessStatus.Running, ProcessStatus.Exited),
+                    (ProcessStatus.Exited, ProcessStatus.Restarted),
+                    (ProcessStatus.Restarted, ProcessStatus.Running),
+                    (ProcessStatus.Running, ProcessStatus.Terminated),
+                }, changes);
+            }
+        }
+    }
+}
