@@ -12,13 +12,29 @@ passed=0; failed=0
 out=tests/Net48.Tests/bin/Debug/net48
 runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe 2>/dev/null | head -1)
 if [ -f "$out/Net48.Tests.dll" ]; then
-  xvfb=""; [ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null 2>&1 && xvfb="xvfb-run -a"
-  $xvfb mono "$runner" "$out/Net48.Tests.dll" -noshadow -parallel none -xml /tmp/net48-results.xml > /tmp/net48-tests.log 2>&1 || rc=1
-  grep -E "\[FAIL\]|Total:" /tmp/net48-tests.log
-  line=$(grep -E "=== TEST EXECUTION SUMMARY ===" -A5 /tmp/net48-tests.log | grep -E "Total:" | tail -1)
-  t=$(echo "$line" | sed -nE 's/.*Total: ([0-9]+).*/\1/p'); e=$(echo "$line" | sed -nE 's/.*Errors: ([0-9]+).*/\1/p'); f=$(echo "$line" | sed -nE 's/.*Failed: ([0-9]+).*/\1/p'); s=$(echo "$line" | sed -nE 's/.*Skipped: ([0-9]+).*/\1/p')
-  [ -n "$t" ] || { cat /tmp/net48-tests.log | tail -30; t=0; f=1; e=0; s=0; rc=1; }
-  passed=$((passed + t - f - e - s)); failed=$((failed + f + e))
+  xpid=""
+  if [ -z "${DISPLAY:-}" ] && command -v Xvfb >/dev/null 2>&1; then
+    # A display of its own for the WinForms tests; Xvfb picks a free number itself.
+    dfile=$(mktemp)
+    Xvfb -displayfd 3 -screen 0 1280x1024x24 -nolisten tcp 3>"$dfile" >/dev/null 2>&1 &
+    xpid=$!
+    for i in $(seq 100); do [ -s "$dfile" ] && break; sleep 0.1; done
+    export DISPLAY=":$(head -1 "$dfile")"
+  fi
+  # One process per test namespace: WinForms under Mono keeps per-process thread state,
+  # so each part's tests start from a clean process.
+  : > /tmp/net48-tests.log
+  for ns in $(grep -rhoE "^\s*namespace Net48\.Tests(\.[A-Za-z0-9_]+)+" tests/Net48.Tests --include=*.cs | sed -E 's/^\s*namespace //' | sort -u | awk 'k == "" || index($0, k ".") != 1 { print; k = $0 }'); do
+    timeout 900 mono "$runner" "$out/Net48.Tests.dll" -noshadow -parallel none -namespace "$ns" > /tmp/net48-ns.log 2>&1 || rc=1
+    cat /tmp/net48-ns.log >> /tmp/net48-tests.log
+    grep -E "\[FAIL\]" /tmp/net48-ns.log
+    line=$(grep -E "=== TEST EXECUTION SUMMARY ===" -A5 /tmp/net48-ns.log | grep -E "Total:" | tail -1)
+    t=$(echo "$line" | sed -nE 's/.*Total: ([0-9]+).*/\1/p'); e=$(echo "$line" | sed -nE 's/.*Errors: ([0-9]+).*/\1/p'); f=$(echo "$line" | sed -nE 's/.*Failed: ([0-9]+).*/\1/p'); s=$(echo "$line" | sed -nE 's/.*Skipped: ([0-9]+).*/\1/p')
+    [ -n "$t" ] || { echo "$ns: no summary"; tail -30 /tmp/net48-ns.log; t=0; f=1; e=0; s=0; rc=1; }
+    passed=$((passed + t - f - e - s)); failed=$((failed + f + e))
+  done
+  echo "Net48.Tests totals: passed $passed, failed $failed"
+  [ -z "$xpid" ] || kill "$xpid"
 fi
 dotnet test tests/Net.Tests/Net.Tests.csproj --no-build -nologo -v q > /tmp/net-tests.log 2>&1; trc=$?
 grep -E "^\s*(Failed |Passed!|Failed!|Total tests|error)" /tmp/net-tests.log | head -40

@@ -168,10 +168,10 @@ namespace MelveLor.DeviceManager
 
 				if (File.Exists(info.LocalFile))
 				{
-					FileInfo localFileInfo = null;
+					System.IO.FileInfo localFileInfo = null;
 					try
 					{
-						localFileInfo = new FileInfo(info.LocalFile);
+						localFileInfo = new System.IO.FileInfo(info.LocalFile);
 					}
 					catch (Exception ex)
 					{

@@ -36,7 +36,9 @@ namespace RaldeRen.WebHosting
             SendCommandTimeout = TimeSpan.FromSeconds(5),
             ConnectTimeout = TimeSpan.FromSeconds(10),
             MaxInitialConnects = -1,
-            MaxReconnects = 0
+            MaxReconnects = 0,
+            LocalTcpPort = CommunicationSettings.Default.LocalTcpPort,
+            UseNamedPipes = CommunicationSettings.Default.UseNamedPipes
         };
 
         public WebServerControl(IWebHostParameters parameters, IHostApplicationLifetime applicationLifetime)

@@ -69,12 +69,6 @@ namespace MelveLor.PDB
       public static string ChangeType(UITypes value) { return EnumText<UITypes>.ToText(value); }
    }
 
-   public static class PlugInSupportOptionsConverter
-   {
-      public static PlugInSupportOptions ChangeType(string value) { return EnumText<PlugInSupportOptions>.Parse(value, PlugInSupportOptions.Disabled); }
-      public static string ChangeType(PlugInSupportOptions value) { return EnumText<PlugInSupportOptions>.ToText(value); }
-   }
-
    public static class DesignerTypesConverter
    {
       /// <summary>

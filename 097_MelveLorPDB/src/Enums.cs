@@ -451,7 +451,7 @@ namespace MelveLor.PDB
       Project = 312,
       ProjectConfiguration = 313,
       ProjectName = 314,
-      ProjectProperties = 315,
+      ProjectProperties = GlobalConfiguration,
       ProjectSystem_ProjectConnection_SerProjObjects_ServerProject = 316,
       ProjectTextsLNGNode = 317,
       ProviderSystemTexts = 318,
@@ -749,24 +749,6 @@ namespace MelveLor.PDB
       RaldeRenM1 = 6,
       RaldeRenM3 = 7,
       SybeRen = 8,
-   }
-
-   /// <summary>
-   /// How a project takes part in plug-ins (Global/PlugInSupportOption).
-   /// </summary>
-   public enum PlugInSupportOptions
-   {
-      Disabled = 0,
-      None = Disabled,
-      NoPlugIns = Disabled,
-      Enabled = 1,
-      SinglePlugIn = 2,
-      SourceProject = 3,
-      Dependent = 4,
-      Client = 5,
-      Design = 6,
-      Server = 7,
-      Writable = 8,
    }
 
    /// <summary>

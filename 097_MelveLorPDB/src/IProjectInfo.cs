@@ -1,3 +1,5 @@
+using SybeRen.PDB;
+
 namespace MelveLor.PDB
 {
    /// <summary>

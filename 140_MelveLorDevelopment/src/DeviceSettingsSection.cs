@@ -1,5 +1,4 @@
 using System.Xml.Linq;
-using MelveLor.Development.Services;
 
 namespace MelveLor.Development
 {

@@ -11,9 +11,7 @@ namespace DAO
     /// <summary>Options of Recordset.Update.</summary>
     public enum UpdateTypeEnum
     {
-        dbUpdateRegular = 1,
-        dbUpdateCurrentRecord = 2,
-        dbUpdateBatch = 4
+        dbUpdateRegular = 1
     }
 
     /// <summary>Options of Workspace.CommitTrans.</summary>
@@ -29,7 +27,7 @@ namespace DAO
 
         public Workspace CreateWorkspace(string Name, string UserName, string Password, object UseType = null)
         {
-            return new Workspace(Name);
+            return new Workspace();
         }
 
         /// <summary>Opens a database file in the default workspace.</summary>
@@ -37,7 +35,7 @@ namespace DAO
         {
             if (_defaultWorkspace == null)
             {
-                _defaultWorkspace = new Workspace("#Default Workspace#");
+                _defaultWorkspace = new Workspace();
             }
             return _defaultWorkspace.OpenDatabase(Name, Options, ReadOnly, Connect);
         }
@@ -54,16 +52,8 @@ namespace DAO
         private readonly List<Database> _databases = new List<Database>();
         private bool _inTransaction;
 
-        internal Workspace(string name)
+        internal Workspace()
         {
-            Name = name;
-        }
-
-        public string Name { get; }
-
-        internal bool InTransaction
-        {
-            get { return _inTransaction; }
         }
 
         public Database OpenDatabase(string Name, object Options = null, object ReadOnly = null, object Connect = null)
@@ -140,9 +130,6 @@ namespace DAO
         public DAOException(int number, string message)
             : base(message, unchecked((int)0x800A0000) | number)
         {
-            Number = number;
         }
-
-        public int Number { get; }
     }
 }

@@ -39,7 +39,6 @@ namespace DAO
         internal Database(Workspace workspace, string path, bool readOnly)
         {
             _workspace = workspace;
-            Name = path;
             var builder = new SqliteConnectionStringBuilder
             {
                 DataSource = path,
@@ -64,14 +63,12 @@ namespace DAO
             }
         }
 
-        public string Name { get; }
-
         public TableDefs TableDefs
         {
             get { return new TableDefs(this); }
         }
 
-        /// <summary>Opens a recordset on a table name or a SELECT statement.</summary>
+        /// <summary>Opens a recordset on a SELECT statement.</summary>
         public Recordset OpenRecordset(string Name, object Type = null, object Options = null, object LockEdit = null)
         {
             return new Recordset(this, Name);

@@ -36,12 +36,7 @@ namespace DAO
         internal Recordset(Database database, string source)
         {
             _database = database;
-            string sql = source.Trim();
-            if (Regex.IsMatch(sql, @"^[\w\s]+$") && !sql.StartsWith("SELECT ", StringComparison.OrdinalIgnoreCase))
-            {
-                sql = "SELECT * FROM " + JetSql.Quote(sql);
-            }
-            sql = JetSql.Translate(sql);
+            string sql = JetSql.Translate(source.Trim());
             // A single-table query stays updatable: its rows are read with their rowid, through
             // which Edit, Delete and FindFirst address them.
             Match single = Regex.Match(sql, @"^\s*SELECT\s+(?!DISTINCT\b).*?\bFROM\s+(\[[^\]]+\]|""[^""]+""|\w+)(?:\s+(?:AS\s+)?\w+)?\s*(?:WHERE\b|ORDER\b|$)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
@@ -306,7 +301,6 @@ namespace DAO
     /// <summary>The field interface through which the product reads and writes values.</summary>
     public interface _Field
     {
-        string Name { get; set; }
         object Value { get; set; }
     }
 

@@ -23,9 +23,9 @@ namespace RaldeRen.WebGateway.Handler
 
 		bool IsAuthorized<TCmd>();
 		/// <summary>
-		/// suspended is true when communication pauses and false when it resumes.
+		/// isSuspended is true when communication pauses and false when it resumes.
 		/// </summary>
-		Task HandleCommunicationStatusChangeAsync(bool suspended);
+		Task HandleCommunicationStatusChangeAsync(bool isSuspended);
 
 		void Stop();
 	}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RaldeRen.RuntimeData;
 using RaldeRen.WebGateway.Commands;
 using RaldeRen.WebGateway.Handler;
 

@@ -42,6 +42,7 @@ namespace RaldeRen.WebGateway.Services
         NotRunning,
         Starting,
         Started,
+        ConfiguredAndStarted = Started,
         Error
     }
 }

@@ -68,16 +68,22 @@ namespace RaldeRen.Diagnostics
 
         public static void Exit()
         {
+            DebugTracer tracer;
             lock (instanceLock)
             {
-                if (instance?.Trace is DebugTraceProxy debugTraceProxy)
-                {
-                    // The proxy is shut down before the tracer is disposed.
-                    debugTraceProxy.Exit();
-                }
-                (instance as IDisposable)?.Dispose();
+                tracer = instance;
                 instance = null;
             }
+
+            // The remote calls below run outside instanceLock: tracing on any thread (for example
+            // in a channel manager hosted in this process, which answers these calls) takes that
+            // lock.
+            if (tracer?.Trace is DebugTraceProxy debugTraceProxy)
+            {
+                // The proxy is shut down before the tracer is disposed.
+                debugTraceProxy.Exit();
+            }
+            (tracer as IDisposable)?.Dispose();
         }
 
         public static void AddTraceModule(DebugTraceGroupsConfigList groupsConfig)

@@ -282,6 +282,9 @@ namespace RaldeRen.ProcessManagement
         /// </summary>
         protected virtual async Task<ProcessStatus> OnProcessHasExitedAsync(Process proc, bool current = true)
         {
+            // The exit result goes to the source of the process that exited, even when a new start
+            // has begun meanwhile.
+            var exitSource = processHasExitSource;
             // Calls the obsolete overloads first so that subclasses still overriding them get
             // notified.
             await OnProcessHasExitedAsync(restart: RestartOnExited).ConfigureAwait(false);
@@ -336,7 +339,7 @@ namespace RaldeRen.ProcessManagement
             }
             // Completes at most once per started process, because TrySetResult ignores any later
             // calls.
-            processHasExitSource?.TrySetResult(result);
+            exitSource?.TrySetResult(result);
             ProcessHasExit?.Invoke(processId);
             return result;
         }

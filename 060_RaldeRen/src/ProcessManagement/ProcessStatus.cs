@@ -41,6 +41,21 @@ namespace RaldeRen.ProcessManagement
         /// Process start is requested and waits to be carried out.
         /// </summary>
         Waiting,
+
+        // Names the Server Manager's process managers use.
+        Starting = Started,
+        Stopped = Exited,
+        Restarting = Restarted,
+        Killed = Terminated,
+        Created = 9,
+        Forced,
+        Paused,
+        Frozen,
+        Failed,
+        Shutdown,
+        InProgress,
+        ProjectHostRunning,
+        NoUIShutdownActive,
     }
 
     /// <summary>

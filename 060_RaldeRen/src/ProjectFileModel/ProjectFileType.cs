@@ -10,5 +10,17 @@ public enum ProjectFileType
     Tortabex,
     Mdb,
     RaldeRenXml,
-    Development
+    Development,
+
+    // Names the runtime and the Server Manager use for the formats above.
+    MdbDatabase = Mdb,
+    MdbRuntimeFile = Mdb,
+    V7 = Mdb,
+    V6 = Tortabex,
+    XmlProjectFile = Tortabex,
+    XmlProjectFileCrypted = 6,
+    ZippedXmlProjectFiles,
+    BinaryHexEncoded,
+    Solution,
+    Both
 }

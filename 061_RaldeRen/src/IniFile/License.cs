@@ -14,6 +14,11 @@ namespace RaldeRen.IniFile
         LicFile = 3,
         MacLicense = 4,
         Hasp = 5,
+
+        /// <summary>
+        /// A dongle of a kind no license is read from; it has no LicenseSource counterpart.
+        /// </summary>
+        Other = 0xFF,
     }
 
     public interface IIniFileReader
@@ -136,6 +141,11 @@ namespace RaldeRen.IniFile
         Oem = 32,
         Demo = 64,
         Ultimate = 128,
+
+        /// <summary>
+        /// A development license bound to this device.
+        /// </summary>
+        DeviceDependendAndDevelopment = 256,
     }
     #endregion
 }

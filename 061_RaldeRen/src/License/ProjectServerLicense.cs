@@ -62,5 +62,15 @@ namespace RaldeRen.License
         RaldeRenCps_V703,
         RaldeRenCps_V704,
         RaldeRenCps_V7xx,
+
+        /// <summary>
+        /// The 7.3 project server, under the name the Server Manager uses for it.
+        /// </summary>
+        RaldeRen5 = RaldeRenCps_V703,
+
+        /// <summary>
+        /// The 7.4 project server, under the name the Server Manager uses for it.
+        /// </summary>
+        SybeRen = RaldeRenCps_V704,
     }
 }

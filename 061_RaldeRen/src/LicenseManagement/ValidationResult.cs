@@ -13,6 +13,16 @@ namespace RaldeRen.LicenseManagement
         WrongDeviceId = 2,
         NoSignature = 3,
         Valid = 4,
+
+        /// <summary>
+        /// The project the license was asked for is not loaded by the Server Manager.
+        /// </summary>
+        ProjectNotLoaded = 5,
+
+        /// <summary>
+        /// The license comes from a development dongle or license ini file.
+        /// </summary>
+        ThirdPartyDongle = 6,
     }
 
     /// <summary>

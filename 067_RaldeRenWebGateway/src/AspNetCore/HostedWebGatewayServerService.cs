@@ -4,7 +4,6 @@ using Microsoft.Extensions.Options;
 using RaldeRen.Communication;
 using RaldeRen.Communication.NetCommand;
 using RaldeRen.Communication.NetCommands.Builder;
-using RaldeRen.Communication.NetTransportProtocol.TcpTransportChannels;
 using RaldeRen.Communication.TransportChannels;
 using RaldeRen.Diagnostics;
 using RaldeRen.RuntimeManagement;

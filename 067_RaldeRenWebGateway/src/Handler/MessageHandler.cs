@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using RaldeRen.Diagnostics;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.Runtime.Shared;
-using RaldeRen.Runtime.Shared.Legacy;
 using RaldeRen.WebGateway.AspNetCore;
 using RaldeRen.WebGateway.Callers;
 using RaldeRen.WebGateway.Commands;
@@ -187,12 +186,13 @@ namespace RaldeRen.WebGateway.Handler
 		{
 			var cmdName = cmd.GetType().Name;
 
+			// The quoted names are replies of the command layer, which is loaded at run time.
 			return isLoggedIn
-				|| cmdName == nameof(RLogOn)
-				|| cmdName == nameof(RLogOnWithCode)
-				|| cmdName == nameof(RChangePassword)
+				|| cmdName == "RLogOn"
+				|| cmdName == "RLogOnWithCode"
+				|| cmdName == "RChangePassword"
 				|| cmdName == nameof(RRunProject)
-				|| cmdName == nameof(ProjectRuntimeStatus)
+				|| cmdName == "ProjectRuntimeStatus"
 				|| cmd is Ping
 				|| cmd is ResumeCommunication;
 		}

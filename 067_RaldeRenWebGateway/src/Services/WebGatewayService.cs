@@ -1,7 +1,4 @@
 using RaldeRen.Diagnostics;
-using RaldeRen.Reporting.Exceptions;
-using RaldeRen.Reporting.Forwarder;
-using RaldeRen.Reporting.Log;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.WebGateway.AspNetCore;
 using RaldeRen.WebGateway.Diagnostics;

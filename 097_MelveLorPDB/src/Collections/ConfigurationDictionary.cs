@@ -152,6 +152,14 @@ namespace MelveLor.PDB.Collections
          _entries[key] = entry;
       }
 
+      /// <summary>
+      /// Adds the entry under its own key.
+      /// </summary>
+      public void Add(ConfigurationEntry entry)
+      {
+         Add(entry.Key, entry);
+      }
+
       public bool Contains(string key)
       {
          return _entries.ContainsKey(key);
@@ -187,6 +195,16 @@ namespace MelveLor.PDB.Collections
       public ConfigurationEntry AddInvisibleConfigurationEntry(string key, FieldType fieldType)
       {
          return AddInvisibleConfigurationEntry(key, fieldType, null);
+      }
+
+      public ConfigurationEntry AddInvisibleConfigurationEntry(string key, string textKey)
+      {
+         return AddInvisibleConfigurationEntry(key, FieldType.String, textKey);
+      }
+
+      public ConfigurationEntry AddVisibleConfigurationEntry(string key, string textKey)
+      {
+         return AddVisibleConfigurationEntry(key, FieldType.String, textKey);
       }
 
       public ConfigurationEntry AddInvisibleConfigurationEntry(string key)

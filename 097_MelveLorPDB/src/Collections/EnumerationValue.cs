@@ -9,18 +9,21 @@ namespace MelveLor.PDB.Collections
    [Serializable]
    public class EnumerationValue
    {
-      public EnumerationValue(int value, string displayValue)
+      public EnumerationValue(object value, object displayValue)
       {
          Value = value;
-         DisplayValue = displayValue;
+         DisplayValue = displayValue == null ? null : displayValue.ToString();
       }
 
-      public EnumerationValue(int value)
-         : this(value, value.ToString())
+      public EnumerationValue(object value)
+         : this(value, value)
       {
       }
 
-      public int Value { get; set; }
+      /// <summary>
+      /// The stored value: a number for most enumerations, a text for some (fonts, names).
+      /// </summary>
+      public object Value { get; set; }
       public string DisplayValue { get; set; }
 
       public override string ToString()
@@ -44,12 +47,19 @@ namespace MelveLor.PDB.Collections
       {
       }
 
+      public EnumerationValue Add(object value, object displayValue)
+      {
+         EnumerationValue enumerationValue = new EnumerationValue(value, displayValue);
+         Add(enumerationValue);
+         return enumerationValue;
+      }
+
       /// <summary>
       /// The text of a value; null when the value is not a choice.
       /// </summary>
-      public string GetDisplayValue(int value)
+      public string GetDisplayValue(object value)
       {
-         EnumerationValue found = Find(e => e.Value == value);
+         EnumerationValue found = Find(e => Equals(e.Value, value) || e.Value != null && value != null && e.Value.ToString() == value.ToString());
          return found == null ? null : found.DisplayValue;
       }
    }

@@ -1,4 +1,5 @@
 using System;
+using SybeRen.PDB;
 using MelveLor.Development.Licensing;
 
 namespace MelveLor.PDB.Helper

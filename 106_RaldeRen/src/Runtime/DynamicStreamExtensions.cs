@@ -21,11 +21,11 @@ namespace RaldeRen.Runtime
                 // The stream is built in the background; Status is only checked after Completion
                 // finishes, so reading never starts on a half-built stream.
                 await dynamicStream.Completion.ConfigureAwait(continueOnCapturedContext: false);
-                if (dynamicStream.Status == StreamOperationStatus.Cancelled)
+                if (dynamicStream.Status == StreamOperationStatus.Canceled)
                 {
                     throw new OperationCanceledException();
                 }
-                if (dynamicStream.Status == StreamOperationStatus.Failed)
+                if (dynamicStream.Status == StreamOperationStatus.Faulted)
                 {
                     throw new Exception("Operation to build historical log data stream failed");
                 }
@@ -52,11 +52,11 @@ namespace RaldeRen.Runtime
                 // Same order as ToArrayAsync: wait for the build, reject cancelled or failed
                 // streams, read, close, then dispose.
                 await dynamicStream.Completion.ConfigureAwait(continueOnCapturedContext: false);
-                if (dynamicStream.Status == StreamOperationStatus.Cancelled)
+                if (dynamicStream.Status == StreamOperationStatus.Canceled)
                 {
                     throw new OperationCanceledException();
                 }
-                if (dynamicStream.Status == StreamOperationStatus.Failed)
+                if (dynamicStream.Status == StreamOperationStatus.Faulted)
                 {
                     throw new Exception("Operation to build historical log data stream failed");
                 }

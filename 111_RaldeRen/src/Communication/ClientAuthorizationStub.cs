@@ -13,7 +13,7 @@ namespace RaldeRen.Communication
     {
         internal ClientAuthorizationStub(IClientAuthorizationExecution instance) : base(instance)
         {
-            RegisterEventHandler<ClientUserRolesChangedEventArgs>(ClientAuthorizationCommand.ClientUserRolesChanged);
+            RegisterEventHandler<ClientUserRolesChangedEventArgs>(ClientAuthorizationCommand.ClientUserRoleChanged);
         }
 
         protected override ChannelConnection GetChannel(ChannelClient client)
@@ -38,18 +38,18 @@ namespace RaldeRen.Communication
 
                     switch (receivedCommand.Header.Command)
                     {
-                        case ClientAuthorizationCommand.GetClientUri:
+                        case ClientAuthorizationCommand.GetClientUriAsync:
                             // The call is started without awaiting it here, so the receive loop is
                             // not blocked. A failure or cancellation is still reported to the
                             // client through the response status.
                             TaskHelper.SafeInvokeWithoutAwaitingAsync(()=> this.ServiceInstance!.GetClientUriAsync(client, netCommand.GetTypedParameter<Guid>(0))).ContinueWithNetCommandResponse(this, client, t => CreateNetCommandResponse(netCommand, t));
                             return;
 
-                        case ClientAuthorizationCommand.GetClientUserRoles:
+                        case ClientAuthorizationCommand.GetClientUserRolesAsync:
                             TaskHelper.SafeInvokeWithoutAwaitingAsync(()=> this.ServiceInstance!.GetClientUserRolesAsync(client, netCommand.GetTypedParameter<Guid>(0))).ContinueWithNetCommandResponse(this, client, t => CreateNetCommandResponse(netCommand, t));
                             return;
 
-                        case ClientAuthorizationCommand.SetChannelAuthentication:
+                        case ClientAuthorizationCommand.SetChannelAuthenticationAsync:
                             TaskHelper.SafeInvokeWithoutAwaitingAsync(()=> this.ServiceInstance!.SetChannelAuthenticationAsync(client, netCommand.GetTypedParameter<Uri>(0), netCommand.GetTypedParameter<AuthorizationRoles>(1), netCommand.GetTypedParameter<Uri[]>(2), netCommand.GetTypedParameter<bool>(3))).ContinueWithNetCommandResponse(this, client, t => CreateNetCommandResponse(netCommand, t));
                             return;
 

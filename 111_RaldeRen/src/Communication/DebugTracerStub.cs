@@ -30,7 +30,7 @@ namespace RaldeRen.Communication
                     // Changes for the registered configuration are pushed back to the same client
                     // as RegisterTraceGroups events, tagged with the guid the client sent, so the
                     // client can match them up.
-                    RaldeRen.RegisterTraceGroups(configuration, changes =>
+                    ServiceInstance.RegisterTraceGroups(configuration, changes =>
                     {
                         PostNetCommand(client, new NetCommandGeneric<DebugTraceCommand>(DebugTraceCommand.RegisterTraceGroups, CommandDirection.Event, new object[] { guid, changes }, CommandFactory.NetCommandSerializer));
                     });
@@ -50,7 +50,7 @@ namespace RaldeRen.Communication
             {
                 if (receivedCommand is INetCommandGeneric netCommand)
                 {
-                    RaldeRen.WriteThis(
+                    ServiceInstance.WriteThis(
                         netCommand.GetTypedParameter<DateTime>(0),
                         netCommand.GetTypedParameter<string>(1),
                         netCommand.GetTypedParameter<string>(2),

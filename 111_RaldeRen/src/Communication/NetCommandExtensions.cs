@@ -46,10 +46,10 @@ namespace RaldeRen.Communication
 
         public static NetCommandGeneric<AsyncCommandBase> CreateAsyncNetCommandResponse<TSerializer, TCmd>(this NetCommandClientBase<TSerializer, TCmd> netCommandClient,
                                                                                                               INetCommandGeneric receivedCommand,
-                                                                                                              object[] parameters)
+                                                                                                              params object[] parameters)
             where TSerializer : NetCommandSerializer, new()
         {
-            NetCommandGeneric<AsyncCommandBase> responseCommand = new NetCommandGeneric<AsyncCommandBase>(AsyncCommandBase.Response, CommandDirection.Response,
+            NetCommandGeneric<AsyncCommandBase> responseCommand = new NetCommandGeneric<AsyncCommandBase>(AsyncCommandBase.AsyncOperationCompleted, CommandDirection.Response,
                                                                                                           parameters,
                                                                                                           receivedCommand.Serializer,
                                                                                                           netCommandClient.CommandFrameVersion, netCommandClient.CommandVersion);

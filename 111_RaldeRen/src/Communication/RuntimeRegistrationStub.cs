@@ -10,7 +10,7 @@ namespace RaldeRen.Communication
         #region Construction - Destruction
         public RuntimeRegistrationStub(IProjectRegistration server) : base(server)
         {
-            RegisterEventHandler<ProjectRegistrationChangedEventArgs>(ProjectRegistrationCommand.ProjectRegistrationChanged);
+            RegisterEventHandler<ProjectRegistrationChangedEventArgs>(ProjectRegistrationCommand.ProjectConfigurationChanged);
         }
         #endregion
     }

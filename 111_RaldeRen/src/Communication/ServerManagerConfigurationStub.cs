@@ -11,7 +11,7 @@ namespace RaldeRen.Communication
         #region Construction - Destruction
         public ServerManagerConfigurationStub(IServerManagerConfiguration server) : base(server)
         {
-            RegisterEventHandler<RemConfigurationChangedEventArgs>(ServerManagerConfigurationCommand.ServerManagerConfigurationChanged);
+            RegisterEventHandler<RemConfigurationChangedEventArgs>(ServerManagerConfigurationCommand.ConfigurationChanged);
         }
         #endregion
     }

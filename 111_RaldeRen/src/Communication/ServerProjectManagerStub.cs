@@ -3,7 +3,7 @@ using RaldeRen.RuntimeManagement;
 namespace RaldeRen.Communication
 {
     /// <summary>
-    /// Forwards project change and read-clear events. LoadProjectAsync is registered as a task that
+    /// Forwards project change and shutdown-request events. LoadProject is registered as a task that
     /// returns load information.
     /// </summary>
     public class ServerProjectManagerStub : AsyncNetCommandServiceServer<ServerProjectManagerNetCommandSerializer, IServerProjectManager, ServerProjectManagerCommand>
@@ -11,9 +11,9 @@ namespace RaldeRen.Communication
         #region Construction - Destruction
         public ServerProjectManagerStub(IServerProjectManager server) : base(server)
         {
-            RegisterEventHandler<RemServerRuntimeProjectChangedEventArgs>(ServerProjectManagerCommand.ServerRuntimeProjectChanged);
-            RegisterEventHandler<System.EventArgs>(ServerProjectManagerCommand.ServerReadClearCompleted);
-            RegisterTask<RemLoadProjectInformation>(ServerProjectManagerCommand.LoadProjectAsync);
+            RegisterEventHandler<RemServerRuntimeProjectChangedEventArgs>(ServerProjectManagerCommand.ServerProjectChanged);
+            RegisterEventHandler<System.EventArgs>(ServerProjectManagerCommand.ShutdownRequested);
+            RegisterTask<RemLoadProjectInformation>(ServerProjectManagerCommand.LoadProject);
         }
         #endregion
     }

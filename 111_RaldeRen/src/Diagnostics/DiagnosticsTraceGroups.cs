@@ -14,6 +14,7 @@ namespace RaldeRen.Diagnostics
     [Flags]
     public enum RuntimeManagementTraceGroups : uint
     {
+        None = 0,
         ServerManager = 0x01,
         LockStates = 0x04,
         FunctionCalls = 0x08,

@@ -15,6 +15,14 @@ namespace RaldeRen.Licensing
         {
         }
 
+        /// <summary>
+        /// A license read from an ini file or dongle; the reader's type is the source.
+        /// </summary>
+        internal LicenseInformation(RaldeRen.IniFile.IIniFileReader reader, ValidationResult result, bool oem)
+            : this((LicenseSource)reader.Type, result, reader.ToLicenseFile(oem))
+        {
+        }
+
         internal LicenseInformation(LicenseSource source, ValidationResult result, LicenseFile licenseFile)
         {
             this.Source = source;

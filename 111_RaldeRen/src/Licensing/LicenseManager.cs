@@ -58,7 +58,7 @@ internal class LicenseManager : ILicenseManager, IProjectHostLicense, IAsyncDisp
     }
 
     public async Task<string> GetProjectLicenseConfigurationAsync(string projectName, string version,
-        ProjectHostHandling hostHandling = ProjectHostHandling.Auto)
+        ProjectHostHandling hostHandling = ProjectHostHandling.CurrentSessionHost | ProjectHostHandling.RedirectToServiceHost)
     {
         if (!serverManager.ServerProjectHosts.TryGetValue(
                 ServerProjectHostCollection.CreateKey(projectName, version, hostHandling),
@@ -745,7 +745,7 @@ internal class LicenseManager : ILicenseManager, IProjectHostLicense, IAsyncDisp
             this.projectHost = projectHost;
             this.dongleErrorAction = dongleErrorAction;
             Result = ValidationResult.ThirdPartyDongle;
-            Source = dongleReader.Type;
+            Source = (LicenseSource)dongleReader.Type;
             LicenseFile = dongleReader.ToLicenseFile(false);
             checkDongleTask = Task.Run(async () =>
             {

@@ -1,10 +1,7 @@
 using RaldeRen.LicenseManagement;
 using RaldeRen.License;
-using RaldeRen.Configuration;
 using RaldeRen.RuntimeManagement;
-using RaldeRen.RegistryAccess;
 using RaldeRen.Diagnostics;
-using RaldeRen.Remoting;
 
 #pragma warning disable CS0612
 namespace RaldeRen.Licensing

@@ -45,7 +45,7 @@ internal static class AppFolderDefaults
     /// <returns>The web gateway server directory.</returns>
     public static string GetWebGatewayServerDirectory(string raldeRenRootDirectory)
     {
-        return GetExistingApplicationDir(raldeRenRootDirectory, RaldeRenApplications.GatewayServer);
+        return GetExistingApplicationDir(raldeRenRootDirectory, RaldeRenApplications.WebGateway);
     }
 
     /// <summary>
@@ -55,7 +55,7 @@ internal static class AppFolderDefaults
     /// <returns>The web server directory.</returns>
     public static string GetWebServerDirectory(string raldeRenRootDirectory)
     {
-        return GetExistingApplicationDir(raldeRenRootDirectory, RaldeRenApplications.Web);
+        return GetExistingApplicationDir(raldeRenRootDirectory, RaldeRenApplications.WebServer);
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ internal static class AppFolderDefaults
             return null;
         }
 
-        return GetExistingApplicationDir(raldeRenRootDirectory, RaldeRenApplications.ServerManagerUI);
+        return GetExistingApplicationDir(raldeRenRootDirectory, RaldeRenApplications.ServerManagerUi);
     }
 
     /// <summary>
@@ -83,7 +83,7 @@ internal static class AppFolderDefaults
     /// <returns>The web runtime services directory.</returns>
     public static string GetWebServicesDirectory(string raldeRenRootDirectory)
     {
-        return GetExistingApplicationDir(raldeRenRootDirectory, RaldeRenApplications.Services);
+        return GetExistingApplicationDir(raldeRenRootDirectory, RaldeRenApplications.WebServices);
     }
 
     /// <summary>

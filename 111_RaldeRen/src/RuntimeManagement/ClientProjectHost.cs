@@ -11,7 +11,7 @@ namespace RaldeRen.RuntimeManagement;
 internal class ClientProjectHost : ClientProjectHostBase<ISingleProcessManager>
 {
     /// <inheritdoc/>
-    public override ProjectHostHandling Handling => ProjectHostHandling.Client;
+    public override ProjectHostHandling Handling => ProjectHostHandling.ClientApp;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="ClientProjectHost"/> class.
@@ -60,7 +60,7 @@ internal class ClientProjectHost : ClientProjectHostBase<ISingleProcessManager>
         }
         else
         {
-            Status = RemServerRuntimeStatus.ProjectStarting;
+            Status = RemServerRuntimeStatus.Starting;
             // Raised before the awaits so listeners see ProjectStarting while the attach is
             // pending.
             ServerProjectManager.FireServerProjectChanged(this);

@@ -16,7 +16,7 @@ internal abstract class ClientProjectHostBase<T> : ProjectHostBase<T>, IApplicat
     private string DefaultExecutableName => Configuration.ProjectName + ".exe";
 
     /// <inheritdoc/>
-    public override ProjectHostHandling Handling => ProjectHostHandling.Client;
+    public override ProjectHostHandling Handling => ProjectHostHandling.ClientApp;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="ClientProjectHostBase{T}"/> class.

@@ -6,6 +6,7 @@ namespace RaldeRen.RuntimeManagement
     [Flags]
     public enum ConfigurationModifications
     {
+        None = 0,
         DenyProjectAutoStartOptions = 0x1,
         DenyProjectsSearchDirectories = 0x2,
         DenyProjectTypes = 0x4,

@@ -2,9 +2,7 @@ using System;
 using System.Threading.Tasks;
 
 using RaldeRen.Communication;
-using RaldeRen.Configuration;
 using RaldeRen.ProcessManagement;
-using RaldeRen.Remoting;
 using RaldeRen.Runtime;
 
 namespace RaldeRen.RuntimeManagement

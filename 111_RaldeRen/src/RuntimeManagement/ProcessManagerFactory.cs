@@ -10,6 +10,14 @@ namespace RaldeRen.RuntimeManagement
         /// </summary>
         Dictionary<Type, Func<IProcessManager2>> processManagerFuncs = new Dictionary<Type, Func<IProcessManager2>>();
 
+        /// <summary>
+        /// The runtime process of server projects is known from the start; a host adds the others.
+        /// </summary>
+        public ProcessManagerFactory()
+        {
+            Add<IRuntimeServerProcessManager, RuntimeServerProcessManager>();
+        }
+
         public void Add<TInterface, TObject>()
             where TInterface : IProcessManager2
             where TObject : TInterface, new()

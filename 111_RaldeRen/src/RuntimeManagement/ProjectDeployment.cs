@@ -99,7 +99,7 @@ namespace RaldeRen.RuntimeManagement
                     {
                         e.supportedVersion,
                         e.specialFolderValues,
-                        runtimeAssembly = DirectoryUtil.FirstOrDefaultRuntimeAssembly(e.specialFolderValues, new[] { RaldeRenApplications.Rt, RaldeRenApplications.Client }),
+                        runtimeAssembly = DirectoryUtil.FirstOrDefaultRuntimeAssembly(e.specialFolderValues, new[] { RaldeRenApplications.ProjectServer73, RaldeRenApplications.Client }, new[] { @"SybeRen.Server" }),
                     })
                     .Where(e => e.runtimeAssembly is not null)
                     .Select(e => new Tuple<string, string>(GetAssemblyFileVersionInfo(e.runtimeAssembly), e.supportedVersion)));
@@ -115,7 +115,7 @@ namespace RaldeRen.RuntimeManagement
                     {
                         e.supportedVersion,
                         e.specialFolderValues,
-                        cpsAssembly = DirectoryUtil.FirstOrDefaultRuntimeAssembly(e.specialFolderValues, new[] { RaldeRenApplications.Cps, RaldeRenApplications.Client }, new[] { @"SybeRen.Server" })
+                        cpsAssembly = DirectoryUtil.FirstOrDefaultRuntimeAssembly(e.specialFolderValues, new[] { RaldeRenApplications.ProjectServer, RaldeRenApplications.Client }, new[] { @"SybeRen.Server" })
                     })
                     .Where(e => e.cpsAssembly is not null)
                     .Select(e => (e.supportedVersion, e.cpsAssembly?.DirectoryName, GetAssemblyFileVersionInfo(e.cpsAssembly), GetDriverInformationsFromRuntimePath(e.cpsAssembly?.DirectoryName).ToArray(), GetMinimumServerDbVersion(e.supportedVersion, e.cpsAssembly?.DirectoryName, true)))
@@ -133,7 +133,7 @@ namespace RaldeRen.RuntimeManagement
                         e.supportedVersion,
                         e.specialFolderValues,
                         stdAssemblies = DirectoryUtil.FirstOrDefaultRuntimeAssembly(e.specialFolderValues,
-                            new[] { RaldeRenApplications.Std }, new[] { @"SybeRen.Server.Mdb" })
+                            new[] { RaldeRenApplications.ProjectServerMdb }, new[] { @"SybeRen.Server.Mdb" })
                     })
                     .Where(e => e.stdAssemblies is not null)
                     .Select(e => (e.supportedVersion, e.stdAssemblies?.DirectoryName, GetAssemblyFileVersionInfo(e.stdAssemblies), GetDriverInformationsFromRuntimePath(e.stdAssemblies?.DirectoryName).ToArray(), GetMinimumServerDbVersion(e.supportedVersion, e.stdAssemblies?.DirectoryName, false)))
@@ -306,6 +306,16 @@ namespace RaldeRen.RuntimeManagement
             };
         }
 
+        /// <summary>
+        /// The value of one entry of the device settings (OEM entries included); null when the
+        /// device has no such entry.
+        /// </summary>
+        public async Task<object> GetDeviceInformationAsync(RemDeviceInformationKey key, string? additionalInfos = null)
+        {
+            var entries = GetDeviceInformations().Concat(await GetOemDeviceInfosAsync().ConfigureAwait(false));
+            return entries.FirstOrDefault(entry => entry.Key == key)?.Value;
+        }
+
         private IEnumerable<RemSpecialFolderValue> GetSpecialFolderValues(string runtimeVersion)
         {
             foreach (var sfv in getSpecialFolderValuesFunc.Invoke())
@@ -323,7 +333,7 @@ namespace RaldeRen.RuntimeManagement
         private IEnumerable<RemDeviceInformationEntry> GetDeviceInformations()
         {
             yield return new RemDeviceInformationEntry(RemDeviceInformationKey.DotNetVersion, RuntimeInformation.FrameworkDescription);
-            yield return new RemDeviceInformationEntry(RemDeviceInformationKey.OsVersion, Environment.OSVersion.VersionString);
+            yield return new RemDeviceInformationEntry(RemDeviceInformationKey.OSVersion, Environment.OSVersion.VersionString);
             yield return new RemDeviceInformationEntry(RemDeviceInformationKey.MachineName, Environment.MachineName);
             yield return new RemDeviceInformationEntry(RemDeviceInformationKey.ProjectDeploymentAssemblyVersion, VersionInfo.GetAssemblyFileVersion(Assembly.GetEntryAssembly()));
             yield return new RemDeviceInformationEntry(RemDeviceInformationKey.MacAddress, MacInfo.GetFirstMacAddress());
@@ -407,7 +417,7 @@ namespace RaldeRen.RuntimeManagement
                         {
                             AvailableFreeSpace = drive.AvailableFreeSpace,
                             DriveFormat = drive.DriveFormat,
-                            DriveType = drive.DriveType,
+                            DriveType = (RemDriveType)drive.DriveType,
                             IsReady = drive.IsReady,
                             Name = drive.Name,
                             TotalFreeSpace = drive.TotalFreeSpace,
@@ -599,7 +609,7 @@ namespace RaldeRen.RuntimeManagement
                 else
                 {
                     TraceSource.LogDeleteDoesNotExist(fullPath);
-                    return RemDeleteSuccess.DoesNotExist;
+                    return RemDeleteSuccess.DirectoryNotFound;
                 }
             }));
         }
@@ -612,13 +622,13 @@ namespace RaldeRen.RuntimeManagement
             if (fullSourcePath == fullTargetPath)
             {
                 TraceSource.LogMoveFailedTargetEqualsSource();
-                return RemMoveSuccess.SourceAndTargetPathMatch;
+                return RemMoveSuccess.SourceAndTargetAreSame;
             }
 
             if (string.IsNullOrWhiteSpace(fullSourcePath) || string.IsNullOrWhiteSpace(fullTargetPath))
             {
                 TraceSource.LogMoveFailedInvalidPath();
-                return RemMoveSuccess.PathIsNullOrEmpty;
+                return RemMoveSuccess.InvalidPath;
             }
 
             var filePathExists = File.Exists(fullSourcePath);
@@ -627,7 +637,7 @@ namespace RaldeRen.RuntimeManagement
             if (!filePathExists && !directoryPathExists)
             {
                 TraceSource.LogMoveFailedSourceDoesNotExist(fullSourcePath);
-                return RemMoveSuccess.PathIsNullOrEmpty;
+                return RemMoveSuccess.InvalidPath;
             }
 
             if (type == RemPathTargetType.Directory)
@@ -664,9 +674,9 @@ namespace RaldeRen.RuntimeManagement
             TraceVerbose($"Moving '{fullSourcePath}' to '{fullTargetPath}'..", nameof(MoveAsync));
             if (!await TryMoveDirectoryOrFileAsync(fullSourcePath, fullTargetPath, overwriteExisting).ConfigureAwait(false))
             {
-                return RemMoveSuccess.UnknownError;
+                return RemMoveSuccess.Failed;
             }
-            return RemMoveSuccess.Ok;
+            return RemMoveSuccess.Succeeded;
         }
 
         public async Task<RemFileInformation> PackDirectoryAsync(RemPath sourceDirectoryPath, RemPath targetZipFilePath, bool overwriteTarget, IEnumerable<string> relativeFilePathsFilter = null)
@@ -726,7 +736,7 @@ namespace RaldeRen.RuntimeManagement
 
             TrySetFilePropertiesFromMetadata(fullTargetDirectoryPath);
 
-            return await GetDirectoryInfoAsync(new RemPath { Path = fullTargetDirectoryPath }, RemDirectoryFilter.FilesAndDirectories)
+            return await GetDirectoryInfoAsync(new RemPath { Path = fullTargetDirectoryPath }, (RemDirectoryFilter.Files | RemDirectoryFilter.Directories))
                 .ConfigureAwait(false);
         }
 

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using RaldeRen.PInvoke;
 using RaldeRen.ProcessManagement;
-using RaldeRen.Shared;
 using RaldeRen.Xaml;
 
 namespace RaldeRen.RuntimeManagement
@@ -47,7 +45,7 @@ namespace RaldeRen.RuntimeManagement
             }
 
             this.ServerProjectManager = projectManager;
-            Status = RemServerRuntimeStatus.None;
+            Status = RemServerRuntimeStatus.Unloaded;
             this.Configuration = serverProjectConfig;
         }
 
@@ -60,7 +58,7 @@ namespace RaldeRen.RuntimeManagement
         public virtual bool DetachInstance(Guid clientId)
         {
             this.runtimeHandling = null;
-            Status = RemServerRuntimeStatus.None;
+            Status = RemServerRuntimeStatus.Unloaded;
             ConnectedClients = 0;
             this.runtimeInstanceGuid = null;
             return true;
@@ -146,6 +144,8 @@ namespace RaldeRen.RuntimeManagement
 
         public int ConnectedClients { get; protected set; }
 
+        public DateTime StartTime { get; private set; }
+
         public string AbsolutProjectDirectory => ProjectDir;
 
         public ProjectFileModel.ProjectFileType ProjectFileType => Configuration.FileType;
@@ -223,13 +223,15 @@ namespace RaldeRen.RuntimeManagement
         /// id.
         /// </summary>
         protected async Task<TPM> InitializeProcessManagerAsync(string projectKey,
-            bool projectStartOnUserSession, bool executingAutostart)
+            bool projectStartOnUserSession = false, bool executingAutostart = false)
         {
             var ret = await this.CreateNewProcessManagerAsync(projectKey, projectStartOnUserSession, executingAutostart,
-                this.ServerProjectManager.Configuration.ServerManager)
+                this.ServerProjectManager.Settings)
                 .ConfigureAwait(false);
 
             this.processManager = ret.Item1;
+            this.processManager.ProcessHasExit = this.RuntimeHost_ProcessHasExit;
+            this.processManager.StatusChanged += this.ProcessManager_StatusChanged;
             if (ret.Item2.HasValue)
             {
                 this.SetRuntimeInstanceGuid(ret.Item2.Value);
@@ -256,26 +258,11 @@ namespace RaldeRen.RuntimeManagement
         public abstract Task<RemConfigEntry[]> GetRuntimeEntriesAsync(string[] keys);
 
         /// <summary>
-        /// The exit status is looked up by the initial client's instance id, falling back to the
-        /// runtime's own id. A synthetic initial client is reported only when those ids differ, and
-        /// the process manager is cleared before the status change so IsLoadedOrRunning turns
+        /// The process manager is cleared before the status change so IsLoadedOrRunning turns
         /// false.
         /// </summary>
-        private async void RuntimeHost_ProcessHasExit(int processId)
+        private void RuntimeHost_ProcessHasExit(int processId)
         {
-            RemClientInformation? tmpInitialClientInfo = null;
-
-            var tmpStatus = await this.ProcessManager.StatusHistory.GetLastStatusExitInfoOfAsync(
-                                      this.InitialClient?.InstanceId ?? this.ProcessManager.RuntimeInstanceId);
-            if (tmpStatus != null && this.InitialClient?.InstanceId != this.ProcessManager.RuntimeInstanceId)
-            {
-                tmpInitialClientInfo = new RemClientInformation
-                {
-                    InstanceId = this.ProcessManager.RuntimeInstanceId,
-                    MachineName = tmpStatus.InitialClientInfo
-                };
-            }
-
             lock (this.processManagerLock)
             {
                 this.processManager = default;
@@ -285,16 +272,11 @@ namespace RaldeRen.RuntimeManagement
             {
                 Clients = 0,
                 Status = RemServerRuntimeStatus.ProjectHasExit,
-                InitialClient = tmpInitialClientInfo,
-                ExitCode = tmpStatus?.ExitCode ?? ExitCode.Unknown,
-                ExitDetails = tmpStatus?.ExitDetails ?? ExitDetails.Unknown,
             });
         }
 
         public async Task ShutdownRuntimeServerAsync(bool force)
         {
-            // Kept alive for the whole shutdown and released when the method returns.
-            using var token = new Threading.SemaphoreGlobalDispose();
             TPM tmpProcessManager;
             lock (this.processManagerLock)
             {
@@ -303,24 +285,23 @@ namespace RaldeRen.RuntimeManagement
 
             if (tmpProcessManager is null)
             {
-                throw new RaldeRen.Exceptions.InvalidTaskOperationException($"{nameof(ShutdownRuntimeServerAsync)} was called when the runtime was not loaded / attached.");
+                throw new InvalidOperationException($"{nameof(ShutdownRuntimeServerAsync)} was called when the runtime was not loaded / attached.");
             }
 
-            // Uses the largest shutdown timeout over all project settings, or the configuration
-            // default when there are none.
-            var timeout = this.ServerProjectManager.Configuration.ProjectSettings.Select(cfg => cfg.ShutdownProjectServerTimeout)
-                .DefaultIfEmpty(new ServerManagerConfiguration().ShutdownProjectServerTimeout).Max();
-            var processStatusTask = tmpProcessManager.CloseAndWaitForResponseAsync(machineName: Settings.Settings.MachineName, force,
-                this.ProjectName, Options.RuntimeServerCallOptions.Default with { Timeout = timeout });
+            // The runtime is given the configured shutdown time to exit; after it, the process is
+            // ended.
+            var timeout = await this.ServerProjectManager.GetConfigurationValueAsync(config => config.ShutdownProjectServerTimeout)
+                .ConfigureAwait(false);
+            var processStatusTask = tmpProcessManager.ShutdownAsync(force ? TimeSpan.FromMilliseconds(1) : timeout);
             // Set only after the close request has been issued, and replaced by the final status
             // once the response arrives.
             this.Status = RemServerRuntimeStatus.ShutdownInitialized;
 
-            // Every result that is not Success, not just Timeout, is reported as ShutdownTimeout.
-            var remServerRuntimeStatus = (await processStatusTask.ConfigureAwait(false)).Status switch
+            // Every result but an exit of the process, not just a timeout, is reported as
+            // ShutdownTimeout.
+            var remServerRuntimeStatus = await processStatusTask.ConfigureAwait(false) switch
             {
-                PmResultCode.Success => RemServerRuntimeStatus.ShutdownSucessful,
-                PmResultCode.Timeout => RemServerRuntimeStatus.ShutdownTimeout,
+                ProcessStatus.Exited => RemServerRuntimeStatus.ShutdownSucessful,
                 _ => RemServerRuntimeStatus.ShutdownTimeout,
             };
             this.ChangeStatus(new RemServerProjectStatus
@@ -346,6 +327,7 @@ namespace RaldeRen.RuntimeManagement
             }
 
             this.InitialClient = client;
+            this.StartTime = DateTime.Now;
             var result = await this.InitializeProcessManagerAsync(
                 this.ProjectKey, projectStartOnUserSession, executingAutostart);
 
@@ -357,8 +339,6 @@ namespace RaldeRen.RuntimeManagement
 
         protected virtual async Task<RemServerRuntimeStatus> OnStartProcessManagerAsync()
         {
-            SystemCall.SetForegroundWindow(ExitHandler.HandleValueOfWindow);
-
             try
             {
                 // A start that is still waiting is cancelled, so its awaiter sees cancellation
@@ -366,15 +346,11 @@ namespace RaldeRen.RuntimeManagement
                 this.NewestStartTaskCompletionSource?.SetCanceled();
                 var startTaskCompletionSource = new TaskCompletionSource<RemServerRuntimeStatus>();
                 this.NewestStartTaskCompletionSource = startTaskCompletionSource;
-                var timeout = this.ServerProjectManager.Configuration.ProjectSettings.Select(cfg => cfg.StartProjectServerTimeout)
-                    .DefaultIfEmpty(new ServerManagerConfiguration().StartProjectServerTimeout).Max();
-                // The wait is set up before Start so the ProcessStarted notification cannot be
-                // missed.
-                var processStatusTask = this.ProcessManager.WaitForStatusAsync(ProcessManagement.Status.ProcessStarted, timeout);
-                this.ProcessManager.Start();
-                var processStatus = await processStatusTask
+                var timeout = await this.ServerProjectManager.GetConfigurationValueAsync(config => config.StartProjectServerTimeout)
                     .ConfigureAwait(false);
-                if (processStatus.Status != PmResultCode.Success)
+                var processStatus = await this.ProcessManager.StartAsync(new CancellationTokenSource(timeout).Token)
+                    .ConfigureAwait(false);
+                if (processStatus != ProcessStatus.Running)
                 {
                     this.ChangeStatus(new RemServerProjectStatus() { Clients = 0, Status = RemServerRuntimeStatus.Timeout });
                     return RemServerRuntimeStatus.Timeout;
@@ -388,7 +364,7 @@ namespace RaldeRen.RuntimeManagement
             }
             catch (Exception)
             {
-                return RemServerRuntimeStatus.ProjectWasNotFound;
+                return RemServerRuntimeStatus.ErrorDoesNotExist;
             }
         }
 
@@ -422,13 +398,13 @@ namespace RaldeRen.RuntimeManagement
 
             yield return new RemSpecialFolderValue
             {
-                SpecialFolder = Runtime.Shared.DirectoryUtil.SpecialFolder.VersionPath,
+                SpecialFolder = Runtime.Shared.DirectoryUtil.SpecialFolder.RuntimeVersion,
                 Value = this.RuntimeVersion
             };
 
             yield return new RemSpecialFolderValue
             {
-                SpecialFolder = Runtime.Shared.DirectoryUtil.SpecialFolder.ProjectFilePath,
+                SpecialFolder = Runtime.Shared.DirectoryUtil.SpecialFolder.ProjectDir,
                 Value = this.AbsolutProjectDirectory
             };
         }

@@ -71,7 +71,7 @@ public class ProjectRegistrationService
             getProjectFileInfo.CreateKey(),
             (key) =>
             {
-                registered = RegisterProjectSuccess.Unchanged;
+                registered = RegisterProjectSuccess.AlreadyRegistered;
                 return new RegisteredProjectSettings(getProjectFileInfo, projectsSearchDirectory, true, false);
             });
 
@@ -245,7 +245,7 @@ public class ProjectRegistrationService
 
         if (!this.TryGetProjectFileInfo(registration, out var getProjectFileInfo))
         {
-            return RegisterProjectSuccess.Error_InvalidPathOrVersion;
+            return RegisterProjectSuccess.ProjectDoesNotExist;
         }
 
         var x = this.GetOrAddProjectRegistrationFromFile(getProjectFileInfo.fileInfo, getProjectFileInfo.searchDirectory);
@@ -328,7 +328,7 @@ public class ProjectRegistrationService
         // A Changed entry that is not dirty and is skipped on save is reported as
         // Unchanged_PreferdValuesNotChanged. Any status other than Changed, including error
         // values, leads to OnRegistrationAdded.
-        if (success == RegisterProjectSuccess.Changed)
+        if (success == RegisterProjectSuccess.RegistrationChanged)
         {
             if (!projectRegistration.IsDirty && projectRegistration.SkipOnSave)
             {
@@ -454,12 +454,12 @@ public class ProjectRegistrationService
     {
         // This stays Unchanged only when the key was newly added, because the update delegate
         // always sets it.
-        var registrationChanged = RegisterProjectSuccess.Unchanged;
+        var registrationChanged = RegisterProjectSuccess.AlreadyRegistered;
         var projectKey = registration.CreateKey();
         // A null key means name or version is missing.
         if (projectKey == null)
         {
-            return RegisterProjectSuccess.Error_NameAndVersionRequired;
+            return RegisterProjectSuccess.NeedVersionToRegister;
         }
 
         var projectRegistration = this.RegisteredProjects.AddOrUpdate(
@@ -467,14 +467,14 @@ public class ProjectRegistrationService
             (pkey) => new RegisteredProjectSettings(registration),
             (pk, settings) =>
             {
-                registrationChanged = RegisterProjectSuccess.Changed;
+                registrationChanged = RegisterProjectSuccess.RegistrationChanged;
                 if (string.IsNullOrEmpty(registration.ProjectDirectory))
                 {
                     settings.UpdateFromRegistration(registration);
                 }
                 else
                 {
-                    registrationChanged = UpdateProjectRegistration(registration, settings) ? RegisterProjectSuccess.Changed : RegisterProjectSuccess.Unchanged_PreferdValuesNotChanged;
+                    registrationChanged = UpdateProjectRegistration(registration, settings) ? RegisterProjectSuccess.RegistrationChanged : RegisterProjectSuccess.Unchanged_PreferdValuesNotChanged;
                 }
 
                 return settings;
@@ -483,10 +483,10 @@ public class ProjectRegistrationService
         projectRegistration.RefreshFromProjectFileInfo();
         // A newly added entry whose project file is invalid is removed again. An existing entry is
         // kept even if its file is invalid.
-        if (projectRegistration.IsValidProjectFile == false && registrationChanged == RegisterProjectSuccess.Unchanged)
+        if (projectRegistration.IsValidProjectFile == false && registrationChanged == RegisterProjectSuccess.AlreadyRegistered)
         {
             this.RegisteredProjects.TryRemove(projectKey, out _); // remove, if it was just added.
-            return RegisterProjectSuccess.Error_InvalidPathOrVersion;
+            return RegisterProjectSuccess.ProjectDoesNotExist;
         }
 
         registrationChanged = this.FireProjectConfigurationChanged(projectRegistration, registrationChanged);
@@ -693,7 +693,7 @@ public class ProjectRegistrationService
         // is saved.
         if (!this.RegisteredProjects.TryRemove(projectkey, out var projectRegistration) || projectRegistration == null)
         {
-            return UnregisterProjectSuccess.Already_Unregistered;
+            return UnregisterProjectSuccess.NotRegistered;
         }
 
         this.FireProjectConfigurationChanged(projectRegistration, ProjectRegistrationChangeCause.Removed);
@@ -701,7 +701,7 @@ public class ProjectRegistrationService
 
         this.Save(null);
 
-        return UnregisterProjectSuccess.Ok;
+        return UnregisterProjectSuccess.Succeeded;
     }
 
     private void SaveToFile(string projectRegistrationFilePath)
@@ -775,7 +775,7 @@ public class ProjectRegistrationService
 
             projectSettings.SetRegistrationFlag(false);
 
-            var registryKey = new TorrerelRegistryKeys(projectSettings.RuntimeVersion, writable: true);
+            var registryKey = new TorrerelRegistryKeys(projectSettings.RuntimeVersion, readWriteAccess: true);
             using var projectKey = registryKey.GetProjectKey(projectSettings.ProjectName);
             projectSettings.SaveProperties(projectKey);
         }
@@ -786,7 +786,7 @@ public class ProjectRegistrationService
             var keys = this.RegisteredProjects.Values.Where(pr => pr.IsDirty);
             foreach (var registration in keys)
             {
-                var registryKey = new TorrerelRegistryKeys(registration.RuntimeVersion, writable: true);
+                var registryKey = new TorrerelRegistryKeys(registration.RuntimeVersion, readWriteAccess: true);
                 using var projectKey = registryKey.GetProjectKey(registration.ProjectName);
                 registration.SaveProperties(projectKey);
             }

@@ -25,7 +25,7 @@ internal class ProjectServerConfiguration : IProjectServerConfiguration
             return Task.FromResult(Array.Empty<RemConfigEntry>());
         }
 
-        if (version.ServerType != RaldeRenServerType.RaldeRen)
+        if (version.ServerType != ProjectFileModel.ProjectFileType.V7)
         {
             return Task.FromResult(Array.Empty<RemConfigEntry>());
         }
@@ -93,7 +93,7 @@ internal class ProjectServerConfiguration : IProjectServerConfiguration
         {
             ProjectServerVersion version = entry.Version;
 
-            if (version.ServerType != RaldeRenServerType.RaldeRen)
+            if (version.ServerType != ProjectFileModel.ProjectFileType.V7)
             {
                 throw new NotSupportedException($"Server type {version.ServerType} is not supported yet.");
             }

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Serialization;
-using RaldeRen.Shared;
 
 namespace RaldeRen.RuntimeManagement
 {

@@ -33,13 +33,13 @@ namespace RaldeRen.RuntimeManagement
                 yield return new ProjectsSearchDirectory(settings.CreatePathProperties())
                 {
                     Name = ProjectTypeConfigurationCollection.DefaultTargetPathName,
-                    Path = $"/mnt/RaldeRen%{DirectoryUtil.SpecialFolder.ProductVersion}%\\projects"
+                    Path = $"/mnt/RaldeRen%{DirectoryUtil.SpecialFolder.RuntimeVersion}%\\projects"
                 };
 
                 yield return new ProjectsSearchDirectory(settings.CreatePathProperties())
                 {
                     Name = ProjectTypeConfigurationCollection.DefaultWebUIPathName,
-                    Path = $"/mnt/RaldeRen%{DirectoryUtil.SpecialFolder.ProductVersion}%\\webprojects"
+                    Path = $"/mnt/RaldeRen%{DirectoryUtil.SpecialFolder.RuntimeVersion}%\\webprojects"
                 };
             }
             else
@@ -47,13 +47,13 @@ namespace RaldeRen.RuntimeManagement
                 yield return new ProjectsSearchDirectory(settings.CreatePathProperties())
                 {
                     Name = "RaldeRen 7 Samples",
-                    Path = $"%{DirectoryUtil.SpecialFolder.ProgramFiles}%\\RaldeRen 7\\%{DirectoryUtil.SpecialFolder.ProductVersion}%\\Samples"
+                    Path = $"%{DirectoryUtil.SpecialFolder.ProgramFiles}%\\RaldeRen 7\\%{DirectoryUtil.SpecialFolder.RuntimeVersion}%\\Samples"
                 };
 
                 yield return new ProjectsSearchDirectory(settings.CreatePathProperties())
                 {
                     Name = ProjectTypeConfigurationCollection.DefaultTargetPathName,
-                    Path = $"%{DirectoryUtil.SpecialFolder.ProgramFiles}%\\RaldeRen 7\\%{DirectoryUtil.SpecialFolder.ProductVersion}%\\Projects"
+                    Path = $"%{DirectoryUtil.SpecialFolder.ProgramFiles}%\\RaldeRen 7\\%{DirectoryUtil.SpecialFolder.RuntimeVersion}%\\Projects"
                 };
 
                 // Uses the same path as the general projects folder, so both names search one
@@ -61,7 +61,7 @@ namespace RaldeRen.RuntimeManagement
                 yield return new ProjectsSearchDirectory(settings.CreatePathProperties())
                 {
                     Name = ProjectTypeConfigurationCollection.DefaultWebUIPathName,
-                    Path = $"%{DirectoryUtil.SpecialFolder.ProgramFiles}%\\RaldeRen 7\\%{DirectoryUtil.SpecialFolder.ProductVersion}%\\Projects"
+                    Path = $"%{DirectoryUtil.SpecialFolder.ProgramFiles}%\\RaldeRen 7\\%{DirectoryUtil.SpecialFolder.RuntimeVersion}%\\Projects"
                 };
             }
         }

@@ -70,10 +70,10 @@ internal class RaldeRenProjectsKeyObserver : RegistryKeyObserver
 
         // Register this projects key to the RegistryKeyObserver instance.
         // The RegistryKeyObserver then informs us of any changes by calling OnChanged.
-        base.Register(projectsKey, RegistryKeyNotificationTypes.Name);
+        base.Register(projectsKey, RegistryKeyNotificationTypes.AddOrRemoveSubkey);
 
         // Register the projects key a second time for the other notification type.
-        base.Register(torrerelRegistryKeys.GetProjectsKey(), RegistryKeyNotificationTypes.Values);
+        base.Register(torrerelRegistryKeys.GetProjectsKey(), RegistryKeyNotificationTypes.ChangeValue);
         return true;
     }
 
@@ -81,7 +81,7 @@ internal class RaldeRenProjectsKeyObserver : RegistryKeyObserver
     {
         // Only a notification that is exactly Name or exactly Values is forwarded; a combined flag
         // value is ignored.
-        if (notificationTypes == RegistryKeyNotificationTypes.Name || notificationTypes == RegistryKeyNotificationTypes.Values)
+        if (notificationTypes == RegistryKeyNotificationTypes.AddOrRemoveSubkey || notificationTypes == RegistryKeyNotificationTypes.ChangeValue)
         {
             ServerProjectManager.TraceSource.TraceVerbose(RuntimeManagementTraceGroups.RegistryAccess, $"Registry change {notificationTypes} of {registryKey.Name}.");
 

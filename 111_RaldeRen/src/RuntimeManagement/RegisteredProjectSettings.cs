@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using RaldeRen.CFInteroperability;
-using RaldeRen.Configuration;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.Shared;
@@ -570,8 +569,8 @@ namespace RaldeRen.RuntimeManagement
             this.ItemKey = CreateKey(this.ProjectName, this.RuntimeVersion);
             this.SkipOnSave = skipOnSave;
             this.NotRegistered = false;
-            this.shutdownMode = ProjectShutdownMode.ShutdownNormal;
-            this.loadAs = RemLoadServerRuntime.LoadServer;
+            this.shutdownMode = ProjectShutdownMode.RunUntilStartedClientLeft;
+            this.loadAs = RemLoadServerRuntime.RuntimeHost;
             SetPropertiesFromProjectRegistration(registration, isDirty);
         }
 
@@ -582,8 +581,8 @@ namespace RaldeRen.RuntimeManagement
             this.ItemKey = CreateKey(this.ProjectName, this.RuntimeVersion);
             this.SkipOnSave = false;
             this.NotRegistered = false;
-            this.shutdownMode = ProjectShutdownMode.ShutdownNormal;
-            this.loadAs = RemLoadServerRuntime.LoadServer;
+            this.shutdownMode = ProjectShutdownMode.RunUntilStartedClientLeft;
+            this.loadAs = RemLoadServerRuntime.RuntimeHost;
             this.SetPropertiesFromProjectRegistration(registration.ToProjectRegistration());
         }
 
@@ -597,8 +596,8 @@ namespace RaldeRen.RuntimeManagement
             this.SkipOnSave = skipOnSave;
             this.ItemKey = CreateKey(this.ProjectName, this.RuntimeVersion);
             this.NotRegistered = notRegistered;
-            this.shutdownMode = ProjectShutdownMode.ShutdownNormal;
-            this.loadAs = RemLoadServerRuntime.LoadServer;
+            this.shutdownMode = ProjectShutdownMode.RunUntilStartedClientLeft;
+            this.loadAs = RemLoadServerRuntime.RuntimeHost;
             SetPropertiesFromProjectFileInfo(givenFileInfo, searchDirectory?.Name);
         }
     }

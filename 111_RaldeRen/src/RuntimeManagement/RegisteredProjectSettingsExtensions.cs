@@ -88,9 +88,9 @@ public static partial class RegisteredProjectSettingsExtensions
     {
         return registerProjectSuccess switch
         {
-            RegisterProjectSuccess.Registered => ProjectRegistrationChangeCause.Registration,
-            RegisterProjectSuccess.Unchanged or RegisterProjectSuccess.Overwritten or RegisterProjectSuccess.WillBeUpdatedOnNextStart => ProjectRegistrationChangeCause.Modification,
-            RegisterProjectSuccess.Unregistered => ProjectRegistrationChangeCause.Deletion,
+            RegisterProjectSuccess.Succeeded => ProjectRegistrationChangeCause.Added,
+            RegisterProjectSuccess.AlreadyRegistered or RegisterProjectSuccess.Overwritten or RegisterProjectSuccess.ProjectRestartRequired => ProjectRegistrationChangeCause.Changed,
+            RegisterProjectSuccess.Unregistered => ProjectRegistrationChangeCause.Removed,
             _ => throw new ArgumentOutOfRangeException(nameof(registerProjectSuccess), registerProjectSuccess, null)
         };
     }

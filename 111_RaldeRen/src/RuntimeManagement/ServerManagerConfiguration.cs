@@ -226,6 +226,11 @@ namespace RaldeRen.RuntimeManagement
 
         public TimeSpan ShutdownProjectServerTimeout { get; set; }
 
+        /// <summary>
+        /// How long a project host waits for its runtime process to start.
+        /// </summary>
+        public TimeSpan StartProjectServerTimeout { get; set; } = TimeSpan.FromMinutes(1);
+
         public WebHostConfigCollection WebHostConfigs { get; set; }
 
         public int WebGatewayWebSocketPort { get; set; }

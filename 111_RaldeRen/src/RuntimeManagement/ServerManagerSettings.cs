@@ -9,7 +9,6 @@ using RaldeRen.Communication;
 using RaldeRen.Runtime.Shared;
 using Microsoft.Win32;
 using RaldeRen.License;
-using RaldeRen.Licensing.CommonConfig;
 
 #nullable enable
 
@@ -491,7 +490,7 @@ namespace RaldeRen.RuntimeManagement
                 hashtable.Add(DirectoryUtil.SpecialFolder.SybeRenOemPath, this.CurrentDirectory);
             }
             // Added even when empty, unlike the OEM path above; Hashtable accepts a null value.
-            hashtable.Add(DirectoryUtil.SpecialFolder.AppMainDir, this.SybeRenMainDirectory);
+            hashtable.Add(DirectoryUtil.SpecialFolder.SybeRenMainDir, this.SybeRenMainDirectory);
             return hashtable;
         }
 
@@ -500,7 +499,7 @@ namespace RaldeRen.RuntimeManagement
             IDictionary dictionary = this.CreatePathProperties();
             // Add throws if CreatePathProperties already holds these keys, so those two key sets
             // must stay disjoint.
-            dictionary.Add(DirectoryUtil.SpecialFolder.SybeRenProjectDir, projectName);
+            dictionary.Add(DirectoryUtil.SpecialFolder.ProjectName, projectName);
             dictionary.Add(DirectoryUtil.SpecialFolder.RuntimeFolderName, runtimeVersion);
             return dictionary;
         }
@@ -521,12 +520,12 @@ namespace RaldeRen.RuntimeManagement
         /// </summary>
         public IEnumerable<RemSpecialFolderValue> EnumEnvironmentDirectories()
         {
-            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.CertificateStoreDir, Value = this.CertificateStoreDirectory };
-            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.AppMainDir, Value = this.SybeRenMainDirectory };
-            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.AppCommonDataDir, Value = this.CommonDataDirectory };
-            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.AppCommonLoggingDir, Value = this.CommonLoggingDirectory };
+            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.CertificateStoreDirectory, Value = this.CertificateStoreDirectory };
+            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.SybeRenMainDir, Value = this.SybeRenMainDirectory };
+            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.CommonDataDirectory, Value = this.CommonDataDirectory };
+            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.CommonLoggingDirectory, Value = this.CommonLoggingDirectory };
             yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.SybeRenOemPath, Value = this.InstallationDirectory };
-            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.LicenseDir, Value = this.LicenseDirectory };
+            yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.LicenseDirectory, Value = this.LicenseDirectory };
 
             // The runtime directory is reported only when it is non-empty; every other folder is
             // yielded even when it is null.

@@ -5,15 +5,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using RaldeRen.Configuration;
 using RaldeRen.Diagnostics;
 using RaldeRen.Extensions;
 using RaldeRen.ProcessManagement;
 using RaldeRen.ProjectDeployment;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.Shared;
-using RaldeRen.Server.Management;
-using RaldeRen.Server.Management.Update;
 
 namespace RaldeRen.RuntimeManagement
 {
@@ -108,16 +105,16 @@ namespace RaldeRen.RuntimeManagement
       {
         // If the MDB assembly is not found, directory stays null and the runtime server folder
         // below is searched as a fallback.
-        directory = DirectoryUtil.SearchForRuntimeAssembly(GetSpecialFolderValues(), DirectoryUtil.FolderNames[RaldeRenApplications.MdbServer], "SybeRen.Server.Mdb")?.DirectoryName;
+        directory = DirectoryUtil.SearchForRuntimeAssembly(GetSpecialFolderValues(), DirectoryUtil.FolderNames[RaldeRenApplications.ProjectServerMdb], "SybeRen.Server.Mdb")?.DirectoryName;
       }
       else if(Version.TryParse(RuntimeVersion, out var version) && version > version73)
       {
-        directory = DirectoryUtil.SearchForRuntimeAssembly(GetSpecialFolderValues(), DirectoryUtil.FolderNames[RaldeRenApplications.Server], "SybeRen.Server")?.DirectoryName;
+        directory = DirectoryUtil.SearchForRuntimeAssembly(GetSpecialFolderValues(), DirectoryUtil.FolderNames[RaldeRenApplications.ProjectServer], "SybeRen.Server")?.DirectoryName;
       }
 
       if (directory == null)
       {
-        directory = DirectoryUtil.SearchForRuntimeAssembly(GetSpecialFolderValues(), DirectoryUtil.FolderNames[RaldeRenApplications.RuntimeServer], "SybeRen.Server")?.DirectoryName;
+        directory = DirectoryUtil.SearchForRuntimeAssembly(GetSpecialFolderValues(), DirectoryUtil.FolderNames[RaldeRenApplications.ProjectServer73], "SybeRen.Server")?.DirectoryName;
       }
 
       // Can pass null when no folder holds the assembly.
@@ -144,7 +141,7 @@ namespace RaldeRen.RuntimeManagement
                                             ? RegisteredProjectSettings.ServerProjectTypeName
                                             : base.ProjectType;
 
-    public override ProjectHostHandling Handling { get; } = ProjectHostHandling.Runtime;
+    public override ProjectHostHandling Handling { get; } = ProjectHostHandling.ProjectServer;
 
     public override bool DetachInstance(Guid guid)
     {

@@ -32,7 +32,7 @@ namespace RaldeRen.RuntimeManagement
             // The debug id does not identify one host, so the first host loading debug binaries
             // stands in for it.
             var debugProjectHost = runtimeId == RuntimeProcessParameters.DebugGuid
-                ? Values.FirstOrDefault(static itm => itm.LoadAs == RemLoadServerRuntime.DebugBinaries)
+                ? Values.FirstOrDefault(static itm => itm.LoadAs == RemLoadServerRuntime.DebugProject)
                 : null;
 
             if (debugProjectHost != null && !debugProjectHost.IsLoadedOrRunning)

@@ -1,10 +1,5 @@
 using System;
-using RaldeRen.Communication.Remoting;
-using RaldeRen.RegistrationInfo;
-using RaldeRen.Registry;
 using RaldeRen.Runtime.Shared;
-using RaldeRen.Server.Management;
-using RaldeRen.Server.Management.RegistrationInfo;
 
 namespace RaldeRen.RuntimeManagement
 {
@@ -39,11 +34,11 @@ namespace RaldeRen.RuntimeManagement
       {
         // The run count limit is reported as a restricted start.
         case RemServerRuntimeStatus.ErrorRunCountExceeded:
-          loadProjectInformation.Success = RemStartServerSuccess.StartRestricted;
+          loadProjectInformation.Success = RemStartServerSuccess.ProjectStartDisabled;
           break;
         // Any other status flagged as a load error is reported as not found.
         case RemServerRuntimeStatus errorStatus when errorStatus.ErrorLoading():
-          loadProjectInformation.Success = RemStartServerSuccess.NotFound;
+          loadProjectInformation.Success = RemStartServerSuccess.ErrorNoProject;
           break;
       }
 
@@ -126,19 +121,19 @@ namespace RaldeRen.RuntimeManagement
       switch (projectType)
       {
         case TorrerelRegistryKeys.ProjectType.Client:
-          return ProjectHostHandling.Client;
-        case TorrerelRegistryKeys.ProjectType.Runtime:
+          return ProjectHostHandling.ClientApp;
+        case TorrerelRegistryKeys.ProjectType.Single:
           // Only HTML5 with a C# designer from runtime 7.4 on runs client tasks on the server, so
           // 7.3 HTML5 C# projects give ServerHTML5.
           if (uiType == "HTML5" && designerType == "C#" && version >= Version.Parse("7.4"))
-            return ProjectHostHandling.ServerWithClientTasks;
+            return ProjectHostHandling.WebApp;
 
           if (uiType == "HTML5")
-            return ProjectHostHandling.ServerHTML5;
+            return ProjectHostHandling.WebSite;
 
-          return ProjectHostHandling.ServerDirect;
+          return ProjectHostHandling.SingleApp;
         case TorrerelRegistryKeys.ProjectType.Server:
-          return ProjectHostHandling.Runtime;
+          return ProjectHostHandling.ProjectServer;
         case TorrerelRegistryKeys.ProjectType.Controller:
         case TorrerelRegistryKeys.ProjectType.Device:
         case TorrerelRegistryKeys.ProjectType.WinCE:
@@ -146,7 +141,7 @@ namespace RaldeRen.RuntimeManagement
         case TorrerelRegistryKeys.ProjectType.UnknownTypeLibrary:
         case TorrerelRegistryKeys.ProjectType.PendingLicense:
         case TorrerelRegistryKeys.ProjectType.Invalid:
-          return ProjectHostHandling.NotSupported;
+          return ProjectHostHandling.None;
         default:
           // Any enum value not listed here throws, so new project types must be mapped.
           throw new ArgumentOutOfRangeException(nameof(projectType), projectType, null);

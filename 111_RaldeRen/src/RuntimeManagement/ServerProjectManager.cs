@@ -33,7 +33,6 @@ namespace RaldeRen.RuntimeManagement
     using RaldeRen.Runtime;
     using RaldeRen.Runtime.Security;
     using RaldeRen.Runtime.Shared;
-    using RaldeRen.Server.Runtime;
     using RaldeRen.WebGateway;
     using RaldeRen.WebHosting;
 
@@ -731,8 +730,8 @@ namespace RaldeRen.RuntimeManagement
                     {
                         ProjectVersion = version,
                         ProjectName = projectName,
-                        Status = RemServerRuntimeStatus.PowerfailTriggered,
-                        Success = RemStartServerSuccess.ServerManagerNotAvailable,
+                        Status = RemServerRuntimeStatus.ErrorPowerDown,
+                        Success = RemStartServerSuccess.ManagerInitializationFailed,
                     };
                 }
 
@@ -743,7 +742,7 @@ namespace RaldeRen.RuntimeManagement
                         ProjectVersion = version,
                         ProjectName = projectName,
                         Status = RemServerRuntimeStatus.ProjexctVersionNotSupported,
-                        Success = RemStartServerSuccess.ProjectVersionNotSupported,
+                        Success = RemStartServerSuccess.InvalidProjectVersion,
                     };
                 }
 
@@ -757,7 +756,7 @@ namespace RaldeRen.RuntimeManagement
                     version = $"{parsedVersion.Major}.{parsedVersion.Minor}";
                 }
 
-                var (success, projectHost) = await this.TryGetProjectHostAsync(projectName, version, ProjectHostHandling.ServerProject)
+                var (success, projectHost) = await this.TryGetProjectHostAsync(projectName, version, ProjectHostHandling.ProjectServer)
                                                  .ConfigureAwait(false);
 
                 if (!success)
@@ -771,7 +770,7 @@ namespace RaldeRen.RuntimeManagement
                     };
                 }
 
-                if (checkVersion && projectHost.Handling == ProjectHostHandling.ServerProject)
+                if (checkVersion && projectHost.Handling == ProjectHostHandling.ProjectServer)
                 {
                     var resultVersion = this.GetServerProtocolVersion(projectHost.ProjectFileType, version);
                     // A protocol version that cannot be found is treated as a match, so the check
@@ -784,7 +783,7 @@ namespace RaldeRen.RuntimeManagement
                             ProjectVersion = version,
                             ProjectName = projectName,
                             Status = RemServerRuntimeStatus.ProjexctVersionNotSupported,
-                            Success = RemStartServerSuccess.ServerVersionNotSupported,
+                            Success = RemStartServerSuccess.ProtocolVersionMismatch,
                         };
                     }
                 }
@@ -819,7 +818,7 @@ namespace RaldeRen.RuntimeManagement
         /// </summary>
         private Version GetServerProtocolVersion(ProjectFileType fileType, string runtimeVersion)
         {
-            var vwApp = fileType == ProjectFileType.Mdb ? RaldeRenApplications.AxRaldeRenMdbServer : RaldeRenApplications.AxRaldeRenServer;
+            var vwApp = fileType == ProjectFileType.Mdb ? RaldeRenApplications.ProjectServerMdb : RaldeRenApplications.ProjectServer;
             var assemblyName = fileType == ProjectFileType.Mdb ? "SybeRen.Server.Mdb" : "SybeRen.Server";
 
             IEnumerable<RemSpecialFolderValue> ExtraSfValues()
@@ -856,7 +855,7 @@ namespace RaldeRen.RuntimeManagement
             var (success, projectHost) = this.TryGetProjectHostAsync(
                     clientInformation.ProjectName,
                     clientInformation.Version,
-                    ProjectHostHandling.SingleProject)
+                    ProjectHostHandling.SingleApp)
                 .GetAwaiter().GetResult();
             
             if (!success)
@@ -864,7 +863,7 @@ namespace RaldeRen.RuntimeManagement
                 (success, projectHost) = this.TryGetProjectHostAsync(
                         clientInformation.ProjectName,
                         clientInformation.Version,
-                        ProjectHostHandling.Client)
+                        ProjectHostHandling.ClientApp)
                     .GetAwaiter().GetResult();
             }
 
@@ -915,22 +914,22 @@ namespace RaldeRen.RuntimeManagement
                 IProjectHost host;
                 switch (registration.HostHandling)
                 {
-                    case ProjectHostHandling.ServerProject:
+                    case ProjectHostHandling.ProjectServer:
                         // The host is assigned inside Add, so the shared change event below sees
                         // the same instance that was stored.
                         this.ServerProjectHosts.Add(host = new ServerProjectHost(this, registration));
                         break;
-                    case ProjectHostHandling.SingleProject:
+                    case ProjectHostHandling.SingleApp:
                         var singeProjectHost = new SingleProjectHost(this, registration);
                         this.ServerProjectHosts.Add(host = singeProjectHost);
                         // A single project may need an extra associated server host, which is
                         // added or removed here.
                         this.UpdateRunSingleAsClientServer(singeProjectHost, skipChangeEvents);
                         break;
-                    case ProjectHostHandling.Client:
+                    case ProjectHostHandling.ClientApp:
                         this.ServerProjectHosts.Add(host = new ClientProjectHost(this, registration));
                         break;
-                    case ProjectHostHandling.WebProject when this.webServerIsAvailable:
+                    case ProjectHostHandling.WebSite when this.webServerIsAvailable:
                         this.ServerProjectHosts.Add(host = new WebProjectHost(this, registration));
                         break;
                     case ProjectHostHandling.WebApp:
@@ -1437,7 +1436,7 @@ namespace RaldeRen.RuntimeManagement
         /// </summary>
         private async Task<(bool allowed, int running, int limit)> TryGetProjectServerLimitationAsync(IProjectHost projectHost)
         {
-            if (projectHost.Handling != ProjectHostHandling.ServerProject)
+            if (projectHost.Handling != ProjectHostHandling.ProjectServer)
             {
                 return (true, 0, 0);
             }
@@ -1462,11 +1461,11 @@ namespace RaldeRen.RuntimeManagement
             // always allowed.
             var serverProjectsRunning = this.ServerProjectHosts.Values.Count(
                 host => host.IsLoadedOrRunning
-                        && host.Handling == ProjectHostHandling.ServerProject
+                        && host.Handling == ProjectHostHandling.ProjectServer
                         && host.ProjectFileType == projectHost.ProjectFileType
                         && host.VersionString == projectHost.VersionString
                         && !this.ServerProjectHosts.Values.Any(h => h.ProjectKey == projectHost.ProjectKey &&
-                                       h.Configuration.HostHandling == ProjectHostHandling.SingleProject));
+                                       h.Configuration.HostHandling == ProjectHostHandling.SingleApp));
             return (serverProjectsRunning < serverLimit, serverProjectsRunning, serverLimit);
         }
 
@@ -1570,22 +1569,22 @@ namespace RaldeRen.RuntimeManagement
                     {
                         ProjectVersion = version,
                         ProjectName = projectName,
-                        Status = RemServerRuntimeStatus.PowerfailTriggered,
-                        Success = RemStartServerSuccess.ServerManagerNotAvailable,
+                        Status = RemServerRuntimeStatus.ErrorPowerDown,
+                        Success = RemStartServerSuccess.ManagerInitializationFailed,
                     };
                 }
 
                 // Test if a single project with that name exists
-                var (notFound, projectHost) = await this.TryGetProjectHostAsync(projectName, version, ProjectHostHandling.SingleProject).ConfigureAwait(false);
+                var (notFound, projectHost) = await this.TryGetProjectHostAsync(projectName, version, ProjectHostHandling.SingleApp).ConfigureAwait(false);
 
                 if (!notFound)
                 {
                     // Test if a client project with that name exists
-                    (notFound, projectHost) = await this.TryGetProjectHostAsync(projectName, version, ProjectHostHandling.Client).ConfigureAwait(false);
+                    (notFound, projectHost) = await this.TryGetProjectHostAsync(projectName, version, ProjectHostHandling.ClientApp).ConfigureAwait(false);
                     if (!notFound)
                     {
                         // Test if a web project with that name exists
-                        (notFound, projectHost) = await this.TryGetProjectHostAsync(projectName, version, ProjectHostHandling.WebProject).ConfigureAwait(false);
+                        (notFound, projectHost) = await this.TryGetProjectHostAsync(projectName, version, ProjectHostHandling.WebSite).ConfigureAwait(false);
                         if (!notFound)
                         {
                             // Test if a web app with that name exists

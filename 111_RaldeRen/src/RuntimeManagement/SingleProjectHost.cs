@@ -17,7 +17,7 @@ namespace RaldeRen.RuntimeManagement
             => AssociatedServerHost != null ? RegisteredProjectSettings.ClientProjectTypeName : base.ProjectType;
 
         public override ProjectHostHandling Handling { get; }
-            = ProjectHostHandling.ClientHost;
+            = ProjectHostHandling.SingleApp;
 
         /// <summary>
         /// Replaces any previous associated server host without disposing it; the caller owns the

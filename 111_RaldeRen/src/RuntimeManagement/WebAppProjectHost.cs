@@ -13,8 +13,8 @@ namespace RaldeRen.RuntimeManagement
     /// </summary>
     internal class WebAppProjectHost : ClientProjectHostBase<WebServerProcessManager>
     {
-        public override ProjectHostHandling Handling => ProjectHostHandling.ClientHost
-                                                        | ProjectHostHandling.WebServer;
+        public override ProjectHostHandling Handling => ProjectHostHandling.SingleApp
+                                                        | ProjectHostHandling.WebSite;
 
         public WebAppProjectHost(ServerProjectManager projectManager, RegisteredProjectSettings projectRegistration, int freePort)
             : base(projectManager, projectRegistration)

@@ -34,7 +34,7 @@ namespace RaldeRen.RuntimeManagement
             return Task.FromResult(new Tuple<WebServerProcessManager, Guid?>(webServerManager, guid));
         }
 
-        public override ProjectHostHandling Handling { get; } = ProjectHostHandling.WebServer;
+        public override ProjectHostHandling Handling { get; } = ProjectHostHandling.WebSite;
 
         public WebProjectHost(ServerProjectManager projectManager, RegisteredProjectSettings serverProjectConfig)
             : base(projectManager, serverProjectConfig)
@@ -69,7 +69,7 @@ namespace RaldeRen.RuntimeManagement
                 || status == ProcessStatus.Started
                 || status == ProcessStatus.Running
                 ? RemServerRuntimeStatus.Running
-                : RemServerRuntimeStatus.Startup;
+                : RemServerRuntimeStatus.Starting;
         }
 
         protected override void OnUpdateAssemblyDirectory(WebServerProcessManager processManager1)

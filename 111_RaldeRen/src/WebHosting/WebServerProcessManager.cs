@@ -53,9 +53,9 @@ internal class WebServerProcessManager : ProcessManager<WebServerProcessParamete
         var result = DirectoryUtil.SearchForAssembly(
             new[]
             {
-                Path.Combine(DirectoryUtil.ToEnvironmentValue(DirectoryUtil.SpecialFolder.ServerBin), "..", "WebServer"),
-                DirectoryUtil.ToEnvironmentValue(DirectoryUtil.SpecialFolder.ServerBin),
-                Path.Combine(DirectoryUtil.ToEnvironmentValue(DirectoryUtil.SpecialFolder.ServerBin), "WebServer"),
+                Path.Combine(DirectoryUtil.ToEnvironmentValue(DirectoryUtil.SpecialFolder.ServerManagerDir), "..", "WebServer"),
+                DirectoryUtil.ToEnvironmentValue(DirectoryUtil.SpecialFolder.ServerManagerDir),
+                Path.Combine(DirectoryUtil.ToEnvironmentValue(DirectoryUtil.SpecialFolder.ServerManagerDir), "WebServer"),
                 Path.Combine(DirectoryUtil.ToEnvironmentValue(DirectoryUtil.SpecialFolder.CommonProgramFiles), "WebServer")
             },
             pathPropertiesDictionary,

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RaldeRen.WebGateway.Protocol;
 
 namespace RaldeRen.WebGateway.Commands.ServerObjects
 {

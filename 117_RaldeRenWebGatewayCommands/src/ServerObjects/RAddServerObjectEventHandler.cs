@@ -1,4 +1,3 @@
-using RaldeRen.WebGateway.Protocol;
 
 namespace RaldeRen.WebGateway.Commands.ServerObjects
 {

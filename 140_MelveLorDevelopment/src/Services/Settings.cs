@@ -1,5 +1,6 @@
 using System.IO;
 using System.Xml.Linq;
+using MelveLor.Development;
 
 namespace MelveLor.Development.Services
 {

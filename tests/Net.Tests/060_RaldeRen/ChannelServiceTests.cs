@@ -156,21 +156,20 @@ namespace Net.Tests.RaldeRenCore
             await client.ConnectAsync(ChannelManagerFixture.Timeout());
             try
             {
-                var traceProxy = new DebugTraceProxy();
-                await traceProxy.InitializeAsync(client, ChannelManagerFixture.Timeout());
-                var tracer = new DebugTracer("TestApplication", traceProxy);
-                tracer.AddTraceModule(DebugTraceGroupsConfigList.Create<NetCommandsTraceGroups>("TestModule"));
-                Assert.False(tracer.CheckToTrace(DebugTraceLevel.Verbose, "TestModule"));
+                DebugTrace.Initialize("TestApplication", client);
+                DebugTrace.AddTraceModule(DebugTraceGroupsConfigList.Create<NetCommandsTraceGroups>("TestModule"));
+                Assert.False(DebugTrace.CheckToTrace(DebugTraceLevel.Verbose, "TestModule"));
 
                 traceServer.PushChanges(new DebugTraceConfigurationChanges
                 {
                     TraceGroup = new TraceModuleGroup { ModuleName = "TestModule", Level = DebugTraceLevel.Verbose, TraceFlags = Array.Empty<TraceFlag>() },
                 });
 
-                Assert.True(await WaitUntil(() => tracer.CheckToTrace(DebugTraceLevel.Verbose, "TestModule")));
+                Assert.True(await WaitUntil(() => DebugTrace.CheckToTrace(DebugTraceLevel.Verbose, "TestModule")));
             }
             finally
             {
+                DebugTrace.Exit();
                 client.Disconnect();
                 traceServer.Exit();
             }
@@ -258,6 +257,15 @@ namespace Net.Tests.RaldeRenCore
                     return netCommand.CreateVoidResponse();
                 }
                 return base.OnFunctionReceived(client, receivedCommand);
+            }
+
+            protected override void OnEventCommandReceived(ClientInfo client, NetCommandBase<DebugTraceCommand> receivedCommand)
+            {
+                // Trace lines (WriteThis) are taken without an answer.
+                if (receivedCommand.Header.Command != DebugTraceCommand.WriteThis)
+                {
+                    base.OnEventCommandReceived(client, receivedCommand);
+                }
             }
         }
     }

@@ -70,6 +70,11 @@ namespace Net.Tests.RaldeRenCore
             Assert.Equal(ProcessStatus.Running, await manager.StartAsync());
             var childId = manager.Process.Id;
             Assert.Equal(ProcessStatus.Terminated, await manager.ShutdownAsync(TimeSpan.FromMilliseconds(500)));
+            // Kill only signals the child; it is gone shortly after.
+            for (var i = 0; i < 50 && IsAlive(childId); i++)
+            {
+                await Task.Delay(100);
+            }
             Assert.False(IsAlive(childId));
 
             lock (changes)

@@ -9,29 +9,27 @@ using Xunit;
 namespace Net48.Tests.MelveLorPDB
 {
     /// <summary>
-    /// The project database provider as the studio uses it: open a project file through
-    /// Provider.OpenProject, browse and edit it through the ICommunicator. The data layers are
-    /// loaded by assembly name from the install folder (RALDEREN_PATH); here the install folder
-    /// holds copies of this test assembly under the data layers' file names, whose
-    /// DataLayerDoubles stand for them.
+    /// A project folder and an install folder (RALDEREN_PATH) whose PDB/7.1.0.0 holds copies of
+    /// this test assembly under the data layers' file names, whose DBConnectXML and
+    /// DBConnectTORTABEX (below) stand for the data layers. The error log goes to ErrLog.log in the folder.
     /// </summary>
-    public class ProviderTests : IDisposable
+    public sealed class PdbTestInstall : IDisposable
     {
-        private readonly string _dir;
-        private readonly string _log;
+        public readonly string Dir;
+        public readonly string Log;
 
-        public ProviderTests()
+        public PdbTestInstall()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "pdbtest-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            _log = Path.Combine(_dir, "ErrLog.log");
-            Environment.SetEnvironmentVariable("RALDEREN_PATH", Path.Combine(_dir, "install"));
-            Environment.SetEnvironmentVariable("MELVELOR_ERRLOG", _log);
+            Dir = Path.Combine(Path.GetTempPath(), "pdbtest-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Dir);
+            Log = Path.Combine(Dir, "ErrLog.log");
+            Environment.SetEnvironmentVariable("RALDEREN_PATH", Path.Combine(Dir, "install"));
+            Environment.SetEnvironmentVariable("MELVELOR_ERRLOG", Log);
 
             // Data layers for DBVersion 7.1.0.0 only.
-            string layers = Path.Combine(_dir, "install", "PDB", "7.1.0.0");
+            string layers = Path.Combine(Dir, "install", "PDB", "7.1.0.0");
             Directory.CreateDirectory(layers);
-            string self = typeof(ProviderTests).Assembly.Location;
+            string self = typeof(PdbTestInstall).Assembly.Location;
             File.Copy(self, Path.Combine(layers, "SybeRen.PDB.XML.dll"));
             File.Copy(self, Path.Combine(layers, "SybeRen.PDB.TORTABEX.dll"));
         }
@@ -42,18 +40,18 @@ namespace Net48.Tests.MelveLorPDB
             Environment.SetEnvironmentVariable("MELVELOR_ERRLOG", null);
         }
 
-        private string WriteXmlProject(string name, string dbVersion = "7.1.0.0")
+        public string WriteXmlProject(string name, string dbVersion = "7.1.0.0")
         {
-            string file = Path.Combine(_dir, name + ".vw7");
+            string file = Path.Combine(Dir, name + ".vw7");
             File.WriteAllText(file,
                 "<MelveLorProjectFile><Global ProductType=\"SybeRen\" ProjectType=\"Single\" MelveLorVersion=\"7.1\" " +
                 "ProjectName=\"" + name + "\" DBVersion=\"" + dbVersion + "\" LCID=\"1031\" UIType=\"WPF\" /></MelveLorProjectFile>");
             return file;
         }
 
-        private string WriteXamlProject(string name)
+        public string WriteXamlProject(string name)
         {
-            string file = Path.Combine(_dir, name + ".vw7");
+            string file = Path.Combine(Dir, name + ".vw7");
             File.WriteAllText(file,
                 "<ProjectFile xmlns=\"http://schemas.example/projectfile\"><ProjectFile.ProjectSystem><ProjectSystem>" +
                 "<ProjectSystem.GlobalConfig><GlobalConfig Lcid=\"1033\" ProjectType=\"Client\" RaldeRenVersion=\"7.1\" DBVersion=\"7.1.0.0\" />" +
@@ -61,9 +59,46 @@ namespace Net48.Tests.MelveLorPDB
             return file;
         }
 
-        private static string NewName()
+        public static string NewName()
         {
             return "P" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+    }
+
+    /// <summary>
+    /// The project database provider as the studio uses it: open a project file through
+    /// Provider.OpenProject, browse and edit it through the ICommunicator.
+    /// </summary>
+    public class ProviderTests : IDisposable
+    {
+        private readonly PdbTestInstall _install = new PdbTestInstall();
+        private readonly string _dir;
+        private readonly string _log;
+
+        public ProviderTests()
+        {
+            _dir = _install.Dir;
+            _log = _install.Log;
+        }
+
+        public void Dispose()
+        {
+            _install.Dispose();
+        }
+
+        private string WriteXmlProject(string name, string dbVersion = "7.1.0.0")
+        {
+            return _install.WriteXmlProject(name, dbVersion);
+        }
+
+        private string WriteXamlProject(string name)
+        {
+            return _install.WriteXamlProject(name);
+        }
+
+        private static string NewName()
+        {
+            return PdbTestInstall.NewName();
         }
 
         [Fact]
@@ -222,7 +257,9 @@ namespace MelveLor.PDB.XML
             _systemRoot = new RootNode(type, label, "Root");
             _systemRoot.AddSubNode(new Node(type, NodeTypes.GlobalConfiguration, "Global", "GlobalConfiguration", "Root"));
             _parameter.Columns.Add<string>("Name", "", false);
-            _parameter.Rows.Add("Plant");
+            _parameter.Columns.Add<int>("LCID", 0, false);
+            _parameter.Columns.Add<int>("DesignLCID", 0, false);
+            _parameter.Rows.Add("Plant", 1033, 1036);
             _parameter.AcceptChanges();
         }
 

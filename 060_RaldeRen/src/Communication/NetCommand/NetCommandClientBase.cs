@@ -136,6 +136,11 @@ namespace RaldeRen.Communication.NetCommand
                 if (channelClient != null && channelClient.IsConnected)
                 {
                     OnStopChannel();
+                    // A server's channel that unregisters when its owner leaves goes away here.
+                    if (channel.IsJoined)
+                    {
+                        channel.Leave();
+                    }
                 }
             }
             finally

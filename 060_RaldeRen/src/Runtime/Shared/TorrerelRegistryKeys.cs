@@ -32,6 +32,8 @@ namespace RaldeRen.Runtime.Shared
             /// The standard (single station) project, as older entries name it.
             /// </summary>
             Standard = Single,
+
+            WPF,
         }
 
         #endregion

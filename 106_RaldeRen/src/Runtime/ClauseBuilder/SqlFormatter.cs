@@ -299,13 +299,13 @@ namespace RaldeRen.Runtime.ClauseBuilder
                 case "String":
                     return "'" + ((string)someValue).Replace("'", "''") + "'";
                 case "DateTime":
-                    return "'" + ((DateTime)someValue).ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    return "'" + ((DateTime)someValue).ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'";
                 case "DBNull":
                     return "NULL";
                 case "Boolean":
                     return (bool)someValue ? "1" : "0";
                 default:
-                    return someValue.ToString();
+                    return Convert.ToString(someValue, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 		#endregion

@@ -60,7 +60,24 @@ namespace RaldeRen.Runtime.QueryBuilder
 
         IEnumerator<IEnumerable<IWhereClause>> IEnumerable<IEnumerable<IWhereClause>>.GetEnumerator()
         {
-            return this.Select(itm => itm.Cast<IWhereClause>()).GetEnumerator();
+            return this.Select((List<WhereClause> itm) => itm.Cast<IWhereClause>()).GetEnumerator();
+        }
+
+        /// <summary>
+        /// Adds the clause to the given level (1 is the first); clauses of one level are joined by
+        /// AND, the levels by OR. A level one above the last opens a new level.
+        /// </summary>
+        public void Add(WhereClause clause, int level)
+        {
+            if (level < 1 || level > this.Count + 1)
+            {
+                throw new System.ArgumentOutOfRangeException(nameof(level), "Level " + level + " not allowed because level " + (level - 1) + " does not exist.");
+            }
+            if (level > this.Count)
+            {
+                this.Add(new List<WhereClause>());
+            }
+            this[level - 1].Add(clause);
         }
 
         IEnumerator IEnumerable.GetEnumerator()

@@ -74,7 +74,7 @@ namespace RaldeRen.Communication.Authorization
 
                     this.HandleCancellationTokenParameters(receivedCommand);
 
-                    if (receivedCommand.Header.Command == UserAuthenticationCommand.LoginUserAsyncCommand)
+                    if (receivedCommand.Header.Command == UserAuthenticationCommand.LogInUserAsync)
                     {
                         TaskHelper.SafeInvokeWithoutAwaitingAsync(() => this.ServiceInstance.LogInUserAsync(client,
                             netCommand.GetTypedParameter<string>(0),
@@ -84,21 +84,21 @@ namespace RaldeRen.Communication.Authorization
                             .ContinueWithNetCommandResponse(this, client, CreateResponse<bool>);
                         return;
                     }
-                    else if (receivedCommand.Header.Command == UserAuthenticationCommand.GetUserRolesAsyncCommand)
+                    else if (receivedCommand.Header.Command == UserAuthenticationCommand.GetUserRolesAsync)
                     {
                         TaskHelper.SafeInvokeWithoutAwaitingAsync(() => this.ServiceInstance.GetUserRolesAsync(client,
                             netCommand.GetTypedParameter<CancellationToken>(0)))
                             .ContinueWithNetCommandResponse(this, client, CreateResponse<AuthorizationRoles>);
                         return;
                     }
-                    else if (receivedCommand.Header.Command == UserAuthenticationCommand.LogoutUserAsyncCommand)
+                    else if (receivedCommand.Header.Command == UserAuthenticationCommand.LogOutUserAsync)
                     {
                         TaskHelper.SafeInvokeWithoutAwaitingAsync(() => this.ServiceInstance.LogOutUserAsync(client,
                             netCommand.GetTypedParameter<CancellationToken>(0)))
                             .ContinueWithNetCommandResponse(this, client, CreateResponse<bool>);
                         return;
                     }
-                    else if (receivedCommand.Header.Command == UserAuthenticationCommand.AddClientApplicationUriCommand)
+                    else if (receivedCommand.Header.Command == UserAuthenticationCommand.SetClientUriAsync)
                     {
                         Task task = Task.CompletedTask;
                         try

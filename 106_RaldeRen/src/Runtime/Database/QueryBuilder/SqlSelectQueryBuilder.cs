@@ -355,7 +355,7 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
                 case "SqlLiteral":
                     return ((SqlLiteral)someValue).Value;
             }
-            return someValue.ToString();
+            return Convert.ToString(someValue, CultureInfo.InvariantCulture);
         }
     }
 }

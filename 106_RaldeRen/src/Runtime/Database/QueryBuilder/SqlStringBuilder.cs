@@ -19,14 +19,14 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
         }
 
         /// <summary>
-        /// Removes only trailing copies of c, stopping at the first other character; an empty
-        /// builder is left as is.
+        /// Removes only trailing copies of the given characters, stopping at the first other character;
+        /// an empty builder is left as is.
         /// </summary>
-        public SqlStringBuilder TrimEnd(char c)
+        public SqlStringBuilder TrimEnd(params char[] trimChars)
         {
             for (int i = Builder.Length - 1; i >= 0; i--)
             {
-                if (Builder[i] != c)
+                if (System.Array.IndexOf(trimChars, Builder[i]) < 0)
                 {
                     break;
                 }

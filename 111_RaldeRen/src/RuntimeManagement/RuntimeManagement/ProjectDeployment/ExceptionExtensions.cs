@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using RaldeRen.ApplicationFramework.Remoting.Cmd;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectDeployment;
 
@@ -19,11 +18,11 @@ namespace RaldeRen.RuntimeManagement.RuntimeManagement.ProjectDeployment
                 case null:
                     return RemDeleteSuccess.NothingDeleted;
                 case UnauthorizedAccessException:
-                    return RemDeleteSuccess.AccessDenied;
+                    return RemDeleteSuccess.UnauthorizedAccess;
                 case PathTooLongException:
                     return RemDeleteSuccess.PathTooLong;
                 case NotSupportedException:
-                    return RemDeleteSuccess.Unsuccessful;
+                    return RemDeleteSuccess.Failed;
                 default:
                     return RemDeleteSuccess.Aborted;
             }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
-namespace MelveLor.Development.Services
+namespace MelveLor.Development
 {
     /// <summary>
     /// One named section of the settings store, with its sub-sections and values.

@@ -1,0 +1,48 @@
+using System.Globalization;
+using RaldeRen.RemoteService;
+using RaldeRen.Runtime;
+using RaldeRen.Runtime.FormatingText;
+using RaldeRen.Runtime.Language;
+using Xunit;
+
+namespace Net.Tests.RaldeRenRuntimeShared
+{
+    public class LocalizableTextTests
+    {
+        /// <summary>
+        /// The runtime's language system as far as texts use it: text formats per language.
+        /// </summary>
+        private class Texts : ILocalizationValuesService
+        {
+            private readonly Dictionary<(int, string), string> formats = new Dictionary<(int, string), string>
+            {
+                { (1033, "@Tank.Level"), "Tank \\@1: @Level@ @Unit@" },
+                { (1031, "@Tank.Level"), "Behälter \\@1: @Level@ @Unit@" },
+                { (1033, "@Unit.Liter"), "liters" },
+                { (1031, "@Unit.Liter"), "Liter" },
+            };
+
+            public Task<TextSegment[]> GetLocalizedTextFragmentsAsync(int lcid, string textKey) => Task.FromResult(formats[(lcid, textKey)].GetStringFragments());
+            public IFormatProvider GetFormatProvider(int lcid) => new CultureInfo(lcid);
+            public Task<RemParameterValue[]> GetTextParameterValuesAsync(string textKey) => Task.FromResult(new RemParameterValue[0]);
+            public Task<string> GetLocalizedFormatAsync(int lcid, string textKey) => throw new NotImplementedException();
+            public Task<object> GetLocalizedValueAsync(int lcid, string textKey) => throw new NotImplementedException();
+            public Task<RemVariableValue> GetVariableValueAsync(string variableName, bool avoidCache) => throw new NotImplementedException();
+            public Task<string> GetLocalizableVariableNameAsync(string variableName) => throw new NotImplementedException();
+            public Task<UnitValue> CalculateUnitValueAsync(int lcid, string variableName, object value) => throw new NotImplementedException();
+            public bool ForceUseUnitOnVariableParameter => false;
+            public Task<string> GetLocalizableKeyFromHierarchicalKeyAsync(string hierarchicalKey) => throw new NotImplementedException();
+        }
+
+        [Fact]
+        public async Task TextIsWrittenWithItsParametersPerLanguage()
+        {
+            var texts = new Texts();
+            var unit = LocalizableText.Create(texts, "@Unit.Liter", null);
+            var text = await LocalizableText.CreateAsync(texts, "@Tank.Level", ("Level", 12.5), ("Unit", unit));
+
+            Assert.Equal("Tank @1: 12.5 liters", await text.GetTextAsync(1033));
+            Assert.Equal("Behälter @1: 12,5 Liter", await text.GetTextAsync(1031));
+        }
+    }
+}
