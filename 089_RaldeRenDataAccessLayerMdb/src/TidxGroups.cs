@@ -1,5 +1,4 @@
 using RaldeRen.DataAccessLayerMdb.Data;
-using RaldeRen.Essentials.Logging;
 
 namespace RaldeRen.DataAccessLayerMdb
 {

@@ -22,5 +22,9 @@ public enum RaldeRenApplications : int
 
     WebServer,
 
-    WebServices
+    WebServices,
+
+    Client,
+
+    MelveLor
 }

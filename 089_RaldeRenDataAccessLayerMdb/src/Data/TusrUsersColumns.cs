@@ -16,56 +16,56 @@ namespace RaldeRen.DataAccessLayerMdb.Data
 		/// The database assigns ID on insert, so it is the only key column here and callers should
 		/// not supply a value.
 		/// </summary>
-		[RaldeRen.DataAccessLayerMdb.AutoIncrement()]
-		[RaldeRen.DataAccessLayerMdb.PrimaryKey()]
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.AutoIncrement()]
+		[RaldeRen.DataAccessLayerMdb.Data.PrimaryKey()]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		ID,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		ParentID,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
 		FullName,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
 		Name,
 		
 		/// <summary>
 		/// Password is limited to 20 characters, so longer values will not fit this column.
 		/// </summary>
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=20)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=20)]
 		Password,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		FailedLogOns,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		UserState,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Date)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Date)]
 		FirstLogOn,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
 		Comment,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Boolean)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Boolean)]
 		Deleted,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
 		Code,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		Checksum,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		PlugInOptions,
 
 		/// <summary>
 		/// This column carries a release version mark, so it is the one column here tied to a
 		/// specific schema version.
 		/// </summary>
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
-		[RaldeRen.DataAccessLayerMdb.ReleasedInVersion("7.3.0.3")]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.ReleasedInVersion("7.3.0.3")]
 		PlugInSourceProjectID
 	}
 }

@@ -12,15 +12,15 @@ namespace RaldeRen.DataAccessLayerMdb.Data
 	public enum TvbfAliasColumns
 	{
 		
-		[RaldeRen.DataAccessLayerMdb.AutoIncrement()]
-		[RaldeRen.DataAccessLayerMdb.PrimaryKey()]
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.AutoIncrement()]
+		[RaldeRen.DataAccessLayerMdb.Data.PrimaryKey()]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		ID,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
 		ItemID,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
 		VBAlias
 	}
 }

@@ -11,30 +11,30 @@ namespace RaldeRen.DataAccessLayerMdb.Data
 	public enum TvbfFormulasColumns
 	{
 		
-		[RaldeRen.DataAccessLayerMdb.AutoIncrement()]
-		[RaldeRen.DataAccessLayerMdb.PrimaryKey()]
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.AutoIncrement()]
+		[RaldeRen.DataAccessLayerMdb.Data.PrimaryKey()]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		ID,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=80)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=80)]
 		Name,
 		
 		/// <summary>
 		/// ProgID is sized 39 characters, tighter than the 80 allowed for Name.
 		/// </summary>
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=39)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=39)]
 		ProgID,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		Type,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		ScanTime,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Boolean)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Boolean)]
 		Enabled,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
 		Comment
 	}
 }

@@ -12,20 +12,20 @@ namespace RaldeRen.DataAccessLayerMdb.Data
 	public enum TvbfParamsColumns
 	{
 		
-		[RaldeRen.DataAccessLayerMdb.PrimaryKey()]
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.PrimaryKey()]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		AliasID,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Integer)]
 		ParentID,
 		
 		/// <summary>
 		/// In and Out are separate Boolean columns, so one row may set both or neither.
 		/// </summary>
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Boolean)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Boolean)]
 		In,
 		
-		[RaldeRen.DataAccessLayerMdb.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Boolean)]
+		[RaldeRen.DataAccessLayerMdb.Data.OleDbColumnType(Type=System.Data.OleDb.OleDbType.Boolean)]
 		Out
 	}
 }

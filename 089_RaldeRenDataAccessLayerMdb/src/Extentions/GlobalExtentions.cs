@@ -8,7 +8,7 @@ namespace RaldeRen.DataAccessLayerMdb.Extentions
 {
   internal static class GlobalExtentions
   {
-    internal static int CryptString(String s)
+    internal static int CryptString(this String s)
     {
       int[] popa = {7,11,13,17,19};
       int[] bobo = {0,0,0,0};

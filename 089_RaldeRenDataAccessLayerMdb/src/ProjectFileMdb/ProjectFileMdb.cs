@@ -14,7 +14,6 @@ using System.Xml.Linq;
 using DAO;
 using RaldeRen.DataAccessLayerMdb.Data;
 using RaldeRen.DataAccessLayerMdb.Extentions;
-using RaldeRen.PDB.Global;
 using RaldeRen.Xaml;
 
 namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb

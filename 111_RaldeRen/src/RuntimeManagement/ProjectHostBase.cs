@@ -230,6 +230,7 @@ namespace RaldeRen.RuntimeManagement
                 .ConfigureAwait(false);
 
             this.processManager = ret.Item1;
+            this.OnUpdateAssemblyDirectory(ret.Item1);
             this.processManager.ProcessHasExit = this.RuntimeHost_ProcessHasExit;
             this.processManager.StatusChanged += this.ProcessManager_StatusChanged;
             if (ret.Item2.HasValue)

@@ -500,7 +500,7 @@ namespace RaldeRen.RuntimeManagement
             // Add throws if CreatePathProperties already holds these keys, so those two key sets
             // must stay disjoint.
             dictionary.Add(DirectoryUtil.SpecialFolder.ProjectName, projectName);
-            dictionary.Add(DirectoryUtil.SpecialFolder.RuntimeFolderName, runtimeVersion);
+            dictionary.Add(DirectoryUtil.SpecialFolder.RuntimeVersion, runtimeVersion);
             return dictionary;
         }
 
@@ -531,7 +531,7 @@ namespace RaldeRen.RuntimeManagement
             // yielded even when it is null.
             if (!string.IsNullOrEmpty(RuntimeDirectory))
             {
-                yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.ProjectServerPath, Value = this.RuntimeDirectory };
+                yield return new RemSpecialFolderValue { SpecialFolder = DirectoryUtil.SpecialFolder.RuntimeDebugDirectory, Value = this.RuntimeDirectory };
             }
         }
 
