@@ -7,7 +7,7 @@ set -u
 cd "$(dirname "$0")"
 export MONO_IOMAP=all DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
 rc=0
-dotnet build Embedded.sln -c Debug -nologo -v q -clp:ErrorsOnly -m || { echo "build failed"; echo "0 passed, 1 failed"; exit 1; }
+dotnet build "${SLN:-Embedded.sln}" -c Debug -nologo -v q -clp:ErrorsOnly -m || { echo "build failed"; echo "0 passed, 1 failed"; exit 1; }
 passed=0; failed=0
 out=tests/Net48.Tests/bin/Debug/net48
 runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe 2>/dev/null | head -1)
@@ -36,7 +36,7 @@ if [ -f "$out/Net48.Tests.dll" ]; then
   echo "Net48.Tests totals: passed $passed, failed $failed"
   [ -z "$xpid" ] || kill "$xpid"
 fi
-dotnet test tests/Net.Tests/Net.Tests.csproj --no-build -nologo -v q > /tmp/net-tests.log 2>&1; trc=$?
+dotnet test tests/Net.Tests/Net.Tests.csproj --no-build -nologo -v q --blame-hang-timeout 5m --blame-hang-dump-type none > /tmp/net-tests.log 2>&1; trc=$?
 grep -E "^\s*(Failed |Passed!|Failed!|Total tests|error)" /tmp/net-tests.log | head -40
 line=$(grep -E "(Passed|Failed)!" /tmp/net-tests.log | tail -1)
 np=$(echo "$line" | sed -nE 's/.*Passed: +([0-9]+).*/\1/p'); nf=$(echo "$line" | sed -nE 's/.*Failed: +([0-9]+).*/\1/p')

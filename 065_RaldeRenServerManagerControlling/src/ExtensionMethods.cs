@@ -23,11 +23,11 @@ namespace RaldeRen.ServerManager.Controlling
         {
             return cause switch
             {
-                TransportConnectionStateChangedCause.CloseByTransport => DisconnectedCause.DisconnectByUser,
-                TransportConnectionStateChangedCause.CloseByUser => DisconnectedCause.Configuration,
-                TransportConnectionStateChangedCause.Encryption => DisconnectedCause.Configuration,
-                TransportConnectionStateChangedCause.Connection => DisconnectedCause.TransportFailure,
-                TransportConnectionStateChangedCause.ClosedByRemoteEndPoint => DisconnectedCause.ClosedByHost,
+                TransportConnectionStateChangedCause.TransportFailure => DisconnectedCause.TransportFailure,
+                TransportConnectionStateChangedCause.DisconnectByUser => DisconnectedCause.DisconnectByUser,
+                TransportConnectionStateChangedCause.MaxInitialConnectsExceeded => DisconnectedCause.TransportFailure,
+                TransportConnectionStateChangedCause.MaxReconnectsExceeded => DisconnectedCause.TransportFailure,
+                TransportConnectionStateChangedCause.ClosedByHost => DisconnectedCause.ClosedByHost,
                 _ => throw new ArgumentOutOfRangeException(nameof(cause), cause, null),
             };
         }
@@ -61,7 +61,7 @@ namespace RaldeRen.ServerManager.Controlling
                 HttpPort = rem.HttpPort,
                 HttpCertificateThumbprint = rem.HttpCertificateThumbprint,
                 RunSingleAsClientServer = rem.RunSingleAsClientServer,
-                HostHandling = rem.HostHandling,
+                HostHandling = (ProjectHostHandling)rem.HostHandling,
                 ExecutablePath = rem.ExecutablePath,
                 IsSingleServerProject = rem.IsSingleServerProject
             };
@@ -100,7 +100,7 @@ namespace RaldeRen.ServerManager.Controlling
                 ProjectName = mutableRegistration.ProjectName,
                 RuntimeVersion = mutableRegistration.RuntimeVersion,
                 ShutdownMode = mutableRegistration.ShutdownMode,
-                HostHandling = mutableRegistration.HostHandling,
+                HostHandling = (RaldeRen.RuntimeManagement.ProjectHostHandling)mutableRegistration.HostHandling,
                 HttpPort = mutableRegistration.HttpPort,
                 HttpCertificateThumbprint = mutableRegistration.HttpCertificateThumbprint,
                 LoadAs = mutableRegistration.LoadAs,
@@ -374,7 +374,7 @@ namespace RaldeRen.ServerManager.Controlling
                 DriveFormat = rem.DriveFormat,
                 TotalFreeSpace = rem.TotalFreeSpace,
                 TotalSize = rem.TotalSize,
-                DriveType = rem.DriveType,
+                DriveType = (DriveType)rem.DriveType,
                 AvailableFreeSpace = rem.AvailableFreeSpace,
                 IsReady = rem.IsReady,
                 Name = rem.Name
@@ -387,7 +387,7 @@ namespace RaldeRen.ServerManager.Controlling
             // OemDeviceInformationEntry that keeps only KeyName and Value, while every other key
             // is mapped to its local enum value.
             var result = rem.Key == RemDeviceInformationKey.Unknown
-                ? new OemDeviceInformationEntry()
+                ? (DeviceInformationEntry)new OemDeviceInformationEntry()
                 : new KnownDeviceInformationEntry()
                 {
                     Key = ToDeviceInformationKey(rem.Key),
@@ -596,13 +596,13 @@ namespace RaldeRen.ServerManager.Controlling
         public static ProjectServerVersion ToProjectServerVersion(this RuntimeManagement.ProjectServerVersion rem) => new()
         {
             Version = rem.Version,
-            ServerType = rem.ServerType,
+            ServerType = (ProjectFileType)rem.ServerType,
         };
 
         public static RuntimeManagement.ProjectServerVersion ToRemProjectServerVersion(this ProjectServerVersion v) => new()
         {
             Version = v.Version,
-            ServerType = v.ServerType,
+            ServerType = (ProjectFileModel.ProjectFileType)v.ServerType,
         };
 
         /// <summary>
@@ -642,7 +642,7 @@ namespace RaldeRen.ServerManager.Controlling
                     Versions = e.Versions.Select(ToProjectServerVersion).ToArray(),
                     Descriptions = e.Descriptions.Select(ToLocalizedDescription).ToArray(),
                     Default = e.Default,
-                    SourceType = e.SourceType
+                    SourceType = (StringSourceType)e.SourceType
                 } as ProjectServerEntryDescription,
                 RemDwordProjectServerEntryDescription e => new DwordProjectServerEntryDescription()
                 {
@@ -740,7 +740,7 @@ namespace RaldeRen.ServerManager.Controlling
             return new DiagnosticAlarmStatisticsChangedEventArgs()
             {
                 AlarmStatistics = rem.AlarmStatistics.ToDiagnosticAlarmStatistics(),
-                ChangeCause = rem.ChangeCause
+                ChangeCause = (DiagnosticAlarmStatisticsChangeCause)rem.ChangeCause
             };
         }
 
@@ -802,7 +802,7 @@ namespace RaldeRen.ServerManager.Controlling
         {
             return new VariableTrackingConfiguration()
             {
-                Configuration = rem.Configuration,
+                Configuration = (TrackingConfigurations)rem.Configuration,
                 VariableFullName = rem.VariableFullName
             };
         }
@@ -811,7 +811,7 @@ namespace RaldeRen.ServerManager.Controlling
         {
             return new RuntimeManagement.Diagnostics.VariableTrackingConfiguration()
             {
-                Configuration = config.Configuration,
+                Configuration = (RuntimeManagement.Diagnostics.TrackingConfigurations)config.Configuration,
                 VariableFullName = config.VariableFullName
             };
         }

@@ -47,18 +47,18 @@ namespace RaldeRen.ServerManager.Controlling
         /// </summary>
         public UIType UserInterfaceType => Enum.TryParse(this.remProjectRegistration.UserInterfaceType, true, out UIType result) ? result : UIType.None;
 
-        public ProjectHostHandling HostHandling => this.remProjectRegistration.HostHandling;
+        public ProjectHostHandling HostHandling => (ProjectHostHandling)this.remProjectRegistration.HostHandling;
         
         public bool RunSingleAsClientServer => this.remProjectRegistration.RunSingleAsClientServer;
 
         public string ExecutablePath => this.remProjectRegistration.ExecutablePath;
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public bool IsDebugProject => this.remProjectRegistration.LoadAs == RemLoadServerRuntime.Debug;
+        public bool IsDebugProject => this.remProjectRegistration.LoadAs == RemLoadServerRuntime.DebugProject;
 
         internal async Task SetAsDebugProjectAsync()
         {
-            var newValue = RemLoadServerRuntime.Debug;
+            var newValue = RemLoadServerRuntime.DebugProject;
             var result = await ChangeProjectRegistrationAsync(reg => reg.LoadAs = newValue).ConfigureAwait(false);
             // The local copy is updated only when the service reports success, so a failed change
             // leaves the old value visible.
@@ -70,7 +70,7 @@ namespace RaldeRen.ServerManager.Controlling
 
         internal async Task ResetDebugProjectAsync()
         {
-            var newValue = RemLoadServerRuntime.None;
+            var newValue = RemLoadServerRuntime.RuntimeHost;
             var result = await ChangeProjectRegistrationAsync(reg => reg.LoadAs = newValue).ConfigureAwait(false);
             if(result.IsSucceeded())
             {

@@ -49,7 +49,7 @@ namespace RaldeRen.ServerManager.Controlling
         /// <summary>
         /// Invokes the function by taking the initialized interface.
         /// </summary>
-        public async Task<TRes> InvokeTask<TRes>(Func<TItf, Task<TRes>> invokeFunc, CancellationToken ct)
+        public async Task<TRes> InvokeTask<TRes>(Func<TItf, Task<TRes>> invokeFunc, CancellationToken ct = default)
         {
             var itf = await GetInterfaceAsync(ct).ConfigureAwait(false);
             return await invokeFunc(itf).ConfigureAwait(false);
@@ -59,7 +59,7 @@ namespace RaldeRen.ServerManager.Controlling
         /// Runs the synchronous call on the thread pool; if the token is cancelled before it
         /// starts, the delegate never runs.
         /// </summary>
-        public async Task<TRes> InvokeAsync<TRes>(Func<TItf, TRes> invokeFunc, CancellationToken ct)
+        public async Task<TRes> InvokeAsync<TRes>(Func<TItf, TRes> invokeFunc, CancellationToken ct = default)
         {
             var itf = await GetInterfaceAsync(ct).ConfigureAwait(false);
             return await Task.Run(() =>
@@ -68,7 +68,7 @@ namespace RaldeRen.ServerManager.Controlling
             }, ct).ConfigureAwait(false);
         }
 
-        public async Task InvokeAsync(Action<TItf> invokeFunc, CancellationToken ct)
+        public async Task InvokeAsync(Action<TItf> invokeFunc, CancellationToken ct = default)
         {
             var itf = await GetInterfaceAsync(ct).ConfigureAwait(false);
             await Task.Run(() =>

@@ -137,9 +137,9 @@ namespace RaldeRen.ServerManager.Controlling
             {
                 // These host modes are started through the client project manager; every other
                 // mode is loaded by the server project manager.
-                if (this.remProject.HostHandling == ProjectHostHandling.Static
-                  || this.remProject.HostHandling == ProjectHostHandling.Dynamic
-                  || this.remProject.HostHandling == ProjectHostHandling.ManualDedicated)
+                if (this.remProject.HostHandling == RaldeRen.RuntimeManagement.ProjectHostHandling.Static
+                  || this.remProject.HostHandling == RaldeRen.RuntimeManagement.ProjectHostHandling.Dynamic
+                  || this.remProject.HostHandling == RaldeRen.RuntimeManagement.ProjectHostHandling.ManualDedicated)
                 {
                     var pm = await this.clientProjectManagerProxyFactory().ConfigureAwait(false);
                     if (!((INetCommandServiceClient)pm).IsConnected)
@@ -165,8 +165,8 @@ namespace RaldeRen.ServerManager.Controlling
             // only the status wait remains.
             if (ret != null
               && ret.Status == RemServerRuntimeStatus.ByIndividualClient
-              && (this.remProject.HostHandling == ProjectHostHandling.Manual
-              || this.remProject.HostHandling == ProjectHostHandling.ManualDedicated))
+              && (this.remProject.HostHandling == RaldeRen.RuntimeManagement.ProjectHostHandling.Manual
+              || this.remProject.HostHandling == RaldeRen.RuntimeManagement.ProjectHostHandling.ManualDedicated))
             {
                 await this.InitializeProxyAsync().ConfigureAwait(false);
                 await Task.Run(() =>
@@ -247,12 +247,12 @@ namespace RaldeRen.ServerManager.Controlling
         public bool AutoStartEnabled => this.remProject.AutostartEnabled;
         public ProjectShutdownMode ShutdownMode => this.remProject.ShutdownMode.ToProjectShutdownMode();
 
-        public bool IsServerDiagnosticDisabled => this.remProject.RuntimeHandling.HasFlag(RemServerManagerRuntimeHandling.DisableDiagnostic);
+        public bool IsServerDiagnosticDisabled => this.remProject.RuntimeHandling.HasFlag(RemServerManagerRuntimeHandling.ServerDiagnosticDisabled);
 
-        public bool IsConfigurationDisabled => this.remProject.RuntimeHandling.HasFlag(RemServerManagerRuntimeHandling.DisableConfiguration);
+        public bool IsConfigurationDisabled => this.remProject.RuntimeHandling.HasFlag(RemServerManagerRuntimeHandling.ConfigurationDisabled);
 
-        public bool IsStopDisabled => this.remProject.RuntimeHandling.HasFlag(RemServerManagerRuntimeHandling.DisableStop);
-        public bool IsOpcUaVisible => this.remProject.RuntimeHandling.HasFlag(RemServerManagerRuntimeHandling.ShowOpcUaServerModule);
+        public bool IsStopDisabled => this.remProject.RuntimeHandling.HasFlag(RemServerManagerRuntimeHandling.StopDisabled);
+        public bool IsOpcUaVisible => this.remProject.RuntimeHandling.HasFlag(RemServerManagerRuntimeHandling.OpcUaVisible);
 
         public string StartedFrom => this.remProject.StartedFrom;
 
@@ -262,7 +262,7 @@ namespace RaldeRen.ServerManager.Controlling
 
         public int HttpPort => this.remProject.HttpPort;
 
-        public ProjectHostHandling HostHandling => this.remProject.HostHandling;
+        public ProjectHostHandling HostHandling => (ProjectHostHandling)this.remProject.HostHandling;
 
         public string ExecutablePath => this.remProject.ExecutablePath;
 

@@ -31,7 +31,7 @@ public class RuntimeDataAccessDiagnostic
     {
         // The value is converted to the proxy's type before the call; a null value fails inside
         // the task, not at the call site.
-        return await Task.Run(() => dataAccessDiagnostics.SetCacheValueAsync(variableValue.ToRemDiagnosticWritableValue()));
+        return (DiagnosticValueSuccess)await Task.Run(() => dataAccessDiagnostics.SetCacheValueAsync(variableValue.ToRemDiagnosticWritableValue()));
     }
     public Task<DiagnosticReadableValue> GetCacheValueAsync(string variableName)
     {
@@ -46,22 +46,22 @@ public class RuntimeDataAccessDiagnostic
     /// </summary>
     public async Task<DiagnosticValueSuccess> AddValueChangeListenerAsync(string variableName)
     {
-        return await Task.Run(() => dataAccessDiagnostics.AddValueChangeListenerAsync(variableName));
+        return (DiagnosticValueSuccess)await Task.Run(() => dataAccessDiagnostics.AddValueChangeListenerAsync(variableName));
     }
     public async Task<DiagnosticValueSuccess> RemoveValueChangeListenerAsync(string variableName)
     {
-        return await Task.Run(() => dataAccessDiagnostics.RemoveValueChangeListenerAsync(variableName));
+        return (DiagnosticValueSuccess)await Task.Run(() => dataAccessDiagnostics.RemoveValueChangeListenerAsync(variableName));
     }
     /// <summary>
     /// The forced state stays until RemoveForceStateAsync is called for the same variable.
     /// </summary>
     public async Task<DiagnosticValueSuccess> ForceActiveStateAsync(string variableName, bool activate)
     {
-        return await Task.Run(() => dataAccessDiagnostics.ForceActiveStateAsync(variableName, activate));
+        return (DiagnosticValueSuccess)await Task.Run(() => dataAccessDiagnostics.ForceActiveStateAsync(variableName, activate));
     }
     public async Task<DiagnosticValueSuccess> RemoveForceStateAsync(string variableName)
     {
-        return await Task.Run(() => dataAccessDiagnostics.RemoveForceStateAsync(variableName));
+        return (DiagnosticValueSuccess)await Task.Run(() => dataAccessDiagnostics.RemoveForceStateAsync(variableName));
     }
 
     #endregion
@@ -71,11 +71,11 @@ public class RuntimeDataAccessDiagnostic
 
     public async Task<DiagnosticValueSuccess> AddGroupInfoChangeListenerAsync(string groupName)
     {
-        return await Task.Run(() => dataAccessDiagnostics.AddGroupInfoChangeListenerAsync(groupName));
+        return (DiagnosticValueSuccess)await Task.Run(() => dataAccessDiagnostics.AddGroupInfoChangeListenerAsync(groupName));
     }
     public async Task<DiagnosticValueSuccess> RemoveGroupInfoChangeListenerAsync(string groupName)
     {
-        return await Task.Run(() => dataAccessDiagnostics.RemoveGroupInfoChangeListenerAsync(groupName));
+        return (DiagnosticValueSuccess)await Task.Run(() => dataAccessDiagnostics.RemoveGroupInfoChangeListenerAsync(groupName));
     }
     #endregion
 }

@@ -73,7 +73,7 @@ namespace RaldeRen.ServerManager.Controlling
         public Task LogDriverDiagnosticSnapshotAsync(string channelName, DriverDiagnosticView diagnosticView, int[] readItems, string groupName)
         {
             return Task.Run(() =>
-                deviceDriverDiagnostics.LogDriverDiagnosticSnapshotAsync(channelName, diagnosticView, readItems, groupName));
+                deviceDriverDiagnostics.LogDriverDiagnosticSnapshotAsync(channelName, (RuntimeManagement.Diagnostics.DriverDiagnosticView)diagnosticView, readItems, groupName));
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace RaldeRen.ServerManager.Controlling
         /// </summary>
         public async Task<DiagnosticChannelSuccess> AddDriverResultsInfoChangedCallbackAsync(string channelName, Action<DriverGetResultsInfoChanged> callbackAction)
         {
-            return await Task.Run(() =>
+            return (DiagnosticChannelSuccess)await Task.Run(() =>
                 deviceDriverDiagnostics.AddDriverResultsInfoChangedCallbackAsync(channelName, src =>
                 callbackAction(src.ToDriverGetResultsInfoChanged())
                 ));
@@ -94,7 +94,7 @@ namespace RaldeRen.ServerManager.Controlling
         /// </summary>
         public async Task<DiagnosticChannelSuccess> RemoveDriverResultsInfoChangedCallbackAsync(string channelName)
         {
-            return await Task.Run(() =>
+            return (DiagnosticChannelSuccess)await Task.Run(() =>
                 deviceDriverDiagnostics.RemoveDriverResultsInfoChangedCallbackAsync(channelName));
         }
 
@@ -103,15 +103,15 @@ namespace RaldeRen.ServerManager.Controlling
         /// </summary>
         public async Task<DiagnosticChannelSuccess> AddDriverItemStateChangedCallbackAsync(string channelName, Action<DriverItemStateChangeSource> callbackAction)
         {
-            return await Task.Run(() =>
+            return (DiagnosticChannelSuccess)await Task.Run(() =>
                 deviceDriverDiagnostics.AddDriverItemStateChangedCallbackAsync(channelName, src =>
-                callbackAction(src)
+                callbackAction((DriverItemStateChangeSource)src)
                 ));
         }
 
         public async Task<DiagnosticChannelSuccess> RemoveDriverItemStateChangedCallbackAsync(string channelName)
         {
-            return await Task.Run(() =>
+            return (DiagnosticChannelSuccess)await Task.Run(() =>
                 deviceDriverDiagnostics.RemoveDriverItemStateChangedCallbackAsync(channelName));
         }
     }

@@ -36,11 +36,11 @@ namespace RaldeRen.ServerManager.Controlling
         /// them with the channel's registered channels to find out whether the target offers that
         /// service.
         /// </summary>
-        private static readonly Uri WebHostServiceUri = NetCommand.ServiceUri.Create<IWebHostService>(
+        private static readonly Uri WebHostServiceUri = RaldeRen.Communication.NetCommand.ServiceUri.Create<IWebHostService>(
             new Version(7, 1));
-        private static readonly Uri ClientProjectManagerUri = NetCommand.ServiceUri.Create<IClientProjectManager>(
+        private static readonly Uri ClientProjectManagerUri = RaldeRen.Communication.NetCommand.ServiceUri.Create<IClientProjectManager>(
             new Version(7, 1));
-        private static readonly Uri ServicesManagerUri = NetCommand.ServiceUri.Create<IServicesManager>(
+        private static readonly Uri ServicesManagerUri = RaldeRen.Communication.NetCommand.ServiceUri.Create<IServicesManager>(
             new Version(7, 1));
 
         private readonly ServerManagerControllingTraceSource traceSource = new ServerManagerControllingTraceSource();
@@ -670,7 +670,7 @@ namespace RaldeRen.ServerManager.Controlling
             }
 
             return await projectRegistrationProxy.InvokeAsync(pr => pr.UnregisterProject(projectName, runtimeVersion)).ConfigureAwait(false)
-                == UnregisterProjectSuccess.Yes;
+                == UnregisterProjectSuccess.Succeeded;
         }
 
         /// <summary>

@@ -121,7 +121,7 @@ public class TraceEventsControl
 
             if (this.TraceEntryStream.Status == StreamOperationStatus.Faulted)
             {
-                throw this.TraceEntryStream.Completion?.Exception ??
+                throw (Exception)this.TraceEntryStream.Completion?.Exception ??
                       new InvalidOperationException("stream faulted with unknown error");
             }
 

@@ -52,7 +52,7 @@ namespace MelveLor.Sample.Brw
 
         /// <summary>
         /// A null branch asks for the root. It is rebuilt on each call and wraps the top-level
-        /// branches from the config. Any other branch is returned unchanged, because its children
+        /// branches and items from the config. Any other branch is returned unchanged, because its children
         /// are already loaded.
         /// </summary>
         public override IBranch Browse(IBranch branchToBrowse, bool bDeep)
@@ -60,7 +60,8 @@ namespace MelveLor.Sample.Brw
             if (branchToBrowse == null)
                 return new SampleBranch()
                 {
-                    SampleBranches = this.SampleAddresspace.SampleBranches
+                    SampleBranches = this.SampleAddresspace.SampleBranches,
+                    SampleItems = this.SampleAddresspace.SampleItems
                 };
             return branchToBrowse;
         }
@@ -135,6 +136,10 @@ namespace MelveLor.Sample.Brw
             // this, and the browser then has no address space.
             using (FileStream xamlFile = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
                 SampleAddresspace = (SampleAddresspace)XamlReader.Load(xamlFile);
+
+            // Top-level items keep their own alias.
+            foreach (var item in SampleAddresspace.SampleItems)
+                flatItems.Add(item.Alias, item);
 
             // Each top-level branch name becomes the first segment of its items' aliases.
             foreach (SampleBranch branch in SampleAddresspace.SampleBranches)

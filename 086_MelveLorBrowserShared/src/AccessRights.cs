@@ -19,6 +19,8 @@ namespace MelveLor.Browser.Shared
         /// <summary>
         /// VARIABLES WHICH ARE ONLY READ ONCE (when the server is starting) 
         /// </summary>
-        ReadOnce = 4
+        ReadOnce = 4,
+        ReadOnly = Read,
+        WriteReadOnce = Write | ReadOnce
     }
 }

@@ -166,6 +166,7 @@ namespace MelveLor.Browser.Shared
                 SendToOPCServer = this.SendToOPCServer,
                 UnitClassDisplay = this.UnitClassDisplay,
                 UnitClassProcess = this.UnitClassProcess,
+                InsertIntoItem = this.InsertIntoItem,
                 Value = this.Value
             };
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using MelveLor.Browser.Shared;
 using System.Reflection;
+using MemberInfo = MelveLor.Browser.Shared.MemberInfo;
 using MelveLor.Development;
 using RaldeRen.OPCUA.Brw.Exceptions;
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
-using RaldeRen.Browser.Shared;
 using MelveLor.Development;
 
 namespace RaldeRen.Browser.Utils

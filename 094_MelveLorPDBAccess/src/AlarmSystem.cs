@@ -13,7 +13,6 @@ using MelveLor.PDB.Helper;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.OleDb;
 using System.Linq;
 
 internal class AlarmSystem : SystemBase, ISystem
@@ -874,7 +873,7 @@ internal class AlarmSystem : SystemBase, ISystem
 
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarEvent", FieldType.PdbSimpleItemSelection, "Message.Column.VarEvent");
                     columnEntry.BitNumberColumn = "VarEventBitNo";
-                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
+                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
                     columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName, -1);
                     outValue.Columns["VarEvent"].DefaultValue = "";
                     configuration.AddVisibleConfigurationEntry("VarEventBitNo", FieldType.Integer, "Message.Column.VarEventBitNo");
@@ -882,7 +881,7 @@ internal class AlarmSystem : SystemBase, ISystem
 
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarState", FieldType.PdbSimpleItemSelection, "Message.Column.VarState");
                     columnEntry.BitNumberColumn = "VarStateBitNo";
-                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
+                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
                     columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName, -1);
                     outValue.Columns["VarState"].DefaultValue = "";
                     configuration.AddVisibleConfigurationEntry("VarStateBitNo", FieldType.Integer, "Message.Column.VarStateBitNo");
@@ -890,7 +889,7 @@ internal class AlarmSystem : SystemBase, ISystem
 
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarAck", FieldType.PdbSimpleItemSelection, "Message.Column.VarAck");
                     columnEntry.BitNumberColumn = "VarAckBitno";
-                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
+                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
                     columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName, -1);
                     outValue.Columns["VarAck"].DefaultValue = "";
                     configuration.AddVisibleConfigurationEntry("VarAckBitno", FieldType.Integer, "Message.Column.VarAckBitno");
@@ -1096,12 +1095,12 @@ internal class AlarmSystem : SystemBase, ISystem
                     columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName, -1);
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarState", FieldType.PdbSimpleItemSelection, "Message.Column.VarState");
                     columnEntry.BitNumberColumn = "VarStateBitNo";
-                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
+                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
                     columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName, -1);
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarStateBitNo", FieldType.Integer, "Message.Column.VarStateBitNo");
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarAck", FieldType.PdbSimpleItemSelection, "Message.Column.VarAck");
                     columnEntry.BitNumberColumn = "VarAckBitno";
-                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
+                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
                     columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName, -1);
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarAckBitno", FieldType.Integer, "Message.Column.VarAckBitno");
                     columnEntry = configuration.AddVisibleConfigurationEntry("Parameter1", FieldType.PdbTextWithItemSelection, "Message.Column.Parameter1");
@@ -1171,12 +1170,12 @@ internal class AlarmSystem : SystemBase, ISystem
                     columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName, -1);
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarState", FieldType.PdbSimpleItemSelection, "Message.Column.VarState");
                     columnEntry.BitNumberColumn = "VarStateBitNo";
-                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
+                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
                     columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName, -1);
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarStateBitNo", FieldType.Integer, "Message.Column.VarStateBitNo");
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarAck", FieldType.PdbSimpleItemSelection, "Message.Column.VarAck");
                     columnEntry.BitNumberColumn = "VarAckBitno";
-                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
+                    columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnEntry.ClipboardName);
                     columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, columnEntry.ClipboardName, -1);
                     columnEntry = configuration.AddVisibleConfigurationEntry("VarAckBitno", FieldType.Integer, "Message.Column.VarAckBitno");
                     columnEntry = configuration.AddVisibleConfigurationEntry("Parameter1", FieldType.PdbTextWithItemSelection, "Message.Column.Parameter1");
@@ -1772,12 +1771,12 @@ internal class AlarmSystem : SystemBase, ISystem
         var dtOutputEditorTable = new EditorTable();
         var dtChannels = new EditorTable();
 
-        using (var da = new System.Data.OleDb.OleDbDataAdapter(new System.Data.OleDb.OleDbCommand(sqlCmdOutputChannels, this._parentScriptEngine.OleDbConnection))) {
+        using (var da = new OleDbDataAdapter(new OleDbCommand(sqlCmdOutputChannels, this._parentScriptEngine.OleDbConnection))) {
             da.Fill(dtChannels);
         }
 
         if (dtChannels.Rows.Count > 0) { //FreeParameter sind auch Voraussetzung hier..
-            using (var da = new System.Data.OleDb.OleDbDataAdapter(new System.Data.OleDb.OleDbCommand("SELECT * FROM TalaMessageOutput WHERE ParentID=-1", this._parentScriptEngine.OleDbConnection))) {
+            using (var da = new OleDbDataAdapter(new OleDbCommand("SELECT * FROM TalaMessageOutput WHERE ParentID=-1", this._parentScriptEngine.OleDbConnection))) {
                 da.Fill(dtOutputEditorTable);
             }
 
@@ -1808,7 +1807,7 @@ internal class AlarmSystem : SystemBase, ISystem
                 //- Abfrage in Blöcken ausführen
                 if (maxDataRows == 1 || (i != 0 && i % dataRowsBatch == 0 || i == maxDataRows - 1)) {
                     sqlCMDOutputStream = sqlCMDOutputStream + ")";
-                    using (var da = new System.Data.OleDb.OleDbDataAdapter(new System.Data.OleDb.OleDbCommand(sqlCMDOutputStream, this._parentScriptEngine.OleDbConnection))) {
+                    using (var da = new OleDbDataAdapter(new OleDbCommand(sqlCMDOutputStream, this._parentScriptEngine.OleDbConnection))) {
                         da.Fill(dtOutputEditorTable);
                     }
                     sqlCMDOutputStream = string.Empty;
@@ -2331,7 +2330,7 @@ internal class AlarmSystem : SystemBase, ISystem
                 columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName, -1);
                 configuration.AddInvisibleConfigurationEntry("UseMachineName", "ConfigurationNode.Parameter.FilePath.IncludeVWEComputernameInDatabaseName");
                 columnEntry = configuration.AddVisibleConfigurationEntry("Trigger", FieldType.PdbSimpleItemSelection, "ConfigurationNode.Parameter.TriggerVariable");
-                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
+                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
                 columnEntry.Visible = false;
                 configuration.AddInvisibleConfigurationEntry("DataServerPassword", "ConfigurationNode.Parameter.SQLServerPassword");
                 configuration.AddInvisibleConfigurationEntry("SystemAlarmPriority", "ConfigurationNode.Parameter.SystemAlarmPriority");
@@ -2381,20 +2380,20 @@ internal class AlarmSystem : SystemBase, ISystem
                 configuration.AddVisibleConfigurationEntry("Icon", FieldType.Icon, "MessageGroup.Parameter.Icon");
                 columnEntry = configuration.AddVisibleConfigurationEntry("VarAck", FieldType.PdbSimpleItemSelection, "MessageGroup.Parameter.VarAck");
                 columnEntry.BitNumberColumn = "VarAckBitNo";
-                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
+                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
                 columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName, -1);
                 configuration.AddVisibleConfigurationEntry("VarAckBitNo", FieldType.Integer, "MessageGroup.Parameter.VarAckBitNo");
                 columnEntry = configuration.AddVisibleConfigurationEntry("VarDisabled", FieldType.PdbSimpleItemSelection, "MessageGroup.Parameter.VarDisabled");
                 columnEntry.BitNumberColumn = "VarDisabledBitNo";
-                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
+                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
                 columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName, -1);
                 configuration.AddVisibleConfigurationEntry("VarDisabledBitNo", FieldType.Integer, "MessageGroup.Parameter.VarDisabledBitNo");
                 columnEntry = configuration.AddVisibleConfigurationEntry("VarPriority", FieldType.PdbSimpleItemSelection, "MessageGroup.Parameter.VarPriority");
-                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
+                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
                 columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName, -1);
                 columnEntry = configuration.AddVisibleConfigurationEntry("VarState", FieldType.PdbSimpleItemSelection, "MessageGroup.Parameter.VarState");
                 columnEntry.BitNumberColumn = "VarStateBitNo";
-                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
+                columnEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, false, columnEntry.ClipboardName);
                 columnEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, false, columnEntry.ClipboardName, -1);
                 configuration.AddVisibleConfigurationEntry("VarStateBitNo", FieldType.Integer, "MessageGroup.Parameter.VarStateBitNo");
                 break;

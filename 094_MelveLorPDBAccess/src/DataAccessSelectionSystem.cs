@@ -197,7 +197,7 @@ namespace MelveLor.PDB.Access
                     // The column name and the numeric type value are concatenated straight into
                     // the SQL text, so columnName must be a column that exists in every table this
                     // fragment is appended to.
-                    result += " OR " + columnName + " = " + item.Type.ToString();
+                    result += " OR " + columnName + " = " + item.Value.ToString();
                     hasAFilter = true;
                 }
             }

@@ -32,14 +32,14 @@ namespace MelveLor.PDB.Access
 				// added or updated, so all lookups see the channel names as they were before this
 				// batch.
 				var _SettingsSectionNames = new Dictionary<DataRow, SettingsSection>();
-				SettingsFile settingsFile = Services.Settings.GetProjectSettings(_parentScriptEngine.ProjectInfo);
+				SettingsFile settingsFile = MelveLor.Development.Services.Settings.GetProjectSettings(_parentScriptEngine.ProjectInfo);
 
 				foreach (DataRow dataRow in changesTable.Rows)
 				{
 					// A deleted row throws when its current version is read, so the type comes
 					// from the Original version in that case.
 					ChannelTypes _ChannelType = dataRow.RowState != DataRowState.Deleted ? (ChannelTypes)dataRow["Type"] : (ChannelTypes)dataRow["Type", DataRowVersion.Original];
-					if (_ChannelType != ChannelTypes.INTERN)
+					if (_ChannelType != ChannelTypes.InternVars)
 					{
 						if (dataRow.RowState == DataRowState.Modified || dataRow.RowState == DataRowState.Deleted)
 						{
@@ -60,7 +60,7 @@ namespace MelveLor.PDB.Access
 					// channel type is read from there; INTERN channels have no tree node of their
 					// own and are skipped.
 					ChannelTypes _ChannelType = dataRow.RowState != DataRowState.Deleted ? (ChannelTypes)dataRow["Type"] : (ChannelTypes)dataRow["Type", DataRowVersion.Original];
-					if (_ChannelType == ChannelTypes.INTERN)
+					if (_ChannelType == ChannelTypes.InternVars)
 						continue;
 
 					switch (dataRow.RowState)
@@ -137,7 +137,7 @@ namespace MelveLor.PDB.Access
 									// any other number, the node keeps its own default.
 									if (validColumns.Contains("BlobMode"))
 									{
-										if (_ChannelType != ChannelTypes.TCP ||
+										if (_ChannelType != ChannelTypes.Driver ||
 											dataRow["BlobMode"] == DBNull.Value ||
 											(int)dataRow["BlobMode"] != 512)
 											validColumns.Remove("BlobMode");
@@ -160,13 +160,13 @@ namespace MelveLor.PDB.Access
 			}
 			// The project settings are saved only when the settings service, the script engine and
 			// its project info all exist; otherwise the section changes stay in memory.
-			if (Services.Settings.Instance != null)
+			if (MelveLor.Development.Services.Settings.Instance != null)
 			{
 				if (_parentScriptEngine != null)
 				{
 					if (_parentScriptEngine.ProjectInfo != null)
 					{
-						SettingsFile settingsFile = Services.Settings.GetProjectSettings(_parentScriptEngine.ProjectInfo);
+						SettingsFile settingsFile = MelveLor.Development.Services.Settings.GetProjectSettings(_parentScriptEngine.ProjectInfo);
 						settingsFile?.Save();
 					}
 				}

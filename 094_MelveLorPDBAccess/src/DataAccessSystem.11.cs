@@ -1,9 +1,7 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
-using MelveLor.PDB.Systems;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Global;
 using MelveLor.PDB.Collections;
 
 namespace MelveLor.PDB.Access

@@ -3,7 +3,6 @@ using System.Data;
 using System.Xml.XPath;
 using System.Xml.Schema;
 
-using MelveLor.Development.Core;
 using MelveLor.PDB.Collections;
 
 namespace MelveLor.PDB.Access
@@ -215,13 +214,13 @@ namespace MelveLor.PDB.Access
             string blobmode = "0";
             switch (channelType)
             {
-                case Development.DeviceDescriptions.ChannelTypes.OpcChannelDataExchanged:
+                case Development.DeviceDescriptions.ChannelTypes.Driver:
                     blobmode = "3";
                     break;
-                case Development.DeviceDescriptions.ChannelTypes.OpcUAChannelDataExchanged:
+                case Development.DeviceDescriptions.ChannelTypes.OPCUAChannel:
                     blobmode = "4";
                     break;
-                case Development.DeviceDescriptions.ChannelTypes.LocalMessage:
+                case Development.DeviceDescriptions.ChannelTypes.VWOPCUA:
                     blobmode = "5";
                     break;
                 default:
@@ -247,7 +246,7 @@ namespace MelveLor.PDB.Access
                 // Only OpcChannel gets an OPC node with a parameter configuration. LocalMessage
                 // uses the OPC UA node factory. All other types, including
                 // OpcUAChannelDataExchanged, become driver channels.
-                if (channelType == Development.DeviceDescriptions.ChannelTypes.OpcChannel)
+                if (channelType == Development.DeviceDescriptions.ChannelTypes.VWOPC)
                 {
                     channelNode = CreateOpcChannel(channelName,
                                                    key,
@@ -255,7 +254,7 @@ namespace MelveLor.PDB.Access
                                                    (DBParameterDictionary)_parentScriptEngine.GetParameterValue("@NewNodeParameters"),
                                                    GetGroupsConfiguration(NodeTypes.DAOpcChannel));
                 }
-                else if (channelType == Development.DeviceDescriptions.ChannelTypes.LocalMessage)
+                else if (channelType == Development.DeviceDescriptions.ChannelTypes.VWOPCUA)
                 {
                     channelNode = CreateOpcUAChannel(channelName,
                                                    key,

@@ -1,7 +1,6 @@
 using System.Data.OleDb;
 using System.Xml.XPath;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Language;
 
 namespace MelveLor.PDB.Access
 {

@@ -7,16 +7,8 @@ using System.Text.RegularExpressions;
 using MelveLor.Development;
 using MelveLor.Development.DeviceDescriptions;
 using MelveLor.Development.Helper;
-using MelveLor.Development.Mechanisms;
-using MelveLor.PDB.ConfigurationManagement;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Collections.Generic;
-using MelveLor.PDB.Globalization;
-using MelveLor.PDB.Globals;
-using MelveLor.PDB.Query;
-using MelveLor.PDB.Visuals;
-using MelveLor.PDB.Globals.SystemMessaging;
 
 namespace MelveLor.PDB.Access
 {
@@ -369,7 +361,7 @@ namespace MelveLor.PDB.Access
                      #endregion
 
                      // if sql channel
-                     if (channelType == ChannelTypes.MicrosoftSQLServerDatabase)
+                     if (channelType == ChannelTypes.Device)
                      {
                         // SQL Server channels derive ProgID from the server and database names.
                         // All other database channel types use the driver name directly.
@@ -404,7 +396,7 @@ namespace MelveLor.PDB.Access
                   #endregion
                   
                   #region delete all configuration entries of Section Device<DataSource> prior entries are written
-                  if (channelType == ChannelTypes.MicrosoftSQLServerDatabase)
+                  if (channelType == ChannelTypes.Device)
                   {
                      // Without a Device value, no configuration section is deleted or written.
                      if (dectool_sqlserver != null)

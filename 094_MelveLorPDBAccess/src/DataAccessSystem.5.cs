@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Definition;
 using MelveLor.PDB.Collections;
 
 namespace MelveLor.PDB.Access

@@ -182,7 +182,7 @@ namespace MelveLor.PDB.Access
                         // so the same Switch column can offer different variables in different
                         // projects. The filter is built from entry.ClipboardName, so it must come
                         // after the entry is created.
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, SystemTypes.DataAccess,
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, SystemTypes.DataAccess,
                             nodeType, false, entry.ClipboardName);
                         entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, SystemTypes.DataAccess, nodeType, false, entry.ClipboardName);
 
@@ -408,7 +408,7 @@ namespace MelveLor.PDB.Access
                     // The multiplexer Switch uses the same project-type-dependent filter as the
                     // unit class switch but passes its own node type. The column is then hidden,
                     // so the picker is not shown until something makes the column visible again.
-                    entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, SystemTypes.DataAccess,
+                    entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, SystemTypes.DataAccess,
                         nodeType, false, entry.ClipboardName);
                     entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, SystemTypes.DataAccess, nodeType, false, entry.ClipboardName);
                     entry.Visible = false;

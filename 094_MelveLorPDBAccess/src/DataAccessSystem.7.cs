@@ -5,9 +5,6 @@ namespace MelveLor.PDB.Access
 	using System.Diagnostics;
 	using Microsoft.Win32;
 	using MelveLor.PDB.Helper;
-	using MelveLor.PDB.Includes;
-	using MelveLor.Graphs;
-	using MelveLor.StringDataAccess;
 
 	
 	#region DataAccessSystem
@@ -23,7 +20,7 @@ namespace MelveLor.PDB.Access
 			/// sets captions and the permitted edit actions. Node types not handled here return
 			/// null.
 			/// </summary>
-			protected override MelveLor.PDB.Includes.EditorTable GetSubGroups(MelveLor.Graphs.Node node) 
+			protected override EditorTable GetSubGroups(Node node) 
 			{
 				// The script engine is reset before a parameter is bound, so that values from an
 				// earlier call do not carry over.
@@ -78,13 +75,13 @@ namespace MelveLor.PDB.Access
 					// standard channel.
 					int blobMode = ((int) dr["Blobmode"]) & 0x07;
 					if (blobMode == 0x03)
-						dr["Type"] = (int) MelveLor.PDB.Includes.BlobInstructions.OPC_ChannelWordAccess;
+						dr["Type"] = (int) ChannelTypes.Driver;
 					else if ((blobMode == 0x05) || (blobMode == 0x06) || (blobMode == 0x07))
-						dr["Type"] = (int) MelveLor.PDB.Includes.BlobInstructions.ModbusTCPMode;
+						dr["Type"] = (int) ChannelTypes.VWOPCUA;
 					else if ((blobMode > 0x03) && (blobMode < 0x05))
-						dr["Type"] = (int) MelveLor.PDB.Includes.BlobInstructions.OpcMode;
+						dr["Type"] = (int) ChannelTypes.OPCUAChannel;
 					else
-						dr["Type"] = (int) MelveLor.PDB.Includes.BlobInstructions.StandardChannel;
+						dr["Type"] = (int) ChannelTypes.VWOPC;
 					// A ProgID that is not a string, such as DBNull, is treated as empty before it
 					// is split into computer name and server name.
 					string progId = dr["ProgID"] is string ? (string) dr["ProgID"] : "";
@@ -98,7 +95,7 @@ namespace MelveLor.PDB.Access
 				DataRow row = ed.NewRow();
 				row["ID"] = 0;
 				row["Name"] = "Intern";
-				row["Type"] = (int) MelveLor.PDB.Includes.BlobInstructions.InternVariable;
+				row["Type"] = (int) ChannelTypes.InternVars;
 				row["ShortDescriptor"] = "";
 				row["Enabled"] = true;
 				// The built-in Intern channel always sits at position 0 with ID 0. Because Name is
@@ -115,7 +112,7 @@ namespace MelveLor.PDB.Access
 				// Plug-in flags are added first, and then the source projects from the engine's
 				// plug-in table are attached.
 				_parentScriptEngine.PlugInHelper.AddPlugInSourceProjectsToEditorTable( _parentScriptEngine.GetPlugInDataTableSourceProjects(), editorTable );
-				editorTable.Functions = MelveLor.PDB.Includes.EditFunctions.Add | MelveLor.PDB.Includes.EditFunctions.Edit | MelveLor.PDB.Includes.EditFunctions.Delete | MelveLor.PDB.Includes.EditFunctions.Info;
+				editorTable.Functions = EditFunctions.Add | EditFunctions.Edit | EditFunctions.Delete | EditFunctions.Info;
 				editorTable.Symbol = "ItemChannel";
 				editorTable.Caption = _resTexts.GetText("Channels.Caption");
 				editorTable.CaptionItems = _resTexts.GetText("Channel.Caption");
@@ -145,7 +142,7 @@ namespace MelveLor.PDB.Access
 				// neue place holder mit plugin daten fllen
 				_parentScriptEngine.PlugInHelper.AddPlugInFlagsToEditorTable( node, editorTable, false );
 				_parentScriptEngine.PlugInHelper.AddPlugInSourceProjectsToEditorTable( _parentScriptEngine.GetPlugInDataTableSourceProjects(), editorTable );
-				editorTable.Functions							= MelveLor.PDB.Includes.EditFunctions.Add | MelveLor.PDB.Includes.EditFunctions.Edit | MelveLor.PDB.Includes.EditFunctions.Delete | MelveLor.PDB.Includes.EditFunctions.Info;
+				editorTable.Functions							= EditFunctions.Add | EditFunctions.Edit | EditFunctions.Delete | EditFunctions.Info;
 				editorTable.PropertyObjectTypeName				= "MelveLor.PDB.Development.PropertyPages.PropertyObjects.GroupNode";
 				editorTable.Symbol								= "ItemGroup";
 				editorTable.Caption								= _resTexts.GetText("Groups.Caption");
@@ -153,15 +150,15 @@ namespace MelveLor.PDB.Access
 				editorTable.CreateAddRowService					(_resTexts.GetText("Group.New"), "Name");
 				// ReadMode and WriteMode are added after the table is loaded. They get their
 				// values from the stored AsyncRead and AsyncWrite flags in the loop below.
-				editorTable.Columns.Add( "ReadMode", typeof( MelveLor.PDB.Includes.AccessMode ) ).DefaultValue = MelveLor.PDB.Includes.AccessMode.Async;
-				editorTable.Columns.Add( "WriteMode", typeof( MelveLor.PDB.Includes.AccessMode ) ).DefaultValue = MelveLor.PDB.Includes.AccessMode.Sync;
+				editorTable.Columns.Add( "ReadMode", typeof( AccessMode ) ).DefaultValue = AccessMode.Async;
+				editorTable.Columns.Add( "WriteMode", typeof( AccessMode ) ).DefaultValue = AccessMode.Sync;
 				
 				// jetzt die Neuen columnds mit daten fllen
 				foreach ( DataRow dr in editorTable.Rows )
 				{
 					// A true flag maps to Async and a false flag maps to Sync.
-					dr["ReadMode"] = ( bool ) dr[ "AsyncRead" ] ? MelveLor.PDB.Includes.AccessMode.Async : MelveLor.PDB.Includes.AccessMode.Sync;
-					dr["WriteMode"] = ( bool ) dr[ "AsyncWrite" ] ? MelveLor.PDB.Includes.AccessMode.Async : MelveLor.PDB.Includes.AccessMode.Sync;
+					dr["ReadMode"] = ( bool ) dr[ "AsyncRead" ] ? AccessMode.Async : AccessMode.Sync;
+					dr["WriteMode"] = ( bool ) dr[ "AsyncWrite" ] ? AccessMode.Async : AccessMode.Sync;
 				}
 				break;
 
@@ -199,7 +196,7 @@ namespace MelveLor.PDB.Access
 				// neue place holder mit plugin daten fllen
 				_parentScriptEngine.PlugInHelper.AddPlugInFlagsToEditorTable( node, editorTable, false );
 				_parentScriptEngine.PlugInHelper.AddPlugInSourceProjectsToEditorTable( _parentScriptEngine.GetPlugInDataTableSourceProjects(), editorTable );
-				editorTable.Functions							= MelveLor.PDB.Includes.EditFunctions.Add | MelveLor.PDB.Includes.EditFunctions.Edit | MelveLor.PDB.Includes.EditFunctions.Delete | MelveLor.PDB.Includes.EditFunctions.Info;
+				editorTable.Functions							= EditFunctions.Add | EditFunctions.Edit | EditFunctions.Delete | EditFunctions.Info;
 				editorTable.PropertyObjectTypeName				= node.NodeType == NodeTypes.NumericalValueConversionsUnitClassVD ? "MelveLor.PDB.Development.PropertyPages.PropertyObjects.UnitClassVDNode" : "MelveLor.PDB.Development.PropertyPages.PropertyObjects.UnitClassLDNode";
 				editorTable.Symbol								= "ItemUnitClass";
 				editorTable.Caption								= node.NodeType == NodeTypes.NumericalValueConversionsUnitClassVD ? _resTexts.GetText("UnitClassesVD.Caption") : _resTexts.GetText("UnitClassesLD.Caption");
@@ -224,7 +221,7 @@ namespace MelveLor.PDB.Access
 				// neue place holder mit plugin daten fllen
 				_parentScriptEngine.PlugInHelper.AddPlugInFlagsToEditorTable( node, editorTable, false );
 				_parentScriptEngine.PlugInHelper.AddPlugInSourceProjectsToEditorTable( _parentScriptEngine.GetPlugInDataTableSourceProjects(), editorTable );
-				editorTable.Functions							= MelveLor.PDB.Includes.EditFunctions.Add | MelveLor.PDB.Includes.EditFunctions.Edit | MelveLor.PDB.Includes.EditFunctions.Delete | MelveLor.PDB.Includes.EditFunctions.Info;
+				editorTable.Functions							= EditFunctions.Add | EditFunctions.Edit | EditFunctions.Delete | EditFunctions.Info;
 				editorTable.PropertyObjectTypeName				= "MelveLor.PDB.Development.PropertyPages.PropertyObjects.StructureNode";
 				editorTable.Symbol								= "ItemStructure";
 				editorTable.Caption								= _resTexts.GetText("Structures.Caption");
@@ -247,7 +244,7 @@ namespace MelveLor.PDB.Access
 				// neue place holder mit plugin daten fllen
 				_parentScriptEngine.PlugInHelper.AddPlugInFlagsToEditorTable( node, editorTable, false );
 				_parentScriptEngine.PlugInHelper.AddPlugInSourceProjectsToEditorTable( _parentScriptEngine.GetPlugInDataTableSourceProjects(), editorTable );
-				editorTable.Functions							= MelveLor.PDB.Includes.EditFunctions.Add | MelveLor.PDB.Includes.EditFunctions.Edit | MelveLor.PDB.Includes.EditFunctions.Delete | MelveLor.PDB.Includes.EditFunctions.Info;
+				editorTable.Functions							= EditFunctions.Add | EditFunctions.Edit | EditFunctions.Delete | EditFunctions.Info;
 				editorTable.Symbol								= "ItemAdapter";
 				editorTable.Caption								= _resTexts.GetText("ItemAdaptor.Caption");
 				editorTable.CaptionItems						= _resTexts.GetText("ItemAdaptor.Caption");
@@ -267,7 +264,7 @@ namespace MelveLor.PDB.Access
 				// neue place holder mit plugin daten fllen
 				_parentScriptEngine.PlugInHelper.AddPlugInFlagsToEditorTable( node, editorTable, false );
 				_parentScriptEngine.PlugInHelper.AddPlugInSourceProjectsToEditorTable( _parentScriptEngine.GetPlugInDataTableSourceProjects(), editorTable );
-				editorTable.Functions							= MelveLor.PDB.Includes.EditFunctions.Add | MelveLor.PDB.Includes.EditFunctions.Edit | MelveLor.PDB.Includes.EditFunctions.Delete | MelveLor.PDB.Includes.EditFunctions.Info;
+				editorTable.Functions							= EditFunctions.Add | EditFunctions.Edit | EditFunctions.Delete | EditFunctions.Info;
 				editorTable.Symbol								= "ItemMultiplexer";
 				editorTable.Caption								= _resTexts.GetText("Multiplexer.Caption");
 				editorTable.CaptionItems						= _resTexts.GetText("Multiplexer.Caption");

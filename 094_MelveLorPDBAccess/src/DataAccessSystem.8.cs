@@ -1,12 +1,7 @@
 using System;
 using System.Data;
-using MelveLor.PDB.Base.BasisSystem;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Scripting.ScriptEngine;
-using MelveLor.PDB.Scripting.ScriptEngine.BaseClasses;
 using MelveLor.Development;
-using MelveLor.Services;
-using MelveLor.PDB.Development;
 using MelveLor.Development.Helper;
 
 namespace MelveLor.PDB.Access

@@ -7,19 +7,15 @@ using System.Linq;
 using System.Runtime.InteropServices;
 
 using MelveLor;
-using MelveLor.Library;
 
-using SybeRen.PDB.Namespace;
-using SybeRen.PDB.Services;
+
 
 
 using MelveLor.Development.Selection.Dialogs.Devices;
-
 using MelveLor.PDB.Collections;
 
 using MelveLor.Development;
 
-using Message = MelveLor.Development.Message;
 
 namespace MelveLor.PDB.Access
 {
@@ -353,7 +349,7 @@ namespace MelveLor.PDB.Access
 
                 dataColumn = new DataColumn("DataTypeDefaultItem", typeof(int));
                 editorTableAdapter.Columns.Add(dataColumn);
-                dataColumn.DefaultValue = (int)VTTypes.VT_I2;
+                dataColumn.DefaultValue = (int)VTType.VT_I2;
 
                 // 6. Spalte : Default
                 dataColumn = new DataColumn("DefaultItem", typeof(string));
@@ -589,7 +585,7 @@ namespace MelveLor.PDB.Access
 
                 dataColumn = new DataColumn("DataTypeDefaultItem", typeof(int));
                 editorTableMux.Columns.Add(dataColumn);
-                dataColumn.DefaultValue = (int)VTTypes.VT_EMPTY;
+                dataColumn.DefaultValue = (int)VTType.VT_EMPTY;
 
                 dataColumn = new DataColumn("PlugInOptions", typeof(int));
                 editorTableMux.Columns.Add(dataColumn);
@@ -626,7 +622,7 @@ namespace MelveLor.PDB.Access
                     ce.Caption = (string)row["Value"];
                     ce.ClipboardName = string.Concat("Switch.", (string)row["Value"]);
                     ce.FieldType = FieldType.ItemSelection;
-                    ce.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PDB, SystemTypes.DataAccess, NodeTypes.Variable, true, "Item");
+                    ce.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, SystemTypes.DataAccess, NodeTypes.Variable, true, "Item");
                     ce.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PDB, node.SystemType, node.NodeType, true, PDBNamesHelper.Instance.DataAccessSystem.MultiplexerElement.StateItem.ClipboardName, -1);
 
                     configDictionary.Add(ce);
@@ -749,7 +745,7 @@ namespace MelveLor.PDB.Access
                 {
                     progID = (string)node.DBParameters["ProgID"].Value;
                 }
-                isSupported = DevicesHelper2.IsChannelSupportedStructures(MelveLor.Development.DeviceDescriptions.ChannelTypes.FactoryDriverDevice, progID);
+                isSupported = DevicesHelper2.IsChannelSupportedStructures(MelveLor.Development.DeviceDescriptions.ChannelTypes.Driver, progID);
             }
             else if (node.NodeType == NodeTypes.DSystemOPC)
             {
@@ -759,7 +755,7 @@ namespace MelveLor.PDB.Access
                 {
                     progID = (string)node.DBParameters["OpcServerName"].Value;
                 }
-                isSupported = DevicesHelper2.IsChannelSupportedStructures(MelveLor.Development.DeviceDescriptions.ChannelTypes.OPC, progID);
+                isSupported = DevicesHelper2.IsChannelSupportedStructures(MelveLor.Development.DeviceDescriptions.ChannelTypes.VWOPC, progID);
             }
             else if (node.NodeType == NodeTypes.DSystemLMServices)
             {
@@ -769,7 +765,7 @@ namespace MelveLor.PDB.Access
                 {
                     progID = (string)node.DBParameters["OpcServerName"].Value;
                 }
-                isSupported = DevicesHelper2.IsChannelSupportedStructures(MelveLor.Development.DeviceDescriptions.ChannelTypes.LogMsg, progID);
+                isSupported = DevicesHelper2.IsChannelSupportedStructures(MelveLor.Development.DeviceDescriptions.ChannelTypes.VWOPCUA, progID);
             }
             return isSupported;
         }

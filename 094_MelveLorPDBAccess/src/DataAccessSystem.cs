@@ -6,7 +6,6 @@ using MelveLor.PDB.Helper;
 using MelveLor.Development.DeviceDescriptions;
 using MelveLor.Development;
 using MelveLor.Development.Services;
-using MelveLor.PDB.Global;
 
 namespace MelveLor.PDB.Access
 {
@@ -80,7 +79,7 @@ namespace MelveLor.PDB.Access
 
 			// The definition folders and channels are built for every project type except
 			// Engineering.
-			if (this._parentScriptEngine.ProjectInfo.ProjectType != MelveLor.ProjectTypes.Engineering) // for OPC Server and Runtime SCADA-Web Server
+			if (this._parentScriptEngine.ProjectInfo.ProjectType != ProjectTypes.Engineering) // for OPC Server and Runtime SCADA-Web Server
 			{
 				// Create node channel definitions
 				Node defChannelsNode = new Node(this.SystemType, NodeTypes.ConfigurationGroup, _resTexts.GetText("DefinitionNode.Channels"), "Channels", ROOTNODE_KEY);
@@ -161,7 +160,7 @@ namespace MelveLor.PDB.Access
 					// OPC channels
 					foreach (DataRow dtRow in dtChannels.Rows)
 					{
-						if (GetChannelType(dtRow) == ChannelTypes.OpcNet)
+						if (GetChannelType(dtRow) == ChannelTypes.VWOPC)
 						{
 							// A NULL ProgID is read as an empty string, so CreateChannelName
 							// yields "Name: " with nothing after the colon.
@@ -178,7 +177,7 @@ namespace MelveLor.PDB.Access
 					// DRV channels
 					foreach (DataRow dtRow in dtChannels.Rows)
 					{
-						if (GetChannelType(dtRow) == ChannelTypes.DrChannel)
+						if (GetChannelType(dtRow) == ChannelTypes.OPCUAChannel)
 						{
 							string strChannelName = this.CreateChannelName((string)dtRow["Name"], (dtRow["ProgID"] is string ? (string)dtRow["ProgID"] : ""));
 							Node drvChannelNode = CreateDrvChannel(strChannelName, "Channel" + dtRow["ID"]?.ToString(), null);
@@ -193,7 +192,7 @@ namespace MelveLor.PDB.Access
 					// OPC UA channels
 					foreach (DataRow dtRow in dtChannels.Rows)
 					{
-						if (GetChannelType(dtRow) == ChannelTypes.OpcUa)
+						if (GetChannelType(dtRow) == ChannelTypes.VWOPCUA)
 						{
 							string strProgID = (dtRow["ProgID"] is string ? (string)dtRow["ProgID"] : "");
 							Node opcuaChannelNode = CreateOpcUAChannel((string)dtRow["Name"], "Channel" + dtRow["ID"]?.ToString(), strProgID, null);
@@ -291,7 +290,7 @@ namespace MelveLor.PDB.Access
 
 			// Item adaptors are likewise skipped for Engineering projects. Their nodes, including
 			// the folder, appear only when both mapping queries succeed.
-			if (this._parentScriptEngine.ProjectInfo.ProjectType != MelveLor.ProjectTypes.Engineering) // for OPC Server and Runtime SCADA-Web Server
+			if (this._parentScriptEngine.ProjectInfo.ProjectType != ProjectTypes.Engineering) // for OPC Server and Runtime SCADA-Web Server
 			{
 				if (this._parentScriptEngine.Command(sQuery))
 				{
@@ -330,7 +329,7 @@ namespace MelveLor.PDB.Access
 
 			// Multiplexers are built for every project type except OpcServer. The folder is
 			// created only when both queries succeed.
-			if (this._parentScriptEngine.ProjectInfo.ProjectType != MelveLor.ProjectTypes.OpcServer) // for Engineering and Runtime SCADA-Web Server
+			if (this._parentScriptEngine.ProjectInfo.ProjectType != ProjectTypes.OpcServer) // for Engineering and Runtime SCADA-Web Server
 			{
 				// Load mapping status for mutiplexers and shuffling data and check data-rows
 				string strSQLQueryMappingMuxs = "SELECT * FROM TpdbMultiplex";
@@ -382,13 +381,13 @@ namespace MelveLor.PDB.Access
 			// 3.
 			int blobMode = (dr["BlobMode"] == DBNull.Value ? 0 : (int)dr["BlobMode"]) & 0x07; // use bit 0..2 for channel type 
 			if (blobMode == 3)
-				return ChannelTypes.DrvChannel; // 3
+				return ChannelTypes.Driver; // 3
 			else if (blobMode == 5 || blobMode == 6 || blobMode == 7)
-				return ChannelTypes.OpcUa;      // 5,6,7
+				return ChannelTypes.VWOPCUA;      // 5,6,7
 			else if (blobMode > 3 && blobMode < 5)
-				return ChannelTypes.DrChannel;  // 4 do not supported
+				return ChannelTypes.OPCUAChannel;  // 4 do not supported
 			else
-				return ChannelTypes.OpcNet;     // 0,1,2
+				return ChannelTypes.VWOPC;     // 0,1,2
 		}
 
 		/// <summary>
@@ -417,7 +416,7 @@ namespace MelveLor.PDB.Access
 			switch (node.NodeType)
 			{
 				#region Channel OPC
-				case MelveLor.PDB.Access.NodeTypes.ChannelOpc:
+				case NodeTypes.ChannelOpc:
 					sQuery = new string[] { 
 						"READSCHEMA | " + strSqlQueryChannel + " | @Schema ",
 						"UPDATENODE | @Parameters | TpdbDevices | @Schema | ID | | | ID = #ID "};
@@ -465,7 +464,7 @@ namespace MelveLor.PDB.Access
 					return node;
 				#endregion
 				#region Channel OPC UA
-				case MelveLor.PDB.Access.NodeTypes.ChannelOpcUA:
+				case NodeTypes.ChannelOpcUA:
 					sQuery = new string[] { 
 						"READSCHEMA | " + strSqlQueryChannel + " | @Schema ",
 						"UPDATENODE | @Parameters | TpdbDevices | @Schema | ID | | | ID = #ID "};
@@ -508,9 +507,9 @@ namespace MelveLor.PDB.Access
 					return node;
 				#endregion
 				#region Channel DRV
-				case MelveLor.PDB.Access.NodeTypes.ChannelDriver:
+				case NodeTypes.ChannelDriver:
 					// Fill up nodes
-					if (channelType == ChannelTypes.DrvChannel)
+					if (channelType == ChannelTypes.Driver)
 					{
 						#region Find the type for physically use for driver channels (on adding new driver) i.e. "1".."99"
 						// A type number is assigned only to a row being added, and only when its
@@ -527,7 +526,7 @@ namespace MelveLor.PDB.Access
 								// with 0x07, so this selects exactly the rows that GetChannelType
 								// reads as 3.
 								string strSQL = "SELECT * FROM TpdbDevices WHERE (BlobMode MOD 8) = 3 "; // search for only driver channel
-								if (this._parentScriptEngine.Command("DATAREADER | " + strSQL + " | @DataDRVChannels "))
+								if (this._parentScriptEngine.Command(new[] { "DATAREADER | " + strSQL + " | @DataDRVChannels " }))
 								{
 									// Collect used driver node types
 									System.Collections.Generic.List<int> usedDRVTypes = new System.Collections.Generic.List<int>();

@@ -3,14 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 
+using MelveLor.Development.Helper;
 using System.Xml;
 
-using MelveLor.Development.Helper;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Global;
 using MelveLor.PDB.Shared;
-using MelveLor.PDB.Shared.PlugIns;
 
 namespace MelveLor.PDB.Access
 {
@@ -519,7 +517,7 @@ namespace MelveLor.PDB.Access
 
                             // The ProgID is split into computer name and server name for separate
                             // editing; a null ProgID is passed through as read.
-                            MelveLor.PDB.Helper.ProgIDHelper.SeperateProgID(progId, out computerName, out opcServerName);
+                            MelveLor.PDB.Helper.ProgIDHelper.SeperateProgID(progId, ref computerName, ref opcServerName);
 
                             row["ComputerName"] = computerName;
                             row["OpcServerName"] = opcServerName;
@@ -650,7 +648,7 @@ namespace MelveLor.PDB.Access
                             string computerName = null;
                             string opcServerName = null;
 
-                            MelveLor.PDB.Helper.ProgIDHelper.SeperateProgID(progId, out computerName, out opcServerName);
+                            MelveLor.PDB.Helper.ProgIDHelper.SeperateProgID(progId, ref computerName, ref opcServerName);
 
                             row["ComputerName"] = computerName;
                             row["OpcServerName"] = opcServerName;
@@ -863,7 +861,7 @@ namespace MelveLor.PDB.Access
                             {
                                 #region RaldeRen Driver
 
-                                MelveLor.PDB.Helper.ProgIDHelper.SeperateProgID(progId, out device, out driverName);
+                                MelveLor.PDB.Helper.ProgIDHelper.SeperateProgID(progId, ref device, ref driverName);
 
                                 row["Device"] = device;
                                 row["DriverName"] = driverName;

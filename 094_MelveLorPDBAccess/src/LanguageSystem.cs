@@ -7,8 +7,7 @@ namespace MelveLor.PDB.Access
 	using System.Drawing;
 	using System.Drawing.Text;
 	using SybeRen.PDB;
-	using SybeRen.MelveLor.PDB.Bridge;
-	using MelveLor.Development.Services.Settings;
+	using static MelveLor.Development.Services.Settings;
 	using MelveLor.PDB.Collections;
 	using MelveLor.PDB.Helper;
 
@@ -1322,13 +1321,13 @@ namespace MelveLor.PDB.Access
 								// and the row is found by its original LCID.
 								if (!Equals(dataChangedRow["LCID", DataRowVersion.Current], dataChangedRow["LCID", DataRowVersion.Original]))
 								{
-									removeSystemTables = new string[] { "RenameLanguage | " + LanguageID + " | L" + dataChangedRow["LCID", DataRowVersion.Current], "SQL | Update [TcfgLanguages] SET LCID = @LCID , KBLayout = @kbLayout , " + nameof(PlugInOptions) + " = @" + nameof(PlugInOptions) + " , " + nameof(PlugInSourceProjectID)
-                                        + " = @" + nameof(PlugInSourceProjectID) + " , Font = '@Font' WHERE LCID = @ORGLCID " };
+									removeSystemTables = new string[] { "RenameLanguage | " + LanguageID + " | L" + dataChangedRow["LCID", DataRowVersion.Current], "SQL | Update [TcfgLanguages] SET LCID = @LCID , KBLayout = @kbLayout , " + "PlugInOptions" + " = @" + "PlugInOptions" + " , " + "PlugInSourceProjectID"
+                                        + " = @" + "PlugInSourceProjectID" + " , Font = '@Font' WHERE LCID = @ORGLCID " };
 								}
 								else
 								{
-									removeSystemTables = new string[] { "SQL | Update [TcfgLanguages] SET KBLayout = @kbLayout , " + nameof(PlugInOptions) + " = @" + nameof(PlugInOptions) + " , " + nameof(PlugInSourceProjectID)
-                                        + " = @" + nameof(PlugInSourceProjectID) + " , Font = '@Font' WHERE LCID = @LCID "};
+									removeSystemTables = new string[] { "SQL | Update [TcfgLanguages] SET KBLayout = @kbLayout , " + "PlugInOptions" + " = @" + "PlugInOptions" + " , " + "PlugInSourceProjectID"
+                                        + " = @" + "PlugInSourceProjectID" + " , Font = '@Font' WHERE LCID = @LCID "};
 								}
 
 								// All parameters are set for both scripts; the plain update simply
@@ -1337,8 +1336,8 @@ namespace MelveLor.PDB.Access
 								this._parentScriptEngine.SetParameterValue("@LCID", dataChangedRow["LCID"]);
 								this._parentScriptEngine.SetParameterValue("@kbLayout", dataChangedRow["kbLayout"]);
 								this._parentScriptEngine.SetParameterValue("@Font", dataChangedRow["Font"]);
-								this._parentScriptEngine.SetParameterValue("@" + nameof(PlugInOptions), dataChangedRow[nameof(PlugInOptions)]);
-								this._parentScriptEngine.SetParameterValue("@" + nameof(PlugInSourceProjectID), dataChangedRow[nameof(PlugInSourceProjectID)]);
+								this._parentScriptEngine.SetParameterValue("@" + "PlugInOptions", dataChangedRow["PlugInOptions"]);
+								this._parentScriptEngine.SetParameterValue("@" + "PlugInSourceProjectID", dataChangedRow["PlugInSourceProjectID"]);
 
 								if (!this._parentScriptEngine.Command(removeSystemTables))
 								{
@@ -1361,14 +1360,14 @@ namespace MelveLor.PDB.Access
 								this._parentScriptEngine.Reset();
 								// AddLanguage creates the "L"-prefixed language columns before the
 								// row is written to TcfgLanguages.
-								removeSystemTables = new string[] { "AddLanguage | L" + dataChangedRow["LCID"], "SQL | INSERT INTO TcfgLanguages (LCID, KBlayout, " + nameof(PlugInOptions) + " , "
-                                    + nameof(PlugInSourceProjectID) + " , Font) VALUES ( @" + "LCID" + " , @kbLayout , @" + nameof(PlugInOptions) + " , @" + nameof(PlugInSourceProjectID) + " ,  '@Font' ) " };
+								removeSystemTables = new string[] { "AddLanguage | L" + dataChangedRow["LCID"], "SQL | INSERT INTO TcfgLanguages (LCID, KBlayout, " + "PlugInOptions" + " , "
+                                    + "PlugInSourceProjectID" + " , Font) VALUES ( @" + "LCID" + " , @kbLayout , @" + "PlugInOptions" + " , @" + "PlugInSourceProjectID" + " ,  '@Font' ) " };
 
                                 this._parentScriptEngine.SetParameterValue("@" + "LCID", dataChangedRow["LCID"]);
 								this._parentScriptEngine.SetParameterValue("@kbLayout", dataChangedRow["kbLayout"]);
 								this._parentScriptEngine.SetParameterValue("@Font", dataChangedRow["Font"]);
-								this._parentScriptEngine.SetParameterValue("@" + nameof(PlugInOptions), dataChangedRow[nameof(PlugInOptions)]);
-								this._parentScriptEngine.SetParameterValue("@" + nameof(PlugInSourceProjectID), dataChangedRow[nameof(PlugInSourceProjectID)]);
+								this._parentScriptEngine.SetParameterValue("@" + "PlugInOptions", dataChangedRow["PlugInOptions"]);
+								this._parentScriptEngine.SetParameterValue("@" + "PlugInSourceProjectID", dataChangedRow["PlugInSourceProjectID"]);
 
 								if (!this._parentScriptEngine.Command(removeSystemTables))
 								{

@@ -6,11 +6,10 @@ using MelveLor.PDB.Access;
 using MelveLor.PDB.Helper;
 
 using MelveLor.PDB.Shared;
-using MelveLor.PDB.Global;
 
 namespace MelveLor.PDB.Access
 {
-    class LanguageTextSelectionSystem : MelveLor.PDB.Access.SystemBase, MelveLor.PDB.Access.ISystem
+    class LanguageTextSelectionSystem : SystemBase, ISystem
     {
         private const string cNodeKeyMainLanguageTextSelection = "MainLanguageTextSelection";
 
@@ -18,7 +17,7 @@ namespace MelveLor.PDB.Access
 
         public override SystemTypes SystemType
         {
-            get { return MelveLor.PDB.Shared.SystemTypes.LanguageTextSelection; }
+            get { return SystemTypes.LanguageTextSelection; }
         }
 
         /// <summary>
@@ -39,7 +38,7 @@ namespace MelveLor.PDB.Access
             // match the project language.
             _resTexts = new ResourceHelper("Resources.Language", _parentScriptEngine.ProjectInfo.LCID);
             
-            _systemRoot = new MelveLor.PDB.Access.RootNode(this.SystemType, "LanguageTextSelectionSystem", cNodeKeyMainLanguageTextSelection);
+            _systemRoot = new RootNode(this.SystemType, "LanguageTextSelectionSystem", cNodeKeyMainLanguageTextSelection);
         }
 
         public override void InitializeGroups()
@@ -214,7 +213,7 @@ namespace MelveLor.PDB.Access
             {
                 EditFunctions AllowedStandardFunctions = EditFunctions.Edit;
 
-                MelveLor.PDB.Access.Node subNode;
+                Node subNode;
                 foreach (DataRow aRow in table.Rows)
                 {
                     // These casts expect Name to be non-null and ParentID to be an integer column.
@@ -249,7 +248,7 @@ namespace MelveLor.PDB.Access
                     // Node keys are "LanguageTextSelection" + ID. A group with ParentID 0 hangs
                     // under the system root, and every other group hangs under its parent's key.
                     // Renaming either key form breaks the link between parent and child.
-                    subNode = new MelveLor.PDB.Access.Node(this.SystemType, PDB.Shared.NodeTypes.LanguageTextSelection, Name, "LanguageTextSelection" + aRow["ID"].ToString(), parentID == 0 ? cNodeKeyMainLanguageTextSelection : "LanguageTextSelection" + parentID.ToString());
+                    subNode = new Node(this.SystemType, NodeTypes.LanguageTextSelection, Name, "LanguageTextSelection" + aRow["ID"].ToString(), parentID == 0 ? cNodeKeyMainLanguageTextSelection : "LanguageTextSelection" + parentID.ToString());
                     subNode.Symbol = symbolFileName;
                     subNode.Functions = AllowedStandardFunctions;
 
@@ -313,7 +312,7 @@ namespace MelveLor.PDB.Access
         /// Groups cannot be added or removed from this tree, so these overrides always refuse:
         /// AddNode returns null and RemoveNode returns false.
         /// </summary>
-        public override MelveLor.PDB.Access.Node AddNode(string parentkey)
+        public override Node AddNode(string parentkey)
         {
             return null;
         }
@@ -324,7 +323,7 @@ namespace MelveLor.PDB.Access
         }
 
       
-        protected override EditorTable GetParameter(MelveLor.PDB.Access.Node node)
+        protected override EditorTable GetParameter(Node node)
         {
             _parentScriptEngine.Reset();
             EditorTable parameters = null;
@@ -348,7 +347,7 @@ namespace MelveLor.PDB.Access
             return parameters;
         }
 
-        protected override void SetParameter(MelveLor.PDB.Access.Node node, EditorTable parameter)
+        protected override void SetParameter(Node node, EditorTable parameter)
         {
             _parentScriptEngine.Reset();
             if (node != null && parameter != null)
@@ -375,7 +374,7 @@ namespace MelveLor.PDB.Access
 
             switch (node.NodeType)
             {
-                case MelveLor.PDB.Shared.NodeTypes.LanguageTextSelection:
+                case NodeTypes.LanguageTextSelection:
                     {
                         // Only Name is shown as an editable column. UniqueDataRow is kept hidden.
                         result.AddVisibleConfigurationEntry("Name", PDB.Collections.FieldType.Edit, "Text.Column.Name");
@@ -388,7 +387,7 @@ namespace MelveLor.PDB.Access
             return result;
         }
 
-        protected override PDB.Collections.EditorTable GetSubGroups(MelveLor.PDB.Access.Node node)
+        protected override EditorTable GetSubGroups(Node node)
         {
             _parentScriptEngine.Reset();
             switch (node.NodeType)
@@ -398,13 +397,13 @@ namespace MelveLor.PDB.Access
             return null;
         }
 
-        protected override PDB.Collections.EditorTable GetElements(MelveLor.PDB.Access.Node node)
+        protected override EditorTable GetElements(Node node)
         {
             _parentScriptEngine.Reset();
             EditorTable table = null;
             switch (node.NodeType)
             {
-                case MelveLor.PDB.Shared.NodeTypes.LanguageTextSelection:
+                case NodeTypes.LanguageTextSelection:
                     {
                         // The column named after the development LCID holds the texts in the
                         // development language. Only texts whose ParentID equals the selected
@@ -434,7 +433,7 @@ namespace MelveLor.PDB.Access
             return table;
         }
 
-        protected override void SetSubGroups(MelveLor.PDB.Access.Node node, PDB.Collections.EditorTable groups)
+        protected override void SetSubGroups(Node node, EditorTable groups)
         {
             if (groups != null)
             {
@@ -444,7 +443,7 @@ namespace MelveLor.PDB.Access
             }
         }
 
-        protected override void SetElements(MelveLor.PDB.Access.Node node, PDB.Collections.EditorTable elements)
+        protected override void SetElements(Node node, EditorTable elements)
         {
         }
     }

@@ -140,7 +140,7 @@ namespace MelveLor.PDB.Access
         /// <summary>
         /// Set configuration entries for the language texts of the query data
         /// </summary>
-        internal void SetConfigurationEntries(DataTable dataTable, ConfigurationDictionary configurationDictionary, InvalidInputs invalidInputs, string resourceKey)
+        internal void SetConfigurationEntries(DataTable dataTable, ConfigurationDictionary configurationDictionary, string invalidInputs, string resourceKey)
         {
             foreach (Tuple<string, int> projectLanguage in projectLanguages)
             {
@@ -298,7 +298,7 @@ namespace MelveLor.PDB.Access
             return this.configurationEntryLanguageTextHelper.GetLanguageDataTableColumnNameAlarmClassSign(projectLanguage, signID);
         }
 
-        internal void SetConfigurationEntriesAlarmClasses(DataTable dataTable, ConfigurationDictionary configurationDictionary, InvalidInputs invalidInputs, string resourceKey)
+        internal void SetConfigurationEntriesAlarmClasses(DataTable dataTable, ConfigurationDictionary configurationDictionary, string invalidInputs, string resourceKey)
         {
             this.configurationEntryLanguageTextHelper.SetConfigurationEntriesAlarmClasses(this.projectLanguages, dataTable, configurationDictionary, invalidInputs);
         }

@@ -179,7 +179,7 @@ namespace MelveLor.PDB.Access
 					{
 						// Despite its name, notFound is set when the candidate ID is already
 						// taken, which moves the search on to the next number.
-						if ((node.NodeType == MelveLor.PDB.Access.NodeTypes.DataRow) && (catIdREF == (int)node.DBParameters["CatID"].Value))
+						if ((node.NodeType == NodeTypes.DataRow) && (catIdREF == (int)node.DBParameters["CatID"].Value))
 						{
 							notFound = true;
 							break;
@@ -557,11 +557,11 @@ namespace MelveLor.PDB.Access
 				entry.Visible = false;
 				entry = config.AddVisibleConfigurationEntry("Name", FieldType.TextBox, "Event.Column.Name");
 				entry.FrozenColumnIndex = 1;
-				entry.InvalidInputs = InvalidInputs.GetInvalidInputs(MelveLor.PDB.Collections.InvalidInputs.InvalidInputFileType.References,
+				entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.References,
 					node.SystemType, node.NodeType, true, entry.ClipboardName, -1);
 				config.AddVisibleConfigurationEntry("Enabled", FieldType.CheckBox, "Event.Column.Enabled");
 				entry = config.AddVisibleConfigurationEntry("Comment", FieldType.TextBox, "Event.Column.Comment");
-				entry.InvalidInputs = InvalidInputs.GetInvalidInputs(MelveLor.PDB.Collections.InvalidInputs.InvalidInputFileType.References, node.SystemType, node.NodeType, true, entry.ClipboardName, -1);
+				entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.References, node.SystemType, node.NodeType, true, entry.ClipboardName, -1);
 				config.AddInvisibleConfigurationEntry("Event");
 				config.AddInvisibleConfigurationEntry("CatID");
 				config.AddInvisibleConfigurationEntry("TextID");

@@ -4,7 +4,6 @@ using System.Data;
 using MelveLor.PDB;
 using MelveLor.PDB.Helper;
 using SybeRen.PDB;
-using MelveLor.PDB.Structs;
 using MelveLor.PDB.Collections;
 using MelveLor.Development.Helper;
 using RaldeRen.Development.PDB;
@@ -347,7 +346,6 @@ namespace MelveLor.PDB.Access
 				switch (systemtype)
 				{
 					case SystemTypes.General:
-					case SystemTypes.Kernel:
 					case SystemTypes.LanguageSystem:
 						break;
 					default:

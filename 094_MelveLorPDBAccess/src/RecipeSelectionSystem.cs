@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Global;
 using MelveLor.PDB.Helper;
 
 namespace MelveLor.PDB.Access

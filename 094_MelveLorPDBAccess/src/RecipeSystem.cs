@@ -6,12 +6,9 @@ using System.Data.OleDb;
 
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Serialize;
 
 using MelveLor.Development;
 using MelveLor.Development.Helper;
-using MelveLor.Development.TreeView;
-using MelveLor.Development.TreeView.Serialize;
 
 using SybeRen.PDB.AccessHelper;
 
@@ -553,61 +550,61 @@ namespace MelveLor.PDB.Access
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("StandardValue", FieldType.ftIntNumeric, "Recipe.Parameter.StandardValue");
 
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarDescription", FieldType.ftVariableName, "Recipe.Parameter.VarDescription");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
                         false, configurationEntry.ClipboardName);
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarLoad", FieldType.ftVariableNameInternal, "Recipe.Parameter.VarLoad");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
                         false, configurationEntry.ClipboardName);
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarRead", FieldType.ftVariableNameInternal, "Recipe.Parameter.VarRead");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
                         false, configurationEntry.ClipboardName);
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarRecipeName", FieldType.ftVariableName, "Recipe.Parameter.VarRecipeName");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
                         false, configurationEntry.ClipboardName);
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarSave", FieldType.ftVariableNameInternal, "Recipe.Parameter.VarSave");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
                         false, configurationEntry.ClipboardName);
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarSetValue", FieldType.ftVariableNameInternal, "Recipe.Parameter.VarSetValue");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
                         false, configurationEntry.ClipboardName);
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarWrite", FieldType.ftVariableNameInternal, "Recipe.Parameter.VarWrite");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
                         false, configurationEntry.ClipboardName);
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarSend", FieldType.ftVariableNameInternal, "Recipe.Parameter.VarSend");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
                         false, configurationEntry.ClipboardName);
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarNameProcess", FieldType.ftVariableNameInternal, "Recipe.Parameter.VarRecipeNamePLC");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
                         false, configurationEntry.ClipboardName);
             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarNameBuffer", FieldType.ftVariableNameInternal, "Recipe.Parameter.VarRecipeNameBuffer");
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      SystemTypes.RecipeSystem, nodeType, false, configurationEntry.ClipboardName);
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         SystemTypes.RecipeSystem, nodeType,
@@ -852,7 +849,7 @@ namespace MelveLor.PDB.Access
             configurationEntry.FrozenColumnIndex = 1;
             configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.PLC,
                         node.SystemType, node.NodeType, true, configurationEntry.ClipboardName);
-            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ADONET,
+            configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb,
                                                                                                      node.SystemType, node.NodeType, true, configurationEntry.ClipboardName);
             // Only @Data is kept. The structure table read alongside it is not needed here.
             actualStructure.Dispose();

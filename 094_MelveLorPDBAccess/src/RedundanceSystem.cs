@@ -153,7 +153,7 @@ namespace MelveLor.PDB.Access
                 // Keeps the item name column in view while the grid scrolls sideways.
                 item.FrozenColumnIndex = 1;
                 item.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.ClientTag, node.SystemType, node.NodeType, true, item.ClipboardName);
-                item.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Null, node.SystemType, node.NodeType, true, item.ClipboardName );
+                item.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Intern, node.SystemType, node.NodeType, true, item.ClipboardName );
                 table.Configuration = tableLayout;
                 table.Functions = EditFunctions.All;
                 table.Symbol = "RedundanceReplicationItems closed";

@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.OleDb;
 
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.ConfigurationElements;
 using MelveLor.PDB.Helper;
 using MelveLor.Development.Services;
 using System.Reflection;
@@ -486,14 +485,14 @@ namespace MelveLor.PDB.Access
             mSystems.Add(SystemTypes.DataAccess, new DataAccessSystem(this));
             mSystems.Add(SystemTypes.DataAccessSelect, new DataAccessSelectionSystem(this));
             this.developmentLCID = "L" + ((DataTable)(mSystems[SystemTypes.ProjectSettings].GetDataPage(
-                NodeTypes.GlobalConfiguration.ToString(),
+                "GlobalConfiguration",
                 EditorTableTypes.Parameter)).Parameter).Rows[0]["LCID"].ToString();
 
             // tarvis packages are differently
             if (mProjectInfo.ProjectType != ProjectTypes.TarvisPackage)
             {
                 var sdp = config.GetDataPage(NodeTypes.ServerComponentsConfiguration.ToString(), EditorTableTypes.Parameter);
-                var sdpGC = config.GetDataPage(NodeTypes.GlobalConfiguration.ToString(), EditorTableTypes.Parameter);
+                var sdpGC = config.GetDataPage("GlobalConfiguration", EditorTableTypes.Parameter);
                 DataRow dr = ((DataTable)sdp.Parameter).Rows[0];
                 DataRow drGC = ((DataTable)sdpGC.Parameter).Rows[0];
 
@@ -2653,7 +2652,7 @@ namespace MelveLor.PDB.Access
                 var projectSystem = this.Systems[SystemTypes.ProjectSettings];
                 if (this.TextsLanguages != null && projectSystem != null)
                 {
-                    using (var sdp = projectSystem.GetDataPage(NodeTypes.GlobalConfiguration.ToString(), EditorTableTypes.Parameter))
+                    using (var sdp = projectSystem.GetDataPage("GlobalConfiguration", EditorTableTypes.Parameter))
                     {
                         if (sdp.Parameter?.Configuration != null &&
                             sdp.Parameter.Configuration["Languages"] != null &&
@@ -2771,7 +2770,7 @@ namespace MelveLor.PDB.Access
             }
         }
 
-        internal InvalidInputs GetTextMaxlengthInvalidInputs()
+        internal string GetTextMaxlengthInvalidInputs()
         {
             // Uses the limit in effect at the time of the call.
             return InvalidInputs.GetInvalidInputs(
@@ -2779,7 +2778,7 @@ namespace MelveLor.PDB.Access
                 SystemTypes.Language,
                 NodeTypes.Texts,
                 true,
-                Columns.Text.ToString(),
+                "Text",
                 this.allowedCharsCount
                 );
 

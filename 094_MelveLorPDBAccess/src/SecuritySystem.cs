@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using MelveLor.Development.Helper;
-using MelveLor.PDB.Access.InvalidInputs;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
 
@@ -753,10 +752,10 @@ namespace MelveLor.PDB.Access
 					confDictionary.AddInvisibleConfigurationEntry( "Deleted" );
 					conf = confDictionary.AddVisibleConfigurationEntry( "Name" , FieldType.TypeString , "UserGroup.Parameter.Name" );
 					conf.FrozenColumnIndex	= 1;
-					conf.InvalidInputs = InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, SystemTypes.SecuritySystem, nodeType, false, conf.ClipboardName, -1);
+					conf.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, SystemTypes.SecuritySystem, nodeType, false, conf.ClipboardName, -1);
 					confDictionary.AddVisibleConfigurationEntry( "AutoLogOffTime" , FieldType.TypeInt , "UserGroup.Parameter.AutoLogOffTime" );
 					conf = confDictionary.AddVisibleConfigurationEntry( "Comment" , FieldType.TypeString , "UserGroup.Parameter.Comment" );
-					conf.InvalidInputs = InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, SystemTypes.SecuritySystem, nodeType, false, conf.ClipboardName, -1);
+					conf.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, SystemTypes.SecuritySystem, nodeType, false, conf.ClipboardName, -1);
 					confDictionary.AddVisibleConfigurationEntry( "InvalidateAfterFailedLogOns" , FieldType.TypeInt , "UserGroup.Parameter.InvalidateAfterFailedLogOns" );
 					conf                    = confDictionary.AddVisibleConfigurationEntry( "Level" , FieldType.TypeInt , "UserGroup.Parameter.Level" );
 					conf.Visible			= false;
@@ -921,7 +920,7 @@ namespace MelveLor.PDB.Access
 					configuration.AddInvisibleConfigurationEntry( "OriginalPassword" );
 					ConfigurationEntry conf                                         = configuration.AddVisibleConfigurationEntry( "Password" , FieldType.TypeString , "BadPassword.Column.Password" );
 					conf.FrozenColumnIndex												  = 1;
-					conf.InvalidInputs												  = InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, conf.ClipboardName, -1);
+					conf.InvalidInputs												  = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, conf.ClipboardName, -1);
 
 					elementTable														  = actPasswordTable;
 					elementTable.Configuration										      = configuration;
@@ -974,9 +973,9 @@ namespace MelveLor.PDB.Access
                     configuration.AddInvisibleConfigurationEntry("FirstLogOn");
                     ConfigurationEntry actConf                                              = configuration.AddVisibleConfigurationEntry("Name", FieldType.TypeString, "User.Column.Name");
                     actConf.FrozenColumnIndex														  = 1;
-                    actConf.InvalidInputs															  = InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
+                    actConf.InvalidInputs															  = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
                     actConf															  = configuration.AddVisibleConfigurationEntry( "FullName" , FieldType.TypeString , "User.Column.FullName" );
-                    actConf.InvalidInputs														  = InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
+                    actConf.InvalidInputs														  = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
                     actUserTable.Columns["FullName"].DefaultValue                          = "";
 
                     configuration.AddVisibleConfigurationEntry("Password", FieldType.TypePassword, "User.Column.Password");
@@ -989,10 +988,10 @@ namespace MelveLor.PDB.Access
                     actUserTable.Columns["UserState"].DefaultValue                         = 3;
 
                     actConf															  = configuration.AddVisibleConfigurationEntry("Comment", FieldType.TypeString, "User.Column.Comment");
-                    actConf.InvalidInputs															  = InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
+                    actConf.InvalidInputs															  = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
                     actUserTable.Columns["Comment"].DefaultValue                           = "";
                     actConf															  = configuration.AddVisibleConfigurationEntry("Code", FieldType.TypeString, "User.Column.Code");
-                    actConf.InvalidInputs															  = InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
+                    actConf.InvalidInputs															  = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
                     actUserTable.Columns["Code"].DefaultValue                              = "";
 
                     configuration.AddInvisibleConfigurationEntry("DeactivationTime");
@@ -1060,9 +1059,9 @@ namespace MelveLor.PDB.Access
 
                     actConf																= configuration.AddVisibleConfigurationEntry( "Name" , FieldType.TypeString , "Right.Column.Name" );
                     actConf.FrozenColumnIndex											= 1;
-                    actConf.InvalidInputs												= InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
+                    actConf.InvalidInputs												= InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
                     actConf																= configuration.AddVisibleConfigurationEntry( "Comment" , FieldType.TypeString , "Right.Column.Comment" );
-                    actConf.InvalidInputs												= InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
+                    actConf.InvalidInputs												= InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
                     actRightTable.Columns["Comment"].DefaultValue					= "   ";
                     localizedTextsSQLHelper.SetConfigurationEntries( actRightTable , configuration , _parentScriptEngine.GetTextMaxlengthInvalidInputs() , "Right.Column.TextID" );
                     // Column for Access
@@ -1161,11 +1160,11 @@ namespace MelveLor.PDB.Access
                     ConfigurationEntry actConf = configuration.AddVisibleConfigurationEntry("UserGroupName", FieldType.TypeString, "RemoteUserMapping.Column.UserGroupName");
                     actConf.FrozenColumnIndex = 1;
                     actConf.Locked = true;
-                    actConf.InvalidInputs = InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);                    
+                    actConf.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);                    
                     actConf = configuration.AddVisibleConfigurationEntry("Name", FieldType.TypeString, "RemoteUserMapping.Column.Name");
                     actConf.FrozenColumnIndex = 2;
                     actConf.Locked = true;
-                    actConf.InvalidInputs = InvalidInputs.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
+                    actConf.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.CSFile, node.SystemType, node.NodeType, true, actConf.ClipboardName, -1);
 
                     foreach ( DataRow actDataRow in machineNames.Rows )
                     { 

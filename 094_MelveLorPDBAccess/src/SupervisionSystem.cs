@@ -4,7 +4,6 @@ using System.Linq;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
 using MelveLor.Development;
-using MelveLor.PDB.Global;
 
 namespace MelveLor.PDB.Access
 {
@@ -353,7 +352,7 @@ namespace MelveLor.PDB.Access
                 // VarDisabled is picked as a bit of a variable, with the bit index kept in
                 // VarDisabledBitNo.
                 entry.BitNumberColumn = "VarDisabledBitNo";
-                entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, SystemTypes.Supervision, nodeType, false, entry.ClipboardName);
+                entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, SystemTypes.Supervision, nodeType, false, entry.ClipboardName);
 
                 parameterConfiguration.AddVisibleConfigurationEntry("VarDisabledBitNo", FieldType.Numeric, "SupervisionGroup.Parameter.VarDisabledBitNo");
             }
@@ -383,35 +382,35 @@ namespace MelveLor.PDB.Access
                         entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.DBParameters, node.SystemType, node.NodeType, true, entry.ClipboardName, -1);
 
                         entry = parameterConfiguration.AddVisibleConfigurationEntry("DefSupervise", FieldType.VariableSelection16Bit, "Supervision.Column.DefSupervise");
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, node.SystemType, node.NodeType, true, entry.ClipboardName);
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, entry.ClipboardName);
 
 
                         entry = parameterConfiguration.AddVisibleConfigurationEntry("VarSet", FieldType.VariableSelection16Bit, "Supervision.Column.VarSet");
                         entry.BitNumberColumn = "VarSetBitNo";
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, node.SystemType, node.NodeType, true, entry.ClipboardName);
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, entry.ClipboardName);
 
                         parameterConfiguration.AddVisibleConfigurationEntry("VarSetBitNo", FieldType.Numeric, "Supervision.Column.VarSetBitNo");
 
                         entry = parameterConfiguration.AddVisibleConfigurationEntry("Parameter1", FieldType.VariableSelection16Bit, "Supervision.Column.Parameter1");
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, node.SystemType, node.NodeType, true, entry.ClipboardName);
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, entry.ClipboardName);
 
                         entry = parameterConfiguration.AddVisibleConfigurationEntry("Parameter2", FieldType.VariableSelection16Bit, "Supervision.Column.Parameter2");
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, node.SystemType, node.NodeType, true, entry.ClipboardName);
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, entry.ClipboardName);
 
                         entry = parameterConfiguration.AddVisibleConfigurationEntry("Parameter3", FieldType.VariableSelection16Bit, "Supervision.Column.Parameter3");
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, node.SystemType, node.NodeType, true, entry.ClipboardName);
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, entry.ClipboardName);
 
                         entry = parameterConfiguration.AddVisibleConfigurationEntry("Parameter4", FieldType.VariableSelection16Bit, "Supervision.Column.Parameter4");
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, node.SystemType, node.NodeType, true, entry.ClipboardName);
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, entry.ClipboardName);
 
                         entry = parameterConfiguration.AddVisibleConfigurationEntry("Parameter5", FieldType.VariableSelection16Bit, "Supervision.Column.Parameter5");
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, node.SystemType, node.NodeType, true, entry.ClipboardName);
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, entry.ClipboardName);
 
                         entry = parameterConfiguration.AddVisibleConfigurationEntry("Parameter6", FieldType.VariableSelection16Bit, "Supervision.Column.Parameter6");
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, node.SystemType, node.NodeType, true, entry.ClipboardName);
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, entry.ClipboardName);
 
                         entry = parameterConfiguration.AddVisibleConfigurationEntry("Parameter7", FieldType.VariableSelection16Bit, "Supervision.Column.Parameter7");
-                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.ScriptEngine, node.SystemType, node.NodeType, true, entry.ClipboardName);
+                        entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this._parentScriptEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, entry.ClipboardName);
 
                         parameterConfiguration.AddVisibleConfigurationEntry("Comment", FieldType.TextboxString, "Supervision.Column.Comment");
                         parameterConfiguration.AddVisibleConfigurationEntry("Enabled", FieldType.Checkbox, "Supervision.Column.Enabled");

@@ -1,8 +1,6 @@
 using System.Data;
 using MelveLor.PDB.Helper;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Exceptions;
-using MelveLor.PDB.PROntoWizard;
 
 namespace MelveLor.PDB.Access
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Global2;
 using MelveLor.PDB.Helper;
 using MelveLor.Development;
 using MelveLor.Development.Helper;
@@ -544,7 +543,7 @@ namespace MelveLor.PDB.Access
 
           columnConfig = config.AddVisibleConfigurationEntry("NewFile", FieldType.RaldeRenObject, "Archive.Parameter.NewFile");
           columnConfig.Visible = false;
-          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
+          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
           columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName, -1);
           
           columnConfig = config.AddVisibleConfigurationEntry("RedundancyFilePath", FieldType.String, "Archive.Parameter.RedundancyFilePath");
@@ -553,7 +552,7 @@ namespace MelveLor.PDB.Access
 
           columnConfig = config.AddVisibleConfigurationEntry("Reset", FieldType.Connection, "Archive.Parameter.Reset");
           columnConfig.Visible = false;
-          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
+          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
           columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName, -1);
 
           columnConfig = config.AddVisibleConfigurationEntry("ScanTime", FieldType.Int32, "Archive.Parameter.ScanTime");
@@ -561,17 +560,17 @@ namespace MelveLor.PDB.Access
 
           columnConfig = config.AddVisibleConfigurationEntry("StartStop", FieldType.Connection, "Archive.Parameter.StartStop");
           columnConfig.Visible = false;
-          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
+          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
           columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName, -1);
 
           columnConfig = config.AddVisibleConfigurationEntry("Trigger", FieldType.RaldeRenObject, "Archive.Parameter.Trigger");
           columnConfig.Visible = false;
-          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
+          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
           columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName, -1);
 
           columnConfig = config.AddVisibleConfigurationEntry("XVar", FieldType.Connection, "Archive.Parameter.XVar");
           columnConfig.Visible = false;          
-          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
+          columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName);
           columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, SystemTypes.Trend, nodeType, false, columnConfig.ClipboardName, -1);
 
           
@@ -628,37 +627,37 @@ namespace MelveLor.PDB.Access
         columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, node.SystemType, node.NodeType, true, columnConfig.ClipboardName, -1);
 
         columnConfig = config.AddVisibleConfigurationEntry("TrendVar", FieldType.Variant, "Trend.Column.TrendVar");
-        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
+        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
         columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, node.SystemType, node.NodeType, true, columnConfig.ClipboardName, -1);
 
         columnConfig = config.AddVisibleConfigurationEntry("Maximum", FieldType.Variant, "Trend.Column.Maximum");
         columnConfig.ItemAliasCanBeDoubleValue = true;
-        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
+        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
         columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, node.SystemType, node.NodeType, true, columnConfig.ClipboardName, -1);
 
         columnConfig = config.AddVisibleConfigurationEntry("Minimum", FieldType.Variant, "Trend.Column.Minimum");
         columnConfig.ItemAliasCanBeDoubleValue = true;
-        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
+        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
         columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, node.SystemType, node.NodeType, true, columnConfig.ClipboardName, -1);
 
         columnConfig = config.AddVisibleConfigurationEntry("SurrogateMax", FieldType.Variant, "Trend.Column.SurrogateMax");
         columnConfig.ItemAliasCanBeDoubleValue = true;
-        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
+        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
         columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, node.SystemType, node.NodeType, true, columnConfig.ClipboardName, -1);
 
         columnConfig = config.AddVisibleConfigurationEntry("SurrogateMin", FieldType.Variant, "Trend.Column.SurrogateMin");
         columnConfig.ItemAliasCanBeDoubleValue = true;
-        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
+        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
         columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, node.SystemType, node.NodeType, true, columnConfig.ClipboardName, -1);
 
         columnConfig = config.AddVisibleConfigurationEntry("ErrorValue", FieldType.Variant, "Trend.Column.ErrorValue");
         columnConfig.ItemAliasCanBeDoubleValue = true;
-        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
+        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
         columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, node.SystemType, node.NodeType, true, columnConfig.ClipboardName, -1);
 
         columnConfig = config.AddVisibleConfigurationEntry("Hysteresis", FieldType.Variant, "Trend.Column.Hysteresis");
         columnConfig.ItemAliasCanBeDoubleValue = true;
-        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.Binary, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
+        columnConfig.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(_parentScriptEngine.ProjectInfo.ProjectType, MelveLor.Development.ItemSelectionDialogFilter.ProviderType.DataAccessLayerMdb, node.SystemType, node.NodeType, true, columnConfig.ClipboardName);
         columnConfig.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TextFile, node.SystemType, node.NodeType, true, columnConfig.ClipboardName, -1);
 
         columnConfig = config.AddVisibleConfigurationEntry("HysteresisMode", FieldType.Enumeration, "Trend.Column.HysteresisMode");

@@ -10,7 +10,7 @@ namespace MelveLor.PDB
    /// pages and the functions it offers.
    /// </summary>
    [Serializable]
-   public class EditorTable : DataTable
+   public partial class EditorTable : DataTable
    {
       private ConfigurationDictionary _configuration = new ConfigurationDictionary();
 
@@ -135,7 +135,7 @@ namespace MelveLor.PDB
 
    /// <summary>Editor table of alarms.</summary>
    [Serializable]
-   public class AlarmEditorTable : EditorTable
+   public partial class AlarmEditorTable : EditorTable
    {
       /// <summary>
       /// The alarm kind in parentheses, as the Type column shows a kind without a type name:

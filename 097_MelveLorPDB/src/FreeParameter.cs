@@ -52,6 +52,11 @@ namespace MelveLor.PDB
       public int DefaultLCID { get; set; }
 
       /// <summary>
+      /// Where the parameter of one alarm is output (its TalaMessageOutput row); null when not read.
+      /// </summary>
+      public FreeParameterOutput Output { get; set; }
+
+      /// <summary>
       /// The number the user gives the parameter (the "Param" column).
       /// </summary>
       public int UserID { get; set; }

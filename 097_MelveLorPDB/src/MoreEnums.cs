@@ -37,7 +37,7 @@ namespace MelveLor.PDB
       Buffer = 3,
       Buffered = Buffer,
       ContinuousWritingOnEvent = 4,
-      PatchEvent = ContinuousWritingOnEvent,
+      PatchEvent = AT_LIVE,
       ManualPatch = 5,
       Message = 6,
       Pool = 7

@@ -37,6 +37,11 @@ namespace MelveLor.PDB
       public DBParameterDictionary DBParameters { get; set; }
 
       /// <summary>
+      /// The configuration of the node's parameters; null when the data layer gives none.
+      /// </summary>
+      public NodeConfiguration Config { get; set; }
+
+      /// <summary>
       /// The direct sub nodes, in the order they were added.
       /// </summary>
       public NodeCollection Children

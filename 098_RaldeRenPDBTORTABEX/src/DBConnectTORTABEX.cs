@@ -17,7 +17,6 @@ using MelveLor.Development;
 using MelveLor.Development.Services;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Definitions.Systems.DataAccess;
 
 namespace RaldeRen.PDB.TORTABEX
 {

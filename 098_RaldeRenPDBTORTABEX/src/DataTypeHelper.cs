@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
-using MelveLor.Development.Data;
 using MelveLor.PDB.Collections;
 
 namespace RaldeRen.PDB.TORTABEX

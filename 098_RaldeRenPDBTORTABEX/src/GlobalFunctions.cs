@@ -5,6 +5,7 @@ using System.Linq;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using MelveLor.PDB;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX
 {

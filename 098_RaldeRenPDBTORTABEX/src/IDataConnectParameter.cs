@@ -1,6 +1,5 @@
 using EditorTable = MelveLor.PDB.EditorTable;
 using Node = MelveLor.PDB.Node;
-using Default = MelveLor.PDB.Default;
 
 
 namespace RaldeRen.PDB.TORTABEX

@@ -4,8 +4,9 @@ using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
 using RaldeRen.PDB.TORTABEX.Systems.Project.Helper;
+using Node = MelveLor.PDB.Node;
 
-namespace RaldeRen.PDB.TORTABEX
+namespace RaldeRen.PDB.TORTABEX.Systems.Project
 {
     /// <summary>
     /// Project configuration tree. The helper does the tree and parameter work, and this class

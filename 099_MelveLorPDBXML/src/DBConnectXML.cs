@@ -10,7 +10,6 @@ using System.Linq;
 using MelveLor;
 using MelveLor.PDB.Collections;
 using MelveLor.Development.Services;
-using MelveLor.Development.Shared;
 
 namespace MelveLor.PDB.XML
 {
@@ -347,7 +346,7 @@ namespace MelveLor.PDB.XML
             // The walk stops at a node whose parent key is empty or one of the Main roots, and
             // that node is not included. For C under B under A under MainAlarm, the result is
             // "B.C".
-            for (Node actualNode = system.SystemRoot.FlatNodes[node.ParentKey]; actualNode != null && actualNode.ParentKey != "" && actualNode.ParentKey != "MainAlarm" && actualNode.ParentKey != "MainLogging" && actualNode.ParentKey != "MainRecipe" && actualNode.ParentKey != "MainTrend"; actualNode = system.SystemRoot.FlatNodes[actualNode.ParentKey])
+            for (Node actualNode = system.SystemRoot.FlatNodes[node.ParentKey]; actualNode != null && !string.IsNullOrEmpty(actualNode.ParentKey) && actualNode.ParentKey != "MainAlarm" && actualNode.ParentKey != "MainLogging" && actualNode.ParentKey != "MainRecipe" && actualNode.ParentKey != "MainTrend"; actualNode = system.SystemRoot.FlatNodes[actualNode.ParentKey])
                 fullname = (string)actualNode.DBParameters["Name"].Value + "." + fullname;
             return fullname;
         }

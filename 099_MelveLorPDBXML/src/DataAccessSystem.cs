@@ -10,7 +10,6 @@ using MelveLor.PDB.Helper;
 using MelveLor.Development;
 using MelveLor.Development.Services;
 using MelveLor.Development.Helper;
-using MelveLor.Development.UserControls;
 using MelveLor.Development.DeviceDescriptions;
 using MelveLor.Development.Selection.Dialogs.Devices;
 
@@ -3073,7 +3072,7 @@ namespace MelveLor.PDB.XML
                         ISystem system = this._dbConnect.Systems[SystemTypes.Global];
                         if (system != null)
                         {
-                            EditorTable editorTable = system.GetDataPage("GlobalConfiguration", EditorTableTypes.Configuration);
+                            SystemDataPage editorTable = system.GetDataPage("GlobalConfiguration", EditorTableTypes.Configuration);
                             foreach (EnumerationValue enumVal in ((ConfigurationEntry)editorTable.Parameter.Configuration["Languages"]).EnumerationValues)
                             {
                                 switchEntry.EnumerationValues.Add(new EnumerationValue(enumVal.Value.ToString(), enumVal.DisplayValue.ToString()));

@@ -7,13 +7,10 @@ using System.Drawing.Text;
 using System.Reflection;
 using System.Xml;
 using System.Xml.XPath;
-using MelveLor.Development.PDB.Structs;
 using MelveLor.Development.Services;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Common;
-using MelveLor.PDB.Global;
 using MelveLor.PDB.Helper;
-using MelveLor.Development.Services.Settings;
+using static MelveLor.Development.Services.Settings;
 
 namespace MelveLor.PDB.XML
 {

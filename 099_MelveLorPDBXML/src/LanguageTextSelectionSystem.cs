@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Xml.XPath;
-using MelveLor.PDB.Authentication;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
 

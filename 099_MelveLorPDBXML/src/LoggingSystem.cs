@@ -7,11 +7,7 @@ using System.Xml.XPath;
 
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Development.Dialogs;
-using MelveLor.PDB.Development.Services;
-using MelveLor.Development.Services.Settings;
-using MelveLor.PDB.Development.Miscellaneous;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
+using static MelveLor.Development.Services.Settings;
 
 namespace MelveLor.PDB.XML
 {

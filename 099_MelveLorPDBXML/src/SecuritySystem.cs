@@ -8,7 +8,6 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.XPath;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Events;
 using MelveLor.PDB.Helper;
 
 namespace MelveLor.PDB.XML

@@ -6,12 +6,9 @@ using System.Xml;
 using System.Xml.XPath;
 using MelveLor.PDB.Collections;
 using System.Xml.Schema;
-using DR.Extended.Diagnostics;
 using System.Globalization;
 
 using System.Drawing;
-using DR.Extended;
-using MelveLor.PDB.Util;
 
 namespace MelveLor.PDB.XML
 {

@@ -6,6 +6,9 @@ using MelveLor.Development;
 using MelveLor.Development.EditControl;
 using MelveLor.Development.Selection.Dialogs.Alarm;
 using MelveLor.PDB.Collections;
+using EditControl = MelveLor.Development.EditControl;
+using ItemComplexFilter = RaldeRen.Controls.Design.ItemComplexFilter;
+using ItemDataTypeFilter = RaldeRen.Controls.Design.ItemDataTypeFilter;
 
 namespace MelveLor.PDB.Development.PropertyPages
 {

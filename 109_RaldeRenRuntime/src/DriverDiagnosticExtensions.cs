@@ -2,6 +2,7 @@ namespace RaldeRen.Runtime
 {
     using RaldeRen.Driver.Diagnostic;
     using RaldeRen.RuntimeManagement.Diagnostics;
+    using DiagnosticGroupInfo = RaldeRen.Driver.Diagnostic.DiagnosticGroupInfo;
 
     public static class DriverDiagnosticExtensions
     {

@@ -11,7 +11,6 @@ using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using RaldeRen.Runtime.RuntimeFile;
 using RaldeRen.Runtime.Internals.License;
-using RaldeRen.Licensing;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.Internals.Extensions;
@@ -22,6 +21,7 @@ using RaldeRen.LicenseManagement;
 using RaldeRen.Extensions;
 using RaldeRen.Runtime.PowerFail;
 using RaldeRen.SystemLogging;
+using LicenseManager = RaldeRen.Runtime.Internals.License.LicenseManager;
 
 namespace RaldeRen.Runtime
 {

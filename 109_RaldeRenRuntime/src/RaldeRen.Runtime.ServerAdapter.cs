@@ -1,17 +1,10 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using RaldeRen.Data.Shared;
-using RaldeRen.Diagnostic.Shared;
 using RaldeRen.Driver.Diagnostic;
-using RaldeRen.Logging.Shared;
-using RaldeRen.ProjectDataBase.Shared;
-using RaldeRen.Recipes.Shared;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.RuntimeManagement.Diagnostics;
-using RaldeRen.Storage.Shared;
-using RaldeRen.Trends.Shared;
-using RaldeRen.UserManagement.Shared;
+using DiagnosticGroupInfo = RaldeRen.RuntimeManagement.Diagnostics.DiagnosticGroupInfo;
 
 namespace RaldeRen.Runtime
 {

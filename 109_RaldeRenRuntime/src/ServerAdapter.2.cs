@@ -20,10 +20,7 @@ using RaldeRen.Runtime.RecipeServer;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Async;
 using RaldeRen.LicenseManagement;
-using RaldeRen.RuntimeInformation;
-using RaldeRen.Runtime.Diagnostics.ProjectManager;
 using RaldeRen.RuntimeHost;
-using RaldeRen.Infrastructures;
 using RaldeRen.Diagnostics;
 
 namespace RaldeRen.Runtime

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using RaldeRen;
-using RaldeRen.Base;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.LanguageServer;
@@ -10,7 +9,6 @@ using RaldeRen.Runtime.LoggingServer;
 using RaldeRen.Runtime.UserManagerServer;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.RuntimeManagement.Diagnostics;
-using RaldeRen.RuntimeManagement.Extensions;
 using RaldeRen.Driver.Diagnostic;
 namespace RaldeRen.Runtime;
 

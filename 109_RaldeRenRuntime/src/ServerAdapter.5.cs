@@ -5,19 +5,14 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
-using RaldeRen.Core;
 using RaldeRen.Diagnostics;
-using RaldeRen.GlobalSystem;
-using RaldeRen.RecipeLib;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.RecipeServer;
 using RaldeRen.Runtime.UserManagerServer;
 using RaldeRen.RuntimeManagement;
-using RaldeRen.RuntimeManagement.Device;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Runtime.TrendServer;
-using SybeRen.Runtime.Shared;
 
 namespace RaldeRen.Runtime
 {

@@ -7,7 +7,6 @@ namespace RaldeRen.Runtime
     using System.Threading.Tasks;
     using Communication;
     using Communication.NetCommand;
-    using DBAccess;
     using Filter;
     using License;
     using RemoteService;
@@ -15,25 +14,12 @@ namespace RaldeRen.Runtime
     using RuntimeManagement;
     using Security;
     using StorageServer;
-    using SystemEnvironment;
     using TrendServer;
-    using TrendServer.Conversion;
     using UserManagerServer;
     using Xaml;
-    using RaldeRen.RemoteServices.DataAccess;
-    using RaldeRen.RuntimeManagement.User;
 
     public sealed partial class ServerAdapter : IServerAdapter
     {
-        #region Fields
-
-        private ITrendServer trendServer;
-
-        private ITrendDataRecording trendDataRecording;
-
-        private IUserManagerServer userManager;
-
-        #endregion
 
         #region Events
 
@@ -44,29 +30,6 @@ namespace RaldeRen.Runtime
 
         #endregion
         #region Methods
-
-        public async Task<RemArchiveProps> GetArchivePropertiesAsync(RemClientInformation clientInfo, string strArchive)
-        {
-            const string archiveProperty = "Archive";
-
-            PropDefinesResponse response = await this.ReadArchiveConfig().ConfigureAwait(false);
-            // Any response other than Ok is reported as an inconsistent configuration rather than
-            // passed through.
-            if (response.ResponseCode != PropDefinesResponse.ResponseCodes.Ok)
-            {
-                throw new ArgumentException(ServerAdapterResources.HistoricalArchiveInconHistoricalTrendConfiguration);
-            }
-
-            // SingleOrDefault throws if the configuration holds more than one Archive entry for
-            // the same reference, and yields null when there is none, so the method then returns
-            // null.
-            PropDefinition archiveProp = (from cItem in response.PropDefines
-                                          where cItem.Reference.Equals(strArchive, StringComparison.OrdinalIgnoreCase)
-                                                && cItem.Property.Equals(archiveProperty, StringComparison.OrdinalIgnoreCase)
-                                          select cItem).SingleOrDefault();
-
-            return archiveProp?.ToRemArchiveProps();
-        }
 
         public async Task<RemTrendProps> GetTrendInfoAsync(RemClientInformation clientInfo, string strArchive, string strTrend)
         {

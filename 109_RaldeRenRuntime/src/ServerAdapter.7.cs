@@ -1,18 +1,12 @@
 #region Using Directives
 
 using RaldeRen.CFInteroperability;
-using RaldeRen.Runtime.Adapters;
-using RaldeRen.Runtime.Language.LanguageManager;
 using RaldeRen.Runtime.Security;
 using RaldeRen.Runtime.UserManagerServer;
-using RaldeRen.Runtime.UserManagerServer.WindowsUserManager;
 using RaldeRen.Runtime.VariableServer;
-using RaldeRen.Runtime.VariableServer.Alarms;
-using RaldeRen.Runtime.VariableServer.Trends;
 using RaldeRen.RemoteService;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.RuntimeManagement.Diagnostics;
-using RaldeRen.Serialization;
 using RaldeRen.Diagnostics;
 
 using System;
@@ -21,8 +15,6 @@ using System.Linq;
 using System.Diagnostics;
 
 #if !(COMPACTFRAMEWORK)
-using RaldeRen.Runtime.Adapters.Wcf;
-using RaldeRen.Runtime.UserManagerServer.ActiveDirectoryUserManager;
 #endif
 
 #endregion // Using Directives

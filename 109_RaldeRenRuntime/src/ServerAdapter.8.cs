@@ -2,10 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using RaldeRen.Essentials;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.AlarmServer;
-using RaldeRen.Runtime.CompilerServer;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.LanguageServer;
 using RaldeRen.Runtime.LoggingServer;
@@ -15,11 +13,8 @@ using RaldeRen.Runtime.TrendServer;
 using RaldeRen.Runtime.UserManagerServer;
 using RaldeRen.Runtime.VariableServer;
 using RaldeRen.RuntimeManagement.Diagnostics;
-using RaldeRen.ProjectFile.Serialization;
-using RaldeRen.Licensing;
 using RaldeRen.Driver.Diagnostic;
 using System.IO;
-using RaldeRen.ProjectFile.Model;
 
 namespace RaldeRen.Runtime {
     public sealed partial class ServerAdapter : IServerAdapter, IProjectAdapter, IStorageHandlerManagerAdapter, IVariablesAdapter, ILanguageAdapter, IAlarmAdapter, ITrendAdapter, IRecipeAdapter, IUserManagementAdapter, ILoggingAdapter, IAdapterProjectDataBase, RuntimeManagement.IRuntimeControlExecution, ILocalServerAdapter, IDisposable, IServerAdapterDebugTrace, IServerProjectDiagnostics, IVariablesDiagnostics, IDataAccessDiagnostics, IAlarmDiagnostics, IDeviceDriverDiagnostics, IServerProjectDiagnosticsAsync, IVariablesDiagnosticsAsync, IDataAccessDiagnosticsAsync, IAlarmDiagnosticsAsync, IDeviceDriverDiagnosticsAsync {

@@ -1,5 +1,4 @@
 using RaldeRen.RemoteService;
-using RaldeRen.Runtime.CommonServer.StorageHandling;
 using RaldeRen.Runtime.LanguageServer;
 
 namespace RaldeRen.Runtime

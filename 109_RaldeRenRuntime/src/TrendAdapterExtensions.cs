@@ -1,6 +1,4 @@
 using RaldeRen.RemoteService;
-using RaldeRen.Runtime.CommonServer.StorageHandling;
-using RaldeRen.RuntimeManagement.ConfigurationManagement;
 
 namespace RaldeRen.Runtime
 {

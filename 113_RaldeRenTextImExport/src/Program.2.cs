@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using RaldeRen.Tools;
-using RaldeRen.ApplicationFramework;
-using RaldeRen.DataAccessInterface;
 
 namespace RaldeRen.TextImExport {
 	public static class Connect

@@ -36,6 +36,9 @@ namespace RaldeRen.Controls.Design
         Integer = Byte | SByte | Int16 | UInt16 | Int32 | UInt32 | Int64 | UInt64 | Sint | Usint | Int | Uint | Dint | Udint | Ulint,
         Numeric = Integer | Real | Double | UnlimitedNumeric,
         Text = UnlimitedString,
+        BitVariables = 1L << 23,
+        IntegerVariables = Integer,
+        ConstantsOrDimNoBitNumberArrays = 1L << 24,
     }
 
     /// <summary>Whether the dialog offers single values, arrays, or both (None).</summary>
@@ -45,6 +48,7 @@ namespace RaldeRen.Controls.Design
         None = 0,
         Scalar = 1,
         Array = 2,
+        SubItemsNotAllowed = 4,
     }
 
     /// <summary>What the item selection dialog of a property offers.</summary>

@@ -5,5 +5,10 @@ namespace MelveLor.Development
     /// </summary>
     public interface IPropertyDialog
     {
+        string Caption { get; }
+
+        object DataSource { set; }
+
+        void SaveData();
     }
 }

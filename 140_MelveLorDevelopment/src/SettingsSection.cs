@@ -8,7 +8,7 @@ namespace MelveLor.Development
     /// <summary>
     /// One named section of the settings store, with its sub-sections and values.
     /// </summary>
-    public class SettingsSection
+    public partial class SettingsSection
     {
         private const string SectionElement = "Section";
         private const string ValueElement = "Value";
@@ -24,6 +24,7 @@ namespace MelveLor.Development
         public string Name
         {
             get { return (string)element.Attribute(NameAttribute) ?? element.Name.LocalName; }
+            set { element.SetAttributeValue(NameAttribute, value); }
         }
 
         public IEnumerable<SettingsSection> Sections

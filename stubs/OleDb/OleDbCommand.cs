@@ -8,6 +8,7 @@ using System.Data.Common;
 using System.Data.OleDb;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 namespace OleDb
@@ -372,7 +373,16 @@ namespace OleDb
                     i++;
                 }
             }
-            return result.ToString();
+            string translated = result.ToString();
+            // Jet takes the updated table's name before a SET column (UPDATE T SET T.Name = ...);
+            // SQLite takes the column alone, and in a one-table UPDATE the name adds nothing.
+            Match update = Regex.Match(translated, @"^\s*UPDATE\s+\[?(\w+)\]?\s+SET\s", RegexOptions.IgnoreCase);
+            if (update.Success)
+            {
+                string table = Regex.Escape(update.Groups[1].Value);
+                translated = Regex.Replace(translated, @"(?<![\w.])\[?" + table + @"\]?\.(?=\[?\w)", string.Empty, RegexOptions.IgnoreCase);
+            }
+            return translated;
         }
     }
 }

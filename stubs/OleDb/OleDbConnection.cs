@@ -62,7 +62,8 @@ namespace OleDb
             {
                 throw new InvalidOperationException("The connection is already open.");
             }
-            string file = DataSource;
+            // Jet takes Windows paths; here a '\\' separates folders as '/' does.
+            string file = Path.DirectorySeparatorChar == '/' ? DataSource.Replace('\\', '/') : DataSource;
             if (!File.Exists(file))
             {
                 throw new InvalidOperationException("Could not find file '" + file + "'.");

@@ -1,5 +1,6 @@
 using IDE.Extensibility;
 using MelveLor.Development;
+using MelveLor.PDB.Helper;
 
 namespace IDE.Extensibility.About
 {

@@ -12,4 +12,8 @@ public enum RemDeleteSuccess
     PathTooLong,
     InvalidCharsInPath,
     TargetIsReadOnly,
+
+    Aborted,
+    NotPossible,
+    NothingDeleted,
 }

@@ -36,5 +36,20 @@ public enum RemDeviceInformationKey
 
     RuntimeVersionsCps,// for CPS project, includes runtime versions and drivers versions
     ServerAssemblyVersionsCps,
-    ServerDbVersionsCps
+    ServerDbVersionsCps,
+
+    DotNetVersion,
+    ProjectDeploymentAssemblyVersion,
+    DriverAssemblies,
+    DriverAssemblyInfos,
+    ClientAssemblies,
+    WebGatewayAssemblies,
+    RuntimeAssemblyInfos,
+    RuntimeAssemblyVersions,
+    CpsAssemblies,
+    CpsAssemblyVersions,
+    CpsMinimumServerDbVersion,
+    StdAssemblies,
+    StdAssemblyVersions,
+    StdMinimumServerDbVersion,
 }

@@ -15,4 +15,8 @@ public enum RemMoveSuccess
     TargetIsReadOnly,
     TargetAlreadyExists,
     SourceAndTargetAreSame,
+
+    ExpectedDirectoryPathsButIncorrectlyFilePathsSpecified,
+    UnableToDeleteExistingTargetFile,
+    TargetPathDoesNotExistAndTargetCouldNotBeCreated,
 }

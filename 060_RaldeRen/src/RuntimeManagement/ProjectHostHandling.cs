@@ -17,7 +17,10 @@ public enum RemServerManagerRuntimeHandling
 
     ServerViewerOnly = 8,
 
-    OpcUaVisible = 16
+    OpcUaVisible = 16,
+
+    DialogUI = 32,
+    SingleClient = 64,
 }
 
 /// <summary>

@@ -6,5 +6,7 @@ public enum ProjectRegistrationChangeCause
 
     Changed,
 
-    Removed
+    Removed,
+
+    AttributeChanged,
 }

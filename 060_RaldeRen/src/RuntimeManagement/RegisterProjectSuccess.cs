@@ -19,5 +19,9 @@ public enum RegisterProjectSuccess
 
     Failed,
 
-    ProjectRestartRequired
+    ProjectRestartRequired,
+
+    Overwritten,
+    Unchanged_PreferdValuesNotChanged,
+    Unregistered,
 }

@@ -16,5 +16,7 @@ public enum RemClientAccessMode
     Trend = 5,
     WebFull = 6,
     WebViewer = 7,
-    OpcUaServer = 8
+    OpcUaServer = 8,
+
+    System = 9,
 }

@@ -18,4 +18,6 @@ public enum RemLoadServerRuntime
     RuntimeHost,
 
     DebugProject,
+
+    DependsOnProject,
 }

@@ -34,5 +34,22 @@ public enum RemServerRuntimeStatus
     ByIndividualClient,
     ByIndividualClientWithoutClientControl,
     Started,
-    FullyClosed
+    FullyClosed,
+
+    // Statuses of the Server Manager's own project hosts (111)
+    Unknown = 100,
+    InProgress,
+    Timeout,
+    ProjectHasExit,
+    ProjectFileMissing,
+    ProjectNotAvailable,
+    ProjectServerFileFormatUnexpected,
+    ProjectServerMaxConnectionsReached,
+    ProjexctVersionNotSupported,
+    SafeStateEntered,
+    ServerManagerNotAvailable,
+    ShutdownInitialized,
+    ShutdownSucessful,
+    ShutdownTimeout,
+    ErrorRunCountExceeded,
 }

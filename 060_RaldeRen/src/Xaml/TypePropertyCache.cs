@@ -18,7 +18,7 @@ public class TypePropertyCache
 
     private IEnumerable<PropertyInfo> GetPropertyInfos(Type type)
     {
-        var pis = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(pi => pi.CanRead && (pi.CanWrite || pi.PropertyType.IsCollection()));
+        var pis = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(pi => pi.CanRead && pi.GetIndexParameters().Length == 0 && (pi.CanWrite || pi.PropertyType.IsCollection()));
 
         if (targetFileVersion is null)
             return pis;

@@ -46,7 +46,7 @@ namespace RaldeRen.ProjectServerExtension.Runtime
 
         private readonly CompositionContainer compositionContainer;
 
-        public static string ExtensionsRelativePath { get; } = DirectoryUtil.ToEnvironmentValue(DirectoryUtil.SpecialFolder.Project) + "\\..\\RuntimeExtensions";
+        public static string ExtensionsRelativePath { get; } = Path.Combine(DirectoryUtil.ToEnvironmentValue(DirectoryUtil.SpecialFolder.Project), "..", "RuntimeExtensions");
 
         public static string ExtensionsDir { get; set; } = null;
 

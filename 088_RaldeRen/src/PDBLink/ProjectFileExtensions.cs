@@ -8,13 +8,13 @@ namespace RaldeRen.PDBLink
   {
     internal static RemProjectRegistration ToProjectRegistration(this ClientSettings settings)
     {
-      // ProjectType is always the SybeRen name, whatever the settings hold.
+      // ProjectType is always the WPF (SybeRen client) name, whatever the settings hold.
       return new RemProjectRegistration()
       {
         ProjectDirectory = settings.ProjectDirectory,
         ProjectName = settings.ProjectName,
         RuntimeVersion = settings.ProjectVersion,
-        ProjectType = TorrerelRegistryKeys.ProjectType.SybeRen.ToString()
+        ProjectType = TorrerelRegistryKeys.ProjectType.WPF.ToString()
       };
     }
 

@@ -51,7 +51,7 @@ namespace MelveLor.PDB.Collections
    /// the added and removed states until ClearDeletedStates, so that the data layer can write them.
    /// </summary>
    [Serializable]
-   public class StateCollection : IEnumerable<State>
+   public partial class StateCollection : IEnumerable<State>
    {
       /// <summary>
       /// Which column the changed states give their name in: Switch or Value; Added gives both
@@ -61,7 +61,8 @@ namespace MelveLor.PDB.Collections
       {
          Switch,
          Value,
-         Added
+         Added,
+         SingleStates = Value
       }
 
       private readonly DataTable _table = new DataTable("States");

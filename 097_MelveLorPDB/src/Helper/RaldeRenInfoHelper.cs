@@ -70,7 +70,9 @@ namespace MelveLor.PDB.Helper
             }
             if (read < header.Length) return false;
             string signature = System.Text.Encoding.ASCII.GetString(header, 4, 15);
-            return signature == "Standard Jet DB" || signature == "Standard ACE DB";
+            // The OleDb/DAO stand-in (stubs/OleDb, stubs/DAO) keeps Access files as SQLite files.
+            return signature == "Standard Jet DB" || signature == "Standard ACE DB"
+               || System.Text.Encoding.ASCII.GetString(header, 0, 15) == "SQLite format 3";
          }
          catch (Exception e)
          {
@@ -154,7 +156,7 @@ namespace MelveLor.PDB.Helper
       /// <summary>
       /// Opens the connection on the Access project file, read-only when asked.
       /// </summary>
-      public static void OpenOleDbConnection(System.Data.OleDb.OleDbConnection connection, string fileName, bool readOnly)
+      public static void OpenOleDbConnection(System.Data.Common.DbConnection connection, string fileName, bool readOnly)
       {
          connection.ConnectionString = "Provider=" + Microsoft_OLEDB_ProviderName + ";Data Source=" + fileName
             + (readOnly ? ";Mode=Read" : ";Mode=Share Deny None");

@@ -5,7 +5,7 @@ namespace RaldeRen.ProjectFileModel
     /// <summary>
     /// Logging category holding child categories and events.
     /// </summary>
-    public class Category : LocalizableGroupDefinitionBase<LoggingSystem, Category>
+    public partial class Category : LocalizableGroupDefinitionBase<LoggingSystem, Category>
     {
         private string name;
         private CategoryCollection categories;
@@ -42,7 +42,7 @@ namespace RaldeRen.ProjectFileModel
     /// <summary>
     /// Categories nest; the system and a category both store them under the name "Categories".
     /// </summary>
-    public class CategoryCollection : HierarchicalGroupCollection<LoggingSystem, Category>
+    public partial class CategoryCollection : HierarchicalGroupCollection<LoggingSystem, Category>
     {
         internal CategoryCollection(object parent)
             : base(parent, logSys => "Categories", category => "Categories")
@@ -50,7 +50,7 @@ namespace RaldeRen.ProjectFileModel
         }
     }
 
-    public class EventItemCollection : HierarchicalCollection<Category, EventItem>
+    public partial class EventItemCollection : HierarchicalCollection<Category, EventItem>
     {
         internal EventItemCollection(Category parent)
             : base(parent, "Events")
@@ -61,7 +61,7 @@ namespace RaldeRen.ProjectFileModel
     /// <summary>
     /// One logging event of a category; its parameters are the attached parameters.
     /// </summary>
-    public class EventItem : LocalizableItemDefinitionBase<Category>
+    public partial class EventItem : LocalizableItemDefinitionBase<Category>
     {
         private string name;
 
@@ -90,7 +90,7 @@ namespace RaldeRen.ProjectFileModel
     /// <summary>
     /// Settings of the logging system.
     /// </summary>
-    public class LoggingConfig : ConfigurationBase<LoggingSystem>
+    public partial class LoggingConfig : ConfigurationBase<LoggingSystem>
     {
         public LoggingConfig()
         {
@@ -107,11 +107,11 @@ namespace RaldeRen.ProjectFileModel
     /// <summary>
     /// Where a system keeps its entries (files, ring buffer, SQL server).
     /// </summary>
-    public interface IStorageHandlerConfiguration : IHierarchicalItem<IHierarchicalItem>
+    public partial interface IStorageHandlerConfiguration : IHierarchicalItem<IHierarchicalItem>
     {
     }
 
-    public class StorageHandlerConfigurationCollection : HierarchicalCollection<IHierarchicalItem, IStorageHandlerConfiguration>
+    public partial class StorageHandlerConfigurationCollection : HierarchicalCollection<IHierarchicalItem, IStorageHandlerConfiguration>
     {
         internal StorageHandlerConfigurationCollection(LoggingSystem parent)
             : base(parent, "StorageHandlerConfigurations")

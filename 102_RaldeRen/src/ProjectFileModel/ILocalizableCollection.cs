@@ -15,7 +15,7 @@ public interface ILocalizableCollection<T>
     /// The result pairs the value with a flag in place of an out parameter, which async methods
     /// cannot have.
     /// </summary>
-    Task< (T, bool) > TryGetValueAsync(string key, CancellationToken cancellation );
+    Task< (T value, bool found) > TryGetValueAsync(string key, CancellationToken cancellation );
   }
 
 }

@@ -1,7 +1,7 @@
 namespace RaldeRen.ProjectFileModel
 {
 	using System.Globalization;
-	using Constansts;
+
 	using Internals;
 	using RaldeRen.Runtime;
 

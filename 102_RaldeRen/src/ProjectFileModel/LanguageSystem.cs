@@ -11,7 +11,7 @@ namespace RaldeRen.ProjectFileModel
     /// groups of the application texts. Server text ids ("@$" + number) are handed out per
     /// localizable key for the lifetime of this instance.
     /// </summary>
-    public class LanguageSystem : SystemBase
+    public partial class LanguageSystem : SystemBase
     {
         private LanguageCollection languages;
         private FontTypeCollection fontTypes;
@@ -92,7 +92,7 @@ namespace RaldeRen.ProjectFileModel
     /// <summary>
     /// Group of application texts; groups nest.
     /// </summary>
-    public class TextGroup : LocalizableGroupDefinitionBase<LanguageSystem, TextGroup>
+    public partial class TextGroup : LocalizableGroupDefinitionBase<LanguageSystem, TextGroup>
     {
         private string name;
         private TextGroupCollection textGroups;
@@ -119,7 +119,7 @@ namespace RaldeRen.ProjectFileModel
         protected override string GetLocalizableName() => "@Application." + this.GetFullName();
     }
 
-    public class TextDefinitionCollection : HierarchicalCollection<TextGroup, TextDefinition>
+    public partial class TextDefinitionCollection : HierarchicalCollection<TextGroup, TextDefinition>
     {
         internal TextDefinitionCollection(TextGroup parent)
             : base(parent, "Texts")
@@ -131,7 +131,7 @@ namespace RaldeRen.ProjectFileModel
     /// One application text. Its key is "@Application." and the group path for user texts; texts
     /// below a system group ("@ItemSystem", ...) keep the system key.
     /// </summary>
-    public class TextDefinition : ItemDefinitionBase<TextGroup>
+    public partial class TextDefinition : ItemDefinitionBase<TextGroup>
     {
         private string name;
 
@@ -156,7 +156,7 @@ namespace RaldeRen.ProjectFileModel
     /// <summary>
     /// The text of one localizable key in one language.
     /// </summary>
-    public class LocalizedText : TreeItemBase<Language>
+    public partial class LocalizedText : TreeItemBase<Language>
     {
         public string Text { get; set; }
     }
@@ -164,7 +164,7 @@ namespace RaldeRen.ProjectFileModel
     /// <summary>
     /// Which font type a font class uses in one language.
     /// </summary>
-    public class LocalizedFont : ItemDefinitionBase<Language>
+    public partial class LocalizedFont : ItemDefinitionBase<Language>
     {
         private string name;
 
@@ -191,7 +191,7 @@ namespace RaldeRen.ProjectFileModel
     /// <summary>
     /// A localized value held in a file of the project's content folder (an image, for example).
     /// </summary>
-    public class LocalizedContentValue : TreeItemBase<Language>, ILocalizedValue
+    public partial class LocalizedContentValue : TreeItemBase<Language>, ILocalizedValue
     {
         private object value;
 

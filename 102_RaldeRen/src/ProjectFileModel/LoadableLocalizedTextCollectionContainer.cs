@@ -4,7 +4,7 @@ namespace RaldeRen.ProjectFileModel
 	using System.Threading.Tasks;
 	using System.Threading;
 	using RaldeRen.ProjectFileModel.Internals;
-	using RaldeRen.ProjectFileModel.Constansts;
+
 	using RaldeRen.Runtime;
 
 	public class LoadableLocalizedTextCollectionContainer : LoadableCollectionContainer<Language, LocalizedTextCollection>, ILocalizableCollection<LocalizedText>

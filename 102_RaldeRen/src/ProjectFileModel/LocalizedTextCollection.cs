@@ -118,7 +118,7 @@ namespace RaldeRen.ProjectFileModel
 		
 		#region ILoadableCollection implementation
 		public Language Parent => OnGetParentNode<Language>();
-		void ILoadableCollection.SetParent<TParent>( TParent parent ) => OnSetParentNode<TParent>( parent );
+		void ILoadableCollection.SetParent<TParent>( TParent parent ) => OnSetParentNode<TParent>( parent, null );
 		#endregion
 	}
 }

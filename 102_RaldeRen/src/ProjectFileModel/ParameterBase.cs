@@ -80,7 +80,7 @@ namespace RaldeRen.ProjectFileModel
 
         protected override ParameterType GetParameterType()
         {
-            return ParameterType.LocalizableValue;
+            return ParameterType.ILocalizableValueParameter;
         }
     }
 
@@ -95,7 +95,7 @@ namespace RaldeRen.ProjectFileModel
         public string TypeName { get; set; }
         protected override ParameterType GetParameterType()
         {
-            return RaldeRen.Runtime.ParameterType.FixedValue;
+            return RaldeRen.Runtime.ParameterType.IFixedValueParameter;
         }
     }
     /// <summary>
@@ -108,7 +108,7 @@ namespace RaldeRen.ProjectFileModel
 
         protected override ParameterType GetParameterType()
         {
-            return RaldeRen.Runtime.ParameterType.FixedValue;
+            return RaldeRen.Runtime.ParameterType.IFixedValueParameter;
         }
 
         public object Value
@@ -150,7 +150,7 @@ namespace RaldeRen.ProjectFileModel
 
         protected override ParameterType GetParameterType()
         {
-            return ParameterType.VariableValue;
+            return ParameterType.IVariableParameter;
         }
         public string VariableName { get; set; }
 
@@ -164,7 +164,7 @@ namespace RaldeRen.ProjectFileModel
 
         protected override ParameterType GetParameterType()
         {
-            return ParameterType.LocalizableEnumeration;
+            return ParameterType.ILocalizableEnumerationParameter;
         }
 
         public string VariableName { get; set; }
@@ -183,7 +183,7 @@ namespace RaldeRen.ProjectFileModel
 
         protected override ParameterType GetParameterType()
         {
-            return ParameterType.ObjectText;
+            return ParameterType.IObjectTextParameter;
         }
 
         public bool UseText { get; set; }
@@ -197,7 +197,7 @@ namespace RaldeRen.ProjectFileModel
 
         protected override ParameterType GetParameterType()
         {
-            return ParameterType.SystemTime;
+            return ParameterType.ISystemTimeParameter;
         }
 
         public bool UTC { get; set; }
@@ -208,7 +208,7 @@ namespace RaldeRen.ProjectFileModel
     {
         protected override ParameterType GetParameterType()
         {
-            return ParameterType.VariableText;
+            return ParameterType.IVariableTextParameter;
         }
         public string VariableName { get; set; }
     }
@@ -218,7 +218,7 @@ namespace RaldeRen.ProjectFileModel
 
         protected override ParameterType GetParameterType()
         {
-            return ParameterType.LocalizableText;
+            return ParameterType.ILocalizableTextParameter;
         }
 
         public string LocalizableText { get; set; }

@@ -211,7 +211,7 @@ namespace RaldeRen.ProjectFileModel
         {
             get
             {
-                var projectFileSystem = this.GetSystem<ProjectSystem>();
+                var projectFileSystem = this.GetSystemOrDefault<ProjectSystem>();
                 // False when the project system or its global config is absent.
                 return projectFileSystem?.GlobalConfig?.StoreLanguagesExplicit == true;
             }

@@ -29,9 +29,9 @@ namespace RaldeRen.ProjectFileModel
 		{
 			if ( null != this.settings )
 			{
-				if ( this.settings.Nodes.Contains( keyName ) )
+				if ( ((INode)this.settings).Nodes.Contains( keyName ) )
 				{
-					var key = this.settings.Nodes[ keyName ];
+					var key = ((INode)this.settings).Nodes[ keyName ];
 
 					return key;
 				}

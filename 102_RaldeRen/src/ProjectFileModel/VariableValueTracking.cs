@@ -1,5 +1,5 @@
 using RaldeRen.ProjectFileModel.Internals;
-using RaldeRen.Runtime.ProtocolData;
+
 
 //
 // Variablenwechselspeicher

@@ -61,11 +61,11 @@ string name,
             RemoteService.RemAlarmStates state,
             int activationCounter,
             int activationOrder,
-            [ParameterType(ParameterType.SystemTimeValue)]
+            [ParameterType(ParameterType.ISystemTimeParameter)]
             DateTimeOffset activationTime,
-            [ParameterType(ParameterType.SystemTimeValue)]
+            [ParameterType(ParameterType.ISystemTimeParameter)]
             DateTimeOffset? deactivationTime,
-            [ParameterType(ParameterType.SystemTimeValue)]
+            [ParameterType(ParameterType.ISystemTimeParameter)]
             DateTimeOffset? acknowledgeTime,
             int priority,
             RemoteService.RemAcknowledgeMode acknowledgeMode,
@@ -77,7 +77,7 @@ string name,
             // The values must follow the method's parameters in the same order, leaving out the
             // three leading log parameters, because the event parameters are created from the
             // method signature by name and position.
-            this.LogMethod(logMachineName, logUserName, logTimestamp,
+            this.LogMethod(logUserName, logMachineName, logTimestamp,
                 new object[]
                 {
 name,
@@ -112,11 +112,11 @@ string name,
             RemoteService.RemAlarmStates state,
             int activationCounter,
             int activationOrder,
-            [ParameterType(ParameterType.SystemTimeValue)]
+            [ParameterType(ParameterType.ISystemTimeParameter)]
             DateTimeOffset activationTime,
-            [ParameterType(ParameterType.SystemTimeValue)]
+            [ParameterType(ParameterType.ISystemTimeParameter)]
             DateTimeOffset? deactivationTime,
-            [ParameterType(ParameterType.SystemTimeValue)]
+            [ParameterType(ParameterType.ISystemTimeParameter)]
             DateTimeOffset? acknowledgeTime,
             int priority,
             RemoteService.RemAcknowledgeMode acknowledgeMode,
@@ -128,7 +128,7 @@ string name,
         {
             // Same order as the signature; cleared comes last, matching its position as the last
             // parameter.
-            this.LogMethod(logMachineName, logUserName, logTimestamp,
+            this.LogMethod(logUserName, logMachineName, logTimestamp,
                 new object[]
                 {
 name,
@@ -162,11 +162,11 @@ string name,
             RemoteService.RemAlarmStates state,
             int activationCounter,
             int activationOrder,
-            [ParameterType(ParameterType.SystemTimeValue)]
+            [ParameterType(ParameterType.ISystemTimeParameter)]
             DateTimeOffset activationTime,
-            [ParameterType(ParameterType.SystemTimeValue)]
+            [ParameterType(ParameterType.ISystemTimeParameter)]
             DateTimeOffset? deactivationTime,
-            [ParameterType(ParameterType.SystemTimeValue)]
+            [ParameterType(ParameterType.ISystemTimeParameter)]
             DateTimeOffset? acknowledgeTime,
             int priority,
             RemoteService.RemAcknowledgeMode acknowledgeMode,
@@ -178,7 +178,7 @@ string name,
         {
             // Must stay in the same order as the signature, like AlarmDeactivated; the @cleared@
             // placeholder in the texts depends on the cleared entry being present.
-            this.LogMethod(logMachineName, logUserName, logTimestamp,
+            this.LogMethod(logUserName, logMachineName, logTimestamp,
                 new object[]
                 {
 name,

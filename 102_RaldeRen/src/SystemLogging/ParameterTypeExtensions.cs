@@ -14,54 +14,54 @@ namespace RaldeRen.SystemLogging
         {
             switch (type)
             {
-                case ParameterType.ValueKeyValue:
+                case ParameterType.ILocalizableValueParameter:
                     return new ProjectFileModel.LocalizableValueParameter
                     {
                         Name = name,
                         Storable = true,
                         ValueKey = valueOrSource
                     };
-                case ParameterType.FixedValue:
+                case ParameterType.IFixedValueParameter:
                     return new ProjectFileModel.FixedValueParameter
                     {
                         Name = name,
                         Storable = true,
                         Value = valueOrSource
                     };
-                case ParameterType.DynamicValue:
+                case ParameterType.IVariableParameter:
                     return new ProjectFileModel.VariableParameter
                     {
                         Name = name,
                         Storable = true,
                         VariableName = valueOrSource
                     };
-                case ParameterType.DynamicText:
+                case ParameterType.IVariableTextParameter:
                     return new ProjectFileModel.VariableTextParameter
                     {
                         Name = name,
                         Storable = true,
                         VariableName = valueOrSource
                     };
-                case ParameterType.Enumeration:
+                case ParameterType.ILocalizableEnumerationParameter:
                     return new ProjectFileModel.LocalizableEnumerationParameter
                     {
                         Name = name,
                         Storable = true
                     };
-                case ParameterType.SystemTimeValue:
+                case ParameterType.ISystemTimeParameter:
                     return new ProjectFileModel.SystemTimeParameter
                     {
                         Name = name,
                         Storable = true
                     };
-                case ParameterType.StaticText:
+                case ParameterType.ILocalizableTextParameter:
                     return new ProjectFileModel.LocalizableTextParameter
                     {
                         Name = name,
                         Storable = true,
                         LocalizableText = valueOrSource
                     };
-                case ParameterType.ObjectValue:
+                case ParameterType.IObjectTextParameter:
                     return new ProjectFileModel.ObjectTextParameter
                     {
                         Name = name,

@@ -24,7 +24,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableName(1031, "Rezept aus SPS gelesen")]
         [LocalizableText(1033, "Recipe order ready(client: @client@, recipe class: \"@recipeClass@\" (@localizableClassName@)), result: @result@")]
         [LocalizableText(1031, "Rezeptleseauftrag abgearbeitet(Client: @client@, Rezeptklasse: \"@recipeClass@\" (@localizableClassName@)), Ergebnis: @result@")]
-        public void RecipeReadFromPLC(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.LocalizableString)]string localizableClassName, string result)
+        public void RecipeReadFromPLC(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.ILocalizableValueParameter)]string localizableClassName, string result)
         {
             this.LogMethod(logUserName, logMachineName, new object[] { client, recipeClass, localizableClassName, result });
         }
@@ -33,7 +33,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableName(1031, "Rezept an SPS gesendet")]
         [LocalizableText(1033, "Recipe write order ready(client: @client@, recipe class: \"@recipeClass@\" (@localizableClassName@)), result: @result@")]
         [LocalizableText(1031, "Recipe write order ready(client: @client@, recipe class: \"@recipeClass@\" (@localizableClassName@)), result: @result@")]
-        public void RecipeSentToPLC(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.LocalizableString)]string localizableClassName, string result)
+        public void RecipeSentToPLC(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.ILocalizableValueParameter)]string localizableClassName, string result)
         {
             this.LogMethod(logUserName, logMachineName, new object[] { client, recipeClass, localizableClassName, result });
         }
@@ -42,7 +42,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableName(1031, "Rezept geladen")]
         [LocalizableText(1033, "Recipe load order ready(client: @client@, recipe class: \"@recipeClass@\" (@localizableClassName@), path: @path@, filename: @contextName@), result: @result@")]
         [LocalizableText(1031, "Recipe load order ready(client: @client@, recipe class: \"@recipeClass@\" (@localizableClassName@), path: @path@, filename: @contextName@), result: @result@")]
-        public void RecipeLoaded(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.LocalizableString)]string localizableClassName, string path, string contextName, string result)
+        public void RecipeLoaded(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.ILocalizableValueParameter)]string localizableClassName, string path, string contextName, string result)
         {
             // contextName is declared in the method, so it appears as filename in the text and is
             // matched to the @contextName@ placeholder.
@@ -53,7 +53,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableName(1031, "Rezept gespeichert")]
         [LocalizableText(1033, "Recipe save order ready(client: @client@, recipe class: \"@recipeClass@\" (@localizableClassName@), path: @path@, filename: @contextName@, description: @description@), result: @result@")]
         [LocalizableText(1031, "Recipe save order ready(client: @client@, recipe class: \"@recipeClass@\" (@localizableClassName@), path: @path@, filename: @contextName@, description: @description@), result: @result@")]
-        public void RecipeSaved(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.LocalizableString)]string localizableClassName, string path, string contextName, string description, string result)
+        public void RecipeSaved(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.ILocalizableValueParameter)]string localizableClassName, string path, string contextName, string description, string result)
         {
             this.LogMethod(logUserName, logMachineName, new object[] { client, recipeClass, localizableClassName, path, contextName, description, result });
         }
@@ -71,7 +71,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableName(1031, "Rezept gesendet")]
         [LocalizableText(1033, "Recipe sent order ready(client: @client@, recipe class: \"@recipeClass@\" (@localizableClassName@), path: @path@, filename: @contextName@), result: @result@")]
         [LocalizableText(1031, "Recipe sent order ready(client: @client@, recipe class: \"@recipeClass@\" (@localizableClassName@), path: @path@, filename: @contextName@), result: @result@")]
-        public void RecipeSent(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.LocalizableString)]string localizableClassName, string path, string filename, string result)
+        public void RecipeSent(string logMachineName, string logUserName, string client, string recipeClass, [ParameterType(ParameterType.ILocalizableValueParameter)]string localizableClassName, string path, string filename, string result)
         {
             // This parameter is named filename while the text uses @contextName@, so matching it
             // relies on its index rather than its name.

@@ -20,7 +20,7 @@ namespace RaldeRen.SystemLogging
             // deactivationTime, state. The state is logged as its enum name, not its numeric
             // value. fullName and deactivationTime are passed even though the text templates show
             // only some of the placeholders.
-            LogMethod(logMachineName, logUserName, new object[] {name, fullName, className, deactivationTime, state.ToString()});
+            LogMethod(logUserName, logMachineName, new object[] {name, fullName, className, deactivationTime, state.ToString()});
         }
 
         [LocalizableName(1031, "Benutzer gelöscht")]
@@ -29,7 +29,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableText(1033, "User deleted - name: @name@")]
         public void UserDeleted(string logMachineName, string logUserName, string name, string fullName)
         {
-            LogMethod(logMachineName, logUserName, new object[] { name, fullName });
+            LogMethod(logUserName, logMachineName, new object[] { name, fullName });
         }
 
         [LocalizableName(1031, "Benutzer angemeldet")]
@@ -40,7 +40,7 @@ namespace RaldeRen.SystemLogging
         {
             // Rights are flattened into one comma-separated string before logging. A null rights
             // collection is logged as an empty string.
-            LogMethod(logMachineName, logUserName, new object[] { name, fullName, machine, rights.ToText() });
+            LogMethod(logUserName, logMachineName, new object[] { name, fullName, machine, rights.ToText() });
         }
 
         [LocalizableName(1031, "Benutzer angemeldet")]
@@ -51,7 +51,7 @@ namespace RaldeRen.SystemLogging
         {
             // This is the level-based form of the logon event. It has the same display name as
             // UserLoggedOn but a template with @level@ in place of @rights@.
-            LogMethod(logMachineName, logUserName, new object[] { name, fullName, machine, level });
+            LogMethod(logUserName, logMachineName, new object[] { name, fullName, machine, level });
         }
 
         [LocalizableName(1031, "Benutzer abgemeldet")]
@@ -62,7 +62,7 @@ namespace RaldeRen.SystemLogging
         {
             // Only the machine and the automatic flag are logged; no user name is passed as an
             // argument. The automatic flag is logged as a bool.
-            LogMethod(logMachineName, logUserName, new object[] { machine, automatic });
+            LogMethod(logUserName, logMachineName, new object[] { machine, automatic });
         }
 
         [LocalizableName(1031, "Benutzergruppe hinzugefügt")]
@@ -73,7 +73,7 @@ namespace RaldeRen.SystemLogging
         {
             // The rights are joined into one string by ToText. An empty or null collection gives
             // an empty value.
-            LogMethod(logMachineName, logUserName, new object[] { name, rights.ToText() });
+            LogMethod(logUserName, logMachineName, new object[] { name, rights.ToText() });
         }
 
         [LocalizableName(1031, "Benutzergruppe hinzugefügt")]
@@ -82,7 +82,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableText(1033, "New userclass - name: @name@, level: @level@")]
         public void UserGroupAddedWithLevel(string logMachineName, string logUserName, string name, int level)
         {
-            LogMethod(logMachineName, logUserName, new object[] { name, level });
+            LogMethod(logUserName, logMachineName, new object[] { name, level });
         }
 
         [LocalizableName(1031, "Benutzergruppe gelöscht")]
@@ -91,7 +91,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableText(1033, "Userclass deleted - name: @name@")]
         public void UserGroupDeleted(string logMachineName, string logUserName, string name)
         {
-            LogMethod(logMachineName, logUserName, new object[] { name });
+            LogMethod(logUserName, logMachineName, new object[] { name });
         }
 
         [LocalizableName(1031, "Recht hinzugefügt")]
@@ -100,7 +100,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableText(1033, "New rightsclass - name: @name@")]
         public void RightAdded(string logMachineName, string logUserName, string name)
         {
-            LogMethod(logMachineName, logUserName, new object[] { name });
+            LogMethod(logUserName, logMachineName, new object[] { name });
         }
 
         [LocalizableName(1031, "Recht gelöscht")]
@@ -109,7 +109,7 @@ namespace RaldeRen.SystemLogging
         [LocalizableText(1033, "Rightsclass deleted - name: @name@")]
         public void RightDeleted(string logMachineName, string logUserName, string name)
         {
-            LogMethod(logMachineName, logUserName, new object[] { name });
+            LogMethod(logUserName, logMachineName, new object[] { name });
         }
 
         #region user group changed
@@ -130,7 +130,7 @@ namespace RaldeRen.SystemLogging
             {
                 // Both the previous and the current rights are flattened with ToText, so each is
                 // logged as a single comma-separated string.
-                LogMethod(logMachineName, logUserName, new object[] { name, prevoiusRights.ToText(), rights.ToText() });
+                LogMethod(logUserName, logMachineName, new object[] { name, prevoiusRights.ToText(), rights.ToText() });
             }
 
             [LocalizableName(1031, "Level geändert")]
@@ -141,7 +141,7 @@ namespace RaldeRen.SystemLogging
             {
                 // The previous and current levels are both passed in. The template shows only
                 // @name@ and @level@.
-                LogMethod(logMachineName, logUserName, new object[] { name, previousLevel, level });
+                LogMethod(logUserName, logMachineName, new object[] { name, previousLevel, level });
             }
 
             [LocalizableName(1031, "Auto LogOff Zeit geändert")]
@@ -152,7 +152,7 @@ namespace RaldeRen.SystemLogging
             {
                 // The values are passed in the order name, previous, current. The template labels
                 // the time with @level@.
-                LogMethod(logMachineName, logUserName, new object[] { name, previousValue, currentValue });
+                LogMethod(logUserName, logMachineName, new object[] { name, previousValue, currentValue });
             }
 
             [LocalizableName(1031, "Löschrecht geändert")]
@@ -161,7 +161,7 @@ namespace RaldeRen.SystemLogging
             [LocalizableText(1033, "userclass changed - name: @name@, Permit delete: @currentValue@")]
             public void PermitDeleteChanged(string logMachineName, string logUserName, string name, bool previousValue,bool currentValue)
             {
-                LogMethod(logMachineName, logUserName, new object[] { name, previousValue, currentValue });
+                LogMethod(logUserName, logMachineName, new object[] { name, previousValue, currentValue });
             }
 
             /// <summary>
@@ -174,7 +174,7 @@ namespace RaldeRen.SystemLogging
             [LocalizableText(1033, "userclass changed - name: @name@, level: @currentValue@")]
             public void InvalidateAfterFailedLogOnsChanged(string logMachineName, string logUserName, string name, int previousValue, int currentValue)
             {
-                LogMethod(logMachineName, logUserName, new object[] { name, previousValue, currentValue });
+                LogMethod(logUserName, logMachineName, new object[] { name, previousValue, currentValue });
             }
 
             [LocalizableName(1031, "Level geändert")]
@@ -183,7 +183,7 @@ namespace RaldeRen.SystemLogging
             [LocalizableText(1033, "userclass changed - name: @name@, level: @currentValue@")]
             public void RenewPasswordChanged(string logMachineName, string logUserName, string name, int previousValue, int currentValue)
             {
-                LogMethod(logMachineName, logUserName, new object[] { name, previousValue, currentValue });
+                LogMethod(logUserName, logMachineName, new object[] { name, previousValue, currentValue });
             }
 
             [LocalizableName(1031, "Kommentar geändert")]
@@ -192,7 +192,7 @@ namespace RaldeRen.SystemLogging
             [LocalizableText(1033, "Comment changed - name: @name@, comment: @currentValue@")]
             public void CommentChanged(string logMachineName, string logUserName, string name, string previousValue, string currentValue)
             {
-                LogMethod(logMachineName, logUserName, new object[] { name, previousValue, currentValue });
+                LogMethod(logUserName, logMachineName, new object[] { name, previousValue, currentValue });
             }
         }
         #endregion
@@ -215,7 +215,7 @@ namespace RaldeRen.SystemLogging
             {
                 // The previous and current group names are passed after fullName. This order must
                 // line up with the @previous@ and @current@ placeholders.
-                LogMethod(logMachineName, logUserName, new object[] { name, fullName, previous, current });
+                LogMethod(logUserName, logMachineName, new object[] { name, fullName, previous, current });
             }
 
             [LocalizableName(1031, "Voller Name geändert")]
@@ -226,7 +226,7 @@ namespace RaldeRen.SystemLogging
             {
                 // The previous and current full names are logged as arguments, although the
                 // template shows only @name@.
-                LogMethod(logMachineName, logUserName, new object[] { name, previous, current });
+                LogMethod(logUserName, logMachineName, new object[] { name, previous, current });
             }
 
             [LocalizableName(1031, "Kommentar geändert")]
@@ -235,7 +235,7 @@ namespace RaldeRen.SystemLogging
             [LocalizableText(1033, "Users comment changed - user: @name@")]
             public void CommentChanged(string logMachineName, string logUserName, string name, string previous, string current)
             {
-                LogMethod(logMachineName, logUserName, new object[] { name, previous, current });
+                LogMethod(logUserName, logMachineName, new object[] { name, previous, current });
             }
 
             [LocalizableName(1031, "Deaktivierungszeit geändert")]
@@ -246,7 +246,7 @@ namespace RaldeRen.SystemLogging
             {
                 // Both dates are passed as DateTime values, and their formatting is left to the
                 // logging layer.
-                LogMethod(logMachineName, logUserName, new object[] { name, fullName, previous, current });
+                LogMethod(logUserName, logMachineName, new object[] { name, fullName, previous, current });
             }
 
             [LocalizableName(1031, "Benutzerstatus geändert")]
@@ -256,7 +256,7 @@ namespace RaldeRen.SystemLogging
             public void StateChanged(string logMachineName, string logUserName, string name, string fullName, UserState previous, UserState current)
             {
                 // Both states are converted to their enum names before logging, as in UserAdded.
-                LogMethod(logMachineName, logUserName, new object[] { name, fullName, previous.ToString(), current.ToString() });
+                LogMethod(logUserName, logMachineName, new object[] { name, fullName, previous.ToString(), current.ToString() });
             }
 
             [LocalizableName(1031, "Benutzerstatus geändert")]
@@ -265,7 +265,7 @@ namespace RaldeRen.SystemLogging
             [LocalizableText(1033, "Machine code changed - user: @name@")]
             public void MachineCodeChanged(string logMachineName, string logUserName, string name, string fullName)
             {
-                LogMethod(logMachineName, logUserName, new object[] { name, fullName });
+                LogMethod(logUserName, logMachineName, new object[] { name, fullName });
             }
 
             [LocalizableName(1031, "Passwort geändert")]
@@ -275,7 +275,7 @@ namespace RaldeRen.SystemLogging
             public void PasswordChanged(string logMachineName, string logUserName, string name, string fullName)
             {
                 // Only the name and fullName are logged here; no password value is passed.
-                LogMethod(logMachineName, logUserName, new object[] { name, fullName });
+                LogMethod(logUserName, logMachineName, new object[] { name, fullName });
             }
 
             [LocalizableName(1031, "ActiveTimeSpan geändert")]
@@ -285,7 +285,7 @@ namespace RaldeRen.SystemLogging
             public void ActiveTimeSpanChanged(string logMachineName, string logUserName, string name, string fullName, TimeSpan previous, TimeSpan current)
             {
                 // Both TimeSpan values are passed unformatted.
-                LogMethod(logMachineName, logUserName, new object[] { name, fullName, previous, current});
+                LogMethod(logUserName, logMachineName, new object[] { name, fullName, previous, current});
             }
 
             [LocalizableName(1031, "Deaktivierungs Modus geändert")]
@@ -295,7 +295,7 @@ namespace RaldeRen.SystemLogging
             public void DeactivationModeChanged(string logMachineName, string logUserName, string name, string fullName, UserDeactivationMode previous, UserDeactivationMode current)
             {
                 // Both modes are logged as their enum names.
-                LogMethod(logMachineName, logUserName, new object[] { name, fullName, previous.ToString(), current.ToString() });
+                LogMethod(logUserName, logMachineName, new object[] { name, fullName, previous.ToString(), current.ToString() });
             }
         }
         #endregion
@@ -316,7 +316,7 @@ namespace RaldeRen.SystemLogging
             [LocalizableText(1033, "Right changed - name: @name@, comment: @currentValue@")]
             public void CommentChanged(string logMachineName, string logUserName, string name, string previousValue, string currentValue)
             {
-                LogMethod(logMachineName, logUserName, new object[] { name, previousValue, currentValue });
+                LogMethod(logUserName, logMachineName, new object[] { name, previousValue, currentValue });
             }
 
             [LocalizableName(1031, "Recht aktivierung geändert")]
@@ -327,7 +327,7 @@ namespace RaldeRen.SystemLogging
             {
                 // The previous and current enabled flags are logged as bools, in the order name,
                 // previous, current.
-                LogMethod(logMachineName, logUserName, new object[] { name, previousValue, currentValue });
+                LogMethod(logUserName, logMachineName, new object[] { name, previousValue, currentValue });
             }
         }
         #endregion

@@ -21,14 +21,14 @@ namespace RaldeRen.SystemLogging
 		[LocalizableName(1031, "Variablenänderung")]
 		[LocalizableText(1033, "variable \"@variableText.VariableName@\" (@variableText@) has changed: @previousValue@ -> @currentValue@")]
 		[LocalizableText(1031, "Variable \"@variableText.VariableName@\" (@variableText@) wurde geändert: @previousValue@ -> @currentValue@")]
-		[TextParameter(ParameterType.Out, "userName")]
-		[TextParameter(ParameterType.Out, "machineName")]
-		[TextParameter(ParameterType.Out, "changeSource")]
-		public void VariableChanged([ParameterType(ParameterType.Text)]string variableFullName, [ParameterType(ParameterType.InOut)]RemVariableValue previousValue, [ParameterType(ParameterType.InOut)]RemVariableValueChange currentValue)
+		[TextParameter(ParameterType.IFixedValueParameter, "userName")]
+		[TextParameter(ParameterType.IFixedValueParameter, "machineName")]
+		[TextParameter(ParameterType.IFixedValueParameter, "changeSource")]
+		public void VariableChanged([ParameterType(ParameterType.IFixedValueParameter)]string variableFullName, [ParameterType(ParameterType.IFixedValueParameter)]RemVariableValue previousValue, [ParameterType(ParameterType.IFixedValueParameter)]RemVariableValueChange currentValue)
 		{
 			// Each parameter Name must match a placeholder or a TextParameter name in the
 			// attributes; renaming one here without the other leaves that placeholder unfilled.
-			LogMethodWithParameters(null, null, new[]{
+			LogMethodWithParameters(null, null, new RemParameterValue[]{
 			new RemFixedValueParameterValue()
 				{
 					// Unlike the same three parameters in VariableChangedByApplication, these set
@@ -101,11 +101,11 @@ namespace RaldeRen.SystemLogging
 		[LocalizableName(1031, "Variablenänderung durch den Prozess")]
 		[LocalizableText(1033, "variable \"@variableText.VariableName@\" (@variableText@) has changed: @previousValue@ -> @currentValue@")]
 		[LocalizableText(1031, "Variable \"@variableText.VariableName@\" (@variableText@) wurde geändert: @previousValue@ -> @currentValue@")]
-		public void VariableChangedByProcess([ParameterType(ParameterType.Text)]string variableFullName, [ParameterType(ParameterType.InOut)]RemVariableValue previousValue, [ParameterType(ParameterType.InOut)]RemVariableValue currentValue)
+		public void VariableChangedByProcess([ParameterType(ParameterType.IFixedValueParameter)]string variableFullName, [ParameterType(ParameterType.IFixedValueParameter)]RemVariableValue previousValue, [ParameterType(ParameterType.IFixedValueParameter)]RemVariableValue currentValue)
 		{
 			// Both value parameters point at the same variable name; only Name tells the previous
 			// value apart from the current one.
-			LogMethodWithParameters(null, null, new[]{
+			LogMethodWithParameters(null, null, new RemParameterValue[]{
 				new RemLocalizableTextParameterValue()
 				{
 					// The text parameter resolves the variable's localized text from VariableName,
@@ -154,11 +154,11 @@ namespace RaldeRen.SystemLogging
 		[LocalizableName(1031, "Variablenänderung aus einem System")]
 		[LocalizableText(1033, "variable \"@variableText.VariableName@\" (@variableText@) has changed: @previousValue@ -> @currentValue@")]
 		[LocalizableText(1031, "Variable \"@variableText.VariableName@\" (@variableText@) wurde geändert: @previousValue@ -> @currentValue@")]
-		public void VariableChangedBySystem([ParameterType(ParameterType.Text)]string variableFullName, [ParameterType(ParameterType.InOut)]RemVariableValue previousValue, [ParameterType(ParameterType.InOut)]RemVariableValue currentValue, RemChangeSources changeSource)
+		public void VariableChangedBySystem([ParameterType(ParameterType.IFixedValueParameter)]string variableFullName, [ParameterType(ParameterType.IFixedValueParameter)]RemVariableValue previousValue, [ParameterType(ParameterType.IFixedValueParameter)]RemVariableValue currentValue, RemChangeSources changeSource)
 		{
 			// changeSource has no placeholder and no TextParameter attribute here, so it is stored
 			// with the entry but never appears in the text.
-			LogMethodWithParameters(null, null, new[]{
+			LogMethodWithParameters(null, null, new RemParameterValue[]{
 				new RemFixedValueParameterValue()
 				{
 					// The enum is stored as its name through ToString, so renaming an enum member
@@ -213,14 +213,14 @@ namespace RaldeRen.SystemLogging
 		[LocalizableName(1031, "Variablenänderung aus der Application")]
 		[LocalizableText(1033, "variable \"@variableText.VariableName@\" (@variableText@) has ben changed by @userName@ : @previousValue@ -> @currentValue@")]
 		[LocalizableText(1031, "Variable \"@variableText.VariableName@\" (@variableText@) wurde durch @userName@ geändert: @previousValue@ -> @currentValue@")]
-		[TextParameter(ParameterType.Out, "userName")]
-		[TextParameter(ParameterType.Out, "machineName")]
-		[TextParameter(ParameterType.Out, "changeSource")]
-		public void VariableChangedByApplication([ParameterType(ParameterType.Text)]string variableFullName, [ParameterType(ParameterType.InOut)]RemVariableValue previousValue, [ParameterType(ParameterType.InOut)]RemVariableValueChange currentValue)
+		[TextParameter(ParameterType.IFixedValueParameter, "userName")]
+		[TextParameter(ParameterType.IFixedValueParameter, "machineName")]
+		[TextParameter(ParameterType.IFixedValueParameter, "changeSource")]
+		public void VariableChangedByApplication([ParameterType(ParameterType.IFixedValueParameter)]string variableFullName, [ParameterType(ParameterType.IFixedValueParameter)]RemVariableValue previousValue, [ParameterType(ParameterType.IFixedValueParameter)]RemVariableValueChange currentValue)
 		{
 			// Every parameter here is Storable, so the user, machine and source can be rebuilt
 			// from the stored entry.
-			LogMethodWithParameters(null, null, new[]{
+			LogMethodWithParameters(null, null, new RemParameterValue[]{
 				new RemFixedValueParameterValue()
 				{
 					Parameter = new RemFixedValueParameter()

@@ -16,7 +16,7 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
             get { return new Type[] { typeof(Development.PropertyPages.EditDialogs.Alarm.Types.BitBlock.Alarms.Common), typeof(Development.PropertyPages.EditDialogs.Alarm.Types.BitBlock.Alarms.Extended), typeof(MelveLor.PDB.Shared.PlugIn.Controls.Common) }; }
         }
 
-        public BitBlockAlarmDataRowObject(MelveLor.Development.IDataPage dataPage, System.Data.DataRow dataRow)
+        public BitBlockAlarmDataRowObject(MelveLor.PDB.IDataPage dataPage, System.Data.DataRow dataRow)
             : base(dataPage, dataRow)
         {
         }

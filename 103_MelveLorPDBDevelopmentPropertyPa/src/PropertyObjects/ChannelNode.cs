@@ -10,7 +10,7 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
     [Serializable]
     public abstract class ChannelNode : MelveLor.Development.DataRowObjectBase, IPlugInDataRowExtension
     {
-        public ChannelNode(MelveLor.Development.IDataPage dataPage, System.Data.DataRow dataRow)
+        public ChannelNode(MelveLor.PDB.IDataPage dataPage, System.Data.DataRow dataRow)
             : base(dataPage, dataRow)
         {
         }

@@ -5,10 +5,8 @@ using System.Collections.Generic;
 
 using MelveLor.Development;
 using MelveLor.Development.DeviceDescriptions;
-using MelveLor.Development.PropertyPages.Helper;
 using MelveLor.Development.Selection.Dialogs.Devices;
 
-using MelveLor.PDB.Shared.Enums;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDriver;

@@ -85,6 +85,25 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
             set { _dataRow["TextFieldMaxLength"] = value; OnChanged(); }
         }
 
+        public bool StoreLanguagesExplicit
+        {
+            get
+            {
+                return DataRowObjectHelper<bool>.TryToGet(_dataRow, "StoreLanguagesExplicit");
+            }
+            set
+            {
+                // The value is written, and OnChanged raised, only when the column is DBNull or
+                // holds a different value, so setting the same value again does not mark the node
+                // as changed.
+                if (_dataRow["StoreLanguagesExplicit"] == DBNull.Value || (bool)_dataRow["StoreLanguagesExplicit"] != value)
+                {
+                    _dataRow["StoreLanguagesExplicit"] = value;
+                    OnChanged();
+                }
+            }
+        }
+
 
         /// <summary>
         /// The properties from here to ProjectTemplate are read-only views of project metadata.

@@ -3,13 +3,12 @@ using System.Data;
 using System.Windows.Forms;
 
 using RaldeRen.Development.PDB;
-using RaldeRen.Development.StructureExtension.StructuredText;
 
 using MelveLor.Development;
 
 using MelveLor.PDB.Helper;
+using MelveLor.PDB.Collections;
 using MelveLor.PDB.Shared;
-using MelveLor.PDB.Shared.Enums;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.ItemAdapter.Configuration;
 
 using MelveLor.PDB.Development.PropertyPages;

@@ -3,7 +3,6 @@ using MelveLor.Development;
 using System.Data;
 using MelveLor.PDB.Helper;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.IO;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.ItemAdapter;
 
 namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects

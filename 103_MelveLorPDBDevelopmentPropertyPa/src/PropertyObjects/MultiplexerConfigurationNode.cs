@@ -2,6 +2,7 @@ using System;
 using MelveLor.Development;
 using System.Data;
 using MelveLor.PDB.Helper;
+using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiplexer.Configuration;
 
 namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects

@@ -7,16 +7,13 @@ using System.ComponentModel;
 using System.Collections.Generic;
 
 using RaldeRen.Development.PDB;
-using RaldeRen.Development.StructureExtension.StructuredText;
 
 using MelveLor.Development;
 using MelveLor.Development.DeviceDescriptions;
-using MelveLor.Development.PropertyPages.Helper;
 using MelveLor.Development.Selection.Dialogs.Devices;
 
 using MelveLor.PDB.Helper;
 using MelveLor.PDB.Shared;
-using MelveLor.PDB.Shared.Enums;
 using MelveLor.PDB.Development.PropertyPages;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUAChannel;
 

@@ -3,13 +3,11 @@ using System.Data;
 using System.Windows.Forms;
 
 using RaldeRen.Development.PDB;
-using RaldeRen.Development.StructureExtension.StructuredText;
 
 using MelveLor.Development;
 
 using MelveLor.PDB.Helper;
 using MelveLor.PDB.Shared;
-using MelveLor.PDB.Shared.Enums;
 using MelveLor.PDB.Shared.PlugIn.Controls;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess;
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using SybeRen.PDB.Global.Helper;
 using MelveLor.Development;
-using MelveLor.Development.Selection.Dialogs.Logger.Configuration;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration;
 
 namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using MelveLor.Development;
-using MelveLor.PDB.Development.PropertyPages.DataSets;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration;
-using MelveLor.Development.Selection.Dialogs.Logger.Configuration;
 
 namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
 {

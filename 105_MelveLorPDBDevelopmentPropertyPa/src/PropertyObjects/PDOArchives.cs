@@ -1,8 +1,6 @@
 using System;
-using MelveLor.PDB.Provider.SchemaAndConnectors;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.Shared;
 
 namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
 {
@@ -143,6 +141,7 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
         Recipe = 0x00000010,
         Supervision = 0x00000020,
         Trend = 0x00000040,
-        Usermanager = 0x00000080
+        Usermanager = 0x00000080,
+        Redundance = 0x00000100
     }
 }

@@ -113,7 +113,9 @@ namespace RaldeRen.RemoteService
     /// checking the result.
     /// </summary>
     SucceededChangePasswordSoon = 10,
-    TooLongSinceLastLogon = 11
+    TooLongSinceLastLogon = 11,
+    ValidNWPassword = 12,
+    NWPasswordExpired = 13
   }
 
   //============================================================================
@@ -384,6 +386,7 @@ namespace RaldeRen.RemoteService
     ActiveAck = 0x04,
     InactiveAck = 0x08,
     Cleared = 0x10,
+    ActiveInactive = Active | Inactive,
   }
 
   /// <summary>
@@ -600,7 +603,10 @@ namespace RaldeRen.RemoteService
     /// <summary>
     /// Change by Alarmserver
     /// </summary>
-    Alarm = 11
+    Alarm = 11,
+    Attached = 12,
+    ForceChanged = 13,
+    Unknown = -1
   }
 	/// <summary>
 	/// Ergebnis eines DoActivatedAlarms()-Aufrufes
@@ -740,7 +746,8 @@ namespace RaldeRen.RemoteService
     UnableToOverwrite, // The recipe file is read only and cannot be overwritten.
     NoBufferedValues, // There are no buffered values for reading, or the buffer is empty when writing.
     ExceededMaxFiles, // The recipe has more members than specified in Max Instances in Variable Group / Recipe configuration dialog.
-    ExceededRecursionsDepth  // The recipe has reached the maximum recursion depth as specified in Max Recursion Depth in Variable Group / Recipe configuration dialog.
+    ExceededRecursionsDepth, // The recipe has reached the maximum recursion depth as specified in Max Recursion Depth in Variable Group / Recipe configuration dialog.
+    RecipeSuccessSaveFileOverwritten // The recipe file was saved over an existing file.
   };
 
   //============================================================================
@@ -750,7 +757,8 @@ namespace RaldeRen.RemoteService
   {
     DataType, // From data type
     Variable, // From variable
-    Recipe    // From recipe
+    Recipe,   // From recipe
+    ClassInitValue // From the recipe class init values
   };
 
   //============================================================================

@@ -11,6 +11,7 @@ namespace RaldeRen.Runtime
         /// </summary>
         Bad = 0,
         Uncertain = 1,
+        VariableConfigNotOk = 2,
         Good = 3
     }
 }

@@ -146,7 +146,7 @@ namespace RaldeRen.PDBLink
             clientInfo = new RemClientInformation
             {
                 ClientId = givenGuid ?? Guid.NewGuid(),
-                AccessMode = accessMode,
+                AccessMode = (RemClientAccessMode)accessMode,
                 ProjectName = ProjectName,
                 Version = ProjectVersion,
                 MachineName = machineName ?? Environment.MachineName

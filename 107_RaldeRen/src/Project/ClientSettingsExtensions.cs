@@ -18,7 +18,7 @@ namespace RaldeRen.Project
         /// </summary>
         /// <param name="projectName">Name of the project.</param>
         /// <returns>A <see cref="ClientSettings"/> instance with values from the registry.</returns>
-        public static ClientSettings GetSettingsFromRegistry(string projectName)
+        public static ClientSettings GetSettingsFromRegistry(this string projectName)
         {
             // Registry keys are looked up under the runtime version, so a version change reads a
             // different key set.

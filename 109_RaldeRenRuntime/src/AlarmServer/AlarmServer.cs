@@ -1,6 +1,5 @@
 namespace RaldeRen.Runtime.AlarmServer
 {
-    using Essentials;
     using Filter;
     using RaldeRen.Runtime.Internals;
     using RaldeRen.Runtime.Internals.Extensions;
@@ -10,7 +9,6 @@ namespace RaldeRen.Runtime.AlarmServer
     using LoggingServer;
     using ProjectFileModel;
     using ProjectFileModel.Internals;
-    using ProjectFileModel.StorageHandlers;
     using RemoteService;
     using RuntimeManagement;
     using SqlFileStorage;
@@ -25,12 +23,10 @@ namespace RaldeRen.Runtime.AlarmServer
     using System.Threading;
     using System.Threading.Tasks;
     using VariableServer;
-    using RaldeRen.ProjectFileModel.Internals.Serialization;
     using RaldeRen.Runtime.Shared;
     using RaldeRen.Runtime.ClauseBuilder;
     using RaldeRen.Runtime.Filter;
     using RaldeRen.Diagnostics;
-    using RaldeRen.Diagnostics.Internals;
     using RaldeRen.SystemLogging;
     
 

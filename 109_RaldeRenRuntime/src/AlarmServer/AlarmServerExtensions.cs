@@ -1,5 +1,4 @@
 using RaldeRen.Runtime.AlarmServer.Internals;
-using RaldeRen.Runtime.Interfaces;
 using RaldeRen.Runtime.Parameter;
 using RaldeRen.Runtime.Shared;
 using RaldeRen.Runtime.Internals;

@@ -2,14 +2,12 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using RaldeRen.Diagnostics;
-using RaldeRen.Helpers;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.RuntimeFile;
 using RaldeRen.Runtime.Shared;
 using RaldeRen.RuntimeManagement;
-using RaldeRen.Helpers;
 
 namespace RaldeRen.Runtime.Internals
 {

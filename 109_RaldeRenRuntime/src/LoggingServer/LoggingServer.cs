@@ -11,13 +11,10 @@ using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.LanguageServer;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Runtime.Parameter;
-using RaldeRen.Runtime.Storables;
 using RaldeRen.RemoteService;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.Async;
 using RaldeRen.Diagnostics;
-using RaldeRen.Runtime.DatapointSystem;
-using RaldeRen.Management;
 using RaldeRen.SystemLogging;
 
 namespace RaldeRen.Runtime.LoggingServer

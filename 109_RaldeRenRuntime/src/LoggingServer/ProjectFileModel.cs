@@ -1,7 +1,5 @@
 using RaldeRen.ProjectFileModel;
-using RaldeRen.Runtime.LabelMapperService.SharedContracts;
 using RaldeRen.Runtime.LanguageServer;
-using RaldeRen.Variables;
 using RaldeRen.ProjectFileModel.Internals;
 using RaldeRen.Runtime.Internals;
 

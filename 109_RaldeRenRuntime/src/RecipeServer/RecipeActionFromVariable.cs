@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
-using RaldeRen.Remoting;
 using RaldeRen.Runtime.VariableServer;
 using RaldeRen.Runtime.Internals;
 

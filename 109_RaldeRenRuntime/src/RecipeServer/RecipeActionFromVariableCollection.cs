@@ -1,7 +1,5 @@
 using System.Collections.ObjectModel;
 using RaldeRen.ProjectFileModel;
-using RaldeRen.Runtime.Shared.Reflection;
-using RaldeRen.Runtime.Shared.Resources;
 
 namespace RaldeRen.Runtime.RecipeServer
 {

@@ -173,7 +173,7 @@ internal class RecipeData : IValueChangeCallback
 				}
 				else if (!memberValues.TrySetValue(recipeValue.Value))
 				{
-					memberValues.SetToDefault(RemRecipeDefaultValueSource.None, false);
+					memberValues.SetToDefault(RemRecipeDefaultValueSource.DataType, false);
 				}
 			}
 
@@ -216,7 +216,7 @@ internal class RecipeData : IValueChangeCallback
 	/// Builds a new buffer from defaults only; both change flags stay true from the constructor
 	/// because nothing has been saved or sent yet.
 	/// </summary>
-	internal static RecipeData Create(Recipe recipeClass, Guid dataOwner, RecipesLoggingEventManager logger, IVariableServer variableServer, out RemRecipeMemberResult[] recipeValues, RemRecipeDefaultValueSource defaultValueSource = RemRecipeDefaultValueSource.DefaultValueFromRecipeDefinition)
+	internal static RecipeData Create(Recipe recipeClass, Guid dataOwner, RecipesLoggingEventManager logger, IVariableServer variableServer, out RemRecipeMemberResult[] recipeValues, RemRecipeDefaultValueSource defaultValueSource = RemRecipeDefaultValueSource.ClassInitValue)
 	{
 		var buffer = new RecipeData(recipeClass, dataOwner, logger);
 
@@ -774,7 +774,7 @@ internal class RecipeData : IValueChangeCallback
 		{
 			mode ??= new RecipeMemberErrorConfig();
 
-			var source = RemRecipeDefaultValueSource.None;
+			var source = RemRecipeDefaultValueSource.DataType;
 			switch (errorCode)
 			{
 				case RemRecipeMemberErrorCode.NoError:
@@ -822,8 +822,8 @@ internal class RecipeData : IValueChangeCallback
 			// and a failed parse gives null, which falls through to the type default.
 			var defaultValue = defaultValueSource switch
 			{
-				RemRecipeDefaultValueSource.Definition => this.variableInfo.DefaultValue,
-				RemRecipeDefaultValueSource.DefaultValueFromRecipeDefinition => this.recipeItem?.DefaultValue is string strVal
+				RemRecipeDefaultValueSource.Variable => this.variableInfo.DefaultValue,
+				RemRecipeDefaultValueSource.ClassInitValue => this.recipeItem?.DefaultValue is string strVal
 					? this.variableInfo.DataType.TryParseValue(strVal, out var value) ? value : null
 					: this.recipeItem?.DefaultValue,
 				_ => null
@@ -909,7 +909,7 @@ internal class RecipeData : IValueChangeCallback
 			if (previousValue == null)
 			{
 				// restore current value for array items if current value is null
-				SetToDefault(RemRecipeDefaultValueSource.None, false);
+				SetToDefault(RemRecipeDefaultValueSource.DataType, false);
 				previousValue = Value;
 			}
 

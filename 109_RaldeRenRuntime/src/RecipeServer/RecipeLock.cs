@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using RaldeRen.Async;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
-using RaldeRen.Runtime.Shared.Reflection;
-using RaldeRen.Runtime.Shared.Resources;
 using RaldeRen.RemoteService;
 
 namespace RaldeRen.Runtime.RecipeServer

@@ -7,13 +7,8 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using RaldeRen.Diagnostics;
-using RaldeRen.Licensing;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
-using RaldeRen.Recipe;
-using RaldeRen.Recipe.Internals;
-using RaldeRen.RecipeHandling;
-using RaldeRen.RecipeHandling.Internals;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.StorageServer;
@@ -119,7 +114,7 @@ namespace RaldeRen.Runtime.RecipeServer
         }
 
         public async Task<RemRecipeActionAsyncResult> SetRecipeValuesAsync(ExecutingUserInfo executingUserInfo,
-            string className, (string name, object value)[] variables)
+            string className, (string variableName, object value)[] variables)
         {
             // The error stays InvalidParameter unless a later step replaces it.
             var result = new RemRecipeActionAsyncResult

@@ -11,31 +11,13 @@ using System.Net.Sockets;
 using System.Security.Principal;
 using System.Threading.Tasks;
 using RaldeRen.Diagnostics;
-using RaldeRen.Drivers.PLC.Interface;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
-using RaldeRen.Pspe;
 using RaldeRen.RemoteService;
-using RaldeRen.Routing.Runtime.Shared;
-using RaldeRen.Runtime.Directories;
 using RaldeRen.Runtime.Internals;
-using RaldeRen.Runtime.Languages;
-using RaldeRen.Runtime.LicenseService;
-using RaldeRen.Runtime.PerformanceMonitoring;
-using RaldeRen.Runtime.Remoting;
-using RaldeRen.Runtime.ResourceManagement;
 using RaldeRen.Runtime.Security;
-using RaldeRen.Runtime.Security.NonProjectVariables;
-using RaldeRen.Runtime.TcpConnection;
-using RaldeRen.Runtime.TcpConnection.RootConnection;
 using RaldeRen.Runtime.VariableServer;
-using RaldeRen.Security.Runtime.ADSIntegration;
-using RaldeRen.Security.Runtime.Permissions;
-using RaldeRen.Security.Runtime.SecurityLocking;
 using RaldeRen.SystemLogging;
-using RaldeRen.SystemLogging.EventDataTypes;
-using RaldeRen.SystemLogging.LoggingVariableData;
-using RaldeRen.Utility;
 
 namespace RaldeRen.Runtime.RecipeServer
 {

@@ -8,16 +8,12 @@ namespace RaldeRen.Runtime.RecipeServer
     using System.Text;
     using System.Threading.Tasks;
     using RaldeRen.Diagnostics;
-    using RaldeRen.DisposableExtensions;
     using RaldeRen.ProjectFileModel;
     using RaldeRen.ProjectFileModel.Internals;
     using RaldeRen.RemoteService;
-    using RaldeRen.Runtime.Driver;
     using RaldeRen.Runtime.Filter;
     using RaldeRen.Runtime.Internals;
     using RaldeRen.Runtime.Internals.Extensions;
-    using RaldeRen.Runtime.Remoting;
-    using RaldeRen.Runtime.ServerManager;
     using RaldeRen.Runtime.SqlFileStorage;
     using RaldeRen.Runtime.VariableServer;
     using RaldeRen.SystemLogging;

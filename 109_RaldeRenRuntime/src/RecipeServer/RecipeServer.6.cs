@@ -9,110 +9,15 @@ using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.Filter;
 using RaldeRen.Runtime.RecipeServer;
 using RaldeRen.Runtime.SqlFileStorage;
-using RaldeRen.Runtime.WcfUtilLib.ClientProtocol;
 using RaldeRen.RemoteService;
 using RaldeRen.SystemLogging;
 using System.Collections.Concurrent;
-using RaldeRen.Mva.Server;
-using RaldeRen.Runtime.ProcessStates.ProcessArea;
-using RaldeRen.Runtime.ProcessStates;
-using RaldeRen.Runtime.WcfUtilLib.Version;
 using RaldeRen.Runtime.Internals;
-using RaldeRen.Runtime.ProjectFileExtension.ProjectFile;
-using RaldeRen.Runtime.ProjectFileExtension;
-using RaldeRen.Runtime.RemoteService;
-using RaldeRen.Runtime.Shared.RecipeTypes;
 
 namespace RaldeRen.Runtime.RecipeServer
 {
     public partial class RecipeServer : RuntimeServerWithLogAsync<RaldeRen.ProjectFileModel.RecipeSystem, RecipeSystemTraceGroups, RecipesLoggingEventManager>, IRecipeServer, IRecipeNotes, IClientDisconnectedCallback
     {
-        /// <inheritdoc cref="IRecipeServer.SetDefaultValuesAsync"/>
-        public async Task<RemRecipeResultData> SetDefaultValuesAsync(ExecutingUserInfo executingUserInfo, string recipeName, RemRecipeDefaultValueSource defaultValueSource, bool subRecipesRecurisve)
-        {
-            if (!TryGetInternalRecipeDefinition(recipeName, out var recipe, false))
-            {
-                await LogRecipeErrorAsync(RecipeErrorId.RecipeDoesNotExist, executingUserInfo, default(ProcessAreaOrLocation), recipeName, 0);
-                return new RemRecipeResultData(RemRecipeErrorCode.RecipeDoesNotExist);
-            }
-
-            var recursive = subRecipesRecurisve;
-            // The whole write, including the sub-recipe recursion, runs inside a single local-mode
-            // invocation.
-            var (data, subResults) = await InvokeInLocalModeAsync(async () =>
-            {
-                var subResult = new List<RemRecipeResultData>();
-                return (await SetDefaultValuesAsync(recipe, subResult, 0).ConfigureAwait(false),
-                subResult.ToArray());
-            })
-            .ConfigureAwait(false);
-
-            // Only the root recipe's result is returned, and the collected sub-recipe results are
-            // discarded.
-            return data.Item1;
-
-            async Task<(RemRecipeResultData, IBufferInfo)> SetDefaultValuesAsync(Recipe r, IList<RemRecipeResultData> subResults, int depth = 0)
-            {
-                // Once the depth limit is exceeded, the precomputed pass result is returned
-                // without a buffer handle, and the recursion stops on that branch.
-                if (CheckRecursionDepth(executingUserInfo, r, depth, out var pass))
-                    return (pass, null);
-
-                var (handle, subRecipeResult) = recipeDataManager.SetDefaultValues(executingUserInfo, r, defaultValueSource);
-                var result = await OnRecipeSetToBufferAsync(executingUserInfo, handle, r, subRecipeResult).ConfigureAwait(false);
-                
-                // Each sub-recipe gets its own default-value write and buffer. Its results go into
-                // the shared subResults list in depth-first order, and the root's result is
-                // returned separately.
-                if(recursive)
-                {
-                    if (r.SubRecipes != null)
-                        foreach (var subRecipeDef in r.SubRecipes.Where(sr => sr.Enabled))
-                        {
-                            // Sub-recipes are processed only when both the sub-recipe reference
-                            // and the referenced recipe definition are enabled. Unknown names are
-                            // skipped silently here.
-                            if (System.Recipes.GetValueOrDefault(subRecipeDef.RecipeName) is { } subRep && subRep.Enabled)
-                                subResults.Add((await SetDefaultValuesAsync(subRep, subResults, depth + 1).ConfigureAwait(false)).Item1);
-                        }
-                }
-                return (result, handle);
-            }
-        }
-
-        /// <inheritdoc cref="IRecipeServer.SetValuesAsync"/>
-        public async Task<RemRecipeResultData> SetValuesAsync(ExecutingUserInfo executingUserInfo, string recipeName, RemRecipeMemberValue[] unknownMemberValues)
-        {
-            if (!TryGetInternalRecipeDefinition(recipeName, out var recipe, false))
-            {
-                await LogRecipeErrorAsync(RecipeErrorId.RecipeDoesNotExist, executingUserInfo, default(ProcessAreaOrLocation), recipeName, 0);
-                return new RemRecipeResultData(RemRecipeErrorCode.RecipeDoesNotExist);
-            }
-
-            var rootMembersResult = new Dictionary<string, RemRecipeMemberResult>();
-
-            var v = await InvokeInLocalModeAsync(async () => await SetSubRecipeValuesAsync(recipe).ConfigureAwait(false))
-            .ConfigureAwait(false);
-
-            return v;
-
-            async Task<RemRecipeResultData> SetSubRecipeValuesAsync(Recipe subRecipe)
-            {
-                var (bufferInfo, missingMembers, _) = await recipeDataManager.SetValuesAsync(executingUserInfo, subRecipe, unknownMemberValues).ConfigureAwait(false);
-                // Unknown-member errors are dropped here, because the supplied values may target
-                // members that belong to other recipes. Only the remaining member errors are
-                // reported with this buffer.
-                var memberResults = missingMembers.Where(v => v.ErrorCode != RemRecipeMemberErrorCode.RecipeHasUnknownMember).ToArray();
-                var result = await OnRecipeSetToBufferAsync(executingUserInfo, bufferInfo, subRecipe, memberResults).ConfigureAwait(false);
-
-                // remove missing members from root member result, because we have them now in the sub recipe result.
-                foreach (var memberResult in memberResults.Where(memberResult => rootMembersResult.ContainsKey(memberResult.VariableName)))
-                    rootMembersResult.Remove(memberResult.VariableName);
-
-                return result;
-            }
-        }
-
         private sealed class RecipeClassFilter
         {
             public Recipe recipe;

@@ -13,7 +13,6 @@ using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Runtime.VariableServer;
 using RaldeRen.RemoteService;
-using RaldeRen.RuntimeSystem;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.SystemLogging;
 

@@ -12,7 +12,6 @@ using RaldeRen.Diagnostics;
 using RaldeRen.Runtime.Database;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.PowerFail;
-using RaldeRen.Runtime.StorageFile;
 using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.StorageServer;
 

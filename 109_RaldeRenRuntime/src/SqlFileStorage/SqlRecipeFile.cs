@@ -245,6 +245,22 @@ namespace RaldeRen.Runtime.SqlFileStorage {
 			});
 		}
 
+		public Task<(IEnumerable<IRecipeNote>, RemRecipeActionSuccess)> GetRecipeNotesAsync(string className, IEnumerable<IClause> filter) {
+			return ManageDatabaseAccessAsync(false, async (connection, token) => {
+				try {
+					using (DbCommand command = RecipeNoteSqlCommands.GetSelectRecipeNotesCommand(connection, className, filter)) {
+						var recipeNotes = await command.GetResultFromExecuteReaderAsync(
+							rdr => RecipeNoteSqlCommands.GetRecipeNote(rdr), token)
+							.ConfigureAwait(false);
+
+						return (recipeNotes.Cast<IRecipeNote>(), RemRecipeActionSuccess.Success);
+					}
+				} catch (DbException) {
+					return (Array.Empty<IRecipeNote>(), RemRecipeActionSuccess.Error);
+				}
+			});
+		}
+
 		#endregion
 
 		bool supportMultilineInsert = true;

@@ -9,7 +9,6 @@ using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.AlarmServer;
-using RaldeRen.Runtime.AlarmServer.Persistence;
 using RaldeRen.Runtime.Database;
 using RaldeRen.Runtime.Filter;
 using RaldeRen.Runtime.Internals;
@@ -19,7 +18,6 @@ using RaldeRen.Runtime.SqlFileStorage.SqlCommands;
 using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Runtime.Shared;
-using RaldeRen.ProjectFileModel.Consumer;
 using RaldeRen.RemoteService;
 
 

@@ -8,9 +8,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using RaldeRen.Diagnostics;
-using RaldeRen.Filter.Base.DbEngine;
-using RaldeRen.Filter.Base.DbEngine.SqlServerExpress;
-using RaldeRen.LoggingServer;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Database;
 using RaldeRen.Runtime.Filter;
@@ -19,7 +16,6 @@ using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Runtime.SqlFileStorage.Entries;
 using RaldeRen.Runtime.SqlFileStorage.Extensions;
 using RaldeRen.Runtime.SqlFileStorage.SqlCommands;
-using RaldeRen.Runtime.Utilities;
 
 namespace RaldeRen.Runtime.SqlFileStorage
 {

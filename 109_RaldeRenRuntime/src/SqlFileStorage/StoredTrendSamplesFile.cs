@@ -18,10 +18,9 @@ using RaldeRen.Runtime.SqlFileStorage.SqlCommands;
 using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Runtime.TrendServer;
-using RaldeRen.Runtime.TrendServer.BusinessLogic;
-using RaldeRen.CFInteroperability.Helper;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
+using RemSampleStates = RaldeRen.Runtime.TrendServer.RemSampleStates;
 
 namespace RaldeRen.Runtime.SqlFileStorage
 {

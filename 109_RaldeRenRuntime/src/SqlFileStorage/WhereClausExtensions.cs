@@ -4,14 +4,11 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using RaldeRen.CFInteroperability;
-using RaldeRen.HostedUIServices.UIPrivateSupport;
-using RaldeRen.Runtime.Basics;
 using RaldeRen.Runtime.ClauseBuilder;
 using RaldeRen.Runtime.Database;
 using RaldeRen.Runtime.Filter;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.RemoteService;
-using RaldeRen.CFInteroperability.Helper;
 
 namespace RaldeRen.Runtime.SqlFileStorage
 {

@@ -8,7 +8,6 @@ using RaldeRen.RemoteService;
 using RaldeRen.Runtime.PowerFail;
 using RaldeRen.Runtime.SqlFileStorage;
 using RaldeRen.Runtime.StorageServer;
-using RaldeRen.Utils;
 
 namespace RaldeRen.Runtime.StorageHandler
 {

@@ -7,7 +7,6 @@ using RaldeRen.Runtime.LanguageServer;
 using RaldeRen.Runtime.SqlFileStorage;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.RemoteService;
-using RaldeRen.IO;
 
 namespace RaldeRen.Runtime.StorageHandler
 {

@@ -13,20 +13,14 @@ using RaldeRen.Async;
 using RaldeRen.Communication.NetCommand;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
-using RaldeRen.Reflection;
 using RaldeRen.Runtime.ClauseBuilder;
-using RaldeRen.Runtime.CommonServices;
-using RaldeRen.Runtime.DataServer;
 using RaldeRen.Runtime.Filter;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.LanguageServer;
 using RaldeRen.Runtime.SqlFileStorage;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.RemoteService;
-using RaldeRen.Security.Interface;
-using RaldeRen.Essentials;
 using RaldeRen.NetCommands;
-using RaldeRen.IO;
 
 namespace RaldeRen.Runtime.StorageHandler
 {

@@ -69,5 +69,67 @@ namespace RaldeRen.Runtime.StorageHandler
 
 			return storedData.ToFlatTrendSamples(trendDefinitionIndexes).ToArray();
 		}
+
+		/// <summary>
+		/// For each trend, the latest sample before fromTime and the earliest sample after toTime in
+		/// the files of this location (all files, or those named fileName), for the trends the
+		/// trend server knows.
+		/// </summary>
+		public async Task<(uint index, RemSample previousSample, RemSample nextSample)[]> GetSamplesOutsideIntervallAsync(string fileName, string[] trendNames, DateTime xFrom, DateTime xTo)
+		{
+			var sampleTuples = new System.Collections.Concurrent.ConcurrentDictionary<string, (RemSample beforeIntervall, RemSample afterIntervall)>();
+			var trendNameIndexes = await this.trendServer.GetTrendDefinitionIndexesAsync(this.Name, trendNames).ConfigureAwait(false);
+
+			using (await this.HistoricalFilesLock.LockAsync().ConfigureAwait(false))
+			{
+				foreach (var indexFile in await this.OnGetFilesAsync(f => fileName == null || f.Name == fileName).ConfigureAwait(false))
+				{
+					using (indexFile)
+					{
+						foreach (var soi in await indexFile.GetSamplesOutsideIntervallAsync(trendNames, xFrom, xTo).ConfigureAwait(false))
+						{
+							sampleTuples.AddOrUpdate(soi.trendName, s => (soi.beforeIntervall, soi.afterIntervall), (s, tuple) => soi.UpdateIntervall(tuple));
+						}
+					}
+				}
+			}
+
+			return sampleTuples.Where(st => trendNameIndexes.ContainsKey(st.Key)).Select(st => (trendNameIndexes[st.Key], st.Value.beforeIntervall, st.Value.afterIntervall)).ToArray();
+		}
+
+		#region CustomSettings
+
+		// As in TrendDataFileStorageHandler, the archive settings are not kept in the files.
+		public Task<bool> DeleteEntryAsync(string contextName, string section, string entryName)
+		{
+			throw new NotImplementedException();
+		}
+
+		public Task<bool> DeleteSectionAsync(string contextName, string section)
+		{
+			throw new NotImplementedException();
+		}
+
+		public Task<RemArchiveConfigEntry[]> GetEntriesAsync(string contextName, string section)
+		{
+			throw new NotImplementedException();
+		}
+
+		public Task<string[]> GetSectionsAsync(string contextName)
+		{
+			throw new NotImplementedException();
+		}
+
+		public Task<bool> WriteEntryAsync(string contextName, string section, string entryName, object value)
+		{
+			throw new NotImplementedException();
+		}
+
+		public Task<object> ReadEntryAsync(string contextName, string section, string entryName, object defaultValue)
+		{
+			throw new NotImplementedException();
+		}
+
+		#endregion
 	}
 }

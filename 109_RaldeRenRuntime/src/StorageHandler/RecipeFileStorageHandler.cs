@@ -140,10 +140,10 @@ namespace RaldeRen.Runtime.StorageHandler
             return result;
         }
 
-        public Task<(RecipeServer.IStoredRecipeData rootData, RemRecipeActionSuccess success)> LoadAsync(ExecutingUserInfo userInfo, string contextName, string className)
+        public Task<(RecipeServer.IStoredRecipeData data, RemRecipeActionSuccess result)> LoadAsync(ExecutingUserInfo userInfo, string contextName, string className)
             => this.GetDataFromRecipeFile(contextName, this.EnableDataValidation, (file) => file.GetStoredDataAsync(className));
 
-        public async Task<(RecipeServer.IStoredRecipeData rootData, RemRecipeActionSuccess success, (RecipeServer.IStoredRecipeData storedData, RemRecipeActionSuccess success)[] subClasses)> LoadAsync(ExecutingUserInfo userInfo, string contextName, string className, IEnumerable<string> subClasses)
+        public async Task<(RecipeServer.IStoredRecipeData data, RemRecipeActionSuccess dataResult, (RecipeServer.IStoredRecipeData subClassData, RemRecipeActionSuccess subClassResult)[] subClassesResults)> LoadAsync(ExecutingUserInfo userInfo, string contextName, string className, IEnumerable<string> subClasses)
         {
             var (x, y) = await GetDataFromRecipeFile(contextName, EnableDataValidation, async (file) =>
             {
@@ -157,7 +157,7 @@ namespace RaldeRen.Runtime.StorageHandler
             return (x.storedData, y, x.set);
         }
 
-        public Task<(RemRecipeFileInfo fileInfo, RemRecipeActionSuccess success)> GetRecipeInfoAsync(string contextName, string className)
+        public Task<(RemRecipeFileInfo info, RemRecipeActionSuccess result)> GetRecipeInfoAsync(string contextName, string className)
             => this.GetDataFromRecipeFile(contextName, checkEncrypt: false, async (file) =>
             {
                 var result = await file.GetRecipeInfoAsync(className).ConfigureAwait(false);
@@ -168,7 +168,7 @@ namespace RaldeRen.Runtime.StorageHandler
                 return result;
             });
 
-        public async Task<(IEnumerable<RecipeServer.IRecipeValue> recipeValues, RemRecipeActionSuccess success)> GetRecipeValuesAsync(string contextName, string className, string[] variableNames)
+        public async Task<(IEnumerable<RecipeServer.IRecipeValue> values, RemRecipeActionSuccess result)> GetRecipeValuesAsync(string contextName, string className, string[] variableNames)
         {
             var (recipeValues, success) = await GetArrayDataFromRecipeFile(contextName, (file) => file.GetRecipeValuesAsync(className)).ConfigureAwait(false);
             // Materialised once so the join below does not enumerate the source twice.
@@ -181,10 +181,10 @@ namespace RaldeRen.Runtime.StorageHandler
             return (variableNames?.Join(recipeValuesArray, name => name, rv => rv.VariableName, (name, rv) => rv) ?? recipeValues, success);
         }
 
-        public Task<(IEnumerable<RecipeServer.IRecipeChange> recipeChanges, RemRecipeActionSuccess success)> GetRecipeChangesAsync(string contextName, string className, IEnumerable<IClause> filter)
+        public Task<(IEnumerable<RecipeServer.IRecipeChange> changes, RemRecipeActionSuccess result)> GetRecipeChangesAsync(string contextName, string className, IEnumerable<IClause> filter)
             => this.GetArrayDataFromRecipeFile(contextName, (file) => file.GetRecipeChangesAsync(className, filter));
 
-        public Task<(IEnumerable<RecipeServer.IRecipeNote> recipeNotes, RemRecipeActionSuccess success)> GetRecipeNotesAsync(string contextName, string className, IEnumerable<IClause> filter)
+        public Task<(IEnumerable<RecipeServer.IRecipeNote> notes, RemRecipeActionSuccess result)> GetRecipeNotesAsync(string contextName, string className, IEnumerable<IClause> filter)
             => this.GetArrayDataFromRecipeFile(contextName, (file) => file.GetRecipeNotesAsync(className, filter));
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace RaldeRen.Runtime.StorageHandler
         /// toTime. It merges buffered samples, the current file, and the indexed files, then keeps
         /// only trends the trend server knows.
         /// </summary>
-        public async Task<(uint trendIndex, RemSample bevore, RemSample after)[]> GetSamplesOutsideIntervallAsync(
+        public async Task<(uint index, RemSample previousSample, RemSample nextSample)[]> GetSamplesOutsideIntervallAsync(
             string fileName, string[] trendNames,
             DateTime fromTime, DateTime toTime)
         {

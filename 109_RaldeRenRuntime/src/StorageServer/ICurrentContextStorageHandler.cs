@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using RaldeRen.RemoteService;
-using RaldeRen.Runtime.GlobalFunctionServer;
 
 namespace RaldeRen.Runtime.StorageServer
 {

@@ -311,7 +311,7 @@ namespace RaldeRen.Runtime.TrendServer
 
         public void RecordSamples(IEnumerable<TrendObject> trends, DateTime timestamp)
         {
-            
+            this.RecordTrends(trends, timestamp);
         }
         /// <summary>
         /// Trends with no sample for this timestamp return null and are dropped. If none remain,

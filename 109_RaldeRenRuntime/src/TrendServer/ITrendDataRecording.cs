@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using RaldeRen.Runtime.StorageServer;
-using RaldeRen.RuntimeHost.ObjectModel;
 
 namespace RaldeRen.Runtime.TrendServer
 {

@@ -2,7 +2,6 @@ namespace RaldeRen.Runtime.TrendServer
 {
    using System.Threading.Tasks;
    using RaldeRen.Runtime.StorageServer;
-   using RaldeRen.RuntimeHost.ObjectModel;
 
    /// <summary>
    /// Interface for storage implementation

@@ -3,7 +3,6 @@ namespace RaldeRen.Runtime.TrendServer
    using System;
    using System.Threading.Tasks;
    using RaldeRen.Runtime.Internals;
-   using RaldeRen.RuntimeHost.ObjectModel;
    using RaldeRen.RuntimeManagement.Diagnostics;
 
    /// <summary>

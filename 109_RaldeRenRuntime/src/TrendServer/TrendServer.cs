@@ -8,10 +8,9 @@ using System.Threading.Tasks;
 using RaldeRen.Communication.NetCommand;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
-using RaldeRen.ProjectFileModel.Definitions;
-using RaldeRen.ProjectFileModel.LanguageHandling;
 using RaldeRen.Runtime.Filter;
 using RaldeRen.Runtime.Internals;
+using RaldeRen.Async;
 using RaldeRen.Runtime.LanguageServer;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Runtime.VariableServer;
@@ -137,6 +136,27 @@ namespace RaldeRen.Runtime.TrendServer
                 await SaveRuntimeDataAsync().ConfigureAwait(false);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Records one sample of the named trends of the archive now; unknown trend names are
+        /// reported per trend.
+        /// </summary>
+        public Task<RemRecordTrendSampleResult> RecordTrendSampleAsync(ExecutingUserInfo user, string archiveName, string[] trendNames)
+        {
+            if (!TryGetArchiveInternal(archiveName, out var archiveObject))
+            {
+                return Task.FromResult(new RemRecordTrendSampleResult { Result = RemSetTrendArchiveSuccess.InvalidArchive });
+            }
+
+            var names = trendNames ?? Array.Empty<string>();
+            var results = names.Select(name => archiveObject.TrendObjects.Contains(name) ? RemSetTrendStateSuccess.Succeeded : RemSetTrendStateSuccess.UnknownTrend).ToArray();
+            archiveObject.RecordSamples(names.Where(archiveObject.TrendObjects.Contains).Select(name => archiveObject.TrendObjects[name]), FastDateTime.UtcNow);
+            return Task.FromResult(new RemRecordTrendSampleResult
+            {
+                Result = results.All(r => r == RemSetTrendStateSuccess.Succeeded) ? RemSetTrendArchiveSuccess.Succeeded : RemSetTrendArchiveSuccess.TrendResultHasErrors,
+                Results = results
+            });
         }
 
         public Task<bool> StartArchiveAsync(ExecutingUserInfo user, string archiveName)
@@ -467,6 +487,11 @@ namespace RaldeRen.Runtime.TrendServer
         #endregion
 
         #region IServerWithStorageHandler implementation
+
+        public string GetDefaultStorageHandlerName()
+        {
+            return archives.Select(ao => ao.StorageHandler.Name).FirstOrDefault();
+        }
 
         public string[] GetStorageHandlerNames()
         {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using RaldeRen.Diagnostics;
-using RaldeRen.Essentials;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using RaldeRen.Runtime.Database;

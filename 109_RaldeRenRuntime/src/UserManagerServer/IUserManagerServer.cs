@@ -3,7 +3,6 @@ namespace RaldeRen.Runtime.UserManagerServer
    using System;
    using System.Threading.Tasks;
    using RaldeRen.RemoteService;
-   using RaldeRen.RuntimeHost.ObjectModel;
    using RaldeRen.RuntimeManagement;
 
    /// <summary>

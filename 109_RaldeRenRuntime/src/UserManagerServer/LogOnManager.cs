@@ -172,7 +172,7 @@ namespace RaldeRen.Runtime.UserManagerServer
          }
       }
 
-      public Task<RemLogOnVerifySuccess> RegisterLogOnAsync(User user, String clientMachine, RemLogOnVerifySuccess result = RemLogOnVerifySuccess.Ok)
+      public Task<RemLogOnVerifySuccess> RegisterLogOnAsync(User user, String clientMachine, RemLogOnVerifySuccess result = RemLogOnVerifySuccess.Succeeded)
       {
          if (user == null)
          {
@@ -432,7 +432,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                return RemLogOnVerifySuccess.RenewPasswordHint;
             }
 
-            return RemLogOnVerifySuccess.Ok;
+            return RemLogOnVerifySuccess.Succeeded;
          }
          catch (Exception ex)
          {

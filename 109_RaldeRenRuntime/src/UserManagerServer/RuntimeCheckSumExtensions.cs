@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
-using RaldeRen.DataAccess.UserManagement;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using RaldeRen.RemoteService;

@@ -3,7 +3,6 @@ using System.Linq;
 using RaldeRen.Driver;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
-using RaldeRen.ProjectFileModel.Internals.Extensions;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.Internals.Extensions;
 

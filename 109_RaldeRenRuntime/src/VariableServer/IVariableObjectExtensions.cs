@@ -1,5 +1,4 @@
 using RaldeRen.Runtime.VariableServer.VariableObjects;
-using RaldeRen.Runtime.VariableServer.ValueObjects;
 using RaldeRen.RemoteService;
 using RaldeRen.RuntimeManagement.Diagnostics;
 using RaldeRen.Driver;

@@ -4,7 +4,6 @@ using RaldeRen.Driver;
 using RaldeRen.ProjectFileModel.Internals;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.VariableServer.DriverClient;
-using RaldeRen.Runtime.VariableServer.DriverClient.Internals;
 using RaldeRen.Runtime.VariableServer.VariableObjects;
 using RaldeRen.RuntimeManagement.Diagnostics;
 

@@ -1,3 +1,4 @@
+using static RaldeRen.Server.Communicator;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -6,7 +7,6 @@ using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Language;
 using RaldeRen.Runtime.Parameter;
 using RaldeRen.Server;
-using RaldeRen.Server.Communicator;
 using RaldeRen.Server.Interop;
 
 namespace RaldeRen.Runtime

@@ -1,9 +1,9 @@
+using static RaldeRen.Server.Communicator;
 using System;
 using System.Collections.Generic;
 using System.Net;
 using RaldeRen.RemoteService;
 using RaldeRen.RuntimeManagement;
-using RaldeRen.Server.Communicator;
 
 namespace RaldeRen.Runtime
 {

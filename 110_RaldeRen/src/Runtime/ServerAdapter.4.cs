@@ -10,7 +10,6 @@ using RaldeRen.Runtime.Filter;
 using RaldeRen.Runtime.Language;
 using RaldeRen.Runtime.Mdb;
 using RaldeRen.Runtime.Parameter;
-using RaldeRen.ProjectFileFactory.Mdb;
 
 
 namespace RaldeRen.Runtime

@@ -10,24 +10,13 @@ using System.Management;
 using System.Security.Principal;
 using RaldeRen.Communication.NetCommand;
 using RaldeRen.Diagnostics;
-using RaldeRen.Essentials;
 using RaldeRen.NetCommands;
 using RaldeRen.ProjectServerExtension.Runtime;
-using RaldeRen.ProjectServerExtension.Shared;
 using RaldeRen.Runtime.Filter;
 using RaldeRen.Runtime.Internals;
-using RaldeRen.Runtime.ProjectContext;
-using RaldeRen.Runtime.ProjectServerExtension.Loader;
-using RaldeRen.Runtime.Trend;
-using RaldeRen.Runtime.UserManagement;
 using RaldeRen.Server;
-using RaldeRen.ServerContext;
 using RaldeRen.RemoteService;
 using RaldeRen.RuntimeManagement;
-using RaldeRen.Storage_v2;
-using RaldeRen.System;
-using RaldeRen.Utilities;
-using RaldeRen.Utilities.Model;
 // ReSharper disable ArrangeThisQualifier
 // ReSharper disable CheckNamespace
 

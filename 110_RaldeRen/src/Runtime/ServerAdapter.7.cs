@@ -7,22 +7,15 @@ namespace RaldeRen.Runtime
 	using System.Management;
 	using System.Runtime.Remoting.Contexts;
 	using System.Threading.Tasks;
-	using RaldeRen.ApplicationFramework;
-	using RaldeRen.ApplicationFramework.Events;
-	using RaldeRen.ApplicationFramework.ExtensionMethods;
 	using RaldeRen.Communication.NetCommand;
 	using RaldeRen.Diagnostics;
-	using RaldeRen.ProjectFileFactory.Mdb;
     using RaldeRen.ProjectFileModel;
 	using RaldeRen.ProjectFileModel.Internals;
 	using RaldeRen.ProjectServerExtension.Runtime;
-	using RaldeRen.Recipe;
 	using RaldeRen.RemoteService;
 	using RaldeRen.Runtime.Mdb;
-	using RaldeRen.Runtime.ProjectFileModel;
     using RaldeRen.Runtime.Language;
 	using RaldeRen.Runtime.Security;
-	using RaldeRen.Runtime.Storage;
 	using RaldeRen.RuntimeManagement;
 
 	public partial class ServerAdapter : RaldeRen.ProjectServerExtension.Runtime.IExtendedAlarmHandling, IExtensionsTest, IServerAdapterDebugTrace, IMdbServerAdapter,

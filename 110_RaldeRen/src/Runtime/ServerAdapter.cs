@@ -18,8 +18,6 @@ using RaldeRen.Communication.NetCommands.Builder;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Mdb;
-using RaldeRen.ProjectFileModel.XmlSerializableLoaders;
-using RaldeRen.ProjectFileModel.XmlSerializableSavers;
 using RaldeRen.ProjectServerExtension;
 using RaldeRen.ProjectServerExtension.Alarm;
 using RaldeRen.ProjectServerExtension.Provider;
@@ -186,7 +184,6 @@ namespace RaldeRen.Runtime
 
         internal int ClientConnectionTimeout { get; set; }
 
-        internal IDataCacheHandler Caches => this.communicators.Caches;
 
         private void communicators_ServerTerminated(object sender, ServerTerminatedEventArgs e)
         {

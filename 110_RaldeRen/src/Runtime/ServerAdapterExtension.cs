@@ -11,7 +11,6 @@ using Debug = System.Diagnostics.Debug;
 using DTraceLevel = RaldeRen.Diagnostics.DebugTraceLevel;
 using DTGroups = RaldeRen.Diagnostics.TraceGroups;
 using RaldeRen.Runtime.Internals;
-using RaldeRen.Runtime.Logging;
 
 namespace RaldeRen.Runtime
 {

@@ -1,3 +1,6 @@
+using static RaldeRen.Runtime.Filter.AlarmNotesFilterCreator;
+using static RaldeRen.Runtime.Filter.AlarmFilterCreator;
+using static RaldeRen.Runtime.Filter.RecipeFilterCreator;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -11,13 +14,9 @@ using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.CommunicatorExtensions;
 using RaldeRen.Runtime.Filter;
-using RaldeRen.Runtime.Filter.AlarmNotesFilterCreator;
-using RaldeRen.Runtime.Filter.AlarmFilterCreator;
-using RaldeRen.Runtime.Filter.RecipeFilterCreator;
 using RaldeRen.Runtime.Mdb;
 using RaldeRen.Runtime.Shared;
 using RaldeRen.Server.Interop;
-using RaldeRen.Server.RecipeSystemMdb;
 using RaldeRen.RemoteService;
 using ErrorReturnException = RaldeRen.Runtime.ErrorReturnException;
 

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using RaldeRen.Runtime;
-using RaldeRen.Runtime.Communicator;
 using RaldeRen.Runtime.CommunicatorExtensions;
 using RaldeRen.Runtime.Mdb;
 using RaldeRen.RemoteService;
@@ -31,7 +30,6 @@ public partial class Communicator : IDisposable
     // function of class Recipe (Rezepte)
     public event System.EventHandler<RemRecipeLockChangedEventArgs> RecipeLockChangedEvent;
     public Action<RemRecipeCallbackData[]> RecipeCallback { get; set; }
-    private int m_TrendCookie;
 
     /// <summary>
     /// This attribute lets the catch below also swallow access violations raised through the COM

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Mdb;
 using RaldeRen.Runtime.Shared;
-using RaldeRen.RuntimeLibrary;
 using RaldeRen.Server.Interop;
 using IVWAlarmControl = RaldeRen.Server.Interop.IVWAlarmControl;
 using IVWAlarmEvents = RaldeRen.Server.Interop.IVWAlarmEvents;

@@ -1,3 +1,4 @@
+using static RaldeRen.Runtime.ServerAdapter;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -5,7 +6,6 @@ using System.Linq;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.Language;
 using RaldeRen.Runtime.Parameter;
-using RaldeRen.Runtime.ServerAdapter;
 using RaldeRen.Server.Interop;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Internals;

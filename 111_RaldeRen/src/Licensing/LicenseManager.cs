@@ -558,10 +558,10 @@ internal class LicenseManager : ILicenseManager, IProjectHostLicense, IAsyncDisp
                 return (false, Demo);
             }
             
-            // An Other dongle returns Demo without calling ExitAsync, unlike the None and
-            // unverified cases.
+            // An Other dongle gives Demo; the reader is closed as in the None and unverified cases.
             if (dongleType == DongleType.Other)
             {
+                await utools.ExitAsync().ConfigureAwait(false);
                 return (false, Demo);
             }
             

@@ -23,6 +23,7 @@ public class ProjectRegistrationService
     private readonly RaldeRen.ProjectRegistration.RaldeRenProjectsDirectoryWatcher? projectsDirectoryObserver;
     private readonly ProjectTypeConfigurationCollection projectTypeConfigurations;
     private ProjectsSearchDirectoryCollection? projectsSearchDirectories;
+    private bool registrationRemoved;
 
     /// <summary>
     /// Keys compare case-insensitively, so project names or versions that differ only in letter
@@ -699,6 +700,7 @@ public class ProjectRegistrationService
         this.FireProjectConfigurationChanged(projectRegistration, ProjectRegistrationChangeCause.Removed);
         this.callbacks?.OnRegistrationRemoved(projectRegistration);
 
+        this.registrationRemoved = true;
         this.Save(null);
 
         return UnregisterProjectSuccess.Succeeded;
@@ -712,8 +714,11 @@ public class ProjectRegistrationService
         }
 
         var projectRegistrations = new ProjectRegistrationCollection();
-        // Nothing is written unless at least one entry is dirty and not skipped on save.
-        var willBeChanged = this.RegisteredProjects.Values.Any(rp => rp.IsDirty && !rp.SkipOnSave);
+        // Nothing is written unless a registration was removed or at least one entry is dirty and
+        // not skipped on save.
+        var removed = this.registrationRemoved;
+        this.registrationRemoved = false;
+        var willBeChanged = removed || this.RegisteredProjects.Values.Any(rp => rp.IsDirty && !rp.SkipOnSave);
 
         if (!willBeChanged)
         {
@@ -737,8 +742,9 @@ public class ProjectRegistrationService
             registration.ClearDirtyFlag();
         }
 
-        // An empty collection leaves the existing file untouched.
-        if (!projectRegistrations.IsNullOrEmpty())
+        // An empty collection leaves the existing file untouched, unless a registration was
+        // removed: then the file is written, so the removal is kept.
+        if (!projectRegistrations.IsNullOrEmpty() || removed)
         {
             ServerProjectManager.TraceSource.TraceSaving(
                 "Project registration",

@@ -5,6 +5,10 @@ namespace MelveLor.Development.DeviceDescriptions
     /// </summary>
     public enum ChannelTypes
     {
-        Device
+        Device,
+        InternDefinition, InternVars, VWOPC, VWOPCUA, Driver,
+        OPCUAChannel, OPCUA,
+        DataSources, IN_OUT, OLE_DA, OPC, OPC_URL, Other, RaldeRen_DA, TcpIp, Url,
+        RaldeRenDriver = Driver, OpcUA = VWOPCUA, OpcDataAccess2 = VWOPC, Internal = InternVars
     }
 }

@@ -10,7 +10,7 @@ namespace MelveLor.Development.Services
     /// a Name and Value elements:
     /// &lt;Settings&gt;&lt;Section Name="DeviceManager"&gt;...&lt;Value Name="assembly"&gt;...&lt;/Value&gt;&lt;/Section&gt;&lt;/Settings&gt;
     /// </summary>
-    public class Settings
+    public partial class Settings
     {
         public static Settings Instance { get; private set; }
 

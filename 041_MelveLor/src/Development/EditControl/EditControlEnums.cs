@@ -99,7 +99,17 @@ namespace MelveLor.Development.EditControl
 		/// <summary>Output as decimal number (minimum of E or F format)</summary>
 		AutoFloat,
 		/// <summary>Output in scientific notation</summary>
-		Scientific
+		Scientific,
+		/// <summary>Output as entered, without a fixed format</summary>
+		Free,
+		/// <summary>Output as decimal number (the same as Number)</summary>
+		Decimal = Number,
+		/// <summary>Output as decimal number with the default decimal places (the same as Number)</summary>
+		Default_decimal = Number,
+		/// <summary>Output as number (the same as Number)</summary>
+		Numeric = Number, General = Number,
+		/// <summary>Output as decimal number with two decimal places</summary>
+		Two_Decimal = Number
 	};
 
 	/// <summary>

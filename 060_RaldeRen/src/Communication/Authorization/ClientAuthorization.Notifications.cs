@@ -10,7 +10,9 @@ public enum ClientUserChangedCause
 {
     Login,
     Logout,
-    AppUri
+    AppUri,
+
+    ChannelChanged,
 }
 
 public class ClientUserChangedEventArgs : EventArgs

@@ -50,6 +50,9 @@ namespace RaldeRen.Runtime.Shared
             /// The runtime's installation, named by its version (see <see cref="RuntimeVersion"/>).
             /// </summary>
             InstallPath = RuntimeVersion,
+
+            CommonProgramFiles = 21,
+            SybeRenOemPath = 22,
         }
 
         public const string VersionStringFormat = "7.{0}";

@@ -34,6 +34,13 @@ namespace RaldeRen.Runtime.Shared
             Standard = Single,
 
             WPF,
+
+            Controller = 10,
+            Device = 11,
+            WinCE = 12,
+            UnknownTypeLibrary = 13,
+            PendingLicense = 14,
+            Invalid = 15,
         }
 
         #endregion

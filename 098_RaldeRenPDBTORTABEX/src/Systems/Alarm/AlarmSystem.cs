@@ -5,6 +5,8 @@ using MelveLor.PDB;
 using MelveLor.PDB.Helper;
 using RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper;
 using System;
+using Node = MelveLor.PDB.Node;
+using SystemBase = MelveLor.PDB.SystemBase;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Alarm
 {

@@ -8,6 +8,7 @@ using RaldeRen.ProjectFileModel;
 using RaldeRen.PDB.TORTABEX.Systems.Logging.Helper;
 using MelveLor.Development.Services;
 using System.Reflection;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Logging
 {

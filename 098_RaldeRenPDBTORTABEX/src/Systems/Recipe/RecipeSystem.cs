@@ -6,6 +6,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe
     using RaldeRen.ProjectFileModel;
     using RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper;
     using MelveLor.PDB;
+    using Node = MelveLor.PDB.Node;
 
     /// <summary>
     /// Recipe system of the project tree; it builds the root node and hands node and table work to

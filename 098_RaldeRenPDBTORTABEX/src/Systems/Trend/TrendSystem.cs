@@ -1,12 +1,11 @@
 using RaldeRen.ProjectFileModel;
-using RaldeRen.Projectpackage;
-using MelveLor.Development.UI;
 using MelveLor.PDB;
 using MelveLor.PDB.Helper;
 using RaldeRen.PDB.TORTABEX.Systems.Language;
 using RaldeRen.PDB.TORTABEX.Systems.Trend.Helper;
 using RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Archive;
 using RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Trend;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Trend
 {

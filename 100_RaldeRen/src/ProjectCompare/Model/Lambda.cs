@@ -333,7 +333,7 @@ namespace RaldeRen.ProjectCompare.Model
         /// Each language entry is written to both sides; a missing value becomes "", so both lists
         /// always have one entry per LCID.
         /// </summary>
-        internal static CopyState SaveTextInfos<TObject>(CompareTextInfos textInfoCon, TObject objectLeft, TObject objectRight, Action<TObject, IEnumerable<TextInfo>> setter)
+        internal static CopyState SaveTextInfos<TObject>(this CompareTextInfos textInfoCon, TObject objectLeft, TObject objectRight, Action<TObject, IEnumerable<TextInfo>> setter)
         {
             if (textInfoCon == null)
             {

@@ -23,7 +23,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 			Func<TParentSystem, string> systemCollectionPropertyName,
 			Func<TElement, string> elementCollectionPropertyName,
 			IEqualityComparer<string> comparer = null)
-			: base(autoAssignKey: true, comparer: comparer)
+			: base(uniqueKey: true, comparer: comparer)
 		{
 			Parent = parent;
 

@@ -19,7 +19,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 		/// Keys are assigned automatically from each item.
 		/// </summary>
 		public HierarchicalKeyedCollection(TParent parent, string collectionPropertyName, IEqualityComparer<TKey> comparer = null)
-			: base(autoAssignKey: true, comparer: comparer)
+			: base(uniqueKey: true, comparer: comparer)
 		{
 			Parent = parent;
 			PropertyName = collectionPropertyName;

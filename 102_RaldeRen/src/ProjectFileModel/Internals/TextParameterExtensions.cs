@@ -69,13 +69,13 @@ namespace RaldeRen.ProjectFileModel.Internals
 		{
 			switch (type)
 			{
-				case ParameterType.LocalizableValueParameter: return new LocalizableValueParameter {ValueKey = source};
-				case ParameterType.FixedValueParameter: return new FixedValueParameter();
-				case ParameterType.VariableParameter: return new VariableParameter {VariableName = variableName};
-				case ParameterType.VariableTextParameter: return new VariableTextParameter {VariableName = variableName};
-				case ParameterType.LocalizableEnumerationParameter: return new LocalizableEnumerationParameter {VariableName = variableName, TextGroupFullName = source};
-				case ParameterType.SystemTimeParameter: return new SystemTimeParameter();
-				case ParameterType.LocalizableTextParameter: return new LocalizableTextParameter {LocalizableText = source};
+				case ParameterType.ILocalizableValueParameter: return new LocalizableValueParameter {ValueKey = source};
+				case ParameterType.IFixedValueParameter: return new FixedValueParameter();
+				case ParameterType.IVariableParameter: return new VariableParameter {VariableName = variableName};
+				case ParameterType.IVariableTextParameter: return new VariableTextParameter {VariableName = variableName};
+				case ParameterType.ILocalizableEnumerationParameter: return new LocalizableEnumerationParameter {VariableName = variableName, TextGroupFullName = source};
+				case ParameterType.ISystemTimeParameter: return new SystemTimeParameter();
+				case ParameterType.ILocalizableTextParameter: return new LocalizableTextParameter {LocalizableText = source};
 				default: throw new ArgumentOutOfRangeException();
 			}
 		}

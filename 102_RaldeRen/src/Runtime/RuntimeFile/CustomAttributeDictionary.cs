@@ -225,7 +225,7 @@ namespace RaldeRen.Runtime.RuntimeFile
             }
             else
             {
-                if (obj is Internal.IHierarchicalItem itemToSerailize)
+                if (obj is Internal::IHierarchicalItem itemToSerailize)
                 {
                     // try to find another object in that dictionary that equals the hierarchical item 
                     // of the referenced hierarchical item
@@ -234,7 +234,7 @@ namespace RaldeRen.Runtime.RuntimeFile
                     // key.
                     var storedObject = Keys.SingleOrDefault(itm =>
                     {
-                        var storedKeysItem = itm as Internal.IHierarchicalItem;
+                        var storedKeysItem = itm as Internal::IHierarchicalItem;
                         if (storedKeysItem == null)
                         {
                             return false;
@@ -300,7 +300,7 @@ namespace RaldeRen.Runtime.RuntimeFile
         {
             public ChangedPropertyHandler(object item, IEnumerable<XObject> xObjects)
             {
-                HierarchicalItem = item as Internal.IHierarchicalItem;
+                HierarchicalItem = item as Internal::IHierarchicalItem;
                 if (xObjects == null)
                 {
                     // With no stored objects, ChangedProperties stays null.
@@ -319,7 +319,7 @@ namespace RaldeRen.Runtime.RuntimeFile
 
             public RuntimeStorableObjectState State { get; private set; }
 
-            public Internal.IHierarchicalItem HierarchicalItem { get; private set; }
+            public Internal::IHierarchicalItem HierarchicalItem { get; private set; }
 
             public IEnumerable<IPropertyAttribute> ChangedProperties { get; private set; }
 

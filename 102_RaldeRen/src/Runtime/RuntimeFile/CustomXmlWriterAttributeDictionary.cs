@@ -171,16 +171,16 @@ namespace RaldeRen.Runtime.RuntimeFile
             }
             else
             {
-                if (obj is Internal.IHierarchicalItem)
+                if (obj is Internal::IHierarchicalItem)
                 {
-                    var itemToSerialize = obj as Internal.IHierarchicalItem;
+                    var itemToSerialize = obj as Internal::IHierarchicalItem;
 
                     // try to find another object in that dictionary that equals the hierarchical item 
                     // of the referenced hierarchical item
                     var itemToSerailizeKey = itemToSerialize.GetHierarchicalItemKey();
                     var storedObject = Keys.SingleOrDefault(itm =>
                     {
-                        var storedKeysItem = itm as Internal.IHierarchicalItem;
+                        var storedKeysItem = itm as Internal::IHierarchicalItem;
                         if (storedKeysItem == null)
                         {
                             return false;
@@ -242,7 +242,7 @@ namespace RaldeRen.Runtime.RuntimeFile
         {
             public ChangedPropertyHandler(object item, IEnumerable<XmlWriterAttribute> xObjects)
             {
-                HierarchicalItem = item as Internal.IHierarchicalItem;
+                HierarchicalItem = item as Internal::IHierarchicalItem;
                 if (xObjects == null)
                 {
                     // In this case ChangedProperties stays null.
@@ -256,7 +256,7 @@ namespace RaldeRen.Runtime.RuntimeFile
 
             public RuntimeStorableObjectState State { get; private set; }
 
-            public Internal.IHierarchicalItem HierarchicalItem { get; private set; }
+            public Internal::IHierarchicalItem HierarchicalItem { get; private set; }
 
             public IEnumerable<IPropertyAttribute> ChangedProperties { get; private set; }
 

@@ -23,7 +23,7 @@ namespace RaldeRen.Runtime.RuntimeFile
             // The runtime collection is loaded lazily on first use and only once, so every method
             // shares one instance that later saves write back.
             collection = new AsyncLazy<LocalizedTextCollection>(() =>
-                LoadableCollectionContainer<Language, LocalizedTextCollection>.InternalLoadAsync(RtFilePath, Parent, null, CancellationToken.None));
+                LoadableCollectionContainer<ProjectFileModel.Language, LocalizedTextCollection>.InternalLoadAsync(RtFilePath, Parent, null, CancellationToken.None));
         }
 
         readonly AsyncLazy<LocalizedTextCollection> collection;
@@ -117,7 +117,7 @@ namespace RaldeRen.Runtime.RuntimeFile
         /// Reads take no lock; they see whatever state the shared runtime collection holds at that
         /// moment.
         /// </summary>
-        public override async Task<(LocalizedText localizedText, bool found)> TryGetValueAsync(string key, CancellationToken cancellation)
+        public override async Task<(LocalizedText value, bool found)> TryGetValueAsync(string key, CancellationToken cancellation)
         {
             // A runtime entry with a null or empty text counts as not set, so the lookup falls
             // back to the project text.

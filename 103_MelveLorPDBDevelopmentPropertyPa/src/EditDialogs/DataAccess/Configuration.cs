@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
-using MelveLor.Development.Tools;
-using MelveLor.PDB.Provider.Shared;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 {

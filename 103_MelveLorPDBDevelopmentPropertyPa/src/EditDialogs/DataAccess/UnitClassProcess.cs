@@ -4,17 +4,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 
-using Crownwood.DotNetMagic.Docking;
 
-using MelveLor.PDB.Global;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
-using MelveLor.Development.Binding.DataBinder ;
-using MelveLor.Development.Selection.TreeViews;
 using MelveLor.Development.Selection.Dialogs;
 
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.Development.PropertyPages;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 {

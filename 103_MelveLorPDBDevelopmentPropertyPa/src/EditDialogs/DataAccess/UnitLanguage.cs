@@ -1,4 +1,4 @@
-using PDBNamesHelper = MelveLor.PDB.Development.PDBNamesHelper;
+using PDBNamesHelper = MelveLor.PDB.PDBNamesHelper;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development;
-using MelveLor.Development.Selection.Dialogs.CommonDialogs;
 using MelveLor.Development.EditControl;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess

@@ -4,16 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using MelveLor.Development;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.Resources.RCToolbarButtons;
-using MelveLor.PDB.Development.Resources.PDBPropertyGridResources;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects.FlatGridHelper;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.Language;
 using System.ComponentModel;
 using MelveLor.Development.EditControl;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs;
-using MelveLor.PDB.Development.Resources.RCPropertyPages;
 using System.Data;
-using MelveLor.PDB.Development.PropertyPages.EditDialogs.Connection;
 using PDB = MelveLor.PDB;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Language

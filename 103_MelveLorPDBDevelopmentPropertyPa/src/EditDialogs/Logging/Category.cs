@@ -337,7 +337,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
 			// 
 			// btnText
 			// 
-			this.btnText.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Gifs.Find;
+			this.btnText.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnText.Location = new System.Drawing.Point( 405, 25 );
 			this.btnText.Name = "btnText";
 			this.btnText.Size = new System.Drawing.Size( 22, 22 );

@@ -343,7 +343,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
 			// 
 			// btnLogText
 			// 
-			this.btnLogText.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Gifs.Find;
+			this.btnLogText.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnLogText.Location = new System.Drawing.Point( 429, 25 );
 			this.btnLogText.Name = "btnLogText";
 			this.btnLogText.Size = new System.Drawing.Size( 22, 21 );

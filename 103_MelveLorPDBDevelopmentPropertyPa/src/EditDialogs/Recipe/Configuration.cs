@@ -9,11 +9,8 @@ using MelveLor.Development.EditControl;
 
 
 
-using MelveLor.PDB.Development.Selection.Dialogs;
 
 using MelveLorEditControl = MelveLor.Development.EditControl.EditControl;
-using MelveLorHintTextBox = MelveLor.Development.EditControl.HintTextBox;
-using MelveLorNamedButton = MelveLor.Development.NamedButton;
 using MelveLorSeperator = MelveLor.Development.Seperator;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 

@@ -9,10 +9,7 @@ using MelveLor.Development.EditControl;
 using MelveLor.Development.Selection;
 using MelveLor.Development.Selection.Dialogs;
 
-using MelveLor.PDB.Development.Selection.Dialogs;
 using MelveLorEditControl = MelveLor.Development.EditControl.EditControl;
-using MelveLorHintTextBox = MelveLor.Development.EditControl.HintTextBox;
-using MelveLorNamedButton = MelveLor.Development.NamedButton;
 using MelveLorSeperator = MelveLor.Development.Seperator;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 

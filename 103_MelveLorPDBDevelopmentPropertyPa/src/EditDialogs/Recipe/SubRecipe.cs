@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
-using MelveLor.Development.Keys;
-using MelveLor.Development.Groups;
 using MelveLor.Development.Selection.Dialogs;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development.EditControl;
 using MelveLor.Development.Selection.Dialogs;
-using MelveLor.Development.Dialogs;
 using MelveLor.Development;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision

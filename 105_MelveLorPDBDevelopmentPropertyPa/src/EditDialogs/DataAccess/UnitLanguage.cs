@@ -475,7 +475,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 			// 
 			// btnUnitText
 			// 
-			this.btnUnitText.Image = global::Gifs.Find;
+			this.btnUnitText.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnUnitText.Location = new System.Drawing.Point(448, 50);
 			this.btnUnitText.Name = "btnUnitText";
 			this.btnUnitText.Size = new System.Drawing.Size(22, 21);

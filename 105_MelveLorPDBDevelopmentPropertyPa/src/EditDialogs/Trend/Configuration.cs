@@ -3,8 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.Development.CDTE.Interfaces;
-using MelveLor.Development.CDTE.Interfaces.Types;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
 using MelveLor.Development.Helper;

@@ -177,14 +177,14 @@ namespace RaldeRen.Runtime.System
 
                 // Managers and the connection are torn down under the lock, so a concurrent
                 // TryActivateConnectionAsync sees either the old connection or none. Setting the
-                // status to Error makes IsRunning false until a new status event arrives.
+                // status to Stopped makes IsRunning false until a new status event arrives.
                 using (await ConnectionLock.LockAsync())
                 {
                     DisposeSystemManagers();
                     IsLoadSucceeded = false;
                     Connection?.Dispose();
                     Connection = null;
-                    latestRuntimeStatus = RemServerRuntimeStatus.Error;
+                    latestRuntimeStatus = RemServerRuntimeStatus.Stopped;
                     return;
                 }
             }
@@ -226,7 +226,7 @@ namespace RaldeRen.Runtime.System
             CancellationToken cancellationToken = default(CancellationToken))
         {
             var settings = projectName.GetSettingsFromRegistry();
-            settings.InitializeClientInformation(ClientAccessMode.WebAccess);
+            settings.InitializeClientInformation(isViewer ? ClientAccessMode.WebView : ClientAccessMode.WebFull, machineName: machineName);
             // The language is fixed to LCID 1031 at start, whatever the registry settings say.
             settings.CurrentLcid = 1031;
 
@@ -249,7 +249,7 @@ namespace RaldeRen.Runtime.System
             int serverPort = 7100)
         {
             var settings = projectName.GetSettingsFromRegistry();
-            settings.InitializeClientInformation(ClientAccessMode.Normal);
+            settings.InitializeClientInformation(isViewer ? ClientAccessMode.Viewer : ClientAccessMode.Full);
             settings.CurrentLcid = 1031;
 
             return InternalStartAsync(settings, new ServerProjectConfig
@@ -430,10 +430,9 @@ namespace RaldeRen.Runtime.System
 
             finally
             {
-                // When resuming, the state returns to Suspended even after a successful start.
-                // This runs after Started is assigned, so the resume path never leaves the client
-                // in Started.
-                if (isResuming)
+                // A resume that did not reach Started leaves the client Suspended, so a later
+                // start resumes it again.
+                if (isResuming && state != ClientState.Started)
                 {
                     state = ClientState.Suspended;
                 }
@@ -472,11 +471,9 @@ namespace RaldeRen.Runtime.System
 
                 var textType = StripTextKeyRegex.Match(localizableTextKey).Groups["TextType"].Value;
                 var textKey = StripTextKeyRegex.Replace(localizableTextKey, string.Empty);
-                // A TextType containing "Application" resolves the key with TextGroupTypes.None.
-                // Every other key, including one with no type segment, resolves as
-                // FileDependentVariableType. If resolution fails, the stripped key is used
-                // unchanged.
-                return TextGroupConverter.TryGetFullTextKey(textKey, textType.Contains("Application") ? TextGroupTypes.None : TextGroupTypes.FileDependentVariableType, out var fullTextKey) ? fullTextKey : textKey;
+                // The key resolves with TextGroupTypes.None, whatever its TextType segment. If
+                // resolution fails, the stripped key is used unchanged.
+                return TextGroupConverter.TryGetFullTextKey(textKey, TextGroupTypes.None, out var fullTextKey) ? fullTextKey : textKey;
             }).ToArray();
 
             // A null key sequence counts as zero keys and returns an empty array. A single key
@@ -894,10 +891,10 @@ namespace RaldeRen.Runtime.System
                 return true;
             }
 
-            // All five managers run at the same time, and every one runs even if another fails.
-            // Language, logging and storage managers are not included. The result is true only if
-            // all five succeed.
-            var results = await Task.WhenAll(InvokeWithErrorHandling(VariableManager), InvokeWithErrorHandling(AlarmManager), InvokeWithErrorHandling(UserManager), InvokeWithErrorHandling(TrendManager), InvokeWithErrorHandling(RecipeManager)).ConfigureAwait(false);
+            // All six managers run at the same time, and every one runs even if another fails.
+            // Logging and storage managers are not included. The result is true only if all six
+            // succeed.
+            var results = await Task.WhenAll(InvokeWithErrorHandling(LanguageManager as ISystemManager), InvokeWithErrorHandling(VariableManager), InvokeWithErrorHandling(AlarmManager), InvokeWithErrorHandling(UserManager), InvokeWithErrorHandling(TrendManager), InvokeWithErrorHandling(RecipeManager)).ConfigureAwait(false);
 
             return results.All(r => r);
         }

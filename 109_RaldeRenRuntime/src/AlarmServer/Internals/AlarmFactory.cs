@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.Shared;
 using RaldeRen.Runtime.LanguageServer;
-using RaldeRen.Runtime.ProjectFileServer;
 using RaldeRen.RemoteService;
 using RaldeRen.ProjectFileModel.Internals;
 

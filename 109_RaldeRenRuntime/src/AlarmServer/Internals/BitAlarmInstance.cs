@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RaldeRen.Runtime.AlarmServer;
-using RaldeRen.Runtime.AlarmServerInternal;
 
 namespace RaldeRen.Runtime.AlarmServer.Internals
 {

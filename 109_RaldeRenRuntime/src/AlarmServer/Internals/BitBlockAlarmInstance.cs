@@ -8,8 +8,6 @@ using RaldeRen.Driver;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.RuntimeFile;
 using RaldeRen.Runtime.VariableServer;
-using RaldeRen.Runtime.VariableServer.Internals;
-using RaldeRen.Services;
 
 namespace RaldeRen.Runtime.AlarmServer.Internals
 {

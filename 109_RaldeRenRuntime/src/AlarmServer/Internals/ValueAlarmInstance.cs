@@ -9,8 +9,6 @@ using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.RuntimeFile;
 using RaldeRen.Runtime.VariableServer;
-using RaldeRen.Runtime.VariableServer.Internals;
-using RaldeRen.Services;
 
 namespace RaldeRen.Runtime.AlarmServer.Internals
 {

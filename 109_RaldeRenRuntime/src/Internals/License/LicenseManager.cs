@@ -15,7 +15,7 @@ namespace RaldeRen.Runtime.Internals.License;
 
 internal partial class LicenseManager : IProjectLicense
 {
-	public const KnownProjectServer Kps = KnownProjectServer.None;
+	public const KnownProjectServer Kps = KnownProjectServer.RaldeRen5;
 	public const int DemoPowerTags = 2000;
 	private readonly ProjectSystem projectSystem;
 	private readonly ProjectManager projectManager;
@@ -318,6 +318,16 @@ internal partial class LicenseManager : IProjectLicense
 	internal bool TryGetValue(LicenseSection section, LicenseKey key, out ILicenseValue value)
 	{
 		return this.values.TryGetValue(section, key, out value);
+	}
+
+	Task<JsonLicense> IProjectLicense.GetLicenseAsync()
+	{
+		// The runtime keeps the checked values, not the licence text itself.
+		return Task.FromResult(new JsonLicense
+		{
+			Validation = this.iniFileReader?.Validation ?? ValidationResult.NoLicense,
+			Source = this.iniFileReader?.Source ?? LicenseSource.None
+		});
 	}
 
 	Task<string[]> IProjectLicense.GetValueNamesAsync()

@@ -25,14 +25,6 @@ namespace RaldeRen.Runtime.MultipleTableDocument.Internals
         }
     }
 
-    internal enum XmlExcelType
-    {
-        Boolean,
-        DateTime,
-        Number,
-        String
-    }
-
     internal class Data : ElementObject
     {
         private readonly TypeCode typeCode;

@@ -86,6 +86,29 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
             File.Exists(fullPath);
         }
         
+        /// <summary>
+        /// The file's name is the name of its first index row; it is written with the next save.
+        /// </summary>
+        public Task ChangeMetaDataAsync<T>(string name, T value)
+            where T : IConvertible
+        {
+            if (name == nameof(Name))
+            {
+                this.Name = value?.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                if (Index is not null && Index.Count > 0)
+                {
+                    Index[0].Name = this.Name;
+                }
+            }
+
+            return SaveMetadataAsync();
+        }
+
+        public Task SaveMetadataAsync()
+        {
+            return Index is not null && Index.Count > 0 ? SaveAsync(false) : Task.CompletedTask;
+        }
+
         public bool IsValid()
         {
             return true;
@@ -268,7 +291,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
         /// The recipe is found by a key built from class name and this file's Name, so an empty
         /// Name always reports RecipeDoesNotExist.
         /// </summary>
-        public async Task<(IStoredRecipeData data, RemRecipeActionSuccess success)> GetStoredDataAsync(string className)
+        public async Task<(IStoredRecipeData data, RemRecipeActionSuccess result)> GetStoredDataAsync(string className)
         {
             pendigFileOperation.ThrowExceptionOnSafeState();
             if (string.IsNullOrEmpty(Name))
@@ -327,7 +350,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
             return Task.FromResult(false);
         }
 
-        public Task<(RemRecipeFileInfo file, RemRecipeActionSuccess success)> GetRecipeInfoAsync(string className)
+        public Task<(RemRecipeFileInfo info, RemRecipeActionSuccess result)> GetRecipeInfoAsync(string className)
         {
             pendigFileOperation.ThrowExceptionOnSafeState();
             if (!string.IsNullOrEmpty(Name))
@@ -346,7 +369,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
 
         }
 
-        public async Task<(IEnumerable<IRecipeValue> values, RemRecipeActionSuccess success)> GetRecipeValuesAsync(string className)
+        public async Task<(IEnumerable<IRecipeValue> values, RemRecipeActionSuccess result)> GetRecipeValuesAsync(string className)
         {
             pendigFileOperation.ThrowExceptionOnSafeState();
             // Unlike the other getters, an empty Name is not checked first; the key lookup
@@ -395,7 +418,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
         /// Filter clauses are evaluated against Machine, User, Timestamp and VarName of each
         /// change.
         /// </summary>
-        public async Task<(IEnumerable<IRecipeChange> values, RemRecipeActionSuccess success)> GetRecipeChangesAsync(string className, IEnumerable<RaldeRen.Runtime.SqlFileStorage.IClause> filter)
+        public async Task<(IEnumerable<IRecipeChange> changes, RemRecipeActionSuccess result)> GetRecipeChangesAsync(string className, IEnumerable<RaldeRen.Runtime.IClause> filter)
         {
             pendigFileOperation.ThrowExceptionOnSafeState();
 
@@ -420,7 +443,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
             };
         }
 
-        public async Task<(IEnumerable<IRecipeNote> values, RemRecipeActionSuccess success)> GetRecipeNotesAsync(string className, IEnumerable<Runtime.SqlFileStorage.IClause> filter)
+        public async Task<(IEnumerable<IRecipeNote> notes, RemRecipeActionSuccess result)> GetRecipeNotesAsync(string className, IEnumerable<RaldeRen.Runtime.IClause> filter)
         {
             pendigFileOperation.ThrowExceptionOnSafeState();
 
@@ -540,7 +563,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
         /// </summary>
         private async Task<(IEnumerable<T> recipeData, RemRecipeActionSuccess success)> GetFilteredRecipeDataAsync<T>(
             string className,
-            IEnumerable<RaldeRen.Runtime.SqlFileStorage.IClause> filter,
+            IEnumerable<RaldeRen.Runtime.IClause> filter,
             Func<XmlRecipeData, IEnumerable<T>> getDataFunction,
             Func<T, IDictionary<string, object>> getDataSet)
         {

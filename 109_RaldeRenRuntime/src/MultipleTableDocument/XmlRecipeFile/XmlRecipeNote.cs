@@ -84,6 +84,14 @@ internal class XmlRecipeNote : XmlPropertyTableBase<XmlRecipeNote>, IRecipeNote
     /// Value order must match the order of the property names used for the header row, because
     /// StoreTable writes names from the first item and values per item.
     /// </summary>
+    /// <summary>
+    /// A note holds no value array, so no cell past its properties can be set.
+    /// </summary>
+    protected override bool OnSetPropertyByIndex(int originalIdx, int idx, object value)
+    {
+        return false;
+    }
+
     protected override void OnGetValues(IList<object> values)
     {
         values.Add((object)Timestamp);

@@ -5,6 +5,8 @@ namespace RaldeRen.Runtime.SqlFileStorage.Entries
     public class DefinitionEntry
     {
         public const string TableName = "DefinitionEntries";
+        public const string PKColumnName = nameof(Id);
+        public const string FkColumnName = "GroupDefinition_Id";
 
         private ParameterDefinitionEntry[] parameterDefinitions;
 

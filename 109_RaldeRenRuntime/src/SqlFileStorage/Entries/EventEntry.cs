@@ -5,6 +5,8 @@ namespace RaldeRen.Runtime.SqlFileStorage.Entries
     public class EventEntry
     {
         public const string TableName = "EventEntries";
+        public const string PkColumnName = nameof(Id);
+        public const string FkCategoryColumnName = "CategoryEntry_Id";
         
         private ParameterDefinitionEntry[] parameterDefinitions;
 

@@ -3,6 +3,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.Entries
     public class LoggingEntry
     {
         public const string TableName = "LoggingEntries";
+        public const string FkColumnEventName = "EventEntry_Id";
         
         private ParameterValueEntry[] parameterValues;
 
@@ -17,6 +18,11 @@ namespace RaldeRen.Runtime.SqlFileStorage.Entries
         public TextTableEntry LocalizedCategoryName { get; set; }
         public TextTableEntry LocalizedName { get; set; }
         public TextTableEntry LocalizedText { get; set; }
+        public string UserName { get; set; }
+        public string MachineName { get; set; }
+        public int? LocalizedCategoryName_Id => LocalizedCategoryName?.Id;
+        public int? LocalizedName_Id => LocalizedName?.Id;
+        public int? LocalizedText_Id => LocalizedText?.Id;
 
         public ParameterValueEntry[] ParameterValues
         {

@@ -6,6 +6,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.Entries
     public class NoteEntry
     {
         public const string TableName = "NoteEntries";
+        public const string FkColumnName = nameof(StateEntry_Id);
         
         private StorableNote storableNote;
         private int id;

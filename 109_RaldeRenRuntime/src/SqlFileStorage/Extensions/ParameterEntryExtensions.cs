@@ -1,6 +1,5 @@
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.SqlFileStorage.Entries;
-using RaldeRen.Runtime.VbTopServer.DynamicValueSources.TextGroups;
 using System;
 using System.Collections.Generic;
 using System.Linq;

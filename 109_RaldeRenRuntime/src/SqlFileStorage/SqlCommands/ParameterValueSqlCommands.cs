@@ -6,7 +6,6 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
   using RemoteService;
   using Runtime;
   using Runtime.ClauseBuilder;
-  using Runtime.Globalization;
   using SqlFileStorage.Entries;
 
   /// <summary>

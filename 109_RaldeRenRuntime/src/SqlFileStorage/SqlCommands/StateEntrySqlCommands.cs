@@ -1,6 +1,5 @@
 using System.Data.Common;
 using RaldeRen.Runtime.SqlFileStorage.Entries;
-using RaldeRen.Runtime.TypeSystem;
 
 namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Security.Principal;
 using RaldeRen.Diagnostics;
-using RaldeRen.Resources;
 using RaldeRen.RemoteService;
-using WUER = RaldeRen.RemoteService.WindowsUserExtendedResolution;
 
 namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
 {

@@ -1,4 +1,3 @@
-using RaldeRen.Resources;
 using RaldeRen.RemoteService;
 
 namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess

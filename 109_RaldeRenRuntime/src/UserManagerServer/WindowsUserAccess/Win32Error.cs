@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using RaldeRen.Resources;
 using RaldeRen.RemoteService;
 
 namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
@@ -98,7 +97,7 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
                     return RemLogOnVerifySuccess.WrongPassword;
 
                 case S_OK:
-                    return RemLogOnVerifySuccess.Ok;
+                    return RemLogOnVerifySuccess.Succeeded;
 
                 case ERROR_ACCESS_DENIED: // No CORRECT password, not Failure
                     return RemLogOnVerifySuccess.PasswordFault;

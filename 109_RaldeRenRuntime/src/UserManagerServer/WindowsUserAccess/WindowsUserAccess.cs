@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
-using RaldeRen.Resources;
 using RaldeRen.RemoteService;
 
 namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess

@@ -3,14 +3,11 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Ralderen.Extensions;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
-using RaldeRen.Runtime.ExternalValues;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.VariableServer.VariableObjects;
-using RaldeRen.Runtime.VariableServer.VariableValueReaderWriter;
 
 namespace RaldeRen.Runtime.VariableServer.ClientStub
 {

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Extensions;
 using RaldeRen.Driver;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.Language;
 using RaldeRen.Runtime.MultidimensionalArrays;
-using RaldeRen.Runtime.StructureManaging;
 using RaldeRen.Runtime.VariableServer.VariableObjects;
-using RaldeRen.Runtime.VariableServer.VariableObjects.Internal;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.Internals.Extensions;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Globalization;
-using Data;
-using Data.Driver;
 using RaldeRen.Driver;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.Internals;

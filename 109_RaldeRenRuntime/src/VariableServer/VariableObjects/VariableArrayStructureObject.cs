@@ -3,17 +3,9 @@ using System.Text;
 using System.Threading.Tasks;
 using RaldeRen.Async;
 
-using RaldeRen.ApplicationInterfaces.Internals;
-using RaldeRen.Misc.SafeTimer;
 using RaldeRen.ProjectFileModel;
-using RaldeRen.ProjectFileModel.Frames;
 using RaldeRen.ProjectFileModel.Internals;
-using RaldeRen.Runtime.Drivers;
 using RaldeRen.Runtime.Internals;
-using RaldeRen.Runtime.Internals.Drivers;
-using RaldeRen.Runtime.VariableServer.VariableObjects.Debug;
-using RaldeRen.Runtime.VariableServer.VariableObjects.Externalized;
-using RaldeRen.Runtime.VariableServer.VariableObjects.ReferencedObjects;
 
 namespace RaldeRen.Runtime.VariableServer.VariableObjects
 {

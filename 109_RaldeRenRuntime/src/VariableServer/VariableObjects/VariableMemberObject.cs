@@ -2,11 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading.Tasks;
-using RaldeRen.ApplicationInterfaces.Internals;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Internals;
-using RaldeRen.Runtime.VariableServer.VariableObjects.Debug;
 
 namespace RaldeRen.Runtime.VariableServer.VariableObjects
 {

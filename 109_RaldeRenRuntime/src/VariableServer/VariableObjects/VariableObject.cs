@@ -12,7 +12,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using RaldeRen.RemoteService;
 
-using DataItemType = RaldeRen.ProjectFileModel.DataItemType;
+using DataItemType = RaldeRen.Runtime.VariableServer.VariableObjects.DataItemType;
 using RaldeRen.Runtime.MultidimensionalArrays;
 using System.Globalization;
 using RaldeRen.Runtime.Language;
@@ -867,7 +867,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             return result.Item2;
         }
 
-        protected virtual (object, bool) OnConvertValueToWrite(VariableAddressInfo addressInfo, object value)
+        protected virtual (object processValue, bool converted) OnConvertValueToWrite(VariableAddressInfo addressInfo, object value)
         {
             if (value == null)
             {

@@ -3,7 +3,6 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
     using System;
     using System.Threading.Tasks;
     using RaldeRen.Async;
-    using BaseTypes;
     using ProjectFileModel;
 
     /// <summary>

@@ -3,7 +3,6 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
     using System;
     using System.Text;
     using System.Threading.Tasks;
-    using BaseTypes;
     using ProjectFileModel;
     using Runtime.Internals;
     using RaldeRen.Async;

@@ -3,8 +3,8 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
     using System;
     using System.Text;
     using System.Threading.Tasks;
-    using BaseTypes;
     using ProjectFileModel;
+    using RemoteService;
 
     /// <summary>
     /// Represents a structured variable configured in the RaldeRen Project File.

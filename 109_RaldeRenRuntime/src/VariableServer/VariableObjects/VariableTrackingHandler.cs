@@ -3,7 +3,6 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using BaseTypes;
     using Diagnostics;
     using Internals;
     using MultidimensionalArrays;

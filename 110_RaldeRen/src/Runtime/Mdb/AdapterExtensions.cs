@@ -1,3 +1,4 @@
+using static RaldeRen.Server.Communicator;
 using System;
 using System.Linq;
 using Microsoft.Win32;
@@ -10,7 +11,6 @@ using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.Parameter;
 using RaldeRen.Runtime.Shared;
 using RaldeRen.Server;
-using RaldeRen.Server.Communicator;
 
 namespace RaldeRen.Runtime.Mdb {
 	// various extension methods for tables or adapters

@@ -1,3 +1,4 @@
+using static RaldeRen.Runtime.ServerAdapter;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -10,9 +11,7 @@ using RaldeRen.Diagnostics;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.Internals;
-using RaldeRen.Runtime.ServerAdapter;
 using RaldeRen.Server;
-using RaldeRen.RaldeRenData;
 
 namespace RaldeRen.Runtime.Mdb
 {

@@ -1,6 +1,6 @@
+using static RaldeRen.Server.Communicator;
 using System.Collections.Concurrent;
 using RaldeRen.Runtime;
-using RaldeRen.Server.Communicator;
 
 namespace RaldeRen.Runtime.Mdb
 {

@@ -4,6 +4,7 @@ using MelveLor.Browser.Shared;
 using MelveLor.Browser.Shared.Helper;
 using System.ComponentModel.Composition;
 using MelveLor.PDB;
+using AccessRights = MelveLor.Browser.Shared.AccessRights;
 using System.Collections;
 using GarbeMex;
 using GarbeMex.Base;
@@ -12,7 +13,6 @@ using System.IO;
 using MelveLor.PDB.Helper;
 using System.Runtime.InteropServices;
 using System.Security;
-using RaldeRen.Browser.Utils;
 using System.Diagnostics;
 
 namespace MelveLor.CoDeSysOPCUA.Brw
@@ -178,6 +178,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                         // One flag per configured device; with zero devices the loop is skipped
                         // and an empty root is returned.
                         _ParseFinished = new bool[CoDeSysHelper._Devices.Count];
+                        index = 0;
                         for (int i = 0; i < CoDeSysHelper._Devices.Count; i++)
                         {
                             DeviceItem deviceItem = CoDeSysHelper._Devices[i];
@@ -391,8 +392,10 @@ namespace MelveLor.CoDeSysOPCUA.Brw
         private void LoadDefaultConfig()
         {
             // Setting this flag allows collected parse messages to be shown in the messages
-            // dialog.
+            // dialog. The default configuration has no devices, so a browser whose licence can't
+            // be read keeps none from an earlier initialisation.
             CoDeSysHelper._MessagesFlag = true;
+            CoDeSysHelper._Devices.Clear();
         }
 
         /// <summary>
@@ -415,6 +418,9 @@ namespace MelveLor.CoDeSysOPCUA.Brw
             try
             {
                 // A failure here is logged and the unmodified parse result is used instead.
+                // The split settings of the channel's configuration drive the post-processing.
+                BrowserHelper.SplitArray = CoDeSysHelper._SplitArrays;
+                BrowserHelper.SplitStructure = CoDeSysHelper._SplitStructures;
                 args = BrowserHelper.ModifyParseResult(args);
             }
             catch (Exception e)
@@ -428,8 +434,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
             _Structures.AddRange(args.Structures);
             // The handler marks slot index, not the loop's i; both start at zero and advance once
             // per device, so the Browse wait loop ends only while each parse raises ParseFinished
-            // exactly once. The index field is never reset here, so a second root browse writes
-            // past the new array.
+            // exactly once. Browse resets the index with each new array.
             _ParseFinished[index++] = true;
             // The messages dialog is shown once, after the last device has finished, and only when
             // messages exist and the message flag is set.

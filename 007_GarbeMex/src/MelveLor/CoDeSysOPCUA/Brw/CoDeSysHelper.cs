@@ -8,6 +8,7 @@ using GarbeMex.Base;
 using MelveLor.Browser.Shared;
 using MelveLor.Development;
 using MelveLor.PDB;
+using AccessRights = MelveLor.Browser.Shared.AccessRights;
 
 namespace MelveLor.CoDeSysOPCUA.Brw
 {

@@ -16,6 +16,7 @@ using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using System.Linq;
 using System.Security.Policy;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper
 {

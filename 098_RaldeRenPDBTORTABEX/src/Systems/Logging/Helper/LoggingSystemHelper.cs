@@ -5,7 +5,6 @@ using RaldeRen.ProjectFileModel.Internals;
 using MelveLor;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Exceptions;
 using MelveLor.PDB.Helper;
 using RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Category;
 using RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Configuration;
@@ -15,6 +14,7 @@ using MelveLor.Development.Services;
 using RaldeRen.PDB.TORTABEX.Systems.Language.Helper;
 using System.Linq;
 using System.Reflection;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper
 {

@@ -9,6 +9,7 @@ using RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerComponents;
 using RaldeRen.ProjectFileModel;
 using MelveLor;
 using MelveLor.Development.Services;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper
 {

@@ -14,10 +14,8 @@ using RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right;
 using RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Configuration;
 
 using MelveLor.Development.Services;
-using MelveLor.Development.Shared.Definition;
 using MelveLor.PDB;
 using MelveLor.PDB.Helper;
-using RaldeRen.PDB.TORTABEX.Systems.Security.Helper.User.Dialogs;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper
 {

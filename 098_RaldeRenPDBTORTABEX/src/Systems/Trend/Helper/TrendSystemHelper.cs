@@ -1,13 +1,12 @@
 using System.Collections.Generic;
-using RaldeRen.PDB.TORTABEX.Systems.Configuration.Helper;
 using RaldeRen.PDB.TORTABEX.Systems.Language;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using MelveLor.PDB.Helper;
 using MelveLor.PDB;
 using RaldeRen.PDB.TORTABEX.Systems.Language.Helper;
-using MelveLor.PDB.Repository.Base;
 using MelveLor.Development.Services;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper
 {

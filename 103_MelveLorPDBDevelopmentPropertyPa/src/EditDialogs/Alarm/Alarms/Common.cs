@@ -7,7 +7,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 	using MelveLor.Development;
     using MelveLor.Development.EditControl;
     using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-    using PDBModul = global::MelveLor.PDB.Global;    //wg. Global
+    using PDBModul = global::MelveLor.PDB.Development.PropertyPages;    //wg. Global
 
 	#region Common	
 

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
-using MelveLor.Development.Selection.Dialogs.FreeParameters;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms

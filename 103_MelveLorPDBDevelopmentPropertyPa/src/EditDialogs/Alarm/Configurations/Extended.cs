@@ -7,7 +7,6 @@ using MelveLor.Development;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development.EditControl;
 
-using MelveLor.PDB.Global;
 using MelveLor.PDB.Collections;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configurations

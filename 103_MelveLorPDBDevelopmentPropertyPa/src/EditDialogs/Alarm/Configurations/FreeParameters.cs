@@ -5,15 +5,9 @@ using System.Collections.Specialized ;
 using MelveLor.Development;
 using C1.Win.C1FlexGrid ;
 using RaldeRen.Development.PDB;
-using MelveLor.PDB.UIAttributes;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.UIAttributes.Datatype;
-using MelveLor.PDB.UIAttributes.Interface;
-using MelveLor.PDB.UIAttributes.Common;
-using MelveLor.PDB.UIAttributes.General;
-using MelveLor.PDB.UIAttributes.Inheritance;
 
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configurations

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using DotNetMagic.Controls;
 
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 

@@ -4,7 +4,6 @@ using MelveLor.Development;
 using System.Collections.Generic;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.PropertyPages.Helpers;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.ItemAdapter
 {

@@ -3,10 +3,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using MelveLor.Development;
-using MelveLor.Development.EditControl;
 using MelveLor.Development.Helper;
-using MelveLor.Logging;
-using MelveLor.PDB.DataCore;
+using MelveLor.Development.EditControl;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 #pragma warning disable IDE1006 // Naming Styles

@@ -2,14 +2,11 @@ using System;
 using System.Diagnostics;
 using System.Data;
 
-using MelveLor.Global;
 using MelveLor.PDB.Development.PropertyPages;
 
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
-using MelveLor.Development.PropertyPages;
-using MelveLor.Development.User.Selection;
 using MelveLor.Development.Selection;
 using MelveLor.Development.Selection.Dialogs;
 
@@ -168,7 +165,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 			// 
 			// btnSwitchItem
 			// 
-			this.btnSwitchItem.Image = global::SybeRen.PropertyPages.Access.Gifs.Find;
+			this.btnSwitchItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnSwitchItem.Location = new System.Drawing.Point(450, 27);
 			this.btnSwitchItem.Name = "btnSwitchItem";
 			this.btnSwitchItem.Size = new System.Drawing.Size(22, 21);
@@ -376,7 +373,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 						// A value that is not allowed is rejected by restoring the previous text.
 						// The node keeps its old name.
 						if (Global.Global.IsInputAllowed(
-							MelveLor.PDB.Provider.Shared.Helpers.PDBNamesHelper.Instance.DataAccessSystem.Multiplexer.Name.ClipboardName,
+							MelveLor.PDB.PDBNamesHelper.Instance.DataAccessSystem.Multiplexer.Name.ClipboardName,
 							_itemmultiplexerNode.Table,
 							edit.Value,
 							true))
@@ -395,7 +392,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 					// The comment follows the same rule: only an allowed value reaches the node,
 					// and otherwise the old text comes back.
 					if (Global.Global.IsInputAllowed(
-							MelveLor.PDB.Provider.Shared.Helpers.PDBNamesHelper.Instance.DataAccessSystem.Multiplexer.Comment.ClipboardName,
+							MelveLor.PDB.PDBNamesHelper.Instance.DataAccessSystem.Multiplexer.Comment.ClipboardName,
 							_itemmultiplexerNode.Table,
 							edit.Value,
 							true))
@@ -407,7 +404,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 				{
 					// The switch variable is checked the same way before it is stored on the node.
 					if (Global.Global.IsInputAllowed(
-							MelveLor.PDB.Provider.Shared.Helpers.PDBNamesHelper.Instance.DataAccessSystem.Multiplexer.Switch.ClipboardName,
+							MelveLor.PDB.PDBNamesHelper.Instance.DataAccessSystem.Multiplexer.Switch.ClipboardName,
 							_itemmultiplexerNode.Table,
 							edit.Value,
 							true))

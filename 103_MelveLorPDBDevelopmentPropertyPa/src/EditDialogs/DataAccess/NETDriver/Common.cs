@@ -7,8 +7,7 @@ using MelveLor.Development.Helper;
 using MelveLor.Development.Selection.Dialogs;
 using MelveLor.Development.Selection.Dialogs.Devices;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using GTH = Global.MessageHelper;
-using MelveLor.Development.Selection.Dialogs.Devices.DeviceSystems;
+using GTH = MelveLor.PDB.Development.PropertyPages.GTH;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDriver
 {

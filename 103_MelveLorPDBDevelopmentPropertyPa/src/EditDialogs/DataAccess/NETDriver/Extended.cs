@@ -7,7 +7,6 @@ using MelveLor.PDB.Development.PropertyPages;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDriver;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development;
-using MelveLor.Development.Controls;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDriver
 {

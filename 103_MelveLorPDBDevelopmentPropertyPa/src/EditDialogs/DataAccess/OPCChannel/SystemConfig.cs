@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using MelveLor.Development;
-using MelveLor.PDB.Collections.Generic;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development.EditControl;
 

@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using MelveLor.Development;
-using MelveLor.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development.Helper;
-using MelveLor.Development.Selection.Project;
 using MelveLor.Development.Selection.Dialogs.Devices;
 using MelveLor.PDB.Helper;
 using MelveLor.Development.EditControl;

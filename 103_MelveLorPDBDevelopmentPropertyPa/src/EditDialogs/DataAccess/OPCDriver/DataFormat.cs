@@ -3,10 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using MelveLor.Development;
-using MelveLor.PDB.Collections.Generic;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.PropertyPages.Helper;
-using MelveLor.Global;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDriver
 {

@@ -5,10 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 using MelveLor.Development;
-using MelveLor.PDB.Collections.Generic;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.PropertyPages.UserControls.FlexGrid;
-using MelveLor.PDB.Development.PropertyPages.Helper;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDriver
 {

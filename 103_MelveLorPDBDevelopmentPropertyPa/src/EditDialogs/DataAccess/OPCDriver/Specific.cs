@@ -11,10 +11,8 @@ using MelveLor.Development.EditControl;
 using MelveLor.Development.Helper;
 using MelveLor.Development.Selection.Dialogs.Devices;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Globalization;
 using MelveLor.PDB.Helper;
 using MelveLor.Development.Selection;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects.Internal;
 using System.Xml.XPath;
 using System.ComponentModel;
 

@@ -4,14 +4,11 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using MelveLor.Development;
-using MelveLor.Development.EditControl;
 using MelveLor.Development.Helper;
-using MelveLor.Development.PDBSelection;
+using MelveLor.Development.EditControl;
 using MelveLor.Development.Selection.Dialogs;
 using MelveLor.Development.Selection.Dialogs.Devices;
-using MelveLor.PDB.Development.PropertyPages.Helper;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Extender.DataAccess;
 using MelveLor.PDB.Helper;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUAChannel;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using MelveLor.Development;
-using MelveLor.Development.EditErrorProvider;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development.EditControl;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Global;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
 

@@ -7,7 +7,6 @@ using MelveLor.PDB;
 using MelveLor.PDB.Development.PropertyPages;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development;
-using MelveLor.ProjectProvider;
 using MelveLor.Development.Selection.Dialogs;
 using MelveLor.Development.EditControl;
 #endregion using

@@ -4,8 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development;
-using MelveLor.PDB.Development.LogicalDevice;
-using MelveLor.Development.Selection.Dialogs.CommonDialogs;
 using MelveLor.Development.EditControl;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
@@ -353,7 +351,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
             // 
             // btnText
             // 
-            this.btnText.Image = MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives.Gifs.Find;
+            this.btnText.Image = MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnText.Location = new System.Drawing.Point(449, 26);
             this.btnText.Name = "btnText";
             this.btnText.Size = new System.Drawing.Size(22, 21);

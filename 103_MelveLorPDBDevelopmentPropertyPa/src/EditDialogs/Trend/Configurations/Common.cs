@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development;
-using MelveLor.PDB.Development.PropertyPages.EditDialogs.Style;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Configurations
 {

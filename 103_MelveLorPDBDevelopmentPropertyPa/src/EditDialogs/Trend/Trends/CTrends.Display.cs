@@ -3,9 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
-using MelveLor.Development.EditControl.GlobalDataSource;
-using MelveLor.Development.ImportExport;
-using MelveLor.Development.ImportExport.Interfaces;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using C1.Win.C1FlexGrid;
 

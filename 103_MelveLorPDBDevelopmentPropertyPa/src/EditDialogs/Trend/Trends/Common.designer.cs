@@ -89,7 +89,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
             // 
             // btnText
             // 
-            this.btnText.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends.Gifs.Find;
+            this.btnText.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnText.Location = new System.Drawing.Point(587, 24);
             this.btnText.Name = "btnText";
             this.btnText.Size = new System.Drawing.Size(22, 21);
@@ -255,7 +255,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
             // 
             // btnTrendItem
             // 
-            this.btnTrendItem.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends.Gifs.Find;
+            this.btnTrendItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnTrendItem.Location = new System.Drawing.Point(587, 108);
             this.btnTrendItem.Name = "btnTrendItem";
             this.btnTrendItem.Size = new System.Drawing.Size(22, 21);

@@ -4,7 +4,6 @@ using MelveLor.Development;
 using MelveLor.Development.EditControl;
 using MelveLor.Development.Selection.Dialogs;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Global;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
 {

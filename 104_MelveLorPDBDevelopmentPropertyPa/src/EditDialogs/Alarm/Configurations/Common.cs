@@ -6,9 +6,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
     using System.Drawing;
     using System.Windows.Forms;
 
-    using DotNetMagic.Common;
-    using MelveLor.Development.DataProvider;
-    using MelveLor.Development.DataProvider.SQLServer;
     using MelveLor.Development.EditControl;
     using MelveLor.Development.Helper;
     using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
@@ -971,7 +968,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
             // btnFilePath
             // 
             this.btnFilePath.ForeColor = System.Drawing.SystemColors.WindowText;
-            this.btnFilePath.Image = global::MelveLor.PDB.Development.Gifs.Find;
+            this.btnFilePath.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnFilePath.Location = new System.Drawing.Point(597, 61);
             this.btnFilePath.Name = "btnFilePath";
             this.btnFilePath.Size = new System.Drawing.Size(22, 21);
@@ -981,7 +978,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
             // btnTriggerVar
             // 
             this.btnTriggerVar.ForeColor = System.Drawing.SystemColors.WindowText;
-            this.btnTriggerVar.Image = global::MelveLor.PDB.Development.Gifs.Find;
+            this.btnTriggerVar.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnTriggerVar.Location = new System.Drawing.Point(597, 136);
             this.btnTriggerVar.Name = "btnTriggerVar";
             this.btnTriggerVar.Size = new System.Drawing.Size(22, 21);
@@ -991,7 +988,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
             // btnFileName
             // 
             this.btnFileName.ForeColor = System.Drawing.SystemColors.WindowText;
-            this.btnFileName.Image = global::MelveLor.PDB.Development.Gifs.Find;
+            this.btnFileName.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnFileName.Location = new System.Drawing.Point(597, 87);
             this.btnFileName.Name = "btnFileName";
             this.btnFileName.Size = new System.Drawing.Size(22, 21);

@@ -642,7 +642,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Groups
             // 
             // btnDeleteSymbol
             // 
-            this.btnDeleteSymbol.Image = global::MelveLor.PDB.Development.PropertyPages.Images.Gifs.Delete;
+            this.btnDeleteSymbol.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Delete;
             this.btnDeleteSymbol.Location = new System.Drawing.Point(130, 77);
             this.btnDeleteSymbol.Name = "btnDeleteSymbol";
             this.btnDeleteSymbol.Size = new System.Drawing.Size(22, 21);

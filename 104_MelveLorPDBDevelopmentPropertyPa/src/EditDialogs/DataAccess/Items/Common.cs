@@ -752,7 +752,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
             // 
             // btnText
             // 
-            this.btnText.Image = MelveLor.PDB.Development.PropertyPages.EditDialogs.Gifs.Find;
+            this.btnText.Image = MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnText.Location = new System.Drawing.Point(551, 46);
             this.btnText.Name = "btnText";
             this.btnText.Size = new System.Drawing.Size(22, 20);

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.Shared;
 using MelveLor.PDB.Collections;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms

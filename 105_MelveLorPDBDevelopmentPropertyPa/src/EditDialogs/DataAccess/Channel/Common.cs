@@ -614,7 +614,7 @@ public class Common : PropertyDialogBase, IPropertyDialog
 			// 
 			// btnCommunicationProgram
 			// 
-			this.btnCommunicationProgram.Image = global::Gifs.Find;
+			this.btnCommunicationProgram.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnCommunicationProgram.Location = new System.Drawing.Point(534, 54);
 			this.btnCommunicationProgram.Name = "btnCommunicationProgram";
 			this.btnCommunicationProgram.Size = new System.Drawing.Size(22, 21);
@@ -660,7 +660,7 @@ public class Common : PropertyDialogBase, IPropertyDialog
 			// 
 			// btnBrowser
 			// 
-			this.btnBrowser.Image = global::Gifs.Find;
+			this.btnBrowser.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnBrowser.Location = new System.Drawing.Point(534, 129);
 			this.btnBrowser.Name = "btnBrowser";
 			this.btnBrowser.Size = new System.Drawing.Size(22, 21);
@@ -689,7 +689,7 @@ public class Common : PropertyDialogBase, IPropertyDialog
 			// 
 			// btnBrowserProperties
 			// 
-			this.btnBrowserProperties.Image = global::Gifs.Find;
+			this.btnBrowserProperties.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnBrowserProperties.Location = new System.Drawing.Point(534, 155);
 			this.btnBrowserProperties.Name = "btnBrowserProperties";
 			this.btnBrowserProperties.Size = new System.Drawing.Size(22, 21);

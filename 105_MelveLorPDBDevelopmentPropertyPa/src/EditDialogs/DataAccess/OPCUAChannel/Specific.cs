@@ -7,18 +7,14 @@ using System.ComponentModel;
 using System.Collections.Specialized;
 
 using Crownwood.DotNetMagic.Controls;
-
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
+using EditControl = MelveLor.Development.EditControl;
 using MelveLor.Development.DeviceDescriptions;
 using MelveLor.Development.Selection.Dialogs.Devices;
 
-using MelveLor.PDB.Client;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.GlobalDataView;
-using MelveLor.PDB.XMLProcessing;
 
-using MelveLor.PDB.Development.Definitions;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUAChannel
@@ -35,7 +31,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 		/// type, the default, limits, unit and info texts, and the project-file node the value is
 		/// written to.
 		/// </summary>
-		private class MyNode : Node
+		private class MyNode : Crownwood.DotNetMagic.Controls.Node
 		{
 			public enum ControlTypeDevice { None, TextBox, NumericBox, ComboBox, CheckBox }
 			private ControlTypeDevice m_ControlType;
@@ -289,7 +285,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 
 		#region Event TreeView
 
-		private void tvwSpecific_AfterSelect(TreeControl tc, NodeEventArgs e)
+		private void tvwSpecific_AfterSelect(TreeControl tc, Crownwood.DotNetMagic.Controls.NodeEventArgs e)
 		{
 			// Only MyNode entries carry editor data. Other nodes are ignored.
 			MyNode aNode = e.Node as MyNode;

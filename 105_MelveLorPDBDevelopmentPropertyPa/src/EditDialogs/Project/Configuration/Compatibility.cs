@@ -1,8 +1,5 @@
 using C1.Win.C1FlexGrid;
 using MelveLor.Development;
-using MelveLor.Development.Selection.Inputs;
-using MelveLor.PDB.Global.Kernel;
-using MelveLor.PDB.Global.Kernel.Enums;
 using System;
 using System.ComponentModel;
 using System.Drawing;

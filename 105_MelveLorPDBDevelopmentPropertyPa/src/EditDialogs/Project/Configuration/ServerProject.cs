@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using MelveLor.Development;
 using MelveLor.PDB.Helper;
 using MelveLor.Development.EditControl;
-using MelveLor.PDB.Global;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration

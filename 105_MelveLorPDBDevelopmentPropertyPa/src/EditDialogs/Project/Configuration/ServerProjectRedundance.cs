@@ -2,23 +2,14 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using DotNetMagic.Controls;
 
 using MelveLor.Development;
-using MelveLor.Development.DotNetMagicException;
 using MelveLor.Development.EditControl;
 using MelveLor.PDB.Development;
 using MelveLor.PDB.Development.PropertyPages;
-using MelveLor.PDB.Development.PropertyPages.GridTable.Picker;
-using MelveLor.PDB.Development.PropertyPages.EditDialogs.Dialogs.Basic;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.Dialogs;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.PropertyPages.PropertyMembers;
-using MelveLor.PDB.Global;
-using MelveLor.PDB.Global.Language;
-using MelveLor.PDB.Global.MemberAccess;
-using MelveLor.PDB.Provider.Shared;
 
 using SybeRen.PDB.Global.Helper;
 

@@ -488,7 +488,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			// 
 			// btnFactorSetItem
 			// 
-			this.btnFactorSetItem.Image = global::Gifs.Find;
+			this.btnFactorSetItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnFactorSetItem.Location = new System.Drawing.Point(520, 162);
 			this.btnFactorSetItem.Name = "btnFactorSetItem";
 			this.btnFactorSetItem.Size = new System.Drawing.Size(22, 21);
@@ -541,7 +541,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			// 
 			// btnDescriptionItem
 			// 
-			this.btnDescriptionItem.Image = global::Gifs.Find;
+			this.btnDescriptionItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnDescriptionItem.Location = new System.Drawing.Point(520, 95);
 			this.btnDescriptionItem.Name = "btnDescriptionItem";
 			this.btnDescriptionItem.Size = new System.Drawing.Size(22, 22);
@@ -599,7 +599,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			// 
 			// btnWriteTriggerItem
 			// 
-			this.btnWriteTriggerItem.Image = global::Gifs.Find;
+			this.btnWriteTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnWriteTriggerItem.Location = new System.Drawing.Point(520, 71);
 			this.btnWriteTriggerItem.Name = "btnWriteTriggerItem";
 			this.btnWriteTriggerItem.Size = new System.Drawing.Size(22, 22);
@@ -636,7 +636,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			// 
 			// btnReadTriggerItem
 			// 
-			this.btnReadTriggerItem.Image = global::Gifs.Find;
+			this.btnReadTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnReadTriggerItem.Location = new System.Drawing.Point(520, 47);
 			this.btnReadTriggerItem.Name = "btnReadTriggerItem";
 			this.btnReadTriggerItem.Size = new System.Drawing.Size(22, 22);
@@ -663,7 +663,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			// 
 			// btnSaveTriggerItem
 			// 
-			this.btnSaveTriggerItem.Image = global::Gifs.Find;
+			this.btnSaveTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnSaveTriggerItem.Location = new System.Drawing.Point(520, 23);
 			this.btnSaveTriggerItem.Name = "btnSaveTriggerItem";
 			this.btnSaveTriggerItem.Size = new System.Drawing.Size(22, 22);
@@ -690,7 +690,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			// 
 			// btnLoadTriggerItem
 			// 
-			this.btnLoadTriggerItem.Image = global::Gifs.Find;
+			this.btnLoadTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnLoadTriggerItem.Location = new System.Drawing.Point(520, -1);
 			this.btnLoadTriggerItem.Name = "btnLoadTriggerItem";
 			this.btnLoadTriggerItem.Size = new System.Drawing.Size(22, 22);

@@ -2,6 +2,7 @@ using System;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.FormatingText;
 using RaldeRen.Runtime.Shared;
+using RaldeRen.Runtime.System.Helper;
 
 namespace RaldeRen.Runtime.System.Alarm
 {

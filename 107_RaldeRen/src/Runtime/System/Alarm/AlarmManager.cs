@@ -472,7 +472,7 @@ namespace RaldeRen.Runtime.System.Alarm
         public Task<bool> AcknowledgeAlarmGroupAsync(string groupName) =>
             this.serverRuntimeClient.ExecuteServerAdapterFunction((adapter, clientInfo) =>
                 adapter.AcknowledgeAlarmsAsync(clientInfo, DateTime.Now,
-                    ClauseBuilder<HistoricalAlarmColumns>.Create().And(HistoricalAlarmColumns.Group).Equals(groupName)
+                    ClauseBuilder<HistoricalAlarmColumns>.Create().And(HistoricalAlarmColumns.GroupFullName).Equals(groupName)
                         .ToRemClauses()));
 
         /// <summary>
@@ -516,7 +516,7 @@ namespace RaldeRen.Runtime.System.Alarm
         public Task<bool> ClearAlarmGroupAsync(string fullGroupName) =>
             this.serverRuntimeClient.ExecuteServerAdapterFunction((adapter, clientInfo) =>
                 adapter.ClearAlarmsAsync(clientInfo, DateTime.Now,
-                    ClauseBuilder<HistoricalAlarmColumns>.Create().And(HistoricalAlarmColumns.Group)
+                    ClauseBuilder<HistoricalAlarmColumns>.Create().And(HistoricalAlarmColumns.GroupFullName)
                         .Equals(fullGroupName).ToRemClauses()));
 
         /// <summary>
@@ -675,7 +675,7 @@ namespace RaldeRen.Runtime.System.Alarm
                             alarmChanges.Add(new AlarmChange(remState, alarmItem));
 
                             // remove if state InactiveNotAcknowledged
-                            if (remState.State == RemAlarmStates.InactiveNotAcknowledged)
+                            if (remState.State == RemAlarmStates.Inactive)
                                 this.activatedAlarms.Remove(remState.ID);
                         }
                     }

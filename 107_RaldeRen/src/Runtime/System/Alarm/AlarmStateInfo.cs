@@ -1,3 +1,5 @@
+using RaldeRen.Runtime.System.Helper;
+
 namespace RaldeRen.Runtime.System.Alarm
 {
 	/// <summary> Holds info about an alarm's state (colors, text(source)). </summary>

@@ -102,10 +102,10 @@ namespace RaldeRen.Runtime.System.DataAccess
 
                 switch (this.SwitchType)
                 {
-                    case RemUnitClassSwitchType.Switchvariable:
+                    case RemUnitClassSwitchType.Variable:
                         return this.InitSwitchUnitAsync();
 
-                    case RemUnitClassSwitchType.System:
+                    case RemUnitClassSwitchType.Language:
                         this.client.LanguageChanging += this.HandleLanguageChangingAsync;
                         return this.ChangeUnitLcidAsync(this.client.LanguageManager.CurrentLcid);
                 }
@@ -249,7 +249,7 @@ namespace RaldeRen.Runtime.System.DataAccess
 
         private async Task InitSwitchUnitAsync()
         {
-            if (this.SwitchType != RemUnitClassSwitchType.Switchvariable)
+            if (this.SwitchType != RemUnitClassSwitchType.Variable)
             {
                 return;
             }
@@ -323,7 +323,7 @@ namespace RaldeRen.Runtime.System.DataAccess
             // A language change on a switch-variable class only replaces the unit when the new
             // unit's text is a localizable key. A unit set with a literal text keeps its value,
             // and a missing unit also leaves the current one in place instead of clearing it.
-            if (triggeredByLanguageChange && this.remUnitClass.Type == RemUnitClassSwitchType.Switchvariable)
+            if (triggeredByLanguageChange && this.remUnitClass.Type == RemUnitClassSwitchType.Variable)
             {
                 // do not update if we're in language change mode
                 // and the unit was set from script (not from a localizable key)
@@ -405,7 +405,7 @@ namespace RaldeRen.Runtime.System.DataAccess
         {
             // Only the System subscription is removed here; the switch-variable handlers stay
             // attached.
-            if (this.SwitchType == RemUnitClassSwitchType.System)
+            if (this.SwitchType == RemUnitClassSwitchType.Language)
             {
                 this.client.LanguageChanging -= this.HandleLanguageChangingAsync;
             }

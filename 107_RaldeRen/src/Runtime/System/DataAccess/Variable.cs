@@ -7,6 +7,7 @@ using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.MultidimensionalArrays;
 using RaldeRen.Runtime.Shared;
+using RaldeRen.Runtime.System.Helper;
 using RaldeRen.Runtime.System.Language;
 
 namespace RaldeRen.Runtime.System.DataAccess
@@ -157,7 +158,7 @@ namespace RaldeRen.Runtime.System.DataAccess
 
 		public DateTime TimeStamp { get; private set; }
 
-		public bool IsQualityGood => Quality.Main == MainQuality.ValueGood || Quality.Main == MainQuality.VariableConfigNotOk;
+		public bool IsQualityGood => Quality.Main == MainQuality.Good || Quality.Main == MainQuality.VariableConfigNotOk;
 
 		public bool IsNumeric => info.DataType.IsNumber() && !IsArray;
 
@@ -275,7 +276,7 @@ namespace RaldeRen.Runtime.System.DataAccess
 					anyChangedEventFired = true;
 
 					var valueChangedEventArgs = new VariableChangedEventArgs(rawValue, rawValue, Value, Value, TimeStamp,
-						new DataQuality(Quality.Value, LimitQuality.NotLimited), RemChangeSources.Attached);
+						new DataQuality(Quality.Value, LimitQuality.Ok), RemChangeSources.Attached);
 
 					value.Invoke(this, valueChangedEventArgs);
 				}
@@ -452,7 +453,7 @@ namespace RaldeRen.Runtime.System.DataAccess
 			// even if the quality changed too.
 			if (isQualityChanged && valueChange.ChangeSource == RemChangeSources.Unknown)
 			{
-				valueChange.ChangeSource = RemChangeSources.QualityChanged;
+				valueChange.ChangeSource = RemChangeSources.Quality;
 			}
 
 			// The handler is copied into a local before the null check, so a subscriber that

@@ -14,7 +14,7 @@ namespace RaldeRen.Runtime.System.DataAccess
             // and only a trace is written.
             if (variableInfo is null)
             {
-                VariableManager.TraceSource.WriteLine(Diagnostics.DebugTraceLevel.Production, VariableManagerDebugFlags.General, $"Cannot calculate value without variable info");
+                VariableManager.TraceSource.WriteLine(RaldeRen.Diagnostics.DebugTraceLevel.Production, VariableManagerDebugFlags.General, $"Cannot calculate value without variable info");
 
                 return value;
             }
@@ -39,7 +39,7 @@ namespace RaldeRen.Runtime.System.DataAccess
         {
             if (variableInfo is null)
             {
-                VariableManager.TraceSource.WriteLine(Diagnostics.DebugTraceLevel.Production, VariableManagerDebugFlags.General, $"Cannot calculate value without variable info");
+                VariableManager.TraceSource.WriteLine(RaldeRen.Diagnostics.DebugTraceLevel.Production, VariableManagerDebugFlags.General, $"Cannot calculate value without variable info");
 
                 return value;
             }

@@ -153,7 +153,7 @@ namespace RaldeRen.Runtime.System.Language
         private Task<string> GetTextInternalAsync(string textKey, TextType? textType = null, object[] textParams = null)
         {
             var resolvedTextType = textType.GetValueOrDefault();
-            if (Helper.Language.SplitLocalizableText(textKey, out string serverName, ref resolvedTextType, out string textGroup, out string textName))
+            if (LanguageManager.SplitLocalizableText(textKey, out string serverName, ref resolvedTextType, out string textGroup, out string textName))
             {
                 var text = string.IsNullOrWhiteSpace(textGroup) ? textName : textGroup + "." + textName;
                 textKey = ServerTools.BuildTextKey(serverName, text);
@@ -212,7 +212,8 @@ namespace RaldeRen.Runtime.System.Language
         public async Task<RemParameterValue[]> GetTextParamsAsync(string serverName, TextType textType, string textKey)
         {
             var textSkeleton = await GetTextSkeletonAsync(textType, textKey).ConfigureAwait(false);
-            return textSkeleton?.Parameters?.Select(item => item.CreateParameterValue()).ToArray();
+            localizationValuesService.Initialize(RuntimeClient.LanguageManager, RuntimeClient.VariableManager);
+            return textSkeleton?.Parameters?.Select(item => item.CreateParameterValue(localizationValuesService)).ToArray();
         }
 
         public async Task<int[]> GetLanguagesAsync()
@@ -269,7 +270,7 @@ namespace RaldeRen.Runtime.System.Language
 
         private Task<IEnumerable<IndexedData<ITextSkeleton>>> GetClientTextSkeletonsAsync(IEnumerable<IndexedData<(TextType textType, string fullQualifiedText)>> indexedTextKeys)
         {
-            return GetNewTextSkeletonsAsync(indexedTextKeys.Select(itk => new IndexedData<string> { Index = itk.Index, Data = TextGroupConverter.GetFullTextKey(itk.Data.fullQualifiedText, (itk.Data.textType.IsApplicationText() ? TextGroupTypes.None : TextGroupTypes.Treasure)) }), false);
+            return GetNewTextSkeletonsAsync(indexedTextKeys.Select(itk => new IndexedData<string> { Index = itk.Index, Data = TextGroupConverter.GetFullTextKey(itk.Data.fullQualifiedText, (itk.Data.textType.IsApplicationText() ? TextGroupTypes.None : TextGroupTypes.None)) }), false);
         }
 
         private async Task<ITextSkeleton> GetServerTextSkeletonAsync(string textKey)
@@ -284,7 +285,7 @@ namespace RaldeRen.Runtime.System.Language
             var indexedServerKeys = indexedTextKeys.Select(indexedTextKey => new IndexedData<string>
             {
                 Index = indexedTextKey.Index,
-                Data = TextGroupConverter.GetFullTextKey(indexedTextKey.Data.fullQualifiedText, indexedTextKey.Data.textType.IsApplicationText() ? TextGroupTypes.None : TextGroupTypes.Treasure),
+                Data = TextGroupConverter.GetFullTextKey(indexedTextKey.Data.fullQualifiedText, indexedTextKey.Data.textType.IsApplicationText() ? TextGroupTypes.None : TextGroupTypes.None),
             });
             return GetNewTextSkeletonsAsync(indexedServerKeys, true);
         }
@@ -420,7 +421,7 @@ namespace RaldeRen.Runtime.System.Language
         {
             LocalizedText localText = new LocalizedText(RuntimeClient.LanguageManager, RuntimeClient.VariableManager);
 
-            if (Helper.Language.SplitLocalizableText(fullQualifiedText, out string serverName, ref textType, out string textGroup, out string textName))
+            if (LanguageManager.SplitLocalizableText(fullQualifiedText, out string serverName, ref textType, out string textGroup, out string textName))
             {
                 await localText.ConfigLocalizedTextAsync(textType, textGroup, textName, serverName).ConfigureAwait(false);
             }

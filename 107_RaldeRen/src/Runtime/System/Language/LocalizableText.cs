@@ -38,7 +38,7 @@ namespace RaldeRen.Runtime.System.Language
       // Application groups are expanded to their full key so both factory methods store groups the
       // same way.
       if (textType == TextType.Application || textType == TextType.ServerApplication)
-            textGroup = TextGroupConverter.GetFullTextKey(textGroup);
+            textGroup = TextGroupConverter.GetFullTextKey(textGroup, TextGroupTypes.Application);
 
       return new LocalizableText { TextGroup = textGroup, TextType = textType, Server = serverName, Name = textName };
     }
@@ -51,11 +51,11 @@ namespace RaldeRen.Runtime.System.Language
     {
       // The passed text type is only a default; a type given inside the full name replaces it.
       // Returns null when the name cannot be split.
-      if (!Helper.Language.SplitLocalizableText(textFullName, out string serverName, ref textType, out string group, out string name))
+      if (!LanguageManager.SplitLocalizableText(textFullName, out string serverName, ref textType, out string group, out string name))
         return null;
 
       if (textType == TextType.Application || textType == TextType.ServerApplication)
-        group = TextGroupConverter.GetFullTextKey(group);
+        group = TextGroupConverter.GetFullTextKey(group, TextGroupTypes.Application);
 
       return new LocalizableText { TextGroup = group, TextType = textType, Server = serverName, Name = name };
     }

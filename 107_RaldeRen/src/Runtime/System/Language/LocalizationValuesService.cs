@@ -84,7 +84,7 @@ namespace RaldeRen.Runtime.System.Language
         return new RemVariableValue
         {
           Value = result.Value,
-          ErrorCode = RemVariableValueErrorCode.OK,
+          ErrorCode = RemVariableValueErrorCode.Succeeded,
           Quality = result.Quality,
           Timestamp = result.Timestamp
         };
@@ -92,7 +92,7 @@ namespace RaldeRen.Runtime.System.Language
       catch
       {
         // Any failure in the read still reports OK, with no value, quality or timestamp set.
-        return new RemVariableValue { ErrorCode = RemVariableValueErrorCode.OK };
+        return new RemVariableValue { ErrorCode = RemVariableValueErrorCode.Succeeded };
       }
     }
 

@@ -333,7 +333,7 @@ namespace RaldeRen.Runtime.System.Language
 
             if (this.textType == TextType.ClientApplication || this.textType == TextType.ServerApplication)
             {
-                textKey = TextGroupConverter.GetFullTextKey(textKey, TextGroupTypes.Text);
+                textKey = TextGroupConverter.GetFullTextKey(textKey, TextGroupTypes.Application);
             }
 
             return ServerTools.BuildTextKey(this.serverName, textKey);
@@ -372,7 +372,7 @@ namespace RaldeRen.Runtime.System.Language
 
             // Segments and validation are stored even for an invalid or empty key, so IsInvalidKey
             // and HasNoText report the latest lookup; parameters are only rebuilt for a valid key.
-            if (textSkeleton.Validation != TextKeyValidation.Ok)
+            if (textSkeleton.Validation != TextKeyValidation.Valid)
             {
                 return;
             }
@@ -596,7 +596,7 @@ namespace RaldeRen.Runtime.System.Language
 
                 if (parameterValue is RemService.RemLocalizableTextParameterValue localizableTextParameterValue)
                 {
-                    if (localizableTextParameterValue.Parameter.Type == Diagnostics.ParameterType.EnumVariable)
+                    if (localizableTextParameterValue.Parameter.Type == RaldeRen.Runtime.ParameterType.ILocalizableEnumerationParameter)
                     {
                         // An enum-variable text parameter gets its own updater, and its nested
                         // parameters below are still scanned as well.
@@ -610,12 +610,12 @@ namespace RaldeRen.Runtime.System.Language
                 }
                 else if (parameterValue is RemService.RemValueParameterValue valueParameterValue)
                 {
-                    if (valueParameterValue.Parameter.Type == Diagnostics.ParameterType.Variable)
+                    if (valueParameterValue.Parameter.Type == RaldeRen.Runtime.ParameterType.IVariableParameter)
                     {
                         updateVariableParameterValues.Add(new UpdateVariableParameterValue(localizationValuesService, valueParameterValue, this.variableManager, this.languageManager));
                     }
 
-                    if (valueParameterValue.Parameter.Type == Diagnostics.ParameterType.DateTime)
+                    if (valueParameterValue.Parameter.Type == RaldeRen.Runtime.ParameterType.ISystemTimeParameter)
                     {
                         updateVariableParameterValues.Add(new UpdateDateTimeParameterValue(valueParameterValue));
                     }

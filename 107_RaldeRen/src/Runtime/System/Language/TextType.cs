@@ -9,5 +9,6 @@ namespace RaldeRen.Runtime.System.Language
     ClientSystem,
     ServerApplication,
     ServerSystem,
+    Application = ClientApplication,
   }
 }

@@ -25,16 +25,16 @@ namespace RaldeRen.Runtime.System.Logging
             }
             if (categoryNames.IsNotNullOrEmpty())
             {
-                builder.And(HistoricalLogEntryColumns.Category).In(categoryNames);
+                builder.And(HistoricalLogEntryColumns.CategoryFullName).In(categoryNames);
             }
             if (eventNames.IsNotNullOrEmpty())
             {
-                builder = builder.And(HistoricalLogEntryColumns.Event).In(eventNames);
+                builder = builder.And(HistoricalLogEntryColumns.EventName).In(eventNames);
             }
             if (fileNames.IsNotNullOrEmpty())
             {
                 // File names are matched against the OldFileName column.
-                builder.And(HistoricalLogEntryColumns.OldFileName).In(fileNames);
+                builder.And(HistoricalLogEntryColumns.FileName).In(fileNames);
             }
             if (users.IsNotNullOrEmpty())
             {
@@ -42,7 +42,7 @@ namespace RaldeRen.Runtime.System.Logging
             }
 
             // Called every time; either bound may be null.
-            builder.AddTimeLimits(HistoricalLogEntryColumns.TimeStamp, minTime, maxTime);
+            builder.AddTimeLimits(HistoricalLogEntryColumns.Timestamp, minTime, maxTime);
 
             return builder.ContainingList.Select((Clause c) => c.ToRemClause()).ToArray();
         }

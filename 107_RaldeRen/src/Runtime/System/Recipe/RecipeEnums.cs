@@ -11,6 +11,7 @@ namespace RaldeRen.Runtime.System.Recipe
     General = 1,
     Performance = 2,
     Init = 4,
+    Error = 8,
   }
 
   public enum FileAction

@@ -90,12 +90,12 @@ namespace RaldeRen.Runtime.System.Recipe
         {
             switch(e.Action)
             {
-                case RemChangeStorageAction.Created:
-                case RemChangeStorageAction.Deleted:
-                    // Storage changes from other servers are ignored; only files of the process
-                    // data server are reported as recipe files. Actions other than Created and
+                case RemChangeStorageAction.NewContextCreated:
+                case RemChangeStorageAction.ContextRemoved:
+                    // Storage changes from other servers are ignored; only files of the
+                    // recipe server are reported as recipe files. Actions other than Created and
                     // Deleted raise nothing.
-                    if (e.ServerName != RemRaldeRenServers.ProcessDataServer.ToString())
+                    if (e.ServerName != RemRaldeRenServers.RecipeServer.ToString())
                     {
                         return;
                     }
@@ -107,7 +107,7 @@ namespace RaldeRen.Runtime.System.Recipe
                         Directory = e.Current.Url?.ToString() ?? string.Empty,
                         User = e.UserName,
                         Machine = e.MachineName,
-                        FileAction = e.Action == RemChangeStorageAction.Created ? FileAction.Created : FileAction.Deleted
+                        FileAction = e.Action == RemChangeStorageAction.NewContextCreated ? FileAction.Created : FileAction.Deleted
                     });
                     break;
             }
@@ -154,10 +154,10 @@ namespace RaldeRen.Runtime.System.Recipe
             {
                 switch (recipeCallbackItem.Action)
                 {
-                    case RemRecipeChangedAction.Save:
+                    case RemRecipeChangedAction.SaveBufferToFile:
                         switch (recipeCallbackItem.Result.Error)
                         {
-                            case RemRecipeActionSuccess.RecipeSuccessSaveFile:
+                            case RemRecipeActionSuccess.Succeeded:
                             case RemRecipeActionSuccess.RecipeSuccessSaveFileOverwritten:
                                 this.RecipeFileChanged?.Invoke(this, new RecipeFileChangedEventArgs
                                 {
@@ -526,7 +526,7 @@ namespace RaldeRen.Runtime.System.Recipe
 
             return this.client.ExecuteServerAdapterFunction<Task<string[]>>((adapter, clientInfo) =>
             {
-                return ((IStorageHandlerManagerAdapter)adapter).GetStorageNamesAsync(clientInfo, RemRaldeRenServers.ProcessDataServer.ToString(), className);
+                return ((IStorageHandlerManagerAdapter)adapter).GetStorageNamesAsync(clientInfo, RemRaldeRenServers.RecipeServer.ToString(), className);
             });
         }
 
@@ -543,7 +543,7 @@ namespace RaldeRen.Runtime.System.Recipe
                 return null;
             }
 
-            return await this.client.StorageHandlerManager.GetCurrentDirectoryAsync(RemRaldeRenServers.ProcessDataServer.ToString(), className).ConfigureAwait(false);
+            return await this.client.StorageHandlerManager.GetCurrentDirectoryAsync(RemRaldeRenServers.RecipeServer.ToString(), className).ConfigureAwait(false);
         }
 
         public async Task<RemChangeDirectorySuccess> SetCurrentRecipePathAsync(string className, string path)
@@ -552,10 +552,10 @@ namespace RaldeRen.Runtime.System.Recipe
             {
                 RecipeManager.TraceSource.TraceError(RecipeManagerDebugFlags.General, "Recipe class '" + className + "' does not exist");
                 // An unknown class reports a directory error instead of throwing.
-                return RemChangeDirectorySuccess.DirectoryError;
+                return RemChangeDirectorySuccess.Failed;
             }
 
-            return await this.client.StorageHandlerManager.ChangeCurrentDirectoryAsync(RemRaldeRenServers.ProcessDataServer.ToString(), className, path).ConfigureAwait(false);
+            return await this.client.StorageHandlerManager.ChangeCurrentDirectoryAsync(RemRaldeRenServers.RecipeServer.ToString(), className, path).ConfigureAwait(false);
         }
 
         public async Task<bool> IsExistingRecipeFileAsync(string className, string fileName)
@@ -566,7 +566,7 @@ namespace RaldeRen.Runtime.System.Recipe
                 return false;
             }
 
-            return await this.client.StorageHandlerManager.StorageExistsAsync(RemRaldeRenServers.ProcessDataServer.ToString(), className, fileName).ConfigureAwait(false);
+            return await this.client.StorageHandlerManager.StorageExistsAsync(RemRaldeRenServers.RecipeServer.ToString(), className, fileName).ConfigureAwait(false);
         }
 
         public async Task<RemDeleteStorageSuccess> DeleteRecipeFileAsync(string className, string fileName)
@@ -574,7 +574,7 @@ namespace RaldeRen.Runtime.System.Recipe
             if (!await this.ExistsClassAsync(className).ConfigureAwait(false))
             {
                 RecipeManager.TraceSource.TraceError(RecipeManagerDebugFlags.General, "Failed to delete recipe file. (recipe class '" + className + "' does not exist)");
-                return RemDeleteStorageSuccess.RemDeleteError;
+                return RemDeleteStorageSuccess.Failed;
             }
 
             // The class is checked before the file name, so an unknown class is reported even when
@@ -582,10 +582,10 @@ namespace RaldeRen.Runtime.System.Recipe
             if (string.IsNullOrWhiteSpace(fileName))
             {
                 RecipeManager.TraceSource.TraceError(RecipeManagerDebugFlags.General, "Failed to delete recipe file. (provided file name '" + fileName + "' is null or empty))");
-                return RemDeleteStorageSuccess.RemDeleteError;
+                return RemDeleteStorageSuccess.Failed;
             }
 
-            return await this.client.StorageHandlerManager.DeleteStorageAsync(RemRaldeRenServers.ProcessDataServer.ToString(), className, fileName).ConfigureAwait(false);
+            return await this.client.StorageHandlerManager.DeleteStorageAsync(RemRaldeRenServers.RecipeServer.ToString(), className, fileName).ConfigureAwait(false);
         }
     }
 }

@@ -134,7 +134,7 @@ namespace RaldeRen.Runtime.System.UserManagement
         {
             // A null definition is not sent to the server; the caller gets an UnknownError result
             // instead of an exception.
-            if (newUsers == null) return Task.FromResult(new RemAddUserResult() { Result = RemAddUserSuccess.UnknownError });
+            if (newUsers == null) return Task.FromResult(new RemAddUserResult() { Result = RemAddUserSuccess.MethodCallFailed });
             // The caller's definition is cloned before its password is replaced, so the caller's
             // object keeps its plain password and only the copy sent to the server carries the
             // encrypted one.
@@ -178,7 +178,7 @@ namespace RaldeRen.Runtime.System.UserManagement
         public Task<RemChangeUserResult> ChangeUserAsync(RemUserDefinition changedUsers)
         {
             // A null definition yields an UnknownError result without a server call.
-            if (changedUsers == null) return Task.FromResult(new RemChangeUserResult() { Result = RemChangeUserSuccess.UnknownError });
+            if (changedUsers == null) return Task.FromResult(new RemChangeUserResult() { Result = RemChangeUserSuccess.MethodCallFailed });
             // Cloned for the same reason as in AddUserAsync: the caller's object is left unchanged
             // while the copy carries the encrypted password.
             changedUsers = (RemUserDefinition)changedUsers.Clone();
@@ -317,9 +317,9 @@ namespace RaldeRen.Runtime.System.UserManagement
 
         private async Task HandleLogOnResultAsync(RemLogOnVerifySuccess result, string userName)
         {
-            // Both Ok and Supervised count as a successful logon; every other result leaves the
+            // Both Succeeded and SucceededChangePasswordSoon count as a successful logon; every other result leaves the
             // current user unchanged.
-            if (result == RemLogOnVerifySuccess.Ok || result == RemLogOnVerifySuccess.Supervised)
+            if (result == RemLogOnVerifySuccess.Succeeded || result == RemLogOnVerifySuccess.SucceededChangePasswordSoon)
             {
                 var remUserInfo = await client.ExecuteServerAdapterFunction((adapter, clientInfo) =>
                 {

@@ -6,13 +6,12 @@ using MelveLor.PDB;
 using RaldeRen.ProjectFileModel;
 
 using System.Data;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.AssistentForNewItem;
 using MelveLor.Development;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Alarm
 {
+    using AlarmGroup = RaldeRen.ProjectFileModel.AlarmGroup;
   internal class AlarmHelper : ItemsHelper<AlarmSystemHelper>
   {
     private AlarmSystemHelper alarmSystemHelper = null;

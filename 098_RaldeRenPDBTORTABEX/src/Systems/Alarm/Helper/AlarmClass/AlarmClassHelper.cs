@@ -1,22 +1,13 @@
 extern alias aliasNameProjectFileModel;
 extern alias aliasNameMelveLorRuntimeShared;
-extern alias aliasNameMelveLorDevelopmentShared;
 
 using System.Collections.Generic;
-using Reg;
 using aliasNameProjectFileModel::RaldeRen.ProjectFileModel;
 using aliasNameMelveLorRuntimeShared::RaldeRen.Runtime.Shared;
-using aliasNameMelveLorDevelopmentShared::MelveLorDevelopment.Development.Shared;
-using aliasNameMelveLorDevelopmentShared::MelveLorDevelopment.Development.Shared.Resources;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.DatabaseMerge;
-using MelveLor.PDB.Resources;
-using MelveLor.PDB.Resources.Icons;
-using MelveLor.PDB.Resources.Images;
-using RaldeRen.PDB.TORTABEX.OperatorInterface;
 using MelveLor.PDB;
 using MelveLor.Development.Selection.Dialogs.Language;
-using MelveLor.Development.Dialogs;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.AlarmClass
 {

@@ -8,11 +8,6 @@ using MelveLor.Development;
 using MelveLor.Development.Selection.Dialogs.Language;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Configuration;
-using MelveLor.PDB.Development;
-using MelveLor.PDB.Development.Configuration;
-using MelveLor.PDB.PropertyObjects;
-using MelveLor.PDB.PropertyObjects.Internals;
 using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.AlarmGroup

@@ -3,11 +3,6 @@ using RaldeRen.ProjectFileModel;
 using MelveLor.Development.Selection.Dialogs.Language;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Configuration;
-using MelveLor.PDB.Development;
-using MelveLor.PDB.Development.Configuration;
-using MelveLor.PDB.PropertyObjects;
-using MelveLor.PDB.PropertyObjects.Internals;
 using Node = MelveLor.PDB.Node;
 
 

@@ -2,6 +2,7 @@ using System.Data;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using RaldeRen.ProjectFileModel;
+using Node = MelveLor.PDB.Node;
 
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Configuration

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 using MelveLor.PDB;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 using RaldeRen.ProjectFileModel;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 {

@@ -3,6 +3,7 @@ using System.Data;
 using RaldeRen.ProjectFileModel;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 {

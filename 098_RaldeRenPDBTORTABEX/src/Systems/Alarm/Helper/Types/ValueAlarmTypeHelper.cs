@@ -7,11 +7,7 @@ using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development;
-using MelveLor.PDB.Development.PropertyPages;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.RuntimeLibrary;
-using MelveLor.PDB.InvalidInputs;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 {

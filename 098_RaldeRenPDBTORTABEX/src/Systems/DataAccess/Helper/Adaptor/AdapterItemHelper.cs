@@ -6,6 +6,7 @@ using RaldeRen.ProjectFileModel;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using MelveLor.Development;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
 {

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using RaldeRen.ProjectFileModel;
-using RaldeRen.ProjectFileModel.Collections;
 using RaldeRen.ProjectFileModel.Internals;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development;
-using MelveLor.PDB.Development.Collections;
-using MelveLor.PDB.Development.Lock;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
 {

@@ -9,14 +9,14 @@ using RaldeRen.ProjectFileModel.Internals;
 using RaldeRen.Runtime.Security;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.PropertyPages.SpecialDialogs;
-using MelveLor.PDB.Development.PropertyPages.SpecialDialogs.Channels;
 using MelveLor.PDB.Helper;
+using Node = MelveLor.PDB.Node;
 
 #endregion
 
 namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
 {
+    using Variable = RaldeRen.ProjectFileModel.Variable;
     internal class ChannelHelper : GroupsHelper<DataAccessSystemHelper>
     {
         private DataAccessSystemHelper dataAccessSystemHelper;

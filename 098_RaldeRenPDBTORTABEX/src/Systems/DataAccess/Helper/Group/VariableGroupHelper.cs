@@ -4,12 +4,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Group
   using System.Collections.Generic;
   using System.Data;
   using RaldeRen.Global;
-  using RaldeRen.PDB.Global;
   using RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Variable;
   using RaldeRen.ProjectFileModel;
   using MelveLor.PDB;
   using MelveLor.PDB.Collections;
-  using MelveLor.PDB.Evaluation;
+  using Node = MelveLor.PDB.Node;
 
   /// <summary>
   /// Helppper for variable groups.

@@ -5,6 +5,7 @@ using RaldeRen.ProjectFileModel;
 using MelveLor.Development;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Multiplexer
 {

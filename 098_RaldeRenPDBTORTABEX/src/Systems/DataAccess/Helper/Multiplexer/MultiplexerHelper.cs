@@ -6,7 +6,7 @@ using RaldeRen.ProjectFileModel.Internals;
 using MelveLor.Development;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.InvalidInputs;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Multiplexer
 {

@@ -6,7 +6,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Structure
   using RaldeRen.ProjectFileModel.Internals;
   using MelveLor.PDB;
   using MelveLor.PDB.Collections;
-  using MelveLor.PDB.Resources;
+  using Node = MelveLor.PDB.Node;
 
   /// <summary>
   /// Bridges the structure definitions of the variable system to the editor: one tree node per

@@ -10,6 +10,7 @@ using MelveLor.Development;
 
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.UnitClass
 {

@@ -5,6 +5,7 @@ using RaldeRen.ProjectFileModel;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
+using Node = MelveLor.PDB.Node;
 
 #pragma warning disable 659
 

@@ -5,6 +5,7 @@ using System.Drawing.Text;
 using System.Linq;
 using RaldeRen.ProjectFileModel;
 using MelveLor.PDB;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Font
 {

@@ -7,7 +7,6 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.TextGroup
     using RaldeRen.ProjectFileModel.Internals;
     using MelveLor.PDB;
     using MelveLor.PDB.Collections;
-    using MelveLor.PDB.InvalidInputs;
     #endregion Using directives
 
     internal class TextGroupHelper : GroupsHelper<LanguageSystemHelper>

@@ -8,7 +8,7 @@ using RaldeRen.PDB.TORTABEX;
 using MelveLor.Development.Selection.Dialogs.Language;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.InvalidInputs;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Category
 {

@@ -1,7 +1,5 @@
 using System;
-using PDBConnect;
 using RaldeRen.ProjectFileModel;
-using RaldeRen.PDB.TORTABEX.Systems.Project.BaseClasses;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;

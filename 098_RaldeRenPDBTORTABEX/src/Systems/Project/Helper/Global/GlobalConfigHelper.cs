@@ -1,9 +1,6 @@
-using RaldeRen.PDB.TORTABEX.Systems.Project.BaseClasses;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Thread;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.Global {
 	/// <summary>

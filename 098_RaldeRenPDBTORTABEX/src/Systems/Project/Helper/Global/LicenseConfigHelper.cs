@@ -1,8 +1,6 @@
 using System;
-using RaldeRen.PDB.TORTABEX.Systems.Project.BaseClasses;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.Global {
 	/// <summary>

@@ -5,11 +5,8 @@ using System.Linq;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using MelveLor.PDB;
-using RaldeRen.ProjectFileModel.Bcf;
 using RaldeRen.PDB.TORTABEX.Systems.Language.Helper;
-using MelveLor.PDB.DBHelper;
 using MelveLor.PDB.Collections;
-using RaldeRen.PDB.TORTABEX.Systems.Runtime;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerComponents
 {

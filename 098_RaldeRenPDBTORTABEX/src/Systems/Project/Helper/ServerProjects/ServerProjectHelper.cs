@@ -5,6 +5,7 @@ using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
 {

@@ -3,6 +3,7 @@ using MelveLor.Development.Selection.Dialogs.Language;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB;
 using RaldeRen.ProjectFileModel;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Configuration
 {

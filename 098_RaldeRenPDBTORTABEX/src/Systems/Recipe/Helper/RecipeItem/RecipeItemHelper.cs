@@ -11,6 +11,7 @@ using MelveLor.Development.Selection.Dialogs.Language;
 
 using VarItemDefinition = RaldeRen.ProjectFileModel.RecipeItem;
 using VarItemDefinitionParent = RaldeRen.ProjectFileModel.Recipe;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.RecipeItem
 {

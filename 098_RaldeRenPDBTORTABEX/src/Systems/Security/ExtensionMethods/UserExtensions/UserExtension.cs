@@ -1,6 +1,5 @@
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
-using RaldeRen.ProjectFileModel.Validatable;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Security.ExtensionMethods.UserExtensions
 {

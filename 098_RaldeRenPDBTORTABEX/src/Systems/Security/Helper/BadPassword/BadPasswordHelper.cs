@@ -2,6 +2,7 @@ using RaldeRen.ProjectFileModel;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using MelveLor.Development;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.BadPassword
 {

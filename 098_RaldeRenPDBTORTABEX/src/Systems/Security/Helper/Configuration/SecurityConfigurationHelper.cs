@@ -1,6 +1,7 @@
 using RaldeRen.ProjectFileModel;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Configuration
 {

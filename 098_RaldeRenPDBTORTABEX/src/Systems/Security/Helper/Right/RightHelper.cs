@@ -4,8 +4,7 @@ using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Database;
-using MelveLor.PDB.XML.Primitives;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right
 {

@@ -5,14 +5,14 @@ using RaldeRen.ProjectFileModel;
 using Help = RaldeRen.PDB.TORTABEX.Systems.Security.Helper;
 using MelveLor.PDB;
 using RaldeRen.PDB.TORTABEX.Systems.Security.Helper.User;
-using RaldeRen.ProjectFileModel.Extensions;
 using RaldeRen.ProjectFileModel.Internals;
-using RaldeRen.ProjectFileModel.Validatable;
 using RaldeRen.PDB.TORTABEX.Systems.Security.ExtensionMethods.UserExtensions;
 using Collections = MelveLor.PDB.Collections;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.User
 {
+    using Collections = MelveLor.PDB.Collections;
     /// <summary>
     /// A helper class for MelveLor.PDB.UserEditorTable.
     /// </summary>

@@ -9,6 +9,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.UserGroup
     using MelveLor.PDB;
     using MelveLor.PDB.Collections;
     using MelveLor.Development.Selection.Dialogs.Language;
+    using Node = MelveLor.PDB.Node;
 
     /// <summary>
     /// Helper to access the user groups of the system manager class SecuritySystemHelper.cs.

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
-using MelveLor.Core;
 using MelveLor.Development.Selection.Dialogs.Language;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Archive
 {

@@ -7,6 +7,7 @@ using MelveLor.Development;
 using MelveLor.Development.Selection.Dialogs.Language;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
+using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Trend
 {

@@ -7,7 +7,6 @@ using MelveLor.Development;
 using MelveLor.Development.EditControl;
 using MelveLor.PDB.Development.PropertyPages;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.PropertyPages.DataAdapters;
 using MelveLor.PDB.Development;
 using MelveLor.Development.Selection.Dialogs.Alarm;
 

@@ -6,7 +6,6 @@ using MelveLor.Development;
 using MelveLor.PDB.Development.PropertyPages;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.Clients;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.Services;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.Clients
 {

@@ -9,7 +9,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
     using MelveLor.PDB.Development.PropertyPages;
     using MelveLor.PDB.Collections;
     using MelveLor.Development;
-    using MelveLor.Development.Data;
     using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
     /// <summary>

@@ -5,10 +5,10 @@ using System.Windows.Forms;
 using RaldeRen.Global.Helper;
 using MelveLor.PDB.Development.PropertyPages.EditDialogs;
 using MelveLor.Development;
-using MelveLor.Development.EditControl;
-using RaldeRen.Global;
 using MelveLor.Development.Helper;
 using MelveLor.Development.Restriction;
+using MelveLor.Development.EditControl;
+using RaldeRen.Global;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.Globals

@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using SybeRen.PDB.Global.Helper;
 using MelveLor.Development;
-using MelveLor.Development.Dialogs.Controls;
 using MelveLor.Development.EditControl;
-using MelveLor.PDB.Development.PropertyPages.Helper;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.Server

@@ -413,7 +413,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 			// 
 			// btnSendTriggerItem
 			// 
-			this.btnSendTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Gifs.Find;
+			this.btnSendTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnSendTriggerItem.Location = new System.Drawing.Point(590, 117);
 			this.btnSendTriggerItem.Name = "btnSendTriggerItem";
 			this.btnSendTriggerItem.Size = new System.Drawing.Size(22, 22);
@@ -442,7 +442,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 			// 
 			// btnWriteTriggerItem
 			// 
-			this.btnWriteTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Gifs.Find;
+			this.btnWriteTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnWriteTriggerItem.Location = new System.Drawing.Point(590, 165);
 			this.btnWriteTriggerItem.Name = "btnWriteTriggerItem";
 			this.btnWriteTriggerItem.Size = new System.Drawing.Size(22, 22);
@@ -471,7 +471,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 			// 
 			// btnReadTriggerItem
 			// 
-			this.btnReadTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Gifs.Find;
+			this.btnReadTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnReadTriggerItem.Location = new System.Drawing.Point(590, 141);
 			this.btnReadTriggerItem.Name = "btnReadTriggerItem";
 			this.btnReadTriggerItem.Size = new System.Drawing.Size(22, 22);
@@ -500,7 +500,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 			// 
 			// btnSaveTriggerItem
 			// 
-			this.btnSaveTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Gifs.Find;
+			this.btnSaveTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnSaveTriggerItem.Location = new System.Drawing.Point(590, 92);
 			this.btnSaveTriggerItem.Name = "btnSaveTriggerItem";
 			this.btnSaveTriggerItem.Size = new System.Drawing.Size(22, 22);
@@ -529,7 +529,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 			// 
 			// btnLoadTriggerItem
 			// 
-			this.btnLoadTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Gifs.Find;
+			this.btnLoadTriggerItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnLoadTriggerItem.Location = new System.Drawing.Point(590, 68);
 			this.btnLoadTriggerItem.Name = "btnLoadTriggerItem";
 			this.btnLoadTriggerItem.Size = new System.Drawing.Size(22, 22);
@@ -558,7 +558,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 			// 
 			// btnRecipeFilenameItem
 			// 
-			this.btnRecipeFilenameItem.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Gifs.Find;
+			this.btnRecipeFilenameItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnRecipeFilenameItem.Location = new System.Drawing.Point(590, 20);
 			this.btnRecipeFilenameItem.Name = "btnRecipeFilenameItem";
 			this.btnRecipeFilenameItem.Size = new System.Drawing.Size(22, 22);
@@ -586,7 +586,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 			// 
 			// btnDescriptionItem
 			// 
-			this.btnDescriptionItem.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Gifs.Find;
+			this.btnDescriptionItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
 			this.btnDescriptionItem.Location = new System.Drawing.Point(590, 44);
 			this.btnDescriptionItem.Name = "btnDescriptionItem";
 			this.btnDescriptionItem.Size = new System.Drawing.Size(22, 22);

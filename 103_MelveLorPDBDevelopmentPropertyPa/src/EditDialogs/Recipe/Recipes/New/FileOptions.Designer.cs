@@ -62,7 +62,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
             // 
             // btnFilePath
             // 
-            this.btnFilePath.Image = global::MelveLor.PDB.Development.PropertyPages.Access.Documents.Gifs.Find;
+            this.btnFilePath.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnFilePath.Location = new System.Drawing.Point(523, -1);
             this.btnFilePath.Name = "btnFilePath";
             this.btnFilePath.Size = new System.Drawing.Size(22, 22);
@@ -123,7 +123,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
             // 
             // btnFactorSetItem
             // 
-            this.btnFactorSetItem.Image = global::MelveLor.PDB.Development.PropertyPages.Access.Documents.Gifs.Find;
+            this.btnFactorSetItem.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnFactorSetItem.Location = new System.Drawing.Point(524, 169);
             this.btnFactorSetItem.Name = "btnFactorSetItem";
             this.btnFactorSetItem.Size = new System.Drawing.Size(22, 21);

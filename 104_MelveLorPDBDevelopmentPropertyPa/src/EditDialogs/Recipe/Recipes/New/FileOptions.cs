@@ -77,7 +77,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
             // 
             // btnFilePath
             // 
-            this.btnFilePath.Image = global::MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New.Gifs.Find;
+            this.btnFilePath.Image = global::MelveLor.PDB.Development.PropertyPages.Gifs.Find;
             this.btnFilePath.Location = new System.Drawing.Point(508, -1);
             this.btnFilePath.Name = "btnFilePath";
             this.btnFilePath.Size = new System.Drawing.Size(22, 22);

@@ -1,6 +1,5 @@
 using System;
 using MelveLor.Development;
-using MelveLor.LanguageSupport;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using System.Windows.Forms;
 

@@ -7,10 +7,6 @@ using System.Windows.Forms;
 using MelveLor.Development;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects.ProjectNodes;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects.ExtraInfo;
-using MelveLor.PDB.Development.PropertyPages.HelpForms.DataSources;
-using MelveLor.PDB.Classes.Flavors.Clients;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.Clients
 {

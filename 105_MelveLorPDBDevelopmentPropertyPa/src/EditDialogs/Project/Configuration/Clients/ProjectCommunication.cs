@@ -3,10 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.Grid;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
-using MelveLor.PDB.Development.I18N;
 
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.Clients

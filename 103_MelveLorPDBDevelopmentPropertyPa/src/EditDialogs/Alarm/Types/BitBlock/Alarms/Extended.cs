@@ -5,8 +5,6 @@ using System.Windows.Forms;
 
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
-using MelveLor.Development.PropertyPages;
-using MelveLor.Development.PropertyPages.EditDialogs;
 using MelveLor.Development.Selection.Dialogs;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 

@@ -7,8 +7,6 @@ using System.ComponentModel;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
 using MelveLor.Development.Selection.Dialogs;
-using MelveLor.Development.ListSelection;
-using MelveLor.Development.ListSelection.Dialogs;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development.Selection;
 

@@ -1,0 +1,30 @@
+using System;
+
+namespace MelveLor.Development
+{
+    /// <summary>
+    /// Which kinds of definitions the studio's item selection dialog offers.
+    /// </summary>
+    [Flags]
+    public enum ItemDefinitionTypeFilter
+    {
+        None = 0,
+        Variables = 1,
+        Dim = 2,
+        Constants = 4,
+    }
+
+    /// <summary>
+    /// The item selection dialog's settings (RaldeRen.Controls.Design) with the definition kinds
+    /// that the property pages narrow it to.
+    /// </summary>
+    public class ItemSelectionDialogSettings : RaldeRen.Controls.Design.ItemSelectionDialogSettings
+    {
+        public ItemDefinitionTypeFilter ItemDefinitionTypeFilter { get; set; }
+
+        /// <summary>
+        /// The variable the dialog opens on, and the one chosen.
+        /// </summary>
+        public string Item { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace RaldeRen.Runtime.System.DataAccess
+{
+    /// <summary>
+    /// Constants of the DataAccess contract.
+    /// </summary>
+    public static class Contract
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace RaldeRen.Runtime.VariableServer
+{
+    public sealed class ChannelManager
+    {
+    }
+}

@@ -1,0 +1,3 @@
+// Companion namespaces the Server Manager imports (OEM user authentication, extensibility).
+namespace RaldeRen.ServerManager.OemUserAuthentication.Shared { }
+namespace RaldeRen.Extensibility.OemDeviceInfo { }

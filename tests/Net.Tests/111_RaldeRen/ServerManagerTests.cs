@@ -1,0 +1,149 @@
+using RaldeRen.License;
+using RaldeRen.LicenseManagement;
+using RaldeRen.NetCommands.Extensions;
+using RaldeRen.RuntimeManagement;
+using Xunit;
+
+namespace Net.Tests.ServerManager
+{
+    /// <summary>
+    /// The Server Manager core (111) on folders of this machine: data, licence and runtime folders
+    /// come from its settings; stubs/ProjectServer stands in for the project runtime.
+    /// </summary>
+    public class ServerManagerTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "servermanager-" + Guid.NewGuid().ToString("N"));
+
+        public ServerManagerTests() => Directory.CreateDirectory(root);
+
+        public void Dispose()
+        {
+            try { Directory.Delete(root, true); } catch (IOException) { }
+        }
+
+        private static string RuntimeStandInDirectory()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Embedded.sln")))
+                dir = dir.Parent;
+            string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
+            return Path.Combine(dir!.FullName, "stubs", "ProjectServer", "bin", configuration, "net10.0");
+        }
+
+        private ServerProjectManager CreateManager()
+        {
+            var manager = new ServerProjectManager(new ServerManagerSettings
+            {
+                CommonDataDirectory = Path.Combine(root, "data"),
+                LicenseDirectory = Path.Combine(root, "license"),
+                RuntimeDirectory = RuntimeStandInDirectory(),
+            }, null);
+            manager.Create();
+            manager.Initialize();
+            return manager;
+        }
+
+        private string CreateServerProject(string name, string version)
+        {
+            string dir = Path.Combine(root, "projects", name);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, name + ".vw7"),
+                $"<ProjectFile><ProjectSystem><GlobalConfig ProjectType=\"Server\" RaldeRenVersion=\"{version}\" /></ProjectSystem></ProjectFile>");
+            return dir;
+        }
+
+        [Fact]
+        public void Registered_project_is_read_back_and_unregistered()
+        {
+            var manager = CreateManager();
+            string dir = CreateServerProject("Plant", "7.4");
+
+            manager.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = dir });
+            var registration = Assert.Single(manager.ProjectRegistration.GetProjectConfigurations(), c => c.ProjectName == "Plant");
+            Assert.Equal("7.4", registration.RuntimeVersion);
+            Assert.Equal(dir, registration.ProjectDirectory);
+
+            Assert.Equal(UnregisterProjectSuccess.Succeeded, manager.ProjectRegistration.UnregisterProject("Plant", "7.4"));
+            Assert.DoesNotContain(manager.ProjectRegistration.GetProjectConfigurations(), c => c.ProjectName == "Plant");
+        }
+
+        [Fact]
+        public void Registration_of_a_folder_without_project_file_is_refused()
+        {
+            var manager = CreateManager();
+            string empty = Directory.CreateDirectory(Path.Combine(root, "empty")).FullName;
+
+            Assert.Equal(RegisterProjectSuccess.ProjectDoesNotExist,
+                manager.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = empty }));
+        }
+
+        [Fact]
+        public async Task Started_runtime_is_stopped_with_status_changes_to_a_subscriber()
+        {
+            var manager = CreateManager();
+            await manager.ModifyConfigurationAsync(c => { c.ShutdownProjectServerTimeout = TimeSpan.FromSeconds(1); return Task.FromResult(true); });
+            manager.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = CreateServerProject("Plant", "7.4") });
+            var reported = new List<RemServerRuntimeStatus>();
+            manager.ServerProjectChanged += (_, e) => { lock (reported) reported.Add(e.Project!.Status); };
+            RemServerRuntimeProject Project() => manager.GetServerProjects().Single(p => p.ProjectName == "Plant");
+
+            var client = new RemClientInformation { ProjectName = "Plant", Version = "7.4", MachineName = Environment.MachineName, ClientId = Guid.NewGuid() };
+            var load = manager.LoadProject(client, "7.4", "Plant");
+            for (int i = 0; i < 100 && Project().RuntimeId == Guid.Empty; i++)
+                await Task.Delay(100);
+            // The started runtime reports its status back, as the runtime host does.
+            for (int i = 0; i < 100 && !load.IsCompleted; i++)
+            {
+                manager.SetProjectStatus(Project().RuntimeId, new RemServerProjectStatus { Status = RemServerRuntimeStatus.Running });
+                await Task.Delay(100);
+            }
+
+            Assert.Equal(RemServerRuntimeStatus.Running, (await load).Status);
+
+            manager.UnloadProject(client, Project().ProjectKey + "[" + ProjectHostHandling.ProjectServer + "]");
+            for (int i = 0; i < 100 && Project().Status is RemServerRuntimeStatus.Running or RemServerRuntimeStatus.ShutdownInitialized; i++)
+                await Task.Delay(100);
+
+            Assert.Equal(RemServerRuntimeStatus.ShutdownTimeout, Project().Status);
+            lock (reported)
+            {
+                Assert.Contains(RemServerRuntimeStatus.Running, reported);
+                Assert.Contains(RemServerRuntimeStatus.ShutdownInitialized, reported);
+            }
+        }
+
+        [Fact]
+        public void Changed_configuration_is_read_back_and_kept_for_the_next_start()
+        {
+            var manager = CreateManager();
+            var configuration = manager.GetServerManagerConfiguration();
+            Assert.False(configuration.IsWebGatewayEnabled);
+
+            configuration.IsWebGatewayEnabled = true;
+            manager.SetServerManagerConfiguration(configuration);
+
+            Assert.True(manager.GetServerManagerConfiguration().IsWebGatewayEnabled);
+            Assert.True(CreateManager().GetServerManagerConfiguration().IsWebGatewayEnabled);
+        }
+
+        [Fact]
+        public async Task Without_license_file_or_dongle_the_device_runs_demo_and_a_given_file_is_read()
+        {
+            var manager = CreateManager();
+            using var licenseManager = await manager.InProcChannelClient.CreateProxyAsync<ILicenseManager>();
+
+            var demo = await licenseManager.Interface.GetDeviceLicenseAsync();
+            Assert.Equal(LicenseSource.Unknown, demo.Source);
+            Assert.False(demo.Validation.IsValid());
+
+            Directory.CreateDirectory(Path.Combine(root, "license"));
+            File.WriteAllText(Path.Combine(root, "license", "torrerel.license"),
+                """{ "DeviceId": "DEVICE-1", "Signature": "c2lnbmVk", "RaldeRenCPS": { "V7.4": { "MaxProjectServers": 3 } } }""");
+            var fromFile = await licenseManager.Interface.GetDeviceLicenseAsync();
+            var values = LicenseFile.FromJson(fromFile.Json!).GetLicenseValues().ToDictionary(v => v.Name!, v => v.License);
+
+            Assert.Equal(3, values["RaldeRenCPS/V7.4/MaxProjectServers"]);
+            Assert.Equal(ValidationResult.Invalid, fromFile.Validation);
+        }
+    }
+}

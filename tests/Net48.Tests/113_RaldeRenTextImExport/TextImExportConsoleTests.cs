@@ -1,0 +1,101 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Net48.Tests.TextImExport
+{
+    /// <summary>
+    /// The Text Import/Export console (113) as the README starts it, on a copy of the XML project
+    /// made for the purpose (099's Demo project with its .lng files).
+    /// </summary>
+    public class TextImExportConsoleTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "t113_" + Guid.NewGuid().ToString("N"));
+        private readonly string _project;
+
+        public TextImExportConsoleTests()
+        {
+            Directory.CreateDirectory(_dir);
+            string demo = Path.Combine(Path.GetDirectoryName(typeof(TextImExportConsoleTests).Assembly.Location), "..", "..", "..", "099_MelveLorPDBXML", "Demo");
+            foreach (string file in Directory.GetFiles(demo))
+                File.Copy(file, Path.Combine(_dir, Path.GetFileName(file)));
+            _project = Path.Combine(_dir, "Demo.vw7");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        private static ProcessStartInfo StartInfo(string[] args)
+        {
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(TextImExportConsoleTests).Assembly.Location), "RaldeRen.TextImExport.exe");
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return info;
+        }
+
+        private static (int ExitCode, string Output) Run(params string[] args)
+        {
+            using (var process = Process.Start(StartInfo(args)))
+            {
+                string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                return (process.ExitCode, output);
+            }
+        }
+
+        [Fact]
+        public void ExportedTranslationChangedInXliffIsImportedIntoTheProject()
+        {
+            var export = Run("-E", _project, Path.Combine(_dir, "out_{language}.xlf"), "Xliff", "AllTexts", "Source:de-DE", "Target:en-US", "MF:1", "LPT:Name");
+            Assert.Equal(0, export.ExitCode);
+            string xliff = Path.Combine(_dir, "out_en-US.xlf");
+            Assert.Contains("<target>Start</target>", File.ReadAllText(xliff));
+
+            File.WriteAllText(xliff, File.ReadAllText(xliff).Replace("<target>Start</target>", "<target>Begin</target>"));
+            var import = Run("-I", _project, xliff, "AllTexts");
+
+            Assert.Equal(0, import.ExitCode);
+            Assert.Contains("Name=\"Start\" Text=\"Begin\"", File.ReadAllText(Path.Combine(_dir, "Demo.1033.lng")));
+        }
+
+        [Fact]
+        public void ExportToTextFileWritesEveryTextWithItsLanguages()
+        {
+            var export = Run("-E", _project, Path.Combine(_dir, "out.txt"), "Text", "AllTexts", "Source:de-DE", "Target:en-US");
+
+            Assert.Equal(0, export.ExitCode);
+            Assert.Contains("ItemSystem.Plc1\tSpeed\t\tDrehzahl\tSpeed", File.ReadAllText(Path.Combine(_dir, "out.txt")));
+        }
+
+        [Fact]
+        public void DialogOpensOnTheProject()
+        {
+            using (var process = Process.Start(StartInfo(new[] { "-O", _project })))
+            {
+                bool exited = process.WaitForExit(8000);
+                if (!exited) process.Kill();
+                Assert.False(exited, exited ? process.StandardError.ReadToEnd() : string.Empty);
+            }
+        }
+
+        [Fact]
+        public void UnknownFileTypesAreRefused()
+        {
+            var export = Run("-E", _project, Path.Combine(_dir, "out.doc"), "Word", "AllTexts", "Source:de-DE");
+            Assert.Contains("Excel|ExcelX|Text|Xliff", export.Output);
+            Assert.False(File.Exists(Path.Combine(_dir, "out.doc")));
+
+            var import = Run("-I", _project, Path.Combine(_dir, "Demo.1033.lng"), "AllTexts");
+            Assert.Equal(3, import.ExitCode);
+            Assert.Contains("Unknown file format", import.Output);
+        }
+    }
+}
