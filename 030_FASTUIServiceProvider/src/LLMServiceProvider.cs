@@ -8,12 +8,13 @@ using System.Runtime.InteropServices;
 using System.Linq;
 using System.IO;
 using System.Xml.Serialization;
-using LLM = FAST.UI.LLM.Contracts.LLM;
 using System.Text;
 using LLMComponents = FAST.UI.Service.Provider.Contracts.LLM;
 
 namespace FAST.UI.Service.Provider
 {
+    using LLM = FAST.UI.LLM.Contracts.LLM;
+
     public class LLMServiceProvider : ILLMServiceProvider
     {
         private readonly ILogger _logger;

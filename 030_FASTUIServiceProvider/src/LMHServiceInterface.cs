@@ -1,6 +1,6 @@
 using FAST.UI.Logging.Contracts;
 using FAST.UI.LMH.Contracts;
-using FAST.UI.LMH.Contracts.LMH;
+using static FAST.UI.LMH.Contracts.LMH;
 using System;
 using System.IO;
 using System.Xml.Serialization;

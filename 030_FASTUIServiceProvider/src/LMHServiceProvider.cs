@@ -4,7 +4,7 @@ using System.IO;
 using System.Xml.Serialization;
 using FAST.UI.Logging.Contracts;
 using FAST.UI.LMH.Contracts;
-using FAST.UI.LMH.Contracts.LMH;
+using static FAST.UI.LMH.Contracts.LMH;
 using FAST.UI.Service.Provider.Contracts;
 using FAST.UI.Service.Provider.Contracts.LEM;
 using FAST.UI.Service.Provider.Contracts.LMH;
@@ -489,7 +489,7 @@ namespace FAST.UI.Service.Provider
                 Version = 1,
                 ComponentName = namePointer,
                 Layer = LEM_LAYER.LMH_LEM_LAYER_FUNCTIONAL,
-                TextRefId = (uint)LEM_RESOURCES.LEM_CMP_RES_TORDATRA_DEV_LAM,
+                TextRefId = (ushort)LEM_RESOURCES.LEM_CMP_RES_TORDATRA_DEV_LAM,
                 AdditionalCmpInfos = 0
             };
 
@@ -672,7 +672,7 @@ namespace FAST.UI.Service.Provider
                 Version = 1,
                 ComponentName = namePointer,
                 Layer = LEM_LAYER.LMH_LEM_LAYER_FUNCTIONAL,
-                TextRefId = (uint)LEM_RESOURCES.LEM_CMP_RES_TORDATRA_DEV_LAM,
+                TextRefId = (ushort)LEM_RESOURCES.LEM_CMP_RES_TORDATRA_DEV_LAM,
                 AdditionalCmpInfos = 0
             };
 

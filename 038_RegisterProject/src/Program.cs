@@ -90,24 +90,24 @@ namespace RegisterProject
                 var success = await registrationCompleted.Task.WithCancellation(timeoutCts.Token).ConfigureAwait(false);
                 switch (success)
                 {
-                    case RegisterProjectSuccess.Success:
-                    case RegisterProjectSuccess.ConfigUpdatedAndVersionFromClient:
-                    case RegisterProjectSuccess.ConfigUpdatedAndVersionFromFile:
+                    case RegisterProjectSuccess.Succeeded:
+                    case RegisterProjectSuccess.RegistrationChanged:
+                    case RegisterProjectSuccess.AlreadyRegistered:
                         {
                             Console.WriteLine($"Project registration successful. Result: {success}");
                             break;
                         }
-                    case RegisterProjectSuccess.ExistingProjectNotUnloaded:
+                    case RegisterProjectSuccess.IsLoadedError:
                         {
                             Console.WriteLine($"Changing project configuration failed, the project must be in unloaded state. Result: {success}");
                             break;
                         }
-                    case RegisterProjectSuccess.ExistingProjectNotExists:
+                    case RegisterProjectSuccess.ProjectDoesNotExist:
                         {
                             Console.WriteLine($"Changing project configuration failed, the project does not exists. Result: {success}");
                             break;
                         }
-                    case RegisterProjectSuccess.Version_Required:
+                    case RegisterProjectSuccess.NeedVersionToRegister:
                         {
                             Console.WriteLine($"Changing project configuration failed, the project version is needed. Result: {success}");
                             break;

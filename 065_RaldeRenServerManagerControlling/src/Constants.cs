@@ -95,6 +95,12 @@ public enum ProjectType
     /// Configuration plugin loaded in application global UI process.
     /// </summary>
     PlugInConfiguration = 8,
+
+    File,
+
+    Unspecified,
+
+    Device,
 }
 
 
@@ -199,6 +205,14 @@ public enum RuntimeStatus
     /// Runtime power down, since the destination has not started instantly.
     /// </summary>
     ErrorPowerDown,
+
+    Stopping,
+
+    NotResponding,
+
+    Unknown,
+
+    Undefined,
 }
 
 
@@ -400,6 +414,8 @@ public enum UIType
     /// HTML5 UI service type for gateway service and web application.
     /// </summary>
     HTML5,
+
+    Hmi,
 }
 
 

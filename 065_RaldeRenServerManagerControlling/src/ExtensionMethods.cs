@@ -61,7 +61,7 @@ namespace RaldeRen.ServerManager.Controlling
                 HttpPort = rem.HttpPort,
                 HttpCertificateThumbprint = rem.HttpCertificateThumbprint,
                 RunSingleAsClientServer = rem.RunSingleAsClientServer,
-                HostHandling = (ProjectHostHandling)rem.HostHandling,
+                HostHandling = rem.HostHandling,
                 ExecutablePath = rem.ExecutablePath,
                 IsSingleServerProject = rem.IsSingleServerProject
             };
@@ -82,7 +82,7 @@ namespace RaldeRen.ServerManager.Controlling
                 HttpPort = rem.HttpPort,
                 HttpCertificateThumbprint = rem.HttpCertificateThumbprint,
                 RunSingleAsClientServer = rem.RunSingleAsClientServer,
-                HostHandling = rem.HostHandling,
+                HostHandling = (ProjectHostHandling)rem.HostHandling,
                 ExecutablePath = rem.ExecutablePath,
             };
         }

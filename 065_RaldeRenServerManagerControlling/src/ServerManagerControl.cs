@@ -287,7 +287,9 @@ namespace RaldeRen.ServerManager.Controlling
             }
             else
             {
-                channelClient = new TcpChannelClient(hostname, port, communicationSettings, ApplicationName, useSsl, certificate);
+                communicationSettings.UseSsl = useSsl;
+                communicationSettings.Certificate = certificate;
+                channelClient = new TcpChannelClient(hostname, port, communicationSettings, ApplicationName);
             }
 
             // Disconnected is hooked before connecting so a drop during the handshake is still

@@ -129,6 +129,7 @@ namespace MelveLor.PDB
       visiPROConfig = 45,
       Visu = 46,
       VWPDB = 47,
+      Technical = 48,
    }
 
    /// <summary>
@@ -606,6 +607,7 @@ namespace MelveLor.PDB
       VisiCOMVar = 467,
       visiPROConfArchive = 468,
       Zone = 469,
+      DataPointEvent = 470,
    }
 
    /// <summary>

@@ -32,7 +32,7 @@ namespace RaldeRen.Runtime
             {
                 RemClientAccessMode.Viewer or
                 RemClientAccessMode.WebViewer => LicenseErrorCode.ToManyViewers,
-                RemClientAccessMode.OPCUAServer => LicenseErrorCode.OPCUANotAllowed,
+                RemClientAccessMode.OpcUaServer => LicenseErrorCode.OPCUANotAllowed,
                 _ => LicenseErrorCode.ToManyClients,
             };
         }

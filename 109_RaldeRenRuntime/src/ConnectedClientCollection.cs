@@ -131,11 +131,11 @@ namespace RaldeRen.Runtime
         {
             return accessMode switch
             {
-                RemClientAccessMode.RunTime => this.maxClientsLicValue,
+                RemClientAccessMode.Full => this.maxClientsLicValue,
                 RemClientAccessMode.Viewer => this.maxViewerLicValue,
-                RemClientAccessMode.WebRuntime => this.maxWebClientsLicValue,
+                RemClientAccessMode.WebFull => this.maxWebClientsLicValue,
                 RemClientAccessMode.WebViewer => this.maxWebViewerLicValue,
-                RemClientAccessMode.OPCUAServer => this.maxOpcUaServerLicValue,
+                RemClientAccessMode.OpcUaServer => this.maxOpcUaServerLicValue,
                 _ => null
             };
         }

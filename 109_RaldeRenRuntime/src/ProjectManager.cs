@@ -284,7 +284,7 @@ namespace RaldeRen.Runtime
     internal Task<RemServerRuntimeStatus> CheckServerStatusAsync()
     {
       if (powerFailTriggered)
-        return Task.FromResult(RemServerRuntimeStatus.SafeStop);
+        return Task.FromResult(RemServerRuntimeStatus.SafeStateEntered);
 
       return !this.IsRunning ? Task.FromResult(this.globalRuntimeStatus) : this.runtimeServers.CheckServerStatusAsync();
     }
@@ -326,7 +326,7 @@ namespace RaldeRen.Runtime
       // at _Exit.
       if (powerFailTriggered)
       {
-        status = RemServerRuntimeStatus.SafeStop;
+        status = RemServerRuntimeStatus.SafeStateEntered;
         goto _Exit;
       }
       if (this.projectIsStarted)
@@ -390,12 +390,12 @@ namespace RaldeRen.Runtime
       catch (OperationCanceledException)
       {
         DebugTrace.Write(DebugTraceLevel.Warning, RuntimeTraceGroupNames.RuntimeAdapter, "Start Project of " + this.ModuleName + " canceled!");
-        status = RemServerRuntimeStatus.SafeStop;
+        status = RemServerRuntimeStatus.SafeStateEntered;
       }
       catch (Exception ex)
       {
         DebugTrace.Write(RuntimeTraceGroupNames.RuntimeAdapter, ex);
-        status = RemServerRuntimeStatus.Error;
+        status = RemServerRuntimeStatus.ErrorOnStarting;
         await runtimeServers.FreeServersAsync().ConfigureAwait(false);
       }
 
@@ -442,12 +442,12 @@ namespace RaldeRen.Runtime
             this.globalRuntimeStatus = nextStatus;
           break;
 
-        case RemServerRuntimeStatus.ShuttingDown:
+        case RemServerRuntimeStatus.Stopping:
           if (globalRuntimeStatus.NextIsStopping())
             this.globalRuntimeStatus = nextStatus;
           break;
 
-        case RemServerRuntimeStatus.Shutdown:
+        case RemServerRuntimeStatus.OnExit:
           if (globalRuntimeStatus.NextIsOnExit())
             this.globalRuntimeStatus = nextStatus;
           break;
@@ -471,7 +471,7 @@ namespace RaldeRen.Runtime
         return await CheckServerStatusAsync().ConfigureAwait(false);
       if (this.projectIsStopped)
       {
-        TrySetGlobalStatus(RemServerRuntimeStatus.Shutdown, out RemServerRuntimeStatus currentStatus);
+        TrySetGlobalStatus(RemServerRuntimeStatus.OnExit, out RemServerRuntimeStatus currentStatus);
         return currentStatus;
       }
 
@@ -483,14 +483,14 @@ namespace RaldeRen.Runtime
         await this.runtimeServers.ExitServersAsync().ConfigureAwait(false);
         this.licenseManager.Exit();
         this.projectIsStopped = true;
-        TrySetGlobalStatus(RemServerRuntimeStatus.Shutdown, out RemServerRuntimeStatus currentStatus);
+        TrySetGlobalStatus(RemServerRuntimeStatus.OnExit, out RemServerRuntimeStatus currentStatus);
         return currentStatus;
       }
       catch (Exception ex)
       {
         this.projectIsStopped = true;
         DebugTrace.Write(RuntimeTraceGroupNames.RuntimeAdapter, ex);
-        TrySetGlobalStatus(RemServerRuntimeStatus.Error, out RemServerRuntimeStatus currentStatus);
+        TrySetGlobalStatus(RemServerRuntimeStatus.ErrorOnStarting, out RemServerRuntimeStatus currentStatus);
         return currentStatus;
       }
     }

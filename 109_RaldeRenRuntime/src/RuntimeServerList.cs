@@ -218,12 +218,12 @@ namespace RaldeRen.Runtime
                     ProjectManager.TraceSource.Write(task.Exception);
                     // A fault sets InternalError, but a later successful server overwrites it. The
                     // overall status is that of the last successful task in the array.
-                    status = RemServerRuntimeStatus.InternalError;
+                    status = RemServerRuntimeStatus.ErrorUnhandledException;
                 }
                 else
                 {
                     if (task.IsCanceled)
-                        return RemServerRuntimeStatus.Stop;
+                        return RemServerRuntimeStatus.Stopped;
                     if (task.Result.Status.Error())
                         ProjectManager.TraceSource.WriteLine(DebugTraceLevel.Error, ProjectManagerTraceGroups.StartProject, "Error starting server '{0}'. Status: {1}", task.Result.ServerName, task.Result.Status);
                     else
@@ -237,7 +237,7 @@ namespace RaldeRen.Runtime
             if (status == RemServerRuntimeStatus.Inactive)
             {
                 ProjectManager.TraceSource.WriteLine(DebugTraceLevel.Fatal, ProjectManagerTraceGroups.SystemStartup, "Error starting server! No server enabled.");
-                return RemServerRuntimeStatus.FatalError;
+                return RemServerRuntimeStatus.ErrorFatal;
             }
             return status;
         }
@@ -251,7 +251,7 @@ namespace RaldeRen.Runtime
                 // and does not stop the others.
                 foreach (IServerModule server in this)
                 {
-                    StatusInfo stat = new StatusInfo { ServerName = server.Name, Status = RemServerRuntimeStatus.NonFatalError };
+                    StatusInfo stat = new StatusInfo { ServerName = server.Name, Status = RemServerRuntimeStatus.RunningWithError };
                     try
                     {
                         stat = await server.ActivateAsync(cancellation).ConfigureAwait(false);

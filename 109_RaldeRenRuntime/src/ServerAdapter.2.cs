@@ -296,8 +296,8 @@ namespace RaldeRen.Runtime
             // Offline. Offline is included. Every other status makes the ping fail.
             if (newStatus == RemServerRuntimeStatus.Running ||
                 newStatus == RemServerRuntimeStatus.Limited ||
-                newStatus == RemServerRuntimeStatus.SlowTimeControl ||
-                newStatus == RemServerRuntimeStatus.Online ||
+                newStatus == RemServerRuntimeStatus.RunningWithTimeout ||
+                newStatus == RemServerRuntimeStatus.Running ||
                 newStatus == RemServerRuntimeStatus.ReadOnly ||
                 newStatus == RemServerRuntimeStatus.Offline
                 )

@@ -186,7 +186,7 @@ namespace RaldeRen.Runtime
 			{
 				return Task.FromResult(new RemRecipeActionAsyncResult
 				{
-					Data = new RemRecipeResultData { Class = className, Error = RemRecipeActionSuccess.InvalidRecipeParameterCount },
+					Data = new RemRecipeResultData { Class = className, Error = RemRecipeActionSuccess.InvalidParameter },
 				});
 			}
 			// Each name is paired with the value at the same index, so the order of variableNames

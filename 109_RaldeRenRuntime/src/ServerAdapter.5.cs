@@ -126,7 +126,7 @@ namespace RaldeRen.Runtime
                 // gives InvalidDirectoryName here.
                 if (!parseResult || newDirectoryUrl == null)
                 {
-                    return RemChangeDirectorySuccess.InvalidDirectoryName;
+                    return RemChangeDirectorySuccess.InvalidDirectory;
                 }
                 // Changes are made on behalf of the executing user derived from the client, while
                 // queries only pass the machine name.
@@ -248,7 +248,7 @@ namespace RaldeRen.Runtime
                 // passes a null Url through to the runtime.
                 if (!parseResult)
                 {
-                    return RemChangeDirectorySuccess.InvalidDirectoryName;
+                    return RemChangeDirectorySuccess.InvalidDirectory;
                 }
                 return await runtime.ChangeHistoricalUrlAsync(clientInfo.ToExecutingUserInfo(userManager), serverName, fileManagerName, newDirectoryUrl).ConfigureAwait(false);
             });
@@ -501,7 +501,7 @@ namespace RaldeRen.Runtime
             // true only for DirectoryChanged, so every other outcome, including the default value
             // on failure, becomes false.
             var result = await CallHistoricalStorageHandlerFunction<ITrendDataRecording, IHistoricalStorageHandler, RemChangeDirectorySuccess>(trendDataRecording, strArchive, clientInfo, storageHandler => storageHandler.SetUrlAsync(ExecutingUserInfo.Create(clientInfo), new System.Uri(strNewPath))).ConfigureAwait(false);
-            return RemChangeDirectorySuccess.DirectoryChanged == result;
+            return RemChangeDirectorySuccess.Succeeded == result;
         }
 
         /// <summary>

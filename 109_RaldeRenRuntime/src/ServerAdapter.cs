@@ -99,7 +99,7 @@ namespace RaldeRen.Runtime
     public Task<RemServerRuntimeStatus> GetRuntimeStatusAsync()
     {
       // Without a ProjectManager the status is reported as NoProjectLoaded instead of failing.
-      return ProjectManager?.CheckServerStatusAsync() ?? Task.FromResult(RemServerRuntimeStatus.NoProjectLoaded);
+      return ProjectManager?.CheckServerStatusAsync() ?? Task.FromResult(RemServerRuntimeStatus.Unloaded);
     }
 
     public System.Action<INetCommandClient> OnInitializeServerObjectAction { get; set; }
@@ -182,7 +182,7 @@ namespace RaldeRen.Runtime
           // A new ProjectManager is created only when no project is loaded or the previous one is
           // stopping. In any other state the call returns without loading anything.
           RemServerRuntimeStatus deviceServerStatus = await GetRuntimeStatusAsync();
-          if (deviceServerStatus != RemServerRuntimeStatus.NoProjectLoaded && deviceServerStatus != RemServerRuntimeStatus.Stopping)
+          if (deviceServerStatus != RemServerRuntimeStatus.Unloaded && deviceServerStatus != RemServerRuntimeStatus.Stopping)
           {
             return;
           }
@@ -390,7 +390,7 @@ namespace RaldeRen.Runtime
         // This check relies on the numeric order of the status enum. Every state from Stopping
         // upward rejects the client, except Shutdown and Stopped, which allow a restart.
         if (status >= RemServerRuntimeStatus.Stopping
-            && status != RemServerRuntimeStatus.Shutdown
+            && status != RemServerRuntimeStatus.OnExit
             && status != RemServerRuntimeStatus.Stopped)
         {
           TraceSource.TraceError(RuntimeAdapterTraceGroups.SystemStartup, $"Reject client '{clientInfo.ClientId}[{clientInfo.MachineName}]/{clientInfo.AccessMode}' connection, project server is '{status}'.");
@@ -409,7 +409,7 @@ namespace RaldeRen.Runtime
         // entries.
         connectedClients?.AddOnce(clientInfo);
 
-        OnRuntimeStatusChanged(RemServerRuntimeStatus.Preparing, connectedClients?.Count ?? 0);
+        OnRuntimeStatusChanged(RemServerRuntimeStatus.Starting, connectedClients?.Count ?? 0);
         var startInfo = await ProjectManager.StartProject(clientInfo.ClientId.ToString()).ConfigureAwait(false);
         TraceSource.TraceVerbose(RuntimeAdapterTraceGroups.SystemStartup, "Project '{0}' running {1}: {2}", startInfo.ProjectName, startInfo.StartTime, startInfo.Success);
 
@@ -477,7 +477,7 @@ namespace RaldeRen.Runtime
         ShutdownMode = mode;
         TraceSource.TraceInformation(RuntimeAdapterTraceGroups.SystemStartup, "Server project '" + ProjectKey + "' start requested by Diagnostic Client.");
 
-        OnRuntimeStatusChanged(RemServerRuntimeStatus.Preparing, connectedClients?.Count ?? 0);
+        OnRuntimeStatusChanged(RemServerRuntimeStatus.Starting, connectedClients?.Count ?? 0);
         var startInfo = await ProjectManager.StartProject(client.Id.ToString()).ConfigureAwait(false);
         OnRuntimeStatusChanged(startInfo.Status, GetConnectedClientsCount());
       }

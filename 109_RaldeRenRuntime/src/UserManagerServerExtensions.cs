@@ -13,16 +13,16 @@ namespace RaldeRen.Runtime
         {
             switch (result)
             {
-                case RemChangeGroupSuccess.Success:
-                    return RemChangeGroupRightSuccess.Success;
-                case RemChangeGroupSuccess.Failed:
-                    return RemChangeGroupRightSuccess.Failed;
-                case RemChangeGroupSuccess.GroupNotExisting:
-                    return RemChangeGroupRightSuccess.GroupNotExisting;
-                case RemChangeGroupSuccess.RightNotExisting:
-                    return RemChangeGroupRightSuccess.RightNotExisting;
+                case RemChangeGroupSuccess.Succeeded:
+                    return RemChangeGroupRightSuccess.Succeeded;
+                case RemChangeGroupSuccess.MethodCallFailed:
+                    return RemChangeGroupRightSuccess.MethodCallFailed;
+                case RemChangeGroupSuccess.UnknownGroup:
+                    return RemChangeGroupRightSuccess.UnknownGroup;
+                case RemChangeGroupSuccess.UnknownRight:
+                    return RemChangeGroupRightSuccess.UnknownRight;
                 default:
-                    return RemChangeGroupRightSuccess.Failed;
+                    return RemChangeGroupRightSuccess.MethodCallFailed;
             }
         }
 
@@ -35,7 +35,7 @@ namespace RaldeRen.Runtime
             foreach (var group in groups)
             {
                 if (group == null)
-                    return RemChangeGroupSuccess.GroupNotExisting;
+                    return RemChangeGroupSuccess.UnknownGroup;
 
                 // The action works on a copy, which is written back as a new array.
                 List<string> rightsList = new List<string>(group.Rights);
@@ -43,7 +43,7 @@ namespace RaldeRen.Runtime
                 group.Rights = rightsList.ToArray();
             }
 
-            return RemChangeGroupSuccess.Success;
+            return RemChangeGroupSuccess.Succeeded;
         }
     }
 }

@@ -5,3 +5,8 @@ namespace RaldeRen.Messaging.ServerConfiguring { }
 namespace RaldeRen.Server.Management { }
 namespace RaldeRen.ServerManagement.PowerFail { }
 namespace RaldeRen.ServerManager.Services { }
+namespace RaldeRen.Services { }
+namespace RaldeRen.Services.ServerManagement.PowerFail { }
+namespace RaldeRen.ServerManager.OemUserAuthentication.Shared { }
+namespace RaldeRen.Extensibility.OemDeviceInfo { }
+namespace RaldeRen.ServerManager.OemDeviceInfo.Shared { }

@@ -6,6 +6,7 @@ namespace SybeRen.PlugInManager.Shared
     public enum LoggingSeverity
     {
         Info,
-        Error
+        Error,
+        Warning
     }
 }

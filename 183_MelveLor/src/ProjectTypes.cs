@@ -14,6 +14,7 @@ namespace MelveLor
         ServerApplicationServer,
         ServerDevelopment,
         ServerPlugin,
-        wwsRuntimeSystem
+        wwsRuntimeSystem,
+        HMIDesignerNode
     }
 }

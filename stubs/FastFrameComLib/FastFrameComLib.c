@@ -121,7 +121,7 @@ static char *function_view_xml(void)
     x = append(x, &size, "</Components><ApplicationView><Component><Name>Device</Name><InstanceID>0x0</InstanceID>");
     for (int c = 0; c < componentCount; c++)
         x = append(x, &size, "<Component><Name>%s</Name><InstanceID>0x%lx</InstanceID></Component>", components[c].name, (unsigned long)components[c].id);
-    return append(x, &size, "</Component></ApplicationView></LanrovelXmlDocument>");
+    return append(x, &size, "</Component></ApplicationView><CommunicationView><Component><Name>Device</Name><InstanceID>0x0</InstanceID></Component></CommunicationView></LanrovelXmlDocument>");
 }
 
 /* ---------------- callback interfaces ---------------- */

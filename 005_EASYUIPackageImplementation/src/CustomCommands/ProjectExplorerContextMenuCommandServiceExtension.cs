@@ -37,13 +37,14 @@ namespace EASY.UI.PackageImplementation.CustomCommands
                 selectedNode.NodeType.DesignNodeType == DesignTypes.PlantFile &&
                 selectedNode.RelativePath.StartsWith($"{selectedNode?.SelectedProject.ProjectName}\\MyFiles"))
             {
+                contextMenuCommands.Add(new CommandDummy());
             }
             else if (selectedNode?.NodeType != null &&
                 selectedNode.NodeType.ProcessDataSystemType == SystemTypes.Technical &&
                 selectedNode.NodeType.ProcessDataNodeType == NodeTypes.DataPointEvent)
             {
             }
-            // The incoming list is returned as received, so the menu is left unchanged.
+            // The incoming list is returned with the extension's commands added.
             return contextMenuCommands;
         }
     }

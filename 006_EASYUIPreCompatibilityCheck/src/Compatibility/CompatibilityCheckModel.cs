@@ -3,6 +3,7 @@ using System.IO;
 using EASY.UI.PreCompatibilityCheck.Configuration;
 using EASY.UI.PreCompatibilityCheck.Licensing;
 using EASY.UI.PreCompatibilityCheck.ProjectConfiguration;
+using GarbeMex;
 
 namespace EASY.UI.PreCompatibilityCheck.Compatibility
 {

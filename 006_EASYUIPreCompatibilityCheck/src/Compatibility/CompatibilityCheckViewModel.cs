@@ -11,15 +11,16 @@ namespace EASY.UI.PreCompatibilityCheck.Compatibility
   using EASY.UI.PreCompatibilityCheck.Configuration;
   using EASY.UI.PreCompatibilityCheck.ViewModels;
   using EASY.UI.PreCompatibilityCheck.Validation;
+  using GarbeMex;
 	using MelveLor.PDB;
 	using MelveLor;
 	using MelveLor.Development.Services;
 	using EASY.UI.PreCompatibilityCheck.ProjectConfiguration;
   using IDE.Extensibility;
   using Enumerations;
-  using EASY.UI.WpfTools.ViewModels;
   using EASY.UI.WpfTools.Services;
   using System.Windows;
+  using ProjectTypes = MelveLor.ProjectTypes;
 
 
   /// <summary>
@@ -585,7 +586,7 @@ namespace EASY.UI.PreCompatibilityCheck.Compatibility
       }
 
       var folderpath = Path.GetDirectoryName(solutionPath);
-      DeviceConfigPath = CheckFileExtensionExists(Path.GetDirectoryName(solutionPath), DeviceConfigPath);
+      DeviceConfigPath = CheckFileExtensionExists(Path.GetDirectoryName(solutionPath), ".Device.config");
 
       if (!string.IsNullOrEmpty(this.ProjectConfigurationTypeOfDevice))
       {
@@ -922,7 +923,7 @@ namespace EASY.UI.PreCompatibilityCheck.Compatibility
           string solutionName = project.Solution.SolutionName;
           string projectPath = project.ProjectDirectory;
           string projectName = project.ProjectName;
-          string version = project.ProviderProject.ProjectInfo.DBVersion;
+          string version = project.ProviderProject.ProjectInfo.DbVersion.ToString();
         }
         else
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EASY.UI.PreCompatibilityCheck.ProjectConfiguration;
+using GarbeMex;
 
 namespace EASY.UI.PreCompatibilityCheck.Configuration
 {

@@ -10,12 +10,12 @@ namespace GarbeMex
     /// <code>&lt;DeviceConfig&gt;&lt;Device&gt;&lt;Name&gt;c430&lt;/Name&gt;&lt;/Device&gt;&lt;/DeviceConfig&gt;</code>
     /// </summary>
     [XmlRoot("DeviceConfig")]
-    public class DeviceConfigModel
+    public partial class DeviceConfigModel
     {
         public DeviceModel Device { get; set; }
     }
 
-    public class DeviceModel
+    public partial class DeviceModel
     {
         public string Name { get; set; }
     }
@@ -23,7 +23,7 @@ namespace GarbeMex
     /// <summary>
     /// Reads a device configuration file; a missing or unreadable file throws.
     /// </summary>
-    public class DeviceConfigParser
+    public partial class DeviceConfigParser
     {
         private readonly Action<string> log;
 

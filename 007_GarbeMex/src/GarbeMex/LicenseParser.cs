@@ -9,12 +9,12 @@ namespace GarbeMex
     /// <code>&lt;License&gt;&lt;RaldeRen&gt;&lt;Powertags&gt;250&lt;/Powertags&gt;&lt;/RaldeRen&gt;&lt;/License&gt;</code>
     /// </summary>
     [XmlRoot("License")]
-    public class LicenseModel
+    public partial class LicenseModel
     {
         public RaldeRenLicense RaldeRen { get; set; }
     }
 
-    public class RaldeRenLicense
+    public partial class RaldeRenLicense
     {
         /// <summary>
         /// The number of variables (power tags) the licence allows.

@@ -8,7 +8,8 @@ public enum PowerFailStatus
     QuickPowerDown, 
     PowerDown, 
     PowerCritical, 
-    PowerUp
+    PowerUp,
+    ExitPowerFail
 }
 
 #if false // ProcessStatus is built from ProcessStatus.cs (the fuller copy, with its extensions)

@@ -9,5 +9,7 @@ public enum ProjectShutdownMode
 
     RunUntilStartedClientLeft,
 
-    RunInfinite
+    RunInfinite,
+
+    ShutDownAfterLastClientOffline
 }

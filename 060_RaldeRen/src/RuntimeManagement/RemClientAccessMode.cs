@@ -19,4 +19,7 @@ public enum RemClientAccessMode
     OpcUaServer = 8,
 
     System = 9,
+
+    LocalWindow = 10,
+    LimitedControl = 11,
 }

@@ -35,6 +35,12 @@ public enum RemServerRuntimeStatus
     ByIndividualClientWithoutClientControl,
     Started,
     FullyClosed,
+    // States of the project runtime (109) and its server modules
+    Stopping,
+    Inactive,
+    Limited,
+    ReadOnly,
+    Offline,
 
     // Statuses of the Server Manager's own project hosts (111)
     Unknown = 100,

@@ -13,6 +13,7 @@ namespace RaldeRen.ProjectFileModel
         Write = 2,
         ReadWrite = 3,
         ReadOnce = 4,
+        WriteAfterRead = 5,
     }
 
     public enum AcknowledgeType
@@ -118,6 +119,9 @@ namespace RaldeRen.ProjectFileModel
         Opc = 2,
         RaldeRenDriver = 7,
         OpcUA = 5,
+        IntraProcess = 3,
+        Tcp = 4,
+        Custom = 6,
     }
 
     public enum ClientAccessMode
@@ -347,6 +351,8 @@ namespace RaldeRen.ProjectFileModel
     {
         Variable = 0,
         Language = 1,
+        BulbStart = 2,
+        BulbEnd = 3,
     }
 
     public enum UserDeactivationMode
@@ -369,6 +375,7 @@ namespace RaldeRen.ProjectFileModel
         Activated = 1,
         Invalidated = 2,
         MustChangePassword = 3,
+        InactiveByAutoLockOut = 4,
     }
 
     /// <summary>
@@ -393,6 +400,7 @@ namespace RaldeRen.ProjectFileModel
         Bit = 256,
         Int64 = 20,
         UInt64 = 21,
+        Status = 10,
     }
 
     public enum VariableGroupActivationMode

@@ -10,6 +10,9 @@ namespace RaldeRen.RemoteService
 		Opc = 2,
     VW32Driver = 3,
     RaldeRenDriver = 4,
-    OpcUA = 5
+    OpcUA = 5,
+    Extern = 6,
+    Remote = 7,
+    Custom = 8
   }
 }

@@ -179,7 +179,8 @@ namespace RaldeRen.RemoteService
     ViolatedPolicies = 3,
     OldPasswordInvalid = 4,
     CantAccessDomainInfo = 5,
-    LockedPassword = 6
+    LockedPassword = 6,
+    PasswordFault = 7
   }
 
   //============================================================================
@@ -241,7 +242,8 @@ namespace RaldeRen.RemoteService
     Active = 1,
     Invalidated = 2,
     PasswordExpired = 3,
-    Unknown = 4
+    Unknown = 4,
+    AccountLocked = 5
   }
 
   //============================================================================
@@ -387,6 +389,7 @@ namespace RaldeRen.RemoteService
     InactiveAck = 0x08,
     Cleared = 0x10,
     ActiveInactive = Active | Inactive,
+    ForceStop = 0x20,
   }
 
   /// <summary>
@@ -606,7 +609,15 @@ namespace RaldeRen.RemoteService
     Alarm = 11,
     Attached = 12,
     ForceChanged = 13,
-    Unknown = -1
+    Unknown = -1,
+    ChannelError = 14,
+    ClientPlc = 15,
+    Init_Shared = 16,
+    PcsSetValue = 17,
+    PcsUnit = 18,
+    Pdu = 19,
+    SysWrite = 20,
+    RaldeRenServer = 21
   }
 	/// <summary>
 	/// Ergebnis eines DoActivatedAlarms()-Aufrufes
@@ -653,7 +664,8 @@ namespace RaldeRen.RemoteService
     LoggingServer = 5,
     LanguageServer = 6,
     StorageManager = 7,
-    PowerfailManager = 8
+    PowerfailManager = 8,
+    ExternalBase = 9
   }
 
 
@@ -664,7 +676,9 @@ namespace RaldeRen.RemoteService
   {
     Nothing = -1,
     Language = 1,
-    Variable = 0
+    Variable = 0,
+    BulbStart = 2,
+    BulbEnd = 3
   }
 
   //============================================================================
@@ -772,7 +786,12 @@ namespace RaldeRen.RemoteService
     SetValues, // Set values transmitted directly by the client.
     LoadFileToProcess, // Load into process variables.
     WriteBufferToProcess, // Variable values are written directly from the recipe buffer into the variables.
-    SaveBufferToFile  // Save recipe buffer into recipe file.
+    SaveBufferToFile, // Save recipe buffer into recipe file.
+    SetToProcess,
+    FileChanged,
+    Create,
+    Delete,
+    ChangeBufferInProject
   };
 
   //============================================================================
@@ -787,7 +806,9 @@ namespace RaldeRen.RemoteService
     DatatypeConversionError, // The value cannot be converted to the correct data type.
     VariableDoesNotExist, // The variable defined in the recipe does not exist in the project.
     CommunicationError, // Communication error to an external PLC.
-    SubRecipeHasError  // A subrecipe is read only / could not be created / does not exist on the drive / could not be overwritten.
+    SubRecipeHasError,  // A subrecipe is read only / could not be created / does not exist on the drive / could not be overwritten.
+    OldValueForMember,
+    CannotWriteNotInBuffer
   };
 
   //============================================================================
@@ -825,7 +846,19 @@ namespace RaldeRen.RemoteService
     TypeMismatch = -12, // the datatype of the variable does not match with the required datatype of the written value 
     TypeOverflow = -13, // the value overflows the permissible value range of the destination data type
     [ProjectServerRelatedAttribute(ProjectServerType.Tortabex)]
-    DuplicateHandle = -15 // this variable is added two times to the handle
+    DuplicateHandle = -15, // this variable is added two times to the handle
+    VariableNotFound = -3,
+    VariableNotAvailable = -4,
+    NoChannel = -5,
+    WriteFailed = -7,
+    NotSupported = -14,
+    InvalidValue = -16,
+    LanguageModelNotSupported = -17,
+    PlcNotConfigured = -18,
+    PlcNotRecognized = -19,
+    UnknownConnectionGuid = -20,
+    UnknownDriver = -21,
+    VariableExistsOnlyOnServer = -22
   }
 
   //============================================================================

@@ -84,6 +84,8 @@ namespace RaldeRen.Runtime
         /// The value is not accessible by the driver because a system function changed the
         /// local overflag to TRUE  (this is only for system driver variables)
         /// </summary>
-        LocalOverride = 216
+        LocalOverride = 216,
+        Visited = 256,
+        Internal = Good | Visited
     }
 }

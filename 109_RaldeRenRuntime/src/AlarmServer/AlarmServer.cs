@@ -49,7 +49,7 @@ namespace RaldeRen.Runtime.AlarmServer
         private readonly ConcurrentDictionary<AlarmClass, StorableClassDefinition> storableClassDefinitions = new ConcurrentDictionary<AlarmClass, StorableClassDefinition>();
 
         public AlarmServer()
-            : base(RemRaldeRenServers.AlarmSystem, "RaldeRen 7 Server Module for active Alarms and historical Alarms", new Version(1, 0)) {
+            : base(RemRaldeRenServers.AlarmServer, "RaldeRen 7 Server Module for active Alarms and historical Alarms", new Version(1, 0)) {
             ActivatedAlarms = new FlatActivatedAlarmList(flatAlarmInstances);
         }
 
@@ -71,7 +71,7 @@ namespace RaldeRen.Runtime.AlarmServer
             // of enabled alarm definitions.
             ActivatedAlarmFactory.Initialize(flatAlarmInstances.Count);
             SystemLcid = System.GetSystemLcid();
-            return RemServerRuntimeStatus.AlarmSystemCreated;
+            return RemServerRuntimeStatus.Loaded;
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace RaldeRen.Runtime.AlarmServer
             // even when initialization ends with ServerError.
             if (StateVariableConnectionManager == null) {
                 TraceSource.WriteLine(DebugTraceLevel.Error, AlarmSystemTraceGroups.Initialization, "StateVariableConnectionManager is not available.");
-                return RemServerRuntimeStatus.ServerError;
+                return RemServerRuntimeStatus.ErrorOnStarting;
             }
 
             // ---------------------> start more complex initializations
@@ -200,7 +200,7 @@ namespace RaldeRen.Runtime.AlarmServer
                     await alarmGroup.StartAsync().ConfigureAwait(false);
                 } catch (Exception exception) {
                     TraceSource.Write(exception);
-                    startedStatus = RemServerRuntimeStatus.InitializationError;
+                    startedStatus = RemServerRuntimeStatus.ErrorOnStarting;
                 }
             }
             // handle acknowledge reset for single acknowledge alarms
@@ -244,7 +244,7 @@ namespace RaldeRen.Runtime.AlarmServer
                         varVal => new RemValueWithFullName {
                             VariableFullName = varVal.Key,
                             Value = varVal.Value,
-                            ChangeSource = RemChangeSources.AlarmSystem
+                            ChangeSource = RemChangeSources.Alarm
                         })).ConfigureAwait(false);
             }
             return RemServerRuntimeStatus.Running;
@@ -264,7 +264,7 @@ namespace RaldeRen.Runtime.AlarmServer
                 (alarmsStorageHandler as IDisposable)?.Dispose();
             }
 
-            return RemServerRuntimeStatus.Finished;
+            return RemServerRuntimeStatus.OnExit;
         }
 
         /// <summary>

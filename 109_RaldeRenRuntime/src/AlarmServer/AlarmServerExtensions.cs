@@ -20,8 +20,8 @@ namespace RaldeRen.Runtime.AlarmServer
 				case AlarmStates.Cleared: return RemAlarmStates.Cleared;
 				case AlarmStates.Active: return RemAlarmStates.Active;
 				case AlarmStates.Inactive: return RemAlarmStates.Inactive;
-				case AlarmStates.ActiveAcknowledged: return RemAlarmStates.ActiveAcknowledged;
-				case AlarmStates.AcknowledgedInactive: return RemAlarmStates.AcknowledgedInactive;
+				case AlarmStates.ActiveAcknowledged: return RemAlarmStates.ActiveAck;
+				case AlarmStates.AcknowledgedInactive: return RemAlarmStates.InactiveAck;
 				// States without a remote counterpart become None.
 				default: return RemAlarmStates.None;
 			}
@@ -35,8 +35,8 @@ namespace RaldeRen.Runtime.AlarmServer
 				case RemAlarmStates.Inactive: return ActivatedAlarm.ActiveStates.Inactivated;
 				// Acknowledged is a flag combined with the activation state, so one value carries
 				// both.
-				case RemAlarmStates.ActiveAcknowledged: return ActivatedAlarm.ActiveStates.Activated | ActivatedAlarm.ActiveStates.Acknowledged;
-				case RemAlarmStates.AcknowledgedInactive: return ActivatedAlarm.ActiveStates.Inactivated | ActivatedAlarm.ActiveStates.Acknowledged;
+				case RemAlarmStates.ActiveAck: return ActivatedAlarm.ActiveStates.Activated | ActivatedAlarm.ActiveStates.Acknowledged;
+				case RemAlarmStates.InactiveAck: return ActivatedAlarm.ActiveStates.Inactivated | ActivatedAlarm.ActiveStates.Acknowledged;
 				case RemAlarmStates.Cleared: return ActivatedAlarm.ActiveStates.Cleared;
 				// Unknown states map to Cleared, matching the explicit Cleared case.
 				default: return ActivatedAlarm.ActiveStates.Cleared;
@@ -260,10 +260,10 @@ namespace RaldeRen.Runtime.AlarmServer
 					case RemAlarmStates.Inactive:
 						storedAlarm.LocalizableStateText = LocalizableKeyConstants.GetLocalizableTextInactive(storedAlarm.ClassName);
 						break;
-					case RemAlarmStates.ActiveAcknowledged:
+					case RemAlarmStates.ActiveAck:
 						storedAlarm.LocalizableStateText = LocalizableKeyConstants.GetLocalizableTextActiveAcknowledged(storedAlarm.ClassName);
 						break;
-					case RemAlarmStates.AcknowledgedInactive:
+					case RemAlarmStates.InactiveAck:
 						storedAlarm.LocalizableStateText = LocalizableKeyConstants.GetLocalizableTextAcknowledgedInactive(storedAlarm.ClassName);
 						break;
 				}

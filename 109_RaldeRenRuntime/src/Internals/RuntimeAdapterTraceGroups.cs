@@ -8,6 +8,7 @@ namespace RaldeRen.Runtime.Internals
 	[Flags]
 	public enum RuntimeAdapterTraceGroups : uint
 	{
+		None = 0,
 		/// <summary>
 		/// Defines the system startup tracing.
 		/// </summary>

@@ -131,7 +131,7 @@ namespace RaldeRen.Runtime.Internals
 
             // Create always reports Created; the status returned by OnCreateAsync is discarded.
             await OnCreateAsync(cancellation).ConfigureAwait(false);
-            status = RemServerRuntimeStatus.Created;
+            status = RemServerRuntimeStatus.Loaded;
             return new StatusInfo() { ServerName = Name, Status = status };
         }
 
@@ -145,12 +145,12 @@ namespace RaldeRen.Runtime.Internals
             if(init)
                 init = await OnCreatedAsync().ConfigureAwait(false);
             if (!init)
-                status = RemServerRuntimeStatus.CriticalError;
+                status = RemServerRuntimeStatus.ErrorFatal;
             else
             {
                 // Set before OnInitAsync so that the status seen during initialization is
                 // Initialised; the result of OnInitAsync then replaces it.
-                status = RemServerRuntimeStatus.Initialised;
+                status = RemServerRuntimeStatus.Started;
                 status = await OnInitAsync(cancellation).ConfigureAwait(false);
             }
             return new StatusInfo() { ServerName = Name, Status = status };

@@ -57,7 +57,7 @@ namespace RaldeRen.Runtime.LoggingServer
     /// <summary>
     /// Creates a new instance of the logging server.
     /// </summary>
-    public LoggingServer() : base(RemRaldeRenServers.Logging, @"RaldeRen Logging Server", new Version(1, 0), true)
+    public LoggingServer() : base(RemRaldeRenServers.LoggingServer, @"RaldeRen Logging Server", new Version(1, 0), true)
     {
     }
     #endregion
@@ -69,7 +69,7 @@ namespace RaldeRen.Runtime.LoggingServer
       // Registered during creation so other servers can resolve this instance in their init phase.
       ObjectService.RegisterObject<ILoggingServer>(this);
       ObjectService.RegisterObject<ISystemLoggingServer>(this);
-      return Task.FromResult(RemServerRuntimeStatus.Created);
+      return Task.FromResult(RemServerRuntimeStatus.Loaded);
     }
 
     protected override async Task<RemServerRuntimeStatus> OnInitAsync()
@@ -78,7 +78,7 @@ namespace RaldeRen.Runtime.LoggingServer
       LanguageServer = ObjectService.GetObject<LanguageServer.ILanguageServer>();
       storageHandlerManager = ObjectService.GetObject<IStorageHandlerManager>();
       if (storageHandlerManager == null)
-        return RemServerRuntimeStatus.Error;
+        return RemServerRuntimeStatus.ErrorOnStarting;
 
       // One handler is created for each configured storage handler, in configuration order. That
       // order is what GetDefaultStorageHandlerName uses when it picks the first.
@@ -88,7 +88,7 @@ namespace RaldeRen.Runtime.LoggingServer
         historicalStorageHandlers.Add(fileManager);
       }
 
-      return RemServerRuntimeStatus.Error;
+      return RemServerRuntimeStatus.ErrorOnStarting;
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ namespace RaldeRen.Runtime.LoggingServer
         (element as IDisposable)?.Dispose();
       }
 
-      return Task.FromResult(RemServerRuntimeStatus.Exited);
+      return Task.FromResult(RemServerRuntimeStatus.OnExit);
     }
     #endregion
 

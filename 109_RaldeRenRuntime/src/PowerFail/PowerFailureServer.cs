@@ -44,7 +44,7 @@ namespace RaldeRen.Runtime.PowerFail
     /// </summary>
     /// <param name="hostConfiguration">The host configuration.</param>
     public PowerFailureServer(IHostConfiguration hostConfiguration)
-      : base (RemRaldeRenServers.PowerFail, "SybeRen Powerfail Manager", new Version(1, 0), false)
+      : base (RemRaldeRenServers.PowerfailManager, "SybeRen Powerfail Manager", new Version(1, 0), false)
     {
       // if powerfail is enabled, create a power fail consumer
       if (hostConfiguration.PowerFailEnabled)
@@ -105,12 +105,12 @@ namespace RaldeRen.Runtime.PowerFail
           powerFailConsumer == null)
       {
         TraceSource.TraceVerbose(PowerFailTraceGroups.Initialization, "Powerfail is disabled");
-        return RemServerRuntimeStatus.Created;
+        return RemServerRuntimeStatus.Loaded;
       }
 
       // Only a server with a working consumer is published as IPowerFailureServer.
       ObjectService.RegisterObject<IPowerFailureServer>(this);
-      return RemServerRuntimeStatus.Created;
+      return RemServerRuntimeStatus.Loaded;
     }
 
     /// <summary>
@@ -123,14 +123,14 @@ namespace RaldeRen.Runtime.PowerFail
       // connecting failed.
       if (!HostConfiguration.PowerFailEnabled)
       {
-        return RemServerRuntimeStatus.Initialized;
+        return RemServerRuntimeStatus.Started;
       }
 
       TraceSource.TraceInformation(PowerFailTraceGroups.Initialization, "Connecting to power fail manager.");
       // Register local callback
       var localPowerFailureCallback = RuntimeObjects as IPowerFailureCallback;
       await RegisterPowerFailureCallbackAsync(localPowerFailureCallback).ConfigureAwait(false);
-      return RemServerRuntimeStatus.Initialized;
+      return RemServerRuntimeStatus.Started;
     }
 
     /// <summary>
@@ -174,7 +174,7 @@ namespace RaldeRen.Runtime.PowerFail
     protected override Task<RemServerRuntimeStatus> OnExitAsync()
     {
       powerFailConsumer?.Stop();
-      return Task.FromResult(RemServerRuntimeStatus.End);
+      return Task.FromResult(RemServerRuntimeStatus.OnExit);
     }
 
     /// <summary>

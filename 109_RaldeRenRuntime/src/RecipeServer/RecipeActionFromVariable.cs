@@ -125,7 +125,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 if (string.IsNullOrEmpty(recipeName))
                 {
                     RuntimeServerAsync<RecipeSystem, RecipeSystemTraceGroups>.TraceSource.TraceError(RecipeSystemTraceGroups.FunctionCalls, $"No recipe name could be determined for trigger action");
-                    await SetRecipeErrorToVariablesAsync(RemRecipeActionSuccess.ActionFailed).ConfigureAwait(false);
+                    await SetRecipeErrorToVariablesAsync(RemRecipeActionSuccess.UnknownError).ConfigureAwait(false);
                     return;
                 }
                 var remRecipeActionAsyncResult = await recipeAction(Recipe, recipeName, variation).ConfigureAwait(false);
@@ -147,17 +147,17 @@ namespace RaldeRen.Runtime.RecipeServer
         {
             // Always resets the trigger variable to 0, including on error, so the machine can
             // raise it again for the next request.
-            yield return new RemValueHandle { VariableHandle = VariableHandle, ChangeSource = RemChangeSources.Server, Value = 0 };
+            yield return new RemValueHandle { VariableHandle = VariableHandle, ChangeSource = RemChangeSources.System, Value = 0 };
 
             if (VariableHandles.Item3.HasValue)
             {
-                yield return new RemValueHandle { VariableHandle = VariableHandles.Item3.Value, ChangeSource = RemChangeSources.Server, Value = remRecipeActionAsyncResult.Data.Error };
+                yield return new RemValueHandle { VariableHandle = VariableHandles.Item3.Value, ChangeSource = RemChangeSources.System, Value = remRecipeActionAsyncResult.Data.Error };
             }
             // An empty recipe name in the result leaves the name variable untouched rather than
             // clearing it.
             if (VariableHandles.Item4.HasValue && !string.IsNullOrEmpty(remRecipeActionAsyncResult.Data.Recipe))
             {
-                yield return new RemValueHandle { VariableHandle = VariableHandles.Item4.Value, ChangeSource = RemChangeSources.Server, Value = remRecipeActionAsyncResult.Data.Recipe };
+                yield return new RemValueHandle { VariableHandle = VariableHandles.Item4.Value, ChangeSource = RemChangeSources.System, Value = remRecipeActionAsyncResult.Data.Recipe };
             }
             if (VariableHandles.Item5.HasValue)
             {
@@ -190,7 +190,7 @@ namespace RaldeRen.Runtime.RecipeServer
             var result = await ConnectionManager.SetVariableValuesAsync(GetVariablesAsync(remRecipeActionAsyncResult)).ConfigureAwait(false);
             foreach (var errorCode in result.ErrorCodes)
             {
-                if (errorCode.ErrorCode != RemVariableValueErrorCode.Ok)
+                if (errorCode.ErrorCode != RemVariableValueErrorCode.Succeeded)
                 {
                     RuntimeServerAsync<RecipeSystem, RecipeSystemTraceGroups>.TraceSource.TraceError(RecipeSystemTraceGroups.Errors, $"Set Recipe result variable ({errorCode.VariableHandle}) {errorCode.ErrorCode}");
                 }

@@ -21,12 +21,12 @@ namespace RaldeRen.Runtime.RecipeServer
                 case RemRecipeChangedAction.Delete:
                 // Deleting, loading from file and changing the buffer in the project are all
                 // counted as the last load into the buffer.
-                case RemRecipeChangedAction.LoadBufferFromFile:
+                case RemRecipeChangedAction.LoadFileToBuffer:
                 case RemRecipeChangedAction.ChangeBufferInProject:
                     return recipeClassInfos.AddOrUpdate(recipe, info => info.LastRecipeLoadedToBuffer = MakeDetails());
-                case RemRecipeChangedAction.SendBufferToPlc:
+                case RemRecipeChangedAction.WriteBufferToProcess:
                 // Both directions of PLC transfer share the "sent to process" slot.
-                case RemRecipeChangedAction.LoadBufferFromPlc:
+                case RemRecipeChangedAction.ReadProcessToBuffer:
                     return recipeClassInfos.AddOrUpdate(recipe, info => info.LastRecipeSentToProcess = MakeDetails());
                 case RemRecipeChangedAction.SaveBufferToFile:
                     return recipeClassInfos.AddOrUpdate(recipe, info => info.LastRecipeSavedToFile = MakeDetails());

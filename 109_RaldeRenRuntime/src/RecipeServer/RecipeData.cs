@@ -147,7 +147,7 @@ internal class RecipeData : IValueChangeCallback
 			// recipeValue stays null and the stored-value branch below is skipped.
 			if (!valueLookup.TryGetValue(memberValues.VariableName, out var recipeValue))
 			{
-				memberValues.SetError(RemRecipeMemberErrorCode.NoValueForMember, null);
+				memberValues.SetError(RemRecipeMemberErrorCode.NoMember, null);
 			}
 
 			// Every name matched here is removed, so whatever remains in valueLookup after the
@@ -158,7 +158,7 @@ internal class RecipeData : IValueChangeCallback
 			{
 				RecipeSystemTraceSource.TraceSource.TraceError(RecipeSystemTraceGroups.Initialization,
 					$"Recipe member variable '{memberValues.VariableName}' of recipe definition '{recipeClass.Name}' does not exist.");
-				results.Add(new RemRecipeMemberResult { VariableName = memberValues.VariableName, ErrorCode = RemRecipeMemberErrorCode.InvalidVariableName });
+				results.Add(new RemRecipeMemberResult { VariableName = memberValues.VariableName, ErrorCode = RemRecipeMemberErrorCode.VariableDoesNotExist });
 				continue;
 			}
 
@@ -167,7 +167,7 @@ internal class RecipeData : IValueChangeCallback
 			// the InvalidDataType error that TrySetValue set.
 			if (recipeValue is object)
 			{
-				if (recipeValue.ErrorCode != RemRecipeMemberErrorCode.NoError)
+				if (recipeValue.ErrorCode != RemRecipeMemberErrorCode.Succeeded)
 				{
 					memberValues.SetError(recipeValue.ErrorCode, null);
 				}
@@ -187,7 +187,7 @@ internal class RecipeData : IValueChangeCallback
 				Value = memberValues.Value
 			});
 
-			if (memberValues.ErrorCode != RemRecipeMemberErrorCode.NoError)
+			if (memberValues.ErrorCode != RemRecipeMemberErrorCode.Succeeded)
 			{
 				RecipeSystemTraceSource.TraceSource.TraceError(RecipeSystemTraceGroups.Initialization,
 					$"Read Recipe member variable '{memberValues.VariableName}' of recipe definition '{recipeClass.Name}' failed {memberValues.ErrorCode}.");
@@ -227,7 +227,7 @@ internal class RecipeData : IValueChangeCallback
 		{
 			var memberValues = new MemberValue(variableInfos[i], recipeItems[i]);
 			var errorCode = memberValues.SetToDefault(defaultValueSource);
-			if (errorCode == RemRecipeMemberErrorCode.InvalidVariableName)
+			if (errorCode == RemRecipeMemberErrorCode.VariableDoesNotExist)
 			{
 				RecipeSystemTraceSource.TraceSource.TraceError(RecipeSystemTraceGroups.Initialization,
 					$"Recipe member variable '{memberValues.VariableName}' of recipe definition '{recipeClass.Name}' does not exist.");
@@ -254,7 +254,7 @@ internal class RecipeData : IValueChangeCallback
 			{
 				var memberValues = new MemberValue(variableInfo, null);
 				var errorCode = memberValues.SetToDefault(defaultValueSource);
-				if (errorCode == RemRecipeMemberErrorCode.InvalidVariableName)
+				if (errorCode == RemRecipeMemberErrorCode.VariableDoesNotExist)
 				{
 					RecipeSystemTraceSource.TraceSource.TraceError(RecipeSystemTraceGroups.Initialization,
 						$"Subrecipe variable '{memberValues.VariableName}' of recipe definition '{recipeClass.Name}' does not exist.");
@@ -309,7 +309,7 @@ internal class RecipeData : IValueChangeCallback
 			{
 				return new RemRecipeValue
 				{
-					ErrorCode = RemRecipeMemberErrorCode.InvalidVariableName,
+					ErrorCode = RemRecipeMemberErrorCode.VariableDoesNotExist,
 					VariableName = v.VariableName,
 					Value = v.Value
 				};
@@ -328,7 +328,7 @@ internal class RecipeData : IValueChangeCallback
 
 			return new RemRecipeValue
 			{
-				ErrorCode = v.TrySetValue(setValue) ? RemRecipeMemberErrorCode.NoError : RemRecipeMemberErrorCode.InvalidDataType,
+				ErrorCode = v.TrySetValue(setValue) ? RemRecipeMemberErrorCode.Succeeded : RemRecipeMemberErrorCode.DatatypeConversionError,
 				VariableName = v.VariableName,
 				Value = v.Value
 			};
@@ -429,7 +429,7 @@ internal class RecipeData : IValueChangeCallback
 
 		// A failed set returns the member's existing error code and its unchanged value; history
 		// entries gathered above are still kept.
-		var result = memberValues.TrySetValue(setValue) ? RemRecipeMemberErrorCode.NoError : memberValues.ErrorCode;
+		var result = memberValues.TrySetValue(setValue) ? RemRecipeMemberErrorCode.Succeeded : memberValues.ErrorCode;
 		return (result, memberValues.Value);
 	}
 
@@ -447,7 +447,7 @@ internal class RecipeData : IValueChangeCallback
 			{
 				if (Values.TryGetValue(variableName, out var memberValues))
 				{
-					memberValues.SetError(RemRecipeMemberErrorCode.ReadFromPLCError, null);
+					memberValues.SetError(RemRecipeMemberErrorCode.CommunicationError, null);
 					RecipeSystemTraceSource.TraceSource.WriteLine(DebugTraceLevel.Error, RecipeSystemTraceGroups.Errors,
 									$"Error occurred while getting recipe value '{variableName}' from variable server: {variableInfo.Quality}");
 					yield return new RemRecipeValue
@@ -463,7 +463,7 @@ internal class RecipeData : IValueChangeCallback
 			}
 
 			var (errorCode, setValue) = SetNewValue(executingUserInfo, variableName, variableInfo.Value, RecipeValueChangeSource.Process);
-			if (errorCode != RemRecipeMemberErrorCode.NoError)
+			if (errorCode != RemRecipeMemberErrorCode.Succeeded)
 			{
 				RecipeSystemTraceSource.TraceSource.WriteLine(DebugTraceLevel.Error, RecipeSystemTraceGroups.Errors,
 								$"Error occurred while setting value '{variableName}' from variable server to buffer: {errorCode}");
@@ -777,15 +777,15 @@ internal class RecipeData : IValueChangeCallback
 			var source = RemRecipeDefaultValueSource.DataType;
 			switch (errorCode)
 			{
-				case RemRecipeMemberErrorCode.NoError:
+				case RemRecipeMemberErrorCode.Succeeded:
 					return Value;
-				case RemRecipeMemberErrorCode.NoValueForMember:
+				case RemRecipeMemberErrorCode.NoMember:
 					source = mode.NoValueForMember;
 					break;
-				case RemRecipeMemberErrorCode.InvalidDataType:
+				case RemRecipeMemberErrorCode.DatatypeConversionError:
 					source = mode.DataTypeConversionError;
 					break;
-				case RemRecipeMemberErrorCode.ReadFromPLCError:
+				case RemRecipeMemberErrorCode.CommunicationError:
 					source = mode.CommunicationError;
 					break;
 			}
@@ -801,7 +801,7 @@ internal class RecipeData : IValueChangeCallback
 		{
 			if (!IsValidVariable)
 			{
-				return RemRecipeMemberErrorCode.InvalidVariableName;
+				return RemRecipeMemberErrorCode.VariableDoesNotExist;
 			}
 
 			var value = GetDefaultValue(defaultValueSource);
@@ -809,7 +809,7 @@ internal class RecipeData : IValueChangeCallback
 			RecipeSystemTraceSource.TraceSource.TraceVerbose(RecipeSystemTraceGroups.ValueChange, $"SetToDefault '{VariableName}', {(value is Array array ? array.ArrayToString() : value)}, default value source: {defaultValueSource}");
 			if (resetError)
 			{
-				ErrorCode = RemRecipeMemberErrorCode.NoError;
+				ErrorCode = RemRecipeMemberErrorCode.Succeeded;
 			}
 
 			this.Value = value;
@@ -868,7 +868,7 @@ internal class RecipeData : IValueChangeCallback
 				{
 					if (resetError)
 					{
-						ErrorCode = RemRecipeMemberErrorCode.NoError;
+						ErrorCode = RemRecipeMemberErrorCode.Succeeded;
 					}
 
 					Value = recValueValue;
@@ -880,7 +880,7 @@ internal class RecipeData : IValueChangeCallback
 			{
 				if (resetError)
 				{
-					ErrorCode = RemRecipeMemberErrorCode.NoError;
+					ErrorCode = RemRecipeMemberErrorCode.Succeeded;
 				}
 
 				Value = setValue;
@@ -888,7 +888,7 @@ internal class RecipeData : IValueChangeCallback
 				return true;
 			}
 
-			ErrorCode = RemRecipeMemberErrorCode.InvalidDataType;
+			ErrorCode = RemRecipeMemberErrorCode.DatatypeConversionError;
 			RecipeSystemTraceSource.TraceSource.TraceVerbose(RecipeSystemTraceGroups.ValueChange, "TrySetValue '{0}' failed with value {1} ({2}), current value:{3}.", VariableName, recValueValue, ErrorCode, Value);
 			return false;
 		}

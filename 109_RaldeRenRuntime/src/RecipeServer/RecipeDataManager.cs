@@ -87,7 +87,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 var errorCode = response.ErrorCodes[i];
                 var value = variableValues[i];
 
-                if (errorCode.ErrorCode != RemVariableValueErrorCode.Ok)
+                if (errorCode.ErrorCode != RemVariableValueErrorCode.Succeeded)
                 {
                     RuntimeServerAsync<RecipeSystem, RecipeSystemTraceGroups>.TraceSource.TraceError(RecipeSystemTraceGroups.Set, $"Write RecipeMember '{value.VariableFullName}' ({errorCode.VariableHandle}) value {value.Value} failed {errorCode.ErrorCode}");
                     recipeData.HasChangesForPLC = true;
@@ -223,7 +223,7 @@ namespace RaldeRen.Runtime.RecipeServer
                        VariableName = variableValue.variableName,
                        Value = newValue,
                        ErrorCode = errorCode,
-                   }, errorCode == RemRecipeMemberErrorCode.Ok);
+                   }, errorCode == RemRecipeMemberErrorCode.Succeeded);
                },
                data => data.UpdateBufferInfo(executingUserInfo, true, true));
         }
@@ -253,7 +253,7 @@ namespace RaldeRen.Runtime.RecipeServer
                     // by getResultFunc is lost.
                     if (!variableServer.IsExistingVariable(res.VariableName))
                     {
-                        res.ErrorCode = RemRecipeMemberErrorCode.VariableNotFound;
+                        res.ErrorCode = RemRecipeMemberErrorCode.VariableDoesNotExist;
                     }
                     else
                     {

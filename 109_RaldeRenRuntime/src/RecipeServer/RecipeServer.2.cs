@@ -96,7 +96,7 @@ namespace RaldeRen.Runtime.RecipeServer
                     // not UnknownMember replace the root's placeholder. If several sub-recipes
                     // know a name, the last one enumerated wins.
                     foreach(var (recVal, index) in recursiveResults.SelectMany(r => r)
-                        .Where(v => v.recVal.ErrorCode != RemRecipeMemberErrorCode.UnknownMember))
+                        .Where(v => v.recVal.ErrorCode != RemRecipeMemberErrorCode.MemberNotFound))
                     {
                         returnValues[index] = recVal;
                     }
@@ -131,14 +131,14 @@ namespace RaldeRen.Runtime.RecipeServer
 
             if (!this.TryGetInternalRecipeDefinition(className, out var recipe, true))
             {
-                result.Data.Error = RemRecipeActionSuccess.RecipeNotFound;
+                result.Data.Error = RemRecipeActionSuccess.FileNotFound;
                 return result;
             }
             // The lock is keyed by the client id. When it fails, nothing has been changed yet, so
             // returning without unlocking is correct.
             if (!await this.recipeLock.TryLockRecipeAsync(recipe, executingUserInfo.ClientId).ConfigureAwait(false))
             {
-                result.Data.Error = RemRecipeActionSuccess.RecipeLocked;
+                result.Data.Error = RemRecipeActionSuccess.Locked;
                 return result;
             }
             try
@@ -172,7 +172,7 @@ namespace RaldeRen.Runtime.RecipeServer
             catch (Exception ex)
             {
                 TraceSource.LogUnknownException(ex, RecipeSystemTraceGroups.Set);
-                result.Data.Error = RemRecipeActionSuccess.ActionNotCompleted;
+                result.Data.Error = RemRecipeActionSuccess.HasMemberErrors;
             }
             finally
             {
@@ -238,7 +238,7 @@ namespace RaldeRen.Runtime.RecipeServer
                     RecipeValueChangeSource.Process);
                 // A rejected value is neither buffered nor saved, and the finally block still
                 // unlocks.
-                if (result != RemRecipeMemberErrorCode.NoError)
+                if (result != RemRecipeMemberErrorCode.Succeeded)
                 {
                     return;
                 }
@@ -295,7 +295,7 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             if (!TryGetInternalRecipeDefinition(className, out var recipe, true))
             {
-                result.Data.Error = RemRecipeActionSuccess.RecipeNotFound;
+                result.Data.Error = RemRecipeActionSuccess.FileNotFound;
                 return result;
             }
 
@@ -305,7 +305,7 @@ namespace RaldeRen.Runtime.RecipeServer
             {
                 if (!await recipeLock.TryLockRecipeAsync(recipe, executingUserInfo.ClientId).ConfigureAwait(false))
                 {
-                    result.Data.Error = RemRecipeActionSuccess.RecipeLocked;
+                    result.Data.Error = RemRecipeActionSuccess.Locked;
                     return result;
                 }
             }
@@ -341,7 +341,7 @@ namespace RaldeRen.Runtime.RecipeServer
                                 != true)
                             {
                                 return (executingUserInfo.CreateRecipeErrorResultData(subDef, string.Empty,
-                                RemRecipeActionSuccess.RecipeFileNotFound, RemRecipeMemberErrorCode.NotFound), null);
+                                RemRecipeActionSuccess.FileNotFound, RemRecipeMemberErrorCode.MemberNotFound), null);
                             }
                             var subhandler = await GetStorageHandlerAsync(subDef).ConfigureAwait(false);
                             var (subResult, recdata, _) = await LoadRecipeInternalAsync(executingUserInfo, subDef, subhandler, 
@@ -351,7 +351,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 }
                 // After a successful load, the loaded name becomes the recipe's initial recipe. It
                 // is persisted without awaiting, and errors only go to the trace.
-                if (IsServerSideRecipe(recipe) && result.Data.Error == RemRecipeActionSuccess.NoError)
+                if (IsServerSideRecipe(recipe) && result.Data.Error == RemRecipeActionSuccess.Succeeded)
                 {
                     recipe.InitialRecipeName = result.Data.Details.Name;
                     recipe.InitialRecipeDescription = result.Data.Details.Description;
@@ -362,12 +362,12 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             catch (FileNotFoundException)
             {
-                result.Data.Error = RemRecipeActionSuccess.RecipeFileNotFound;
+                result.Data.Error = RemRecipeActionSuccess.FileNotFound;
             }
             catch (Exception ex)
             {
                 TraceSource.LogUnknownException(ex, RecipeSystemTraceGroups.Load);
-                result.Data.Error = RemRecipeActionSuccess.ActionNotCompleted;
+                result.Data.Error = RemRecipeActionSuccess.HasMemberErrors;
             }
             finally
             {

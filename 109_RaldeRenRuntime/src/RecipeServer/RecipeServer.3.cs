@@ -31,11 +31,11 @@ namespace RaldeRen.Runtime.RecipeServer
             // either fails the call before the recipe is even looked up.
             if (string.IsNullOrEmpty(executingUserInfo.MachineName) || string.IsNullOrEmpty(fileName))
             {
-                return RecipeActionAsyncResultError(className, RemRecipeActionSuccess.MissingInformation);
+                return RecipeActionAsyncResultError(className, RemRecipeActionSuccess.InvalidParameter);
             }
             if (!TryGetInternalRecipeDefinition(className, out Recipe recipe, false))
             {
-                return RecipeActionAsyncResultError(className, RemRecipeActionSuccess.UnknownClass);
+                return RecipeActionAsyncResultError(className, RemRecipeActionSuccess.NoRecipeClass);
             }
 
             // lockTaken is false when another client holds the recipe lock. In that case the
@@ -58,7 +58,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 return await SaveRecipeInternalAsync(executingUserInfo, recipe, fileName, description, forceReplace).ConfigureAwait(false);
             }).ConfigureAwait(false);
 
-            return lockTaken ? result : RecipeActionAsyncResultError(className, RemRecipeActionSuccess.LockingError);
+            return lockTaken ? result : RecipeActionAsyncResultError(className, RemRecipeActionSuccess.Locked);
         }
 
         internal async Task<RemRecipeActionAsyncResult> SaveRecipeInternalAsync(ExecutingUserInfo executingUserInfo, Recipe recipe, string name, string description, bool forceReplace)
@@ -94,19 +94,19 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             catch (ArgumentException)
             {
-                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.MissingInformation);
+                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.InvalidParameter);
             }
             catch (IOException e)
             {
                 TraceSource.WriteLine(DebugTraceLevel.Warning, RecipeSystemTraceGroups.Save, string.Format("Exception occurred while accessing existing file on save operation: {0}", e));
 
-                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.FileWriteError);
+                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.FileNotCreated);
             }
             catch (Exception e)
             {
                 TraceSource.LogUnknownException(e, RecipeSystemTraceGroups.Save);
 
-                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.ErrorOccurred);
+                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.UnknownError);
             }
         }
 
@@ -122,19 +122,19 @@ namespace RaldeRen.Runtime.RecipeServer
 
             if (string.IsNullOrEmpty(fileName))
             {
-                result.Data.Error = RemRecipeActionSuccess.MissingInformation;
+                result.Data.Error = RemRecipeActionSuccess.InvalidParameter;
                 return result;
             }
 
             if (!TryGetInternalRecipeDefinition(className, out Recipe recipe, true))
             {
-                result.Data.Error = RemRecipeActionSuccess.UnknownClass;
+                result.Data.Error = RemRecipeActionSuccess.NoRecipeClass;
                 return result;
             }
 
             if (!await recipeLock.TryLockRecipeAsync(recipe, executingUserInfo.ClientId).ConfigureAwait(false))
             {
-                result.Data.Error = RemRecipeActionSuccess.LockingError;
+                result.Data.Error = RemRecipeActionSuccess.Locked;
                 return result;
             }
 
@@ -147,7 +147,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 // The initial recipe name and description are only stored after a successful or
                 // cancelled send. If Data.Details were null here, the dereference would throw, and
                 // the catch block would report ErrorOccurred.
-                if (result.Data.Error == RemRecipeActionSuccess.ActionCanceled || result.Data.Error == default(RemRecipeActionSuccess))
+                if (result.Data.Error == RemRecipeActionSuccess.UnknownError || result.Data.Error == default(RemRecipeActionSuccess))
                 {
                     recipe.InitialRecipeName = result.Data.Details.Name;
                     recipe.InitialRecipeDescription = result.Data.Details.Description;
@@ -159,13 +159,13 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             catch (ArgumentException)
             {
-                result.Data.Error = RemRecipeActionSuccess.MissingInformation;
+                result.Data.Error = RemRecipeActionSuccess.InvalidParameter;
             }
             catch (Exception e)
             {
                 TraceSource.LogUnknownException(e, RecipeSystemTraceGroups.Load);
 
-                result.Data.Error = RemRecipeActionSuccess.ErrorOccurred;
+                result.Data.Error = RemRecipeActionSuccess.UnknownError;
             }
             finally
             {
@@ -189,18 +189,18 @@ namespace RaldeRen.Runtime.RecipeServer
             var (recipeInfo, recipeValues, error) = await InvokeInStorageHandlerAsync(recipe, async handler =>
             {
                 (RemRecipeFileInfo info, RemRecipeActionSuccess remRecipeInformationError) = await handler.GetRecipeInfoAsync(fileName, recipe.Name).ConfigureAwait(false);
-                if (remRecipeInformationError != RemRecipeActionSuccess.NoError)
+                if (remRecipeInformationError != RemRecipeActionSuccess.Succeeded)
                 {
                     return (null, Array.Empty<IRecipeValue>(), remRecipeInformationError);
                 }
 
                 (IEnumerable<IRecipeValue> values, RemRecipeActionSuccess remRecipeValuesError) = await handler.GetRecipeValuesAsync(fileName, recipe.Name, variableNames).ConfigureAwait(false);
-                if (remRecipeValuesError != RemRecipeActionSuccess.NoError)
+                if (remRecipeValuesError != RemRecipeActionSuccess.Succeeded)
                 {
                     return (null, Array.Empty<IRecipeValue>(), remRecipeValuesError);
                 }
 
-                return (info, values.ToArray(), RemRecipeActionSuccess.NoError);
+                return (info, values.ToArray(), RemRecipeActionSuccess.Succeeded);
             }).ConfigureAwait(false);
 
             // This check comes after the storage read, so a missing connection manager is only
@@ -210,9 +210,9 @@ namespace RaldeRen.Runtime.RecipeServer
 
             // Any failure to read the file's info or values aborts the whole operation before
             // anything is written. In that case no variables change and no sub recipes are sent.
-            if (recipeInfo == null || error != RemRecipeActionSuccess.NoError)
+            if (recipeInfo == null || error != RemRecipeActionSuccess.Succeeded)
             {
-                return executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, error, RemRecipeMemberErrorCode.OperationAborted);
+                return executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, error, RemRecipeMemberErrorCode.Unknown);
             }
 
             // Write all recipe members (which indicate no error) from the file to the variables.
@@ -295,7 +295,7 @@ namespace RaldeRen.Runtime.RecipeServer
                     subRecipeResultDatas.Add(new RemRecipeResultData
                     {
                         Class = subRecipe.RecipeName,
-                        Error = RemRecipeActionSuccess.MissingInformation
+                        Error = RemRecipeActionSuccess.InvalidParameter
                     });
 
                     TraceSource.TraceError(RecipeSystemTraceGroups.Send,
@@ -324,8 +324,8 @@ namespace RaldeRen.Runtime.RecipeServer
             {
                 TraceSource.LogRecipeStructureTooDeep(maxRecursionDepth, r.Name);
                 errorResult = executingUserInfo.CreateRecipeErrorResultData(r, string.Empty,
-                    RemRecipeActionSuccess.MaximumStructureDepth,
-                    RemRecipeMemberErrorCode.OperationAborted);
+                    RemRecipeActionSuccess.ExceededRecursionsDepth,
+                    RemRecipeMemberErrorCode.Unknown);
                 return true;
             }
 
@@ -345,7 +345,7 @@ namespace RaldeRen.Runtime.RecipeServer
 
             if (!TryGetInternalRecipeDefinition(className, out Recipe recipe, true))
             {
-                recipeActionResult.Data.Error = RemRecipeActionSuccess.UnknownClass;
+                recipeActionResult.Data.Error = RemRecipeActionSuccess.NoRecipeClass;
 
                 return recipeActionResult;
             }
@@ -363,7 +363,7 @@ namespace RaldeRen.Runtime.RecipeServer
 
                 if (!lockTaken)
                 {
-                    recipeActionResult.Data.Error = RemRecipeActionSuccess.LockingError;
+                    recipeActionResult.Data.Error = RemRecipeActionSuccess.Locked;
 
                     return recipeActionResult;
                 }

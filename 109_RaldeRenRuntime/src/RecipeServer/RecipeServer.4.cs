@@ -53,14 +53,14 @@ namespace RaldeRen.Runtime.RecipeServer
             }
 
             var (values, success) = await this.InvokeInStorageHandlerAsync(recipe, handler => handler.GetRecipeValuesAsync(name, className, variableNames)).ConfigureAwait(false);
-            if (success != RemRecipeActionSuccess.Ok || values == null)
+            if (success != RemRecipeActionSuccess.Succeeded || values == null)
             {
                 return Array.Empty<RemRecipeValue>();
             }
             return values.Select(val => new RemRecipeValue
             {
                 VariableName = val.VariableName,
-                ErrorCode = val.Value is null ? RemRecipeMemberErrorCode.Unknown : RemRecipeMemberErrorCode.Ok,
+                ErrorCode = val.Value is null ? RemRecipeMemberErrorCode.Unknown : RemRecipeMemberErrorCode.Succeeded,
                 Value = val.Value,
             }).ToArray();
         }
@@ -178,7 +178,7 @@ namespace RaldeRen.Runtime.RecipeServer
             Recipe recipe,
             RemRecipeMemberResult[] memberErrors)
         {
-            var resultData = await this.OnRecipeWrittenToProcessAsync(RemRecipeChangedAction.SentToProcess, executingUserInfo, recipeInfo, recipe, memberErrors, RemRecipeActionSuccess.Ok).ConfigureAwait(false);
+            var resultData = await this.OnRecipeWrittenToProcessAsync(RemRecipeChangedAction.WriteBufferToProcess, executingUserInfo, recipeInfo, recipe, memberErrors, RemRecipeActionSuccess.Succeeded).ConfigureAwait(false);
             if (!string.IsNullOrEmpty(recipe.NameInPlcVariableFullName))
             {
                 await this.variableConnectionManager.SetValueAsync(recipe.NameInPlcVariableFullName, resultData.Details.ToValue(recipe)).ConfigureAwait(false);
@@ -192,7 +192,7 @@ namespace RaldeRen.Runtime.RecipeServer
             Recipe recipe,
             RemRecipeMemberResult[] memberErrors)
         {
-            var result = await this.OnRecipeWrittenToProcessAsync(RemRecipeChangedAction.SetToProcess, executingUserInfo, recipeInfo, recipe, memberErrors, RemRecipeActionSuccess.Ok).ConfigureAwait(false);
+            var result = await this.OnRecipeWrittenToProcessAsync(RemRecipeChangedAction.SetToProcess, executingUserInfo, recipeInfo, recipe, memberErrors, RemRecipeActionSuccess.Succeeded).ConfigureAwait(false);
             var recipeResultData = result;
             if (!string.IsNullOrEmpty(recipe.NameInPlcVariableFullName))
             {
@@ -216,14 +216,14 @@ namespace RaldeRen.Runtime.RecipeServer
             // The action is reported as SomeVariablesRefused when any member result is not Ok;
             // otherwise it is Ok.
             return this.OnRecipeBufferChangedAsync(
-                RemRecipeChangedAction.LoadedToBuffer,
+                RemRecipeChangedAction.LoadFileToBuffer,
                 executingUserInfo,
                 recipeInfo,
                 recipe,
                 values,
-                values.Any(v => v.ErrorCode != RemRecipeMemberErrorCode.Ok)
-                        ? RemRecipeActionSuccess.SomeVariablesRefused
-                        : RemRecipeActionSuccess.Ok);
+                values.Any(v => v.ErrorCode != RemRecipeMemberErrorCode.Succeeded)
+                        ? RemRecipeActionSuccess.HasMemberErrors
+                        : RemRecipeActionSuccess.Succeeded);
         }
 
         private Task<RemRecipeResultData> OnRecipeSetToBufferAsync(
@@ -233,14 +233,14 @@ namespace RaldeRen.Runtime.RecipeServer
             RemRecipeMemberResult[] values)
         {
             return this.OnRecipeBufferChangedAsync(
-                RemRecipeChangedAction.SetToBuffer,
+                RemRecipeChangedAction.SetValues,
                 executingUserInfo,
                 recipeInfo,
                 recipe,
                 values,
-                values.Any(v => v.ErrorCode != RemRecipeMemberErrorCode.Ok)
-                        ? RemRecipeActionSuccess.SomeVariablesRefused
-                        : RemRecipeActionSuccess.Ok);
+                values.Any(v => v.ErrorCode != RemRecipeMemberErrorCode.Succeeded)
+                        ? RemRecipeActionSuccess.HasMemberErrors
+                        : RemRecipeActionSuccess.Succeeded);
         }
 
         private Task<RemRecipeResultData> OnRecipeGetToBufferAsync(
@@ -249,7 +249,7 @@ namespace RaldeRen.Runtime.RecipeServer
             Recipe recipe,
             RemRecipeMemberResult[] memberErrors)
         {
-            return this.OnRecipeBufferChangedAsync(RemRecipeChangedAction.GetToBuffer, executingUserInfo, recipeInfo, recipe, memberErrors, RemRecipeActionSuccess.Ok);
+            return this.OnRecipeBufferChangedAsync(RemRecipeChangedAction.ReadProcessToBuffer, executingUserInfo, recipeInfo, recipe, memberErrors, RemRecipeActionSuccess.Succeeded);
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace RaldeRen.Runtime.RecipeServer
             if (loadedItems.data == null)
             {
                 return (executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, loadedItems.success,
-                    RemRecipeMemberErrorCode.InternalError), null, null);
+                    RemRecipeMemberErrorCode.Unknown), null, null);
             }
 
             RecipeData recipeData;
@@ -60,8 +60,8 @@ namespace RaldeRen.Runtime.RecipeServer
             // no storage code applies here.
             if (recipeData == null)
             {
-                return (executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, RemRecipeActionSuccess.Failed,
-                    RemRecipeMemberErrorCode.InternalError), null, null);
+                return (executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, RemRecipeActionSuccess.UnknownError,
+                    RemRecipeMemberErrorCode.Unknown), null, null);
             }
 
             return (
@@ -79,8 +79,8 @@ namespace RaldeRen.Runtime.RecipeServer
             if (parentRecipeData == null)
             {
                 // This should never happen. Parent recipe is always loaded before sub recipe.
-                return (executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, RemRecipeActionSuccess.Failed,
-                    RemRecipeMemberErrorCode.InternalError), null);
+                return (executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, RemRecipeActionSuccess.UnknownError,
+                    RemRecipeMemberErrorCode.Unknown), null);
             }
 
             // Matched by class name, the first entry wins. With no match FirstOrDefault yields the
@@ -91,15 +91,15 @@ namespace RaldeRen.Runtime.RecipeServer
             if (storedRecipeData == null)
             {
                 return (executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, storedRecipeDataSuccess,
-                    RemRecipeMemberErrorCode.InternalError), null);
+                    RemRecipeMemberErrorCode.Unknown), null);
             }
 
             var (data, memberResults) = recipeDataManager.SetLoadedData(recipe, storedRecipeData, parentRecipeData);
 
             if (data == null)
             {
-                return (executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, RemRecipeActionSuccess.Failed,
-                    RemRecipeMemberErrorCode.InternalError), null);
+                return (executingUserInfo.CreateRecipeErrorResultData(recipe, fileName, RemRecipeActionSuccess.UnknownError,
+                    RemRecipeMemberErrorCode.Unknown), null);
             }
 
             return (

@@ -53,7 +53,7 @@ namespace RaldeRen.Runtime.RecipeServer
         private readonly ConcurrentDictionary<Recipe, ThrottledTaskHandler<(ExecutingUserInfo, Recipe)>> throttledSaveHandlers = new ConcurrentDictionary<Recipe, ThrottledTaskHandler<(ExecutingUserInfo, Recipe)>>();
         #endregion private Members
 
-        public RecipeServer() : base(RemRaldeRenServers.Recipe, "SybeRen Recipe Server", new Version(major: 2, minor: 0))
+        public RecipeServer() : base(RemRaldeRenServers.RecipeServer, "SybeRen Recipe Server", new Version(major: 2, minor: 0))
         {
             recipeDataManager = new RecipeDataManager(this);
             recipeActionsFromVariable = new RecipeActionFromVariableCollection();
@@ -72,7 +72,7 @@ namespace RaldeRen.Runtime.RecipeServer
             recipeLock = new RecipeLock(System.Recipes);
             ObjectService.RegisterObject<IRecipeLock>(recipeLock);
 
-            return RemServerRuntimeStatus.RSRS_OK;
+            return RemServerRuntimeStatus.Loaded;
         }
 
         protected async override Task<RemServerRuntimeStatus> OnInitAsync()
@@ -122,7 +122,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 await InitializeVariableControlAsync(recipe).ConfigureAwait(false);
             }
 
-            return RemServerRuntimeStatus.RSRS_DONE;
+            return RemServerRuntimeStatus.Started;
         }
 
         /// <summary>
@@ -229,7 +229,7 @@ namespace RaldeRen.Runtime.RecipeServer
                     // Only a value without error, with good quality and not null is taken as the
                     // last recipe sent to the process; otherwise no class info is added. TryAdd
                     // keeps an existing entry.
-                    if (nameInPlcVariableValue.Error == RemVariableValueErrorCode.RVVE_NOERROR &&
+                    if (nameInPlcVariableValue.Error == RemVariableValueErrorCode.Succeeded &&
                         nameInPlcVariableValue.Quality.IsGood &&
                         nameInPlcVariableValue.Value != null)
                     {
@@ -251,15 +251,15 @@ namespace RaldeRen.Runtime.RecipeServer
                         // RAS_MEMBER_ERROR still counts as loaded and goes on to the set; any
                         // other error only ensures a server-side buffer exists so later calls find
                         // recipe data.
-                        if (result.Data.Error != RemRecipeActionSuccess.RAS_OK &&
-                            result.Data.Error != RemRecipeActionSuccess.RAS_MEMBER_ERROR)
+                        if (result.Data.Error != RemRecipeActionSuccess.Succeeded &&
+                            result.Data.Error != RemRecipeActionSuccess.HasMemberErrors)
                         {
                             // in OPCLib the data is loaded but Storage doesn't contain anything.
                             // Another variant: The client doesn't exist (OPCLib has no connection and Variables are unknown).
                             recipeDataManager.GetOrAddRecipeData(ServerSideConstants.ClientId, recipe);
                             // Default values loaded in place of stored ones is expected on first
                             // start and is not traced as a failure.
-                            if (result.Data.Error != RemRecipeActionSuccess.RAS_MEMBER_ERROR_DEFAULT_VALUE_LOADED)
+                            if (result.Data.Error != RemRecipeActionSuccess.HasMemberErrors)
                             {
                                 TraceSource.TraceError(RecipeSystemTraceGroups.Initialization, $"Load recipe '{recipe.Name}' on startup Failed: {result.Data.Error}");
                             }
@@ -270,7 +270,7 @@ namespace RaldeRen.Runtime.RecipeServer
                             // process. Only invalid member values are reported, as a communication
                             // error.
                             result = await SetRecipeAsync(ServerSideConstants.UserInfo, recipe.Name);
-                            if (result.GetAllMemeberResults().Any(mr => mr.ErrorCode == RemRecipeMemberErrorCode.RRME_INVALID_VALUE))
+                            if (result.GetAllMemeberResults().Any(mr => mr.ErrorCode == RemRecipeMemberErrorCode.DatatypeConversionError))
                             {
                                 TraceSource.TraceError(RecipeSystemTraceGroups.Initialization, $"Load recipe '{recipe.Name}' on startup Failed: CommunicationError");
                             }
@@ -291,7 +291,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 }
             }
 
-            return RemServerRuntimeStatus.RSRS_DONE;
+            return RemServerRuntimeStatus.Started;
         }
 
         protected async override Task<RemServerRuntimeStatus> OnDeactivateAsync()
@@ -302,7 +302,7 @@ namespace RaldeRen.Runtime.RecipeServer
         protected async override Task<RemServerRuntimeStatus> OnExitAsync()
         {
             // Exit does no cleanup of its own and always reports RSRS_CONTINUE.
-            return RemServerRuntimeStatus.RSRS_CONTINUE;
+            return RemServerRuntimeStatus.OnExit;
         }
 
         public Task<string[]> GetRecipeClassesAsync()
@@ -425,14 +425,14 @@ namespace RaldeRen.Runtime.RecipeServer
             {
                 if (!TryGetInternalRecipeDefinition(className, out Recipe recipe, true))
                 {
-                    return RecipeActionAsyncResultError(className, RemRecipeActionSuccess.RAS_ERROR_UNKNOWN_CLASS);
+                    return RecipeActionAsyncResultError(className, RemRecipeActionSuccess.NoRecipeClass);
                 }
 
                 (bool success, RemRecipeActionAsyncResult result) = await recipeLock.TryInvokeLockedAsync(
                     recipe, executingUserInfo.ClientId, () => SetRecipeInternalAsync(executingUserInfo, recipe)).ConfigureAwait(false);
                 if (!success)
                 {
-                    return RecipeActionAsyncResultError(className, RemRecipeActionSuccess.RAS_ERROR_LOCKED);
+                    return RecipeActionAsyncResultError(className, RemRecipeActionSuccess.Locked);
                 }
 
                 return result;
@@ -449,7 +449,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 // recipe value.
                 if (recipeInfo is null)
                 {
-                    return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.RAS_ERROR_OLD_RECIPE_VALUE_MISSING);
+                    return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.NoBufferedValues);
                 }
 
                 var result = new RemRecipeActionAsyncResult
@@ -472,12 +472,12 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             catch (ArgumentException)
             {
-                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.RAS_ERROR_SUBRECIPE_SET);
+                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.UnknownError);
             }
             catch (Exception ex)
             {
                 TraceSource.LogUnknownException(ex, RecipeSystemTraceGroups.Set);
-                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.RAS_ERROR);
+                return RecipeActionAsyncResultError(recipe, RemRecipeActionSuccess.UnknownError);
             }
         }
 
@@ -490,12 +490,12 @@ namespace RaldeRen.Runtime.RecipeServer
                 Data = new RemRecipeResultData
                 {
                     Class = className,
-                    Error = RemRecipeActionSuccess.RAS_ERROR
+                    Error = RemRecipeActionSuccess.UnknownError
                 },
             };
             if (!TryGetInternalRecipeDefinition(className, out Recipe recipe, true))
             {
-                result.Data.Error = RemRecipeActionSuccess.RAS_ERROR_UNKNOWN_CLASS;
+                result.Data.Error = RemRecipeActionSuccess.NoRecipeClass;
                 return result;
             }
 
@@ -509,7 +509,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 // before any buffer is touched.
                 if(!await recipeLock.TryLockRecipeAsync(recipe, executingUserInfo.ClientId).ConfigureAwait(false))
                 {
-                    result.Data.Error = RemRecipeActionSuccess.RAS_ERROR_LOCKED;
+                    result.Data.Error = RemRecipeActionSuccess.Locked;
                     return result;
                 }
             }
@@ -526,12 +526,12 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             catch (ArgumentException)
             {
-                result.Data.Error = RemRecipeActionSuccess.RAS_ERROR_SUBRECIPE_SET;
+                result.Data.Error = RemRecipeActionSuccess.UnknownError;
             }
             catch (Exception ex)
             {
                 TraceSource.LogUnknownException(ex, RecipeSystemTraceGroups.Get);
-                result.Data.Error = RemRecipeActionSuccess.RAS_ERROR;
+                result.Data.Error = RemRecipeActionSuccess.UnknownError;
             }
             finally
             {

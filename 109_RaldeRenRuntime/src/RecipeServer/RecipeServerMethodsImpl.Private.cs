@@ -15,13 +15,13 @@ namespace RaldeRen.Runtime.RecipeServer
         {
             switch (variableErrorCode)
             {
-                case RemVariableValueErrorCode.TooLong:
+                case RemVariableValueErrorCode.TypeOverflow:
                 case RemVariableValueErrorCode.InvalidValue:
-                    return RemRecipeMemberErrorCode.InvalidValue;
+                    return RemRecipeMemberErrorCode.DatatypeConversionError;
 
-                case RemVariableValueErrorCode.UnknownTypeConversion:
+                case RemVariableValueErrorCode.TypeMismatch:
                 case RemVariableValueErrorCode.LanguageModelNotSupported:
-                    return RemRecipeMemberErrorCode.DataFormatError;
+                    return RemRecipeMemberErrorCode.DatatypeConversionError;
 
                 // Connection, driver and PLC configuration problems all surface to the recipe as a
                 // variable that cannot be found.
@@ -31,10 +31,10 @@ namespace RaldeRen.Runtime.RecipeServer
                 case RemVariableValueErrorCode.PlcNotConfigured:
                 case RemVariableValueErrorCode.VariableNotAvailable:
                 case RemVariableValueErrorCode.VariableNotFound:
-                    return RemRecipeMemberErrorCode.VariableNotFound;
+                    return RemRecipeMemberErrorCode.VariableDoesNotExist;
 
-                case RemVariableValueErrorCode.None:
-                    return RemRecipeMemberErrorCode.None;
+                case RemVariableValueErrorCode.Succeeded:
+                    return RemRecipeMemberErrorCode.Succeeded;
             }
 
             throw new ArgumentOutOfRangeException(nameof(variableErrorCode), variableErrorCode, null);

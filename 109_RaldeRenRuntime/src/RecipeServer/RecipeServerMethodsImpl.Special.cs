@@ -43,9 +43,9 @@ namespace RaldeRen.Runtime.RecipeServer
         {
             switch (((ItemDefinitionBase<RecipeSystem>) recipe).Parent.Config.NameInPlcVariableConfiguration)
             {
-                case RecipeNameInPlcVariableConfiguration.Xml:
+                case RecipeNameInPlcVariableConfiguration.XmlString:
                     return xmlFactory.ToXml(details);
-                case RecipeNameInPlcVariableConfiguration.Fields:
+                case RecipeNameInPlcVariableConfiguration.Structure:
                     return new object[]
                     {
                         details.Name,

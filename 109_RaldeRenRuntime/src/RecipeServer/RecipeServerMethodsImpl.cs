@@ -71,7 +71,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 Recipe = string.Empty,
                 HasChangesForFile = false,
                 HasChangesForPlc = false,
-                Error = RemRecipeActionSuccess.RecipeDoesnotExist,
+                Error = RemRecipeActionSuccess.FileNotFound,
                 Details = new RemRecipeInfoDetails
                 {
                     User = userInfo.UserName,

@@ -17,7 +17,7 @@ namespace RaldeRen.Runtime.RecipeServer
         /// </summary>
         public static void LogSendGetFromFileError(this DebugTraceSource<RecipeSystemTraceGroups> traceSource, IEnumerable<RemRecipeMemberResult> errors)
         {
-            var errorArray = errors?.Where(e => e.ErrorCode != RemRecipeMemberErrorCode.Success)?.ToArray();
+            var errorArray = errors?.Where(e => e.ErrorCode != RemRecipeMemberErrorCode.Succeeded)?.ToArray();
 
             if (errorArray is null || errorArray.Any() == false)
                 return;
@@ -34,7 +34,7 @@ namespace RaldeRen.Runtime.RecipeServer
         /// </summary>
         public static void LogSendSetBufferError(this DebugTraceSource<RecipeSystemTraceGroups> traceSource, IEnumerable<RemRecipeMemberResult> errors)
         {
-            var errorArray = errors?.Where(e => e.ErrorCode != RemRecipeMemberErrorCode.Success)?.ToArray();
+            var errorArray = errors?.Where(e => e.ErrorCode != RemRecipeMemberErrorCode.Succeeded)?.ToArray();
 
             if (errorArray is null || errorArray.Any() == false)
                 return;

@@ -32,7 +32,7 @@ namespace RaldeRen.Runtime.SqlFileStorage {
 		#region IRecipeFile Implementation
 
 		public Task<RemRecipeActionSuccess> SaveAsync(bool enableDataValidation) {
-			return Task.FromResult(RemRecipeActionSuccess.Success);
+			return Task.FromResult(RemRecipeActionSuccess.Succeeded);
 		}
 
 		public bool? ValidateChecksum() {
@@ -181,7 +181,7 @@ namespace RaldeRen.Runtime.SqlFileStorage {
 						.ConfigureAwait(false)).Cast<IRecipeNote>().ToArray();
 				}
 
-				return ((IStoredRecipeData)recipeData, RemRecipeActionSuccess.Success);
+				return ((IStoredRecipeData)recipeData, RemRecipeActionSuccess.Succeeded);
 			});
 		}
 		public Task<(RemRecipeFileInfo, RemRecipeActionSuccess)> GetRecipeInfoAsync(string className) {
@@ -200,11 +200,11 @@ namespace RaldeRen.Runtime.SqlFileStorage {
 							recipeInfo.LastSavedFromMachine = metaData.GetValueOrDefault(MetaNameConstants.LastSavedFromMachine, string.Empty);
 						});
 
-						return (recipeInfo.ToRemRecipeFileInfo(), RemRecipeActionSuccess.Success);
+						return (recipeInfo.ToRemRecipeFileInfo(), RemRecipeActionSuccess.Succeeded);
 					}
 				}
 				// Reached only when no header row is found.
-				return ((RemRecipeFileInfo)null, RemRecipeActionSuccess.Error);
+				return ((RemRecipeFileInfo)null, RemRecipeActionSuccess.UnknownError);
 			});
 		}
 
@@ -216,10 +216,10 @@ namespace RaldeRen.Runtime.SqlFileStorage {
 							rdr => RecipeValueSqlCommands.GetRecipeValue(rdr), token)
 							.ConfigureAwait(false);
 
-						return (recipeValues, RemRecipeActionSuccess.Success);
+						return (recipeValues, RemRecipeActionSuccess.Succeeded);
 					}
 				} catch (DbException) {
-					return (Array.Empty<IRecipeValue>(), RemRecipeActionSuccess.Error);
+					return (Array.Empty<IRecipeValue>(), RemRecipeActionSuccess.UnknownError);
 				}
 			});
 		}
@@ -237,10 +237,10 @@ namespace RaldeRen.Runtime.SqlFileStorage {
 							rdr => RecipeChangeSqlCommands.GetRecipeChange(rdr), token)
 							.ConfigureAwait(false);
 
-						return (recipeChanges.Cast<IRecipeChange>(), RemRecipeActionSuccess.Success);
+						return (recipeChanges.Cast<IRecipeChange>(), RemRecipeActionSuccess.Succeeded);
 					}
 				} catch (DbException) {
-					return (Array.Empty<IRecipeChange>(), RemRecipeActionSuccess.Error);
+					return (Array.Empty<IRecipeChange>(), RemRecipeActionSuccess.UnknownError);
 				}
 			});
 		}
@@ -253,10 +253,10 @@ namespace RaldeRen.Runtime.SqlFileStorage {
 							rdr => RecipeNoteSqlCommands.GetRecipeNote(rdr), token)
 							.ConfigureAwait(false);
 
-						return (recipeNotes.Cast<IRecipeNote>(), RemRecipeActionSuccess.Success);
+						return (recipeNotes.Cast<IRecipeNote>(), RemRecipeActionSuccess.Succeeded);
 					}
 				} catch (DbException) {
-					return (Array.Empty<IRecipeNote>(), RemRecipeActionSuccess.Error);
+					return (Array.Empty<IRecipeNote>(), RemRecipeActionSuccess.UnknownError);
 				}
 			});
 		}

@@ -174,20 +174,20 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 // selection.
                 switch (clause.ComparisonOperator)
                 {
-                    case RemComparison.NotEqual:
+                    case RemComparison.NotEquals:
                     case RemComparison.NotLike:
                         clauseBuilder.AddIsInFileCheck(clause.Value, true);
                         return;
-                    case RemComparison.Equal:
+                    case RemComparison.Equals:
                     case RemComparison.Like:
                         clauseBuilder.AddIsInFileCheck(clause.Value, false);
                         return;
-                    case RemComparison.Greater:
-                    case RemComparison.GreaterOrEqual:
+                    case RemComparison.GreaterThan:
+                    case RemComparison.GreaterOrEquals:
                         startTime = clause.Value;
                         break;
-                    case RemComparison.Less:
-                    case RemComparison.LessOrEqual:
+                    case RemComparison.LessThan:
+                    case RemComparison.LessOrEquals:
                         endTime = clause.Value;
                         break;
                     case RemComparison.Between:
@@ -200,8 +200,8 @@ namespace RaldeRen.Runtime.SqlFileStorage
                         var to = ((Array)clause.Value).GetValue(1);
                         clauseBuilder.AddIntersectionCheck(from, to, true);
                         break;
-                    case RemComparison.InList:
-                    case RemComparison.NotInList:
+                    case RemComparison.In:
+                    case RemComparison.NotIn:
                         break;
                     default: throw new ArgumentOutOfRangeException();
                 }
@@ -371,26 +371,26 @@ namespace RaldeRen.Runtime.SqlFileStorage
             bool retValue = false;
             switch (comparisonOperator)
             {
-                case RemComparison.Equal:
+                case RemComparison.Equals:
                 case RemComparison.Like:
                     retValue = comparison == 0;
                     break;
-                case RemComparison.NotEqual:
+                case RemComparison.NotEquals:
                 case RemComparison.NotLike:
                     retValue = comparison != 0;
                     break;
-                case RemComparison.Greater:
+                case RemComparison.GreaterThan:
                     // Tests only for exactly 1 and -1, so it relies on CompareTo returning -1, 0
                     // or 1, as the built-in primitive and DateTime types do.
                     retValue = comparison == 1;
                     break;
-                case RemComparison.GreaterOrEqual:
+                case RemComparison.GreaterOrEquals:
                     retValue = comparison == 0 || comparison == 1;
                     break;
-                case RemComparison.Less:
+                case RemComparison.LessThan:
                     retValue = comparison == -1;
                     break;
-                case RemComparison.LessOrEqual:
+                case RemComparison.LessOrEquals:
                     retValue = comparison == 0 || comparison == -1;
                     break;
                 case RemComparison.NotBetween:
@@ -411,11 +411,11 @@ namespace RaldeRen.Runtime.SqlFileStorage
                         retValue = s.CompareTo(currentValue) < 0 && e.CompareTo(currentValue) > 0;
                     }
                     break;
-                case RemComparison.NotInList:
+                case RemComparison.NotIn:
                     if (array != null)
                         retValue = !array.Contains(currentValue);
                     break;
-                case RemComparison.InList:
+                case RemComparison.In:
                     if (array != null)
                         retValue = array.Contains(currentValue);
                     break;

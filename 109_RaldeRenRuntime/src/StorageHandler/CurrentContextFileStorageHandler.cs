@@ -255,7 +255,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 					RuntimeServerAsync<ProjectSystem, StorageManagerTraceGroups>.TraceSource,
 					StorageManagerTraceGroups.Context,
 					$"New context created by '{userInfo.UserName}({userInfo.MachineName})' (Storage handler: {this.Name}): {currentFilePath}");
-				this.OnStorageChanged(RemChangeStorageAction.New, userInfo, fileDbEntry.ToRemContextInfo());
+				this.OnStorageChanged(RemChangeStorageAction.NewContextCreated, userInfo, fileDbEntry.ToRemContextInfo());
 
 				return (fileDbEntry, newFile);
 			}
@@ -359,7 +359,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 		if ((historicalName == null && name == this.CurrentFileName)
 			|| historicalName == name)
 		{
-			return RemStartNewStorageSuccess.NewNameAlreadyExists;
+			return RemStartNewStorageSuccess.TargetStorageExists;
 		}
 
 		Guard.ThrowIfReferenceNull("this.ArchiveConfiguration", this.StorageHandlerConfiguration);
@@ -369,13 +369,13 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 		var fileLock = await this.HistoricalFilesLock.LockAsync().ConfigureAwait(false);
 		try
 		{
-			if (this.StorageHandlerConfiguration.StorageChangeEvent == StorageChangeEvent.ExecuteFunction)
+			if (this.StorageHandlerConfiguration.StorageChangeEvent == StorageChangeEvent.ByTrigger)
 			{
 				return await this.ChangeFileAsync(userInfo, name, historicalName).ConfigureAwait(false);
 			}
 			else
 			{
-				return RemStartNewStorageSuccess.StorageHandlerDoesNotSupportsThis;
+				return RemStartNewStorageSuccess.StartNewStorageNotAllowed;
 			}
 		}
 		catch (Exception e)
@@ -463,8 +463,8 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 	/// Changes the current file.
 	/// </summary>
 	/// <returns>
-	/// <see cref="RemStartNewStorageSuccess.Success"/> if the file was changed successfully, otherwise 
-	/// <see cref="RemStartNewStorageSuccess.NewNameAlreadyExists"/>.
+	/// <see cref="RemStartNewStorageSuccess.Succeeded"/> if the file was changed successfully, otherwise 
+	/// <see cref="RemStartNewStorageSuccess.TargetStorageExists"/>.
 	/// </returns>
 	protected virtual async Task<RemStartNewStorageSuccess> OnChangeFileAsync(
 		ExecutingUserInfo userInfo,
@@ -478,7 +478,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 			newFileName,
 			newPreviousFileName))
 		{
-			return RemStartNewStorageSuccess.NewNameAlreadyExists;
+			return RemStartNewStorageSuccess.TargetStorageExists;
 		}
 
 		// The field is cleared before finalizing so that a failure part way leaves no
@@ -575,7 +575,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 		this.currentFile = newCurrentFile;
 
 		await this.IndexFile.InsertFileDbEntryAsync(currentFileFileDbEntry).ConfigureAwait(false);
-		return RemStartNewStorageSuccess.Success;
+		return RemStartNewStorageSuccess.Succeeded;
 	}
 
 	/// <summary>
@@ -705,7 +705,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 			{
 				var remDeleteResult =
 					await this.DeleteContextAsync(ServerSideConstants.UserInfo, fileEntry.Name).ConfigureAwait(false);
-				if (remDeleteResult != RemDeleteStorageSuccess.Success)
+				if (remDeleteResult != RemDeleteStorageSuccess.Succeeded)
 				{
 					DebugTrace.WriteLine(
 						DebugTraceLevel.Error,
@@ -715,7 +715,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 
 				// Only successfully deleted files are removed from the index; failed ones stay
 				// listed and are tried again on the next file change.
-				return remDeleteResult != RemDeleteStorageSuccess.Success ? (int?)null : fileEntry.Id;
+				return remDeleteResult != RemDeleteStorageSuccess.Succeeded ? (int?)null : fileEntry.Id;
 			})
 				.ToArray()
 			).ConfigureAwait(false);
@@ -892,24 +892,24 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 
 		switch (this.StorageHandlerConfiguration.StorageChangeEvent)
 		{
-			case StorageChangeEvent.Timed:
+			case StorageChangeEvent.ByTimeSpan:
 				var timeout = this.StorageHandlerConfiguration.FileChangeTimeout;
 				// One tick is added so that a time lying exactly on an event boundary moves to the
 				// next one instead of firing again at once.
 				return currentTime.AddTicks(timeout.Ticks + 1).GetCurrentEventTime(timeout);
 
-			case StorageChangeEvent.Weekly:
+			case StorageChangeEvent.ByWeek:
 				return currentTime.GetStartOfNextWeek(1);
 
-			case StorageChangeEvent.Monthly:
+			case StorageChangeEvent.ByMonth:
 				// The first day of the following month at midnight, taken from the date part only.
 				return new DateTime(currentTime.Date.Year, currentTime.Date.Month, 1).AddMonths(1);
 
-			case StorageChangeEvent.Yearly:
+			case StorageChangeEvent.ByYear:
 				return new DateTime(currentTime.Date.Year, 1, 1).AddYears(1);
 
-			case StorageChangeEvent.ExecuteFunction:
-			case StorageChangeEvent.Never:
+			case StorageChangeEvent.ByTrigger:
+			case StorageChangeEvent.None:
 			default:
 				return null;
 		}
@@ -924,7 +924,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 	protected virtual async Task<string> OnGetContextBaseNameAsync(string newFileName, DateTime currentTime)
 	{
 		// Check explicit assignment of file name
-		if (this.StorageHandlerConfiguration.StorageChangeEvent == StorageChangeEvent.ExecuteFunction)
+		if (this.StorageHandlerConfiguration.StorageChangeEvent == StorageChangeEvent.ByTrigger)
 		{
 			if (string.IsNullOrEmpty(newFileName) && !string.IsNullOrEmpty(this.StorageHandlerConfiguration.FileName))
 			{
@@ -951,21 +951,21 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 
 			switch (this.StorageHandlerConfiguration.StorageChangeEvent)
 			{
-				case StorageChangeEvent.Weekly:
+				case StorageChangeEvent.ByWeek:
 					return currentTime.ToWeekString();
 
-				case StorageChangeEvent.Monthly:
+				case StorageChangeEvent.ByMonth:
 					return currentTime.ToString("yyyy-MM");
 
-				case StorageChangeEvent.Yearly:
+				case StorageChangeEvent.ByYear:
 					return currentTime.ToString("yyyy");
 
-				case StorageChangeEvent.Timed:
+				case StorageChangeEvent.ByTimeSpan:
 					currentTime = currentTime.GetCurrentEventTime(this.StorageHandlerConfiguration.FileChangeTimeout);
 					break;
 
-				case StorageChangeEvent.ExecuteFunction:
-				case StorageChangeEvent.Never:
+				case StorageChangeEvent.ByTrigger:
+				case StorageChangeEvent.None:
 					break;
 			}
 		}
@@ -1080,7 +1080,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 		// The current file is reopened or created in the new directory after the base class has
 		// switched it.
 		await this.InitializeCurrentFileAsync().ConfigureAwait(false);
-		return RemChangeDirectorySuccess.Success;
+		return RemChangeDirectorySuccess.Succeeded;
 	}
 
 	#endregion StorageManagerHandlerBase overrides
@@ -1152,7 +1152,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 
 		var ret = await
 			this.OnChangeDirectoryPathAsync(ServerSideConstants.UserInfo, default, directoryFullName).ConfigureAwait(false);
-		if (ret != RemChangeDirectorySuccess.Success)
+		if (ret != RemChangeDirectorySuccess.Succeeded)
 		{
 			RuntimeServerAsync<ProjectSystem, StorageManagerTraceGroups>.TraceSource.TraceError(
 				StorageManagerTraceGroups.Initialize,
@@ -1251,8 +1251,8 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 
 		// Trigger variables are only attached for the Never and ExecuteFunction modes; all other
 		// modes are timer driven.
-		if (this.StorageHandlerConfiguration.StorageChangeEvent == StorageChangeEvent.Never ||
-			this.StorageHandlerConfiguration.StorageChangeEvent == StorageChangeEvent.ExecuteFunction)
+		if (this.StorageHandlerConfiguration.StorageChangeEvent == StorageChangeEvent.None ||
+			this.StorageHandlerConfiguration.StorageChangeEvent == StorageChangeEvent.ByTrigger)
 		{
 			if (!string.IsNullOrEmpty(this.StorageHandlerConfiguration.NewFileTriggerVariableFullName))
 			{

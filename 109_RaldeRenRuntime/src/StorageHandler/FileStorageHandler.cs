@@ -284,7 +284,7 @@ namespace RaldeRen.Runtime.StorageHandler
             // The folder is replaced only after the path factory accepts it. A rejected path
             // leaves the state unchanged and raises no event.
             var result = FilePathFactory.CheckPath(newDirectory);
-            if (result != RemChangeDirectorySuccess.Success)
+            if (result != RemChangeDirectorySuccess.Succeeded)
             {
                 return Task.FromResult(result);
             }
@@ -295,7 +295,7 @@ namespace RaldeRen.Runtime.StorageHandler
             {
                 directory = newDirectory;
             }
-            OnStorageChanged(RemChangeStorageAction.DirectoryChanged, userInfo,
+            OnStorageChanged(RemChangeStorageAction.UrlChanged, userInfo,
                 new RemContextInfo() { Url = newDirectory.ToUrl() },
                 new RemContextInfo() { Url = previousDirectory.ToUrl() });
 
@@ -309,7 +309,7 @@ namespace RaldeRen.Runtime.StorageHandler
             {
                 if (!File.Exists(filePath))
                 {
-                    return RemDeleteStorageSuccess.NotFound;
+                    return RemDeleteStorageSuccess.StorageNotFound;
                 }
 
                 // Up to three delete attempts, after 0, 10 and 35 ms, cover a file that is briefly
@@ -326,8 +326,8 @@ namespace RaldeRen.Runtime.StorageHandler
 
                         DebugTrace.WriteLine(DebugTraceLevel.Operational, RuntimeTraceGroupNames.FileManager, $"Context deleted : '{contextName}' (Storage handler: {Name})");
 
-                        OnStorageChanged(RemChangeStorageAction.ContextDeleted, userInfo, new RemContextInfo() { Name = contextName, Url = filePath.ToUrl() }, null);
-                        return RemDeleteStorageSuccess.Success;
+                        OnStorageChanged(RemChangeStorageAction.ContextRemoved, userInfo, new RemContextInfo() { Name = contextName, Url = filePath.ToUrl() }, null);
+                        return RemDeleteStorageSuccess.Succeeded;
                     }
                     catch
                     {
@@ -335,7 +335,7 @@ namespace RaldeRen.Runtime.StorageHandler
                     }
                 }
 
-                return RemDeleteStorageSuccess.Failure;
+                return RemDeleteStorageSuccess.Failed;
             });
         }
 
@@ -418,12 +418,12 @@ namespace RaldeRen.Runtime.StorageHandler
             safeStateCancellation.Token.ThrowIfCancellationRequested();
             if (!File.Exists(previousFile.path))
             {
-                return RemRenameStorageSuccess.NotFound;
+                return RemRenameStorageSuccess.SourceFileNotFound;
             }
 
             if (File.Exists(newFile.path))
             {
-                return RemRenameStorageSuccess.AlreadyExists;
+                return RemRenameStorageSuccess.TargetStorageExists;
             }
 
             try
@@ -435,14 +435,14 @@ namespace RaldeRen.Runtime.StorageHandler
 
                 await InvokeOnExistingFileAsync(newFile.path, file => file.ChangeMetaDataAsync("Name", newFile.fileName)).ConfigureAwait(false);
 
-                OnStorageChanged(RemChangeStorageAction.ContextRenamed, userInfo, newFile.ToContextInfo(), previousFile.ToContextInfo());
+                OnStorageChanged(RemChangeStorageAction.ContextChanged, userInfo, newFile.ToContextInfo(), previousFile.ToContextInfo());
             }
             catch
             {
-                return RemRenameStorageSuccess.Failure;
+                return RemRenameStorageSuccess.Failed;
             }
 
-            return RemRenameStorageSuccess.Success;
+            return RemRenameStorageSuccess.Succeeded;
         }
 
         protected virtual Task<RemRestoreStorageSuccess> OnRestoreAsync(ExecutingUserInfo userInfo, string sourceFileName, string targetFileName, string sourceDirectory, bool removeSource)

@@ -19,17 +19,17 @@ namespace RaldeRen.Runtime.StorageHandler
             switch (alarmState.State)
             {
                 case RemAlarmStates.Active:
-                case RemAlarmStates.Opened:
+                case RemAlarmStates.ActiveInactive:
                     return alarmState.ActivationTime;
-                case RemAlarmStates.Acknowledged:
+                case RemAlarmStates.ActiveAck:
                     if (alarmState.AcknowledgeTime != null)
                     {
                         return alarmState.AcknowledgeTime.Value;
                     }
 
                     break;
-                case RemAlarmStates.Architectural:
-                case RemAlarmStates.Reset:
+                case RemAlarmStates.Inactive:
+                case RemAlarmStates.Cleared:
                     if (alarmState.DeactivationTime != null)
                     {
                         return alarmState.DeactivationTime.Value;

@@ -20,7 +20,7 @@ namespace RaldeRen.Runtime.StorageHandler
         private readonly string storageName;
 
         public HistoricalAlarmsFileStorageHandler(IFilePathFactory pathFactory, string storageName, string directory, ILanguageServer languageServer)
-            : base(RemRaldeRenServers.Alarming, directory, languageServer)
+            : base(RemRaldeRenServers.AlarmServer, directory, languageServer)
         {
             this.pathFactory = pathFactory;
             this.storageName = storageName;

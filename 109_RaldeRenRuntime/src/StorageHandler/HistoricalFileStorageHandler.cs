@@ -152,7 +152,7 @@ namespace RaldeRen.Runtime.StorageHandler
             {
                 if (newUrl.Scheme != Uri.UriSchemeFile)
                 {
-                    return RemChangeDirectorySuccess.InvalidLocationFormat;
+                    return RemChangeDirectorySuccess.InvalidDrive;
                 }
 
                 return await OnChangeDirectoryPathAsync(userInfo, this.DirectoryFullName, newUrl.LocalPath).ConfigureAwait(false);
@@ -164,7 +164,7 @@ namespace RaldeRen.Runtime.StorageHandler
         {
             await OnChangingDirectoryAsync().ConfigureAwait(false);
             var result = await base.OnChangeDirectoryPathAsync(userInfo, previousDirectory, newDirectory).ConfigureAwait(false);
-            if (result != RemChangeDirectorySuccess.Success)
+            if (result != RemChangeDirectorySuccess.Succeeded)
             {
                 return result;
             }
@@ -199,7 +199,7 @@ namespace RaldeRen.Runtime.StorageHandler
                 GetIndexFileName(), DirectoryFullName, FileExtension, PowerFailureServer).ConfigureAwait(false);
             OnIndexFileLoaded(DirectoryFullName, idxFile);
             this.IndexFile = idxFile;
-            return RemChangeDirectorySuccess.Success;
+            return RemChangeDirectorySuccess.Succeeded;
         }
 
         public async Task<int> AddNoteAsync(string contextName, StorableNote historicalNote)

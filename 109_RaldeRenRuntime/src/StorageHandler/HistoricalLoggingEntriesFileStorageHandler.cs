@@ -18,7 +18,7 @@ namespace RaldeRen.Runtime.StorageHandler
 		private readonly string name;
 		private readonly IFilePathFactory filePathFactory;
 
-		public HistoricalLoggingEntriesFileStorageHandler(string name, IFilePathFactory filePathFactory, string directory, ILanguageServer languageServer) : base(RemRaldeRenServers.rvsLoggingServer, directory, languageServer)
+		public HistoricalLoggingEntriesFileStorageHandler(string name, IFilePathFactory filePathFactory, string directory, ILanguageServer languageServer) : base(RemRaldeRenServers.LoggingServer, directory, languageServer)
 		{
 			this.filePathFactory = filePathFactory;
 			this.name = name;

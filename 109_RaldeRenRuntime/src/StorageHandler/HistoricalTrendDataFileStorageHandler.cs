@@ -21,7 +21,7 @@ namespace RaldeRen.Runtime.StorageHandler
 		private readonly string name;
 		private readonly ITrendServer trendServer;
 
-		public HistoricalTrendDataFileStorageHandler(IFilePathFactory filePathFactory, string name, string currentUrl, ILanguageServer languageServer, ITrendServer trendServer) : base(RemRaldeRenServers.rvsTrendServer, currentUrl, languageServer)
+		public HistoricalTrendDataFileStorageHandler(IFilePathFactory filePathFactory, string name, string currentUrl, ILanguageServer languageServer, ITrendServer trendServer) : base(RemRaldeRenServers.TrendServer, currentUrl, languageServer)
 		{
 			this.filePathFactory = filePathFactory;
 			this.name = name;

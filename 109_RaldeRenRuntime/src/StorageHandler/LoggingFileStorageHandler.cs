@@ -21,7 +21,7 @@ namespace RaldeRen.Runtime.StorageHandler
 			internal const string LOGGING_INDEX_FILE = "LogFiles.idx";
 		}
 
-		public LoggingFileStorageHandler() : base(RemRaldeRenServers.rvsLoggingServer)
+		public LoggingFileStorageHandler() : base(RemRaldeRenServers.LoggingServer)
 		{
 		}
 

@@ -24,7 +24,7 @@ namespace RaldeRen.Runtime.StorageHandler
 
         protected RecipesLoggingEventManager Log { get; } = new RecipesLoggingEventManager();
 
-        public RecipeFileStorageHandler() : base(RemRaldeRenServers.RecipeSystem) { }
+        public RecipeFileStorageHandler() : base(RemRaldeRenServers.RecipeServer) { }
 
         /// <summary>
         /// A null file never passes validation.
@@ -57,7 +57,7 @@ namespace RaldeRen.Runtime.StorageHandler
         public async Task<RemRecipeActionSuccess> SaveAsync(ExecutingUserInfo userInfo, string contextName, IEnumerable<RaldeRen.Runtime.RecipeServer.IStoredRecipeData> storedRecipeData, bool overwriteExisting)
         {
             if (contextName == null)
-                return RemRecipeActionSuccess.FailedWrongDataSource;
+                return RemRecipeActionSuccess.InvalidParameter;
 
             // When overwriting, the existing file is not read, so a fresh file replaces it instead
             // of merging new data into old.
@@ -75,35 +75,35 @@ namespace RaldeRen.Runtime.StorageHandler
                 }
                 catch (ArgumentException) // too many subdirectories or invalid context path or not supported chars in the path
                 {
-                    return RemRecipeActionSuccess.FailedWrongDataSource;
+                    return RemRecipeActionSuccess.InvalidParameter;
                 }
                 catch (System.IO.DirectoryNotFoundException) // context path not found
                 {
-                    return RemRecipeActionSuccess.FailedFileNotFound;
+                    return RemRecipeActionSuccess.FileNotFound;
                 }
                 catch (System.IO.DriveNotFoundException) // context path not found
                 {
-                    return RemRecipeActionSuccess.FailedFileNotFound;
+                    return RemRecipeActionSuccess.FileNotFound;
                 }
                 catch (System.IO.PathTooLongException)
                 {
-                    return RemRecipeActionSuccess.FailedWrongDataSource;
+                    return RemRecipeActionSuccess.InvalidParameter;
                 }
                 catch (System.IO.IOException) // when overwriting not existing or not overwritten existing files
                 {
                     // IOException is read by mode: when overwriting, the file is reported as
                     // existing; otherwise as not saved.
-                    return overwriteExisting ? RemRecipeActionSuccess.FailedSaveDataFileExists : RemRecipeActionSuccess.FailedNotSaved;
+                    return overwriteExisting ? RemRecipeActionSuccess.UnableToOverwrite : RemRecipeActionSuccess.FileNotCreated;
                 }
                 catch
                 {
-                    return RemRecipeActionSuccess.FailedUnknown;
+                    return RemRecipeActionSuccess.UnknownError;
                 }
             }
 
             // Reached only if CreateFileAsync returned null without throwing.
             if (file == null)
-                return RemRecipeActionSuccess.FailedSaveDataFileExists;
+                return RemRecipeActionSuccess.UnableToOverwrite;
 
             // The file is disposed on every exit below, including when AddAsync or SaveAsync
             // throws.
@@ -121,7 +121,7 @@ namespace RaldeRen.Runtime.StorageHandler
 
             await file.SaveAsync(this.EnableDataValidation).ConfigureAwait(false);
 
-            return RemRecipeActionSuccess.RecipeExecutedCorrect;
+            return RemRecipeActionSuccess.Succeeded;
         }
 
         protected override async Task<RemDeleteStorageSuccess> OnDeleteAsync(ExecutingUserInfo userInfo, string contextName, string filePath)
@@ -130,7 +130,7 @@ namespace RaldeRen.Runtime.StorageHandler
             // delete is not logged.
             var loggingCategoryName = ((ItemDefinitionBase<IHierarchicalItem>)this.ArchiveConfiguration).Parent is Recipe recipe ? recipe.LoggingCategoryName : null;
             var result = await base.OnDeleteAsync(userInfo, contextName, filePath).ConfigureAwait(false);
-            if (result != RemDeleteStorageSuccess.Deleted)
+            if (result != RemDeleteStorageSuccess.Succeeded)
                 return result;
 
             // Only a successful delete reaches this log entry.
@@ -162,8 +162,8 @@ namespace RaldeRen.Runtime.StorageHandler
             {
                 var result = await file.GetRecipeInfoAsync(className).ConfigureAwait(false);
 
-                if (this.EnableDataValidation && result.success == RemRecipeActionSuccess.RecipeExecutedCorrect)
-                    result.success = file.ValidateChecksum() ?? false ? result.success : RemRecipeActionSuccess.FailedFileChecksum;
+                if (this.EnableDataValidation && result.success == RemRecipeActionSuccess.Succeeded)
+                    result.success = file.ValidateChecksum() ?? false ? result.success : RemRecipeActionSuccess.FileCorrupted;
 
                 return result;
             });
@@ -198,21 +198,21 @@ namespace RaldeRen.Runtime.StorageHandler
                 using var file = await this.GetFileAsync(contextName, true).ConfigureAwait(false);
                 // A missing file is reported as not found, not as a checksum failure.
                 if (file == null)
-                    return (default, RemRecipeActionSuccess.FailedFileNotFound);
+                    return (default, RemRecipeActionSuccess.FileNotFound);
 
                 var result = await recipeFileFunc.Invoke(file).ConfigureAwait(false);
 
                 if (checkEncrypt)
                 {
                     if (!(file.ValidateChecksum() ?? false))
-                        return (default, RemRecipeActionSuccess.FailedFileChecksum);
+                        return (default, RemRecipeActionSuccess.FileCorrupted);
                 }
 
                 return result;
             }
             catch
             {
-                return (default, RemRecipeActionSuccess.FailedFileChecksum);
+                return (default, RemRecipeActionSuccess.FileCorrupted);
             }
         }
 

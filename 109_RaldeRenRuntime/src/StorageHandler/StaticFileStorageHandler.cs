@@ -82,7 +82,7 @@ namespace RaldeRen.Runtime.StorageHandler
                     // The previous path is passed as null because no directory has been set yet at
                     // initialization.
                     if (await this.OnChangeDirectoryPathAsync(ServerSideConstants.UserInfo, null, fullPath).ConfigureAwait(false) !=
-                        RemChangeDirectorySuccess.NoErrors)
+                        RemChangeDirectorySuccess.Succeeded)
                     {
                         return false;
                     }
@@ -111,7 +111,7 @@ namespace RaldeRen.Runtime.StorageHandler
         {
             // Only file URIs are accepted. Any other scheme is rejected without touching the
             // current directory.
-            if (newUrl.Scheme != Uri.UriSchemeFile) return RemChangeDirectorySuccess.WrongUriSchema;
+            if (newUrl.Scheme != Uri.UriSchemeFile) return RemChangeDirectorySuccess.InvalidDrive;
 
             return await this.OnChangeDirectoryPathAsync(userInfo, this.DirectoryFullName, newUrl.LocalPath).ConfigureAwait(false);
         }

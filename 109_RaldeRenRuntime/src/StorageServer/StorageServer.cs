@@ -43,7 +43,7 @@ namespace RaldeRen.Runtime.StorageServer
     private readonly RaldeRen.Async.AsyncLock asyncLock = new RaldeRen.Async.AsyncLock();
 
     public StorageServer()
-      : base(RemRaldeRenServers.StorageServer, "RaldeRen File Archive Manager", new Version(1, 0), true)
+      : base(RemRaldeRenServers.StorageManager, "RaldeRen File Archive Manager", new Version(1, 0), true)
     {
     }
 
@@ -54,7 +54,7 @@ namespace RaldeRen.Runtime.StorageServer
       ObjectService.RegisterObject<IStorageHandlerManager>(this);
       ObjectService.RegisterObject<IFilePathFactory>(this);
       ObjectService.RegisterObject<IStorageServer>(this);
-      return Task.FromResult(RemServerRuntimeStatus.Creating);
+      return Task.FromResult(RemServerRuntimeStatus.Loaded);
     }
 
     protected override async Task<RemServerRuntimeStatus> OnDeactivateAsync()
@@ -66,12 +66,12 @@ namespace RaldeRen.Runtime.StorageServer
         foreach (IStorageHandler storageHandler in storageHandlers)
           await storageHandler.StopAsync().ConfigureAwait(false);
 
-        return RemServerRuntimeStatus.Deactivated;
+        return RemServerRuntimeStatus.Stopped;
       }
       catch (Exception ex)
       {
         TraceSource.Write(ex);
-        return RemServerRuntimeStatus.DeactivationFailed;
+        return RemServerRuntimeStatus.RunningWithError;
       }
     }
 
@@ -79,14 +79,14 @@ namespace RaldeRen.Runtime.StorageServer
     {
       ObjectService.UnregisterObject<IStorageHandlerManager>();
       ObjectService.UnregisterObject<IStorageServer>();
-      return Task.FromResult(RemServerRuntimeStatus.Exited);
+      return Task.FromResult(RemServerRuntimeStatus.OnExit);
     }
 
     protected override Task<RemServerRuntimeStatus> OnInitAsync()
     {
       // Initialization leaves the server deactivated; handlers are only started by
       // OnActivateAsync.
-      return Task.FromResult(RemServerRuntimeStatus.Deactivated);
+      return Task.FromResult(RemServerRuntimeStatus.Stopped);
     }
 
     protected override async Task<RemServerRuntimeStatus> OnActivateAsync(CancellationToken cancellation)
@@ -106,11 +106,11 @@ namespace RaldeRen.Runtime.StorageServer
       {
         // Any exception, including cancellation, is swallowed without tracing and reported as
         // ActivationFailed; handlers started before the failure are not stopped here.
-        return RemServerRuntimeStatus.ActivationFailed;
+        return RemServerRuntimeStatus.ErrorOnStarting;
       }
 
       // Success also reports Deactivated, the same status as after initialization.
-      return RemServerRuntimeStatus.Deactivated;
+      return RemServerRuntimeStatus.Stopped;
     }
 
     /// <summary>
@@ -241,7 +241,7 @@ namespace RaldeRen.Runtime.StorageServer
           if (result.FreeSpace < (minimumFreeSpace ?? 1024))
           {
             TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, $"Drive '{result.Drive}' has insufficent disk space! Current available:{result.FreeSpace}, minimal limit:{minimumFreeSpace ?? 1024}");
-            return RemChangeDirectorySuccess.NotEnoughSpace;
+            return RemChangeDirectorySuccess.InsufficientDiskSpace;
           }
         }
         else
@@ -249,38 +249,38 @@ namespace RaldeRen.Runtime.StorageServer
           // When the lookup fails, result is read here for the drive name and drive list, so the
           // out value is expected to carry them even on failure.
           TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, $"Drive starting with '{result.Drive}' not found in existing '{result.Drives.ArrayToString(", ", s => s)}'");
-          return RemChangeDirectorySuccess.WrongDirectoryFormat;
+          return RemChangeDirectorySuccess.InvalidDirectory;
         }
       }
       catch (UnauthorizedAccessException)
       {
         TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, "The caller does not have the required permission. path:" + path);
-        return RemChangeDirectorySuccess.InvalidaDirectory;
+        return RemChangeDirectorySuccess.InvalidDirectory;
       }
       catch (ArgumentNullException)
       {
         TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, "Path is null.");
-        return RemChangeDirectorySuccess.WrongDirectoryFormat;
+        return RemChangeDirectorySuccess.InvalidDirectory;
       }
       catch (ArgumentException)
       {
         TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, "The Path is a zero-length string, contains only white space, or contains one or more invalid characters as defined by InvalidPathChars. path:" + path + ".");
-        return RemChangeDirectorySuccess.WrongDirectoryFormat;
+        return RemChangeDirectorySuccess.InvalidDirectory;
       }
       catch (PathTooLongException)
       {
         TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, "The specified path, file name, or both exceed the system-defined maximum length. path:" + path + ".");
-        return RemChangeDirectorySuccess.WrongDirectoryFormat;
+        return RemChangeDirectorySuccess.InvalidDirectory;
       }
       catch (DriveNotFoundException)
       {
         TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, "The drive is not mapped or does not exist. path:" + path + ".");
-        return RemChangeDirectorySuccess.PathNotFound;
+        return RemChangeDirectorySuccess.InvalidDirectory;
       }
       catch (IOException)
       {
         TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, "An I/O error occurred (for example, a disk error or a drive was not ready). path:" + path + ".");
-        return RemChangeDirectorySuccess.PathNotFound;
+        return RemChangeDirectorySuccess.InvalidDirectory;
       }
       catch (Exception ex)
       {
@@ -289,7 +289,7 @@ namespace RaldeRen.Runtime.StorageServer
         return RemChangeDirectorySuccess.Failed;
       }
 
-      return RemChangeDirectorySuccess.OK;
+      return RemChangeDirectorySuccess.Succeeded;
     }
 
     public void Dispose()
@@ -399,7 +399,7 @@ namespace RaldeRen.Runtime.StorageServer
         if (newUrl == null || await hsh.GetUrlAsync().ConfigureAwait(false) == newUrl)
         {
           await hsh.RemoveClientSpecificStorageHandler(userInfo.MachineName).ConfigureAwait(false);
-          return RemChangeDirectorySuccess.OK;
+          return RemChangeDirectorySuccess.Succeeded;
         }
 
         // The client-specific handler is keyed by the caller's machine name and created on first

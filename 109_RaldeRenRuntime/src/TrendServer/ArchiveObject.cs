@@ -259,7 +259,7 @@ namespace RaldeRen.Runtime.TrendServer
                 ScheduleNextRecording(System.TimeSpan.FromMilliseconds(ScanTime));
 
                 // reset trigger
-                await triggerHandle.SetValueAsync(false, RemChangeSources.Driver).ConfigureAwait(false);
+                await triggerHandle.SetValueAsync(false, RemChangeSources.Process).ConfigureAwait(false);
             }
         }
 
@@ -277,7 +277,7 @@ namespace RaldeRen.Runtime.TrendServer
                 }
 
                 // reset trigger
-                await pageTriggerHandle.SetValueAsync(false, RemChangeSources.Driver).ConfigureAwait(false);
+                await pageTriggerHandle.SetValueAsync(false, RemChangeSources.Process).ConfigureAwait(false);
             }
         }
 
@@ -305,7 +305,7 @@ namespace RaldeRen.Runtime.TrendServer
                 }
 
                 // reset trigger
-                await resetHandle.SetValueAsync(false, RemChangeSources.Driver).ConfigureAwait(false);
+                await resetHandle.SetValueAsync(false, RemChangeSources.Process).ConfigureAwait(false);
             }
         }
 

@@ -31,7 +31,7 @@ namespace RaldeRen.Runtime.TrendServer
 
             switch (filterMode)
             {
-                case TrendValueFilterMode.Mean:
+                case TrendValueFilterMode.AverageValue:
                     // calculation of mean value from 'n' time steps
 
                     if (filterDepth <= 0) break;
@@ -54,7 +54,7 @@ namespace RaldeRen.Runtime.TrendServer
 
                     break;
 
-                case TrendValueFilterMode.LastMean:
+                case TrendValueFilterMode.Averaging:
                     // calculation of last mean value combined with the new value
 
                     if (filterCount <= 0)
@@ -77,7 +77,7 @@ namespace RaldeRen.Runtime.TrendServer
 
                     break;
 
-                case TrendValueFilterMode.Max:
+                case TrendValueFilterMode.Maximum:
                     // calculation of maximum value inside of 'n' time steps
                     dftMeanValue = double.MinValue;
 
@@ -117,7 +117,7 @@ namespace RaldeRen.Runtime.TrendServer
 
                     break;
 
-                case TrendValueFilterMode.Min:
+                case TrendValueFilterMode.Minimum:
                     // calculation of minimum value inside of 'n' time steps
                     dftMeanValue = double.MaxValue;
 

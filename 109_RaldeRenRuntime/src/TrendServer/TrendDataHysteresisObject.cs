@@ -32,7 +32,7 @@ namespace RaldeRen.Runtime.TrendServer
         {
             switch (this.configuration.Mode)
             {
-                case TrendHysteresisMode.Constant:
+                case TrendHysteresisMode.Absolute:
                     // for constant mode: a = mittel + hysteresis
                     {
                         // Constant mode reads the hysteresis value without checking for null, so a
@@ -44,7 +44,7 @@ namespace RaldeRen.Runtime.TrendServer
                     }
                     break;
 
-                case TrendHysteresisMode.Plain:
+                case TrendHysteresisMode.PromilleOfRange:
                     // for plain mode: a = mittel + (max - min) * hysteresis / 1000
                     {
                         // Plain and Percent modes apply a threshold only when the needed values
@@ -62,7 +62,7 @@ namespace RaldeRen.Runtime.TrendServer
                     }
                     break;
 
-                case TrendHysteresisMode.Percent:
+                case TrendHysteresisMode.PromilleOfLastValue:
                     // for percent mode: a = mittel + mittel * hysteresis / 1000
                     {
                         if (this.hysteresis.Value >= 0 && this.hysteresis.Value <= 1000)

@@ -38,7 +38,7 @@ namespace RaldeRen.Runtime.TrendServer
             // own Init.
             ObjectService.RegisterObject<ITrendServer>(this);
             ObjectService.RegisterObject<ITrendDataRecording>(this);
-            return Task.FromResult(RemServerRuntimeStatus.Created);
+            return Task.FromResult(RemServerRuntimeStatus.Loaded);
         }
 
         protected override async Task<RemServerRuntimeStatus> OnInitAsync()
@@ -70,22 +70,22 @@ namespace RaldeRen.Runtime.TrendServer
                 archives.Add(archiveObj);
             }
             InternalInit();
-            return RemServerRuntimeStatus.Initialized;
+            return RemServerRuntimeStatus.Started;
         }
 
         protected override async Task<RemServerRuntimeStatus> OnActivateAsync(CancellationToken cancellation)
         {
             cancellation.ThrowIfCancellationRequested();
             await InternalStartAsync().ConfigureAwait(false);
-            return RemServerRuntimeStatus.Initialized;
+            return RemServerRuntimeStatus.Started;
         }
 
         protected override async Task<RemServerRuntimeStatus> OnExitAsync()
         {
             // Exit reports Incomplete when stopping the archives does not succeed.
             if (!await InternalStopAsync().ConfigureAwait(false))
-                return RemServerRuntimeStatus.Incomplete;
-            return RemServerRuntimeStatus.Exited;
+                return RemServerRuntimeStatus.RunningWithError;
+            return RemServerRuntimeStatus.OnExit;
         }
 
         #endregion

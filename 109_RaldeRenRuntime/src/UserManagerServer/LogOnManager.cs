@@ -176,12 +176,12 @@ namespace RaldeRen.Runtime.UserManagerServer
       {
          if (user == null)
          {
-            return Task.FromResult(RemLogOnVerifySuccess.UserNameUnknown);
+            return Task.FromResult(RemLogOnVerifySuccess.UnknownUser);
          }
 
          if (String.IsNullOrEmpty(clientMachine))
          {
-            return Task.FromResult(RemLogOnVerifySuccess.Fail);
+            return Task.FromResult(RemLogOnVerifySuccess.MethodCallFailed);
          }
 
          if (this.loggedOnUsers.ContainsKey(clientMachine))
@@ -224,7 +224,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                      Code = tuple.User.Code,
                      FullName = tuple.User.FullName,
                      DeactivationTime = tuple.User.GetRemDeactivationTime(),
-                     RenewPassword = tuple.User.State == UserState.RenewPassword ? 1 : 0,
+                     RenewPassword = tuple.User.State == UserState.MustChangePassword ? 1 : 0,
                      RemainingLogOns = this.GetRemainingLogOns(tuple.User, tuple.History),
                      State = tuple.User.State.ToRemUserStates(),
                      Group = tuple.User.GroupName
@@ -239,7 +239,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             return DateTime.MinValue;
          }
 
-         if (user.DeactivationMode == UserDeactivationMode.ByDate)
+         if (user.DeactivationMode == UserDeactivationMode.DateTime)
          {
             return user.DeactivationDate;
          }
@@ -272,7 +272,7 @@ namespace RaldeRen.Runtime.UserManagerServer
          {
             if (user == null)
             {
-               return RemLogOnVerifySuccess.UserNameUnknown;
+               return RemLogOnVerifySuccess.UnknownUser;
             }
 
             DateTime timeStamp = FastDateTime.Now;
@@ -299,7 +299,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                if (this.CheckExcludeInactiveUserTime(user, historicalUser, out var historicalUserChangedTmp))
                {
                   historicalUserChanged |= historicalUserChangedTmp;
-                  return RemLogOnVerifySuccess.LogOnNotAllowed;
+                  return RemLogOnVerifySuccess.UserDeactivated;
                }
 
                // evaluate user active state
@@ -309,7 +309,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                {
                   // deactivate user
                   UserState stateBefore = user.State;
-                  user.State = UserState.Inactive;
+                  user.State = UserState.Deactivated;
                   this.userManagerServer.RuntimeObjects.Change(user, nameof(user.State), user.State);
                   this.userManagerServer.RuntimeObjects.SaveAsync().HandleErrors(RuntimeServerAsync<UserManagerSystem, UserManagerSystemTraceGroups>.TraceSource);
                   this.UserManagerLogger.LogChangeUserState(user.Name, user.FullName, stateBefore, user.State);
@@ -352,7 +352,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                               historicalUser.InvalidatedUntil = timeStamp.AddMinutes(group.UserExclusionTime);
                            }
 
-                           return RemLogOnVerifySuccess.AutoLockOut;
+                           return RemLogOnVerifySuccess.TooManyFailedLogOns;
                         }
                      }
 
@@ -368,14 +368,14 @@ namespace RaldeRen.Runtime.UserManagerServer
                return RemLogOnVerifySuccess.InvalidPassword;
             }
 
-            if (user.State == UserState.Inactive)
+            if (user.State == UserState.Deactivated)
             {
                return RemLogOnVerifySuccess.UserDeactivated;
             }
 
             if (user.State == UserState.InactiveByAutoLockOut)
             {
-               return RemLogOnVerifySuccess.AutoLockOut;
+               return RemLogOnVerifySuccess.TooManyFailedLogOns;
             }
 
             var activateRenewPasswordHint = false;
@@ -389,9 +389,9 @@ namespace RaldeRen.Runtime.UserManagerServer
                   if (ts.Days > (Int32)group.MinimumPasswordAge)
                   {
                      UserState stateBefore = user.State;
-                     user.State = UserState.RenewPassword;
+                     user.State = UserState.MustChangePassword;
                      this.UserManagerLogger.LogChangeUserState(user.Name, user.FullName, stateBefore, user.State);
-                     return RemLogOnVerifySuccess.PasswordAgeExceeded;
+                     return RemLogOnVerifySuccess.PasswordExpired;
                   }
 
                   if (group.RenewPasswordHintTime > 0
@@ -402,7 +402,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                }
             }
 
-            if (user.State == UserState.RenewPassword)
+            if (user.State == UserState.MustChangePassword)
             {
                return RemLogOnVerifySuccess.RenewPassword;
             }
@@ -416,7 +416,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
 
             // Log the time of first login
-            if (user.DeactivationMode == UserDeactivationMode.ByFirstLogOn
+            if (user.DeactivationMode == UserDeactivationMode.TimeSpan
                 || group.ExcludeInactiveUserTime > 0)
             {
                historicalUser.LastLogOn = timeStamp;
@@ -429,7 +429,7 @@ namespace RaldeRen.Runtime.UserManagerServer
 
             if (activateRenewPasswordHint)
             {
-               return RemLogOnVerifySuccess.RenewPasswordHint;
+               return RemLogOnVerifySuccess.SucceededChangePasswordSoon;
             }
 
             return RemLogOnVerifySuccess.Succeeded;
@@ -438,7 +438,7 @@ namespace RaldeRen.Runtime.UserManagerServer
          {
             historicalUserChanged = false;
             RuntimeServerAsync<UserManagerSystem, UserManagerSystemTraceGroups>.TraceSource.Write(ex);
-            return RemLogOnVerifySuccess.Fail;
+            return RemLogOnVerifySuccess.MethodCallFailed;
          }
          finally
          {
@@ -479,7 +479,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             {
                UserState previousState = user.State;
                historicalUser.InvalidatedUntil = DateTime.MinValue;
-               user.State = UserState.Active;
+               user.State = UserState.Activated;
                historicalUser.RemainingLogOns = group.InvalidateAfterFailedLogOns;
                historicalUserChanged = true;
                this.UserManagerLogger.LogChangeUserState(user.Name, user.FullName, previousState, user.State);

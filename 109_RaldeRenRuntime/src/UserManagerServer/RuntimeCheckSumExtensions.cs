@@ -16,21 +16,21 @@ namespace RaldeRen.Runtime.UserManagerServer
             switch (result)
             {
                 case RemVerifyPasswordSuccess.PasswordFault:
-                    return RemChangePasswordSuccess.PasswordFault;
-                case RemVerifyPasswordSuccess.WrongPassword:
-                    return RemChangePasswordSuccess.WrongPassword;
-                case RemVerifyPasswordSuccess.UserNotFound:
-                    return RemChangePasswordSuccess.UserNotFound;
-                case RemVerifyPasswordSuccess.PasswordRestriction:
-                    return RemChangePasswordSuccess.PasswordLongToShort;
-                case RemVerifyPasswordSuccess.OutOfMemory:
-                    return RemChangePasswordSuccess.NotPossible;
-                case RemVerifyPasswordSuccess.Ok:
-                    return RemChangePasswordSuccess.Ok;
-                case RemVerifyPasswordSuccess.NtNotPrimary:
-                    return RemChangePasswordSuccess.NtNotPrimary;
+                    return RemChangePasswordSuccess.MethodCallFailed;
+                case RemVerifyPasswordSuccess.OldPasswordInvalid:
+                    return RemChangePasswordSuccess.OldPasswordInvalid;
+                case RemVerifyPasswordSuccess.UnknownUser:
+                    return RemChangePasswordSuccess.UnknownUser;
+                case RemVerifyPasswordSuccess.ViolatedPolicies:
+                    return RemChangePasswordSuccess.ViolatedPolicies;
+                case RemVerifyPasswordSuccess.MethodCallFailed:
+                    return RemChangePasswordSuccess.MethodCallFailed;
+                case RemVerifyPasswordSuccess.Succeeded:
+                    return RemChangePasswordSuccess.Succeeded;
+                case RemVerifyPasswordSuccess.CantAccessDomainInfo:
+                    return RemChangePasswordSuccess.CantAccessDomainInfo;
                 default:
-                    return RemChangePasswordSuccess.PasswordFault;
+                    return RemChangePasswordSuccess.MethodCallFailed;
             }
         }
 

@@ -24,17 +24,17 @@ namespace RaldeRen.Runtime.UserManagerServer
         {
             switch (state)
             {
-                case UserState.Valid: return RemUserStates.userValid;
-                case UserState.Invalidated: return RemUserStates.userInvalidated;
-                case UserState.Deactivated: return RemUserStates.userDeactivated;
-                case UserState.MustChangePassword: return RemUserStates.userMustChangePassword;
-                default: return RemUserStates.noUser;
+                case UserState.Activated: return RemUserStates.Active;
+                case UserState.Invalidated: return RemUserStates.Invalidated;
+                case UserState.Deactivated: return RemUserStates.Deactivated;
+                case UserState.MustChangePassword: return RemUserStates.PasswordExpired;
+                default: return RemUserStates.Unknown;
             }
         }
 
         internal static DateTime GetRemDeactivationTime(this User user)
         {
-            if (user.DeactivationMode == UserDeactivationMode.Date)
+            if (user.DeactivationMode == UserDeactivationMode.DateTime)
             {
                 return user.DeactivationDate;
             }
@@ -126,10 +126,10 @@ namespace RaldeRen.Runtime.UserManagerServer
 
             switch (state.Value)
             {
-                case RemUserStates.userValid: return UserState.Valid;
-                case RemUserStates.userInvalidated: return UserState.Invalidated;
-                case RemUserStates.userDeactivated: return UserState.Deactivated;
-                case RemUserStates.userMustChangePassword: return UserState.MustChangePassword;
+                case RemUserStates.Active: return UserState.Activated;
+                case RemUserStates.Invalidated: return UserState.Invalidated;
+                case RemUserStates.Deactivated: return UserState.Deactivated;
+                case RemUserStates.PasswordExpired: return UserState.MustChangePassword;
                 default: return UserState.MustChangePassword;
             }
         }
@@ -138,11 +138,11 @@ namespace RaldeRen.Runtime.UserManagerServer
         {
             // The checks run in priority order: Deactivated wins over Activated, so a user with
             // both flags set is reported as deactivated.
-            if (user.Deactivated) return RemUserStates.userDeactivated;
-            if (user.Activated) return RemUserStates.userValid;
-            if (user.Invalidated) return RemUserStates.userInvalidated;
-            if (user.MustChangePwd) return RemUserStates.userMustChangePassword;
-            else return RemUserStates.noUser;
+            if (user.Deactivated) return RemUserStates.Deactivated;
+            if (user.Activated) return RemUserStates.Active;
+            if (user.Invalidated) return RemUserStates.Invalidated;
+            if (user.MustChangePwd) return RemUserStates.PasswordExpired;
+            else return RemUserStates.Unknown;
         }
     }
 }

@@ -39,7 +39,7 @@ namespace RaldeRen.Runtime.UserManagerServer
         /// Initializes a new instance of the <see cref="UserManagerServer"/> class.
         /// </summary>
         public UserManagerServer()
-            : base(RemRaldeRenServers.UserAdmin, "RaldeRen 7 User Management Server", new Version(1, 0))
+            : base(RemRaldeRenServers.UserManagerServer, "RaldeRen 7 User Management Server", new Version(1, 0))
         {
         }
 
@@ -58,7 +58,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             this.windowsUserAccess = new WindowsUserAccess.WindowsUserAccess(this.System);
             ObjectService.RegisterObject<ILicenseValue>(this.windowsUserAccess.UserDomainAccessLicense);
 
-            return Task.FromResult(RemServerRuntimeStatus.Ready);
+            return Task.FromResult(RemServerRuntimeStatus.Loaded);
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                 this.System.UserGroups.Remove(group);
             }
 
-            return RemServerRuntimeStatus.Initialized;
+            return RemServerRuntimeStatus.Started;
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace RaldeRen.Runtime.UserManagerServer
         /// <returns></returns>
         protected override Task<RemServerRuntimeStatus> OnExitAsync()
         {
-            return Task.FromResult(RemServerRuntimeStatus.Terminated);
+            return Task.FromResult(RemServerRuntimeStatus.OnExit);
         }
 
         /// <summary>
@@ -243,7 +243,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             var result = await this.InternalVerifyPasswordAsync(userName, oldPassword, newPassword).ConfigureAwait(false);
             Action logStateChanged = null;
 
-            if (result.Result == RemVerifyPasswordSuccess.Changed)
+            if (result.Result == RemVerifyPasswordSuccess.Succeeded)
             {
                 var previousState = result.User.State;
 
@@ -253,11 +253,11 @@ namespace RaldeRen.Runtime.UserManagerServer
                     result.User.CryptedPassword = pwdCrypted;
                 }
 
-                if (result.User.State == UserState.NewPassword)
+                if (result.User.State == UserState.MustChangePassword)
                 {
                     result.User.State = UserState.Activated;
                     RuntimeObjects.Change(result.User, nameof(result.User.State), UserState.Activated);
-                    logStateChanged = () => Log.UserChanged.StateChanged(executingClientMachine, executingUserName, result.User.Name, result.User.FullName, UserState.NewPassword, result.User.State);
+                    logStateChanged = () => Log.UserChanged.StateChanged(executingClientMachine, executingUserName, result.User.Name, result.User.FullName, UserState.MustChangePassword, result.User.State);
                 }
 
                 var checkSum = await result.User.CalculateRuntimeCheckSumAsync(this.StorageHandler).ConfigureAwait(false);
@@ -270,7 +270,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                 {
                     result.User.CryptedPassword = oldPassword.CryptString();
                     result.User.State = previousState;
-                    return new RemChangePasswordResult { Result = RemChangePasswordSuccess.SaveFailed };
+                    return new RemChangePasswordResult { Result = RemChangePasswordSuccess.UnableToSavePassword };
                 }
 
                 Log.UserChanged.PasswordChanged(executingClientMachine, executingUserName, result.User.Name, result.User.FullName);
@@ -297,7 +297,7 @@ namespace RaldeRen.Runtime.UserManagerServer
         {
             this.CheckUserManagerConfiguration();
 
-            var result = RemVerifyPasswordSuccess.Unkown;
+            var result = RemVerifyPasswordSuccess.MethodCallFailed;
             var user = this.System.GetUserOrDefault(userName);
             if
             (
@@ -322,7 +322,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             {
                 return new VerifyPasswordResult
                 {
-                    Result = RemVerifyPasswordSuccess.UserNotFound
+                    Result = RemVerifyPasswordSuccess.UnknownUser
                 };
             }
 
@@ -331,7 +331,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                 return new VerifyPasswordResult
                 {
                     User = user,
-                    Result = RemVerifyPasswordSuccess.OldPasswordWrong
+                    Result = RemVerifyPasswordSuccess.OldPasswordInvalid
                 };
             }
 
@@ -342,7 +342,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                 return new VerifyPasswordResult
                 {
                     User = user,
-                    Result = RemVerifyPasswordSuccess.PasswordInHistory
+                    Result = RemVerifyPasswordSuccess.ViolatedPolicies
                 };
             }
 
@@ -360,8 +360,8 @@ namespace RaldeRen.Runtime.UserManagerServer
                 User = user,
                 Compliance = compliance,
                 Result = compliance.IsValid()
-                    ? RemVerifyPasswordSuccess.Changed
-                    : RemVerifyPasswordSuccess.NewPasswordWrong
+                    ? RemVerifyPasswordSuccess.Succeeded
+                    : RemVerifyPasswordSuccess.ViolatedPolicies
             };
         }
 
@@ -379,7 +379,7 @@ namespace RaldeRen.Runtime.UserManagerServer
 
             var (verifySuccess, user) = await this.InternalVerifyUserAsync(userName, clientMachine, password, code).ConfigureAwait(false);
 
-            if (verifySuccess != RemLogOnVerifySuccess.ValidUser && verifySuccess != RemLogOnVerifySuccess.NewPasswordRequired)
+            if (verifySuccess != RemLogOnVerifySuccess.Succeeded && verifySuccess != RemLogOnVerifySuccess.RenewPassword)
             {
                 return verifySuccess;
             }
@@ -409,13 +409,13 @@ namespace RaldeRen.Runtime.UserManagerServer
                 UserName = user?.Name
             };
 
-            if (result.Result == RemLogOnVerifySuccess.ValidUser)
+            if (result.Result == RemLogOnVerifySuccess.Succeeded)
             {
                 Log.UserLoggedOn(null, null, result.UserName, user?.FullName, clientMachine, user?.GetRightNames());
                 await this.EnsureUserDeactivationTimeAsync(user).ConfigureAwait(false);
 
                 // overwrite result with individual result from do-log-on
-                result.Result = await this.logOnManager.RegisterLogOnAsync(user, clientMachine, RemLogOnVerifySuccess.ValidUser).ConfigureAwait(false);
+                result.Result = await this.logOnManager.RegisterLogOnAsync(user, clientMachine, RemLogOnVerifySuccess.Succeeded).ConfigureAwait(false);
             }
 
             return result;
@@ -428,7 +428,7 @@ namespace RaldeRen.Runtime.UserManagerServer
         /// <returns> Task finishing  the asynchronous operation</returns>
         private async Task EnsureUserDeactivationTimeAsync(User user)
         {
-            if (user.DeactivationMode == UserDeactivationMode.AutoLogOff && user.DeactivationDate == DateTime.MinValue)
+            if (user.DeactivationMode == UserDeactivationMode.TimeSpan && user.DeactivationDate == DateTime.MinValue)
             {
                 await this.ChangeUserAsync(
                     executingUserName: null,
@@ -457,10 +457,10 @@ namespace RaldeRen.Runtime.UserManagerServer
             User user = null;
             if (userName == null && code == null)
             {
-                return Tuple.Create(RemLogOnVerifySuccess.Success, user);
+                return Tuple.Create(RemLogOnVerifySuccess.Succeeded, user);
             }
 
-            var result = RemLogOnVerifySuccess.Unknown;
+            var result = RemLogOnVerifySuccess.MethodCallFailed;
             if (string.IsNullOrEmpty(userName))
             {
                 user = this.System.SingleUserOrDefault(item => item.Code == code);
@@ -475,7 +475,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
 
             result = await this.logOnManager.VerifyUserAsync(user, password, code).ConfigureAwait(false);
-            if (result == RemLogOnVerifySuccess.ValidUser || result == RemLogOnVerifySuccess.NewPasswordRequired)
+            if (result == RemLogOnVerifySuccess.Succeeded || result == RemLogOnVerifySuccess.RenewPassword)
             {
                 var checkSum = await user.CalculateRuntimeCheckSumAsync(this.StorageHandler).ConfigureAwait(false);
                 if (this.CompareAndStoreParameter(user, user.Checksum, checkSum, nameof(user.Checksum)))
@@ -600,36 +600,36 @@ namespace RaldeRen.Runtime.UserManagerServer
                 // For backward compatibility: order of checking is different than that of the SI2 UserAdmin service
                 if (this.System.CompareUserNames(user.Name, userToAdd.Name) == 0)
                 {
-                    result.Result = RemAddUserSuccess.ExistedName;
+                    result.Result = RemAddUserSuccess.UserExists;
                 }
                 else if (user.FullName == userToAdd.FullName)
                 {
-                    result.Result = RemAddUserSuccess.ExistedFullName;
+                    result.Result = RemAddUserSuccess.FullUserExists;
                 }
                 else
                 {
-                    result.Result = RemAddUserSuccess.ExistedTagAssignment;
+                    result.Result = RemAddUserSuccess.MachineCodeExists;
                 }
                 return result;
             }
 
             if (this.System.UserGroups.GetValueOrDefault(userToAdd.Group) == null)
             {
-                result.Result = RemAddUserSuccess.GroupNotExisting;
+                result.Result = RemAddUserSuccess.UnknownGroup;
                 return result;
             }
 
             result.UserCompliance = this.logOnManager.CheckUserNamePolicies(userToAdd.Name);
             if (!result.UserCompliance.IsValid())
             {
-                result.Result = RemAddUserSuccess.InvalidUserName;
+                result.Result = RemAddUserSuccess.ViolatedUserPolicies;
                 return result;
             }
 
             result.PasswordCompliance = this.logOnManager.CheckPasswordPolicies(userToAdd.Password, userToAdd?.Name);
             if (!result.PasswordCompliance.IsValid())
             {
-                result.Result = RemAddUserSuccess.InvalidPassword;
+                result.Result = RemAddUserSuccess.ViolatedPasswordPolicies;
                 return result;
             }
 
@@ -658,8 +658,8 @@ namespace RaldeRen.Runtime.UserManagerServer
             await this.FireUserAddedAsync(user).ConfigureAwait(false);
 
             result.Result = this.SaveRuntimeData()
-                ? RemAddUserSuccess.Success
-                : RemAddUserSuccess.SaveFailed;
+                ? RemAddUserSuccess.Succeeded
+                : RemAddUserSuccess.UnableToSaveUser;
             return result;
         }
 
@@ -685,15 +685,15 @@ namespace RaldeRen.Runtime.UserManagerServer
                 var userToRemove = this.System.GetUserOrDefault(userName);
                 if (userToRemove == null)
                 {
-                    result.Result = RemRemoveUserSuccess.UserNotFound;
+                    result.Result = RemRemoveUserSuccess.UnknownUser;
                 }
                 else if (!userToRemove.PermitDelete)
                 {
-                    result.Result = RemRemoveUserSuccess.Constant;
+                    result.Result = RemRemoveUserSuccess.DeletePermitted;
                 }
                 else
                 {
-                    result.Result = RemRemoveUserSuccess.Success;
+                    result.Result = RemRemoveUserSuccess.Succeeded;
                     deletedUsers.Add(userToRemove);
                 }
 
@@ -713,7 +713,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
             else
             {
-                results.ForEach(result => result.Result = RemRemoveUserSuccess.SaveFailed);
+                results.ForEach(result => result.Result = RemRemoveUserSuccess.UnableToSaveUser);
             }
 
             return Task.FromResult(results.ToArray());
@@ -729,7 +729,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             var user = this.System.GetUserOrDefault(userToChange?.Name);
             if (user == null)
             {
-                return new RemChangeUserResult { Result = RemChangeUserSuccess.UserNotFound };
+                return new RemChangeUserResult { Result = RemChangeUserSuccess.UnknownUser };
             }
 
             var existedUser = this.System.SingleUserOrDefault(item => item.FullName == userToChange.FullName || !string.IsNullOrEmpty(item.Code) && item.Code == userToChange.Code);
@@ -737,10 +737,10 @@ namespace RaldeRen.Runtime.UserManagerServer
             {
                 if (existedUser.FullName == userToChange.FullName)
                 {
-                    return new RemChangeUserResult { Result = RemChangeUserSuccess.ExistedFullName };
+                    return new RemChangeUserResult { Result = RemChangeUserSuccess.FullUserExists };
                 }
 
-                return new RemChangeUserResult { Result = RemChangeUserSuccess.ExistedTagAssignment };
+                return new RemChangeUserResult { Result = RemChangeUserSuccess.MachineCodeExists };
             }
 
             var userToChangeCryptedPassword = userToChange.Password.CryptString();
@@ -752,14 +752,14 @@ namespace RaldeRen.Runtime.UserManagerServer
                 var ok = await this.logOnManager.CheckPasswordHistoryAsync(user, userToChangeCryptedPassword).ConfigureAwait(false);
                 if (!ok)
                 {
-                    result.Result = RemChangeUserSuccess.PasswordInHistory;
+                    result.Result = RemChangeUserSuccess.ViolatedPolicies;
                     return result;
                 }
 
                 result.PasswordCompliance = this.logOnManager.CheckPasswordPolicies(userToChange.Password, userToChange?.Name);
                 if (!result.PasswordCompliance.IsValid())
                 {
-                    result.Result = RemChangeUserSuccess.NewPasswordWrong;
+                    result.Result = RemChangeUserSuccess.ViolatedPolicies;
                     return result;
                 }
             }
@@ -795,7 +795,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             var deactivationMode = UserDeactivationMode.None;
             if (userToChange.DeactivationTime.HasValue)
             {
-                deactivationMode = UserDeactivationMode.FinalDeactivation;
+                deactivationMode = UserDeactivationMode.DateTime;
                 if (this.CompareAndStoreParameter(user, user.DeactivationDate, userToChange.DeactivationTime.Value, nameof(user.DeactivationDate)))
                 {
                     user.DeactivationDate = userToChange.DeactivationTime.Value;
@@ -804,7 +804,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
             else if (userToChange.ActiveTimeSpan.HasValue)
             {
-                deactivationMode = UserDeactivationMode.AutoLogOff;
+                deactivationMode = UserDeactivationMode.TimeSpan;
                 if (this.CompareAndStoreParameter(user, user.ActiveTimeSpan, userToChange.ActiveTimeSpan.Value, nameof(user.ActiveTimeSpan)))
                 {
                     user.ActiveTimeSpan = userToChange.ActiveTimeSpan.Value;
@@ -822,7 +822,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             {
                 user.CryptedPassword = userToChangeCryptedPassword;
                 loglist.Add(() => Log.UserChanged.PasswordChanged(executingClientMachine, executingUserName, user.Name, user.FullName));
-                if (user.State == UserState.NewPassword)
+                if (user.State == UserState.MustChangePassword)
                 {
                     user.State = UserState.Activated;
                 }
@@ -852,7 +852,7 @@ namespace RaldeRen.Runtime.UserManagerServer
 
             if (!this.SaveRuntimeData())
             {
-                result.Result = RemChangeUserSuccess.SaveFailed;
+                result.Result = RemChangeUserSuccess.UnableToSaveUser;
             }
             else
             {
@@ -861,7 +861,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                     log();
                 }
 
-                result.Result = RemChangeUserSuccess.Success;
+                result.Result = RemChangeUserSuccess.Succeeded;
             }
 
             return result;
@@ -888,20 +888,20 @@ namespace RaldeRen.Runtime.UserManagerServer
 
                 if (string.IsNullOrEmpty(remUserGroup?.Name))
                 {
-                    result.Result = RemAddGroupSuccess.InvalidGroupName;
+                    result.Result = RemAddGroupSuccess.EmptyGroupName;
                 }
                 else if (this.System.UserGroups.Contains(remUserGroup.Name))
                 {
-                    result.Result = RemAddGroupSuccess.ExistedName;
+                    result.Result = RemAddGroupSuccess.GroupAlreadyDefined;
                 }
                 else if (remUserGroup.Rights != null &&
                     !remUserGroup.Rights.All(item => this.System.Rights.Contains(item)))
                 {
-                    result.Result = RemAddGroupSuccess.InvalidRights;
+                    result.Result = RemAddGroupSuccess.UnknownRight;
                 }
                 else
                 {
-                    result.Result = RemAddGroupSuccess.Success;
+                    result.Result = RemAddGroupSuccess.Succeeded;
                     var newGroup = new UserGroup
                     {
                         Name = remUserGroup.Name,
@@ -942,7 +942,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
             else
             {
-                results.ForEach(result => result.Result = RemAddGroupSuccess.SaveFailed);
+                results.ForEach(result => result.Result = RemAddGroupSuccess.UnableToSaveGroup);
             }
 
             return Task.FromResult(results.ToArray());
@@ -973,19 +973,19 @@ namespace RaldeRen.Runtime.UserManagerServer
 
                 if (string.IsNullOrEmpty(remUserGroup?.Name))
                 {
-                    result.Result = RemChangeGroupSuccess.NotExisting;
+                    result.Result = RemChangeGroupSuccess.UnknownGroup;
                 }
                 else if (!this.System.UserGroups.Contains(remUserGroup.Name))
                 {
-                    result.Result = RemChangeGroupSuccess.NotExisting;
+                    result.Result = RemChangeGroupSuccess.UnknownGroup;
                 }
                 else if (remUserGroup.Rights != null && !remUserGroup.Rights.All(item => this.System.Rights.Contains(item)))
                 {
-                    result.Result = RemChangeGroupSuccess.InvalidRights;
+                    result.Result = RemChangeGroupSuccess.UnknownRight;
                 }
                 else
                 {
-                    result.Result = RemChangeGroupSuccess.Success;
+                    result.Result = RemChangeGroupSuccess.Succeeded;
                     userGroupsToChange.Add(remUserGroup);
                 }
 
@@ -1047,7 +1047,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
             else
             {
-                results.ForEach(result => result.Result = RemChangeGroupSuccess.SaveFailed);
+                results.ForEach(result => result.Result = RemChangeGroupSuccess.UnableToSaveGroup);
             }
 
             return Task.FromResult(results.ToArray());
@@ -1106,22 +1106,22 @@ namespace RaldeRen.Runtime.UserManagerServer
 
                 if (string.IsNullOrEmpty(groupName))
                 {
-                    result.Result = RemRemoveGroupSuccess.InvalidGroupName;
+                    result.Result = RemRemoveGroupSuccess.InvalidGroup;
                 }
                 else
                 {
                     var userGroup = this.System.UserGroups.GetValueOrDefault(groupName);
                     if (userGroup == null)
                     {
-                        result.Result = RemRemoveGroupSuccess.NotFound;
+                        result.Result = RemRemoveGroupSuccess.UnknownGroup;
                     }
                     else if ((await this.GetUsersAsync().ConfigureAwait(false)).Any(usr => usr.Group == groupName) && !userGroup.PermitDelete)
                     {
-                        result.Result = RemRemoveGroupSuccess.Constant;
+                        result.Result = RemRemoveGroupSuccess.DeleteNotPermitted;
                     }
                     else
                     {
-                        result.Result = RemRemoveGroupSuccess.Success;
+                        result.Result = RemRemoveGroupSuccess.Succeeded;
                         RuntimeObjects.Remove(userGroup);
                         this.System.UserGroups.RemoveNamedElement(groupName);
                         removedGroups.Add(groupName);
@@ -1137,7 +1137,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
             else
             {
-                results.ForEach(result => result.Result = RemRemoveGroupSuccess.SaveFailed);
+                results.ForEach(result => result.Result = RemRemoveGroupSuccess.UnableToSaveGroup);
             }
             return results.ToArray();
         }
@@ -1163,19 +1163,19 @@ namespace RaldeRen.Runtime.UserManagerServer
 
                 if (this.System.Config.AuthorizationMode == ServerAuthorization.None)
                 {
-                    result.Result = RemAddRightSuccess.NotSupportedInNoneAuthorization;
+                    result.Result = RemAddRightSuccess.NotValidForAuthorizationSystem;
                 }
                 else if (string.IsNullOrEmpty(remRight.Name))
                 {
-                    result.Result = RemAddRightSuccess.InvalidRightName;
+                    result.Result = RemAddRightSuccess.WrongParam;
                 }
                 else if (this.System.Rights.Contains(remRight.Name))
                 {
-                    result.Result = RemAddRightSuccess.ExistedName;
+                    result.Result = RemAddRightSuccess.RightAlreadyDefined;
                 }
                 else
                 {
-                    result.Result = RemAddRightSuccess.Success;
+                    result.Result = RemAddRightSuccess.Succeeded;
                     var newRight = new Right { Name = remRight.Name, Comment = remRight.Comment, Enabled = !remRight.Disabled };
                     this.System.Rights.Add(newRight);
                     RuntimeObjects.Add(newRight);
@@ -1191,7 +1191,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
             else
             {
-                results.ForEach(result => result.Result = RemAddRightSuccess.SaveFailed);
+                results.ForEach(result => result.Result = RemAddRightSuccess.UnableToSaveRight);
             }
 
             return Task.FromResult(results.ToArray());
@@ -1222,18 +1222,18 @@ namespace RaldeRen.Runtime.UserManagerServer
 
                 if (string.IsNullOrEmpty(rightName))
                 {
-                    result.Result = RemRemoveRightSuccess.NotFound;
+                    result.Result = RemRemoveRightSuccess.UnknownRight;
                 }
                 else
                 {
                     var right = this.System.Rights.GetValueOrDefault(rightName);
                     if (right == null)
                     {
-                        result.Result = RemRemoveRightSuccess.NotFound;
+                        result.Result = RemRemoveRightSuccess.UnknownRight;
                     }
                     else
                     {
-                        result.Result = RemRemoveRightSuccess.Success;
+                        result.Result = RemRemoveRightSuccess.Succeeded;
                         RuntimeObjects.Remove(right);
                         this.System.Rights.RemoveNamedElement(rightName);
                         removedRights.Add(rightName);
@@ -1251,7 +1251,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
             else
             {
-                results.ForEach(result => result.Result = RemRemoveRightSuccess.SaveFailed);
+                results.ForEach(result => result.Result = RemRemoveRightSuccess.UnableToSaveRight);
             }
 
             return Task.FromResult(results.ToArray());
@@ -1278,18 +1278,18 @@ namespace RaldeRen.Runtime.UserManagerServer
 
                 if (string.IsNullOrEmpty(remRight.Name))
                 {
-                    result.Result = RemChangeRightSuccess.NotFound;
+                    result.Result = RemChangeRightSuccess.UnknownRight;
                 }
                 else
                 {
                     var right = this.System.Rights.GetValueOrDefault(remRight.Name);
                     if (right == null)
                     {
-                        result.Result = RemChangeRightSuccess.NotFound;
+                        result.Result = RemChangeRightSuccess.UnknownRight;
                     }
                     else
                     {
-                        result.Result = RemChangeRightSuccess.Success;
+                        result.Result = RemChangeRightSuccess.Succeeded;
 
                         if (this.CompareAndStoreParameter(right, right.Comment, remRight.Comment, nameof(right.Comment)))
                         {
@@ -1319,7 +1319,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             }
             else
             {
-                results.ForEach(result => result.Result = RemChangeRightSuccess.SaveFailed);
+                results.ForEach(result => result.Result = RemChangeRightSuccess.UnableToSaveRight);
             }
 
             return Task.FromResult(results.ToArray());
@@ -1365,13 +1365,13 @@ namespace RaldeRen.Runtime.UserManagerServer
                 }
                 else if (deactivationTime.Value < new DateTime(1970, 1, 1))
                 {
-                    this.Mode = UserDeactivationMode.AutoLogOff;
+                    this.Mode = UserDeactivationMode.TimeSpan;
                     this.DateTime = DateTime.MinValue;
                     this.TimeSpan = deactivationTime.Value - DateTime.FromOADate(0.0);
                 }
                 else
                 {
-                    this.Mode = UserDeactivationMode.FinalDeactivation;
+                    this.Mode = UserDeactivationMode.DateTime;
                     this.DateTime = deactivationTime.Value;
                     this.TimeSpan = TimeSpan.Zero;
                 }

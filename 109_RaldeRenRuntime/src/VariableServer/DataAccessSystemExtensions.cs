@@ -24,7 +24,7 @@ namespace RaldeRen.Runtime.VariableServer
                     return RemUnitClassSwitchType.BulbEnd;
 
                 default:
-                    return RemUnitClassSwitchType.Invalid;
+                    return RemUnitClassSwitchType.Nothing;
             }
         }
 
@@ -59,8 +59,8 @@ namespace RaldeRen.Runtime.VariableServer
                     return RemChannelType.Extern;
                 case ChannelType.Tcp:
                     return RemChannelType.Remote;
-                case ChannelType.VWDriver:
-                    return RemChannelType.Plug;
+                case ChannelType.RaldeRenDriver:
+                    return RemChannelType.RaldeRenDriver;
                 case ChannelType.Custom:
                 // Custom and any channel type added later both map to Custom.
                 default:

@@ -67,7 +67,7 @@ namespace RaldeRen.Runtime.VariableServer
 					channelConfig = Definition.ChannelConfigs.GetConfig<OPCUAChannelConfig>();
 
 					var driverConfiguration = channelConfig.ToXMLString(Definition.DeviceUrl,
-						hostConfiguration.GetDirectory(DirectoryUtil.SpecialFolder.LocalAppData));
+						hostConfiguration.GetDirectory(DirectoryUtil.SpecialFolder.LocalApplicationData));
 					return await LoadDriverAsync(nameof(ProjectFileModel.ChannelType.OpcUA).ToUpper(),
 						driverConfiguration, projectName);
 				}
@@ -170,7 +170,7 @@ namespace RaldeRen.Runtime.VariableServer
 					{
 						Name = group.Name,
 						UpdateRate = group.UpdateRate,
-						Active = group.ActivationMode == VariableGroupActivationMode.Cyclic,
+						Active = group.ActivationMode == VariableGroupActivationMode.Always,
 					};
 					if (variableGroup.Count() >= 0)
 					{
@@ -465,7 +465,7 @@ namespace RaldeRen.Runtime.VariableServer
 			{
 				TraceSource.WriteLine(DebugTraceLevel.Error, VariableServerTraceGroups.CommunicationDriver,
 					"DataChannel.WriteValueToDriver", Name, e.Message);
-				return DiagnosticValueSuccess.Failure;
+				return DiagnosticValueSuccess.Failed;
 			}
 		}
 

@@ -88,14 +88,14 @@ namespace RaldeRen.Runtime.VariableServer
             // The Array flag is masked off, so an array reports the type code of its element type.
             switch (dataType & ~OPCDataTypes.Array)
             {
-                case OPCDataTypes.Empty:
-                case OPCDataTypes.Null:
+                case OPCDataTypes.VT_EMPTY:
+                case OPCDataTypes.VT_NULL:
                     return TypeCode.Empty;
                 case OPCDataTypes.I2:
                     return TypeCode.Int16;
                 case OPCDataTypes.I4:
                     return TypeCode.Int32;
-                case OPCDataTypes.I8:
+                case OPCDataTypes.VT_I8:
                     return TypeCode.Int64;
                 case OPCDataTypes.R4:
                     return TypeCode.Single;
@@ -105,9 +105,9 @@ namespace RaldeRen.Runtime.VariableServer
                     return TypeCode.DateTime;
                 case OPCDataTypes.BString:
                     return TypeCode.String;
-                case OPCDataTypes.Bool:
+                case OPCDataTypes.VT_BOOL:
                     return TypeCode.Boolean;
-                case OPCDataTypes.I1:
+                case OPCDataTypes.VT_I1:
                     return TypeCode.SByte;
                 case OPCDataTypes.UI1:
                     return TypeCode.Byte;
@@ -115,9 +115,9 @@ namespace RaldeRen.Runtime.VariableServer
                     return TypeCode.UInt16;
                 case OPCDataTypes.UI4:
                     return TypeCode.UInt32;
-                case OPCDataTypes.UI8:
+                case OPCDataTypes.VT_UI8:
                     return TypeCode.UInt64;
-                case OPCDataTypes.VARIANT:
+                case OPCDataTypes.VT_STRUCT:
                     return TypeCode.Object;
                 // Any type without a match here throws instead of falling back to Object.
                 default:
@@ -129,7 +129,7 @@ namespace RaldeRen.Runtime.VariableServer
         {
             switch (dataType)
             {
-                case VariableDataType.Empty:
+                case VariableDataType.None:
                     return TypeCode.Empty;
                 case VariableDataType.Int16:
                     return TypeCode.Int16;
@@ -141,7 +141,7 @@ namespace RaldeRen.Runtime.VariableServer
                     return TypeCode.Single;
                 case VariableDataType.Double:
                     return TypeCode.Double;
-                case VariableDataType.Date:
+                case VariableDataType.DateTime:
                     return TypeCode.DateTime;
                 case VariableDataType.String:
                     return TypeCode.String;
@@ -155,10 +155,10 @@ namespace RaldeRen.Runtime.VariableServer
                     return TypeCode.UInt32;
                 case VariableDataType.UInt64:
                     return TypeCode.UInt64;
-                case VariableDataType.BString:
-                case VariableDataType.Bool:
+                case VariableDataType.Bit:
+                case VariableDataType.Boolean:
                     return TypeCode.Boolean;
-                case VariableDataType.Variant:
+                case VariableDataType.Struct:
                     return TypeCode.Object; // Variant is type object
                 default:
                     throw new ArgumentOutOfRangeException("dataType");

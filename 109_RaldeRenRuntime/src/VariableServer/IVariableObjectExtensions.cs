@@ -16,7 +16,7 @@ namespace RaldeRen.Runtime.VariableServer
 			return new RemVariableValue
 			{
 				VariableHandle = variable.VariableHandle,
-				ErrorCode = RemVariableValueErrorCode.None,
+				ErrorCode = RemVariableValueErrorCode.Succeeded,
 				Quality = (ushort)variable.ValueInstance.Quality,
 				Timestamp = variable.ValueInstance.Timestamp,
 				Value = variable.ValueInstance.GetDiscreteValue(variable.AddressInfo)

@@ -17,7 +17,7 @@ namespace RaldeRen.Runtime.VariableServer
                 case DiagnosticValueChangeCauseQuality.ProcessStopped:
                     // OPC quality "good"
                     return new OPCQuality(192);
-                case DiagnosticValueChangeCauseQuality.CommunicationError:
+                case DiagnosticValueChangeCauseQuality.CommunicationFault:
                     // OPC quality "bad, communication failure"
                     return new OPCQuality(24);
                 default:

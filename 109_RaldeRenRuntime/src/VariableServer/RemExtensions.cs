@@ -30,7 +30,7 @@ namespace RaldeRen.Runtime.VariableServer
             return new VariableValueTracking
             {
                 VariableFullName = config.VariableFullName,
-                TrackFilter = config.Configuration
+                TrackFilter = (VariableValueTrackingFilters)config.Configuration
             };
         }
 
@@ -39,7 +39,7 @@ namespace RaldeRen.Runtime.VariableServer
             return new VariableTrackingConfiguration
             {
                 VariableFullName = config.VariableFullName,
-                Configuration = config.TrackFilter
+                Configuration = (TrackingConfigurations)config.TrackFilter
             };
         }
 

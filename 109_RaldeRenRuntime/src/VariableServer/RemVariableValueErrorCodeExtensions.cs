@@ -21,7 +21,7 @@ namespace RaldeRen.Runtime.VariableServer
                 case 0x58: // uncertain, sub-normal
                 case 0xC0: // good
                 case 0xD8: // good, local override
-                    return DiagnosticValueSuccess.Success;
+                    return DiagnosticValueSuccess.Succeeded;
                 default:
                     return DiagnosticValueSuccess.Failed;
             }
@@ -40,9 +40,9 @@ namespace RaldeRen.Runtime.VariableServer
                 case 0x58: // uncertain, sub-normal
                 case 0xC0: // good
                 case 0xD8: // good, local override
-                    return RemVariableValueErrorCode.None;
+                    return RemVariableValueErrorCode.Succeeded;
                 default:
-                    return RemVariableValueErrorCode.DatasourceTypeConversionFailed;
+                    return RemVariableValueErrorCode.TypeMismatch;
             }
         }
     }

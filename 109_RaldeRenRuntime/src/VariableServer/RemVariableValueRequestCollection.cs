@@ -111,7 +111,7 @@ namespace RaldeRen.Runtime.VariableServer
                 variableValueRequestHandler.UpdateResult(remVariableErrorCode.ErrorCode);
             }
 
-            if (remVariableErrorCode.ErrorCode != RemVariableValueErrorCode.OK)
+            if (remVariableErrorCode.ErrorCode != RemVariableValueErrorCode.Succeeded)
             {
                 // The cached merged value is marked failed so SendValuesToCacheAsync skips writing
                 // it to the cache.
@@ -149,7 +149,7 @@ namespace RaldeRen.Runtime.VariableServer
             writerLocks.TryAdd(variable.VariableInstance, variable.VariableInstance.WriterLock);
             // The same result object is shared with the handler below, so later error codes set on
             // the handler show up in GetResults.
-            var resultValue = new RemVariableErrorCode { VariableHandle = variable.VariableHandle, ErrorCode = variable.VariableInstance.WorksInternal ? RemVariableValueErrorCode.OK : RemVariableValueErrorCode.NotSupported };
+            var resultValue = new RemVariableErrorCode { VariableHandle = variable.VariableHandle, ErrorCode = variable.VariableInstance.WorksInternal ? RemVariableValueErrorCode.Succeeded : RemVariableValueErrorCode.NotSupported };
             this.resultValues.Add(resultValue);
             // Keyed by the value instance's handle, so element and member addresses of one
             // variable end up in the same list.
@@ -234,7 +234,7 @@ namespace RaldeRen.Runtime.VariableServer
                 var variableValueRequestHandler = this[0];
                 if (!variableValueRequestHandler.Variable.ValueInstance.TryConvertValueToProcessValue(variableValueRequestHandler.Variable.AddressInfo, variableValueRequestHandler.Value, out var processValue))
                 {
-                    variableValueRequestHandler.ResultValue.ErrorCode = RemVariableValueErrorCode.ConvertToProcessValue;
+                    variableValueRequestHandler.ResultValue.ErrorCode = RemVariableValueErrorCode.TypeMismatch;
                     return false;
                 }
 
@@ -350,7 +350,7 @@ namespace RaldeRen.Runtime.VariableServer
                 {
                     foreach (var variableValueRequestHandler in this)
                     {
-                        variableValueRequestHandler.ResultValue.ErrorCode = RemVariableValueErrorCode.ConvertToProcessValue;
+                        variableValueRequestHandler.ResultValue.ErrorCode = RemVariableValueErrorCode.TypeMismatch;
                     }
 
                     return false;

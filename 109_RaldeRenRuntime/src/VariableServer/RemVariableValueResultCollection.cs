@@ -64,7 +64,7 @@ namespace RaldeRen.Runtime.VariableServer
 			{
 				if (variable == null)
 				{
-					resultValues.Add(new RemVariableValue { ErrorCode = RemVariableValueErrorCode.UndefinedVariable, VariableHandle = variableHandle });
+					resultValues.Add(new RemVariableValue { ErrorCode = RemVariableValueErrorCode.VariableNotFound, VariableHandle = variableHandle });
 				}
 				else
 				{
@@ -162,7 +162,7 @@ namespace RaldeRen.Runtime.VariableServer
 
 			// Handlers receive the value even when the code is an error; only the overall flag is
 			// cleared.
-			if (remVariableValueErrorCode != RemVariableValueErrorCode.None)
+			if (remVariableValueErrorCode != RemVariableValueErrorCode.Succeeded)
 			{
 				this.succeeded = false;
 			}

@@ -37,7 +37,7 @@ namespace RaldeRen.Runtime.VariableServer
             {
                 // The two extreme int values never select a unit; they and unknown keys fall back
                 // to identity scaling.
-                if (e.Value < Int32.MaxValue && e.Value > Int32.MinValue && unitClass.Units.TryGetValue(e.Value, out var unit))
+                if (e.Value < Int32.MaxValue && e.Value > Int32.MinValue && unitClass.Units.TryGetValue(e.Value.ToString(System.Globalization.CultureInfo.InvariantCulture), out var unit))
                 {
                     this.HandleUnitChanged(unit);
                 }
@@ -75,7 +75,7 @@ namespace RaldeRen.Runtime.VariableServer
         {
             // Scaling is set from unit 0 before subscribing, so consumers have a valid scale even
             // without a switch variable.
-            this.HandleUnitChanged(unitClass.Units.Contains(DefaultSwitchState) ? unitClass.Units[DefaultSwitchState] : null);
+            this.HandleUnitChanged(unitClass.Units.Contains(DefaultSwitchState.ToString(System.Globalization.CultureInfo.InvariantCulture)) ? unitClass.Units[DefaultSwitchState.ToString(System.Globalization.CultureInfo.InvariantCulture)] : null);
             if (string.IsNullOrEmpty(unitClass.Switch))
             {
                 return Task.CompletedTask;

@@ -34,7 +34,7 @@ namespace RaldeRen.Runtime.VariableServer
             this.updateCycleErrorSensitivity = Convert.ToInt32(ConfigurationManager.AppSettings["VariableServer.UpdateCycleErrorSensitivity"] ?? "3");
 
             cycleTime?.SetValue(driverUpdateCycle);
-            RuntimeServer.TraceSource.TraceInformation(VariableServerTraceGroups.InitDriver, $"Internal driver communication started. Update rate: {driverUpdateCycle} ms");
+            RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>.TraceSource.TraceInformation(VariableServerTraceGroups.InitDriver, $"Internal driver communication started. Update rate: {driverUpdateCycle} ms");
             this.thread = new Thread(this.OnCyclicThreadAction) { IsBackground = true, Priority = ThreadPriority.AboveNormal };
         }
 
@@ -55,7 +55,7 @@ namespace RaldeRen.Runtime.VariableServer
             }
             catch (Exception ex)
             {
-                RuntimeServer.TraceSource.Write(ex);
+                RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>.TraceSource.Write(ex);
             }
         }
 
@@ -97,21 +97,21 @@ namespace RaldeRen.Runtime.VariableServer
                     // Error loggen wenn updateCycleErrorSensitivity-mal hintereinander
                     if (updateCycleErrors >= this.updateCycleErrorSensitivity)
                     {
-                        RuntimeServer.TraceSource.TraceError(VariableServerTraceGroups.CyclicRead, $"The update time ({currentUpdateRate} ms) of the group update cycle has overrun. Current Period:{duration}ms");
+                        RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>.TraceSource.TraceError(VariableServerTraceGroups.CyclicRead, $"The update time ({currentUpdateRate} ms) of the group update cycle has overrun. Current Period:{duration}ms");
                     }
                 }
                 else
                 {
                     // soweit in Ordnung
                     updateCycleErrors = 0;
-                    RuntimeServer.TraceSource.TraceVerbose(VariableServerTraceGroups.CyclicRead, $"The update time  ({driverUpdateCycle} ms) of the driver update cycle has overrun. Current Period:{duration}ms");
+                    RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>.TraceSource.TraceVerbose(VariableServerTraceGroups.CyclicRead, $"The update time  ({driverUpdateCycle} ms) of the driver update cycle has overrun. Current Period:{duration}ms");
                 }
             }
             else
             {
                 // soweit in Ordnung
                 updateCycleErrors = 0;
-                RuntimeServer.TraceSource.TraceVerbose(VariableServerTraceGroups.CyclicRead, $"The update of the driver cycle took:{duration}ms");
+                RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>.TraceSource.TraceVerbose(VariableServerTraceGroups.CyclicRead, $"The update of the driver cycle took:{duration}ms");
             }
 
             this.UpdateMaxDuration(duration);

@@ -115,7 +115,7 @@ namespace RaldeRen.Runtime.VariableServer
                 Value = value,
                 UserName = "system",
                 ClientMachine = ServerSideConstants.MachineName,
-                ErrorCode = RemVariableValueErrorCode.OK,
+                ErrorCode = RemVariableValueErrorCode.Succeeded,
                 Quality = (ushort)quality,
                 Timestamp = timestamp,
                 VariableHandle = this.VariableHandle

@@ -91,10 +91,10 @@ public class VariableConnectionManager : IVariableConnectionManager
 			// Only connections that got their first client are attached, in one call. The array is
 			// empty when every variable already had a client.
 			await VariableServer.AttachAsync(ClientInfo.ClientId, (from c in array2
-				where c.isNewConnection
-				select c.handle).ToArray()).ConfigureAwait(continueOnCapturedContext: false);
+				where c.Attach
+				select c.VariableHandle).ToArray()).ConfigureAwait(continueOnCapturedContext: false);
 			return (from c in array2
-				select c.handle).ToArray();
+				select c.VariableHandle).ToArray();
 		}
 	}
 
@@ -153,7 +153,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 		// No initial read is done here, unlike the name overload; the connection's current value
 		// is used as it stands. Any main quality other than Error is returned.
 		VariableValue currentValue = variableConnection.GetCurrentValue();
-		if (currentValue.Quality.Main == MainQuality.Error)
+		if (currentValue.Quality.Main == MainQuality.Bad)
 		{
 			throw new InvalidVariableValueException(variableConnection.VariableName, currentValue.Timestamp, currentValue.Quality);
 		}
@@ -170,7 +170,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 			// values, so it does not follow the input order.
 			List<VariableValue> resultValue = (from connection in array.Select((string varName) => variableConnections[varName]).Where((VariableConnection connection) => connection != null)
 				select connection.GetCurrentValue()).ToList();
-			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, array.Where((string varName) => !variableConnections.Contains(varName)).ToArray(), avoidCache: false, useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, array.Where((string varName) => !variableConnections.Contains(varName)).ToArray(), avoidCache: false, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 			if (remReadVariableValuesResult.Succeeded && remReadVariableValuesResult.VariableValues.Length != 0)
 			{
 				resultValue.AddRange(remReadVariableValuesResult.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue()));
@@ -179,7 +179,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 		}
 		// With avoidCache the whole set is read from the server. A failed or empty read returns
 		// null, while the cached path returns a possibly empty list.
-		RemReadVariableValuesResult remReadVariableValuesResult2 = await VariableServer.ReadAsync(ClientInfo, array, avoidCache: true, useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+		RemReadVariableValuesResult remReadVariableValuesResult2 = await VariableServer.ReadAsync(ClientInfo, array, avoidCache: true, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 		if (remReadVariableValuesResult2.Succeeded && remReadVariableValuesResult2.VariableValues.Length != 0)
 		{
 			return remReadVariableValuesResult2.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue());
@@ -194,14 +194,14 @@ public class VariableConnectionManager : IVariableConnectionManager
 		{
 			List<VariableValue> resultValue = (from connection in array.Select((uint variableHandle) => variableConnections[variableHandle]).Where((VariableConnection connection) => connection != null)
 				select connection.GetCurrentValue()).ToList();
-			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, array.Where((uint handle) => !variableConnections.Contains(handle)).ToArray(), avoidCache: false, useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, array.Where((uint handle) => !variableConnections.Contains(handle)).ToArray(), avoidCache: false, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 			if (remReadVariableValuesResult.Succeeded && remReadVariableValuesResult.VariableValues.Length != 0)
 			{
 				resultValue.AddRange(remReadVariableValuesResult.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue()));
 			}
 			return resultValue;
 		}
-		RemReadVariableValuesResult remReadVariableValuesResult2 = await VariableServer.ReadAsync(ClientInfo, array, avoidCache: true, useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+		RemReadVariableValuesResult remReadVariableValuesResult2 = await VariableServer.ReadAsync(ClientInfo, array, avoidCache: true, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 		if (remReadVariableValuesResult2.Succeeded && remReadVariableValuesResult2.VariableValues.Length != 0)
 		{
 			return remReadVariableValuesResult2.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue());
@@ -231,7 +231,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 				Value = currentValue.Value
 			};
 		}
-		RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, new uint[1] { variableHandle }, avoidCache, useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+		RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, new uint[1] { variableHandle }, avoidCache, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 		RemVariableValue remVariableValue = remReadVariableValuesResult.VariableValues.SingleOrDefault();
 		// A failed read or a missing value is reported as a bad handle. SingleOrDefault also
 		// throws if more than one value comes back.
@@ -294,7 +294,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 				}).ToArray()
 			};
 		}
-		RemWriteVariableValuesResult remWriteVariableValuesResult = await VariableServer.WriteAsync(ClientInfo, variableValue.ToArray(), useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+		RemWriteVariableValuesResult remWriteVariableValuesResult = await VariableServer.WriteAsync(ClientInfo, variableValue.ToArray(), useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 		if (!remWriteVariableValuesResult.Succeeded)
 		{
 			RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>.TraceSource.WriteLine(DebugTraceLevel.Info, VariableServerTraceGroups.Write, "Write value failed");
@@ -316,7 +316,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 				}).ToArray()
 			};
 		}
-		RemWriteVariableValuesResult remWriteVariableValuesResult = await VariableServer.WriteAsync(ClientInfo, variableValue.ToArray(), useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+		RemWriteVariableValuesResult remWriteVariableValuesResult = await VariableServer.WriteAsync(ClientInfo, variableValue.ToArray(), useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 		if (!remWriteVariableValuesResult.Succeeded)
 		{
 			RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>.TraceSource.WriteLine(DebugTraceLevel.Info, VariableServerTraceGroups.Write, "Write value failed");
@@ -354,7 +354,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 			select connection.VariableHandle).ToArray();
 		try
 		{
-			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.AttachAndReadAsync(ClientInfo, variableHandles, useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.AttachAndReadAsync(ClientInfo, variableHandles, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 			// A failed call is traced but not returned early; whatever values came back are still
 			// applied.
 			if (!remReadVariableValuesResult.Succeeded)
@@ -397,7 +397,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 
 	private async Task<object> ReadValueAsync(uint variableHandle)
 	{
-		RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, new uint[1] { variableHandle }, avoidCache: false, useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+		RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, new uint[1] { variableHandle }, avoidCache: false, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 		if (!remReadVariableValuesResult.Succeeded || remReadVariableValuesResult.VariableValues.Length < 1)
 		{
 			throw new ArgumentException($"Invalid variable Handle (0x{variableHandle:x8})");
@@ -438,7 +438,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 		}
 		try
 		{
-			RemWriteVariableValuesResult remWriteVariableValuesResult = await VariableServer.WriteAsync(ClientInfo, valueHandles, useInternalTime: true).ConfigureAwait(continueOnCapturedContext: false);
+			RemWriteVariableValuesResult remWriteVariableValuesResult = await VariableServer.WriteAsync(ClientInfo, valueHandles, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 			// Without per-item error codes the cache is not updated.
 			if (remWriteVariableValuesResult?.ErrorCodes == null)
 			{

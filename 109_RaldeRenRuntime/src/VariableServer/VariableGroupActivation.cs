@@ -129,7 +129,7 @@ namespace RaldeRen.Runtime.VariableServer
 
                 // The write-back has an internal change source; its result has no WriteValues or
                 // ReadValues bit, so a later change callback finds nothing left to do.
-                await SetValueAsync((long)newControlValueToSet, RemChangeSources.Internal).ConfigureAwait(false);
+                await SetValueAsync((long)newControlValueToSet, RemChangeSources.System).ConfigureAwait(false);
             }
         }
 
@@ -149,7 +149,7 @@ namespace RaldeRen.Runtime.VariableServer
                 // handle.
                 await this.channelManager.VariableServer.VariableConnectionManager
                 	.WriteValuesAsync(this.variableInstances.Select(vi => 
-                	    new RemValueHandle { ChangeSource = RemChangeSources.Internal, Value = vi.Value, VariableHandle = vi.VariableHandle}
+                	    new RemValueHandle { ChangeSource = RemChangeSources.System, Value = vi.Value, VariableHandle = vi.VariableHandle}
                 	).ToArray()).ConfigureAwait(false);
 
                 newControlValue = newControlValue & ~ControlVariableValues.WriteValues;

@@ -19,7 +19,7 @@ namespace RaldeRen.Runtime.VariableServer
                 Value = value,
                 Quality = quality,
                 Timestamp = timestamp,
-                Error = RemVariableValueErrorCode.Success
+                Error = RemVariableValueErrorCode.Succeeded
             };
         }
 

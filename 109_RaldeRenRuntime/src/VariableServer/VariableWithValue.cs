@@ -22,7 +22,11 @@ namespace RaldeRen.Runtime.VariableServer
 
         public uint[] WriterHandles { get; set; }
 
+        /// <summary>Puts the written value into the variable's cache.</summary>
+        public bool ExecuteWriteToCache()
+            => this.Variable.ValueInstance.SetValueToCache(this.Value, this.Variable.AddressInfo, this.ChangeSource);
+
         public Task<bool> FireChangeEventsAsync(Guid writtenBy)
-            => ((IVariableValueObject)this.Variable).FireChangeEventsAsync(writtenBy, this.ChangeSource, this.WriterHandles);
+            => this.Variable.ValueInstance.FireChangeEventsAsync(writtenBy, this.ChangeSource, this.WriterHandles);
     }
 }

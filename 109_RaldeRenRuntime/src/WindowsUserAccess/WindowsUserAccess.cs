@@ -16,7 +16,7 @@ namespace RaldeRen.Runtime.WindowsUserAccess
       internal bool ChangePassword(string userName, string newPassword, string oldPassword, out RemVerifyPasswordSuccess changePasswordSuccess)
       {
          // Callers always receive a failed result and false.
-         changePasswordSuccess = RemVerifyPasswordSuccess.PasswordChangeFailed;
+         changePasswordSuccess = RemVerifyPasswordSuccess.MethodCallFailed;
          return false;
       }
 
@@ -28,7 +28,7 @@ namespace RaldeRen.Runtime.WindowsUserAccess
 
       internal bool VerifyUser(string userName, string passwordString, out RemLogOnVerifySuccess logOnSuccess)
       {
-         logOnSuccess = RemLogOnVerifySuccess.LogOnFailed;
+         logOnSuccess = RemLogOnVerifySuccess.MethodCallFailed;
          return false;
       }
 

@@ -71,7 +71,7 @@ namespace RaldeRen.Runtime
             return serverAdapter.ExtensionClientInformation;
         }
 
-        protected override IEnumerable<(string section, IEnumerable<(string name, object value)> content)> OnGetInitialSections()
+        protected override IEnumerable<(string name, IEnumerable<(string name, object value)> items)> OnGetInitialSections()
         {
             yield return (GlobalSection, GetGlobalConfig());
         }

@@ -217,12 +217,12 @@ namespace RaldeRen.Runtime
         /// caches, and the text parameters must build; otherwise an error result is returned and
         /// nothing is sent to the runtime.
         /// </summary>
-        async Task<ActivatedAlarm> IExtendedAlarmHandling.CreateAlarmAsync(RaldeRen.Server.Communicator communicator, ActiveAlarm activeAlarm)
+        internal async Task<ActivatedAlarm> CreateAlarmAsync(RaldeRen.Server.Communicator communicator, ActiveAlarm activeAlarm)
         {
             if (!Caches.AlarmClasses.TryGetValue(activeAlarm.Class, out var alarmClass))
             {
                 ExtensionManager.TraceSource.TraceInformation(ExtensionManagerTraceGroups.ExtensionSent,
-                    $"{nameof(IExtendedAlarmHandling.CreateAlarmAsync)}: " +
+                    $"{nameof(CreateAlarmAsync)}: " +
                     $"Alarm with {activeAlarm.Name} group '{activeAlarm.GroupFullName}' failed to create: " +
                     $"alarm class '{activeAlarm.Class}' is invalid.");
                 return activeAlarm.ErrorInvalidClass();
@@ -230,7 +230,7 @@ namespace RaldeRen.Runtime
             if (!Caches.AlarmGroupIds.TryGetValue(activeAlarm.GroupFullName, out var alarmGroup))
             {
                 ExtensionManager.TraceSource.TraceInformation(ExtensionManagerTraceGroups.ExtensionSent,
-                    $"{nameof(IExtendedAlarmHandling.CreateAlarmAsync)}: " +
+                    $"{nameof(CreateAlarmAsync)}: " +
                     $"Alarm with {activeAlarm.Name} group '{activeAlarm.GroupFullName}' failed to create: " +
                     $"alarm group is invalid.");
                 return activeAlarm.ErrorInvalidGroup();
@@ -245,7 +245,7 @@ namespace RaldeRen.Runtime
             catch (Exception e)
             {
                 ExtensionManager.TraceSource.TraceError(ExtensionManagerTraceGroups.ExtensionSent,
-                    $"{nameof(IExtendedAlarmHandling.CreateAlarmAsync)}: " +
+                    $"{nameof(CreateAlarmAsync)}: " +
                     $"Alarm with {activeAlarm.Name} group '{activeAlarm.GroupFullName}' failed to create: {e.Message}");
                 return activeAlarm.ErrorCreateAlarm();
             }
@@ -296,7 +296,7 @@ namespace RaldeRen.Runtime
             if (!newCreated)
             {
                 ExtensionManager.TraceSource.TraceInformation(ExtensionManagerTraceGroups.ExtensionSent,
-                    $"{nameof(IExtendedAlarmHandling.CreateAlarmAsync)}: " +
+                    $"{nameof(CreateAlarmAsync)}: " +
                     $"Alarm with {(created == null ? activeAlarm.Name : $"id {created.ID}({activeAlarm.Name})")} group '{activeAlarm.GroupFullName}' {(created == null ? "failed to create" : "already exists")}.");
 
                 return activeAlarm.ErrorCreateAlarm();

@@ -1,3 +1,4 @@
+using RaldeRen.Communication.NetCommand;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -14,7 +15,7 @@ using RaldeRen.Runtime.Parameter;
 
 namespace RaldeRen.Runtime
 {
-    public partial class ServerAdapter : Mdb.IAlarmAdapter
+    public partial class ServerAdapter : IAlarmAdapter
     {
         #region IExtendedAlarmHandling
 

@@ -98,7 +98,7 @@ namespace RaldeRen.Runtime
 
         private string serverProjectDirectory;
 
-        private Language[] languages;
+        private ProjectFileModel.Language[] languages;
         private int recipeFileFormat;
         private int recipeSortMode;
         private IDictionary<string, RecipeExt> recipes;

@@ -9,7 +9,6 @@ using RaldeRen.RuntimeManagement;
 
 using Debug = System.Diagnostics.Debug;
 using DTraceLevel = RaldeRen.Diagnostics.DebugTraceLevel;
-using DTGroups = RaldeRen.Diagnostics.TraceGroups;
 using RaldeRen.Runtime.Internals;
 
 namespace RaldeRen.Runtime

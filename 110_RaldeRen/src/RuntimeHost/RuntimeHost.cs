@@ -292,7 +292,7 @@ namespace RaldeRen.RuntimeHost
             SetProjectStatus(e.ClientCount, e.Status);
         }
 
-        private void channelClient_Disconnected(object sender, TransportChannels.TransportConnectionStateChangedEventArgs e)
+        private void channelClient_Disconnected(object sender, Communication.TransportChannels.TransportConnectionStateChangedEventArgs e)
         {
             Shutdown();
         }

@@ -18,7 +18,6 @@ using RaldeRen.Runtime.Mdb;
 using RaldeRen.Runtime.Shared;
 using RaldeRen.Server.Interop;
 using RaldeRen.RemoteService;
-using ErrorReturnException = RaldeRen.Runtime.ErrorReturnException;
 
 
 namespace RaldeRen.Server

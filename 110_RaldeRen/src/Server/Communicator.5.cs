@@ -15,7 +15,6 @@ using RaldeRen.Runtime.Parameter;
 using RaldeRen.Runtime.Security;
 using RaldeRen.Server.Interop;
 using IStream = System.Runtime.InteropServices.ComTypes.IStream;
-using Text = RaldeRen.Runtime.Text;
 
 namespace RaldeRen.Server
 {

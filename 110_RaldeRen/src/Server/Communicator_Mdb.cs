@@ -9,18 +9,8 @@ using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Mdb;
 using RaldeRen.Runtime.Shared;
 using RaldeRen.Server.Interop;
-using IVWAlarmControl = RaldeRen.Server.Interop.IVWAlarmControl;
-using IVWAlarmEvents = RaldeRen.Server.Interop.IVWAlarmEvents;
-using IVWAlarmFastLoop = RaldeRen.Server.Interop.IVWAlarmFastLoop;
-using IVWAlarmSystemEvents = RaldeRen.Server.Interop.IVWAlarmSystemEvents;
 using IVWItemControl = RaldeRen.Server.Interop.IVWItemControl;
-using IVWItemCore = RaldeRen.Server.Interop.IVWItemCore;
 using IVWItemLock = RaldeRen.Server.Interop.IVWItemLock;
-using IVWLogger = RaldeRen.Server.Interop.IVWLogger;
-using IVWRecipes = RaldeRen.Server.Interop.IVWRecipes;
-using IVWRecipeSet = RaldeRen.Server.Interop.IVWRecipeSet;
-using IVWRuntimeInterop3 = RaldeRen.Server.Interop.IVWRuntimeInterop3;
-using IVWUsers = RaldeRen.Server.Interop.IVWUsers;
 
 namespace RaldeRen.Server
 {

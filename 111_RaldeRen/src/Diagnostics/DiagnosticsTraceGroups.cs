@@ -35,5 +35,7 @@ namespace RaldeRen.Diagnostics
         ServiceConfiguration = 0x40000,
         License = 0x80000,
         Dongle = 0x100000,
+        Processes = 0x200000,
+        Unspecified = 0x400000,
     };
 }

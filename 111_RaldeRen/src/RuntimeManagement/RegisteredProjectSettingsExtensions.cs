@@ -89,7 +89,7 @@ public static partial class RegisteredProjectSettingsExtensions
         return registerProjectSuccess switch
         {
             RegisterProjectSuccess.Succeeded => ProjectRegistrationChangeCause.Added,
-            RegisterProjectSuccess.AlreadyRegistered or RegisterProjectSuccess.Overwritten or RegisterProjectSuccess.ProjectRestartRequired => ProjectRegistrationChangeCause.Changed,
+            RegisterProjectSuccess.AlreadyRegistered or RegisterProjectSuccess.RegistrationChanged or RegisterProjectSuccess.Unchanged_PreferdValuesNotChanged or RegisterProjectSuccess.Overwritten or RegisterProjectSuccess.ProjectRestartRequired => ProjectRegistrationChangeCause.Changed,
             RegisterProjectSuccess.Unregistered => ProjectRegistrationChangeCause.Removed,
             _ => throw new ArgumentOutOfRangeException(nameof(registerProjectSuccess), registerProjectSuccess, null)
         };

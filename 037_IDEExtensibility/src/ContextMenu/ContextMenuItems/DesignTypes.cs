@@ -34,6 +34,16 @@ namespace IDE.Extensibility.ContextMenu.ContextMenuItems
 		/// <summary>
 		///		The currently selected node represents a directory.
 		///	</summary>
-		Directory
+		Directory,
+
+		/// <summary>
+		///		No design node is selected (the node is a process-data node).
+		///	</summary>
+		None = Unknown,
+
+		/// <summary>
+		///		The currently selected node represents a plant file under the project's MyFiles folder.
+		///	</summary>
+		PlantFile
 	}
 }

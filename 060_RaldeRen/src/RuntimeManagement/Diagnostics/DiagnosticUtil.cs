@@ -37,6 +37,8 @@ public enum DiagnosticValueChangeCauseQuality
     Nothing = 0,
 
     CommunicationFault = 1,
+
+    ProcessStopped = 2,
 }
 
 /// <summary>

@@ -13,4 +13,8 @@ public enum DiagnosticValueSuccess
     TypeConversionError = 2,
 
     TypeNotEqual = 3,
+
+    Failed = 4,
+
+    Unknown = 5,
 }

@@ -207,7 +207,7 @@ namespace RaldeRen.ProjectCompare.Model
                         // the value objects are already complete when the list is pasted onto the
                         // alarm below.
                         IEnumerable<CompareBase> enuLocAlarmFreeValuCOm = freeAlarmValueCOm.FindAllOfFirstLevelChilds(CompareObjectType.LocalizedFreeAlarmParameterValue);
-                        copyState |= Lambda.PasteObjectListAsProperty(enuLocAlarmFreeValuCOm, leftFree, rightFree
+                        copyState |= Lambda.PasteObjectListAsProperty<AlarmFreeParameterValue, LocalizableValue>(enuLocAlarmFreeValuCOm, leftFree, rightFree
                             , (o, v) => o.Values = v.ToList());
                     }
                 }
@@ -215,7 +215,7 @@ namespace RaldeRen.ProjectCompare.Model
                 // This runs after the loop on purpose: the alarm takes the same value objects that
                 // were just filled, so swapping the order would store values without their
                 // localized texts.
-                copyState |= Lambda.PasteObjectListAsProperty(freeAlarmValueEnuCom, left, right, (o, v) => o.AlarmFreeParameterValues = v.ToList());
+                copyState |= Lambda.PasteObjectListAsProperty<Alarm, AlarmFreeParameterValue>(freeAlarmValueEnuCom, left, right, (o, v) => o.AlarmFreeParameterValues = v.ToList());
             }
 
             Lambda.WriteObjToSystems<IAlarmSystem, Alarm>(systemLeft, systemRight, left, right, copyState

@@ -45,7 +45,7 @@ public class CompareAdaptorItem : CompareContainer
         // Source item has configuration => only configure target item
         var litem = target == Side.Left ? adaptorItemNamesLeft : adaptorItemNamesRight;
         // True when the item exists only on the source side, that is, it is new for the target.
-        bool addedAdaptorItem = this.State == (target == Side.Left ? CompareState.DifferentRight : CompareState.DifferentLeft);
+        bool addedAdaptorItem = this.State == (target == Side.Left ? CompareState.RightOnly : CompareState.LeftOnly);
         // The target already has an item of this name and the states are not just different, so
         // nothing new is created and the item itself is returned.
         if (this.State != CompareState.Different && !addedAdaptorItem && litem.Contains(this.Name))

@@ -478,7 +478,7 @@ namespace RaldeRen.ProjectCompare.Model
 
                 // Set before RefreshState, because CalculateState reads CopyState to tell Deleted
                 // from None.
-                this.CopyState |= target == Side.Right ? CopyState.CopyToRight : CopyState.CopyToLeft;
+                this.CopyState |= target == Side.Right ? CopyState.CopiedToRight : CopyState.CopiedToLeft;
 
                 this.RefreshState();
                 this.RefreshBlockingDependencies();

@@ -350,7 +350,7 @@ namespace RaldeRen.ProjectCompare.Model
 
             // Variables are read before DeleteChannel so they can be inserted again under the
             // re-inserted channel.
-            var variables = Enumerable.Empty<Variable>();
+            var variables = System.Linq.Enumerable.Empty<Variable>();
 
             if(channel != null)
             {

@@ -8,6 +8,7 @@ using System.Threading;
 using RaldeRen.ProjectCompare.Extensions;
 using RaldeRen.Provider;
 using MelveLor.PDB;
+using ISystem = RaldeRen.Provider.ISystem;
 
 namespace RaldeRen.ProjectCompare.Model
 {

@@ -60,6 +60,7 @@ namespace RaldeRen.ProjectCompare.Model
 		/// These two follow Variable and hold the highest values, so a new member placed ahead of
 		/// them would renumber both.
 		/// </summary>
-		LocalizedFreeAlarmParameterValue, PossiblePluginPlaceholderValue
+		LocalizedFreeAlarmParameterValue, PossiblePluginPlaceholderValue,
+		OperMessage, DiagnosticsMessage
 	}
 }

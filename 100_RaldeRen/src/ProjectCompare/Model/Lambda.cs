@@ -158,7 +158,7 @@ namespace RaldeRen.ProjectCompare.Model
             }
         }
 
-        public static string DetermineFullGroupPath(CompareContainer container)
+        public static string DetermineFullGroupPath(this CompareContainer container)
         {
             // A parent with a blank path makes the group name the full path; otherwise segments
             // are joined with "." (for example "A" and "B" give "A.B").
@@ -249,7 +249,7 @@ namespace RaldeRen.ProjectCompare.Model
         /// Rebuilds string lists from the first property of each child; every child must be a
         /// CompareObject whose Properties[0] is a CompareProperty.
         /// </summary>
-        public static CopyState SaveStringListProperty<TObject>(CompareContainer container, TObject objectLeft, TObject objectRight, Action<TObject, IEnumerable<string>> setter)
+        public static CopyState SaveStringListProperty<TObject>(this CompareContainer container, TObject objectLeft, TObject objectRight, Action<TObject, IEnumerable<string>> setter)
         {
             CopyState state = CopyState.NotCopied;
             List<string> newLeft = new List<string>();

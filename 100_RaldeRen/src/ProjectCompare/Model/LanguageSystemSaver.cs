@@ -120,7 +120,7 @@ namespace RaldeRen.ProjectCompare.Model
 
             // The group is addressed by its parent's full path plus its own name. Insert takes
             // only the parent path because the name travels inside the object.
-            systemLeft.WriteObjToSystems(systemRight, textGrpLeft, textGrpRight,
+            Lambda.WriteObjToSystems(systemLeft, systemRight, textGrpLeft, textGrpRight,
                 copyState,
                 s => s.GetTextGroup(textGrpCon.Parent.FullPath, textGrpCon.Name),
                 s=>s.DeleteTextGroup(textGrpCon.Parent.FullPath, textGrpCon.Name),
@@ -156,7 +156,7 @@ namespace RaldeRen.ProjectCompare.Model
                 if (typeof(Text).GetProperty("TextInfos").IsSupportedByBoth(textCon.DbInfo))
                     copyState |= textInfos.SaveTextInfos(textLeft, textRight, (o, v) => o.TextInfos = v);
 
-                systemLeft.WriteObjToSystems(systemRight, textLeft, textRight,
+                Lambda.WriteObjToSystems(systemLeft, systemRight, textLeft, textRight,
                     copyState,
                     s => s.GetText(textGrpCon.FullPath, textCon.Name),
                     s => s.DeleteText(textGrpCon.FullPath, textCon.Name),
@@ -204,7 +204,7 @@ namespace RaldeRen.ProjectCompare.Model
                 var copyState = langObj.CopyState | langObj.PastePropertiesToObjects();
 
 
-                systemLeft.WriteObjToSystems(systemRight, languageLeft, languageRight,
+                Lambda.WriteObjToSystems(systemLeft, systemRight, languageLeft, languageRight,
                     copyState,
                     s => s.GetLanguage(int.Parse(langObj.Name)),
                     s =>
@@ -258,7 +258,7 @@ namespace RaldeRen.ProjectCompare.Model
 
                 var copyState = fontObj.CopyState | fontObj.PastePropertiesToObjects();
 
-                systemLeft.WriteObjToSystems(systemRight, fontLeft, fontRight,
+                Lambda.WriteObjToSystems(systemLeft, systemRight, fontLeft, fontRight,
                     copyState,
                     s => s.GetFont(fontObj.Name),
                     s => s.DeleteFont(fontObj.Name),
@@ -294,7 +294,7 @@ namespace RaldeRen.ProjectCompare.Model
                 fontClass.FindAllOfFirstLevelChilds(CompareObjectType.FontClassInfo).PasteObjectListAsProperty(fontClassLeft,
                     fontClassRight, (o, v) => o.FontClassInfos = v);
 
-                systemLeft.WriteObjToSystems(systemRight, fontClassLeft, fontClassRight,
+                Lambda.WriteObjToSystems(systemLeft, systemRight, fontClassLeft, fontClassRight,
                     copyState,
                     s => s.GetFontClass(fontClass.Name),
                     s => s.DeleteFontClass(fontClass.Name),

@@ -111,7 +111,7 @@ namespace RaldeRen.ProjectCompare.Model
             if (typeof(Category).GetProperty("TextInfos").IsSupportedByBoth(catCon.DbInfo))
                 copyState |= textInfos.SaveTextInfos(catLeft, catRight, (o, v) => o.TextInfos = v);
 
-            systemLeft.WriteObjToSystems(systemRight, catLeft, catRight,
+            Lambda.WriteObjToSystems(systemLeft, systemRight, catLeft, catRight,
                 copyState,
                 s => s.GetCategory(catCon.Name),
                 s => s.DeleteCategory(catCon.Name),
@@ -150,7 +150,7 @@ namespace RaldeRen.ProjectCompare.Model
             if (typeof(Event).GetProperty("TextInfos").IsSupportedByBoth(eventCon.DbInfo))
                 copyState |= textInfos.SaveTextInfos(evtLeft, evtRight, (o, v) => o.TextInfos = v);
 
-            systemLeft.WriteObjToSystems(systemRight, evtLeft, evtRight,
+            Lambda.WriteObjToSystems(systemLeft, systemRight, evtLeft, evtRight,
                 copyState,
                 s => s.GetEvent(categoryName, eventCon.Name),
                 s => s.DeleteEvent(categoryName, eventCon.Name),
@@ -173,7 +173,7 @@ namespace RaldeRen.ProjectCompare.Model
 
             var copyState = compareObject.CopyState | compareObject.PastePropertiesToObjects();
 
-            systemLeft.WriteObjToSystems(systemRight, configLeft, configRight,
+            Lambda.WriteObjToSystems(systemLeft, systemRight, configLeft, configRight,
                 copyState,
                 s => s.GetLoggingConfiguartion(),
                 s => { throw new InvalidOperationException("Attempted to delete the logging configuration"); },

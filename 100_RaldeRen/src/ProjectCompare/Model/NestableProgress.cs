@@ -121,14 +121,14 @@ namespace RaldeRen.ProjectCompare.Model
             return result;
         }
 
-        public void Report(double value, string message)
+        public void Report(double current, string message)
         {
             // An empty message keeps the previous one, so reporting a value alone keeps the text
             // shown.
             if (!String.IsNullOrEmpty(message))
                 this.lastMessage = message;
 
-            ((IProgress<ProgressReport>)this).Report(new ProgressReport(this.lastMessage, value));
+            ((IProgress<ProgressReport>)this).Report(new ProgressReport(this.lastMessage, current));
         }
 
         public void Report(double value)

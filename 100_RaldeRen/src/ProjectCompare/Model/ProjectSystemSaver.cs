@@ -80,7 +80,7 @@ namespace RaldeRen.ProjectCompare.Model
                 // copy state is added to the placeholder's.
                 if (placeholderCon.FindFirstOf(CompareObjectType.PossiblePluginPlaceholderValue) is CompareContainer possibleValuesCon)
                 {
-                    copyState |= SaveStringListProperty(possibleValuesCon, originalPlaceholder, editedPlaceholder, (c, v) => c.PossibleValues = v);
+                    copyState |= Lambda.SaveStringListProperty(possibleValuesCon, originalPlaceholder, editedPlaceholder, (c, v) => c.PossibleValues = v);
                 }
                 // Placeholders are looked up, deleted and updated by the compare node's name
                 // rather than by the object's own name. This keeps it working when one side is

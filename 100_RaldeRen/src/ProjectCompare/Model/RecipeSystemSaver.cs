@@ -92,7 +92,7 @@ namespace RaldeRen.ProjectCompare.Model
                 {
                     // Text info changes are added to the variable's copy state, so a change that
                     // touches only texts still causes the variable to be written.
-                    copyState |= SaveTextInfos<RecipeVariable>(textInfos, originalVar, editedVar, (o, v) => o.TextInfos = v);
+                    copyState |= Lambda.SaveTextInfos<RecipeVariable>(textInfos, originalVar, editedVar, (o, v) => o.TextInfos = v);
                 }
 
                 // Variables are keyed by the class name plus the node name. Insert needs only the
@@ -140,7 +140,7 @@ namespace RaldeRen.ProjectCompare.Model
             // the property, and their state is merged in.
             if (typeof(Recipe).GetProperty(nameof(Recipe.TextInfos)).IsSupportedByBoth(classCon.DbInfo))
             {
-                copyState |= SaveTextInfos<Recipe>(textInfos, originalClass, editedClass, (o, v) => o.TextInfos = v);
+                copyState |= Lambda.SaveTextInfos<Recipe>(textInfos, originalClass, editedClass, (o, v) => o.TextInfos = v);
             }
 
             WriteObjToSystems(systemLeft, systemRight, originalClass, editedClass, copyState,

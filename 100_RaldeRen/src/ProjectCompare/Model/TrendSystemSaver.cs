@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using RaldeRen.Provider;
+using RaldeRen.ProjectCompare.Extensions;
 
 namespace RaldeRen.ProjectCompare.Model
 {
@@ -87,7 +88,7 @@ namespace RaldeRen.ProjectCompare.Model
 
             // The archive is written before its trends, so an archive being inserted exists when
             // its trends are inserted into it.
-            systemLeft.WriteObjToSystems(systemRight, archiveLeft, archiveRight, copyState, s => s.GetArchive(archiveCon.Name), s => s.DeleteArchive(archiveCon.Name), (s, o) => s.InsertArchive(o), (s, o) => s.UpdateArchive(archiveCon.Name, o));
+            Lambda.WriteObjToSystems(systemLeft, systemRight, archiveLeft, archiveRight, copyState, s => s.GetArchive(archiveCon.Name), s => s.DeleteArchive(archiveCon.Name), (s, o) => s.InsertArchive(o), (s, o) => s.UpdateArchive(archiveCon.Name, o));
 
             SaveTrends(archiveCon.FindAllOfFirstLevelChilds(CompareObjectType.Trend), archiveCon.Name);
         }
@@ -126,7 +127,7 @@ namespace RaldeRen.ProjectCompare.Model
 
             // The trend is addressed by archive name and trend name on both sides, so renaming an
             // archive node would misroute its trends.
-            systemLeft.WriteObjToSystems(systemRight, trendLeft, trendRight, copyState, s => s.GetTrend(archiveName, trendCon.Name), s => s.DeleteTrend(archiveName, trendCon.Name), (s, o) => s.InsertTrend(archiveName, o), (s, o) => s.UpdateTrend(archiveName, trendCon.Name, o));
+            Lambda.WriteObjToSystems(systemLeft, systemRight, trendLeft, trendRight, copyState, s => s.GetTrend(archiveName, trendCon.Name), s => s.DeleteTrend(archiveName, trendCon.Name), (s, o) => s.InsertTrend(archiveName, o), (s, o) => s.UpdateTrend(archiveName, trendCon.Name, o));
         }
 
         private void SaveTrendConfiguration(CompareObject compareObject)
@@ -143,7 +144,7 @@ namespace RaldeRen.ProjectCompare.Model
 
             // Only get and update are given: the configuration is always updated in place and is
             // never inserted or deleted.
-            systemLeft.WriteObjToSystems(systemRight, left, right, copyState, s => s.GetTrendConfiguration(), (s, o) => s.UpdateTrendConfiguration(o));
+            Lambda.WriteObjToSystems(systemLeft, systemRight, left, right, copyState, s => s.GetTrendConfiguration(), (s, o) => s.UpdateTrendConfiguration(o));
         }
     }
 }

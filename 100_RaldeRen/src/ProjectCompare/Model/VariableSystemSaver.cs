@@ -1,6 +1,4 @@
 using System;
-using RaldeRen.ProjectCompare.ClassExtension;
-using RaldeRen.ProjectCompare.ClassExtensions;
 using RaldeRen.ProjectCompare.Extensions;
 using RaldeRen.Provider;
 
@@ -160,7 +158,7 @@ namespace RaldeRen.ProjectCompare.Model
         /// </summary>
         private void SaveStructurMembers(CompareContainer compareContainer, string structureName)
         {
-            foreach (var memberCon in compareContainer.FindAllOfFirstLevelChilds(CompareObjectType.StructureMember))
+            foreach (CompareObject memberCon in compareContainer.FindAllOfFirstLevelChilds(CompareObjectType.StructureMember))
             {
                 SaveStructureMember(memberCon, structureName);
             }
@@ -252,7 +250,7 @@ namespace RaldeRen.ProjectCompare.Model
             // Unlike the per-adaptor lists, the active states come from all direct objects of the
             // configuration container, not from a named sub-container.
             var guardedConProperty = compareContainer.Objects;
-            state |= Lambda.PasteObjectListAsProperty(guardedConProperty, configLeft, configRight, (o, v) => o.VariableAdaptorActiveStates = v);
+            state |= Lambda.PasteObjectListAsProperty<VariableAdaptorConfig, VariableAdaptorActiveState>(guardedConProperty, configLeft, configRight, (o, v) => o.VariableAdaptorActiveStates = v);
 
             Lambda.WriteObjToSystems(systemLeft, systemRight, configLeft, configRight, state,
                    s => s.GetVariableAdaptorConfiguration(),
@@ -290,7 +288,7 @@ namespace RaldeRen.ProjectCompare.Model
             // The ?. yields a null list when the DefaultDeactivatedChannels container is absent.
             // That null is handed to PasteObjectListAsProperty as is.
             var childList = ((CompareContainer)adaptorCon.FindFirstOf(CompareObjectType.DefaultDeactivatedChannels))?.FindAllOfFirstLevelChilds(CompareObjectType.DefaultDeactivatedChannel);
-            state |= Lambda.PasteObjectListAsProperty(childList, adaptorLeft, adaptorRight, (o, v) => o.DefaultDeactivatedChannels = v);
+            state |= Lambda.PasteObjectListAsProperty<VariableAdaptor, string>(childList, adaptorLeft, adaptorRight, (o, v) => o.DefaultDeactivatedChannels = v);
 
             Lambda.WriteObjToSystems(systemLeft, systemRight, adaptorLeft, adaptorRight, state,
                    s => s.GetVariableAdaptor(adaptorCon.Name),
@@ -326,7 +324,7 @@ namespace RaldeRen.ProjectCompare.Model
 
             var state = stateCon.CopyState | stateCon.PastePropertiesToObjects();
             var childList = ((CompareContainer)stateCon.FindFirstOf(CompareObjectType.VariableAdaptorStateDeactivatedChannels))?.FindAllOfFirstLevelChilds(CompareObjectType.VariableAdaptorStateDeactivatedChannel);
-            state |= Lambda.PasteObjectListAsProperty(childList, stateLeft, stateRight, (o, v) => o.DeactivatedChannels = v);
+            state |= Lambda.PasteObjectListAsProperty<VariableAdaptorState, string>(childList, stateLeft, stateRight, (o, v) => o.DeactivatedChannels = v);
 
             Lambda.WriteObjToSystems(systemLeft, systemRight, stateLeft, stateRight, state,
                 s => s.GetVariableAdaptorState(adaptorName, stateCon.Name),
@@ -357,7 +355,7 @@ namespace RaldeRen.ProjectCompare.Model
             var state = adaptorItemCom.CopyState | adaptorItemCom.PastePropertiesToObjects();
 
             var childList = ((CompareContainer)adaptorItemCom.FindFirstOf(CompareObjectType.VariableAdapterItemStates))?.FindAllOfFirstLevelChilds(CompareObjectType.VariableAdapterItemState);
-            state |= Lambda.PasteObjectListAsProperty(childList, adapterItemLeft, adapterItemRight, (o, v) => o.States = v);
+            state |= Lambda.PasteObjectListAsProperty<VariableAdaptorItem, VariableAdaptorItemState>(childList, adapterItemLeft, adapterItemRight, (o, v) => o.States = v);
 
             Lambda.WriteObjToSystems(systemLeft, systemRight, adapterItemLeft, adapterItemRight, state,
                 s => s.GetVariableAdaptorItem(adaptorName, adaptorItemCom.Name),
@@ -399,7 +397,7 @@ namespace RaldeRen.ProjectCompare.Model
 
             var state = configCon.CopyState | configCon.PastePropertiesToObjects();
             // The active states are taken from all direct objects of the configuration container.
-            state |= Lambda.PasteObjectListAsProperty(configCon.Objects, configLeft, configRight, (o, v) => o.MultiplexerActiveStates = v);
+            state |= Lambda.PasteObjectListAsProperty<MultiplexerConfig, MultiplexerActiveState>(configCon.Objects, configLeft, configRight, (o, v) => o.MultiplexerActiveStates = v);
 
             Lambda.WriteObjToSystems(systemLeft, systemRight, configLeft, configRight, state,
                    s => s.GetMultiplexerConfiguration(),
@@ -459,7 +457,7 @@ namespace RaldeRen.ProjectCompare.Model
             var state = itemCon.CopyState | itemCon.PastePropertiesToObjects();
             // The item's states come from all of its direct objects, not from a dedicated
             // sub-container.
-            state |= Lambda.PasteObjectListAsProperty(itemCon.Objects, itemLeft, itemRight, (o, v) => o.States = v);
+            state |= Lambda.PasteObjectListAsProperty<RaldeRen.Provider.MultiplexerItem, MultiplexerItemState>(itemCon.Objects, itemLeft, itemRight, (o, v) => o.States = v);
             Lambda.WriteObjToSystems(systemLeft, systemRight, itemLeft, itemRight, state,
                 s => s.GetMultiplexerItem(multiplexerName, itemCon.Name),
                 s => s.DeleteMultiplexerItem(multiplexerName, itemCon.Name),

@@ -118,7 +118,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				// configuration asks for the bit to be reset.
 				if (this.ResetAcknowledgementVariable && this.AcknowledgeVariableCallbackHandler != null)
 				{
-					await this.AcknowledgeVariableCallbackHandler.SetValueAsync(false, RemChangeSources.PlcVariable)
+					await this.AcknowledgeVariableCallbackHandler.SetValueAsync(false, RemChangeSources.Process)
 						.ConfigureAwait(false);
 				}
 			}
@@ -248,8 +248,8 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 					case RemAlarmStates.Inactive:
 						this.DeactivationTime = timeStamp;
 						break;
-					case RemAlarmStates.ActiveAcknowledged:
-					case RemAlarmStates.AcknowledgedInactive:
+					case RemAlarmStates.ActiveAck:
+					case RemAlarmStates.InactiveAck:
 						this.AcknowledgeTime = timeStamp;
 						break;
 					case RemAlarmStates.Cleared:
@@ -609,7 +609,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 					alarmInstance.AlarmDefinition.EventVariableFullName,
 					alarmInstance.AlarmDefinition.EventVariableBitNumber,
 					this.LowActive,
-					RemChangeSources.PlcVariable).ConfigureAwait(false);
+					RemChangeSources.Process).ConfigureAwait(false);
 			}
 
 			var res = await this.SaveAlarmAsync(storableState).ConfigureAwait(false);
@@ -768,9 +768,9 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 					return this.Class.LocalizableTextActive;
 				case RemAlarmStates.Inactive:
 					return this.Class.LocalizableTextInactive;
-				case RemAlarmStates.ActiveAcknowledged:
+				case RemAlarmStates.ActiveAck:
 					return this.Class.LocalizableTextActiveAcknowledged;
-				case RemAlarmStates.AcknowledgedInactive:
+				case RemAlarmStates.InactiveAck:
 					return this.Class.LocalizableTextAcknowledgedInactive;
 				case RemAlarmStates.Cleared:
 					return this.Class.LocalizableTextCleared;
@@ -931,7 +931,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 							}
 
 							await numberValueChange
-								.SetValueAsync((long)newAlarmVariableState, RemChangeSources.PlcVariable)
+								.SetValueAsync((long)newAlarmVariableState, RemChangeSources.Process)
 								.ConfigureAwait(false);
 						}
 						else if (this.StateVariableCallbackHandler is IValueChangeCallbackHandler<bool> boolValueChange)
@@ -940,7 +940,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 							// only reads false once the alarm is Cleared.
 							await boolValueChange.SetValueAsync(
 								(uint)this.StateBits != 0,
-								RemChangeSources.PlcVariable).ConfigureAwait(false);
+								RemChangeSources.Process).ConfigureAwait(false);
 						}
 					}
 				}
@@ -978,9 +978,9 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				// counts as a successful save.
 				if ((storableState.State == RemAlarmStates.Active
 						&& !this.AlarmConfig.SaveAlarmStateActive)
-					|| (storableState.State == RemAlarmStates.AcknowledgedInactive
+					|| (storableState.State == RemAlarmStates.InactiveAck
 						&& !this.AlarmConfig.SaveAlarmStateInactiveAcknowledged)
-					|| (storableState.State == RemAlarmStates.ActiveAcknowledged
+					|| (storableState.State == RemAlarmStates.ActiveAck
 						&& !this.AlarmConfig.SaveAlarmStateActiveAcknowledged)
 					|| (storableState.State == RemAlarmStates.Cleared
 						&& !this.AlarmConfig.SaveAlarmStateCleared)

@@ -265,17 +265,17 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 			}
 			switch (ValueAlarm.Parent.ResetMode)
 			{
-				case ResetMode.EveryNewValue:
+				case ResetMode.ResetOnNewValue:
 					await DeactivateAsync(timestamp, null).ConfigureAwait(false);// we activate always and deactivate at the next changed value
 					return false;
-				case ResetMode.BitReset:
+				case ResetMode.ResetOnNegativeValue:
 					if (value == -ValueAlarm.Value)
 					{
 						await DeactivateAsync(timestamp, null).ConfigureAwait(false);
 						return true;
 					}
 					break;
-				case ResetMode.ZeroReset:
+				case ResetMode.ResetAllOnZero:
 					if (value == 0)
 					{
 						await DeactivateAsync(timestamp, null).ConfigureAwait(false);

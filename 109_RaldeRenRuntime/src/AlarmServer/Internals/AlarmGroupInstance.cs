@@ -285,7 +285,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
                     try
                     {
                         RuntimeServerAsync<AlarmSystem, AlarmSystemTraceGroups>.TraceSource.TraceVerbose(AlarmSystemTraceGroups.RefreshState, $"Set state variable '{StateVariableFormattedName}' of alarm group '{GroupDefinition.GetFullName()}' to {internalState} ");
-                        await StateConnectionManager.SetValueAsync(StateVariableFormattedName, internalState, RaldeRen.RemoteService.RemChangeSources.IntSystem).ConfigureAwait(false);
+                        await StateConnectionManager.SetValueAsync(StateVariableFormattedName, internalState, RaldeRen.RemoteService.RemChangeSources.System).ConfigureAwait(false);
 					}
 					catch (Exception e)
 					{
@@ -302,7 +302,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				{
 					try
 					{
-						await StateConnectionManager.SetValueAsync(GroupDefinition.PriorityVariableFullName, internalPriority, RaldeRen.RemoteService.RemChangeSources.IntSystem).ConfigureAwait(false);
+						await StateConnectionManager.SetValueAsync(GroupDefinition.PriorityVariableFullName, internalPriority, RaldeRen.RemoteService.RemChangeSources.System).ConfigureAwait(false);
 					}
 					catch (Exception e)
 					{
@@ -399,7 +399,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				// acknowledged with variable event, do we need to reset the variable yet?
 				if (AlarmSystem.Config.ResetAcknowledgementVariable)
 				{
-					await acknowledgeVariableCallbackHandler.SetValueAsync(false, RaldeRen.RemoteService.RemChangeSources.IntSystem).ConfigureAwait(false); // this will trigger a new event
+					await acknowledgeVariableCallbackHandler.SetValueAsync(false, RaldeRen.RemoteService.RemChangeSources.System).ConfigureAwait(false); // this will trigger a new event
 				}
 			}
 		}

@@ -85,11 +85,11 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
             // Unknown alarm types fall back to a bit alarm.
             switch (alarm.Type)
             {
-                case AlarmType.BitAlarm:
+                case AlarmType.Bit:
                     return new BitAlarmInstance(alarm, alarmGroup, system);
-                case AlarmType.ValueAlarm:
+                case AlarmType.Numeric:
                     return new ValueAlarmInstance(alarm, alarmGroup, system);
-                case AlarmType.BitBlockAlarm:
+                case AlarmType.Bitfield:
                     return new BitBlockAlarmInstance(alarm, alarmGroup, system);
                 default:
                     return new BitAlarmInstance(alarm, alarmGroup, system);
@@ -233,7 +233,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
             RuntimeServerAsync<AlarmSystem, AlarmSystemTraceGroups>.TraceSource.WriteLine(DebugTraceLevel.Verbose, AlarmSystemTraceGroups.NewValues, $"Alarm variable value changed from {e.PreviousValue} to {e.Value}");
             // Stale values are ignored completely, so neither PreviousValue nor the validity flag
             // changes.
-            if (e.Quality.Value == Quality.Stale)
+            if (e.Quality.Value == Quality.LastKnown)
             {
                 return Task.CompletedTask;
             }

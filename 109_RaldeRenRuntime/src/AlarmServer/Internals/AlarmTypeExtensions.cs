@@ -22,10 +22,10 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 
 			switch (alarmClassMode)
 			{
-				case AlarmClassMode.Original:
+				case AlarmClassMode.UseAlarmDefinition:
 					return alarmClass;
 
-				case AlarmClassMode.AlarmTypeItem:
+				case AlarmClassMode.UseAlarmTypeDefinition:
 					// May return null for an unknown class name; the caller guards against that.
 					return alarmClass.Parent.AlarmClasses.GetValueOrDefault(typeDefinitionClassName);
 
@@ -38,15 +38,15 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 		{
 			switch (alarmTypeTextMode)
 			{
-				case AlarmTypeStringParameterMode.Original:
+				case AlarmTypeStringParameterMode.UseAlarmDefinitionString:
 					return alarmDefinitionText;
-				case AlarmTypeStringParameterMode.Modified:
+				case AlarmTypeStringParameterMode.UseAlarmTypeDefinitionString:
 					return typeDefinitionText;
-				case AlarmTypeStringParameterMode.AddForewardAlarmDefinitionValue:
+				case AlarmTypeStringParameterMode.AddAlarmTypeDefinitionStringToAlarmDefinitionString:
 					// Template text comes first with the definition text appended, e.g. "Pump" and
 					// "1" give "Pump1"; an empty definition text yields the template text alone.
 					return string.IsNullOrEmpty(alarmDefinitionText) ? typeDefinitionText : typeDefinitionText + alarmDefinitionText;
-				case AlarmTypeStringParameterMode.AddForewardAlarmDefinitionParameter:
+				case AlarmTypeStringParameterMode.AddAlarmDefinitionStringToAlarmTypeDefinitionString:
 					// Definition text comes first with the template text appended; an empty
 					// template text yields the definition text alone.
 					return string.IsNullOrEmpty(typeDefinitionText) ? alarmDefinitionText : alarmDefinitionText + typeDefinitionText;
@@ -61,11 +61,11 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 		{
 			switch (alarmTypeParameterMode)
 			{
-				case AlarmTypeValueParameterMode.Original:
+				case AlarmTypeValueParameterMode.UseAlarmDefinitionValue:
 					return alarmDefinitionPriority;
-				case AlarmTypeValueParameterMode.Modified:
+				case AlarmTypeValueParameterMode.UseAlarmTypeValue:
 					return typeDefinitionPriority;
-				case AlarmTypeValueParameterMode.AddForewardAlarmDefinitionValue:
+				case AlarmTypeValueParameterMode.AddAlarmDefinitionAndAlarmTypeValues:
 					// Adds priorities, e.g. definition 10 and template 5 give 15; int addition is
 					// unchecked by default and can wrap on overflow.
 					return alarmDefinitionPriority + typeDefinitionPriority;
@@ -150,15 +150,15 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 		{
 			switch (mergeMode.Mode)
 			{
-				case AlarmTypeStringParameterMode.Original:
+				case AlarmTypeStringParameterMode.UseAlarmDefinitionString:
 					return alarmDefinitionParameter;
-				case AlarmTypeStringParameterMode.Modified:
+				case AlarmTypeStringParameterMode.UseAlarmTypeDefinitionString:
 					return alarmTypeParameter;
-				case AlarmTypeStringParameterMode.AddForewardAlarmDefinitionValue:
+				case AlarmTypeStringParameterMode.AddAlarmTypeDefinitionStringToAlarmDefinitionString:
 					// Operand order sets which side leads the combined text.
 					alarmTypeParameter += alarmDefinitionParameter;
 					return alarmTypeParameter;
-				case AlarmTypeStringParameterMode.AddForewardAlarmDefinitionParameter:
+				case AlarmTypeStringParameterMode.AddAlarmDefinitionStringToAlarmTypeDefinitionString:
 					alarmDefinitionParameter += alarmTypeParameter;
 					return alarmDefinitionParameter;
 				default:
@@ -171,11 +171,11 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 		{
 			switch (mergeMode.Mode)
 			{
-				case AlarmTypeValueParameterMode.Original:
+				case AlarmTypeValueParameterMode.UseAlarmDefinitionValue:
 					return alarmDefinitionParameter;
-				case AlarmTypeValueParameterMode.Modified:
+				case AlarmTypeValueParameterMode.UseAlarmTypeValue:
 					return alarmTypeParameter;
-				case AlarmTypeValueParameterMode.AddForewardAlarmDefinitionValue:
+				case AlarmTypeValueParameterMode.AddAlarmDefinitionAndAlarmTypeValues:
 					alarmDefinitionParameter += alarmTypeParameter;
 					return alarmDefinitionParameter;
 				default:

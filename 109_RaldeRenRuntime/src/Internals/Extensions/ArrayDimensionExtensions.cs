@@ -11,7 +11,7 @@ namespace RaldeRen.Runtime.Internals.Extensions
         /// Splits the dimensions into two arrays that share the same index. For example, [{Length
         /// 3, Offset 1}] gives ([3], [1]).
         /// </summary>
-        public static (int[], int[]) GetLengthAndOffsets(this IEnumerable<ArrayDimension> arrayDimensions)
+        public static (int[] Lengths, int[] Offsets) GetLengthAndOffsets(this IEnumerable<ArrayDimension> arrayDimensions)
         {
             var items = arrayDimensions as ArrayDimension[] ?? arrayDimensions.ToArray();
             var lengths = new int[items.Length];

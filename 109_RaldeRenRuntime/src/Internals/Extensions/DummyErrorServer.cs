@@ -30,31 +30,31 @@ internal class DummyErrorServer : IServerModule, IServerInfo
 
     public Task<StatusInfo> CreateAsync(IObjectService objectService, IRuntimeObjectFile runtimeObjectFile, ProjectFile projectFile, CancellationToken cancellation)
     {
-        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.SErr });
+        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.ErrorOnStarting });
     }
 
     public Task<StatusInfo> InitializeAsync(CancellationToken cancellation)
     {
-        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.SErr });
+        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.ErrorOnStarting });
     }
 
     public Task<StatusInfo> ActivateAsync(CancellationToken cancellation)
     {
-        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.SErr });
+        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.ErrorOnStarting });
     }
 
     public Task<StatusInfo> DeactivateAsync()
     {
-        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.SErr });
+        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.ErrorOnStarting });
     }
 
     public Task<StatusInfo> ExitAsync()
     {
-        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.SErr });
+        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.ErrorOnStarting });
     }
 
     public Task<StatusInfo> GetStatusAsync()
     {
-        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.SErr });
+        return Task.FromResult(new StatusInfo { ServerName = Name, Status = RuntimeManagement.RemServerRuntimeStatus.ErrorOnStarting });
     }
 }

@@ -113,7 +113,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
                 // A null text clears the value and records ValueNull instead of failing.
                 if (value == null)
                 {
-                    this.ErrorCode = RemRecipeMemberErrorCode.ValueNull;
+                    this.ErrorCode = RemRecipeMemberErrorCode.NoMember;
                     Value = null;
                     return;
                 }
@@ -126,16 +126,16 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
                     var elementType = valueType.GetElementType();
                     if (Internals.Data.TryParse(value, elementType, out parsedValue) == false || this.Value.TrySetValueWithIndex(parsedValue,index) == false)
                     {
-                        this.ErrorCode = RemRecipeMemberErrorCode.ValueParse;
+                        this.ErrorCode = RemRecipeMemberErrorCode.DatatypeConversionError;
                         return;
                     }
-                    this.ErrorCode = RemRecipeMemberErrorCode.NoError;
+                    this.ErrorCode = RemRecipeMemberErrorCode.Succeeded;
                     return;
                 }
                 else if (!Internals.Data.TryParse(value, valueType, out parsedValue))
                 {
                     Value = null;
-                    this.ErrorCode = RemRecipeMemberErrorCode.ValueParse;
+                    this.ErrorCode = RemRecipeMemberErrorCode.DatatypeConversionError;
                     return;
                 }
                 Value = parsedValue;
@@ -144,7 +144,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
             {
                 this.Value = value;
             }
-            this.ErrorCode = RemRecipeMemberErrorCode.NoError;
+            this.ErrorCode = RemRecipeMemberErrorCode.Succeeded;
         }
 
         /// <summary>

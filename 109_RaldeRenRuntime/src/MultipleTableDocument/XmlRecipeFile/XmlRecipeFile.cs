@@ -173,7 +173,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
         {
             if (!Recipes.HasChanges)
             {
-                return RemRecipeActionSuccess.ActionOk;
+                return RemRecipeActionSuccess.Succeeded;
             }
 
             pendigFileOperation.ThrowExceptionOnSafeState();
@@ -222,12 +222,12 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
             }
             catch
             {
-                return RemRecipeActionSuccess.SaveFailed;
+                return RemRecipeActionSuccess.FileNotCreated;
             }  
       
             Recipes.ResetDirtyFlag();
 
-            return RemRecipeActionSuccess.ActionOk;
+            return RemRecipeActionSuccess.Succeeded;
         }
 
         /// <summary>
@@ -296,13 +296,13 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
             pendigFileOperation.ThrowExceptionOnSafeState();
             if (string.IsNullOrEmpty(Name))
             {
-                return (null, RemRecipeActionSuccess.RecipeDoesNotExist);
+                return (null, RemRecipeActionSuccess.FileNotFound);
             }
 
             string indexKey = RecipeIndex.GetRecipeValuesKey(className, Name);
             if (!this.Index.Contains(indexKey))
             {
-                return (null, RemRecipeActionSuccess.RecipeDoesNotExist);
+                return (null, RemRecipeActionSuccess.FileNotFound);
             }
 
             try
@@ -318,11 +318,11 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
                     Values = this.Recipes[className].Values.ToArray(),
                     Notes = this.Recipes[className].Notes.ToArray(),
                     Changes = this.Recipes[className].Changes.ToArray()
-                }, RemRecipeActionSuccess.ActionOk);
+                }, RemRecipeActionSuccess.Succeeded);
             }
             catch
             {
-                return (null, RemRecipeActionSuccess.FileError);
+                return (null, RemRecipeActionSuccess.FileCorrupted);
             }
         }
 
@@ -360,12 +360,12 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
                 {
                     return Task.FromResult<(RemRecipeFileInfo, RemRecipeActionSuccess)>(
                         (this.Index[idxKey].ToRemRecipeFileInfo(),
-                        RemRecipeActionSuccess.ActionOk));
+                        RemRecipeActionSuccess.Succeeded));
                 }
             }
 
             return Task.FromResult<(RemRecipeFileInfo, RemRecipeActionSuccess)>(
-                (null, RemRecipeActionSuccess.RecipeDoesNotExist));
+                (null, RemRecipeActionSuccess.FileNotFound));
 
         }
 
@@ -378,7 +378,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
 
             if (!this.Index.Contains(idxKey))
             {
-                return (Array.Empty<IRecipeValue>(), RemRecipeActionSuccess.RecipeDoesNotExist);
+                return (Array.Empty<IRecipeValue>(), RemRecipeActionSuccess.FileNotFound);
             }
 
             try
@@ -387,17 +387,17 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
 
                 if (!this.Recipes.Contains(className))
                 {
-                    return (Array.Empty<IRecipeValue>(), RemRecipeActionSuccess.RecipeDoesNotExist);
+                    return (Array.Empty<IRecipeValue>(), RemRecipeActionSuccess.FileNotFound);
                 }
 
                 // Returned lazily over the live collection, so later edits of the recipe show
                 // through.
-                return (this.Recipes[className].Values.Cast<IRecipeValue>(), RemRecipeActionSuccess.ActionOk);
+                return (this.Recipes[className].Values.Cast<IRecipeValue>(), RemRecipeActionSuccess.Succeeded);
             }
             catch (Exception e)
             {
                 RuntimeServerAsync<ProjectFileModel.RecipeSystem, RecipeSystemTraceGroups>.TraceSource.WriteLine(DebugTraceLevel.Warning, RecipeSystemTraceGroups.Errors, $"Error in XML recipe '{this.Name}', class '{className}': {e.Message}");
-                return (Array.Empty<IRecipeValue>(), RemRecipeActionSuccess.FileError);
+                return (Array.Empty<IRecipeValue>(), RemRecipeActionSuccess.FileCorrupted);
             }
         }
 
@@ -574,14 +574,14 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
                 {
                     return (getDataFunction(this.Recipes[className]).Where(item =>
                         filter.ExecuteClauses(getDataSet(item))
-                        ), RemRecipeActionSuccess.ActionOk);
+                        ), RemRecipeActionSuccess.Succeeded);
                 }
-                return (getDataFunction(this.Recipes[className]), RemRecipeActionSuccess.ActionOk);
+                return (getDataFunction(this.Recipes[className]), RemRecipeActionSuccess.Succeeded);
             }
             catch
             {
                 RuntimeServerAsync<ProjectFileModel.RecipeSystem, RecipeSystemTraceGroups>.TraceSource.WriteLine(DebugTraceLevel.Warning, RecipeSystemTraceGroups.Errors, $"Error in XML recipe '{this.Name}' class:{className}");
-                return (Array.Empty<T>(), RemRecipeActionSuccess.FileError);
+                return (Array.Empty<T>(), RemRecipeActionSuccess.FileCorrupted);
             }
         }
 

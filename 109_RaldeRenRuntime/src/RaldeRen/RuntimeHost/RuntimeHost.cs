@@ -63,7 +63,7 @@ namespace RaldeRen.RuntimeHost
                 Console.WriteLine($"Unhandled Exception: {exception}");
                 try
                 {
-                    SetProjectStatus(0, RemServerRuntimeStatus.Error);
+                    SetProjectStatus(0, RemServerRuntimeStatus.ErrorOnStarting);
                     Shutdown();
                 }
                 catch { }
@@ -106,7 +106,7 @@ namespace RaldeRen.RuntimeHost
             {
                 // A cancelled enter is reported as Shutdown. Other failures report whatever status
                 // the runtime gives. Both rethrow so RunAsync sets the exit code.
-                RuntimeServerManager.SetProjectStatus(RuntimeGuid, new RemServerProjectStatus{Clients = 0, Status = RemServerRuntimeStatus.Shutdown});
+                RuntimeServerManager.SetProjectStatus(RuntimeGuid, new RemServerProjectStatus{Clients = 0, Status = RemServerRuntimeStatus.OnExit});
                 throw;
             }
             catch (Exception ex)
@@ -126,7 +126,7 @@ namespace RaldeRen.RuntimeHost
 
             var runtimeStatus = await OnGetRuntimeStatusAsync().ConfigureAwait(false);
             // A load error is reported as it is; any other status is reported as Online.
-            SetProjectStatus(0, runtimeStatus.ErrorLoading()? runtimeStatus : RemServerRuntimeStatus.Online);
+            SetProjectStatus(0, runtimeStatus.ErrorLoading()? runtimeStatus : RemServerRuntimeStatus.Running);
             RuntimeServerManager.SetRuntimeHandling(RuntimeGuid, ServerAdapter.Handling);
 
             // Handlers are attached only once the project is online, so a disconnect during init

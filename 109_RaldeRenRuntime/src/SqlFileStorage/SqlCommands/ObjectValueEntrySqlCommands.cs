@@ -48,7 +48,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
         public static DbCommand GetSelectObjectsCommand(this DbConnection connection, int[] hashCodes)
         {
             var command = connection.CreateCommand();
-            RemComparison comp = hashCodes.Length == 1 ? RemComparison.Equal : RemComparison.In;
+            RemComparison comp = hashCodes.Length == 1 ? RemComparison.Equals : RemComparison.In;
             // Example: {42} filters on Checksum = 42, while {1, 2} passes the whole array to IN.
             object val = hashCodes.Length == 1 ? (object)hashCodes[0] : (object)hashCodes;
             RemWhereClause w = new RemWhereClause() { ComparisonOperator = comp, FieldName = "obj." + nameof(ObjectValueEntry.Checksum), Value = val };

@@ -79,7 +79,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
       var cmd = connection.CreateCommand();
       // A single id is compared with Equal and several ids with In, e.g. { 7 } gives an equality
       // with 7 and { 7, 9 } an In list.
-      var comparison = historicalIds.Length == 1 ? RemComparison.Equal : RemComparison.In;
+      var comparison = historicalIds.Length == 1 ? RemComparison.Equals : RemComparison.In;
       object value = historicalIds.Length == 1 ? (object)historicalIds[0] : historicalIds;
       var whereClause = new RemWhereClause
       {

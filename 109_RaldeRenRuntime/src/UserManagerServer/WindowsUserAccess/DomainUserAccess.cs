@@ -80,7 +80,7 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
         {
             if (!this.CheckReconnectDomain())
             {
-                return RemLogOnVerifySuccess.ExecutionError;
+                return RemLogOnVerifySuccess.MethodCallFailed;
             }
 
             return base.VerifyUser(bstrUserName, bstrPassword);

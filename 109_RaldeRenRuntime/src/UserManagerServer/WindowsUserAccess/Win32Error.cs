@@ -57,23 +57,23 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
             switch (hr)
             {
                 case S_OK:
-                    return RemVerifyPasswordSuccess.Ok;
+                    return RemVerifyPasswordSuccess.Succeeded;
 
                 case ERROR_ACCESS_DENIED:
                     return RemVerifyPasswordSuccess.PasswordFault;
 
                 case ERROR_INVALID_PASSWORD:
-                    return RemVerifyPasswordSuccess.WrongPassword;
+                    return RemVerifyPasswordSuccess.OldPasswordInvalid;
 
                 case NERR_InvalidComputer:
                 case NERR_NotPrimary:
-                    return RemVerifyPasswordSuccess.OutOfMemory;
+                    return RemVerifyPasswordSuccess.MethodCallFailed;
 
                 case NERR_UserNotFound:
-                    return RemVerifyPasswordSuccess.UserNotFound;
+                    return RemVerifyPasswordSuccess.UnknownUser;
 
                 case NERR_PasswordTooShort:
-                    return RemVerifyPasswordSuccess.WrongPassword;
+                    return RemVerifyPasswordSuccess.OldPasswordInvalid;
                 default:
                     return RemVerifyPasswordSuccess.PasswordFault;
             }
@@ -88,39 +88,39 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
                 case ERROR_LOGON_FAILURE:
                 case ERROR_INVALID_ACCOUNT_NAME:
                 case NERR_UserNotFound:
-                    return RemLogOnVerifySuccess.UserNotFound;
+                    return RemLogOnVerifySuccess.UnknownUser;
 
                 case ERROR_INVALID_PASSWORD:
                 case ERROR_WRONG_PASSWORD:
                 case ERROR_PASSWORD_RESTRICTION:
                 case NERR_PasswordTooShort:
-                    return RemLogOnVerifySuccess.WrongPassword;
+                    return RemLogOnVerifySuccess.InvalidPassword;
 
                 case S_OK:
                     return RemLogOnVerifySuccess.Succeeded;
 
                 case ERROR_ACCESS_DENIED: // No CORRECT password, not Failure
-                    return RemLogOnVerifySuccess.PasswordFault;
+                    return RemLogOnVerifySuccess.InvalidPassword;
 
                 case ERROR_PASSWORD_EXPIRED:
                     return RemLogOnVerifySuccess.PasswordExpired;
 
                 case ERROR_NO_SUCH_GROUP:
-                    return RemLogOnVerifySuccess.InvalidGroup;
+                    return RemLogOnVerifySuccess.NoCorrespondingLocalUserClass;
 
                 case ERROR_INVALID_LOGON_HOURS:
                 case ERROR_ACCOUNT_DISABLED:
                 case ERROR_ACCOUNT_EXPIRED:
                 case ERROR_ACCOUNT_LOCKED_OUT:
-                    return RemLogOnVerifySuccess.InvalidUser;
+                    return RemLogOnVerifySuccess.UnknownUser;
 
                 case ERROR_PASSWORD_MUST_CHANGE:
-                    return RemLogOnVerifySuccess.OtherPassword;
+                    return RemLogOnVerifySuccess.InvalidPassword;
                 case ERROR_CONNECTED_OTHER_PASSWORD:
-                    return RemLogOnVerifySuccess.OtherPassword;
+                    return RemLogOnVerifySuccess.InvalidPassword;
 
                 default:
-                    return RemLogOnVerifySuccess.ExecutionError;
+                    return RemLogOnVerifySuccess.MethodCallFailed;
             }
         }
     }

@@ -30,7 +30,7 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
         {
             this.system = system;
             this.userDomainAccessLicense = new LicenseUserDomainAccessValue(
-                        () => (system.Config.UserManagementType).HasFlag(UserManagementType.DomainAccess));
+                        () => (system.Config.UserManagementType).HasFlag(UserManagementType.WindowsDomain));
         }
 
         #endregion
@@ -49,11 +49,11 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
 
         internal void Initialize()
         {
-            if (this.system.Config.UserManagementType.HasFlag(UserManagementType.LocalAccess))
+            if (this.system.Config.UserManagementType.HasFlag(UserManagementType.LocalWindows))
             {
                 this.LocalUserAccess = new LocalWindowsUserAccess();
             }
-            if (this.system.Config.UserManagementType.HasFlag(UserManagementType.DomainAccess) && this.userDomainAccessLicense.Valid)
+            if (this.system.Config.UserManagementType.HasFlag(UserManagementType.WindowsDomain) && this.userDomainAccessLicense.Valid)
             {
                 this.DomainUserAccess = new DomainUserAccess();
                 if(!this.system.Config.DomainControllerUsePrimaryUserGroup)
@@ -71,7 +71,7 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
 
         internal bool ChangePassword(string userName, string newPassword, string oldPassword, out RemVerifyPasswordSuccess changePasswordSuccess)
         {
-            changePasswordSuccess = RemVerifyPasswordSuccess.OutOfMemory;
+            changePasswordSuccess = RemVerifyPasswordSuccess.MethodCallFailed;
             if (this.DomainUserAccess != null && this.DomainUserAccess.IsDomainAccessable)
             {
                 changePasswordSuccess = ValidateChangeWindowsPassword(this.DomainUserAccess, userName, newPassword, oldPassword);
@@ -79,7 +79,7 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
 
             if (this.LocalUserAccess != null)
             {
-                if (changePasswordSuccess == RemVerifyPasswordSuccess.OutOfMemory || changePasswordSuccess == RemVerifyPasswordSuccess.PasswordFault || changePasswordSuccess == RemVerifyPasswordSuccess.UserNotFound)
+                if (changePasswordSuccess == RemVerifyPasswordSuccess.MethodCallFailed || changePasswordSuccess == RemVerifyPasswordSuccess.PasswordFault || changePasswordSuccess == RemVerifyPasswordSuccess.UnknownUser)
                 {
                     changePasswordSuccess = ValidateChangeWindowsPassword(this.LocalUserAccess, userName, newPassword, oldPassword);
                 }
@@ -87,9 +87,9 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
             switch (changePasswordSuccess)
             {
                 case RemVerifyPasswordSuccess.PasswordFault:
-                case RemVerifyPasswordSuccess.UserNotFound:
-                case RemVerifyPasswordSuccess.PasswordRestriction:
-                case RemVerifyPasswordSuccess.OutOfMemory:
+                case RemVerifyPasswordSuccess.UnknownUser:
+                case RemVerifyPasswordSuccess.ViolatedPolicies:
+                case RemVerifyPasswordSuccess.MethodCallFailed:
                     return false;
 
                 default:
@@ -103,13 +103,13 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
             {
                 if (windowsUserAccess.ChangePassword(strUserName, strOld, strNew))
                 {
-                    return RemVerifyPasswordSuccess.Ok;
+                    return RemVerifyPasswordSuccess.Succeeded;
                 }
             }
             catch (ApplicationException ex)
             {
                 DebugTrace.Write(RuntimeTraceGroupNames.UserManagerSystem, ex);
-                return RemVerifyPasswordSuccess.OutOfMemory;
+                return RemVerifyPasswordSuccess.MethodCallFailed;
             }
             catch (Win32Exception ex)
             {
@@ -167,7 +167,7 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
 
         internal bool VerifyUser(string userName, string passwordString, out RemLogOnVerifySuccess logOnSuccess)
         {
-            logOnSuccess = RemLogOnVerifySuccess.PasswordFault;
+            logOnSuccess = RemLogOnVerifySuccess.InvalidPassword;
             // check Domain Access
             if (this.DomainUserAccess != null && this.DomainUserAccess.IsDomainAccessable)
             {
@@ -175,18 +175,18 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
             }
             if (LocalUserAccess != null)
             {
-                if (logOnSuccess == RemLogOnVerifySuccess.ExecutionError ||
-                    logOnSuccess == RemLogOnVerifySuccess.PasswordFault ||
-                    logOnSuccess == RemLogOnVerifySuccess.UserNotFound)
+                if (logOnSuccess == RemLogOnVerifySuccess.MethodCallFailed ||
+                    logOnSuccess == RemLogOnVerifySuccess.InvalidPassword ||
+                    logOnSuccess == RemLogOnVerifySuccess.UnknownUser)
                 {
                     logOnSuccess = this.LocalUserAccess.VerifyUser(userName, passwordString);
                 }
             }
             switch (logOnSuccess)
             {
-                case RemLogOnVerifySuccess.PasswordFault:
-                case RemLogOnVerifySuccess.UserNotFound:
-                case RemLogOnVerifySuccess.ExecutionError:
+                case RemLogOnVerifySuccess.InvalidPassword:
+                case RemLogOnVerifySuccess.UnknownUser:
+                case RemLogOnVerifySuccess.MethodCallFailed:
                     return false;
                 default:
                     return true;

@@ -644,7 +644,7 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
                         // reached the lockout threshold, it is reported as a lockout instead. A
                         // threshold of 0 means lockout is off.
                         if (lockoutThreshold != 0 && lockoutThreshold <= info.usri3_bad_pw_count)
-                            logonSuccess = RemLogOnVerifySuccess.AccountLocked;
+                            logonSuccess = RemLogOnVerifySuccess.TooManyFailedLogOns;
                     }
                     return logonSuccess;
                 }
@@ -653,7 +653,7 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
             {
                 // Reached when a NetApi call (NetUserGetInfo or NetUserModalsGet) throws.
                 RemLogOnVerifySuccess logonSuccess = Win32Error.HResultToLogonSuccess(ex.NativeErrorCode);
-                if (logonSuccess == RemLogOnVerifySuccess.UnknownServer)
+                if (logonSuccess == RemLogOnVerifySuccess.CantAccessDomainInfo)
                 {
                     // An unreachable server clears DomainControllerMachine, so later NetApi calls
                     // target the local machine.

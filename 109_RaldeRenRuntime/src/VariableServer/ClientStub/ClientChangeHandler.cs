@@ -268,7 +268,7 @@ namespace RaldeRen.Runtime.VariableServer.ClientStub
                yield return new RemVariableValueChange
                {
                   ChangeSource = changeSource,
-                  ErrorCode = RemVariableValueErrorCode.NoError,
+                  ErrorCode = RemVariableValueErrorCode.Succeeded,
                   Quality = quality,
                   Timestamp = timestamp,
                   Value = value,
@@ -289,7 +289,7 @@ namespace RaldeRen.Runtime.VariableServer.ClientStub
                   yield return new RemVariableValueChange
                   {
                      ChangeSource = changeSource,
-                     ErrorCode = RemVariableValueErrorCode.NoError,
+                     ErrorCode = RemVariableValueErrorCode.Succeeded,
                      Quality = quality,
                      Timestamp = timestamp,
                      Value = convertedValue,

@@ -21,7 +21,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
 
         public CommandType Type
         {
-            get { return (CommandType.isSingle); }
+            get { return (CommandType.Single); }
         }
     }
 
@@ -42,7 +42,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
 
         public CommandType Type
         {
-            get { return (CommandType.isStruct); }
+            get { return (CommandType.Struct); }
         }
     }
 
@@ -56,7 +56,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
 
         public CommandType Type
         {
-            get { return (CommandType.isList); }
+            get { return (CommandType.Multi); }
         }
 
         public IActivationData[] Values { get; set; }

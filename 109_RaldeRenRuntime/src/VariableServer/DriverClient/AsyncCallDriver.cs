@@ -7,7 +7,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
     {
         public CommandType Type
         {
-            get { return (CommandType.isStruct); }
+            get { return (CommandType.Struct); }
         }
 
         public int ServerHandle { get; set; }
@@ -32,7 +32,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
 
         public CommandType Type
         {
-            get { return (CommandType.isList); }
+            get { return (CommandType.Multi); }
         }
 
         public List<IAsyncDriverData> ValueList { get; private set; }
@@ -56,7 +56,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
 
         public CommandType Type
         {
-            get { return (CommandType.isSingle); }
+            get { return (CommandType.Single); }
         }
     }
 
@@ -68,7 +68,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
 
         public CommandType Type
         {
-            get { return (CommandType.isStruct); }
+            get { return (CommandType.Struct); }
         }
     }
 
@@ -84,7 +84,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
 
         public CommandType Type
         {
-            get { return (CommandType.isSingle); }
+            get { return (CommandType.Single); }
         }
     }
 }

@@ -102,11 +102,11 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
       // never replaces it.
       if (this.traceTextCollection.TryAdd(strTextIndex, strLogText))
       {
-        VariableServerAsync<RaldeRen.ProjectFileModel.VariableSystem>.TraceSource.TraceVerbose(VariableServerTraceGroups.InitDriver, "{2} - AddLogText key:{0}, text:{1}", strTextIndex, strLogText, this.ChannelName);
+        RaldeRen.Runtime.Internals.RuntimeServerAsync<RaldeRen.ProjectFileModel.VariableSystem, VariableServerTraceGroups>.TraceSource.TraceVerbose(VariableServerTraceGroups.InitDriver, "{2} - AddLogText key:{0}, text:{1}", strTextIndex, strLogText, this.ChannelName);
       }
       else
       {
-        VariableServerAsync<RaldeRen.ProjectFileModel.VariableSystem>.TraceSource.TraceVerbose(VariableServerTraceGroups.InitDriver, "{1} - Text exists key:{0}", strTextIndex, this.ChannelName);
+        RaldeRen.Runtime.Internals.RuntimeServerAsync<RaldeRen.ProjectFileModel.VariableSystem, VariableServerTraceGroups>.TraceSource.TraceVerbose(VariableServerTraceGroups.InitDriver, "{1} - Text exists key:{0}", strTextIndex, this.ChannelName);
       }
     }
 

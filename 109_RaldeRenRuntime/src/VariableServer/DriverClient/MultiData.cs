@@ -21,7 +21,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
 
     public VD.CommandType Type
     {
-      get { return VD.CommandType.ReadMulti; }
+      get { return VD.CommandType.Multi; }
     }
 
     public List<VD.IDriverData> ValueList { get; private set; }

@@ -49,7 +49,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
     {
       get
       {
-        return VR.CommandType.ReadSingleValue;
+        return VR.CommandType.Single;
       }
     }
 

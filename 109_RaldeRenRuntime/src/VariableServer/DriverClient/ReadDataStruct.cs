@@ -51,7 +51,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
     {
       get
       {
-        return VD.CommandType.ReadStructValue;
+        return VD.CommandType.Struct;
       }
     }
   }

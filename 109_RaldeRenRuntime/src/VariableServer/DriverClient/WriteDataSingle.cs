@@ -51,7 +51,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
       get
       {
         // Reports the read command type, as the shown code returns for this write request.
-        return VR.CommandType.ReadSingleValue;
+        return VR.CommandType.Single;
       }
     }
 

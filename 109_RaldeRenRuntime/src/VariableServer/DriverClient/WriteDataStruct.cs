@@ -45,7 +45,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
       get
       {
         // Reports the structure read command type for this write request.
-        return VR.CommandType.ReadStructValue;
+        return VR.CommandType.Struct;
       }
     }
   }

@@ -32,7 +32,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             // The definition's array dimensions give per-dimension lengths and lower bounds, so
             // element indexes follow the declared offsets rather than starting at zero.
             var dims = Definition.ArrayDimensions.GetLengthAndOffsets();
-            this.Elements = new MultidimensionalArray<VariableArrayElementStructureObject<TDef,TDefP>>(dims.Lenghts, dims.Offsets);
+            this.Elements = new MultidimensionalArray<VariableArrayElementStructureObject<TDef,TDefP>>(dims.Lengths, dims.Offsets);
             // Every slot gets its own element object up front, created with its own index tuple,
             // so later loops never meet an empty slot.
             this.Elements.InitializeNewObjects(idxs => new VariableArrayElementStructureObject<TDef, TDefP>(this, idxs));
@@ -66,7 +66,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         /// <param name="localizationValuesService"></param>
         /// <param name="localizableText"></param>
         /// <returns></returns>
-        public override async Task InitializeAsync(Quality initialDataQuality, ILocalizationValuesService localizationValuesService, LocalizableText localizableText)
+        public override async Task InitializeAsync(Quality initialDataQuality, ILocalizationValuesService localizationValuesService, LocalizableText localizableText = null)
         {
             // The array object itself is initialized without a parent text; only the elements
             // receive the localizable text.
@@ -148,7 +148,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             var dims = def.ArrayDimensions.GetLengthAndOffsets();
             // A fresh array with the same bounds is built on each read, filled with each element's
             // current value at that element's own indexes.
-            var elements = new MultidimensionalArray<object>(dims.Lenghts, dims.Offsets);
+            var elements = new MultidimensionalArray<object>(dims.Lengths, dims.Offsets);
             foreach (var vo in this.Elements)
             {
                 elements.SetValue(vo.Value, vo.Indexes);
@@ -240,7 +240,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             // The default value uses the same bounds as the elements, so each element's default
             // lands at the element's own indexes.
             var dims = ArrayDimensions.GetLengthAndOffsets();
-            int[] arrayLength = dims.Lenghts;
+            int[] arrayLength = dims.Lengths;
             int[] arrayOffset = dims.Offsets;
             var structureArrayValue = new MultidimensionalArray<object>(arrayLength, arrayOffset);
             Elements.ForEach((idxs, element) => structureArrayValue.SetValue(element.DefaultValue, idxs));

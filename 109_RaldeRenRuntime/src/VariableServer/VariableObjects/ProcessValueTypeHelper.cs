@@ -3,6 +3,7 @@ using System.Globalization;
 using RaldeRen.Driver;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.Internals;
+using RaldeRen.Runtime.Internals.Extensions;
 using RaldeRen.Runtime.MultidimensionalArrays;
 
 namespace RaldeRen.Runtime.VariableServer.VariableObjects
@@ -57,7 +58,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                 case TypeCode.UInt64:
                     return OPCDataTypes.VT_UINT;
                 case TypeCode.Object:
-                    return OPCDataTypes.VT_VARIANT;
+                    return OPCDataTypes.VT_STRUCT;
                 default:
                     // Decimal, Char and DBNull have no mapping and throw.
                     throw new NotSupportedException($"type '{type}' not supported");
@@ -106,7 +107,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             if (arraySize != null)
             {
                 var dimensions = arraySize.GetLengthAndOffsets();
-                return variableDataType.GetDefaultArrayObject(dimensions.Lenghts, dimensions.Offsets);
+                return variableDataType.GetDefaultArrayObject(dimensions.Lengths, dimensions.Offsets);
             }
             // Without dimensions there is no array, and null is returned.
             return null;

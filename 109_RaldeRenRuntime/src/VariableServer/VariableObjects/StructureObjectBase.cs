@@ -315,7 +315,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         }
 
         public override async Task InitializeAsync(Quality initialDataQuality, ILocalizationValuesService localizationValuesService,
-                                          LocalizableText localizableParentText)
+                                          LocalizableText localizableParentText = null)
         {
             await base.InitializeAsync(initialDataQuality, localizationValuesService, localizableParentText).ConfigureAwait(false);
 

@@ -129,7 +129,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         {
             return new RemVariableValue()
             {
-                ErrorCode = RemVariableValueErrorCode.NoError,
+                ErrorCode = RemVariableValueErrorCode.Succeeded,
                 Quality = (ushort)DataQuality.Good,
                 Timestamp = FastDateTime.Now,
                 VariableHandle = this.VariableHandle,

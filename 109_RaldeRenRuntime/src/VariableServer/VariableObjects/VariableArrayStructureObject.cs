@@ -38,7 +38,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         /// Variables on an internal channel start with Internal quality; all others start with
         /// None.
         /// </summary>
-        public Task InitializeAsync(ILocalizationValuesService localizationValuesService) => InitializeAsync(Channel.Definition.IsInternChannel ? Quality.Internal : Quality.None, localizationValuesService);
+        public Task InitializeAsync(ILocalizationValuesService localizationValuesService) => InitializeAsync(Channel.Definition.IsInternChannel ? Runtime.Quality.Internal : Runtime.Quality.Bad, localizationValuesService);
 
         public AccessRight Access => Definition.AccessRight;
 

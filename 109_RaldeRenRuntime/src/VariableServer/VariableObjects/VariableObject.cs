@@ -5,6 +5,7 @@ using RaldeRen.Diagnostics;
 using RaldeRen.Driver;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.Internals;
+using RaldeRen.Runtime.Internals.Extensions;
 using RaldeRen.RuntimeManagement.Diagnostics;
 
 using System.Linq;
@@ -71,7 +72,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
 
         #region Initialize
 
-        public virtual async Task InitializeAsync(Quality initialDataQuality, ILocalizationValuesService localizationValuesService, LocalizableText localizableParentText)
+        public virtual async Task InitializeAsync(Quality initialDataQuality, ILocalizationValuesService localizationValuesService, LocalizableText localizableParentText = null)
         {
             Quality = (DataQuality)initialDataQuality;
             Timestamp = DateTime.MinValue;
@@ -102,7 +103,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                     var lengthAndOffsets = ArrayDimensions.GetLengthAndOffsets();
                     int[] lengths = lengthAndOffsets.Lengths;
                     int[] offsets = lengthAndOffsets.Offsets;
-                    MultidimensionalArray arr = DataType.GetInitializedArrayObject(type, lengths, offsets);
+                    IMultidimensionalArray arr = DataType.GetInitializedArrayObject(type, lengths, offsets);
                     currentValue = arr?.Array;
                 }
             }
@@ -116,7 +117,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                 // The parent text is passed under the name of the attached text parameter if there
                 // is one, else under the ParentObject name. SingleOrDefault throws if more than
                 // one text parameter is attached.
-                var parentTextParameterName = Definition.AttachedParameters.SingleOrDefault(ap => ap is IObjectTextParameter)?.Name ?? nameof(DefinitionBase.ParentObject);
+                var parentTextParameterName = Definition.AttachedParameters.SingleOrDefault(ap => ap is IObjectTextParameter)?.Name ?? "ParentObject";
                 AttachedParameterValues = await Definition.AttachedParameters.ToRemParameterValuesAsync(localizationValuesService, (parentTextParameterName, localizableParentText)).ConfigureAwait(false);
             }
             else
@@ -353,7 +354,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                 var lengthAndOffsets = ArrayDimensions.GetLengthAndOffsets();
                 int[] lengths = lengthAndOffsets.Lengths;
                 int[] offsets = lengthAndOffsets.Offsets;
-                MultidimensionalArray arr = DataType.GetInitializedArrayObject(objValue, lengths, offsets);
+                IMultidimensionalArray arr = DataType.GetInitializedArrayObject(objValue, lengths, offsets);
                 return arr?.Array;
             }
 
@@ -378,7 +379,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                 // the cause.
                 if (qualityChanged && source == 0)
                 {
-                    source = RemChangeSources.QualityChange;
+                    source = RemChangeSources.Quality;
                 }
 
                 await OnFireValueChangedEventAsync(writtenBy, source, writerHandles, invocationSource).ConfigureAwait(false);
@@ -432,10 +433,10 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         /// <summary>
         /// AlwaysActive also needs read access, since a write-only variable has nothing to poll.
         /// </summary>
-        public bool AlwaysActive => VariableInstance.Group.ActivationMode == VariableGroupActivationMode.AlwaysActive
-                    && (VariableInstance.Access == AccessRight.ReadOnly || VariableInstance.Access == AccessRight.ReadWrite);
+        public bool AlwaysActive => VariableInstance.Group.ActivationMode == VariableGroupActivationMode.Always
+                    && (VariableInstance.Access == AccessRight.Read || VariableInstance.Access == AccessRight.ReadWrite);
 
-        public bool AutomaticActivation => VariableInstance.Group.ActivationMode == VariableGroupActivationMode.AutomaticActivation;
+        public bool AutomaticActivation => VariableInstance.Group.ActivationMode == VariableGroupActivationMode.Automatic;
 
         public bool MustBeActive => OnGetMustBeActive();
 
@@ -457,7 +458,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             // When the object changes its own activation, no diagnostic event is raised.
             if (this != valueInstance)
             {
-                FireDiagnosticChangeEvent(currentActive ? DiagnosticChangeCause.GetActiveAgain : DiagnosticChangeCause.GetInactive);
+                FireDiagnosticChangeEvent(currentActive ? DiagnosticChangeCause.Activation : DiagnosticChangeCause.Deactivation);
             }
 
             return currentActive;
@@ -513,7 +514,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                 case RemChangeSources.Process:
                     diagnosticChange = DiagnosticChangeCause.Process;
                     break;
-                case RemChangeSources.Client:
+                case RemChangeSources.View:
                     diagnosticChange = DiagnosticChangeCause.Client;
                     break;
                 case RemChangeSources.System:
@@ -522,25 +523,25 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                 case RemChangeSources.ClientPlc:
                     diagnosticChange = DiagnosticChangeCause.Application;
                     break;
-                case RemChangeSources.AppWrite:
+                case RemChangeSources.Application:
                     diagnosticChange = DiagnosticChangeCause.Application;
                     break;
                 case RemChangeSources.SysWrite:
                     diagnosticChange = DiagnosticChangeCause.Application;
                     break;
-                case RemChangeSources.RecipeChange:
+                case RemChangeSources.Recipe:
                     diagnosticChange = DiagnosticChangeCause.Recipe;
                     break;
                 case RemChangeSources.ChannelError:
                     diagnosticChange = DiagnosticChangeCause.Application;
                     break;
-                case RemChangeSources.UnitChange:
+                case RemChangeSources.UnitConversion:
                     diagnosticChange = DiagnosticChangeCause.Unit;
                     break;
-                case RemChangeSources.QualityChange:
+                case RemChangeSources.Quality:
                     diagnosticChange = DiagnosticChangeCause.Quality;
                     break;
-                case RemChangeSources.UndefinedExt:
+                case RemChangeSources.Unknown:
                     diagnosticChange = DiagnosticChangeCause.Application;
                     break;
                 case RemChangeSources.RaldeRenServer:
@@ -701,7 +702,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
 
             // Bad values may be ignored per channel, but the change to a configuration error is
             // still passed on. Quality and timestamp are updated in either case.
-            if (VariableInstance.Channel.IgnoreBadQualityValue && Quality.IsBad && quality.Data != DataQualities.StatusChangingToConfigErr)
+            if (VariableInstance.Channel.IgnoreBadQualityValue && Quality.IsBad && quality.Data != DataQualities.ConfigError)
             {
                 return;
             }
@@ -777,7 +778,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
 
             if (IsDirty)
             {
-                VoidTaskExtensions.HandleErrors(FireChangeEventsAsync(Guid.Empty, RemChangeSources.UnitChange, null), RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>.TraceSource);
+                VoidTaskExtensions.HandleErrors(FireChangeEventsAsync(Guid.Empty, RemChangeSources.UnitConversion, null), RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>.TraceSource);
             }
         }
 
@@ -851,7 +852,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             return new DiagnosticReadableValue
             {
                 Value = Value,
-                Active = MustBeActive || VariableInstance.Group.ActivationMode == VariableGroupActivationMode.AlwaysActive,
+                Active = MustBeActive || VariableInstance.Group.ActivationMode == VariableGroupActivationMode.Always,
                 CurrentProcessUnit = ProcessUnit?.UnitText,
                 QualityInfo = Quality?.ToString(),
                 Timestamp = Timestamp,
@@ -937,7 +938,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         {
             return new RemVariableValue
             {
-                ErrorCode = RemVariableValueErrorCode.Ok,
+                ErrorCode = RemVariableValueErrorCode.Succeeded,
                 Quality = (ushort)(Quality ?? DataQuality.Uncertain),
                 Timestamp = Timestamp,
                 VariableHandle = VariableHandle,
@@ -992,7 +993,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             {
                 if (!VariableInstance.WorksInternal)
                 {
-                    if (VariableInstance.Access == AccessRight.ReadOnly || VariableInstance.Access == AccessRight.ReadWrite)
+                    if (VariableInstance.Access == AccessRight.Read || VariableInstance.Access == AccessRight.ReadWrite)
                     {
                         // Reading is allowed unless the control group is explicitly disabled.
                         // Having no control group allows it.
@@ -1004,7 +1005,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             }
         }
 
-        public bool HasWriteAccess => VariableInstance.Access == AccessRight.WriteOnly
+        public bool HasWriteAccess => VariableInstance.Access == AccessRight.Write
                                         || VariableInstance.Access == AccessRight.ReadWrite
                                         || VariableInstance.Access == AccessRight.WriteAfterRead;
         #endregion

@@ -82,7 +82,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         {
             // Internal channels have no driver to deliver a first value, so they start as Good and
             // Visited; driver-backed variables start Bad until the driver reports.
-            return this.InitializeAsync(this.Channel.Definition.IsInternChannel ? Quality.Good | Quality.Visited : Quality.Bad,
+            return this.InitializeAsync(this.Channel.Definition.IsInternChannel ? Runtime.Quality.Good | Runtime.Quality.Visited : Runtime.Quality.Bad,
                 localizationValuesService);
         }
 

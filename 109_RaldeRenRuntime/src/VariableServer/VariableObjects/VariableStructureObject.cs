@@ -102,7 +102,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         {
             // Internal channels start as Good and Visited; driver-backed structures start Bad
             // until the driver reports.
-            await this.InitializeAsync(this.Channel.Definition.IsInternChannel ? Quality.Good | Quality.Visited : Quality.Bad,
+            await this.InitializeAsync(this.Channel.Definition.IsInternChannel ? Runtime.Quality.Good | Runtime.Quality.Visited : Runtime.Quality.Bad,
                 localizationValuesService).ConfigureAwait(false);
         }
 

@@ -5,6 +5,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
     using System.Linq;
     using Diagnostics;
     using Internals;
+    using Internals.Extensions;
     using MultidimensionalArrays;
     using ProjectFileModel;
     using RemoteService;
@@ -17,7 +18,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
     public class DebugTrackInfo
     {
         public static DebugTrackInfo ProcessChange =>
-            new DebugTrackInfo() { CommunicationDirection = VariableCommunicationDirection.Changed, Source = RemChangeSources.DataChannel };
+            new DebugTrackInfo() { CommunicationDirection = VariableCommunicationDirection.Changed, Source = RemChangeSources.Process };
 
         public static DebugTrackInfo UnitChange =>
             new DebugTrackInfo() { CommunicationDirection = VariableCommunicationDirection.Changed, Source = RemChangeSources.PcsUnit };
@@ -102,7 +103,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             switch (trackInfo.CommunicationDirection)
             {
                 case VariableCommunicationDirection.Changed:
-                    trackThis = filter.HasFlag(VariableValueTrackingFilters.ProcessChange);
+                    trackThis = filter.HasFlag(VariableValueTrackingFilters.ChangeFromPocess);
                     break;
                 case VariableCommunicationDirection.Read:
                     trackThis = filter.HasFlag(VariableValueTrackingFilters.Read);
@@ -116,7 +117,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                     }
                     else
                     {
-                        trackThis = filter.HasFlag(VariableValueTrackingFilters.VisiProComputing);
+                        trackThis = filter.HasFlag(VariableValueTrackingFilters.WrittenBySystem);
                     }
                     break;
             }
@@ -133,7 +134,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         public void TrackActivation(bool activated)
         {
             // Activation is logged only when the Active flag is set in the whole-variable filter.
-            if (!this.trackFilter.HasFlag(VariableValueTrackingFilters.Active))
+            if (!this.trackFilter.HasFlag(VariableValueTrackingFilters.Activation))
             {
                 return;
             }
@@ -154,11 +155,11 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                 sb += "R";
             }
             // Either write flag alone produces "W".
-            if ((this.trackFilter & (VariableValueTrackingFilters.Write | VariableValueTrackingFilters.VisiProComputing)) != VariableValueTrackingFilters.None)
+            if ((this.trackFilter & (VariableValueTrackingFilters.Write | VariableValueTrackingFilters.WrittenBySystem)) != VariableValueTrackingFilters.None)
             {
                 sb += "W";
             }
-            if (this.trackFilter.HasFlag(VariableValueTrackingFilters.ProcessChange))
+            if (this.trackFilter.HasFlag(VariableValueTrackingFilters.ChangeFromPocess))
             {
                 sb += "C";
             }
@@ -173,7 +174,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         public ArrayTrackingHandler(string channelName, string variableName, IEnumerable<ArrayDimension> arrayDimensions) : base(channelName, variableName)
         {
             var lengthOffsets = arrayDimensions.GetLengthAndOffsets();
-            this.arrayTracking = new MultidimensionalArray<(VariableValueTrackingFilters filter, VariableAddressInfo address)>(lengthOffsets.lengths, lengthOffsets.offsets);
+            this.arrayTracking = new MultidimensionalArray<(VariableValueTrackingFilters filter, VariableAddressInfo address)>(lengthOffsets.Lengths, lengthOffsets.Offsets);
             // Gives every element an address already indexed to its position, so tracing can name
             // elements before any filter is set for them.
             this.arrayTracking.ForEach((idxs, tuple) =>
@@ -195,9 +196,9 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
 
             // Turns on activation tracing for the whole variable, because activation is not
             // tracked per element. This replaces the whole-variable filter with Active only.
-            if (t.HasFlag(VariableValueTrackingFilters.Active))
+            if (t.HasFlag(VariableValueTrackingFilters.Activation))
             {
-                base.AddTrackType(VariableValueTrackingFilters.Active, null);
+                base.AddTrackType(VariableValueTrackingFilters.Activation, null);
             }
             // Stores a copy of the address, so later changes to the caller's object do not affect
             // the stored entry.

@@ -14,6 +14,7 @@ using RaldeRen.WebGateway.Commands;
 using RaldeRen.WebGateway.Commands.Logging;
 using RaldeRen.WebGateway.Commands.Subclasses;
 using RaldeRen.WebGateway.Diagnostics;
+using HistoricalLoggingEntry = RaldeRen.Runtime.System.Logging.HistoricalLoggingEntry;
 
 namespace RaldeRen.WebGateway.Handler
 {

@@ -15,6 +15,7 @@ using RaldeRen.WebGateway.Commands.Items;
 using RaldeRen.WebGateway.Commands.Subclasses;
 using RaldeRen.WebGateway.Commands.Texts;
 using RaldeRen.WebGateway.Diagnostics;
+using Unit = RaldeRen.Runtime.System.DataAccess.Unit;
 
 namespace RaldeRen.WebGateway.Handler
 {

@@ -1,0 +1,9 @@
+namespace RaldeRen.ProjectCompare.Model
+{
+    /// <summary>
+    /// The model behind a view model, made by the navigation service.
+    /// </summary>
+    public interface IModel
+    {
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Threading.Tasks;
+using RaldeRen.ProjectCompare.Model;
+using RaldeRen.ProjectCompare.Services;
+using RaldeRen.Provider;
+
+namespace RaldeRen.ProjectCompare.ViewModel
+{
+    /// <summary>
+    /// The compare view: opens the two projects named on the command line, compares them system by
+    /// system into one tree, and writes the copied differences back.
+    /// </summary>
+    internal class CompareViewModel : ViewModelBase, IViewModel
+    {
+        private ProjectFileNamesParameters fileNames;
+        private CompareRoot root;
+
+        public Type ModelType => null;
+
+        public IModel Model { set { } }
+
+        public IProject ProjectLeft { get; private set; }
+
+        public IProject ProjectRight { get; private set; }
+
+        public CompareRoot Root
+        {
+            get => this.root;
+            private set { this.root = value; this.OnPropertyChanged(); }
+        }
+
+        public Task SetParameters(IParameters parameters)
+        {
+            this.fileNames = parameters as ProjectFileNamesParameters;
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Compares the projects of the command line once the view is loaded.
+        /// </summary>
+        public void Init()
+        {
+            if (string.IsNullOrEmpty(this.fileNames?.ProjectFileNameLeft) || string.IsNullOrEmpty(this.fileNames?.ProjectFileNameRight))
+            {
+                return;
+            }
+
+            this.Compare(ProjectFactory.CreateProject(this.fileNames.ProjectFileNameLeft), ProjectFactory.CreateProject(this.fileNames.ProjectFileNameRight), new NestableProgress());
+        }
+
+        /// <summary>
+        /// Builds the compare tree of every system both projects hand out.
+        /// </summary>
+        public CompareRoot Compare(IProject left, IProject right, NestableProgress progress)
+        {
+            this.ProjectLeft = left;
+            this.ProjectRight = right;
+            var compareRoot = new CompareRoot(left.GetSystem<IProjectSystem>(), right.GetSystem<IProjectSystem>(), new DbInfo(left.ProjectInfo, right.ProjectInfo));
+            if (Both<IVariableSystem>(left, right))
+            {
+                compareRoot.AddContainer(VariableSystemLoader.CompareProject(left, right, compareRoot, progress));
+            }
+
+            if (Both<IAlarmSystem>(left, right))
+            {
+                compareRoot.AddContainer(AlarmSystemLoader.CompareProject(left, right, compareRoot, progress));
+            }
+
+            this.Root = compareRoot;
+            return compareRoot;
+        }
+
+        /// <summary>
+        /// Writes what was copied into both projects and saves them; a project the licence keeps
+        /// read-only is left as it is.
+        /// </summary>
+        public void Save(NestableProgress progress)
+        {
+            if (this.Root.FindFirstOf(CompareObjectType.VariableSystem) is CompareContainer variables)
+            {
+                VariableSystemSaver.SaveSystem(variables, progress);
+            }
+
+            if (this.Root.FindFirstOf(CompareObjectType.AlarmSystem) is CompareContainer alarms)
+            {
+                AlarmSystemSaver.SaveSystem(alarms, progress);
+            }
+
+            this.ProjectLeft.Save();
+            this.ProjectRight.Save();
+        }
+
+        private static bool Both<T>(IProject left, IProject right) where T : class, ISystem
+        {
+            return left.GetSystem<T>() != null && right.GetSystem<T>() != null;
+        }
+    }
+}

@@ -1,6 +1,0 @@
-namespace RaldeRen.Runtime.VariableServer
-{
-    public sealed class ChannelManager
-    {
-    }
-}

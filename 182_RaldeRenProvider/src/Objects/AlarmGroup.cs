@@ -1,0 +1,18 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Alarm group of a project, as its system hands it out.
+    /// </summary>
+    public class AlarmGroup
+    {
+        public string Name { get; set; }
+
+        public string VariableAcknowledgeFullName { get; set; }
+
+        public string VariableDeactivationFullName { get; set; }
+
+        public string VariablePriorityFullName { get; set; }
+
+        public string VariableStateFullName { get; set; }
+    }
+}

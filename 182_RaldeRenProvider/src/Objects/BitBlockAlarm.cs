@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Bit block alarm of a project, as its system hands it out.
+    /// </summary>
+    public class BitBlockAlarm
+    {
+        public string Name { get; set; }
+
+        public IEnumerable<TextInfo> TextInfos { get; set; }
+
+        public string VariableAcknowledgeFullName { get; set; }
+
+        public string VariableStateFullName { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Bit block alarm type of a project, as its system hands it out.
+    /// </summary>
+    public class BitBlockAlarmType
+    {
+        public string Name { get; set; }
+    }
+}

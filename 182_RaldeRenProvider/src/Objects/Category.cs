@@ -1,0 +1,10 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Category of a project, as its system hands it out.
+    /// </summary>
+    public class Category
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Event of a project, as its system hands it out.
+    /// </summary>
+    public class Event
+    {
+        public string Name { get; set; }
+    }
+}

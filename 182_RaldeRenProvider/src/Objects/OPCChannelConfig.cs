@@ -1,0 +1,9 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// The OPC configuration of a channel.
+    /// </summary>
+    public class OPCChannelConfig : ChannelConfig
+    {
+    }
+}

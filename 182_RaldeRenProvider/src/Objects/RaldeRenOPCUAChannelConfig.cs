@@ -1,0 +1,11 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// A channel configuration of the RaldeRen kind its name gives, with its parameters.
+    /// </summary>
+    public class RaldeRenOPCUAChannelConfig : ChannelConfig
+    {
+
+        public RaldeRenConfigParameterCollection RaldeRenConfigParameterCollection { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Structure of a project, as its system hands it out.
+    /// </summary>
+    public class Structure
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Unit class language of a project, as its system hands it out.
+    /// </summary>
+    public class UnitClassLanguage
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// User group of a project, as its system hands it out.
+    /// </summary>
+    public class UserGroup
+    {
+        public string Name { get; set; }
+
+        public IEnumerable<string> Rights { get; set; }
+
+        public IEnumerable<TextInfo> TextInfos { get; set; }
+    }
+}

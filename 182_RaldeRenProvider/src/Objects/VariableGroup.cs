@@ -1,0 +1,16 @@
+using RaldeRen.Settings;
+
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Variable group of a project, as its system hands it out.
+    /// </summary>
+    public class VariableGroup
+    {
+        public string Name { get; set; }
+
+        public string Activation { get; set; }
+
+        public ActivationMode ActivationMode { get; set; }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using MelveLor.PDB;
+using MelveLor.PDB.Helper;
+
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// An open project: hands out its systems, each working on the data pages of the communicator.
+    /// </summary>
+    internal class Project : IProject
+    {
+        private readonly Dictionary<Type, ISystem> systems = new Dictionary<Type, ISystem>();
+
+        public Project(ICommunicator communicator)
+        {
+            this.Communicator = communicator;
+            this.ProjectInfo = new ProjectInfo(communicator?.ProjectInfo);
+        }
+
+        internal ICommunicator Communicator { get; private set; }
+
+        public ProjectInfo ProjectInfo { get; }
+
+        // The provider refuses every write while the licence forbids project edit; this tells the callers.
+        public bool IsReadOnly => this.Communicator == null
+            || !LicenseHelper.CheckProjectEdit(this.Communicator.ProjectInfo, this.Communicator.ProjectInfo.UIType);
+
+        public T GetSystem<T>() where T : class, ISystem
+        {
+            if (this.Communicator == null)
+            {
+                return null;
+            }
+
+            ISystem system;
+            if (!this.systems.TryGetValue(typeof(T), out system))
+            {
+                system = this.CreateSystem(typeof(T));
+                this.systems[typeof(T)] = system;
+            }
+
+            return system as T;
+        }
+
+        private ISystem CreateSystem(Type type)
+        {
+            if (type == typeof(IProjectSystem))
+            {
+                return new ProjectSystem(this);
+            }
+
+            if (type == typeof(IAlarmSystem))
+            {
+                return new AlarmSystem(this);
+            }
+
+            if (type == typeof(IVariableSystem))
+            {
+                return new VariableSystem(this);
+            }
+
+            return null;
+        }
+
+        public void Save()
+        {
+            this.Communicator?.Save();
+        }
+
+        public void Dispose()
+        {
+            this.Communicator?.Dispose();
+            this.Communicator = null;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using MelveLor.PDB;
+
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Makes an <see cref="IProject"/> over an open project connection, or opens the project file first.
+    /// </summary>
+    public static class ProjectFactory
+    {
+        public static IProject CreateProject(ICommunicator communicator)
+        {
+            return new Project(communicator);
+        }
+
+        /// <summary>
+        /// Opens the project file (.vw7 and the like) through the project database provider.
+        /// </summary>
+        public static IProject CreateProject(string projectFileName)
+        {
+            return new Project(global::MelveLor.PDB.Provider.GetObject().OpenProject(projectFileName));
+        }
+    }
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using MelveLor.PDB;
+
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// The variable system over the DataAccess pages: each channel node's item table holds its variables.
+    /// </summary>
+    internal partial class VariableSystem : IVariableSystem
+    {
+        private readonly Project project;
+
+        public VariableSystem(Project project)
+        {
+            this.project = project;
+            project.Communicator.InitializeSystem(SystemTypes.DataAccess);
+        }
+
+        public IProject Project => this.project;
+
+        private ICommunicator Communicator => this.project.Communicator;
+
+        public IEnumerable<Channel> GetChannels()
+        {
+            RootNode root = this.Communicator.GetSystemRoot(SystemTypes.DataAccess);
+            if (root == null)
+            {
+                return Enumerable.Empty<Channel>();
+            }
+
+            // The channel nodes hang under "Channels"; their name is the Name parameter (the node
+            // text adds the driver's ProgID).
+            return root.FlatNodes.Cast<Node>()
+                .Where(n => n.ParentKey == "Channels")
+                .Select(n => new Channel { Name = n.DBParameters.Contains("Name") ? n.DBParameters["Name"].Value as string : n.Text, Key = n.Key })
+                .ToList();
+        }
+
+        /// <summary>
+        /// Of a channel only its name is read yet, so there is nothing to write unless it is renamed,
+        /// which is refused.
+        /// </summary>
+        public void UpdateChannel(string name, Channel item)
+        {
+            if (item.Name != name)
+            {
+                throw new NotSupportedException("UpdateChannel: renaming a channel is not written yet");
+            }
+        }
+
+        public IEnumerable<Variable> GetVariables(string channelName)
+        {
+            IDataPage page = this.GetPage(channelName);
+            if (page == null)
+            {
+                return Enumerable.Empty<Variable>();
+            }
+
+            return page.Items.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted).Select(ToVariable).ToList();
+        }
+
+        public Variable GetVariable(string channelName, string variableName)
+        {
+            return this.GetVariables(channelName).FirstOrDefault(v => v.Name == variableName);
+        }
+
+        public void InsertVariable(string channelName, Variable variable)
+        {
+            this.InsertVariables(channelName, new[] { variable });
+        }
+
+        public void InsertVariables(string channelName, IEnumerable<Variable> variables)
+        {
+            this.Change(channelName, table =>
+            {
+                foreach (Variable variable in variables)
+                {
+                    DataRow row = table.NewRow();
+                    Fill(row, variable);
+                    table.Rows.Add(row);
+                }
+            });
+        }
+
+        public void UpdateVariable(string channelName, string variableName, Variable variable)
+        {
+            this.Change(channelName, table =>
+            {
+                DataRow row = Find(table, variableName);
+                if (row != null)
+                {
+                    Fill(row, variable);
+                }
+            });
+        }
+
+        public void DeleteVariable(string channelName, string variableName)
+        {
+            this.Change(channelName, table => Find(table, variableName)?.Delete());
+        }
+
+        private IDataPage GetPage(string channelName)
+        {
+            Channel channel = this.GetChannels().FirstOrDefault(c => c.Name == channelName);
+            return channel == null ? null
+                : this.Communicator.GetDataPage(SystemTypes.DataAccess, channel.Key, EditorTableTypes.ItemTable, Guid.Empty);
+        }
+
+        /// <summary>
+        /// Edits the channel's item table and hands the page back to the provider, which drops it
+        /// while the project is read-only.
+        /// </summary>
+        private void Change(string channelName, Action<DataTable> change)
+        {
+            IDataPage page = this.GetPage(channelName);
+            if (page == null)
+            {
+                return;
+            }
+
+            change(page.Items);
+            this.Communicator.SetDataPage(page, Guid.Empty);
+        }
+
+        private static DataRow Find(DataTable table, string name)
+        {
+            return table.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted && (string)r["Name"] == name);
+        }
+
+        private static Variable ToVariable(DataRow row)
+        {
+            return new Variable
+            {
+                Name = row["Name"] as string,
+                Type = row.Table.Columns.Contains("Type") ? row["Type"] as string : null,
+                Text = row.Table.Columns.Contains("Text") ? row["Text"] as string : null,
+            };
+        }
+
+        private static void Fill(DataRow row, Variable variable)
+        {
+            row["Name"] = variable.Name;
+            if (row.Table.Columns.Contains("Type"))
+            {
+                row["Type"] = (object)variable.Type ?? DBNull.Value;
+            }
+
+            if (row.Table.Columns.Contains("Text"))
+            {
+                row["Text"] = (object)variable.Text ?? DBNull.Value;
+            }
+        }
+    }
+}

@@ -1,0 +1,211 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using RaldeRen.RuntimeManagement;
+using Xunit;
+
+namespace Net.Tests.ServerManagerProgram
+{
+    /// <summary>
+    /// Starts the built Server Manager program (032 on 112) in console mode on a free loopback port,
+    /// with its settings file pointing at folders of a test folder, and stops it with SIGINT.
+    /// </summary>
+    public class ServerManagerProgramTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "sm112-" + Guid.NewGuid().ToString("N"));
+        private readonly string app;
+        private readonly int port = FreePort();
+        private Process? process;
+
+        public ServerManagerProgramTests()
+        {
+            Directory.CreateDirectory(root);
+            app = Path.Combine(root, "app");
+            CopyDirectory(BinDirectory("032_RaldeRenServerManager"), app);
+            File.WriteAllText(Path.Combine(app, "SybeRen.Server.Manager.dll.config"),
+                $"""
+                <?xml version="1.0" encoding="utf-8"?>
+                <configuration>
+                  <appSettings>
+                    <add key="CommonDataDirectory" value="{Path.Combine(root, "data")}" />
+                    <add key="CommonLoggingDirectory" value="{Path.Combine(root, "log")}" />
+                    <add key="LicenseDirectory" value="{Path.Combine(root, "license")}" />
+                    <add key="RuntimeDirectory" value="{BinDirectory(Path.Combine("stubs", "ProjectServer"))}" />
+                    <add key="WebGatewayServerDirectory" value="{BinDirectory("066_part")}" />
+                    <add key="WebServerDirectory" value="{BinDirectory("118_WebServer")}" />
+                    <add key="Communication.Port" value="{port}" />
+                    <add key="Communication.TcpEnabled" value="false" />
+                    <add key="Communication.SslEnabled" value="false" />
+                    <add key="CommunicationSettings.LocalTcpPort" value="{port}" />
+                  </appSettings>
+                </configuration>
+                """);
+        }
+
+        public void Dispose()
+        {
+            if (process is { HasExited: false })
+            {
+                process.Kill(true);
+            }
+
+            try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+
+        private static string BinDirectory(string part)
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Embedded.sln")))
+                dir = dir.Parent;
+            string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
+            return Path.Combine(dir!.FullName, part, "bin", configuration, "net10.0");
+        }
+
+        private static void CopyDirectory(string from, string to)
+        {
+            foreach (var file in Directory.EnumerateFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target)!);
+                File.Copy(file, target);
+            }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int free = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return free;
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int kill(int pid, int sig);
+
+        private void Start(params string[] arguments)
+        {
+            var startInfo = new ProcessStartInfo("dotnet") { WorkingDirectory = root, RedirectStandardOutput = true, RedirectStandardError = true };
+            startInfo.ArgumentList.Add(Path.Combine(app, "SybeRen.Server.Manager.dll"));
+            startInfo.ArgumentList.Add("/mode=console");
+            foreach (var argument in arguments)
+                startInfo.ArgumentList.Add(argument);
+            process = Process.Start(startInfo)!;
+            process.ErrorDataReceived += (_, _) => { };
+            process.BeginErrorReadLine();
+            process.OutputDataReceived += (_, _) => { };
+            process.BeginOutputReadLine();
+            Assert.True(WaitFor(() => CanConnect(port), TimeSpan.FromSeconds(30)), "The Server Manager does not listen on 127.0.0.1:" + port);
+        }
+
+        private int Stop()
+        {
+            Assert.Equal(0, kill(process!.Id, 2)); // SIGINT, as Ctrl+C
+            Assert.True(process.WaitForExit(TimeSpan.FromSeconds(40)), "The Server Manager did not stop on SIGINT");
+            return process.ExitCode;
+        }
+
+        private static bool CanConnect(int port)
+        {
+            try
+            {
+                using var client = new TcpClient();
+                client.Connect(IPAddress.Loopback, port);
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        private static bool WaitFor(Func<bool> condition, TimeSpan timeout)
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.Elapsed < timeout)
+            {
+                if (condition())
+                    return true;
+                Thread.Sleep(200);
+            }
+            return condition();
+        }
+
+        /// <summary> Child processes of the Server Manager whose command line holds all the given parts (Linux /proc). </summary>
+        private int[] ChildProcessesWith(params string[] parts)
+        {
+            var found = new List<int>();
+            foreach (var dir in Directory.EnumerateDirectories("/proc"))
+            {
+                if (!int.TryParse(Path.GetFileName(dir), out int pid))
+                    continue;
+                try
+                {
+                    string commandLine = File.ReadAllText(Path.Combine(dir, "cmdline")).Replace('\0', ' ');
+                    string stat = File.ReadAllText(Path.Combine(dir, "stat"));
+                    int parent = int.Parse(stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1]);
+                    if (parent == process!.Id && parts.All(commandLine.Contains))
+                        found.Add(pid);
+                }
+                catch (IOException) { }
+                catch (UnauthorizedAccessException) { }
+            }
+            return found.ToArray();
+        }
+
+        [Fact]
+        public void Listens_on_loopback_and_stops_cleanly_on_sigint()
+        {
+            Start();
+            Assert.Equal(0, Stop());
+            Assert.False(CanConnect(port));
+        }
+
+        [Fact]
+        public void Starts_the_web_gateway_when_asked_and_ends_it_on_stop()
+        {
+            Start("/startwebgateway");
+            Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.WebGateway.Console", "/servermanagerport=" + port).Length == 1, TimeSpan.FromSeconds(30)),
+                "The web gateway was not started with the Server Manager's port");
+            Assert.Equal(0, Stop());
+            Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.WebGateway.Console", "/servermanagerport=" + port).Length == 0, TimeSpan.FromSeconds(10)));
+        }
+
+        [Fact]
+        public void Starts_the_registered_autostart_project()
+        {
+            string project = Path.Combine(root, "projects", "Plant");
+            Directory.CreateDirectory(project);
+            File.WriteAllText(Path.Combine(project, "Plant.vw7"),
+                "<ProjectFile><ProjectSystem><GlobalConfig ProjectType=\"Server\" RaldeRenVersion=\"7.4\" /></ProjectSystem></ProjectFile>");
+            var settings = new ServerManagerSettings
+            {
+                CommonDataDirectory = Path.Combine(root, "data"),
+                LicenseDirectory = Path.Combine(root, "license"),
+                RuntimeDirectory = BinDirectory(Path.Combine("stubs", "ProjectServer")),
+            };
+            settings.Communication.Port = FreePort();
+            settings.Communication.TcpEnabled = false;
+            settings.Communication.SslEnabled = false;
+            var registration = new ServerProjectManager(settings, null);
+            registration.Create();
+            registration.Initialize();
+            registration.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = project, AutostartEnabled = true });
+            try
+            {
+                registration.Exit();
+            }
+            catch (InvalidOperationException)
+            {
+                // 111's Exit shuts down every registered host and throws for one never loaded;
+                // the registration is saved by then.
+            }
+
+            Start("/autostart");
+            Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.Server", "/projectkey:Plant(V7.4)", "/autostart").Length == 1, TimeSpan.FromSeconds(30)),
+                "The autostart project's runtime was not started");
+            Assert.Equal(0, Stop());
+        }
+    }
+}

@@ -1,0 +1,83 @@
+extern alias pdbxml;
+
+using System;
+using System.IO;
+using System.Linq;
+using RaldeRen.ProjectCompare.Model;
+using RaldeRen.ProjectCompare.Services;
+using RaldeRen.ProjectCompare.ViewModel;
+using RaldeRen.Provider;
+using Xunit;
+using DBConnectXML = pdbxml::MelveLor.PDB.XML.DBConnectXML;
+
+namespace Net48.Tests.RaldeRenProjectCompare
+{
+    /// <summary>
+    /// Project Compare (100) on two copies of the XML Demo project (099's test project), the right
+    /// one with a changed variable, opened through the provider as the program opens them.
+    /// </summary>
+    public class ProjectCompareTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "compare-" + Guid.NewGuid().ToString("N"));
+
+        public ProjectCompareTests()
+        {
+            string layers = Path.Combine(_dir, "install", "PDB", "7.1.0.0");
+            Directory.CreateDirectory(layers);
+            File.Copy(typeof(DBConnectXML).Assembly.Location, Path.Combine(layers, "SybeRen.PDB.XML.dll"));
+            Environment.SetEnvironmentVariable("RALDEREN_PATH", Path.Combine(_dir, "install"));
+            Environment.SetEnvironmentVariable("MELVELOR_ERRLOG", Path.Combine(_dir, "ErrLog.log"));
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("RALDEREN_PATH", null);
+            Environment.SetEnvironmentVariable("MELVELOR_ERRLOG", null);
+        }
+
+        private string CopyDemo(string name, Func<string, string> change)
+        {
+            string demo = Path.Combine(Path.GetDirectoryName(typeof(ProjectCompareTests).Assembly.Location), "..", "..", "..", "099_MelveLorPDBXML", "Demo");
+            string dir = Path.Combine(_dir, name);
+            Directory.CreateDirectory(dir);
+            foreach (string file in Directory.GetFiles(demo))
+            {
+                string text = File.ReadAllText(file).Replace("ProjectName=\"Demo\"", "ProjectName=\"" + name + "\"");
+                File.WriteAllText(Path.Combine(dir, Path.GetFileName(file).Replace("Demo", name)), change(text));
+            }
+
+            return Path.Combine(dir, name + ".vw7");
+        }
+
+        [Fact]
+        public void ChangedVariable_IsFoundAndCopied_SaveIsRefusedWhileTheLicenceKeepsTheProjectReadOnly()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string left = CopyDemo("L" + suffix, t => t);
+            string right = CopyDemo("R" + suffix, t => t
+                .Replace("<Item Name=\"Setpoint\" Type=\"VT_I4\" />", "<Item Name=\"Setpoint\" Type=\"VT_R4\" />"));
+
+            var viewModel = new CompareViewModel();
+            viewModel.SetParameters(new ProjectFileNamesParameters { ProjectFileNameLeft = left, ProjectFileNameRight = right }).Wait();
+            viewModel.Init();
+
+            var variables = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Variable).ToDictionary(c => c.Name);
+            Assert.Equal(CompareState.Identical, variables["Speed"].State);
+            CompareBase setpoint = variables["Setpoint"];
+            Assert.Equal(CompareState.Different, setpoint.State);
+            Assert.Equal(CompareState.Different, viewModel.Root.State);
+
+            // Copy the right variable to the left: the left model object takes the right type.
+            setpoint.CopyToSide(Side.Left);
+            Assert.Equal("VT_R4", ((Variable)setpoint.ObjectLeft).Type);
+            Assert.Equal(CompareState.Identical, setpoint.State);
+
+            // Without a licence for project edit the provider keeps both projects read-only: the
+            // saver hands the page on, the provider drops it, and the file stays as it was.
+            Assert.True(viewModel.ProjectLeft.IsReadOnly);
+            viewModel.Save(new NestableProgress());
+            Assert.Contains("<Item Name=\"Setpoint\" Type=\"VT_I4\" />", File.ReadAllText(left));
+            Assert.Equal("VT_I4", viewModel.ProjectLeft.GetSystem<IVariableSystem>().GetVariable("Plc1", "Setpoint").Type);
+        }
+    }
+}
