@@ -617,7 +617,8 @@ namespace RaldeRen.RemoteService
     PcsUnit = 18,
     Pdu = 19,
     SysWrite = 20,
-    RaldeRenServer = 21
+    RaldeRenServer = 21,
+    ClientVariableRefresh = 22
   }
 	/// <summary>
 	/// Ergebnis eines DoActivatedAlarms()-Aufrufes
@@ -858,7 +859,11 @@ namespace RaldeRen.RemoteService
     PlcNotRecognized = -19,
     UnknownConnectionGuid = -20,
     UnknownDriver = -21,
-    VariableExistsOnlyOnServer = -22
+    VariableExistsOnlyOnServer = -22,
+    Unknown = -23,
+    NotInitialized = -24,
+    QualityError = -25,
+    NotSynchronized = -26
   }
 
   //============================================================================

@@ -19,9 +19,9 @@ namespace RaldeRen.WebGateway.Commands.Recipe
         /// </summary>
         public bool Recursive { get; set; } = true;
         /// <summary>
-        /// Sent as the enum name text; defaults to the process as source.
+        /// Sent as the enum name text; defaults to the variable as source.
         /// </summary>
-        public string DefaultValueSource { get; set; } = RemRecipeDefaultValueSource.Process.ToString();
+        public string DefaultValueSource { get; set; } = RemRecipeDefaultValueSource.Variable.ToString();
         public string RecipeClassName { get; set; }
     }
 }

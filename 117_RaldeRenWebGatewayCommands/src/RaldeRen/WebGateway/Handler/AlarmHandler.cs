@@ -8,6 +8,7 @@ using RaldeRen.Async;
 using RaldeRen.CFInteroperability;
 using RaldeRen.Communication.NetCommand;
 using RaldeRen.Diagnostics;
+using RaldeRen.Extensions;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Filter;
@@ -68,8 +69,8 @@ namespace RaldeRen.WebGateway.Handler
             var desiredGroups = this.BuildFilter(q.DesiredGroups, this.raldeRenClient.AlarmManager.GroupFullNames, errors, "Alarmgroup not defined");
             var desiredStates = this.ParseAlarmState(q.DesiredStates, errors);
 
-            var minTime = q.MinTime.ToDateTime(this.commandHandler.ProjectFileType == ProjectFileType.Wpf);
-            var maxTime = q.MaxTime.ToDateTime(this.commandHandler.ProjectFileType == ProjectFileType.Wpf);
+            var minTime = q.MinTime.ToDateTime(this.commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml);
+            var maxTime = q.MaxTime.ToDateTime(this.commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml);
 
             var filter = new AlarmFilterClauseBuilder
             {
@@ -136,8 +137,8 @@ namespace RaldeRen.WebGateway.Handler
 
             var desiredClasses = this.BuildFilter(q.DesiredClasses, this.raldeRenClient.AlarmManager.ClassNames, errors, "Alarmclass not defined");
             var desiredGroups  = this.BuildFilter(q.DesiredGroups, this.raldeRenClient.AlarmManager.GroupFullNames, errors, "Alarmgroup not defined");
-            var minTime        = q.MinTime.ToDateTime(this.commandHandler.ProjectFileType == ProjectFileType.Wpf);
-            var maxTime        = q.MaxTime.ToDateTime(this.commandHandler.ProjectFileType == ProjectFileType.Wpf);
+            var minTime        = q.MinTime.ToDateTime(this.commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml);
+            var maxTime        = q.MaxTime.ToDateTime(this.commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml);
             var desiredStates  = this.ParseAlarmState(q.DesiredStates, errors);
 
             var filter = new AlarmFilterClauseBuilder
@@ -270,7 +271,7 @@ namespace RaldeRen.WebGateway.Handler
                     MaxPriority    = qgca.MaxPriority
                 };
 
-                var currentAlarms = await this.raldeRenClient.AlarmManager.GetCurrentAlarmsAsync(filter, AlarmSortMode.Default).ConfigureAwait(false);
+                var currentAlarms = await this.raldeRenClient.AlarmManager.GetCurrentAlarmsAsync(filter, AlarmSortMode.NewestFaultOnTop).ConfigureAwait(false);
 
                 var currentAlarm = new CurrentAlarm
                 {

@@ -11,6 +11,7 @@ using RaldeRen.WebGateway.Commands.Alarms;
 using RaldeRen.WebGateway.Commands.Items;
 using RaldeRen.WebGateway.Commands.Language;
 using RaldeRen.WebGateway.Commands.Logging;
+using RaldeRen.WebGateway.Commands.Project;
 using RaldeRen.WebGateway.Commands.Recipe;
 using RaldeRen.WebGateway.Commands.ServerObjects;
 using RaldeRen.WebGateway.Commands.Texts;

@@ -296,10 +296,10 @@ namespace RaldeRen.WebGateway.Handler
             RGetLocalizedTexts rgt = new RGetLocalizedTexts();
 
             TextType type;
-            // An unknown or missing text type falls back to Label.
+            // An unknown or missing text type falls back to Application.
             if (!ParseHelper.EnumTryParse(qgt.TextType, out type))
             {
-                type = TextType.Label;
+                type = TextType.Application;
             }
 
             // type is shared across iterations and passed by ref, so a type set while splitting

@@ -68,8 +68,8 @@ namespace RaldeRen.WebGateway.Handler
                 ClientMachines = qghle.ClientMachines,
                 EventNames = qghle.EventNames,
                 FileNames = qghle.FileNames,
-                MaxTime = qghle.MaxTime.ToDateTime(commandHandler.ProjectFileType == ProjectFileModel.ProjectFileType.FbD),
-                MinTime = qghle.MinTime.ToDateTime(commandHandler.ProjectFileType == ProjectFileModel.ProjectFileType.FbD),
+                MaxTime = qghle.MaxTime.ToDateTime(commandHandler.ProjectFileType == ProjectFileModel.ProjectFileType.RaldeRenXml),
+                MinTime = qghle.MinTime.ToDateTime(commandHandler.ProjectFileType == ProjectFileModel.ProjectFileType.RaldeRenXml),
                 Users = qghle.Users
             };
             // Fire and forget: the entries reach the client later as a separate command carrying
@@ -135,8 +135,8 @@ namespace RaldeRen.WebGateway.Handler
                 ClientMachines = q.ClientMachines,
                 EventNames = q.EventNames,
                 FileNames = q.FileNames,
-                MaxTime = q.MaxTime.ToDateTime(commandHandler.ProjectFileType == ProjectFileModel.ProjectFileType.FbD),
-                MinTime = q.MinTime.ToDateTime(commandHandler.ProjectFileType == ProjectFileModel.ProjectFileType.FbD),
+                MaxTime = q.MaxTime.ToDateTime(commandHandler.ProjectFileType == ProjectFileModel.ProjectFileType.RaldeRenXml),
+                MinTime = q.MinTime.ToDateTime(commandHandler.ProjectFileType == ProjectFileModel.ProjectFileType.RaldeRenXml),
                 Users = q.Users
             };
 

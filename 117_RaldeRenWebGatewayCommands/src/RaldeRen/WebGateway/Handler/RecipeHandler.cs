@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using RaldeRen.Diagnostics;
+using RaldeRen.Extensions;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.Filter;
@@ -66,7 +67,7 @@ namespace RaldeRen.WebGateway.Handler
          {
             Success = compatibleFileInfo != null,
             Description = compatibleFileInfo?.Description,
-            TimeOfLastChange = compatibleFileInfo?.LastChanged.UtcDateTime.ToJavaScriptMilliseconds() ?? -1L,
+            TimeOfLastChange = compatibleFileInfo?.LastChanged.UtcDateTime.ToJavaScriptMilliseconds(TimeSpan.Zero) ?? -1L,
             SavedByUser = compatibleFileInfo?.UserName,
             SavedByMachine = compatibleFileInfo?.MachineName
          };
@@ -166,7 +167,7 @@ namespace RaldeRen.WebGateway.Handler
                {
                   // DateTime values go out as JavaScript milliseconds, while DataTypes still
                   // reports "DateTime" so the client can convert them back.
-                  response.Values.Add(((DateTime)values[index].Value).ToJavaScriptMilliseconds());
+                  response.Values.Add(((DateTime)values[index].Value).ToJavaScriptMilliseconds(TimeSpan.Zero));
                }
                else
                {
@@ -192,7 +193,7 @@ namespace RaldeRen.WebGateway.Handler
             // DateTime pass through unchanged.
             if(recipeVarInfos[i].DataType == System.TypeCode.DateTime && !(q.Values[i] is DateTime))
             {
-               values[i] = ((long)q.Values[i]).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.Localization);
+               values[i] = ((long)q.Values[i]).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml);
             }
             else
             {
@@ -265,7 +266,7 @@ namespace RaldeRen.WebGateway.Handler
                response.DataTypes.Add(varInfos[index].DataType.ToString());
                if(varInfos[index].DataType == System.TypeCode.DateTime)
                {
-                  response.Values.Add(((DateTime)values[index].Value).ToJavaScriptMilliseconds());
+                  response.Values.Add(((DateTime)values[index].Value).ToJavaScriptMilliseconds(TimeSpan.Zero));
                }
                else
                {
@@ -370,8 +371,8 @@ namespace RaldeRen.WebGateway.Handler
             string machine = string.Empty == q.MachineName ? null : q.MachineName;
             // The text round trip through long.Parse turns the numeric request field into a long
             // before it is converted to a DateTime.
-            DateTime? minDateTime = q.MinTime != 0 ? long.Parse(q.MinTime.ToString()).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.Localization) : (DateTime?)null;
-            DateTime? maxDateTime = q.MaxTime != 0 ? long.Parse(q.MaxTime.ToString()).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.Localization) : (DateTime?)null;
+            DateTime? minDateTime = q.MinTime != 0 ? long.Parse(q.MinTime.ToString()).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml) : (DateTime?)null;
+            DateTime? maxDateTime = q.MaxTime != 0 ? long.Parse(q.MaxTime.ToString()).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml) : (DateTime?)null;
             clauses = RecipeClauseBuilder.BuildClauses(userName, machine, minDateTime, maxDateTime);
          }
          var changes = await raldeRenClient.RecipeManager.GetRecipeChangesAsync(q.RecipeClassName, q.FileName, clauses).ConfigureAwait(false);
@@ -389,8 +390,8 @@ namespace RaldeRen.WebGateway.Handler
                   // The change objects are rewritten in place, so the DateTime fields leave this
                   // method as millisecond numbers. Both values must be boxed DateTime, or the cast
                   // throws.
-                  changes[i].PreviousValue = ((DateTime)(changes[i].PreviousValue)).ToJavaScriptMilliseconds();
-                  changes[i].NewValue = ((DateTime)(changes[i].NewValue)).ToJavaScriptMilliseconds();
+                  changes[i].PreviousValue = ((DateTime)(changes[i].PreviousValue)).ToJavaScriptMilliseconds(TimeSpan.Zero);
+                  changes[i].NewValue = ((DateTime)(changes[i].NewValue)).ToJavaScriptMilliseconds(TimeSpan.Zero);
                }
                dataTypes[i] = varInfos[i].DataType;
             }
@@ -413,8 +414,8 @@ namespace RaldeRen.WebGateway.Handler
             // builder as an empty string, not as null.
             string userName = q.UserName;
             string machine = q.MachineName;
-            DateTime? minDateTime = q.MinTime != 0 ? long.Parse(q.MinTime.ToString()).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.Localization) : (DateTime?)null;
-            DateTime? maxDateTime = q.MaxTime != 0 ? long.Parse(q.MaxTime.ToString()).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.Localization) : (DateTime?)null;
+            DateTime? minDateTime = q.MinTime != 0 ? long.Parse(q.MinTime.ToString()).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml) : (DateTime?)null;
+            DateTime? maxDateTime = q.MaxTime != 0 ? long.Parse(q.MaxTime.ToString()).ToDateTime(commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml) : (DateTime?)null;
             clauses = RecipeClauseBuilder.BuildClauses(userName, machine, minDateTime, maxDateTime);
          }
          var notes = await raldeRenClient.RecipeManager.GetRecipeNotesAsync(q.RecipeClassName, q.FileName, clauses).ConfigureAwait(false);
@@ -660,18 +661,18 @@ namespace RaldeRen.WebGateway.Handler
 
       public async Task<RSetRecipeDefaultValues> SetDefaultValuesAsync(QSetRecipeDefaultValues q)
       {
-         var source = RemRecipeDefaultValueSource.ValueProperty;
-         // A null DefaultValueSource falls back to ValueProperty without a trace. Only a non-null
+         var source = RemRecipeDefaultValueSource.Variable;
+         // A null DefaultValueSource falls back to Variable without a trace. Only a non-null
          // value that fails to parse is logged.
          if (q.DefaultValueSource != null && !Enum.TryParse(q.DefaultValueSource, true, out source))
          {
             DebugTrace.WriteLine(DebugTraceLevel.Information, TraceModuleName, WebGatewayTraceGroups.Handler,
-               string.Format("Failed to parse recipe default value source '{0}'. (Using '{1}' as fallback)", q.DefaultValueSource, RemRecipeDefaultValueSource.ValueProperty));
+               string.Format("Failed to parse recipe default value source '{0}'. (Using '{1}' as fallback)", q.DefaultValueSource, RemRecipeDefaultValueSource.Variable));
 
             // On failure Enum.TryParse overwrites source with the enum's default, so the fallback
             // has to be assigned again here. TryParse also accepts numeric strings, including
             // numbers not defined in the enum, and those pass without the trace.
-            source = RemRecipeDefaultValueSource.ValueProperty;
+            source = RemRecipeDefaultValueSource.Variable;
          }
 
          var asyncResult = await raldeRenClient.RecipeManager.SetDefaultValuesAsync(q.RecipeClassName, source, q.Recursive).ConfigureAwait(false);

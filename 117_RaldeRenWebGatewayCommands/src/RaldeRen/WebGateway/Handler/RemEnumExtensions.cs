@@ -15,27 +15,27 @@ namespace RaldeRen.WebGateway.Handler
 			{
 				// Several codes share a quality; any code not listed throws rather than falling
 				// back to a default.
-				case RemVariableValueErrorCode.GenericError:
+				case RemVariableValueErrorCode.Error:
 					return Quality.Bad;
 				case RemVariableValueErrorCode.NotInitialized:
-					return Quality.CommunicationFailure;
+					return Quality.CommFailure;
 				case RemVariableValueErrorCode.Unknown:
-				case RemVariableValueErrorCode.GenericRaldeRenError:
+				case RemVariableValueErrorCode.RequestError:
 					return Quality.Bad;
 				case RemVariableValueErrorCode.NoWriteAccess:
 					return Quality.OutOfService;
-				case RemVariableValueErrorCode.NotConnected:
-					return Quality.CommunicationFailure;
-				case RemVariableValueErrorCode.None:
+				case RemVariableValueErrorCode.CommFailure:
+					return Quality.CommFailure;
+				case RemVariableValueErrorCode.Succeeded:
 					return Quality.Good;
 				case RemVariableValueErrorCode.QualityError:
 					return Quality.OutOfService;
-				case RemVariableValueErrorCode.SizeError:
-					return Quality.ConfigurationError;
-				case RemVariableValueErrorCode.TypeError:
-					return Quality.ConfigurationError;
+				case RemVariableValueErrorCode.TypeOverflow:
+					return Quality.ConfigError;
+				case RemVariableValueErrorCode.TypeMismatch:
+					return Quality.ConfigError;
 				case RemVariableValueErrorCode.NotSynchronized:
-					return Quality.CommunicationFailure;
+					return Quality.CommFailure;
 				// A code added to the remote enum later lands here and throws
 				// ArgumentOutOfRangeException.
 				default:

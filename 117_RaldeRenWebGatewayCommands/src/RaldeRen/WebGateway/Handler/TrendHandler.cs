@@ -315,8 +315,8 @@ namespace RaldeRen.WebGateway.Handler
                 // sent as they are to the runtime.
                 if (qgtd.MaxTime > qgtd.MinTime)
                 {
-                    minTime = qgtd.MinTime.ToDateTime(client.ProjectFileType == ProjectFileModel.ProjectFileType.Local);
-                    maxTime = qgtd.MaxTime.ToDateTime(client.ProjectFileType == ProjectFileModel.ProjectFileType.Local);
+                    minTime = qgtd.MinTime.ToDateTime(client.ProjectFileType == ProjectFileModel.ProjectFileType.RaldeRenXml);
+                    maxTime = qgtd.MaxTime.ToDateTime(client.ProjectFileType == ProjectFileModel.ProjectFileType.RaldeRenXml);
                 }
 
                 // Zero or a negative value is sent as -1, which here stands for no sample limit.
@@ -570,7 +570,7 @@ namespace RaldeRen.WebGateway.Handler
                     foreach (var s in td.Samples ?? new RemTrendSample[0])
                     {
                         // Mark state as invalid 
-                        if (s.State.HasFlag(RemSampleStates.Invalid))
+                        if (s.State.HasFlag(RemSampleStates.BadQuality))
                         {
                             d.Add(null);
                         }

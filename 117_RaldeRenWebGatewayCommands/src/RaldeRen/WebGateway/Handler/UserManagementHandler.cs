@@ -11,6 +11,8 @@ using RaldeRen.WebGateway.Commands;
 using RaldeRen.WebGateway.Commands.Subclasses;
 using RaldeRen.WebGateway.Commands.UserManagement;
 using RaldeRen.WebGateway.Diagnostics;
+using Right = RaldeRen.WebGateway.Commands.Subclasses.Right;
+using UserGroup = RaldeRen.WebGateway.Commands.Subclasses.UserGroup;
 
 namespace RaldeRen.WebGateway.Handler
 {
@@ -71,7 +73,7 @@ namespace RaldeRen.WebGateway.Handler
         {
             // The conversion differs for projects stored as SybeRenxml files, so the project file
             // type is passed along.
-            var definition = arg.UserDefinition.ToRemObject(commandHandler.ProjectFileType == ProjectFileType.SybeRenxml);
+            var definition = arg.UserDefinition.ToRemObject(commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml);
             var result = await raldeRenClient.UserManager.AddUserAsync(definition).ConfigureAwait(false);
             return new RAddUser
             {
@@ -124,7 +126,7 @@ namespace RaldeRen.WebGateway.Handler
         public async Task<RChangeUser> ChangeUserAsync(QChangeUser arg)
         {
             // Same project-type switch as in AddUserAsync.
-            var def = arg.UserDefinition.ToRemObject(commandHandler.ProjectFileType == ProjectFileType.SybeRenxml);
+            var def = arg.UserDefinition.ToRemObject(commandHandler.ProjectFileType == ProjectFileType.RaldeRenXml);
             var result = await raldeRenClient.UserManager.ChangeUserAsync(def).ConfigureAwait(false);
             return new RChangeUser
             {
@@ -298,7 +300,7 @@ namespace RaldeRen.WebGateway.Handler
 
             // Authorized is set from every attempt, so a failed logon also revokes a previous
             // successful one. RightNames and LoggedInUser are replaced only on success.
-            this.Authorized = result == RemLogOnVerifySuccess.Ok;
+            this.Authorized = result == RemLogOnVerifySuccess.Succeeded;
 
             var rlo = new RLogOn()
             {
@@ -307,7 +309,7 @@ namespace RaldeRen.WebGateway.Handler
                 Authorized = this.Authorized
             };
 
-            if (result == RemLogOnVerifySuccess.Ok)
+            if (result == RemLogOnVerifySuccess.Succeeded)
             {
                 this.LoggedInUser = userName;
 
@@ -358,10 +360,10 @@ namespace RaldeRen.WebGateway.Handler
 
             // Unlike LogOnAsync, LoggedInUser is overwritten even when the logon fails, and
             // RightNames is never updated here.
-            this.Authorized = logOnResult.Result == RemLogOnVerifySuccess.Ok;
+            this.Authorized = logOnResult.Result == RemLogOnVerifySuccess.Succeeded;
             this.LoggedInUser = logOnResult.UserName;
 
-            if (logOnResult.Result == RemLogOnVerifySuccess.Ok)
+            if (logOnResult.Result == RemLogOnVerifySuccess.Succeeded)
             {
                 await this.logOnAction();
             }
@@ -481,7 +483,7 @@ namespace RaldeRen.WebGateway.Handler
                 this.commandHandler.SendCommand(new UserGroupsModified()
                 {
                     Cause = e.Cause.ToString(),
-                    Groups = e?.Groups?.Select((g, idx) => g.ToCustomModel(groupTexts[idx])).ToList() ?? Array.Empty<UserGroup>().ToList()
+                    Groups = e?.Groups?.Select((g, idx) => g.ToCustomModel(groupTexts[idx], null)).ToList() ?? Array.Empty<UserGroup>().ToList()
                 });
             }
             catch

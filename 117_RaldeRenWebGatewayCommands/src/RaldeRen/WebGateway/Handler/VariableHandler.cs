@@ -10,6 +10,7 @@ using RaldeRen.Runtime;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.System;
 using RaldeRen.Runtime.System.DataAccess;
+using RaldeRen.Runtime.System.Helper;
 using RaldeRen.WebGateway.Commands;
 using RaldeRen.WebGateway.Commands.Items;
 using RaldeRen.WebGateway.Commands.Subclasses;
@@ -419,8 +420,8 @@ namespace RaldeRen.WebGateway.Handler
                                         {
                                             Name = varName,
                                             Quality = new DataQuality(
-                                                      errorCode != null ? errorCode.ErrorCode.ToWriteQuality() : Quality.Good,
-                                                      LimitQuality.NotLimited).ToCustomModel(),
+                                                      errorCode != null ? errorCode.ErrorCode.ToWriteQuality() : Runtime.Quality.Good,
+                                                      LimitQuality.Ok).ToCustomModel(),
                                         };
 
                                         if (commandHandler.WebClientProtocolVersion.SupportsNewGetSetValuesReturnValues())
