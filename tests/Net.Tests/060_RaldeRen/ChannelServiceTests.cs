@@ -156,6 +156,9 @@ namespace Net.Tests.RaldeRenCore
             await client.ConnectAsync(ChannelManagerFixture.Timeout());
             try
             {
+                // DebugTrace keeps the first tracer of the process; a part tested earlier in this
+                // process may have left one.
+                DebugTrace.Exit();
                 DebugTrace.Initialize("TestApplication", client);
                 DebugTrace.AddTraceModule(DebugTraceGroupsConfigList.Create<NetCommandsTraceGroups>("TestModule"));
                 Assert.False(DebugTrace.CheckToTrace(DebugTraceLevel.Verbose, "TestModule"));
