@@ -79,5 +79,36 @@ namespace Net48.Tests.RaldeRenProjectCompare
             Assert.Contains("<Item Name=\"Setpoint\" Type=\"VT_I4\" />", File.ReadAllText(left));
             Assert.Equal("VT_I4", viewModel.ProjectLeft.GetSystem<IVariableSystem>().GetVariable("Plc1", "Setpoint").Type);
         }
+        [Fact]
+        public void AlarmClassOnlyInTheRightProject_IsFoundAndCopied_SaveIsRefused()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            Func<string, string, string> alarms = (t, classes) => t
+                .Replace("<ServerComponents />", "<ServerComponents Alarm=\"1\" />")
+                .Replace("</ItemSystem>", "</ItemSystem><AlarmSystem><Settings SaveStates=\"0\" ResetAck=\"0\" /><Groups /><Classes>" + classes + "</Classes></AlarmSystem>");
+            string left = CopyDemo("L" + suffix, t => alarms(t, "<Class Name=\"Alarm\" />"));
+            string right = CopyDemo("R" + suffix, t => alarms(t, "<Class Name=\"Alarm\" /><Class Name=\"Warning\" SngAck=\"-1\" />")
+                .Replace("</TextSystem>", "<Group Name=\"AlarmSystem\"><Groups><Group Name=\"Classes\"><Groups><Group Name=\"Warning\"><Texts><Text Name=\"Active\" Text=\"Kommt\" /></Texts></Group></Groups></Group></Groups></Group></TextSystem>"));
+
+            var viewModel = new CompareViewModel();
+            viewModel.SetParameters(new ProjectFileNamesParameters { ProjectFileNameLeft = left, ProjectFileNameRight = right }).Wait();
+            viewModel.Init();
+
+            var classes = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.AlarmClass).ToDictionary(c => c.Name);
+            Assert.Equal(CompareState.Identical, classes["Alarm"].State);
+            CompareBase warning = classes["Warning"];
+            Assert.Equal(CompareState.RightOnly, warning.State);
+            Assert.Equal("Kommt", ((AlarmClass)warning.ObjectRight).StatusTextActive);
+
+            // Copying the right class to the left gives the left project the class.
+            warning.CopyToSide(Side.Left);
+            Assert.Equal("Warning", ((AlarmClass)warning.ObjectLeft).Name);
+            Assert.Equal(CompareState.Identical, warning.State);
+
+            // The provider drops the page of the read-only project: the left file keeps one class.
+            viewModel.Save(new NestableProgress());
+            Assert.DoesNotContain("Warning", File.ReadAllText(left));
+            Assert.Equal(new[] { "Alarm" }, viewModel.ProjectLeft.GetSystem<IAlarmSystem>().GetAlarmClasses().Select(c => c.Name));
+        }
     }
 }
