@@ -1,6 +1,7 @@
 using RaldeRen.Communication;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.ServerManager.Controlling;
+using Net.Tests.ServerManager;
 using Xunit;
 
 namespace Net.Tests.ServerManagerControlling
@@ -21,45 +22,15 @@ namespace Net.Tests.ServerManagerControlling
     [Collection("ServerManagerHost")]
     public class ServerManagerControlTests : IDisposable
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "smcontrol-" + Guid.NewGuid().ToString("N"));
+        private readonly ServerManagerSite site = new ServerManagerSite("smcontrol-");
 
-        public ServerManagerControlTests() => Directory.CreateDirectory(root);
+        private string root => site.Root;
 
-        public void Dispose()
-        {
-            try { Directory.Delete(root, true); } catch (IOException) { }
-        }
+        public void Dispose() => site.Dispose();
 
-        private static string RuntimeStandInDirectory()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Embedded.sln")))
-                dir = dir.Parent;
-            string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
-            return Path.Combine(dir!.FullName, "stubs", "ProjectServer", "bin", configuration, "net10.0");
-        }
+        private ServerProjectManager CreateManager() => site.CreateManager();
 
-        private ServerProjectManager CreateManager()
-        {
-            var manager = new ServerProjectManager(new ServerManagerSettings
-            {
-                CommonDataDirectory = Path.Combine(root, "data"),
-                LicenseDirectory = Path.Combine(root, "license"),
-                RuntimeDirectory = RuntimeStandInDirectory(),
-            }, null);
-            manager.Create();
-            manager.Initialize();
-            return manager;
-        }
-
-        private string CreateServerProject(string name, string version)
-        {
-            string dir = Path.Combine(root, "projects", name);
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, name + ".vw7"),
-                $"<ProjectFile><ProjectSystem><GlobalConfig ProjectType=\"Server\" RaldeRenVersion=\"{version}\" /></ProjectSystem></ProjectFile>");
-            return dir;
-        }
+        private string CreateServerProject(string name, string version) => site.CreateServerProject(name, version);
 
         /// <summary>The runtime's side of the channel: it reports Running and obeys a stop.</summary>
         private sealed class RuntimeAnswer : IRuntimeControlExecution

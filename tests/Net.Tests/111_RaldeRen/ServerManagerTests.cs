@@ -12,45 +12,15 @@ namespace Net.Tests.ServerManager
     /// </summary>
     public class ServerManagerTests : IDisposable
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "servermanager-" + Guid.NewGuid().ToString("N"));
+        private readonly ServerManagerSite site = new ServerManagerSite("servermanager-");
 
-        public ServerManagerTests() => Directory.CreateDirectory(root);
+        private string root => site.Root;
 
-        public void Dispose()
-        {
-            try { Directory.Delete(root, true); } catch (IOException) { }
-        }
+        public void Dispose() => site.Dispose();
 
-        private static string RuntimeStandInDirectory()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Embedded.sln")))
-                dir = dir.Parent;
-            string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
-            return Path.Combine(dir!.FullName, "stubs", "ProjectServer", "bin", configuration, "net10.0");
-        }
+        private ServerProjectManager CreateManager() => site.CreateManager();
 
-        private ServerProjectManager CreateManager()
-        {
-            var manager = new ServerProjectManager(new ServerManagerSettings
-            {
-                CommonDataDirectory = Path.Combine(root, "data"),
-                LicenseDirectory = Path.Combine(root, "license"),
-                RuntimeDirectory = RuntimeStandInDirectory(),
-            }, null);
-            manager.Create();
-            manager.Initialize();
-            return manager;
-        }
-
-        private string CreateServerProject(string name, string version)
-        {
-            string dir = Path.Combine(root, "projects", name);
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, name + ".vw7"),
-                $"<ProjectFile><ProjectSystem><GlobalConfig ProjectType=\"Server\" RaldeRenVersion=\"{version}\" /></ProjectSystem></ProjectFile>");
-            return dir;
-        }
+        private string CreateServerProject(string name, string version) => site.CreateServerProject(name, version);
 
         [Fact]
         public void Registered_project_is_read_back_and_unregistered()
