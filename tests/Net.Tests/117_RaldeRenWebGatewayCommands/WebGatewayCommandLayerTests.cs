@@ -79,12 +79,13 @@ namespace Net.Tests.WebGateway
                     WebSocketMessageType.Text, true, CancellationToken.None);
 
                 using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(60));
+                // Pings and any notice the command layer sends while it tries the start may come
+                // first; the answer is the RRunProject.
                 string text;
                 do
                     text = await ReceiveAsync(ws, cts.Token);
-                while (text.Contains("\"cmd\":\"Ping\""));
+                while (!text.Contains("\"cmd\":\"RRunProject\""));
 
-                Assert.Contains("\"cmd\":\"RRunProject\"", text);
                 Assert.Contains("\\\"Succeeded\\\":false", text);
                 Assert.Contains("\\\"Result\\\":\\\"", text);
             }
