@@ -17,8 +17,13 @@ namespace Net.Tests.ServerManager
 
         public string Root { get; }
 
+        private readonly List<ServerProjectManager> managers = new List<ServerProjectManager>();
+
+        /// <summary> Stops the channel endpoints of the managers it made, so that none keeps the Server Manager's TCP port of this machine. </summary>
         public void Dispose()
         {
+            foreach (var manager in managers)
+                manager.ChannelManager.Stop();
             try { Directory.Delete(Root, true); } catch (IOException) { }
         }
 
@@ -41,6 +46,7 @@ namespace Net.Tests.ServerManager
             }, null);
             manager.Create();
             manager.Initialize();
+            managers.Add(manager);
             return manager;
         }
 

@@ -9,7 +9,7 @@ namespace Net.Tests.ServerManagerProgram
 {
     /// <summary>
     /// Starts the built Server Manager program (032 on 112) in console mode on a free loopback port,
-    /// with its settings file pointing at folders of a test folder, and stops it with SIGINT.
+    /// with its settings file pointing at folders of a test folder, and stops it with SIGTERM (as the service stop; a shell leaves SIGINT ignored in background jobs).
     /// </summary>
     public class ServerManagerProgramTests : IDisposable
     {
@@ -101,8 +101,8 @@ namespace Net.Tests.ServerManagerProgram
 
         private int Stop()
         {
-            Assert.Equal(0, kill(process!.Id, 2)); // SIGINT, as Ctrl+C
-            Assert.True(process.WaitForExit(TimeSpan.FromSeconds(40)), "The Server Manager did not stop on SIGINT");
+            Assert.Equal(0, kill(process!.Id, 15)); // SIGTERM
+            Assert.True(process.WaitForExit(TimeSpan.FromSeconds(40)), "The Server Manager did not stop on SIGTERM");
             return process.ExitCode;
         }
 
@@ -155,7 +155,7 @@ namespace Net.Tests.ServerManagerProgram
         }
 
         [Fact]
-        public void Listens_on_loopback_and_stops_cleanly_on_sigint()
+        public void Listens_on_loopback_and_stops_cleanly_on_sigterm()
         {
             Start();
             Assert.Equal(0, Stop());
