@@ -36,10 +36,10 @@ if [ -f "$out/Net48.Tests.dll" ]; then
   echo "Net48.Tests totals: passed $passed, failed $failed"
   [ -z "$xpid" ] || kill "$xpid"
 fi
-dotnet test tests/Net.Tests/Net.Tests.csproj --no-build -nologo -v q --blame-hang-timeout 5m --blame-hang-dump-type none > /tmp/net-tests.log 2>&1; trc=$?
-grep -E "^\s*(Failed |Passed!|Failed!|Total tests|error)" /tmp/net-tests.log | head -40
-line=$(grep -E "(Passed|Failed)!" /tmp/net-tests.log | tail -1)
-np=$(echo "$line" | sed -nE 's/.*Passed: +([0-9]+).*/\1/p'); nf=$(echo "$line" | sed -nE 's/.*Failed: +([0-9]+).*/\1/p')
+dotnet test tests/Net.Tests/Net.Tests.csproj --no-build -nologo -v q --logger "console;verbosity=normal" --blame-hang-timeout 5m --blame-hang-dump-type none > /tmp/net-tests.log 2>&1; trc=$?
+grep -E "^\s*(Failed |Total tests|error)" -A3 /tmp/net-tests.log | grep -vE "^\s*Passed [A-Z]" | head -60
+np=$(sed -nE 's/^ +Passed: +([0-9]+)$/\1/p' /tmp/net-tests.log | tail -1); nf=$(sed -nE 's/^ +Failed: +([0-9]+)$/\1/p' /tmp/net-tests.log | tail -1)
+if [ -n "$np$nf" ]; then np=${np:-0}; nf=${nf:-0}; fi
 if [ -z "$np" ] && [ "$trc" -eq 0 ]; then np=0; nf=0; fi
 [ "$trc" -eq 0 ] || rc=1
 [ -n "$np" ] || { tail -30 /tmp/net-tests.log; np=0; nf=1; rc=1; }

@@ -454,7 +454,15 @@ namespace RaldeRen.RuntimeManagement
             // Exit before Initialize throws at this point.
             foreach (var serverProjectHost in this.ServerProjectHosts.Values)
             {
-                serverProjectHost?.ShutdownRuntimeServerAsync(true)?.GetAwaiter().GetResult();
+                try
+                {
+                    serverProjectHost?.ShutdownRuntimeServerAsync(true)?.GetAwaiter().GetResult();
+                }
+                catch (InvalidOperationException)
+                {
+                    // A registered project that was never started, or whose runtime has exited,
+                    // has no runtime to shut down.
+                }
             }
 
             this.isInitialized = false;

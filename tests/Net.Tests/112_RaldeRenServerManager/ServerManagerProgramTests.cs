@@ -192,15 +192,7 @@ namespace Net.Tests.ServerManagerProgram
             registration.Create();
             registration.Initialize();
             registration.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = project, AutostartEnabled = true });
-            try
-            {
-                registration.Exit();
-            }
-            catch (InvalidOperationException)
-            {
-                // 111's Exit shuts down every registered host and throws for one never loaded;
-                // the registration is saved by then.
-            }
+            registration.Exit();
 
             Start("/autostart");
             Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.Server", "/projectkey:Plant(V7.4)", "/autostart").Length == 1, TimeSpan.FromSeconds(30)),
