@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using RaldeRen.IDE.ProjectManagement;
 using RaldeRen.Provider;
+using RaldeRen.Settings;
+using RaldeRen.MWin.BaseType;
 
 namespace EASY.UI.Wizard.ProjectService
 {
@@ -17,9 +19,14 @@ namespace EASY.UI.Wizard.ProjectService
         {
             var returnList = new List<CopyFileInfo>();
 
-            returnList.Add(new CopyFileInfo(@"D:\Kunden\Lanrovel\LanrovelFiles\LANROVEL.txt", projectPath + "\\LANROVEL.txt", true, true));
-            returnList.Add(new CopyFileInfo(@"D:\Kunden\Lanrovel\LanrovelFiles\LANROVEL.dll", projectPath + "\\LANROVEL.dll", true, false));
-            returnList.Add(new CopyFileInfo(@"D:\Kunden\Lanrovel\LanrovelFiles\LANROVEL.pdb", projectPath + "\\LANROVEL.pdb", true, false));
+            // The mock files lie in the folder the settings name (this machine's
+            // <common application data>/Lanrovel/LanrovelFiles when none is set).
+            string mocFolder = string.IsNullOrEmpty(Properties.Settings.Default.MocFilesFolder)
+                ? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lanrovel", "LanrovelFiles")
+                : Properties.Settings.Default.MocFilesFolder;
+            returnList.Add(new CopyFileInfo(System.IO.Path.Combine(mocFolder, "LANROVEL.txt"), projectPath + "\\LANROVEL.txt", true, true));
+            returnList.Add(new CopyFileInfo(System.IO.Path.Combine(mocFolder, "LANROVEL.dll"), projectPath + "\\LANROVEL.dll", true, false));
+            returnList.Add(new CopyFileInfo(System.IO.Path.Combine(mocFolder, "LANROVEL.pdb"), projectPath + "\\LANROVEL.pdb", true, false));
 
             return returnList;
         }

@@ -1,7 +1,7 @@
 using FAST.UI.LMH.Contracts;
-using FAST.UI.LMH.Contracts.LMH;
+using static FAST.UI.LMH.Contracts.LMH;
 using FAST.UI.LXD.Contracts;
-using FAST.UI.LXD.Contracts.LXD;
+using static FAST.UI.LXD.Contracts.LXD;
 using FAST.UI.Logging.Contracts;
 using EASY.UI.Wizard.ProjectService.Properties;
 using System;
@@ -13,6 +13,8 @@ using System.Reflection;
 using System.Threading.Tasks;
 using RaldeRen.IDE.ProjectManagement;
 using RaldeRen.Provider;
+using RaldeRen.Settings;
+using RaldeRen.MWin.BaseType;
 
 namespace EASY.UI.Wizard.ProjectService
 {
@@ -164,7 +166,7 @@ namespace EASY.UI.Wizard.ProjectService
             List<string> ListToDel = new List<string>();
             foreach (var item in alarmSystemAlarmGroups)
             {
-                if (item.Name.StartsWith(ProviderService.AlarmGroupPrefix))
+                if (item.Name.StartsWith(RootAlarmGroupPrefix))
                 {
                     ListToDel.Add(item.Name);
                 }
@@ -286,7 +288,7 @@ namespace EASY.UI.Wizard.ProjectService
             List<string> ListToDel = new List<string>();
             foreach (var item in alarmSystemAlarmGroups)
             {
-                if (item.Name.StartsWith(ProviderService.AlarmGroupPrefix))
+                if (item.Name.StartsWith(RootAlarmGroupPrefix))
                 {
                     ListToDel.Add(item.Name);
                 }

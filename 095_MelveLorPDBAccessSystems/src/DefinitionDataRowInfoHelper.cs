@@ -1,8 +1,5 @@
 using System;
 using System.Data;
-using MelveLor.PDB.Access.Helper;
-using MelveLor.PDB.Access.Systems.Global.Helpers;
-using MelveLor.PDB.Definitions;
 
 namespace MelveLor.PDB.Access.Systems
 {

@@ -1,6 +1,4 @@
 using System.Data;
-using MelveLor.PDB.Access.Helper;
-using MelveLor.PDB.Access.Systems.Global.Helpers;
 using MelveLor.PDB.Collections;
 
 namespace MelveLor.PDB.Access.Systems

@@ -11,14 +11,6 @@ using RaldeRen.DataAccessLayerMdb.Data;
 
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Controller;
-using MelveLor.PDB.Mappings;
-using MelveLor.PDB.Access.Text;
-using MelveLor.PDB.Access.Alarms;
-using MelveLor.PDB.Access.Paths;
-using MelveLor.PDB.Access.SignsColors;
-using MelveLor.PDB.Context;
-using MelveLor.PDB.Exceptions;
 
 
 namespace MelveLor.PDB.Access.Systems
@@ -40,7 +32,7 @@ namespace MelveLor.PDB.Access.Systems
         {
             // The name is compared as exact, case-sensitive text. A ClassName of DBNull makes the
             // string cast give null, and that row simply does not match.
-            Row<TalaMessageClassesColumns> alarmClasses = talaMessageClasses?.Rows.FirstOrDefault(x => (string)x[TalaMessageClassesColumns.ClassName] == "Alarm");
+            Row<TalaMessageClassesColumns> alarmClasses = talaMessageClasses?.Rows.FirstOrDefault(x => (string)x[TalaMessageClassesColumns.Name] == "Alarm");
 
             if (alarmClasses != null)
             {
@@ -259,15 +251,15 @@ namespace MelveLor.PDB.Access.Systems
             // A signID of -1 selects NormalTextID. Any value other than -1 to 4 leaves textId at
             // 0, and the search then looks for a text with ID 0.
             if (signID == -1)
-                textId = (int)alarmClass[TalaMessageClassesColumns.NormalTextID];
+                textId = (int)alarmClass[TalaMessageClassesColumns.TextID];
             else if (signID == 1)
-                textId = (int)alarmClass[TalaMessageClassesColumns.Sign1TextID];
+                textId = (int)alarmClass[TalaMessageClassesColumns.Sign1];
             else if (signID == 2)
-                textId = (int)alarmClass[TalaMessageClassesColumns.Sign2TextID];
+                textId = (int)alarmClass[TalaMessageClassesColumns.Sign2];
             else if (signID == 3)
-                textId = (int)alarmClass[TalaMessageClassesColumns.Sign3TextID];
+                textId = (int)alarmClass[TalaMessageClassesColumns.Sign3];
             else if (signID == 4)
-                textId = (int)alarmClass[TalaMessageClassesColumns.Sign4TextID];
+                textId = (int)alarmClass[TalaMessageClassesColumns.Sign4];
 
             // Only the parent rows of the alarm class are searched. A text row that is not linked
             // as a parent is never found, even when its ID matches.
@@ -307,7 +299,7 @@ namespace MelveLor.PDB.Access.Systems
             if (text != null)
             {
                 text[TidxTextsColumns.ParamNames] = string.Empty;       // default Text.ParamNames = "" instead of (DBNull.Value) 
-                text[TidxTextsColumns.RefCount] = 0;                    // default Text.RefCount = 0 instead of (DBNull.Value) 
+                text[TidxTextsColumns.PlugInOptions] = 0;                    // default Text.RefCount = 0 instead of (DBNull.Value) 
             }
         }
 
@@ -320,9 +312,9 @@ namespace MelveLor.PDB.Access.Systems
         {
             if (textGroup != null)
             {
-                textGroup[TidxGroupsColumns.IsAnzProtected] = false;    // default TextGroup.IsAnzProtected = false instead of (DBNull.Value) 
-                textGroup[TidxGroupsColumns.IsProtected] = false;       // default TextGroup.IsProtected = false instead of (DBNull.Value) 
-                textGroup[TidxGroupsColumns.NumberDigits] = 0;          // default TextGroup.NumberDigits = 0 instead of (DBNull.Value) 
+                textGroup[TidxGroupsColumns.Rename] = false;    // default TextGroup.IsAnzProtected = false instead of (DBNull.Value) 
+                textGroup[TidxGroupsColumns.Delete] = false;       // default TextGroup.IsProtected = false instead of (DBNull.Value) 
+                textGroup[TidxGroupsColumns.Parameter] = 0;          // default TextGroup.NumberDigits = 0 instead of (DBNull.Value) 
             }
         }
 
@@ -576,8 +568,8 @@ namespace MelveLor.PDB.Access.Systems
                 row = tcfgSystem.NewRow();
 
                 // A new row always gets Pos 0 and the section this helper was built with.
-                row[TcfgSystemColumns.Pos] = 0;
-                row[TcfgSystemColumns.Type] = valueTypeCode;
+                row[TcfgSystemColumns.ParentID] = 0;
+                row[TcfgSystemColumns.DataType] = valueTypeCode;
                 row[TcfgSystemColumns.Section] = this.sectionName;
                 row[TcfgSystemColumns.Entry] = entryName;
                 row[TcfgSystemColumns.Value] = valueString;

@@ -1,6 +1,4 @@
-using MelveLor.PDB.Access.Helper;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Translation;
 
 namespace MelveLor.PDB.Access.Systems
 {

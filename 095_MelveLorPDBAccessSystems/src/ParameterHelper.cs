@@ -1,7 +1,4 @@
-using MelveLor.PDB.Access.Helper;
-using MelveLor.PDB.Access.Systems.Global.Helpers;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Translation;
 
 namespace MelveLor.PDB.Access.Systems
 {

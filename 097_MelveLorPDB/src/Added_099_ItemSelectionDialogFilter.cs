@@ -19,7 +19,10 @@ namespace MelveLor.Development
          All, Current, Database, Items, Local, PDB, PDBDb, PDB_PROVIDER_GLOBAL, PLC, Process, ProjectOnly,
          Provider, PROVIDER_DATABASE, SYSTEM, Undefined, UserTag, Variable, VariableProvider, VARIABLE_DATASOURCE, VisiDB,
          // The names the XAML data layer uses.
-         ITEMBROWSER, Symbols, Basic
+         ITEMBROWSER, Symbols, Basic,
+         Caption, DataBase, DataProvider, Node, RaldeRen, SubItemsFromProvider, VWGroup, VariablePdb, Vwdb,
+         // The names the MDB data layer (095) uses.
+         Internal, VDCD, ProjectEngine, PreferDeviceProvider, Configuration, CurrentProject, DataAccessSystems, UseLocalAndShared
       }
 
       private ItemSelectionDialogFilter(ProjectTypes projectType, ProviderType provider, SystemTypes systemType, NodeTypes nodeType, bool multiSelect, string clipboardName)

@@ -66,6 +66,13 @@ namespace MelveLor.PDB
       /// </summary>
       public int PlugInOptions { get; set; }
       public object PlugInSourceProjectID { get; set; }
+
+      /// <summary>
+      /// The plug-in flags of the parameter (external, shared, system), as the MDB data layer keeps them.
+      /// </summary>
+      public bool PlugInExternal { get; set; }
+      public bool PlugInShared { get; set; }
+      public bool PlugInSystem { get; set; }
    }
 
    /// <summary>
@@ -105,6 +112,35 @@ namespace MelveLor.PDB
             case FreeParameterDataTypes.File: return FieldType.FileName;
             case FreeParameterDataTypes.TextMemo: return FieldType.LongText;
             default: return FieldType.String;
+         }
+      }
+
+      /// <summary>
+      /// The data type of a value whose .NET type name is given (a fixed value parameter's TypeName).
+      /// </summary>
+      public static FreeParameterDataTypes ChangeType(string typeName)
+      {
+         Type type = typeName == null ? null : Type.GetType(typeName, false);
+         if (type == typeof(int) || type == typeof(short) || type == typeof(long)) return FreeParameterDataTypes.Int;
+         if (type == typeof(double) || type == typeof(float) || type == typeof(decimal)) return FreeParameterDataTypes.Double;
+         if (type == typeof(bool)) return FreeParameterDataTypes.Bool;
+         if (type == typeof(byte[])) return FreeParameterDataTypes.Image;
+         return FreeParameterDataTypes.String;
+      }
+
+      /// <summary>
+      /// The data type a column of the field type holds (the inverse of ToFieldType).
+      /// </summary>
+      public static FreeParameterDataTypes FromFieldType(FieldType fieldType)
+      {
+         switch (fieldType)
+         {
+            case FieldType.Integer: return FreeParameterDataTypes.Int;
+            case FieldType.Double: return FreeParameterDataTypes.Double;
+            case FieldType.Boolean: return FreeParameterDataTypes.Bool;
+            case FieldType.FileName: return FreeParameterDataTypes.File;
+            case FieldType.LongText: return FreeParameterDataTypes.TextMemo;
+            default: return FreeParameterDataTypes.String;
          }
       }
 

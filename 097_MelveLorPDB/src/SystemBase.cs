@@ -100,20 +100,22 @@ namespace MelveLor.PDB
 
       #region	" ISystem "
 
-      public abstract void InitializeGroups();
-      public abstract Node AddNode(string parentkey);
-      public abstract bool RemoveNode(string key);
+      // Virtual with plain defaults, so that a system with no groups of its own (the XAML layer's
+      // selection systems) needs to override only SystemType.
+      public virtual void InitializeGroups() { _initialized = true; }
+      public virtual Node AddNode(string parentkey) { return null; }
+      public virtual bool RemoveNode(string key) { return false; }
 
       #endregion
 
       #region	" Protected Methods "
 
-      protected abstract EditorTable GetParameter(Node node);
-      protected abstract void SetParameter(Node node, EditorTable parameter);
-      protected abstract EditorTable GetSubGroups(Node node);
-      protected abstract EditorTable GetElements(Node node);
-      protected abstract void SetSubGroups(Node node, EditorTable groups);
-      protected abstract void SetElements(Node node, EditorTable elements);
+      protected virtual EditorTable GetParameter(Node node) { return null; }
+      protected virtual void SetParameter(Node node, EditorTable parameter) { }
+      protected virtual EditorTable GetSubGroups(Node node) { return null; }
+      protected virtual EditorTable GetElements(Node node) { return null; }
+      protected virtual void SetSubGroups(Node node, EditorTable groups) { }
+      protected virtual void SetElements(Node node, EditorTable elements) { }
 
       #endregion
    }

@@ -755,7 +755,7 @@ namespace RaldeRen.PDB.TORTABEX
 			IHierarchicalItem item = languageSystem.GetHierarchicalItemByLocalizableKey(localizableName);
 			if (item != null)
 			{
-				ParameterCollection parameterCollection = item.GetParameters();
+				ParameterCollection parameterCollection = item.GetParameters() as ParameterCollection;
 
 				if (item.GetType() == typeof(TextDefinition))
 				{

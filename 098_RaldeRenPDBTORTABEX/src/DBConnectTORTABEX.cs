@@ -63,9 +63,9 @@ namespace RaldeRen.PDB.TORTABEX
 
 
             ProjectFileFactory factory = new ProjectFileFactoryXaml { LoadCollectionsLazy = false };
-            // The path is built as ProjectPath\ProjectName.vw7. For example, "C:\P" and "Plant"
-            // give "C:\P\Plant.vw7".
-            this.projectFile = factory.LoadProjectFile(projectInfo.ProjectPath + @"\" + projectInfo.ProjectName + ".vw7");
+            // The path is built as ProjectPath\ProjectName.vw7 (with this system's separator). For
+            // example, "C:\P" and "Plant" give "C:\P\Plant.vw7".
+            this.projectFile = factory.LoadProjectFile(Path.Combine(projectInfo.ProjectPath, projectInfo.ProjectName + ".vw7"));
 
             // CreateSystems adds its systems before the dictionary handlers below are attached, so
             // those initial additions are never forwarded through SystemAdded.
@@ -149,7 +149,7 @@ namespace RaldeRen.PDB.TORTABEX
 
             set
             {
-                if (this.SettingsFile != null && this.includeLoggingSystemData != null)
+                if (this.SettingsFile != null)
                 {
                     this.SettingsFile.SetValue("Development/ServerSystems/LoggingSystem/SystemData", "IncludeLoggingSystemData", value);
                     this.includeLoggingSystemData = value;
@@ -171,7 +171,7 @@ namespace RaldeRen.PDB.TORTABEX
 
             set
             {
-                if (this.SettingsFile != null && this.includeVariableSystemData != null)
+                if (this.SettingsFile != null)
                 {
                     this.SettingsFile.SetValue("Development/ServerSystems/VariableSystem/SystemData", "IncludeVariableSystemData", value);
                     this.includeVariableSystemData = value;

@@ -42,7 +42,7 @@ namespace RaldeRen.PDB.TORTABEX
    
 	internal static class DataRowExtension
 	{
-		public static object GetValue<T>(this DataRow dataRow, string columnName, T defaultValue)
+		public static object GetValue<T>(this DataRow dataRow, string columnName, T defaultValue = default(T))
 		{
 			object value = defaultValue;
 			// A missing column or a DBNull cell both yield defaultValue instead of throwing.

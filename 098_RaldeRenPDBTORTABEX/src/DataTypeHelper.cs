@@ -142,7 +142,7 @@ namespace RaldeRen.PDB.TORTABEX
 		internal string Name { get; private set; }
 		internal int ID { get; private set; }
 
-		internal object GetValue(string columnName, object defaultValue)
+		internal object GetValue(string columnName, object defaultValue = null)
 		{
 			return this.DataRow.GetValue<object>(columnName, defaultValue);
 		}

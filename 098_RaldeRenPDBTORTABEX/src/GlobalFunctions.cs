@@ -9,7 +9,7 @@ using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX
 {
-	internal class GlobalFunctions
+	internal partial class GlobalFunctions
 	{
 		/// <summary>
 		/// Appends 1, 2, 3 and so on to the prefix until the parent has no element with that name,

@@ -28,7 +28,7 @@ namespace RaldeRen.PDB.TORTABEX
 			return configurationEntryLocalizedNameHelper.GetLanguageDataTableColumnName(projectLanguage);
 		}
 
-		internal void SetConfigurationEntries(DataTable dataTable, ConfigurationDictionary configurationDictionary, InvalidInputs invalidInputs)
+		internal void SetConfigurationEntries(DataTable dataTable, ConfigurationDictionary configurationDictionary, string invalidInputs = null)
 		{
 			foreach (var projectLanguage in projectLanguages)
 			{

@@ -28,7 +28,7 @@ namespace RaldeRen.PDB.TORTABEX
 			return configurationEntryLanguageTextHelper.GetLanguageDataTableColumnName(projectLanguage);
 		}
 
-		internal void SetConfigurationEntries(DataTable dataTable, ConfigurationDictionary configurationDictionary, InvalidInputs invalidInputs)
+		internal void SetConfigurationEntries(DataTable dataTable, ConfigurationDictionary configurationDictionary, string invalidInputs = null)
 		{
 			foreach (var projectLanguage in projectLanguages)
 			{
@@ -61,7 +61,7 @@ namespace RaldeRen.PDB.TORTABEX
 		/// Unlike SetConfigurationEntries, this hands the whole language list and table to the
 		/// entry helper, which decides which columns to add; the 5 is passed through unchanged.
 		/// </summary>
-		internal void SetConfigurationEntriesAlarmClasses(DataTable dataTable, ConfigurationDictionary configurationDictionary, InvalidInputs invalidInputs)
+		internal void SetConfigurationEntriesAlarmClasses(DataTable dataTable, ConfigurationDictionary configurationDictionary, string invalidInputs = null)
 		{										
 			configurationEntryLanguageTextHelper.SetConfigurationEntriesAlarmClasses(projectLanguages, dataTable, configurationDictionary, invalidInputs, 5);
 		}

@@ -158,7 +158,7 @@ namespace RaldeRen.Runtime
 
             // Project values are added after the environment entries; if those already contain
             // these keys, Add throws.
-            pathValues.Add(DirectoryUtil.SpecialFolder.ProjectDirectory, projectSystem.Parent.Directory);
+            pathValues.Add(DirectoryUtil.SpecialFolder.ProjectDir, projectSystem.Parent.Directory);
             pathValues.Add(DirectoryUtil.SpecialFolder.ProjectName, projectSystem.Parent.Name);
             pathValues.Add(DirectoryUtil.SpecialFolder.ProjectVersion, projectSystem.GlobalConfig.RaldeRenVersion);
 

@@ -25,7 +25,7 @@ using LicenseManager = RaldeRen.Runtime.Internals.License.LicenseManager;
 
 namespace RaldeRen.Runtime
 {
-  public class ProjectManager : IPowerFailureCallback
+  public partial class ProjectManager : IPowerFailureCallback
   {
     internal ProjectManager(IRuntimeHost runtimeHost, Func<IEnumerable<ILicenseValue>> getLicenseValuesFunc)
     {
@@ -34,20 +34,6 @@ namespace RaldeRen.Runtime
       interfaces = new InterfaceObjectDictionary(runtimeHost);
       runtimeServers = new RuntimeServerList();
       powerFailServer = new PowerFailureServer(runtimeHost.HostConfiguration);
-    }
-
-    public static string AssemblyDirectory
-    {
-      get
-      {
-        // Without an explicit value the directory of the calling assembly is used, so the result
-        // depends on who reads the property.
-        return assemblyDirectory ?? Path.GetDirectoryName(Assembly.GetCallingAssembly().Location);
-      }
-      set
-      {
-        assemblyDirectory = value;
-      }
     }
 
     public async Task SetProjectFileEnterProjectAsync(ProjectFile projectFile, RuntimeObjectFile runtimeObjectFile)
@@ -583,7 +569,6 @@ namespace RaldeRen.Runtime
       return runtimeServers.ToArray().Select(ps => ps as IClientDisconnectedCallback).Where(ps => ps != null).Select(ps => ps.ClientDisconnected(clientId)).WhenAll();
     }
 
-    private static string assemblyDirectory = null;
     private readonly InterfaceObjectDictionary interfaces;
     private readonly RuntimeServerList runtimeServers;
     private bool utcTimestamps;

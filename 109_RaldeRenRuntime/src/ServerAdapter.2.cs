@@ -692,10 +692,10 @@ namespace RaldeRen.Runtime
             TItf iface = ProjectManager.ObjectService.GetObject<TItf>(channelName);
             if (iface == null)
             {
-                return DiagnosticChannelSuccess.NotFound;
+                return DiagnosticChannelSuccess.DoesNotExist;
             }
             actionToInvoke(iface);
-            return DiagnosticChannelSuccess.OK;
+            return DiagnosticChannelSuccess.Succeeded;
         }
 
         public string[] GetVariableNames(RaldeRen.RuntimeManagement.Diagnostics.DiagnosticVariablesFilter filter)

@@ -521,7 +521,7 @@ namespace RaldeRen.Runtime
             // call report false.
             foreach (var r in results.Results)
             {
-                if (RemSetTrendStateSuccess.Ok != r)
+                if (RemSetTrendStateSuccess.Succeeded != r)
                 {
                     return false;
                 }

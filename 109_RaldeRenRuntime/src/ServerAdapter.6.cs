@@ -215,7 +215,7 @@ namespace RaldeRen.Runtime
                     trendDataRecording,
                     runtime => runtime.StoreTrendSamplesAsync(ExecutingUserInfo.Create(clientInfo), strArchive, strTrend, storableSamples),
                     nameof(this.StoreTrendSamplesAsync)).ConfigureAwait(false);
-            if (result == RemStoreTrendSamplesSuccess.Saved)
+            if (result == RemStoreTrendSamplesSuccess.Succeeded)
             {
                 return true;
             }

@@ -148,7 +148,7 @@ namespace RaldeRen.Runtime {
                     TextID = archiveDefinition.LocalizableText,
                     File = "",
                     XItem = null,
-                    SampleMode = archiveDefinition.SampleMode,
+                    SampleMode = (RemoteService.RemSampleModes)archiveDefinition.SampleMode,
                     ScanTime = archiveDefinition.ScanTime,
                     MaxSamples = archiveDefinition.MaxSamples,
                     Path = (await archive).ToString()

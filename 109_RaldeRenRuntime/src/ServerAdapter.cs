@@ -289,8 +289,8 @@ namespace RaldeRen.Runtime
         return new RemProjectDataBasePropertyBase[]
         {
           ProjectManager.TryGetLicenseValue(LicenseSection.AdditionalFunctions, LicenseKey.UserDomainAccess, out UserManagerServer.LicenseUserDomainAccessValue licenseUDAccessValue)
-            ? AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.IsActive, licenseUDAccessValue.Value)
-            : AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.IsActive, false)
+            ? AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.DomainLicenseProvided, licenseUDAccessValue.Value)
+            : AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.DomainLicenseProvided, false)
         };
       }
 
@@ -301,8 +301,8 @@ namespace RaldeRen.Runtime
         var recipeConfig = (ProjectFileModel.RecipeConfig)ProjectManager.GetProjectFile().GetHierarchicalItem(itemKey);
         return new RemProjectDataBasePropertyBase[]
                 {
-                    AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.DefaultRecipeFileFormat, recipeConfig.DefaultFileFormat),
-                    AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.DefaultRecipeSortMode, recipeConfig.SortMode)
+                    AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.DefaultFileFormat, recipeConfig.DefaultFileFormat),
+                    AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.SortMode, recipeConfig.SortMode)
                 };
       }
 
@@ -328,13 +328,13 @@ namespace RaldeRen.Runtime
         bool shutDown = false;
         switch (ShutdownMode)
         {
-          case ProjectShutdownMode.LastClient:
+          case ProjectShutdownMode.ShutDownAfterLastClientOffline:
             shutDown = connectedClientCount <= 0;
             // After deciding whether to stop, LastClient and StartingClient jump into the
             // Immediate branch, which holds the shared stop-and-report logic.
             goto case ProjectShutdownMode.Immediate;
 
-          case ProjectShutdownMode.StartingClient:
+          case ProjectShutdownMode.RunUntilStartedClientLeft:
             shutDown = ProjectManager.StartedClientId == clientInfo.ClientId.ToString();
             // Only the client whose id was recorded when the project started can stop it in this
             // mode. The ids are compared as strings, because StartProject receives the id as a

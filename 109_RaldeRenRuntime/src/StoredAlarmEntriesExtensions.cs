@@ -42,7 +42,7 @@ namespace RaldeRen.Runtime
                 // Bit alarms build their text ids from group and name, for example group
                 // "Plant.Line1" and name "Overheat" give
                 // "@AlarmSystem.Alarms.Plant.Line1.Overheat" and the same with "Text" appended.
-                if (alarmDefinition.AlarmInstanceType == RemAlarmInstanceTypeInfo.BitAlarm)
+                if (alarmDefinition.AlarmInstanceType == RemAlarmInstanceTypeInfo.Bit)
                 {
                     RemStoredBitAlarmDefinition typedAlarmDefinition = (RemStoredBitAlarmDefinition)alarmDefinition;
                     priority = typedAlarmDefinition.Priority;
@@ -67,7 +67,7 @@ namespace RaldeRen.Runtime
 
                 RemStoredAlarm storedAlarm = new RemStoredAlarm
                 {
-                    AcknowledgeMode = classDefinition?.AcknowledgeMode ?? RemAcknowledgeMode.NothingHasToBeAcknowledged,
+                    AcknowledgeMode = classDefinition?.AcknowledgeMode ?? RemAcknowledgeMode.NoAcknowledge,
                     HistoricalID = state.Id,
                     Name = alarmDefinition.Name
                 };

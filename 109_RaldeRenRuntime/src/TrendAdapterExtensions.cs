@@ -37,7 +37,7 @@ namespace RaldeRen.Runtime
         /// </summary>
         public static RemSampleStates ToRemSampleStates(this TrendServer.RemSampleStates state)
         {
-            RemSampleStates remState = RemSampleStates.None;
+            RemSampleStates remState = RemSampleStates.Standard;
             if (state.HasFlag(TrendServer.RemSampleStates.MaxValue))
             {
                 remState |= RemSampleStates.MaxValue;
@@ -76,7 +76,7 @@ namespace RaldeRen.Runtime
             }
             if (state.HasFlag(TrendServer.RemSampleStates.FirstValueInNewFile))
             {
-                remState |= RemSampleStates.FirstValueInNewFile;
+                remState |= RemSampleStates.FirstValueinNewFile;
             }
             if (state.HasFlag(TrendServer.RemSampleStates.OutsideInterval))
             {

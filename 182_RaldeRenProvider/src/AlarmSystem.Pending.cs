@@ -6,23 +6,23 @@ namespace RaldeRen.Provider
     /// <summary>
     /// The parts of the alarm system whose data pages are not read yet (groups, alarms, alarm types,
     /// free parameters, configuration): their getters give null, which the callers take as none;
-    /// their writes are refused.
+    /// their writes are refused while the project is read-only and not supported otherwise.
     /// </summary>
     internal partial class AlarmSystem
     {
-        public void DeleteAlarm(string parentName, string name) => throw new NotSupportedException("DeleteAlarm: not written yet");
+        public bool DeleteAlarm(string parentName, string name) => this.Refuse("DeleteAlarm");
 
-        public void DeleteAlarmFreeParameter(string name) => throw new NotSupportedException("DeleteAlarmFreeParameter: not written yet");
+        public bool DeleteAlarmFreeParameter(string name) => this.Refuse("DeleteAlarmFreeParameter");
 
-        public void DeleteAlarmGroup(string parentName, string name) => throw new NotSupportedException("DeleteAlarmGroup: not written yet");
+        public bool DeleteAlarmGroup(string parentName, string name) => this.Refuse("DeleteAlarmGroup");
 
-        public void DeleteBitBlockAlarm(string parentName, string name) => throw new NotSupportedException("DeleteBitBlockAlarm: not written yet");
+        public bool DeleteBitBlockAlarm(string parentName, string name) => this.Refuse("DeleteBitBlockAlarm");
 
-        public void DeleteBitBlockAlarmType(string name) => throw new NotSupportedException("DeleteBitBlockAlarmType: not written yet");
+        public bool DeleteBitBlockAlarmType(string name) => this.Refuse("DeleteBitBlockAlarmType");
 
-        public void DeleteNumericalAlarm(string parentName, string name) => throw new NotSupportedException("DeleteNumericalAlarm: not written yet");
+        public bool DeleteNumericalAlarm(string parentName, string name) => this.Refuse("DeleteNumericalAlarm");
 
-        public void DeleteNumericalAlarmType(string name) => throw new NotSupportedException("DeleteNumericalAlarmType: not written yet");
+        public bool DeleteNumericalAlarmType(string name) => this.Refuse("DeleteNumericalAlarmType");
 
         public Alarm GetAlarm(string parentName, string name) => null;
 
@@ -54,34 +54,64 @@ namespace RaldeRen.Provider
 
         public IEnumerable<NumericalAlarm> GetNumericalAlarms(string parentName) => null;
 
-        public void InsertAlarm(string parentName, Alarm item) => throw new NotSupportedException("InsertAlarm: not written yet");
+        public bool InsertAlarm(string parentName, Alarm item) => this.Refuse("InsertAlarm");
 
-        public void InsertAlarmFreeParameter(AlarmFreeParameter item) => throw new NotSupportedException("InsertAlarmFreeParameter: not written yet");
+        public bool InsertAlarmFreeParameter(AlarmFreeParameter item) => this.Refuse("InsertAlarmFreeParameter");
 
-        public void InsertAlarmGroup(string parentName, AlarmGroup item) => throw new NotSupportedException("InsertAlarmGroup: not written yet");
+        public bool InsertAlarmGroup(string parentName, AlarmGroup item) => this.Refuse("InsertAlarmGroup");
 
-        public void InsertBitBlockAlarm(string parentName, BitBlockAlarm item) => throw new NotSupportedException("InsertBitBlockAlarm: not written yet");
+        public bool InsertBitBlockAlarm(string parentName, BitBlockAlarm item) => this.Refuse("InsertBitBlockAlarm");
 
-        public void InsertBitBlockAlarmType(BitBlockAlarmType item) => throw new NotSupportedException("InsertBitBlockAlarmType: not written yet");
+        public bool InsertBitBlockAlarmType(BitBlockAlarmType item) => this.Refuse("InsertBitBlockAlarmType");
 
-        public void InsertNumericalAlarm(string parentName, NumericalAlarm item) => throw new NotSupportedException("InsertNumericalAlarm: not written yet");
+        public bool InsertNumericalAlarm(string parentName, NumericalAlarm item) => this.Refuse("InsertNumericalAlarm");
 
-        public void InsertNumericalAlarmType(NumericalAlarmType item) => throw new NotSupportedException("InsertNumericalAlarmType: not written yet");
+        public bool InsertNumericalAlarmType(NumericalAlarmType item) => this.Refuse("InsertNumericalAlarmType");
 
-        public void UpdateAlarm(string parentName, string name, Alarm item) => throw new NotSupportedException("UpdateAlarm: not written yet");
+        public bool UpdateAlarm(string parentName, string name, Alarm item) => this.Refuse("UpdateAlarm");
 
-        public void UpdateAlarmConfiguartion(AlarmConfiguration item) => throw new NotSupportedException("UpdateAlarmConfiguartion: not written yet");
+        public bool UpdateAlarmConfiguartion(AlarmConfiguration item) => this.Refuse("UpdateAlarmConfiguartion");
 
-        public void UpdateAlarmFreeParameter(string name, AlarmFreeParameter item) => throw new NotSupportedException("UpdateAlarmFreeParameter: not written yet");
+        public bool UpdateAlarmFreeParameter(string name, AlarmFreeParameter item) => this.Refuse("UpdateAlarmFreeParameter");
 
-        public void UpdateAlarmGroup(string parentName, string name, AlarmGroup item) => throw new NotSupportedException("UpdateAlarmGroup: not written yet");
+        public bool UpdateAlarmGroup(string parentName, string name, AlarmGroup item) => this.Refuse("UpdateAlarmGroup");
 
-        public void UpdateBitBlockAlarm(string parentName, string name, BitBlockAlarm item) => throw new NotSupportedException("UpdateBitBlockAlarm: not written yet");
+        public bool UpdateBitBlockAlarm(string parentName, string name, BitBlockAlarm item) => this.Refuse("UpdateBitBlockAlarm");
 
-        public void UpdateBitBlockAlarmType(string name, BitBlockAlarmType item) => throw new NotSupportedException("UpdateBitBlockAlarmType: not written yet");
+        public bool UpdateBitBlockAlarmType(string name, BitBlockAlarmType item) => this.Refuse("UpdateBitBlockAlarmType");
 
-        public void UpdateNumericalAlarm(string parentName, string name, NumericalAlarm item) => throw new NotSupportedException("UpdateNumericalAlarm: not written yet");
+        public bool UpdateNumericalAlarm(string parentName, string name, NumericalAlarm item) => this.Refuse("UpdateNumericalAlarm");
 
-        public void UpdateNumericalAlarmType(string name, NumericalAlarmType item) => throw new NotSupportedException("UpdateNumericalAlarmType: not written yet");
+        public bool UpdateNumericalAlarmType(string name, NumericalAlarmType item) => this.Refuse("UpdateNumericalAlarmType");
+
+        public bool DeleteAlarmGroups(string parentName, IEnumerable<string> names) => this.Refuse("DeleteAlarmGroups");
+
+        public bool InsertAlarmGroups(string parentName, IEnumerable<AlarmGroup> items) => this.Refuse("InsertAlarmGroups");
+
+        public bool DeleteAlarms(string parentName, IEnumerable<string> names) => this.Refuse("DeleteAlarms");
+
+        public bool InsertAlarms(string parentName, IEnumerable<Alarm> items) => this.Refuse("InsertAlarms");
+
+        public bool DeleteNumericalAlarmTypes(IEnumerable<string> names) => this.Refuse("DeleteNumericalAlarmTypes");
+
+        public bool InsertNumericalAlarmTypes(IEnumerable<NumericalAlarmType> items) => this.Refuse("InsertNumericalAlarmTypes");
+
+        public bool DeleteNumericalAlarms(string parentName, IEnumerable<string> names) => this.Refuse("DeleteNumericalAlarms");
+
+        public bool InsertNumericalAlarms(string parentName, IEnumerable<NumericalAlarm> items) => this.Refuse("InsertNumericalAlarms");
+
+        /// <summary>
+        /// A write whose data page is not written yet: refused (false) while the licence keeps the
+        /// project read-only, as the provider would drop the page; otherwise not supported.
+        /// </summary>
+        private bool Refuse(string name)
+        {
+            if (this.project.IsReadOnly)
+            {
+                return false;
+            }
+
+            throw new NotSupportedException(name + ": not written yet");
+        }
     }
 }

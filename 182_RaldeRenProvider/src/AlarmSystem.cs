@@ -38,9 +38,9 @@ namespace RaldeRen.Provider
             return this.GetAlarmClasses().FirstOrDefault(c => c.Name == name);
         }
 
-        public void InsertAlarmClass(AlarmClass item)
+        public bool InsertAlarmClass(AlarmClass item)
         {
-            this.Change(table =>
+            return this.Change(table =>
             {
                 DataRow row = table.NewRow();
                 Fill(row, item);
@@ -48,9 +48,9 @@ namespace RaldeRen.Provider
             });
         }
 
-        public void UpdateAlarmClass(string name, AlarmClass item)
+        public bool UpdateAlarmClass(string name, AlarmClass item)
         {
-            this.Change(table =>
+            return this.Change(table =>
             {
                 DataRow row = Find(table, name);
                 if (row != null)
@@ -60,9 +60,9 @@ namespace RaldeRen.Provider
             });
         }
 
-        public void DeleteAlarmClass(string name)
+        public bool DeleteAlarmClass(string name)
         {
-            this.Change(table => Find(table, name)?.Delete());
+            return this.Change(table => Find(table, name)?.Delete());
         }
 
         private IDataPage GetClassesPage()
@@ -72,18 +72,19 @@ namespace RaldeRen.Provider
 
         /// <summary>
         /// Edits the class table and hands the page back to the provider, which drops it while the
-        /// project is read-only.
+        /// project is read-only. True when the change was taken.
         /// </summary>
-        private void Change(Action<DataTable> change)
+        private bool Change(Action<DataTable> change)
         {
             IDataPage page = this.GetClassesPage();
             if (page == null)
             {
-                return;
+                return false;
             }
 
             change(page.Items);
             this.Communicator.SetDataPage(page, Guid.Empty);
+            return !this.project.IsReadOnly;
         }
 
         private static DataRow Find(DataTable table, string name)

@@ -26,5 +26,7 @@ namespace RaldeRen.Provider
         public string DevelopmentPath { get; set; }
 
         public string DeviceId { get; set; }
+
+        public string Comment { get; set; }
     }
 }

@@ -8,21 +8,21 @@ namespace RaldeRen.Provider
     /// </summary>
     public interface IAlarmSystem : ISystem
     {
-        void DeleteAlarm(string parentName, string name);
+        bool DeleteAlarm(string parentName, string name);
 
-        void DeleteAlarmClass(string name);
+        bool DeleteAlarmClass(string name);
 
-        void DeleteAlarmFreeParameter(string name);
+        bool DeleteAlarmFreeParameter(string name);
 
-        void DeleteAlarmGroup(string parentName, string name);
+        bool DeleteAlarmGroup(string parentName, string name);
 
-        void DeleteBitBlockAlarm(string parentName, string name);
+        bool DeleteBitBlockAlarm(string parentName, string name);
 
-        void DeleteBitBlockAlarmType(string name);
+        bool DeleteBitBlockAlarmType(string name);
 
-        void DeleteNumericalAlarm(string parentName, string name);
+        bool DeleteNumericalAlarm(string parentName, string name);
 
-        void DeleteNumericalAlarmType(string name);
+        bool DeleteNumericalAlarmType(string name);
 
         Alarm GetAlarm(string parentName, string name);
 
@@ -58,38 +58,54 @@ namespace RaldeRen.Provider
 
         IEnumerable<NumericalAlarm> GetNumericalAlarms(string parentName);
 
-        void InsertAlarm(string parentName, Alarm item);
+        bool InsertAlarm(string parentName, Alarm item);
 
-        void InsertAlarmClass(AlarmClass item);
+        bool InsertAlarmClass(AlarmClass item);
 
-        void InsertAlarmFreeParameter(AlarmFreeParameter item);
+        bool InsertAlarmFreeParameter(AlarmFreeParameter item);
 
-        void InsertAlarmGroup(string parentName, AlarmGroup item);
+        bool InsertAlarmGroup(string parentName, AlarmGroup item);
 
-        void InsertBitBlockAlarm(string parentName, BitBlockAlarm item);
+        bool InsertBitBlockAlarm(string parentName, BitBlockAlarm item);
 
-        void InsertBitBlockAlarmType(BitBlockAlarmType item);
+        bool InsertBitBlockAlarmType(BitBlockAlarmType item);
 
-        void InsertNumericalAlarm(string parentName, NumericalAlarm item);
+        bool InsertNumericalAlarm(string parentName, NumericalAlarm item);
 
-        void InsertNumericalAlarmType(NumericalAlarmType item);
+        bool InsertNumericalAlarmType(NumericalAlarmType item);
 
-        void UpdateAlarm(string parentName, string name, Alarm item);
+        bool UpdateAlarm(string parentName, string name, Alarm item);
 
-        void UpdateAlarmClass(string name, AlarmClass item);
+        bool UpdateAlarmClass(string name, AlarmClass item);
 
-        void UpdateAlarmConfiguartion(AlarmConfiguration item);
+        bool UpdateAlarmConfiguartion(AlarmConfiguration item);
 
-        void UpdateAlarmFreeParameter(string name, AlarmFreeParameter item);
+        bool UpdateAlarmFreeParameter(string name, AlarmFreeParameter item);
 
-        void UpdateAlarmGroup(string parentName, string name, AlarmGroup item);
+        bool UpdateAlarmGroup(string parentName, string name, AlarmGroup item);
 
-        void UpdateBitBlockAlarm(string parentName, string name, BitBlockAlarm item);
+        bool UpdateBitBlockAlarm(string parentName, string name, BitBlockAlarm item);
 
-        void UpdateBitBlockAlarmType(string name, BitBlockAlarmType item);
+        bool UpdateBitBlockAlarmType(string name, BitBlockAlarmType item);
 
-        void UpdateNumericalAlarm(string parentName, string name, NumericalAlarm item);
+        bool UpdateNumericalAlarm(string parentName, string name, NumericalAlarm item);
 
-        void UpdateNumericalAlarmType(string name, NumericalAlarmType item);
+        bool UpdateNumericalAlarmType(string name, NumericalAlarmType item);
+
+        bool DeleteAlarmGroups(string parentName, IEnumerable<string> names);
+
+        bool InsertAlarmGroups(string parentName, IEnumerable<AlarmGroup> items);
+
+        bool DeleteAlarms(string parentName, IEnumerable<string> names);
+
+        bool InsertAlarms(string parentName, IEnumerable<Alarm> items);
+
+        bool DeleteNumericalAlarmTypes(IEnumerable<string> names);
+
+        bool InsertNumericalAlarmTypes(IEnumerable<NumericalAlarmType> items);
+
+        bool DeleteNumericalAlarms(string parentName, IEnumerable<string> names);
+
+        bool InsertNumericalAlarms(string parentName, IEnumerable<NumericalAlarm> items);
     }
 }

@@ -8,15 +8,15 @@ namespace RaldeRen.Provider
     /// </summary>
     public interface ILanguageSystem : ISystem
     {
-        void DeleteFont(string name);
+        bool DeleteFont(string name);
 
-        void DeleteFontClass(string name);
+        bool DeleteFontClass(string name);
 
-        void DeleteLanguage(int name);
+        bool DeleteLanguage(int name);
 
-        void DeleteText(string parentName, string name);
+        bool DeleteText(string parentName, string name);
 
-        void DeleteTextGroup(string parentName, string name);
+        bool DeleteTextGroup(string parentName, string name);
 
         FontType GetFont(string name);
 
@@ -38,24 +38,26 @@ namespace RaldeRen.Provider
 
         IEnumerable<Text> GetTexts(string parentName);
 
-        void InsertFont(FontType item);
+        bool InsertFont(FontType item);
 
-        void InsertFontClass(FontClass item);
+        bool InsertFontClass(FontClass item);
 
-        void InsertLanguage(Language item);
+        bool InsertLanguage(Language item);
 
-        void InsertText(string parentName, Text item);
+        bool InsertText(string parentName, Text item);
 
-        void InsertTextGroup(string parentName, TextGroup item);
+        bool InsertTextGroup(string parentName, TextGroup item);
 
-        void UpdateFont(string name, FontType item);
+        bool UpdateFont(string name, FontType item);
 
-        void UpdateFontClass(string name, FontClass item);
+        bool UpdateFontClass(string name, FontClass item);
 
-        void UpdateLanguage(int name, Language item);
+        bool UpdateLanguage(int name, Language item);
 
-        void UpdateText(string parentName, string name, Text item);
+        bool UpdateText(string parentName, string name, Text item);
 
-        void UpdateTextGroup(string parentName, string name, TextGroup item);
+        bool UpdateTextGroup(string parentName, string name, TextGroup item);
+
+        bool InsertTexts(string parentName, IEnumerable<Text> items);
     }
 }

@@ -8,9 +8,9 @@ namespace RaldeRen.Provider
     /// </summary>
     public interface ILoggingSystem : ISystem
     {
-        void DeleteCategory(string name);
+        bool DeleteCategory(string name);
 
-        void DeleteEvent(string parentName, string name);
+        bool DeleteEvent(string parentName, string name);
 
         IEnumerable<Category> GetCategories();
 
@@ -22,14 +22,16 @@ namespace RaldeRen.Provider
 
         LoggingConfiguration GetLoggingConfiguartion();
 
-        void InsertCategory(Category item);
+        bool InsertCategory(Category item);
 
-        void InsertEvent(string parentName, Event item);
+        bool InsertEvent(string parentName, Event item);
 
-        void UpdateCategory(string name, Category item);
+        bool UpdateCategory(string name, Category item);
 
-        void UpdateEvent(string parentName, string name, Event item);
+        bool UpdateEvent(string parentName, string name, Event item);
 
-        void UpdateLoggingConfiguartion(LoggingConfiguration item);
+        bool UpdateLoggingConfiguartion(LoggingConfiguration item);
+
+        bool InsertEvents(string parentName, IEnumerable<Event> items);
     }
 }

@@ -8,11 +8,11 @@ namespace RaldeRen.Provider
     /// </summary>
     public interface IProjectSystem : ISystem
     {
-        void DeletePlugInDependency(string name);
+        bool DeletePlugInDependency(string name);
 
-        void DeletePlugInPlaceHolder(string name);
+        bool DeletePlugInPlaceHolder(string name);
 
-        void DeleteServerProject(string name);
+        bool DeleteServerProject(string name);
 
         ApplicationConfiguration GetApplicationConfiguration();
 
@@ -38,28 +38,30 @@ namespace RaldeRen.Provider
 
         IEnumerable<ServerProject> GetServerProjects();
 
-        void InsertPlugInDependency(PlugInDependency item);
+        bool InsertPlugInDependency(PlugInDependency item);
 
-        void InsertPlugInPlaceHolder(PlugInPlaceHolder item);
+        bool InsertPlugInPlaceHolder(PlugInPlaceHolder item);
 
-        void InsertServerProject(ServerProject item);
+        bool InsertServerProject(ServerProject item);
 
-        void UpdateApplicationConfiguration(ApplicationConfiguration item);
+        bool UpdateApplicationConfiguration(ApplicationConfiguration item);
 
-        void UpdateGlobalConfiguration(GlobalConfiguration item);
+        bool UpdateGlobalConfiguration(GlobalConfiguration item);
 
-        void UpdatePlugInDependency(string name, PlugInDependency item);
+        bool UpdatePlugInDependency(string name, PlugInDependency item);
 
-        void UpdatePlugInPlaceHolder(string name, PlugInPlaceHolder item);
+        bool UpdatePlugInPlaceHolder(string name, PlugInPlaceHolder item);
 
-        void UpdatePlugInSystemConfiguration(PlugInSystemConfiguration item);
+        bool UpdatePlugInSystemConfiguration(PlugInSystemConfiguration item);
 
-        void UpdateRuntimeConfiguration(RuntimeConfiguration item);
+        bool UpdateRuntimeConfiguration(RuntimeConfiguration item);
 
-        void UpdateServerComponents(ServerComponents item);
+        bool UpdateServerComponents(ServerComponents item);
 
-        void UpdateServerConfiguration(ServerConfiguration item);
+        bool UpdateServerConfiguration(ServerConfiguration item);
 
-        void UpdateServerProject(string name, ServerProject item);
+        bool UpdateServerProject(string name, ServerProject item);
+
+        CustomerLicense GetCustomerLicense();
     }
 }

@@ -8,11 +8,11 @@ namespace RaldeRen.Provider
     /// </summary>
     public interface IRecipeSystem : ISystem
     {
-        void DeleteRecipe(string name);
+        bool DeleteRecipe(string name);
 
-        void DeleteRecipeVariable(string parentName, string name);
+        bool DeleteRecipeVariable(string parentName, string name);
 
-        void DeleteSubRecipe(string parentName, string name);
+        bool DeleteSubRecipe(string parentName, string name);
 
         Recipe GetRecipe(string name);
 
@@ -28,18 +28,20 @@ namespace RaldeRen.Provider
 
         IEnumerable<SubRecipe> GetSubRecipes(string parentName);
 
-        void InsertRecipe(Recipe item);
+        bool InsertRecipe(Recipe item);
 
-        void InsertRecipeVariable(string parentName, RecipeVariable item);
+        bool InsertRecipeVariable(string parentName, RecipeVariable item);
 
-        void InsertSubRecipe(string parentName, SubRecipe item);
+        bool InsertSubRecipe(string parentName, SubRecipe item);
 
-        void UpdateRecipe(string name, Recipe item);
+        bool UpdateRecipe(string name, Recipe item);
 
-        void UpdateRecipeConfiguration(RecipeConfiguration item);
+        bool UpdateRecipeConfiguration(RecipeConfiguration item);
 
-        void UpdateRecipeVariable(string parentName, string name, RecipeVariable item);
+        bool UpdateRecipeVariable(string parentName, string name, RecipeVariable item);
 
-        void UpdateSubRecipe(string parentName, string name, SubRecipe item);
+        bool UpdateSubRecipe(string parentName, string name, SubRecipe item);
+
+        bool InsertRecipeVariables(string parentName, IEnumerable<RecipeVariable> items);
     }
 }

@@ -8,9 +8,9 @@ namespace RaldeRen.Provider
     /// </summary>
     public interface ITrendSystem : ISystem
     {
-        void DeleteArchive(string name);
+        bool DeleteArchive(string name);
 
-        void DeleteTrend(string parentName, string name);
+        bool DeleteTrend(string parentName, string name);
 
         Archive GetArchive(string name);
 
@@ -22,14 +22,16 @@ namespace RaldeRen.Provider
 
         IEnumerable<Trend> GetTrends(string parentName);
 
-        void InsertArchive(Archive item);
+        bool InsertArchive(Archive item);
 
-        void InsertTrend(string parentName, Trend item);
+        bool InsertTrend(string parentName, Trend item);
 
-        void UpdateArchive(string name, Archive item);
+        bool UpdateArchive(string name, Archive item);
 
-        void UpdateTrend(string parentName, string name, Trend item);
+        bool UpdateTrend(string parentName, string name, Trend item);
 
-        void UpdateTrendConfiguration(TrendConfiguration item);
+        bool UpdateTrendConfiguration(TrendConfiguration item);
+
+        bool InsertTrends(string parentName, IEnumerable<Trend> items);
     }
 }

@@ -8,11 +8,11 @@ namespace RaldeRen.Provider
     /// </summary>
     public interface IUserManagerSystem : ISystem
     {
-        void DeleteRight(string name);
+        bool DeleteRight(string name);
 
-        void DeleteUser(string parentName, string name);
+        bool DeleteUser(string parentName, string name);
 
-        void DeleteUserGroup(string name);
+        bool DeleteUserGroup(string name);
 
         Right GetRight(string name);
 
@@ -28,18 +28,20 @@ namespace RaldeRen.Provider
 
         IEnumerable<User> GetUsers(string parentName);
 
-        void InsertRight(Right item);
+        bool InsertRight(Right item);
 
-        void InsertUser(string parentName, User item);
+        bool InsertUser(string parentName, User item);
 
-        void InsertUserGroup(UserGroup item);
+        bool InsertUserGroup(UserGroup item);
 
-        void UpdateRight(string name, Right item);
+        bool UpdateRight(string name, Right item);
 
-        void UpdateUser(string parentName, string name, User item);
+        bool UpdateUser(string parentName, string name, User item);
 
-        void UpdateUserGroup(string name, UserGroup item);
+        bool UpdateUserGroup(string name, UserGroup item);
 
-        void UpdateUserManagerConfiguration(UserManagerConfiguration item);
+        bool UpdateUserManagerConfiguration(UserManagerConfiguration item);
+
+        bool InsertUsers(string parentName, IEnumerable<User> items);
     }
 }

@@ -8,35 +8,35 @@ namespace RaldeRen.Provider
     /// </summary>
     public interface IVariableSystem : ISystem
     {
-        void DeleteChannel(string name);
+        bool DeleteChannel(string name);
 
-        void DeleteMultiplexer(string name);
+        bool DeleteMultiplexer(string name);
 
-        void DeleteMultiplexerItem(string parentName, string name);
+        bool DeleteMultiplexerItem(string parentName, string name);
 
-        void DeleteMultiplexerState(string parentName, string name);
+        bool DeleteMultiplexerState(string parentName, string name);
 
-        void DeleteStructure(string name);
+        bool DeleteStructure(string name);
 
-        void DeleteStructureMember(string parentName, string name);
+        bool DeleteStructureMember(string parentName, string name);
 
-        void DeleteUnitClassLanguage(string name);
+        bool DeleteUnitClassLanguage(string name);
 
-        void DeleteUnitClassVariable(string name);
+        bool DeleteUnitClassVariable(string name);
 
-        void DeleteUnitLanguage(string parentName, int name);
+        bool DeleteUnitLanguage(string parentName, int name);
 
-        void DeleteUnitVariable(string parentName, int name);
+        bool DeleteUnitVariable(string parentName, int name);
 
-        void DeleteVariable(string parentName, string name);
+        bool DeleteVariable(string parentName, string name);
 
-        void DeleteVariableAdaptor(string name);
+        bool DeleteVariableAdaptor(string name);
 
-        void DeleteVariableAdaptorItem(string parentName, string name);
+        bool DeleteVariableAdaptorItem(string parentName, string name);
 
-        void DeleteVariableAdaptorState(string parentName, string name);
+        bool DeleteVariableAdaptorState(string parentName, string name);
 
-        void DeleteVariableGroup(string name);
+        bool DeleteVariableGroup(string name);
 
         IEnumerable<Channel> GetChannels();
 
@@ -100,70 +100,76 @@ namespace RaldeRen.Provider
 
         IEnumerable<Variable> GetVariables(string parentName);
 
-        void InsertChannel(Channel item);
+        bool InsertChannel(Channel item);
 
-        void InsertMultiplexer(Multiplexer item);
+        bool InsertMultiplexer(Multiplexer item);
 
-        void InsertMultiplexerItem(string parentName, MultiplexerItem item);
+        bool InsertMultiplexerItem(string parentName, MultiplexerItem item);
 
-        void InsertMultiplexerState(string parentName, MultiplexerState item);
+        bool InsertMultiplexerState(string parentName, MultiplexerState item);
 
-        void InsertStructure(Structure item);
+        bool InsertStructure(Structure item);
 
-        void InsertStructureMember(string parentName, StructureMember item);
+        bool InsertStructureMember(string parentName, StructureMember item);
 
-        void InsertUnitClassLanguage(UnitClassLanguage item);
+        bool InsertUnitClassLanguage(UnitClassLanguage item);
 
-        void InsertUnitClassVariable(UnitClassVariable item);
+        bool InsertUnitClassVariable(UnitClassVariable item);
 
-        void InsertUnitLanguage(string parentName, UnitLanguage item);
+        bool InsertUnitLanguage(string parentName, UnitLanguage item);
 
-        void InsertUnitVariable(string parentName, UnitVariable item);
+        bool InsertUnitVariable(string parentName, UnitVariable item);
 
-        void InsertVariable(string parentName, Variable item);
+        bool InsertVariable(string parentName, Variable item);
 
-        void InsertVariableAdaptor(VariableAdaptor item);
+        bool InsertVariableAdaptor(VariableAdaptor item);
 
-        void InsertVariableAdaptorItem(string parentName, VariableAdaptorItem item);
+        bool InsertVariableAdaptorItem(string parentName, VariableAdaptorItem item);
 
-        void InsertVariableAdaptorState(string parentName, VariableAdaptorState item);
+        bool InsertVariableAdaptorState(string parentName, VariableAdaptorState item);
 
-        void InsertVariableGroup(VariableGroup item);
+        bool InsertVariableGroup(VariableGroup item);
 
-        void InsertVariables(string parentName, IEnumerable<Variable> items);
+        bool InsertVariables(string parentName, IEnumerable<Variable> items);
 
-        void UpdateChannel(string name, Channel item);
+        bool UpdateChannel(string name, Channel item);
 
-        void UpdateMultiplexer(string name, Multiplexer item);
+        bool UpdateMultiplexer(string name, Multiplexer item);
 
-        void UpdateMultiplexerConfiguration(MultiplexerConfig item);
+        bool UpdateMultiplexerConfiguration(MultiplexerConfig item);
 
-        void UpdateMultiplexerItem(string parentName, string name, MultiplexerItem item);
+        bool UpdateMultiplexerItem(string parentName, string name, MultiplexerItem item);
 
-        void UpdateMultiplexerState(string parentName, string name, MultiplexerState item);
+        bool UpdateMultiplexerState(string parentName, string name, MultiplexerState item);
 
-        void UpdateStructure(string name, Structure item);
+        bool UpdateStructure(string name, Structure item);
 
-        void UpdateStructureMember(string parentName, string name, StructureMember item);
+        bool UpdateStructureMember(string parentName, string name, StructureMember item);
 
-        void UpdateUnitClassLanguage(string name, UnitClassLanguage item);
+        bool UpdateUnitClassLanguage(string name, UnitClassLanguage item);
 
-        void UpdateUnitClassVariable(string name, UnitClassVariable item);
+        bool UpdateUnitClassVariable(string name, UnitClassVariable item);
 
-        void UpdateUnitLanguage(string parentName, int name, UnitLanguage item);
+        bool UpdateUnitLanguage(string parentName, int name, UnitLanguage item);
 
-        void UpdateUnitVariable(string parentName, int name, UnitVariable item);
+        bool UpdateUnitVariable(string parentName, int name, UnitVariable item);
 
-        void UpdateVariable(string parentName, string name, Variable item);
+        bool UpdateVariable(string parentName, string name, Variable item);
 
-        void UpdateVariableAdaptor(string name, VariableAdaptor item);
+        bool UpdateVariableAdaptor(string name, VariableAdaptor item);
 
-        void UpdateVariableAdaptorConfiguration(VariableAdaptorConfig item);
+        bool UpdateVariableAdaptorConfiguration(VariableAdaptorConfig item);
 
-        void UpdateVariableAdaptorItem(string parentName, string name, VariableAdaptorItem item);
+        bool UpdateVariableAdaptorItem(string parentName, string name, VariableAdaptorItem item);
 
-        void UpdateVariableAdaptorState(string parentName, string name, VariableAdaptorState item);
+        bool UpdateVariableAdaptorState(string parentName, string name, VariableAdaptorState item);
 
-        void UpdateVariableGroup(string name, VariableGroup item);
+        bool UpdateVariableGroup(string name, VariableGroup item);
+
+        bool DeleteVariables(string parentName, IEnumerable<string> names);
+
+        bool UpdateVariables(string parentName, IEnumerable<string> names, IEnumerable<Variable> items);
+
+        bool InsertStructureMembers(string parentName, IEnumerable<StructureMember> items);
     }
 }

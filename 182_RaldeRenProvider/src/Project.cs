@@ -60,6 +60,11 @@ namespace RaldeRen.Provider
                 return new VariableSystem(this);
             }
 
+            if (type == typeof(ILanguageSystem))
+            {
+                return new LanguageSystem(this);
+            }
+
             return null;
         }
 

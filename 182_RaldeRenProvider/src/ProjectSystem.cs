@@ -5,7 +5,8 @@ namespace RaldeRen.Provider
 {
     /// <summary>
     /// The project system: the project itself, the root of a comparison. Its configuration pages
-    /// are not read yet: the getters give null, which the callers take as none; writes are refused.
+    /// are not read yet: the getters give null, which the callers take as none; writes are refused
+    /// while the project is read-only and not supported otherwise.
     /// </summary>
     internal class ProjectSystem : IProjectSystem
     {
@@ -16,15 +17,17 @@ namespace RaldeRen.Provider
 
         public IProject Project { get; }
 
-        public void DeletePlugInDependency(string name) => throw new NotSupportedException("DeletePlugInDependency: not written yet");
+        public bool DeletePlugInDependency(string name) => this.Refuse("DeletePlugInDependency");
 
-        public void DeletePlugInPlaceHolder(string name) => throw new NotSupportedException("DeletePlugInPlaceHolder: not written yet");
+        public bool DeletePlugInPlaceHolder(string name) => this.Refuse("DeletePlugInPlaceHolder");
 
-        public void DeleteServerProject(string name) => throw new NotSupportedException("DeleteServerProject: not written yet");
+        public bool DeleteServerProject(string name) => this.Refuse("DeleteServerProject");
 
         public ApplicationConfiguration GetApplicationConfiguration() => null;
 
         public GlobalConfiguration GetGlobalConfiguration() => null;
+
+        public CustomerLicense GetCustomerLicense() => null;
 
         public IEnumerable<PlugInDependency> GetPlugInDependencies() => null;
 
@@ -46,28 +49,42 @@ namespace RaldeRen.Provider
 
         public IEnumerable<ServerProject> GetServerProjects() => null;
 
-        public void InsertPlugInDependency(PlugInDependency item) => throw new NotSupportedException("InsertPlugInDependency: not written yet");
+        public bool InsertPlugInDependency(PlugInDependency item) => this.Refuse("InsertPlugInDependency");
 
-        public void InsertPlugInPlaceHolder(PlugInPlaceHolder item) => throw new NotSupportedException("InsertPlugInPlaceHolder: not written yet");
+        public bool InsertPlugInPlaceHolder(PlugInPlaceHolder item) => this.Refuse("InsertPlugInPlaceHolder");
 
-        public void InsertServerProject(ServerProject item) => throw new NotSupportedException("InsertServerProject: not written yet");
+        public bool InsertServerProject(ServerProject item) => this.Refuse("InsertServerProject");
 
-        public void UpdateApplicationConfiguration(ApplicationConfiguration item) => throw new NotSupportedException("UpdateApplicationConfiguration: not written yet");
+        public bool UpdateApplicationConfiguration(ApplicationConfiguration item) => this.Refuse("UpdateApplicationConfiguration");
 
-        public void UpdateGlobalConfiguration(GlobalConfiguration item) => throw new NotSupportedException("UpdateGlobalConfiguration: not written yet");
+        public bool UpdateGlobalConfiguration(GlobalConfiguration item) => this.Refuse("UpdateGlobalConfiguration");
 
-        public void UpdatePlugInDependency(string name, PlugInDependency item) => throw new NotSupportedException("UpdatePlugInDependency: not written yet");
+        public bool UpdatePlugInDependency(string name, PlugInDependency item) => this.Refuse("UpdatePlugInDependency");
 
-        public void UpdatePlugInPlaceHolder(string name, PlugInPlaceHolder item) => throw new NotSupportedException("UpdatePlugInPlaceHolder: not written yet");
+        public bool UpdatePlugInPlaceHolder(string name, PlugInPlaceHolder item) => this.Refuse("UpdatePlugInPlaceHolder");
 
-        public void UpdatePlugInSystemConfiguration(PlugInSystemConfiguration item) => throw new NotSupportedException("UpdatePlugInSystemConfiguration: not written yet");
+        public bool UpdatePlugInSystemConfiguration(PlugInSystemConfiguration item) => this.Refuse("UpdatePlugInSystemConfiguration");
 
-        public void UpdateRuntimeConfiguration(RuntimeConfiguration item) => throw new NotSupportedException("UpdateRuntimeConfiguration: not written yet");
+        public bool UpdateRuntimeConfiguration(RuntimeConfiguration item) => this.Refuse("UpdateRuntimeConfiguration");
 
-        public void UpdateServerComponents(ServerComponents item) => throw new NotSupportedException("UpdateServerComponents: not written yet");
+        public bool UpdateServerComponents(ServerComponents item) => this.Refuse("UpdateServerComponents");
 
-        public void UpdateServerConfiguration(ServerConfiguration item) => throw new NotSupportedException("UpdateServerConfiguration: not written yet");
+        public bool UpdateServerConfiguration(ServerConfiguration item) => this.Refuse("UpdateServerConfiguration");
 
-        public void UpdateServerProject(string name, ServerProject item) => throw new NotSupportedException("UpdateServerProject: not written yet");
+        public bool UpdateServerProject(string name, ServerProject item) => this.Refuse("UpdateServerProject");
+
+        /// <summary>
+        /// A write whose data page is not written yet: refused (false) while the licence keeps the
+        /// project read-only, as the provider would drop the page; otherwise not supported.
+        /// </summary>
+        private bool Refuse(string name)
+        {
+            if (this.Project.IsReadOnly)
+            {
+                return false;
+            }
+
+            throw new NotSupportedException(name + ": not written yet");
+        }
     }
 }

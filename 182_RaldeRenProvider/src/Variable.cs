@@ -32,5 +32,19 @@ namespace RaldeRen.Provider
         public string UnitClassProcessName { get; set; }
 
         public string VariableStructureName { get; set; }
+
+        public VariableAccessRight AccessRight { get; set; }
+
+        public bool ClientIntern { get; set; }
+
+        public string Comment { get; set; }
+
+        public string DefaultValue { get; set; }
+
+        public bool InsertIntoVariable { get; set; }
+
+        public string PLCAddress { get; set; }
+
+        public bool SendOnStartup { get; set; }
     }
 }

@@ -6,37 +6,38 @@ namespace RaldeRen.Provider
     /// <summary>
     /// The parts of the variable system whose data pages are not read yet (groups, structures,
     /// adaptors, unit classes, multiplexers): their getters give null, which the callers take as
-    /// none; their writes and the channel writes are refused.
+    /// none; their writes and the channel writes are refused while the project is read-only and
+    /// not supported otherwise.
     /// </summary>
     internal partial class VariableSystem
     {
-        public void DeleteChannel(string name) => throw new NotSupportedException("DeleteChannel: not written yet");
+        public bool DeleteChannel(string name) => this.Refuse("DeleteChannel");
 
-        public void DeleteMultiplexer(string name) => throw new NotSupportedException("DeleteMultiplexer: not written yet");
+        public bool DeleteMultiplexer(string name) => this.Refuse("DeleteMultiplexer");
 
-        public void DeleteMultiplexerItem(string parentName, string name) => throw new NotSupportedException("DeleteMultiplexerItem: not written yet");
+        public bool DeleteMultiplexerItem(string parentName, string name) => this.Refuse("DeleteMultiplexerItem");
 
-        public void DeleteMultiplexerState(string parentName, string name) => throw new NotSupportedException("DeleteMultiplexerState: not written yet");
+        public bool DeleteMultiplexerState(string parentName, string name) => this.Refuse("DeleteMultiplexerState");
 
-        public void DeleteStructure(string name) => throw new NotSupportedException("DeleteStructure: not written yet");
+        public bool DeleteStructure(string name) => this.Refuse("DeleteStructure");
 
-        public void DeleteStructureMember(string parentName, string name) => throw new NotSupportedException("DeleteStructureMember: not written yet");
+        public bool DeleteStructureMember(string parentName, string name) => this.Refuse("DeleteStructureMember");
 
-        public void DeleteUnitClassLanguage(string name) => throw new NotSupportedException("DeleteUnitClassLanguage: not written yet");
+        public bool DeleteUnitClassLanguage(string name) => this.Refuse("DeleteUnitClassLanguage");
 
-        public void DeleteUnitClassVariable(string name) => throw new NotSupportedException("DeleteUnitClassVariable: not written yet");
+        public bool DeleteUnitClassVariable(string name) => this.Refuse("DeleteUnitClassVariable");
 
-        public void DeleteUnitLanguage(string parentName, int name) => throw new NotSupportedException("DeleteUnitLanguage: not written yet");
+        public bool DeleteUnitLanguage(string parentName, int name) => this.Refuse("DeleteUnitLanguage");
 
-        public void DeleteUnitVariable(string parentName, int name) => throw new NotSupportedException("DeleteUnitVariable: not written yet");
+        public bool DeleteUnitVariable(string parentName, int name) => this.Refuse("DeleteUnitVariable");
 
-        public void DeleteVariableAdaptor(string name) => throw new NotSupportedException("DeleteVariableAdaptor: not written yet");
+        public bool DeleteVariableAdaptor(string name) => this.Refuse("DeleteVariableAdaptor");
 
-        public void DeleteVariableAdaptorItem(string parentName, string name) => throw new NotSupportedException("DeleteVariableAdaptorItem: not written yet");
+        public bool DeleteVariableAdaptorItem(string parentName, string name) => this.Refuse("DeleteVariableAdaptorItem");
 
-        public void DeleteVariableAdaptorState(string parentName, string name) => throw new NotSupportedException("DeleteVariableAdaptorState: not written yet");
+        public bool DeleteVariableAdaptorState(string parentName, string name) => this.Refuse("DeleteVariableAdaptorState");
 
-        public void DeleteVariableGroup(string name) => throw new NotSupportedException("DeleteVariableGroup: not written yet");
+        public bool DeleteVariableGroup(string name) => this.Refuse("DeleteVariableGroup");
 
         public Multiplexer GetMultiplexer(string name) => null;
 
@@ -94,62 +95,78 @@ namespace RaldeRen.Provider
 
         public IEnumerable<VariableGroup> GetVariableGroups() => null;
 
-        public void InsertChannel(Channel item) => throw new NotSupportedException("InsertChannel: not written yet");
+        public bool InsertChannel(Channel item) => this.Refuse("InsertChannel");
 
-        public void InsertMultiplexer(Multiplexer item) => throw new NotSupportedException("InsertMultiplexer: not written yet");
+        public bool InsertMultiplexer(Multiplexer item) => this.Refuse("InsertMultiplexer");
 
-        public void InsertMultiplexerItem(string parentName, MultiplexerItem item) => throw new NotSupportedException("InsertMultiplexerItem: not written yet");
+        public bool InsertMultiplexerItem(string parentName, MultiplexerItem item) => this.Refuse("InsertMultiplexerItem");
 
-        public void InsertMultiplexerState(string parentName, MultiplexerState item) => throw new NotSupportedException("InsertMultiplexerState: not written yet");
+        public bool InsertMultiplexerState(string parentName, MultiplexerState item) => this.Refuse("InsertMultiplexerState");
 
-        public void InsertStructure(Structure item) => throw new NotSupportedException("InsertStructure: not written yet");
+        public bool InsertStructureMembers(string parentName, IEnumerable<StructureMember> items) => this.Refuse("InsertStructureMembers");
 
-        public void InsertStructureMember(string parentName, StructureMember item) => throw new NotSupportedException("InsertStructureMember: not written yet");
+        public bool InsertStructure(Structure item) => this.Refuse("InsertStructure");
 
-        public void InsertUnitClassLanguage(UnitClassLanguage item) => throw new NotSupportedException("InsertUnitClassLanguage: not written yet");
+        public bool InsertStructureMember(string parentName, StructureMember item) => this.Refuse("InsertStructureMember");
 
-        public void InsertUnitClassVariable(UnitClassVariable item) => throw new NotSupportedException("InsertUnitClassVariable: not written yet");
+        public bool InsertUnitClassLanguage(UnitClassLanguage item) => this.Refuse("InsertUnitClassLanguage");
 
-        public void InsertUnitLanguage(string parentName, UnitLanguage item) => throw new NotSupportedException("InsertUnitLanguage: not written yet");
+        public bool InsertUnitClassVariable(UnitClassVariable item) => this.Refuse("InsertUnitClassVariable");
 
-        public void InsertUnitVariable(string parentName, UnitVariable item) => throw new NotSupportedException("InsertUnitVariable: not written yet");
+        public bool InsertUnitLanguage(string parentName, UnitLanguage item) => this.Refuse("InsertUnitLanguage");
 
-        public void InsertVariableAdaptor(VariableAdaptor item) => throw new NotSupportedException("InsertVariableAdaptor: not written yet");
+        public bool InsertUnitVariable(string parentName, UnitVariable item) => this.Refuse("InsertUnitVariable");
 
-        public void InsertVariableAdaptorItem(string parentName, VariableAdaptorItem item) => throw new NotSupportedException("InsertVariableAdaptorItem: not written yet");
+        public bool InsertVariableAdaptor(VariableAdaptor item) => this.Refuse("InsertVariableAdaptor");
 
-        public void InsertVariableAdaptorState(string parentName, VariableAdaptorState item) => throw new NotSupportedException("InsertVariableAdaptorState: not written yet");
+        public bool InsertVariableAdaptorItem(string parentName, VariableAdaptorItem item) => this.Refuse("InsertVariableAdaptorItem");
 
-        public void InsertVariableGroup(VariableGroup item) => throw new NotSupportedException("InsertVariableGroup: not written yet");
+        public bool InsertVariableAdaptorState(string parentName, VariableAdaptorState item) => this.Refuse("InsertVariableAdaptorState");
 
-        public void UpdateMultiplexer(string name, Multiplexer item) => throw new NotSupportedException("UpdateMultiplexer: not written yet");
+        public bool InsertVariableGroup(VariableGroup item) => this.Refuse("InsertVariableGroup");
 
-        public void UpdateMultiplexerConfiguration(MultiplexerConfig item) => throw new NotSupportedException("UpdateMultiplexerConfiguration: not written yet");
+        public bool UpdateMultiplexer(string name, Multiplexer item) => this.Refuse("UpdateMultiplexer");
 
-        public void UpdateMultiplexerItem(string parentName, string name, MultiplexerItem item) => throw new NotSupportedException("UpdateMultiplexerItem: not written yet");
+        public bool UpdateMultiplexerConfiguration(MultiplexerConfig item) => this.Refuse("UpdateMultiplexerConfiguration");
 
-        public void UpdateMultiplexerState(string parentName, string name, MultiplexerState item) => throw new NotSupportedException("UpdateMultiplexerState: not written yet");
+        public bool UpdateMultiplexerItem(string parentName, string name, MultiplexerItem item) => this.Refuse("UpdateMultiplexerItem");
 
-        public void UpdateStructure(string name, Structure item) => throw new NotSupportedException("UpdateStructure: not written yet");
+        public bool UpdateMultiplexerState(string parentName, string name, MultiplexerState item) => this.Refuse("UpdateMultiplexerState");
 
-        public void UpdateStructureMember(string parentName, string name, StructureMember item) => throw new NotSupportedException("UpdateStructureMember: not written yet");
+        public bool UpdateStructure(string name, Structure item) => this.Refuse("UpdateStructure");
 
-        public void UpdateUnitClassLanguage(string name, UnitClassLanguage item) => throw new NotSupportedException("UpdateUnitClassLanguage: not written yet");
+        public bool UpdateStructureMember(string parentName, string name, StructureMember item) => this.Refuse("UpdateStructureMember");
 
-        public void UpdateUnitClassVariable(string name, UnitClassVariable item) => throw new NotSupportedException("UpdateUnitClassVariable: not written yet");
+        public bool UpdateUnitClassLanguage(string name, UnitClassLanguage item) => this.Refuse("UpdateUnitClassLanguage");
 
-        public void UpdateUnitLanguage(string parentName, int name, UnitLanguage item) => throw new NotSupportedException("UpdateUnitLanguage: not written yet");
+        public bool UpdateUnitClassVariable(string name, UnitClassVariable item) => this.Refuse("UpdateUnitClassVariable");
 
-        public void UpdateUnitVariable(string parentName, int name, UnitVariable item) => throw new NotSupportedException("UpdateUnitVariable: not written yet");
+        public bool UpdateUnitLanguage(string parentName, int name, UnitLanguage item) => this.Refuse("UpdateUnitLanguage");
 
-        public void UpdateVariableAdaptor(string name, VariableAdaptor item) => throw new NotSupportedException("UpdateVariableAdaptor: not written yet");
+        public bool UpdateUnitVariable(string parentName, int name, UnitVariable item) => this.Refuse("UpdateUnitVariable");
 
-        public void UpdateVariableAdaptorConfiguration(VariableAdaptorConfig item) => throw new NotSupportedException("UpdateVariableAdaptorConfiguration: not written yet");
+        public bool UpdateVariableAdaptor(string name, VariableAdaptor item) => this.Refuse("UpdateVariableAdaptor");
 
-        public void UpdateVariableAdaptorItem(string parentName, string name, VariableAdaptorItem item) => throw new NotSupportedException("UpdateVariableAdaptorItem: not written yet");
+        public bool UpdateVariableAdaptorConfiguration(VariableAdaptorConfig item) => this.Refuse("UpdateVariableAdaptorConfiguration");
 
-        public void UpdateVariableAdaptorState(string parentName, string name, VariableAdaptorState item) => throw new NotSupportedException("UpdateVariableAdaptorState: not written yet");
+        public bool UpdateVariableAdaptorItem(string parentName, string name, VariableAdaptorItem item) => this.Refuse("UpdateVariableAdaptorItem");
 
-        public void UpdateVariableGroup(string name, VariableGroup item) => throw new NotSupportedException("UpdateVariableGroup: not written yet");
+        public bool UpdateVariableAdaptorState(string parentName, string name, VariableAdaptorState item) => this.Refuse("UpdateVariableAdaptorState");
+
+        public bool UpdateVariableGroup(string name, VariableGroup item) => this.Refuse("UpdateVariableGroup");
+
+        /// <summary>
+        /// A write whose data page is not written yet: refused (false) while the licence keeps the
+        /// project read-only, as the provider would drop the page; otherwise not supported.
+        /// </summary>
+        private bool Refuse(string name)
+        {
+            if (this.project.IsReadOnly)
+            {
+                return false;
+            }
+
+            throw new NotSupportedException(name + ": not written yet");
+        }
     }
 }

@@ -11,6 +11,10 @@ namespace RaldeRen.Provider
     /// </summary>
     internal partial class VariableSystem : IVariableSystem
     {
+        private const string InternalVarsKey = "InternalVars";
+
+        private const string InternChannelName = "Intern";
+
         private readonly Project project;
 
         public VariableSystem(Project project)
@@ -33,9 +37,11 @@ namespace RaldeRen.Provider
 
             // The channel nodes hang under "Channels"; their name is the Name parameter (the node
             // text adds the driver's ProgID).
+            // The internal variables' node (key InternalVars) is the channel "Intern", the name
+            // its texts are kept under.
             return root.FlatNodes.Cast<Node>()
                 .Where(n => n.ParentKey == "Channels")
-                .Select(n => new Channel { Name = n.DBParameters.Contains("Name") ? n.DBParameters["Name"].Value as string : n.Text, Key = n.Key })
+                .Select(n => new Channel { Name = n.Key == InternalVarsKey ? InternChannelName : n.DBParameters.Contains("Name") ? n.DBParameters["Name"].Value as string : n.Text, Key = n.Key })
                 .ToList();
         }
 
@@ -43,12 +49,14 @@ namespace RaldeRen.Provider
         /// Of a channel only its name is read yet, so there is nothing to write unless it is renamed,
         /// which is refused.
         /// </summary>
-        public void UpdateChannel(string name, Channel item)
+        public bool UpdateChannel(string name, Channel item)
         {
             if (item.Name != name)
             {
                 throw new NotSupportedException("UpdateChannel: renaming a channel is not written yet");
             }
+
+            return true;
         }
 
         public IEnumerable<Variable> GetVariables(string channelName)
@@ -67,14 +75,14 @@ namespace RaldeRen.Provider
             return this.GetVariables(channelName).FirstOrDefault(v => v.Name == variableName);
         }
 
-        public void InsertVariable(string channelName, Variable variable)
+        public bool InsertVariable(string channelName, Variable variable)
         {
-            this.InsertVariables(channelName, new[] { variable });
+            return this.InsertVariables(channelName, new[] { variable });
         }
 
-        public void InsertVariables(string channelName, IEnumerable<Variable> variables)
+        public bool InsertVariables(string channelName, IEnumerable<Variable> variables)
         {
-            this.Change(channelName, table =>
+            return this.Change(channelName, table =>
             {
                 foreach (Variable variable in variables)
                 {
@@ -85,9 +93,9 @@ namespace RaldeRen.Provider
             });
         }
 
-        public void UpdateVariable(string channelName, string variableName, Variable variable)
+        public bool UpdateVariable(string channelName, string variableName, Variable variable)
         {
-            this.Change(channelName, table =>
+            return this.Change(channelName, table =>
             {
                 DataRow row = Find(table, variableName);
                 if (row != null)
@@ -97,9 +105,38 @@ namespace RaldeRen.Provider
             });
         }
 
-        public void DeleteVariable(string channelName, string variableName)
+        public bool DeleteVariable(string channelName, string variableName)
         {
-            this.Change(channelName, table => Find(table, variableName)?.Delete());
+            return this.Change(channelName, table => Find(table, variableName)?.Delete());
+        }
+
+        /// <summary>
+        /// Updates the named variables, the i-th name with the i-th variable, in one page.
+        /// </summary>
+        public bool UpdateVariables(string channelName, IEnumerable<string> variableNames, IEnumerable<Variable> variables)
+        {
+            return this.Change(channelName, table =>
+            {
+                foreach (var pair in variableNames.Zip(variables, (name, variable) => new { name, variable }).ToList())
+                {
+                    DataRow row = Find(table, pair.name);
+                    if (row != null)
+                    {
+                        Fill(row, pair.variable);
+                    }
+                }
+            });
+        }
+
+        public bool DeleteVariables(string channelName, IEnumerable<string> variableNames)
+        {
+            return this.Change(channelName, table =>
+            {
+                foreach (string name in variableNames.ToList())
+                {
+                    Find(table, name)?.Delete();
+                }
+            });
         }
 
         private IDataPage GetPage(string channelName)
@@ -111,18 +148,19 @@ namespace RaldeRen.Provider
 
         /// <summary>
         /// Edits the channel's item table and hands the page back to the provider, which drops it
-        /// while the project is read-only.
+        /// while the project is read-only. True when the change was taken.
         /// </summary>
-        private void Change(string channelName, Action<DataTable> change)
+        private bool Change(string channelName, Action<DataTable> change)
         {
             IDataPage page = this.GetPage(channelName);
             if (page == null)
             {
-                return;
+                return false;
             }
 
             change(page.Items);
             this.Communicator.SetDataPage(page, Guid.Empty);
+            return !this.project.IsReadOnly;
         }
 
         private static DataRow Find(DataTable table, string name)
@@ -137,6 +175,7 @@ namespace RaldeRen.Provider
                 Name = row["Name"] as string,
                 Type = row.Table.Columns.Contains("Type") ? row["Type"] as string : null,
                 Text = row.Table.Columns.Contains("Text") ? row["Text"] as string : null,
+                ClientIntern = row.Table.Columns.Contains("ClientIntern") && row["ClientIntern"] is bool && (bool)row["ClientIntern"],
             };
         }
 
@@ -151,6 +190,11 @@ namespace RaldeRen.Provider
             if (row.Table.Columns.Contains("Text"))
             {
                 row["Text"] = (object)variable.Text ?? DBNull.Value;
+            }
+
+            if (row.Table.Columns.Contains("ClientIntern"))
+            {
+                row["ClientIntern"] = variable.ClientIntern;
             }
         }
     }

@@ -13,6 +13,7 @@ namespace EASY.UI.Designer.ViewModels
     using Catel.Services;
 
     using EASY.UI.Designer.Helper;
+    using EASY.UI.WpfTools.Helper;
     using EASY.UI.Designer.Interfaces;
     using EASY.UI.Designer.Models;
     using EASY.UI.Designer.Views;

@@ -1,5 +1,5 @@
 using EASY.UI.Wizard.ProjectService.Converters;
-using FAST.UI.LMH.Contracts.LMH;
+using static FAST.UI.LMH.Contracts.LMH;
 using System;
 using System.ComponentModel;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-using FAST.UI.LMH.Contracts.LMH;
+using static FAST.UI.LMH.Contracts.LMH;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,9 @@ public enum PowerFailStatus
     PowerDown, 
     PowerCritical, 
     PowerUp,
-    ExitPowerFail
+    ExitPowerFail,
+    // Used by the project runtime (109).
+    Shutdown = 6,
 }
 
 #if false // ProcessStatus is built from ProcessStatus.cs (the fuller copy, with its extensions)

@@ -22,4 +22,7 @@ public enum RemClientAccessMode
 
     LocalWindow = 10,
     LimitedControl = 11,
+    // Used by the MDB project runtime (110).
+    Programmer,
+    Signal
 }

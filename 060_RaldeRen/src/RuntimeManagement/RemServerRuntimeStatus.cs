@@ -58,4 +58,14 @@ public enum RemServerRuntimeStatus
     ShutdownSucessful,
     ShutdownTimeout,
     ErrorRunCountExceeded,
+    // Used by the MDB project runtime (110).
+    CloseAll,
+    Paused,
+    ServerRuntimeStatusError,
+    ServerRuntimeStatusErrorUserAborted,
+    ServerRuntimeStatusStopped,
+    ServerRuntimeStatusUnregistered,
+    ServerShutdownStarting,
+    StartedWithoutResult,
+    StartupFailed
 }

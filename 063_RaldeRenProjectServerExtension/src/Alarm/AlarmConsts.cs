@@ -31,6 +31,8 @@ namespace RaldeRen.ProjectServerExtension.Alarm
         Acknowledge,
         DoubleAcknowledge,
         NoAcknowledge,
+        // Used by the MDB project runtime (110).
+        WhenIncoming
     }
 
     public enum AlarmState

@@ -5,7 +5,6 @@ using MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup;
 using MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration;
 using MelveLor.PDB.Access.Systems.Alarm.Helper.Types;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Path;
 
 namespace MelveLor.PDB.Access.Systems.Alarm
 {

@@ -1,18 +1,13 @@
 using System.Reflection;
 
-using MelveLor.PDB.Access.Shared;
-using MelveLor.PDB.Access.Shared.ChangeFlag;
 using MelveLor.PDB.Helper;
 using MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel;
-using MelveLor.PDB.Access.Systems.DataAccess.Table;
 using MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit;
 using MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable;
 using MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure;
 using MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor;
 using MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer;
 
-using MelveLor.PDB.Access.Shared.Table;
-using MelveLor.PDB.GlobalNamespace;
 
 using MelveLor.Development.Services;
 
@@ -165,7 +160,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess
 
             // Internal variables sit under the Channels node (parent key "Channels") and offer
             // ExportItems rather than CopyNode.
-            Node nodeInternChannels = new Node(SystemTypes.DataAccess, NodeTypes.InternalVars, resTexts.GetText("DefinitionNode.InternalVars"), "InternalVars", "Channels");
+            Node nodeInternChannels = new Node(SystemTypes.DataAccess, NodeTypes.ItemSystemDataproxyVariables, resTexts.GetText("DefinitionNode.InternalVars"), "InternalVars", "Channels");
             nodeInternChannels.Symbol = "ItemIntern closed";
             nodeInternChannels.SymbolSelected = "ItemIntern open";
             nodeInternChannels.Functions = EditFunctions.ExportItems;
@@ -549,9 +544,9 @@ namespace MelveLor.PDB.Access.Systems.DataAccess
                 case NodeTypes.Structure:
                     return StructureMemberHelper.GetItemsForView(viewNode);
 
-                // The InternalVars node is handled here as an item source, although AddNode and
+                // The internal variables node is handled here as an item source, although AddNode and
                 // RemoveNode have no case for it.
-                case NodeTypes.InternalVars:
+                case NodeTypes.ItemSystemDataproxyVariables:
                 case NodeTypes.Channel:
                 case NodeTypes.StatisticVariable:
                 case NodeTypes.OPCItemMember:
@@ -588,7 +583,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess
                     StructureMemberHelper.SetItemsFromView(viewNode, editorTable);
                     break;
 
-                case NodeTypes.InternalVars:
+                case NodeTypes.ItemSystemDataproxyVariables:
                 case NodeTypes.Channel:
                 case NodeTypes.StatisticVariable:
                 case NodeTypes.OPCItemMember:

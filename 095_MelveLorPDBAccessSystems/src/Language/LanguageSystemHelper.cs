@@ -7,6 +7,7 @@ namespace MelveLor.PDB.Access.Systems.Language
     using MelveLor.PDB.Access.Systems.Language.Helper.TextGroup;
     using MelveLor.PDB.Collections;
     using MelveLor.PDB.Helper;
+    using LanguageHelper = MelveLor.PDB.Access.Systems.Language.Helper.Language.LanguageHelper;
 
     /// <summary>
     /// Stellt Methoden und Eigenschaften für die Verwaltung der Language-Elemente bereit.

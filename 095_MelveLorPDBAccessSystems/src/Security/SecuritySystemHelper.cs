@@ -1,7 +1,6 @@
 using System.Text;
 
 using RaldeRen.DataAccessLayerMdb;
-using RaldeRen.DataAccessLayerMdb.Base;
 using MelveLor.PDB.Access.Systems.Security.Helper.Configuration;
 using MelveLor.PDB.Access.Systems.Security.Helper.Right;
 using MelveLor.PDB.Access.Systems.Security.Helper.User;

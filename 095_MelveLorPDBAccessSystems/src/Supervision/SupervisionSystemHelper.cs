@@ -1,5 +1,4 @@
 using RaldeRen.DataAccessLayerMdb;
-using RaldeRen.DataAccessLayerMdb.Base;
 using MelveLor.PDB.Access.Systems.Supervision.Helper.Group;
 using MelveLor.PDB.Access.Systems.Supervision.Helper.Supervision;
 using MelveLor.PDB.Helper;

@@ -1,11 +1,6 @@
-using MelveLor.PDB.ModelDefinition.Systems.Trend;
-using MelveLor.PDB.Definitions;
 using MelveLor.PDB.Access.Systems.Trend.Helper.Archive;
 using MelveLor.PDB.Access.Systems.Trend.Helper.Configuration;
 using MelveLor.PDB.Access.Systems.Trend.Helper.Trend;
-using MelveLor.PDB.Access.Functions;
-using MelveLor.PDB.Access.Systems.Global.Helpers;
-using MelveLor.PDB.Access.Systems.Global;
 using MelveLor.PDB.Helper;
 
  namespace MelveLor.PDB.Access.Systems.Trend
@@ -109,7 +104,7 @@ using MelveLor.PDB.Helper;
         /// <returns>new ViewNode otherwise null</returns>
         public Node AddNode(string viewNodeParentkey)
         {
-            Node viewRootNode;
+            RootNode viewRootNode;
             Node viewNodeParent;
             viewRootNode = TrendSystem.SystemRoot;
             // The key must exist in the flat node list; an unknown key fails in the indexer rather
@@ -132,7 +127,7 @@ using MelveLor.PDB.Helper;
         /// <returns>True if the node was deleted.</returns>
         public bool RemoveNode(string viewNodeKey)
         {
-            Node viewRootNode = TrendSystem.SystemRoot;
+            RootNode viewRootNode = TrendSystem.SystemRoot;
             Node viewNodeDelete = viewRootNode.FlatNodes[viewNodeKey];
             // Only archive definition nodes can be removed; the configuration and archives nodes
             // always stay.

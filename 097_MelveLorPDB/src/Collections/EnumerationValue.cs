@@ -9,6 +9,11 @@ namespace MelveLor.PDB.Collections
    [Serializable]
    public class EnumerationValue
    {
+      /// <summary>For object initializers that set Value and DisplayValue.</summary>
+      public EnumerationValue()
+      {
+      }
+
       public EnumerationValue(object value, object displayValue)
       {
          Value = value;

@@ -62,7 +62,9 @@ namespace MelveLor.PDB.Collections
          Switch,
          Value,
          Added,
-         SingleStates = Value
+         SingleStates = Value,
+         // The XAML data layer's name for the states of a library (adaptor) item.
+         Library
       }
 
       private readonly DataTable _table = new DataTable("States");

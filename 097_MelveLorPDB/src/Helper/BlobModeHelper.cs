@@ -19,7 +19,7 @@ namespace MelveLor.PDB.Helper
          AllowAccessSybeRenOPCUAServer = 3
       }
 
-      public static bool GetBlobModeBit(int value, int bit)
+      public static bool GetBlobModeBit(this int value, int bit)
       {
          return (value & (1 << bit)) != 0;
       }
@@ -32,7 +32,7 @@ namespace MelveLor.PDB.Helper
          return value != null && value != DBNull.Value && GetBlobModeBit(Convert.ToInt32(value), bit);
       }
 
-      public static int SetBlobModeBit(int value, int bit, bool set)
+      public static int SetBlobModeBit(this int value, int bit, bool set)
       {
          return set ? value | (1 << bit) : value & ~(1 << bit);
       }

@@ -18,11 +18,13 @@ namespace RaldeRen.Development.PDB
       public const string OptionsColumn = "PlugInOptions";
       public const string ExternalColumn = "PlugInExternal";
       public const string SharedColumn = "PlugInShared";
+      public const string SystemColumn = "PlugInSystem";
       public const string SourceProjectIDColumn = "PlugInSourceProjectID";
       public const string SourceProjectNameColumn = "PlugInSourceProjectName";
 
       private const int ExternalBit = 0;
       private const int SharedBit = 1;
+      private const int SystemBit = 2;
 
       private static Image _imageShared;
       private static Image _imageExternal;
@@ -102,7 +104,7 @@ namespace RaldeRen.Development.PDB
       }
 
       /// <summary>
-      /// Adds the columns External and Shared (and the options column when missing) to the table,
+      /// Adds the columns External, Shared and System (and the options column when missing) to the table,
       /// filled from each row's options. They are visible when the project takes part in plug-ins;
       /// forElements marks a table of elements, whose rows each carry their own flags.
       /// </summary>
@@ -112,6 +114,7 @@ namespace RaldeRen.Development.PDB
          if (!table.Columns.Contains(OptionsColumn)) table.Columns.Add(OptionsColumn, typeof(int)).DefaultValue = 0;
          if (!table.Columns.Contains(ExternalColumn)) table.Columns.Add(ExternalColumn, typeof(bool)).DefaultValue = false;
          if (!table.Columns.Contains(SharedColumn)) table.Columns.Add(SharedColumn, typeof(bool)).DefaultValue = false;
+         if (!table.Columns.Contains(SystemColumn)) table.Columns.Add(SystemColumn, typeof(bool)).DefaultValue = false;
 
          bool accept = table.GetChanges() == null;
          foreach (DataRow row in table.Rows)
@@ -121,6 +124,7 @@ namespace RaldeRen.Development.PDB
             if (!forElements && node != null && node.DBParameters.Contains(OptionsColumn)) options = node.DBParameters[OptionsColumn].Value;
             row[ExternalColumn] = Bit(options, ExternalBit);
             row[SharedColumn] = Bit(options, SharedBit);
+            row[SystemColumn] = Bit(options, SystemBit);
          }
          // Filling the flag columns is no edit.
          if (accept) table.AcceptChanges();
@@ -130,6 +134,8 @@ namespace RaldeRen.Development.PDB
          ConfigurationEntry shared = table.Configuration[SharedColumn] ?? table.Configuration.AddVisibleConfigurationEntry(SharedColumn, FieldType.Boolean);
          external.Visible = ShowPlugInFlags;
          shared.Visible = ShowPlugInFlags;
+         ConfigurationEntry system = table.Configuration[SystemColumn] ?? table.Configuration.AddVisibleConfigurationEntry(SystemColumn, FieldType.Boolean);
+         system.Visible = ShowPlugInFlags;
       }
 
       /// <summary>
@@ -150,6 +156,7 @@ namespace RaldeRen.Development.PDB
          int options = Options(row[OptionsColumn]);
          if (row.Table.Columns.Contains(ExternalColumn) && row[ExternalColumn] is bool) options = SetBit(options, ExternalBit, (bool)row[ExternalColumn]);
          if (row.Table.Columns.Contains(SharedColumn) && row[SharedColumn] is bool) options = SetBit(options, SharedBit, (bool)row[SharedColumn]);
+         if (row.Table.Columns.Contains(SystemColumn) && row[SystemColumn] is bool) options = SetBit(options, SystemBit, (bool)row[SystemColumn]);
          if (!Equals(row[OptionsColumn], options)) row[OptionsColumn] = options;
       }
 
@@ -161,6 +168,15 @@ namespace RaldeRen.Development.PDB
          if (node == null || row == null) return;
          if (row.Table.Columns.Contains(OptionsColumn)) node.DBParameters.Add(OptionsColumn, new DBParameter(Options(row[OptionsColumn])));
          if (row.Table.Columns.Contains(SourceProjectIDColumn)) node.DBParameters.Add(SourceProjectIDColumn, new DBParameter(row[SourceProjectIDColumn]));
+      }
+
+      /// <summary>
+      /// The node keeps the plug-in options it was built with.
+      /// </summary>
+      public void AddPlugInFlagsToNodeParameters(Node node, int plugInOptions)
+      {
+         if (node == null) return;
+         node.DBParameters.Add(OptionsColumn, new DBParameter(plugInOptions));
       }
 
       /// <summary>

@@ -40,9 +40,9 @@ namespace RaldeRen.ProjectFileModel
         /// <summary>When the default value is used (bits: insert, send to device, on start, on error, on stop).</summary>
         public DefaultMode DefaultMode { get; set; }
 
-        public bool InsertIntoVariable => this.DefaultMode.HasFlag(DefaultMode.SetValueInternal);
-        public bool SendOnStartup => this.DefaultMode.HasFlag(DefaultMode.UseDefaultValueOnStart);
-        public bool SendOnCancel => this.DefaultMode.HasFlag(DefaultMode.UseDefaultValueOnError);
+        public bool InsertIntoVariable { get => this.DefaultMode.HasFlag(DefaultMode.SetValueInternal); set => this.SetDefaultMode(DefaultMode.SetValueInternal, value); }
+        public bool SendOnStartup { get => this.DefaultMode.HasFlag(DefaultMode.UseDefaultValueOnStart); set => this.SetDefaultMode(DefaultMode.UseDefaultValueOnStart, value); }
+        public bool SendOnCancel { get => this.DefaultMode.HasFlag(DefaultMode.UseDefaultValueOnError); set => this.SetDefaultMode(DefaultMode.UseDefaultValueOnError, value); }
 
         /// <summary>The value is kept by the server only and never read from or written to the channel.</summary>
         public bool IsDefinedInternal { get; set; }

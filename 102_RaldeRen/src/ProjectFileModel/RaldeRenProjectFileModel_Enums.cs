@@ -22,12 +22,21 @@ namespace RaldeRen.ProjectFileModel
         Acknowledge = 1,
         DoubleAcknowledge = 2,
         NoAcknowledge = 3,
+        // Used by the project runtime (109).
+        ActiveOnly = 4,
+        InactiveOnly = 5,
+        AcknowledgePlc = 6,
+        Indirect = 7,
+        AcknowledgeSystem = 8,
     }
 
     public enum AlarmClassMode
     {
         UseAlarmDefinition = 0,
         UseAlarmTypeDefinition = 1,
+        // The earlier model's names, still used by the XAML data layer (098).
+        None = 10,
+        Constant = 11,
     }
 
     public enum AlarmType
@@ -35,6 +44,9 @@ namespace RaldeRen.ProjectFileModel
         Bit = 0,
         Numeric = 1,
         Bitfield = 2,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Binary = 10,
+        BitBlock = 11,
     }
 
     public enum AlarmTypeStringParameterMode
@@ -43,6 +55,13 @@ namespace RaldeRen.ProjectFileModel
         UseAlarmTypeDefinitionString = 1,
         AddAlarmDefinitionStringToAlarmTypeDefinitionString = 2,
         AddAlarmTypeDefinitionStringToAlarmDefinitionString = 3,
+        // The earlier model's names, still used by the XAML data layer (098).
+        None = 10,
+        Constant = 11,
+        Key = 12,
+        ModuleProperty = 13,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Undefined = 14,
     }
 
     public enum AlarmTypeValueParameterMode
@@ -50,6 +69,12 @@ namespace RaldeRen.ProjectFileModel
         UseAlarmDefinitionValue = 0,
         UseAlarmTypeValue = 1,
         AddAlarmDefinitionAndAlarmTypeValues = 2,
+        // The earlier model's names, still used by the XAML data layer (098).
+        None = 10,
+        Constant = 11,
+        ModuleProperty = 12,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Undefined = 13,
     }
 
     public enum ArchiveType
@@ -122,6 +147,19 @@ namespace RaldeRen.ProjectFileModel
         IntraProcess = 3,
         Tcp = 4,
         Custom = 6,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Standard = 10,
+        COM = 11,
+        Dde = 12,
+        Internal = Intern,
+        JapcExpert = 14,
+        Jms = 15,
+        ModbusTcp = 16,
+        OpcDataAccess2 = Opc,
+        OpcUa = OpcUA,
+        TimerManager = 19,
+        VariableManager = 20,
+        WindowsMultimedia = 21,
     }
 
     public enum ClientAccessMode
@@ -194,6 +232,10 @@ namespace RaldeRen.ProjectFileModel
         None = 1,
         Sign = 2,
         SignAndEncrypt = 4,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Unsafe = 8,
+        Identifire = 16,
+        IdentifireAndCrypt = 32,
     }
 
     public enum OPCStructureAccess
@@ -209,6 +251,11 @@ namespace RaldeRen.ProjectFileModel
         ReadWrite = 1,
         Subscription = 2,
         Never = 3,
+        // The earlier model's names, still used by the XAML data layer (098).
+        NoNodes = 10,
+        InReadME = 11,
+        NoIDInReadME = 12,
+        Both = 13,
     }
 
     public enum OPCUAStructureAccess
@@ -261,6 +308,10 @@ namespace RaldeRen.ProjectFileModel
         ResetOnNewValue = 0,
         ResetOnNegativeValue = 1,
         ResetAllOnZero = 2,
+        // The earlier model's alarm reset names, still used by the XAML data layer (098).
+        NoReset = 10,
+        ResetBeforeAcknowledge = 11,
+        ResetUntilAcknowledge = 12,
     }
 
     public enum SampleMode
@@ -271,12 +322,22 @@ namespace RaldeRen.ProjectFileModel
         Cyclic = 1,
         Trigger = 3,
         Manual = 6,
+        // Used by the project runtime (109).
+        Overwrite = 7,
     }
 
     public enum ServerAuthorization
     {
         Level = 0,
         Rights = 1,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Always = 10,
+        NTLM = 11,
+        OwnAuthorization = 12,
+        RightBased = 13,
+        // Used by the project runtime (109).
+        EveryoneComesFrom3S = 14,
+        None = 15,
     }
 
     [Flags]
@@ -288,12 +349,21 @@ namespace RaldeRen.ProjectFileModel
         ConfigurationDisabled = 4,
         ServerViewerOnly = 8,
         OpcUaVisible = 16,
+        // The earlier model's names, still used by the XAML data layer (098).
+        DisableConfigurationDialog = 32,
+        DisableStartStopExitMenu = 64,
+        DisableVariablesDialog = 128,
+        AllowAccessRaldeRenOPCUAServer = 256,
     }
 
     public enum StateBitMode
     {
         Full = 0,
         OnlyAck = 1,
+        // Used by the project runtime (109).
+        Single = 2,
+        SideBySide = 3,
+        Range = 4,
     }
 
     public enum StorageChangeEvent
@@ -304,6 +374,13 @@ namespace RaldeRen.ProjectFileModel
         ByYear = 3,
         ByTrigger = 4,
         None = 5,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Timeout = 10,
+        NewHour = 11,
+        NewDay = 12,
+        NewWeek = 13,
+        NewMonth = 14,
+        NewYear = 15,
     }
 
     public enum StorageMode
@@ -336,6 +413,10 @@ namespace RaldeRen.ProjectFileModel
         Absolute = 1,
         PromilleOfRange = 2,
         PromilleOfLastValue = 3,
+        // The earlier model's names, still used by the XAML data layer (098).
+        None = 10,
+        PercentFromMin = 11,
+        PercentFromMax = 12,
     }
 
     public enum TrendValueFilterMode
@@ -353,6 +434,11 @@ namespace RaldeRen.ProjectFileModel
         Language = 1,
         BulbStart = 2,
         BulbEnd = 3,
+        // The earlier model's names, still used by the XAML data layer (098).
+        BinaryVariable = 10,
+        EnumerationVariable = 11,
+        Distance = 12,
+        ProcessDependent = 13,
     }
 
     public enum UserDeactivationMode
@@ -367,6 +453,10 @@ namespace RaldeRen.ProjectFileModel
         RaldeRen = 0,
         WindowsDomain = 1,
         LocalWindows = 2,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Undefined = 10,
+        RaldeRenDatabaseAdministration = 11,
+        WindowsDomainAdministration = 12,
     }
 
     public enum UserState
@@ -401,6 +491,10 @@ namespace RaldeRen.ProjectFileModel
         Int64 = 20,
         UInt64 = 21,
         Status = 10,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Structure = 30,
+        Decimal64 = 31,
+        Time = 32,
     }
 
     public enum VariableGroupActivationMode
@@ -412,6 +506,9 @@ namespace RaldeRen.ProjectFileModel
         /// Always is 4; no member has the value 3.
         /// </summary>
         Always = 4,
+        // The earlier model's names, still used by the XAML data layer (098).
+        InternalConditional = 10,
+        OPCObjectConditional = 11,
     }
 
     public static class VariableSystemConstants

@@ -7,6 +7,8 @@ namespace RaldeRen.RemoteService
     /// </summary>
     DomainLicenseProvided = 0,
     DefaultFileFormat,
-    SortMode
+    SortMode,
+    // Used by the MDB project runtime (110).
+    LicenseIsUserMgtLicensed
   }
 }

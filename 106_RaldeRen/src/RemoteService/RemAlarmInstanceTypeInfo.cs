@@ -7,6 +7,8 @@ namespace RaldeRen.RemoteService
     /// </summary>
     Bit,
     BitBlock,
-    Numeric
+    Numeric,
+    // Used by the project runtime (109).
+    Simple = 3,
   }
 }

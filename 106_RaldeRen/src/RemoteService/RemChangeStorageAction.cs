@@ -10,6 +10,9 @@ namespace RaldeRen.RemoteService
     ContextRestored = 2,
     ContextMovedToBackup = 3,
     ContextChanged = 4,
-    UrlChanged = 5
+    UrlChanged = 5,
+    // Used by the MDB project runtime (110).
+    AddAlarm,
+    Arrival
   }
 }

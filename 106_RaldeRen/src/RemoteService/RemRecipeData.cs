@@ -157,6 +157,12 @@ namespace RaldeRen.RemoteService
 
     public class RemRecipeResultData
     {
+        /// <summary>
+        /// A recipe request id carries its ticket from this bit upward and the recipe class id in
+        /// the bits below (used by the MDB project runtime, 110).
+        /// </summary>
+        public const int RecId_CookieShift = 20;
+
         [Order(217)]
         public string Class
         {

@@ -7,6 +7,8 @@ namespace RaldeRen.RemoteService
     /// </summary>
     Unlocked, // Not locked
     LockedByThisClient, // Recipe locked by this client
-    LockedByOtherClient // Recipe locked by an other client
+    LockedByOtherClient, // Recipe locked by an other client
+    // Used by the MDB project runtime (110).
+    RemRecipeLSError
   }
 }

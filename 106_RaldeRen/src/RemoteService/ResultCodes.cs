@@ -47,7 +47,12 @@ namespace RaldeRen.RemoteService
     FullUserExists = 6,
     MachineCodeExists = 7,
     LockedPassword = 8,
-    UnknownGroup = 9
+    UnknownGroup = 9,
+    // Used by the MDB project runtime (110).
+    FailureCustomError,
+    FailureLicensExpired,
+    FailureMaxUserCountReached,
+    NotSet
   }
 
   //============================================================================
@@ -60,7 +65,9 @@ namespace RaldeRen.RemoteService
     UnknownUser = 2,
     UnknownGroup = 3,
     UnableToSaveUser = 4,
-    DeletePermitted = 5
+    DeletePermitted = 5,
+    // Used by the MDB project runtime (110).
+    InsufficientRights
   }
 
   //============================================================================
@@ -76,7 +83,10 @@ namespace RaldeRen.RemoteService
     FullUserExists = 5,
     MachineCodeExists = 6,
     LockedPassword = 7,
-    InvalidUserClass = 8
+    InvalidUserClass = 8,
+    // Used by the MDB project runtime (110).
+    NoRights,
+    UserNameInvalid
   }
 
   //============================================================================
@@ -115,7 +125,12 @@ namespace RaldeRen.RemoteService
     SucceededChangePasswordSoon = 10,
     TooLongSinceLastLogon = 11,
     ValidNWPassword = 12,
-    NWPasswordExpired = 13
+    NWPasswordExpired = 13,
+    // Used by the MDB project runtime (110).
+    AutoLogOutByExclusiveGroup,
+    AutoLogOutByInclusiveGroups,
+    CodeNotOK,
+    WrongCode
   }
 
   //============================================================================
@@ -128,7 +143,9 @@ namespace RaldeRen.RemoteService
     GroupAlreadyDefined = 2,
     EmptyGroupName = 3,
     UnknownRight = 4,
-    UnableToSaveGroup = 5
+    UnableToSaveGroup = 5,
+    // Used by the MDB project runtime (110).
+    NoRights
   }
 
   //============================================================================
@@ -141,7 +158,10 @@ namespace RaldeRen.RemoteService
     UnknownGroup = 2,
     UnableToSaveGroup = 3,
     InvalidGroup = 4,
-    DeleteNotPermitted = 5
+    DeleteNotPermitted = 5,
+    // Used by the MDB project runtime (110).
+    NoRights,
+    StillAssigned
   }
 
   //============================================================================
@@ -154,7 +174,9 @@ namespace RaldeRen.RemoteService
     UnknownGroup = 2,
     UnknownRight = 3,
     UnableToSaveGroup = 4,
-    InvalidGroup = 5
+    InvalidGroup = 5,
+    // Used by the MDB project runtime (110).
+    AlreadyExisting
   }
 
   //============================================================================
@@ -165,7 +187,10 @@ namespace RaldeRen.RemoteService
     MethodCallFailed = 0,
     Succeeded = 1,
     UnknownGroup = 2,
-    UnknownRight = 3
+    UnknownRight = 3,
+    // Used by the MDB project runtime (110).
+    RemChangeGroupRightServerUnreachable,
+    RemChangeGroupRructureChanged
   }
 
   //============================================================================
@@ -180,7 +205,12 @@ namespace RaldeRen.RemoteService
     OldPasswordInvalid = 4,
     CantAccessDomainInfo = 5,
     LockedPassword = 6,
-    PasswordFault = 7
+    PasswordFault = 7,
+    // Used by the MDB project runtime (110).
+    None,
+    PasswordTooLong,
+    PasswordTooShort,
+    PasswordUsed
   }
 
   //============================================================================
@@ -195,7 +225,18 @@ namespace RaldeRen.RemoteService
     UnableToSavePassword = 4,
     ViolatedPolicies = 5,
     CantAccessDomainInfo = 6,
-    LockedPassword = 7
+    LockedPassword = 7,
+    // Used by the MDB project runtime (110).
+    FailureLicensExpired,
+    FailureNotLoggedIn,
+    FailurePasswordExpired,
+    FailurePasswordIsUsed,
+    InvalidPassword,
+    NotSet,
+    PasswordDidNotMatchReentered,
+    PasswordTooLong,
+    PasswordTooShort,
+    PasswordUsed
   }
 
   //============================================================================
@@ -208,7 +249,9 @@ namespace RaldeRen.RemoteService
     RightAlreadyDefined = 2,
     WrongParam = 3,
     NotValidForAuthorizationSystem = 4,
-    UnableToSaveRight = 5
+    UnableToSaveRight = 5,
+    // Used by the MDB project runtime (110).
+    RemAddRightAccessDenied
   }
 
   //============================================================================
@@ -219,7 +262,9 @@ namespace RaldeRen.RemoteService
     MethodCallFailed = 0,
     Succeeded = 1,
     UnknownRight = 2,
-    UnableToSaveRight = 3
+    UnableToSaveRight = 3,
+    // Used by the MDB project runtime (110).
+    RemRemoveRightAccessDenied
   }
 
   //============================================================================
@@ -230,7 +275,9 @@ namespace RaldeRen.RemoteService
     MethodCallFailed = 0,
     Succeeded = 1,
     UnknownRight = 2,
-    UnableToSaveRight = 3
+    UnableToSaveRight = 3,
+    // Used by the MDB project runtime (110).
+    RemChangeRightAccessDenied
   }
 
   //============================================================================
@@ -252,7 +299,14 @@ namespace RaldeRen.RemoteService
   public enum RemAuthorizationSystemTypes
   {
     Level = 0,
-    Rights = 1
+    Rights = 1,
+    // Used by the MDB project runtime (110).
+    InswinLocalAndOPCBridge,
+    RemNoAuthorizationSystem,
+    // Used by the project runtime (109).
+    NativeAuthorization = 4,
+    remAuthorizationThreeS = 5,
+    remAuthorizationWindows = 6,
   }
 
   //============================================================================
@@ -292,7 +346,10 @@ namespace RaldeRen.RemoteService
     UnknownEvent = 3,
     UnknownParameter = 4,
     Disabled = 5,
-    ParameterNotSerializable = 6
+    ParameterNotSerializable = 6,
+    // Used by the MDB project runtime (110).
+    FailureDatabaseConnectionInvalid,
+    NotSet
   }
 
   //============================================================================
@@ -317,7 +374,9 @@ namespace RaldeRen.RemoteService
     InsufficientDiskSpace = 2,
     InvalidDirectory = 3,
     InvalidDrive = 4,
-    AccessDenied = 5
+    AccessDenied = 5,
+    // Used by the MDB project runtime (110).
+    NoChange
   }
 
   //============================================================================
@@ -390,6 +449,8 @@ namespace RaldeRen.RemoteService
     Cleared = 0x10,
     ActiveInactive = Active | Inactive,
     ForceStop = 0x20,
+    // Used by the MDB project runtime (110).
+    Deleting = 0x40
   }
 
   /// <summary>
@@ -455,7 +516,9 @@ namespace RaldeRen.RemoteService
     /// <summary>
     /// Same Y-Value but new X-Value
     /// </summary>
-    SameYNewX = 0x40000000
+    SameYNewX = 0x40000000,
+    // Used by the MDB project runtime (110).
+    EmptyData = 0x02000000
   }
   //============================================================================
   //
@@ -477,7 +540,10 @@ namespace RaldeRen.RemoteService
     /// <summary>
     /// Perform a NO_ACKNOWLEDGE operation.
     /// </summary>
-    NoAcknowledge = 3
+    NoAcknowledge = 3,
+    // Used by the project runtime (109).
+    ActiveOnlyAcknowledgeMode = 4,
+    InactiveOnlyAcknowledgeMode = 5,
   };
 
   /// <summary>
@@ -618,7 +684,9 @@ namespace RaldeRen.RemoteService
     Pdu = 19,
     SysWrite = 20,
     RaldeRenServer = 21,
-    ClientVariableRefresh = 22
+    ClientVariableRefresh = 22,
+    // Used by the MDB project runtime (110).
+    RuntimeData
   }
 	/// <summary>
 	/// Ergebnis eines DoActivatedAlarms()-Aufrufes
@@ -635,7 +703,9 @@ namespace RaldeRen.RemoteService
 		AlarmDisabled = 3,
 		IsAlreadyActivated = 4,
 		Succeeded = 5,
-		InvalidAlarmId = 6
+		InvalidAlarmId = 6,
+		// Used by the project runtime (109).
+		AlarmsNotUpToDate = 7,
 
 	}
 
@@ -666,7 +736,24 @@ namespace RaldeRen.RemoteService
     LanguageServer = 6,
     StorageManager = 7,
     PowerfailManager = 8,
-    ExternalBase = 9
+    ExternalBase = 9,
+      // The earlier model's names, still used by the XAML data layer (098).
+      VariableSystem = 20,
+      AlarmSystem = 21,
+      RecipeSystem = 22,
+      ResourceSystem = 23,
+      Variables = 24,
+      Recipes = 25,
+      Trends = 26,
+      Users = 27,
+      Texts = 28,
+      Events = 29,
+      Logging = 30,
+      CentralUserManagement = 31,
+      // Used by the MDB project runtime (110).
+      LogHistory,
+      RaldeRenLog,
+      RaldeRenMDBRuntime
   }
 
 
@@ -679,7 +766,10 @@ namespace RaldeRen.RemoteService
     Language = 1,
     Variable = 0,
     BulbStart = 2,
-    BulbEnd = 3
+    BulbEnd = 3,
+    // Used by the MDB project runtime (110).
+    Decimal,
+    String
   }
 
   //============================================================================
@@ -762,7 +852,16 @@ namespace RaldeRen.RemoteService
     NoBufferedValues, // There are no buffered values for reading, or the buffer is empty when writing.
     ExceededMaxFiles, // The recipe has more members than specified in Max Instances in Variable Group / Recipe configuration dialog.
     ExceededRecursionsDepth, // The recipe has reached the maximum recursion depth as specified in Max Recursion Depth in Variable Group / Recipe configuration dialog.
-    RecipeSuccessSaveFileOverwritten // The recipe file was saved over an existing file.
+    RecipeSuccessSaveFileOverwritten, // The recipe file was saved over an existing file.
+    // Used by the MDB project runtime (110).
+    ACCESS_DENIED,
+    FAILED,
+    LOADED_WITH_ERRORS,
+    NOT_EXECUTED,
+    PATH_NOT_FOUND,
+    PartiallySuccessful,
+    RemRecipeCannotInvoked,
+    RemRecipeFail
   };
 
   //============================================================================
@@ -792,7 +891,24 @@ namespace RaldeRen.RemoteService
     FileChanged,
     Create,
     Delete,
-    ChangeBufferInProject
+    ChangeBufferInProject,
+    // Used by the MDB project runtime (110).
+    LoadFile,
+    Loaded,
+    OverwritePlc,
+    ReadCompleteFromPlc,
+    RecipeLoaded,
+    ReloadOldAndGet,
+    RemRecipeAfter_load_from_process_a,
+    RemRecipeBefore_write_to_tags_a,
+    RestoreFile,
+    RestoreRam,
+    Save,
+    SaveFile,
+    SavedToFileAutomatic,
+    Sent,
+    SentFromFileAutomatic,
+    WriteCompleteToPlc
   };
 
   //============================================================================
@@ -809,7 +925,11 @@ namespace RaldeRen.RemoteService
     CommunicationError, // Communication error to an external PLC.
     SubRecipeHasError,  // A subrecipe is read only / could not be created / does not exist on the drive / could not be overwritten.
     OldValueForMember,
-    CannotWriteNotInBuffer
+    CannotWriteNotInBuffer,
+    // Used by the MDB project runtime (110).
+    RE_FORMATERROR,
+    RE_LIMITVIOLATION,
+    RE_TOOMANYDATA
   };
 
   //============================================================================
@@ -818,7 +938,10 @@ namespace RaldeRen.RemoteService
   public enum RemRecipeChangedSource
   {
     Application, // Change caused by the recipe engine.
-    System
+    System,
+    // Used by the MDB project runtime (110).
+    Client,
+    Script
   }
 
   //============================================================================
@@ -863,7 +986,10 @@ namespace RaldeRen.RemoteService
     Unknown = -23,
     NotInitialized = -24,
     QualityError = -25,
-    NotSynchronized = -26
+    NotSynchronized = -26,
+    // Used by the MDB project runtime (110).
+    ErrorBadRightReadOnlyVariable = -27,
+    ErrorWriteOnLocked = -28
   }
 
   //============================================================================
@@ -876,7 +1002,10 @@ namespace RaldeRen.RemoteService
     Double,
     Text,
     File,
-    Image
+    Image,
+    // Used by the MDB project runtime (110).
+    DateTimeParameter,
+    TimeParameter
   }
 
 }

@@ -44,6 +44,12 @@ namespace RaldeRen.Runtime
         /// <summary>
         /// Parameter type IObjectTextParameter
         /// </summary>
-        IObjectTextParameter = 7
+        IObjectTextParameter = 7,
+        // Used by the project runtime (109).
+        GlobalText = 8,
+        VariableTextGlobal = 9,
+        DefinedText = 10,
+        StaticText = 11,
+        VariableBitLabel = 12,
     }
 }

@@ -39,7 +39,9 @@ namespace RaldeRen.Runtime
         WeekdayName = -106,
         DateFormat = -113,
         TimeFormat = -114,
-        Dialogs = -150
+        Dialogs = -150,
+        // Used by the project runtime (109).
+        UserExpression = 100000000,
     };
 
 }

@@ -414,7 +414,7 @@ namespace RaldeRen.Runtime.AlarmServer
                         continue;
                     }
                     if (!ActivatedAlarmFactory.TryGetCustomAlarmId(customAlarm, out var id)) {
-                        results.Add(RemActivatedAlarmSuccess.AlarmDefinitionNotFound);
+                        results.Add(RemActivatedAlarmSuccess.InvalidAlarmId);
                         failure = true;
                         continue;
                     }
@@ -427,7 +427,7 @@ namespace RaldeRen.Runtime.AlarmServer
                     if (flatAlarmInstances.TryGetIndex(newActivatedAlarm.ID, out var index)) {
                         activatedAlarm = await flatAlarmInstances[index].CreateUserActivatedAlarmAsync(null).ConfigureAwait(false);
                     } else {
-                        results.Add(RemActivatedAlarmSuccess.AlarmDefinitionNotFound);
+                        results.Add(RemActivatedAlarmSuccess.InvalidAlarmId);
                         failure = true;
                         continue;
                     }

@@ -47,12 +47,12 @@ namespace RaldeRen.Runtime.AlarmServer
 		{
 			switch (acknowledgeType)
 			{
-				case AcknowledgeType.NoAcknowledgement: return RemAcknowledgeMode.NoAcknowledgement;
-				case AcknowledgeType.StandardAcknowledgement: return RemAcknowledgeMode.StandardAcknowledgeMode;
+				case AcknowledgeType.NoAcknowledge: return RemAcknowledgeMode.NoAcknowledge;
+				case AcknowledgeType.Acknowledge: return RemAcknowledgeMode.Acknowledge;
 				case AcknowledgeType.ActiveOnly: return RemAcknowledgeMode.ActiveOnlyAcknowledgeMode;
 				case AcknowledgeType.InactiveOnly: return RemAcknowledgeMode.InactiveOnlyAcknowledgeMode;
 				// Unknown acknowledge types fall back to standard acknowledgement.
-				default: return RemAcknowledgeMode.StandardAcknowledgeMode;
+				default: return RemAcknowledgeMode.Acknowledge;
 			}
 		}
 
@@ -63,24 +63,24 @@ namespace RaldeRen.Runtime.AlarmServer
 				Name = alarmClass.Name,
 				TextID = alarmClass.NameTextId,
 
-				ActiveAckColors = alarmClass.AttachedParameters.ToRemAlarmColors(AttachedAlarmClassParameterSectionalNames.ActiveAck),
-				ActiveAckIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.ActiveAck_Icon),
+				ActiveAckColors = alarmClass.AttachedParameters.ToRemAlarmColors(AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge),
+				ActiveAckIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.IconActiveAcknowledge),
 				ActiveAckTextID = alarmClass.TextIdActiveAcknowledged,
 
 				ActiveColors = alarmClass.AttachedParameters.ToRemAlarmColors(AttachedAlarmClassParameterSectionalNames.Active),
-				ActiveIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.Active_Icon),
+				ActiveIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.IconActive),
 				ActiveTextID = alarmClass.TextIdActive,
 
-				InactiveAckColors = alarmClass.AttachedParameters.ToRemAlarmColors(AttachedAlarmClassParameterSectionalNames.InactiveAck),
-				InactiveAckIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.InactiveAck_Icon),
+				InactiveAckColors = alarmClass.AttachedParameters.ToRemAlarmColors(AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge),
+				InactiveAckIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.IconInactiveAcknowledge),
 				InactiveAckTextID = alarmClass.TextIdAcknowledgedInactive,
 
 				InactiveColors = alarmClass.AttachedParameters.ToRemAlarmColors(AttachedAlarmClassParameterSectionalNames.Inactive),
-				InactiveIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.Inactive_Icon),
+				InactiveIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.IconInactive),
 				InactiveTextID = alarmClass.TextIdInactive,
 
 				ClearedColors = alarmClass.AttachedParameters.ToRemAlarmColors(AttachedAlarmClassParameterSectionalNames.Cleared),
-				ClearedIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.Cleared_Icon),
+				ClearedIcon = alarmClass.AttachedParameters.GetAlarmClassParameterValue<byte[]>(AttachedAlarmClassParameterNames.IconCleared),
 				ClearedTextID = alarmClass.TextIdCleared,
 
 				AcknowledgeMode = alarmClass.AcknowledgeType.ToRemAcknowledgeMode()
@@ -95,8 +95,8 @@ namespace RaldeRen.Runtime.AlarmServer
 			if (alarmClassParameters == null) return null;
 			return new RemAlarmColors
 			{
-				ForeColor = alarmClassParameters.GetAlarmClassParameterValue<int>(AttachedAlarmClassParameterBaseNames.TextColor, parameterNameSuffix),
-				BackColor = alarmClassParameters.GetAlarmClassParameterValue<int>(AttachedAlarmClassParameterBaseNames.BackColor, parameterNameSuffix)
+				ForeColor = alarmClassParameters.GetAlarmClassParameterValue<int>(AttachedAlarmClassParameterSectionalNames.ForeColor, parameterNameSuffix),
+				BackColor = alarmClassParameters.GetAlarmClassParameterValue<int>(AttachedAlarmClassParameterSectionalNames.BackColor, parameterNameSuffix)
 			};
 		}
 

@@ -7,7 +7,7 @@ namespace RaldeRen.Runtime.AlarmServer
     /// <summary>
     /// This interface defines a storage server component for a <see cref="IAlarmServer"/>.
     /// </summary>
-    public interface IAlarmsStorageHandler : IHistoricalAlarmsStorageHandler, IHistoricalStorageHandler<RemStoredAlarm>
+    public interface IAlarmsStorageHandler : ICurrentContextStorageHandler, IHistoricalAlarmsStorageHandler, IHistoricalStorageHandler<RemStoredAlarm>
     {
         /// <summary>
         /// This method handles the storage of a new alarm information. This method will be

@@ -141,7 +141,7 @@ namespace RaldeRen.Runtime.Internals
         {
             // The localization service must exist before OnCreatedAsync, because the logging
             // subclass passes it to its log.
-            bool init = global::RaldeRen.Runtime.Internals.LocalizationValuesService.TryCreate(ObjectService, out localizationValuesService);
+            bool init = global::FAST.UI.LEM.DynAlarms.LocalizationValuesService.TryCreate(ObjectService, out localizationValuesService);
             if(init)
                 init = await OnCreatedAsync().ConfigureAwait(false);
             if (!init)

@@ -82,12 +82,12 @@ namespace RaldeRen.Runtime.LanguageServer
         /// Converts object text keys back to localizable keys, the reverse of
         /// GetObjectKeysFromLocalizableKeys.
         /// </summary>
-        string[] GetLocalizableFromKeysObjectKeys(string[] textKeys);
+        string[] GetLocalizableFromKeysObjectKeys(params string[] textKeys);
 
 		/// <summary>
 		/// Returns one localized value per given localizable key for the language lcid.
 		/// </summary>
-		object[] GetLocalizedValues(int lcid, string[] localizableKey);
+		object[] GetLocalizedValues(int lcid, params string[] localizableKey);
 
 		/// <summary>
 		/// Returns the localized text for textKey in lcid, split into segments.

@@ -33,7 +33,7 @@ namespace RaldeRen.Runtime.LoggingServer
     /// <summary>
     /// This interface defines the logging server interface which should be used within a storage handler.
     /// </summary>
-    public interface ILoggingStorageHandler : IHistoricalLoggingStorageHandler, IHistoricalStorageHandler<RemHistoricalLoggingEntry>
+    public interface ILoggingStorageHandler : ICurrentContextStorageHandler, IHistoricalLoggingStorageHandler, IHistoricalStorageHandler<RemHistoricalLoggingEntry>
     {
         /// <summary>
         /// This methods handles the store of a logging entry.

@@ -421,9 +421,9 @@ namespace RaldeRen.Runtime.LoggingServer
       // An empty event list, or names that all failed to resolve, counts as a category change.
       // Only a non-empty evItms raises the events notification.
       if (evItms.IsNullOrEmpty())
-        FireLoggingCategoryModifiedEvent(userInfo.UserName, RemItemModifiedCause.Modified, category);
+        FireLoggingCategoryModifiedEvent(userInfo.UserName, RemItemModifiedCause.Changed, category);
       else
-        FireLoggingEventsModifiedEvent(userInfo.UserName, RemItemModifiedCause.Modified, evItms);
+        FireLoggingEventsModifiedEvent(userInfo.UserName, RemItemModifiedCause.Changed, evItms);
 
       return true;
     }
@@ -496,11 +496,11 @@ namespace RaldeRen.Runtime.LoggingServer
           }
           else if (!category.Enabled || !eventDef.Enabled)
           {
-            logResults[index] = RemLogSuccess.Deactivated;
+            logResults[index] = RemLogSuccess.Disabled;
           }
           else
           {
-            logResults[index] = RemLogSuccess.Success;
+            logResults[index] = RemLogSuccess.Succeeded;
 
             var parameterValues = await eventDef.AttachedParameters.ToParameterValueCollectionAsync(logEntry.ParameterValues,
               LocalizationValuesService, currentLcid).ConfigureAwait(false);

@@ -14,7 +14,7 @@ namespace RaldeRen.Runtime.LoggingServer
         {
             switch (remParameter.Type)
             {
-                case ParameterType.Fixed:
+                case ParameterType.IFixedValueParameter:
                     return new FixedValueParameter
                     {
                         Name = remParameter.Name,
@@ -27,7 +27,7 @@ namespace RaldeRen.Runtime.LoggingServer
 
                 // Carries the same variable options as a variable parameter plus the text group
                 // used to localize the value.
-                case ParameterType.LocalizableEnumeration:
+                case ParameterType.ILocalizableEnumerationParameter:
                     return new LocalizableEnumerationParameter
                     {
                         Name = remParameter.Name,
@@ -40,7 +40,7 @@ namespace RaldeRen.Runtime.LoggingServer
                         UseUnitConversion = ((RemLocalizableEnumerationParameter)remParameter).UseUnitConversion
                     };
 
-                case ParameterType.LocalizableText:
+                case ParameterType.ILocalizableTextParameter:
                     return new LocalizableTextParameter
                     {
                         Name = remParameter.Name,
@@ -50,7 +50,7 @@ namespace RaldeRen.Runtime.LoggingServer
                         LocalizableText = ((RemLocalizableTextParameter)remParameter).LocalizableText
                     };
 
-                case ParameterType.LocalizableValue:
+                case ParameterType.ILocalizableValueParameter:
                     return new LocalizableValueParameter
                     {
                         Name = remParameter.Name,
@@ -61,7 +61,7 @@ namespace RaldeRen.Runtime.LoggingServer
                     };
 
                 // Only the UTC flag is carried over; the time itself is not part of the parameter.
-                case ParameterType.SystemTime:
+                case ParameterType.ISystemTimeParameter:
                     return new SystemTimeParameter
                     {
                         Name = remParameter.Name,
@@ -71,7 +71,7 @@ namespace RaldeRen.Runtime.LoggingServer
                         UTC = ((RemSystemTimeParameter)remParameter).UTC
                     };
 
-                case ParameterType.Variable:
+                case ParameterType.IVariableParameter:
                     return new VariableParameter
                     {
                         Name = remParameter.Name,
@@ -83,7 +83,7 @@ namespace RaldeRen.Runtime.LoggingServer
                         UseUnitConversion = ((RemVariableParameter)remParameter).UseUnitConversion
                     };
 
-                case ParameterType.VariableText:
+                case ParameterType.IVariableTextParameter:
                     return new VariableTextParameter
                     {
                         Name = remParameter.Name,

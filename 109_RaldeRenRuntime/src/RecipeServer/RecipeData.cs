@@ -17,6 +17,7 @@ using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.VariableServer;
 using RaldeRen.RemoteService;
 using RaldeRen.SystemLogging;
+using RecipeSystemTraceSource = RaldeRen.Runtime.Internals.RuntimeServerAsync<RaldeRen.ProjectFileModel.RecipeSystem, RaldeRen.Runtime.RecipeServer.RecipeSystemTraceGroups>;
 
 internal class RecipeData : IValueChangeCallback
 {

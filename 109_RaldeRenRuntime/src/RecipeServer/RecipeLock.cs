@@ -7,6 +7,7 @@ using RaldeRen.Async;
 using RaldeRen.Diagnostics;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
+using RuntimeServer = RaldeRen.Runtime.Internals.RuntimeServerAsync<RaldeRen.ProjectFileModel.RecipeSystem, RaldeRen.Runtime.RecipeServer.RecipeSystemTraceGroups>;
 
 namespace RaldeRen.Runtime.RecipeServer
 {
@@ -48,11 +49,11 @@ namespace RaldeRen.Runtime.RecipeServer
 
                     if (lockedRecipe.ClientId == clientId)
                     {
-                        infoResult.State = RemRecipeLockState.LockedBySameOwner;
+                        infoResult.State = RemRecipeLockState.LockedByThisClient;
                     }
                     else
                     {
-                        infoResult.State = RemRecipeLockState.LockedByAnotherOwner;
+                        infoResult.State = RemRecipeLockState.LockedByOtherClient;
                     }
 
                     return infoResult;
@@ -61,7 +62,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 {
                     return new RemRecipeLockInfo
                     {
-                        State = RemRecipeLockState.NotLocked,
+                        State = RemRecipeLockState.Unlocked,
                     };
                 }
         }

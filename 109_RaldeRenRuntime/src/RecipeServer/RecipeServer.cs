@@ -206,7 +206,7 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             catch (Exception ex)
             {
-                TraceSource.WriteLine(DebugTraceLevel.Error, RecipeSystemTraceGroups.Config,
+                TraceSource.WriteLine(DebugTraceLevel.Error, RecipeSystemTraceGroups.Configuration,
                     $"Exception occurred while initializing recipe actions: {ex}");
             }
         }

@@ -27,7 +27,7 @@ namespace RaldeRen.Runtime.RecipeServer
             // Reference equality, not value equality: only the exact server constant instance
             // counts as a server-side change, and an equal copy is treated as a client.
             return ReferenceEquals(userInfo, ServerSideConstants.UserInfo)
-                ? RemRecipeChangedSource.Server
+                ? RemRecipeChangedSource.System
                 : RemRecipeChangedSource.Client;
         }
 

@@ -13,6 +13,7 @@ using RaldeRen.Runtime.Database;
 using RaldeRen.Runtime.PowerFail;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Runtime.Internals;
+using RuntimeServer = RaldeRen.Runtime.Internals.RuntimeServerAsync<RaldeRen.ProjectFileModel.ProjectSystem, RaldeRen.Runtime.StorageServer.StorageManagerTraceGroups>;
 
 namespace RaldeRen.Runtime.SqlFileStorage
 {
@@ -71,7 +72,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             }
             catch (Exception ex)
             {
-                DebugTrace.WriteLine(DebugTraceLevel.DEBUGTRACELEVEL_ERROR, RuntimeTraceGroupNames.FileManager, ex.ToString());
+                DebugTrace.WriteLine(DebugTraceLevel.Error, RuntimeTraceGroupNames.FileManager, ex.ToString());
                 // RemoveFile runs synchronously inside an async lambda; the lock is still taken so
                 // no command uses the connection while the file is moved or deleted.
                 await indexFile.connectionLock.UsingActionAsync(false, async ct => indexFile.RemoveFile(ct)).ConfigureAwait(false);
@@ -104,7 +105,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             catch (Exception ex)
             {
                 RuntimeServer.TraceSource.TraceVerbose(StorageManagerTraceGroups.ExceptionCallStack, ex.ToString());
-                RuntimeServer.TraceSource.WriteLine(DebugTraceLevel.DEBUGTRACELEVEL_INVALIDDATA, StorageManagerTraceGroups.Context, $"Invalid context'{this.directory}'");
+                RuntimeServer.TraceSource.WriteLine(DebugTraceLevel.Warning, StorageManagerTraceGroups.Context, $"Invalid context'{this.directory}'");
                 return;
             }
 
@@ -203,7 +204,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             // database created here is filled from disk, an existing one is taken as is.
             if (!File.Exists(this.filePath))
             {
-                await DataBaseClientFactory.Instance.CreateDatabaseAsync(this.Connection.DbConnection, DatabaseFiles.None, ct).ConfigureAwait(false);
+                await DataBaseClientFactory.Instance.CreateDatabaseAsync(this.Connection.DbConnection, DatabaseFiles.IndexFile, ct).ConfigureAwait(false);
                 newFileCreated = true;
             }
 
@@ -493,7 +494,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             catch (DbException dbEx)
             {
                 RuntimeServer.TraceSource.TraceVerbose(StorageManagerTraceGroups.ExceptionCallStack, dbEx.ToString());
-                if (DataBaseClientFactory.Instance.HandleSqlException(dbEx) != SqlDbExceptionHandling.Recreate)
+                if (DataBaseClientFactory.Instance.HandleSqlException(dbEx) != SqlDbExceptionHandling.ReCreateDb)
                 {
                     RuntimeServer.TraceSource.TraceException(StorageManagerTraceGroups.Transfer, $"Failed to access index db: {dbEx.Message}");
                     RuntimeServer.TraceSource.TraceVerbose(StorageManagerTraceGroups.ExceptionCallStack, dbEx.ToString());

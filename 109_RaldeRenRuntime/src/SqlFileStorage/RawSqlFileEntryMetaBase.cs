@@ -14,6 +14,7 @@ using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.PowerFail;
 using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.StorageServer;
+using RuntimeServer = RaldeRen.Runtime.Internals.RuntimeServerAsync<RaldeRen.ProjectFileModel.ProjectSystem, RaldeRen.Runtime.StorageServer.StorageManagerTraceGroups>;
 
 namespace RaldeRen.Runtime.SqlFileStorage
 {
@@ -525,7 +526,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             RuntimeServer.TraceSource.TraceVerbose(StorageManagerTraceGroups.ExceptionCallStack, dbException.ToString());
 
             var result = DataBaseClientFactory.Instance.HandleSqlException(dbException, null);
-            if (result != SqlDbExceptionHandling.DeleteInvalidDatabase)
+            if (result != SqlDbExceptionHandling.ReCreateDb)
             {
                 RuntimeServer.TraceSource.TraceException(StorageManagerTraceGroups.Transfer, "Operation on database '" + this.Name + "' failed!");
                 return false;

@@ -268,7 +268,7 @@ namespace RaldeRen.Runtime.SqlFileStorage {
 		protected override Task OnCreateDatabaseAsync(DbConnection connection, CancellationToken ct) {
 			var factory = DataBaseClientFactory.Instance;
 			if (factory == null) return Task.CompletedTask;
-			return factory.CreateDatabaseAsync(connection, DatabaseFiles.RecipeDatabase, ct);
+			return factory.CreateDatabaseAsync(connection, DatabaseFiles.RecipeFile, ct);
 		}
 	}
 }

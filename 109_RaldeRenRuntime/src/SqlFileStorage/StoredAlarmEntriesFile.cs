@@ -70,7 +70,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
         protected override Task OnCreateDatabaseAsync(DbConnection connection, CancellationToken ct)
         {
             // With no client factory nothing is created and a completed task is returned.
-            return DataBaseClientFactory.Instance?.CreateDatabaseAsync(connection, DatabaseFiles.SybeRenHistory, ct) ?? Task.CompletedTask;
+            return DataBaseClientFactory.Instance?.CreateDatabaseAsync(connection, DatabaseFiles.AlarmFile, ct) ?? Task.CompletedTask;
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
         /// </summary>
         protected override Task OnCreateDatabaseAsync(DbConnection connection, CancellationToken ct)
         {
-            return DataBaseClientFactory.Instance?.CreateDatabaseAsync(connection, DatabaseFiles.HistoricalValueEntryDb, ct) ?? Task.CompletedTask;
+            return DataBaseClientFactory.Instance?.CreateDatabaseAsync(connection, DatabaseFiles.LoggingFile, ct) ?? Task.CompletedTask;
         }
         
         public Task<bool> SaveEntriesAsync(StorableLoggingEntry[] entries)

@@ -189,7 +189,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
         {
             // Without a registered database client factory, creation does nothing and completes at
             // once.
-            return DataBaseClientFactory.Instance?.CreateDatabaseAsync(connection, DatabaseFiles.SqlTrendData, ct) ?? Task.CompletedTask;
+            return DataBaseClientFactory.Instance?.CreateDatabaseAsync(connection, DatabaseFiles.TrendArchiveFile, ct) ?? Task.CompletedTask;
         }
     }
 

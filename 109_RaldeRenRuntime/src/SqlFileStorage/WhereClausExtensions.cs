@@ -39,7 +39,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 if (dataClauses == null)
                 {
                     dataClauses = new Collection<IClause>();
-                    clause.LogicOperator = RemLogicOperator.None;
+                    clause.LogicOperator = RemLogicOperator.First;
                 }
                 dataClauses.Add(clause);
             }
@@ -241,12 +241,12 @@ namespace RaldeRen.Runtime.SqlFileStorage
             // A file matches if its begin lies in the block, its end lies in the block, or it
             // spans the whole block; negate selects the files that do none of these.
             clauseBuilder.And(negate, sub =>
-                sub.Where(HistoricalFileColumns.BeginTime).GreaterOrEquals(blockStart)
-                      .And(HistoricalFileColumns.BeginTime).LessOrEquals(blockEnd)
-                      .Or(HistoricalFileColumns.EndTime).GreaterOrEquals(blockStart)
-                      .And(HistoricalFileColumns.EndTime).LessOrEquals(blockEnd)
-                      .Or(HistoricalFileColumns.BeginTime).LessThan(blockStart)
-                      .And(HistoricalFileColumns.EndTime).GreaterThan(blockEnd));
+                sub.Where(HistoricalFileColumns.Start).GreaterOrEquals(blockStart)
+                      .And(HistoricalFileColumns.Start).LessOrEquals(blockEnd)
+                      .Or(HistoricalFileColumns.End).GreaterOrEquals(blockStart)
+                      .And(HistoricalFileColumns.End).LessOrEquals(blockEnd)
+                      .Or(HistoricalFileColumns.Start).LessThan(blockStart)
+                      .And(HistoricalFileColumns.End).GreaterThan(blockEnd));
         }
 
         internal static void AddIsInFileCheck(this ClauseBuilder<HistoricalFileColumns> clauseBuilder, object timestamp, bool negate)
@@ -256,8 +256,8 @@ namespace RaldeRen.Runtime.SqlFileStorage
             // A file contains the timestamp when begin <= timestamp <= end; negate selects files
             // that do not.
             clauseBuilder.And(negate, sub =>
-                  sub.Where(HistoricalFileColumns.BeginTime).LessOrEquals(timestamp)
-                        .And(HistoricalFileColumns.EndTime).GreaterOrEquals(timestamp));
+                  sub.Where(HistoricalFileColumns.Start).LessOrEquals(timestamp)
+                        .And(HistoricalFileColumns.End).GreaterOrEquals(timestamp));
         }
 
         public static bool ExecuteClauses(this IEnumerable<IClause> clauses, IDictionary<string, object> dataSet)
@@ -311,7 +311,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
 
                 switch (clause.LogicOperator)
                 {
-                    case RemLogicOperator.None:
+                    case RemLogicOperator.First:
                         itemRet = clauseRet;
                         break;
                     case RemLogicOperator.And:

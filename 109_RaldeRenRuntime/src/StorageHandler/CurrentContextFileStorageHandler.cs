@@ -1382,7 +1382,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 	{
 		var dataSet = new Dictionary<string, object>();
 
-		var columnKey = HistoricalFileColumns.Name;
+		var columnKey = HistoricalFileColumns.FileName;
 		dataSet.Add(columnKey.ToString(), this.currentFile.Name);
 
 		columnKey = HistoricalFileColumns.Start;

@@ -80,7 +80,7 @@ namespace RaldeRen.Runtime.StorageHandler
             // Only file: URLs are supported. Any other scheme fails without calling the subclass.
             if (configuration.Target.Url.Scheme != Uri.UriSchemeFile)
             {
-                return Task.FromResult(RemBackupStorageSuccess.Failure);
+                return Task.FromResult(RemBackupStorageSuccess.Failed);
             }
 
             return OnBackupAsync(userInfo, configuration.SourceContextName, configuration.Target.Name, configuration.Target.Url.LocalPath, configuration.OverwriteTarget, configuration.RemoveSource);
@@ -115,7 +115,7 @@ namespace RaldeRen.Runtime.StorageHandler
         {
             if (configuration.Source.Url.Scheme != Uri.UriSchemeFile)
             {
-                return Task.FromResult(RemRestoreStorageSuccess.Failure);
+                return Task.FromResult(RemRestoreStorageSuccess.Failed);
             }
 
             return Task.Run(() => OnRestoreAsync(userInfo,

@@ -159,16 +159,16 @@ namespace RaldeRen.Runtime.StorageHandler
             var executableWhereClause = whereClause.ToExecutable<HistoricalAlarmColumns>();
             switch (executableWhereClause.Field)
             {
-                case HistoricalAlarmColumns.AlarmName:
+                case HistoricalAlarmColumns.Type:
                     return alarmStateToStore.GetStorableAlarmDefinition().AlarmInstanceType.ToString();
 
                 case HistoricalAlarmColumns.ClassName:
                     return GetStorableClassDefinition(alarmStateToStore)?.Name;
 
-                case HistoricalAlarmColumns.GroupName:
+                case HistoricalAlarmColumns.GroupFullName:
                     return GetAlarmGroup(alarmStateToStore)?.FullName;
 
-                case HistoricalAlarmColumns.InstanceType:
+                case HistoricalAlarmColumns.Name:
                     return alarmStateToStore.GetStorableAlarmDefinition().Name;
 
                 case HistoricalAlarmColumns.AcknowledgeMode:
@@ -189,7 +189,7 @@ namespace RaldeRen.Runtime.StorageHandler
                 case HistoricalAlarmColumns.State:
                     return alarmStateToStore.State;
 
-                case HistoricalAlarmColumns.ActivationCounter:
+                case HistoricalAlarmColumns.ActivationCount:
                     return alarmStateToStore.ActivationCounter;
 
                 // Columns without a mapping compare against null.

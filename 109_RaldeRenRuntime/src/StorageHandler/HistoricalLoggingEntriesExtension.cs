@@ -75,17 +75,17 @@ namespace RaldeRen.Runtime.StorageHandler
 			var exeWhereClause = whereClause.ToExecutable<HistoricalLogEntryColumns>();
 			switch (exeWhereClause.Field)
 			{
-				case HistoricalLogEntryColumns.EventCategory:
+				case HistoricalLogEntryColumns.CategoryFullName:
 					return logEntryToStore.EventDefinition.CategoryDefinition.FullName;
 				case HistoricalLogEntryColumns.EventName:
 					return logEntryToStore.EventDefinition.Name;
-				case HistoricalLogEntryColumns.Time:
+				case HistoricalLogEntryColumns.Timestamp:
 					return logEntryToStore.Timestamp;
 				case HistoricalLogEntryColumns.User:
 					return logEntryToStore.User;
-				case HistoricalLogEntryColumns.Node:
+				case HistoricalLogEntryColumns.Machine:
 					return logEntryToStore.Machine;
-				case HistoricalLogEntryColumns.Storage:
+				case HistoricalLogEntryColumns.StorageHandlerName:
 					return storage.StorageHandlerName;
 				default:
 					// Any column not listed here makes filtering throw rather than skip the

@@ -8,6 +8,8 @@ namespace RaldeRen.Runtime.StorageServer
     /// </summary>
     public interface ICurrentContextStorageHandler:IStorageHandler, IHistoricalStorageHandler
     {
+        // Both base interfaces name the handler; one name serves both.
+        new string Name { get; }
         Task<string> GetCurrentContextNameAsync();
         /// <summary>
         /// Starts a new current context; the previous one is kept under historicalName.

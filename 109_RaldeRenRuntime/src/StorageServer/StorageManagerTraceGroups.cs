@@ -23,5 +23,7 @@ namespace RaldeRen.Runtime.StorageServer
         ExceptionCallStack            = 1u  << 18,
         GetHistoricalEntries          = 1u  << 19,
         ChangeUrl                     = 1u  << 20,
+        DatabaseReadAccess            = 1u  << 21,
+        DatabaseWriteAccess           = 1u  << 22,
     }
 }

@@ -333,7 +333,7 @@ namespace RaldeRen.Runtime.TrendServer
             {
                 // Each cache write runs without being awaited, and errors go only to the trace
                 // source. Subscribers are therefore notified before storage completes.
-                _ = storageHandler.AddSampleToCacheAsync(s).HandleErrors(RuntimeServerAsync<TrendSystem, TrendSystemTraceGroups>.TraceSource);
+                storageHandler.AddSampleToCacheAsync(s).HandleErrors(RuntimeServerAsync<TrendSystem, TrendSystemTraceGroups>.TraceSource);
             }
 
             this.samplesRecordedHandler?.Invoke(storableSamples.Select(s => (s.Trend.Archive.Name, s.Trend.Name, s.ToRemTrendSample())).ToArray());

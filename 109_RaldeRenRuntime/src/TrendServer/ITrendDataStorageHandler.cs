@@ -6,7 +6,7 @@ namespace RaldeRen.Runtime.TrendServer
    /// <summary>
    /// Interface for storage implementation
    /// </summary>
-   public interface ITrendDataStorageHandler : IHistoricalTrendDataStorageHandler, IHistoricalStorageHandler<RemSampleExt>
+   public interface ITrendDataStorageHandler : ICurrentContextStorageHandler, IHistoricalTrendDataStorageHandler, IHistoricalStorageHandler<RemSampleExt>
    {
       /// <summary>
       /// Asynchronously clears the cache.

@@ -108,13 +108,13 @@ namespace RaldeRen.Runtime.TrendServer
 
                 if (trendSamples.IsNullOrEmpty())
                 {
-                    TrendSystem.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.AddRange: trendSamples is null/empty");
+                    TrendServer.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.AddRange: trendSamples is null/empty");
                     return;
                 }
 
                 #region Trace output
 
-                TrendSystem.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.AddRange: count={0}", trendSamples.Length);
+                TrendServer.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.AddRange: count={0}", trendSamples.Length);
 
                 #endregion
 
@@ -166,7 +166,7 @@ namespace RaldeRen.Runtime.TrendServer
             {
                 #region Trace output
 
-                TrendSystem.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples: from={0}, to={1}", timestampFrom, timestampTo);
+                TrendServer.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples: from={0}, to={1}", timestampFrom, timestampTo);
 
                 #endregion
 
@@ -181,7 +181,7 @@ namespace RaldeRen.Runtime.TrendServer
 
                     #region Trace output
 
-                    TrendSystem.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples -> beforeInterval: TrendName={0}, Timestamp={1}, State={2}, Value={3}", trendName, beforeInterval.Timestamp, beforeInterval.State, beforeInterval.Value);
+                    TrendServer.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples -> beforeInterval: TrendName={0}, Timestamp={1}, State={2}, Value={3}", trendName, beforeInterval.Timestamp, beforeInterval.State, beforeInterval.Value);
 
                     #endregion
 
@@ -192,7 +192,7 @@ namespace RaldeRen.Runtime.TrendServer
 
                     #region Trace output
 
-                    TrendSystem.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples -> minSample: TrendName={0}, Timestamp={1}, State={2}, Value={3}", trendName, minTimeSample.Timestamp, minTimeSample.State, minTimeSample.Value);
+                    TrendServer.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples -> minSample: TrendName={0}, Timestamp={1}, State={2}, Value={3}", trendName, minTimeSample.Timestamp, minTimeSample.State, minTimeSample.Value);
 
                     #endregion
 
@@ -212,7 +212,7 @@ namespace RaldeRen.Runtime.TrendServer
 
                     #region Trace output
 
-                    TrendSystem.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples -> sequence: TrendName={0}, Timestamp={1}, State={2}, Value={3}", trendName, sample.Timestamp, sample.State, sample.Value);
+                    TrendServer.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples -> sequence: TrendName={0}, Timestamp={1}, State={2}, Value={3}", trendName, sample.Timestamp, sample.State, sample.Value);
 
                     #endregion
                     yield return sample;
@@ -225,7 +225,7 @@ namespace RaldeRen.Runtime.TrendServer
 
                     #region Trace output
 
-                    TrendSystem.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples -> afterInterval: TrendName={0}, Timestamp={1}, State={2}, Value={3}", trendName, afterInterval.Timestamp, afterInterval.State, afterInterval.Value);
+                    TrendServer.TraceSource.TraceVerbose(TrendSystemTraceGroups.Optimization, "LossLessComporession.GetCompressedSamples -> afterInterval: TrendName={0}, Timestamp={1}, State={2}, Value={3}", trendName, afterInterval.Timestamp, afterInterval.State, afterInterval.Value);
 
                     #endregion
 

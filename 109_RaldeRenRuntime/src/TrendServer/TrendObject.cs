@@ -123,7 +123,7 @@ namespace RaldeRen.Runtime.TrendServer
                 if (trendVariableHandle == 0)
                 {
                     currentValueChange = new RemVariableValueChange { Quality = (ushort)DataQuality.Bad, Value = null, Timestamp = FastDateTime.Now };
-                    TrendSystem.TraceSource.TraceError(TrendSystemTraceGroups.Initialization, "Unknown trend variable '" + Definition.TrendVariableFullName + "'. (Archive: " + Archive.Name + ", Trend: " + Name + ")");
+                    TrendServer.TraceSource.TraceError(TrendSystemTraceGroups.Initialization, "Unknown trend variable '" + Definition.TrendVariableFullName + "'. (Archive: " + Archive.Name + ", Trend: " + Name + ")");
                 }
             }
 
@@ -211,7 +211,7 @@ namespace RaldeRen.Runtime.TrendServer
             var qualityChanged = lastSample?.DataQuality != (ushort)quality;
             if (quality.IsBad)
             {
-                result.State = qualityChanged ? RemSampleStates.QualityBad : (RemSampleStates.QualityBad | RemSampleStates.FirstValueInNewFile);
+                result.State = qualityChanged ? RemSampleStates.BadQuality : (RemSampleStates.BadQuality | RemSampleStates.FirstValueInNewFile);
                 result.Value = newValue;
                 return result;
             }

@@ -279,7 +279,7 @@ namespace RaldeRen.Runtime.TrendServer
                 ModifiedBy = user.MachineName,
                 Data = new RemTrendConfigurationChangeData
                 {
-                    Cause = RemItemModifiedCause.Deleted,
+                    Cause = RemItemModifiedCause.Removed,
                     TrendDefinition = trendObject.ToRemTrendDefinition()
                 }
             });
@@ -355,7 +355,7 @@ namespace RaldeRen.Runtime.TrendServer
             // The distributor's result is returned as it is if it reports an error. Only after
             // that are the names checked against the archive.
             var rstr = trendDataDistributor.SetTrendState(clientId, archiveName, trendNames, online);
-            if (rstr.Result != RemSetTrendArchiveSuccess.NoError)
+            if (rstr.Result != RemSetTrendArchiveSuccess.Succeeded)
                 return Task.FromResult(rstr);
 
             // One result per requested name, in order. Any unknown name turns the overall result
@@ -363,7 +363,7 @@ namespace RaldeRen.Runtime.TrendServer
             var res = trendNames.Select(tn => archiveObject.TrendObjects.Contains(tn) ? RemSetTrendStateSuccess.Succeeded : RemSetTrendStateSuccess.UnknownTrend).ToArray();
             return Task.FromResult(new RemSetTrendStateResult
             {
-                Result = res.Any(tr => tr != RemSetTrendStateSuccess.Succeeded) ? RemSetTrendArchiveSuccess.InvalidTrendName : RemSetTrendArchiveSuccess.NoError,
+                Result = res.Any(tr => tr != RemSetTrendStateSuccess.Succeeded) ? RemSetTrendArchiveSuccess.TrendResultHasErrors : RemSetTrendArchiveSuccess.Succeeded,
                 Results = res
             });
         }
@@ -414,9 +414,9 @@ namespace RaldeRen.Runtime.TrendServer
             }
 
             using var reader = await storage.GetStoredEntriesAsync(
-                messageSendTimeoutMS: -1,
-                whereClauses: filterClauseBuilder.BuildClauses(),
-                onReceived: null,
+                0,
+                filterClauseBuilder.BuildClauses(),
+                null,
                 cancellationToken);
 
             // Waits until the reader has received every matching entry, so the first and last
@@ -603,7 +603,7 @@ namespace RaldeRen.Runtime.TrendServer
                 LocalizableText = archiveObject.Definition.NameTextId,
                 Parameters = archiveObject.Definition.AttachedParameters.Select(parameter => parameter.ToRemParameter()).ToArray(),
                 MaxSamples = (int)RemValueMode.NoChange,
-                SampleMode = archiveObject.Definition.SampleMode,
+                SampleMode = (RemSampleModes)archiveObject.Definition.SampleMode,
                 ScanTime = archiveObject.Definition.ScanTime
             };
         }

@@ -38,7 +38,7 @@ namespace RaldeRen.Runtime.TrendServer
 			}
 			return new RemTrendHysteresisDefinition
 			{
-				Mode =  trendHysteresisConfiguration.Mode,
+				Mode =  (RemHysteresisModes)trendHysteresisConfiguration.Mode,
 				Value = double.TryParse(trendHysteresisConfiguration.Value, out var result) ? result : 0.0,
 				Min = global::System.Double.TryParse(trendHysteresisConfiguration.Minimum, out var result2) ? result2 : 0.0,
 				Max = double.TryParse(trendHysteresisConfiguration.Maximum, out var result3) ? result3 : 0.0
@@ -53,7 +53,7 @@ namespace RaldeRen.Runtime.TrendServer
 			}
 			return new RemTrendFilterDefinition
 			{
-				Mode =  trendValueFilterConfiguration.Mode,
+				Mode =  (RemTrendFilterModes)trendValueFilterConfiguration.Mode,
 				Depth = (int)trendValueFilterConfiguration.Depth
 			};
 		}
@@ -106,7 +106,7 @@ namespace RaldeRen.Runtime.TrendServer
 			{
 				trendDefinition.DataFilters.Add(new TrendValueFilterConfiguration
 				{
-					Mode = remTrendDefinition.Filter.Mode,
+					Mode = (TrendValueFilterMode)remTrendDefinition.Filter.Mode,
 					Depth = (uint)remTrendDefinition.Filter.Depth
 				});
 			}
@@ -114,7 +114,7 @@ namespace RaldeRen.Runtime.TrendServer
 			{
 				trendDefinition.DataFilters.Add(new TrendHysteresisConfiguration
 				{
-					Mode = remTrendDefinition.Hysteresis.Mode,
+					Mode = (TrendHysteresisMode)remTrendDefinition.Hysteresis.Mode,
 					Minimum = remTrendDefinition.Hysteresis.Min.ToString(global::System.Globalization.CultureInfo.InvariantCulture),
 					Maximum = remTrendDefinition.Hysteresis.Max.ToString(global::System.Globalization.CultureInfo.InvariantCulture),
 					Value = remTrendDefinition.Hysteresis.Value.ToString(global::System.Globalization.CultureInfo.InvariantCulture)

@@ -20,7 +20,7 @@ namespace RaldeRen.Runtime.UserManagerServer
         /// schema.
         /// </summary>
         protected override Task OnCreateDatabaseAsync(DbConnection connection, CancellationToken ct) =>
-            DataBaseClientFactory.Instance?.CreateDatabaseAsync(connection, DatabaseFiles.UserHistoryRuntime, ct) ?? Task.CompletedTask;
+            DataBaseClientFactory.Instance?.CreateDatabaseAsync(connection, DatabaseFiles.UserManagerFile, ct) ?? Task.CompletedTask;
 
         /// <summary>
         /// Returns the former passwords of one user, an empty array when the user has no history

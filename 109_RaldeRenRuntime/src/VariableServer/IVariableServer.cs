@@ -17,7 +17,7 @@ namespace RaldeRen.Runtime.VariableServer
 
       RemVariableTypeInfo[] GetVariableTypeInfos( string[] variableNames );
 
-      uint[] GetVariableHandles( string[] variableNames );
+      uint[] GetVariableHandles( params string[] variableNames );
 
       string[] GetVariableNames( uint[] variableHandles );
 

@@ -10,7 +10,7 @@ namespace RaldeRen.Runtime.VariableServer
         /// The bit number is encoded into the formatted variable name, so the subscription receives
         /// only that bit as a bool.
         /// </summary>
-        public static Task<IValueChangeCallbackHandler<bool>> AddBitConnectionAsync(this IVariableConnectionManager connectionManager, string variableName, int bitNumber, Func<VariableValueChange<bool>, Task> valueChangeFunction)
+        public static Task<IValueChangeCallbackHandler<bool>> AddBitConnectionAsync(this IVariableConnectionManager connectionManager, string variableName, int bitNumber, Func<VariableValueChange<bool>, Task> valueChangeFunction = null)
         {
             var info = new VariableAddressInfo(variableName);
             info.SetBitNo(bitNumber);
@@ -20,7 +20,7 @@ namespace RaldeRen.Runtime.VariableServer
         /// <summary>
         /// The bit range is encoded into the name, so the range value arrives as a long.
         /// </summary>
-        public static Task<IValueChangeCallbackHandler<long>> AddBitRangeConnectionAsync(this IVariableConnectionManager connectionManager, string variableName, int bitNumber, int bitCount, Func<VariableValueChange<long>, Task> valueChangeFunction)
+        public static Task<IValueChangeCallbackHandler<long>> AddBitRangeConnectionAsync(this IVariableConnectionManager connectionManager, string variableName, int bitNumber, int bitCount, Func<VariableValueChange<long>, Task> valueChangeFunction = null)
         {
             var info = new VariableAddressInfo(variableName);
             info.SetBitRange(bitNumber, bitCount);

@@ -20,17 +20,17 @@ namespace RaldeRen.Runtime
         /// </summary>
         public static ActivatedAlarm ErrorInvalidClass(this ActiveAlarm activeAlarm)
         {
-            return new ActivatedAlarm(activeAlarm.FullName, 0, AcknowledgeMode.WhenIncoming, ActivatedAlarmResult.ErrorInvalidClass);
+            return new ActivatedAlarm(activeAlarm.FullName, 0, AcknowledgeMode.WhenIncoming, ActivatedAlarmResult.InvalidClass);
         }
 
         public static ActivatedAlarm ErrorInvalidGroup(this ActiveAlarm activeAlarm)
         {
-            return new ActivatedAlarm(activeAlarm.FullName, 0, AcknowledgeMode.WhenIncoming, ActivatedAlarmResult.ErrorInvalidGroup);
+            return new ActivatedAlarm(activeAlarm.FullName, 0, AcknowledgeMode.WhenIncoming, ActivatedAlarmResult.InvalidGroup);
         }
 
         public static ActivatedAlarm ErrorCreateAlarm(this ActiveAlarm activeAlarm)
         {
-            return new ActivatedAlarm(activeAlarm.FullName, 0, AcknowledgeMode.WhenIncoming, ActivatedAlarmResult.ErrorCreateAlarm);
+            return new ActivatedAlarm(activeAlarm.FullName, 0, AcknowledgeMode.WhenIncoming, ActivatedAlarmResult.UnknownError);
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace RaldeRen.Runtime
         /// </summary>
         public static ChangedAlarm UnknownAlarmId(this AlarmStateInfo info)
         {
-            return new ChangedAlarm(null, info.Id, AlarmState.InitialState, ChangedAlarmResult.UnknownAlarm);
+            return new ChangedAlarm(null, info.Id, AlarmState.None, ChangedAlarmResult.InvalidId);
         }
 
         public static RemAlarmDef ToRemAlarmDefinition(this ActiveAlarm activeAlarm, uint id, RemAcknowledgeMode mode, ParameterHelper parameterHelper)
@@ -180,11 +180,11 @@ namespace RaldeRen.Runtime
                 // localizable text key carries the key twice, a fixed value carries it once.
                 if (parameterValue.value is string s && s.IsLocalizableTextKey())
                 {
-                    yield return (ParameterGroup.Custom, parameterValue.name, new object[] { parameterValue.name, ParameterType.LocalizableText, s, s });
+                    yield return (ParameterGroup.Custom, parameterValue.name, new object[] { parameterValue.name, ParameterType.ILocalizableTextParameter, s, s });
                     continue;
                 }
 
-                yield return (ParameterGroup.Custom, parameterValue.name, new object[] { parameterValue.name, ParameterType.FixedValue, parameterValue.value });
+                yield return (ParameterGroup.Custom, parameterValue.name, new object[] { parameterValue.name, ParameterType.IFixedValueParameter, parameterValue.value });
             }
         }
 

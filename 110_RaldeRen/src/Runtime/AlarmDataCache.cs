@@ -142,7 +142,7 @@ namespace RaldeRen.Runtime
                         Class = alarmClass?.RemClass.Name,
                         AcknowledgeMode = alarmClass?.RemClass.AcknowledgeMode ?? default(RemAcknowledgeMode),
                         AttachedParameters = storedParameterValues
-                            .Select<RemParameterValue, RemParameter>(parameterValue => parameterValue.Parameter)
+                            .Select<RemParameterValue, RemParameter>(parameterValue => (RemParameter)parameterValue.Parameter)
                             .ToArray(),
                         GroupFullName = groupFullName,
                         ID = key,

@@ -182,13 +182,13 @@ namespace RaldeRen.Runtime
                 case RemStartServerSuccess.InsufficientMemory:
                 case RemStartServerSuccess.OperatingSystemNotSupported:
                 default:
-                    return RemServerRuntimeStatus.NotRunning;
+                    return RemServerRuntimeStatus.Stopped;
                 case RemStartServerSuccess.ServerDidNotStartInTime:
                     return RemServerRuntimeStatus.StartedWithoutResult;
                 case RemStartServerSuccess.FailedToStartInnerProcess:
                     return RemServerRuntimeStatus.StartedWithoutResult;
                 case RemStartServerSuccess.RaldeRenManagerFoundRunning:
-                    return RemServerRuntimeStatus.NotRunning;
+                    return RemServerRuntimeStatus.Stopped;
             }
         }
     }

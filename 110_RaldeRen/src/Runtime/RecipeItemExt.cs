@@ -28,6 +28,7 @@ namespace RaldeRen.Runtime
             item.Name = recipeMdb.Item.Name;
             item.DefaultValue = recipeMdb.Item.DefaultValue;
             item.SortIndex = recipeMdb.Item.SortIndex;
+            item.Mdb = recipeMdb;
 
             return item;
         }
@@ -40,5 +41,15 @@ namespace RaldeRen.Runtime
         }
 
         internal int TextID { get; set; }
+
+        /// <summary>
+        /// The member's default value from the database (TrcpRecipeMember.DefaultValue).
+        /// </summary>
+        internal object DefaultValue { get; set; }
+
+        /// <summary>
+        /// The database row the item was created from.
+        /// </summary>
+        internal ProjectFileFactoryMdb.RecipeItemMdb Mdb { get; set; }
     }
 }

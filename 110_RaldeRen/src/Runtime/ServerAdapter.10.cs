@@ -221,7 +221,7 @@ namespace RaldeRen.Runtime
         {
             if (!Caches.AlarmClasses.TryGetValue(activeAlarm.Class, out var alarmClass))
             {
-                ExtensionManager.TraceSource.TraceInformation(ExtensionManagerTraceGroups.ExtensionSent,
+                ExtensionManager.TraceSource.TraceInformation(ExtensionManagerTraceGroups.ExtendedAlarmHandling,
                     $"{nameof(CreateAlarmAsync)}: " +
                     $"Alarm with {activeAlarm.Name} group '{activeAlarm.GroupFullName}' failed to create: " +
                     $"alarm class '{activeAlarm.Class}' is invalid.");
@@ -229,7 +229,7 @@ namespace RaldeRen.Runtime
             }
             if (!Caches.AlarmGroupIds.TryGetValue(activeAlarm.GroupFullName, out var alarmGroup))
             {
-                ExtensionManager.TraceSource.TraceInformation(ExtensionManagerTraceGroups.ExtensionSent,
+                ExtensionManager.TraceSource.TraceInformation(ExtensionManagerTraceGroups.ExtendedAlarmHandling,
                     $"{nameof(CreateAlarmAsync)}: " +
                     $"Alarm with {activeAlarm.Name} group '{activeAlarm.GroupFullName}' failed to create: " +
                     $"alarm group is invalid.");
@@ -244,7 +244,7 @@ namespace RaldeRen.Runtime
             }
             catch (Exception e)
             {
-                ExtensionManager.TraceSource.TraceError(ExtensionManagerTraceGroups.ExtensionSent,
+                ExtensionManager.TraceSource.TraceError(ExtensionManagerTraceGroups.ExtendedAlarmHandling,
                     $"{nameof(CreateAlarmAsync)}: " +
                     $"Alarm with {activeAlarm.Name} group '{activeAlarm.GroupFullName}' failed to create: {e.Message}");
                 return activeAlarm.ErrorCreateAlarm();
@@ -295,29 +295,29 @@ namespace RaldeRen.Runtime
             // create error.
             if (!newCreated)
             {
-                ExtensionManager.TraceSource.TraceInformation(ExtensionManagerTraceGroups.ExtensionSent,
+                ExtensionManager.TraceSource.TraceInformation(ExtensionManagerTraceGroups.ExtendedAlarmHandling,
                     $"{nameof(CreateAlarmAsync)}: " +
                     $"Alarm with {(created == null ? activeAlarm.Name : $"id {created.ID}({activeAlarm.Name})")} group '{activeAlarm.GroupFullName}' {(created == null ? "failed to create" : "already exists")}.");
 
                 return activeAlarm.ErrorCreateAlarm();
             }
 
-            ExtensionManager.TraceSource.TraceVerbose(ExtensionManagerTraceGroups.ExtensionSent,
+            ExtensionManager.TraceSource.TraceVerbose(ExtensionManagerTraceGroups.ExtendedAlarmHandling,
                 $"Added to Alarm cache with id {created.ID}({activeAlarm.Name}) group '{activeAlarm.GroupFullName}'.");
 
             // Created alarms start active; the requested final state is applied afterwards with
             // the alarm's own timestamp. Acknowledged and Cleared are checked separately, so each
             // call applies at most one of them.
-            if (activeAlarm.State == AlarmState.Acknowledged)
+            if (activeAlarm.State == AlarmState.ActiveAck)
             {
                 communicator.AcknowledgeAlarm(created.ID, activeAlarm.Timestamp);
-                ExtensionManager.TraceSource.TraceVerbose(ExtensionManagerTraceGroups.ExtensionSent,
+                ExtensionManager.TraceSource.TraceVerbose(ExtensionManagerTraceGroups.ExtendedAlarmHandling,
                     $"Acknowledged alarm with id {created.ID}({activeAlarm.Name}) group '{activeAlarm.GroupFullName}'.");
             }
-            if (activeAlarm.State == AlarmState.Cleared)
+            if (activeAlarm.State == AlarmState.Inactive)
             {
                 communicator.ClearAlarm(created.ID, activeAlarm.Timestamp);
-                ExtensionManager.TraceSource.TraceVerbose(ExtensionManagerTraceGroups.ExtensionSent,
+                ExtensionManager.TraceSource.TraceVerbose(ExtensionManagerTraceGroups.ExtendedAlarmHandling,
                     $"Cleared alarm with id {created.ID}({activeAlarm.Name}) group '{activeAlarm.GroupFullName}'.");
             }
 
@@ -326,12 +326,12 @@ namespace RaldeRen.Runtime
             if (clearId != null)
             {
                 communicator.ClearAlarm(clearId.Value, activeAlarm.Timestamp);
-                ExtensionManager.TraceSource.TraceVerbose(ExtensionManagerTraceGroups.ExtensionSent,
+                ExtensionManager.TraceSource.TraceVerbose(ExtensionManagerTraceGroups.ExtendedAlarmHandling,
                     $"Cleared previous active alarm with id {clearId}({activeAlarm.Name}) group '{activeAlarm.GroupFullName}'.");
             }
 
-            return new ActivatedAlarm(activeAlarm.FullName, created.ID, alarmClass.RemClass.AcknowledgeMode,
-                ActivatedAlarmResult.Created);
+            return new ActivatedAlarm(activeAlarm.FullName, created.ID, (AcknowledgeMode)alarmClass.RemClass.AcknowledgeMode,
+                ActivatedAlarmResult.Succeeded);
         }
         #endregion
     }

@@ -68,7 +68,7 @@ namespace RaldeRen.Runtime
 
                 try
                 {
-                    FireRuntimeStatusChanged(RemServerRuntimeStatus.RuntimeStarting);
+                    FireRuntimeStatusChanged(RemServerRuntimeStatus.Starting);
                     var startResult = await com.RunProjectAsync(ServerProjectName).ConfigureAwait(false);
                     // Extensions start only after the project run returns, so they see a loaded
                     // project.
@@ -81,7 +81,7 @@ namespace RaldeRen.Runtime
                 catch (Exception ex)
                 {
                     TraceSource.Write(ex);
-                    FireRuntimeStatusChanged(RemServerRuntimeStatus.RuntimeStartFailed);
+                    FireRuntimeStatusChanged(RemServerRuntimeStatus.ErrorOnStarting);
                 }
             }
         }
@@ -121,10 +121,10 @@ namespace RaldeRen.Runtime
         {
             // RaldeRen access mode is refused before the lock is taken, with success code -1 and an
             // invalid-license status.
-            if (clientInfo.AccessMode == RemClientAccessMode.Ralderen)
+            if (clientInfo.AccessMode == RemClientAccessMode.System)
             {
                 TraceSource.WriteLine(DebugTraceLevel.Error, RuntimeAdapterTraceGroups.SystemStartup, $"Reject client '{clientInfo.ClientId}[{clientInfo.MachineName}]/{clientInfo.AccessMode}' connection invalid access mode.");
-                return new RemProjectStartInfo { License = 0, Success = (RemStartServerSuccess)(-1), ProjectName = ServerProjectName, StartedFrom = string.Empty, StartTime = DateTime.MinValue, Status = RemServerRuntimeStatus.StartFailedInvalidLicense };
+                return new RemProjectStartInfo { License = 0, Success = (RemStartServerSuccess)(-1), ProjectName = ServerProjectName, StartedFrom = string.Empty, StartTime = DateTime.MinValue, Status = RemServerRuntimeStatus.ErrorNoLicense };
             }
 
             using (await startStopLock.LockAsync().ConfigureAwait(false))
@@ -133,7 +133,7 @@ namespace RaldeRen.Runtime
                 // Only statuses numbered 3 or below, or the two load-finished states, accept a new
                 // client; any later state (running, stopping, failed) is rejected with code -10
                 // and the current status.
-                if ((int)RuntimeStatus > 3 && RuntimeStatus != RemServerRuntimeStatus.RuntimeLoadCompleted && RuntimeStatus != RemServerRuntimeStatus.RuntimeLoadFailed)
+                if ((int)RuntimeStatus > 3 && RuntimeStatus != RemServerRuntimeStatus.Loaded && RuntimeStatus != RemServerRuntimeStatus.ErrorOnLoading)
                 {
                     TraceSource.WriteLine(DebugTraceLevel.Error, RuntimeAdapterTraceGroups.SystemStartup, $"Reject client '{clientInfo.ClientId}[{clientInfo.MachineName}]/{clientInfo.AccessMode}' connection, project server is '{RuntimeStatus}'.");
                     return new RemProjectStartInfo { License = 0, Success = (RemStartServerSuccess)(-10), ProjectName = ServerProjectName, StartedFrom = string.Empty, StartTime = DateTime.Now, Status = RuntimeStatus };
@@ -183,7 +183,7 @@ namespace RaldeRen.Runtime
                 // RuntimeStarting is sent only for the first start; later clients join a running
                 // server without a status flip.
                 if (isStarted == false)
-                    FireRuntimeStatusChanged(RemServerRuntimeStatus.RuntimeStarting);
+                    FireRuntimeStatusChanged(RemServerRuntimeStatus.Starting);
 
                 TraceSource.TraceInformation(RuntimeAdapterTraceGroups.SystemStartup, "Start project server - " + startSettings.ServerProjectVersion + " by " + startSettings.ClientMachineName + "/" + startSettings.ClientProjectName);
                 // The start is cancelled when the stop token fires, so a pending shutdown is not
@@ -248,7 +248,7 @@ namespace RaldeRen.Runtime
         {
             ForwardCallbackOrEvent(RuntimeAdapterTraceGroups.UserEvents, nameof(IUserManagementAdapter.RightsModified), RightsModified, sender, new RemRightsModifiedEventArgs
             {
-                Cause = RemItemModifiedCause.Modified,
+                Cause = RemItemModifiedCause.Changed,
                 Rights = e.Rights.Select(name => new RemRight { Name = name, Disabled = !e.Enabled, AttachedParameters = null }).ToArray()
             });
         }
@@ -335,15 +335,15 @@ namespace RaldeRen.Runtime
         {
             switch (shutdownMode)
             {
-                case ProjectShutdownMode.AllClientsDisconnect:
+                case ProjectShutdownMode.RunUntilClientsLeft:
                     // Stop only when no RaldeRen clients are left; the communicator being removed
                     // has already been taken out of the count by RemoveCommunicator.
                     return communicators.RaldeRenCount == 0;
-                case ProjectShutdownMode.InitiatorExits:
+                case ProjectShutdownMode.RunUntilStartedClientLeft:
                     // Only the client recorded by the first successful StartServerAsync can end
                     // the project in this mode; other clients only remove their own communicator.
                     return startClientInfo.ClientId == communicatorGuid;
-                case ProjectShutdownMode.ServerExits:
+                case ProjectShutdownMode.RunInfinite:
                     // The server outlives every client, so a client disconnect never stops the
                     // adapter.
                     return false;
@@ -382,7 +382,7 @@ namespace RaldeRen.Runtime
                         await StopExtensionsAsync();
                     isStarted = false;
 
-                    newStatus = RemServerRuntimeStatus.ServerShutdownStarted;
+                    newStatus = RemServerRuntimeStatus.ShutdownInitialized;
                     FireRuntimeStatusChanged(newStatus);
                 }
 
@@ -404,7 +404,7 @@ namespace RaldeRen.Runtime
                     // StopExtensionsAsync ran earlier while it was still alive.
                     if (ProjectServerExtensionsEnabled)
                         await ExitExtensionsAsync();
-                    newStatus = RemServerRuntimeStatus.ServerShutdownCompleted;
+                    newStatus = RemServerRuntimeStatus.ShutdownSucessful;
                 }
                 FireRuntimeStatusChanged(newStatus, true);
             }
@@ -489,7 +489,7 @@ namespace RaldeRen.Runtime
                             return com.GetDefaultRecipePath(fileManagerName);
                         case RemRaldeRenServers.TrendServer:
                             return com.GetArchivePath(fileManagerName);
-                        case RemRaldeRenServers.Logger:
+                        case RemRaldeRenServers.LoggingServer:
                             return com.GetLogFilepath();
                     }
                     return null;
@@ -519,7 +519,7 @@ namespace RaldeRen.Runtime
                         case RemRaldeRenServers.AlarmServer:
                             if (com.SetAlarmFilepath(newDirectory) == false)
                                 return RemChangeDirectorySuccess.NoChange;
-                            return RemChangeDirectorySuccess.Changed;
+                            return RemChangeDirectorySuccess.Succeeded;
                         case RemRaldeRenServers.RecipeServer:
                             // The recipe path is only kept in memory here and always reports
                             // Changed, with no check that the directory exists.
@@ -527,15 +527,15 @@ namespace RaldeRen.Runtime
                                 currentRecipePaths[fileManagerName] = newDirectory;
                             else
                                 currentRecipePaths.Add(fileManagerName, newDirectory);
-                            return RemChangeDirectorySuccess.Changed;
+                            return RemChangeDirectorySuccess.Succeeded;
                         case RemRaldeRenServers.TrendServer:
                             if (com.SetArchivePath(fileManagerName, newDirectory) == false)
                                 return RemChangeDirectorySuccess.NoChange;
-                            return RemChangeDirectorySuccess.Changed;
-                        case RemRaldeRenServers.Logger:
+                            return RemChangeDirectorySuccess.Succeeded;
+                        case RemRaldeRenServers.LoggingServer:
                             if (com.SetLogFilepath(newDirectory) == false)
                                 return RemChangeDirectorySuccess.NoChange;
-                            return RemChangeDirectorySuccess.Changed;
+                            return RemChangeDirectorySuccess.Succeeded;
                         default:
                             return RemChangeDirectorySuccess.NoChange;
                     }
@@ -557,7 +557,7 @@ namespace RaldeRen.Runtime
                             return com.EnumRecipes(fileManagerName, GetRecipeDirectory(fileManagerName), out classes);
                         case RemRaldeRenServers.TrendServer:
                             return com.EnumArchiveFiles(fileManagerName);
-                        case RemRaldeRenServers.Logger:
+                        case RemRaldeRenServers.LoggingServer:
                             return com.EnumLogfiles();
                         default:
                             return null;
@@ -595,7 +595,7 @@ namespace RaldeRen.Runtime
                             // no StorageChanged for them.
                             FireNewEvent(RuntimeAdapterTraceGroups.RecipeEvents, nameof(IStorageHandlerManagerAdapter.StorageChanged), StorageChanged, new RemStorageChangedEventArgs
                             {
-                                Action = RemChangeStorageAction.DeleteStorage,
+                                Action = RemChangeStorageAction.ContextRemoved,
                                 ServerName = serverName,
                                 StorageHandlerName = fileManagerName,
 
@@ -605,7 +605,7 @@ namespace RaldeRen.Runtime
                                 Current = new RemContextInfo { Name = fileName, Url = string.IsNullOrEmpty(tmpDir) ? null : new Uri(tmpDir) }
                             });
                         }
-                        return result ? RemDeleteStorageSuccess.DeleteSucceeded : RemDeleteStorageSuccess.DeleteFailed;
+                        return result ? RemDeleteStorageSuccess.Succeeded : RemDeleteStorageSuccess.Failed;
                     }
 
                     throw new NotSupportedException($"DeleteFileAsync on server '{serverName}'!");

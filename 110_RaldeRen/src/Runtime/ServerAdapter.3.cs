@@ -1,3 +1,4 @@
+using RaldeRen.Async;
 using System;
 using System.Collections.Generic;
 using System.Linq;

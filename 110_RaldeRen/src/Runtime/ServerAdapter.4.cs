@@ -1,3 +1,4 @@
+using RaldeRen.Async;
 using RaldeRen.Communication.NetCommand;
 using System;
 using System.Linq;
@@ -11,6 +12,7 @@ using RaldeRen.Runtime.Filter;
 using RaldeRen.Runtime.Language;
 using RaldeRen.Runtime.Mdb;
 using RaldeRen.Runtime.Parameter;
+using RaldeRen.Runtime.Internals;
 
 
 namespace RaldeRen.Runtime
@@ -58,15 +60,15 @@ namespace RaldeRen.Runtime
                     var (success, createdAlarmId) = await Caches.CustomAlarms.TryAddAsync(() =>
                     {
                         var id = com.CreateAlarm(
-                            alarmDefId: customAlarm.AlarmDefinition.ID,
-                            groupFullName: customAlarm.AlarmDefinition.GroupFullName,
-                            className: customAlarm.AlarmDefinition.Class,
-                            priority: customAlarm.AlarmDefinition.Priority,
-                            text: alarmText ?? customAlarm.AlarmDefinition.TextID.ToTextId(),
-                            timestamp: customAlarm.Timestamp,
-                            textParameters: textParameters,
-                            alarmParameters: alarmParameters,
-                            customParameters: customParameters);
+                            customAlarm.AlarmDefinition.ID,
+                            customAlarm.AlarmDefinition.GroupFullName,
+                            customAlarm.AlarmDefinition.Class,
+                            customAlarm.AlarmDefinition.Priority,
+                            alarmText ?? customAlarm.AlarmDefinition.TextID.ToTextId(),
+                            customAlarm.Timestamp,
+                            textParameters,
+                            alarmParameters,
+                            customParameters);
 
                         // An id of 0 is the communicator's failure value; returning null lets the
                         // cache reject the entry, and the caller then reports 0 as well.
@@ -118,11 +120,11 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return await TaskFromCommunicatorResult(clientInfo,
-                com => com.SetAlarm(alarmName: alarmName,
-                                           timestamp: timestamp,
-                                           textParameters: parameters.ToTextParameters(),
-                                           alarmParameters: alarmParameters,
-                                           customParameters: cutomParameters));
+                com => com.SetAlarm(alarmName,
+                                           timestamp,
+                                           parameters.ToTextParameters(),
+                                           alarmParameters,
+                                           cutomParameters));
         }
 
         public async Task<bool> SetAlarmByIdAsync(RemClientInformation clientInfo, uint alarmId, DateTime timestamp, RemParameterValue[] parameters)
@@ -142,11 +144,11 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return await TaskFromCommunicatorResult(clientInfo,
-                com => com.SetAlarm(alarmId: alarmId,
-                                           timestamp: timestamp,
-                                           textParameters: parameters.ToTextParameters(),
-                                           alarmParameters: alarmParameters,
-                                           customParameters: customParameters));
+                com => com.SetAlarm(alarmId,
+                                           timestamp,
+                                           parameters.ToTextParameters(),
+                                           alarmParameters,
+                                           customParameters));
         }
 
         public async Task<bool> AcknowledgeAlarmAsync(RemClientInformation clientInfo, string alarmName, string alarmText, DateTime timestamp)
@@ -169,7 +171,7 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return await TaskFromCommunicatorResult(clientInfo,
-                com => com.AcknowledgeAlarm(alarmName: alarmName, timestamp: timestamp));
+                com => com.AcknowledgeAlarm(alarmName, timestamp));
         }
 
         public async Task<bool> AcknowledgeAlarmByIdAsync(RemClientInformation clientInfo, uint alarmId, string alarmText, DateTime timestamp)
@@ -185,7 +187,7 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return await TaskFromCommunicatorResult(clientInfo,
-                com => com.AcknowledgeAlarm(alarmId: alarmId, timestamp: timestamp));
+                com => com.AcknowledgeAlarm(alarmId, timestamp));
         }
 
         public Task<bool> AcknowledgeAlarmClassAsync(RemClientInformation clientInfo, string className, DateTime timestamp)
@@ -193,7 +195,7 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return TaskFromCommunicatorResult(clientInfo,
-                com => com.AcknowledgeAlarmClass(className: className, timestamp: timestamp));
+                com => com.AcknowledgeAlarmClass(className, timestamp));
         }
 
         public Task<bool> AcknowledgeAlarmGroupAsync(RemClientInformation clientInfo, string groupName, DateTime timestamp)
@@ -201,7 +203,7 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return TaskFromCommunicatorResult(clientInfo,
-                com => com.AcknowledgeAlarmGroup(groupName: groupName, timestamp: timestamp));
+                com => com.AcknowledgeAlarmGroup(groupName, timestamp));
         }
 
         public async Task<bool> AcknowledgeAlarmsAsync(RemClientInformation clientInfo, DateTime timestamp, RemClause[] clauses)
@@ -223,7 +225,7 @@ namespace RaldeRen.Runtime
                     foreach (var className in filterServer.DesiredClasses)
                     {
                         var ret = await TaskFromCommunicatorResult(clientInfo,
-                            com => com.AcknowledgeAlarmClass(className: className, timestamp: timestamp)).ConfigureAwait(false);
+                            com => com.AcknowledgeAlarmClass(className, timestamp)).ConfigureAwait(false);
                         // The overall result is true if at least one call succeeded; it is false
                         // only when every call failed or the filter named no classes or groups.
                         results = results || ret;
@@ -235,7 +237,7 @@ namespace RaldeRen.Runtime
                     foreach (var groupName in filterServer.DesiredGroups)
                     {
                         var ret = await TaskFromCommunicatorResult(clientInfo,
-                            com => com.AcknowledgeAlarmGroup(groupName: groupName, timestamp: timestamp)).ConfigureAwait(false);
+                            com => com.AcknowledgeAlarmGroup(groupName, timestamp)).ConfigureAwait(false);
                         results = results || ret;
                     }
                 }
@@ -276,7 +278,7 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return await TaskFromCommunicatorResult(clientInfo,
-                com => com.ClearAlarm(alarmName: alarmName, timestamp: timestamp));
+                com => com.ClearAlarm(alarmName, timestamp));
         }
 
         public async Task<bool> ClearAlarmByIdAsync(RemClientInformation clientInfo, uint alarmId, DateTime timestamp)
@@ -292,7 +294,7 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return await TaskFromCommunicatorResult(clientInfo,
-                com => com.ClearAlarm(alarmId: alarmId, timestamp: timestamp));
+                com => com.ClearAlarm(alarmId, timestamp));
         }
 
         /// <summary>
@@ -305,26 +307,26 @@ namespace RaldeRen.Runtime
         {
             if (ProjectServerExtensionsEnabled && alarmServerExtension != null)
             {
-                using (ProjectServerExtension.Runtime.ExtensionManager.TraceSource.GetMethodDurationTracker(ProjectServerExtension.Runtime.ExtensionManagerTraceGroups.AlarmExtension, methodName))
+                using (ProjectServerExtension.Runtime.ExtensionManager.TraceSource.GetMethodDurationTracker(ProjectServerExtension.Runtime.ExtensionManagerTraceGroups.AlarmServerExtension, methodName))
                 {
                     var extensionAlarmResult = await extensionMethod(alarmServerExtension).ConfigureAwait(false);
 
                     // Only the first entry of the extension's result list decides the outcome; an
                     // empty list counts as Undefined, so the call falls through to the
                     // communicator just as if no extension were registered.
-                    switch (extensionAlarmResult.Results.FirstOrDefault()?.Result ?? AlarmServerExtensionResults.Undefined)
+                    switch (extensionAlarmResult.Results.FirstOrDefault()?.Result ?? AlarmServerExtensionResults.Unhandled)
                     {
-                        case AlarmServerExtensionResults.Failure:
-                            ProjectServerExtension.Runtime.ExtensionManager.TraceSource.TraceError(ProjectServerExtension.Runtime.ExtensionManagerTraceGroups.AlarmExtension, $"{nameof(ProjectServerExtension.Runtime.ExtensionManager)}.{extensionMethod.Method.Name} '{alarmInfo}' failed.");
+                        case AlarmServerExtensionResults.Failed:
+                            ProjectServerExtension.Runtime.ExtensionManager.TraceSource.TraceError(ProjectServerExtension.Runtime.ExtensionManagerTraceGroups.AlarmServerExtension, $"{nameof(ProjectServerExtension.Runtime.ExtensionManager)}.{extensionMethod.Method.Name} '{alarmInfo}' failed.");
                             return false;
 
                         // Undefined returns null rather than false, which tells callers the
                         // extension did not handle the alarm and the built-in communicator path
                         // must run.
-                        case AlarmServerExtensionResults.Undefined:
+                        case AlarmServerExtensionResults.Unhandled:
                             return null;
 
-                        case AlarmServerExtensionResults.Success:
+                        case AlarmServerExtensionResults.Succeeded:
                             return true;
 
                         default:
@@ -346,7 +348,7 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return TaskFromCommunicatorResult(clientInfo,
-                com => com.ClearAlarmClass(className: className, timestamp: timestamp));
+                com => com.ClearAlarmClass(className, timestamp));
         }
 
         public Task<bool> ClearAlarmGroupAsync(RemClientInformation clientInfo, string groupName, DateTime timestamp)
@@ -354,7 +356,7 @@ namespace RaldeRen.Runtime
             // NOTE: all client code await Call....Async(...)! If client is a MdbtAdapter or a ServerAdapter, a Task will be returned and awaited,
             //       if client is a RemoteClient, the continuation will resume from DataOperationCompleted() on the Main Thread!!
             return TaskFromCommunicatorResult(clientInfo,
-                com => com.ClearAlarmGroup(groupName: groupName, timestamp: timestamp));
+                com => com.ClearAlarmGroup(groupName, timestamp));
         }
 
         public async Task<bool> ClearAlarmsAsync(RemClientInformation clientInfo, DateTime timestamp, RemClause[] clauses)
@@ -374,7 +376,7 @@ namespace RaldeRen.Runtime
                     {
                         var ret = await TaskFromCommunicatorResult(
                             clientInfo,
-                            com => com.ClearAlarmClass(className: className, timestamp: timestamp)).ConfigureAwait(false);
+                            com => com.ClearAlarmClass(className, timestamp)).ConfigureAwait(false);
                         // A success in any class or group call makes the whole call report
                         // success.
                         results = results || ret;
@@ -386,7 +388,7 @@ namespace RaldeRen.Runtime
                     foreach (var groupName in filterServer.DesiredGroups)
                     {
                         var ret = await TaskFromCommunicatorResult(clientInfo,
-                            com => com.ClearAlarmGroup(groupName: groupName, timestamp: timestamp)).ConfigureAwait(false);
+                            com => com.ClearAlarmGroup(groupName, timestamp)).ConfigureAwait(false);
                         results = results || ret;
                     }
                 }
@@ -403,8 +405,8 @@ namespace RaldeRen.Runtime
             // A null result from the communicator is returned as an empty stream, so callers never
             // have to check for null.
             if (classes == null)
-                return new NetCommands.ReadOnlyInMemoryStream<RemAlarmClass>(Array.Empty<RemAlarmClass>());
-            return new NetCommands.ReadOnlyInMemoryStream<RemAlarmClass>(classes);
+                return new ReadOnlyInMemoryStream<RemAlarmClass>(Array.Empty<RemAlarmClass>());
+            return new ReadOnlyInMemoryStream<RemAlarmClass>(classes);
         }
 
         public async Task<IReadOnlyStream<RemAlarmDef>> GetAlarmDefsAsync(RemClientInformation clientInfo)
@@ -413,8 +415,8 @@ namespace RaldeRen.Runtime
                 com => com.GetAlarmDefs(fixedFreeAlarmParameterLookup)).ConfigureAwait(false);
 
             if (defs == null)
-                return new NetCommands.ReadOnlyInMemoryStream<RemAlarmDef>(Array.Empty<RemAlarmDef>());
-            return new NetCommands.ReadOnlyInMemoryStream<RemAlarmDef>(defs);
+                return new ReadOnlyInMemoryStream<RemAlarmDef>(Array.Empty<RemAlarmDef>());
+            return new ReadOnlyInMemoryStream<RemAlarmDef>(defs);
         }
 
         public async Task<IReadOnlyStream<RemAlarmGroup>> GetAlarmGroupsAsync(RemClientInformation clientInfo)
@@ -423,8 +425,8 @@ namespace RaldeRen.Runtime
                 com => com.GetAlarmGroups()).ConfigureAwait(false);
 
             if (groups == null)
-                return new NetCommands.ReadOnlyInMemoryStream<RemAlarmGroup>(Array.Empty<RemAlarmGroup>());
-            return new NetCommands.ReadOnlyInMemoryStream<RemAlarmGroup>(groups);
+                return new ReadOnlyInMemoryStream<RemAlarmGroup>(Array.Empty<RemAlarmGroup>());
+            return new ReadOnlyInMemoryStream<RemAlarmGroup>(groups);
         }
 
         #endregion IExtendedAlarmHandling

@@ -1,3 +1,4 @@
+using RaldeRen.Async;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -39,7 +40,7 @@ namespace RaldeRen.Runtime
         public async Task<IDynamicReadOnlyStream<RemStoredAlarm>> GetHistoricalAlarmsAsync(RemClientInformation clientInfo, RemClause[] clauses)
         {
             var observableAlarms = new ObservablePublisher<IEnumerable<RemStoredAlarm>>();
-            var alarms = new DynamicReadOnlyInMemoryStream<RemStoredAlarm>(observableAlarms);
+            var alarms = new DynamicReadOnlyInMemoryStream<RemStoredAlarm>(observableAlarms, null);
             // The query runs without being awaited and the stream is returned at once. The caller
             // receives alarms as each OnNext is published, and the stream ends at OnCompleted.
             // Errors are only traced, so after a failure OnCompleted is never called.

@@ -68,7 +68,7 @@ namespace RaldeRen.Runtime
                 };
               // Others are notified even when the returned id is -1, because AddRecipeNote's
               // result is not checked before the broadcast.
-              InvokeNotesChanged(com, clientInfo.ClientId, strClass, RemRecipeNotesChangeAction.Added, newNote);
+              InvokeNotesChanged(com, clientInfo.ClientId, strClass, RemRecipeNotesChangeAction.Add, newNote);
               return newNote.ID;
             });
     }
@@ -112,7 +112,7 @@ namespace RaldeRen.Runtime
               }
 
               // A Cleared change carries no note, so receivers must accept a null Note.
-              InvokeNotesChanged(com, clientInfo.ClientId, strClass, RemRecipeNotesChangeAction.Cleared, null);
+              InvokeNotesChanged(com, clientInfo.ClientId, strClass, RemRecipeNotesChangeAction.RemoveAll, null);
               return true;
             });
     }
@@ -247,7 +247,7 @@ namespace RaldeRen.Runtime
                             {
                               VariableFullName = v.Name,
                               LocalizableText = v.LocalizableName,
-                              DefaultValue = v.DefaultValue,
+                              DefaultValue = (v as RecipeItemExt)?.DefaultValue,
                               SortIndex = v.SortIndex,
                               Comment = v.Comment
                             }
@@ -258,7 +258,7 @@ namespace RaldeRen.Runtime
                             {
                               Name = sc.RecipeName,
                               RecipeFileNameVariableFullName = sc.RecipeFileNameVariableFullName,
-                              SortIndex = sc.SortIndex,
+                              SortIndex = (sc as ProjectFileModel.ProjectFileFactoryMdb.SubRecipeMdbItem)?.SortIndex ?? 0,
                               Comment = sc.Comment
                             })
                         .ToArray() ??
@@ -527,7 +527,7 @@ namespace RaldeRen.Runtime
                 {
                   ID = nNoteID
                 };
-              InvokeNotesChanged(com, clientInfo.ClientId, strClass, RemRecipeNotesChangeAction.Deleted, deletedNote);
+              InvokeNotesChanged(com, clientInfo.ClientId, strClass, RemRecipeNotesChangeAction.Remove, deletedNote);
 
               return true;
             });
@@ -641,7 +641,7 @@ namespace RaldeRen.Runtime
             {
               Action = action,
               Result = result.Data,
-              Source = RemRecipeChangedSource.Server
+              Source = RemRecipeChangedSource.System
             }
         };
 
@@ -652,7 +652,7 @@ namespace RaldeRen.Runtime
                                {
                                  Action = action,
                                  Result = d,
-                                 Source = RemRecipeChangedSource.Server
+                                 Source = RemRecipeChangedSource.System
                                }));
 
       return definitions.ToArray();
@@ -687,30 +687,30 @@ namespace RaldeRen.Runtime
               // Each sub recipe gets only the member results whose variable names it selects; the
               // lookup hands null to SelectRecipeMembers for names that have no result.
               var memberResults =
-                  SelectRecipeMembers(subRecipe, varName => memberResultsDict.TryGetValue(varName, out var mr) ? mr : null).ToArray();
+                  SelectMemberResults(subRecipe, varName => memberResultsDict.TryGetValue(varName, out var mr) ? mr : null).ToArray();
 
               // The combined error of each clone merges the overall error with the errors of just
               // that sub recipe's members.
-              return CloneResultData(
+              return CopyResultData(
                 result.Data,
                 memberResults,
                 subRecipe.Name,
-                GetCombinedError(result.Data.Error, memberResults));
+                GetOverallSuccess(result.Data.Error, memberResults));
             })
           .ToArray();
 
         // This runs after the sub recipe split, which reads result.Data, so result.Data is
         // replaced only at the end and the clones above copy from the unsplit data.
         var classMemberResults =
-            SelectRecipeMembers(r, varName => memberResultsDict.TryGetValue(varName, out var mr) ? mr : null).ToArray();
+            SelectMemberResults(r, varName => memberResultsDict.TryGetValue(varName, out var mr) ? mr : null).ToArray();
 
         // A null recipe name here marks the class-level entry, as opposed to the sub recipe
         // entries built above.
-        result.Data = CloneResultData(
+        result.Data = CopyResultData(
           result.Data,
           classMemberResults,
           null,
-          GetCombinedError(result.Data.Error, classMemberResults));
+          GetOverallSuccess(result.Data.Error, classMemberResults));
       }
 
       return result;

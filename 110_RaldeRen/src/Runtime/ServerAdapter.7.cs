@@ -34,7 +34,7 @@ namespace RaldeRen.Runtime
 				// thrown.
 				if (!recipes.TryGetValue(className, out var recExt))
 				{
-					return new RemRecipeActionAsyncResult { Data = new RemRecipeResultData { Class = className, Error = RemRecipeActionSuccess.RecipeClassNotConfigured, Recipe = null } };
+					return new RemRecipeActionAsyncResult { Data = new RemRecipeResultData { Class = className, Error = RemRecipeActionSuccess.NoRecipeClass, Recipe = null } };
 				}
 
 				// Members are loaded from the project file before defaults are set. With
@@ -258,13 +258,13 @@ namespace RaldeRen.Runtime
 				// results pass the result back without any notification.
 				switch (result)
 				{
-					case RemLogOnVerifySuccess.Error:
+					case RemLogOnVerifySuccess.MethodCallFailed:
 					case RemLogOnVerifySuccess.CodeNotOK:
 					case RemLogOnVerifySuccess.AutoLogOutByExclusiveGroup:
 					case RemLogOnVerifySuccess.AutoLogOutByInclusiveGroups:
 						break;
 					default:
-						FireUserModifiedEvent(RemItemModifiedCause.Modified, com.GetExtUserInfo(userName));
+						FireUserModifiedEvent(RemItemModifiedCause.Changed, com.GetExtUserInfo(userName));
 						break;
 				}
 
@@ -300,13 +300,13 @@ namespace RaldeRen.Runtime
 				var result = com.VerifyUser(userName, password, code);
 				switch (result)
 				{
-					case RemLogOnVerifySuccess.Error:
+					case RemLogOnVerifySuccess.MethodCallFailed:
 					case RemLogOnVerifySuccess.CodeNotOK:
 					case RemLogOnVerifySuccess.AutoLogOutByInclusiveGroups:
 					case RemLogOnVerifySuccess.AutoLogOutByExclusiveGroup:
 						break;
 					default:
-						FireUserModifiedEvent(RemItemModifiedCause.Modified, com.GetExtUserInfo(userName));
+						FireUserModifiedEvent(RemItemModifiedCause.Changed, com.GetExtUserInfo(userName));
 						break;
 				}
 
@@ -330,9 +330,9 @@ namespace RaldeRen.Runtime
 				var result = com.ChangePassword(userName, newPassword, oldPassword);
 				// The event fires only on OK, so other clients are not told about rejected
 				// password changes.
-				if (result.Result == RemChangePasswordSuccess.OK)
+				if (result.Result == RemChangePasswordSuccess.Succeeded)
 				{
-					FireUserModifiedEvent(RemItemModifiedCause.Modified, com.GetExtUserInfo(userName));
+					FireUserModifiedEvent(RemItemModifiedCause.Changed, com.GetExtUserInfo(userName));
 				}
 
 				return result;
@@ -345,13 +345,13 @@ namespace RaldeRen.Runtime
 			// takes place.
 			if (newUser == null)
 			{
-				return new RemAddUserResult { Result = RemAddUserSuccess.Error };
+				return new RemAddUserResult { Result = RemAddUserSuccess.MethodCallFailed };
 			}
 
 			newUser.Password = CryptoHelper.Decrypt(newUser.Password);
 
 			var result = await InvokeInCommunicatorAsync(clientInfo, com => com.AddUser(newUser)).ConfigureAwait(false);
-			if (result.Result == RemAddUserSuccess.OK)
+			if (result.Result == RemAddUserSuccess.Succeeded)
 			{
 				// The event is built from the submitted definition, not read back from the store
 				// as ChangeUserAsync does.
@@ -363,7 +363,7 @@ namespace RaldeRen.Runtime
 
 		public async Task<NamedResult<RemAddGroupSuccess>[]> AddUserGroupsAsync(RemClientInformation clientInfo, RemUserGroup[] groups)
 		{
-			var result = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(groups, RemAddGroupSuccess.OK, com.AddUserGroup,
+			var result = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(groups, RemAddGroupSuccess.Succeeded, com.AddUserGroup,
 				group => com.GetUserGroup(group.Name))).ConfigureAwait(false);
 
 			// The event is raised only when at least one item changed, so an all-failed batch
@@ -378,7 +378,7 @@ namespace RaldeRen.Runtime
 
 		public async Task<NamedResult<RemAddRightSuccess>[]> AddRightsAsync(RemClientInformation clientInfo, RemRight[] newRights)
 		{
-			var result = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(newRights, RemAddRightSuccess.OK, com.AddRight,
+			var result = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(newRights, RemAddRightSuccess.Succeeded, com.AddRight,
 				changedRight => com.GetRight(changedRight.Name))).ConfigureAwait(false);
 
 			if (result.Changes.Length > 0)
@@ -391,7 +391,7 @@ namespace RaldeRen.Runtime
 		{
 			if (changUser == null)
 			{
-				return new RemChangeUserResult { Result = RemChangeUserSuccess.Error };
+				return new RemChangeUserResult { Result = RemChangeUserSuccess.MethodCallFailed };
 			}
 
 			changUser.Password = CryptoHelper.Decrypt(changUser.Password);
@@ -400,7 +400,7 @@ namespace RaldeRen.Runtime
 			{
 				RemUserInfo changedUser = null;
 				var result = com.ChangeUser(changUser);
-				if (result.Result == RemChangeUserSuccess.OK)
+				if (result.Result == RemChangeUserSuccess.Succeeded)
 				{
 					changedUser = com.GetExtUserInfo(changUser.Name);
 				}
@@ -413,7 +413,7 @@ namespace RaldeRen.Runtime
 			// The event therefore fires outside the communicator, using the stored state.
 			if (changedUser != null)
 			{
-				FireUserModifiedEvent(RemItemModifiedCause.Modified, changedUser);
+				FireUserModifiedEvent(RemItemModifiedCause.Changed, changedUser);
 			}
 
 			return result;
@@ -421,11 +421,11 @@ namespace RaldeRen.Runtime
 
 		public async Task<NamedResult<RemChangeGroupSuccess>[]> ChangeUserGroupsAsync(RemClientInformation clientInfo, RemUserGroup[] groups)
 		{
-			var result = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(groups, RemChangeGroupSuccess.OK, com.ChangeUserGroup,
+			var result = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(groups, RemChangeGroupSuccess.Succeeded, com.ChangeUserGroup,
 				group => com.GetUserGroup(group.Name))).ConfigureAwait(false);
 
 			if (result.Changes.Length > 0)
-				FireGroupsModifiedEvent(RemItemModifiedCause.Modified, result.Changes);
+				FireGroupsModifiedEvent(RemItemModifiedCause.Changed, result.Changes);
 
 			return result.Successes.Zip(groups, (success, group) => new NamedResult<RemChangeGroupSuccess> { Name = group?.Name, Result = success }).ToArray();
 		}

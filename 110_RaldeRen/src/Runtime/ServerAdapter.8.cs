@@ -31,7 +31,7 @@ namespace RaldeRen.Runtime
             // The change entries are read back with GetRight after a successful change, so the
             // event carries the stored state rather than the request.
             var changes = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(
-                changedRights, RemChangeRightSuccess.Changed, com.ChangeRight, changedRight => com.GetRight(changedRight.Name))).ConfigureAwait(false);
+                changedRights, RemChangeRightSuccess.Succeeded, com.ChangeRight, changedRight => com.GetRight(changedRight.Name))).ConfigureAwait(false);
 
             // The event is raised only when at least one item succeeded. An all-failed or empty
             // request raises nothing.
@@ -48,7 +48,7 @@ namespace RaldeRen.Runtime
             // For removals only the name is known, so the event entries are new objects that carry
             // just the name.
             var changes = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(
-                rightNames, RemRemoveRightSuccess.Removed, com.RemoveRight, rightName => new RemRight { Name = rightName })).ConfigureAwait(false);
+                rightNames, RemRemoveRightSuccess.Succeeded, com.RemoveRight, rightName => new RemRight { Name = rightName })).ConfigureAwait(false);
 
             if (changes.Changes.Length > 0)
                 FireRightsModifiedEvent(RemItemModifiedCause.Removed, changes.Changes);
@@ -60,7 +60,7 @@ namespace RaldeRen.Runtime
         {
             // As with rights, a removed user is reported by name only.
             var changes = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(
-                userNames, RemRemoveUserSuccess.Removed, com.RemoveUser, userName => new RemUserInfo { Name = userName })).ConfigureAwait(false);
+                userNames, RemRemoveUserSuccess.Succeeded, com.RemoveUser, userName => new RemUserInfo { Name = userName })).ConfigureAwait(false);
 
             if (changes.Changes.Length > 0)
                 FireUsersModifiedEvent(RemItemModifiedCause.Removed, changes.Changes);
@@ -72,7 +72,7 @@ namespace RaldeRen.Runtime
         {
             // As with rights, a removed group is reported by name only.
             var changes = await InvokeInCommunicatorAsync(clientInfo, com => HandleArrayToSingleActions(
-                groupNames, RemRemoveGroupSuccess.Removed, com.RemoveUserGroup, groupName => new RemUserGroup { Name = groupName })).ConfigureAwait(false);
+                groupNames, RemRemoveGroupSuccess.Succeeded, com.RemoveUserGroup, groupName => new RemUserGroup { Name = groupName })).ConfigureAwait(false);
 
             if (changes.Changes.Length > 0)
                 FireGroupsModifiedEvent(RemItemModifiedCause.Removed, changes.Changes);
@@ -123,7 +123,7 @@ namespace RaldeRen.Runtime
                 // back with the arguments swapped. For a moment the new password is in force. If
                 // the second call fails, the user is left with the new password, because its
                 // result is not checked.
-                if (result.Result == RemChangePasswordSuccess.Success) // reset old password back to the original one
+                if (result.Result == RemChangePasswordSuccess.Succeeded) // reset old password back to the original one
                     com.ChangePassword(userName, newPassword, oldPassword);
 
                 // Only the first change call decides the reported outcome. A rejected old password
@@ -303,7 +303,7 @@ namespace RaldeRen.Runtime
 
         public Task<string[]> GetLogEventNamesAsync(RemClientInformation clientInfo, string categoryFullName)
         {
-            LogCategory foundCat;
+            Server.Communicator.LogCategory foundCat;
 
             // An unknown category name gives null, not an empty array, so clients can tell it
             // apart from a category that has no events.

@@ -1,3 +1,4 @@
+using RaldeRen.Async;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -344,8 +345,8 @@ namespace RaldeRen.Runtime
             {
                 return Task.FromResult(new RemProjectDataBasePropertyBase[]
                 {
-                    AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.RecipeFileFormat, recipeFileFormat),
-                    AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.RecipeSortMode, recipeSortMode),
+                    AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.DefaultFileFormat, recipeFileFormat),
+                    AdditionalProjectDataBaseProperties.Create(AdditionalProjectDataBaseProperty.SortMode, recipeSortMode),
                 });
             }
             return Task.FromResult(Array.Empty<RemProjectDataBasePropertyBase>());
@@ -417,12 +418,12 @@ namespace RaldeRen.Runtime
             var removedCommunicators = communicators.RemoveRaldeRenCommunicators();
             // Listeners see Exiting first, then the communicators are detached, and then NoRuntime
             // follows. Keep this order so clients observe the shutdown sequence.
-            FireRuntimeStatusChanged(RemServerRuntimeStatus.Exiting);
+            FireRuntimeStatusChanged(RemServerRuntimeStatus.OnExit);
             foreach (var communicator in removedCommunicators)
             {
                 DetachFromCommunicatorEvents(communicator);
             }
-            FireRuntimeStatusChanged(RemServerRuntimeStatus.NoRuntime);
+            FireRuntimeStatusChanged(RemServerRuntimeStatus.ErrorNoRuntime);
 
             // The shutdown notification is queued on the thread pool so this method returns before
             // shutdown handlers run.
@@ -501,8 +502,8 @@ namespace RaldeRen.Runtime
             {
                 switch (status)
                 {
-                    case RemServerRuntimeStatus.NoRuntime: // pure shutdown call IssueShutdown
-                    case RemServerRuntimeStatus.Exiting:   // ExitProject
+                    case RemServerRuntimeStatus.ErrorNoRuntime: // pure shutdown call IssueShutdown
+                    case RemServerRuntimeStatus.OnExit:   // ExitProject
                     case RemServerRuntimeStatus.Stopping:  // StopDebug
                     case RemServerRuntimeStatus.StartupFailed:
                     case RemServerRuntimeStatus.Paused:    // debuggen -> PLC stopp
@@ -573,12 +574,12 @@ namespace RaldeRen.Runtime
 
         internal static IEnumerable<T> SelectMemberResults<T>(RecipeExt recipeDef, Func<string, T> func)
         {
-            var allStrings = recipeDef.Items.Select(m => m.Mdb.TextIdentifier);
+            var allStrings = recipeDef.Items.OfType<RecipeItemExt>().Select(m => m.Mdb.TextIdentifier);
             // Sub-recipe identifiers are added only when sub-recipes are not included in the
             // recipe file. Otherwise only the recipe's own items are visited.
             if (!recipeDef.IncludeSubRecipesInFile)
             {
-                allStrings = allStrings.Concat(recipeDef.SubRecipes.Select(sr => sr.Mdb.TextIdentifier));
+                allStrings = allStrings.Concat(recipeDef.SubRecipes.OfType<ProjectFileFactoryMdb.SubRecipeMdbItem>().Select(sr => sr.Mdb.TextIdentifier));
             }
             // Evaluated lazily per enumeration, and members for which func returns null are left
             // out of the result.
@@ -616,14 +617,14 @@ namespace RaldeRen.Runtime
             // Success with one member error code 5 gives PartiallySuccessful, and Success with all
             // codes 0 stays Success. Any other base result, for example a failure, is returned
             // unchanged.
-            if (baseSuccess == RemRecipeActionSuccess.Success || baseSuccess == RemRecipeActionSuccess.PartiallySuccessful
+            if (baseSuccess == RemRecipeActionSuccess.Succeeded || baseSuccess == RemRecipeActionSuccess.PartiallySuccessful
             ) //If the call wasn't completly successful, we don't need to check for single member errors
             {
                 if (memberResults.Any(mr => (uint)mr.ErrorCode != 0))
                 {
                     return RemRecipeActionSuccess.PartiallySuccessful;
                 }
-                return RemRecipeActionSuccess.Success;
+                return RemRecipeActionSuccess.Succeeded;
             }
             return baseSuccess;
         }

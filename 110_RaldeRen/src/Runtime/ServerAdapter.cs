@@ -160,7 +160,7 @@ namespace RaldeRen.Runtime
             }
 
             // The constructor blocks until this task completes.
-            EnsureCommunicatorHasExited().Wait();
+            StopRaldeRenManager().Wait();
         }
 
         public event EventHandler<EventArgs> Disposed;
@@ -511,9 +511,13 @@ namespace RaldeRen.Runtime
             // Task.WhenAll keeps the input order, so result i belongs to activeAlarms[i]. An empty
             // array gives an empty result.
             return new ActivatedAlarmsResult(
-                await Task.WhenAll(activeAlarms.Select(aa => this.CreateActiveAlarm(com, aa))));
+                await Task.WhenAll(activeAlarms.Select(aa => this.CreateAlarmAsync(com, aa))));
         }
 
+        // Older form of CreateAlarmAsync (ServerAdapter.10.cs), written against an ActiveAlarm with
+        // Number and Values and a Communicator.SetAlarmWithParameter that this version lacks; the
+        // alarms are created by CreateAlarmAsync, so this copy is not built.
+#if ACTIVE_ALARM_BY_NUMBER
         private Task<ActivatedAlarm> CreateActiveAlarm(Communicator communicator, ActiveAlarm activeAlarm)
         {
             // Builds the name from AlarmSystemParameterPath, "{", PraefixAttachedParameterString,
@@ -528,9 +532,10 @@ namespace RaldeRen.Runtime
                 name,
                 activeAlarm.Number,
                 activeAlarm.State,
-                ActivatedAlarmResult.Success,
+                ActivatedAlarmResult.Succeeded,
                 activeAlarm.Values));
         }
+#endif
 
         Task<ChangedAlarmsResult> IExtendedAlarmHandling.ChangeActivatedAlarmsAsync(
             AlarmStateInfo[] alarmChanges,
@@ -552,7 +557,7 @@ namespace RaldeRen.Runtime
                 return ActivatedAlarmExtensions.UnknownAlarmId(alarmStateInfo);
             }
 
-            var state = AlarmState.Unknown;
+            var state = AlarmState.None;
             var name = alarmDef.Name;
 
             switch (alarmStateInfo.StateTransition)
@@ -564,7 +569,7 @@ namespace RaldeRen.Runtime
                     {
                         communicator.ClearAlarm(alarmStateInfo.Id, alarmStateInfo.Timestamp);
                         ExtensionManager.TraceSource.TraceVerbose(
-                            ExtensionManagerTraceGroups.Startup,
+                            ExtensionManagerTraceGroups.Start,
                             $"Cleared alarm with id " +
                             $"{alarmStateInfo.Id}({name}) " +
                             $"group '{alarmDef.GroupFullName}'.");
@@ -572,48 +577,48 @@ namespace RaldeRen.Runtime
                     else
                     {
                         ExtensionManager.TraceSource.TraceVerbose(
-                            ExtensionManagerTraceGroups.Startup,
+                            ExtensionManagerTraceGroups.Start,
                             $"No state changes on alarm with id " +
                             $"{alarmStateInfo.Id}({name}) " +
                             $"group '{alarmDef.GroupFullName}'.");
                     }
 
                     break;
-                case AlarmStateTransition.Occurred:
+                case AlarmStateTransition.ToActive:
                     // The alarm is raised without parameter values.
                     communicator.SetAlarm(alarmStateInfo.Id, alarmStateInfo.Timestamp, new object[0], new object[0], new object[0]);
                     ExtensionManager.TraceSource.TraceVerbose(
-                        ExtensionManagerTraceGroups.Startup,
+                        ExtensionManagerTraceGroups.Start,
                         $"Activate alarm with id {alarmStateInfo.Id}({name}) " +
                         $"group '{alarmDef.GroupFullName}'.");
-                    state = AlarmState.Occurred;
+                    state = AlarmState.Active;
                     break;
                 // Both acknowledgement kinds send the same acknowledge. They differ only in the
                 // state reported back: Confirmed for a regular ack, ConditionGone for a ready ack.
-                case AlarmStateTransition.RegularAck:
-                    state = AlarmState.Confirmed;
+                case AlarmStateTransition.ActiveToAcknowledged:
+                    state = AlarmState.ActiveAck;
                     communicator.AcknowledgeAlarm(alarmStateInfo.Id, alarmStateInfo.Timestamp);
                     ExtensionManager.TraceSource.TraceVerbose(
-                        ExtensionManagerTraceGroups.Startup,
+                        ExtensionManagerTraceGroups.Start,
                         $"Acknowledged alarm with id {alarmStateInfo.Id}({name}) group" +
                         $" '{alarmDef.GroupFullName}'.");
                     break;
-                case AlarmStateTransition.ReadyAck:
-                    state = AlarmState.ConditionGone;
+                case AlarmStateTransition.InactiveToAcknowledged:
+                    state = AlarmState.InactiveAck;
                     communicator.AcknowledgeAlarm(alarmStateInfo.Id, alarmStateInfo.Timestamp);
                     ExtensionManager.TraceSource.TraceVerbose(
-                        ExtensionManagerTraceGroups.Startup,
+                        ExtensionManagerTraceGroups.Start,
                         $"Acknowledged alarm with id {alarmStateInfo.Id}({name}) group " +
                         $"'{alarmDef.GroupFullName}'.");
                     break;
-                case AlarmStateTransition.Disappeared:
+                case AlarmStateTransition.ActiveToInactive:
                 // Disappearing and explicit clearing are handled the same way: the alarm is
                 // cleared and reported as Init.
-                case AlarmStateTransition.ClearAlarm:
-                    state = AlarmState.Init;
+                case AlarmStateTransition.ActiveAckToInactive:
+                    state = AlarmState.None;
                     communicator.ClearAlarm(alarmStateInfo.Id, alarmStateInfo.Timestamp);
                     ExtensionManager.TraceSource.TraceVerbose(
-                        ExtensionManagerTraceGroups.Startup,
+                        ExtensionManagerTraceGroups.Start,
                         $"Cleared alarm with id {alarmStateInfo.Id}({name}) group '{alarmDef.GroupFullName}'.");
                     break;
                 default:
@@ -627,7 +632,7 @@ namespace RaldeRen.Runtime
                 $"{alarmDef.GroupFullName}.{name}",
                 alarmStateInfo.Id,
                 state,
-                ChangedAlarmResult.Success);
+                ChangedAlarmResult.Succeeded);
         }
 
         /// <summary>
@@ -652,12 +657,12 @@ namespace RaldeRen.Runtime
 
             yield return new RemSpecialFolderValue
             {
-                SpecialFolder = DirectoryUtil.SpecialFolder.ServerProject,
+                SpecialFolder = DirectoryUtil.SpecialFolder.ProjectDir,
                 Value = this.serverProjectDirectory
             };
             yield return new RemSpecialFolderValue
             {
-                SpecialFolder = DirectoryUtil.SpecialFolder.RuntimeData,
+                SpecialFolder = DirectoryUtil.SpecialFolder.RuntimeDataDir,
                 Value = this.runtimDataDirectory
             };
             yield return new RemSpecialFolderValue

@@ -42,7 +42,7 @@ namespace RaldeRen.Runtime
                                         serverName,
                                         (com, knownServer) =>
                                         {
-                                            if (knownServer == RemRaldeRenServers.RaldeRenAlarm)
+                                            if (knownServer == RemRaldeRenServers.AlarmServer)
                                             {
                                                 var storageName = com.GetCurrentAlarmFile();
                                                 var directoryPath = com.GetAlarmFilepath();
@@ -53,7 +53,7 @@ namespace RaldeRen.Runtime
                                                     Directory = directoryPath,
                                                 };
                                             }
-                                            else if (knownServer == RemRaldeRenServers.RaldeRenArc)
+                                            else if (knownServer == RemRaldeRenServers.TrendServer)
                                             {
                                                 var archiveName = com.GetCurrentArchiveFile(fileManagerName);
 
@@ -107,7 +107,7 @@ namespace RaldeRen.Runtime
                                             // change only the directory or only the next file. The
                                             // directory is set first, and a failed directory
                                             // change stops the file change.
-                                            if (knownServer == RemRaldeRenServers.RaldeRenAlarm)
+                                            if (knownServer == RemRaldeRenServers.AlarmServer)
                                             {
                                                 // AlarmFilepath
                                                 if (!string.IsNullOrEmpty(configuration.Directory))
@@ -123,7 +123,7 @@ namespace RaldeRen.Runtime
 
                                                 return ok;
                                             }
-                                            else if (knownServer == RemRaldeRenServers.RaldeRenArc)
+                                            else if (knownServer == RemRaldeRenServers.TrendServer)
                                             {
                                                 // For archives the directory is ignored and
                                                 // StorageName is passed through unchecked, even when
@@ -179,7 +179,7 @@ namespace RaldeRen.Runtime
                                             // A false return from the file-info query is reported
                                             // as a null result, not an exception. Callers must
                                             // check for null.
-                                            if (knownServer == RemRaldeRenServers.RaldeRenAlarm)
+                                            if (knownServer == RemRaldeRenServers.AlarmServer)
                                             {
                                                 DateTime fileStart, fileEnd;
                                                 var res = com.GetAlarmFileInfo(fileName, out fileStart, out fileEnd);
@@ -198,7 +198,7 @@ namespace RaldeRen.Runtime
                                                     return null;
                                                 }
                                             }
-                                            else if (knownServer == RemRaldeRenServers.RaldeRenArc)
+                                            else if (knownServer == RemRaldeRenServers.TrendServer)
                                             {
                                                 object fileStart, fileEnd;
                                                 var res = com.GetArchiveFileInfo(
@@ -273,11 +273,11 @@ namespace RaldeRen.Runtime
                                         serverName,
                                         (com, knownServer) =>
                                         {
-                                            if (knownServer == RemRaldeRenServers.RaldeRenAlarm)
+                                            if (knownServer == RemRaldeRenServers.AlarmServer)
                                             {
                                                 return com.GetCurrentAlarmFile();
                                             }
-                                            else if (knownServer == RemRaldeRenServers.RaldeRenArc)
+                                            else if (knownServer == RemRaldeRenServers.TrendServer)
                                             {
                                                 return com.GetCurrentArchiveFile(fileManagerName);
                                             }
@@ -315,22 +315,22 @@ namespace RaldeRen.Runtime
                                         serverName,
                                         (com, knownServer) =>
                                         {
-                                            if (knownServer == RemRaldeRenServers.RaldeRenAlarm)
+                                            if (knownServer == RemRaldeRenServers.AlarmServer)
                                             {
                                                 return com.SetAlarmFilepath(newDirectory)
-                                                                ? RemChangeDirectorySuccess.Succeded
+                                                                ? RemChangeDirectorySuccess.Succeeded
                                                                 : RemChangeDirectorySuccess.Failed;
                                             }
-                                            else if (knownServer == RemRaldeRenServers.RaldeRenArc)
+                                            else if (knownServer == RemRaldeRenServers.TrendServer)
                                             {
                                                 return com.SetArchivePath(fileManagerName, newDirectory)
-                                                                ? RemChangeDirectorySuccess.Succeded
+                                                                ? RemChangeDirectorySuccess.Succeeded
                                                                 : RemChangeDirectorySuccess.Failed;
                                             }
                                             else if (knownServer == RemRaldeRenServers.RaldeRenLog)
                                             {
                                                 return com.SetLogFilepath(newDirectory)
-                                                                ? RemChangeDirectorySuccess.Succeded
+                                                                ? RemChangeDirectorySuccess.Succeeded
                                                                 : RemChangeDirectorySuccess.Failed;
                                             }
                                             else
@@ -367,11 +367,11 @@ namespace RaldeRen.Runtime
                                         serverName,
                                         (com, knownServer) =>
                                         {
-                                            if (knownServer == RemRaldeRenServers.RaldeRenAlarm)
+                                            if (knownServer == RemRaldeRenServers.AlarmServer)
                                             {
                                                 return com.GetCurrentAlarmFile();
                                             }
-                                            else if (knownServer == RemRaldeRenServers.RaldeRenArc)
+                                            else if (knownServer == RemRaldeRenServers.TrendServer)
                                             {
                                                 return com.GetCurrentArchiveFile(fileManagerName);
                                             }
@@ -411,22 +411,22 @@ namespace RaldeRen.Runtime
                                         serverName,
                                         (com, knownServer) =>
                                         {
-                                            if (knownServer == RemRaldeRenServers.RaldeRenAlarm)
+                                            if (knownServer == RemRaldeRenServers.AlarmServer)
                                             {
                                                 return com.SetNextAlarmFile(fileName)
-                                                                ? RemStartNewStorageSuccess.Succeded
+                                                                ? RemStartNewStorageSuccess.Succeeded
                                                                 : RemStartNewStorageSuccess.Failed;
                                             }
-                                            else if (knownServer == RemRaldeRenServers.RaldeRenArc)
+                                            else if (knownServer == RemRaldeRenServers.TrendServer)
                                             {
                                                 return com.SetNextArchiveFile(fileManagerName, fileName)
-                                                                ? RemStartNewStorageSuccess.Succeded
+                                                                ? RemStartNewStorageSuccess.Succeeded
                                                                 : RemStartNewStorageSuccess.Failed;
                                             }
                                             else if (knownServer == RemRaldeRenServers.RaldeRenLog)
                                             {
                                                 return com.SetNextLogFile(fileName)
-                                                                ? RemStartNewStorageSuccess.Succeded
+                                                                ? RemStartNewStorageSuccess.Succeeded
                                                                 : RemStartNewStorageSuccess.Failed;
                                             }
                                             else
@@ -570,7 +570,7 @@ namespace RaldeRen.Runtime
                                         {
                                             result.ErrorCodes[idx] = new RemVariableErrorCode()
                                             {
-                                                ErrorCode = errorHandles[idx].ToVariableValueErrorCode(useOldNryMapping: false),
+                                                ErrorCode = errorHandles[idx].ToVariableValueErrorCode(fromRead: false),
                                                 VariableHandle = variableHandles[idx]
                                             };
                                         }
@@ -646,7 +646,7 @@ namespace RaldeRen.Runtime
         public void RegisterVariableValuesChangeHandler(RemClientInformation clientInfo,
             Action<RemVariableValueChange[]> registeredValuesChanged)
         {
-            TraceSource.WriteLine(DTraceLevel.DebugInfo, RuntimeAdapterTraceGroups.KernelFunctions,
+            TraceSource.WriteLine(DTraceLevel.Debug, RuntimeAdapterTraceGroups.KernelFunctions,
                 "RegisterValuesChangeHandler");
 
             // The communicator keeps a single callback. Registering replaces any earlier one for
@@ -665,7 +665,7 @@ namespace RaldeRen.Runtime
         /// <param name="clientInfo">The client information.</param>
         public void UnregisterVariableValuesChangeHandler(RemClientInformation clientInfo)
         {
-            TraceSource.WriteLine(DTraceLevel.DebugInfo, RuntimeAdapterTraceGroups.KernelFunctions,
+            TraceSource.WriteLine(DTraceLevel.Debug, RuntimeAdapterTraceGroups.KernelFunctions,
                 "UnregisterValuesChangeHandler");
 
             SyncInvokeInCommunicator(
@@ -714,7 +714,7 @@ namespace RaldeRen.Runtime
                                                             result.ErrorCodes[idx] = new RemVariableErrorCode()
                                                             {
                                                                 ErrorCode = ErrorHandles != null
-                                                                        ? ErrorHandles[idx].ToVariableValueErrorCode(useOldNryMapping: true)
+                                                                        ? ErrorHandles[idx].ToVariableValueErrorCode(fromRead: true)
                                                                         : RemVariableValueErrorCode.NotSupported,
                                                                 VariableHandle = variableHandles[idx]
                                                             };
@@ -760,7 +760,7 @@ namespace RaldeRen.Runtime
                                             (com) =>
                                             {
                                                 TraceSource.WriteLine(
-                                                    DTraceLevel.DebugInfo,
+                                                    DTraceLevel.Debug,
                                                     RuntimeAdapterTraceGroups.KernelFunctions,
                                                     "Detach Variables Count = {0}",
                                                     variableHandles.Length);
@@ -786,7 +786,7 @@ namespace RaldeRen.Runtime
                                                             result.ErrorCodes[idx] = new RemVariableErrorCode()
                                                             {
                                                                 ErrorCode = ErrorHandles != null
-                                                                        ? ErrorHandles[idx].ToVariableValueErrorCode(useOldNryMapping: true)
+                                                                        ? ErrorHandles[idx].ToVariableValueErrorCode(fromRead: true)
                                                                         : RemVariableValueErrorCode.NotSupported,
                                                                 VariableHandle = variableHandles[idx]
                                                             };
@@ -827,7 +827,7 @@ namespace RaldeRen.Runtime
                                             (com) =>
                                             {
                                                 TraceSource.WriteLine(
-                                                    DTraceLevel.DebugInfo,
+                                                    DTraceLevel.Debug,
                                                     RuntimeAdapterTraceGroups.KernelFunctions,
                                                     "AttachAndRead Variables Count = {0}",
                                                     variableHandles.Length);
@@ -868,7 +868,7 @@ namespace RaldeRen.Runtime
                                                                         Quality = qual[variableIndex],
                                                                         Value = vals[variableIndex],
                                                                         ErrorCode = errors[variableIndex]
-                                                                            .ToVariableValueErrorCode(useOldNryMapping: true),
+                                                                            .ToVariableValueErrorCode(fromRead: true),
                                                                         VariableHandle = variableHandles[variableIndex]
                                                                     };
 

@@ -39,14 +39,14 @@ namespace RaldeRen.Runtime
 			return item.TextId;
 		}
 
-		internal TextParameterCollection( Communicator communicator, int lcid )
+		internal TextParameterCollection( Communicator communicator, int lcid = 0 )
 		{
 			this.communicator = communicator;
 			// An lcid of zero means the communicator's current language.
 			this.lcid = lcid == 0 ? this.communicator.CurrentLcid : lcid;
 		}
 
-		public RemParameterValue[] GetParameterValues( string textId, StoredTextData.StoredValue[] storedValues, RemParameterValue[] givenValues )
+		public RemParameterValue[] GetParameterValues( string textId, StoredTextData.StoredValue[] storedValues, RemParameterValue[] givenValues = null )
 		{
 			var textDef = GetTextDefinition( textId );
 			// Without a parameter definition there is nothing to map, so the given values come
@@ -181,7 +181,7 @@ namespace RaldeRen.Runtime
 				{
 					if (storedValue != null)
 					{
-						if (localizableTextParameterValue.Parameter.Type == ParameterType.TextParameter)
+						if (localizableTextParameterValue.Parameter.Type == ParameterType.ILocalizableTextParameter)
 						{
 							// 192 is written as the value quality.
 							localizableTextParameterValue.SetStoredParameterValue( storedValue.GetValue(), 192, DateTime.Now );
@@ -260,7 +260,7 @@ namespace RaldeRen.Runtime
 		{
 			// Keys that cannot be made full user text keys, or that the runtime does not know,
 			// yield no definition.
-			if (!textId.TryGetFullTextKey( Shared.TextGroupTypes.UserTexts, out textId ))
+			if (!TextGroupConverter.TryGetFullTextKey( textId, TextGroupTypes.Application, out textId ))
 				return null;
 			if (communicator.GetTextID( textId, out textId ) == 0)
 				return null;

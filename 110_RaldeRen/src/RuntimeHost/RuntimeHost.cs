@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using RaldeRen.Server;
 using RaldeRen.NetCommands;
+using RaldeRen.NetCommands.Extensions;
 using RaldeRen.CFInteroperability;
 using System.IO;
 
@@ -115,7 +116,7 @@ namespace RaldeRen.RuntimeHost
 
             // The manager proxy must be initialized before GetServerProjectInfo and any
             // SetProjectStatus call.
-            await RuntimeServerManager.InitializeAsync(ChannelClient).ConfigureAwait(false);
+            await RuntimeServerManager.InitializeAsync(ChannelClient, CancellationToken.None).ConfigureAwait(false);
 
             await OnInitAsync();
 
@@ -256,7 +257,7 @@ namespace RaldeRen.RuntimeHost
             // Handlers are detached first, so the disconnect done below does not call Shutdown
             // again. The new delegates compare equal to the attached method groups.
             ChannelClient.ClientDisconnected -= new EventHandler<ClientDisconnectedEventArgs>(ChannelClient_ClientDisconnected);
-            ChannelClient.Disconnected -= new EventHandler<TransportChannels.TransportConnectionStateChangedEventArgs>(channelClient_Disconnected);
+            ChannelClient.Disconnected -= new EventHandler<Communication.TransportChannels.TransportConnectionStateChangedEventArgs>(channelClient_Disconnected);
             // Unregistering is best-effort; a failure here must not prevent disposing the adapter
             // or disconnecting the channel.
             try
@@ -375,7 +376,7 @@ namespace RaldeRen.RuntimeHost
                     {
                         ProjectName = configuration.ProjectName,
                         RuntimeVersion = configuration.RuntimeVersion,
-                        LoadAs = RemLoadServerRuntime.LoadAsOutOfProcessWithoutDynamicLoadingSupport,
+                        LoadAs = RemLoadServerRuntime.DebugProject,
                         AutostartEnabled = false,
                         ShutdownMode = configuration.ShutdownMode
                     };
@@ -384,7 +385,7 @@ namespace RaldeRen.RuntimeHost
 
                 // Registration counts as successful when it is Ok or when the project was already
                 // registered.
-                if (registrationResult != RegisterProjectSuccess.Ok && registrationResult != RegisterProjectSuccess.OkAlreadyRegistered)
+                if (registrationResult != RegisterProjectSuccess.Succeeded && registrationResult != RegisterProjectSuccess.AlreadyRegistered)
                 {
                     throw new InvalidOperationException($"Debug project '{debugProject}' is not registered.");
                 }

@@ -113,7 +113,7 @@ namespace RaldeRen.RuntimeHost
         /// </summary>
         protected override Task ProjectAutostart(ClientInfo clientInfo, CancellationToken cancelRunning)
         {
-            var diagnosticStartTask = ServerAdapter.DiagnosticStartAsync(clientInfo, ProjectShutdownMode.OnNoClients);
+            var diagnosticStartTask = ServerAdapter.DiagnosticStartAsync(clientInfo, ProjectShutdownMode.ShutDownAfterLastClientOffline);
 
             return diagnosticStartTask;
         }

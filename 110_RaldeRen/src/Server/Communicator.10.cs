@@ -55,7 +55,7 @@ public partial class Communicator : IDisposable, IVWEMEvents, IVWEvents, IVWItem
    /// Several names share one code, for example OC_BIT and OC_DIGI, or OC_WORD and OC_UINT, so a
    /// code cannot be mapped back to a single name.
    /// </summary>
-   private static class VISIVARTYPE
+   private static class OCTYPE
    {
       public const int SIZE = 16;        // Größe in Byte
 
@@ -230,7 +230,7 @@ public partial class Communicator : IDisposable, IVWEMEvents, IVWEvents, IVWItem
             Value = vi.InitalValue.vValue,
             Quality = vi.bIsClientInternal ? vi.InitalValue.wQuality : (ushort)64,
             Timestamp = vi.InitalValue.dTimeStamp,
-            ErrorCode = RemVariableValueErrorCode.Success,
+            ErrorCode = RemVariableValueErrorCode.Succeeded,
             VariableHandle = vi.uiVariableHandle
          };
       }

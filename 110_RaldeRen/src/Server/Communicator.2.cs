@@ -468,7 +468,7 @@ namespace RaldeRen.Server
                     // A cached value becomes the initial value with a fixed quality, the minimum
                     // OLE time as timestamp and a success code.
                     if (cacheValue != null)
-                        iv.InitialValue = new RemVariableValue { Value = cacheValue, Quality = 0xc0, Timestamp = OleDateTimeExtensions.OleMinTime, ErrorCode = RemVariableValueErrorCode.Success, VariableHandle = iv.VariableHandle };
+                        iv.InitialValue = new RemVariableValue { Value = cacheValue, Quality = 0xc0, Timestamp = OleDateTimeExtensions.OleMinTime, ErrorCode = RemVariableValueErrorCode.Succeeded, VariableHandle = iv.VariableHandle };
 
                     iv.Comment = GetStringProperty(iv.VariableHandle, VariableProperties.Comment);
                     // A missing or non-integer access right property yields 0.
@@ -503,7 +503,7 @@ namespace RaldeRen.Server
 
                     // The server returns one VARIABLE_INFO per name in request order, and the
                     // returned array is freed after conversion.
-                    var vars = GetStructureArray<RaldeRen.Server.Interop.VARIABLE_INFO, RemVariableInfo>(dataPtr, name.Length, ok);
+                    var vars = GetStructureArray<RaldeRen.Server.Interop.VARIABLE_INFO, RemVariableInfo>(dataPtr, name.Length, GetVariableInfo);
 
                     ComHelper<RaldeRen.Server.Interop.VARIABLE_INFO>.FreeArray(dataPtr, name.Length);
 

@@ -247,7 +247,7 @@ namespace RaldeRen.Server {
 
                         // fill VariableHandles
                         for (i = 0; i < nVarCount; i++) {
-                            changedValues[i] = new RemVariableValueChange { ChangeSource = RemChangeSources.Plc };
+                            changedValues[i] = new RemVariableValueChange { ChangeSource = RemChangeSources.Process };
 
                             // zero-size string does not increase uiLastCount, miss client and item handle, value
                             changedValues[i].VariableHandle = BitConverter.ToUInt32(buffer, nOff);
@@ -299,7 +299,7 @@ namespace RaldeRen.Server {
 
                 // The handler is queued rather than called, so subscribers run outside this COM
                 // callback.
-                _ = EnqueueEventAction(nameof(IVWEvents.OnValueChange),
+                EnqueueEventAction(nameof(IVWEvents.OnValueChange),
                     _ => RegisteredValuesChanged.Invoke(changedValues!));
             }
             catch (Exception e) {
@@ -369,7 +369,7 @@ namespace RaldeRen.Server {
 
                 var args = new RemAsyncReadEventArgs();
 
-                _ = EnqueueEventAction(nameof(IVWEvents.OnReadItemsResult),
+                EnqueueEventAction(nameof(IVWItemControlEvents.OnReadItemsResult),
                     sender => AsyncReadEvent.Invoke(sender, args));
             }
             catch (Exception e) {
@@ -395,12 +395,12 @@ namespace RaldeRen.Server {
 
                 for (int i = 0; i < lItems; i++) {
                     args.ErrorHandles[i] = new RemVariableErrorCode {
-                        ErrorCode = HRESULT.ToVariableValueErrorCode(errors[i], isWriteError: false),
+                        ErrorCode = HRESULT.ToVariableValueErrorCode(errors[i], fromRead: false),
                         VariableHandle = serverHandles[i],
                     };
                 }
 
-                _ = EnqueueEventAction(nameof(IVWEvents.OnWriteItemsResult),
+                EnqueueEventAction(nameof(IVWItemControlEvents.OnWriteItemsResult),
                     sender => AsyncWriteEvent.Invoke(sender, args));
             }
             catch (Exception e) {
@@ -523,13 +523,13 @@ namespace RaldeRen.Server {
                 var vvt = (VISIVARTYPE)(*(uint*)pvvValue);
                 switch (vvt) {
                     case VISIVARTYPE.VISIVAR_ASTR: {
-                        var pStr = new nint(*(int*)(pvvValue + sizeof(ulong)));
+                        var pStr = new IntPtr(*(int*)(pvvValue + sizeof(ulong)));
                         Marshal.FreeCoTaskMem(pStr);
                         break;
                     }
 
                     case VISIVARTYPE.VISIVAR_WSTR: {
-                        var pStr = new nint(*(int*)(pvvValue + sizeof(ulong)));
+                        var pStr = new IntPtr(*(int*)(pvvValue + sizeof(ulong)));
                         Marshal.FreeCoTaskMem(pStr);
                         break;
                     }
@@ -539,7 +539,7 @@ namespace RaldeRen.Server {
 
                         // The element pointer sits after the 8-byte header plus the 2-byte count
                         // and 2 skipped bytes, matching the layout read in VISIVARIANT2Object.
-                        var pVariant = new nint(*(int*)(pvvValue + sizeof(ulong) + 2 * sizeof(ushort)));
+                        var pVariant = new IntPtr(*(int*)(pvvValue + sizeof(ulong) + 2 * sizeof(ushort)));
                         var vArray = ComHelper<VISIVARIANT>.PtrToArrayFree(pVariant, wSize);
 
                         for (ushort wElem = 0; wElem < wSize; wElem++) ClearVISIVARIANT(ref vArray![wElem]);
@@ -549,7 +549,7 @@ namespace RaldeRen.Server {
                     }
 
                     case VISIVARTYPE.VISIVAR_VARIANT: {
-                        var pVariant = new nint(*(int*)(pvvValue + sizeof(ulong)));
+                        var pVariant = new IntPtr(*(int*)(pvvValue + sizeof(ulong)));
                         ComHelperVariant.VariantClear(pVariant);
                         Marshal.FreeCoTaskMem(pVariant);
                         break;
@@ -572,8 +572,8 @@ namespace RaldeRen.Server {
             if (!TextFormatterExtensions.ValidateMdbSkeleton(skeleton, localizableTextKey))
                 return (IsError: false, ErrorKey: skeleton, null!);
             var res = TextFormatterExtensions.GetTextInfoFromMdbSkeleton(skeleton, strParams.ToVariableNames(),
-                creator: TextFormatterExtensions.CreateRemParameter);
-            return (IsError: true, ErrorKey: res.Skeleton, res.Parameters);
+                createParameterFactoryFunc: TextFormatterExtensions.CreateRemParameter);
+            return (IsError: true, ErrorKey: res.format, res.parameters);
         }
 
         [HandleProcessCorruptedStateExceptions]

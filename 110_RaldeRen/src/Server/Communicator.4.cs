@@ -145,7 +145,7 @@ namespace RaldeRen.Server
 
                         if (!string.IsNullOrEmpty(alarmdefs[i].bstrEventVar) )
                         {
-                            arParams.Add(new RemFixedValueParameter { Name = AttachedSystemParameterNames.EventVariable.ToName(), Value = alarmdefs[i].bstrEventVar });
+                            arParams.Add(new RemFixedValueParameter { Name = AttachedSystemParameterNames.EventVariableName.ToName(), Value = alarmdefs[i].bstrEventVar });
                         }
                         // Bit number 0 is treated as "not set", so bit 0 itself can never be
                         // attached as a parameter.
@@ -155,7 +155,7 @@ namespace RaldeRen.Server
                         }
                         if (!string.IsNullOrEmpty(alarmdefs[i].bstrComment))
                         {
-                            arParams.Add(new RemFixedValueParameter { Name = AttachedSystemParameterNames.AlarmComment.ToName(), Value = alarmdefs[i].bstrComment });
+                            arParams.Add(new RemFixedValueParameter { Name = AttachedSystemParameterNames.Comment.ToName(), Value = alarmdefs[i].bstrComment });
                         }
 
                         arProps[i] = new RemAlarmDef
@@ -199,7 +199,7 @@ namespace RaldeRen.Server
             {
                 foreach (var parameter in fixedFreeAlarmParameterLookup[alarmId].Values)
                 {
-                    var key = alarmId.GetCustomAlarmParameterValueKey(parameter.ParameterName);
+                    var key = ConversionExtensions.GetCustomAlarmParameterValueKey(alarmId, parameter.ParameterName);
                     // A parameter is exposed as localizable when any non-default language has a
                     // value, or when it is a time or date-time type. In either case the client
                     // resolves it by key. Otherwise only the default-language value is sent as a

@@ -97,7 +97,7 @@ namespace RaldeRen.Server
                 if (dwSize == 0)
                     return 0;
 
-                return (int)Stream2Object(pStream, RemExtAlarmParamType.Int32, dwSize);
+                return (int)Stream2Object(pStream, RemExtAlarmParamType.Long, dwSize);
             }
             catch (Exception ex)
             {
@@ -196,11 +196,11 @@ namespace RaldeRen.Server
             Marshal.ReleaseComObject(pStream);
             switch (ParamType)
             {
-                case RemExtAlarmParamType.Int32: if (dwSize == 4) return BitConverter.ToInt32(data, 0); break;
+                case RemExtAlarmParamType.Long: if (dwSize == 4) return BitConverter.ToInt32(data, 0); break;
                 case RemExtAlarmParamType.Double: if (dwSize == 8) return BitConverter.ToDouble(data, 0); break;
-                case RemExtAlarmParamType.String: return Encoding.Unicode.GetString(data, 0, (int)dwSize);
+                case RemExtAlarmParamType.Text: return Encoding.Unicode.GetString(data, 0, (int)dwSize);
 
-                case RemExtAlarmParamType.Binary:
+                case RemExtAlarmParamType.File:
                 default:
                     return data;
             }
@@ -249,7 +249,7 @@ namespace RaldeRen.Server
                     // Alarms that have disappeared are dropped from the custom-alarm cache before
                     // clients are told, so a client that reacts to the change no longer finds them
                     // there.
-                    await Caches.CustomAlarms.RemoveClosedAlarmsAsync(alarmChanges.Where(a => a.State == RemAlarmStates.Disappeared).Select(a => a.ID).ToArray()).ConfigureAwait(false);
+                    await Caches.CustomAlarms.RemoveClosedAlarmsAsync(alarmChanges.Where(a => a.State == RemAlarmStates.Inactive).Select(a => a.ID).ToArray()).ConfigureAwait(false);
                     registeredAlarmsChanged(alarmChanges);
                 });
             }
@@ -309,7 +309,7 @@ namespace RaldeRen.Server
                 var customAlarms = new RemStoredAlarm[lAlarmCount];
                 for (int alarm = 0; alarm < lAlarmCount; alarm++)
                 {
-                    var paramValues = new RemParameterValueCollection(null);
+                    var paramValues = new RemParameterValueCollection((ILocalizationValuesService)null);
 
                     // Param1 may hold a text ID with stored parameter values; if it does not split
                     // into one, the raw string is kept as the value.

@@ -84,12 +84,12 @@ namespace RaldeRen.Server
             {
                 if (!Caches.LoggingCategories.TryGetValue(strCategory, out LogCategory pCategory))
                 {
-                    return RemLogSuccess.FailureCategoryDoesNotExist;
+                    return RemLogSuccess.UnknownCategory;
                 }
 
                 if (!pCategory.Events.TryGetValue(strEvent, out LogEvent pEvent))
                 {
-                    return RemLogSuccess.FailureEventDoesNotExist;
+                    return RemLogSuccess.UnknownEvent;
                 }
 
                 // The text falls back first to the raw text and then to the event's localizable
@@ -104,7 +104,7 @@ namespace RaldeRen.Server
                 m_Logging.Log((uint)m_LoggingCookie, pCategory.Id, pEvent.Id, dtTimestamp,
                     strTextConverted, strParam1, nParam2, ref ExtraInfo);
 
-                return RemLogSuccess.Success;
+                return RemLogSuccess.Succeeded;
             }
             catch (Exception ex)
             {
@@ -594,7 +594,7 @@ namespace RaldeRen.Server
                 RemHistoricalLoggingEntry[] aEntry = new RemHistoricalLoggingEntry[lLogCount];
                 for (int i = 0; i < lLogCount; i++)
                 {
-                    RemParameterValueCollection remParameterCollection = new RemParameterValueCollection(null);
+                    RemParameterValueCollection remParameterCollection = new RemParameterValueCollection((ILocalizationValuesService)null);
 
                     //We must use the param1 to transmit the text id (skeleton) as param1 is in general not used for texts.
                     #region add values to parameter collection
@@ -843,17 +843,17 @@ namespace RaldeRen.Server
                 // NotSet, and the compliance flags stay cleared.
                 switch (m_UserManager.ChangePassword(strUser, strOld, strNew))
                 {
-                    case 0: result.Result = RemChangePasswordSuccess.Success; break;
-                    case 1317: result.Result = RemChangePasswordSuccess.FailureWrongPassword; break;
+                    case 0: result.Result = RemChangePasswordSuccess.Succeeded; break;
+                    case 1317: result.Result = RemChangePasswordSuccess.OldPasswordInvalid; break;
                     case 1323: result.Result = RemChangePasswordSuccess.FailurePasswordExpired; break;
                     // Two different codes both report a forbidden password.
-                    case 86: result.PasswordCompliance.ForbiddenPassword = true; result.Result = RemChangePasswordSuccess.FailureCompliance; break;
-                    case 1325: result.PasswordCompliance.MaximumLengthExeeded = true; result.Result = RemChangePasswordSuccess.FailureCompliance; break;
+                    case 86: result.PasswordCompliance.ForbiddenPassword = true; result.Result = RemChangePasswordSuccess.ViolatedPolicies; break;
+                    case 1325: result.PasswordCompliance.MaximumLengthExeeded = true; result.Result = RemChangePasswordSuccess.ViolatedPolicies; break;
                     case 1224: result.Result = RemChangePasswordSuccess.FailurePasswordIsUsed; break;
-                    case 28672: result.PasswordCompliance.MustContainLetters = true; result.Result = RemChangePasswordSuccess.FailureCompliance; break;
-                    case 28673: result.PasswordCompliance.MustContainDigits = true; result.Result = RemChangePasswordSuccess.FailureCompliance; break;
-                    case 28674: result.PasswordCompliance.MustContainSpecialCharacters = true; result.Result = RemChangePasswordSuccess.FailureCompliance; break;
-                    case 28688: result.PasswordCompliance.ForbiddenPassword = true; result.Result = RemChangePasswordSuccess.FailureCompliance; break;
+                    case 28672: result.PasswordCompliance.MustContainLetters = true; result.Result = RemChangePasswordSuccess.ViolatedPolicies; break;
+                    case 28673: result.PasswordCompliance.MustContainDigits = true; result.Result = RemChangePasswordSuccess.ViolatedPolicies; break;
+                    case 28674: result.PasswordCompliance.MustContainSpecialCharacters = true; result.Result = RemChangePasswordSuccess.ViolatedPolicies; break;
+                    case 28688: result.PasswordCompliance.ForbiddenPassword = true; result.Result = RemChangePasswordSuccess.ViolatedPolicies; break;
                     case 1330: result.Result = RemChangePasswordSuccess.FailureLicensExpired; break;
                     case 1351: result.Result = RemChangePasswordSuccess.FailureNotLoggedIn; break;
                 }
@@ -886,52 +886,52 @@ namespace RaldeRen.Server
                 // early return carries no compliance objects.
                 int userGroupID = UserGroup2ID(NewUser.Group);
                 if (userGroupID == 0)
-                    return new RemAddUserResult() { Result = RemAddUserSuccess.FailureGroupDoesNotExist };
+                    return new RemAddUserResult() { Result = RemAddUserSuccess.UnknownGroup };
 
                 object userCode = NewUser.Code;
                 // An absent deactivation time is sent as DateTime.MinValue, and an absent state
                 // defaults to Enabled.
-                switch (m_UserManager.AddUser(NewUser.Name, NewUser.Password, NewUser.FullName, NewUser.Comment, userGroupID, NewUser.DeactivationTime ?? DateTime.MinValue, UserState2VWEUserState(NewUser.State ?? RemUserStates.Enabled), ref userCode))
+                switch (m_UserManager.AddUser(NewUser.Name, NewUser.Password, NewUser.FullName, NewUser.Comment, userGroupID, NewUser.DeactivationTime ?? DateTime.MinValue, UserState2VWEUserState(NewUser.State ?? RemUserStates.Active), ref userCode))
                 {
-                    case 0: result.Result = RemAddUserSuccess.Success; break;
+                    case 0: result.Result = RemAddUserSuccess.Succeeded; break;
 
                     case 86:
                     case 28688:
                         result.PasswordCompliance.ForbiddenPassword = true;
-                        result.Result = RemAddUserSuccess.FailureCompliance;
+                        result.Result = RemAddUserSuccess.ViolatedPasswordPolicies;
                         break;
 
                     // The same code is read as a maximum-length failure in ChangePassword but as a
                     // minimum-length failure here.
                     case 1325:
                         result.PasswordCompliance.MinimumLengthExeeded = true;
-                        result.Result = RemAddUserSuccess.FailureCompliance;
+                        result.Result = RemAddUserSuccess.ViolatedPasswordPolicies;
                         break;
 
                     case 1224:
-                        result.Result = RemAddUserSuccess.FailurePasswordIsUsed;
+                        result.Result = RemAddUserSuccess.LockedPassword;
                         break;
 
                     case 28673:
                         result.PasswordCompliance.MustContainDigits = true;
-                        result.Result = RemAddUserSuccess.FailureCompliance;
+                        result.Result = RemAddUserSuccess.ViolatedPasswordPolicies;
                         break;
 
                     case 28672:
                         result.PasswordCompliance.MustContainLetters = true;
-                        result.Result = RemAddUserSuccess.FailureCompliance;
+                        result.Result = RemAddUserSuccess.ViolatedPasswordPolicies;
                         break;
 
                     case 28674:
                         result.PasswordCompliance.MustContainSpecialCharacters = true;
-                        result.Result = RemAddUserSuccess.FailureCompliance;
+                        result.Result = RemAddUserSuccess.ViolatedPasswordPolicies;
                         break;
 
                     case 1330: result.Result = RemAddUserSuccess.FailureLicensExpired; break;
-                    case 1316: result.Result = RemAddUserSuccess.FailureUserNameAlreadyExists; break;
+                    case 1316: result.Result = RemAddUserSuccess.UserExists; break;
                     case 1379: result.Result = RemAddUserSuccess.FailureMaxUserCountReached; break;
                     case 5010: result.Result = RemAddUserSuccess.FailureCustomError; break;
-                    case 1319: result.Result = RemAddUserSuccess.FailureGroupDoesNotExist; break;
+                    case 1319: result.Result = RemAddUserSuccess.UnknownGroup; break;
                 }
             }
             catch (Exception ex)

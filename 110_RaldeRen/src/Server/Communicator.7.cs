@@ -21,17 +21,17 @@ namespace RaldeRen.Server
             // Without a user manager no native call is possible, so Failed is returned instead of
             // an exception.
             if (m_UserManager == null)
-                return RemRemoveUserSuccess.Failed;
+                return RemRemoveUserSuccess.MethodCallFailed;
             try
             {
                 int n = m_UserManager.RemoveUser(strUser);
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemRemoveUserSuccess.Success;
-                    case 1317: return RemRemoveUserSuccess.NotCreated;
-                    case 1319: return RemRemoveUserSuccess.StillLoggedIn;
+                    case ErrorCodes.VWE_S_OK: return RemRemoveUserSuccess.Succeeded;
+                    case 1317: return RemRemoveUserSuccess.UnknownUser;
+                    case 1319: return RemRemoveUserSuccess.DeletePermitted;
                     case 1224: return RemRemoveUserSuccess.InsufficientRights;
-                    default: return RemRemoveUserSuccess.Failed;
+                    default: return RemRemoveUserSuccess.MethodCallFailed;
                 }
             }
             catch (Exception e)
@@ -40,7 +40,7 @@ namespace RaldeRen.Server
             }
             // This is reached only after CheckServer has handled an exception. Unknown return
             // codes are already mapped to Failed by the default case.
-            return RemRemoveUserSuccess.Failed;
+            return RemRemoveUserSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -48,20 +48,20 @@ namespace RaldeRen.Server
         /// </summary>
         /// <param name="strUser">The name of the user.</param>
         /// <param name="UserState">The state of the user.</param>
-        /// <returns><see cref="RemChangeUserSuccess"/> if operation succeeds, <see cref="RemChangeUserSuccess.Failed"/> in all other cases.</returns>
+        /// <returns><see cref="RemChangeUserSuccess"/> if operation succeeds, <see cref="RemChangeUserSuccess.MethodCallFailed"/> in all other cases.</returns>
         /// <exception cref="COMException">This exception is thrown if an error with database occured.</exception>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         public RemChangeUserSuccess SetUserState(string strUser, RemUserStates UserState)
         {
             if (m_UserManager == null)
-                return RemChangeUserSuccess.Failed;
+                return RemChangeUserSuccess.MethodCallFailed;
             try
             {
                 int n = m_UserManager.SetUserState(strUser, UserState2VWEUserState(UserState));
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemChangeUserSuccess.Success;
-                    case 1317: return RemChangeUserSuccess.UserDoesNotExist;
+                    case ErrorCodes.VWE_S_OK: return RemChangeUserSuccess.Succeeded;
+                    case 1317: return RemChangeUserSuccess.UnknownUser;
                     case 1224: return RemChangeUserSuccess.NoRights;
                 }
             }
@@ -70,7 +70,7 @@ namespace RaldeRen.Server
                 CheckServer("SetUserState", e);
             }
             // Any code with no case falls through to Failed here, and so does any exception.
-            return RemChangeUserSuccess.Failed;
+            return RemChangeUserSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -143,13 +143,13 @@ namespace RaldeRen.Server
         public RemChangeUserResult ChangeUser(RemUserDefinition changedUser)
         {
             if (m_UserManager == null)
-                return new RemChangeUserResult() { Result = RemChangeUserSuccess.Failed };
+                return new RemChangeUserResult() { Result = RemChangeUserSuccess.MethodCallFailed };
 
             // The compliance objects are created up front so that every case below can set a flag
             // on them without a null check. Result stays Failed for any code that has no case.
             RemChangeUserResult result = new RemChangeUserResult()
             {
-                Result = RemChangeUserSuccess.Failed,
+                Result = RemChangeUserSuccess.MethodCallFailed,
                 PasswordCompliance = new RemPasswordCompliance(),
                 UserCompliance = new RemUserCompliance()
             };
@@ -169,7 +169,7 @@ namespace RaldeRen.Server
                 // before any native call is made.
                 if (iGroup == 0)
                 {
-                    result.Result = RemChangeUserSuccess.GroupDoesNotExist;
+                    result.Result = RemChangeUserSuccess.InvalidUserClass;
                     return result;
                 }
                 object objCode = changedUser.Code;
@@ -178,33 +178,33 @@ namespace RaldeRen.Server
                     iGroup, changedUser.DeactivationTime == null ? DateTime.MinValue : changedUser.DeactivationTime.GetValueOrDefault(),
                     UserState2VWEUserState(eState), ref objCode))
                 {
-                    case ErrorCodes.VWE_S_OK: result.Result = RemChangeUserSuccess.Success; break;
+                    case ErrorCodes.VWE_S_OK: result.Result = RemChangeUserSuccess.Succeeded; break;
                     // Both of these codes mean the same forbidden-password case.
                     case 86:
                     case 28688:
                         result.PasswordCompliance.ForbiddenPassword = true;
-                        result.Result = RemChangeUserSuccess.PwdNonCompliance;
+                        result.Result = RemChangeUserSuccess.ViolatedPolicies;
                         break;
                     case 1325:
                         result.PasswordCompliance.MinimumLengthExeeded = true;
-                        result.Result = RemChangeUserSuccess.PwdNonCompliance;
+                        result.Result = RemChangeUserSuccess.ViolatedPolicies;
                         break;
                     case 1224: result.Result = RemChangeUserSuccess.NoRights; break;
                     case 28673:
                         result.PasswordCompliance.MustContainDigits = true;
-                        result.Result = RemChangeUserSuccess.PwdNonCompliance;
+                        result.Result = RemChangeUserSuccess.ViolatedPolicies;
                         break;
                     case 28672:
                         result.PasswordCompliance.MustContainLetters = true;
-                        result.Result = RemChangeUserSuccess.PwdNonCompliance;
+                        result.Result = RemChangeUserSuccess.ViolatedPolicies;
                         break;
                     case 28674:
                         result.PasswordCompliance.MustContainSpecialCharacters = true;
-                        result.Result = RemChangeUserSuccess.PwdNonCompliance;
+                        result.Result = RemChangeUserSuccess.ViolatedPolicies;
                         break;
-                    case 1330: result.Result = RemChangeUserSuccess.FullNameInUse; break;
+                    case 1330: result.Result = RemChangeUserSuccess.FullUserExists; break;
                     case 5010: result.Result = RemChangeUserSuccess.UserNameInvalid; break;
-                    case 1317: result.Result = RemChangeUserSuccess.UserDoesNotExist; break;
+                    case 1317: result.Result = RemChangeUserSuccess.UnknownUser; break;
                 }
             }
             catch (Exception e)
@@ -362,7 +362,7 @@ namespace RaldeRen.Server
         public RemLogOnVerifySuccess VerifyUser(string strUser, string strPassword, string strCode)
         {
             if (m_UserManager == null)
-                return RemLogOnVerifySuccess.Failed;
+                return RemLogOnVerifySuccess.MethodCallFailed;
             try
             {
                 object objCode = strCode;
@@ -373,25 +373,25 @@ namespace RaldeRen.Server
 
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemLogOnVerifySuccess.Success;
-                    case 1317: return RemLogOnVerifySuccess.UserDoesNotExist;
-                    case 1323: return RemLogOnVerifySuccess.InvalidUserOrPassword;
-                    case 1331: return RemLogOnVerifySuccess.UserExpired;
-                    case 1330: return RemLogOnVerifySuccess.UserInvalidState;
-                    case 1326: return RemLogOnVerifySuccess.UserInvalidLogon;
+                    case ErrorCodes.VWE_S_OK: return RemLogOnVerifySuccess.Succeeded;
+                    case 1317: return RemLogOnVerifySuccess.UnknownUser;
+                    case 1323: return RemLogOnVerifySuccess.InvalidPassword;
+                    case 1331: return RemLogOnVerifySuccess.PasswordExpired;
+                    case 1330: return RemLogOnVerifySuccess.UserDeactivated;
+                    case 1326: return RemLogOnVerifySuccess.TooLongSinceLastLogon;
                     case 2108: return RemLogOnVerifySuccess.WrongCode;
-                    case 1319: return RemLogOnVerifySuccess.UserGroupDoesNotExist;
-                    case 1351: return RemLogOnVerifySuccess.FailureCountReached;
+                    case 1319: return RemLogOnVerifySuccess.NoCorrespondingLocalUserClass;
+                    case 1351: return RemLogOnVerifySuccess.TooManyFailedLogOns;
                     // Code 86 is treated the same as 1323, so the caller gets one answer for a
                     // wrong user name or a wrong password.
-                    case 86: return RemLogOnVerifySuccess.InvalidUserOrPassword;
+                    case 86: return RemLogOnVerifySuccess.InvalidPassword;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("VerifyUser", e);
             }
-            return RemLogOnVerifySuccess.Failed;
+            return RemLogOnVerifySuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace RaldeRen.Server
         public RemLogOnVerifySuccess LogOn(string strUser, string strPassword, string strCode)
         {
             if (m_UserManager == null)
-                return RemLogOnVerifySuccess.Failed;
+                return RemLogOnVerifySuccess.MethodCallFailed;
             try
             {
                 int iDisplayView;
@@ -415,22 +415,22 @@ namespace RaldeRen.Server
                 // iDisplayView is required by the native signature but is not used here.
                 switch (m_UserManager.LogOn(strUser, strPassword, m_strClientMachine, out iDisplayView, ref objCode))
                 {
-                    case ErrorCodes.VWE_S_OK: return RemLogOnVerifySuccess.Success;
-                    case 1317: return RemLogOnVerifySuccess.UserDoesNotExist;
-                    case 1323: return RemLogOnVerifySuccess.InvalidUserOrPassword;
-                    case 1331: return RemLogOnVerifySuccess.UserExpired;
-                    case 1330: return RemLogOnVerifySuccess.UserInvalidState;
-                    case 1326: return RemLogOnVerifySuccess.UserInvalidLogon;
+                    case ErrorCodes.VWE_S_OK: return RemLogOnVerifySuccess.Succeeded;
+                    case 1317: return RemLogOnVerifySuccess.UnknownUser;
+                    case 1323: return RemLogOnVerifySuccess.InvalidPassword;
+                    case 1331: return RemLogOnVerifySuccess.PasswordExpired;
+                    case 1330: return RemLogOnVerifySuccess.UserDeactivated;
+                    case 1326: return RemLogOnVerifySuccess.TooLongSinceLastLogon;
                     case 2108: return RemLogOnVerifySuccess.WrongCode;
-                    case 1319: return RemLogOnVerifySuccess.UserGroupDoesNotExist;
-                    case 1351: return RemLogOnVerifySuccess.FailureCountReached;
+                    case 1319: return RemLogOnVerifySuccess.NoCorrespondingLocalUserClass;
+                    case 1351: return RemLogOnVerifySuccess.TooManyFailedLogOns;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("LogOn", e);
             }
-            return RemLogOnVerifySuccess.Failed;
+            return RemLogOnVerifySuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -448,7 +448,7 @@ namespace RaldeRen.Server
             // strUser is set before any early return, so the out parameter always gets a value.
             strUser = "";
             if (m_UserManager == null)
-                return RemLogOnVerifySuccess.Failed;
+                return RemLogOnVerifySuccess.MethodCallFailed;
             try
             {
                 int iDisplayView;
@@ -461,22 +461,22 @@ namespace RaldeRen.Server
                 strUser = Convert.ToString(objCode);
                 switch (iRet)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemLogOnVerifySuccess.Success;
-                    case 1317: return RemLogOnVerifySuccess.UserDoesNotExist;
-                    case 1323: return RemLogOnVerifySuccess.InvalidUserOrPassword;
-                    case 1331: return RemLogOnVerifySuccess.UserExpired;
-                    case 1330: return RemLogOnVerifySuccess.UserInvalidState;
-                    case 1326: return RemLogOnVerifySuccess.UserInvalidLogon;
+                    case ErrorCodes.VWE_S_OK: return RemLogOnVerifySuccess.Succeeded;
+                    case 1317: return RemLogOnVerifySuccess.UnknownUser;
+                    case 1323: return RemLogOnVerifySuccess.InvalidPassword;
+                    case 1331: return RemLogOnVerifySuccess.PasswordExpired;
+                    case 1330: return RemLogOnVerifySuccess.UserDeactivated;
+                    case 1326: return RemLogOnVerifySuccess.TooLongSinceLastLogon;
                     case 2108: return RemLogOnVerifySuccess.WrongCode;
-                    case 1319: return RemLogOnVerifySuccess.UserGroupDoesNotExist;
-                    case 1351: return RemLogOnVerifySuccess.FailureCountReached;
+                    case 1319: return RemLogOnVerifySuccess.NoCorrespondingLocalUserClass;
+                    case 1351: return RemLogOnVerifySuccess.TooManyFailedLogOns;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("EnumUserNames", e);
             }
-            return RemLogOnVerifySuccess.Failed;
+            return RemLogOnVerifySuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -514,7 +514,7 @@ namespace RaldeRen.Server
         public RemAddGroupSuccess AddUserGroup(RemUserGroup Group)
         {
             if (m_UserGroups == null)
-                return RemAddGroupSuccess.Failed;
+                return RemAddGroupSuccess.MethodCallFailed;
             try
             {
                 int id;
@@ -527,10 +527,10 @@ namespace RaldeRen.Server
                 
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemAddGroupSuccess.Success;
-                    case 52: return RemAddGroupSuccess.NameInUse;
-                    case 1313: return RemAddGroupSuccess.AlreadyExists;
-                    case ErrorCodes.E_INVALIDARG: return RemAddGroupSuccess.NameInvalid;
+                    case ErrorCodes.VWE_S_OK: return RemAddGroupSuccess.Succeeded;
+                    case 52: return RemAddGroupSuccess.GroupAlreadyDefined;
+                    case 1313: return RemAddGroupSuccess.GroupAlreadyDefined;
+                    case ErrorCodes.E_INVALIDARG: return RemAddGroupSuccess.EmptyGroupName;
                     case 1224: return RemAddGroupSuccess.NoRights;
                 }
             }
@@ -538,7 +538,7 @@ namespace RaldeRen.Server
             {
                 CheckServer("AddUserGroup", e);
             }
-            return RemAddGroupSuccess.Failed;
+            return RemAddGroupSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -553,12 +553,12 @@ namespace RaldeRen.Server
             // The change is always sent with the force flag set.
             bool bForce = true;
             if (m_UserGroups == null)
-                return RemChangeGroupSuccess.Failed;
+                return RemChangeGroupSuccess.MethodCallFailed;
             try
             {
                 int groupId = UserGroup2ID(Group.Name);
                 if (groupId == 0)
-                    return RemChangeGroupSuccess.GroupNotExisting;
+                    return RemChangeGroupSuccess.UnknownGroup;
                 USER_GROUP userGoup = UserGroup2USER_GROUP(Group);
                 int n = m_UserGroups.ChangeUserGroup(groupId, userGoup, bForce);
                 // The rights array is released right after the call, before the result is checked,
@@ -566,18 +566,18 @@ namespace RaldeRen.Server
                 ComHelper<string>.FreeArray(userGoup.pbstrRights, userGoup.lRightsCount);
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemChangeGroupSuccess.Success;
+                    case ErrorCodes.VWE_S_OK: return RemChangeGroupSuccess.Succeeded;
                     case 1313: return RemChangeGroupSuccess.AlreadyExisting;
-                    case 1319: return RemChangeGroupSuccess.GroupNotExisting;
-                    case ErrorCodes.E_INVALIDARG: return RemChangeGroupSuccess.NameInvalid;
-                    case 1224: return RemChangeGroupSuccess.NoRights;
+                    case 1319: return RemChangeGroupSuccess.UnknownGroup;
+                    case ErrorCodes.E_INVALIDARG: return RemChangeGroupSuccess.InvalidGroup;
+                    case 1224: return RemChangeGroupSuccess.UnknownRight;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("ChangeUserGroup", e);
             }
-            return RemChangeGroupSuccess.Failed;
+            return RemChangeGroupSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -590,10 +590,10 @@ namespace RaldeRen.Server
         public RemRemoveGroupSuccess RemoveUserGroup(string strName)
         {
             if (m_UserGroups == null)
-                return RemRemoveGroupSuccess.Failed;
+                return RemRemoveGroupSuccess.MethodCallFailed;
             // A null or empty name returns DefaultGroup before anything is sent to the server.
             if (strName == null || strName.Length == 0)
-                return RemRemoveGroupSuccess.DefaultGroup;
+                return RemRemoveGroupSuccess.DeleteNotPermitted;
             try
             {
                 int groupId = UserGroup2ID(strName);
@@ -604,17 +604,17 @@ namespace RaldeRen.Server
                         // The cached group entry is dropped only after the server confirms the
                         // delete, so the cache never loses a group that still exists.
                         Caches.UserGroups.Remove(groupId);
-                        return RemRemoveGroupSuccess.Success;
+                        return RemRemoveGroupSuccess.Succeeded;
                     case 1224: return RemRemoveGroupSuccess.NoRights;
                     case 1319: return RemRemoveGroupSuccess.StillAssigned;
-                    case 1345: return RemRemoveGroupSuccess.DefaultGroup;
+                    case 1345: return RemRemoveGroupSuccess.DeleteNotPermitted;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("RemoveUserGroup", e);
             }
-            return RemRemoveGroupSuccess.Failed;
+            return RemRemoveGroupSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -754,7 +754,7 @@ namespace RaldeRen.Server
             // A null group array returns Failed at once. An empty array is still passed on, with a
             // count of 0.
             if (m_Rights == null || strGroups == null)
-                return RemChangeGroupRightSuccess.Failed;
+                return RemChangeGroupRightSuccess.MethodCallFailed;
             try
             {
                 // Each name is resolved to an ID, and the resulting array has the same length as
@@ -772,16 +772,16 @@ namespace RaldeRen.Server
                 
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Success;
-                    case 1319: return RemChangeGroupRightSuccess.GroupNotExisting;
-                    case 1313: return RemChangeGroupRightSuccess.NoRights;
+                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Succeeded;
+                    case 1319: return RemChangeGroupRightSuccess.UnknownGroup;
+                    case 1313: return RemChangeGroupRightSuccess.UnknownRight;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("AddRightToGroups", e);
             }
-            return RemChangeGroupRightSuccess.Failed;
+            return RemChangeGroupRightSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -796,12 +796,12 @@ namespace RaldeRen.Server
         {
             // A null rights array returns Failed. An empty array is sent with a count of 0.
             if (m_UserGroups == null || strRights == null)
-                return RemChangeGroupRightSuccess.Failed;
+                return RemChangeGroupRightSuccess.MethodCallFailed;
             try
             {
                 int iGroupID = UserGroup2ID(strGroup);
                 if (iGroupID == 0)
-                    return RemChangeGroupRightSuccess.GroupNotExisting;
+                    return RemChangeGroupRightSuccess.UnknownGroup;
                 
                 // The right names are copied into native memory for the call and released with the
                 // same length, before the result is checked.
@@ -811,16 +811,16 @@ namespace RaldeRen.Server
                 
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Success;
-                    case 1319: return RemChangeGroupRightSuccess.GroupNotExisting;
-                    case 1313: return RemChangeGroupRightSuccess.NoRights;
+                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Succeeded;
+                    case 1319: return RemChangeGroupRightSuccess.UnknownGroup;
+                    case 1313: return RemChangeGroupRightSuccess.UnknownRight;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("AddRightsToGroup", e);
             }
-            return RemChangeGroupRightSuccess.Failed;
+            return RemChangeGroupRightSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -834,7 +834,7 @@ namespace RaldeRen.Server
         public RemChangeGroupRightSuccess RemoveRightFromGroups(string strRight, string[] strGroups)
         {
             if (m_Rights == null || strGroups == null)
-                return RemChangeGroupRightSuccess.Failed;
+                return RemChangeGroupRightSuccess.MethodCallFailed;
             try
             {
                 // Every name is resolved to an ID, and the array is sent as it is, without a check
@@ -849,16 +849,16 @@ namespace RaldeRen.Server
                 
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Success;
-                    case 1319: return RemChangeGroupRightSuccess.GroupNotExisting;
-                    case 1313: return RemChangeGroupRightSuccess.NoRights;
+                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Succeeded;
+                    case 1319: return RemChangeGroupRightSuccess.UnknownGroup;
+                    case 1313: return RemChangeGroupRightSuccess.UnknownRight;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("RemoveRightFromGroups", e);
             }
-            return RemChangeGroupRightSuccess.Failed;
+            return RemChangeGroupRightSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -872,12 +872,12 @@ namespace RaldeRen.Server
         public RemChangeGroupRightSuccess RemoveRightsFromGroup(string strGroup, string[] strRights)
         {
             if (m_UserGroups == null || strRights == null)
-                return RemChangeGroupRightSuccess.Failed;
+                return RemChangeGroupRightSuccess.MethodCallFailed;
             try
             {
                 int iGroupID = UserGroup2ID(strGroup);
                 if (iGroupID == 0)
-                    return RemChangeGroupRightSuccess.GroupNotExisting;
+                    return RemChangeGroupRightSuccess.UnknownGroup;
                 // The native string array is released right after the call, before the result is
                 // checked.
                 IntPtr pastrRights = ComHelper<string>.ArrayToPtr(strRights);
@@ -886,16 +886,16 @@ namespace RaldeRen.Server
                 
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Success;
-                    case 1319: return RemChangeGroupRightSuccess.GroupNotExisting;
-                    case 1313: return RemChangeGroupRightSuccess.NoRights;
+                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Succeeded;
+                    case 1319: return RemChangeGroupRightSuccess.UnknownGroup;
+                    case 1313: return RemChangeGroupRightSuccess.UnknownRight;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("RemoveRightsFromGroup", e);
             }
-            return RemChangeGroupRightSuccess.Failed;
+            return RemChangeGroupRightSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -909,7 +909,7 @@ namespace RaldeRen.Server
         public RemChangeGroupRightSuccess ChangeRightGroups(string strRight, string[] strGroups)
         {
             if (m_Rights == null || strGroups == null)
-                return RemChangeGroupRightSuccess.Failed;
+                return RemChangeGroupRightSuccess.MethodCallFailed;
             try
             {
                 // The group list given here becomes the full set of groups for the right.
@@ -925,16 +925,16 @@ namespace RaldeRen.Server
 
                 switch (n)
                 {
-                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Success;
-                    case 1319: return RemChangeGroupRightSuccess.GroupNotExisting;
-                    case 1313: return RemChangeGroupRightSuccess.NoRights;
+                    case ErrorCodes.VWE_S_OK: return RemChangeGroupRightSuccess.Succeeded;
+                    case 1319: return RemChangeGroupRightSuccess.UnknownGroup;
+                    case 1313: return RemChangeGroupRightSuccess.UnknownRight;
                 }
             }
             catch (Exception e)
             {
                 CheckServer("ChangeRightGroups", e);
             }
-            return RemChangeGroupRightSuccess.Failed;
+            return RemChangeGroupRightSuccess.MethodCallFailed;
         }
         #endregion
     }

@@ -28,7 +28,7 @@ namespace RaldeRen.Server
         public Task<RemRecipeActionAsyncResult> SaveRecipeAsync(string strClass, string strLocation, string strFile, string strDescription, bool bForceReplace, bool bNormalized)
         {
             // Saving works on the whole class, so no subclasses are passed.
-            return InvokeRecipeAcionAsync(s_saveRecipeTickets, RemRecipeChangedAction.FileSaved, strClass, null, 
+            return InvokeRecipeAcionAsync(s_saveRecipeTickets, RemRecipeChangedAction.SaveBufferToFile, strClass, null, 
                 (recSvr, requestId) => recSvr.SaveRecipe2((uint)m_RecipeCookie, requestId, strLocation, strFile, strDescription, bForceReplace ? 1 : 0, bNormalized ? 1 : 0));
         }
 
@@ -231,7 +231,7 @@ namespace RaldeRen.Server
                 items[index] = item.Name;
                 // Without item info the raw default value is passed on unconverted; with item info
                 // it is converted to the item's type first.
-                values[index] = type != null ? type.ConvertType(item.DefaultValue, null) : item.DefaultValue;
+                values[index] = type != null ? type.ConvertType((item as RecipeItemExt)?.DefaultValue, null) : (item as RecipeItemExt)?.DefaultValue;
             }
             // The defaults go through SetRecipeValues, so other clients receive a
             // DefaultValuesChanged callback as well.
@@ -242,13 +242,13 @@ namespace RaldeRen.Server
         public RemRecipeResultData SetRecipeValues(string strClass, string[] strItems, object[] values)
         {
             if (m_Recipe == null || strItems == null || values == null)
-                return new RemRecipeResultData { Error = RemRecipeActionSuccess.Exception, Class = strClass };
+                return new RemRecipeResultData { Error = RemRecipeActionSuccess.UnknownError, Class = strClass };
 
             try
             {
                 var classId = Recipe2ID(strClass);
                 if (classId == 0)
-                    return new RemRecipeResultData { Error = RemRecipeActionSuccess.UnknownRecipeClass, Class = strClass };
+                    return new RemRecipeResultData { Error = RemRecipeActionSuccess.NoRecipeClass, Class = strClass };
 
                 var cnt = strItems.Length;
                 var hItems = new int[cnt];
@@ -284,8 +284,8 @@ namespace RaldeRen.Server
                 {
                     // The member error array is indexed in the same order as strItems, since both
                     // were sent and returned with the same count.
-                    var memberErrorCode = memberErrors?[i].ToRecipeMemberErrorCode() ?? RemRecipeMemberErrorCode.NoError;
-                    if (memberErrorCode != RemRecipeMemberErrorCode.NoError)
+                    var memberErrorCode = memberErrors?[i].ToRecipeMemberErrorCode() ?? RemRecipeMemberErrorCode.Succeeded;
+                    if (memberErrorCode != RemRecipeMemberErrorCode.Succeeded)
                         return new RemRecipeMemberResult { VariableName = name, ErrorCode = memberErrorCode };
                     else
                         return new RemRecipeValue { ErrorCode = memberErrorCode, Value = values[i], VariableName = name };
@@ -300,7 +300,7 @@ namespace RaldeRen.Server
                 var hasChangesForPlc = rec_class_info.bHasChangesForPLC;
 
                 var result = new RemRecipeResultData {
-                    Error = (memberErrors != null) ? RemRecipeActionSuccess.MemberResultAvailable : error,
+                    Error = (memberErrors != null) ? RemRecipeActionSuccess.HasMemberErrors : error,
                     MemberResults = memberResults,
                     Class = strClass,
                     Details = details,
@@ -314,7 +314,7 @@ namespace RaldeRen.Server
                     ClientId,
                     delegate (Communicator com)
                     {
-                        com.SendRecipeCallback(RemRecipeChangedAction.DefaultValuesChanged, result);
+                        com.SendRecipeCallback(RemRecipeChangedAction.SetDefaults, result);
                     });
 
                 return result;
@@ -323,7 +323,7 @@ namespace RaldeRen.Server
             {
                 CheckServer(nameof(SetRecipeValues), ex);
             }
-            return new RemRecipeResultData { Error = RemRecipeActionSuccess.Exception, Class = strClass };
+            return new RemRecipeResultData { Error = RemRecipeActionSuccess.UnknownError, Class = strClass };
         }
 
         [HandleProcessCorruptedStateExceptions]
@@ -359,7 +359,7 @@ namespace RaldeRen.Server
                     : null;
 
                 return strItems.Select((name, i) => new RemRecipeValue {
-                    ErrorCode = memberErrors?[i].ToRecipeMemberErrorCode() ?? RemRecipeMemberErrorCode.NoError,
+                    ErrorCode = memberErrors?[i].ToRecipeMemberErrorCode() ?? RemRecipeMemberErrorCode.Succeeded,
                     Value = values[i],
                     VariableName = name
                 }).ToArray();
@@ -407,7 +407,7 @@ namespace RaldeRen.Server
                     : null;
 
                 return strItems.Select((name, i) => new RemRecipeValue {
-                    ErrorCode = memberErrors?[i].ToRecipeMemberErrorCode() ?? RemRecipeMemberErrorCode.NoError,
+                    ErrorCode = memberErrors?[i].ToRecipeMemberErrorCode() ?? RemRecipeMemberErrorCode.Succeeded,
                     Value = values[i],
                     VariableName = name
                 }).ToArray();
@@ -741,7 +741,7 @@ namespace RaldeRen.Server
                     var memberNames = ComHelper<string>.PtrToArrayFree(pItems, cnt);
                     var memberResults = new RemRecipeMemberResult[cnt];
                     for (int i = 0; i < cnt; i++)
-                        memberResults[i] = new RemRecipeMemberResult { ErrorCode = RemRecipeMemberErrorCode.NoError, VariableName = memberNames[i] };
+                        memberResults[i] = new RemRecipeMemberResult { ErrorCode = RemRecipeMemberErrorCode.Succeeded, VariableName = memberNames[i] };
                     return memberResults;
                 }
                 catch

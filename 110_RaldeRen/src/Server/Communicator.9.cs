@@ -179,13 +179,13 @@ public partial class Communicator : IDisposable
         // A request still waiting on a completion source takes the result directly and the
         // callback is skipped, so each completion reaches either the waiter or the callbacks,
         // never both.
-        if (this.SetPendingRecipeRequestResult(requestId, RemRecipeChangedAction.Set, action))
+        if (this.SetPendingRecipeRequestResult(requestId, RemRecipeChangedAction.SetValues, action))
         {
             return;
         }
         this.EnqueueEventAction("OnSetRecipeDone->RecipeTriggered", _ =>
         {
-            this.SendRecipeCallback(RemRecipeChangedAction.Set, nTicket, action);
+            this.SendRecipeCallback(RemRecipeChangedAction.SetValues, nTicket, action);
         });
     }
 
@@ -229,13 +229,13 @@ public partial class Communicator : IDisposable
 
         var success = dwError.ToGetRecipeSuccess(out var memberErrorCode);
         var action = RecipeInfo.ToActionAsyncResult(RecipeFile, sRecipeName, success, this.GetRecipeMemberValues(nRecipeId, pMemberResults.ToArray<RECIPE_MEMBER_RESULT>(lMemberCount), dwError.IsRecipeActionSucceeded(), memberErrorCode));
-        if (this.SetPendingRecipeRequestResult(requestId, RemRecipeChangedAction.Get, action))
+        if (this.SetPendingRecipeRequestResult(requestId, RemRecipeChangedAction.ReadProcessToBuffer, action))
         {
             return;
         }
         this.EnqueueEventAction("OnGetRecipeDone->RecipeTriggered", _ =>
         {
-            this.SendRecipeCallback(RemRecipeChangedAction.Get, nTicket, action);
+            this.SendRecipeCallback(RemRecipeChangedAction.ReadProcessToBuffer, nTicket, action);
         });
     }
 	public void OnLoadRecipeDone2(int requestId, 
@@ -257,13 +257,13 @@ public partial class Communicator : IDisposable
         // GetRecipeMemberValues, so unreported members get the default code.
         var success = dwError.ToLoadRecipeSuccess();
         var action = RecipeInfo.ToActionAsyncResult(RecipeFile, sRecipeName, success, this.GetRecipeMemberValues(nRecipeId, pMemberResults.ToArray<RECIPE_MEMBER_RESULT>(lMemberCount), dwError.IsRecipeActionSucceeded()));
-        if (this.SetPendingRecipeRequestResult(requestId, RemRecipeChangedAction.Load, action))
+        if (this.SetPendingRecipeRequestResult(requestId, RemRecipeChangedAction.LoadFileToBuffer, action))
         {
             return;
         }
         this.EnqueueEventAction("RecipeTriggered", _ =>
         {
-            this.SendRecipeCallback(RemRecipeChangedAction.Load, nTicket, action);
+            this.SendRecipeCallback(RemRecipeChangedAction.LoadFileToBuffer, nTicket, action);
         });
     }
 
@@ -314,13 +314,13 @@ public partial class Communicator : IDisposable
 
         var success = dwError.ToSendRecipeSuccess(out var memberErrorCode);
         var action = RecipeInfo.ToActionAsyncResult(RecipeFile, sRecipeName, success, this.GetRecipeMemberResults(nRecipeId, pMemberResults.ToArray<RECIPE_MEMBER_RESULT>(lMemberCount), memberErrorCode));
-        if (this.SetPendingRecipeRequestResult(requestId, RemRecipeChangedAction.Send, action))
+        if (this.SetPendingRecipeRequestResult(requestId, RemRecipeChangedAction.WriteBufferToProcess, action))
         {
             return;
         }
         this.EnqueueEventAction("OnSendRecipeDone->RecipeTriggered", _ =>
         {
-            this.SendRecipeCallback(RemRecipeChangedAction.Send, nTicket, action);
+            this.SendRecipeCallback(RemRecipeChangedAction.WriteBufferToProcess, nTicket, action);
         });
     }
 
@@ -347,7 +347,7 @@ public partial class Communicator : IDisposable
             // and the caller then also sends the callback.
             return tuple.tcs.TrySetResult(resultData ?? new RemRecipeResultData()
             {
-                Class = tuple.className, Error = RemRecipeActionSuccess.NoData
+                Class = tuple.className, Error = RemRecipeActionSuccess.NoBufferedValues
             });
         }
         else

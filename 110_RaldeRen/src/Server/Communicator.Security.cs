@@ -18,7 +18,7 @@ namespace RaldeRen.Server
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
         public RemChangeGroupRightSuccess ChangeGroupRights(string strGroup, string[] strRights) {
-            if (m_UserGroups == null || strRights == null) return RemChangeGroupRightSuccess.RemChangeGroupRightFail;
+            if (m_UserGroups == null || strRights == null) return RemChangeGroupRightSuccess.MethodCallFailed;
             try {
                 int nGroupID = this.UserGroup2ID(strGroup);
                 // An id of 0 means the name could not be resolved, which is reported as a
@@ -32,18 +32,18 @@ namespace RaldeRen.Server
                 ComHelper<string>.FreeArray(pRights, strRights.Length);
 
                 switch (retVal) {
-                    case 0: return RemChangeGroupRightSuccess.RemChangeGroupRightOk;
+                    case 0: return RemChangeGroupRightSuccess.Succeeded;
                     // Native result codes are mapped to the remote enum; every other code,
                     // including HRESULT errors, becomes Fail.
                     case 1313: return RemChangeGroupRightSuccess.RemChangeGroupRightServerUnreachable;
                     case 1319: return RemChangeGroupRightSuccess.RemChangeGroupRructureChanged;
-                    default: return RemChangeGroupRightSuccess.RemChangeGroupRightFail;
+                    default: return RemChangeGroupRightSuccess.MethodCallFailed;
                 }
             }
             catch (Exception ex) {
                 this.CheckServer("ChangeGroupRights", ex);
             }
-            return RemChangeGroupRightSuccess.RemChangeGroupRightFail;
+            return RemChangeGroupRightSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -97,23 +97,23 @@ namespace RaldeRen.Server
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
         public RemAddRightSuccess AddRight(RemRight NewRight) {
-            if (m_Rights == null) return RemAddRightSuccess.RemAddRightFail;
+            if (m_Rights == null) return RemAddRightSuccess.MethodCallFailed;
             try {
                 // In the no-logon mode rights cannot be added; this is checked before calling the
                 // service so the caller gets a specific result.
-                if (m_AuthType == RemAuthorizationSystemTypes.RemNoAuthorizationSystem) return RemAddRightSuccess.RemAddRightServerInNoLogOnMode;
+                if (m_AuthType == RemAuthorizationSystemTypes.RemNoAuthorizationSystem) return RemAddRightSuccess.NotValidForAuthorizationSystem;
                 int retVal = m_Rights.AddRight(this.Right2USER_RIGHT(NewRight));
                 switch (retVal) {
-                    case 0: return RemAddRightSuccess.RemAddRightOk;
-                    case 52: return RemAddRightSuccess.RemAddRightRightExist;
+                    case 0: return RemAddRightSuccess.Succeeded;
+                    case 52: return RemAddRightSuccess.RightAlreadyDefined;
                     case 1224: return RemAddRightSuccess.RemAddRightAccessDenied;
-                    default: return RemAddRightSuccess.RemAddRightFail;
+                    default: return RemAddRightSuccess.MethodCallFailed;
                 }
             }
             catch (Exception ex) {
                 this.CheckServer("AddRight", ex);
             }
-            return RemAddRightSuccess.RemAddRightFail;
+            return RemAddRightSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -121,30 +121,30 @@ namespace RaldeRen.Server
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
         public RemChangeRightSuccess ChangeRight(RemRight ChangedRight) {
-            if (m_Rights == null) return RemChangeRightSuccess.RemChangeRightFail;
+            if (m_Rights == null) return RemChangeRightSuccess.MethodCallFailed;
             try {
                 int retVal = m_Rights.ChangeRight(this.Right2USER_RIGHT(ChangedRight));
                 // Negative values are HRESULTs, positive ones native error codes; both can mean
                 // the right does not exist.
                 if (retVal < 0) { //Hresult error
                     switch (retVal) {
-                        case -2147024809: return RemChangeRightSuccess.RemChangeRightDoesntExist;
-                        default: return RemChangeRightSuccess.RemChangeRightFail;
+                        case -2147024809: return RemChangeRightSuccess.UnknownRight;
+                        default: return RemChangeRightSuccess.MethodCallFailed;
                     }
                 }
                 else {
                     switch (retVal) {
-                        case 0: return RemChangeRightSuccess.RemChangeRightOk;
-                        case 1313: return RemChangeRightSuccess.RemChangeRightDoesntExist;
+                        case 0: return RemChangeRightSuccess.Succeeded;
+                        case 1313: return RemChangeRightSuccess.UnknownRight;
                         case 1224: return RemChangeRightSuccess.RemChangeRightAccessDenied;
-                        default: return RemChangeRightSuccess.RemChangeRightFail;
+                        default: return RemChangeRightSuccess.MethodCallFailed;
                     }
                 }
             }
             catch (Exception ex) {
                 this.CheckServer("ChangeRight", ex);
             }
-            return RemChangeRightSuccess.RemChangeRightFail;
+            return RemChangeRightSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -152,28 +152,28 @@ namespace RaldeRen.Server
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
         public RemRemoveRightSuccess RemoveRight(string strName) {
-            if (m_Rights == null) return RemRemoveRightSuccess.RemRemoveRightFail;
+            if (m_Rights == null) return RemRemoveRightSuccess.MethodCallFailed;
             try {
                 int retVal = m_Rights.DeleteRight(strName);
                 if (retVal < 0) { //Hresult error
                     switch (retVal) {
-                        case -2147024809: return RemRemoveRightSuccess.RemRemoveRightDoesntExist;
-                        default: return RemRemoveRightSuccess.RemRemoveRightFail;
+                        case -2147024809: return RemRemoveRightSuccess.UnknownRight;
+                        default: return RemRemoveRightSuccess.MethodCallFailed;
                     }
                 }
                 else {
                     switch (retVal) {
-                        case 0: return RemRemoveRightSuccess.RemRemoveRightOk;
-                        case 1313: return RemRemoveRightSuccess.RemRemoveRightDoesntExist;
+                        case 0: return RemRemoveRightSuccess.Succeeded;
+                        case 1313: return RemRemoveRightSuccess.UnknownRight;
                         case 1224: return RemRemoveRightSuccess.RemRemoveRightAccessDenied;
-                        default: return RemRemoveRightSuccess.RemRemoveRightFail;
+                        default: return RemRemoveRightSuccess.MethodCallFailed;
                     }
                 }
             }
             catch (Exception ex) {
                 this.CheckServer("RemoveRight", ex);
             }
-            return RemRemoveRightSuccess.RemRemoveRightFail;
+            return RemRemoveRightSuccess.MethodCallFailed;
         }
 
         /// <summary>
@@ -534,10 +534,10 @@ namespace RaldeRen.Server
 
         private VWEUserState UserState2VWEUserState(RemUserStates State) {
             switch (State) {
-                case RemUserStates.RemUserActivated: return VWEUserState.vweUActivated;
-                case RemUserStates.RemUserDeactivated: return VWEUserState.vweUDeactivated;
-                case RemUserStates.RemUserInvalidated: return VWEUserState.vweUInvalidated;
-                case RemUserStates.RemUserMustChangePwd: return VWEUserState.vweUMustChangePwd;
+                case RemUserStates.Active: return VWEUserState.vweUActivated;
+                case RemUserStates.Deactivated: return VWEUserState.vweUDeactivated;
+                case RemUserStates.Invalidated: return VWEUserState.vweUInvalidated;
+                case RemUserStates.PasswordExpired: return VWEUserState.vweUMustChangePwd;
                 // Unknown states map to deactivated, so a bad input never yields an active user.
                 default: return VWEUserState.vweUDeactivated;
             }
@@ -545,11 +545,11 @@ namespace RaldeRen.Server
 
         private RemUserStates VWEUserState2UserState(VWEUserState State) {
             switch (State) {
-                case VWEUserState.vweUActivated: return RemUserStates.RemUserActivated;
-                case VWEUserState.vweUDeactivated: return RemUserStates.RemUserDeactivated;
-                case VWEUserState.vweUInvalidated: return RemUserStates.RemUserInvalidated;
-                case VWEUserState.vweUMustChangePwd: return RemUserStates.RemUserMustChangePwd;
-                default: return RemUserStates.RemUserUnknown;
+                case VWEUserState.vweUActivated: return RemUserStates.Active;
+                case VWEUserState.vweUDeactivated: return RemUserStates.Deactivated;
+                case VWEUserState.vweUInvalidated: return RemUserStates.Invalidated;
+                case VWEUserState.vweUMustChangePwd: return RemUserStates.PasswordExpired;
+                default: return RemUserStates.Unknown;
             }
         }
 
@@ -780,7 +780,7 @@ namespace RaldeRen.Server
                     return new RemRecipeActionAsyncResult() {
                         Data = new RemRecipeResultData() {
                             Class = className,
-                            Error = RemRecipeActionSuccess.RemRecipeClassNotExist
+                            Error = RemRecipeActionSuccess.NoRecipeClass
                         }
                     };
                 }
@@ -800,13 +800,13 @@ namespace RaldeRen.Server
                 // registered before the main request is sent and before subRequestIds is copied
                 // into the main entry.
                 var subTasks = subClasses?.Select(x => {
-                    var subNId = InternalRecipeClassExist(x);
+                    var subNId = Recipe2ID(x);
                     // An unknown sub class gets an already finished task with ClassNotExist, so
                     // Task.WhenAll below still completes and reports it beside the others.
                     if (subNId == 0) {
                         return Task.FromResult(new RemRecipeResultData() {
                             Class = x,
-                            Error = RemRecipeActionSuccess.RemRecipeClassNotExist
+                            Error = RemRecipeActionSuccess.NoRecipeClass
                         });
                     }
 

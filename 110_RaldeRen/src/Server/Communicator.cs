@@ -66,8 +66,8 @@ namespace RaldeRen.Server
 
       private RemAuthorizationSystemTypes m_AuthType = RemAuthorizationSystemTypes.InswinLocalAndOPCBridge;
 
-      private ConcurrentDictionary<(int, RemRecipeChangedAction), (string, TaskCompletionSource<RemRecipeResultData>, int[])> recipeCompletionSources =
-         new ConcurrentDictionary<(int, RemRecipeChangedAction), (string, TaskCompletionSource<RemRecipeResultData>, int[])>();
+      private ConcurrentDictionary<(int, RemRecipeChangedAction), (string className, TaskCompletionSource<RemRecipeResultData> tcs, int[] overallIds)> recipeCompletionSources =
+         new ConcurrentDictionary<(int, RemRecipeChangedAction), (string className, TaskCompletionSource<RemRecipeResultData> tcs, int[] overallIds)>();
 
       const int SYS_TRACE = 0x0001;
       const int SYS_MSG = 0x0002;
@@ -376,7 +376,7 @@ namespace RaldeRen.Server
       /// calling thread.
       /// </summary>
       [HandleProcessCorruptedStateExceptions]
-      internal void ExitProject(int nWaitingTime)
+      internal void ExitProject(int nWaitingTime = 0)
       {
          try
          {
@@ -682,7 +682,7 @@ namespace RaldeRen.Server
                //AuthorizationModes:
                // 0 = UserMgt 
                // 1 = Inswin
-               m_AuthType = (m_UserManager.AuthorizationMode == 0) ? RemAuthorizationSystemTypes.UserManagement : RemAuthorizationSystemTypes.InswinLocalAndOPCBridge;
+               m_AuthType = (m_UserManager.AuthorizationMode == 0) ? RemAuthorizationSystemTypes.Rights : RemAuthorizationSystemTypes.InswinLocalAndOPCBridge;
             }
             catch { }
          }

@@ -228,7 +228,7 @@ namespace RaldeRen.Server
 				}
 				// The server's hysteresis mode numbering is one below RemHysteresisModes, with
 				// NoHyst mapped to 0 as well.
-				var hysteresisMode = trendDef.HysteresisMode == RemHysteresisModes.NoHyst ? 0 : (int)trendDef.HysteresisMode - 1;
+				var hysteresisMode = trendDef.HysteresisMode == RemHysteresisModes.NoHysteresis ? 0 : (int)trendDef.HysteresisMode - 1;
 				var props = new[]
 				{
 					"Name",
@@ -259,7 +259,7 @@ namespace RaldeRen.Server
 					trendDef.Name,
 					trendDef.Item,
 					GetTextID(trendDef.TextID),
-					trendDef.HysteresisMode != RemHysteresisModes.NoHyst ? trendDef.Hysteresis.ToString() : "",
+					trendDef.HysteresisMode != RemHysteresisModes.NoHysteresis ? trendDef.Hysteresis.ToString() : "",
 					trendDef.Max != trendDef.Min ? trendDef.Max.ToString() : "",
 					trendDef.Max != trendDef.Min ? trendDef.Min.ToString() : "",
 					hysteresisMode,

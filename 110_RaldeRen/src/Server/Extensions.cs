@@ -53,16 +53,16 @@ namespace RaldeRen.Server
 				case ALARM_MODE.CLEARED_PLC:
 					return RemAlarmStates.Deleting;
 				case ALARM_MODE.CLEARED_USER:
-					return RemAlarmStates.Deleted;
+					return RemAlarmStates.Cleared;
 				case ALARM_MODE.INACTIVE:
 					return RemAlarmStates.Inactive;
 				case ALARM_MODE.CONFIRMED:
-					return RemAlarmStates.Confirmed;
+					return RemAlarmStates.ActiveAck;
 				case ALARM_MODE.ACTIVE:
 				case ALARM_MODE.REACTIVATED:
 					return RemAlarmStates.Active;
 				default:
-					return RemAlarmStates.Unknown;
+					return RemAlarmStates.None;
 			}
 		}
 
@@ -74,11 +74,11 @@ namespace RaldeRen.Server
 		{
 			switch (state)
 			{
-				case RemAlarmStates.Deleted:
+				case RemAlarmStates.Cleared:
 					return ALARM_MODE.CLEARED_USER;
 				case RemAlarmStates.Inactive:
 					return ALARM_MODE.INACTIVE;
-				case RemAlarmStates.Confirmed:
+				case RemAlarmStates.ActiveAck:
 					return ALARM_MODE.CONFIRMED;
 				case RemAlarmStates.Active:
 					return ALARM_MODE.ACTIVE;
@@ -158,35 +158,35 @@ namespace RaldeRen.Server
 			// ParameterType itself; the caller's catch absorbs it.
 			switch ((ParameterType)parameterTypeData)
 			{
-				case ParameterType.String:
+				case ParameterType.ILocalizableValueParameter:
 					parameter = new RemLocalizableValueParameter();
 					break;
 
-				case ParameterType.Number:
+				case ParameterType.IFixedValueParameter:
 					parameter = new RemFixedValueParameter();
 					break;
 
-				case ParameterType.Variable:
+				case ParameterType.IVariableParameter:
 					parameter = new RemVariableParameter();
 					break;
 
-				case ParameterType.VariableText:
+				case ParameterType.IVariableTextParameter:
 					parameter = new RemVariableTextParameter();
 					break;
 
-				case ParameterType.ListString:
+				case ParameterType.ILocalizableEnumerationParameter:
 					parameter = new RemLocalizableEnumerationParameter();
 					break;
 
-				case ParameterType.ListNumber:
+				case ParameterType.ISystemTimeParameter:
 					parameter = new RemSystemTimeParameter();
 					break;
 
-				case ParameterType.VariableTextId:
+				case ParameterType.ILocalizableTextParameter:
 					parameter = new RemLocalizableTextParameter();
 					break;
 
-				case ParameterType.VariableFileTextKey:
+				case ParameterType.IObjectTextParameter:
 					parameter = new RemLocalizableTextParameter();
 					break;
 
@@ -285,10 +285,10 @@ namespace RaldeRen.Server
 		/// </summary>
 		public static RemChangeSources ToChangeSource(this ushort[] wReasons, int i)
 		{
-			if (wReasons == null) return RemChangeSources.None;
+			if (wReasons == null) return RemChangeSources.Unknown;
 			ushort reason = wReasons[i];
 			// reason is unsigned, so only the upper bound can ever reject a value.
-			if (reason < 0 || reason > (ushort) RemChangeSources.RuntimeData) return  RemChangeSources.None;
+			if (reason < 0 || reason > (ushort) RemChangeSources.RuntimeData) return  RemChangeSources.Unknown;
 			return (RemChangeSources) reason;
 		}
 
@@ -366,7 +366,7 @@ namespace RaldeRen.Server
 				return (RemSampleStates)(uState);
 			}
 
-			return RemSampleStates.Good;
+			return RemSampleStates.Standard;
 		}
 	}
 

@@ -94,7 +94,7 @@ namespace RaldeRen.Server
 			switch (hresult)
 			{
 				case S_OK:
-					return RemVariableValueErrorCode.OK;
+					return RemVariableValueErrorCode.Succeeded;
 				
 				// These type and variant errors are all reported to clients as a single type
 				// mismatch.
@@ -103,21 +103,21 @@ namespace RaldeRen.Server
 				case DISP_E_BADINDEX:				
 				case TYPE_E_WRONGTYPEKIND:
 				case OPC_E_BADTYPE:
-					return RemVariableValueErrorCode.ErrorBadTypeMismatch;
+					return RemVariableValueErrorCode.TypeMismatch;
 				
 				case DISP_E_OVERFLOW:
-					return RemVariableValueErrorCode.ErrorOverflow;
+					return RemVariableValueErrorCode.TypeOverflow;
 				
 				case CHANNEL_WRITE_FAULT:
 					return RemVariableValueErrorCode.ErrorWriteOnLocked;
 
 				case OPC_E_INVALIDHANDLE:
-					return RemVariableValueErrorCode.ErrorInvalidHandle;
+					return RemVariableValueErrorCode.InvalidHandle;
 				
 				case OPC_E_BADRIGHTS:
 					if(!fromRead)
 						return RemVariableValueErrorCode.ErrorBadRightReadOnlyVariable;
-                    return RemVariableValueErrorCode.ErrorBadRight;
+                    return RemVariableValueErrorCode.NoWriteAccess;
 
 				// These codes, S_FALSE included, have no specific mapping and fall through to
 				// ErrorUnknown together with any unlisted code.
@@ -125,7 +125,7 @@ namespace RaldeRen.Server
 				case E_FAIL:
 				case S_FALSE:
 				default:
-					return RemVariableValueErrorCode.ErrorUnknown;
+					return RemVariableValueErrorCode.Unknown;
 			}
 		}
 	}

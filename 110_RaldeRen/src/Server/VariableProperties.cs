@@ -37,5 +37,9 @@ namespace RaldeRen.Server
         /// Represents the access rights of the user to a variable.
         /// </summary>
         AccessRights,
+        /// <summary>
+        /// Represents the address of a variable.
+        /// </summary>
+        Address,
     }
 }

@@ -9,6 +9,9 @@ namespace MelveLor.Development.DeviceDescriptions
         InternDefinition, InternVars, VWOPC, VWOPCUA, Driver,
         OPCUAChannel, OPCUA,
         DataSources, IN_OUT, OLE_DA, OPC, OPC_URL, Other, RaldeRen_DA, TcpIp, Url,
-        RaldeRenDriver = Driver, OpcUA = VWOPCUA, OpcDataAccess2 = VWOPC, Internal = InternVars
+        RaldeRenDriver = Driver, OpcUA = VWOPCUA, OpcDataAccess2 = VWOPC, Internal = InternVars,
+        NetOpc, OpcDataAccess3,
+        // The names the MDB data layer (095) uses.
+        DRV = Driver, OPC_DA = VWOPC, KEPServerEX = OpcDataAccess3 + 1
     }
 }

@@ -25,5 +25,17 @@ namespace RaldeRen.Provider
         public string VariableEventFullName { get; set; }
 
         public string VariableStateFullName { get; set; }
+
+        public string Comment { get; set; }
+
+        public int Priority { get; set; }
+
+        public string Text { get; set; }
+
+        public IEnumerable<TextParameter> TextParameters { get; set; }
+
+        public string TextParams { get; set; }
+
+        public int VariableEventBitNumber { get; set; }
     }
 }

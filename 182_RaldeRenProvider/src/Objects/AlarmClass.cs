@@ -26,5 +26,29 @@ namespace RaldeRen.Provider
         public IEnumerable<TextInfo> StatusTextInActiveTextInfos { get; set; }
 
         public IEnumerable<TextInfo> TextInfos { get; set; }
+
+        public AcknowledgeType AcknowledgeType { get; set; }
+
+        public System.Drawing.Color BackColorActive { get; set; }
+
+        public System.Drawing.Color BackColorActiveAcknowledge { get; set; }
+
+        public System.Drawing.Color BackColorInActive { get; set; }
+
+        public System.Drawing.Color BackColorInActiveAcknowledge { get; set; }
+
+        public string Comment { get; set; }
+
+        public System.Drawing.Color ForeColorActive { get; set; }
+
+        public System.Drawing.Color ForeColorActiveAcknowledge { get; set; }
+
+        public System.Drawing.Color ForeColorInActive { get; set; }
+
+        public System.Drawing.Color ForeColorInActiveAcknowledge { get; set; }
+
+        public bool Save { get; set; }
+
+        public string Text { get; set; }
     }
 }

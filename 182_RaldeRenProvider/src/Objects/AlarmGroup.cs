@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace RaldeRen.Provider
 {
     /// <summary>
@@ -14,5 +15,9 @@ namespace RaldeRen.Provider
         public string VariablePriorityFullName { get; set; }
 
         public string VariableStateFullName { get; set; }
+
+        public string Text { get; set; }
+
+        public IEnumerable<TextInfo> TextInfos { get; set; }
     }
 }

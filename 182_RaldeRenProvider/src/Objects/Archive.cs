@@ -23,5 +23,7 @@ namespace RaldeRen.Provider
         public string VariableTrigger { get; set; }
 
         public string VariableXAxis { get; set; }
+
+        public string Comment { get; set; }
     }
 }

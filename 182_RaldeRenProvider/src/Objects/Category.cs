@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace RaldeRen.Provider
 {
     /// <summary>
@@ -6,5 +7,9 @@ namespace RaldeRen.Provider
     public class Category
     {
         public string Name { get; set; }
+
+        public string Comment { get; set; }
+
+        public IEnumerable<TextInfo> TextInfos { get; set; }
     }
 }

@@ -6,5 +6,13 @@ namespace RaldeRen.Provider
     public class GlobalConfiguration
     {
         public string Name { get; set; }
+
+        public string Comment { get; set; }
+
+        public string Customer { get; set; }
+
+        public string Developer { get; set; }
+
+        public string Version { get; set; }
     }
 }

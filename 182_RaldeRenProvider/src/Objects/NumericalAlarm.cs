@@ -14,5 +14,19 @@ namespace RaldeRen.Provider
         public string VariableAcknowledgeFullName { get; set; }
 
         public string VariableStateFullName { get; set; }
+
+        public string ClassName { get; set; }
+
+        public string Comment { get; set; }
+
+        public bool Enabled { get; set; }
+
+        public string Parameter1 { get; set; }
+
+        public int Parameter2 { get; set; }
+
+        public int Priority { get; set; }
+
+        public int Value { get; set; }
     }
 }

@@ -6,5 +6,15 @@ namespace RaldeRen.Provider
     public class NumericalAlarmType
     {
         public string Name { get; set; }
+
+        public AlarmTypeVariableMode AcknowledgeVariableMode { get; set; }
+
+        public string Comment { get; set; }
+
+        public AlarmTypePriorityMode PriorityMode { get; set; }
+
+        public int ResetMode { get; set; }
+
+        public AlarmTypeVariableMode StateVariableMode { get; set; }
     }
 }

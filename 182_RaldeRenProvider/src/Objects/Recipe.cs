@@ -22,5 +22,7 @@ namespace RaldeRen.Provider
         public string VariableSaveTrigger { get; set; }
 
         public string VariableWriteTrigger { get; set; }
+
+        public string Comment { get; set; }
     }
 }

@@ -10,5 +10,7 @@ namespace RaldeRen.Provider
         public string Name { get; set; }
 
         public IEnumerable<TextInfo> TextInfos { get; set; }
+
+        public string Comment { get; set; }
     }
 }

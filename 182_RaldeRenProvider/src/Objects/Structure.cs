@@ -6,5 +6,9 @@ namespace RaldeRen.Provider
     public class Structure
     {
         public string Name { get; set; }
+
+        public string Comment { get; set; }
+
+        public bool OrderByOffset { get; set; }
     }
 }

@@ -27,5 +27,7 @@ namespace RaldeRen.Provider
         public string VariableSurrogateMaximum { get; set; }
 
         public string VariableSurrogateMinimum { get; set; }
+
+        public string Comment { get; set; }
     }
 }

@@ -6,5 +6,11 @@ namespace RaldeRen.Provider
     public class User
     {
         public string Name { get; set; }
+
+        public string Code { get; set; }
+
+        public string Comment { get; set; }
+
+        public string FullName { get; set; }
     }
 }

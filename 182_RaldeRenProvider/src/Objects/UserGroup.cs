@@ -12,5 +12,9 @@ namespace RaldeRen.Provider
         public IEnumerable<string> Rights { get; set; }
 
         public IEnumerable<TextInfo> TextInfos { get; set; }
+
+        public string Comment { get; set; }
+
+        public string Text { get; set; }
     }
 }

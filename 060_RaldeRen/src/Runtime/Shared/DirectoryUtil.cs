@@ -53,6 +53,13 @@ namespace RaldeRen.Runtime.Shared
 
             CommonProgramFiles = 21,
             SybeRenOemPath = 22,
+            // Used by the MDB project runtime (110).
+            Delivery,
+            GlobalProject,
+            // Used by the project runtime (109).
+            ProjectVersion = 25,
+            StorageHandlerName = 26,
+            ServerDatabaseDirectory = 27,
         }
 
         public const string VersionStringFormat = "7.{0}";

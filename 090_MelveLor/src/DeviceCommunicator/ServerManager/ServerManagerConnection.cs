@@ -205,9 +205,10 @@ namespace MelveLor.DeviceCommunicator.ServerManager
                 await runtimeControl.StopAsync(true).ConfigureAwait(false);
             }
 
-            // Stopping, NotResponding or Unknown all count as stopped, so a stop still in progress
-            // already yields true.
-            return runtimeControl.Status == RuntimeStatus.Stopping
+            // Stopped, Stopping, NotResponding or Unknown all count as stopped, so a stop still in
+            // progress already yields true.
+            return runtimeControl.Status == RuntimeStatus.Stopped
+                || runtimeControl.Status == RuntimeStatus.Stopping
                 || runtimeControl.Status == RuntimeStatus.NotResponding
                 || runtimeControl.Status == RuntimeStatus.Unknown;
         }

@@ -259,8 +259,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess
     {
       // Any other project type, or a missing ProjectInfo, skips creation of system variables
       // entirely.
-      if ((this.dbConnect?.ProjectInfo?.ProjectType == MelveLor.ProjectTypes.SybeRen) ||
-          (this.dbConnect?.ProjectInfo?.ProjectType == MelveLor.ProjectTypes.LibraryModule))
+      if ((this.dbConnect?.ProjectInfo?.ProjectType == MelveLor.PDB.ProjectTypes.SybeRen) ||
+          (this.dbConnect?.ProjectInfo?.ProjectType == MelveLor.PDB.ProjectTypes.LibraryModule))
       {
         try
         {

@@ -55,7 +55,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 		public static T GetAlarmClassParameterValue<T>(this ParameterCollection parameters,
 			AttachedAlarmClassParameterSectionalNames parameterNamePräfix, AttachedAlarmClassParameterSectionalNames parameterNameSuffix)
 		{
-			return GetAlarmClassParameterValue<T>(parameters, parameterNamePräfix | parameterNameSuffix);
+			return GetAlarmClassParameterValue<T>(parameters, (AttachedAlarmClassParameterNames)(parameterNamePräfix | parameterNameSuffix));
 		}
 
 		/// <summary>

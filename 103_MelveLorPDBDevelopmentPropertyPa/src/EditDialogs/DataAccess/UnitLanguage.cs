@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
+using MelveLor.Development.Selection.Dialogs;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 {

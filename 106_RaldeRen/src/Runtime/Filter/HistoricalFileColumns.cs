@@ -7,6 +7,8 @@ namespace RaldeRen.Runtime.Filter
         /// </summary>
         FileName,
         Start,
-        End
+        End,
+        // Used by the project runtime (109).
+        Finalized = 3,
     }
 }

@@ -178,7 +178,7 @@ namespace RaldeRen.Runtime.Internals
 			return target;
 		}
 
-		public static RemParameter ToRemParameter(this IParameter param,ILocalizationValuesService localizationValuesService)
+		public static RemParameter ToRemParameter(this IParameter param,ILocalizationValuesService localizationValuesService = null)
 		{
 			return ToRemParameter(param, null, localizationValuesService);
 		}

@@ -13,6 +13,8 @@ namespace RaldeRen.Runtime.PowerFail
         /// <summary>
         /// enter the safe state request (safe state = secured operating state)
         /// </summary>
-        EnterSafeState = 1
+        EnterSafeState = 1,
+        // Used by the project runtime (109).
+        PowerFailure = 2,
     }
 }

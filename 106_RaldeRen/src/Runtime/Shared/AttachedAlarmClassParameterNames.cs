@@ -136,6 +136,35 @@ namespace RaldeRen.Runtime.Shared
         /// Without configuration, there will be not shown any icons
         /// </summary>
         IconCleared = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Cleared,
+        // The earlier model's names, still used by the XAML data layer (098).
+        BackColor = 4096,
+        BackColor2 = 4097,
+        BackColor3 = 4098,
+        BackColor4 = 4099,
+        BackColor5 = 4100,
+        ForeColor = 4101,
+        ForeColor2 = 4102,
+        ForeColor3 = 4103,
+        ForeColor4 = 4104,
+        ForeColor5 = 4105,
+        IconActiveAcknowledged = 4106,
+        IconAcknowledgedInactive = 4107,
+        // Used by the project runtime (109).
+        DisplayTime = 4108,
+        DisplayDate = 4109,
+        ResetTime = 4110,
+        ResetDate = 4111,
+        AcknowledgeExTime = 4112,
+        AcknowledgeExDate = 4113,
+        AcknowledgeTime = 4114,
+        AcknowledgeDate = 4115,
+        ReverseDisplayTime = 4116,
+        ReverseDisplayDate = 4117,
+        AlarmMessageLocation = 4118,
+        ResetColor = 4119,
+        AcknowledgeExColor = 4120,
+        AcknowledgeColor = 4121,
+        ReverseDisplayColor = 4122,
     }
 
 }

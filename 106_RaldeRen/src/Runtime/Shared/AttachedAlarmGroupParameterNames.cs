@@ -14,7 +14,9 @@ namespace RaldeRen.Runtime.Shared
         /// <summary>
         /// Name for an attached parameter. This paramete can graphically support your user manual.
         /// </summary>
-        HelpId
+        HelpId,
+        // Used by the project runtime (109).
+        AlarmMessageLocation = 2,
     }
 
 }

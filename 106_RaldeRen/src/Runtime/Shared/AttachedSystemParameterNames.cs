@@ -13,7 +13,14 @@ namespace RaldeRen.Runtime.Shared
         EventVariableName,
         EventVariableBitNumber,
         Comment,
-        Text
+        Text,
+        // The earlier model's names, still used by the XAML data layer (098).
+        Param01Name = 20,
+        Param02Name = 21,
+        // Used by the MDB project runtime (110).
+        EvenId,
+        // Used by the project runtime (109).
+        NameTextId = 23,
     }
 
 }

@@ -77,7 +77,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				// RefreshStateAsync skips writes to it because it checks IsValid first.
 				if (this.StateVariableCallbackHandler?.IsValid == false)
 				{
-					AlarmSystemTraceGroups.TraceSource.WriteLine(
+					AlarmServer.TraceSource.WriteLine(
 						DebugTraceLevel.Warning,
 						AlarmSystemTraceGroups.Start,
 						"State variable '" + this.StateVariableFullName + "' of alarm '" + this.GetFullName()
@@ -97,7 +97,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 
 				if (this.AcknowledgeVariableCallbackHandler?.IsValid == false)
 				{
-					AlarmSystemTraceGroups.TraceSource.WriteLine(
+					AlarmServer.TraceSource.WriteLine(
 						DebugTraceLevel.Warning,
 						AlarmSystemTraceGroups.Start,
 						"Acknowledge variable '" + this.AcknowledgeVariableAcknowledgeFullName + "'  of alarm '"
@@ -430,7 +430,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				// An already inactivated alarm is not deactivated again and nothing is stored.
 				if (this.StateBits.HasFlag(ActiveStates.Inactivated))
 				{
-					AlarmSystemTraceGroups.TraceSource.TraceInformation(
+					AlarmServer.TraceSource.TraceInformation(
 						AlarmSystemTraceGroups.AlarmstateChanges,
 						$"No state changes on deactivate alarm (current state:{previousState}. No changes to store.");
 					return false;
@@ -444,7 +444,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				// never here.
 				switch (this.Class.AcknowledgeType)
 				{
-					case AcknowledgeType.AcknowledgeAlarmAcknowledgement:
+					case AcknowledgeType.Acknowledge:
 						this.toClear = this.StateBits.HasFlag(ActiveStates.Acknowledged);
 						this.StateBits = ActiveStates.Inactivated;
 						break;
@@ -466,7 +466,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				// returns without storing anything.
 				if (this.State == previousState)
 				{
-					AlarmSystemTraceGroups.TraceSource.TraceInformation(
+					AlarmServer.TraceSource.TraceInformation(
 						AlarmSystemTraceGroups.AlarmstateChanges,
 						$"No state changes on deactivate alarm (current state:{previousState}. No changes to store.");
 					return false;
@@ -823,7 +823,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 					lcid,
 					localizationValuesService,
 					languageServer).ConfigureAwait(false))
-				?? Enumerable.Empty<Task<RemParameterValue>>()).WhenAll().ConfigureAwait(false);
+				?? Enumerable.Empty<Task<RemLocalizedTextParameterValue>>()).WhenAll().ConfigureAwait(false);
 			// For a non-bit alarm instance OnGetStorableAlarmState returns null, so the
 			// assignments below would need a derived type that overrides it.
 			var storableAlarm = this.OnGetStorableAlarmState(alarmInstance);
@@ -948,7 +948,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				{
 					// Failures writing the state variable are traced and swallowed so that the
 					// group refresh below and the caller's save and logging still run.
-					AlarmSystemTraceGroups.TraceSource.Write(ex);
+					AlarmServer.TraceSource.Write(ex);
 				}
 			}
 
@@ -967,7 +967,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 
 		private async Task<bool> SaveAlarmAsync(StorableAlarmState storableState)
 		{
-			using (AlarmSystemTraceGroups.TraceSource.GetTracker(AlarmSystemTraceGroups.SaveAlarms, "ActivatedAlarm.SaveAlarmAsync"))
+			using (AlarmServer.TraceSource.GetTracker(AlarmSystemTraceGroups.SaveAlarms, "ActivatedAlarm.SaveAlarmAsync"))
 			{
 				if (!this.Class.Save)
 				{
@@ -1016,7 +1016,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 			StorableAlarmState alarmToStore)
 		{
             Task.Run(() => storageHandlers.Select(storageHandler => storageHandler.SaveAlarmAsync(alarmToStore)).WhenAll())
-				.HandleErrors(AlarmSystemTraceGroups.TraceSource);
+				.HandleErrors(AlarmServer.TraceSource);
 		}
 
 		protected virtual bool IsBitAlarm => true;
@@ -1256,23 +1256,23 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 					return this.GetAlarmInstance().AlarmDefinition.Type.ToString();
 				case HistoricalAlarmColumns.ClassName:
 					return this.Class.Name;
-				case HistoricalAlarmColumns.GroupName:
+				case HistoricalAlarmColumns.GroupFullName:
 					return this.AlarmGroup.GetFullName();
 				case HistoricalAlarmColumns.Name:
 					return this.Name;
-				case HistoricalAlarmColumns.AcknowledgementType:
+				case HistoricalAlarmColumns.AcknowledgeMode:
 					return this.Class.AcknowledgeType;
 				case HistoricalAlarmColumns.Priority:
 					return this.Priority;
-				case HistoricalAlarmColumns.ActivationDate:
+				case HistoricalAlarmColumns.Timestamp:
 					return this.ActivationTime;
 				case HistoricalAlarmColumns.User:
 					return this.StateChangeInfo.UserName;
-				case HistoricalAlarmColumns.Computer:
+				case HistoricalAlarmColumns.Machine:
 					return this.StateChangeInfo.MachineName;
 				case HistoricalAlarmColumns.State:
 					return this.State;
-				case HistoricalAlarmColumns.Activations:
+				case HistoricalAlarmColumns.ActivationCount:
 					return this.ActivationCounter;
 				default:
 					return null;

@@ -158,7 +158,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				AlarmId = alarmId,
 				Name = customAlarm.Name,
 				Priority = customAlarm.Priority,
-				LocalizableAlarmText = TextGroupConverter.GetFullTextKey(customAlarm.TextID, TextGroupTypes.SystemAlarmText),
+				LocalizableAlarmText = TextGroupConverter.GetFullTextKey(customAlarm.TextID, TextGroupTypes.AlarmSystem),
 				Parent = group,
 				Class = alarmClass,
 				LowActive = customAlarm.LowActive,

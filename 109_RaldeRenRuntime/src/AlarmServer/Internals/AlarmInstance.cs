@@ -191,7 +191,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 			// other paths.
 			if (!string.IsNullOrEmpty(AlarmDefinition.EventVariableFullName))
 			{
-				EventVariableHandle = await ValueChangeCallbackHandler.AddStateConnectionAsync<long>(Parent.StateConnectionManager, AlarmDefinition.EventVariableFullName, OnValueChangedAsync).ConfigureAwait(false);
+				EventVariableHandle = await ValueChangeCallbackHandler.AddStateConnectionAsync(Parent.StateConnectionManager, AlarmDefinition.EventVariableFullName, OnValueChangedAsync).ConfigureAwait(false);
 
 				// An invalid handle is only traced; the instance stays usable but
 				// MustBeActivatedByValue then yields false.

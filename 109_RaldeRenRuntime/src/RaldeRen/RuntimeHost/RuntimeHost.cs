@@ -350,14 +350,14 @@ namespace RaldeRen.RuntimeHost
                     {
                         ProjectName = config.ProjectName,
                         RuntimeVersion = config.RuntimeVersion,
-                        LoadAs = RemLoadServerRuntime.Debug,
+                        LoadAs = RemLoadServerRuntime.DebugProject,
                         AutostartEnabled = false,
                         ShutdownMode = config.ShutdownMode
                     };
                     return Task.FromResult(pr.RegisterProject(pReg));
                 }).ConfigureAwait(false);
 
-                if (result != RegisterProjectSuccess.RegisteredNew && result != RegisterProjectSuccess.UpdateAndRegister)
+                if (result != RegisterProjectSuccess.Succeeded && result != RegisterProjectSuccess.RegistrationChanged)
                 {
                     throw new InvalidOperationException($"Debug project '{this.debugProject}' is not registered.");
                 }

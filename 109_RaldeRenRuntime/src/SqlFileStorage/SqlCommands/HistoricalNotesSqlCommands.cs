@@ -113,7 +113,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
         {
             switch (filterCols)
             {
-                case HistoricalAlarmNotesColumns.HistoricalAlarmId: return "note." + NoteEntry.FkColumnName;
+                case HistoricalAlarmNotesColumns.StateId: return "note." + NoteEntry.FkColumnName;
                 case HistoricalAlarmNotesColumns.Timestamp: return "note." + nameof(NoteEntry.Timestamp);
                 case HistoricalAlarmNotesColumns.User: return "note." + nameof(HistoricalAlarmNotesColumns.User);
                 case HistoricalAlarmNotesColumns.Machine: return "note." + nameof(HistoricalAlarmNotesColumns.Machine);

@@ -205,7 +205,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
       RemParameterValue paramValue = null;
       switch ((ParameterType)paramType)
       {
-        case ParameterType.VariableText:
+        case ParameterType.IVariableTextParameter:
           paramValue = new RemLocalizedValueParameterValue
           {
             Parameter = new RemLocalizableValueParameter { ValueKey = paramReader.ValueKey },
@@ -222,7 +222,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
             Value = paramReader.Value,
           };
           break;
-        case ParameterType.Variable:
+        case ParameterType.IVariableParameter:
           var variableParameter = new RemVariableParameter
           {
             AvoidCache = paramReader.AvoidCache,
@@ -273,7 +273,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
             LocalizableText = paramReader.TextId,
           };
           break;
-        case ParameterType.SystemTime:
+        case ParameterType.ISystemTimeParameter:
           // A system time parameter takes its value from the row's Timestamp, not from the stored
           // object value.
           paramValue = new RemValueParameterValue

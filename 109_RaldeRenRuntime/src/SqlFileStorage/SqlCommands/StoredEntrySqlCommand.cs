@@ -42,7 +42,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
           return "se.State";
         case TrendSampleColumns.Timestamp:
           return "se.Timestamp";
-        case TrendSampleColumns.TrendName:
+        case TrendSampleColumns.Trend:
           return "te.Name";
       }
       return String.Empty;
@@ -138,15 +138,15 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
     {
       switch( filterCols )
       {
-        case HistoricalAlarmColumns.AlarmType:
+        case HistoricalAlarmColumns.Type:
           return "st.TypeName";
-        case HistoricalAlarmColumns.AlarmClass:
+        case HistoricalAlarmColumns.ClassName:
           return "cls.Name";
-        case HistoricalAlarmColumns.AlarmGroup:
+        case HistoricalAlarmColumns.GroupFullName:
           return "grp.FullName";
-        case HistoricalAlarmColumns.AlarmName:
+        case HistoricalAlarmColumns.Name:
           return "def.Name";
-        case HistoricalAlarmColumns.AcknowledgementMode:
+        case HistoricalAlarmColumns.AcknowledgeMode:
           return "def.AcknowledgeMode";
         case HistoricalAlarmColumns.Priority:
           return "typeInst.Priority";

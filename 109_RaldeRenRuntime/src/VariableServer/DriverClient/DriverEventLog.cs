@@ -219,8 +219,7 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
       switch (eventCategory)
       {
         case VR.EventCategory.Fatal:
-        case VR.EventCategory.Major:
-        case VR.EventCategory.Normal:
+        // 078's EventCategory has no Major and Normal members (they mapped to Verbose as well).
           return DebugTraceLevel.Verbose;
         case VR.EventCategory.Error:
           return DebugTraceLevel.Warning;

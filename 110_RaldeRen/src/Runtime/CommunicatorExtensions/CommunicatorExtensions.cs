@@ -60,13 +60,13 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
             switch ((ALARM_QUITT)ackMode)
             {
                 case ALARM_QUITT.RESET_ALARM:
-                    return RemAcknowledgeMode.ResetAlarm;
+                    return RemAcknowledgeMode.Reset;
                 case ALARM_QUITT.ACK_ONCE:
-                    return RemAcknowledgeMode.AckOnce;
+                    return RemAcknowledgeMode.Acknowledge;
                 case ALARM_QUITT.ACK_TWICE:
-                    return RemAcknowledgeMode.AckTwice;
+                    return RemAcknowledgeMode.DoubleAcknowledge;
                 case ALARM_QUITT.NO_ACK_REQUIRED:
-                    return RemAcknowledgeMode.NoAckRequired;
+                    return RemAcknowledgeMode.NoAcknowledge;
                 default:
                     throw new System.ArgumentOutOfRangeException();
             }
@@ -86,17 +86,17 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
             switch (errorCode)
             {
                 case S_OK:
-                    return RemRecipeActionSuccess.SUCCESS;
+                    return RemRecipeActionSuccess.Succeeded;
                 case S_FALSE:
                     return RemRecipeActionSuccess.NOT_EXECUTED;
                 case RE_FILE_NOT_FOUND:
-                    return RemRecipeActionSuccess.NOT_FOUND;
+                    return RemRecipeActionSuccess.FileNotFound;
                 case RE_LOADED_WITH_ERRORS:
-                    return RemRecipeActionSuccess.WITH_ERRORS;
+                    return RemRecipeActionSuccess.HasMemberErrors;
                 case ERROR_CLASS_DOES_NOT_EXIST:
-                    return RemRecipeActionSuccess.FILE_EMPTY;
+                    return RemRecipeActionSuccess.FileCorrupted;
                 case ERROR_LOCK_VIOLATION:
-                    return RemRecipeActionSuccess.ALREADY_LOCKED;
+                    return RemRecipeActionSuccess.Locked;
             }
 
             // Every code not listed, E_HANDLE included, maps to FAILED.
@@ -124,7 +124,7 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
             switch (errorCode)
             {
                 case S_OK:
-                    return RemRecipeMemberErrorCode.RE_OK;
+                    return RemRecipeMemberErrorCode.Succeeded;
                 // Invalid-handle is reported to clients as too-many-data.
                 case ERROR_INVALID_HANDLE:
                     return RemRecipeMemberErrorCode.RE_TOOMANYDATA;
@@ -132,19 +132,19 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
                     return RemRecipeMemberErrorCode.RE_FORMATERROR;
                 case RE_SUBRECIPE_ERROR:
                 case RE_FILE_NOT_FOUND:
-                    return RemRecipeMemberErrorCode.RE_SUBRECIPEERROR;
+                    return RemRecipeMemberErrorCode.SubRecipeHasError;
                 case RE_DATATYPE_ERROR:
-                    return RemRecipeMemberErrorCode.RE_TYPECONVERROR;
+                    return RemRecipeMemberErrorCode.DatatypeConversionError;
                 case RE_LIMIT_VIOLATION:
-                    return RemRecipeMemberErrorCode.RE_TYPECONVERROR;
+                    return RemRecipeMemberErrorCode.DatatypeConversionError;
                 case RE_NO_RECIPEMEMBER:
-                    return RemRecipeMemberErrorCode.RE_NOVALUE;
+                    return RemRecipeMemberErrorCode.NoMember;
                 case RE_MEMBER_NOT_FOUND:
                     // Member-not-found is reported as a limit violation, and the limit-violation
                     // code above as a type conversion error.
                     return RemRecipeMemberErrorCode.RE_LIMITVIOLATION;
                 case RE_READWRITE_VALUE_FAILED:
-                    return RemRecipeMemberErrorCode.RE_IOERROR;
+                    return RemRecipeMemberErrorCode.CommunicationError;
                 default:
                     // Unknown codes fall back to format error, the same as loaded-with-errors.
                     return RemRecipeMemberErrorCode.RE_FORMATERROR;
@@ -159,17 +159,17 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
             switch (errorCode)
             {
                 case S_OK:
-                    return RemRecipeActionSuccess.SUCCESS;
+                    return RemRecipeActionSuccess.Succeeded;
                 case RE_READWRITE_VALUE_FAILED:
-                    memberErrorCode = RemRecipeMemberErrorCode.RE_IOERROR;
-                    return RemRecipeActionSuccess.WITH_ERRORS;
+                    memberErrorCode = RemRecipeMemberErrorCode.CommunicationError;
+                    return RemRecipeActionSuccess.HasMemberErrors;
                 case RE_DATATYPE_CONV_ERROR:
-                    memberErrorCode = RemRecipeMemberErrorCode.RE_TYPECONVERROR;
-                    return RemRecipeActionSuccess.WITH_ERRORS;
+                    memberErrorCode = RemRecipeMemberErrorCode.DatatypeConversionError;
+                    return RemRecipeActionSuccess.HasMemberErrors;
                 case ERROR_CLASS_DOES_NOT_EXIST:
-                    return RemRecipeActionSuccess.FILE_EMPTY;
+                    return RemRecipeActionSuccess.FileCorrupted;
                 case ERROR_LOCK_VIOLATION:
-                    return RemRecipeActionSuccess.ALREADY_LOCKED;
+                    return RemRecipeActionSuccess.Locked;
             }
 
             return RemRecipeActionSuccess.FAILED;
@@ -184,11 +184,11 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
             switch (errorCode)
             {
                 case (int)S_OK:
-                    return RemRecipeActionSuccess.SUCCESS;
+                    return RemRecipeActionSuccess.Succeeded;
                 case (int)ERROR_CLASS_DOES_NOT_EXIST:
-                    return RemRecipeActionSuccess.FILE_EMPTY;
+                    return RemRecipeActionSuccess.FileCorrupted;
                 case (int)ERROR_LOCK_VIOLATION:
-                    return RemRecipeActionSuccess.ALREADY_LOCKED;
+                    return RemRecipeActionSuccess.Locked;
             }
 
             return RemRecipeActionSuccess.FAILED;
@@ -200,21 +200,21 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
             switch (errorCode)
             {
                 case S_OK:
-                    return RemRecipeActionSuccess.SUCCESS;
+                    return RemRecipeActionSuccess.Succeeded;
                 case RE_LOADED_WITH_ERRORS:
                     // The set path reports loaded-with-errors as LOADED_WITH_ERRORS, not
                     // WITH_ERRORS.
                     return RemRecipeActionSuccess.LOADED_WITH_ERRORS;
                 case RE_DATATYPE_CONV_ERROR:
-                    memberErrorCode = RemRecipeMemberErrorCode.RE_TYPECONVERROR;
-                    return RemRecipeActionSuccess.WITH_ERRORS;
+                    memberErrorCode = RemRecipeMemberErrorCode.DatatypeConversionError;
+                    return RemRecipeActionSuccess.HasMemberErrors;
                 case RE_READWRITE_VALUE_FAILED:
-                    memberErrorCode = RemRecipeMemberErrorCode.RE_IOERROR;
-                    return RemRecipeActionSuccess.WITH_ERRORS;
+                    memberErrorCode = RemRecipeMemberErrorCode.CommunicationError;
+                    return RemRecipeActionSuccess.HasMemberErrors;
                 case ERROR_CLASS_DOES_NOT_EXIST:
-                    return RemRecipeActionSuccess.FILE_EMPTY;
+                    return RemRecipeActionSuccess.FileCorrupted;
                 case ERROR_LOCK_VIOLATION:
-                    return RemRecipeActionSuccess.ALREADY_LOCKED;
+                    return RemRecipeActionSuccess.Locked;
             }
 
             return RemRecipeActionSuccess.FAILED;
@@ -225,20 +225,20 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
             switch (errorCode)
             {
                 case S_OK:
-                    return RemRecipeActionSuccess.SUCCESS;
+                    return RemRecipeActionSuccess.Succeeded;
                 // An existing file is reported as access denied.
                 case ERROR_FILE_EXISTS:
                     return RemRecipeActionSuccess.ACCESS_DENIED;
                 case RE_SAVED_WITH_ERRORS:
-                    return RemRecipeActionSuccess.CANNOT_SAVE;
+                    return RemRecipeActionSuccess.FileNotCreated;
                 case RE_FILE_NOT_CREATED:
-                    return RemRecipeActionSuccess.CANNOT_SAVE;
+                    return RemRecipeActionSuccess.FileNotCreated;
                 case RE_FILE_NOT_FOUND:
                     return RemRecipeActionSuccess.PATH_NOT_FOUND;
                 case ERROR_CLASS_DOES_NOT_EXIST:
-                    return RemRecipeActionSuccess.FILE_EMPTY;
+                    return RemRecipeActionSuccess.FileCorrupted;
                 case ERROR_LOCK_VIOLATION:
-                    return RemRecipeActionSuccess.ALREADY_LOCKED;
+                    return RemRecipeActionSuccess.Locked;
             }
 
             return RemRecipeActionSuccess.FAILED;
@@ -250,20 +250,20 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
             switch (errorCode)
             {
                 case S_OK:
-                    return RemRecipeActionSuccess.SUCCESS;
+                    return RemRecipeActionSuccess.Succeeded;
                 case S_FALSE:
                     return RemRecipeActionSuccess.NOT_EXECUTED;
                 case RE_FILE_NOT_FOUND:
-                    return RemRecipeActionSuccess.NOT_FOUND;
+                    return RemRecipeActionSuccess.FileNotFound;
                 case RE_SENT_WITH_ERRORS:
-                    return RemRecipeActionSuccess.WITH_ERRORS;
+                    return RemRecipeActionSuccess.HasMemberErrors;
                 case RE_READWRITE_VALUE_FAILED:
-                    memberErrorCode = RemRecipeMemberErrorCode.RE_IOERROR;
-                    return RemRecipeActionSuccess.WITH_ERRORS;
+                    memberErrorCode = RemRecipeMemberErrorCode.CommunicationError;
+                    return RemRecipeActionSuccess.HasMemberErrors;
                 case ERROR_CLASS_DOES_NOT_EXIST:
-                    return RemRecipeActionSuccess.FILE_EMPTY;
+                    return RemRecipeActionSuccess.FileCorrupted;
                 case ERROR_LOCK_VIOLATION:
-                    return RemRecipeActionSuccess.ALREADY_LOCKED;
+                    return RemRecipeActionSuccess.Locked;
             }
 
             return RemRecipeActionSuccess.FAILED;
@@ -273,8 +273,8 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
         {
             switch (State)
             {
-                case LOCK_STATE.LOCKED_FOR_ANOTHER: return RemRecipeLockState.LockedForAnother;
-                case LOCK_STATE.LOCKED_FOR_ME: return RemRecipeLockState.LockedForMe;
+                case LOCK_STATE.LOCKED_FOR_ANOTHER: return RemRecipeLockState.LockedByOtherClient;
+                case LOCK_STATE.LOCKED_FOR_ME: return RemRecipeLockState.LockedByThisClient;
                 case LOCK_STATE.UNLOCKED: return RemRecipeLockState.Unlocked;
             }
 
@@ -286,8 +286,8 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
         {
             switch (State)
             {
-                case RemRecipeLockState.LockedForAnother: return LOCK_STATE.LOCKED_FOR_ANOTHER;
-                case RemRecipeLockState.LockedForMe: return LOCK_STATE.LOCKED_FOR_ME;
+                case RemRecipeLockState.LockedByOtherClient: return LOCK_STATE.LOCKED_FOR_ANOTHER;
+                case RemRecipeLockState.LockedByThisClient: return LOCK_STATE.LOCKED_FOR_ME;
                 case RemRecipeLockState.Unlocked: return LOCK_STATE.UNLOCKED;
             }
 

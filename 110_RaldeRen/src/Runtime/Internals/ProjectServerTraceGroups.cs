@@ -35,7 +35,7 @@ namespace RaldeRen.Runtime.Internals
             // member changes which registry value is used.
             this.registryKeyName = registryKey.ToString();
 
-            using (var raldeRenKey = new TorrerelRegistryKeys(RaldeRenRegistryKeyPaths.CurrentVersion).GetRaldeRenCommonSystemKey())
+            using (var raldeRenKey = new TorrerelRegistryKeys(VVersionInfo.RuntimeVersion).GetRaldeRenCommonSystemKey())
             {
                 // A missing registry value gives 0, which leaves every trace group of this module
                 // switched off.

@@ -9,6 +9,7 @@ namespace RaldeRen.Runtime.Internals
     [Flags]
     public enum RuntimeAdapterTraceGroups : UInt32
     {
+        None = 0,
         SystemStartup = 1 << 0,
         SystemShutdown = 1 << 1,
 

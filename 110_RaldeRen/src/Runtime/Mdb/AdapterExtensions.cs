@@ -100,7 +100,7 @@ namespace RaldeRen.Runtime.Mdb {
 						return dt.ToOADateLimits();
 					}
 					return valuePar.Value;
-				} else if (valuePar.Parameter != null && valuePar.Parameter.Type == ParameterType.Value) {
+				} else if (valuePar.Parameter != null && valuePar.Parameter.Type == ParameterType.IFixedValueParameter) {
 					var value = ((IFixedValueParameter)valuePar.Parameter).Value;
 
                     if (value is DateTime dt)
@@ -150,7 +150,7 @@ namespace RaldeRen.Runtime.Mdb {
 		/// </summary>
 		public static System.Collections.Generic.IEnumerable<object> ToCustomParameters(this RemParameterValueCollection parameters) {
 			var ignoredParameterNames = new AttachedSystemParameterNames[] {
-                AttachedSystemParameterNames.Message,
+                AttachedSystemParameterNames.Text,
                 AttachedSystemParameterNames.Param1,
                 AttachedSystemParameterNames.Param2
 			}.Select(p => p.ToName());
@@ -181,11 +181,11 @@ namespace RaldeRen.Runtime.Mdb {
 		public static RemVerifyPasswordSuccess ToVerifyPasswordSuccess(this RemChangePasswordSuccess result) {
 			switch (result) {
 				case RemChangePasswordSuccess.InvalidPassword:
-					return RemVerifyPasswordSuccess.InvalidPassword;
-				case RemChangePasswordSuccess.AccountLocked:
-					return RemVerifyPasswordSuccess.AccountLocked;
+					return RemVerifyPasswordSuccess.PasswordFault;
+				case RemChangePasswordSuccess.LockedPassword:
+					return RemVerifyPasswordSuccess.LockedPassword;
 				case RemChangePasswordSuccess.PasswordDidNotMatchReentered:
-					return RemVerifyPasswordSuccess.InvalidOldPassword;
+					return RemVerifyPasswordSuccess.OldPasswordInvalid;
 				case RemChangePasswordSuccess.PasswordUsed:
 					return RemVerifyPasswordSuccess.PasswordUsed;
 				case RemChangePasswordSuccess.PasswordTooLong:

@@ -36,9 +36,9 @@ namespace RaldeRen.Runtime.Mdb
 		/// must do the same.
 		/// </summary>
 		public int RaldeRenCount { get { lock (((ICollection)communicators).SyncRoot) return communicators.Count(IsRaldeRenCommunicator); } }
-		public int DiagnosticCount { get { lock (((ICollection)communicators).SyncRoot) return communicators.Count(com => com.AccessMode == RemClientAccessMode.Diagnostics); } }
+		public int DiagnosticCount { get { lock (((ICollection)communicators).SyncRoot) return communicators.Count(com => com.AccessMode == RemClientAccessMode.Diagnostic); } }
 		public bool HasRaldeRenClient { get { lock (((ICollection)communicators).SyncRoot) return communicators.Any(IsRaldeRenFullCommunicator); } }
-		public bool HasDiagnosticClient { get { lock (((ICollection)communicators).SyncRoot) return communicators.Any(com => com.AccessMode == RemClientAccessMode.Diagnostics); } }
+		public bool HasDiagnosticClient { get { lock (((ICollection)communicators).SyncRoot) return communicators.Any(com => com.AccessMode == RemClientAccessMode.Diagnostic); } }
 
 		private readonly KeyedCommunicatorCollection communicators = new KeyedCommunicatorCollection();
 		private bool disposed;
@@ -53,7 +53,7 @@ namespace RaldeRen.Runtime.Mdb
 		{
 			ClientId = Guid.NewGuid(),
 			MachineName = string.Empty,
-			AccessMode = RemClientAccessMode.Diagnostics,
+			AccessMode = RemClientAccessMode.Diagnostic,
 			ProjectName = string.Empty,
 			CurrentUser = string.Empty
 		};
@@ -88,7 +88,7 @@ namespace RaldeRen.Runtime.Mdb
 		{
 			ClientId = Guid.NewGuid(),
 			MachineName = Environment.MachineName,
-			AccessMode = RemClientAccessMode.Diagnostics,
+			AccessMode = RemClientAccessMode.Diagnostic,
 			ProjectName = "Project Server Extension",
 			CurrentUser = string.Empty,
 			Version = VersionInfo.GetRuntimeVersion(Assembly.GetCallingAssembly())
@@ -204,7 +204,7 @@ namespace RaldeRen.Runtime.Mdb
 				if (communicators.Contains(guid))
 				{
 					var communicator = communicators[guid];
-					if (excludeDiagnostic && communicator.AccessMode == RemClientAccessMode.Diagnostics)
+					if (excludeDiagnostic && communicator.AccessMode == RemClientAccessMode.Diagnostic)
 					{
 						return null; // ignore
 					}
@@ -218,14 +218,14 @@ namespace RaldeRen.Runtime.Mdb
 
 		private bool IsRaldeRenCommunicator(Communicator com)
 		{
-			return com.AccessMode != RemClientAccessMode.Diagnostics &&
-				com.AccessMode != RemClientAccessMode.OpcUa &&
+			return com.AccessMode != RemClientAccessMode.Diagnostic &&
+				com.AccessMode != RemClientAccessMode.OpcUaServer &&
 				extensionsClient.ClientId != com.ClientId;
 		}
 
 		private bool IsRaldeRenFullCommunicator(Communicator itm)
 		{
-			return (itm.AccessMode == RemClientAccessMode.FullClient || itm.AccessMode == RemClientAccessMode.Client || itm.AccessMode == RemClientAccessMode.MainClient) &&
+			return (itm.AccessMode == RemClientAccessMode.Full || itm.AccessMode == RemClientAccessMode.Viewer || itm.AccessMode == RemClientAccessMode.LocalWindow) &&
 				extensionsClient.ClientId != itm.ClientId;
 		}
 
@@ -235,7 +235,7 @@ namespace RaldeRen.Runtime.Mdb
 			{
 				// The matches are materialized first, because removing from the collection while
 				// enumerating it would throw.
-				var items = communicators.Where(comHandler => comHandler.AccessMode == RemClientAccessMode.OpcUa).ToArray();
+				var items = communicators.Where(comHandler => comHandler.AccessMode == RemClientAccessMode.OpcUaServer).ToArray();
 				foreach (var item in items)
 				{
 					TryRemoveCommunicator(item);
@@ -268,7 +268,7 @@ namespace RaldeRen.Runtime.Mdb
 			lock (((ICollection)communicators).SyncRoot)
 			{
 				toNotify = communicators.Where(
-					comHandler => comHandler.ClientId != source && comHandler.AccessMode != RemClientAccessMode.Diagnostics).ToArray();
+					comHandler => comHandler.ClientId != source && comHandler.AccessMode != RemClientAccessMode.Diagnostic).ToArray();
 			}
 
 			foreach (var comHandler in toNotify)
@@ -350,7 +350,7 @@ namespace RaldeRen.Runtime.Mdb
 		{
 			lock (((ICollection)communicators).SyncRoot)
 			{
-				return communicators.Where(comHandler => comHandler.AccessMode != RemClientAccessMode.Diagnostics).ToArray().AsEnumerable().GetEnumerator();
+				return communicators.Where(comHandler => comHandler.AccessMode != RemClientAccessMode.Diagnostic).ToArray().AsEnumerable().GetEnumerator();
 			}
 		}
 
@@ -358,7 +358,7 @@ namespace RaldeRen.Runtime.Mdb
 		{
 			lock (((ICollection)communicators).SyncRoot)
 			{
-				return communicators.Where(comHandler => comHandler.AccessMode != RemClientAccessMode.Diagnostics).ToArray().GetEnumerator();
+				return communicators.Where(comHandler => comHandler.AccessMode != RemClientAccessMode.Diagnostic).ToArray().GetEnumerator();
 			}
 		}
 

@@ -25,7 +25,7 @@ namespace RaldeRen.Server.Interop
                 // 1899, and 1.5 is noon on 31 Dec 1899.
                 int sizeOf = Marshal.SizeOf(typeof(double));
 
-                int currentPointer = (int) ptr;
+                long currentPointer = ptr.ToInt64();
                 for (int index = 0; index < count; index++)
                 {
                     array[index] = (T) Convert.ChangeType(
@@ -38,7 +38,7 @@ namespace RaldeRen.Server.Interop
             {
                 int sizeOf = Marshal.SizeOf(typeof(UInt16));
 
-                int currentPointer = (int) ptr;
+                long currentPointer = ptr.ToInt64();
                 for (int index = 0; index < count; index++)
                 {
                     // Convert.ChangeType turns any nonzero 16-bit value into true, so both 1 and
@@ -74,7 +74,7 @@ namespace RaldeRen.Server.Interop
                 // Each element is read as a 16-byte VARIANT slot. A different stride would
                 // misalign every element after the first.
                 int sizeOf = 16;
-                int currentPointer = (int)ptr;
+                long currentPointer = ptr.ToInt64();
 
                 for (int index = 0; index < count; index++)
                 {
@@ -94,7 +94,7 @@ namespace RaldeRen.Server.Interop
                 // Element i starts at ptr + i * sizeOf. With a 12-byte struct, element 3 starts 36
                 // bytes in.
                 int sizeOf = Marshal.SizeOf(typeof(T));
-                int currentPointer = (int)ptr;
+                long currentPointer = ptr.ToInt64();
 
                 unsafe
                 {
@@ -127,7 +127,7 @@ namespace RaldeRen.Server.Interop
             {
                 int sizeOf = Marshal.SizeOf(typeof (double));
 
-                int currentPointer = (int) ptr;
+                long currentPointer = ptr.ToInt64();
                 for (int index = 0; index < count; index++)
                 {
                     array[index] = (T)Convert.ChangeType(DateTime.FromOADate((double)Marshal.PtrToStructure((IntPtr)currentPointer, typeof(double))), typeof(T));
@@ -139,7 +139,7 @@ namespace RaldeRen.Server.Interop
             {
                 int sizeOf = Marshal.SizeOf(typeof (UInt16));
 
-                int currentPointer = (int) ptr;
+                long currentPointer = ptr.ToInt64();
                 for (int index = 0; index < count; index++)
                 {
                     array[index] = (T)Convert.ChangeType(Marshal.PtrToStructure((IntPtr)currentPointer, typeof(UInt16)), typeof(T));
@@ -167,7 +167,7 @@ namespace RaldeRen.Server.Interop
             else if (typeof(T) == typeof(object))
             {
                 int sizeOf = 16;
-                int currentPointer = (int) ptr;
+                long currentPointer = ptr.ToInt64();
 
                 for (int index = 0; index < count; index++)
                 {
@@ -188,7 +188,7 @@ namespace RaldeRen.Server.Interop
             else
             {
                 int sizeOf = Marshal.SizeOf(typeof(T));
-                int currentPointer = (int) ptr;
+                long currentPointer = ptr.ToInt64();
 
                 for (int index = 0; index < count; index++)
                 {
@@ -238,7 +238,7 @@ namespace RaldeRen.Server.Interop
                 {
                     IntPtr = Marshal.AllocCoTaskMem(sizeOf*arrayLength);
 
-                    int currentPointer = (int) IntPtr;
+                    long currentPointer = IntPtr.ToInt64();
                     for (int index = 0; index < arrayLength; index++, currentPointer += sizeOf)
                     {
                         Marshal.StructureToPtr(((DateTime) (object) array[index]).ToOADate(), (IntPtr) currentPointer,
@@ -254,7 +254,7 @@ namespace RaldeRen.Server.Interop
                 {
                     IntPtr = Marshal.AllocCoTaskMem(sizeOf);
 
-                    int currentPointer = (int) IntPtr;
+                    long currentPointer = IntPtr.ToInt64();
                     for (int i = 0; i < sizeOf; i++, currentPointer++)
                     {
                         Marshal.WriteByte((IntPtr) currentPointer, 0);
@@ -263,7 +263,7 @@ namespace RaldeRen.Server.Interop
                 else
                 {
                     IntPtr = Marshal.AllocCoTaskMem(sizeOf*arrayLength);
-                    int currentPointer = (int) IntPtr;
+                    long currentPointer = IntPtr.ToInt64();
                     for (int index = 0; index < arrayLength; index++, currentPointer += sizeOf)
                     {
                         Marshal.StructureToPtr(Convert.ToUInt16(array[index]), (IntPtr) currentPointer, false);
@@ -304,7 +304,7 @@ namespace RaldeRen.Server.Interop
                 {
                     IntPtr = Marshal.AllocCoTaskMem(sizeOf * arrayLength);
 
-                    int currentPointer = (int)IntPtr;
+                    long currentPointer = IntPtr.ToInt64();
                     for (int index = 0; index < arrayLength; index++, currentPointer += sizeOf)
                     {
                         // Each VARIANT written here may own a BSTR or interface reference, so the
@@ -321,7 +321,7 @@ namespace RaldeRen.Server.Interop
                 if (arrayLength == 0)
                 {
                     IntPtr = Marshal.AllocCoTaskMem(sizeOf);
-                    int currentPointer = (int)IntPtr;
+                    long currentPointer = IntPtr.ToInt64();
                     for (int i = 0; i < sizeOf; i++, currentPointer++)
                     {
                         Marshal.WriteByte((IntPtr)currentPointer, 0);
@@ -331,7 +331,7 @@ namespace RaldeRen.Server.Interop
                 {
                     IntPtr = Marshal.AllocCoTaskMem(sizeOf * arrayLength);
 
-                    int currentPointer = (int)IntPtr;
+                    long currentPointer = IntPtr.ToInt64();
                     for (int index = 0; index < arrayLength; index++, currentPointer += sizeOf)
                     {
                         // fDeleteOld is false because the freshly allocated memory holds no prior
@@ -360,7 +360,7 @@ namespace RaldeRen.Server.Interop
                 {
                     int sizeOf = Marshal.SizeOf(typeof(double));
 
-                    int currentPointer = (int)ptr;
+                    long currentPointer = ptr.ToInt64();
                     for (int index = 0; index < count; index++)
                     {
                         Marshal.DestroyStructure((IntPtr)currentPointer, typeof(double));
@@ -371,7 +371,7 @@ namespace RaldeRen.Server.Interop
                 {
                     int sizeOf = Marshal.SizeOf(typeof(UInt16));
 
-                    int currentPointer = (int)ptr;
+                    long currentPointer = ptr.ToInt64();
                     for (int index = 0; index < count; index++)
                     {
                         Marshal.DestroyStructure((IntPtr)currentPointer, typeof(UInt16));
@@ -394,7 +394,7 @@ namespace RaldeRen.Server.Interop
                 else if (typeof(T) == typeof(object))
                 {
                     int sizeOf = 16;
-                    int currentPointer = (int)ptr;
+                    long currentPointer = ptr.ToInt64();
 
                     for (int index = 0; index < count; index++)
                     {
@@ -408,7 +408,7 @@ namespace RaldeRen.Server.Interop
                 else
                 {
                     int sizeOf = Marshal.SizeOf(typeof(T));
-                    int currentPointer = (int)ptr;
+                    long currentPointer = ptr.ToInt64();
 
                     for (int index = 0; index < count; index++)
                     {

@@ -55,5 +55,19 @@ namespace RaldeRen.Server.Interop
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         void AcknowledgeAlarmByName([In] uint dwClientCookie, [In, MarshalAs(UnmanagedType.BStr)] string bstrName, [In] DateTime dtTimestamp);
+
+        /// <summary>
+        /// Returns the number of alarm classes; the native MSGCLASS_TRANSFER array is freed by the
+        /// caller.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        int GetMsgClasses(out IntPtr ppClasses);
+
+        /// <summary>
+        /// Returns the number of alarm groups; the native GROUP_TRANSFER array is freed by the
+        /// caller.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        int GetGroups(out IntPtr ppGroups);
     }
 }

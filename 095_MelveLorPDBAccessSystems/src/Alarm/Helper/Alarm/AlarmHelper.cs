@@ -4,10 +4,7 @@ using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.Development;
-using MelveLor.PDB.Access.Project;
-using MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm.Systems.Messages.SubItem;
 using MelveLor.PDB.Collections;
-using static MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm.Systems.Messages.SubItem.AlarmFreeParameterLocalizable;
 
 namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
 {
@@ -231,7 +228,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
             {
                 // Rows already marked as removed are left out of the grid, so messages that are
                 // still waiting to be deleted do not show up.
-                if (alarm.State == RowState.Removed)
+                if (alarm.State == RowState.Deleted)
                 {
                     return;
                 }
@@ -251,20 +248,20 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                     dataRow["Name"] = alarm[TalaMessagesColumns.Name];
                     SetAlarmTypeIDInDataRow(alarm, dataRow);
                     dataRow["ClassID"] = GetAlarmClassID(alarm);
-                    dataRow["Parameter1"] = alarm[TalaMessagesColumns.MsgText];
-                    dataRow["Parameter2"] = alarm[TalaMessagesColumns.AckEventWatchTime];
+                    dataRow["Parameter1"] = alarm[TalaMessagesColumns.Parameter1];
+                    dataRow["Parameter2"] = alarm[TalaMessagesColumns.Parameter2];
                     dataRow["Comment"] = alarm[TalaMessagesColumns.Comment];
                     dataRow["Enabled"] = alarm[TalaMessagesColumns.Enabled];
-                    dataRow["LowActive"] = alarm[TalaMessagesColumns.Active];
+                    dataRow["LowActive"] = alarm[TalaMessagesColumns.LowActive];
                     dataRow["Priority"] = alarm[TalaMessagesColumns.Priority];
                     dataRow["VarAck"] = alarm[TalaMessagesColumns.VarAck];
-                    dataRow["VarAckBitno"] = alarm[TalaMessagesColumns.VarAckBitno];
+                    dataRow["VarAckBitno"] = alarm[TalaMessagesColumns.VarAckBitNo];
                     dataRow["VarEvent"] = alarm[TalaMessagesColumns.VarEvent];
-                    dataRow["VarEventBitNo"] = alarm[TalaMessagesColumns.VarEventBitno];
+                    dataRow["VarEventBitNo"] = alarm[TalaMessagesColumns.VarEventBitNo];
                     dataRow["VarState"] = alarm[TalaMessagesColumns.VarState];
-                    dataRow["VarStateBitNo"] = alarm[TalaMessagesColumns.VarStateBitno];
+                    dataRow["VarStateBitNo"] = alarm[TalaMessagesColumns.VarStateBitNo];
                     dataRow["PlugInOptions"] = alarm[TalaMessagesColumns.PlugInOptions];
-                    dataRow["PlugInSourceProjectID"] = alarm[TalaMessagesColumns.PlugInSourceProjectId];
+                    dataRow["PlugInSourceProjectID"] = alarm[TalaMessagesColumns.PlugInSourceProjectID];
                     // Text columns come from the message's parent text row, with one column per
                     // project language, as created by CreateEditortableTextColumns.
                     Global.SetTextInfosToDataRow(alarmSystemHelper.AlarmSystem.ProjectEngine, Global.GetText(alarm.ParentRows), dataRow);
@@ -292,18 +289,18 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                 SetTalaTypesRelationShipToAlarm(alarm, dataRowInfo.GetValue("AlarmTypeID", dataRowInfo.DataRow.Table.Columns["AlarmTypeID"].DefaultValue));
                 // The casts that follow expect each cell to hold its column type or the column
                 // default. A DBNull cell in any of these columns throws InvalidCastException.
-                alarm[TalaMessagesColumns.MsgText] = (string) dataRowInfo.GetValue("Parameter1", dataRowInfo.DataRow.Table.Columns["Parameter1"].DefaultValue);
-                alarm[TalaMessagesColumns.AckEventWatchTime] = (int) dataRowInfo.GetValue("Parameter2", dataRowInfo.DataRow.Table.Columns["Parameter2"].DefaultValue);
+                alarm[TalaMessagesColumns.Parameter1] = (string) dataRowInfo.GetValue("Parameter1", dataRowInfo.DataRow.Table.Columns["Parameter1"].DefaultValue);
+                alarm[TalaMessagesColumns.Parameter2] = (int) dataRowInfo.GetValue("Parameter2", dataRowInfo.DataRow.Table.Columns["Parameter2"].DefaultValue);
                 alarm[TalaMessagesColumns.Comment] = (string) dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
                 alarm[TalaMessagesColumns.Enabled] = (bool) dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
-                alarm[TalaMessagesColumns.Active] = (bool) dataRowInfo.GetValue("LowActive", dataRowInfo.DataRow.Table.Columns["LowActive"].DefaultValue);
+                alarm[TalaMessagesColumns.LowActive] = (bool) dataRowInfo.GetValue("LowActive", dataRowInfo.DataRow.Table.Columns["LowActive"].DefaultValue);
                 alarm[TalaMessagesColumns.Priority] = (int) dataRowInfo.GetValue("Priority", dataRowInfo.DataRow.Table.Columns["Priority"].DefaultValue);
                 alarm[TalaMessagesColumns.VarAck] = (string) dataRowInfo.GetValue("VarAck", dataRowInfo.DataRow.Table.Columns["VarAck"].DefaultValue);
-                alarm[TalaMessagesColumns.VarAckBitno] = (int) dataRowInfo.GetValue("VarAckBitno", dataRowInfo.DataRow.Table.Columns["VarAckBitno"].DefaultValue);
+                alarm[TalaMessagesColumns.VarAckBitNo] = (int) dataRowInfo.GetValue("VarAckBitno", dataRowInfo.DataRow.Table.Columns["VarAckBitno"].DefaultValue);
                 alarm[TalaMessagesColumns.VarEvent] = (string) dataRowInfo.GetValue("VarEvent", dataRowInfo.DataRow.Table.Columns["VarEvent"].DefaultValue);
-                alarm[TalaMessagesColumns.VarEventBitno] = (int) dataRowInfo.GetValue("VarEventBitNo", dataRowInfo.DataRow.Table.Columns["VarEventBitNo"].DefaultValue);
+                alarm[TalaMessagesColumns.VarEventBitNo] = (int) dataRowInfo.GetValue("VarEventBitNo", dataRowInfo.DataRow.Table.Columns["VarEventBitNo"].DefaultValue);
                 alarm[TalaMessagesColumns.VarState] = (string) dataRowInfo.GetValue("VarState", dataRowInfo.DataRow.Table.Columns["VarState"].DefaultValue);
-                alarm[TalaMessagesColumns.VarStateBitno] = (int) dataRowInfo.GetValue("VarStateBitNo", dataRowInfo.DataRow.Table.Columns["VarStateBitNo"].DefaultValue);
+                alarm[TalaMessagesColumns.VarStateBitNo] = (int) dataRowInfo.GetValue("VarStateBitNo", dataRowInfo.DataRow.Table.Columns["VarStateBitNo"].DefaultValue);
                 alarm[TalaMessagesColumns.PlugInOptions] = (int) dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
                 if (textRow != null)
                 {
@@ -311,7 +308,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                     // rows are filtered the same way.
                     textRow[TidxTextsColumns.PlugInOptions] = alarm[TalaMessagesColumns.PlugInOptions];
                 }
-                alarm[TalaMessagesColumns.PlugInSourceProjectId] = alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                alarm[TalaMessagesColumns.PlugInSourceProjectID] = alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
                 Global.SetTextInfosToDefinition(alarmSystemHelper.AlarmSystem.ProjectEngine, dataRowInfo, textRow);
                 WriteFreeParameterValuesInModelDefinition(dataRowInfo.DataRow.Table as EditorTable, alarm, dataRowInfo);
             }
@@ -327,7 +324,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                 }
                 else
                 {
-                    alarm[TalaMessagesColumns.TalatypesId] = objectAlarmType;
+                    alarm[TalaMessagesColumns.AlarmTypeID] = objectAlarmType;
                 }
             }
 
@@ -341,7 +338,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                 }
                 else
                 {
-                    alarm[TalaMessagesColumns.TalamsgclsId] = defaultAlarmcClass;
+                    alarm[TalaMessagesColumns.ClassID] = defaultAlarmcClass;
                 }
             }
 
@@ -363,10 +360,10 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                     foreach (var talaMessageChannel in talaMessageChannels.Rows)
                     {
                         var alarmFreeParameterLocalizable = new AlarmFreeParameterLocalizable((string) talaMessageChannel[TalaMessageChannelsColumns.Name],
-                            (FreeParameterDataTypes) talaMessageChannel[TalaMessageChannelsColumns.Datatype]);
+                            (FreeParameterDataTypes) talaMessageChannel[TalaMessageChannelsColumns.DataType]);
                         alarmFreeParameterLocalizables.Add(alarmFreeParameterLocalizable);
                         string name = (string) talaMessageChannel[TalaMessageChannelsColumns.Name];
-                        FreeParameterDataTypes datatype = (FreeParameterDataTypes) talaMessageChannel[TalaMessageChannelsColumns.Datatype];
+                        FreeParameterDataTypes datatype = (FreeParameterDataTypes) talaMessageChannel[TalaMessageChannelsColumns.DataType];
                         editorTable.Columns.Add(name, FreeParameterConverter.ToSystemType(datatype));
                         var freeParameterConfigurationEntry = new FreeParameterConfigurationEntry
                         {
@@ -375,13 +372,13 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                             FieldType = FreeParameterConverter.ToFieldType(datatype),
                             Caption = "[" + name + "]",
                             ClipboardName = name,
-                            FreeParameter = new FreeParameter((int) talaMessageChannel[TalaMessageChannelsColumns.Id])
+                            FreeParameter = new FreeParameter((int) talaMessageChannel[TalaMessageChannelsColumns.ID])
                         };
                         freeParameterConfigurationEntry.FreeParameter.Name = name;
-                        freeParameterConfigurationEntry.FreeParameter.DefaultLCID = (int) talaMessageChannel[TalaMessageChannelsColumns.DefaultLcid];
+                        freeParameterConfigurationEntry.FreeParameter.DefaultLCID = (int) talaMessageChannel[TalaMessageChannelsColumns.DefaultLCID];
                         freeParameterConfigurationEntry.FreeParameter.DataType = datatype;
-                        freeParameterConfigurationEntry.FreeParameter.Comment = talaMessageChannel[TalaMessageChannelsColumns.CaptionId] != DBNull.Value
-                            ? (string) talaMessageChannel[TalaMessageChannelsColumns.CaptionId]
+                        freeParameterConfigurationEntry.FreeParameter.Comment = talaMessageChannel[TalaMessageChannelsColumns.Description] != DBNull.Value
+                            ? (string) talaMessageChannel[TalaMessageChannelsColumns.Description]
                             : string.Empty;
                         editorTable.Configuration.Add(freeParameterConfigurationEntry);
                         foreach (var language in alarmSystemHelper.AlarmSystem.ProjectEngine.FreeParametersLanguages)
@@ -396,7 +393,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
             {
                 foreach (var freeParameter in talaMessageChannels.Rows)
                 {
-                    int channelID = (int) freeParameter[TalaMessageChannelsColumns.Id];
+                    int channelID = (int) freeParameter[TalaMessageChannelsColumns.ID];
                     string freeParemeterName = (string) freeParameter[TalaMessageChannelsColumns.Name];
                     // The list is created on the first channel and reused for the rest, so one
                     // data row ends up with one entry per channel.
@@ -425,7 +422,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                     {
                         foreach (var row in rows)
                         {
-                            if (row is Row<TalaMessageOutputColumns> talaMessageOutputRow && ((int) talaMessageOutputRow[TalaMessageOutputColumns.ChannelId] == channelID))
+                            if (row is Row<TalaMessageOutputColumns> talaMessageOutputRow && ((int) talaMessageOutputRow[TalaMessageOutputColumns.ChannelID] == channelID))
                             {
                                 talaMessageOutput = talaMessageOutputRow;
                                 break;
@@ -468,7 +465,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
             {
                 foreach (var freeParameter in talaMessageChannels.Rows)
                 {
-                    int channelID = (int) freeParameter[TalaMessageChannelsColumns.Id];
+                    int channelID = (int) freeParameter[TalaMessageChannelsColumns.ID];
                     string freeParemeterName = (string) freeParameter[TalaMessageChannelsColumns.Name];
                     var alarmFreeParameterLocalizables = dataRowInfo.DataRow["AlarmFreeParameterLocalizables"] as List<AlarmFreeParameterLocalizable>;
                     // Skips rows that never got a localizable list and channels the grid has no
@@ -491,7 +488,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                     {
                         foreach (var row in rows)
                         {
-                            if (row is Row<TalaMessageOutputColumns> talaMessageOutputRow && ((int) talaMessageOutputRow[TalaMessageOutputColumns.ChannelId] == channelID))
+                            if (row is Row<TalaMessageOutputColumns> talaMessageOutputRow && ((int) talaMessageOutputRow[TalaMessageOutputColumns.ChannelID] == channelID))
                             {
                                 existingOutputRow = talaMessageOutputRow;
                                 break;
@@ -520,10 +517,10 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                         var talaMessageOutputRow = talaMessageOutput.NewRow();
                         // BoolNFlag starts at 0 because the new output row is built by hand and
                         // not read from storage.
-                        talaMessageOutputRow[TalaMessageOutputColumns.BoolNFlag] = 0;
+                        talaMessageOutputRow[TalaMessageOutputColumns.PlugInOptions] = 0;
                         talaMessageOutput.AddRow(talaMessageOutputRow, false);
                         var talaMessageChannelsRow =
-                            talaMessageChannels.Rows.FirstOrDefault(x => (int) x[TalaMessageChannelsColumns.Id] == channelID);
+                            talaMessageChannels.Rows.FirstOrDefault(x => (int) x[TalaMessageChannelsColumns.ID] == channelID);
                         // The output row is linked to both its channel and its message before the
                         // per-language values are written.
                         talaMessageChannels.SetRelationShipToFirstMatch(talaMessageChannelsRow, talaMessageOutputRow);
@@ -597,16 +594,16 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                 // With no type set, the row shows as a bit alarm. Otherwise TypeClass 1 shows as
                 // Numeric and 2 as BitBlock, and any other class keeps the AType that is already
                 // in the row.
-                if ((alarm[TalaMessagesColumns.TalatypesId] != DBNull.Value) && (alarm[TalaMessagesColumns.TalatypesId] != null))
+                if ((alarm[TalaMessagesColumns.AlarmTypeID] != DBNull.Value) && (alarm[TalaMessagesColumns.AlarmTypeID] != null))
                 {
                     var type = GetAlarmType(alarm);
                     if (type != null)
                     {
-                        if ((int) type[TalaTypesColumns.TypeClass] == 1)
+                        if ((int) type[TalaTypesColumns.Type] == 1)
                         {
                             dataRow["AType"] = "Numeric";
                         }
-                        else if ((int) type[TalaTypesColumns.TypeClass] == 2)
+                        else if ((int) type[TalaTypesColumns.Type] == 2)
                         {
                             dataRow["AType"] = "BitBlock";
                         }
@@ -637,7 +634,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                     }
                     // Only a parent type row whose Id matches the stored foreign key counts. A
                     // stale parent link gives null, and then the row keeps its bit-alarm defaults.
-                    talaTypesRow = talaTypesRows.FirstOrDefault(x => (int) x[TalaTypesColumns.Id] == (int) alarm[TalaMessagesColumns.TalatypesId]);
+                    talaTypesRow = talaTypesRows.FirstOrDefault(x => (int) x[TalaTypesColumns.ID] == (int) alarm[TalaMessagesColumns.AlarmTypeID]);
                 }
                 return talaTypesRow;
             }
@@ -657,7 +654,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                     }
                     // When no parent class matches the stored key, the "Alarm" class is used, so
                     // the grid never shows an empty class while that class exists.
-                    talaMessageClassesRow = talaMessageClassesRows.FirstOrDefault(x => (int) x[TalaMessageClassesColumns.Id] == (int) alarm[TalaMessagesColumns.TalamsgclsId]);
+                    talaMessageClassesRow = talaMessageClassesRows.FirstOrDefault(x => (int) x[TalaMessageClassesColumns.ID] == (int) alarm[TalaMessagesColumns.ClassID]);
                 }
                 if (talaMessageClassesRow == null)
                 {

@@ -4,10 +4,7 @@ using System.Data;
 using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
-using RaldeRen.Development.Shared.Model;
-using MelveLor.PDB.Access.Constants;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.PlugIn;
 
 namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
 {
@@ -388,30 +385,30 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
                 // Nothing is written when either row is null.
                 if (alarmClass != null && dataRow != null)
                 {
-                    dataRow["Name"] = alarmClass[TalaMessageClasses.NAME];
-                    dataRow["Comment"] = alarmClass[TalaMessageClasses.COMMENT];
-                    dataRow["Acknowledge"] = alarmClass[TalaMessageClasses.ACCEPTIMMEDIATELY];
+                    dataRow["Name"] = alarmClass[TalaMessageClassesColumns.Name];
+                    dataRow["Comment"] = alarmClass[TalaMessageClassesColumns.Comment];
+                    dataRow["Acknowledge"] = alarmClass[TalaMessageClassesColumns.Acknowledge];
                     // The Save column maps to the model's SIGNATURE field and Print maps to
                     // PRINTERLENGTH. These pairings are mirrored in WriteInModelDefinition.
-                    dataRow["Save"] = alarmClass[TalaMessageClasses.SIGNATURE];
-                    dataRow["SingleQuit"] = alarmClass[TalaMessageClasses.SINGLEQUIT];
-                    dataRow["Print"] = alarmClass[TalaMessageClasses.PRINTERLENGTH];
-                    dataRow["Event"] = alarmClass[TalaMessageClasses.EVENT];
-                    dataRow["Handling"] = alarmClass[TalaMessageClasses.HANDLINGFUNCTION];
-                    dataRow["BackColor1"] = alarmClass[TalaMessageClasses.ACTIVE_BACKCOLOR];
-                    dataRow["BackColor2"] = alarmClass[TalaMessageClasses.INACTIVE_BACKCOLOR];
-                    dataRow["BackColor3"] = alarmClass[TalaMessageClasses.ACTIVEACK_BACKCOLOR];
-                    dataRow["BackColor4"] = alarmClass[TalaMessageClasses.INACTIVEACK_BACKCOLOR];
-                    dataRow["ForeColor1"] = alarmClass[TalaMessageClasses.ACTIVE_FORECOLOR];
-                    dataRow["ForeColor2"] = alarmClass[TalaMessageClasses.INACTIVE_FORECOLOR];
-                    dataRow["ForeColor3"] = alarmClass[TalaMessageClasses.ACTIVEACK_FORECOLOR];
-                    dataRow["ForeColor4"] = alarmClass[TalaMessageClasses.INACTIVEACK_FORECOLOR];
-                    dataRow["Icon1"] = alarmClass[TalaMessageClasses.ACTIVE_ICON];
-                    dataRow["Icon2"] = alarmClass[TalaMessageClasses.INACTIVE_ICON];
-                    dataRow["Icon3"] = alarmClass[TalaMessageClasses.ACTIVEACK_ICON];
-                    dataRow["Icon4"] = alarmClass[TalaMessageClasses.INACTIVEACK_ICON];
-                    dataRow["PlugInOptions"] = alarmClass[TalaMessageClasses.PLUGINOPTIONS];
-                    dataRow["PlugInSourceProjectID"] = alarmClass[TalaMessageClasses.PROJECTID];
+                    dataRow["Save"] = alarmClass[TalaMessageClassesColumns.Save];
+                    dataRow["SingleQuit"] = alarmClass[TalaMessageClassesColumns.SingleQuit];
+                    dataRow["Print"] = alarmClass[TalaMessageClassesColumns.Print];
+                    dataRow["Event"] = alarmClass[TalaMessageClassesColumns.Event];
+                    dataRow["Handling"] = alarmClass[TalaMessageClassesColumns.Handling];
+                    dataRow["BackColor1"] = alarmClass[TalaMessageClassesColumns.BackColor1];
+                    dataRow["BackColor2"] = alarmClass[TalaMessageClassesColumns.BackColor2];
+                    dataRow["BackColor3"] = alarmClass[TalaMessageClassesColumns.BackColor3];
+                    dataRow["BackColor4"] = alarmClass[TalaMessageClassesColumns.BackColor4];
+                    dataRow["ForeColor1"] = alarmClass[TalaMessageClassesColumns.ForeColor1];
+                    dataRow["ForeColor2"] = alarmClass[TalaMessageClassesColumns.ForeColor2];
+                    dataRow["ForeColor3"] = alarmClass[TalaMessageClassesColumns.ForeColor3];
+                    dataRow["ForeColor4"] = alarmClass[TalaMessageClassesColumns.ForeColor4];
+                    dataRow["Icon1"] = alarmClass[TalaMessageClassesColumns.Icon1];
+                    dataRow["Icon2"] = alarmClass[TalaMessageClassesColumns.Icon2];
+                    dataRow["Icon3"] = alarmClass[TalaMessageClassesColumns.Icon3];
+                    dataRow["Icon4"] = alarmClass[TalaMessageClassesColumns.Icon4];
+                    dataRow["PlugInOptions"] = alarmClass[TalaMessageClassesColumns.PlugInOptions];
+                    dataRow["PlugInSourceProjectID"] = alarmClass[TalaMessageClassesColumns.PlugInSourceProjectID];
 
                     // Index -1 selects the class's main text, whose infos fill the editor's text
                     // columns.
@@ -442,15 +439,15 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
                 // The linked group and state texts are only rewritten when the name actually
                 // changes. Because of this, texts edited by hand survive when other columns
                 // change.
-                if ((string)alarmClass[TalaMessageClasses.NAME] != (string)dataRowInfo.GetValue("Name", string.Empty))
+                if ((string)alarmClass[TalaMessageClassesColumns.Name] != (string)dataRowInfo.GetValue("Name", string.Empty))
                 {
-                    alarmClass[TalaMessageClasses.NAME] = dataRowInfo.GetValue("Name", string.Empty);
+                    alarmClass[TalaMessageClassesColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
 
                     // Set group text.
                     var textGroup = textDefinition.ParentRows.FirstOrDefault(x => x is Row<TidxGroupsColumns>) as Row<TidxGroupsColumns>;
                     if (textGroup != null)
                     {
-                        textGroup[TidxGroups.NAME] = alarmClass[TalaMessageClasses.NAME];
+                        textGroup[TidxGroupsColumns.Name] = alarmClass[TalaMessageClassesColumns.Name];
                     }
 
                     // Set text.
@@ -459,19 +456,19 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
                         // State texts are the class name plus a fixed suffix. For example, the
                         // name "Warning" gives "Warning active" and "Warning inactive
                         // acknowledge".
-                        activeTextDefinition[TidxTexts.TEXT] = alarmClass[TalaMessageClasses.NAME] + tidxTexts_TextSign1;
+                        activeTextDefinition[TidxTextsColumns.Name] = alarmClass[TalaMessageClassesColumns.Name] + tidxTexts_TextSign1;
                     }
                     if (inactiveTextDefinition != null)
                     {
-                        inactiveTextDefinition[TidxTexts.TEXT] = alarmClass[TalaMessageClasses.NAME] + tidxTexts_TextSign2;
+                        inactiveTextDefinition[TidxTextsColumns.Name] = alarmClass[TalaMessageClassesColumns.Name] + tidxTexts_TextSign2;
                     }
                     if (activeAckTextDefinition != null)
                     {
-                        activeAckTextDefinition[TidxTexts.TEXT] = alarmClass[TalaMessageClasses.NAME] + tidxTexts_TextSign3;
+                        activeAckTextDefinition[TidxTextsColumns.Name] = alarmClass[TalaMessageClassesColumns.Name] + tidxTexts_TextSign3;
                     }
                     if (inactiveAckTextDefinition != null)
                     {
-                        inactiveAckTextDefinition[TidxTexts.TEXT] = alarmClass[TalaMessageClasses.NAME] + tidxTexts_TextSign4;
+                        inactiveAckTextDefinition[TidxTextsColumns.Name] = alarmClass[TalaMessageClassesColumns.Name] + tidxTexts_TextSign4;
                     }
 
                     // A rename changes both the sort order and the display names, so the cached
@@ -481,51 +478,51 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
 
                 // Each value falls back to the editor column's default when the cell has none. The
                 // defaults are set in GetEditorTable, so both places must change together.
-                alarmClass[TalaMessageClasses.COMMENT] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
-                alarmClass[TalaMessageClasses.ACCEPTIMMEDIATELY] = dataRowInfo.GetValue("Acknowledge", dataRowInfo.DataRow.Table.Columns["Acknowledge"].DefaultValue);
-                alarmClass[TalaMessageClasses.SIGNATURE] = dataRowInfo.GetValue("Save", dataRowInfo.DataRow.Table.Columns["Save"].DefaultValue);
-                alarmClass[TalaMessageClasses.PRINTERLENGTH] = dataRowInfo.GetValue("Print", dataRowInfo.DataRow.Table.Columns["Print"].DefaultValue);
-                alarmClass[TalaMessageClasses.SINGLEQUIT] = dataRowInfo.GetValue("SingleQuit", dataRowInfo.DataRow.Table.Columns["SingleQuit"].DefaultValue);
-                alarmClass[TalaMessageClasses.EVENT] = dataRowInfo.GetValue("Event", dataRowInfo.DataRow.Table.Columns["Event"].DefaultValue);
-                alarmClass[TalaMessageClasses.HANDLINGFUNCTION] = dataRowInfo.GetValue("Handling", dataRowInfo.DataRow.Table.Columns["Handling"].DefaultValue);
-                alarmClass[TalaMessageClasses.ACTIVE_BACKCOLOR] = dataRowInfo.GetValue("BackColor1", dataRowInfo.DataRow.Table.Columns["BackColor1"].DefaultValue);
-                alarmClass[TalaMessageClasses.INACTIVE_BACKCOLOR] = dataRowInfo.GetValue("BackColor2", dataRowInfo.DataRow.Table.Columns["BackColor2"].DefaultValue);
-                alarmClass[TalaMessageClasses.ACTIVEACK_BACKCOLOR] = dataRowInfo.GetValue("BackColor3", dataRowInfo.DataRow.Table.Columns["BackColor3"].DefaultValue);
-                alarmClass[TalaMessageClasses.INACTIVEACK_BACKCOLOR] = dataRowInfo.GetValue("BackColor4", dataRowInfo.DataRow.Table.Columns["BackColor4"].DefaultValue);
-                alarmClass[TalaMessageClasses.ACTIVE_FORECOLOR] = dataRowInfo.GetValue("ForeColor1", dataRowInfo.DataRow.Table.Columns["ForeColor1"].DefaultValue);
-                alarmClass[TalaMessageClasses.INACTIVE_FORECOLOR] = dataRowInfo.GetValue("ForeColor2", dataRowInfo.DataRow.Table.Columns["ForeColor2"].DefaultValue);
-                alarmClass[TalaMessageClasses.ACTIVEACK_FORECOLOR] = dataRowInfo.GetValue("ForeColor3", dataRowInfo.DataRow.Table.Columns["ForeColor3"].DefaultValue);
-                alarmClass[TalaMessageClasses.INACTIVEACK_FORECOLOR] = dataRowInfo.GetValue("ForeColor4", dataRowInfo.DataRow.Table.Columns["ForeColor4"].DefaultValue);
-                alarmClass[TalaMessageClasses.ACTIVE_ICON] = dataRowInfo.GetValue("Icon1", dataRowInfo.DataRow.Table.Columns["Icon1"].DefaultValue);
-                alarmClass[TalaMessageClasses.INACTIVE_ICON] = dataRowInfo.GetValue("Icon2", dataRowInfo.DataRow.Table.Columns["Icon2"].DefaultValue);
-                alarmClass[TalaMessageClasses.ACTIVEACK_ICON] = dataRowInfo.GetValue("Icon3", dataRowInfo.DataRow.Table.Columns["Icon3"].DefaultValue);
-                alarmClass[TalaMessageClasses.INACTIVEACK_ICON] = dataRowInfo.GetValue("Icon4", dataRowInfo.DataRow.Table.Columns["Icon4"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Acknowledge] = dataRowInfo.GetValue("Acknowledge", dataRowInfo.DataRow.Table.Columns["Acknowledge"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Save] = dataRowInfo.GetValue("Save", dataRowInfo.DataRow.Table.Columns["Save"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Print] = dataRowInfo.GetValue("Print", dataRowInfo.DataRow.Table.Columns["Print"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.SingleQuit] = dataRowInfo.GetValue("SingleQuit", dataRowInfo.DataRow.Table.Columns["SingleQuit"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Event] = dataRowInfo.GetValue("Event", dataRowInfo.DataRow.Table.Columns["Event"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Handling] = dataRowInfo.GetValue("Handling", dataRowInfo.DataRow.Table.Columns["Handling"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.BackColor1] = dataRowInfo.GetValue("BackColor1", dataRowInfo.DataRow.Table.Columns["BackColor1"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.BackColor2] = dataRowInfo.GetValue("BackColor2", dataRowInfo.DataRow.Table.Columns["BackColor2"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.BackColor3] = dataRowInfo.GetValue("BackColor3", dataRowInfo.DataRow.Table.Columns["BackColor3"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.BackColor4] = dataRowInfo.GetValue("BackColor4", dataRowInfo.DataRow.Table.Columns["BackColor4"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.ForeColor1] = dataRowInfo.GetValue("ForeColor1", dataRowInfo.DataRow.Table.Columns["ForeColor1"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.ForeColor2] = dataRowInfo.GetValue("ForeColor2", dataRowInfo.DataRow.Table.Columns["ForeColor2"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.ForeColor3] = dataRowInfo.GetValue("ForeColor3", dataRowInfo.DataRow.Table.Columns["ForeColor3"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.ForeColor4] = dataRowInfo.GetValue("ForeColor4", dataRowInfo.DataRow.Table.Columns["ForeColor4"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Icon1] = dataRowInfo.GetValue("Icon1", dataRowInfo.DataRow.Table.Columns["Icon1"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Icon2] = dataRowInfo.GetValue("Icon2", dataRowInfo.DataRow.Table.Columns["Icon2"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Icon3] = dataRowInfo.GetValue("Icon3", dataRowInfo.DataRow.Table.Columns["Icon3"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.Icon4] = dataRowInfo.GetValue("Icon4", dataRowInfo.DataRow.Table.Columns["Icon4"].DefaultValue);
                 // The cast to int fails if the cell or its default is not an int. The
                 // PlugInOptions column is declared as int with a default of 0.
-                alarmClass[TalaMessageClasses.PLUGINOPTIONS] = (int)dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
-                alarmClass[TalaMessageClasses.PROJECTID] = alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                alarmClass[TalaMessageClassesColumns.PlugInOptions] = (int)dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                alarmClass[TalaMessageClassesColumns.PlugInSourceProjectID] = alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
 
                 // The class's plug-in flags are copied to its main text and all four state texts,
                 // so the linked texts carry the same flags as the class.
                 if (textDefinition != null)
                 {
-                    textDefinition[TidxTexts.PLUGINOPTIONS] = alarmClass[TalaMessageClasses.PLUGINOPTIONS];
+                    textDefinition[TidxTextsColumns.PlugInOptions] = alarmClass[TalaMessageClassesColumns.PlugInOptions];
                 }
                 if (activeTextDefinition != null)
                 {
-                    activeTextDefinition[TidxTexts.PLUGINOPTIONS] = alarmClass[TalaMessageClasses.PLUGINOPTIONS];
+                    activeTextDefinition[TidxTextsColumns.PlugInOptions] = alarmClass[TalaMessageClassesColumns.PlugInOptions];
                 }
                 if (inactiveTextDefinition != null)
                 {
-                    inactiveTextDefinition[TidxTexts.PLUGINOPTIONS] = alarmClass[TalaMessageClasses.PLUGINOPTIONS];
+                    inactiveTextDefinition[TidxTextsColumns.PlugInOptions] = alarmClass[TalaMessageClassesColumns.PlugInOptions];
                 }
                 if (activeAckTextDefinition != null)
                 {
-                    activeAckTextDefinition[TidxTexts.PLUGINOPTIONS] = alarmClass[TalaMessageClasses.PLUGINOPTIONS];
+                    activeAckTextDefinition[TidxTextsColumns.PlugInOptions] = alarmClass[TalaMessageClassesColumns.PlugInOptions];
                 }
                 if (inactiveAckTextDefinition != null)
                 {
-                    inactiveAckTextDefinition[TidxTexts.PLUGINOPTIONS] = alarmClass[TalaMessageClasses.PLUGINOPTIONS];
+                    inactiveAckTextDefinition[TidxTextsColumns.PlugInOptions] = alarmClass[TalaMessageClassesColumns.PlugInOptions];
                 }
 
                 // Text columns are written after the name and flags have been set, so values from
@@ -547,12 +544,12 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
                     alarmClassesEnumeration = new EnumerationValueCollection();
                     // Rows marked Deleted are left out. The list is sorted by name, and the
                     // collection is cached until a rename, add or delete clears it.
-                    var definitions = talaMessageClassesAll?.Rows.ToList().Where(y => y.State != RowState.Deleted).OrderBy(x => x[TalaMessageClasses.NAME]);
+                    var definitions = talaMessageClassesAll?.Rows.ToList().Where(y => y.State != RowState.Deleted).OrderBy(x => x[TalaMessageClassesColumns.Name]);
                     if (definitions != null)
                     {
                         foreach (var alarm in definitions)
                         {
-                            alarmClassesEnumeration.Add(new EnumerationValue(alarm, (string)alarm[TalaMessageClasses.NAME]));
+                            alarmClassesEnumeration.Add(new EnumerationValue(alarm, (string)alarm[TalaMessageClassesColumns.Name]));
                         }
                     }
                 }
@@ -578,8 +575,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
             private Row<TalaMessageClassesColumns> CreateNewAlarmClass(Node viewNode, DataRowInfo dataRowInfo)
             {
                 var alarmClass = talaMessageClassesAll.NewRow();
-                alarmClass[TalaMessageClasses.PLUGINOPTIONS] = 0;
-                alarmClass[TalaMessageClasses.NAME] = dataRowInfo.Name;
+                alarmClass[TalaMessageClassesColumns.PlugInOptions] = 0;
+                alarmClass[TalaMessageClassesColumns.Name] = dataRowInfo.Name;
                 // The row is added to the table before any relations are set, so the text group
                 // and texts below have a row to link to.
                 talaMessageClassesAll.AddRow(alarmClass, false);
@@ -596,10 +593,10 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
                     // The group is added to its table before its fields are set and before it is
                     // linked. The text rows below follow the same order.
                     tidxGroupsAll.AddRow(textGroup, false);
-                    textGroup[TidxGroups.NAME] = dataRowInfo.Name;
+                    textGroup[TidxGroupsColumns.Name] = dataRowInfo.Name;
                     // This must match the -10 that GetAlarmClassesTextGroupParentID searches for.
-                    textGroup[TidxGroups.ANCESTORGROUPKEY] = -10;
-                    textGroup[TidxGroups.TRANSLATEFLAG] = 0;
+                    textGroup[TidxGroupsColumns.Type] = -10;
+                    textGroup[TidxGroupsColumns.Parameter] = 0;
                     alarmClass.Table.SetRelationShipToFirstMatch(alarmClass, textGroup);
                     tidxGroupsAll.SetRelationShipToFirstMatch(groupDefinition, textGroup);
 
@@ -608,43 +605,43 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
                     Global.SetTextDefaultValues(text);
                     // The class text starts as the fixed word "Text". The four state texts start
                     // as the class name plus their suffix, for example "Pump inactive".
-                    text[TidxTexts.TEXT] = "Text";
+                    text[TidxTextsColumns.Name] = "Text";
                     tidxTextsAll.AddRow(text, false);
                     // Each text is attached to the class through its own sign column.
                     // WriteInModelDefinition later finds these rows through GetSignTextRow.
-                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClasses.SIGN);
+                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClassesColumns.TextID);
                     tidxGroupsAll.SetRelationShipToFirstMatch(textGroup, text);
 
                     // 3. Create the text row for the status active
                     text = tidxTextsAll.NewRow();
                     Global.SetTextDefaultValues(text);
-                    text[TidxTexts.TEXT] = dataRowInfo.Name + tidxTexts_TextSign1;
+                    text[TidxTextsColumns.Name] = dataRowInfo.Name + tidxTexts_TextSign1;
                     tidxTextsAll.AddRow(text, false);
-                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClasses.ACTIVE_SIGN);
+                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClassesColumns.Sign1);
                     tidxGroupsAll.SetRelationShipToFirstMatch(textGroup, text);
 
                     // 4. Create the text row for the status inactive
                     text = tidxTextsAll.NewRow();
                     Global.SetTextDefaultValues(text);
-                    text[TidxTexts.TEXT] = dataRowInfo.Name + tidxTexts_TextSign2;
+                    text[TidxTextsColumns.Name] = dataRowInfo.Name + tidxTexts_TextSign2;
                     tidxTextsAll.AddRow(text, false);
-                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClasses.INACTIVE_SIGN);
+                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClassesColumns.Sign2);
                     tidxGroupsAll.SetRelationShipToFirstMatch(textGroup, text);
 
                     // 5. Create the text row for the status active acknowledge
                     text = tidxTextsAll.NewRow();
                     Global.SetTextDefaultValues(text);
-                    text[TidxTexts.TEXT] = dataRowInfo.Name + tidxTexts_TextSign3;
+                    text[TidxTextsColumns.Name] = dataRowInfo.Name + tidxTexts_TextSign3;
                     tidxTextsAll.AddRow(text, false);
-                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClasses.ACTIVEACK_SIGN);
+                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClassesColumns.Sign3);
                     tidxGroupsAll.SetRelationShipToFirstMatch(textGroup, text);
 
                     // 6. Create the text row for the status inactive acknowledge
                     text = tidxTextsAll.NewRow();
                     Global.SetTextDefaultValues(text);
-                    text[TidxTexts.TEXT] = dataRowInfo.Name + tidxTexts_TextSign4;
+                    text[TidxTextsColumns.Name] = dataRowInfo.Name + tidxTexts_TextSign4;
                     tidxTextsAll.AddRow(text, false);
-                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClasses.INACTIVEACK_SIGN);
+                    text.Table.SetRelationShip(text, alarmClass, TalaMessageClassesColumns.Sign4);
                     tidxGroupsAll.SetRelationShipToFirstMatch(textGroup, text);
                 }
 
@@ -682,16 +679,16 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
                 // The alarm class group is found in two steps: first a root group with
                 // ANCESTORGROUPKEY -1 and PARENTKEY 0, then a child of that root with
                 // ANCESTORGROUPKEY -10. Both conditions must match, otherwise the result is -1.
-                var findAlarmSystem = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroups.ANCESTORGROUPKEY] == -1 && (int)x[TidxGroups.PARENTKEY] == 0);
+                var findAlarmSystem = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == -1 && (int)x[TidxGroupsColumns.ParentID] == 0);
                 if (findAlarmSystem != null)
                 {
                     // The -10 here must stay equal to the ANCESTORGROUPKEY written for new text
                     // groups in CreateNewAlarmClass. If the two values differ, new groups and this
                     // lookup no longer agree.
-                    var findAlarmClass = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroups.ANCESTORGROUPKEY] == -10 && (int)x[TidxGroups.PARENTKEY] == (int)findAlarmSystem[TidxGroups.ID]);
+                    var findAlarmClass = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == -10 && (int)x[TidxGroupsColumns.ParentID] == (int)findAlarmSystem[TidxGroupsColumns.ID]);
                     if (findAlarmClass != null)
                     {
-                        return (int)findAlarmClass[TidxGroups.ID];
+                        return (int)findAlarmClass[TidxGroupsColumns.ID];
                     }
                 }
 

@@ -135,7 +135,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
             {
                 // Rows are processed in DataGroup order, so top-level groups (DataGroup 0) are
                 // added first.
-                foreach (var alarmGroup in this.talaGroupsAll.Rows.OrderBy(x => x[TalaGroups.DataColumns.DataGroup]))
+                foreach (var alarmGroup in this.talaGroupsAll.Rows.OrderBy(x => x[TalaGroupsColumns.ParentID]))
                 {
                     this.AddViewNode(viewNode, alarmGroup, false);
                 }
@@ -151,7 +151,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                     {
                         // A null parent definition means the root view node, whose rows are the
                         // groups with DataGroup 0.
-                        foreach (var talaGroup in this.talaGroupsAll.Rows.Where(def => (int)def[TalaGroups.DataColumns.DataGroup] == 0).ToList())
+                        foreach (var talaGroup in this.talaGroupsAll.Rows.Where(def => (int)def[TalaGroupsColumns.ParentID] == 0).ToList())
                         {
                             this.CreateNewDataRow(editorTable, talaGroup);
                         }
@@ -298,15 +298,15 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                     "Name", MelveLor.PDB.Collections.FieldType.String, "MessageGroup.Parameter.Name");
                 // The Name column stays frozen while the user scrolls horizontally.
                 configurationEntry.FrozenColumnIndex = 1;
-                configurationEntry.InvalidInputs = MelveLor.PDB.Access.InvalidInputs.GetInvalidInputs(
-                    MelveLor.PDB.Access.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
+                configurationEntry.InvalidInputs = MelveLor.PDB.InvalidInputs.GetInvalidInputs(
+                    MelveLor.PDB.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
                     configurationEntry.ClipboardName, -1);
 
                 configurationDictionary.AddInvisibleConfigurationEntry("ParamNames", "MessageGroup.Parameter.ParamNames");
                 configurationEntry = configurationDictionary.AddVisibleConfigurationEntry(
                     "Comment", MelveLor.PDB.Collections.FieldType.String, "MessageGroup.Parameter.Comment");
-                configurationEntry.InvalidInputs = MelveLor.PDB.Access.InvalidInputs.GetInvalidInputs(
-                    MelveLor.PDB.Access.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
+                configurationEntry.InvalidInputs = MelveLor.PDB.InvalidInputs.GetInvalidInputs(
+                    MelveLor.PDB.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
                     configurationEntry.ClipboardName);
                 configurationDictionary.AddVisibleConfigurationEntry(
                     "Enabled", MelveLor.PDB.Collections.FieldType.Bool, "MessageGroup.Parameter.Enabled");
@@ -324,8 +324,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                     this.alarmSystemHelper.AlarmSystem.ProjectEngine.ProjectInfo.ProjectType,
                     MelveLor.Development.ItemSelectionDialogFilter.ProviderType.ProjectEngine,
                     viewNode.SystemType, viewNode.NodeType, false, configurationEntry.ClipboardName);
-                configurationEntry.InvalidInputs = MelveLor.PDB.Access.InvalidInputs.GetInvalidInputs(
-                    MelveLor.PDB.Access.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
+                configurationEntry.InvalidInputs = MelveLor.PDB.InvalidInputs.GetInvalidInputs(
+                    MelveLor.PDB.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
                     configurationEntry.ClipboardName);
                 configurationDictionary.AddVisibleConfigurationEntry(
                     "VarAckBitNo", MelveLor.PDB.Collections.FieldType.Int,
@@ -338,8 +338,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                     this.alarmSystemHelper.AlarmSystem.ProjectEngine.ProjectInfo.ProjectType,
                     MelveLor.Development.ItemSelectionDialogFilter.ProviderType.ProjectEngine,
                     viewNode.SystemType, viewNode.NodeType, false, configurationEntry.ClipboardName);
-                configurationEntry.InvalidInputs = MelveLor.PDB.Access.InvalidInputs.GetInvalidInputs(
-                    MelveLor.PDB.Access.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
+                configurationEntry.InvalidInputs = MelveLor.PDB.InvalidInputs.GetInvalidInputs(
+                    MelveLor.PDB.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
                     configurationEntry.ClipboardName);
                 configurationDictionary.AddVisibleConfigurationEntry(
                     "VarDisabledBitNo", MelveLor.PDB.Collections.FieldType.Int,
@@ -352,8 +352,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                     this.alarmSystemHelper.AlarmSystem.ProjectEngine.ProjectInfo.ProjectType,
                     MelveLor.Development.ItemSelectionDialogFilter.ProviderType.ProjectEngine,
                     viewNode.SystemType, viewNode.NodeType, false, configurationEntry.ClipboardName);
-                configurationEntry.InvalidInputs = MelveLor.PDB.Access.InvalidInputs.GetInvalidInputs(
-                    MelveLor.PDB.Access.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
+                configurationEntry.InvalidInputs = MelveLor.PDB.InvalidInputs.GetInvalidInputs(
+                    MelveLor.PDB.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
                     configurationEntry.ClipboardName);
                 configurationDictionary.AddVisibleConfigurationEntry(
                     "VarStateBitNo", MelveLor.PDB.Collections.FieldType.Int,
@@ -365,8 +365,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                     this.alarmSystemHelper.AlarmSystem.ProjectEngine.ProjectInfo.ProjectType,
                     MelveLor.Development.ItemSelectionDialogFilter.ProviderType.ProjectEngine,
                     viewNode.SystemType, viewNode.NodeType, false, configurationEntry.ClipboardName);
-                configurationEntry.InvalidInputs = MelveLor.PDB.Access.InvalidInputs.GetInvalidInputs(
-                    MelveLor.PDB.Access.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
+                configurationEntry.InvalidInputs = MelveLor.PDB.InvalidInputs.GetInvalidInputs(
+                    MelveLor.PDB.InvalidInputs.InvalidInputFileType.ProjectEngine, viewNode.SystemType, viewNode.NodeType, false,
                     configurationEntry.ClipboardName);
                 return configurationDictionary;
             }
@@ -377,7 +377,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 // The top-level "SystemAlarm" group is always inserted as the first subnode, and
                 // every other group is appended. The name test must match the one in
                 // CreateNewViewNode so that position and allowed functions agree.
-                if ((int)alarmGroup[TalaGroups.DataColumns.DataGroup] == 0 && alarmGroup[TalaGroups.DataColumns.Name].ToString().Equals("SystemAlarm", StringComparison.InvariantCultureIgnoreCase))
+                if ((int)alarmGroup[TalaGroupsColumns.ParentID] == 0 && alarmGroup[TalaGroupsColumns.Name].ToString().Equals("SystemAlarm", StringComparison.InvariantCultureIgnoreCase))
                 {
                     this.alarmSystemHelper.AlarmSystem.SystemRoot.InsertSubNode(0, viewNodeNew);
                 }
@@ -394,11 +394,11 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
 
             internal override Node CreateNewViewNode(Node viewNodeParent, Row<TalaGroupsColumns> alarmGroup)
             {
-                var tabgroupid = (int)alarmGroup[TalaGroups.DataColumns.TabGroupID];
-                var datagroup = (int)alarmGroup[TalaGroups.DataColumns.DataGroup];
-                var name = (string)alarmGroup[TalaGroups.DataColumns.Name];
+                var tabgroupid = (int)alarmGroup[TalaGroupsColumns.ID];
+                var datagroup = (int)alarmGroup[TalaGroupsColumns.ParentID];
+                var name = (string)alarmGroup[TalaGroupsColumns.Name];
                 // A null or DBNull PlugInOptions value is treated as 0 (no plug-in flags).
-                var plugInOptions = alarmGroup[TalaGroups.DataColumns.PlugInOptions] == null || alarmGroup[TalaGroups.DataColumns.PlugInOptions] == DBNull.Value ? 0 : (int)alarmGroup[TalaGroups.DataColumns.PlugInOptions];
+                var plugInOptions = alarmGroup[TalaGroupsColumns.PlugInOptions] == null || alarmGroup[TalaGroupsColumns.PlugInOptions] == DBNull.Value ? 0 : (int)alarmGroup[TalaGroupsColumns.PlugInOptions];
                 var symbol = "AlarmGroup";
                 var efAlarmGroup = EditFunctions.SelectAll | EditFunctions.Remove | EditFunctions.Modify | EditFunctions.Sort
                                    | EditFunctions.Append | EditFunctions.Copy | EditFunctions.Cut;
@@ -433,7 +433,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
             {
                 // Rows marked for deletion are left out, so groups removed earlier in the session
                 // do not reappear in the editor.
-                if (alarmGroup.State != RowState.ToBeDeleted)
+                if (alarmGroup.State != RowState.Deleted)
                 {
                     var dataRow = this.definitionDataRowInfoHelper.NewDataRow(editorTable, alarmGroup);
                     this.WriteInDataRow(alarmGroup, dataRow);
@@ -445,19 +445,19 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
             {
                 if (alarmGroup != null && dataRow != null)
                 {
-                    dataRow["Name"] = alarmGroup[TalaGroups.DataColumns.Name];
-                    dataRow["Enabled"] = alarmGroup[TalaGroups.DataColumns.Chk];
-                    dataRow["Comment"] = alarmGroup[TalaGroups.DataColumns.Comment];
-                    dataRow["HelpID"] = alarmGroup[TalaGroups.DataColumns.HelpID];
-                    dataRow["VarAck"] = alarmGroup[TalaGroups.DataColumns.TagAck];
-                    dataRow["VarAckBitNo"] = alarmGroup[TalaGroups.DataColumns.AckTag];
-                    dataRow["VarDisabled"] = alarmGroup[TalaGroups.DataColumns.TagDisabled];
-                    dataRow["VarDisabledBitNo"] = alarmGroup[TalaGroups.DataColumns.DisabledTag];
-                    dataRow["VarState"] = alarmGroup[TalaGroups.DataColumns.TagState];
-                    dataRow["VarStateBitNo"] = alarmGroup[TalaGroups.DataColumns.StateTag];
-                    dataRow["VarPriority"] = alarmGroup[TalaGroups.DataColumns.TagPrio];
-                    dataRow["PlugInOptions"] = alarmGroup[TalaGroups.DataColumns.PlugInOptions];
-                    dataRow["PlugInSourceProjectID"] = alarmGroup[TalaGroups.DataColumns.PlugInSourceProjectID];
+                    dataRow["Name"] = alarmGroup[TalaGroupsColumns.Name];
+                    dataRow["Enabled"] = alarmGroup[TalaGroupsColumns.Enabled];
+                    dataRow["Comment"] = alarmGroup[TalaGroupsColumns.Comment];
+                    dataRow["HelpID"] = alarmGroup[TalaGroupsColumns.HelpID];
+                    dataRow["VarAck"] = alarmGroup[TalaGroupsColumns.VarAck];
+                    dataRow["VarAckBitNo"] = alarmGroup[TalaGroupsColumns.VarAckBitNo];
+                    dataRow["VarDisabled"] = alarmGroup[TalaGroupsColumns.VarDisabled];
+                    dataRow["VarDisabledBitNo"] = alarmGroup[TalaGroupsColumns.VarDisabledBitNo];
+                    dataRow["VarState"] = alarmGroup[TalaGroupsColumns.VarState];
+                    dataRow["VarStateBitNo"] = alarmGroup[TalaGroupsColumns.VarStateBitNo];
+                    dataRow["VarPriority"] = alarmGroup[TalaGroupsColumns.VarPriority];
+                    dataRow["PlugInOptions"] = alarmGroup[TalaGroupsColumns.PlugInOptions];
+                    dataRow["PlugInSourceProjectID"] = alarmGroup[TalaGroupsColumns.PlugInSourceProjectID];
                     Global.SetTextInfosToDataRow(this.alarmSystemHelper.AlarmSystem.ProjectEngine, Global.GetText(alarmGroup.ParentRows), dataRow);
                 }
             }
@@ -471,43 +471,43 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 // The name and its linked texts are written only when the name really changed. The
                 // text entry keeps the prefix, so a group renamed to "Pumps" gets the text name
                 // "GrpPumps", and the text group takes the bare name "Pumps".
-                if ((string)alarmGroup[TalaGroups.DataColumns.Name] != (string)dataRowInfo.GetValue("Name", string.Empty))
+                if ((string)alarmGroup[TalaGroupsColumns.Name] != (string)dataRowInfo.GetValue("Name", string.Empty))
                 {
-                    alarmGroup[TalaGroups.DataColumns.Name] = (string)dataRowInfo.GetValue("Name", string.Empty);
+                    alarmGroup[TalaGroupsColumns.Name] = (string)dataRowInfo.GetValue("Name", string.Empty);
 
                     if (textInfo != null)
                     {
-                        textInfo[TidxTexts.DataColumns.Name] = TextGroupPrefix + alarmGroup[TalaGroups.DataColumns.Name]?.ToString();
+                        textInfo[TidxTextsColumns.Name] = TextGroupPrefix + alarmGroup[TalaGroupsColumns.Name]?.ToString();
                     }
 
                     if (groupInfo != null)
                     {
-                        groupInfo[TidxGroups.DataColumns.Name] = alarmGroup[TalaGroups.DataColumns.Name];
+                        groupInfo[TidxGroupsColumns.Name] = alarmGroup[TalaGroupsColumns.Name];
                     }
                 }
                 // Each value falls back to its column's default from GetEditorTable when missing.
                 // The casts require those defaults and the stored values to be of the matching
                 // type.
-                alarmGroup[TalaGroups.DataColumns.HelpID] = (int)dataRowInfo.GetValue("HelpID", dataRowInfo.DataRow.Table.Columns["HelpID"].DefaultValue);
-                alarmGroup[TalaGroups.DataColumns.Chk] = (bool)dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
-                alarmGroup[TalaGroups.DataColumns.Comment] = (string)dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
-                alarmGroup[TalaGroups.DataColumns.TagAck] = (string)dataRowInfo.GetValue("VarAck", dataRowInfo.DataRow.Table.Columns["VarAck"].DefaultValue);
-                alarmGroup[TalaGroups.DataColumns.AckTag] = (int)dataRowInfo.GetValue("VarAckBitNo", dataRowInfo.DataRow.Table.Columns["VarAckBitNo"].DefaultValue);
-                alarmGroup[TalaGroups.DataColumns.TagDisabled] = (string)dataRowInfo.GetValue("VarDisabled", dataRowInfo.DataRow.Table.Columns["VarDisabled"].DefaultValue);
-                alarmGroup[TalaGroups.DataColumns.DisabledTag] = (int)dataRowInfo.GetValue("VarDisabledBitNo", dataRowInfo.DataRow.Table.Columns["VarDisabledBitNo"].DefaultValue);
-                alarmGroup[TalaGroups.DataColumns.TagState] = (string)dataRowInfo.GetValue("VarState", dataRowInfo.DataRow.Table.Columns["VarState"].DefaultValue);
-                alarmGroup[TalaGroups.DataColumns.StateTag] = (int)dataRowInfo.GetValue("VarStateBitNo", dataRowInfo.DataRow.Table.Columns["VarStateBitNo"].DefaultValue);
-                alarmGroup[TalaGroups.DataColumns.TagPrio] = (string)dataRowInfo.GetValue("VarPriority", dataRowInfo.DataRow.Table.Columns["VarPriority"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.HelpID] = (int)dataRowInfo.GetValue("HelpID", dataRowInfo.DataRow.Table.Columns["HelpID"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.Enabled] = (bool)dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.Comment] = (string)dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.VarAck] = (string)dataRowInfo.GetValue("VarAck", dataRowInfo.DataRow.Table.Columns["VarAck"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.VarAckBitNo] = (int)dataRowInfo.GetValue("VarAckBitNo", dataRowInfo.DataRow.Table.Columns["VarAckBitNo"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.VarDisabled] = (string)dataRowInfo.GetValue("VarDisabled", dataRowInfo.DataRow.Table.Columns["VarDisabled"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.VarDisabledBitNo] = (int)dataRowInfo.GetValue("VarDisabledBitNo", dataRowInfo.DataRow.Table.Columns["VarDisabledBitNo"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.VarState] = (string)dataRowInfo.GetValue("VarState", dataRowInfo.DataRow.Table.Columns["VarState"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.VarStateBitNo] = (int)dataRowInfo.GetValue("VarStateBitNo", dataRowInfo.DataRow.Table.Columns["VarStateBitNo"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.VarPriority] = (string)dataRowInfo.GetValue("VarPriority", dataRowInfo.DataRow.Table.Columns["VarPriority"].DefaultValue);
                 // PlugInOptions is stored uncast and mirrored to the linked text group, so both
                 // rows carry the same plug-in flags.
-                alarmGroup[TalaGroups.DataColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                alarmGroup[TalaGroupsColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
                 if (groupInfo != null)
                 {
-                    groupInfo[TidxGroups.DataColumns.PlugInOptions] = alarmGroup[TalaGroups.DataColumns.PlugInOptions];
+                    groupInfo[TidxGroupsColumns.PlugInOptions] = alarmGroup[TalaGroupsColumns.PlugInOptions];
                 }
                 // The source project ID is resolved from the row rather than copied from the
                 // PlugInSourceProjectID column.
-                alarmGroup[TalaGroups.DataColumns.PlugInSourceProjectID] = this.alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                alarmGroup[TalaGroupsColumns.PlugInSourceProjectID] = this.alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
                 Global.SetTextInfosToDefinition(this.alarmSystemHelper.AlarmSystem.ProjectEngine, dataRowInfo, textInfo);
 
             }
@@ -539,7 +539,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                     {
                         // The node text follows the name just written, so the tree shows the
                         // rename at once.
-                        nodeUpdated.Text = (string)alarmGroup[TalaGroups.DataColumns.Name];
+                        nodeUpdated.Text = (string)alarmGroup[TalaGroupsColumns.Name];
                         this.alarmSystemHelper.AlarmSystem.ProjectEngine.PlugInHelper.UpdatePlugInFlagsInNodeParameters(nodeUpdated, dataRowInfoModified.DataRow);
 
                         this.alarmSystemHelper.AlarmSystem.OnAfterNodeUpdated(new NodeEventArgs(SystemTypes.AlarmGroup, nodeUpdated.Key));
@@ -558,9 +558,9 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
 
                 if (talaGroupParent == null)
                 {
-                    foreach (var talaGroup in this.talaGroupsAll.Rows.Where(def => (int)def[TalaGroups.DataColumns.DataGroup] == 0).ToList())
+                    foreach (var talaGroup in this.talaGroupsAll.Rows.Where(def => (int)def[TalaGroupsColumns.ParentID] == 0).ToList())
                     {
-                        eAlarmGroupNames.Add(talaGroup[TalaGroups.DataColumns.Name].ToString().ToLowerInvariant());
+                        eAlarmGroupNames.Add(talaGroup[TalaGroupsColumns.Name].ToString().ToLowerInvariant());
                     }
 
                 }
@@ -570,7 +570,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                     {
                         var talaGroup = childrow as Row<TalaGroupsColumns>;
                         if (talaGroup != null)
-                            eAlarmGroupNames.Add(talaGroup[TalaGroups.DataColumns.Name].ToString().ToLowerInvariant());
+                            eAlarmGroupNames.Add(talaGroup[TalaGroupsColumns.Name].ToString().ToLowerInvariant());
                     }
                 }
                 return eAlarmGroupNames;
@@ -616,7 +616,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 {
                     // The text group view node key is "TextGroup" + its ID, for example
                     // "TextGroup12".
-                    string viewNodeKey = "TextGroup" + (int)textGroup[TidxGroups.DataColumns.ID];
+                    string viewNodeKey = "TextGroup" + (int)textGroup[TidxGroupsColumns.ID];
                     this.alarmSystemHelper.AlarmSystem.OnBeforeNodeDeleted(new NodeEventArgs(SystemTypes.TextGroup, viewNodeKey));
                     this.alarmSystemHelper.AlarmSystem.ProjectEngine.Systems[SystemTypes.TextGroup].SystemRoot.RemoveSubNode(viewNodeKey);
                 }
@@ -636,8 +636,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 // Defaults are set before AddRow so that the new row never enters the table with
                 // empty PlugInOptions or DataGroup. DataGroup 0 is only the initial value before
                 // the parent relationship is set.
-                alarmGroupNew[TalaGroups.DataColumns.PlugInOptions] = 0;
-                alarmGroupNew[TalaGroups.DataColumns.DataGroup] = 0;
+                alarmGroupNew[TalaGroupsColumns.PlugInOptions] = 0;
+                alarmGroupNew[TalaGroupsColumns.ParentID] = 0;
                 this.talaGroupsAll.AddRow(alarmGroupNew, false);
                 if (alarmGroupParent != null)
                 {
@@ -655,8 +655,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 var groupInfoNew = this.tidxGroupsAll.NewRow();
                 this.tidxGroupsAll.AddRow(groupInfoNew, false);
 
-                groupInfoNew[TidxGroups.DataColumns.Name] = name;
-                groupInfoNew[TidxGroups.DataColumns.Depth] = -1;
+                groupInfoNew[TidxGroupsColumns.Name] = name;
+                groupInfoNew[TidxGroupsColumns.Type] = -1;
 
                 alarmGroupNew.Table.SetRelationShipToFirstMatch(alarmGroupNew, groupInfoNew);
                 this.tidxGroupsAll.SetRelationShipToFirstMatch(groupInfoParent, groupInfoNew);
@@ -664,7 +664,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 var dataRowNewTextGroup = this.tidxTextsAll.NewRow();
                 // The text entry name uses the same prefix that WriteInObject applies on rename,
                 // so the two always stay in the form "Grp" + group name.
-                dataRowNewTextGroup[TidxTexts.DataColumns.Name] = TextGroupPrefix + name;
+                dataRowNewTextGroup[TidxTextsColumns.Name] = TextGroupPrefix + name;
                 this.tidxTextsAll.AddRow(dataRowNewTextGroup, false);
                 dataRowNewTextGroup.Table.SetRelationShipToFirstMatch(dataRowNewTextGroup, alarmGroupNew);
                 this.tidxGroupsAll.SetRelationShipToFirstMatch(groupInfoNew, dataRowNewTextGroup);
@@ -709,15 +709,15 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
             {
                 // This is computed once in the constructor. Text groups created later do not
                 // change the cached ID.
-                var findAlarmSystem = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroups.DataColumns.Depth] == -1 && (int)x[TidxGroups.DataColumns.Type] == 0);
+                var findAlarmSystem = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == -1 && (int)x[TidxGroupsColumns.ParentID] == 0);
                 if (findAlarmSystem != null)
                 {
                     // The alarm-groups text group is the row whose Type holds the ID of the alarm
                     // system text group found above. This returns -1 if either row is missing.
-                    var findAlarmGroups = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroups.DataColumns.Depth] == -11 && (int)x[TidxGroups.DataColumns.Type] == (int)findAlarmSystem[TidxGroups.DataColumns.ID]);
+                    var findAlarmGroups = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == -11 && (int)x[TidxGroupsColumns.ParentID] == (int)findAlarmSystem[TidxGroupsColumns.ID]);
                     if (findAlarmGroups != null)
                     {
-                        return (int)findAlarmGroups[TidxGroups.DataColumns.ID];
+                        return (int)findAlarmGroups[TidxGroupsColumns.ID];
                     }
                 }
                 return -1;

@@ -7,8 +7,6 @@ using MelveLor.PDB.Access;
 using MelveLor.PDB.Access.Systems;
 using MelveLor.PDB.Access.Systems.Alarm.Helper;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development;
-using MelveLor.PDB.Development.Helper;
 using MelveLor.PDB.Helper;
 using Data = RaldeRen.DataAccessLayerMdb.Data;
 
@@ -249,7 +247,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
                 foreach (var language in alarmSystemHelper.AlarmSystem.ProjectEngine.FreeParametersLanguages)
                 {
                     configEntry.EnumerationValues.Add(new EnumerationValue(language.Item2,
-                        LanguageHelper.GetLocaleString(language.Item2, abbreviate: true)));
+                        LanguageHelper.GetLocaleString(language.Item2)));
                 }
 
                 return configuration;
@@ -429,7 +427,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
                         Data.Row<Data.TalaMessageChannelsColumns> freeParameterRow = talaMessageChannels.NewRow();
                         // Tfer gets a value before the row is added. SetFreeParameterRowValues
                         // then overwrites it with the real flag mask.
-                        freeParameterRow[Data.TalaMessageChannelsColumns.Tfer] = 0;
+                        freeParameterRow[Data.TalaMessageChannelsColumns.PlugInOptions] = 0;
                         talaMessageChannels.AddRow(freeParameterRow);
                         SetFreeParameterRowValues(freeParameterRow, freeParameter);
                     }
@@ -446,17 +444,17 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
                                                    FreeParameter freeParameter)
             {
                 freeParameterRow[Data.TalaMessageChannelsColumns.Name] = freeParameter.Name;
-                freeParameterRow[Data.TalaMessageChannelsColumns.Datatype] = freeParameter.DataType;
-                freeParameterRow[Data.TalaMessageChannelsColumns.Comment] = freeParameter.Comment;
-                freeParameterRow[Data.TalaMessageChannelsColumns.LCID] = freeParameter.DefaultLCID;
-                freeParameterRow[Data.TalaMessageChannelsColumns.UserID] = freeParameter.UserID;
+                freeParameterRow[Data.TalaMessageChannelsColumns.DataType] = freeParameter.DataType;
+                freeParameterRow[Data.TalaMessageChannelsColumns.Description] = freeParameter.Comment;
+                freeParameterRow[Data.TalaMessageChannelsColumns.DefaultLCID] = freeParameter.DefaultLCID;
+                freeParameterRow[Data.TalaMessageChannelsColumns.Param] = freeParameter.UserID;
                 var result = 0;
                 // Tfer packs the plug-in flags: bit 0 external, bit 1 shared, bit 2 system. For
                 // example, external plus system gives 1 + 4 = 5.
                 result = BlobModeHelper.SetBlobModeBit(result, 0, freeParameter.PlugInExternal);
                 result = BlobModeHelper.SetBlobModeBit(result, 1, freeParameter.PlugInShared);
                 result = BlobModeHelper.SetBlobModeBit(result, 2, freeParameter.PlugInSystem);
-                freeParameterRow[Data.TalaMessageChannelsColumns.Tfer] = result;
+                freeParameterRow[Data.TalaMessageChannelsColumns.PlugInOptions] = result;
             }
 
             private void WriteFreeParametersInDataRow(System.Data.DataRow dataRow)
@@ -469,16 +467,16 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
                     // InvalidCastException.
                     var freeParameter = new FreeParameter((int)childRow[Data.TalaMessageChannelsColumns.ID])
                     {
-                        DataType = (FreeParameterDataTypes)childRow[Data.TalaMessageChannelsColumns.Datatype],
-                        DefaultLCID = (int)childRow[Data.TalaMessageChannelsColumns.LCID],
-                        Comment = (string)childRow[Data.TalaMessageChannelsColumns.Comment],
+                        DataType = (FreeParameterDataTypes)childRow[Data.TalaMessageChannelsColumns.DataType],
+                        DefaultLCID = (int)childRow[Data.TalaMessageChannelsColumns.DefaultLCID],
+                        Comment = (string)childRow[Data.TalaMessageChannelsColumns.Description],
                         Name = (string)childRow[Data.TalaMessageChannelsColumns.Name],
-                        UserID = (int)childRow[Data.TalaMessageChannelsColumns.UserID]
+                        UserID = (int)childRow[Data.TalaMessageChannelsColumns.Param]
                     };
                     // A DBNull or null Tfer is read as 0, meaning all three plug-in flags are
                     // false.
-                    int result = childRow[Data.TalaMessageChannelsColumns.Tfer] is not DBNull &&
-                        childRow[Data.TalaMessageChannelsColumns.Tfer] is not null ? (int)childRow[Data.TalaMessageChannelsColumns.Tfer] :
+                    int result = childRow[Data.TalaMessageChannelsColumns.PlugInOptions] is not DBNull &&
+                        childRow[Data.TalaMessageChannelsColumns.PlugInOptions] is not null ? (int)childRow[Data.TalaMessageChannelsColumns.PlugInOptions] :
                         0;
                     freeParameter.PlugInExternal = BlobModeHelper.GetBlobModeBit(result, 0);
                     freeParameter.PlugInShared = BlobModeHelper.GetBlobModeBit(result, 1);

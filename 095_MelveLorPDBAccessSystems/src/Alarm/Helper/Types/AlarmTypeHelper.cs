@@ -8,8 +8,6 @@ using RaldeRen.DataAccessLayerMdb.Data;
 
 using MelveLor.PDB.Access.Systems;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.UI.Dialogs.Common.EditorSystem;
-using MelveLor.PDB.UI.Dialogs.Common.EditorSystem.ViewConfigurations;
 
 namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
 {
@@ -166,7 +164,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
             internal override void Initialize(Node viewNode)
             {
                 // Use Linq            
-                foreach (var definition in this.talaTypesAll.Rows.Where(x => (int)x[TalaTypesColumns.Typemode] == (int)this.typeMode))
+                foreach (var definition in this.talaTypesAll.Rows.Where(x => (int)x[TalaTypesColumns.Type] == (int)this.typeMode))
                 {
                     this.AddViewNode(viewNode, definition, false);
                 }
@@ -178,7 +176,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 if (editorTable != null && this.talaTypesAll != null)
                 {
                     // Use Linq
-                    foreach (Row<TalaTypesColumns> definition in this.talaTypesAll.Rows.Where(def => (int)def[TalaTypesColumns.Typemode] == (int)this.typeMode).ToList())
+                    foreach (Row<TalaTypesColumns> definition in this.talaTypesAll.Rows.Where(def => (int)def[TalaTypesColumns.Type] == (int)this.typeMode).ToList())
                     {
                         this.CreateNewDataRow(editorTable, definition);
                     }
@@ -415,10 +413,10 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
 
             internal override Node CreateNewViewNode(Node viewNodeParent, Row<TalaTypesColumns> alarmType)
             {
-                int dbIndex = (int)alarmType[TalaTypesColumns.Index];
+                int dbIndex = (int)alarmType[TalaTypesColumns.ID];
                 string alarmTypeName = (string)alarmType[TalaTypesColumns.Name];
                 // A null or DBNull value in the options column is read as 0.
-                int plugInOptions = alarmType[TalaTypesColumns.OptionsForPlugIn] != null && alarmType[TalaTypesColumns.OptionsForPlugIn] != DBNull.Value ? (int)alarmType[TalaTypesColumns.OptionsForPlugIn] : 0;
+                int plugInOptions = alarmType[TalaTypesColumns.PlugInOptions] != null && alarmType[TalaTypesColumns.PlugInOptions] != DBNull.Value ? (int)alarmType[TalaTypesColumns.PlugInOptions] : 0;
 
                 string symbol = "AlarmGroup";
                 EditFunctions functions = EditFunctions.Copy | EditFunctions.Paste | EditFunctions.Remove | EditFunctions.Find;
@@ -435,7 +433,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
             {
                 // Rows marked for deletion are left out of the editor table, even though they are
                 // still in TalaTypes.
-                if (alarmType.State != RowState.ToBeDeleted)
+                if (alarmType.State != RowState.Deleted)
                 {
                     System.Data.DataRow dataRow = this.definitionDataRowInfoHelper.NewDataRow(editorTable, alarmType);
                     this.WriteInDataRow(alarmType, dataRow);
@@ -448,7 +446,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 if (alarmType != null && dataRow != null)
                 {
                     dataRow["Name"] = alarmType[TalaTypesColumns.Name];
-                    dataRow["AckVarMode"] = alarmType[TalaTypesColumns.AcknowledgeVarMode];
+                    dataRow["AckVarMode"] = alarmType[TalaTypesColumns.AckVarMode];
                     dataRow["AlarmClassMode"] = alarmType[TalaTypesColumns.AlarmClassMode];
                     dataRow["Comment"] = alarmType[TalaTypesColumns.Comment];
                     dataRow["DefaultValue"] = alarmType[TalaTypesColumns.DefaultValue];
@@ -457,8 +455,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                     dataRow["PriorityMode"] = alarmType[TalaTypesColumns.PriorityMode];
                     dataRow["StateVarMode"] = alarmType[TalaTypesColumns.StateVarMode];
                     dataRow["TextMode"] = alarmType[TalaTypesColumns.TextMode];
-                    dataRow["PlugInOptions"] = alarmType[TalaTypesColumns.OptionsForPlugIn];
-                    dataRow["PlugInSourceProjectID"] = alarmType[TalaTypesColumns.AlarmPlugInSource];
+                    dataRow["PlugInOptions"] = alarmType[TalaTypesColumns.PlugInOptions];
+                    dataRow["PlugInSourceProjectID"] = alarmType[TalaTypesColumns.PlugInSourceProjectID];
 
                     if (typeMode == AlarmTypeMode.Numrical)
                     {
@@ -489,15 +487,15 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                         // The text entry has the form prefix plus name. Renaming "Overheat" gives
                         // "AlaTypeOverheat", which matches the value CreateNewAlarmType writes
                         // when the type is created.
-                        text[TidxTextsColumns.Text] = AlarmTypePrefix + alarmType[TalaTypesColumns.Name]?.ToString();
+                        text[TidxTextsColumns.Name] = AlarmTypePrefix + alarmType[TalaTypesColumns.Name]?.ToString();
                     }
                     if (definitionGroup != null)
                     {
-                        definitionGroup[TidxGroupsColumns.Text] = alarmType[TalaTypesColumns.Name];
+                        definitionGroup[TidxGroupsColumns.Name] = alarmType[TalaTypesColumns.Name];
                     }
                     this.SetTypesEnumurationDirty();
                 }
-                alarmType[TalaTypesColumns.AcknowledgeVarMode] = (int)dataRowInfo.GetValue("AckVarMode", dataRowInfo.DataRow.Table.Columns["AckVarMode"].DefaultValue);
+                alarmType[TalaTypesColumns.AckVarMode] = (int)dataRowInfo.GetValue("AckVarMode", dataRowInfo.DataRow.Table.Columns["AckVarMode"].DefaultValue);
                 alarmType[TalaTypesColumns.AlarmClassMode] = (int)dataRowInfo.GetValue("AlarmClassMode", dataRowInfo.DataRow.Table.Columns["AlarmClassMode"].DefaultValue);
                 alarmType[TalaTypesColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
                 alarmType[TalaTypesColumns.DefaultValue] = dataRowInfo.GetValue("DefaultValue", dataRowInfo.DataRow.Table.Columns["DefaultValue"].DefaultValue);
@@ -506,10 +504,10 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 alarmType[TalaTypesColumns.PriorityMode] = (int)dataRowInfo.GetValue("PriorityMode", dataRowInfo.DataRow.Table.Columns["PriorityMode"].DefaultValue);
                 alarmType[TalaTypesColumns.StateVarMode] = (int)dataRowInfo.GetValue("StateVarMode", dataRowInfo.DataRow.Table.Columns["StateVarMode"].DefaultValue);
                 alarmType[TalaTypesColumns.TextMode] = (int)dataRowInfo.GetValue("TextMode", dataRowInfo.DataRow.Table.Columns["TextMode"].DefaultValue);
-                alarmType[TalaTypesColumns.OptionsForPlugIn] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                alarmType[TalaTypesColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
                 // The plug-in source is not read from the "PlugInSourceProjectID" column. It is
                 // resolved by the project engine from the row info.
-                alarmType[TalaTypesColumns.AlarmPlugInSource] = this.alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                alarmType[TalaTypesColumns.PlugInSourceProjectID] = this.alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
                 if (typeMode == AlarmTypeMode.Numrical)
                 {
                     alarmType[TalaTypesColumns.ResetMode] = (int)dataRowInfo.GetValue("ResetMode", dataRowInfo.DataRow.Table.Columns["ResetMode"].DefaultValue);
@@ -525,7 +523,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 {
                     // The group's Attributes mirror the plug-in options, so they must be written
                     // after OptionsForPlugIn is set above.
-                    definitionGroup[TidxGroupsColumns.Attributes] = alarmType[TalaTypesColumns.OptionsForPlugIn];
+                    definitionGroup[TidxGroupsColumns.PlugInOptions] = alarmType[TalaTypesColumns.PlugInOptions];
                 }
 
                 Global.SetTextInfosToDefinition(this.alarmSystemHelper.AlarmSystem.ProjectEngine, dataRowInfo, text);
@@ -559,7 +557,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
 
                     // Only types of the current mode that are not being deleted are listed, sorted
                     // by name. The list is cached until a create, rename or delete clears it.
-                    var talaTypes = this.talaTypesAll?.Rows.ToList().Where(y => (int)y[TalaTypesColumns.Typemode] == (int)this.typeMode && y.State != RowState.ToBeDeleted).OrderBy(x => x[TalaTypesColumns.Name]);
+                    var talaTypes = this.talaTypesAll?.Rows.ToList().Where(y => (int)y[TalaTypesColumns.Type] == (int)this.typeMode && y.State != RowState.Deleted).OrderBy(x => x[TalaTypesColumns.Name]);
 
                     if(talaTypes != null)
                     {
@@ -605,7 +603,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 List<string> alarmTypeNames = new List<string>();
                 // Rows in the ToBeDeleted state are still included here, so their names are not
                 // handed out again.
-                foreach (Row<TalaTypesColumns> alarmType in this.talaTypesAll.Rows.Where(x => (int)x[TalaTypesColumns.Typemode] == (int)this.typeMode).ToList())
+                foreach (Row<TalaTypesColumns> alarmType in this.talaTypesAll.Rows.Where(x => (int)x[TalaTypesColumns.Type] == (int)this.typeMode).ToList())
                 {
                     alarmTypeNames.Add(alarmType[TalaTypesColumns.Name].ToString().ToLowerInvariant());
                 }
@@ -638,8 +636,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 // If the parent group was not found, alarmTypesTidxGroupParentID is -1. The lookup
                 // then relies on FindRowByPrimaryValue returning no row for that key.
                 Row<TidxGroupsColumns> parentGroup = this.tidxGroupsAll.FindRowByPrimaryValue(this.alarmTypesTidxGroupParentID);
-                newAlarmType[TalaTypesColumns.OptionsForPlugIn] = 0;
-                newAlarmType[TalaTypesColumns.Typemode] = (int)typeMode;
+                newAlarmType[TalaTypesColumns.PlugInOptions] = 0;
+                newAlarmType[TalaTypesColumns.Type] = (int)typeMode;
                 this.talaTypesAll.AddRow(newAlarmType, false);
 
                 Row<TidxGroupsColumns> definitionGroup = this.tidxGroupsAll.NewRow();
@@ -647,14 +645,14 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 // before any relationship is made with it.
                 this.tidxGroupsAll.AddRow(definitionGroup, false);
 
-                definitionGroup[TidxGroupsColumns.Text] = name;
+                definitionGroup[TidxGroupsColumns.Name] = name;
                 definitionGroup[TidxGroupsColumns.Parameter] = Textgrouptype;
 
                 newAlarmType.Table.SetRelationShipToFirstMatch(newAlarmType, definitionGroup);
                 this.tidxGroupsAll.SetRelationShipToFirstMatch(parentGroup, definitionGroup);
 
                 Row<TidxTextsColumns> text = this.tidxTextsAll.NewRow();
-                text[TidxTextsColumns.Text] = $"{AlarmTypePrefix}{name}";
+                text[TidxTextsColumns.Name] = $"{AlarmTypePrefix}{name}";
                 this.tidxTextsAll.AddRow(text, false);
 
                 text.Table.SetRelationShipToFirstMatch(text, newAlarmType);
@@ -681,26 +679,26 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
             /// </summary>
             private int GetAlarmTypesTextGroupParentID()
             {
-                Row<TidxGroupsColumns> findAlarmSystem = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Parameter] == -1 && (int)x[TidxGroupsColumns.Parent] == 0);
+                Row<TidxGroupsColumns> findAlarmSystem = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Parameter] == -1 && (int)x[TidxGroupsColumns.ParentID] == 0);
                 if (findAlarmSystem != null)
                 {
-                    Row<TidxGroupsColumns> findTypes = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Parameter] == Textgrouptype && (int)x[TidxGroupsColumns.Parent] == (int)findAlarmSystem[TidxGroupsColumns.Id]);
+                    Row<TidxGroupsColumns> findTypes = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Parameter] == Textgrouptype && (int)x[TidxGroupsColumns.ParentID] == (int)findAlarmSystem[TidxGroupsColumns.ID]);
                     if (findTypes != null)
                     {
                         if (typeMode == AlarmTypeMode.BitBlock)
                         {
-                            Row<TidxGroupsColumns> result = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Parameter] == Textgrouptype && (string)x[TidxGroupsColumns.Text] == "BitBlockAlarms" && (int)x[TidxGroupsColumns.Parent] == (int)findTypes[TidxGroupsColumns.Id]);
+                            Row<TidxGroupsColumns> result = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Parameter] == Textgrouptype && (string)x[TidxGroupsColumns.Name] == "BitBlockAlarms" && (int)x[TidxGroupsColumns.ParentID] == (int)findTypes[TidxGroupsColumns.ID]);
                             if (result != null)
                             {
-                                return (int)result[TidxGroupsColumns.Id];
+                                return (int)result[TidxGroupsColumns.ID];
                             }
                         }
                         else if (typeMode == AlarmTypeMode.Numrical)
                         {
-                            Row<TidxGroupsColumns> result = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Parameter] == Textgrouptype && (string)x[TidxGroupsColumns.Text] == "ValueAlarms" && (int)x[TidxGroupsColumns.Parent] == (int)findTypes[TidxGroupsColumns.Id]);
+                            Row<TidxGroupsColumns> result = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Parameter] == Textgrouptype && (string)x[TidxGroupsColumns.Name] == "ValueAlarms" && (int)x[TidxGroupsColumns.ParentID] == (int)findTypes[TidxGroupsColumns.ID]);
                             if (result != null)
                             {
-                                return (int)result[TidxGroupsColumns.Id];
+                                return (int)result[TidxGroupsColumns.ID];
                             }
                         }
                     }

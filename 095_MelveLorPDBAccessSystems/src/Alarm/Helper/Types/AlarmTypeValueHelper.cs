@@ -7,7 +7,6 @@ using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.Development;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Shared;
-using MelveLor.PDB.Shared.Errors;
 
 namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
 {
@@ -251,18 +250,18 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                     dataRow[ConstDataRowInfoNames.Name] = alarmTypeValue[TalaTypeValuesColumns.Name];
                     dataRow[ConstDataRowInfoNames.Value] = alarmTypeValue[TalaTypeValuesColumns.Value];
                     dataRow[ConstDataRowInfoNames.ClassID] = GetAlarmClassID(alarmTypeValue);
-                    dataRow[ConstDataRowInfoNames.Parameter1] = alarmTypeValue[TalaTypeValuesColumns.Parameter];
+                    dataRow[ConstDataRowInfoNames.Parameter1] = alarmTypeValue[TalaTypeValuesColumns.Parameter1];
                     dataRow[ConstDataRowInfoNames.Parameter2] = alarmTypeValue[TalaTypeValuesColumns.Parameter2];
                     dataRow[ConstDataRowInfoNames.Comment] = alarmTypeValue[TalaTypeValuesColumns.Comment];
                     dataRow[ConstDataRowInfoNames.Enabled] = alarmTypeValue[TalaTypeValuesColumns.Enabled];
                     dataRow[ConstDataRowInfoNames.LowActive] = alarmTypeValue[TalaTypeValuesColumns.LowActive];
                     dataRow[ConstDataRowInfoNames.Priority] = alarmTypeValue[TalaTypeValuesColumns.Priority];
                     dataRow[ConstDataRowInfoNames.VarAck] = alarmTypeValue[TalaTypeValuesColumns.VarAck];
-                    dataRow[ConstDataRowInfoNames.VarAckBitno] = alarmTypeValue[TalaTypeValuesColumns.VarAckBitno];
+                    dataRow[ConstDataRowInfoNames.VarAckBitno] = alarmTypeValue[TalaTypeValuesColumns.VarAckBitNo];
                     dataRow[ConstDataRowInfoNames.VarState] = alarmTypeValue[TalaTypeValuesColumns.VarState];
                     dataRow[ConstDataRowInfoNames.VarStateBitNo] = alarmTypeValue[TalaTypeValuesColumns.VarStateBitNo];
-                    dataRow[ConstDataRowInfoNames.PlugInOptions] = alarmTypeValue[TalaTypeValuesColumns.VOptions];
-                    dataRow[ConstDataRowInfoNames.PlugInSourceProjectID] = alarmTypeValue[TalaTypeValuesColumns.VOptionsFromInstance];
+                    dataRow[ConstDataRowInfoNames.PlugInOptions] = alarmTypeValue[TalaTypeValuesColumns.PlugInOptions];
+                    dataRow[ConstDataRowInfoNames.PlugInSourceProjectID] = alarmTypeValue[TalaTypeValuesColumns.PlugInSourceProjectID];
                     // The text is taken from the parent rows of the entry and can be null when
                     // none is linked.
                     Global.SetTextInfosToDataRow(alarmSystemHelper.AlarmSystem.ProjectEngine, Global.GetText(alarmTypeValue.ParentRows), dataRow);
@@ -279,7 +278,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                     alarmTypeValue[TalaTypeValuesColumns.Name] = dataRowInfo.GetValue(ConstDataRowInfoNames.Name, string.Empty);
                     if (infoText != null)
                     {
-                        infoText[TidxTextsColumns.Text] = TextPrefix + alarmTypeValue[TalaTypeValuesColumns.Name];
+                        infoText[TidxTextsColumns.Name] = TextPrefix + alarmTypeValue[TalaTypeValuesColumns.Name];
                     }
                 }
                 // A missing cell falls back to the column default set in GetEditorTable, for
@@ -288,25 +287,25 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 // The chosen class row is passed through. A null or DBNull cell falls back to the
                 // "Alarm" class found in the constructor.
                 SetTalaMessageClassesRelationShipToAlarmTypeValue(alarmTypeValue, dataRowInfo.GetValue(ConstDataRowInfoNames.ClassID, defaultAlarmcClass));
-                alarmTypeValue[TalaTypeValuesColumns.Parameter] = (string)dataRowInfo.GetValue(ConstDataRowInfoNames.Parameter1, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.Parameter1].DefaultValue);
+                alarmTypeValue[TalaTypeValuesColumns.Parameter1] = (string)dataRowInfo.GetValue(ConstDataRowInfoNames.Parameter1, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.Parameter1].DefaultValue);
                 alarmTypeValue[TalaTypeValuesColumns.Parameter2] = (int)dataRowInfo.GetValue(ConstDataRowInfoNames.Parameter2, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.Parameter2].DefaultValue);
                 alarmTypeValue[TalaTypeValuesColumns.Comment] = (string)dataRowInfo.GetValue(ConstDataRowInfoNames.Comment, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.Comment].DefaultValue);
                 alarmTypeValue[TalaTypeValuesColumns.Enabled] = (bool)dataRowInfo.GetValue(ConstDataRowInfoNames.Enabled, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.Enabled].DefaultValue);
                 alarmTypeValue[TalaTypeValuesColumns.LowActive] = (bool)dataRowInfo.GetValue(ConstDataRowInfoNames.LowActive, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.LowActive].DefaultValue);
                 alarmTypeValue[TalaTypeValuesColumns.Priority] = (int)dataRowInfo.GetValue(ConstDataRowInfoNames.Priority, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.Priority].DefaultValue);
                 alarmTypeValue[TalaTypeValuesColumns.VarAck] = (string)dataRowInfo.GetValue(ConstDataRowInfoNames.VarAck, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.VarAck].DefaultValue);
-                alarmTypeValue[TalaTypeValuesColumns.VarAckBitno] = (int)dataRowInfo.GetValue(ConstDataRowInfoNames.VarAckBitno, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.VarAckBitno].DefaultValue);
+                alarmTypeValue[TalaTypeValuesColumns.VarAckBitNo] = (int)dataRowInfo.GetValue(ConstDataRowInfoNames.VarAckBitno, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.VarAckBitno].DefaultValue);
                 alarmTypeValue[TalaTypeValuesColumns.VarState] = (string)dataRowInfo.GetValue(ConstDataRowInfoNames.VarState, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.VarState].DefaultValue);
                 alarmTypeValue[TalaTypeValuesColumns.VarStateBitNo] = (int)dataRowInfo.GetValue(ConstDataRowInfoNames.VarStateBitNo, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.VarStateBitNo].DefaultValue);
-                alarmTypeValue[TalaTypeValuesColumns.VOptions] = (int)dataRowInfo.GetValue(ConstDataRowInfoNames.PlugInOptions, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.PlugInOptions].DefaultValue);
+                alarmTypeValue[TalaTypeValuesColumns.PlugInOptions] = (int)dataRowInfo.GetValue(ConstDataRowInfoNames.PlugInOptions, dataRowInfo.DataRow.Table.Columns[ConstDataRowInfoNames.PlugInOptions].DefaultValue);
                 // The source project id comes from the plug-in columns of the row, not from a
                 // plain cell read.
-                alarmTypeValue[TalaTypeValuesColumns.VOptionsFromInstance] = alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                alarmTypeValue[TalaTypeValuesColumns.PlugInSourceProjectID] = alarmSystemHelper.AlarmSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
                 if (infoText != null)
                 {
                     // The text row carries the same plug-in options as the alarm entry, so both
                     // stay in step.
-                    infoText[TidxTextsColumns.VOptions] = alarmTypeValue[TalaTypeValuesColumns.VOptions];
+                    infoText[TidxTextsColumns.PlugInOptions] = alarmTypeValue[TalaTypeValuesColumns.PlugInOptions];
                 }
                 Global.SetTextInfosToDefinition(alarmSystemHelper.AlarmSystem.ProjectEngine, dataRowInfo, infoText);
             }
@@ -328,7 +327,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                     // The class is matched by comparing its Id with the entry's ClassID. Only
                     // message-class rows among the parents are considered. When none matches, the
                     // "Alarm" default is used.
-                    messageClass = dataList.FirstOrDefault(x => (int)(object)x[TalaMessageClassesColumns.Id] == (int)(object)alarmTypeValue[TalaTypeValuesColumns.ClassID]);
+                    messageClass = dataList.FirstOrDefault(x => (int)(object)x[TalaMessageClassesColumns.ID] == (int)(object)alarmTypeValue[TalaTypeValuesColumns.ClassID]);
                 }
                 return messageClass ?? defaultAlarmcClass;
             }
@@ -354,7 +353,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 Row<TalaTypeValuesColumns> alarmTypeValue = talaTypeValuesAll.NewRow();
                 // Options start at 0 before the row is added, so new entries carry no plug-in
                 // flags.
-                alarmTypeValue[TalaTypeValuesColumns.VOptions] = 0;
+                alarmTypeValue[TalaTypeValuesColumns.PlugInOptions] = 0;
                 alarmTypeValue[TalaTypeValuesColumns.Name] = dataRowInfo.Name;
                 // The row is added before any relationship is set, so the linking calls below find
                 // it in the table.
@@ -373,7 +372,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                     // New texts get the prefix and the entry name, for example "AlaTypeValue" +
                     // "Overtemp" gives "AlaTypeValueOvertemp". WriteInModelDefinition uses the
                     // same rule when the name changes.
-                    infoText[TidxTextsColumns.Text] = TextPrefix + dataRowInfo.Name;
+                    infoText[TidxTextsColumns.Name] = TextPrefix + dataRowInfo.Name;
                     tidxTextsAll.AddRow(infoText, false);
                     infoText.Table.SetRelationShipToFirstMatch(infoText, alarmTypeValue);
                     // This takes the first text group linked to the alarm type. It expects the

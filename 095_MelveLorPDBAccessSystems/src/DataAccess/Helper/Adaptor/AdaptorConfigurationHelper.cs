@@ -4,7 +4,6 @@ using RaldeRen;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Global.ResourceConsts;
 
 namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
 {
@@ -162,10 +161,10 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 foreach (Row<TpdbMappingGroupsColumns> rowAdaptor in tpdbMappingGroups.Rows)
                 {
                     // The item adaptor active state
-                    string activeState = (string)tcfgSystemHelper.GetValue((string)rowAdaptor[TpdbMappingGroupsColumns.Alias], "Default");
+                    string activeState = (string)tcfgSystemHelper.GetValue((string)rowAdaptor[TpdbMappingGroupsColumns.Name], "Default");
 
                     // Get the mapping states
-                    IEnumerable<Row<TpdbMappingStatesColumns>> rows = tpdbMappingStates.Rows.Where(x => (int)x[TpdbMappingStatesColumns.groupID] == (int)rowAdaptor[TpdbMappingGroupsColumns.ID]);
+                    IEnumerable<Row<TpdbMappingStatesColumns>> rows = tpdbMappingStates.Rows.Where(x => (int)x[TpdbMappingStatesColumns.ParentID] == (int)rowAdaptor[TpdbMappingGroupsColumns.ID]);
 
 
                     // Build the state list
@@ -179,12 +178,12 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                     {
                         // States keep the order of the mapping table rows whose groupID matches
                         // the adaptor ID.
-                        lst.Add((string)row[TpdbMappingStatesColumns.Alias]);
+                        lst.Add((string)row[TpdbMappingStatesColumns.Switch]);
                     }
 
                     // The adaptor alias is both the display name and the key later used by
                     // SetValue, so aliases must be unique.
-                    cfgEntries.Add(new ConfigStateEntry((string)rowAdaptor[TpdbMappingGroupsColumns.Alias], lst.ToArray(), activeState));
+                    cfgEntries.Add(new ConfigStateEntry((string)rowAdaptor[TpdbMappingGroupsColumns.Name], lst.ToArray(), activeState));
                 }
 
                 // Write the states in the column

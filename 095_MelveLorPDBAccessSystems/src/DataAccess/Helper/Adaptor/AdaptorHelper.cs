@@ -377,7 +377,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                     // adaptor. Each channel value is turned into text with ToString.
                     foreach (Row<TpdbDevicesColumns> device in this.tpdbDevicesAll.Rows)
                     {
-                        channels.Add(device[TpdbDevicesColumns.Channel].ToString());
+                        channels.Add(device[TpdbDevicesColumns.Name].ToString());
                     }
                     dataRow["Channels"] = channels.ToArray();
 
@@ -395,7 +395,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
 
                     // Adds one entry per stored state of this adaptor. Rows marked deleted are
                     // left out, so they do not reappear in the editor.
-                    foreach (Row<TpdbMappingStatesColumns> state in this.tpdbMappingStates.Rows.Where(x => ((int)x[TpdbMappingStatesColumns.Group] == (int)adaptor[TpdbMappingGroupsColumns.ID])))
+                    foreach (Row<TpdbMappingStatesColumns> state in this.tpdbMappingStates.Rows.Where(x => ((int)x[TpdbMappingStatesColumns.ParentID] == (int)adaptor[TpdbMappingGroupsColumns.ID])))
                     {
                         if (state.State != RaldeRen.DataAccessLayerMdb.Data.RowState.Deleted)
                         {
@@ -404,7 +404,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                             {
                                 deactivatedChannelsString = (string)state[TpdbMappingStatesColumns.DeactivatedChannels];
                             }
-                            states.Add((int)state[TpdbMappingStatesColumns.ID], (string)state[TpdbMappingStatesColumns.Name], deactivatedChannelsString);
+                            states.Add((int)state[TpdbMappingStatesColumns.ID], (string)state[TpdbMappingStatesColumns.Switch], deactivatedChannelsString);
                         }
                     }
                     dataRow["States"] = states;
@@ -423,7 +423,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 // This snapshot of the adaptor's state rows is taken before any new states are
                 // created below. Rows added during this call are not in it, so changes to them by
                 // name are not found here.
-                var rowsStates = this.tpdbMappingStates.Rows.Where(y => (int)y[TpdbMappingStatesColumns.Group] == (int)adaptor[TpdbMappingGroupsColumns.ID]).ToList();
+                var rowsStates = this.tpdbMappingStates.Rows.Where(y => (int)y[TpdbMappingStatesColumns.ParentID] == (int)adaptor[TpdbMappingGroupsColumns.ID]).ToList();
                 MelveLor.PDB.Collections.StateCollection states = dataRowInfo.GetValue("States", dataRowInfo.DataRow.Table.Columns["States"].DefaultValue) as MelveLor.PDB.Collections.StateCollection;
                 if (states != null)
                 {
@@ -444,7 +444,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                             {
                                 // States are matched by name within this adaptor. If no row has
                                 // that name, the change is dropped without error.
-                                var rowState = rowsStates.FirstOrDefault(x => (string)x[TpdbMappingStatesColumns.Name] == state.Name);
+                                var rowState = rowsStates.FirstOrDefault(x => (string)x[TpdbMappingStatesColumns.Switch] == state.Name);
                                 if (rowState != null)
                                 {
                                     rowState[TpdbMappingStatesColumns.DeactivatedChannels] = state.DeactivatedChannelsString;
@@ -452,10 +452,10 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                             }
                         }
                     }
-                    // GetChanges for the Deleted state type returns both added and removed states.
+                    // GetChanges returns both added and removed states.
                     // Added rows get a database row here, and removed rows have their database row
                     // deleted. Null means there is nothing to do.
-                    DataTable deletedChanges = states.GetChanges(MelveLor.PDB.Collections.StateCollection.StateType.Deleted);
+                    DataTable deletedChanges = states.GetChanges(MelveLor.PDB.Collections.StateCollection.StateType.Added);
                     if (deletedChanges != null)
                     {
                         foreach (DataRow dataRow in deletedChanges.Rows)
@@ -465,16 +465,16 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                             // new row's ID instead of the temporary one.
                             if (dataRow?.RowState == DataRowState.Added)
                             {
-                                var newState = CreateNewState(adaptor, (string)dataRow[TpdbMappingStatesColumns.Name.ToString()]);
+                                var newState = CreateNewState(adaptor, (string)dataRow[TpdbMappingStatesColumns.Switch.ToString()]);
                                 newState[TpdbMappingStatesColumns.DeactivatedChannels] = (string)dataRow["DeactivatedChannels"];
 
-                                var currentState = states[(string)dataRow[TpdbMappingStatesColumns.Name.ToString()]];
+                                var currentState = states[(string)dataRow[TpdbMappingStatesColumns.Switch.ToString()]];
                                 // If no entry with that name is found, the database row is still
                                 // created, but the collection keeps no entry with its ID.
                                 if (currentState != null)
                                 {
                                     states.Remove(currentState);
-                                    states.Add((int)newState[TpdbMappingStatesColumns.ID], (string)dataRow[TpdbMappingStatesColumns.Name.ToString()], (string)dataRow["DeactivatedChannels"]);
+                                    states.Add((int)newState[TpdbMappingStatesColumns.ID], (string)dataRow[TpdbMappingStatesColumns.Switch.ToString()], (string)dataRow["DeactivatedChannels"]);
                                 }
                             }
                             else if (dataRow?.RowState == DataRowState.Deleted)
@@ -482,7 +482,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                                 // A deleted DataRow only exposes its Original version; reading the
                                 // current value of a deleted row throws in ADO.NET. The state is
                                 // matched by its original name.
-                                var state = rowsStates.FirstOrDefault(x => (string)x[TpdbMappingStatesColumns.Name] == (string)dataRow[TpdbMappingStatesColumns.Name.ToString(), DataRowVersion.Original]);
+                                var state = rowsStates.FirstOrDefault(x => (string)x[TpdbMappingStatesColumns.Switch] == (string)dataRow[TpdbMappingStatesColumns.Switch.ToString(), DataRowVersion.Original]);
                                 if (state != null)
                                 {
                                     DeleteState(state);
@@ -577,8 +577,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
             {
                 var state = this.tpdbMappingStates.NewRow();
                 // New state rows always get DeviceAddress 0.
-                state[TpdbMappingStatesColumns.DeviceAddress] = 0;
-                state[TpdbMappingStatesColumns.Name] = stateSwitchName;
+                state[TpdbMappingStatesColumns.PlugInOptions] = 0;
+                state[TpdbMappingStatesColumns.Switch] = stateSwitchName;
 
                 this.tpdbMappingStates.AddRow(state);
                 // AddRow can leave the ID at -1. In that case the row is deleted and one new row
@@ -587,8 +587,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 {
                     DeleteState(state);
                     state = this.tpdbMappingStates.NewRow();
-                    state[TpdbMappingStatesColumns.DeviceAddress] = 0;
-                    state[TpdbMappingStatesColumns.Name] = stateSwitchName;
+                    state[TpdbMappingStatesColumns.PlugInOptions] = 0;
+                    state[TpdbMappingStatesColumns.Switch] = stateSwitchName;
 
                     this.tpdbMappingStates.AddRow(state);
                 }

@@ -4,15 +4,11 @@ using System.Data;
 using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
-using RaldeRen.Public;
-using MelveLor.PDB.Access.Dialogs;
-using MelveLor.PDB.Access.Systems.Connection;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Global.ExportImportEngine;
 
 namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
 {
-    class AdaptorItemHelper : ItemsHelper<DataAccessSystemHelper>
+    partial class AdaptorItemHelper : ItemsHelper<DataAccessSystemHelper>
     {
         private readonly DataAccessSystemHelper dataAccessSystemHelper;
         private readonly ItemDefinitionHelper definitionHelper;
@@ -49,7 +45,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
             this.definitionHelper.ClearCacheData();
         }
 
-        class ItemDefinitionHelper : ItemDefinitionHelper<DataAccessSystemHelper, Row<TpdbMappingOutsColumns>>
+        partial class ItemDefinitionHelper : ItemDefinitionHelper<DataAccessSystemHelper, Row<TpdbMappingOutsColumns>>
         {
             private readonly DataAccessSystemHelper dataAccessSystemHelper;
 
@@ -229,18 +225,18 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
 
                 // An output missing from the lookup, such as one just created in AddDefinitions,
                 // gets a new mapping item for every state of the adaptor.
-                if (mappingItems.ContainsKey((int)mappingOut[TpdbMappingOutsColumns.Id]))
+                if (mappingItems.ContainsKey((int)mappingOut[TpdbMappingOutsColumns.ID]))
                 {
-                    var currentMappingOutItems = mappingItems[(int)mappingOut[TpdbMappingOutsColumns.Id]];
+                    var currentMappingOutItems = mappingItems[(int)mappingOut[TpdbMappingOutsColumns.ID]];
                     foreach (var state in states)
                     {
-                        var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Name]);
+                        var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Switch]);
                         // Existing items get only their symbol overwritten. A state with no item
                         // yet gets a new item, so after a save each state of the adaptor has an
                         // item for this output.
-                        if (currentMappingOutItems.ContainsKey((int)state[TpdbMappingStatesColumns.Id]))
+                        if (currentMappingOutItems.ContainsKey((int)state[TpdbMappingStatesColumns.ID]))
                         {
-                            currentMappingOutItems[(int)state[TpdbMappingStatesColumns.Id]][TpdbMappingItemsColumns.Symbol] = dataRowInfo.GetValue(
+                            currentMappingOutItems[(int)state[TpdbMappingStatesColumns.ID]][TpdbMappingItemsColumns.Item] = dataRowInfo.GetValue(
                                 stateColumnName,
                                 dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
                         }
@@ -264,7 +260,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                     "PlugInOptions",
                     dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
 
-                mappingOut[TpdbMappingOutsColumns.PlugInSourceID] = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                mappingOut[TpdbMappingOutsColumns.PlugInSourceProjectID] = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
             }
 
             /// <summary>
@@ -277,16 +273,16 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 Row<TpdbMappingStatesColumns> state)
             {
                 var mappingItem = this.tpdbMappingItems.NewRow();
-                mappingItem[TpdbMappingItemsColumns.DataType] = 0;
+                mappingItem[TpdbMappingItemsColumns.PlugInOptions] = 0;
 
-                var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Name]);
-                mappingItem[TpdbMappingItemsColumns.Symbol] = dataRowInfo.GetValue(
+                var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Switch]);
+                mappingItem[TpdbMappingItemsColumns.Item] = dataRowInfo.GetValue(
                     stateColumnName,
                     dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
 
                 // The row is added without accepting changes so it is saved as an insert along
                 // with the rest of the edit.
-                this.tpdbMappingItems.AddRow(mappingItem, acceptChanges: false);
+                this.tpdbMappingItems.AddRow(mappingItem, addedByReader: false);
 
                 // The links to the output and to the state are set after the row is in the table,
                 // since the relationship helper works on rows already added.
@@ -327,7 +323,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 var adaptor = definitionViewNodeHelper.GetDefinition(viewNode);
                 foreach (var state in this.GetAdaptorStates(adaptor))
                 {
-                    var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Name]);
+                    var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Switch]);
                     result.Columns.Add(new DataColumn(stateColumnName, typeof(string)) { DefaultValue = "" });
                 }
 
@@ -335,7 +331,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 result.Columns.Add("PlugInSourceProjectID", typeof(int));
 
                 // Rows added in the grid take the adaptor id of this view as ParentID by default.
-                result.Columns.Add("ParentID", defaultValue: (int)adaptor[TpdbMappingGroupsColumns.Id]);
+                result.Columns.Add("ParentID", defaultValue: (int)adaptor[TpdbMappingGroupsColumns.ID]);
 
                 return result;
             }
@@ -388,12 +384,12 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 foreach (var state in this.GetAdaptorStates(adaptor))
                 {
                     configEntry = new ConfigurationEntry();
-                    configEntry.Key = GetStateColumnName((string)state[TpdbMappingStatesColumns.Name]);
+                    configEntry.Key = GetStateColumnName((string)state[TpdbMappingStatesColumns.Switch]);
                     configEntry.Visible = true;
-                    configEntry.Caption = (string)state[TpdbMappingStatesColumns.Name];
+                    configEntry.Caption = (string)state[TpdbMappingStatesColumns.Switch];
                     // The clipboard name is "Switch." plus the state name, so pasted data is
                     // matched per state.
-                    configEntry.ClipboardName = "Switch." + (string)state[TpdbMappingStatesColumns.Name];
+                    configEntry.ClipboardName = "Switch." + (string)state[TpdbMappingStatesColumns.Switch];
                     configEntry.FieldType = FieldType.Symbol;
                     configEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(
                         InvalidInputs.InvalidInputFileType.MaxNumericNameInvalidInputs,
@@ -444,31 +440,31 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 var adaptor = definitionViewNodeHelper.GetDefinition(viewNode);
                 foreach (var state in this.GetAdaptorStates(adaptor))
                 {
-                    var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Name]);
+                    var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Switch]);
 
                     // Matches on both state id and output id. Deleted items are not filtered here,
                     // unlike GetOutItemToMappingItems.
                     var mappingItem =
                         this.tpdbMappingItems.Rows.FirstOrDefault(
-                            x => (int)x[TpdbMappingItemsColumns.State] == (int)state[TpdbMappingStatesColumns.Id]
-                                 && (int)x[TpdbMappingItemsColumns.OutItem] == (int)mappingOut[TpdbMappingOutsColumns.Id]);
+                            x => (int)x[TpdbMappingItemsColumns.StateID] == (int)state[TpdbMappingStatesColumns.ID]
+                                 && (int)x[TpdbMappingItemsColumns.OutID] == (int)mappingOut[TpdbMappingOutsColumns.ID]);
 
                     if (mappingItem == null)
                     {
                         var newMappingItem = this.tpdbMappingItems.NewRow();
-                        newMappingItem[TpdbMappingItemsColumns.DataType] = 0;
+                        newMappingItem[TpdbMappingItemsColumns.PlugInOptions] = 0;
 
-                        newMappingItem[TpdbMappingItemsColumns.Symbol] = dataRowInfo.GetValue(
+                        newMappingItem[TpdbMappingItemsColumns.Item] = dataRowInfo.GetValue(
                             stateColumnName,
                             dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
 
-                        tpdbMappingItems.AddRow(newMappingItem, acceptChanges: false);
+                        tpdbMappingItems.AddRow(newMappingItem, addedByReader: false);
                         mappingOut.Table.SetRelationShipToFirstMatch(mappingOut, newMappingItem);
                         state.Table.SetRelationShipToFirstMatch(state, newMappingItem);
                     }
                     else
                     {
-                        mappingItem[TpdbMappingItemsColumns.Symbol] = dataRowInfo.GetValue(
+                        mappingItem[TpdbMappingItemsColumns.Item] = dataRowInfo.GetValue(
                             stateColumnName,
                             dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
                     }
@@ -478,7 +474,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                     "PlugInOptions",
                     dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
 
-                mappingOut[TpdbMappingOutsColumns.PlugInSourceID] = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                mappingOut[TpdbMappingOutsColumns.PlugInSourceProjectID] = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
             }
 
             private void CreateNewDataRow(
@@ -507,7 +503,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
             {
                 if (mappingOut != null && dataRow != null)
                 {
-                    dataRow["ParentID"] = (int)mappingOut[TpdbMappingOutsColumns.Adaptor];
+                    dataRow["ParentID"] = (int)mappingOut[TpdbMappingOutsColumns.ParentID];
                     dataRow["DefaultItem"] = mappingOut[TpdbMappingOutsColumns.DefaultItem];
                     dataRow["OutItem"] = mappingOut[TpdbMappingOutsColumns.OutItem];
                     dataRow["Enabled"] = mappingOut[TpdbMappingOutsColumns.Enabled];
@@ -515,15 +511,15 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                     var adaptor = definitionViewNodeHelper.GetDefinition(viewNode);
                     foreach (var state in this.GetAdaptorStates(adaptor))
                     {
-                        var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Name]);
+                        var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Switch]);
 
-                        if (mappingItems.ContainsKey((int)mappingOut[TpdbMappingOutsColumns.Id]))
+                        if (mappingItems.ContainsKey((int)mappingOut[TpdbMappingOutsColumns.ID]))
                         {
-                            var mappingItem = mappingItems[(int)mappingOut[TpdbMappingOutsColumns.Id]];
+                            var mappingItem = mappingItems[(int)mappingOut[TpdbMappingOutsColumns.ID]];
 
-                            if (mappingItem.ContainsKey((int)state[TpdbMappingStatesColumns.Id]))
+                            if (mappingItem.ContainsKey((int)state[TpdbMappingStatesColumns.ID]))
                             {
-                                dataRow[stateColumnName] = mappingItem[(int)state[TpdbMappingStatesColumns.Id]][TpdbMappingItemsColumns.Symbol];
+                                dataRow[stateColumnName] = mappingItem[(int)state[TpdbMappingStatesColumns.ID]][TpdbMappingItemsColumns.Item];
                             }
                             else
                             {
@@ -537,7 +533,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                     }
 
                     dataRow["PlugInOptions"] = mappingOut[TpdbMappingOutsColumns.PlugInOptions];
-                    dataRow["PlugInSourceProjectID"] = mappingOut[TpdbMappingOutsColumns.PlugInSourceID];
+                    dataRow["PlugInSourceProjectID"] = mappingOut[TpdbMappingOutsColumns.PlugInSourceProjectID];
                 }
             }
 
@@ -556,7 +552,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                     {
                         // Every live output gets an entry, even with no items, so callers can tell
                         // an output with no items from an unknown id.
-                        result.Add((int)mappingOut[TpdbMappingOutsColumns.Id], new Dictionary<int, Row<TpdbMappingItemsColumns>>());
+                        result.Add((int)mappingOut[TpdbMappingOutsColumns.ID], new Dictionary<int, Row<TpdbMappingItemsColumns>>());
                     }
                 }
 
@@ -564,10 +560,10 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 {
                     if (mappingItem.State != RowState.Deleted)
                     {
-                        var keyMappingOut = (int)mappingItem[TpdbMappingItemsColumns.OutItem];
+                        var keyMappingOut = (int)mappingItem[TpdbMappingItemsColumns.OutID];
                         if (result.ContainsKey(keyMappingOut))
                         {
-                            result[keyMappingOut].Add((int)mappingItem[TpdbMappingItemsColumns.State], mappingItem);
+                            result[keyMappingOut].Add((int)mappingItem[TpdbMappingItemsColumns.StateID], mappingItem);
                         }
                     }
                 }
@@ -587,7 +583,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 mappingOut[TpdbMappingOutsColumns.PlugInOptions] = 0;
                 mappingOut[TpdbMappingOutsColumns.OutItem] = dataRowInfo.Name;
 
-                this.tpdbMappingOuts.AddRow(mappingOut, acceptChanges: false);
+                this.tpdbMappingOuts.AddRow(mappingOut, addedByReader: false);
 
                 var adaptor = this.definitionViewNodeHelper.GetDefinition(viewNode);
                 
@@ -619,7 +615,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
             private List<Row<TpdbMappingStatesColumns>> GetAdaptorStates(Row<TpdbMappingGroupsColumns> adaptor)
             {
                 return this.tpdbMappingStates.Rows
-                    .Where(x => (int)x[TpdbMappingStatesColumns.Adaptor] == (int)adaptor[TpdbMappingGroupsColumns.Id])
+                    .Where(x => (int)x[TpdbMappingStatesColumns.ParentID] == (int)adaptor[TpdbMappingGroupsColumns.ID])
                     .Where(y => y.State != RowState.Deleted).ToList();
             }
 

@@ -209,8 +209,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                     {
                         // The node text is rebuilt from the new name and ProgID, in the form
                         // "name: server".
-                        viewNodeModified.Text = GetChannelName((string)channel[TpdbDevicesColumns.cName], (string)channel[TpdbDevicesColumns.cProgID]);
-                        viewNodeModified.DBParameters[TpdbDevicesColumns.cName.ToString()].Value = (string)channel[TpdbDevicesColumns.cName];
+                        viewNodeModified.Text = GetChannelName((string)channel[TpdbDevicesColumns.Name], (string)channel[TpdbDevicesColumns.ProgID]);
+                        viewNodeModified.DBParameters[TpdbDevicesColumns.Name.ToString()].Value = (string)channel[TpdbDevicesColumns.Name];
 
                         dataAccessSystemHelper.DataAccessSystem.ProjectEngine.PlugInHelper.UpdatePlugInFlagsInNodeParameters(viewNodeModified, dataRowInfoModified.DataRow);
                         // The update event is raised only when a node exists to refresh.
@@ -255,14 +255,14 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
             {
                 // A missing or DBNull plug-in options value is read as 0, so no plug-in flags are
                 // set.
-                int plugInOptions = channel[TpdbDevicesColumns.cPlugInOptions] == null || channel[TpdbDevicesColumns.cPlugInOptions] == DBNull.Value ? 0 : (int)channel[TpdbDevicesColumns.cPlugInOptions];
+                int plugInOptions = channel[TpdbDevicesColumns.PlugInOptions] == null || channel[TpdbDevicesColumns.PlugInOptions] == DBNull.Value ? 0 : (int)channel[TpdbDevicesColumns.PlugInOptions];
 
-                int channelID = (int)channel[TpdbDevicesColumns.cID];
-                string channelName = GetChannelName((string)channel[TpdbDevicesColumns.cName], (string)channel[TpdbDevicesColumns.cProgID]);
+                int channelID = (int)channel[TpdbDevicesColumns.ID];
+                string channelName = GetChannelName((string)channel[TpdbDevicesColumns.Name], (string)channel[TpdbDevicesColumns.ProgID]);
                 string iconKey = "ItemChannel";
                 // The channel type comes from the lowest three bits of BlobMode. It decides which
                 // node type is created, and with it which editor table is built later.
-                ChannelTypes channelType = GetChannelType((int)channel[TpdbDevicesColumns.cBlobMode]);
+                ChannelTypes channelType = GetChannelType((int)channel[TpdbDevicesColumns.BlobMode]);
                 NodeTypes nodeType = GetNodeType(channelType);
 
                 // The node key is "Channel" plus the row ID, for example "Channel12", so it stays
@@ -312,35 +312,35 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
             {
                // Browser settings are not stored in the database. They come from the project
                // settings section named after the channel.
-               SetRowChannelInfosFromSettingsFile(dataRow, (string)channel[TpdbDevicesColumns.cName]);
+               SetRowChannelInfosFromSettingsFile(dataRow, (string)channel[TpdbDevicesColumns.Name]);
 
-               int iBlobMode = (int)channel[TpdbDevicesColumns.cBlobMode];
+               int iBlobMode = (int)channel[TpdbDevicesColumns.BlobMode];
 
-               dataRow["Name"] = channel[TpdbDevicesColumns.cName];
+               dataRow["Name"] = channel[TpdbDevicesColumns.Name];
                dataRow["Type"] = GetChannelType(iBlobMode);
-               dataRow["ID"] = channel[TpdbDevicesColumns.cID];
+               dataRow["ID"] = channel[TpdbDevicesColumns.ID];
                WriteInDataRowComputerNameAndServerName(channel, dataRow);
-               dataRow["Comment"] = channel[TpdbDevicesColumns.cComment];
-               dataRow["Enabled"] = channel[TpdbDevicesColumns.cEnabled];
-               dataRow["BlobMode"] = channel[TpdbDevicesColumns.cBlobMode];
-               dataRow["BrowserStructurePrefix"] = channel[TpdbDevicesColumns.cBrowserStructurePrefix];
-               dataRow["CreateItems"] = channel[TpdbDevicesColumns.cCreateItems];
-               dataRow["DefaultAccesspath"] = channel[TpdbDevicesColumns.cDefaultAccesspath];
-               dataRow["Enabled"] = channel[TpdbDevicesColumns.cEnabled];
-               dataRow["Encryption"] = channel[TpdbDevicesColumns.cEncryption];
-               dataRow["HierarchBrowseSeparator"] = channel[TpdbDevicesColumns.cHierarchBrowseSeparator];
-               dataRow["IsBrowsed"] = channel[TpdbDevicesColumns.cIsBrowsed];
-               dataRow["IsVirtual"] = channel[TpdbDevicesColumns.cIsVirtual];
-               dataRow["IsDefaultChannel"] = channel[TpdbDevicesColumns.cIsDefaultChannel];
-               dataRow["ProgID"] = channel[TpdbDevicesColumns.cProgID];
-               dataRow["ProgIDConfigTool"] = channel[TpdbDevicesColumns.cProgIDConfigTool];
-               dataRow["Security"] = channel[TpdbDevicesColumns.cSecurity];
-               dataRow["SecurityAndEncryptionOptions"] = channel[TpdbDevicesColumns.cSecurityAndEncryptionOptions];
-               dataRow["ServerCertificate"] = channel[TpdbDevicesColumns.cServerCertificate];
-               dataRow["ShortDescriptor"] = channel[TpdbDevicesColumns.cShortDescriptor];
-               dataRow["WriteSingleFieldElements"] = channel[TpdbDevicesColumns.cWriteSingleFieldElements];
-               dataRow["PlugInOptions"] = channel[TpdbDevicesColumns.cPlugInOptions];
-               dataRow["PlugInSourceProjectID"] = channel[TpdbDevicesColumns.cPlugInSourceProjectID];
+               dataRow["Comment"] = channel[TpdbDevicesColumns.Comment];
+               dataRow["Enabled"] = channel[TpdbDevicesColumns.Enabled];
+               dataRow["BlobMode"] = channel[TpdbDevicesColumns.BlobMode];
+               dataRow["BrowserStructurePrefix"] = channel[TpdbDevicesColumns.BrowserStructurePrefix];
+               dataRow["CreateItems"] = channel[TpdbDevicesColumns.CreateItems];
+               dataRow["DefaultAccesspath"] = channel[TpdbDevicesColumns.DefaultAccessPath];
+               dataRow["Enabled"] = channel[TpdbDevicesColumns.Enabled];
+               dataRow["Encryption"] = channel[TpdbDevicesColumns.Encryption];
+               dataRow["HierarchBrowseSeparator"] = channel[TpdbDevicesColumns.HierarchBrowseSeparator];
+               dataRow["IsBrowsed"] = channel[TpdbDevicesColumns.IsBrowsed];
+               dataRow["IsVirtual"] = channel[TpdbDevicesColumns.IsVirtual];
+               dataRow["IsDefaultChannel"] = channel[TpdbDevicesColumns.IsDefaultChannel];
+               dataRow["ProgID"] = channel[TpdbDevicesColumns.ProgID];
+               dataRow["ProgIDConfigTool"] = channel[TpdbDevicesColumns.ProgIDConfigTool];
+               dataRow["Security"] = channel[TpdbDevicesColumns.Security];
+               dataRow["SecurityAndEncryptionOptions"] = channel[TpdbDevicesColumns.SecurityAndEncryptionOptions];
+               dataRow["ServerCertificate"] = channel[TpdbDevicesColumns.ServerCertificate];
+               dataRow["ShortDescriptor"] = channel[TpdbDevicesColumns.ShortDescriptor];
+               dataRow["WriteSingleFieldElements"] = channel[TpdbDevicesColumns.WriteSingleFieldElements];
+               dataRow["PlugInOptions"] = channel[TpdbDevicesColumns.PlugInOptions];
+               dataRow["PlugInSourceProjectID"] = channel[TpdbDevicesColumns.PlugInSourceProjectID];
                // Bit 28 is read for every channel type, so StartSuspended is available in all
                // tables.
                dataRow["StartSuspended"] = BlobModeHelper.GetBlobModeBit(iBlobMode, 28);
@@ -359,7 +359,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
 
                      // Null or empty browser properties leave the XmlDocument empty. It is
                      // assigned in either case.
-                     string configurationText = channel[TpdbDevicesColumns.cBrowserProperties] as string;
+                     string configurationText = channel[TpdbDevicesColumns.DriverConfiguration] as string;
                      if (configurationText != null && !string.IsNullOrEmpty(configurationText))
                      {
                         xmlBrowserProperties.LoadXml(configurationText);
@@ -462,7 +462,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
 
                      // Encryption is a separate bit field, one bit per policy from bit 0 to bit 9.
                      // For example, the column default 255 turns on bits 0 to 7.
-                     int iEncyption = (int)channel[TpdbDevicesColumns.cEncryption];
+                     int iEncyption = (int)channel[TpdbDevicesColumns.Encryption];
                      dataRow["EncryptionNone"] = BlobModeHelper.GetBlobModeBit(iEncyption, 0);
                      dataRow["EncryptionBasic128"] = BlobModeHelper.GetBlobModeBit(iEncyption, 1);
                      dataRow["EncryptionBasic128Rsa15"] = BlobModeHelper.GetBlobModeBit(iEncyption, 2);
@@ -476,13 +476,13 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
 
                      // Security uses bits 0, 1, 2 and 8. For example, the column default 3 turns
                      // on SecurityUnsafe and SecurityIdentifire.
-                     int iSecurity = (int)channel[TpdbDevicesColumns.cSecurity];
+                     int iSecurity = (int)channel[TpdbDevicesColumns.Security];
                      dataRow["SecurityUnsafe"] = BlobModeHelper.GetBlobModeBit(iSecurity, 0);
                      dataRow["SecurityIdentifire"] = BlobModeHelper.GetBlobModeBit(iSecurity, 1);
                      dataRow["SecurityIdentifireAndCrypt"] = BlobModeHelper.GetBlobModeBit(iSecurity, 2);
                      dataRow["SecurityTrustAll"] = BlobModeHelper.GetBlobModeBit(iSecurity, 8);
 
-                     string configurationText = channel[TpdbDevicesColumns.cBrowserProperties] as string;
+                     string configurationText = channel[TpdbDevicesColumns.DriverConfiguration] as string;
                      if (configurationText != null && !string.IsNullOrEmpty(configurationText))
                      {
                         xmlBrowserProperties.LoadXml(configurationText);
@@ -501,12 +501,12 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
             {
                 // Renaming has to happen before the new name is stored at line 494. Both calls
                 // need the old name, which is read from the channel itself.
-                if ((string)channel[TpdbDevicesColumns.cName] != (string)dataRowInfo.GetValue("Name", ""))
+                if ((string)channel[TpdbDevicesColumns.Name] != (string)dataRowInfo.GetValue("Name", ""))
                 {
                     // Text identifiers of the channel's items begin with "<channel>.", so they are
                     // rewritten to the new prefix.
-                    RenameTextNames(channel, (string)channel[TpdbDevicesColumns.cName], (string)dataRowInfo.GetValue("Name", ""));
-                    UpdateChannelInfoInSettingsFile((string)channel[TpdbDevicesColumns.cName], (string)dataRowInfo.GetValue("Name", ""), dataRowInfo.DataRow);
+                    RenameTextNames(channel, (string)channel[TpdbDevicesColumns.Name], (string)dataRowInfo.GetValue("Name", ""));
+                    UpdateChannelInfoInSettingsFile((string)channel[TpdbDevicesColumns.Name], (string)dataRowInfo.GetValue("Name", ""), dataRowInfo.DataRow);
                 }
                 else
                 {
@@ -515,29 +515,29 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                     UpdateChannelInfoInSettingsFile((string)dataRowInfo.GetValue("Name", ""), (string)dataRowInfo.GetValue("Name", ""), dataRowInfo.DataRow);
                 }
 
-                channel[TpdbDevicesColumns.cName] = (string)dataRowInfo.GetValue("Name", "");
+                channel[TpdbDevicesColumns.Name] = (string)dataRowInfo.GetValue("Name", "");
                 // Every field falls back to its column default, so a row without a value still
                 // writes a typed value and the cast cannot meet null.
-                channel[TpdbDevicesColumns.cEnabled] = (bool)dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
-                channel[TpdbDevicesColumns.cComment] = (string)dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
-                channel[TpdbDevicesColumns.cBrowserStructurePrefix] = (string)dataRowInfo.GetValue("BrowserStructurePrefix", dataRowInfo.DataRow.Table.Columns["BrowserStructurePrefix"].DefaultValue);
-                channel[TpdbDevicesColumns.cCreateItems] = (bool)dataRowInfo.GetValue("CreateItems", dataRowInfo.DataRow.Table.Columns["CreateItems"].DefaultValue);
-                channel[TpdbDevicesColumns.cDefaultAccesspath] = (string)dataRowInfo.GetValue("DefaultAccesspath", dataRowInfo.DataRow.Table.Columns["DefaultAccesspath"].DefaultValue);
-                channel[TpdbDevicesColumns.cHierarchBrowseSeparator] = (string)dataRowInfo.GetValue("HierarchBrowseSeparator", dataRowInfo.DataRow.Table.Columns["HierarchBrowseSeparator"].DefaultValue);
-                channel[TpdbDevicesColumns.cIsBrowsed] = (bool)dataRowInfo.GetValue("IsBrowsed", dataRowInfo.DataRow.Table.Columns["IsBrowsed"].DefaultValue);
-                channel[TpdbDevicesColumns.cIsVirtual] = (bool)dataRowInfo.GetValue("IsVirtual", dataRowInfo.DataRow.Table.Columns["IsVirtual"].DefaultValue);
-                channel[TpdbDevicesColumns.cIsDefaultChannel] = (bool)dataRowInfo.GetValue("IsDefaultChannel", dataRowInfo.DataRow.Table.Columns["IsDefaultChannel"].DefaultValue);
-                channel[TpdbDevicesColumns.cProgIDConfigTool] = (string)dataRowInfo.GetValue("ProgIDConfigTool", dataRowInfo.DataRow.Table.Columns["ProgIDConfigTool"].DefaultValue);
-                channel[TpdbDevicesColumns.cShortDescriptor] = (string)dataRowInfo.GetValue("ShortDescriptor", dataRowInfo.DataRow.Table.Columns["ShortDescriptor"].DefaultValue);
-                channel[TpdbDevicesColumns.cWriteSingleFieldElements] = (bool)dataRowInfo.GetValue("WriteSingleFieldElements", dataRowInfo.DataRow.Table.Columns["WriteSingleFieldElements"].DefaultValue);
+                channel[TpdbDevicesColumns.Enabled] = (bool)dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
+                channel[TpdbDevicesColumns.Comment] = (string)dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+                channel[TpdbDevicesColumns.BrowserStructurePrefix] = (string)dataRowInfo.GetValue("BrowserStructurePrefix", dataRowInfo.DataRow.Table.Columns["BrowserStructurePrefix"].DefaultValue);
+                channel[TpdbDevicesColumns.CreateItems] = (bool)dataRowInfo.GetValue("CreateItems", dataRowInfo.DataRow.Table.Columns["CreateItems"].DefaultValue);
+                channel[TpdbDevicesColumns.DefaultAccessPath] = (string)dataRowInfo.GetValue("DefaultAccesspath", dataRowInfo.DataRow.Table.Columns["DefaultAccesspath"].DefaultValue);
+                channel[TpdbDevicesColumns.HierarchBrowseSeparator] = (string)dataRowInfo.GetValue("HierarchBrowseSeparator", dataRowInfo.DataRow.Table.Columns["HierarchBrowseSeparator"].DefaultValue);
+                channel[TpdbDevicesColumns.IsBrowsed] = (bool)dataRowInfo.GetValue("IsBrowsed", dataRowInfo.DataRow.Table.Columns["IsBrowsed"].DefaultValue);
+                channel[TpdbDevicesColumns.IsVirtual] = (bool)dataRowInfo.GetValue("IsVirtual", dataRowInfo.DataRow.Table.Columns["IsVirtual"].DefaultValue);
+                channel[TpdbDevicesColumns.IsDefaultChannel] = (bool)dataRowInfo.GetValue("IsDefaultChannel", dataRowInfo.DataRow.Table.Columns["IsDefaultChannel"].DefaultValue);
+                channel[TpdbDevicesColumns.ProgIDConfigTool] = (string)dataRowInfo.GetValue("ProgIDConfigTool", dataRowInfo.DataRow.Table.Columns["ProgIDConfigTool"].DefaultValue);
+                channel[TpdbDevicesColumns.ShortDescriptor] = (string)dataRowInfo.GetValue("ShortDescriptor", dataRowInfo.DataRow.Table.Columns["ShortDescriptor"].DefaultValue);
+                channel[TpdbDevicesColumns.WriteSingleFieldElements] = (bool)dataRowInfo.GetValue("WriteSingleFieldElements", dataRowInfo.DataRow.Table.Columns["WriteSingleFieldElements"].DefaultValue);
 
-                channel[TpdbDevicesColumns.cSecurityAndEncryptionOptions] = (int)dataRowInfo.GetValue("SecurityAndEncryptionOptions", dataRowInfo.DataRow.Table.Columns["SecurityAndEncryptionOptions"].DefaultValue);
-                channel[TpdbDevicesColumns.cServerCertificate] = (string)dataRowInfo.GetValue("ServerCertificate", dataRowInfo.DataRow.Table.Columns["ServerCertificate"].DefaultValue);
+                channel[TpdbDevicesColumns.SecurityAndEncryptionOptions] = (int)dataRowInfo.GetValue("SecurityAndEncryptionOptions", dataRowInfo.DataRow.Table.Columns["SecurityAndEncryptionOptions"].DefaultValue);
+                channel[TpdbDevicesColumns.ServerCertificate] = (string)dataRowInfo.GetValue("ServerCertificate", dataRowInfo.DataRow.Table.Columns["ServerCertificate"].DefaultValue);
 
                 // These plain values are overwritten again in the OPC UA branch, where they are
                 // rebuilt from the single flags.
-                channel[TpdbDevicesColumns.cEncryption] = (int)dataRowInfo.GetValue("Encryption", 0);
-                channel[TpdbDevicesColumns.cSecurity] = (int)dataRowInfo.GetValue("Security", 0);
+                channel[TpdbDevicesColumns.Encryption] = (int)dataRowInfo.GetValue("Encryption", 0);
+                channel[TpdbDevicesColumns.Security] = (int)dataRowInfo.GetValue("Security", 0);
 
                 // Rows without a "Type" value are treated as OPC DA.
                 ChannelTypes channelType = (ChannelTypes)dataRowInfo.GetValue("Type", ChannelTypes.OPC_DA);
@@ -571,7 +571,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                         driverName = dataRowInfo.GetValue("OpcServerName", dataRowInfo.DataRow.Table.Columns["OpcServerName"].DefaultValue) as string;
                     }
 
-                    channel[TpdbDevicesColumns.cProgID] = driverName;
+                    channel[TpdbDevicesColumns.ProgID] = driverName;
 
                     // Only single-channel tables have a "Configuration" column. List edits leave
                     // the browser properties untouched.
@@ -579,19 +579,19 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                     {
                         XmlDocument browserProperties = dataRowInfo.GetValue("Configuration", dataRowInfo.DataRow.Table.Columns["Configuration"].DefaultValue) as XmlDocument;
                         // An empty document is stored as null rather than an empty string.
-                        channel[TpdbDevicesColumns.cBrowserProperties] = (browserProperties != null && !string.IsNullOrEmpty(browserProperties.InnerXml) ? browserProperties.InnerXml : null);
+                        channel[TpdbDevicesColumns.DriverConfiguration] = (browserProperties != null && !string.IsNullOrEmpty(browserProperties.InnerXml) ? browserProperties.InnerXml : null);
                     }
 
                     iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 12, (bool)dataRowInfo.GetValue("DontReadStartValuesSynchronous", false));
                     iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 18, (bool)dataRowInfo.GetValue("IgnoreBadQualityValues", false));
 
-                    channel[TpdbDevicesColumns.cBlobMode] = iBlobMode;
+                    channel[TpdbDevicesColumns.BlobMode] = iBlobMode;
                 }
                 else if (channelType == MelveLor.Development.DeviceDescriptions.ChannelTypes.OPC_DA)
                 {
                     string computerName = dataRowInfo.GetValue("ComputerName", dataRowInfo.DataRow.Table.Columns["ComputerName"].DefaultValue) as string;
                     string serverName = dataRowInfo.GetValue("OpcServerName", dataRowInfo.DataRow.Table.Columns["OpcServerName"].DefaultValue) as string;
-                    channel[TpdbDevicesColumns.cProgID] = ProgIDHelper.CreateProgID(computerName, serverName);
+                    channel[TpdbDevicesColumns.ProgID] = ProgIDHelper.CreateProgID(computerName, serverName);
 
                     iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 3, (bool)dataRowInfo.GetValue("Byteswapping", false));
                     iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 4, (bool)dataRowInfo.GetValue("WordSwappingVT_R4__VT_R8", false));
@@ -616,19 +616,19 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                                 (int)dataRowInfo.GetValue("StructureAccess", Enums.OPC_StructureAccess.NoAccessElements); //0x00000007 StructureAccess
                     iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 22, (bool)dataRowInfo.GetValue("BooleanSizeOneByte", false));
 
-                    channel[TpdbDevicesColumns.cBlobMode] = iBlobMode;
+                    channel[TpdbDevicesColumns.BlobMode] = iBlobMode;
                 }
                 else if (channelType == MelveLor.Development.DeviceDescriptions.ChannelTypes.OPCUA)
                 {
                     if (dataRowInfo.DataRow.Table.Columns.Contains("Configuration"))
                     {
                         XmlDocument browserProperties = dataRowInfo.GetValue("Configuration", dataRowInfo.DataRow.Table.Columns["Configuration"].DefaultValue) as XmlDocument;
-                        channel[TpdbDevicesColumns.cBrowserProperties] = (browserProperties != null && !string.IsNullOrEmpty(browserProperties.InnerXml) ? browserProperties.InnerXml : null);
+                        channel[TpdbDevicesColumns.DriverConfiguration] = (browserProperties != null && !string.IsNullOrEmpty(browserProperties.InnerXml) ? browserProperties.InnerXml : null);
                     }
 
                     string computerName = dataRowInfo.GetValue("ComputerName", dataRowInfo.DataRow.Table.Columns["ComputerName"].DefaultValue) as string;
                     string serverName = dataRowInfo.GetValue("OpcServerName", dataRowInfo.DataRow.Table.Columns["OpcServerName"].DefaultValue) as string;
-                    channel[TpdbDevicesColumns.cProgID] = ProgIDHelper.CreateProgID(computerName, serverName);
+                    channel[TpdbDevicesColumns.ProgID] = ProgIDHelper.CreateProgID(computerName, serverName);
 
                     // When the value matches none of the three modes, bits 0 to 2 keep their
                     // previous value, which for an OPC UA channel is already 5, 6 or 7.
@@ -670,7 +670,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                     // The message filter is merged after the single bits, so it is the last change
                     // before BlobMode is stored.
                     iBlobMode = ChannelMessageFilterHelper.SetChannelMessageFilterinBlobMode(iBlobMode, (int)dataRowInfo.GetValue("MessageFilter", Enums.ChannelMessageFilter.None));
-                    channel[TpdbDevicesColumns.cBlobMode] = iBlobMode;
+                    channel[TpdbDevicesColumns.BlobMode] = iBlobMode;
 
 
                     // This starts from the raw Encryption value, so bits above 9 are kept. Bits 0
@@ -686,7 +686,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                     iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 7, (bool)dataRowInfo.GetValue("EncryptionBasic256Sha256", false));
                     iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 8, (bool)dataRowInfo.GetValue("EncryptionAes128Sha256RsaOaep", false));
                     iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 9, (bool)dataRowInfo.GetValue("EncryptionAes256Sha256RsaPss", false));
-                    channel[TpdbDevicesColumns.cEncryption] = iEncryption;
+                    channel[TpdbDevicesColumns.Encryption] = iEncryption;
 
                     // Only bits 0, 1, 2 and 8 are rewritten. All other bits of the Security value
                     // are kept.
@@ -695,13 +695,13 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                     iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 1, (bool)dataRowInfo.GetValue("SecurityIdentifire", false));
                     iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 2, (bool)dataRowInfo.GetValue("SecurityIdentifireAndCrypt", false));
                     iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 8, (bool)dataRowInfo.GetValue("SecurityTrustAll", false));
-                    channel[TpdbDevicesColumns.cSecurity] = iSecurity;
+                    channel[TpdbDevicesColumns.Security] = iSecurity;
                 }
 
                 // Plug-in options are written for every type, including rows from the channels
                 // list.
-                channel[TpdbDevicesColumns.cPlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
-                channel[TpdbDevicesColumns.cPlugInSourceProjectID] = dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                channel[TpdbDevicesColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                channel[TpdbDevicesColumns.PlugInSourceProjectID] = dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
             }
 
             /// <summary>
@@ -798,7 +798,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
             {
                 string sDevice = null;
                 string sServerName = null;
-                ProgIDHelper.SeperateProgID(channel[TpdbDevicesColumns.cProgID] is string ? (string)channel[TpdbDevicesColumns.cProgID] : "", ref sDevice, ref sServerName);
+                ProgIDHelper.SeperateProgID(channel[TpdbDevicesColumns.ProgID] is string ? (string)channel[TpdbDevicesColumns.ProgID] : "", ref sDevice, ref sServerName);
                 dataRow["ComputerName"] = sDevice;
                 dataRow["OpcServerName"] = sServerName;
             }
@@ -811,7 +811,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                 List<string> existingChannelNames = new List<string>();
                 foreach (Row<TpdbDevicesColumns> existingChannelRow in tpdbDevicesAll.Rows.ToList())
                 {
-                    existingChannelNames.Add(((string)existingChannelRow[TpdbDevicesColumns.cName]).ToLowerInvariant());
+                    existingChannelNames.Add(((string)existingChannelRow[TpdbDevicesColumns.Name]).ToLowerInvariant());
                 }
                 return existingChannelNames;
             }
@@ -823,8 +823,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
             Row<TpdbDevicesColumns> CreateNewChannel(DataRow dataRow, string name)
             {
                 Row<TpdbDevicesColumns> channel = tpdbDevicesAll.NewRow();
-                channel[TpdbDevicesColumns.cPlugInOptions] = 0;
-                channel[TpdbDevicesColumns.cName] = name;
+                channel[TpdbDevicesColumns.PlugInOptions] = 0;
+                channel[TpdbDevicesColumns.Name] = name;
                 tpdbDevicesAll.AddRow(channel, false);
 
                 definitionDataRowInfoHelper.SetDefinition(dataRow, channel);
@@ -1343,7 +1343,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                                     // The trailing "." keeps a channel from matching a longer name
                                     // with the same start, for example "Ch1" does not match
                                     // "Ch10.".
-                                    tidxTextsColumns[TidxTextsColumns.cIdentifier] = tidxTextsColumns[TidxTextsColumns.cIdentifier].ToString().Replace(oldChannelName + ".", newChannelName + ".");
+                                    tidxTextsColumns[TidxTextsColumns.Name] = tidxTextsColumns[TidxTextsColumns.Name].ToString().Replace(oldChannelName + ".", newChannelName + ".");
                                 }
                             }
                         }

@@ -5,7 +5,6 @@ using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Global;
 
 namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
 {
@@ -157,16 +156,16 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
 				{
 					// The active state is read as a string and passed through unchanged, even if
 					// it names none of the listed states.
-					string activeState = (string)rowMultiplexer[TpdbMultiplexColumns.ActiveState];
+					string activeState = (string)rowMultiplexer[TpdbMultiplexColumns.DefaultValue];
 
 					// States are matched to their multiplexer by comparing the state's MultiplexID
 					// with the multiplexer's ID; a multiplexer with no matching state rows still
 					// gets an entry, with an empty States array.
-					var MultiplexerStateEntries = tpdbMultiplexStates.Rows.Where(x => (int)x[TpdbMultiplexStatesColumns.MultiplexID] == (int)rowMultiplexer[TpdbMultiplexColumns.ID]);
+					var MultiplexerStateEntries = tpdbMultiplexStates.Rows.Where(x => (int)x[TpdbMultiplexStatesColumns.ParentID] == (int)rowMultiplexer[TpdbMultiplexColumns.ID]);
 					var States = new List<string>();
 					foreach (Row<TpdbMultiplexStatesColumns> stateEntry in MultiplexerStateEntries)
 					{
-						States.Add((string)stateEntry[TpdbMultiplexStatesColumns.State]);
+						States.Add((string)stateEntry[TpdbMultiplexStatesColumns.Value]);
 					}
 
 					// Entries follow the row order of the multiplexer table, and each entry
@@ -199,7 +198,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
 						{
 							// Only the active state is written back; names and the list of
 							// possible states in the database stay untouched.
-							rowMultiplexer[TpdbMultiplexColumns.ActiveState] = stateEntry.ActiveState;
+							rowMultiplexer[TpdbMultiplexColumns.DefaultValue] = stateEntry.ActiveState;
 						}
 					}
 				}

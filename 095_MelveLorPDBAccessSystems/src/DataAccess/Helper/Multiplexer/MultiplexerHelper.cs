@@ -7,7 +7,6 @@ using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Collections.Extensions;
 
 namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
 {
@@ -247,7 +246,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                 editorTable.CreateAddRowService(dataAccessSystemHelper.ResTexts.GetText("Multiplexer.New"), "Name");
                 // Add, delete, duplicate and update apply to the list. A single node only allows
                 // duplicate and update.
-                editorTable.Functions = EditFunctions.CreateAddMask() | EditFunctions.CreateDeleteMask() | EditFunctions.CreateDuplicateMask() | EditFunctions.CreateUpdateMask();
+                editorTable.Functions = EditFunctions.CreateAddMask | EditFunctions.CreateDeleteMask | EditFunctions.CreateDuplicateMask | EditFunctions.CreateUpdateMask;
                 editorTable.Symbol = "ItemMultiplexer";
                 // A property object type is set only when the table shows a single multiplexer,
                 // not the list.
@@ -341,13 +340,13 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                 string name        = (string)multiplexer[TpdbMultiplexColumns.Name];
                 // A missing or DBNull OptionsPlugIn is read as 0, so the plug-in flags on the node
                 // are always an int.
-                int    plugInFlags = multiplexer[TpdbMultiplexColumns.OptionsPlugIn] == null || multiplexer[TpdbMultiplexColumns.OptionsPlugIn] == DBNull.Value ? 0 : (int)multiplexer[TpdbMultiplexColumns.OptionsPlugIn];
+                int    plugInFlags = multiplexer[TpdbMultiplexColumns.PlugInOptions] == null || multiplexer[TpdbMultiplexColumns.PlugInOptions] == DBNull.Value ? 0 : (int)multiplexer[TpdbMultiplexColumns.PlugInOptions];
 
                 // The node key is "Multiplexer" plus the row ID, for example ID 7 gives
                 // "Multiplexer7". It therefore depends on the ID already assigned by the table.
                 Node viewNodeMultiplexer = new Node(dataAccessSystemHelper.DataAccessSystem.SystemType, NodeTypes.Multiplexer, name, "Multiplexer" + id.ToString(), viewNodeParent.Key);
                 viewNodeMultiplexer.Symbol    = "ItemMultiplexer";
-                viewNodeMultiplexer.Functions = EditFunctions.CreateDuplicateMask() | EditFunctions.CreateUpdateMask();
+                viewNodeMultiplexer.Functions = EditFunctions.CreateDuplicateMask | EditFunctions.CreateUpdateMask;
 
                 // ModelDefinition holds the row itself, which lets node lookups and edits go back
                 // to the stored multiplexer.
@@ -377,23 +376,23 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                 {
                     dataRow["ID"]         = multiplexer[TpdbMultiplexColumns.ID];
                     dataRow["Name"]       = multiplexer[TpdbMultiplexColumns.Name];
-                    dataRow["Switch"]     = multiplexer[TpdbMultiplexColumns.SwitchName];
+                    dataRow["Switch"]     = multiplexer[TpdbMultiplexColumns.Switch];
                     dataRow["DefaultValue"] = multiplexer[TpdbMultiplexColumns.DefaultValue];
                     dataRow["Comment"]    = multiplexer[TpdbMultiplexColumns.Comment];
                     // The collection is keyed by the multiplexer ID and filled only with states
                     // whose MultiplexerID matches.
                     StateCollection stateCollection = new StateCollection((int)multiplexer[TpdbMultiplexColumns.ID]);
-                    foreach (Row<TpdbMultiplexStatesColumns> multiplexStateRow in this.tpdbMultiplexStates.Rows.Where(x => (int)x[TpdbMultiplexStatesColumns.MultiplexerID] == (int)multiplexer[TpdbMultiplexColumns.ID]))
+                    foreach (Row<TpdbMultiplexStatesColumns> multiplexStateRow in this.tpdbMultiplexStates.Rows.Where(x => (int)x[TpdbMultiplexStatesColumns.ParentID] == (int)multiplexer[TpdbMultiplexColumns.ID]))
                     {
                         // Deleted state rows can still be in Rows and are left out of the
                         // collection.
                         if (multiplexStateRow.State != RowState.Deleted)
                         {
-                            stateCollection.Add((int)multiplexStateRow[TpdbMultiplexStatesColumns.ID], (string)multiplexStateRow[TpdbMultiplexStatesColumns.StateSwitchName], String.Empty);
+                            stateCollection.Add((int)multiplexStateRow[TpdbMultiplexStatesColumns.ID], (string)multiplexStateRow[TpdbMultiplexStatesColumns.Value], String.Empty);
                         }
                     }
                     dataRow["States"] = stateCollection;
-                    dataRow["PlugInOptions"] = multiplexer[TpdbMultiplexColumns.OptionsPlugIn];
+                    dataRow["PlugInOptions"] = multiplexer[TpdbMultiplexColumns.PlugInOptions];
                     dataRow["PlugInSourceProjectID"] = multiplexer[TpdbMultiplexColumns.PlugInSourceProjectID];
                 }
             }
@@ -403,13 +402,13 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                 multiplexer[TpdbMultiplexColumns.Name]       = (string)dataRowInfo.GetValue("Name", String.Empty);
                 // Missing values fall back to the column defaults of the editor table rather than
                 // to null.
-                multiplexer[TpdbMultiplexColumns.SwitchName] = dataRowInfo.GetValue("Switch", dataRowInfo.DataRow.Table.Columns["Switch"].DefaultValue);
+                multiplexer[TpdbMultiplexColumns.Switch] = dataRowInfo.GetValue("Switch", dataRowInfo.DataRow.Table.Columns["Switch"].DefaultValue);
                 multiplexer[TpdbMultiplexColumns.DefaultValue] = dataRowInfo.GetValue("DefaultValue", dataRowInfo.DataRow.Table.Columns["DefaultValue"].DefaultValue);
                 multiplexer[TpdbMultiplexColumns.Comment]    = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
 
                 // These are the stored state rows of this multiplexer, matched on MultiplexerID.
                 // Deleted states are looked up here by name.
-                List<Row<TpdbMultiplexStatesColumns>> stateTables = this.tpdbMultiplexStates.Rows.Where(y => (int)y[TpdbMultiplexStatesColumns.MultiplexerID] == (int)multiplexer[TpdbMultiplexColumns.ID]).ToList();
+                List<Row<TpdbMultiplexStatesColumns>> stateTables = this.tpdbMultiplexStates.Rows.Where(y => (int)y[TpdbMultiplexStatesColumns.ParentID] == (int)multiplexer[TpdbMultiplexColumns.ID]).ToList();
 
                 StateCollection stateCollection = dataRowInfo.GetValue("States", dataRowInfo.DataRow.Table.Columns["States"].DefaultValue) as StateCollection;
                 if (stateCollection != null)
@@ -418,7 +417,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                     {
                         if (state.IsChanged)
                         {
-                            stateTables.FirstOrDefault(x => (string)x[TpdbMultiplexStatesColumns.StateSwitchName] == state.Name);
+                            stateTables.FirstOrDefault(x => (string)x[TpdbMultiplexStatesColumns.Value] == state.Name);
                         }
                     }
                     // Added and deleted states are told apart by DataRowState. Rows in any other
@@ -430,22 +429,22 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                         {
                             if (dataRow?.RowState == DataRowState.Added)
                             {
-                                Row<TpdbMultiplexStatesColumns> multiplexStateTable = CreateNewState(multiplexer, (string)dataRow[TpdbMultiplexStatesColumns.StateSwitchName.ToString()]);
+                                Row<TpdbMultiplexStatesColumns> multiplexStateTable = CreateNewState(multiplexer, (string)dataRow[TpdbMultiplexStatesColumns.Value.ToString()]);
                                 // The added State still carries the ID it had in the editor. It is
                                 // swapped for one carrying the ID of the stored row, so later
                                 // writes and node parameters refer to the stored state.
-                                State matchedState = stateCollection[(string)dataRow[TpdbMultiplexStatesColumns.StateSwitchName.ToString()]];
+                                State matchedState = stateCollection[(string)dataRow[TpdbMultiplexStatesColumns.Value.ToString()]];
                                 if (matchedState != null)
                                 {
                                     stateCollection.Remove(matchedState);
-                                    stateCollection.Add((int)multiplexStateTable[TpdbMultiplexStatesColumns.ID], (string)dataRow[TpdbMultiplexStatesColumns.StateSwitchName.ToString()], String.Empty);
+                                    stateCollection.Add((int)multiplexStateTable[TpdbMultiplexStatesColumns.ID], (string)dataRow[TpdbMultiplexStatesColumns.Value.ToString()], String.Empty);
                                 }
                             }
                             else if (dataRow?.RowState == DataRowState.Deleted)
                             {
                                 // A DataRow in the Deleted state throws when its current values
                                 // are read, so the name is taken from the Original version.
-                                Row<TpdbMultiplexStatesColumns> multiplexStateTable = stateTables.FirstOrDefault(x => (string)x[TpdbMultiplexStatesColumns.StateSwitchName] == (string)dataRow[TpdbMultiplexStatesColumns.StateSwitchName.ToString(), DataRowVersion.Original]);
+                                Row<TpdbMultiplexStatesColumns> multiplexStateTable = stateTables.FirstOrDefault(x => (string)x[TpdbMultiplexStatesColumns.Value] == (string)dataRow[TpdbMultiplexStatesColumns.Value.ToString(), DataRowVersion.Original]);
                                 if (multiplexStateTable != null)
                                 {
                                     DeleteState(multiplexStateTable);
@@ -458,7 +457,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                     stateCollection.ClearDeletedStates();
                 }
 
-                multiplexer[TpdbMultiplexColumns.OptionsPlugIn]          = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                multiplexer[TpdbMultiplexColumns.PlugInOptions]          = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
                 // The source project ID is worked out from the edited row by the project engine
                 // rather than copied from the PlugInSourceProjectID column.
                 multiplexer[TpdbMultiplexColumns.PlugInSourceProjectID]  = dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
@@ -524,7 +523,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                 Row<TpdbMultiplexColumns> multiplexer = this.tpdbMultiplex.NewRow();
                 // New multiplexers start with no plug-in options, so CreateNewViewNode reads 0
                 // until options are written.
-                multiplexer[TpdbMultiplexColumns.OptionsPlugIn] = 0;
+                multiplexer[TpdbMultiplexColumns.PlugInOptions] = 0;
                 multiplexer[TpdbMultiplexColumns.Name] = name;
                 this.tpdbMultiplex.AddRow(multiplexer, false);
                 this.definitionDataRowInfoHelper.SetDefinition(dataRow, multiplexer);
@@ -534,8 +533,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
             {
                 Row<TpdbMultiplexStatesColumns> multiplexStateTable = this.tpdbMultiplexStates.NewRow();
                 // New states always get Index 0.
-                multiplexStateTable[TpdbMultiplexStatesColumns.Index] = 0;
-                multiplexStateTable[TpdbMultiplexStatesColumns.StateSwitchName] = stateSwitchName;
+                multiplexStateTable[TpdbMultiplexStatesColumns.PlugInOptions] = 0;
+                multiplexStateTable[TpdbMultiplexStatesColumns.Value] = stateSwitchName;
                 this.tpdbMultiplexStates.AddRow(multiplexStateTable, false);
                 // AddRow can leave the new state with ID -1. In that case the row is deleted and
                 // rebuilt once with the same Index and StateSwitchName. The ID is not checked
@@ -545,8 +544,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                     // New added state, but not accepted
                     DeleteState(multiplexStateTable);
                     multiplexStateTable = this.tpdbMultiplexStates.NewRow();
-                    multiplexStateTable[TpdbMultiplexStatesColumns.Index] = 0;
-                    multiplexStateTable[TpdbMultiplexStatesColumns.StateSwitchName] = stateSwitchName;
+                    multiplexStateTable[TpdbMultiplexStatesColumns.PlugInOptions] = 0;
+                    multiplexStateTable[TpdbMultiplexStatesColumns.Value] = stateSwitchName;
                     this.tpdbMultiplexStates.AddRow(multiplexStateTable, false);
                 }
                 // The link to the multiplexer is set only after the final AddRow, so the row that

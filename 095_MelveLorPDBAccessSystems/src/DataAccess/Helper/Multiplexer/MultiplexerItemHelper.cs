@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
-using MelveLor.PDB.Access.Systems.DataAccess.Helper.Common;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Shared.Ressource;
 
 namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
 {
@@ -161,10 +159,10 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
           Dictionary<int, Row<TpdbMultiplexItemsColumns>> multiplexItemsForOract = multiplexItems[(int)multiplexOut[TpdbMultiplexOutsColumns.ID]];
           foreach (Row<TpdbMultiplexStatesColumns> state in states)
           {
-            string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.StateItem]);
+            string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.Value]);
             if (multiplexItemsForOract.ContainsKey((int)state[TpdbMultiplexStatesColumns.ID]))
             {
-              multiplexItemsForOract[(int)state[TpdbMultiplexStatesColumns.ID]][TpdbMultiplexItemsColumns.ItemValue] = dataRowInfo.GetValue(stateColumnName, dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
+              multiplexItemsForOract[(int)state[TpdbMultiplexStatesColumns.ID]][TpdbMultiplexItemsColumns.Item] = dataRowInfo.GetValue(stateColumnName, dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
             }
             else
             {
@@ -193,9 +191,9 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
       private void CreateNewMultiplexItem(DataRowInfo dataRowInfo, Row<TpdbMultiplexOutsColumns> multiplexOut, Row<TpdbMultiplexStatesColumns> state)
       {
         Row<TpdbMultiplexItemsColumns> multiplexerItem = tpdbMultiplexItems.NewRow();
-        multiplexerItem[TpdbMultiplexItemsColumns.ActiveState] = 0;
-        string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.StateItem]);
-        multiplexerItem[TpdbMultiplexItemsColumns.ItemValue] = dataRowInfo.GetValue(stateColumnName,
+        multiplexerItem[TpdbMultiplexItemsColumns.PlugInOptions] = 0;
+        string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.Value]);
+        multiplexerItem[TpdbMultiplexItemsColumns.Item] = dataRowInfo.GetValue(stateColumnName,
                                                                                     dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
         tpdbMultiplexItems.AddRow(multiplexerItem, false);
         // The item is linked to its out and its state here. Without these links,
@@ -239,7 +237,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
         Row<TpdbMultiplexColumns> parentMultiplexer = definitionViewNodeHelper.GetDefinition(viewNode);
         foreach (Row<TpdbMultiplexStatesColumns> state in GetMultiplexStates(parentMultiplexer))
         {
-          string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.StateItem]);
+          string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.Value]);
           // State cells default to an empty string. This matches the empty string written for an
           // out that has no item for that state.
           editorTable.Columns.Add(new System.Data.DataColumn(stateColumnName, typeof(string)) { DefaultValue = "" });
@@ -271,12 +269,12 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
           configEntry = new ConfigurationEntry();
           // The entry key must match the column name from GetStateColumnName, or the configuration
           // will not bind to the state column.
-          configEntry.Key = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.StateItem]);
+          configEntry.Key = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.Value]);
           configEntry.Visible = true;
-          configEntry.Caption = (string)state[TpdbMultiplexStatesColumns.StateItem];
+          configEntry.Caption = (string)state[TpdbMultiplexStatesColumns.Value];
           // The state caption is the raw state name. Its clipboard name is "Switch." followed by
           // that name.
-          configEntry.ClipboardName = "Switch." + (string)state[TpdbMultiplexStatesColumns.StateItem];
+          configEntry.ClipboardName = "Switch." + (string)state[TpdbMultiplexStatesColumns.Value];
           configEntry.FieldType = FieldType.SimpleAction;
           configEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.IllegalNames
                   , viewNode.SystemType
@@ -307,21 +305,21 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
         multiplexOut[TpdbMultiplexOutsColumns.DataTypeDefaultItem] = dataRowInfo.GetValue("DataTypeDefaultItem", dataRowInfo.DataRow.Table.Columns["DataTypeDefaultItem"].DefaultValue);
         foreach (Row<TpdbMultiplexStatesColumns> state in GetMultiplexStates(definitionViewNodeHelper.GetDefinition(viewNode)))
         {
-          string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.StateItem]);
-          Row<TpdbMultiplexItemsColumns> multiplexerItem = tpdbMultiplexItems.Rows.FirstOrDefault(x => (int)x[TpdbMultiplexItemsColumns.TpdbMultiplexStatesReference] == (int)state[TpdbMultiplexStatesColumns.ID]
-                                                                      && (int)x[TpdbMultiplexItemsColumns.TpdbMultiplexOutsReference] == (int)multiplexOut[TpdbMultiplexOutsColumns.ID]);
+          string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.Value]);
+          Row<TpdbMultiplexItemsColumns> multiplexerItem = tpdbMultiplexItems.Rows.FirstOrDefault(x => (int)x[TpdbMultiplexItemsColumns.StateID] == (int)state[TpdbMultiplexStatesColumns.ID]
+                                                                      && (int)x[TpdbMultiplexItemsColumns.OutID] == (int)multiplexOut[TpdbMultiplexOutsColumns.ID]);
           if (multiplexerItem == null)
           {
             multiplexerItem = tpdbMultiplexItems.NewRow();
-            multiplexerItem[TpdbMultiplexItemsColumns.ActiveState] = 0;
-            multiplexerItem[TpdbMultiplexItemsColumns.ItemValue] = dataRowInfo.GetValue(stateColumnName, dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
+            multiplexerItem[TpdbMultiplexItemsColumns.PlugInOptions] = 0;
+            multiplexerItem[TpdbMultiplexItemsColumns.Item] = dataRowInfo.GetValue(stateColumnName, dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
             tpdbMultiplexItems.AddRow(multiplexerItem, false);
             multiplexOut.Table.SetRelationShipToFirstMatch(multiplexOut, multiplexerItem);
             state.Table.SetRelationShipToFirstMatch(state, multiplexerItem);
           }
           else
           {
-            multiplexerItem[TpdbMultiplexItemsColumns.ItemValue] = dataRowInfo.GetValue(stateColumnName,
+            multiplexerItem[TpdbMultiplexItemsColumns.Item] = dataRowInfo.GetValue(stateColumnName,
                                                                                         dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
           }
         }
@@ -347,18 +345,18 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
         {
           // The model row is kept in the editor row so saving can map the edit back to it.
           dataRow["ModelDefinition"] = multiplexerOut;
-          dataRow["ParentID"] = (int)multiplexerOut[TpdbMultiplexOutsColumns.TpdbMultiplexReference];
+          dataRow["ParentID"] = (int)multiplexerOut[TpdbMultiplexOutsColumns.ParentID];
           dataRow["Item"] = multiplexerOut[TpdbMultiplexOutsColumns.Item];
           foreach (Row<TpdbMultiplexStatesColumns> state in GetMultiplexStates(definitionViewNodeHelper.GetDefinition(viewNode)))
           {
-            string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.StateItem]);
+            string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.Value]);
             if (multiplexItems.ContainsKey((int)multiplexerOut[TpdbMultiplexOutsColumns.ID]))
             {
               Dictionary<int, Row<TpdbMultiplexItemsColumns>> multiplexItemsForOract = multiplexItems[(int)multiplexerOut[TpdbMultiplexOutsColumns.ID]];
               if (multiplexItemsForOract.ContainsKey((int)state[TpdbMultiplexStatesColumns.ID]))
               {
                 // A state without an item shows an empty string instead of a missing value.
-                dataRow[stateColumnName] = multiplexItemsForOract[(int)state[TpdbMultiplexStatesColumns.ID]][TpdbMultiplexItemsColumns.ItemValue];
+                dataRow[stateColumnName] = multiplexItemsForOract[(int)state[TpdbMultiplexStatesColumns.ID]][TpdbMultiplexItemsColumns.Item];
               }
               else
               {
@@ -394,12 +392,12 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
         {
           if (multiplexItem.State != RowState.Deleted)
           {
-            int outRef = (int)multiplexItem[TpdbMultiplexItemsColumns.TpdbMultiplexOutsReference];
+            int outRef = (int)multiplexItem[TpdbMultiplexItemsColumns.OutID];
             if (multiplexItems.ContainsKey(outRef))
             {
               // Dictionary.Add throws on a duplicate key. This requires each out to have at most
               // one live item per state.
-              multiplexItems[outRef].Add((int)multiplexItem[TpdbMultiplexItemsColumns.TpdbMultiplexStatesReference], multiplexItem);
+              multiplexItems[outRef].Add((int)multiplexItem[TpdbMultiplexItemsColumns.StateID], multiplexItem);
             }
           }
         }
@@ -439,7 +437,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
       private List<Row<TpdbMultiplexStatesColumns>> GetMultiplexStates(Row<TpdbMultiplexColumns> multiplexer)
       {
         return tpdbMultiplexStates.Rows
-            .Where(x => (int)x[TpdbMultiplexStatesColumns.TpdbMultiplexReference] == (int)multiplexer[TpdbMultiplexColumns.ID])
+            .Where(x => (int)x[TpdbMultiplexStatesColumns.ParentID] == (int)multiplexer[TpdbMultiplexColumns.ID])
             .Where(y => y.State != RowState.Deleted)
             .ToList();
       }

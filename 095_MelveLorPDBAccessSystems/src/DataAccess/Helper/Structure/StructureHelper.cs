@@ -4,10 +4,7 @@ using System.Data;
 using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
-using RaldeRen.Utility;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development;
-using MelveLor.PDB.Development.PropertyPages;
 
 namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
 {

@@ -6,7 +6,6 @@ using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.Development;
 using MelveLor.Development.Helper;
-using MelveLor.PDB.Access.PlugIns;
 
 namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
 {
@@ -74,7 +73,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 // Root text group for new member texts: the top-level group (parent index 0) whose
                 // system name is "ItemSystem". It stays null when the groups table is missing or
                 // holds no such row, and then new members get no text row.
-                rootTextGroup = tidxGroupsAll?.Rows.FirstOrDefault(x => (string)x[TidxGroupsColumns.CSystemName] == "ItemSystem" && (int)x[TidxGroupsColumns.NParentGroupIdx] == 0);
+                rootTextGroup = tidxGroupsAll?.Rows.FirstOrDefault(x => (string)x[TidxGroupsColumns.Name] == "ItemSystem" && (int)x[TidxGroupsColumns.ParentID] == 0);
                 tpdbUnitClassesAll = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TpdbUnitClasses>();
 
                 definitionViewNodeHelper = new DefinitionViewNodeHelper<Row<TpdbStructDefsColumns>>();
@@ -201,7 +200,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 configDict.AddInvisibleConfigurationEntry("ClientIntern");
 
                 entry = configDict.AddVisibleConfigurationEntry("TpdbStructMembers.Name", MelveLor.PDB.Collections.FieldType.String, "StructMember.Column.Name");
-                entry.InvalidInputs = Access.PlugIns.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
+                entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
                 // Name and OrderNum stay frozen at the left while the grid scrolls sideways.
                 entry.FrozenColumnIndex = 1;
 
@@ -212,17 +211,17 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 entry = configDict.AddVisibleConfigurationEntry("MinVal", MelveLor.PDB.Collections.FieldType.String, "StructMember.Column.MinVal");
                 entry = configDict.AddVisibleConfigurationEntry("MaxValItem", MelveLor.PDB.Collections.FieldType.StringItemSelection, "StructMember.Column.MaxValItem");
                 entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(dataAccessSystemHelper.DataAccessSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Item, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
-                entry.InvalidInputs = Access.PlugIns.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
+                entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
                 entry = configDict.AddVisibleConfigurationEntry("MinValItem", MelveLor.PDB.Collections.FieldType.StringItemSelection, "StructMember.Column.MinValItem");
                 entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(dataAccessSystemHelper.DataAccessSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Item, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
-                entry.InvalidInputs = Access.PlugIns.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
+                entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
 
                 entry = configDict.AddVisibleConfigurationEntry("FieldSize", MelveLor.PDB.Collections.FieldType.Number, "StructMember.Column.FieldSize");
                 entry = configDict.AddVisibleConfigurationEntry("Comment", MelveLor.PDB.Collections.FieldType.String, "StructMember.Column.Comment");
-                entry.InvalidInputs = Access.PlugIns.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
+                entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
 
                 entry = configDict.AddVisibleConfigurationEntry("DefaultVal", MelveLor.PDB.Collections.FieldType.String, "StructMember.Column.DefaultVal");
-                entry.InvalidInputs = Access.PlugIns.InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
+                entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Identifier, viewNode.SystemType, viewNode.NodeType, true, entry.ClipboardName);
 
                 entry = configDict.AddVisibleConfigurationEntry("UnitClassIDDisplayDependent", MelveLor.PDB.Collections.FieldType.Enumeration, "StructMember.Column.UnitClassIDDisplayDependent");
                 entry.EnumerationValues = dataAccessSystemHelper.UnitClassHelper.GetUnitClassesDisplayEnumeration();
@@ -250,42 +249,42 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
             {
                 if (structMember != null && dataRow != null)
                 {
-                    dataRow["TpdbStructMembers.Name"] = structMember[TpdbStructMembersColumns.CName];
-                    dataRow["DataType"] = structMember[TpdbStructMembersColumns.NDataType];
+                    dataRow["TpdbStructMembers.Name"] = structMember[TpdbStructMembersColumns.Name];
+                    dataRow["DataType"] = structMember[TpdbStructMembersColumns.DataType];
 
                     // StructID decides what the grid shows as the data type. NDataType is still
                     // copied separately into the hidden DataType column, which is the one written
                     // back.
-                    if ((int)structMember[TpdbStructMembersColumns.NStructID] == 0)
+                    if ((int)structMember[TpdbStructMembersColumns.StructID] == 0)
                     {
-                        dataRow["CalculatedDataType"] = structMember[TpdbStructMembersColumns.NDataType];
+                        dataRow["CalculatedDataType"] = structMember[TpdbStructMembersColumns.DataType];
                     }
-                    else if ((int)structMember[TpdbStructMembersColumns.NStructID] > 0)
+                    else if ((int)structMember[TpdbStructMembersColumns.StructID] > 0)
                     {
                         // Structure-typed members are shifted above the plain data type codes so
                         // one enumeration column can list both. For example, StructID 5 shows as 5
                         // + 0x10000 = 65541. A zero StructID shows the plain data type, and a
                         // negative StructID is shown unchanged.
-                        dataRow["CalculatedDataType"] = (int)structMember[TpdbStructMembersColumns.NStructID] + 0x10000;
+                        dataRow["CalculatedDataType"] = (int)structMember[TpdbStructMembersColumns.StructID] + 0x10000;
                     }
                     else
                     {
-                        dataRow["CalculatedDataType"] = (int)structMember[TpdbStructMembersColumns.NStructID];
+                        dataRow["CalculatedDataType"] = (int)structMember[TpdbStructMembersColumns.StructID];
                     }
-                    dataRow["StructID"] = structMember[TpdbStructMembersColumns.NStructID];
+                    dataRow["StructID"] = structMember[TpdbStructMembersColumns.StructID];
 
-                    dataRow["DefaultVal"] = structMember[TpdbStructMembersColumns.CDefaultVal];
-                    dataRow["FieldSize"] = structMember[TpdbStructMembersColumns.NFieldSize];
-                    dataRow["OrderNum"] = structMember[TpdbStructMembersColumns.NOrderNum];
-                    dataRow["MaxVal"] = structMember[TpdbStructMembersColumns.CMaxVal];
-                    dataRow["MinVal"] = structMember[TpdbStructMembersColumns.CMinVal];
-                    dataRow["MaxValItem"] = structMember[TpdbStructMembersColumns.CMaxValItem];
-                    dataRow["MinValItem"] = structMember[TpdbStructMembersColumns.CMinValItem];
+                    dataRow["DefaultVal"] = structMember[TpdbStructMembersColumns.DefaultVal];
+                    dataRow["FieldSize"] = structMember[TpdbStructMembersColumns.FieldSize];
+                    dataRow["OrderNum"] = structMember[TpdbStructMembersColumns.OrderNum];
+                    dataRow["MaxVal"] = structMember[TpdbStructMembersColumns.MaxVal];
+                    dataRow["MinVal"] = structMember[TpdbStructMembersColumns.MinVal];
+                    dataRow["MaxValItem"] = structMember[TpdbStructMembersColumns.MaxValItem];
+                    dataRow["MinValItem"] = structMember[TpdbStructMembersColumns.MinValItem];
 
-                    dataRow["UnitClassIDDisplayDependent"] = structMember[TpdbStructMembersColumns.NUnitClassIDDisplayDependent];
-                    dataRow["UnitClassIDItemDependent"] = structMember[TpdbStructMembersColumns.NUnitClassIDItemDependent];
-                    dataRow["Comment"] = structMember[TpdbStructMembersColumns.CComment];
-                    var options = (int)structMember[TpdbStructMembersColumns.NOptions];
+                    dataRow["UnitClassIDDisplayDependent"] = structMember[TpdbStructMembersColumns.UnitClassIDDisplayDependent];
+                    dataRow["UnitClassIDItemDependent"] = structMember[TpdbStructMembersColumns.UnitClassIDItemDependent];
+                    dataRow["Comment"] = structMember[TpdbStructMembersColumns.Comment];
+                    var options = (int)structMember[TpdbStructMembersColumns.Options];
                     dataRow["Options"] = options;
                     // Bits 0 to 3 of NOptions map to OPCKernel, Logging, PowerTags and
                     // ClientIntern. WriteInModelDefinition writes them back at the same positions.
@@ -293,8 +292,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                     dataRow["Logging"] = options.GetBlobModeBit(1);
                     dataRow["PowerTags"] = options.GetBlobModeBit(2);
                     dataRow["ClientIntern"] = options.GetBlobModeBit(3);
-                    dataRow["PlugInOptions"] = structMember[TpdbStructMembersColumns.NPlugInOptions];
-                    dataRow["PlugInSourceProjectID"] = structMember[TpdbStructMembersColumns.NPlugInSourceProjectID];
+                    dataRow["PlugInOptions"] = structMember[TpdbStructMembersColumns.PlugInOptions];
+                    dataRow["PlugInSourceProjectID"] = structMember[TpdbStructMembersColumns.PlugInSourceProjectID];
                     Global.SetTextInfosToDataRow(dataAccessSystemHelper.DataAccessSystem.ProjectEngine, Global.GetText(structMember.ParentRows), dataRow);
                 }
             }
@@ -308,25 +307,25 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 // built as structure name + "." + member name, so renaming member "Speed" in
                 // structure "Motor" gives "Motor.Speed". If the member has no text row, only the
                 // name changes.
-                if ((string)structMember[TpdbStructMembersColumns.CName] != (string)dataRowInfo.GetValue("TpdbStructMembers.Name", string.Empty))
+                if ((string)structMember[TpdbStructMembersColumns.Name] != (string)dataRowInfo.GetValue("TpdbStructMembers.Name", string.Empty))
                 {
-                    structMember[TpdbStructMembersColumns.CName] = dataRowInfo.GetValue("TpdbStructMembers.Name", string.Empty);
+                    structMember[TpdbStructMembersColumns.Name] = dataRowInfo.GetValue("TpdbStructMembers.Name", string.Empty);
                     if (text != null)
                     {
-                        text[TidxTextsColumns.CIdentifier] = structDef[TpdbStructDefsColumns.CName]?.ToString() + "." + structMember[TpdbStructMembersColumns.CName]?.ToString();
+                        text[TidxTextsColumns.Name] = structDef[TpdbStructDefsColumns.Name]?.ToString() + "." + structMember[TpdbStructMembersColumns.Name]?.ToString();
                     }
                 }
                 // Empty grid cells fall back to the column defaults set in GetEditorTable.
-                structMember[TpdbStructMembersColumns.CDefaultVal] = dataRowInfo.GetValue("DefaultVal", dataRowInfo.DataRow.Table.Columns["DefaultVal"].DefaultValue);
-                structMember[TpdbStructMembersColumns.NFieldSize] = dataRowInfo.GetValue("FieldSize", dataRowInfo.DataRow.Table.Columns["FieldSize"].DefaultValue);
-                structMember[TpdbStructMembersColumns.NOrderNum] = dataRowInfo.GetValue("OrderNum", dataRowInfo.DataRow.Table.Columns["OrderNum"].DefaultValue);
-                structMember[TpdbStructMembersColumns.CMaxVal] = dataRowInfo.GetValue("MaxVal", dataRowInfo.DataRow.Table.Columns["MaxVal"].DefaultValue);
-                structMember[TpdbStructMembersColumns.CMinVal] = dataRowInfo.GetValue("MinVal", dataRowInfo.DataRow.Table.Columns["MinVal"].DefaultValue);
-                structMember[TpdbStructMembersColumns.CMaxValItem] = dataRowInfo.GetValue("MaxValItem", dataRowInfo.DataRow.Table.Columns["MaxValItem"].DefaultValue);
-                structMember[TpdbStructMembersColumns.CMinValItem] = dataRowInfo.GetValue("MinValItem", dataRowInfo.DataRow.Table.Columns["MinValItem"].DefaultValue);
+                structMember[TpdbStructMembersColumns.DefaultVal] = dataRowInfo.GetValue("DefaultVal", dataRowInfo.DataRow.Table.Columns["DefaultVal"].DefaultValue);
+                structMember[TpdbStructMembersColumns.FieldSize] = dataRowInfo.GetValue("FieldSize", dataRowInfo.DataRow.Table.Columns["FieldSize"].DefaultValue);
+                structMember[TpdbStructMembersColumns.OrderNum] = dataRowInfo.GetValue("OrderNum", dataRowInfo.DataRow.Table.Columns["OrderNum"].DefaultValue);
+                structMember[TpdbStructMembersColumns.MaxVal] = dataRowInfo.GetValue("MaxVal", dataRowInfo.DataRow.Table.Columns["MaxVal"].DefaultValue);
+                structMember[TpdbStructMembersColumns.MinVal] = dataRowInfo.GetValue("MinVal", dataRowInfo.DataRow.Table.Columns["MinVal"].DefaultValue);
+                structMember[TpdbStructMembersColumns.MaxValItem] = dataRowInfo.GetValue("MaxValItem", dataRowInfo.DataRow.Table.Columns["MaxValItem"].DefaultValue);
+                structMember[TpdbStructMembersColumns.MinValItem] = dataRowInfo.GetValue("MinValItem", dataRowInfo.DataRow.Table.Columns["MinValItem"].DefaultValue);
 
-                structMember[TpdbStructMembersColumns.CComment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
-                structMember[TpdbStructMembersColumns.NDataType] = dataRowInfo.GetValue("DataType", dataRowInfo.DataRow.Table.Columns["DataType"].DefaultValue);
+                structMember[TpdbStructMembersColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+                structMember[TpdbStructMembersColumns.DataType] = dataRowInfo.GetValue("DataType", dataRowInfo.DataRow.Table.Columns["DataType"].DefaultValue);
 
                 // Relationships are set after the plain fields, so StructID and the unit class IDs
                 // end up matching the related rows whenever a match exists.
@@ -342,11 +341,11 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 options = options.SetBlobModeBit(1, (bool)dataRowInfo.GetValue("Logging", dataRowInfo.DataRow.Table.Columns["Logging"].DefaultValue));
                 options = options.SetBlobModeBit(2, (bool)dataRowInfo.GetValue("PowerTags", dataRowInfo.DataRow.Table.Columns["PowerTags"].DefaultValue));
                 options = options.SetBlobModeBit(3, (bool)dataRowInfo.GetValue("ClientIntern", dataRowInfo.DataRow.Table.Columns["ClientIntern"].DefaultValue));
-                structMember[TpdbStructMembersColumns.NOptions] = options;
-                structMember[TpdbStructMembersColumns.NPlugInOptions] = (int)dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                structMember[TpdbStructMembersColumns.Options] = options;
+                structMember[TpdbStructMembersColumns.PlugInOptions] = (int)dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
                 // The source project ID is resolved from the grid row by the project engine
                 // instead of being copied directly.
-                structMember[TpdbStructMembersColumns.NPlugInSourceProjectID] = dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                structMember[TpdbStructMembersColumns.PlugInSourceProjectID] = dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
                 Global.SetTextInfosToDefinition(dataAccessSystemHelper.DataAccessSystem.ProjectEngine, dataRowInfo, text);
             }
 
@@ -355,8 +354,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 // NPlugInOptions is set to 0 and the name is set before AddRow, so the row enters
                 // the table with these values. WriteInModelDefinition overwrites both afterwards.
                 var structMember = tpdbStructMembersAll.NewRow();
-                structMember[TpdbStructMembersColumns.NPlugInOptions] = 0;
-                structMember[TpdbStructMembersColumns.CName] = dataRowInfo.Name;
+                structMember[TpdbStructMembersColumns.PlugInOptions] = 0;
+                structMember[TpdbStructMembersColumns.Name] = dataRowInfo.Name;
                 tpdbStructMembersAll.AddRow(structMember);
 
                 var structDef = definitionViewNodeHelper.GetDefinition(viewNode);
@@ -378,7 +377,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                     {
                         var text = tidxTextsAll.NewRow();
                         Global.SetTextDefaultValues(text);
-                        text[TidxTextsColumns.CIdentifier] = structDef[TpdbStructDefsColumns.CName]?.ToString() + "." + dataRowInfo.Name;
+                        text[TidxTextsColumns.Name] = structDef[TpdbStructDefsColumns.Name]?.ToString() + "." + dataRowInfo.Name;
                         tidxTextsAll.AddRow(text);
                         text.Table.SetRelationShipToFirstMatch(text, structMember);
                         tidxGroupsAll.SetRelationShipToFirstMatch(rootTextGroup, text);
@@ -399,13 +398,13 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 var structID = (int)dataRowInfo.GetValue("StructID", 0);
                 if (structID != 0)
                 {
-                    var structDef = tpdbStructDefsAll.Rows.FirstOrDefault(x => (int)x[TpdbStructDefsColumns.NStructID] == structID);
-                    structDef?.Table.SetRelationShip(structDef, structMember, TpdbStructMembersColumns.NStructID);
-                    structMember[TpdbStructMembersColumns.NStructID] = structID;
+                    var structDef = tpdbStructDefsAll.Rows.FirstOrDefault(x => (int)x[TpdbStructDefsColumns.ID] == structID);
+                    structDef?.Table.SetRelationShip(structDef, structMember, TpdbStructMembersColumns.StructID);
+                    structMember[TpdbStructMembersColumns.StructID] = structID;
                 }
                 else
                 {
-                    structMember[TpdbStructMembersColumns.NStructID] = 0;
+                    structMember[TpdbStructMembersColumns.StructID] = 0;
                 }
             }
 
@@ -416,15 +415,15 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 // it was. For zero, the grid value (the column default 0) is written directly.
                 if (unitClassDisplayDependent != 0)
                 {
-                    var unitClassDisplay = tpdbUnitClassesAll.Rows.FirstOrDefault(x => (int)x[TpdbUnitClassesColumns.NUnitClassID] == unitClassDisplayDependent);
+                    var unitClassDisplay = tpdbUnitClassesAll.Rows.FirstOrDefault(x => (int)x[TpdbUnitClassesColumns.ID] == unitClassDisplayDependent);
                     if (unitClassDisplay != null)
                     {
-                        unitClassDisplay.Table.SetRelationShip(unitClassDisplay, structMember, TpdbStructMembersColumns.NUnitClassIDDisplayDependent);
+                        unitClassDisplay.Table.SetRelationShip(unitClassDisplay, structMember, TpdbStructMembersColumns.UnitClassIDDisplayDependent);
                     }
                 }
                 else
                 {
-                    structMember[TpdbStructMembersColumns.NUnitClassIDDisplayDependent] = dataRowInfo.GetValue("UnitClassIDDisplayDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDDisplayDependent"].DefaultValue);
+                    structMember[TpdbStructMembersColumns.UnitClassIDDisplayDependent] = dataRowInfo.GetValue("UnitClassIDDisplayDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDDisplayDependent"].DefaultValue);
                 }
             }
 
@@ -433,15 +432,15 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 var unitClassItemDependent = (int)dataRowInfo.GetValue("UnitClassIDItemDependent", 0);
                 if (unitClassItemDependent != 0)
                 {
-                    var unitClassItem = tpdbUnitClassesAll.Rows.FirstOrDefault(x => (int)x[TpdbUnitClassesColumns.NUnitClassID] == unitClassItemDependent);
+                    var unitClassItem = tpdbUnitClassesAll.Rows.FirstOrDefault(x => (int)x[TpdbUnitClassesColumns.ID] == unitClassItemDependent);
                     if (unitClassItem != null)
                     {
-                        unitClassItem.Table.SetRelationShip(unitClassItem, structMember, TpdbStructMembersColumns.NUnitClassIDItemDependent);
+                        unitClassItem.Table.SetRelationShip(unitClassItem, structMember, TpdbStructMembersColumns.UnitClassIDItemDependent);
                     }
                 }
                 else
                 {
-                    structMember[TpdbStructMembersColumns.NUnitClassIDItemDependent] = dataRowInfo.GetValue("UnitClassIDItemDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDItemDependent"].DefaultValue);
+                    structMember[TpdbStructMembersColumns.UnitClassIDItemDependent] = dataRowInfo.GetValue("UnitClassIDItemDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDItemDependent"].DefaultValue);
                 }
             }
 

@@ -12,7 +12,6 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
     using RaldeRen.DataAccessLayerMdb;
     using RaldeRen.DataAccessLayerMdb.Data;
     
-    using MelveLor.PDB.Access.Systems.Helper;
     using MelveLor.PDB.Collections;
     using MelveLor.Development;
 
@@ -373,8 +372,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
             {
                 // TypeID and TypeName are cast directly, so a row with a DBNull ID or name throws
                 // here. PlugInOptions, in contrast, falls back to 0 when it is null or DBNull.
-                int id = (int)unitClass[TpdbUnitClassesColumns.TypeID];
-                string name = (string)unitClass[TpdbUnitClassesColumns.TypeName];
+                int id = (int)unitClass[TpdbUnitClassesColumns.ID];
+                string name = (string)unitClass[TpdbUnitClassesColumns.Name];
                 // When PlugInOptions is null or DBNull, 0 is used, which matches the value given
                 // to new rows.
                 int plugInOptions = unitClass[TpdbUnitClassesColumns.PlugInOptions] != null && unitClass[TpdbUnitClassesColumns.PlugInOptions] != DBNull.Value ? (int)unitClass[TpdbUnitClassesColumns.PlugInOptions] : 0;
@@ -404,7 +403,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
             {
                 if (unitClass != null && dataRow != null)
                 {
-                    dataRow["Name"] = unitClass[TpdbUnitClassesColumns.TypeName];
+                    dataRow["Name"] = unitClass[TpdbUnitClassesColumns.Name];
                     dataRow["SwitchType"] = unitClass[TpdbUnitClassesColumns.SwitchType];
                     dataRow["Switch"] = unitClass[TpdbUnitClassesColumns.Switch];
                     dataRow["Comment"] = unitClass[TpdbUnitClassesColumns.Comment];
@@ -417,9 +416,9 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
             {
                 // The value lists are cleared only when the name actually changes, because they
                 // show only ID and name. Writing the same name again keeps the cache.
-                if ((string)unitClass[TpdbUnitClassesColumns.TypeName] != (string)dataRowInfo.GetValue("Name", string.Empty))
+                if ((string)unitClass[TpdbUnitClassesColumns.Name] != (string)dataRowInfo.GetValue("Name", string.Empty))
                 {
-                    unitClass[TpdbUnitClassesColumns.TypeName] = dataRowInfo.GetValue("Name", string.Empty);
+                    unitClass[TpdbUnitClassesColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
                     this.SetUnitClassEnumurationDirty();
                 }
                 // Each missing cell falls back to its column default. For SwitchType and Switch,
@@ -460,13 +459,13 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
                     // SetUnitClassEnumurationDirty. Other edits such as the switch type or comment
                     // leave the cache as it is. The rows are sorted by name, and entry 0 always
                     // comes first.
-                    IOrderedEnumerable<Row<TpdbUnitClassesColumns>> unitClasses = tpdbUnitClassesAll?.Rows.ToList().OrderBy(x => x[TpdbUnitClassesColumns.TypeName]);
+                    IOrderedEnumerable<Row<TpdbUnitClassesColumns>> unitClasses = tpdbUnitClassesAll?.Rows.ToList().OrderBy(x => x[TpdbUnitClassesColumns.Name]);
                     if (unitClasses != null)
                     {
                         unitClassesDisplayEnumeration.Add(new EnumerationValue(0, this.dataAccessSystemHelper.ResTexts.GetText("StructMember.Column.UnitClass.EnumValue.0")));
                         foreach (Row<TpdbUnitClassesColumns> unitClass in unitClasses)
                         {
-                            unitClassesDisplayEnumeration.Add(new EnumerationValue((int)unitClass[TpdbUnitClassesColumns.TypeID], (string)unitClass[TpdbUnitClassesColumns.TypeName]));
+                            unitClassesDisplayEnumeration.Add(new EnumerationValue((int)unitClass[TpdbUnitClassesColumns.ID], (string)unitClass[TpdbUnitClassesColumns.Name]));
                         }
                     }
                 }
@@ -479,16 +478,16 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
                 if (unitClassesProcessEnumeration == null)
                 {
                     unitClassesProcessEnumeration = new EnumerationValueCollection();
-                    IOrderedEnumerable<Row<TpdbUnitClassesColumns>> unitClasses = tpdbUnitClassesAll?.Rows.ToList().OrderBy(x => x[TpdbUnitClassesColumns.TypeName]);
+                    IOrderedEnumerable<Row<TpdbUnitClassesColumns>> unitClasses = tpdbUnitClassesAll?.Rows.ToList().OrderBy(x => x[TpdbUnitClassesColumns.Name]);
                     if (unitClasses != null)
                     {
                         unitClassesProcessEnumeration.Add(new EnumerationValue(0, this.dataAccessSystemHelper.ResTexts.GetText("StructMember.Column.UnitClass.EnumValue.0")));
                         // The list is filtered to process-value-switched classes, while the null
                         // check above only tests the unfiltered query. Entry 0 is still added
                         // first, so with no process classes the list holds only that entry.
-                        foreach (Row<TpdbUnitClassesColumns> unitClass in tpdbUnitClassesAll?.Rows.Where(x => (int)x[TpdbUnitClassesColumns.SwitchType] == (int)UnitClassSwitchType.SwitchProcessdata).ToList().OrderBy(x => x[TpdbUnitClassesColumns.TypeName]))
+                        foreach (Row<TpdbUnitClassesColumns> unitClass in tpdbUnitClassesAll?.Rows.Where(x => (int)x[TpdbUnitClassesColumns.SwitchType] == (int)UnitClassSwitchType.SwitchProcessdata).ToList().OrderBy(x => x[TpdbUnitClassesColumns.Name]))
                         {
-                            unitClassesProcessEnumeration.Add(new EnumerationValue((int)unitClass[TpdbUnitClassesColumns.TypeID], (string)unitClass[TpdbUnitClassesColumns.TypeName]));
+                            unitClassesProcessEnumeration.Add(new EnumerationValue((int)unitClass[TpdbUnitClassesColumns.ID], (string)unitClass[TpdbUnitClassesColumns.Name]));
                         }
                     }
                 }
@@ -535,11 +534,11 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
                     this.WriteInObject((Row<TpdbUnitClassesColumns>)dataRowInfoModified.DataRow["ModelDefinition"], dataRowInfoModified, null);
                     if (nodeUpdated != null)
                     {
-                        nodeUpdated.Text = (string)unitClass[TpdbUnitClassesColumns.TypeName];
+                        nodeUpdated.Text = (string)unitClass[TpdbUnitClassesColumns.Name];
                         // The DB parameter key is the enum name of TypeName, while
                         // CreateNewViewNode stores the parameter under "Name". This lookup depends
                         // on those two keys matching.
-                        nodeUpdated.DBParameters[TpdbUnitClassesColumns.TypeName.ToString()].Value = (string)unitClass[TpdbUnitClassesColumns.TypeName];
+                        nodeUpdated.DBParameters[TpdbUnitClassesColumns.Name.ToString()].Value = (string)unitClass[TpdbUnitClassesColumns.Name];
                         this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.PlugInHelper.UpdatePlugInFlagsInNodeParameters(nodeUpdated, dataRowInfoModified.DataRow);
                         this.dataAccessSystemHelper.DataAccessSystem.OnAfterNodeUpdated(new NodeEventArgs(SystemTypes.UnitClasses, nodeUpdated.Key));
                     }
@@ -551,7 +550,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
                 List<string> definitionNames = new List<string>();
                 foreach (Row<TpdbUnitClassesColumns> unitClass in tpdbUnitClassesAll.Rows.ToList())
                 {
-                    definitionNames.Add(unitClass[TpdbUnitClassesColumns.TypeName].ToString().ToLowerInvariant());
+                    definitionNames.Add(unitClass[TpdbUnitClassesColumns.Name].ToString().ToLowerInvariant());
                 }
 
                 return definitionNames;

@@ -251,16 +251,16 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
                 if (unit != null && dataRow != null)
                 {
                     dataRow[UnitConsts.Columns.SwitchID] = unit[TpdbUnitsColumns.SwitchID];
-                    dataRow[UnitConsts.Columns.PhysicalUnitText] = unit[TpdbUnitsColumns.UnitText];
-                    dataRow[UnitConsts.Columns.DecPointDisp] = unit[TpdbUnitsColumns.DispExpo];
+                    dataRow[UnitConsts.Columns.PhysicalUnitText] = unit[TpdbUnitsColumns.PhysicalUnitText];
+                    dataRow[UnitConsts.Columns.DecPointDisp] = unit[TpdbUnitsColumns.DecPointDisp];
 
-                    dataRow[UnitConsts.Columns.X1] = unit[TpdbUnitsColumns.PosX1];
-                    dataRow[UnitConsts.Columns.X2] = unit[TpdbUnitsColumns.PosX2];
-                    dataRow[UnitConsts.Columns.Y1] = unit[TpdbUnitsColumns.PosY1];
-                    dataRow[UnitConsts.Columns.Y2] = unit[TpdbUnitsColumns.PosY2];
+                    dataRow[UnitConsts.Columns.X1] = unit[TpdbUnitsColumns.x1];
+                    dataRow[UnitConsts.Columns.X2] = unit[TpdbUnitsColumns.x2];
+                    dataRow[UnitConsts.Columns.Y1] = unit[TpdbUnitsColumns.y1];
+                    dataRow[UnitConsts.Columns.Y2] = unit[TpdbUnitsColumns.y2];
 
                     dataRow["PlugInOptions"] = unit[TpdbUnitsColumns.PlugInOptions];
-                    dataRow["PlugInSourceProjectID"] = unit[TpdbUnitsColumns.PlugInSourceProjectUniqueID];
+                    dataRow["PlugInSourceProjectID"] = unit[TpdbUnitsColumns.PlugInSourceProjectID];
                 }
             }
 
@@ -269,17 +269,17 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
                 unit[TpdbUnitsColumns.SwitchID] = dataRowInfo.GetValue(UnitConsts.Columns.SwitchID, string.Empty);
                 // An empty cell falls back to the column's default value, so a missing scaling
                 // point becomes 0.0 or 1.0 as set in GetEditorTable.
-                unit[TpdbUnitsColumns.DispExpo] = dataRowInfo.GetValue(UnitConsts.Columns.DecPointDisp, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.DecPointDisp].DefaultValue);
-                unit[TpdbUnitsColumns.UnitText] = dataRowInfo.GetValue(UnitConsts.Columns.PhysicalUnitText, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.PhysicalUnitText].DefaultValue);
+                unit[TpdbUnitsColumns.DecPointDisp] = dataRowInfo.GetValue(UnitConsts.Columns.DecPointDisp, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.DecPointDisp].DefaultValue);
+                unit[TpdbUnitsColumns.PhysicalUnitText] = dataRowInfo.GetValue(UnitConsts.Columns.PhysicalUnitText, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.PhysicalUnitText].DefaultValue);
 
-                unit[TpdbUnitsColumns.PosX1] = dataRowInfo.GetValue(UnitConsts.Columns.X1, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.X1].DefaultValue);
-                unit[TpdbUnitsColumns.PosX2] = dataRowInfo.GetValue(UnitConsts.Columns.X2, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.X2].DefaultValue);
-                unit[TpdbUnitsColumns.PosY1] = dataRowInfo.GetValue(UnitConsts.Columns.Y1, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.Y1].DefaultValue);
-                unit[TpdbUnitsColumns.PosY2] = dataRowInfo.GetValue(UnitConsts.Columns.Y2, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.Y2].DefaultValue);
+                unit[TpdbUnitsColumns.x1] = dataRowInfo.GetValue(UnitConsts.Columns.X1, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.X1].DefaultValue);
+                unit[TpdbUnitsColumns.x2] = dataRowInfo.GetValue(UnitConsts.Columns.X2, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.X2].DefaultValue);
+                unit[TpdbUnitsColumns.y1] = dataRowInfo.GetValue(UnitConsts.Columns.Y1, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.Y1].DefaultValue);
+                unit[TpdbUnitsColumns.y2] = dataRowInfo.GetValue(UnitConsts.Columns.Y2, dataRowInfo.DataRow.Table.Columns[UnitConsts.Columns.Y2].DefaultValue);
 
                 // The cast assumes the cell or its default holds an int; the column default is 0.
                 unit[TpdbUnitsColumns.PlugInOptions] = (int)dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
-                unit[TpdbUnitsColumns.PlugInSourceProjectUniqueID] = dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                unit[TpdbUnitsColumns.PlugInSourceProjectID] = dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
             }
 
             /// <summary>

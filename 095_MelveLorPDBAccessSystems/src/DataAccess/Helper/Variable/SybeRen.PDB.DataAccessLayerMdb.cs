@@ -440,8 +440,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 editorTable.Columns.Add<string>("Comment", string.Empty, false);
                 // The default Periode is stored as AsyncRead true, and the default Direct for
                 // WriteMode is stored as AsyncWrite false.
-                editorTable.Columns.Add("ReadMode", typeof(AccessMode)).DefaultValue = AccessMode.Periode;
-                editorTable.Columns.Add("WriteMode", typeof(AccessMode)).DefaultValue = AccessMode.Direct;
+                editorTable.Columns.Add("ReadMode", typeof(AccessMode)).DefaultValue = AccessMode.Async;
+                editorTable.Columns.Add("WriteMode", typeof(AccessMode)).DefaultValue = AccessMode.Sync;
                 editorTable.Columns.Add<int>("PlugInOptions", 0, false);
                 editorTable.Columns.Add("PlugInSourceProjectID", typeof(int));
                 #endregion
@@ -549,10 +549,10 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
             {
                 // The ID and name are cast directly, so the row must already have an ID and a
                 // string name when its node is built.
-                int _plugInID = (int)variableGroup[TpdbGroupsColumns.VISTPDBGRO_ID];
-                string _name = (string)variableGroup[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME];
+                int _plugInID = (int)variableGroup[TpdbGroupsColumns.ID];
+                string _name = (string)variableGroup[TpdbGroupsColumns.Name];
                 // A null or DBNull plug-in option is read as 0, which means no plug-in flags.
-                int _options = variableGroup[TpdbGroupsColumns.VISTPDBGRO_PLUGINOPTIONS] == null || variableGroup[TpdbGroupsColumns.VISTPDBGRO_PLUGINOPTIONS] == DBNull.Value ? 0 : (int)variableGroup[TpdbGroupsColumns.VISTPDBGRO_PLUGINOPTIONS];
+                int _options = variableGroup[TpdbGroupsColumns.PlugInOptions] == null || variableGroup[TpdbGroupsColumns.PlugInOptions] == DBNull.Value ? 0 : (int)variableGroup[TpdbGroupsColumns.PlugInOptions];
 
                 string symbol = "ItemGroup";
                 EditFunctions functions = EditFunctions.CopyPasteClearAddRemoveContext;
@@ -603,21 +603,21 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
             {
                 if (variableGroup != null && dataRow != null)
                 {
-                    dataRow["Name"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME];
-                    dataRow["Activation"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_ACTIVATION];
-                    dataRow["ActiveMode"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_ACTIVEMODE];
-                    dataRow["Enabled"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_ENABLED];
-                    dataRow["PercentDeadband"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_PERCENTDEADBAND];
-                    dataRow["TimeBias"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_TIMEBIAS];
-                    dataRow["UpdateRate"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_UPDATERATE];
-                    dataRow["Comment"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_COMMENT];
+                    dataRow["Name"] = variableGroup[TpdbGroupsColumns.Name];
+                    dataRow["Activation"] = variableGroup[TpdbGroupsColumns.Activation];
+                    dataRow["ActiveMode"] = variableGroup[TpdbGroupsColumns.ActiveMode];
+                    dataRow["Enabled"] = variableGroup[TpdbGroupsColumns.Enabled];
+                    dataRow["PercentDeadband"] = variableGroup[TpdbGroupsColumns.PercentDeadband];
+                    dataRow["TimeBias"] = variableGroup[TpdbGroupsColumns.TimeBias];
+                    dataRow["UpdateRate"] = variableGroup[TpdbGroupsColumns.UpdateRate];
+                    dataRow["Comment"] = variableGroup[TpdbGroupsColumns.Comment];
                     // The stored async flags map to AccessMode: true gives Periode and false gives
                     // Direct. WriteInObject maps them back, Periode to true, so an unchanged row
                     // keeps the same flags over a full read and write cycle.
-                    dataRow["WriteMode"] = (bool)variableGroup[TpdbGroupsColumns.VISTPDBGRO_ASYNCWRITE] ? AccessMode.Periode : AccessMode.Direct;
-                    dataRow["ReadMode"] = (bool)variableGroup[TpdbGroupsColumns.VISTPDBGRO_ASYNCREAD] ? AccessMode.Periode : AccessMode.Direct;
-                    dataRow["PlugInOptions"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_PLUGINOPTIONS];
-                    dataRow["PlugInSourceProjectID"] = variableGroup[TpdbGroupsColumns.VISTPDBGRO_PLUGINSOURCEPROJECTID];
+                    dataRow["WriteMode"] = (bool)variableGroup[TpdbGroupsColumns.AsyncWrite] ? AccessMode.Async : AccessMode.Sync;
+                    dataRow["ReadMode"] = (bool)variableGroup[TpdbGroupsColumns.AsyncRead] ? AccessMode.Async : AccessMode.Sync;
+                    dataRow["PlugInOptions"] = variableGroup[TpdbGroupsColumns.PlugInOptions];
+                    dataRow["PlugInSourceProjectID"] = variableGroup[TpdbGroupsColumns.PlugInSourceProjectID];
                 }
             }
 
@@ -632,24 +632,24 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 // The cache is cleared before the values change, so any write, including a rename,
                 // rebuilds the selection list.
                 SetVariableGroupsEnumerationDirty();
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME] = dataRowInfo.GetValue("Name", string.Empty);
+                variableGroup[TpdbGroupsColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
                 // A missing value falls back to the editor column default. For example, UpdateRate
                 // becomes 250 and ReadMode becomes Periode, which is stored as AsyncRead true.
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_ACTIVATION] = dataRowInfo.GetValue("Activation", dataRowInfo.DataRow.Table.Columns["Activation"].DefaultValue);
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_ACTIVEMODE] = dataRowInfo.GetValue("ActiveMode", dataRowInfo.DataRow.Table.Columns["ActiveMode"].DefaultValue);
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_ENABLED] = dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_PERCENTDEADBAND] = dataRowInfo.GetValue("PercentDeadband", dataRowInfo.DataRow.Table.Columns["PercentDeadband"].DefaultValue);
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_TIMEBIAS] = dataRowInfo.GetValue("TimeBias", dataRowInfo.DataRow.Table.Columns["TimeBias"].DefaultValue);
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_UPDATERATE] = dataRowInfo.GetValue("UpdateRate", dataRowInfo.DataRow.Table.Columns["UpdateRate"].DefaultValue);
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_COMMENT] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+                variableGroup[TpdbGroupsColumns.Activation] = dataRowInfo.GetValue("Activation", dataRowInfo.DataRow.Table.Columns["Activation"].DefaultValue);
+                variableGroup[TpdbGroupsColumns.ActiveMode] = dataRowInfo.GetValue("ActiveMode", dataRowInfo.DataRow.Table.Columns["ActiveMode"].DefaultValue);
+                variableGroup[TpdbGroupsColumns.Enabled] = dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
+                variableGroup[TpdbGroupsColumns.PercentDeadband] = dataRowInfo.GetValue("PercentDeadband", dataRowInfo.DataRow.Table.Columns["PercentDeadband"].DefaultValue);
+                variableGroup[TpdbGroupsColumns.TimeBias] = dataRowInfo.GetValue("TimeBias", dataRowInfo.DataRow.Table.Columns["TimeBias"].DefaultValue);
+                variableGroup[TpdbGroupsColumns.UpdateRate] = dataRowInfo.GetValue("UpdateRate", dataRowInfo.DataRow.Table.Columns["UpdateRate"].DefaultValue);
+                variableGroup[TpdbGroupsColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
                 // Only Periode is stored as true. Every other AccessMode value is stored as false,
                 // which reads back as Direct.
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_ASYNCREAD] = (AccessMode)dataRowInfo.GetValue("ReadMode", dataRowInfo.DataRow.Table.Columns["ReadMode"].DefaultValue) == AccessMode.Periode;
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_ASYNCWRITE] = (AccessMode)dataRowInfo.GetValue("WriteMode", dataRowInfo.DataRow.Table.Columns["WriteMode"].DefaultValue) == AccessMode.Periode;
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_PLUGINOPTIONS] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                variableGroup[TpdbGroupsColumns.AsyncRead] = (AccessMode)dataRowInfo.GetValue("ReadMode", dataRowInfo.DataRow.Table.Columns["ReadMode"].DefaultValue) == AccessMode.Async;
+                variableGroup[TpdbGroupsColumns.AsyncWrite] = (AccessMode)dataRowInfo.GetValue("WriteMode", dataRowInfo.DataRow.Table.Columns["WriteMode"].DefaultValue) == AccessMode.Async;
+                variableGroup[TpdbGroupsColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
                 // The source project ID is resolved by the project engine from the row, not copied
                 // from a column.
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_PLUGINSOURCEPROJECTID] = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                variableGroup[TpdbGroupsColumns.PlugInSourceProjectID] = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
             }
 
             /// <summary>
@@ -690,16 +690,16 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                     // The group with ID 1 always comes first in the list, when it exists. The
                     // other groups follow, sorted by name. Code that picks a default group from
                     // this list depends on that order.
-                    Row<TpdbGroupsColumns> variableGroupListRow = tpdbGroupsAll.Rows.FirstOrDefault(y => (int)y[TpdbGroupsColumns.VISTPDBGRO_ID] == 1);
+                    Row<TpdbGroupsColumns> variableGroupListRow = tpdbGroupsAll.Rows.FirstOrDefault(y => (int)y[TpdbGroupsColumns.ID] == 1);
                     if (variableGroupListRow != null)
-                        variableGroupsEnumeration.Add(new MelveLor.PDB.Collections.EnumerationValue((object)variableGroupListRow, (object)(string)variableGroupListRow[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME]));
+                        variableGroupsEnumeration.Add(new MelveLor.PDB.Collections.EnumerationValue((object)variableGroupListRow, (object)(string)variableGroupListRow[TpdbGroupsColumns.Name]));
                     #endregion
                     #region Add all other variable groups, ordered by their name.
                     // ToList takes a snapshot, so the row collection is not enumerated while the
                     // list is being built. The row with ID 1 is left out here because it was
                     // already added above.
-                    foreach (Row<TpdbGroupsColumns> variableGroupRow in tpdbGroupsAll.Rows.ToList().Where(y => !((int)y[TpdbGroupsColumns.VISTPDBGRO_ID] == 1)).OrderBy(x => x[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME]))
-                        variableGroupsEnumeration.Add(new MelveLor.PDB.Collections.EnumerationValue((object)variableGroupRow, (object)(string)variableGroupRow[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME]));
+                    foreach (Row<TpdbGroupsColumns> variableGroupRow in tpdbGroupsAll.Rows.ToList().Where(y => !((int)y[TpdbGroupsColumns.ID] == 1)).OrderBy(x => x[TpdbGroupsColumns.Name]))
+                        variableGroupsEnumeration.Add(new MelveLor.PDB.Collections.EnumerationValue((object)variableGroupRow, (object)(string)variableGroupRow[TpdbGroupsColumns.Name]));
                     #endregion
                 }
                 return variableGroupsEnumeration;
@@ -730,8 +730,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                     // final values.
                     if (nodeUpdated != null)
                     {
-                        nodeUpdated.Text = (string)variableGroup[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME];
-                        nodeUpdated.DBParameters[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME.ToString()].Value = (object)(string)variableGroup[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME];
+                        nodeUpdated.Text = (string)variableGroup[TpdbGroupsColumns.Name];
+                        nodeUpdated.DBParameters[TpdbGroupsColumns.Name.ToString()].Value = (object)(string)variableGroup[TpdbGroupsColumns.Name];
                         this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.PlugInHelper.UpdatePlugInFlagsInNodeParameters(nodeUpdated, dataRowInfoModified.DataRow);
                         this.dataAccessSystemHelper.DataAccessSystem.OnAfterNodeUpdated(new NodeEventArgs(SystemTypes.DataAccess, nodeUpdated.Key));
                     }
@@ -749,7 +749,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
 
                 // ToString on the stored name value, in lower case, for case-insensitive matching.
                 foreach (Row<TpdbGroupsColumns> variableGroup in this.tpdbGroupsAll.Rows.ToList())
-                    namesList.Add(((object)variableGroup[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME]).ToString().ToLowerInvariant());
+                    namesList.Add(((object)variableGroup[TpdbGroupsColumns.Name]).ToString().ToLowerInvariant());
 
                 return namesList;
             }
@@ -773,8 +773,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 // A new row starts with plug-in options 0 and the given name, then is added to the
                 // table before it is linked to the editor row.
                 Row<TpdbGroupsColumns> variableGroup = this.tpdbGroupsAll.NewRow();
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_PLUGINOPTIONS] = 0;
-                variableGroup[TpdbGroupsColumns.VISTPDBGRO_GROUPNAME] = name;
+                variableGroup[TpdbGroupsColumns.PlugInOptions] = 0;
+                variableGroup[TpdbGroupsColumns.Name] = name;
                 this.tpdbGroupsAll.AddRow(variableGroup, false);
 
                 // This link lets WriteInObject and ModifyDefinitions find the stored row from the

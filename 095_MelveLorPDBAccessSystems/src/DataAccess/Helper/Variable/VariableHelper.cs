@@ -92,7 +92,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 this.tidxTextsAll = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TidxTexts>();
                 // The root text group is the "ItemSystem" group with no superior group
                 // (superiorGroupID 0). It can be null, and then new variables get no text row.
-                this.rootTextGroup = this.tidxGroupsAll?.Rows.FirstOrDefault(x => (string)x[TidxGroupsColumns.typ] == "ItemSystem" && (int)x[TidxGroupsColumns.superiorGroupID] == 0);
+                this.rootTextGroup = this.tidxGroupsAll?.Rows.FirstOrDefault(x => (string)x[TidxGroupsColumns.Name] == "ItemSystem" && (int)x[TidxGroupsColumns.ParentID] == 0);
                 this.tpdbUnitClassesAll = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TpdbUnitClasses>();
                 this.tpdbStructDefsAll = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TpdbStructDefs>();
                 this.tpdbGroupsAll = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TpdbGroups>();
@@ -116,7 +116,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                             // Data proxy variables are the items with device number 0. The query
                             // is materialized so that creating rows does not iterate the live row
                             // set.
-                            foreach (Row<TpdbItemsColumns> variable in this.tpdbItemsAll.Rows.Where(x => (int)x[TpdbItemsColumns.devNr] == 0).ToList())
+                            foreach (Row<TpdbItemsColumns> variable in this.tpdbItemsAll.Rows.Where(x => (int)x[TpdbItemsColumns.DeviceID] == 0).ToList())
                             {
                                 CreateNewDataRow(viewNode, editorTable, variable);
                             }
@@ -149,9 +149,9 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 if (viewNode.NodeType != NodeTypes.ItemSystemDataproxyVariables)
                 {
                     Row<TpdbDevicesColumns> device = definitionViewNodeHelper.GetDefinition(viewNode);
-                    if (device != null && device[TpdbDevicesColumns.namespaceChar] != System.DBNull.Value && (string)device[TpdbDevicesColumns.namespaceChar] != null)
+                    if (device != null && device[TpdbDevicesColumns.HierarchBrowseSeparator] != System.DBNull.Value && (string)device[TpdbDevicesColumns.HierarchBrowseSeparator] != null)
                     {
-                        separator = (string)device[TpdbDevicesColumns.namespaceChar];
+                        separator = (string)device[TpdbDevicesColumns.HierarchBrowseSeparator];
                     }
                 }
                 ItemEditorTable itemEditorTable = editorTable as ItemEditorTable;
@@ -235,7 +235,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 itemEditorTable.Columns.Add("WriteThru", typeof(Boolean)).DefaultValue = true;
                 // The default group is looked up by groupID 1, so new rows start in the standard
                 // group. It is null when that group does not exist.
-                itemEditorTable.Columns.Add("GroupID", typeof(Row<TpdbGroupsColumns>)).DefaultValue = this.tpdbGroupsAll.Rows.FirstOrDefault(x => (int)x[TpdbGroupsColumns.groupID] == 1);
+                itemEditorTable.Columns.Add("GroupID", typeof(Row<TpdbGroupsColumns>)).DefaultValue = this.tpdbGroupsAll.Rows.FirstOrDefault(x => (int)x[TpdbGroupsColumns.ID] == 1);
                 itemEditorTable.Columns.Add("Options", typeof(Int32)).DefaultValue = 0;
                 itemEditorTable.Columns.Add("OPCKernel", typeof(Boolean)).DefaultValue = false;
                 itemEditorTable.Columns.Add("Logging", typeof(Boolean)).DefaultValue = false;
@@ -268,22 +268,22 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 MelveLor.PDB.Collections.ConfigurationEntry configurationEntry = configuration.AddVisibleConfigurationEntry("TpdbItems.Name", MelveLor.PDB.Collections.FieldType.Text, "Item.Column.Alias");
                 // The name is checked against the valid name rules and capped at
                 // VariableNameMaxLength.
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(RaldeRen.DataAccessLayerMdb.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName, MelveLor.Development.ProjectEngine.VariableNameMaxLength);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(MelveLor.PDB.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName, ProjectEngine.VariableNameMaxLength);
                 // FrozenColumnIndex 1 keeps the name column fixed while scrolling horizontally.
                 configurationEntry.FrozenColumnIndex = 1;
                 configuration.AddVisibleConfigurationEntry("MaxVal", MelveLor.PDB.Collections.FieldType.Text, "Item.Column.MaxVal");
                 configuration.AddVisibleConfigurationEntry("MinVal", MelveLor.PDB.Collections.FieldType.Text, "Item.Column.MinVal");
                 configurationEntry = configuration.AddVisibleConfigurationEntry("MaxValItem", MelveLor.PDB.Collections.FieldType.ProjectItem, "Item.Column.MaxValItem");
                 configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PreferDeviceProvider, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(RaldeRen.DataAccessLayerMdb.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(MelveLor.PDB.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
                 configurationEntry = configuration.AddVisibleConfigurationEntry("MinValItem", MelveLor.PDB.Collections.FieldType.ProjectItem, "Item.Column.MinValItem");
                 configurationEntry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.PreferDeviceProvider, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(RaldeRen.DataAccessLayerMdb.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(MelveLor.PDB.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
                 configuration.AddVisibleConfigurationEntry("FieldSize", MelveLor.PDB.Collections.FieldType.Integer, "Item.Column.FieldSize");
                 configurationEntry = configuration.AddVisibleConfigurationEntry("Comment", MelveLor.PDB.Collections.FieldType.Text, "Item.Column.Comment");
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(RaldeRen.DataAccessLayerMdb.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(MelveLor.PDB.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
                 configurationEntry = configuration.AddVisibleConfigurationEntry("DefaultVal", MelveLor.PDB.Collections.FieldType.Text, "Item.Column.DefaultVal");
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(RaldeRen.DataAccessLayerMdb.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(MelveLor.PDB.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
                 configurationEntry = configuration.AddVisibleConfigurationEntry("AccessRights", MelveLor.PDB.Collections.FieldType.Enumeration, "Item.Column.AccessRights");
                 // Access rights offer the enum values 1 to 4, each captioned by its own resource
                 // text "Item.Column.AccessRights.EnumValue.<n>".
@@ -298,14 +298,14 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                     configurationEntry.Visible = false;
                 }
                 configurationEntry = configuration.AddVisibleConfigurationEntry("AccessPath", MelveLor.PDB.Collections.FieldType.Text, "Item.Column.AccessPath");
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(RaldeRen.DataAccessLayerMdb.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(MelveLor.PDB.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName);
                 if (viewNode.NodeType == NodeTypes.ItemSystemDataproxyVariables)
                 {
                     configurationEntry.Visible = false;
                 }
                 configurationEntry = configuration.AddVisibleConfigurationEntry("ItemAccess", MelveLor.PDB.Collections.FieldType.Text, "Item.Column.ItemAccessOPC");
                 // Item access is capped at VariableItemIDMaxLength instead of the name length.
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(RaldeRen.DataAccessLayerMdb.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName, MelveLor.Development.ProjectEngine.VariableItemIDMaxLength);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(MelveLor.PDB.InvalidInputs.InvalidInputFileType.ValidNames, viewNode.SystemType, viewNode.NodeType, true, configurationEntry.ClipboardName, ProjectEngine.VariableItemIDMaxLength);
                 if (viewNode.NodeType == NodeTypes.ItemSystemDataproxyVariables)
                 {
                     configurationEntry.Visible = false;
@@ -362,48 +362,48 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
             {
                 if (variable != null && dataRow != null)
                 {
-                    dataRow["TpdbItems.Name"] = variable[TpdbItemsColumns.name];
-                    dataRow["DataType"] = variable[TpdbItemsColumns.dataType];
-                    if ((int)variable[TpdbItemsColumns.structID] == 0)
+                    dataRow["TpdbItems.Name"] = variable[TpdbItemsColumns.Name];
+                    dataRow["DataType"] = variable[TpdbItemsColumns.DataType];
+                    if ((int)variable[TpdbItemsColumns.StructID] == 0)
                     {
                         // With no structure (structID 0) the shown data type is the stored data
                         // type itself.
-                        dataRow["CalculatedDataType"] = variable[TpdbItemsColumns.dataType];
+                        dataRow["CalculatedDataType"] = variable[TpdbItemsColumns.DataType];
                     }
-                    else if ((int)variable[TpdbItemsColumns.structID] > 0)
+                    else if ((int)variable[TpdbItemsColumns.StructID] > 0)
                     {
                         // Positive struct IDs are shifted past 65536 so that structures share one
                         // enumeration with the plain data types without clashing. Example:
                         // structID 5 shows as 65541, while a plain type such as 2 stays 2.
-                        dataRow["CalculatedDataType"] = (int)variable[TpdbItemsColumns.structID] + 65536;
+                        dataRow["CalculatedDataType"] = (int)variable[TpdbItemsColumns.StructID] + 65536;
                     }
                     else
                     {
                         // Negative struct IDs are passed through unchanged, so they are not offset
                         // like positive IDs.
-                        dataRow["CalculatedDataType"] = (int)variable[TpdbItemsColumns.structID];
+                        dataRow["CalculatedDataType"] = (int)variable[TpdbItemsColumns.StructID];
                     }
-                    dataRow["StructID"] = variable[TpdbItemsColumns.structID];
+                    dataRow["StructID"] = variable[TpdbItemsColumns.StructID];
                     // GroupID holds the group row itself, not its number, matching the column type
                     // Row<TpdbGroupsColumns>.
                     dataRow["GroupID"] = GetVariableGroup(variable);
-                    dataRow["DefaultVal"] = variable[TpdbItemsColumns.defaultValue];
-                    dataRow["FieldSize"] = variable[TpdbItemsColumns.fieldSiz];
-                    dataRow["MaxVal"] = variable[TpdbItemsColumns.maxValue];
-                    dataRow["MinVal"] = variable[TpdbItemsColumns.minValue];
-                    dataRow["MaxValItem"] = variable[TpdbItemsColumns.maxValueItem];
-                    dataRow["MinValItem"] = variable[TpdbItemsColumns.minValueItem];
-                    dataRow["UnitClassIDDisplayDependent"] = variable[TpdbItemsColumns.displayUnitClassID];
-                    dataRow["UnitClassIDItemDependent"] = variable[TpdbItemsColumns.itemUnitClassID];
-                    dataRow["Comment"] = variable[TpdbItemsColumns.comment];
-                    dataRow["ItemAccess"] = variable[TpdbItemsColumns.extItemName];
-                    dataRow["AccessRights"] = variable[TpdbItemsColumns.accessRights];
-                    dataRow["AccessPath"] = variable[TpdbItemsColumns.accessPath];
-                    dataRow["Enabled"] = variable[TpdbItemsColumns.enabled];
-                    dataRow["WriteThru"] = variable[TpdbItemsColumns.writeThru];
+                    dataRow["DefaultVal"] = variable[TpdbItemsColumns.DefaultVal];
+                    dataRow["FieldSize"] = variable[TpdbItemsColumns.FieldSize];
+                    dataRow["MaxVal"] = variable[TpdbItemsColumns.MaxVal];
+                    dataRow["MinVal"] = variable[TpdbItemsColumns.MinVal];
+                    dataRow["MaxValItem"] = variable[TpdbItemsColumns.MaxValItem];
+                    dataRow["MinValItem"] = variable[TpdbItemsColumns.MinValItem];
+                    dataRow["UnitClassIDDisplayDependent"] = variable[TpdbItemsColumns.UnitClassIDDisplayDependent];
+                    dataRow["UnitClassIDItemDependent"] = variable[TpdbItemsColumns.UnitClassIDItemDependent];
+                    dataRow["Comment"] = variable[TpdbItemsColumns.Comment];
+                    dataRow["ItemAccess"] = variable[TpdbItemsColumns.ItemAccess];
+                    dataRow["AccessRights"] = variable[TpdbItemsColumns.AccessRights];
+                    dataRow["AccessPath"] = variable[TpdbItemsColumns.AccessPath];
+                    dataRow["Enabled"] = variable[TpdbItemsColumns.Enabled];
+                    dataRow["WriteThru"] = variable[TpdbItemsColumns.WriteThru];
                     // The option and default mode words are split into one boolean column per bit
                     // for editing and packed again in WriteInModelDefinition.
-                    int options = (int)variable[TpdbItemsColumns.options];
+                    int options = (int)variable[TpdbItemsColumns.Options];
                     dataRow["Options"] = options;
                     dataRow["OPCKernel"] = BlobModeHelper.GetBlobModeBit(options, (int)VariableBlobOptions.OPCServer);
                     dataRow["Logging"] = BlobModeHelper.GetBlobModeBit(options, (int)VariableBlobOptions.Logging);
@@ -411,15 +411,15 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                     dataRow["ClientIntern"] = BlobModeHelper.GetBlobModeBit(options, (int)VariableBlobOptions.ClientNonCyclic);
                     dataRow["AutoBlockOptimization"] = BlobModeHelper.GetBlobModeBit(options, (int)VariableBlobOptions.AutomaticBlockOptimization);
                     OPCUAAccessRightsHelper.GetOPCUAAccessRights(dataRow, "Options");
-                    int defaultMode = (int)variable[TpdbItemsColumns.defaultMode];
+                    int defaultMode = (int)variable[TpdbItemsColumns.DefaultMode];
                     dataRow["DefaultMode"] = defaultMode;
                     dataRow["InsertIntoItem"] = BlobModeHelper.GetBlobModeBit(defaultMode, (int)VariableDefaultModeBIT.InsertIntoItem);
                     dataRow["SendToOPCServer"] = BlobModeHelper.GetBlobModeBit(defaultMode, (int)VariableDefaultModeBIT.SendToOPCServer);
                     dataRow["SendOnStartup"] = BlobModeHelper.GetBlobModeBit(defaultMode, (int)VariableDefaultModeBIT.SendOnStartup);
                     dataRow["SendOnCancel"] = BlobModeHelper.GetBlobModeBit(defaultMode, (int)VariableDefaultModeBIT.SendOnCancel);
                     dataRow["SendOnExit"] = BlobModeHelper.GetBlobModeBit(defaultMode, (int)VariableDefaultModeBIT.SendAfterExit);
-                    dataRow["PlugInOptions"] = variable[TpdbItemsColumns.plugInOptions];
-                    dataRow["PlugInSourceProjectID"] = variable[TpdbItemsColumns.plugInSourceProjectID];
+                    dataRow["PlugInOptions"] = variable[TpdbItemsColumns.PlugInOptions];
+                    dataRow["PlugInSourceProjectID"] = variable[TpdbItemsColumns.PlugInSourceProjectID];
                     Global.SetTextInfosToDataRow(this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine, Global.GetText(variable.ParentRows), dataRow);
                 }
             }
@@ -431,38 +431,38 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 Row<TidxTextsColumns> textRow = Global.GetText(variable.ParentRows);
                 // The variable and its text symbol are only touched when the name really changed;
                 // an empty value counts as an empty name.
-                if ((string)variable[TpdbItemsColumns.name] != (string)dataRowInfo.GetValue("TpdbItems.Name", string.Empty))
+                if ((string)variable[TpdbItemsColumns.Name] != (string)dataRowInfo.GetValue("TpdbItems.Name", string.Empty))
                 {
-                    variable[TpdbItemsColumns.name] = dataRowInfo.GetValue("TpdbItems.Name", string.Empty);
+                    variable[TpdbItemsColumns.Name] = dataRowInfo.GetValue("TpdbItems.Name", string.Empty);
                     if (textRow != null)
                     {
                         if (viewNode.NodeType == NodeTypes.ItemSystemDataproxyVariables)
                         {
                             // Text symbols are "Intern.<name>" for data proxy variables and
                             // "<device name>.<name>" otherwise; this must match CreateNewVariable.
-                            textRow[TidxTextsColumns.symbol] = "Intern." + variable[TpdbItemsColumns.name]?.ToString();
+                            textRow[TidxTextsColumns.Name] = "Intern." + variable[TpdbItemsColumns.Name]?.ToString();
                         }
                         else
                         {
                             Row<TpdbDevicesColumns> device = definitionViewNodeHelper.GetDefinition(viewNode);
-                            textRow[TidxTextsColumns.symbol] = device[TpdbDevicesColumns.name]?.ToString() + "." + variable[TpdbItemsColumns.name]?.ToString();
+                            textRow[TidxTextsColumns.Name] = device[TpdbDevicesColumns.Name]?.ToString() + "." + variable[TpdbItemsColumns.Name]?.ToString();
                         }
                     }
                 }
                 // Each value falls back to its column default when the editor cell holds no value.
-                variable[TpdbItemsColumns.defaultValue] = dataRowInfo.GetValue("DefaultVal", dataRowInfo.DataRow.Table.Columns["DefaultVal"].DefaultValue);
-                variable[TpdbItemsColumns.fieldSiz] = dataRowInfo.GetValue("FieldSize", dataRowInfo.DataRow.Table.Columns["FieldSize"].DefaultValue);
-                variable[TpdbItemsColumns.maxValue] = dataRowInfo.GetValue("MaxVal", dataRowInfo.DataRow.Table.Columns["MaxVal"].DefaultValue);
-                variable[TpdbItemsColumns.minValue] = dataRowInfo.GetValue("MinVal", dataRowInfo.DataRow.Table.Columns["MinVal"].DefaultValue);
-                variable[TpdbItemsColumns.maxValueItem] = dataRowInfo.GetValue("MaxValItem", dataRowInfo.DataRow.Table.Columns["MaxValItem"].DefaultValue);
-                variable[TpdbItemsColumns.minValueItem] = dataRowInfo.GetValue("MinValItem", dataRowInfo.DataRow.Table.Columns["MinValItem"].DefaultValue);
-                variable[TpdbItemsColumns.comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
-                variable[TpdbItemsColumns.extItemName] = dataRowInfo.GetValue("ItemAccess", dataRowInfo.DataRow.Table.Columns["ItemAccess"].DefaultValue);
-                variable[TpdbItemsColumns.accessRights] = dataRowInfo.GetValue("AccessRights", dataRowInfo.DataRow.Table.Columns["AccessRights"].DefaultValue);
-                variable[TpdbItemsColumns.accessPath] = dataRowInfo.GetValue("AccessPath", dataRowInfo.DataRow.Table.Columns["AccessPath"].DefaultValue);
-                variable[TpdbItemsColumns.enabled] = dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
-                variable[TpdbItemsColumns.writeThru] = dataRowInfo.GetValue("WriteThru", dataRowInfo.DataRow.Table.Columns["WriteThru"].DefaultValue);
-                variable[TpdbItemsColumns.dataType] = dataRowInfo.GetValue("DataType", dataRowInfo.DataRow.Table.Columns["DataType"].DefaultValue);
+                variable[TpdbItemsColumns.DefaultVal] = dataRowInfo.GetValue("DefaultVal", dataRowInfo.DataRow.Table.Columns["DefaultVal"].DefaultValue);
+                variable[TpdbItemsColumns.FieldSize] = dataRowInfo.GetValue("FieldSize", dataRowInfo.DataRow.Table.Columns["FieldSize"].DefaultValue);
+                variable[TpdbItemsColumns.MaxVal] = dataRowInfo.GetValue("MaxVal", dataRowInfo.DataRow.Table.Columns["MaxVal"].DefaultValue);
+                variable[TpdbItemsColumns.MinVal] = dataRowInfo.GetValue("MinVal", dataRowInfo.DataRow.Table.Columns["MinVal"].DefaultValue);
+                variable[TpdbItemsColumns.MaxValItem] = dataRowInfo.GetValue("MaxValItem", dataRowInfo.DataRow.Table.Columns["MaxValItem"].DefaultValue);
+                variable[TpdbItemsColumns.MinValItem] = dataRowInfo.GetValue("MinValItem", dataRowInfo.DataRow.Table.Columns["MinValItem"].DefaultValue);
+                variable[TpdbItemsColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+                variable[TpdbItemsColumns.ItemAccess] = dataRowInfo.GetValue("ItemAccess", dataRowInfo.DataRow.Table.Columns["ItemAccess"].DefaultValue);
+                variable[TpdbItemsColumns.AccessRights] = dataRowInfo.GetValue("AccessRights", dataRowInfo.DataRow.Table.Columns["AccessRights"].DefaultValue);
+                variable[TpdbItemsColumns.AccessPath] = dataRowInfo.GetValue("AccessPath", dataRowInfo.DataRow.Table.Columns["AccessPath"].DefaultValue);
+                variable[TpdbItemsColumns.Enabled] = dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
+                variable[TpdbItemsColumns.WriteThru] = dataRowInfo.GetValue("WriteThru", dataRowInfo.DataRow.Table.Columns["WriteThru"].DefaultValue);
+                variable[TpdbItemsColumns.DataType] = dataRowInfo.GetValue("DataType", dataRowInfo.DataRow.Table.Columns["DataType"].DefaultValue);
                 // The struct and unit class relations are set again on every write, so edited IDs
                 // move the variable to the matching rows.
                 SetVariableStructIDRelationShip(dataRowInfo, variable);
@@ -480,7 +480,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 options = BlobModeHelper.SetBlobModeBit(options, (int)VariableBlobOptions.PowerTag, (bool)dataRowInfo.GetValue("PowerTags", dataRowInfo.DataRow.Table.Columns["PowerTags"].DefaultValue));
                 options = BlobModeHelper.SetBlobModeBit(options, (int)VariableBlobOptions.ClientNonCyclic, (bool)dataRowInfo.GetValue("ClientIntern", dataRowInfo.DataRow.Table.Columns["ClientIntern"].DefaultValue));
                 options = BlobModeHelper.SetBlobModeBit(options, (int)VariableBlobOptions.AutomaticBlockOptimization, (bool)dataRowInfo.GetValue("AutoBlockOptimization", dataRowInfo.DataRow.Table.Columns["AutoBlockOptimization"].DefaultValue));
-                variable[TpdbItemsColumns.options] = options;
+                variable[TpdbItemsColumns.Options] = options;
                 // Unlike options, defaultMode is rebuilt from zero, so only the five listed bits
                 // can ever be set in the stored value.
                 int defaultMode = 0;
@@ -489,11 +489,11 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 defaultMode = BlobModeHelper.SetBlobModeBit(defaultMode, (int)VariableDefaultModeBIT.SendOnStartup, (bool)dataRowInfo.GetValue("SendOnStartup", dataRowInfo.DataRow.Table.Columns["SendOnStartup"].DefaultValue));
                 defaultMode = BlobModeHelper.SetBlobModeBit(defaultMode, (int)VariableDefaultModeBIT.SendOnCancel, (bool)dataRowInfo.GetValue("SendOnCancel", dataRowInfo.DataRow.Table.Columns["SendOnCancel"].DefaultValue));
                 defaultMode = BlobModeHelper.SetBlobModeBit(defaultMode, (int)VariableDefaultModeBIT.SendAfterExit, (bool)dataRowInfo.GetValue("SendOnExit", dataRowInfo.DataRow.Table.Columns["SendOnExit"].DefaultValue));
-                variable[TpdbItemsColumns.defaultMode] = defaultMode;
+                variable[TpdbItemsColumns.DefaultMode] = defaultMode;
                 // The stored plug-in options are taken from the editor column, which was filled
                 // from the plug-in flags just before saving.
-                variable[TpdbItemsColumns.plugInOptions] = (int)dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
-                variable[TpdbItemsColumns.plugInSourceProjectID] = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                variable[TpdbItemsColumns.PlugInOptions] = (int)dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                variable[TpdbItemsColumns.PlugInSourceProjectID] = this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
                 Global.SetTextInfosToDefinition(this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine, dataRowInfo, textRow);
             }
 
@@ -508,8 +508,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 Row<TpdbDevicesColumns> deviceRow = null;
                 // plugInOptions is set to 0 before the row is added to the table. The final value
                 // is written later by WriteInModelDefinition.
-                variable[TpdbItemsColumns.plugInOptions] = 0;
-                variable[TpdbItemsColumns.name] = dataRowInfo.Name;
+                variable[TpdbItemsColumns.PlugInOptions] = 0;
+                variable[TpdbItemsColumns.Name] = dataRowInfo.Name;
                 // The row is added to the table before any relationship is set, so the
                 // relationship calls work on a row that already belongs to the table.
                 tpdbItemsAll.AddRow(variable);
@@ -517,7 +517,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 {
                     // Device number 0 marks a data proxy variable, the same rule GetDefinitions
                     // uses to load them.
-                    variable[TpdbItemsColumns.devNr] = 0;
+                    variable[TpdbItemsColumns.DeviceID] = 0;
                 }
                 else
                 {
@@ -542,13 +542,13 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                     Global.SetTextDefaultValues(newText);
                     if (viewNode.NodeType == NodeTypes.ItemSystemDataproxyVariables)
                     {
-                        newText[TidxTextsColumns.symbol] = ("Intern." + dataRowInfo.Name);
+                        newText[TidxTextsColumns.Name] = ("Intern." + dataRowInfo.Name);
                     }
                     else
                     {
                         // deviceRow is only set on the device branch, which is the only path that
                         // reaches this line.
-                        newText[TidxTextsColumns.symbol] = (deviceRow[TpdbDevicesColumns.name]?.ToString() + "." + dataRowInfo.Name);
+                        newText[TidxTextsColumns.Name] = (deviceRow[TpdbDevicesColumns.Name]?.ToString() + "." + dataRowInfo.Name);
                     }
                     tidxTextsAll.AddRow(newText);
                     newText.Table.SetRelationShipToFirstMatch<TpdbItemsColumns>(newText, variable);
@@ -568,18 +568,18 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 int structID = (int)dataRowInfo.GetValue("StructID", 0);
                 if (structID != 0)
                 {
-                    Row<TpdbStructDefsColumns> structureRow = tpdbStructDefsAll.Rows.FirstOrDefault(x => (int)x[TpdbStructDefsColumns.structID] == structID);
+                    Row<TpdbStructDefsColumns> structureRow = tpdbStructDefsAll.Rows.FirstOrDefault(x => (int)x[TpdbStructDefsColumns.ID] == structID);
                     if (structureRow != null)
                     {
-                        structureRow.Table.SetRelationShip<TpdbItemsColumns>(structureRow, variable, TpdbItemsColumns.structID);
+                        structureRow.Table.SetRelationShip<TpdbItemsColumns>(structureRow, variable, TpdbItemsColumns.StructID);
                     }
                     // The ID is stored even when the relationship was set, so the column always
                     // holds the edited value.
-                    variable[TpdbItemsColumns.structID] = structID;
+                    variable[TpdbItemsColumns.StructID] = structID;
                 }
                 else
                 {
-                    variable[TpdbItemsColumns.structID] = 0;
+                    variable[TpdbItemsColumns.StructID] = 0;
                 }
             }
 
@@ -590,19 +590,19 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 // A zero ID, or one with no matching row, is copied into the column as it is.
                 if (unitClassDisplayDependent != 0)
                 {
-                    Row<TpdbUnitClassesColumns> unitClass = tpdbUnitClassesAll.Rows.FirstOrDefault(x => (int)x[TpdbUnitClassesColumns.unitClassID] == unitClassDisplayDependent);
+                    Row<TpdbUnitClassesColumns> unitClass = tpdbUnitClassesAll.Rows.FirstOrDefault(x => (int)x[TpdbUnitClassesColumns.ID] == unitClassDisplayDependent);
                     if (unitClass != null)
                     {
-                        unitClass.Table.SetRelationShip<TpdbItemsColumns>(unitClass, variable, TpdbItemsColumns.displayUnitClassID);
+                        unitClass.Table.SetRelationShip<TpdbItemsColumns>(unitClass, variable, TpdbItemsColumns.UnitClassIDDisplayDependent);
                     }
                     else
                     {
-                        variable[TpdbItemsColumns.displayUnitClassID] = dataRowInfo.GetValue("UnitClassIDDisplayDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDDisplayDependent"].DefaultValue);
+                        variable[TpdbItemsColumns.UnitClassIDDisplayDependent] = dataRowInfo.GetValue("UnitClassIDDisplayDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDDisplayDependent"].DefaultValue);
                     }
                 }
                 else
                 {
-                    variable[TpdbItemsColumns.displayUnitClassID] = dataRowInfo.GetValue("UnitClassIDDisplayDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDDisplayDependent"].DefaultValue);
+                    variable[TpdbItemsColumns.UnitClassIDDisplayDependent] = dataRowInfo.GetValue("UnitClassIDDisplayDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDDisplayDependent"].DefaultValue);
                 }
             }
 
@@ -612,19 +612,19 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 // Same rule as for the display unit class, applied to the item unit class column.
                 if (unitClassItemDependent != 0)
                 {
-                    Row<TpdbUnitClassesColumns> unitClass = tpdbUnitClassesAll.Rows.FirstOrDefault(x => (int)x[TpdbUnitClassesColumns.unitClassID] == unitClassItemDependent);
+                    Row<TpdbUnitClassesColumns> unitClass = tpdbUnitClassesAll.Rows.FirstOrDefault(x => (int)x[TpdbUnitClassesColumns.ID] == unitClassItemDependent);
                     if (unitClass != null)
                     {
-                        unitClass.Table.SetRelationShip<TpdbItemsColumns>(unitClass, variable, TpdbItemsColumns.itemUnitClassID);
+                        unitClass.Table.SetRelationShip<TpdbItemsColumns>(unitClass, variable, TpdbItemsColumns.UnitClassIDItemDependent);
                     }
                     else
                     {
-                        variable[TpdbItemsColumns.itemUnitClassID] = dataRowInfo.GetValue("UnitClassIDItemDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDItemDependent"].DefaultValue);
+                        variable[TpdbItemsColumns.UnitClassIDItemDependent] = dataRowInfo.GetValue("UnitClassIDItemDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDItemDependent"].DefaultValue);
                     }
                 }
                 else
                 {
-                    variable[TpdbItemsColumns.itemUnitClassID] = dataRowInfo.GetValue("UnitClassIDItemDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDItemDependent"].DefaultValue);
+                    variable[TpdbItemsColumns.UnitClassIDItemDependent] = dataRowInfo.GetValue("UnitClassIDItemDependent", dataRowInfo.DataRow.Table.Columns["UnitClassIDItemDependent"].DefaultValue);
                 }
             }
 
@@ -681,7 +681,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                             {
                                 // The group is resolved through the connection's groupID. The
                                 // result is null when no group has that ID.
-                                return tpdbGroupsAll.Rows.FirstOrDefault(group => (int)group[TpdbGroupsColumns.groupID] == (int)result[TpdbConnectionsColumns.groupID]);
+                                return tpdbGroupsAll.Rows.FirstOrDefault(group => (int)group[TpdbGroupsColumns.ID] == (int)result[TpdbConnectionsColumns.GroupID]);
                             }
                         }
                     }

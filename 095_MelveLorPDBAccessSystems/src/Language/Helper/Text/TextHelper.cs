@@ -141,7 +141,7 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Text
 
                 editorTable.Configuration = this.GetConfiguration(viewNode);
                 editorTable.Functions = EditFunctions.None;
-                if (this.languageSystemHelper.IsUserLanguageTextGroup(viewNode) || this.languageSystemHelper.LanguageSystem.ProjectEngine.MeyerFlag)
+                if (this.languageSystemHelper.IsUserLanguageTextGroup(viewNode) || this.languageSystemHelper.LanguageSystem.ProjectEngine.QuadatoFlag)
                 {
                     editorTable.Functions = EditFunctions.All;
                 }

@@ -330,7 +330,7 @@ internal class TextGroupHelper : GroupsHelper<LanguageSystemHelper>
         /// <returns></returns>
         internal override Node CreateNewViewNode(Node viewNodeParent, DataRow textGroup)
         {
-            int id = (int)textGroup[TidxGroupsColumns.Id];
+            int id = (int)textGroup[TidxGroupsColumns.ID];
             int iParentID = (int)textGroup[TidxGroupsColumns.ParentID];
             int itype = (int)textGroup[TidxGroupsColumns.Type];
             string name = (string)textGroup[TidxGroupsColumns.Name];
@@ -411,8 +411,8 @@ internal class TextGroupHelper : GroupsHelper<LanguageSystemHelper>
                 dataRow["Delete"] = textGroup[TidxGroupsColumns.Delete];
                 dataRow["Rename"] = textGroup[TidxGroupsColumns.Rename];
                 dataRow["Type"] = textGroup[TidxGroupsColumns.Type];
-                dataRow["PlugInOptions"] = textGroup[TidxGroupsColumns.PlugInOption];
-                dataRow["PlugInSourceProjectID"] = textGroup[TidxGroupsColumns.PlugInSourceProject];
+                dataRow["PlugInOptions"] = textGroup[TidxGroupsColumns.PlugInOptions];
+                dataRow["PlugInSourceProjectID"] = textGroup[TidxGroupsColumns.PlugInSourceProjectID];
             }
         }
         /// <summary>
@@ -431,10 +431,10 @@ internal class TextGroupHelper : GroupsHelper<LanguageSystemHelper>
             textGroup[TidxGroupsColumns.Delete] = dataRowInfo.GetValue("Delete", dataRowInfo.DataRow.Table.Columns["Delete"].DefaultValue);
             textGroup[TidxGroupsColumns.Rename] = dataRowInfo.GetValue("Rename", dataRowInfo.DataRow.Table.Columns["Rename"].DefaultValue);
             textGroup[TidxGroupsColumns.Parameter] = dataRowInfo.GetValue("Parameter", dataRowInfo.DataRow.Table.Columns["Parameter"].DefaultValue);
-            textGroup[TidxGroupsColumns.PlugInOption] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+            textGroup[TidxGroupsColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
             // The source project is resolved by the project engine from the editor row rather than
             // copied from a column.
-            textGroup[TidxGroupsColumns.PlugInSourceProject] = languageSystemHelper.LanguageSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+            textGroup[TidxGroupsColumns.PlugInSourceProjectID] = languageSystemHelper.LanguageSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
         }
 
         /// <summary>
@@ -491,10 +491,10 @@ internal class TextGroupHelper : GroupsHelper<LanguageSystemHelper>
         {
             // Null or DBNull plug-in options count as 0, so the flag parameters are always written
             // with an int.
-            int iPlugInFlags = tidxGroup[TidxGroupsColumns.PlugInOption] == null || tidxGroup[TidxGroupsColumns.PlugInOption] == DBNull.Value
-                ? 0 : (int)tidxGroup[TidxGroupsColumns.PlugInOption];
+            int iPlugInFlags = tidxGroup[TidxGroupsColumns.PlugInOptions] == null || tidxGroup[TidxGroupsColumns.PlugInOptions] == DBNull.Value
+                ? 0 : (int)tidxGroup[TidxGroupsColumns.PlugInOptions];
             languageSystemHelper.LanguageSystem.ProjectEngine.SetNodeDBParameters(textGroupNode.DBParameters, "ModelDefinition", tidxGroup);
-            languageSystemHelper.LanguageSystem.ProjectEngine.SetNodeDBParameters(textGroupNode.DBParameters, "ID", tidxGroup[TidxGroupsColumns.Id]);
+            languageSystemHelper.LanguageSystem.ProjectEngine.SetNodeDBParameters(textGroupNode.DBParameters, "ID", tidxGroup[TidxGroupsColumns.ID]);
             languageSystemHelper.LanguageSystem.ProjectEngine.SetNodeDBParameters(textGroupNode.DBParameters, "Name", tidxGroup[TidxGroupsColumns.Name]);
             languageSystemHelper.LanguageSystem.ProjectEngine.SetNodeDBParameters(textGroupNode.DBParameters, "Type", tidxGroup[TidxGroupsColumns.Type]);
             languageSystemHelper.LanguageSystem.ProjectEngine.SetNodeDBParameters(textGroupNode.DBParameters, "Delete", tidxGroup[TidxGroupsColumns.Delete]);
@@ -526,7 +526,7 @@ internal class TextGroupHelper : GroupsHelper<LanguageSystemHelper>
         {
             var textGroup = tidxGroupsAll.NewRow();
             // Plug-in options start at 0 so a new group never has a null option value.
-            textGroup[TidxGroupsColumns.PlugInOption] = 0;
+            textGroup[TidxGroupsColumns.PlugInOptions] = 0;
             // Für das Neu-Anlegen muss der Key definiert werden.
             tidxGroupsAll.AddRow(textGroup, false);
             // Für den Parent-ChildRow wird die ID benötigt. Die ID wird im NewTextGroup zugewiesen.

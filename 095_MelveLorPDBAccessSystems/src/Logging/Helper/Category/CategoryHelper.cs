@@ -5,7 +5,6 @@ using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development;
 using _CategoryRow = RaldeRen.DataAccessLayerMdb.Data.Row<RaldeRen.DataAccessLayerMdb.Data.TlogCategoriesColumns>;
 using _CategoryColumns = RaldeRen.DataAccessLayerMdb.Data.TlogCategoriesColumns;
 using _TidxGroupsRow = RaldeRen.DataAccessLayerMdb.Data.Row<RaldeRen.DataAccessLayerMdb.Data.TidxGroupsColumns>;
@@ -281,10 +280,10 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
 
 			internal override Node CreateNewViewNode(Node viewNodeParent, _CategoryRow category)
             {
-                object categoryID       =        category[_CategoryColumns.CatIDColumn];
-                string categoryName     = category[_CategoryColumns.NameColumn].ToString();
+                object categoryID       =        category[_CategoryColumns.CatID];
+                string categoryName     = category[_CategoryColumns.Name].ToString();
                 // A missing or DBNull options value counts as 0.
-                int    pluInOptions     = (category[_CategoryColumns.PlugInOptionsColumn] == null || category[_CategoryColumns.PlugInOptionsColumn] == DBNull.Value ? 0 : (int)category[_CategoryColumns.PlugInOptionsColumn]);
+                int    pluInOptions     = (category[_CategoryColumns.PlugInOptions] == null || category[_CategoryColumns.PlugInOptions] == DBNull.Value ? 0 : (int)category[_CategoryColumns.PlugInOptions]);
                 // Ids below 1000 mark built-in system categories. They sort first, can only be
                 // navigated to, and get neither delete nor rename, which is what keeps them
                 // protected in the tree.
@@ -318,12 +317,12 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
 
 			internal override void WriteInDataRow(_CategoryRow category, DataRow dataRow)
             {
-                dataRow                  ["CatID"] = category[_CategoryColumns.CatIDColumn];
-                dataRow                  ["Name" ] = category[_CategoryColumns.NameColumn ];
-                dataRow                  ["Enabled"  ] = category[_CategoryColumns.EnabledColumn];
-                dataRow                  ["Comment"  ] = category[_CategoryColumns.CommentColumn];
-                dataRow                  ["PlugInOptions"] = category[_CategoryColumns.PlugInOptionsColumn];
-                dataRow                  ["PlugInSourceProjectID"] = category[_CategoryColumns.PlugInSourceProjectIDColumn];
+                dataRow                  ["CatID"] = category[_CategoryColumns.CatID];
+                dataRow                  ["Name" ] = category[_CategoryColumns.Name ];
+                dataRow                  ["Enabled"  ] = category[_CategoryColumns.Enabled];
+                dataRow                  ["Comment"  ] = category[_CategoryColumns.Comment];
+                dataRow                  ["PlugInOptions"] = category[_CategoryColumns.PlugInOptions];
+                dataRow                  ["PlugInSourceProjectID"] = category[_CategoryColumns.PlugInSourceProjectID];
                 Global.SetTextInfosToDataRow(loggingSystemHelper.LoggingSystem.ProjectEngine, Global.GetText(category.ParentRows), dataRow);
             }
 
@@ -337,23 +336,23 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
 
                 // Linked text and group rows are only rewritten when the name really changes, so
                 // an unchanged name leaves their values untouched.
-                if ((string)category[_CategoryColumns.NameColumn] != (string)dataRowInfo.GetValue("Name", string.Empty))
+                if ((string)category[_CategoryColumns.Name] != (string)dataRowInfo.GetValue("Name", string.Empty))
                 {
-                    category[_CategoryColumns.NameColumn     ] = (string)dataRowInfo.GetValue("Name", string.Empty);
+                    category[_CategoryColumns.Name     ] = (string)dataRowInfo.GetValue("Name", string.Empty);
                     // The text entry keeps the prefixed form, e.g. name "Motor" gives "CatMotor",
                     // matching what CreateNewCategory writes.
-                    if (textGroupRow                         != null) textGroupRow                                     [_TidxTextsColumns.TextFieldEngColumn] = TextGroupPrefix + category[_CategoryColumns.NameColumn];
-                    if (categoriesGroupsTextGroupRow         != null) categoriesGroupsTextGroupRow  [_TidxGroupsColumns._2Column] = category[_CategoryColumns.NameColumn];
+                    if (textGroupRow                         != null) textGroupRow                                     [_TidxTextsColumns.Name] = TextGroupPrefix + category[_CategoryColumns.Name];
+                    if (categoriesGroupsTextGroupRow         != null) categoriesGroupsTextGroupRow  [_TidxGroupsColumns.Name] = category[_CategoryColumns.Name];
                 }
                 // When the row has no value for a field, the editor column default is used, e.g.
                 // Enabled=true and PlugInOptions=0.
-                category[_CategoryColumns.EnabledColumn       ] = (bool)  dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
-                category[_CategoryColumns.CommentColumn       ] = (string)dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
-				category[_CategoryColumns.PlugInOptionsColumn] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                category[_CategoryColumns.Enabled       ] = (bool)  dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
+                category[_CategoryColumns.Comment       ] = (string)dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+				category[_CategoryColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
 				// The group row mirrors the plug-in options so both records stay in step after an
 				// edit.
-				if (categoriesGroupsTextGroupRow         != null) categoriesGroupsTextGroupRow[_TidxGroupsColumns._7Column] = category[_CategoryColumns.PlugInOptionsColumn];
-				category[_CategoryColumns.PlugInSourceProjectIDColumn]  = loggingSystemHelper.LoggingSystem.ProjectEngine.GetPlugInSourceProjectsProjectID( dataRowInfo);
+				if (categoriesGroupsTextGroupRow         != null) categoriesGroupsTextGroupRow[_TidxGroupsColumns.PlugInOptions] = category[_CategoryColumns.PlugInOptions];
+				category[_CategoryColumns.PlugInSourceProjectID]  = loggingSystemHelper.LoggingSystem.ProjectEngine.GetPlugInSourceProjectsProjectID( dataRowInfo);
                 Global.SetTextInfosToDefinition(loggingSystemHelper.LoggingSystem.ProjectEngine, dataRowInfo, textGroupRow);
             }
 
@@ -380,8 +379,8 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
                     WriteInObject((_CategoryRow)dataRowInfoModified.DataRow["ModelDefinition"], dataRowInfoModified, null);
                     if (nodeUpdated != null)
                     {
-                        nodeUpdated.Text = (string)archive[_CategoryColumns.NameColumn];
-                        nodeUpdated.DBParameters["Name"].Value = archive[_CategoryColumns.NameColumn];
+                        nodeUpdated.Text = (string)archive[_CategoryColumns.Name];
+                        nodeUpdated.DBParameters["Name"].Value = archive[_CategoryColumns.Name];
                         loggingSystemHelper.LoggingSystem.ProjectEngine.PlugInHelper.UpdatePlugInFlagsInNodeParameters(nodeUpdated, dataRowInfoModified.DataRow);
                         loggingSystemHelper.LoggingSystem.OnAfterNodeUpdated(new NodeEventArgs(nodeUpdated.SystemType, nodeUpdated.Key));
                     }
@@ -402,8 +401,8 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
                 // each added before the relationships are set, and the editor row is bound to the
                 // category last.
                 _CategoryRow category = tlogCategories.NewRow();
-                category       [_CategoryColumns.CatIDColumn]            = (object)GetNewCatID();
-                category       [_CategoryColumns.PlugInOptionsColumn]    = (object)0;
+                category       [_CategoryColumns.CatID]            = (object)GetNewCatID();
+                category       [_CategoryColumns.PlugInOptions]    = (object)0;
                 tlogCategories.AddRow(category);
 
                 // The parent group is looked up once per new category by the id cached in the
@@ -411,15 +410,15 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
                 _TidxGroupsRow categoriesGroupsTextGroupRow = tidxGroupsAll.FindRowByPrimaryValue(categoriesGroupsTidxGroupParentID);
                 _TidxGroupsRow categoriesGroupsTextGroupRowNew = tidxGroupsAll.NewRow();
                 tidxGroupsAll.AddRow(categoriesGroupsTextGroupRowNew);
-                categoriesGroupsTextGroupRowNew[_TidxGroupsColumns._2Column] = name;
+                categoriesGroupsTextGroupRowNew[_TidxGroupsColumns.Name] = name;
                 // Uses the same -5 marker that GetCategoriesGroupsTextGroupParentID searches for.
-                categoriesGroupsTextGroupRowNew[_TidxGroupsColumns._3Column] = -5;
+                categoriesGroupsTextGroupRowNew[_TidxGroupsColumns.Type] = -5;
 
                 category                   .Table.SetRelationShipToFirstMatch(category, categoriesGroupsTextGroupRowNew);
                 tidxGroupsAll.SetRelationShipToFirstMatch(categoriesGroupsTextGroupRow, categoriesGroupsTextGroupRowNew);
 
                 _TidxTextsRow textGroupRow  = tidxTextsAll.NewRow();
-                textGroupRow[_TidxTextsColumns.TextFieldEngColumn]   = TextGroupPrefix + name;
+                textGroupRow[_TidxTextsColumns.Name]   = TextGroupPrefix + name;
                 tidxTextsAll.AddRow(textGroupRow);
                 textGroupRow              .Table.SetRelationShipToFirstMatch(textGroupRow, category);
                 tidxGroupsAll.SetRelationShipToFirstMatch(categoriesGroupsTextGroupRowNew, textGroupRow);
@@ -431,7 +430,7 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
             {
                 // ToDictionary throws on duplicate ids, so this relies on CatID being unique
                 // across all rows, including rows marked deleted.
-                Dictionary<int, _CategoryRow> existingCategoryRows = tlogCategories.Rows.ToDictionary(x => (int)x[_CategoryColumns.CatIDColumn]);
+                Dictionary<int, _CategoryRow> existingCategoryRows = tlogCategories.Rows.ToDictionary(x => (int)x[_CategoryColumns.CatID]);
                 // New ids start at 1001 and take the first free value above 1000, so a user
                 // category never falls into the system range. With 1001 and 1002 taken, the result
                 // is 1003, and a gap left by a deleted id is reused.
@@ -447,9 +446,9 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
                 // Looks for the group row whose _3 value is -5 and whose _1 value is 0. If there
                 // is none, the result is -1 and new categories are linked under a parent lookup
                 // that can find nothing.
-                _TidxGroupsRow systemGroupTextGroupRow = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[_TidxGroupsColumns._3Column] == -5 && (int)x[_TidxGroupsColumns._1Column] == 0);
+                _TidxGroupsRow systemGroupTextGroupRow = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[_TidxGroupsColumns.Type] == -5 && (int)x[_TidxGroupsColumns.ParentID] == 0);
                 if (systemGroupTextGroupRow == null) return -1;
-                return (int)systemGroupTextGroupRow[_TidxGroupsColumns.Tidx_GroupColumn];
+                return (int)systemGroupTextGroupRow[_TidxGroupsColumns.ID];
             }
 
             private List<string> GetExistingCategoryNames()
@@ -457,7 +456,7 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
                 List<string> existingCategoryNames = new List<string>();
                 // Rows in deleted state are included here too, so their names stay blocked.
                 foreach (_CategoryRow categoryRow in tlogCategories.Rows)
-                    existingCategoryNames.Add(categoryRow[_CategoryColumns.NameColumn].ToString().ToLowerInvariant());
+                    existingCategoryNames.Add(categoryRow[_CategoryColumns.Name].ToString().ToLowerInvariant());
                 return existingCategoryNames;
             }
 

@@ -227,7 +227,7 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Event
             /// <param name="dataRow">The data row to write in.</param>
             internal override void WriteInDataRow(Node viewNode, Row<TlogEventsColumns> logEvent, DataRow dataRow)
             {
-                dataRow["Event"] = logEvent[TlogEventsColumns.Id];
+                dataRow["Event"] = logEvent[TlogEventsColumns.Event];
                 dataRow["Name"] = logEvent[TlogEventsColumns.Name];
                 dataRow["Enabled"] = logEvent[TlogEventsColumns.Enabled];
                 dataRow["Comment"] = logEvent[TlogEventsColumns.Comment];
@@ -257,7 +257,7 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Event
                     {
                         // The text row holds the name with the "Evt" prefix, e.g. the name "Start"
                         // gives the text "EvtStart".
-                        logText[TidxTextsColumns.Text] = TextPrefix + logEvent[TlogEventsColumns.Name];
+                        logText[TidxTextsColumns.Name] = TextPrefix + logEvent[TlogEventsColumns.Name];
                     }
                 }
                 // When the row has no CatID value, the column default, which is the category of
@@ -270,7 +270,7 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Event
                 {
                     // The event's plug-in options are mirrored onto its text row so both rows
                     // carry the same value.
-                    logText[TidxTextsColumns.Options] = logEvent[TlogEventsColumns.PlugInOptions];
+                    logText[TidxTextsColumns.PlugInOptions] = logEvent[TlogEventsColumns.PlugInOptions];
                 }
 
                 // The source project ID is read from the data row info; any value the grid shows
@@ -293,8 +293,8 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Event
                 newLogEvent[TlogEventsColumns.Name] = dataRowInfo.Name;
                 // The category cell holds a category row, not an ID, so its CatId is copied here
                 // into the event.
-                newLogEvent[TlogEventsColumns.CatId] = ((Row<TlogCategoriesColumns>)dataRowInfo.DataRow["CatID"])[TlogCategoriesColumns.CatId];
-                newLogEvent[TlogEventsColumns.Id] = dataRowInfo.DataRow["Event"];
+                newLogEvent[TlogEventsColumns.CatID] = ((Row<TlogCategoriesColumns>)dataRowInfo.DataRow["CatID"])[TlogCategoriesColumns.CatID];
+                newLogEvent[TlogEventsColumns.Event] = dataRowInfo.DataRow["Event"];
                 this.tlogEventsAll.AddRow(newLogEvent, false);
                 // When adding the row already gave it a text parent, the event is returned at once
                 // and no category link or new text is created for it.
@@ -308,7 +308,7 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Event
 
                 var newTextRow = this.tidxTextsAll.NewRow();
                 Global.SetTextDefaultValues(newTextRow);
-                newTextRow[TidxTextsColumns.Text] = TextPrefix + dataRowInfo.Name;
+                newTextRow[TidxTextsColumns.Name] = TextPrefix + dataRowInfo.Name;
                 this.tidxTextsAll.AddRow(newTextRow, false);
                 newTextRow.Table.SetRelationShipToFirstMatch(newTextRow, newLogEvent);
                 // Takes the first group linked to the category; First throws when the category has

@@ -1,7 +1,4 @@
 using MelveLor.Development;
-using MelveLor.Development.DocmapPlugIns;
-using MelveLor.Development.GlobalObjects;
-using MelveLor.Development.Services.Logging;
 
 using MelveLor.PDB.Access.Systems.Logging;
 

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
-using RaldeRen.DataAccessLayerMdb.DataType;
 using RaldeRen.DataAccessLayerMdb.ProjectFileMdb;
 using RaldeRen.Development.PDB;
 using RaldeRen.Global.Helper;
@@ -16,7 +15,6 @@ using MelveLor.PDB.Access.Systems.DataAccess;
 using MelveLor.PDB.Access.Systems.Language;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
-using MelveLor.Shared;
 
 namespace MelveLor.PDB.Access
 {
@@ -388,7 +386,7 @@ namespace MelveLor.PDB.Access
                     {
                         foreach (var row in t.Rows)
                         {
-                            var id = (int)row[TcfgLanguagesColumns.ID];
+                            var id = (int)row[TcfgLanguagesColumns.LCID];
 
                             // Each language is keyed as "L" plus its ID, for example ID 1031 gives
                             // "L1031".
@@ -414,7 +412,7 @@ namespace MelveLor.PDB.Access
                     {
                         foreach (var row in t.Rows)
                         {
-                            var id = (int)row[TcfgLanguagesColumns.ID];
+                            var id = (int)row[TcfgLanguagesColumns.LCID];
                             
                             textsLanguages.Add(new Tuple<string, int>("L" + id, id));
                         }
@@ -452,7 +450,7 @@ namespace MelveLor.PDB.Access
             return languagesEnumeration;
         }
 
-        internal InvalidInputs GetTextMaxlengthInvalidInputs()
+        internal string GetTextMaxlengthInvalidInputs()
         {
             // Text length is limited by the allowed character count from the project system
             // settings.

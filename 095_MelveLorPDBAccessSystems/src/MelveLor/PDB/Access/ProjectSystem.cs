@@ -2,7 +2,6 @@ using System.Linq;
 
 
 using MelveLor.Development;
-using MelveLor.Development.DocmapPlugIns;
 
 using MelveLor.PDB.Access.Systems.Project;
 

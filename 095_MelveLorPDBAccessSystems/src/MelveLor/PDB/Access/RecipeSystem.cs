@@ -1,9 +1,6 @@
 using System.Linq;
 
 using MelveLor.Development;
-using MelveLor.Development.DocmapPlugIns;
-using MelveLor.Development.GlobalObjects;
-using MelveLor.Development.Services.Logging;
 
 using MelveLor.PDB.Access.Systems.Recipe;
 

@@ -1,9 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
 using MelveLor.Development;
-using MelveLor.Development.DocmapPlugIns;
-using MelveLor.Development.GlobalObjects;
-using MelveLor.Development.Services.Logging;
 using MelveLor.PDB.Access.Systems.Security;
 
 namespace MelveLor.PDB.Access

@@ -1,8 +1,5 @@
 using System.Windows.Forms;
 using MelveLor.Development;
-using MelveLor.Development.DocmapPlugIns;
-using MelveLor.Development.GlobalObjects;
-using MelveLor.Development.Services.Logging;
 using MelveLor.PDB.Access.Systems.Supervision;
 
 namespace MelveLor.PDB.Access

@@ -1,7 +1,5 @@
 using System;
 using RaldeRen.DataAccessLayerMdb;
-using MelveLor.PDB.Globale;
-using MelveLor.PDB.Access.FileAccess.Mdb;
 using MelveLor.PDB.Access.Systems.Project.Helper;
 using MelveLor.PDB.Collections;
 

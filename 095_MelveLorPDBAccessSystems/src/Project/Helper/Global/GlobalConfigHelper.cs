@@ -77,28 +77,28 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.Global
             // Only these entries are shown. Columns such as DBVersion, ProjectPath,
             // ProjectTemplate and UserTemplate exist in the table but have no visible entry; the
             // LCID fields and TextFieldMaxLength are the only editable ones.
-            propertyDictionary.AddVisibleConfigurationEntry("ProjectName", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.ProjectName");
-            propertyDictionary.AddVisibleConfigurationEntry("ProjectType", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.ProjectType");
-            propertyDictionary.AddVisibleConfigurationEntry("ProjectGUID", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.ProjectGUID");
-            propertyDictionary.AddVisibleConfigurationEntry("UIType", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.UIType");
-            propertyDictionary.AddVisibleConfigurationEntry("ProductType", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.ProductType");
-            propertyDictionary.AddVisibleConfigurationEntry("RuntimeType", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.RuntimeType");
-            propertyDictionary.AddVisibleConfigurationEntry("DesignerType", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.DesignerType");
-            propertyDictionary.AddVisibleConfigurationEntry("DesignerProject", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.DesignerProject");
-            propertyDictionary.AddVisibleConfigurationEntry("DateCreated", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.DateCreated");
-            propertyDictionary.AddVisibleConfigurationEntry("DateLastModified", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.DateLastModified");
-            propertyDictionary.AddVisibleConfigurationEntry("MelveLorVersion", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.MelveLorVersion");
-            propertyDictionary.AddVisibleConfigurationEntry("ProjectVersion", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.ProjectVersion");
-            propertyDictionary.AddVisibleConfigurationEntry("Customer", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.Customer");
-            propertyDictionary.AddVisibleConfigurationEntry("Developer", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.Developer");
-            propertyDictionary.AddVisibleConfigurationEntry("Comment", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.Comment");
-            propertyDictionary.AddVisibleConfigurationEntry("LCID", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.LCID");
-            propertyDictionary.AddVisibleConfigurationEntry("PlugInSupportOption", FieldType.NonEditableText, resourceString: "ProjectConfiguration.Parameter.PlugInSupportOption");
-            propertyDictionary.AddVisibleConfigurationEntry("DefaultLCID", FieldType.Integer, resourceString: "ProjectConfiguration.Parameter.DefaultLCID");
-            propertyDictionary.AddVisibleConfigurationEntry("DesignLCID", FieldType.Integer, resourceString: "ProjectConfiguration.Parameter.DesignLCID");
-            propertyDictionary.AddVisibleConfigurationEntry("StartupLCID", FieldType.Integer, resourceString: "ProjectConfiguration.Parameter.StartupLCID");
-            propertyDictionary.AddVisibleConfigurationEntry("HistoryLCID", FieldType.Integer, resourceString: "ProjectConfiguration.Parameter.HistoryLCID");
-            propertyDictionary.AddVisibleConfigurationEntry("TextFieldMaxLength", FieldType.Integer, resourceString: "ProjectConfiguration.Parameter.TextFieldMaxLength");
+            propertyDictionary.AddVisibleConfigurationEntry("ProjectName", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.ProjectName");
+            propertyDictionary.AddVisibleConfigurationEntry("ProjectType", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.ProjectType");
+            propertyDictionary.AddVisibleConfigurationEntry("ProjectGUID", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.ProjectGUID");
+            propertyDictionary.AddVisibleConfigurationEntry("UIType", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.UIType");
+            propertyDictionary.AddVisibleConfigurationEntry("ProductType", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.ProductType");
+            propertyDictionary.AddVisibleConfigurationEntry("RuntimeType", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.RuntimeType");
+            propertyDictionary.AddVisibleConfigurationEntry("DesignerType", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.DesignerType");
+            propertyDictionary.AddVisibleConfigurationEntry("DesignerProject", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.DesignerProject");
+            propertyDictionary.AddVisibleConfigurationEntry("DateCreated", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.DateCreated");
+            propertyDictionary.AddVisibleConfigurationEntry("DateLastModified", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.DateLastModified");
+            propertyDictionary.AddVisibleConfigurationEntry("MelveLorVersion", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.MelveLorVersion");
+            propertyDictionary.AddVisibleConfigurationEntry("ProjectVersion", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.ProjectVersion");
+            propertyDictionary.AddVisibleConfigurationEntry("Customer", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.Customer");
+            propertyDictionary.AddVisibleConfigurationEntry("Developer", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.Developer");
+            propertyDictionary.AddVisibleConfigurationEntry("Comment", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.Comment");
+            propertyDictionary.AddVisibleConfigurationEntry("LCID", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.LCID");
+            propertyDictionary.AddVisibleConfigurationEntry("PlugInSupportOption", FieldType.NonEditableText, textKey: "ProjectConfiguration.Parameter.PlugInSupportOption");
+            propertyDictionary.AddVisibleConfigurationEntry("DefaultLCID", FieldType.Integer, textKey: "ProjectConfiguration.Parameter.DefaultLCID");
+            propertyDictionary.AddVisibleConfigurationEntry("DesignLCID", FieldType.Integer, textKey: "ProjectConfiguration.Parameter.DesignLCID");
+            propertyDictionary.AddVisibleConfigurationEntry("StartupLCID", FieldType.Integer, textKey: "ProjectConfiguration.Parameter.StartupLCID");
+            propertyDictionary.AddVisibleConfigurationEntry("HistoryLCID", FieldType.Integer, textKey: "ProjectConfiguration.Parameter.HistoryLCID");
+            propertyDictionary.AddVisibleConfigurationEntry("TextFieldMaxLength", FieldType.Integer, textKey: "ProjectConfiguration.Parameter.TextFieldMaxLength");
 
             // Column types must match the values written below. LCID and the other LCID columns
             // are int, so non-int stored values would fail when assigned.

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.DataModel.Properties;
-using MelveLor.PDB.Global.SelectedItem;
 
 namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
 {
@@ -212,10 +210,10 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
                     // back without looking it up by name.
                     dataRow["ModelDefinition"] = dependency;
                     dataRow[PlugInDependenciesConsts.Columns.ProjectName] = dependency[TcfgPlugInDependenciesColumns.ProjectName];
-                    dataRow[PlugInDependenciesConsts.Columns.ProjectGUID] = dependency[TcfgPlugInDependenciesColumns.dmProjectGUID];
-                    dataRow[PlugInDependenciesConsts.Columns.ProjectLastModified] = dependency[TcfgPlugInDependenciesColumns.dmProjectLastModified];
-                    dataRow[PlugInDependenciesConsts.Columns.ProjectType] = dependency[TcfgPlugInDependenciesColumns.dmProjectType];
-                    dataRow[PlugInDependenciesConsts.Columns.ProjectVersion] = dependency[TcfgPlugInDependenciesColumns.dmProjectVersion];
+                    dataRow[PlugInDependenciesConsts.Columns.ProjectGUID] = dependency[TcfgPlugInDependenciesColumns.ProjectGUID];
+                    dataRow[PlugInDependenciesConsts.Columns.ProjectLastModified] = dependency[TcfgPlugInDependenciesColumns.ProjectLastModified];
+                    dataRow[PlugInDependenciesConsts.Columns.ProjectType] = dependency[TcfgPlugInDependenciesColumns.ProjectType];
+                    dataRow[PlugInDependenciesConsts.Columns.ProjectVersion] = dependency[TcfgPlugInDependenciesColumns.ProjectVersion];
                     dataRow[PlugInDependenciesConsts.Columns.SynchronizationTime] = dependency[TcfgPlugInDependenciesColumns.SynchronizationTime];
                     dataRow[PlugInDependenciesConsts.Columns.RaldeRenVersion] = dependency[TcfgPlugInDependenciesColumns.RaldeRenVersion];
 
@@ -232,10 +230,10 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
 
                 // An empty cell falls back to the grid column's default, so the model gets an
                 // empty string or DateTime.MinValue rather than a null.
-                dependency[TcfgPlugInDependenciesColumns.dmProjectGUID] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.ProjectGUID, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.ProjectGUID].DefaultValue);
-                dependency[TcfgPlugInDependenciesColumns.dmProjectType] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.ProjectType, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.ProjectType].DefaultValue);
-                dependency[TcfgPlugInDependenciesColumns.dmProjectVersion] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.ProjectVersion, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.ProjectVersion].DefaultValue);
-                dependency[TcfgPlugInDependenciesColumns.dmProjectLastModified] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.ProjectLastModified, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.ProjectLastModified].DefaultValue);
+                dependency[TcfgPlugInDependenciesColumns.ProjectGUID] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.ProjectGUID, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.ProjectGUID].DefaultValue);
+                dependency[TcfgPlugInDependenciesColumns.ProjectType] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.ProjectType, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.ProjectType].DefaultValue);
+                dependency[TcfgPlugInDependenciesColumns.ProjectVersion] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.ProjectVersion, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.ProjectVersion].DefaultValue);
+                dependency[TcfgPlugInDependenciesColumns.ProjectLastModified] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.ProjectLastModified, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.ProjectLastModified].DefaultValue);
                 dependency[TcfgPlugInDependenciesColumns.SynchronizationTime] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.SynchronizationTime, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.SynchronizationTime].DefaultValue);
                 dependency[TcfgPlugInDependenciesColumns.RaldeRenVersion] = dataRowInfo.GetValue(PlugInDependenciesConsts.Columns.RaldeRenVersion, dataRowInfo.DataRow.Table.Columns[PlugInDependenciesConsts.Columns.RaldeRenVersion].DefaultValue);
             }

@@ -1,8 +1,6 @@
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.DataModel.Properties;
-using MelveLor.PDB.Global.SelectedItem;
 
 namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
 {

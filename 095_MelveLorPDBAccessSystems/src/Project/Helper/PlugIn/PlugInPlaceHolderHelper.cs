@@ -4,11 +4,8 @@ using System.Data;
 using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
-using MelveLor.PDB.Access.FileAccess.Mdb;
 using MelveLor.PDB.Access.Systems.Project.Helper;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Globale;
-using MelveLor.PDB.Resources;
 
 namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
 {
@@ -97,7 +94,7 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
         {
           // The cast assumes IsUserDefined is never DBNull for any device row; a DBNull value
           // would throw here.
-          if( (bool)device[TpdbDevicesColumns.IsUserDefined] == true )
+          if( (bool)device[TpdbDevicesColumns.IsVirtual] == true )
           {
             DataRow newRow = editorTable.NewRow();
             newRow["Name"] = device[TpdbDevicesColumns.Name];
@@ -277,7 +274,7 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
         {
           dataRow["ModelDefinition"] = placeHolder;
           dataRow["Name"] = placeHolder[TcfgPlugInPlaceHoldersColumns.Name];
-          dataRow["PlaceHolder"] = placeHolder[TcfgPlugInPlaceHoldersColumns.PlaceHolderPattern];
+          dataRow["PlaceHolder"] = placeHolder[TcfgPlugInPlaceHoldersColumns.PlaceHolder];
           dataRow["Comment"] = placeHolder[TcfgPlugInPlaceHoldersColumns.Comment];
           dataRow["IsSystem"] = placeHolder[TcfgPlugInPlaceHoldersColumns.IsSystem];
           dataRow["DefaultValue"] = placeHolder[TcfgPlugInPlaceHoldersColumns.DefaultValue];
@@ -296,7 +293,7 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
         // When the editor row has no value for a field, the column's default is written instead.
         // For PlaceHolder, Comment, DefaultValue and PossibleValues that default is an empty
         // string, and for IsSystem it is false.
-        placeHolder[TcfgPlugInPlaceHoldersColumns.PlaceHolderPattern] = dataRowInfo.GetValue( "PlaceHolder", dataRowInfo.DataRow.Table.Columns["PlaceHolder"].DefaultValue );
+        placeHolder[TcfgPlugInPlaceHoldersColumns.PlaceHolder] = dataRowInfo.GetValue( "PlaceHolder", dataRowInfo.DataRow.Table.Columns["PlaceHolder"].DefaultValue );
         placeHolder[TcfgPlugInPlaceHoldersColumns.Comment] = dataRowInfo.GetValue( "Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue );
         placeHolder[TcfgPlugInPlaceHoldersColumns.IsSystem] = dataRowInfo.GetValue( "IsSystem", dataRowInfo.DataRow.Table.Columns["IsSystem"].DefaultValue );
         placeHolder[TcfgPlugInPlaceHoldersColumns.DefaultValue] = dataRowInfo.GetValue( "DefaultValue", dataRowInfo.DataRow.Table.Columns["DefaultValue"].DefaultValue );

@@ -3,17 +3,6 @@ using System;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.DataModel;
-using MelveLor.PDB.Development.PropertyPages;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
-using MelveLor.PDB.Development.Views;
-using MelveLor.PDB.Development.Views.ObjectBrowser;
-using MelveLor.PDB.DI;
-using MelveLor.PDB.DI.Development.PropertyPages;
-using MelveLor.PDB.Driver;
-using MelveLor.PDB.Global.ActiveItem;
-using MelveLor.PDB.Global.DataAccess;
-using MelveLor.PDB.Global.SelectedItem;
 
 namespace MelveLor.PDB.Access.Systems.Project.Helper.Runtime
 {
@@ -117,10 +106,10 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.Runtime
             // The four dialog and menu flags are not separate keys. Each is one bit of the packed
             // "vwemanager" integer, and a missing key reads as 0, which leaves every flag off.
             int blobMode = (int)tcfgSystemHelper.GetValue("vwemanager", 0);
-            hSysTableSetRow["DisableVariablesDialog"] = MelveLor.Development.Helper.BlobModeHelper.GetBlobModeBit(blobMode, BlobModeTypes.DisableVariablesDialog);
-            hSysTableSetRow["DisableStartStopExitMenu"] = MelveLor.Development.Helper.BlobModeHelper.GetBlobModeBit(blobMode, BlobModeTypes.DisableStartStopExitMenu);
-            hSysTableSetRow["DisableConfigurationDialog"] = MelveLor.Development.Helper.BlobModeHelper.GetBlobModeBit(blobMode, BlobModeTypes.DisableConfigurationDialog);
-            hSysTableSetRow["AllowAccessRaldeRenOPCUAServer"] = MelveLor.Development.Helper.BlobModeHelper.GetBlobModeBit(blobMode, BlobModeTypes.AllowAccessRaldeRenOPCUAServer);
+            hSysTableSetRow["DisableVariablesDialog"] = MelveLor.PDB.Helper.BlobModeHelper.GetBlobModeBit(blobMode, (int)BlobModeHelper.TypeOfModeBit.DisableVariablesDialog);
+            hSysTableSetRow["DisableStartStopExitMenu"] = MelveLor.PDB.Helper.BlobModeHelper.GetBlobModeBit(blobMode, (int)BlobModeHelper.TypeOfModeBit.DisableStartStopExitMenu);
+            hSysTableSetRow["DisableConfigurationDialog"] = MelveLor.PDB.Helper.BlobModeHelper.GetBlobModeBit(blobMode, (int)BlobModeHelper.TypeOfModeBit.DisableConfigurationDialog);
+            hSysTableSetRow["AllowAccessRaldeRenOPCUAServer"] = MelveLor.PDB.Helper.BlobModeHelper.GetBlobModeBit(blobMode, (int)BlobModeHelper.TypeOfModeBit.AllowAccessSybeRenOPCUAServer);
             hSysTableSetRow["CertificateValidTime"] = tcfgSystemHelper.GetValue("CertificateValidTime", 1825);
             hSysTableSetRow["ProjectServerExtensionsEnabled"] = tcfgSystemHelper.GetValue("ProjectServerExtensionsEnabled", false);
 
@@ -155,10 +144,10 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.Runtime
                 // The packed value starts at 0, so any bit not set below is cleared on save. A new
                 // flag stored in "vwemanager" must be added both here and in the load code.
                 int blobMode = 0;
-                blobMode = MelveLor.Development.Helper.BlobModeHelper.SetBlobModeBit(blobMode, BlobModeTypes.DisableVariablesDialog, hEditTableSetRow.GetValueTyped<Boolean>("DisableVariablesDialog", false));
-                blobMode = MelveLor.Development.Helper.BlobModeHelper.SetBlobModeBit(blobMode, BlobModeTypes.DisableStartStopExitMenu, hEditTableSetRow.GetValueTyped<Boolean>("DisableStartStopExitMenu", false));
-                blobMode = MelveLor.Development.Helper.BlobModeHelper.SetBlobModeBit(blobMode, BlobModeTypes.DisableConfigurationDialog, hEditTableSetRow.GetValueTyped<Boolean>("DisableConfigurationDialog", false));
-                blobMode = MelveLor.Development.Helper.BlobModeHelper.SetBlobModeBit(blobMode, BlobModeTypes.AllowAccessRaldeRenOPCUAServer, hEditTableSetRow.GetValueTyped<Boolean>("AllowAccessRaldeRenOPCUAServer", false));
+                blobMode = MelveLor.PDB.Helper.BlobModeHelper.SetBlobModeBit(blobMode, (int)BlobModeHelper.TypeOfModeBit.DisableVariablesDialog, hEditTableSetRow.GetValueTyped<Boolean>("DisableVariablesDialog", false));
+                blobMode = MelveLor.PDB.Helper.BlobModeHelper.SetBlobModeBit(blobMode, (int)BlobModeHelper.TypeOfModeBit.DisableStartStopExitMenu, hEditTableSetRow.GetValueTyped<Boolean>("DisableStartStopExitMenu", false));
+                blobMode = MelveLor.PDB.Helper.BlobModeHelper.SetBlobModeBit(blobMode, (int)BlobModeHelper.TypeOfModeBit.DisableConfigurationDialog, hEditTableSetRow.GetValueTyped<Boolean>("DisableConfigurationDialog", false));
+                blobMode = MelveLor.PDB.Helper.BlobModeHelper.SetBlobModeBit(blobMode, (int)BlobModeHelper.TypeOfModeBit.AllowAccessSybeRenOPCUAServer, hEditTableSetRow.GetValueTyped<Boolean>("AllowAccessRaldeRenOPCUAServer", false));
                 tcfgSystemHelper.SetValue("vwemanager", blobMode);
                 // The default of 1825 matches the one used when loading, so an empty cell saves
                 // the same value that an absent key would show.

@@ -1,6 +1,5 @@
 using RaldeRen.DataAccessLayerMdb;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Runtime;
 using System;
 using System.Data;
 

@@ -1,13 +1,9 @@
 using System;
 using System.Data;
 using System.Linq;
-using RaldeRen.ADO.Table;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
-using MelveLor.PDB.Access.Systems.GroupsHelper;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Global;
-using MelveLor.PDB.Global.EditorTable;
 
 namespace MelveLor.PDB.Access.Systems.Project.Helper.ServerProjects
 {
@@ -282,7 +278,7 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.ServerProjects
                 DataRow row = editorTable.NewRow();
                 // Rows already marked for deletion get no grid row, so the returned table can be
                 // empty even though the node still exists.
-                if (serverProject.State != RowState.Delete)
+                if (serverProject.State != RowState.Deleted)
                 {
                     this.WriteInDataRow(serverProject, row);
                     editorTable.Rows.Add(row);

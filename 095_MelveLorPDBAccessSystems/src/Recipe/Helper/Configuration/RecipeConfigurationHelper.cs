@@ -103,7 +103,7 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Configuration
                 editorTable.Configuration = GetConfiguration(viewNode);
                 editorTable.PropertyObjectTypeName =
                     "MelveLor.PDB.Development.PropertyPages.PropertyObjects.RecipeSystemConfigurationNode";
-                editorTable.Symbol = NodeType.RecipeConfiguration.ToString();
+                editorTable.Symbol = NodeTypes.RecipeConfiguration.ToString();
                 editorTable.Caption = recipeSystemHelper.ResTexts.GetText("Configuration.Caption");
 
                 editorTable.Columns.Add(RecipeConfigurationConsts.Columns.FileMode, 0);

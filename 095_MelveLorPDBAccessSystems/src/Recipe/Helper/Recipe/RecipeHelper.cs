@@ -5,7 +5,6 @@ using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development;
 using MelveLor.Development;
 using MelveLor.Development.Helper;
 
@@ -341,52 +340,52 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
             entry = info.AddVisibleConfigurationEntry("Name", FieldType.TextBox, "Recipe.Parameter.Name");
             // Freezing at index 1 keeps the Name column in view while the other columns scroll.
             entry.FrozenColumnIndex = 1;
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("Comment", FieldType.TextBox, "Recipe.Parameter.Comment");
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             info.AddVisibleConfigurationEntry("CryptEngine", FieldType.CheckBox, "Recipe.Parameter.CryptEngine");
             info.AddVisibleConfigurationEntry("Enabled", FieldType.CheckBox, "Recipe.Parameter.Enabled");
             entry = info.AddVisibleConfigurationEntry("FileExtension", FieldType.TextBox, "Recipe.Parameter.FileExtension");
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("FilePath", FieldType.TextBox, "Recipe.Parameter.FilePath");
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             info.AddVisibleConfigurationEntry("SaveChanges", FieldType.CheckBox, "Recipe.Parameter.SaveChanges");
             info.AddVisibleConfigurationEntry("SaveSubRecipes", FieldType.CheckBox, "Recipe.Parameter.SaveSubRecipes");
             info.AddVisibleConfigurationEntry("StandardValue", FieldType.Real, "Recipe.Parameter.StandardValue");
             entry = info.AddVisibleConfigurationEntry("VarDescription", FieldType.TextBoxWithButton, "Recipe.Parameter.VarDescription");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("VarLoad", FieldType.TextBoxWithButtonAndInfo, "Recipe.Parameter.VarLoad");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("VarRead", FieldType.TextBoxWithButtonAndInfo, "Recipe.Parameter.VarRead");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("VarRecipeName", FieldType.TextBoxWithButton, "Recipe.Parameter.VarRecipeName");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("VarSave", FieldType.TextBoxWithButtonAndInfo, "Recipe.Parameter.VarSave");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("VarSetValue", FieldType.TextBoxWithButtonAndInfo, "Recipe.Parameter.VarSetValue");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("VarWrite", FieldType.TextBoxWithButtonAndInfo, "Recipe.Parameter.VarWrite");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("VarSend", FieldType.TextBoxWithButtonAndInfo, "Recipe.Parameter.VarSend");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("VarNameProcess", FieldType.TextBoxWithButtonAndInfo, "Recipe.Parameter.VarRecipeNamePLC");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("VarNameBuffer", FieldType.TextBoxWithButtonAndInfo, "Recipe.Parameter.VarRecipeNameBuffer");
-            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.ItemSelectionDialogFilter = ItemSelectionDialogFilter.GetFilter(this.recipeSystemHelper.RecipeSystem.ProjectEngine.ProjectInfo.ProjectType, ItemSelectionDialogFilter.ProviderType.Internal, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("InitialRecipeName", FieldType.TextBox, "Recipe.Parameter.InitialRecipeName");
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             entry = info.AddVisibleConfigurationEntry("InitialRecipeDescription", FieldType.TextBox, "Recipe.Parameter.InitialRecipeDescription");
-            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.Development.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
+            entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.RaldeRenDir, MelveLor.PDB.SystemTypes.Visu, viewNode.NodeType, false, entry.ClipboardName, -1);
             // The raw Options value stays hidden. The bit columns below are registered but set
             // invisible in the table.
             info.AddInvisibleConfigurationEntry("Options");
@@ -425,10 +424,10 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
             {
                 // The node key comes from the recipe ID. For example, RcpID 12 gives the key
                 // "Recipe12".
-                int dfID = (int)recipe[TrcpRecipeColumns.RcpID];
-                string name = (string)recipe[TrcpRecipeColumns.VariablerezeptName];
+                int dfID = (int)recipe[TrcpRecipeColumns.ID];
+                string name = (string)recipe[TrcpRecipeColumns.Name];
                 // Rows without plug-in flags (null or DBNull) are treated as flags 0.
-                int plugInFlags = recipe[TrcpRecipeColumns.PlugInFlags] == null || recipe[TrcpRecipeColumns.PlugInFlags] == DBNull.Value ? 0 : (int)recipe[TrcpRecipeColumns.PlugInFlags];
+                int plugInFlags = recipe[TrcpRecipeColumns.PlugInOptions] == null || recipe[TrcpRecipeColumns.PlugInOptions] == DBNull.Value ? 0 : (int)recipe[TrcpRecipeColumns.PlugInOptions];
                 var recipeSymbol = "RecipeRecipe";
                 var recipeFunctions = EditFunctions.Delete | EditFunctions.Add | EditFunctions.Properties | EditFunctions.Refresh;
 
@@ -467,25 +466,25 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
             {
                 if (recipe != null && dataRow != null)
                 {
-                    dataRow["Name"] = recipe[TrcpRecipeColumns.VariablerezeptName];
-                    dataRow["Comment"] = recipe[TrcpRecipeColumns.Bemerkung];
+                    dataRow["Name"] = recipe[TrcpRecipeColumns.Name];
+                    dataRow["Comment"] = recipe[TrcpRecipeColumns.Comment];
                     dataRow["CryptEngine"] = recipe[TrcpRecipeColumns.CryptEngine];
-                    dataRow["Enabled"] = recipe[TrcpRecipeColumns.Aktiv];
-                    dataRow["FileExtension"] = recipe[TrcpRecipeColumns.Dateiendung];
-                    dataRow["FilePath"] = recipe[TrcpRecipeColumns.Pfad];
-                    dataRow["SaveChanges"] = recipe[TrcpRecipeColumns.Speichern];
-                    dataRow["SaveSubRecipes"] = recipe[TrcpRecipeColumns.AuchSubrezepte];
-                    dataRow["StandardValue"] = recipe[TrcpRecipeColumns.StandardWert];
-                    dataRow["VarDescription"] = recipe[TrcpRecipeColumns.VarBeschreibung];
-                    dataRow["VarLoad"] = recipe[TrcpRecipeColumns.VarLaden];
-                    dataRow["VarRead"] = recipe[TrcpRecipeColumns.VarLesen];
-                    dataRow["VarRecipeName"] = recipe[TrcpRecipeColumns.VarVariablerezeptName];
-                    dataRow["VarSave"] = recipe[TrcpRecipeColumns.VarSpeichern];
-                    dataRow["VarSetValue"] = recipe[TrcpRecipeColumns.Standard];
-                    dataRow["VarWrite"] = recipe[TrcpRecipeColumns.VarSchreiben];
-                    dataRow["VarSend"] = recipe[TrcpRecipeColumns.VarCopySVKernelOrPLC];
-                    dataRow["VarNameProcess"] = recipe[TrcpRecipeColumns.VarrezeptnamePLC];
-                    dataRow["VarNameBuffer"] = recipe[TrcpRecipeColumns.VarPuffer];
+                    dataRow["Enabled"] = recipe[TrcpRecipeColumns.Enabled];
+                    dataRow["FileExtension"] = recipe[TrcpRecipeColumns.FileExtension];
+                    dataRow["FilePath"] = recipe[TrcpRecipeColumns.FilePath];
+                    dataRow["SaveChanges"] = recipe[TrcpRecipeColumns.SaveChanges];
+                    dataRow["SaveSubRecipes"] = recipe[TrcpRecipeColumns.SaveSubRecipes];
+                    dataRow["StandardValue"] = recipe[TrcpRecipeColumns.StandardValue];
+                    dataRow["VarDescription"] = recipe[TrcpRecipeColumns.VarDescription];
+                    dataRow["VarLoad"] = recipe[TrcpRecipeColumns.VarLoad];
+                    dataRow["VarRead"] = recipe[TrcpRecipeColumns.VarRead];
+                    dataRow["VarRecipeName"] = recipe[TrcpRecipeColumns.VarRecipeName];
+                    dataRow["VarSave"] = recipe[TrcpRecipeColumns.VarSave];
+                    dataRow["VarSetValue"] = recipe[TrcpRecipeColumns.VarSetValue];
+                    dataRow["VarWrite"] = recipe[TrcpRecipeColumns.VarWrite];
+                    dataRow["VarSend"] = recipe[TrcpRecipeColumns.VarSend];
+                    dataRow["VarNameProcess"] = recipe[TrcpRecipeColumns.VarNameProcess];
+                    dataRow["VarNameBuffer"] = recipe[TrcpRecipeColumns.VarNameBuffer];
                     dataRow["InitialRecipeName"] = recipe[TrcpRecipeColumns.InitialRecipeName];
                     dataRow["InitialRecipeDescription"] = recipe[TrcpRecipeColumns.InitialRecipeDescription];
                     dataRow["Options"] = recipe[TrcpRecipeColumns.Options];
@@ -497,7 +496,7 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
                     dataRow["SaveChangedValuesDirect"] = BlobModeHelper.GetBlobModeBit(options, 1);
                     dataRow["SaveChangedVariablesKernelValuesDirect"] = BlobModeHelper.GetBlobModeBit(options, 2);
                     dataRow["LoadLastRecipeFileOnStartup"] = BlobModeHelper.GetBlobModeBit(options, 3);
-                    dataRow["PlugInOptions"] = recipe[TrcpRecipeColumns.PlugInFlags];
+                    dataRow["PlugInOptions"] = recipe[TrcpRecipeColumns.PlugInOptions];
                     dataRow["PlugInSourceProjectID"] = recipe[TrcpRecipeColumns.PlugInSourceProjectID];
                     // The text columns come from the text row that is a parent of the recipe.
                     Global.SetTextInfosToDataRow(this.recipeSystemHelper.RecipeSystem.ProjectEngine, Global.GetText(recipe.ParentRows), dataRow);
@@ -518,42 +517,42 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
 
                 // The linked rows are renamed only when the name really changes. The text entry is
                 // named "Rec" plus the recipe name. For example, "Mix" gives "RecMix".
-                if ((string)recipe[TrcpRecipeColumns.VariablerezeptName] != (string)dataRowInfo.GetValue("Name", string.Empty))
+                if ((string)recipe[TrcpRecipeColumns.Name] != (string)dataRowInfo.GetValue("Name", string.Empty))
                 {
-                    recipe[TrcpRecipeColumns.VariablerezeptName] = dataRowInfo.GetValue("Name", string.Empty);
+                    recipe[TrcpRecipeColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
 
                     if (biddTidxTextsDataRowInfo != null)
                     {
-                        biddTidxTextsDataRowInfo[TidxTextsColumns.eintragsname] = "Rec" + recipe[TrcpRecipeColumns.VariablerezeptName]?.ToString();
+                        biddTidxTextsDataRowInfo[TidxTextsColumns.Name] = "Rec" + recipe[TrcpRecipeColumns.Name]?.ToString();
                     }
 
                     if (tidxGroupsDataRowInfo != null)
                     {
-                        tidxGroupsDataRowInfo[TidxGroupsColumns.Gruppe] = recipe[TrcpRecipeColumns.VariablerezeptName];
+                        tidxGroupsDataRowInfo[TidxGroupsColumns.Name] = recipe[TrcpRecipeColumns.Name];
                     }
                 }
 
                 // Every field is written back. Where a value is missing from the row, the column
                 // default from GetEditorTable is used.
-                recipe[TrcpRecipeColumns.VariablerezeptName] = dataRowInfo.GetValue("Name", string.Empty);
-                recipe[TrcpRecipeColumns.Bemerkung] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+                recipe[TrcpRecipeColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
+                recipe[TrcpRecipeColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
                 recipe[TrcpRecipeColumns.CryptEngine] = dataRowInfo.GetValue("CryptEngine", dataRowInfo.DataRow.Table.Columns["CryptEngine"].DefaultValue);
-                recipe[TrcpRecipeColumns.Aktiv] = dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
-                recipe[TrcpRecipeColumns.Dateiendung] = dataRowInfo.GetValue("FileExtension", dataRowInfo.DataRow.Table.Columns["FileExtension"].DefaultValue);
-                recipe[TrcpRecipeColumns.Pfad] = dataRowInfo.GetValue("FilePath", dataRowInfo.DataRow.Table.Columns["FilePath"].DefaultValue);
-                recipe[TrcpRecipeColumns.Speichern] = dataRowInfo.GetValue("SaveChanges", dataRowInfo.DataRow.Table.Columns["SaveChanges"].DefaultValue);
-                recipe[TrcpRecipeColumns.AuchSubrezepte] = dataRowInfo.GetValue("SaveSubRecipes", dataRowInfo.DataRow.Table.Columns["SaveSubRecipes"].DefaultValue);
-                recipe[TrcpRecipeColumns.StandardWert] = dataRowInfo.GetValue("StandardValue", dataRowInfo.DataRow.Table.Columns["StandardValue"].DefaultValue);
-                recipe[TrcpRecipeColumns.VarBeschreibung] = dataRowInfo.GetValue("VarDescription", dataRowInfo.DataRow.Table.Columns["VarDescription"].DefaultValue);
-                recipe[TrcpRecipeColumns.VarLaden] = dataRowInfo.GetValue("VarLoad", dataRowInfo.DataRow.Table.Columns["VarLoad"].DefaultValue);
-                recipe[TrcpRecipeColumns.VarLesen] = dataRowInfo.GetValue("VarRead", dataRowInfo.DataRow.Table.Columns["VarRead"].DefaultValue);
-                recipe[TrcpRecipeColumns.VarVariablerezeptName] = dataRowInfo.GetValue("VarRecipeName", dataRowInfo.DataRow.Table.Columns["VarRecipeName"].DefaultValue);
-                recipe[TrcpRecipeColumns.VarSpeichern] = dataRowInfo.GetValue("VarSave", dataRowInfo.DataRow.Table.Columns["VarSave"].DefaultValue);
-                recipe[TrcpRecipeColumns.Standard] = dataRowInfo.GetValue("VarSetValue", dataRowInfo.DataRow.Table.Columns["VarSetValue"].DefaultValue);
-                recipe[TrcpRecipeColumns.VarSchreiben] = dataRowInfo.GetValue("VarWrite", dataRowInfo.DataRow.Table.Columns["VarWrite"].DefaultValue);
-                recipe[TrcpRecipeColumns.VarCopySVKernelOrPLC] = dataRowInfo.GetValue("VarSend", dataRowInfo.DataRow.Table.Columns["VarSend"].DefaultValue);
-                recipe[TrcpRecipeColumns.VarrezeptnamePLC] = dataRowInfo.GetValue("VarNameProcess", dataRowInfo.DataRow.Table.Columns["VarNameProcess"].DefaultValue);
-                recipe[TrcpRecipeColumns.VarPuffer] = dataRowInfo.GetValue("VarNameBuffer", dataRowInfo.DataRow.Table.Columns["VarNameBuffer"].DefaultValue);
+                recipe[TrcpRecipeColumns.Enabled] = dataRowInfo.GetValue("Enabled", dataRowInfo.DataRow.Table.Columns["Enabled"].DefaultValue);
+                recipe[TrcpRecipeColumns.FileExtension] = dataRowInfo.GetValue("FileExtension", dataRowInfo.DataRow.Table.Columns["FileExtension"].DefaultValue);
+                recipe[TrcpRecipeColumns.FilePath] = dataRowInfo.GetValue("FilePath", dataRowInfo.DataRow.Table.Columns["FilePath"].DefaultValue);
+                recipe[TrcpRecipeColumns.SaveChanges] = dataRowInfo.GetValue("SaveChanges", dataRowInfo.DataRow.Table.Columns["SaveChanges"].DefaultValue);
+                recipe[TrcpRecipeColumns.SaveSubRecipes] = dataRowInfo.GetValue("SaveSubRecipes", dataRowInfo.DataRow.Table.Columns["SaveSubRecipes"].DefaultValue);
+                recipe[TrcpRecipeColumns.StandardValue] = dataRowInfo.GetValue("StandardValue", dataRowInfo.DataRow.Table.Columns["StandardValue"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarDescription] = dataRowInfo.GetValue("VarDescription", dataRowInfo.DataRow.Table.Columns["VarDescription"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarLoad] = dataRowInfo.GetValue("VarLoad", dataRowInfo.DataRow.Table.Columns["VarLoad"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarRead] = dataRowInfo.GetValue("VarRead", dataRowInfo.DataRow.Table.Columns["VarRead"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarRecipeName] = dataRowInfo.GetValue("VarRecipeName", dataRowInfo.DataRow.Table.Columns["VarRecipeName"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarSave] = dataRowInfo.GetValue("VarSave", dataRowInfo.DataRow.Table.Columns["VarSave"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarSetValue] = dataRowInfo.GetValue("VarSetValue", dataRowInfo.DataRow.Table.Columns["VarSetValue"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarWrite] = dataRowInfo.GetValue("VarWrite", dataRowInfo.DataRow.Table.Columns["VarWrite"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarSend] = dataRowInfo.GetValue("VarSend", dataRowInfo.DataRow.Table.Columns["VarSend"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarNameProcess] = dataRowInfo.GetValue("VarNameProcess", dataRowInfo.DataRow.Table.Columns["VarNameProcess"].DefaultValue);
+                recipe[TrcpRecipeColumns.VarNameBuffer] = dataRowInfo.GetValue("VarNameBuffer", dataRowInfo.DataRow.Table.Columns["VarNameBuffer"].DefaultValue);
                 recipe[TrcpRecipeColumns.InitialRecipeName] = dataRowInfo.GetValue("InitialRecipeName", dataRowInfo.DataRow.Table.Columns["InitialRecipeName"].DefaultValue);
                 recipe[TrcpRecipeColumns.InitialRecipeDescription] = dataRowInfo.GetValue("InitialRecipeDescription", dataRowInfo.DataRow.Table.Columns["InitialRecipeDescription"].DefaultValue);
                 // The stored Options value is the starting point, and bits 0 to 3 are then set
@@ -581,7 +580,7 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
                                                                                        "LoadLastRecipeFileOnStartup"]
                                                                                        .DefaultValue));
                 recipe[TrcpRecipeColumns.Options] = options;
-                recipe[TrcpRecipeColumns.PlugInFlags] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                recipe[TrcpRecipeColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
                 // The source project ID is resolved by the project engine from the row, not copied
                 // from the column.
                 recipe[TrcpRecipeColumns.PlugInSourceProjectID] = this.recipeSystemHelper.RecipeSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
@@ -618,8 +617,8 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
                     {
                         // The node text and its Name parameter follow the name that was just
                         // saved. The updated event is raised only after both have changed.
-                        nodeUpdated.Text = (string)recipe[TrcpRecipeColumns.VariablerezeptName];
-                        nodeUpdated.DBParameters["Name"].Value = (string)recipe[TrcpRecipeColumns.VariablerezeptName];
+                        nodeUpdated.Text = (string)recipe[TrcpRecipeColumns.Name];
+                        nodeUpdated.DBParameters["Name"].Value = (string)recipe[TrcpRecipeColumns.Name];
                         this.recipeSystemHelper.RecipeSystem.ProjectEngine.PlugInHelper.UpdatePlugInFlagsInNodeParameters(nodeUpdated, dataRowInfoModified.DataRow);
                         this.recipeSystemHelper.RecipeSystem.OnAfterNodeUpdated(new NodeEventArgs(nodeUpdated.SystemType, nodeUpdated.Key));
                     }
@@ -635,8 +634,8 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
                 // is placed under it.
                 Row<TidxGroupsColumns> biddTidxGroups = this.tidxGroupsAll.FindRowByPrimaryValue(this.recipeTidxGroupParentID);
 
-                recipe[TrcpRecipeColumns.PlugInFlags] = 0;
-                recipe[TrcpRecipeColumns.VariablerezeptName] = name;
+                recipe[TrcpRecipeColumns.PlugInOptions] = 0;
+                recipe[TrcpRecipeColumns.Name] = name;
                 this.trcpRecipeAll.AddRow(recipe, false);
 
                 Row<TidxGroupsColumns> biddTidxGroupsNew = this.tidxGroupsAll.NewRow();
@@ -644,8 +643,8 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
                 // and its type -6 is the same type that GetRecipeTextGroupParentID looks for.
                 this.tidxGroupsAll.AddRow(biddTidxGroupsNew, false);
 
-                biddTidxGroupsNew[TidxGroupsColumns.Gruppe] = name;
-                biddTidxGroupsNew[TidxGroupsColumns.TypeGruppe] = -6;
+                biddTidxGroupsNew[TidxGroupsColumns.Name] = name;
+                biddTidxGroupsNew[TidxGroupsColumns.Type] = -6;
 
                 // The recipe row is linked to its new group row. WriteInObject later reads this
                 // link as the first child group row.
@@ -653,7 +652,7 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
                 this.tidxGroupsAll.SetRelationShipToFirstMatch(biddTidxGroups, biddTidxGroupsNew);
 
                 Row<TidxTextsColumns> biddTidxTexts = this.tidxTextsAll.NewRow();
-                biddTidxTexts[TidxTextsColumns.eintragsname] = "Rec" + name;
+                biddTidxTexts[TidxTextsColumns.Name] = "Rec" + name;
                 this.tidxTextsAll.AddRow(biddTidxTexts, false);
 
                 // The text row is linked to the recipe, so that Global.GetText(recipe.ParentRows)
@@ -682,7 +681,7 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
                 // ToList takes a copy of the rows, so the loop works on a snapshot of the table.
                 foreach (Row<TrcpRecipeColumns> recipe in this.trcpRecipeAll.Rows.ToList())
                 {
-                    result.Add(((recipe[TrcpRecipeColumns.VariablerezeptName]).ToString()).ToLowerInvariant());
+                    result.Add(((recipe[TrcpRecipeColumns.Name]).ToString()).ToLowerInvariant());
                 }
 
                 return result;
@@ -715,10 +714,10 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
                 // The recipe group is the group row of type -6 that has main group 0. If there are
                 // several, the first one wins. If there is none, -1 is returned, and CreateRecipe
                 // then looks up the parent group with -1.
-                var tidxGroupRow = tidxGroupRows.FirstOrDefault(x => (int)x[TidxGroupsColumns.TypeGruppe] == -6 && (int)x[TidxGroupsColumns.Hauptgruppe] == 0);
+                var tidxGroupRow = tidxGroupRows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == -6 && (int)x[TidxGroupsColumns.ParentID] == 0);
                 if (tidxGroupRow != null)
                 {
-                    return(int)tidxGroupRow[TidxGroupsColumns.Gruppenindex];
+                    return(int)tidxGroupRow[TidxGroupsColumns.ID];
                 }
                 return -1;
             }

@@ -120,8 +120,8 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.RecipeElement
                         {
                             if (row is Row<TrcpRecipeMemberColumns> recipeElement)
                             {
-                                if (recipeElement[TrcpRecipeMemberColumns.L_Childid] == DBNull.Value ||
-                                    (int)recipeElement[TrcpRecipeMemberColumns.L_Childid]! == 0)
+                                if (recipeElement[TrcpRecipeMemberColumns.ChildID] == DBNull.Value ||
+                                    (int)recipeElement[TrcpRecipeMemberColumns.ChildID]! == 0)
                                 {
                                     CreateNewDataRow(viewNode, editorTable, row as Row<TrcpRecipeMemberColumns>);
                                 }
@@ -184,7 +184,7 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.RecipeElement
                     "MelveLor.PDB.Development.PropertyPages.PropertyObjects.RecipeMemberDataRowObject";
                 editorTable.Functions = EditFunctions.Insert | EditFunctions.Delete | EditFunctions.Modify |
                                         EditFunctions.ToClipboard;
-                editorTable.Symbol = NodeType.RecipeRecipe.ToString();
+                editorTable.Symbol = NodeTypes.RecipeRecipe.ToString();
                 editorTable.Caption = recipeSystemHelper.ResTexts.GetText("RecipeMembers.Caption");
                 editorTable.CaptionItems = recipeSystemHelper.ResTexts.GetText("RecipeMembers.Caption");
                 editorTable.CreateAddRowService(recipeSystemHelper.ResTexts.GetText("RecipeMember.New"),
@@ -259,15 +259,15 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.RecipeElement
                 if (recipeElement != null && dataRow != null)
                 {
                     dataRow[RecipeElementConsts.Columns.VarRecipe] =
-                        recipeElement[TrcpRecipeMemberColumns.S_VarRecipe];
+                        recipeElement[TrcpRecipeMemberColumns.VarRecipe];
                     dataRow[RecipeElementConsts.Columns.DefaultValue] =
-                        recipeElement[TrcpRecipeMemberColumns.S_DefaultValue];
-                    dataRow[RecipeElementConsts.Columns.ChildID] = recipeElement[TrcpRecipeMemberColumns.L_Childid];
-                    dataRow[RecipeElementConsts.Columns.SortIndex] = recipeElement[TrcpRecipeMemberColumns.L_Sortindex];
-                    dataRow[RecipeElementConsts.Columns.Comment] = recipeElement[TrcpRecipeMemberColumns.S_Comment];
-                    dataRow["PlugInOptions"] = recipeElement[TrcpRecipeMemberColumns.L_Plugin_Options];
+                        recipeElement[TrcpRecipeMemberColumns.DefaultValue];
+                    dataRow[RecipeElementConsts.Columns.ChildID] = recipeElement[TrcpRecipeMemberColumns.ChildID];
+                    dataRow[RecipeElementConsts.Columns.SortIndex] = recipeElement[TrcpRecipeMemberColumns.SortIndex];
+                    dataRow[RecipeElementConsts.Columns.Comment] = recipeElement[TrcpRecipeMemberColumns.Comment];
+                    dataRow["PlugInOptions"] = recipeElement[TrcpRecipeMemberColumns.PlugInOptions];
                     dataRow["PlugInSourceProjectID"] =
-                        recipeElement[TrcpRecipeMemberColumns.L_PlugInSourceProjectID];
+                        recipeElement[TrcpRecipeMemberColumns.PlugInSourceProjectID];
                     // Text columns come from the member's parent text row; a member without one
                     // gets no text values.
                     Global.SetTextInfosToDataRow(recipeSystemHelper.RecipeSystem.ProjectEngine,
@@ -283,39 +283,39 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.RecipeElement
 
                 // When the variable name changes, the linked text row is renamed too so text and
                 // member stay paired.
-                if ((string)recipeElement[TrcpRecipeMemberColumns.S_VarRecipe] !=
+                if ((string)recipeElement[TrcpRecipeMemberColumns.VarRecipe] !=
                     (string)dataRowInfo.GetValue(RecipeElementConsts.Columns.VarRecipe, string.Empty))
                 {
-                    recipeElement[TrcpRecipeMemberColumns.S_VarRecipe] =
+                    recipeElement[TrcpRecipeMemberColumns.VarRecipe] =
                         dataRowInfo.GetValue(RecipeElementConsts.Columns.VarRecipe, string.Empty);
 
                     if (textRow != null)
                     {
-                        textRow[TidxTextsColumns.S_TextVariable] =
-                            recipeElement[TrcpRecipeMemberColumns.S_VarRecipe];
+                        textRow[TidxTextsColumns.Name] =
+                            recipeElement[TrcpRecipeMemberColumns.VarRecipe];
                     }
                 }
 
                 // Each value falls back to the editor column's default when the cell is empty,
                 // e.g. 0 for SortIndex.
-                recipeElement[TrcpRecipeMemberColumns.S_VarRecipe] = dataRowInfo.GetValue(
+                recipeElement[TrcpRecipeMemberColumns.VarRecipe] = dataRowInfo.GetValue(
                     RecipeElementConsts.Columns.VarRecipe,
                     dataRowInfo.DataRow.Table.Columns[RecipeElementConsts.Columns.VarRecipe]!.DefaultValue);
-                recipeElement[TrcpRecipeMemberColumns.S_DefaultValue] = dataRowInfo.GetValue(
+                recipeElement[TrcpRecipeMemberColumns.DefaultValue] = dataRowInfo.GetValue(
                     RecipeElementConsts.Columns.DefaultValue,
                     dataRowInfo.DataRow.Table.Columns[RecipeElementConsts.Columns.DefaultValue]!.DefaultValue);
-                recipeElement[TrcpRecipeMemberColumns.L_Childid] = dataRowInfo.GetValue(
+                recipeElement[TrcpRecipeMemberColumns.ChildID] = dataRowInfo.GetValue(
                     RecipeElementConsts.Columns.ChildID,
                     dataRowInfo.DataRow.Table.Columns[RecipeElementConsts.Columns.ChildID]!.DefaultValue);
-                recipeElement[TrcpRecipeMemberColumns.L_Sortindex] = dataRowInfo.GetValue(
+                recipeElement[TrcpRecipeMemberColumns.SortIndex] = dataRowInfo.GetValue(
                     RecipeElementConsts.Columns.SortIndex,
                     dataRowInfo.DataRow.Table.Columns[RecipeElementConsts.Columns.SortIndex]!.DefaultValue);
-                recipeElement[TrcpRecipeMemberColumns.S_Comment] = dataRowInfo.GetValue(
+                recipeElement[TrcpRecipeMemberColumns.Comment] = dataRowInfo.GetValue(
                     RecipeElementConsts.Columns.Comment,
                     dataRowInfo.DataRow.Table.Columns[RecipeElementConsts.Columns.Comment]!.DefaultValue);
-                recipeElement[TrcpRecipeMemberColumns.L_Plugin_Options] =
+                recipeElement[TrcpRecipeMemberColumns.PlugInOptions] =
                     dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
-                recipeElement[TrcpRecipeMemberColumns.L_PlugInSourceProjectID] =
+                recipeElement[TrcpRecipeMemberColumns.PlugInSourceProjectID] =
                     recipeSystemHelper.RecipeSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
                 Global.SetTextInfosToDefinition(recipeSystemHelper.RecipeSystem.ProjectEngine, dataRowInfo, textRow);
             }
@@ -327,8 +327,8 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.RecipeElement
             private Row<TrcpRecipeMemberColumns>? CreateNewRecipeElement(Node viewNode, DataRowInfo dataRowInfo)
             {
                 var newRecipeElement = trcpRecipeMemberAll!.NewRow();
-                newRecipeElement[TrcpRecipeMemberColumns.L_Plugin_Options] = 0;
-                newRecipeElement[TrcpRecipeMemberColumns.S_VarRecipe] = dataRowInfo.Name;
+                newRecipeElement[TrcpRecipeMemberColumns.PlugInOptions] = 0;
+                newRecipeElement[TrcpRecipeMemberColumns.VarRecipe] = dataRowInfo.Name;
                 // The row has to be in the table before the relationship to the recipe can be set.
                 trcpRecipeMemberAll.AddRow(newRecipeElement, false);
                 var recipe = definitionViewNodeHelper.GetDefinition(viewNode);
@@ -340,7 +340,7 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.RecipeElement
                 {
                     var newRecipeElementText = tidxTextsAll!.NewRow();
                     Global.SetTextDefaultValues(newRecipeElementText);
-                    newRecipeElementText[TidxTextsColumns.S_TextVariable] = dataRowInfo.Name;
+                    newRecipeElementText[TidxTextsColumns.Name] = dataRowInfo.Name;
                     tidxTextsAll.AddRow(newRecipeElementText, false);
                     newRecipeElementText.Table!.SetRelationShipToFirstMatch(newRecipeElementText, newRecipeElement);
                     // First throws when the recipe has no text group child rows.

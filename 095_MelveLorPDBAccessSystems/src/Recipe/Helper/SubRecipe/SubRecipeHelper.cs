@@ -136,8 +136,8 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.SubRecipe
             // The set is copied with ToList before the loop runs.
             foreach (var item in rowsForRelation.Value.ToList())
             {
-              if (item is DataRow recipeElement && recipeElement[TrcpRecipeMemberColumns.RecipeID] != System.DBNull.Value
-                  && (int)recipeElement[TrcpRecipeMemberColumns.RecipeID] != 0)
+              if (item is DataRow recipeElement && recipeElement[TrcpRecipeMemberColumns.ParentID] != System.DBNull.Value
+                  && (int)recipeElement[TrcpRecipeMemberColumns.ParentID] != 0)
               {
                 this.CreateNewDataRow(viewNode, editorTable, item as DataRow);
               }
@@ -236,7 +236,7 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.SubRecipe
           // This is a reference comparison against the recipe row that belongs to this view node.
           if ((object)recipeViewNodeData != recipe)
           {
-            recipeIDColumn.EnumerationValues.Add((int)recipe[TrcpRecipeColumns.RecipeID], (string)recipe[TrcpRecipeColumns.RecipeName]);
+            recipeIDColumn.EnumerationValues.Add((int)recipe[TrcpRecipeColumns.ID], (string)recipe[TrcpRecipeColumns.Name]);
           }
         }
 
@@ -268,14 +268,14 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.SubRecipe
       {
         if (recipeElement != null && dataRow != null)
         {
-          dataRow["VarRecipe"] = recipeElement[TrcpRecipeMemberColumns.RecipeMemberSymbol];
-          dataRow["ChildID"] = recipeElement[TrcpRecipeMemberColumns.RecipeID];
+          dataRow["VarRecipe"] = recipeElement[TrcpRecipeMemberColumns.VarRecipe];
+          dataRow["ChildID"] = recipeElement[TrcpRecipeMemberColumns.ParentID];
           dataRow["DefaultValue"] = recipeElement[TrcpRecipeMemberColumns.DefaultValue];
           dataRow["SortIndex"] = recipeElement[TrcpRecipeMemberColumns.SortIndex];
           dataRow["Comment"] = recipeElement[TrcpRecipeMemberColumns.Comment];
 
-          dataRow["PlugInOptions"] = recipeElement[TrcpRecipeMemberColumns.SourceMask];
-          dataRow["PlugInSourceProjectID"] = recipeElement[TrcpRecipeMemberColumns.SourceProjectID];
+          dataRow["PlugInOptions"] = recipeElement[TrcpRecipeMemberColumns.PlugInOptions];
+          dataRow["PlugInSourceProjectID"] = recipeElement[TrcpRecipeMemberColumns.PlugInSourceProjectID];
         }
       }
 
@@ -285,7 +285,7 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.SubRecipe
       /// </summary>
       internal override void WriteInModelDefinition(Node viewNode, DataRow recipeElement, DataRowInfo dataRowInfo)
       {
-        recipeElement[TrcpRecipeMemberColumns.RecipeMemberSymbol] = dataRowInfo.GetValue("VarRecipe", dataRowInfo.DataRow.Table.Columns["VarRecipe"].DefaultValue);
+        recipeElement[TrcpRecipeMemberColumns.VarRecipe] = dataRowInfo.GetValue("VarRecipe", dataRowInfo.DataRow.Table.Columns["VarRecipe"].DefaultValue);
         recipeElement[TrcpRecipeMemberColumns.DefaultValue] = dataRowInfo.GetValue("DefaultValue", dataRowInfo.DataRow.Table.Columns["DefaultValue"].DefaultValue);
         recipeElement[TrcpRecipeMemberColumns.SortIndex] = dataRowInfo.GetValue("SortIndex", dataRowInfo.DataRow.Table.Columns["SortIndex"].DefaultValue);
         recipeElement[TrcpRecipeMemberColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
@@ -293,8 +293,8 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.SubRecipe
         // The relationship is set after the plain fields and before the plug-in values.
         this.SetChildIDRelationShip(dataRowInfo, recipeElement);
 
-        recipeElement[TrcpRecipeMemberColumns.SourceMask] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
-        recipeElement[TrcpRecipeMemberColumns.SourceProjectID] = this.recipeSystemHelper.RecipeSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+        recipeElement[TrcpRecipeMemberColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+        recipeElement[TrcpRecipeMemberColumns.PlugInSourceProjectID] = this.recipeSystemHelper.RecipeSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
       }
 
       #endregion Internal Methods
@@ -309,8 +309,8 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.SubRecipe
       private DataRow CreateNewRecipeElement(Node viewNode, DataRowInfo dataRowInfo)
       {
         DataRow recipe = this.trcpRecipeMemberAll.NewRow();
-        recipe[TrcpRecipeMemberColumns.SourceMask] = 0;
-        recipe[TrcpRecipeMemberColumns.RecipeMemberSymbol] = dataRowInfo.Name;
+        recipe[TrcpRecipeMemberColumns.PlugInOptions] = 0;
+        recipe[TrcpRecipeMemberColumns.VarRecipe] = dataRowInfo.Name;
 
         // The row must be added to the table before relationships can be set on it.
         this.trcpRecipeMemberAll.AddRow(recipe, false);
@@ -332,9 +332,9 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.SubRecipe
 
         if (recipeChildID != 0)
         {
-          RaldeRen.DataAccessLayerMdb.Data.Row<TrcpRecipeColumns> childRecipe = this.trcpRecipeAll.Rows.FirstOrDefault(x => (int)x[TrcpRecipeColumns.RecipeID] == recipeChildID);
+          RaldeRen.DataAccessLayerMdb.Data.Row<TrcpRecipeColumns> childRecipe = this.trcpRecipeAll.Rows.FirstOrDefault(x => (int)x[TrcpRecipeColumns.ID] == recipeChildID);
           // If no recipe has that ID, nothing is linked.
-          childRecipe?.Table.SetRelationShip(childRecipe, recipeElement, TrcpRecipeMemberColumns.RecipeID);
+          childRecipe?.Table.SetRelationShip(childRecipe, recipeElement, TrcpRecipeMemberColumns.ParentID);
         }
       }
 

@@ -1,5 +1,4 @@
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.Helper;
 
 namespace MelveLor.PDB.Access.Systems.Redundance.Helper.Variable
 {

@@ -3,7 +3,6 @@ using System.Data;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.Helper;
 
 namespace MelveLor.PDB.Access.Systems.Security.Helper.Configuration
 {
@@ -213,7 +212,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Configuration
                 configurationEntry.FrozenColumnIndex = 1;
                 // Invalid characters are looked up by the node's system and node type; the
                 // password column is the one being checked.
-                configurationEntry.InvalidInputs = PDB.Helper.InvalidInputs.GetInvalidInputs(PDB.Helper.InvalidInputs.InvalidInputFileType.Value,
+                configurationEntry.InvalidInputs = MelveLor.PDB.InvalidInputs.GetInvalidInputs(MelveLor.PDB.InvalidInputs.InvalidInputFileType.Value,
                                                                                                   viewNode.SystemType,
                                                                                                   viewNode.NodeType,
                                                                                                   true,
@@ -243,9 +242,9 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Configuration
             {
                 if (badPassword != null && dataRow != null)
                 {
-                    dataRow[BadPasswordsConsts.Columns.Password] = badPassword[TusrBadPasswordsColumns.TBAPASSWORD];
-                    dataRow["PlugInOptions"] = badPassword[TusrBadPasswordsColumns.TBAOPTIONS];
-                    dataRow["PlugInSourceProjectID"] = badPassword[TusrBadPasswordsColumns.TBASOURCEPROJECTID];
+                    dataRow[BadPasswordsConsts.Columns.Password] = badPassword[TusrBadPasswordsColumns.Password];
+                    dataRow["PlugInOptions"] = badPassword[TusrBadPasswordsColumns.PlugInOptions];
+                    dataRow["PlugInSourceProjectID"] = badPassword[TusrBadPasswordsColumns.PlugInSourceProjectID];
                 }
             }
 
@@ -255,9 +254,9 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Configuration
             /// </summary>
             internal override void WriteInModelDefinition(Node viewNode, Row<TusrBadPasswordsColumns> badPassword, DataRowInfo dataRowInfo)
             {
-                badPassword[TusrBadPasswordsColumns.TBAPASSWORD] = dataRowInfo.GetValue(BadPasswordsConsts.Columns.Password, string.Empty);
-                badPassword[TusrBadPasswordsColumns.TBAOPTIONS] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
-                badPassword[TusrBadPasswordsColumns.TBASOURCEPROJECTID] = securitySystemHelper.SecuritySystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                badPassword[TusrBadPasswordsColumns.Password] = dataRowInfo.GetValue(BadPasswordsConsts.Columns.Password, string.Empty);
+                badPassword[TusrBadPasswordsColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                badPassword[TusrBadPasswordsColumns.PlugInSourceProjectID] = securitySystemHelper.SecuritySystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
             }
             #endregion
 
@@ -269,8 +268,8 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Configuration
             private Row<TusrBadPasswordsColumns> CreateNewBadPassword(Node viewNode, DataRowInfo dataRowInfo)
             {
                 Row<TusrBadPasswordsColumns> badPassword = tusrBadPasswordsAll.NewRow();
-                badPassword[TusrBadPasswordsColumns.TBAOPTIONS] = 0;
-                badPassword[TusrBadPasswordsColumns.TBAPASSWORD] = dataRowInfo.Name;
+                badPassword[TusrBadPasswordsColumns.PlugInOptions] = 0;
+                badPassword[TusrBadPasswordsColumns.Password] = dataRowInfo.Name;
                 tusrBadPasswordsAll.AddRow(badPassword, false);
 
                 definitionDataRowInfoHelper.SetDefinition(dataRowInfo, badPassword);

@@ -4,7 +4,6 @@ using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.Development.Helper;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.Helper;
 
 namespace MelveLor.PDB.Access.Systems.Security.Helper.Configuration
 {

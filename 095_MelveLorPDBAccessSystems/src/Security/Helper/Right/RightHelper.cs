@@ -217,7 +217,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
                     right[TusrRightsColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
                     if (textRow != null)
                     {
-                        textRow[TidxTextsColumns.Text] = right[TusrRightsColumns.Name];
+                        textRow[TidxTextsColumns.Name] = right[TusrRightsColumns.Name];
                     }
                 }
                 WriteGroupsInObject(right, dataRowInfo);
@@ -248,7 +248,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
                     // Connection rows in deleted state are filtered out, so a removed connection
                     // shows as not connected.
                     var connection = tusrConnectionsAll.Rows.Where(x => x.State != RowState.Deleted).FirstOrDefault(x => (int)x[TusrConnectionsColumns.UserGroupID] == (int)row[TusrUserGroupsColumns.ID]
-                        && (int)x[TusrConnectionsColumns.ElementID] == (int)right[TusrRightsColumns.ID]);
+                        && (int)x[TusrConnectionsColumns.RightID] == (int)right[TusrRightsColumns.ID]);
                     groups.AddConnection(row[TusrUserGroupsColumns.Name].ToString(), (int)row[TusrUserGroupsColumns.ID], connection != null);
                 }
                 dataRow["Groups"] = groups;
@@ -267,7 +267,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
                     foreach (GroupToElementConnection groupConnection in groups)
                     {
                         var tusrUserGroup = tusrUserGroupsAll.Rows.FirstOrDefault((Row<TusrUserGroupsColumns> r) => { return (int)r[TusrUserGroupsColumns.ID] == groupConnection.ID; });
-                        var tusrConnection = tusrConnectionsAll.Rows.FirstOrDefault((Row<TusrConnectionsColumns> x) => { return (int)x[TusrConnectionsColumns.UserGroupID] == groupConnection.ID && (int)x[TusrConnectionsColumns.ElementID] == (int)right[TusrRightsColumns.ID]; });
+                        var tusrConnection = tusrConnectionsAll.Rows.FirstOrDefault((Row<TusrConnectionsColumns> x) => { return (int)x[TusrConnectionsColumns.UserGroupID] == groupConnection.ID && (int)x[TusrConnectionsColumns.RightID] == (int)right[TusrRightsColumns.ID]; });
 
                         if (tusrUserGroup != null)
                         {
@@ -324,7 +324,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
                 {
                     var text = tidxTextsAll.NewRow();
                     Global.SetTextDefaultValues(text);
-                    text[TidxTextsColumns.Text] = dataRowInfo.Name;
+                    text[TidxTextsColumns.Name] = dataRowInfo.Name;
                     tidxTextsAll.AddRow(text, false);
                     text.Table.SetRelationShipToFirstMatch(text, newRight);
                     // The new text is placed under the rights text group found at construction.
@@ -355,11 +355,11 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
             /// </summary>
             private Row<TidxGroupsColumns> GetRightsRootTextGroup()
             {
-                var securitySystemTextGroup = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.TextGroupType] == SecuritySystemTextGroupType && (int)x[TidxGroupsColumns.ParentID] == 0);
+                var securitySystemTextGroup = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == SecuritySystemTextGroupType && (int)x[TidxGroupsColumns.ParentID] == 0);
                 if (securitySystemTextGroup != null)
                 {
                     var securitySystemTextGroupTypeID = (int)securitySystemTextGroup[TidxGroupsColumns.ID];
-                    var rootTextGroup = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.TextGroupType] == RightTextGroupType && (int)x[TidxGroupsColumns.ParentID] == securitySystemTextGroupTypeID);
+                    var rootTextGroup = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == RightTextGroupType && (int)x[TidxGroupsColumns.ParentID] == securitySystemTextGroupTypeID);
                     if (rootTextGroup != null)
                     {
                         return rootTextGroup;

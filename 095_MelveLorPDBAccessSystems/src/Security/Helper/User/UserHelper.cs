@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 
 using MelveLor.PDB.Access.Systems.Security.Helper.UserGroup;
-using MelveLor.PDB.Access.Systems.Security.Helper.View;
 using MelveLor.PDB.Collections;
 
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
-using RaldeRen.DataAccessLayerMdb.Data.Extensions;
 
 namespace MelveLor.PDB.Access.Systems.Security.Helper.User
 {
@@ -265,7 +263,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.User
             {
                 // Rows already marked removed in the store are skipped, so they do not reappear in
                 // the editor.
-                if (user.State != RowState.Removed)
+                if (user.State != RowState.Deleted)
                 {
                     var dataRow = this.definitionDataRowInfoHelper.NewDataRow(editorTable, user);
 
@@ -282,14 +280,14 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.User
                     dataRow["ParentID"] = user[TusrUsersColumns.ParentID];
                     dataRow["Name"] = user[TusrUsersColumns.Name];
                     dataRow["FullName"] = user[TusrUsersColumns.FullName];
-                    dataRow["UserState"] = user[TusrUsersColumns.State];
+                    dataRow["UserState"] = user[TusrUsersColumns.UserState];
                     dataRow["Code"] = user[TusrUsersColumns.Code];
                     // The editor's password cell is filled with the encrypted value, never with
                     // plain text, so an unchanged row writes the same encrypted value back.
-                    dataRow["Password"] = user[TusrUsersColumns.PasswdCrypt];
+                    dataRow["Password"] = user[TusrUsersColumns.Password];
                     dataRow["Comment"] = user[TusrUsersColumns.Comment];
                     dataRow["Checksum"] = user[TusrUsersColumns.Checksum];
-                    dataRow["PasswordCrypt"] = user[TusrUsersColumns.PasswdCrypt];
+                    dataRow["PasswordCrypt"] = user[TusrUsersColumns.Password];
                     dataRow["Deleted"] = user[TusrUsersColumns.Deleted];
                     dataRow["FailedLogOns"] = user[TusrUsersColumns.FailedLogOns];
                     dataRow["FirstLogOn"] = user[TusrUsersColumns.FirstLogOn];
@@ -305,16 +303,16 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.User
             {
                 user[TusrUsersColumns.Name] = dataRowInfo.GetValue("Name", dataRowInfo.DataRow.Table.Columns["Name"].DefaultValue);
                 user[TusrUsersColumns.FullName] = dataRowInfo.GetValue("FullName", dataRowInfo.DataRow.Table.Columns["FullName"].DefaultValue);
-                user[TusrUsersColumns.State] = dataRowInfo.GetValue("UserState", dataRowInfo.DataRow.Table.Columns["UserState"].DefaultValue);
+                user[TusrUsersColumns.UserState] = dataRowInfo.GetValue("UserState", dataRowInfo.DataRow.Table.Columns["UserState"].DefaultValue);
                 user[TusrUsersColumns.Code] = dataRowInfo.GetValue("Code", dataRowInfo.DataRow.Table.Columns["Code"].DefaultValue);
                 user[TusrUsersColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
                 // The encrypted password must be set before the checksum is built, because the
                 // checksum includes it.
-                user[TusrUsersColumns.PasswdCrypt] = GetCryptedPassword(dataRowInfo);
+                user[TusrUsersColumns.Password] = GetCryptedPassword(dataRowInfo);
                 // The checksum covers name, encrypted password, code and parent ID, in that order;
                 // for name "op", code "" and parent 7 the input is "op" + encrypted password + ""
                 // + "7". A change to any of these needs a new checksum.
-                string checksum = (string)user[TusrUsersColumns.Name] + (string)user[TusrUsersColumns.PasswdCrypt] + (string)user[TusrUsersColumns.Code] + ((int)user[TusrUsersColumns.ParentID]).ToString();
+                string checksum = (string)user[TusrUsersColumns.Name] + (string)user[TusrUsersColumns.Password] + (string)user[TusrUsersColumns.Code] + ((int)user[TusrUsersColumns.ParentID]).ToString();
                 user[TusrUsersColumns.Checksum] = this.securitySystemHelper.CryptString(checksum);
                 user[TusrUsersColumns.Deleted] = dataRowInfo.GetValue("Deleted", dataRowInfo.DataRow.Table.Columns["Deleted"].DefaultValue);
                 user[TusrUsersColumns.FailedLogOns] = dataRowInfo.GetValue("FailedLogOns", dataRowInfo.DataRow.Table.Columns["FailedLogOns"].DefaultValue);

@@ -5,7 +5,6 @@ using System.Linq;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Access.Systems.Security.Helper.SecurityConfiguration;
 
 namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
 {
@@ -474,7 +473,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                     userGroup[TusrUserGroupsColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
                     if (textGroup != null)
                     {
-                        textGroup[TidxTextsColumns.TEXTING] = userGroup[TusrUserGroupsColumns.Name];
+                        textGroup[TidxTextsColumns.Name] = userGroup[TusrUserGroupsColumns.Name];
                     }
                 }
 
@@ -524,7 +523,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
 
                 // insert a new TidxTexts table row.
                 var tidxTextsRow = this.tidxTextsAll.NewRow();
-                tidxTextsRow[TidxTextsColumns.TEXTING] = name;
+                tidxTextsRow[TidxTextsColumns.Name] = name;
                 this.tidxTextsAll.AddRow(tidxTextsRow, false);
                 tidxTextsRow.Table.SetRelationShipToFirstMatch<TusrUserGroupsColumns>(tidxTextsRow, result);
 
@@ -547,11 +546,11 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                     // One entry is made for every right, connected or not, so the grid can show
                     // each right as a checkbox.
                     var existingUserGroupRight = this.tusrConnectionsAll.Rows.Where(x => x.State != RowState.Deleted)
-                                                                             .FirstOrDefault(x => (int)x[TusrConnectionsColumns.USR_USR_USERGROUPS_ID] == (int)userGroup[TusrUserGroupsColumns.ID] &&
-                                                                                                  (int)x[TusrConnectionsColumns.USRR_USR_RIGHTS_ID] == (int)row[TusrRightsColumns.ID]);
+                                                                             .FirstOrDefault(x => (int)x[TusrConnectionsColumns.UserGroupID] == (int)userGroup[TusrUserGroupsColumns.ID] &&
+                                                                                                  (int)x[TusrConnectionsColumns.RightID] == (int)row[TusrRightsColumns.ID]);
 
                     connections.AddConnection(
-                        row[TusrRightsColumns.USRR_NAME].ToString(),
+                        row[TusrRightsColumns.Name].ToString(),
                         (int)row[TusrRightsColumns.ID],
                         existingUserGroupRight != null);
                 }
@@ -571,8 +570,8 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                         // This lookup includes deleted rows, so a right that is checked again
                         // after a delete gets a new connection row instead of restoring the old
                         // one.
-                        var usrConection = this.tusrConnectionsAll.Rows.FirstOrDefault(r => (int)r[TusrConnectionsColumns.USRR_USR_RIGHTS_ID] == availableRight.ID &&
-                                                                                        (int)r[TusrConnectionsColumns.USR_USR_USERGROUPS_ID] == (int)userGroup[TusrUserGroupsColumns.ID]);
+                        var usrConection = this.tusrConnectionsAll.Rows.FirstOrDefault(r => (int)r[TusrConnectionsColumns.RightID] == availableRight.ID &&
+                                                                                        (int)r[TusrConnectionsColumns.UserGroupID] == (int)userGroup[TusrUserGroupsColumns.ID]);
 
                         if (right != null)
                         {
@@ -681,13 +680,13 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
             {
                 // Finds the top-level security text group with level 0, then the user group text
                 // group whose level equals that group's ID.
-                var securitySystemTextGroup = this.tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.SPRGROUPTYPE] == SecuritySystemTextGroupType &&
-                                                                                         (int)x[TidxGroupsColumns.SPRGROUPLEVEL] == 0);
+                var securitySystemTextGroup = this.tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == SecuritySystemTextGroupType &&
+                                                                                         (int)x[TidxGroupsColumns.ParentID] == 0);
                 if (securitySystemTextGroup != null)
                 {
                     var securitySystemTextGroupTypeID = (int)securitySystemTextGroup[TidxGroupsColumns.ID];
-                    var userGroupTextGroup = this.tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.SPRGROUPTYPE] == UserGroupTextGroupType &&
-                                                                                         (int)x[TidxGroupsColumns.SPRGROUPLEVEL] == securitySystemTextGroupTypeID);
+                    var userGroupTextGroup = this.tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == UserGroupTextGroupType &&
+                                                                                         (int)x[TidxGroupsColumns.ParentID] == securitySystemTextGroupTypeID);
                     if (userGroupTextGroup != null)
                     {
                         return userGroupTextGroup;

@@ -7,10 +7,7 @@ using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.Development;
 using MelveLor.Development.Helper;
 using MelveLor.PDB.Access.Systems;
-using MelveLor.PDB.Access.Systems.Trend.Common.Plugin;
-using MelveLor.PDB.Access.Systems.Trend.Constants;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 {
@@ -247,7 +244,7 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 				editorTable.BeginInit();
 
 				editorTable.Configuration = GetConfiguration(viewNode);
-				editorTable.PropertyObjectTypeName = typeof(ArchiveNode).ToString();
+				editorTable.PropertyObjectTypeName = "MelveLor.PDB.Development.PropertyPages.PropertyObjects.ArchiveNode";
 				editorTable.Caption = trendSystemHelper.ResTexts.GetText("Archives.Caption");
 				editorTable.CaptionItems = trendSystemHelper.ResTexts.GetText("Archive.Caption");
 
@@ -437,10 +434,10 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 			/// </summary>
 			internal override Node CreateNewViewNode(Node viewNodeParent, Row<TchrArchivesColumns> archive)
 			{
-				int archiveID = (int)archive[TchrArchives.ID];
-				string archiveName = (string)archive[TchrArchives.Name];
+				int archiveID = (int)archive[TchrArchivesColumns.ID];
+				string archiveName = (string)archive[TchrArchivesColumns.Name];
 				// A null or DBNull PlugInOptions value is treated as 0.
-				int pluginOptions = archive[TchrArchives.PlugInOptions] == null || archive[TchrArchives.PlugInOptions] == DBNull.Value ? 0 : (int)archive[TchrArchives.PlugInOptions];
+				int pluginOptions = archive[TchrArchivesColumns.PlugInOptions] == null || archive[TchrArchivesColumns.PlugInOptions] == DBNull.Value ? 0 : (int)archive[TchrArchivesColumns.PlugInOptions];
 
 				string imageKey = "TrendArchive";
 				EditFunctions functions = EditFunctions.ef_All;
@@ -458,7 +455,7 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 			{
 				// Rows in the Fixed state are never added to the grid, so they cannot be edited or
 				// deleted from it.
-				if (archive.State != RowState.Fixed)
+				if (archive.State != RowState.Deleted)
 				{
 					DataRow dataRow = definitionDataRowInfoHelper.NewDataRow(editorTable, archive);
 					WriteInDataRow(archive, dataRow);
@@ -471,26 +468,26 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 			{
 				if (archive != null && dataRow != null)
 				{
-					dataRow["Name"] = archive[TchrArchives.Name];
-					dataRow["Comment"] = archive[TchrArchives.Comment];
-					dataRow["AuthorizationLevel"] = archive[TchrArchives.AuthorizationLevel];
-					dataRow["CacheSize"] = archive[TchrArchives.CacheSize];
-					dataRow["FileName"] = archive[TchrArchives.FileName];
-					dataRow["FilePath"] = archive[TchrArchives.FilePath];
-					dataRow["MaxFiles"] = archive[TchrArchives.MaxFiles];
-					dataRow["MaxSamples"] = archive[TchrArchives.MaxSamples];
-					dataRow["MaxSizeKb"] = archive[TchrArchives.MaxSizeKb];
-					dataRow["NewFile"] = archive[TchrArchives.NewFile];
-					dataRow["FileParamNames"] = archive[TchrArchives.FileParamNames];
-					dataRow["RedundancyFilePath"] = archive[TchrArchives.RedundancyFilePath];
-					dataRow["Reset"] = archive[TchrArchives.Reset];
-					dataRow["SampleMode"] = archive[TchrArchives.SampleMode];
-					dataRow["ScanTime"] = archive[TchrArchives.ScanTime];
-					dataRow["StartStop"] = archive[TchrArchives.StartStop];
-					dataRow["Trigger"] = archive[TchrArchives.Trigger];
-					dataRow["XVar"] = archive[TchrArchives.XVar];
-					dataRow["Type"] = archive[TchrArchives.Type];
-					int type = (int)archive[TchrArchives.Type];
+					dataRow["Name"] = archive[TchrArchivesColumns.Name];
+					dataRow["Comment"] = archive[TchrArchivesColumns.Comment];
+					dataRow["AuthorizationLevel"] = archive[TchrArchivesColumns.AuthorizationLevel];
+					dataRow["CacheSize"] = archive[TchrArchivesColumns.CacheSize];
+					dataRow["FileName"] = archive[TchrArchivesColumns.FileName];
+					dataRow["FilePath"] = archive[TchrArchivesColumns.FilePath];
+					dataRow["MaxFiles"] = archive[TchrArchivesColumns.MaxFiles];
+					dataRow["MaxSamples"] = archive[TchrArchivesColumns.MaxSamples];
+					dataRow["MaxSizeKb"] = archive[TchrArchivesColumns.MaxSizeKb];
+					dataRow["NewFile"] = archive[TchrArchivesColumns.NewFile];
+					dataRow["FileParamNames"] = archive[TchrArchivesColumns.ParamNames];
+					dataRow["RedundancyFilePath"] = archive[TchrArchivesColumns.RedundancyFilePath];
+					dataRow["Reset"] = archive[TchrArchivesColumns.Reset];
+					dataRow["SampleMode"] = archive[TchrArchivesColumns.SampleMode];
+					dataRow["ScanTime"] = archive[TchrArchivesColumns.ScanTime];
+					dataRow["StartStop"] = archive[TchrArchivesColumns.StartStop];
+					dataRow["Trigger"] = archive[TchrArchivesColumns.Trigger];
+					dataRow["XVar"] = archive[TchrArchivesColumns.XVar];
+					dataRow["Type"] = archive[TchrArchivesColumns.Type];
+					int type = (int)archive[TchrArchivesColumns.Type];
 					// Bits of Type are unpacked here and packed again in WriteInObject, so the two
 					// must use the same positions: bits 0 and 1 hold the archive mode, bit 3 the
 					// save mode, bit 4 the file mode and bit 6 the copy flag. The default Type of
@@ -501,8 +498,8 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 					ArchiveModes archiveMode = (ArchiveModes)(type & 3);// 3 is a bit mask, which gets the bits 0 and 1
 					SaveModes saveMode = BlobModeHelper.GetBlobModeBit(type, 3) ? SaveModes.DoubleBuffered : SaveModes.Unbuffered;
 					dataRow["ArchiveType"] = ConvertArchiveType(archiveMode, saveMode);
-					dataRow["PlugInOptions"] = archive[TchrArchives.PlugInOptions];
-					dataRow["PlugInSourceProjectID"] = archive[TchrArchives.PlugInSourceProjectID];
+					dataRow["PlugInOptions"] = archive[TchrArchivesColumns.PlugInOptions];
+					dataRow["PlugInSourceProjectID"] = archive[TchrArchivesColumns.PlugInSourceProjectID];
 
 					Global.SetTextInfosToDataRow(trendSystemHelper.TrendSystem.ProjectEngine, Global.GetText(archive.ParentRows), dataRow);
 				}
@@ -519,38 +516,38 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 				// The linked text and group names are rewritten only when the name really changes.
 				// The text keeps the "Arch" prefix, so renaming to "Oven" gives a text named
 				// "ArchOven" and a group named "Oven".
-				if ((string)archive[TchrArchives.Name] != (string)dataRowInfo.GetValue("Name", string.Empty))
+				if ((string)archive[TchrArchivesColumns.Name] != (string)dataRowInfo.GetValue("Name", string.Empty))
 				{
-					archive[TchrArchives.Name] = dataRowInfo.GetValue("Name", string.Empty);
+					archive[TchrArchivesColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
 					if (text != null)
 					{
-						text[TidxTexts.Name] = TextGroupPrefix + archive[TchrArchives.Name]?.ToString();
+						text[TidxTextsColumns.Name] = TextGroupPrefix + archive[TchrArchivesColumns.Name]?.ToString();
 					}
 					if (group != null)
 					{
-						group[TidxGroups.Name] = archive[TchrArchives.Name];
+						group[TidxGroupsColumns.Name] = archive[TchrArchivesColumns.Name];
 					}
 				}
 
 				// Each value falls back to the grid column's DefaultValue, so changing a default
 				// in GetEditorTable also changes what an empty cell writes back here.
-				archive[TchrArchives.AuthorizationLevel] = dataRowInfo.GetValue("AuthorizationLevel", dataRowInfo.DataRow.Table.Columns["AuthorizationLevel"].DefaultValue);
-				archive[TchrArchives.CacheSize] = dataRowInfo.GetValue("CacheSize", dataRowInfo.DataRow.Table.Columns["CacheSize"].DefaultValue);
-				archive[TchrArchives.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
-				archive[TchrArchives.FileName] = dataRowInfo.GetValue("FileName", dataRowInfo.DataRow.Table.Columns["FileName"].DefaultValue);
-				archive[TchrArchives.FilePath] = dataRowInfo.GetValue("FilePath", dataRowInfo.DataRow.Table.Columns["FilePath"].DefaultValue);
-				archive[TchrArchives.MaxFiles] = dataRowInfo.GetValue("MaxFiles", dataRowInfo.DataRow.Table.Columns["MaxFiles"].DefaultValue);
-				archive[TchrArchives.MaxSamples] = dataRowInfo.GetValue("MaxSamples", dataRowInfo.DataRow.Table.Columns["MaxSamples"].DefaultValue);
-				archive[TchrArchives.MaxSizeKb] = dataRowInfo.GetValue("MaxSizeKb", dataRowInfo.DataRow.Table.Columns["MaxSizeKb"].DefaultValue);
-				archive[TchrArchives.NewFile] = dataRowInfo.GetValue("NewFile", dataRowInfo.DataRow.Table.Columns["NewFile"].DefaultValue);
-				archive[TchrArchives.FileParamNames] = dataRowInfo.GetValue("FileParamNames", dataRowInfo.DataRow.Table.Columns["FileParamNames"].DefaultValue);
-				archive[TchrArchives.RedundancyFilePath] = dataRowInfo.GetValue("RedundancyFilePath", dataRowInfo.DataRow.Table.Columns["RedundancyFilePath"].DefaultValue);
-				archive[TchrArchives.Reset] = dataRowInfo.GetValue("Reset", dataRowInfo.DataRow.Table.Columns["Reset"].DefaultValue);
-				archive[TchrArchives.SampleMode] = dataRowInfo.GetValue("SampleMode", dataRowInfo.DataRow.Table.Columns["SampleMode"].DefaultValue);
-				archive[TchrArchives.ScanTime] = dataRowInfo.GetValue("ScanTime", dataRowInfo.DataRow.Table.Columns["ScanTime"].DefaultValue);
-				archive[TchrArchives.StartStop] = dataRowInfo.GetValue("StartStop", dataRowInfo.DataRow.Table.Columns["StartStop"].DefaultValue);
-				archive[TchrArchives.Trigger] = dataRowInfo.GetValue("Trigger", dataRowInfo.DataRow.Table.Columns["Trigger"].DefaultValue);
-				archive[TchrArchives.XVar] = dataRowInfo.GetValue("XVar", dataRowInfo.DataRow.Table.Columns["XVar"].DefaultValue);
+				archive[TchrArchivesColumns.AuthorizationLevel] = dataRowInfo.GetValue("AuthorizationLevel", dataRowInfo.DataRow.Table.Columns["AuthorizationLevel"].DefaultValue);
+				archive[TchrArchivesColumns.CacheSize] = dataRowInfo.GetValue("CacheSize", dataRowInfo.DataRow.Table.Columns["CacheSize"].DefaultValue);
+				archive[TchrArchivesColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+				archive[TchrArchivesColumns.FileName] = dataRowInfo.GetValue("FileName", dataRowInfo.DataRow.Table.Columns["FileName"].DefaultValue);
+				archive[TchrArchivesColumns.FilePath] = dataRowInfo.GetValue("FilePath", dataRowInfo.DataRow.Table.Columns["FilePath"].DefaultValue);
+				archive[TchrArchivesColumns.MaxFiles] = dataRowInfo.GetValue("MaxFiles", dataRowInfo.DataRow.Table.Columns["MaxFiles"].DefaultValue);
+				archive[TchrArchivesColumns.MaxSamples] = dataRowInfo.GetValue("MaxSamples", dataRowInfo.DataRow.Table.Columns["MaxSamples"].DefaultValue);
+				archive[TchrArchivesColumns.MaxSizeKb] = dataRowInfo.GetValue("MaxSizeKb", dataRowInfo.DataRow.Table.Columns["MaxSizeKb"].DefaultValue);
+				archive[TchrArchivesColumns.NewFile] = dataRowInfo.GetValue("NewFile", dataRowInfo.DataRow.Table.Columns["NewFile"].DefaultValue);
+				archive[TchrArchivesColumns.ParamNames] = dataRowInfo.GetValue("FileParamNames", dataRowInfo.DataRow.Table.Columns["FileParamNames"].DefaultValue);
+				archive[TchrArchivesColumns.RedundancyFilePath] = dataRowInfo.GetValue("RedundancyFilePath", dataRowInfo.DataRow.Table.Columns["RedundancyFilePath"].DefaultValue);
+				archive[TchrArchivesColumns.Reset] = dataRowInfo.GetValue("Reset", dataRowInfo.DataRow.Table.Columns["Reset"].DefaultValue);
+				archive[TchrArchivesColumns.SampleMode] = dataRowInfo.GetValue("SampleMode", dataRowInfo.DataRow.Table.Columns["SampleMode"].DefaultValue);
+				archive[TchrArchivesColumns.ScanTime] = dataRowInfo.GetValue("ScanTime", dataRowInfo.DataRow.Table.Columns["ScanTime"].DefaultValue);
+				archive[TchrArchivesColumns.StartStop] = dataRowInfo.GetValue("StartStop", dataRowInfo.DataRow.Table.Columns["StartStop"].DefaultValue);
+				archive[TchrArchivesColumns.Trigger] = dataRowInfo.GetValue("Trigger", dataRowInfo.DataRow.Table.Columns["Trigger"].DefaultValue);
+				archive[TchrArchivesColumns.XVar] = dataRowInfo.GetValue("XVar", dataRowInfo.DataRow.Table.Columns["XVar"].DefaultValue);
 
 				ArchiveTypes archiveType = (ArchiveTypes)dataRowInfo.GetValue("ArchiveType", dataRowInfo.DataRow.Table.Columns["ArchiveType"].DefaultValue);
 				FileModes fileMode = (FileModes)dataRowInfo.GetValue("FileMode", dataRowInfo.DataRow.Table.Columns["FileMode"].DefaultValue);
@@ -567,16 +564,16 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 				type = BlobModeHelper.SetBlobModeBit(type, 3, saveMode == SaveModes.DoubleBuffered);
 				type = BlobModeHelper.SetBlobModeBit(type, 4, fileMode == FileModes.CyclicFiles);
 				type = BlobModeHelper.SetBlobModeBit(type, 6, makeCopy);
-				archive[TchrArchives.Type] = type;
+				archive[TchrArchivesColumns.Type] = type;
 
-				archive[TchrArchives.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+				archive[TchrArchivesColumns.PlugInOptions] = dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
 				// The group's TextOptions follows the archive's PlugInOptions and has to be
 				// written after it, so both carry the same value.
 				if (group != null)
 				{
-					group[TidxGroups.TextOptions] = archive[TchrArchives.PlugInOptions];
+					group[TidxGroupsColumns.PlugInOptions] = archive[TchrArchivesColumns.PlugInOptions];
 				}
-				archive[TchrArchives.PlugInSourceProjectID] = trendSystemHelper.TrendSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+				archive[TchrArchivesColumns.PlugInSourceProjectID] = trendSystemHelper.TrendSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
 				Global.SetTextInfosToDefinition(trendSystemHelper.TrendSystem.ProjectEngine, dataRowInfo, text);
 			}
 
@@ -614,9 +611,9 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 
 					if (nodeUpdated != null)
 					{
-						nodeUpdated.Text = (string)archive[TchrArchives.Name];
+						nodeUpdated.Text = (string)archive[TchrArchivesColumns.Name];
 						// I want to modify the 'Name' value with this way so the UndoNode actions are working
-						nodeUpdated.DBParameters["Name"].Value = (string)archive[TchrArchives.Name];
+						nodeUpdated.DBParameters["Name"].Value = (string)archive[TchrArchivesColumns.Name];
 						trendSystemHelper.TrendSystem.ProjectEngine.PlugInHelper.UpdatePlugInFlagsInNodeParameters(nodeUpdated, dataRowInfoModified.DataRow);
 						trendSystemHelper.TrendSystem.OnAfterNodeUpdated(new NodeEventArgs(nodeUpdated.SystemType, nodeUpdated.Key));
 					}
@@ -635,21 +632,21 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 				// was found at that time.
 				Row<TidxGroupsColumns> parentGroup = tidxGroupsAll.FindRowByPrimaryValue(archivesTidxGroupParentID);
 
-				archive[TchrArchives.Name] = name;
-				archive[TchrArchives.PlugInOptions] = 0;
+				archive[TchrArchivesColumns.Name] = name;
+				archive[TchrArchivesColumns.PlugInOptions] = 0;
 				tchrArchivesAll.AddRow(archive);
 
 				Row<TidxGroupsColumns> group = tidxGroupsAll.NewRow();
 				tidxGroupsAll.AddRow(group);
-				group[TidxGroups.Name] = name;
-				group[TidxGroups.Type] = ArchiveTextGroupType;
+				group[TidxGroupsColumns.Name] = name;
+				group[TidxGroupsColumns.Type] = ArchiveTextGroupType;
 				archive.Table.SetRelationShipToFirstMatch(archive, group);
 				// Ties the new group under the shared archive text group, the one found with type
 				// ArchiveTextGroupType and ClassID 0.
 				tidxGroupsAll.SetRelationShipToFirstMatch(parentGroup, group);
 
 				Row<TidxTextsColumns> text = tidxTextsAll.NewRow();
-				text[TidxTexts.Name] = TextGroupPrefix + name;
+				text[TidxTextsColumns.Name] = TextGroupPrefix + name;
 				tidxTextsAll.AddRow(text);
 				text.Table.SetRelationShipToFirstMatch(text, archive);
 				tidxGroupsAll.SetRelationShipToFirstMatch(group, text);
@@ -670,7 +667,7 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 
 				foreach (Row<TchrArchivesColumns> row in tchrArchivesAll.Rows.ToList())
 				{
-					forbiddenNames.Add(row[TchrArchives.Name].ToString().ToLowerInvariant());
+					forbiddenNames.Add(row[TchrArchivesColumns.Name].ToString().ToLowerInvariant());
 				}
 
 				return forbiddenNames;
@@ -757,8 +754,8 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 			/// </summary>
 			private int GetArchiveTextGroupParentID()
 			{
-				var parentGroup = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroups.Type] == ArchiveTextGroupType && (int)x[TidxGroups.ClassID] == 0);
-				return parentGroup != null ? (int)parentGroup[TidxGroups.ID] : -1;
+				var parentGroup = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == ArchiveTextGroupType && (int)x[TidxGroupsColumns.ParentID] == 0);
+				return parentGroup != null ? (int)parentGroup[TidxGroupsColumns.ID] : -1;
 			}
 
 			/// <summary>

@@ -7,9 +7,7 @@ using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 
 using MelveLor.Development;
-using MelveLor.PDB.Access.Systems.Trend.Helper.Trend.ItemHelpers;
 using MelveLor.PDB.Collections;
-using MelveLor.PDB.Development;
 
 namespace MelveLor.PDB.Access.Systems.Trend.Helper.Trend
 {
@@ -436,41 +434,41 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Trend
                 // With a null trend or a null row, the method writes nothing and does not throw.
                 if (trend != null && dataRow != null)
                 {
-                    dataRow["Name"] = trend[TchrTrendsColumns.TrdName];
-                    dataRow["TrendVar"] = trend[TchrTrendsColumns.TrdRtValue];
-                    dataRow["Comment"] = trend[TchrTrendsColumns.TrdComment];
-                    dataRow["ErrorValue"] = trend[TchrTrendsColumns.TrdErrorValue];
-                    dataRow["Factor"] = trend[TchrTrendsColumns.TrdFactor];
-                    dataRow["Filter"] = trend[TchrTrendsColumns.TrdFilter];
-                    dataRow["FilterDepth"] = trend[TchrTrendsColumns.TrdFilterDepth];
-                    dataRow["Hysteresis"] = trend[TchrTrendsColumns.TrdHysteresis];
-                    dataRow["HysteresisMode"] = trend[TchrTrendsColumns.TrdHysteresisMode];
-                    dataRow["Maximum"] = trend[TchrTrendsColumns.TrdMaxValue];
-                    dataRow["Minimum"] = trend[TchrTrendsColumns.TrdMinValue];
-                    dataRow["SurrogateMax"] = trend[TchrTrendsColumns.TrdSurMaximum];
-                    dataRow["SurrogateMin"] = trend[TchrTrendsColumns.TrdSurMinimum];
-                    dataRow["Offset"] = trend[TchrTrendsColumns.TrdOffset];
-                    dataRow["Unit"] = trend[TchrTrendsColumns.TrdUnit];
-                    dataRow["VConfig"] = trend[TchrTrendsColumns.TrdVconfig];
-                    dataRow["VDrawMode"] = trend[TchrTrendsColumns.TrdVdrawMode];
-                    dataRow["VMaxSamples"] = trend[TchrTrendsColumns.TrdVmaxSamples];
-                    dataRow["VUnitID"] = trend[TchrTrendsColumns.TrdVunitId];
-                    dataRow["VLower"] = trend[TchrTrendsColumns.TrdVlower];
-                    dataRow["VUpper"] = trend[TchrTrendsColumns.TrdVupper];
-                    dataRow["VMax"] = trend[TchrTrendsColumns.TrdVmax];
-                    dataRow["VMin"] = trend[TchrTrendsColumns.TrdVmin];
-                    dataRow["VLineColor"] = trend[TchrTrendsColumns.TrdVlineColor];
-                    dataRow["VLineStyle"] = trend[TchrTrendsColumns.TrdVlineStyle];
-                    dataRow["VLineWidth"] = trend[TchrTrendsColumns.TrdVlineWidth];
-                    dataRow["VUpperColor"] = trend[TchrTrendsColumns.TrdVupperColor];
-                    dataRow["VLowerColor"] = trend[TchrTrendsColumns.TrdVlowerColor];
-                    dataRow["PlugInOptions"] = trend[TchrTrendsColumns.TrdPlugInOption];
+                    dataRow["Name"] = trend[TchrTrendsColumns.Name];
+                    dataRow["TrendVar"] = trend[TchrTrendsColumns.TrendVar];
+                    dataRow["Comment"] = trend[TchrTrendsColumns.Comment];
+                    dataRow["ErrorValue"] = trend[TchrTrendsColumns.ErrorValue];
+                    dataRow["Factor"] = trend[TchrTrendsColumns.Factor];
+                    dataRow["Filter"] = trend[TchrTrendsColumns.Filter];
+                    dataRow["FilterDepth"] = trend[TchrTrendsColumns.FilterDepth];
+                    dataRow["Hysteresis"] = trend[TchrTrendsColumns.Hysteresis];
+                    dataRow["HysteresisMode"] = trend[TchrTrendsColumns.HysteresisMode];
+                    dataRow["Maximum"] = trend[TchrTrendsColumns.Maximum];
+                    dataRow["Minimum"] = trend[TchrTrendsColumns.Minimum];
+                    dataRow["SurrogateMax"] = trend[TchrTrendsColumns.SurrogateMax];
+                    dataRow["SurrogateMin"] = trend[TchrTrendsColumns.SurrogateMin];
+                    dataRow["Offset"] = trend[TchrTrendsColumns.Offset];
+                    dataRow["Unit"] = trend[TchrTrendsColumns.Unit];
+                    dataRow["VConfig"] = trend[TchrTrendsColumns.VConfig];
+                    dataRow["VDrawMode"] = trend[TchrTrendsColumns.VDrawMode];
+                    dataRow["VMaxSamples"] = trend[TchrTrendsColumns.VMaxSamples];
+                    dataRow["VUnitID"] = trend[TchrTrendsColumns.VUnitID];
+                    dataRow["VLower"] = trend[TchrTrendsColumns.VLower];
+                    dataRow["VUpper"] = trend[TchrTrendsColumns.VUpper];
+                    dataRow["VMax"] = trend[TchrTrendsColumns.VMax];
+                    dataRow["VMin"] = trend[TchrTrendsColumns.VMin];
+                    dataRow["VLineColor"] = trend[TchrTrendsColumns.VLineColor];
+                    dataRow["VLineStyle"] = trend[TchrTrendsColumns.VLineStyle];
+                    dataRow["VLineWidth"] = trend[TchrTrendsColumns.VLineWidth];
+                    dataRow["VUpperColor"] = trend[TchrTrendsColumns.VUpperColor];
+                    dataRow["VLowerColor"] = trend[TchrTrendsColumns.VLowerColor];
+                    dataRow["PlugInOptions"] = trend[TchrTrendsColumns.PlugInOptions];
                     // The editor's "PlugInSourceProjectID" column is filled from the trend's
                     // project ID column.
-                    dataRow["PlugInSourceProjectID"] = trend[TchrTrendsColumns.TrdProjectId];
+                    dataRow["PlugInSourceProjectID"] = trend[TchrTrendsColumns.PlugInSourceProjectID];
 
                     // Text columns are filled from the trend's parent text row.
-                    trendSystemHelper.TrendSystem.ProjectEngine.SetTextInfosToDataRow(Global.GetText(trend.ParentRows), dataRow);
+                    Global.SetTextInfosToDataRow(trendSystemHelper.TrendSystem.ProjectEngine, Global.GetText(trend.ParentRows), dataRow);
                 }
             }
             #endregion
@@ -484,60 +482,60 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Trend
                 Row<TidxTextsColumns> text = Global.GetText(trend.ParentRows);
                 // The alias is rewritten only when the name really changes. An unchanged name
                 // leaves the text row as it is.
-                if ((string)trend[TchrTrendsColumns.TrdName] != (string)dataRowInfo.GetValue("Name", string.Empty))
+                if ((string)trend[TchrTrendsColumns.Name] != (string)dataRowInfo.GetValue("Name", string.Empty))
                 {
-                    trend[TchrTrendsColumns.TrdName] = dataRowInfo.GetValue("Name", string.Empty);
+                    trend[TchrTrendsColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
                     // A trend without a linked text row still gets its new name, just without an
                     // alias update.
                     if (text != null)
                     {
                         // If the name is null, only the prefix is stored as the alias.
-                        text[TidxTextsColumns.TxtAlNam] = TextPrefix + trend[TchrTrendsColumns.TrdName]?.ToString();
+                        text[TidxTextsColumns.Name] = TextPrefix + trend[TchrTrendsColumns.Name]?.ToString();
                     }
                 }
 
                 // A missing cell value falls back to the column's default, so a cleared "Factor"
                 // is stored as 1 and not as empty.
-                trend[TchrTrendsColumns.TrdRtValue] = dataRowInfo.GetValue("TrendVar", dataRowInfo.DataRow.Table.Columns["TrendVar"].DefaultValue);
-                trend[TchrTrendsColumns.TrdComment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
-                trend[TchrTrendsColumns.TrdErrorValue] = dataRowInfo.GetValue("ErrorValue", dataRowInfo.DataRow.Table.Columns["ErrorValue"].DefaultValue);
-                trend[TchrTrendsColumns.TrdFactor] = dataRowInfo.GetValue("Factor", dataRowInfo.DataRow.Table.Columns["Factor"].DefaultValue);
-                trend[TchrTrendsColumns.TrdFilter] = dataRowInfo.GetValue("Filter", dataRowInfo.DataRow.Table.Columns["Filter"].DefaultValue);
-                trend[TchrTrendsColumns.TrdFilterDepth] = dataRowInfo.GetValue("FilterDepth", dataRowInfo.DataRow.Table.Columns["FilterDepth"].DefaultValue);
-                trend[TchrTrendsColumns.TrdHysteresis] = dataRowInfo.GetValue("Hysteresis", dataRowInfo.DataRow.Table.Columns["Hysteresis"].DefaultValue);
-                trend[TchrTrendsColumns.TrdHysteresisMode] = dataRowInfo.GetValue("HysteresisMode", dataRowInfo.DataRow.Table.Columns["HysteresisMode"].DefaultValue);
-                trend[TchrTrendsColumns.TrdMaxValue] = dataRowInfo.GetValue("Maximum", dataRowInfo.DataRow.Table.Columns["Maximum"].DefaultValue);
-                trend[TchrTrendsColumns.TrdMinValue] = dataRowInfo.GetValue("Minimum", dataRowInfo.DataRow.Table.Columns["Minimum"].DefaultValue);
-                trend[TchrTrendsColumns.TrdSurMaximum] = dataRowInfo.GetValue("SurrogateMax", dataRowInfo.DataRow.Table.Columns["SurrogateMax"].DefaultValue);
-                trend[TchrTrendsColumns.TrdSurMinimum] = dataRowInfo.GetValue("SurrogateMin", dataRowInfo.DataRow.Table.Columns["SurrogateMin"].DefaultValue);
-                trend[TchrTrendsColumns.TrdOffset] = dataRowInfo.GetValue("Offset", dataRowInfo.DataRow.Table.Columns["Offset"].DefaultValue);
-                trend[TchrTrendsColumns.TrdUnit] = dataRowInfo.GetValue("Unit", dataRowInfo.DataRow.Table.Columns["Unit"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVconfig] = dataRowInfo.GetValue("VConfig", dataRowInfo.DataRow.Table.Columns["VConfig"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVdrawMode] = dataRowInfo.GetValue("VDrawMode", dataRowInfo.DataRow.Table.Columns["VDrawMode"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVmaxSamples] = dataRowInfo.GetValue("VMaxSamples", dataRowInfo.DataRow.Table.Columns["VMaxSamples"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVunitId] = dataRowInfo.GetValue("VUnitID", dataRowInfo.DataRow.Table.Columns["VUnitID"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVlower] = dataRowInfo.GetValue("VLower", dataRowInfo.DataRow.Table.Columns["VLower"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVupper] = dataRowInfo.GetValue("VUpper", dataRowInfo.DataRow.Table.Columns["VUpper"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVmax] = dataRowInfo.GetValue("VMax", dataRowInfo.DataRow.Table.Columns["VMax"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVmin] = dataRowInfo.GetValue("VMin", dataRowInfo.DataRow.Table.Columns["VMin"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVlineColor] = dataRowInfo.GetValue("VLineColor", dataRowInfo.DataRow.Table.Columns["VLineColor"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVlineStyle] = dataRowInfo.GetValue("VLineStyle", dataRowInfo.DataRow.Table.Columns["VLineStyle"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVlineWidth] = dataRowInfo.GetValue("VLineWidth", dataRowInfo.DataRow.Table.Columns["VLineWidth"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVupperColor] = dataRowInfo.GetValue("VUpperColor", dataRowInfo.DataRow.Table.Columns["VUpperColor"].DefaultValue);
-                trend[TchrTrendsColumns.TrdVlowerColor] = dataRowInfo.GetValue("VLowerColor", dataRowInfo.DataRow.Table.Columns["VLowerColor"].DefaultValue);
+                trend[TchrTrendsColumns.TrendVar] = dataRowInfo.GetValue("TrendVar", dataRowInfo.DataRow.Table.Columns["TrendVar"].DefaultValue);
+                trend[TchrTrendsColumns.Comment] = dataRowInfo.GetValue("Comment", dataRowInfo.DataRow.Table.Columns["Comment"].DefaultValue);
+                trend[TchrTrendsColumns.ErrorValue] = dataRowInfo.GetValue("ErrorValue", dataRowInfo.DataRow.Table.Columns["ErrorValue"].DefaultValue);
+                trend[TchrTrendsColumns.Factor] = dataRowInfo.GetValue("Factor", dataRowInfo.DataRow.Table.Columns["Factor"].DefaultValue);
+                trend[TchrTrendsColumns.Filter] = dataRowInfo.GetValue("Filter", dataRowInfo.DataRow.Table.Columns["Filter"].DefaultValue);
+                trend[TchrTrendsColumns.FilterDepth] = dataRowInfo.GetValue("FilterDepth", dataRowInfo.DataRow.Table.Columns["FilterDepth"].DefaultValue);
+                trend[TchrTrendsColumns.Hysteresis] = dataRowInfo.GetValue("Hysteresis", dataRowInfo.DataRow.Table.Columns["Hysteresis"].DefaultValue);
+                trend[TchrTrendsColumns.HysteresisMode] = dataRowInfo.GetValue("HysteresisMode", dataRowInfo.DataRow.Table.Columns["HysteresisMode"].DefaultValue);
+                trend[TchrTrendsColumns.Maximum] = dataRowInfo.GetValue("Maximum", dataRowInfo.DataRow.Table.Columns["Maximum"].DefaultValue);
+                trend[TchrTrendsColumns.Minimum] = dataRowInfo.GetValue("Minimum", dataRowInfo.DataRow.Table.Columns["Minimum"].DefaultValue);
+                trend[TchrTrendsColumns.SurrogateMax] = dataRowInfo.GetValue("SurrogateMax", dataRowInfo.DataRow.Table.Columns["SurrogateMax"].DefaultValue);
+                trend[TchrTrendsColumns.SurrogateMin] = dataRowInfo.GetValue("SurrogateMin", dataRowInfo.DataRow.Table.Columns["SurrogateMin"].DefaultValue);
+                trend[TchrTrendsColumns.Offset] = dataRowInfo.GetValue("Offset", dataRowInfo.DataRow.Table.Columns["Offset"].DefaultValue);
+                trend[TchrTrendsColumns.Unit] = dataRowInfo.GetValue("Unit", dataRowInfo.DataRow.Table.Columns["Unit"].DefaultValue);
+                trend[TchrTrendsColumns.VConfig] = dataRowInfo.GetValue("VConfig", dataRowInfo.DataRow.Table.Columns["VConfig"].DefaultValue);
+                trend[TchrTrendsColumns.VDrawMode] = dataRowInfo.GetValue("VDrawMode", dataRowInfo.DataRow.Table.Columns["VDrawMode"].DefaultValue);
+                trend[TchrTrendsColumns.VMaxSamples] = dataRowInfo.GetValue("VMaxSamples", dataRowInfo.DataRow.Table.Columns["VMaxSamples"].DefaultValue);
+                trend[TchrTrendsColumns.VUnitID] = dataRowInfo.GetValue("VUnitID", dataRowInfo.DataRow.Table.Columns["VUnitID"].DefaultValue);
+                trend[TchrTrendsColumns.VLower] = dataRowInfo.GetValue("VLower", dataRowInfo.DataRow.Table.Columns["VLower"].DefaultValue);
+                trend[TchrTrendsColumns.VUpper] = dataRowInfo.GetValue("VUpper", dataRowInfo.DataRow.Table.Columns["VUpper"].DefaultValue);
+                trend[TchrTrendsColumns.VMax] = dataRowInfo.GetValue("VMax", dataRowInfo.DataRow.Table.Columns["VMax"].DefaultValue);
+                trend[TchrTrendsColumns.VMin] = dataRowInfo.GetValue("VMin", dataRowInfo.DataRow.Table.Columns["VMin"].DefaultValue);
+                trend[TchrTrendsColumns.VLineColor] = dataRowInfo.GetValue("VLineColor", dataRowInfo.DataRow.Table.Columns["VLineColor"].DefaultValue);
+                trend[TchrTrendsColumns.VLineStyle] = dataRowInfo.GetValue("VLineStyle", dataRowInfo.DataRow.Table.Columns["VLineStyle"].DefaultValue);
+                trend[TchrTrendsColumns.VLineWidth] = dataRowInfo.GetValue("VLineWidth", dataRowInfo.DataRow.Table.Columns["VLineWidth"].DefaultValue);
+                trend[TchrTrendsColumns.VUpperColor] = dataRowInfo.GetValue("VUpperColor", dataRowInfo.DataRow.Table.Columns["VUpperColor"].DefaultValue);
+                trend[TchrTrendsColumns.VLowerColor] = dataRowInfo.GetValue("VLowerColor", dataRowInfo.DataRow.Table.Columns["VLowerColor"].DefaultValue);
                 // The value must be a boxed int; any other type makes this cast throw.
-                trend[TchrTrendsColumns.TrdPlugInOption] = (int)dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
+                trend[TchrTrendsColumns.PlugInOptions] = (int)dataRowInfo.GetValue("PlugInOptions", dataRowInfo.DataRow.Table.Columns["PlugInOptions"].DefaultValue);
                 if (text != null)
                 {
                     // The text row mirrors the trend's plug-in option, so both always carry the
                     // same option value.
-                    text[TidxTextsColumns.TxtOption] = trend[TchrTrendsColumns.TrdPlugInOption];
+                    text[TidxTextsColumns.PlugInOptions] = trend[TchrTrendsColumns.PlugInOptions];
                 }
 
                 // The project ID is worked out from the row's plug-in source-project selection,
                 // not copied straight from the cell.
-                trend[TchrTrendsColumns.TrdProjectId] = trendSystemHelper.TrendSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
-                trendSystemHelper.TrendSystem.ProjectEngine.SetTextInfosToDefinition(dataRowInfo, text);
+                trend[TchrTrendsColumns.PlugInSourceProjectID] = trendSystemHelper.TrendSystem.ProjectEngine.GetPlugInSourceProjectsProjectID(dataRowInfo);
+                Global.SetTextInfosToDefinition(trendSystemHelper.TrendSystem.ProjectEngine, dataRowInfo, text);
             }
 
             #endregion
@@ -552,8 +550,8 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Trend
                 Row<TchrTrendsColumns> newTchrTrendsRow = tchrTrendsAll.NewRow();
                 // Plug-in option starts at 0 and is overwritten when AddDefinitions writes the
                 // row's full field set right after this.
-                newTchrTrendsRow[TchrTrendsColumns.TrdPlugInOption] = 0;
-                newTchrTrendsRow[TchrTrendsColumns.TrdName] = dataRowInfo.Name;
+                newTchrTrendsRow[TchrTrendsColumns.PlugInOptions] = 0;
+                newTchrTrendsRow[TchrTrendsColumns.Name] = dataRowInfo.Name;
                 // The row must be in the table before any relationship to it can be set.
                 tchrTrendsAll.AddRow(newTchrTrendsRow);
 
@@ -570,7 +568,7 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Trend
                     // Defaults are set first, so the alias written next is not overwritten by
                     // them.
                     Global.SetTextDefaultValues(newTidxTextsRow);
-                    newTidxTextsRow[TidxTextsColumns.TxtAlNam] = TextPrefix + dataRowInfo.Name;
+                    newTidxTextsRow[TidxTextsColumns.Name] = TextPrefix + dataRowInfo.Name;
                     tidxTextsAll.AddRow(newTidxTextsRow);
                     newTidxTextsRow.Table.SetRelationShipToFirstMatch(newTidxTextsRow, newTchrTrendsRow);
 

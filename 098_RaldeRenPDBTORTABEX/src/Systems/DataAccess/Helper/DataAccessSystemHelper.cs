@@ -307,7 +307,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper
         /// </summary>
         public void Initialize()
         {
-            if (this.dataAccessSystem.DBConnect.ProjectInfo.ProjectType != MelveLor.ProjectTypes.WPFProjectMobile)
+            if (this.dataAccessSystem.DBConnect.ProjectInfo.ProjectType != MelveLor.PDB.ProjectTypes.WPFProjectMobile)
             {
                 MelveLorPDB.Node channelsDefinitions = new MelveLorPDB.Node(
                     this.dataAccessSystem.SystemType,
@@ -379,7 +379,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper
                 this.unitClassHelper.Initialize(unitClassLDNode);
                 this.unitClassHelper.Initialize(unitClassVDNode);
             }
-            if (this.dataAccessSystem.DBConnect.ProjectInfo.ProjectType != MelveLor.ProjectTypes.Online)
+            if (this.dataAccessSystem.DBConnect.ProjectInfo.ProjectType != MelveLor.PDB.ProjectTypes.Online)
             {
                 MelveLorPDB.Node multiplexerDefinitionNode = new MelveLorPDB.Node(
                 this.dataAccessSystem.SystemType,

@@ -6,6 +6,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper
     using RaldeRen.ProjectFileModel.Internals;
     using RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Configuration;
     using MelveLor.PDB;
+    using Node = MelveLor.PDB.Node;
     using RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Recipe;
     using RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.RecipeItem;
     using RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.SubRecipe;

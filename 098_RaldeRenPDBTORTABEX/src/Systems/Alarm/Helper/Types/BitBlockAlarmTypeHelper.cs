@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using RaldeRen.ProjectFileModel;
+using RaldeRen.ProjectFileModel.Internals;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using Node = MelveLor.PDB.Node;

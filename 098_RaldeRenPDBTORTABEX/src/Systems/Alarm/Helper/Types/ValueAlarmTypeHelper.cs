@@ -358,7 +358,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
                 configurationEntry.FrozenColumnIndex = 1;
                 // Input rules for names come from the standard invalid-input set for value alarm
                 // type nodes in the alarm system.
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputFileType.Standard, SystemTypes.Alarm, NodeTypes.ValueAlarmTypeNode, false, configurationEntry.ClipboardName, -1);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Standard, SystemTypes.Alarm, NodeTypes.ValueAlarmTypeNode, false, configurationEntry.ClipboardName, -1);
                 configurationDictionary.AddVisibleConfigurationEntry("Comment", FieldType.String, "ValueAlarmType.Parameter.Comment");
                 configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("AlarmClassMode", FieldType.Enumeration, "ValueAlarmType.Parameter.AlarmClassMode");
                 configurationEntry.EnumerationValues = this.modeHelper.AlarmClassModes;

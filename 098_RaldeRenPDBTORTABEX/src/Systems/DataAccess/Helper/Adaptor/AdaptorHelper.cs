@@ -413,7 +413,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
 					dataRow["States"] = states;
 
 					List<String> channelNames = new List<String>();
-					foreach (Channel channel in dataAccessSystemHelper.NewPdbVariableSystem.Channels)
+					foreach (RaldeRen.ProjectFileModel.Channel channel in dataAccessSystemHelper.NewPdbVariableSystem.Channels)
 					{
 						// Variable and timer manager channels are left out of the selectable
 						// channel list.
@@ -513,7 +513,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
 									// a fresh one so it carries the channel list just read; the
 									// collection is the row's own copy and is not written back
 									// here.
-									MelveLor.PDB.Collections.State stateTobeDeleted = states[row.GetValue<String>("Value", String.Empty)];
+									MelveLor.PDB.Collections.State stateTobeDeleted = states[row.GetValueTyped<String>("Value", String.Empty)];
 									if (stateTobeDeleted != null)
 									{
 										states.Remove(stateTobeDeleted);

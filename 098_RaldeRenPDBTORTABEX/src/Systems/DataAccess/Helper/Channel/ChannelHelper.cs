@@ -795,7 +795,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                         dataRow["OpcServerName"] = channel.DeviceId;
                     }
 
-                    foreach (RaldeRen.ProjectFileModel.ChannelConfig channelConfig in channel.ChannelConfigs)
+                    foreach (RaldeRen.ProjectFileModel.ChannelConfigBase channelConfig in channel.ChannelConfigs)
                     {
                         RaldeRen.ProjectFileModel.OPCChannelConfig opcChannelConfig = channelConfig as RaldeRen.ProjectFileModel.OPCChannelConfig;
                         if (opcChannelConfig != null)
@@ -873,7 +873,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                     {
                         channel.DeviceId = (string)dataRowInfo.GetValue("OpcServerName", this.channelDefaultValues.DeviceId);
                     }
-                    foreach (RaldeRen.ProjectFileModel.ChannelConfig channelConfig in channel.ChannelConfigs)
+                    foreach (RaldeRen.ProjectFileModel.ChannelConfigBase channelConfig in channel.ChannelConfigs)
                     {
                         RaldeRen.ProjectFileModel.OPCChannelConfig opcChannelConfig = channelConfig as RaldeRen.ProjectFileModel.OPCChannelConfig;
                         if (opcChannelConfig != null)
@@ -1074,7 +1074,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                         dataRow["Configuration"] = new System.Xml.XmlDocument();
                     }
 
-                    foreach (RaldeRen.ProjectFileModel.ChannelConfig channelConfig in channel.ChannelConfigs)
+                    foreach (RaldeRen.ProjectFileModel.ChannelConfigBase channelConfig in channel.ChannelConfigs)
                     {
                         RaldeRen.ProjectFileModel.OPCUAChannelConfig opcUAChannelConfig = channelConfig as RaldeRen.ProjectFileModel.OPCUAChannelConfig;
                         if (opcUAChannelConfig != null)
@@ -1247,7 +1247,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                     // rely on GetValue returning the default for an absent column.
                     channel.DeviceUrl = (string)dataRowInfo.GetValue("ComputerName", this.channelDefaultValues.DeviceUrl);
                     channel.DeviceId = (string)dataRowInfo.GetValue("OpcServerName", this.channelDefaultValues.DeviceId);
-                    foreach (RaldeRen.ProjectFileModel.ChannelConfig channelConfig in channel.ChannelConfigs)
+                    foreach (RaldeRen.ProjectFileModel.ChannelConfigBase channelConfig in channel.ChannelConfigs)
                     {
                         RaldeRen.ProjectFileModel.OPCUAChannelConfig opcUAChannelConfig = channelConfig as RaldeRen.ProjectFileModel.OPCUAChannelConfig;
                         if (opcUAChannelConfig != null)
@@ -1574,7 +1574,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                         dataRow["DriverName"] = channel.DeviceId;
                     }
 
-                    foreach (RaldeRen.ProjectFileModel.ChannelConfig channelConfig in channel.ChannelConfigs)
+                    foreach (RaldeRen.ProjectFileModel.ChannelConfigBase channelConfig in channel.ChannelConfigs)
                     {
                         RaldeRen.ProjectFileModel.RaldeRenDriverChannelConfig raldeRenDriverChannelConfig = channelConfig as RaldeRen.ProjectFileModel.RaldeRenDriverChannelConfig;
                         // The driver's bad-quality flag is also shown only when the Configuration
@@ -1621,7 +1621,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                     {
                         channel.DeviceId = string.Empty;
                     }
-                    foreach (RaldeRen.ProjectFileModel.ChannelConfig channelConfig in channel.ChannelConfigs)
+                    foreach (RaldeRen.ProjectFileModel.ChannelConfigBase channelConfig in channel.ChannelConfigs)
                     {
                         RaldeRen.ProjectFileModel.RaldeRenDriverChannelConfig raldeRenDriverChannelConfig = channelConfig as RaldeRen.ProjectFileModel.RaldeRenDriverChannelConfig;
                         // Driver config is written only when the table has a Configuration column.

@@ -6,6 +6,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Group
   using RaldeRen.Global;
   using RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Variable;
   using RaldeRen.ProjectFileModel;
+  using RaldeRen.ProjectFileModel.Internals;
   using MelveLor.PDB;
   using MelveLor.PDB.Collections;
   using Node = MelveLor.PDB.Node;

@@ -605,7 +605,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Multiplexer
 
                                     // The added entry is replaced with a fresh one so it stops
                                     // counting as a pending change.
-                                    State stateToDelete = states[dataRow.GetValue<string>("Value", string.Empty)];
+                                    State stateToDelete = states[dataRow.GetValueTyped<string>("Value", string.Empty)];
                                     if (stateToDelete != null)
                                     {
                                         states.Remove(stateToDelete);

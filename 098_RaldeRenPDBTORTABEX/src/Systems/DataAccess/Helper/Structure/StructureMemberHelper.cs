@@ -249,14 +249,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Structure
                 // The empty first entry stands for "no unit class". The classes follow in
                 // alphabetical order of name.
                 configurationEntry.EnumerationValues.Add(new MelveLor.PDB.Collections.EnumerationValue("", this.dataAccessSystemHelper.ResTexts.GetText("StructMember.Column.UnitClass.EnumValue.0")));
-                foreach (UnitClass unitClass in this.dataAccessSystemHelper.NewPdbVariableSystem.UnitClasses.OrderBy(x => x.Name))
+                foreach (RaldeRen.ProjectFileModel.UnitClass unitClass in this.dataAccessSystemHelper.NewPdbVariableSystem.UnitClasses.OrderBy(x => x.Name))
                 {
                     configurationEntry.EnumerationValues.Add(new MelveLor.PDB.Collections.EnumerationValue(unitClass.Name, unitClass.Name));
                 }
 
                 configurationEntry = configuration.AddVisibleConfigurationEntry("UnitClassIDItemDependent", MelveLor.PDB.Collections.FieldType.EditEnum, "StructMember.Column.UnitClassIDItemDependent");
                 configurationEntry.EnumerationValues.Add(new MelveLor.PDB.Collections.EnumerationValue("", this.dataAccessSystemHelper.ResTexts.GetText("StructMember.Column.UnitClass.EnumValue.0")));
-                foreach (UnitClass unitClass in this.dataAccessSystemHelper.NewPdbVariableSystem.UnitClasses.OrderBy(x => x.Name))
+                foreach (RaldeRen.ProjectFileModel.UnitClass unitClass in this.dataAccessSystemHelper.NewPdbVariableSystem.UnitClasses.OrderBy(x => x.Name))
                 {
                     // Only unit classes whose switch type is Distance can be chosen in the
                     // item-dependent column.

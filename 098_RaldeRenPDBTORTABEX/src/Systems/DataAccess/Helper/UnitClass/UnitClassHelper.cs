@@ -421,7 +421,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.UnitClass
                     // language; the same list is kept in a hidden Languages entry.
                     foreach (EnumerationValue locale in LanguageHelper.GetLocalesEnumeration())
                     {
-                        if (dataAccessSystemHelper.NewPdbLanguageSystem.Languages.FirstOrDefault<Language>(x => x.Lcid == (int)locale.Value) != null)
+                        if (dataAccessSystemHelper.NewPdbLanguageSystem.Languages.FirstOrDefault<RaldeRen.ProjectFileModel.Language>(x => x.Lcid == (int)locale.Value) != null)
                         {
                             configurationEntry.EnumerationValues.Add(locale);
                         }

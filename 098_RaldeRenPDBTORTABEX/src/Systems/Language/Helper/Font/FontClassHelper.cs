@@ -11,6 +11,7 @@ using Node = MelveLor.PDB.Node;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Font {
     using Language = RaldeRen.ProjectFileModel.Language;
+    using LanguageSystem = RaldeRen.ProjectFileModel.LanguageSystem;
 
     /// <summary>
     /// Shows font classes as rows, with one column per language holding the font type chosen for

@@ -144,7 +144,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Text
 				}
 				else if (systemType == SystemTypes.Alarm)
 				{
-					AlarmSystem alarmSystem = this.languageSystemHelper.LanguageSystem.DBConnect.Systems[SystemTypes.Alarm] as AlarmSystem;
+					RaldeRen.PDB.TORTABEX.Systems.Alarm.AlarmSystem alarmSystem = this.languageSystemHelper.LanguageSystem.DBConnect.Systems[SystemTypes.Alarm] as RaldeRen.PDB.TORTABEX.Systems.Alarm.AlarmSystem;
 					if (alarmSystem != null)
 					{
 						this.CreateSystemTextDefinitions(editorTable, alarmSystem.AlarmSystemHelper.GetTextDefinitions(viewNode));
@@ -160,7 +160,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Text
 				}
 				else if (systemType == SystemTypes.Trend)
 				{
-					TrendSystem trendSystem = this.languageSystemHelper.LanguageSystem.DBConnect.Systems[SystemTypes.Trend] as TrendSystem;
+					RaldeRen.PDB.TORTABEX.Systems.Trend.TrendSystem trendSystem = this.languageSystemHelper.LanguageSystem.DBConnect.Systems[SystemTypes.Trend] as RaldeRen.PDB.TORTABEX.Systems.Trend.TrendSystem;
 					if (trendSystem != null)
 					{
 						this.CreateSystemTextDefinitions(editorTable, trendSystem.TrendSystemHelper.GetTextDefinitions(viewNode));
@@ -168,7 +168,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Text
 				}
 				else if (systemType == SystemTypes.Logging)
 				{
-					LoggingSystem loggingSystem = this.languageSystemHelper.LanguageSystem.DBConnect.Systems[SystemTypes.Logging] as LoggingSystem;
+					RaldeRen.PDB.TORTABEX.Systems.Logging.LoggingSystem loggingSystem = this.languageSystemHelper.LanguageSystem.DBConnect.Systems[SystemTypes.Logging] as RaldeRen.PDB.TORTABEX.Systems.Logging.LoggingSystem;
 					if (loggingSystem != null)
 					{
 						this.CreateSystemTextDefinitions(editorTable, loggingSystem.LoggingSystemHelper.GetTextDefinitions(viewNode));
@@ -176,7 +176,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Text
 				}
 				else if (systemType == SystemTypes.Recipe)
 				{
-					RecipeSystem recipeSystem = this.languageSystemHelper.LanguageSystem.DBConnect.Systems[SystemTypes.Recipe] as RecipeSystem;
+					RaldeRen.PDB.TORTABEX.Systems.Recipe.RecipeSystem recipeSystem = this.languageSystemHelper.LanguageSystem.DBConnect.Systems[SystemTypes.Recipe] as RaldeRen.PDB.TORTABEX.Systems.Recipe.RecipeSystem;
 					if (recipeSystem != null)
 					{
 						this.CreateSystemTextDefinitions(editorTable, recipeSystem.RecipeSystemHelper.GetTextDefinitions(viewNode));

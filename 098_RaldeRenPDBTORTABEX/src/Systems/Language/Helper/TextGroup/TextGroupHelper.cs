@@ -381,7 +381,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.TextGroup
                 ConfigurationEntry configurationEntryName = configurationDictionary.AddVisibleConfigurationEntry(DataColumns.Name, FieldType.Text, "Text.Column.Name");
                 // The name column stays frozen when the table is scrolled.
                 configurationEntryName.FrozenColumnIndex = 1;
-                configurationEntryName.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputFileType.Development,
+                configurationEntryName.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.Development,
                                                                                       SystemTypes.RaldeRen,
                                                                                       NodeTypes.Group,
                                                                                       false,
@@ -610,7 +610,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.TextGroup
                     // Groups below Application, or any group when the DBConnect flag is set, can
                     // be edited fully. Application itself can only receive new subgroups. All
                     // other groups, and a null full name, get no edit rights.
-                    if (groupFullName.StartsWith(DBGroupNames.Application + ".") || this.languageSystemHelper.LanguageSystem.DBConnect.MeyerFlag)
+                    if (groupFullName.StartsWith(DBGroupNames.Application + ".") || this.languageSystemHelper.LanguageSystem.DBConnect.QuadatoFlag)
                     {
                         editFunctions = EditFunctions.AllowEdit | EditFunctions.AllowDelete | EditFunctions.AllowDragDrop | EditFunctions.AllowNodeAdd;
                     }

@@ -516,7 +516,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Category
                 ConfigurationEntry configurationEntry = configuration.AddVisibleConfigurationEntry("Name", FieldType.Text, "Category.Parameter.Name");
                 // Keeps the Name column visible while scrolling sideways.
                 configurationEntry.FrozenColumnIndex = 1;
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputFileType.TORTABEX, viewNode.SystemType, viewNode.NodeType, false, configurationEntry.ClipboardName, -1);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.TORTABEX, viewNode.SystemType, viewNode.NodeType, false, configurationEntry.ClipboardName, -1);
 
                 configuration.AddInvisibleConfigurationEntry("ParamNames", "Category.Parameter.TextParameters");
                 configuration.AddVisibleConfigurationEntry("Comment", FieldType.Text, "Category.Parameter.Comment");

@@ -98,7 +98,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Event
                     // Uses a non-short-circuit AND; both sides are plain booleans, so the result
                     // is the same as with &&. A system category stays read-only unless MeyerFlag
                     // is set.
-                    if (!this.loggingSystemHelper.LoggingSystem.DBConnect.MeyerFlag
+                    if (!this.loggingSystemHelper.LoggingSystem.DBConnect.QuadatoFlag
                         & isSystemCategoryViewNode)
                     {
                         editorTable.Functions = MelveLor.PDB.EditFunctions.None;

@@ -1,6 +1,7 @@
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
+using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
 namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.Global {
 	/// <summary>

@@ -81,7 +81,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerComponents
                             // like "...Name.EnumValue.16" must exist for each value that is kept.
                             string name = this.projectSystemHelper.ResTexts.GetText(@"ClientConfigurationNode.Parameter.ServerComponents.Name.EnumValue." + (enumValue).ToString());
                             string descr = this.projectSystemHelper.ResTexts.GetText(@"ClientConfigurationNode.Parameter.ServerComponents.Descr.EnumValue." + (enumValue).ToString());
-                            configurationEntry.EnumerationValues.Add(new MelveLor.PDB.Collections.EnumerationValue(enumValue, new MelveLor.PDB.ServerComponentsEntry(name, descr)));
+                            configurationEntry.EnumerationValues.Add(new MelveLor.PDB.Collections.EnumerationValue(enumValue, new MelveLor.PDB.Collections.ServerComponentsEntry(name, descr)));
                         }
                         break;
                 }

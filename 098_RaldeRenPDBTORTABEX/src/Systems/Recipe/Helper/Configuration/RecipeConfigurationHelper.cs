@@ -129,8 +129,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Configuration
             {
                 // Cells hold ints; they are read back as the enum types, with the default
                 // configuration as fallback.
-                this.recipeSystemHelper.NewPdbRecipeSystem.Config.DefaultFileFormat = dataRow.GetValue<RecipeFileFormat>(RecipeConfigurationConsts.Columns.FileMode, this.defaultRecipeConfig.DefaultFileFormat);
-                this.recipeSystemHelper.NewPdbRecipeSystem.Config.SortMode = dataRow.GetValue<RecipeSortMode>(RecipeConfigurationConsts.Columns.SortMode, this.defaultRecipeConfig.SortMode);
+                this.recipeSystemHelper.NewPdbRecipeSystem.Config.DefaultFileFormat = dataRow.GetValueTyped<RecipeFileFormat>(RecipeConfigurationConsts.Columns.FileMode, this.defaultRecipeConfig.DefaultFileFormat);
+                this.recipeSystemHelper.NewPdbRecipeSystem.Config.SortMode = dataRow.GetValueTyped<RecipeSortMode>(RecipeConfigurationConsts.Columns.SortMode, this.defaultRecipeConfig.SortMode);
             }
         }
     }

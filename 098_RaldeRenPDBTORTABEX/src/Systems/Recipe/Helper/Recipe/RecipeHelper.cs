@@ -506,7 +506,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Recipe
                 configurationEntry.FrozenColumnIndex = 1;
                 // The allowed characters for names come from the system and node type of the view
                 // node.
-                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(nameHolder: InvalidInputs.InvalidInputFileType.ITEM, projectSystemType: viewNode.SystemType, projectNodeType: viewNode.NodeType, configurationName: configurationEntry.ClipboardName);
+                configurationEntry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.ITEM, viewNode.SystemType, viewNode.NodeType, false, configurationEntry.ClipboardName);
                 configurationDictionary.AddVisibleConfigurationEntry("Comment", FieldType.TEXTFIELD, "Recipe.Parameter.Comment");
                 configurationDictionary.AddVisibleConfigurationEntry("Enabled", FieldType.CHECKBOX, "Recipe.Parameter.Enabled");
                 configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("VarRecipeNamePLC", FieldType.PROCESSVARIABLESELECTIONDIALOG, "Recipe.Parameter.VarRecipeNamePLC");

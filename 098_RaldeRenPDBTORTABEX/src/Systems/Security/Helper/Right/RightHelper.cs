@@ -229,7 +229,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right
                 // listed, 0, 1, 2 and so on.
                 configurationEntry = configuration.AddInvisibleConfigurationEntry("Groups", "Right.Column.UserGroups");
                 int i = 0;
-                foreach (UserGroup userGroup in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
+                foreach (RaldeRen.ProjectFileModel.UserGroup userGroup in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
                 {
                     configurationEntry.EnumerationValues.Add(new EnumerationValue(i, userGroup.Name));
                     i++;
@@ -266,7 +266,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right
                     dataRow["ParamNames"] = AttachedParameterHelper.GetTextAttachedParameters(definition.AttachedParameters);
 
                     GroupToElementsConnections groupToElementConnections = (GroupToElementsConnections)dataRow["Groups"];
-                    foreach (UserGroup userGroup in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
+                    foreach (RaldeRen.ProjectFileModel.UserGroup userGroup in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
                         groupToElementConnections.AddConnection(userGroup.Name, 0, userGroup.RightNames.Contains(definition.Name));
                 }
             }
@@ -324,7 +324,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right
 
             private void CalculateUserGroupCheckSums()
             {
-                foreach (UserGroup definition in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
+                foreach (RaldeRen.ProjectFileModel.UserGroup definition in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
                     definition.Checksum = definition.CalculateCheckSum();
             }
 
@@ -334,7 +334,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right
             /// </summary>
             private void ModifyRightInGroups(string oldRightName, string newRightName)
             {
-                foreach (UserGroup definition in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
+                foreach (RaldeRen.ProjectFileModel.UserGroup definition in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
                 {
                     if (definition.RightNames.Contains(oldRightName))
                     {
@@ -346,7 +346,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right
 
             private void RemoveRightInGroups(string rightName)
             {
-                foreach (UserGroup definition in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
+                foreach (RaldeRen.ProjectFileModel.UserGroup definition in securitySystemHelper.NewPdbSecuritySystem.UserGroups)
                 {
                     if (definition.RightNames.Contains(rightName))
                         definition.RightNames.Remove(rightName);
@@ -409,7 +409,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right
                     {
                         if (grpToConnection.Changed)
                         {
-                            UserGroup definition = securitySystemHelper.NewPdbSecuritySystem.UserGroups[grpToConnection.Name];
+                            RaldeRen.ProjectFileModel.UserGroup definition = securitySystemHelper.NewPdbSecuritySystem.UserGroups[grpToConnection.Name];
 
                             if (grpToConnection.Connected)
                                 definition.RightNames.AddOnce(rightName);

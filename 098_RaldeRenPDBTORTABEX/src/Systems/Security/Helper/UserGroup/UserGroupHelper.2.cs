@@ -439,7 +439,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.UserGroup
                     GlobalFunctions.SetDataRowTexts(dataRow, this.securitySystemHelper.SecuritySystem.DBConnect.TextsLanguages, this.securitySystemHelper.SecuritySystem.DBConnect.LocalizedTextsHelper, this.securitySystemHelper.SecuritySystem.DBConnect.GetLanguageSystemHelper().NewPdbLanguageSystem, definition.LocalizableName, -1);
 
                     // Set text arguments.
-                    dataRow["ParamNames"] = definition.AttachedParameters.GetTextAttachedParameters();
+                    dataRow["ParamNames"] = AttachedParameterHelper.GetTextAttachedParameters(definition.AttachedParameters);
 
                     dataRow["Level"] = definition.Level;
                     dataRow["Rights"] = this.GetGroupToElementsConnections(definition);
@@ -526,7 +526,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.UserGroup
                     GlobalFunctions.SetDefinitionTexts(this.securitySystemHelper.SecuritySystem.DBConnect.TextsLanguages, this.securitySystemHelper.SecuritySystem.DBConnect.LocalizedTextsHelper, this.securitySystemHelper.SecuritySystem.DBConnect.GetLanguageSystemHelper().NewPdbLanguageSystem, definition.LocalizableName, dataRowInfo.DataRow, -1);
 
                     // Set text attached parameters.
-                    (dataRowInfo.GetValue("ParamNames", null) as List<TextAttachedParameterBase>).SetTextAttachedParameters(definition.AttachedParameters);
+                    AttachedParameterHelper.SetTextAttachedParameters(dataRowInfo.GetValue("ParamNames", null) as List<TextAttachedParameterBase>, definition.AttachedParameters);
                 }
             }
 

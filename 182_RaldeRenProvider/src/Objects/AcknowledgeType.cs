@@ -1,0 +1,11 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// How the alarms of a class are acknowledged: each on its own, or as their alarm type says.
+    /// </summary>
+    public enum AcknowledgeType
+    {
+        Normal,
+        AlarmTypeAcknowledge,
+    }
+}

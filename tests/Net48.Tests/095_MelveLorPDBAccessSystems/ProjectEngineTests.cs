@@ -1,0 +1,136 @@
+using System;
+using System.Data;
+using System.IO;
+using MelveLor.PDB;
+using Microsoft.Data.Sqlite;
+using Net48.Tests.DataAccessLayerMdb;
+using Xunit;
+using ProjectEngine = MelveLor.PDB.Access.ProjectEngine;
+
+namespace Net48.Tests.PDBDataAccessLayerMdb
+{
+    /// <summary>
+    /// An install folder (RALDEREN_PATH) whose PDB/7.3.0.4 holds the MDB data layer of merger
+    /// projects, and an MDB project of version 7.2 in the OleDb stand-in's store with a variable, an
+    /// alarm class and a user; the Alarm and UserManager server components are on.
+    /// </summary>
+    public sealed class ProjectEngineTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "pdbmdb-" + Guid.NewGuid().ToString("N"));
+        private readonly string _file;
+
+        public ProjectEngineTests()
+        {
+            Directory.CreateDirectory(_dir);
+            _file = Path.Combine(_dir, "Demo.vw7");
+            MdbProjectFile.Create(_file, "Demo");
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            {
+                connection.Open();
+                MdbProjectFile.Run(connection,
+                    "INSERT INTO TcfgSystem (ParentID, Section, Entry, DataType, Value) VALUES (0, 'ServerComponents', 'Alarm', 0, '-1'), (0, 'ServerComponents', 'UserManager', 0, '-1');" +
+                    "INSERT INTO TidxTexts (ID, ParentID, Name, L1031) VALUES (1, 0, 'Tank.Level', 'Füllstand'), (2, 0, 'Warning', 'Warnung'), (3, 0, 'Operators', 'Bediener'), (4, 0, 'Warning.Sign1', 'K'), (5, 0, 'Warning.Sign2', 'G'), (6, 0, 'Warning.Sign3', 'Q'), (7, 0, 'Warning.Sign4', 'E');" +
+                    "INSERT INTO TpdbItems (ID, Name, DeviceID, ItemAccess, DataType, AccessRights, DefaultMode, MaxVal, MinVal, StructID, FieldSize, WriteThru, Enabled, Comment, TextID, Options, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Tank.Level', 0, 'Tank.Level', 5, 3, 0, 100, 0, 0, 0, 0, 1, 'level', 1, 0, 0, 0);" +
+                    "INSERT INTO TalaMessageClasses (ID, Name, Comment, Acknowledge, Event, Handling, Print, Save, TextID, Sign1, Sign2, Sign3, Sign4, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Warning', '', 1, 0, 0, 0, 1, 2, 4, 5, 6, 7, 0, 0);" +
+                    "INSERT INTO TusrUserGroups (ID, Name, Comment, AutoLogOffTime, PermitDelete, Deleted, TextID, Checksum, Level, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Operators', '', 0, 1, 0, 3, 0, 1, 0, 0);" +
+                    "INSERT INTO TusrUsers (ID, ParentID, FullName, Name, Password, FailedLogOns, UserState, Comment, Deleted, Checksum, PlugInOptions, PlugInSourceProjectID) VALUES (1, 1, 'Jane Doe', 'jane', '', 0, 0, '', 0, 0, 0, 0)");
+            }
+            string layers = Path.Combine(_dir, "install", "PDB", "7.3.0.4");
+            Directory.CreateDirectory(layers);
+            File.Copy(typeof(ProjectEngine).Assembly.Location, Path.Combine(layers, "SybeRen.PDB.DataAccessLayerMdb.dll"));
+            Environment.SetEnvironmentVariable("RALDEREN_PATH", Path.Combine(_dir, "install"));
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("RALDEREN_PATH", null);
+        }
+
+        private static DataRow Row(DataTable table, string column, string value)
+        {
+            foreach (DataRow row in table.Rows)
+            {
+                if (value.Equals(row[column]))
+                {
+                    return row;
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void ProviderOpensTheMergerProject_AndListsVariablesAlarmClassesAndUsers()
+        {
+            using (ICommunicator project = Provider.GetObject().OpenMergerProject(_file))
+            {
+                Assert.NotNull(project);
+                using (IDataPage variables = project.GetDataPage(SystemTypes.DataAccess, "InternalVars", EditorTableTypes.ItemTable, Guid.NewGuid()))
+                {
+                    Assert.NotNull(Row(variables.Items, "TpdbItems.Name", "Tank.Level"));
+                }
+                using (IDataPage classes = project.GetDataPage(SystemTypes.Alarm, "AlarmClasses", EditorTableTypes.ItemTable, Guid.NewGuid()))
+                {
+                    Assert.NotNull(Row(classes.Items, "Name", "Warning"));
+                }
+                using (IDataPage users = project.GetDataPage(SystemTypes.Security, "UserGroup1", EditorTableTypes.ItemTable, Guid.NewGuid()))
+                {
+                    Assert.NotNull(Row(users.Items, "Name", "jane"));
+                }
+            }
+        }
+
+        private IProjectInfo ProjectInfo()
+        {
+            // The host's part: the provider hands the data layer the project's header.
+            Type type = typeof(Provider).Assembly.GetType("MelveLor.PDB.ProjectInfo");
+            return (IProjectInfo)Activator.CreateInstance(type, new object[] { _file });
+        }
+
+        [Fact]
+        public void AChangedVariableParameter_IsSaved_AndReadAfterReopening()
+        {
+            IProjectInfo info = ProjectInfo();
+            using (var engine = new ProjectEngine(info))
+            {
+                var dataAccess = (ISystem)engine.Systems[SystemTypes.DataAccess];
+                dataAccess.InitializeGroups();
+                SystemDataPage page = dataAccess.GetDataPage("InternalVars", EditorTableTypes.ItemTable);
+                Row(page.Items, "TpdbItems.Name", "Tank.Level")["Comment"] = "tank level in %";
+                dataAccess.SetDataPage("InternalVars", page);
+                engine.Save();
+            }
+            using (var engine = new ProjectEngine(info))
+            {
+                var dataAccess = (ISystem)engine.Systems[SystemTypes.DataAccess];
+                dataAccess.InitializeGroups();
+                SystemDataPage page = dataAccess.GetDataPage("InternalVars", EditorTableTypes.ItemTable);
+                Assert.Equal("tank level in %", Row(page.Items, "TpdbItems.Name", "Tank.Level")["Comment"]);
+            }
+        }
+
+        [Fact]
+        public void TurningAServerComponentOnAndOff_AddsAndRemovesItsSystemOnce()
+        {
+            using (var engine = new ProjectEngine(ProjectInfo()))
+            {
+                int added = 0, removed = 0;
+                engine.SystemAdded += (sender, e) => added++;
+                engine.SystemRemove += (sender, e) => removed++;
+                var project = (ISystem)engine.Systems[SystemTypes.ProjectSettings];
+                project.InitializeGroups();
+
+                SystemDataPage page = project.GetDataPage("ServerComponentsConfiguration", EditorTableTypes.ParameterTable);
+                page.Parameter.Rows[0]["Trend"] = true;
+                project.SetDataPage("ServerComponentsConfiguration", page);
+                Assert.True(engine.Systems.Contains(SystemTypes.Trend));
+                Assert.Equal(1, added);
+
+                page = project.GetDataPage("ServerComponentsConfiguration", EditorTableTypes.ParameterTable);
+                page.Parameter.Rows[0]["Trend"] = false;
+                project.SetDataPage("ServerComponentsConfiguration", page);
+                Assert.False(engine.Systems.Contains(SystemTypes.Trend));
+                Assert.Equal(1, removed);
+            }
+        }
+    }
+}

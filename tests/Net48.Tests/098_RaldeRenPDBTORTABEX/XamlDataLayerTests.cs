@@ -1,0 +1,116 @@
+extern alias tortabex;
+
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using MelveLor.PDB;
+using SybeRen.PDB;
+using Xunit;
+using Pfm = RaldeRen.ProjectFileModel;
+using DBConnectTORTABEX = tortabex::RaldeRen.PDB.TORTABEX.DBConnectTORTABEX;
+
+namespace Net48.Tests.RaldeRenPDBTORTABEX
+{
+    /// <summary>
+    /// The XAML data layer (098) on a project made with the project file model (102): a driver
+    /// channel Plc1 with the variables Speed and Setpoint in the variable group Standard.
+    /// </summary>
+    public class XamlDataLayerTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "pdbxaml-" + Guid.NewGuid().ToString("N"));
+        private readonly string _name = "P" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public XamlDataLayerTests()
+        {
+            Directory.CreateDirectory(_dir);
+            Environment.SetEnvironmentVariable("MELVELOR_ERRLOG", Path.Combine(_dir, "ErrLog.log"));
+
+            var project = new Pfm.ProjectFile(new Pfm.ProjectFileFactoryXaml(), Path.Combine(_dir, _name + ".vw7"));
+            var projectSystem = new Pfm.ProjectSystem { ServerConfig = new Pfm.ServerConfig(), ClientConfig = new Pfm.ClientConfig() };
+            projectSystem.GlobalConfig.Lcid = 1031;
+            projectSystem.GlobalConfig.DBVersion = "7.1.0.0";
+            projectSystem.GlobalConfig.RaldeRenVersion = "7.1";
+            projectSystem.ServerConfig.ServerComponents.Add(new Pfm.ServerComponent { Name = "VariableServer", Active = true });
+            project.Systems.Add(projectSystem);
+            var languages = new Pfm.LanguageSystem();
+            languages.Languages.Add(new Pfm.Language { Name = "Deutsch", Lcid = 1031 });
+            project.Systems.Add(languages);
+            var variables = new Pfm.VariableSystem();
+            variables.VariableGroups.Add(new Pfm.VariableGroup { Name = "Standard" });
+            var channel = new Pfm.Channel { Name = "Plc1", ChannelType = Pfm.ChannelType.RaldeRenDriver };
+            variables.Channels.Add(channel);
+            channel.Variables.Add("Speed", new Pfm.Variable { Name = "Speed", DataType = Pfm.VariableDataType.Double, GroupName = "Standard" });
+            channel.Variables.Add("Setpoint", new Pfm.Variable { Name = "Setpoint", DataType = Pfm.VariableDataType.Int32, GroupName = "Standard" });
+            project.Systems.Add(variables);
+            project.Save();
+
+            // The studio's way: the provider finds the data layer for DBVersion 7.1.0.0 in the install folder.
+            string layers = Path.Combine(_dir, "install", "PDB", "7.1.0.0");
+            Directory.CreateDirectory(layers);
+            File.Copy(typeof(DBConnectTORTABEX).Assembly.Location, Path.Combine(layers, "SybeRen.PDB.TORTABEX.dll"));
+            Environment.SetEnvironmentVariable("RALDEREN_PATH", Path.Combine(_dir, "install"));
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("MELVELOR_ERRLOG", null);
+            Environment.SetEnvironmentVariable("RALDEREN_PATH", null);
+        }
+
+        private sealed class Info : IProjectInfo
+        {
+            public string ProjectName { get; set; }
+            public string ProjectPath { get; set; }
+            public string Version => "7.1";
+            public ProjectTypes ProjectType => ProjectTypes.Single;
+            public ProductTypes ProductType => ProductTypes.SybeRen;
+            public FrameworkTypes FrameworkType => FrameworkTypes.DotNet;
+            public DatabaseTypes DatabaseType => DatabaseTypes.Xaml;
+            public string DBVersion => "7.1.0.0";
+            public int LCID => 1031;
+            public UITypes UIType => UITypes.WPF;
+            public PlugInSupportOptions PlugInSupportOption => PlugInSupportOptions.None;
+        }
+
+        /// <summary>Name and comment of the variables below the channel Plc1 of the group Standard.</summary>
+        private string[] Variables(ICommunicator project)
+        {
+            project.InitializeSystem(SystemTypes.DataAccess);
+            Node channelInGroup = project.GetSystemRoot(SystemTypes.DataAccess).FlatNodes.Cast<Node>().Single(n => n.NodeType == NodeTypes.GroupChannelDataAccess);
+            IDataPage page = project.GetDataPage(SystemTypes.DataAccess, channelInGroup.Key, EditorTableTypes.GroupTable, Guid.Empty);
+            return page.SubGroups.Rows.Cast<DataRow>().Select(r => r["TpdbItems.Name"] + " " + r["Comment"]).ToArray();
+        }
+
+        [Fact]
+        public void XamlProject_OpenedThroughTheProvider_ListsSystemsAndVariables_AChangeIsSavedAndReadBack()
+        {
+            string file = Path.Combine(_dir, _name + ".vw7");
+            using (ICommunicator project = Provider.GetObject().OpenProject(file))
+            {
+                Assert.NotNull(project);
+                Assert.Equal(new[] { SystemTypes.Project, SystemTypes.Language, SystemTypes.DataAccess }.OrderBy(t => t), project.Systems.Cast<SystemTypes>().OrderBy(t => t));
+                Assert.Equal(new[] { "Speed ", "Setpoint " }, Variables(project));
+            }
+
+            // Through the provider the project is read-only (the licence stand-in refuses editing), so
+            // the change is made behind that check, on the data layer itself.
+            using (var db = new DBConnectTORTABEX(new Info { ProjectName = _name, ProjectPath = _dir }))
+            {
+                ISystem dataAccess = db.Systems[SystemTypes.DataAccess];
+                dataAccess.InitializeGroups();
+                string key = dataAccess.SystemRoot.FlatNodes.Cast<Node>().Single(n => n.NodeType == NodeTypes.GroupChannelDataAccess).Key;
+                SystemDataPage page = dataAccess.GetDataPage(key, EditorTableTypes.GroupTable);
+                page.SubGroups.Rows[1]["Comment"] = "Target speed";
+                dataAccess.SetDataPage(key, page);
+                db.Save();
+            }
+
+            Assert.Contains("Comment=\"Target speed\"", File.ReadAllText(file));
+            using (ICommunicator project = Provider.GetObject().OpenProject(file))
+            {
+                Assert.Equal(new[] { "Speed ", "Setpoint Target speed" }, Variables(project));
+            }
+        }
+    }
+}
