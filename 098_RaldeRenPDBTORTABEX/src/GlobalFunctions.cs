@@ -401,7 +401,7 @@ namespace RaldeRen.PDB.TORTABEX
 					channelType = ChannelType.WindowsMultimedia;
 					break;
 				default:
-					channelType = ChannelType.Internal;
+					channelType = ChannelType.Intern;
 					break;
 			}
 

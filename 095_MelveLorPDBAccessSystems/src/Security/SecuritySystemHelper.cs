@@ -179,7 +179,7 @@ namespace MelveLor.PDB.Access.Systems.Security
         public bool RemoveNode(string viewNodeKey)
         {
             Node viewNodeItem = SecuritySystem.SystemRoot.FlatNodes[viewNodeKey];
-            if (viewNodeItem.NodeType == NodeTypes.User || (viewNodeItem.NodeType == NodeTypes.ComputerConnection))
+            if (viewNodeItem.NodeType is NodeTypes.UserGroup or NodeTypes.UserGroupRights || (viewNodeItem.NodeType == NodeTypes.ComputerConnection))
             {
                 return UserGroupHelper.RemoveViewNode(viewNodeItem);
             }
@@ -195,7 +195,7 @@ namespace MelveLor.PDB.Access.Systems.Security
             {
                 return SecurityConfigurationHelper.GetParameterForView(viewNode);
             }
-            if ((viewNode.NodeType == NodeTypes.User) || (viewNode.NodeType == NodeTypes.ComputerConnection))
+            if ((viewNode.NodeType is NodeTypes.UserGroup or NodeTypes.UserGroupRights) || (viewNode.NodeType == NodeTypes.ComputerConnection))
             {
                 return UserGroupHelper.GetParameterForView(viewNode);
             }
@@ -208,7 +208,7 @@ namespace MelveLor.PDB.Access.Systems.Security
             {
                     SecurityConfigurationHelper.SetParameterFromView(viewNode, editorTable);
             }
-            if ((viewNode.NodeType == NodeTypes.User) || (viewNode.NodeType == NodeTypes.ComputerConnection))
+            if ((viewNode.NodeType is NodeTypes.UserGroup or NodeTypes.UserGroupRights) || (viewNode.NodeType == NodeTypes.ComputerConnection))
             {
                 UserGroupHelper.SetParameterFromView(viewNode, editorTable);
             }
@@ -239,7 +239,7 @@ namespace MelveLor.PDB.Access.Systems.Security
 
         public EditorTable GetItemEditorTableFromProjectFile(Node viewNode)
         {
-            if (viewNode.NodeType == NodeTypes.User || viewNode.NodeType == NodeTypes.ComputerConnection)
+            if (viewNode.NodeType is NodeTypes.UserGroup or NodeTypes.UserGroupRights || viewNode.NodeType == NodeTypes.ComputerConnection)
             {
                 return UserHelper.GetItemsForView(viewNode);
             }
@@ -256,7 +256,7 @@ namespace MelveLor.PDB.Access.Systems.Security
 
         public void SetItemEditorTableToProjectFile(Node viewNode, EditorTable editorTable)
         {
-            if (viewNode.NodeType == NodeTypes.User || viewNode.NodeType == NodeTypes.ComputerConnection)
+            if (viewNode.NodeType is NodeTypes.UserGroup or NodeTypes.UserGroupRights || viewNode.NodeType == NodeTypes.ComputerConnection)
             {
                 UserHelper.SetItemsFromView(viewNode, editorTable);
             }

@@ -26,5 +26,19 @@ namespace MelveLor.Development
         /// The variable the dialog opens on, and the one chosen.
         /// </summary>
         public string Item { get; set; }
+
+        /// <summary>
+        /// The entry the dialog is opened for: project kind, provider, system, node type, multiple
+        /// selection and clipboard name.
+        /// </summary>
+        public ItemSelectionDialogFilter Filter { get; set; }
+
+        /// <summary>
+        /// The pages take their settings straight from ItemSelectionDialogFilter.GetFilter(...).
+        /// </summary>
+        public static implicit operator ItemSelectionDialogSettings(ItemSelectionDialogFilter filter)
+        {
+            return filter == null ? null : new ItemSelectionDialogSettings { Filter = filter };
+        }
     }
 }

@@ -108,6 +108,8 @@ namespace Net48.Tests.ServerManagerCommunicator
             {
                 try { Process.GetProcessById(child).Kill(); } catch (Exception) { }
             }
+            // Lets the Server Manager reap its runtime before it ends itself.
+            WaitFor(() => !ChildProcesses(serverManager.Id).Any(), 5);
             try { if (!serverManager.HasExited) { serverManager.Kill(); serverManager.WaitForExit(10000); } } catch (Exception) { }
             try { Directory.Delete(root, true); } catch (Exception) { }
         }

@@ -515,7 +515,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                     else if (alarmFreeParameterLocalizable.Values.FirstOrDefault(x => x.Value != null && x.Value != DBNull.Value) != null)
                     {
                         var talaMessageOutputRow = talaMessageOutput.NewRow();
-                        // BoolNFlag starts at 0 because the new output row is built by hand and
+                        // PlugInOptions starts at 0 because the new output row is built by hand and
                         // not read from storage.
                         talaMessageOutputRow[TalaMessageOutputColumns.PlugInOptions] = 0;
                         talaMessageOutput.AddRow(talaMessageOutputRow, false);

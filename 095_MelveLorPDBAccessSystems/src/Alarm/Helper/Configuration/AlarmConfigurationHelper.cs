@@ -425,7 +425,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
                     foreach (FreeParameter freeParameter in freeParametersNew)
                     {
                         Data.Row<Data.TalaMessageChannelsColumns> freeParameterRow = talaMessageChannels.NewRow();
-                        // Tfer gets a value before the row is added. SetFreeParameterRowValues
+                        // PlugInOptions gets a value before the row is added. SetFreeParameterRowValues
                         // then overwrites it with the real flag mask.
                         freeParameterRow[Data.TalaMessageChannelsColumns.PlugInOptions] = 0;
                         talaMessageChannels.AddRow(freeParameterRow);
@@ -449,7 +449,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
                 freeParameterRow[Data.TalaMessageChannelsColumns.DefaultLCID] = freeParameter.DefaultLCID;
                 freeParameterRow[Data.TalaMessageChannelsColumns.Param] = freeParameter.UserID;
                 var result = 0;
-                // Tfer packs the plug-in flags: bit 0 external, bit 1 shared, bit 2 system. For
+                // PlugInOptions packs the plug-in flags: bit 0 external, bit 1 shared, bit 2 system. For
                 // example, external plus system gives 1 + 4 = 5.
                 result = BlobModeHelper.SetBlobModeBit(result, 0, freeParameter.PlugInExternal);
                 result = BlobModeHelper.SetBlobModeBit(result, 1, freeParameter.PlugInShared);
@@ -473,7 +473,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
                         Name = (string)childRow[Data.TalaMessageChannelsColumns.Name],
                         UserID = (int)childRow[Data.TalaMessageChannelsColumns.Param]
                     };
-                    // A DBNull or null Tfer is read as 0, meaning all three plug-in flags are
+                    // A DBNull or null PlugInOptions is read as 0, meaning all three plug-in flags are
                     // false.
                     int result = childRow[Data.TalaMessageChannelsColumns.PlugInOptions] is not DBNull &&
                         childRow[Data.TalaMessageChannelsColumns.PlugInOptions] is not null ? (int)childRow[Data.TalaMessageChannelsColumns.PlugInOptions] :

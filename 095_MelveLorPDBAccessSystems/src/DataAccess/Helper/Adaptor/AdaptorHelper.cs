@@ -576,7 +576,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
             private Row<TpdbMappingStatesColumns> CreateNewState(Row<TpdbMappingGroupsColumns> adaptor, string stateSwitchName)
             {
                 var state = this.tpdbMappingStates.NewRow();
-                // New state rows always get DeviceAddress 0.
+                // New state rows always get PlugInOptions 0.
                 state[TpdbMappingStatesColumns.PlugInOptions] = 0;
                 state[TpdbMappingStatesColumns.Switch] = stateSwitchName;
 

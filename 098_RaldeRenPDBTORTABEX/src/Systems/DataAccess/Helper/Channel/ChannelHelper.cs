@@ -490,7 +490,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                 string text;
                 NodeTypes nodeTypes;
 
-                if (definition.ChannelType != RaldeRen.ProjectFileModel.ChannelType.Internal)
+                if (definition.ChannelType != RaldeRen.ProjectFileModel.ChannelType.Intern)
                 {
                     // Non-internal channels get keys from a counter shared by all instances, such
                     // as "Channel0" and "Channel1". This keeps keys unique across every helper in
@@ -504,30 +504,30 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                 }
                 // The internal channel shows a localized caption. Every other channel shows "Name:
                 // server" built from its device id.
-                text = definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Internal ? this.dataAccessSystemHelper.ResTexts.GetText("DefinitionNode.InternalVars") : CreateChannelName(definition.Name, definition.DeviceId);
+                text = definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Intern ? this.dataAccessSystemHelper.ResTexts.GetText("DefinitionNode.InternalVars") : CreateChannelName(definition.Name, definition.DeviceId);
                 // Any channel type not listed in the switch, including the classic OPC variants,
                 // is shown as an OPC node.
                 nodeTypes = NodeTypes.ChannelOPC;
                 switch (definition.ChannelType)
                 {
-                    case RaldeRen.ProjectFileModel.ChannelType.OpcUa:
+                    case RaldeRen.ProjectFileModel.ChannelType.OpcUA:
                         nodeTypes = NodeTypes.ChannelOPCUA;
                         break;
                     case RaldeRen.ProjectFileModel.ChannelType.RaldeRenDriver:
                         nodeTypes = NodeTypes.ChannelDRV;
                         break;
-                    case RaldeRen.ProjectFileModel.ChannelType.Internal:
+                    case RaldeRen.ProjectFileModel.ChannelType.Intern:
                         nodeTypes = NodeTypes.HiddenChannel;
                         break;
                 }
                 // The new node is keyed under the parent's key, which is how the tree links it to
                 // its parent.
                 Node node = new Node(viewNodeParent.SystemType, nodeTypes, text, value, viewNodeParent.Key);
-                node.Symbol = definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Internal ? "ItemIntern closed" : "ItemChannels closed";
-                node.Symbol = definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Internal ? "ItemIntern open" : "ItemChannels open";
+                node.Symbol = definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Intern ? "ItemIntern closed" : "ItemChannels closed";
+                node.Symbol = definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Intern ? "ItemIntern open" : "ItemChannels open";
                 // The internal channel can only be deleted as a node. It cannot be edited or
                 // hidden from here.
-                node.Functions = definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Internal ? EditFunctions.DeleteNode : (EditFunctions.DeleteNode | EditFunctions.Edit | EditFunctions.Visible);
+                node.Functions = definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Intern ? EditFunctions.DeleteNode : (EditFunctions.DeleteNode | EditFunctions.Edit | EditFunctions.Visible);
                 string strComputerName = null;
                 string strOpcName = null;
                 // The device id is split into two parts. The first goes to ComputerName and the
@@ -573,14 +573,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                     dataRow["BrowserConfig"] = definition.BrowserConfig;
                     dataRow["BrowserProperties"] = definition.BrowserProperties;
                     dataRow["VariableImportConfig"] = definition.VariableImportConfig;
-                    if (definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.OpcDataAccess2)
+                    if (definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Opc)
                     {
                         dataRow["Type"] = MelveLor.Development.DeviceDescriptions.ChannelTypes.OpcDataAccess2;
                         SetOPCDataRow(dataRow, definition);
                     }
                     else
                     {
-                        if (definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.OpcUa)
+                        if (definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.OpcUA)
                         {
                             dataRow["Type"] = MelveLor.Development.DeviceDescriptions.ChannelTypes.OpcUA;
                             SetOPCUADataRow(dataRow, definition);
@@ -629,12 +629,12 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                     {
                         case MelveLor.Development.DeviceDescriptions.ChannelTypes.OpcDataAccess2:
                             {
-                                definition.ChannelType = RaldeRen.ProjectFileModel.ChannelType.OpcDataAccess2;
+                                definition.ChannelType = RaldeRen.ProjectFileModel.ChannelType.Opc;
                                 break;
                             }
                         case MelveLor.Development.DeviceDescriptions.ChannelTypes.OpcUA:
                             {
-                                definition.ChannelType = RaldeRen.ProjectFileModel.ChannelType.OpcUa;
+                                definition.ChannelType = RaldeRen.ProjectFileModel.ChannelType.OpcUA;
                                 break;
                             }
                         case MelveLor.Development.DeviceDescriptions.ChannelTypes.RaldeRenDriver:
@@ -658,7 +658,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                     // A channel with no config gets one of its type before the type-specific
                     // setter runs. Those setters only write into configs of the matching class and
                     // ignore all others.
-                    if (definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.OpcDataAccess2)
+                    if (definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.Opc)
                     {
                         if (definition.ChannelConfigs.Count == 0)
                         {
@@ -668,7 +668,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                     }
                     else
                     {
-                        if (definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.OpcUa)
+                        if (definition.ChannelType == RaldeRen.ProjectFileModel.ChannelType.OpcUA)
                         {
                             if (definition.ChannelConfigs.Count == 0)
                             {

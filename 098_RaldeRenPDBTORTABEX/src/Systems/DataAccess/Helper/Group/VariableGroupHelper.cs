@@ -681,7 +681,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Group
         // COM and internal channels get no node below a group; every other channel gets one.
         foreach (Channel channelDefinition in this.dataAccessSystemHelper.NewPdbVariableSystem.Channels)
         {
-          if ((channelDefinition.ChannelType != ChannelType.COM) && (channelDefinition.ChannelType != ChannelType.Internal))
+          if ((channelDefinition.ChannelType != ChannelType.COM) && (channelDefinition.ChannelType != ChannelType.Intern))
           {
             this.AddNewChannel(viewNode, definition.Name, channelDefinition.Name, withEvent);
           }
