@@ -199,10 +199,10 @@ namespace RaldeRen.Runtime
                 this.StartTime = utcTimestamp ? DateTime.UtcNow : DateTime.Now;
                 this.Sort((a, b) => a.StartOrder.CompareTo(b.StartOrder));
 
-                return await this.Select(server =>
+                return await Task.Factory.ContinueWhenAll(this.Select(server =>
                 {
                     return server.InitializeAsync(cancellation);
-                }).ToArray().ContinueWhenAll(this.HandleStartServersResult);
+                }).ToArray(), this.HandleStartServersResult);
             }
         }
 

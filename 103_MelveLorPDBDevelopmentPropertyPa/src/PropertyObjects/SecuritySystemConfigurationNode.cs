@@ -79,9 +79,9 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
         /// Enum properties store the underlying int in the row and cast back when read. The column
         /// must therefore hold an int, or the getter throws.
         /// </summary>
-        public AuthorizationModes AuthorizationMode
+        public MelveLor.PDB.AuthorizationModes AuthorizationMode
         { 
-            get { return (AuthorizationModes)_dataRow["AuthorizationMode"]; }
+            get { return (MelveLor.PDB.AuthorizationModes)_dataRow["AuthorizationMode"]; }
             set { _dataRow["AuthorizationMode"] = (int)value; OnChanged(); }
         }
 

@@ -494,7 +494,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             catch (DbException dbEx)
             {
                 RuntimeServer.TraceSource.TraceVerbose(StorageManagerTraceGroups.ExceptionCallStack, dbEx.ToString());
-                if (DataBaseClientFactory.Instance.HandleSqlException(dbEx) != SqlDbExceptionHandling.ReCreateDb)
+                if (DataBaseClientFactory.Instance.HandleSqlException(dbEx, null) != SqlDbExceptionHandling.ReCreateDb)
                 {
                     RuntimeServer.TraceSource.TraceException(StorageManagerTraceGroups.Transfer, $"Failed to access index db: {dbEx.Message}");
                     RuntimeServer.TraceSource.TraceVerbose(StorageManagerTraceGroups.ExceptionCallStack, dbEx.ToString());

@@ -275,7 +275,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
 
         private Task InsertOrUpdateMetadataEntriesAsync(CancellationToken cancellation)
         {
-            return this.InternalManageDatabaseAccessAsync(
+            return this.InternalManageDatabaseAccessAsync<object>(
                 true,
                 cancellation,
                 async (dbConnection, token) =>

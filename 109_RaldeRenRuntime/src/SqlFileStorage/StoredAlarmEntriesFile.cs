@@ -319,8 +319,8 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 var clauses = (whereStatements as IClause[]) ?? whereStatements?.ToArray();
                 // Values and field names in the clauses are rewritten to the alarm query's form
                 // before the command is built.
-                clauses.FormatQueryValues(StoredEntrySqlCommand.FormatAlarmQueryValues);
-                clauses.FormatQueryFieldNames(StoredEntrySqlCommand.FormatAlarmQueryFieldNames);
+                clauses.FormatQueryValues<HistoricalAlarmColumns>(StoredEntrySqlCommand.FormatAlarmQueryValues);
+                clauses.FormatQueryFieldNames<HistoricalAlarmColumns>(StoredEntrySqlCommand.FormatAlarmQueryFieldNames, null);
 
                 List<int> historicalAlarmIds = new List<int>();
                 List<RemStoredAlarmState> alarmStates = new List<RemStoredAlarmState>();

@@ -114,7 +114,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             {
                 Event = eventEntry,
                 Timestamp = storableLoggingEntry.Timestamp.UtcTicks,
-                UTCOffset = storableLoggingEntry.Timestamp.GetUtcOffset10(),
+                UTCOffset = DbTimestamp.GetUtcOffset10(storableLoggingEntry.Timestamp),
                 LocalizedCategoryName = textEntries.AddOnce(storableLoggingEntry.LogTexts?.LocalizedParentName),
                 LocalizedName = textEntries.AddOnce(storableLoggingEntry.LogTexts?.LocalizedName),
                 LocalizedText = textEntries.AddOnce(storableLoggingEntry.LogTexts?.LocalizedText),

@@ -251,11 +251,10 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 				var newFile = await this.OnCreateFileAsync(fileDbEntry).ConfigureAwait(false);
 				await newFile.SaveMetadataAsync().ConfigureAwait(false);
 
-				DebugTrace.TraceVerbose(
-					RuntimeServerAsync<ProjectSystem, StorageManagerTraceGroups>.TraceSource,
+				RuntimeServerAsync<ProjectSystem, StorageManagerTraceGroups>.TraceSource.TraceVerbose(
 					StorageManagerTraceGroups.Context,
 					$"New context created by '{userInfo.UserName}({userInfo.MachineName})' (Storage handler: {this.Name}): {currentFilePath}");
-				this.OnStorageChanged(RemChangeStorageAction.NewContextCreated, userInfo, fileDbEntry.ToRemContextInfo());
+				this.OnStorageChanged(RemChangeStorageAction.NewContextCreated, userInfo, fileDbEntry.ToRemContextInfo(), null);
 
 				return (fileDbEntry, newFile);
 			}

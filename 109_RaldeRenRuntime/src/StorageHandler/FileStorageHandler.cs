@@ -283,7 +283,7 @@ namespace RaldeRen.Runtime.StorageHandler
         {
             // The folder is replaced only after the path factory accepts it. A rejected path
             // leaves the state unchanged and raises no event.
-            var result = FilePathFactory.CheckPath(newDirectory);
+            var result = FilePathFactory.CheckPath(newDirectory, null);
             if (result != RemChangeDirectorySuccess.Succeeded)
             {
                 return Task.FromResult(result);
@@ -369,7 +369,7 @@ namespace RaldeRen.Runtime.StorageHandler
             var absolutDirectory = FilePathFactory.GetAbsoluteDirectoryPath(Name, DirectoryFullName);
             // The name is first formatted by the path factory and then mapped to its on-disk file
             // name, the same way the other operations resolve it.
-            var unformattedName = await FilePathFactory.FormatFileNameAsync(contextName).ConfigureAwait(false);
+            var unformattedName = await FilePathFactory.FormatFileNameAsync(contextName, null).ConfigureAwait(false);
             unformattedName = await ConvertToFileNameAsync(unformattedName).ConfigureAwait(false);
 
             if (!Directory.Exists(absolutDirectory))
@@ -398,7 +398,7 @@ namespace RaldeRen.Runtime.StorageHandler
                     // A fresh T is opened per call. When throwExceptions is false, an open failure
                     // returns null rather than propagating.
                     var file = new T();
-                    ((IFileStorage)file).Open(filePath, readOnly);
+                    ((IFileStorage)file).OpenAsync(this.PowerFailureServer, filePath, readOnly).GetAwaiter().GetResult();
                     return file;
                 }
                 catch

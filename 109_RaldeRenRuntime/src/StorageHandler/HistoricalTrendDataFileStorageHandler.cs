@@ -88,7 +88,7 @@ namespace RaldeRen.Runtime.StorageHandler
 					{
 						foreach (var soi in await indexFile.GetSamplesOutsideIntervallAsync(trendNames, xFrom, xTo).ConfigureAwait(false))
 						{
-							sampleTuples.AddOrUpdate(soi.trendName, s => (soi.beforeIntervall, soi.afterIntervall), (s, tuple) => soi.UpdateIntervall(tuple));
+							sampleTuples.AddOrUpdate(soi.storeName, s => (soi.lastValue, soi.nextValue), (s, tuple) => soi.UpdateIntervall(tuple));
 						}
 					}
 				}

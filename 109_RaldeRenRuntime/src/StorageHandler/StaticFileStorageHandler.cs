@@ -10,6 +10,7 @@ using RaldeRen.Runtime.Shared;
 using RaldeRen.Runtime.SqlFileStorage;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.RemoteService;
+using static RaldeRen.Runtime.Internals.RuntimeServerAsync<RaldeRen.ProjectFileModel.ProjectSystem, RaldeRen.Runtime.StorageServer.StorageManagerTraceGroups>;
 
 namespace RaldeRen.Runtime.StorageHandler
 {
@@ -173,7 +174,8 @@ namespace RaldeRen.Runtime.StorageHandler
             await file.CreateAsync(
                 this.PowerFailureServer,
                 filePath,
-                originalName).ConfigureAwait(false);
+                originalName,
+                null).ConfigureAwait(false);
 
             return file;
         }

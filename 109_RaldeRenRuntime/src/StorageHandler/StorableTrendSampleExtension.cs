@@ -82,7 +82,7 @@ namespace RaldeRen.Runtime.StorageHandler
                                                                        IEnumerable<IClause> clauses)
         {
             var executableClauses = clauses.ToExecutableClauses<TrendSampleColumns>().ToArray();
-            executableClauses.FormatQueryValues((filterCol, value) =>
+            executableClauses.FormatQueryValues<TrendSampleColumns>((filterCol, value) =>
             {
                 if (filterCol == TrendSampleColumns.Timestamp && value is DateTimeOffset dateTimeOffset)
                     return dateTimeOffset.ToUniversalTime();

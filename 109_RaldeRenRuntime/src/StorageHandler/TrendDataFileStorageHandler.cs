@@ -8,6 +8,7 @@ using RaldeRen.Runtime.SqlFileStorage;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.Runtime.TrendServer;
 using RaldeRen.RemoteService;
+using static RaldeRen.Runtime.Internals.RuntimeServerAsync<RaldeRen.ProjectFileModel.TrendSystem, RaldeRen.Runtime.TrendServer.TrendSystemTraceGroups>;
 
 namespace RaldeRen.Runtime.StorageHandler
 {
@@ -133,7 +134,7 @@ namespace RaldeRen.Runtime.StorageHandler
                 {
                     foreach (var soi in await file.GetSamplesOutsideIntervallAsync(trendNames, fromTime, toTime).ConfigureAwait(false))
                     {
-                        sampleTuples.AddOrUpdate(soi.trendName, s => (soi.beforeIntervall, soi.afterIntervall), (s, tuple) => soi.UpdateIntervall(tuple));
+                        sampleTuples.AddOrUpdate(soi.storeName, s => (soi.lastValue, soi.nextValue), (s, tuple) => soi.UpdateIntervall(tuple));
                     }
                 }
 
@@ -145,7 +146,7 @@ namespace RaldeRen.Runtime.StorageHandler
                     {
                         foreach (var soi in await indexFile.GetSamplesOutsideIntervallAsync(trendNames, fromTime, toTime).ConfigureAwait(false))
                         {
-                            sampleTuples.AddOrUpdate(soi.trendName, s => (soi.beforeIntervall, soi.afterIntervall), (s, tuple) => soi.UpdateIntervall(tuple));
+                            sampleTuples.AddOrUpdate(soi.storeName, s => (soi.lastValue, soi.nextValue), (s, tuple) => soi.UpdateIntervall(tuple));
                         }
                     }
                 }

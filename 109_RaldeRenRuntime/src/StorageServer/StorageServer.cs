@@ -238,9 +238,9 @@ namespace RaldeRen.Runtime.StorageServer
         {
           // When no minimum is given, at least 1024 is required, so a drive reporting 1000 free
           // yields NotEnoughSpace.
-          if (result.FreeSpace < (minimumFreeSpace ?? 1024))
+          if (result.freeSpace < (minimumFreeSpace ?? 1024))
           {
-            TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, $"Drive '{result.Drive}' has insufficent disk space! Current available:{result.FreeSpace}, minimal limit:{minimumFreeSpace ?? 1024}");
+            TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, $"Drive '{result.rootName}' has insufficent disk space! Current available:{result.freeSpace}, minimal limit:{minimumFreeSpace ?? 1024}");
             return RemChangeDirectorySuccess.InsufficientDiskSpace;
           }
         }
@@ -248,7 +248,7 @@ namespace RaldeRen.Runtime.StorageServer
         {
           // When the lookup fails, result is read here for the drive name and drive list, so the
           // out value is expected to carry them even on failure.
-          TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, $"Drive starting with '{result.Drive}' not found in existing '{result.Drives.ArrayToString(", ", s => s)}'");
+          TraceSource.TraceError(StorageManagerTraceGroups.ChangeUrl, $"Drive starting with '{result.rootName}' not found in existing '{result.allDrives.ArrayToString(", ", s => s)}'");
           return RemChangeDirectorySuccess.InvalidDirectory;
         }
       }

@@ -30,7 +30,7 @@ namespace RaldeRen.Runtime.UserManagerServer
         {
             using DbCommand getCommand = connection.CreateCommand();
             getCommand.CommandText = UserManagerFileCommands.GetHistoricalPasswordsByUserCommands;
-            _ = getCommand.Parameters.AddWithValue("UserName", userName);
+            getCommand.Parameters.AddWithValue("UserName", userName);
 
             // Materialized inside the callback because the reader and command are disposed when it
             // returns.
@@ -66,9 +66,9 @@ namespace RaldeRen.Runtime.UserManagerServer
                 using DbCommand insertCommand = connection.CreateCommand();
                 insertCommand.CommandText = UserManagerFileCommands.InsertHistoricalPasswordCommand;
                 // A null TimeChanged is stored as NULL.
-                _ = insertCommand.Parameters.AddWithValue("LastUsed", (object)password.TimeChanged ?? DBNull.Value);
-                _ = insertCommand.Parameters.AddWithValue("CryptedPassword", (object)password.CryptedPassword);
-                _ = insertCommand.Parameters.AddWithValue("HistoricalUser_Id", historicalUserId);
+                insertCommand.Parameters.AddWithValue("LastUsed", (object)password.TimeChanged ?? DBNull.Value);
+                insertCommand.Parameters.AddWithValue("CryptedPassword", (object)password.CryptedPassword);
+                insertCommand.Parameters.AddWithValue("HistoricalUser_Id", historicalUserId);
                 _ = await insertCommand.ExecuteNonQueryAsync(token).ConfigureAwait(false);
             }).ConfigureAwait(false);
         }
@@ -80,7 +80,7 @@ namespace RaldeRen.Runtime.UserManagerServer
         {
             using DbCommand deleteCommand = connection.CreateCommand();
             deleteCommand.CommandText = UserManagerFileCommands.DeleteHistoricalUserByNameCommand;
-            _ = deleteCommand.Parameters.AddWithValue("@UserName", userName);
+            deleteCommand.Parameters.AddWithValue("@UserName", userName);
             _ = await deleteCommand.ExecuteNonQueryAsync(token).ConfigureAwait(false);
         }).ConfigureAwait(false);
 
@@ -99,14 +99,14 @@ namespace RaldeRen.Runtime.UserManagerServer
             await ManageDatabaseAccessAsync(true, (connection, token) => connection.ExecuteCommandAsync(conn =>
                 {
                     var command = connection.CreateCommand(UserManagerFileCommands.DeleteExpiredHistoricalPasswordsCommand);
-                    _ = command.Parameters.AddWithValue("@UserId", user.Id);
-                    _ = command.Parameters.AddWithValue("@MaximumPasswordAge", maximumPasswordAge);
+                    command.Parameters.AddWithValue("@UserId", user.Id);
+                    command.Parameters.AddWithValue("@MaximumPasswordAge", maximumPasswordAge);
                     // DateTime.MinValue means "no age limit": every row of the user is a keep
                     // candidate regardless of LastUsed.
-                    _ = command.Parameters.AddWithValue("@IgnoreAge", maximumPasswordAge == DateTime.MinValue ? 1 : 0);
+                    command.Parameters.AddWithValue("@IgnoreAge", maximumPasswordAge == DateTime.MinValue ? 1 : 0);
                     // Zero minimum changes turns into -1, which SQLite reads as LIMIT with no
                     // bound; for example 3 keeps the 3 most recent candidates, 0 keeps all.
-                    _ = command.Parameters.AddWithValue("@MinimumPasswordChanges", (uint)(minimumPasswordChanges > 0 ? (int)minimumPasswordChanges : -1));
+                    command.Parameters.AddWithValue("@MinimumPasswordChanges", (uint)(minimumPasswordChanges > 0 ? (int)minimumPasswordChanges : -1));
                     return command;
                 },
                 CancellationToken.None)).ConfigureAwait(false);
@@ -119,7 +119,7 @@ namespace RaldeRen.Runtime.UserManagerServer
         {
             using (var getCommand = connection.CreateCommand(UserManagerFileCommands.GetHistoricalUserByNameCommand))
             {
-                _ = getCommand.Parameters.AddWithValue("@UserName", userName);
+                getCommand.Parameters.AddWithValue("@UserName", userName);
 
                 using var reader = await getCommand.ExecuteReaderAsync(token).ConfigureAwait(false);
                 if (await reader.ReadAsync(token).ConfigureAwait(false))
@@ -165,14 +165,14 @@ namespace RaldeRen.Runtime.UserManagerServer
                 using DbCommand updateFileDbEntryCommand = connection.CreateCommand();
                 updateFileDbEntryCommand.CommandText = UserManagerFileCommands.UpdateHistoricalUserCommand;
 
-                _ = updateFileDbEntryCommand.Parameters.AddWithValue("@Id", historicalUser.Id);
+                updateFileDbEntryCommand.Parameters.AddWithValue("@Id", historicalUser.Id);
                 // Null and DateTime.MinValue are both stored as NULL, so MinValue acts as "unset"
                 // for every date column.
-                _ = updateFileDbEntryCommand.Parameters.AddWithValue("@FirstLogOn", historicalUser.FirstLogOn == null || historicalUser.FirstLogOn == DateTime.MinValue ? DBNull.Value : (object)historicalUser.FirstLogOn.Value);
-                _ = updateFileDbEntryCommand.Parameters.AddWithValue("@InvalidatedUntil", historicalUser.InvalidatedUntil == null || historicalUser.InvalidatedUntil == DateTime.MinValue ? DBNull.Value : (object)historicalUser.InvalidatedUntil.Value);
-                _ = updateFileDbEntryCommand.Parameters.AddWithValue("@LastValidation", historicalUser.LastLogOn == null || historicalUser.LastLogOn == DateTime.MinValue ? DBNull.Value : (object)historicalUser.LastLogOn.Value);
-                _ = updateFileDbEntryCommand.Parameters.AddWithValue("@RemainingLogOns", historicalUser.RemainingLogOns == null ? DBNull.Value : (object)historicalUser.RemainingLogOns.Value);
-                _ = updateFileDbEntryCommand.Parameters.AddWithValue("@PasswordUsedSince", historicalUser.PasswordUsedSince == null || historicalUser.PasswordUsedSince == DateTime.MinValue ? DBNull.Value : (object)historicalUser.PasswordUsedSince.Value);
+                updateFileDbEntryCommand.Parameters.AddWithValue("@FirstLogOn", historicalUser.FirstLogOn == null || historicalUser.FirstLogOn == DateTime.MinValue ? DBNull.Value : (object)historicalUser.FirstLogOn.Value);
+                updateFileDbEntryCommand.Parameters.AddWithValue("@InvalidatedUntil", historicalUser.InvalidatedUntil == null || historicalUser.InvalidatedUntil == DateTime.MinValue ? DBNull.Value : (object)historicalUser.InvalidatedUntil.Value);
+                updateFileDbEntryCommand.Parameters.AddWithValue("@LastValidation", historicalUser.LastLogOn == null || historicalUser.LastLogOn == DateTime.MinValue ? DBNull.Value : (object)historicalUser.LastLogOn.Value);
+                updateFileDbEntryCommand.Parameters.AddWithValue("@RemainingLogOns", historicalUser.RemainingLogOns == null ? DBNull.Value : (object)historicalUser.RemainingLogOns.Value);
+                updateFileDbEntryCommand.Parameters.AddWithValue("@PasswordUsedSince", historicalUser.PasswordUsedSince == null || historicalUser.PasswordUsedSince == DateTime.MinValue ? DBNull.Value : (object)historicalUser.PasswordUsedSince.Value);
 
                 _ = await updateFileDbEntryCommand.ExecuteNonQueryAsync(token).ConfigureAwait(false);
             }).ConfigureAwait(false);
@@ -185,12 +185,12 @@ namespace RaldeRen.Runtime.UserManagerServer
         private Task<int> CreateHistoricalUserAsync(string userName) => this.ManageDatabaseAccessAsync(true, (connection, token) => connection.ExecuteCommandScalarAsync<int>(con =>
         {
             var command = con.CreateCommand(UserManagerFileCommands.InsertHistoricalUserCommand);
-            _ = command.Parameters.AddWithValue("@LastValidation", DBNull.Value);
-            _ = command.Parameters.AddWithValue("@FirstLogOn", DBNull.Value);
-            _ = command.Parameters.AddWithValue("@UserName", userName);
-            _ = command.Parameters.AddWithValue("@PasswordUsedSince", DBNull.Value);
-            _ = command.Parameters.AddWithValue("@RemainingLogOns", DBNull.Value);
-            _ = command.Parameters.AddWithValue("@InvalidatedUntil", DBNull.Value);
+            command.Parameters.AddWithValue("@LastValidation", DBNull.Value);
+            command.Parameters.AddWithValue("@FirstLogOn", DBNull.Value);
+            command.Parameters.AddWithValue("@UserName", userName);
+            command.Parameters.AddWithValue("@PasswordUsedSince", DBNull.Value);
+            command.Parameters.AddWithValue("@RemainingLogOns", DBNull.Value);
+            command.Parameters.AddWithValue("@InvalidatedUntil", DBNull.Value);
             return command;
         }, token));
 

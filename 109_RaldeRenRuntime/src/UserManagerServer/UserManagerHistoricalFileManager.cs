@@ -154,7 +154,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             {
                 if (givenFile == null)
                 {
-                    file?.Dispose();
+                    (file as IDisposable)?.Dispose();
                 }
 
                 this.userHistoriesLoadedOnce = true;

@@ -1,5 +1,6 @@
 using FAST.UI.Logbook;
 using FAST.UI.Logbook.Contracts;
+using FAST.UI.Service.Provider;
 using Xunit;
 
 namespace Net.Tests.FASTUILogbook
@@ -49,26 +50,40 @@ namespace Net.Tests.FASTUILogbook
         {
             var file = Export(1,
                 (1, 8201, 17, 2, new[] { (ParameterDataType.INT, BitConverter.GetBytes((short)85)), (ParameterDataType.ASTRING, "fan\0\0"u8.ToArray()) }),
-                (2, 8201, 18, 11, Array.Empty<(ParameterDataType, byte[])>()));
-            var texts = new Dictionary<string, string> { ["Err_8201.17"] = "Overtemperature %d degrees at %s", ["Err_8201.18"] = "Fan blocked" };
+                (2, 8201, 18, 11, Array.Empty<(ParameterDataType, byte[])>()),
+                (3, 8201, 99, 11, Array.Empty<(ParameterDataType, byte[])>()));
 
-            ILogbookReader reader = new LogbookReader();
-            ILogbookItemParser parser = new LogbookItemParser();
-            ILXDService lxd = new LXDService(null);
-            IResult result = reader.ReadLogFile(new MemoryStream(file));
+            // The LEM module (020 LEMService) reads the export that the LEM writes where its provider names it,
+            // with the provider's error dictionary; the language server it hands in is never assigned there (null).
+            var lemServiceProvider = new LEMServiceProvider(null, null, null, null, null)
+            {
+                ErrorDictionary = new Dictionary<string, string> { ["Err_8201.17"] = "Overtemperature %d degrees at %s", ["Err_8201.18"] = "Fan blocked" }
+            };
+            string path = Path.Combine(lemServiceProvider.LEMHistoricalLogbookFileDirectory, lemServiceProvider.LEMHistoricalLogbookFileName);
+            Directory.CreateDirectory(lemServiceProvider.LEMHistoricalLogbookFileDirectory);
+            File.WriteAllBytes(path, file);
+            try
+            {
+                ILogbookService logbookService = new LogbookService(null, new LXDService(null), lemServiceProvider, new LogbookReader(), new LogbookItemParser());
+                logbookService.Init();
 
-            Assert.True(result.Success, result.Message);
-            Assert.Equal(7u, reader.NumberOfLogbookEntries);
-            var items = reader.Logbook.Items.ToList();
-            Assert.Equal(2, items.Count);
-            var first = items[0];
-            Assert.Equal("0x1001", parser.GetInstanceID(first, reader.Logbook.LogbookFileVersion));
-            Assert.Equal("0x20090011", parser.GetEventId(first));
-            Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Utc), parser.GetTimeBaseType(first));
-            Assert.Equal((byte)12, parser.GetTargetGroupBaseType(first, 1));
-            Assert.Equal("Overtemperature 85 degrees at fan", lxd.ReplaceParameters(lxd.GetErrorText("Err_8201.17", texts), first));
-            Assert.Equal("Fan blocked", lxd.ReplaceParameters(lxd.GetErrorText("Err_8201.18", texts), items[1]));
-            Assert.Null(lxd.GetErrorText("Err_8201.99", texts));
+                var entries = logbookService.GetLogbook(lemServiceProvider.ErrorDictionary, null);
+
+                Assert.Equal(8u, logbookService.NumberOfLogbookEntries);
+                Assert.Equal(3, entries.Count);
+                var first = entries[0];
+                Assert.Equal("0x1001", first.ID);
+                Assert.Equal("0x20090011", first.E);
+                Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Utc), first.T);
+                Assert.Equal((byte)12, first.TG);
+                Assert.Equal("Overtemperature 85 degrees at fan", first.ET);
+                Assert.Equal("Fan blocked", entries[1].ET);
+                Assert.Null(entries[2].ET);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         [Fact]

@@ -76,7 +76,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
         TrendDefinitionId = reader.GetValue<Int32>( StoredTrendSqlQueryColumns.TrendDefinitionId ),
         Timestamp = reader.GetTimestamp( StoredTrendSqlQueryColumns.Timestamp) ?? DateTime.MinValue,
         Value = BitConverter.Int64BitsToDouble( reader.GetValue<Int64>( StoredTrendSqlQueryColumns.Value ) ),
-        State = reader.GetValue<RemSampleStates>( StoredTrendSqlQueryColumns.State ),
+        State = reader.GetValue<TrendServer.RemSampleStates>( StoredTrendSqlQueryColumns.State ),
       };
     }
 
@@ -582,13 +582,13 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
       {
         Timestamp = reader.GetTimestamp( IntervalTrendSqlQueryColumns.LagTimestamp ) ?? DateTime.MinValue,
         Value = BitConverter.Int64BitsToDouble( reader.GetValue<Int64>( IntervalTrendSqlQueryColumns.LagValue ) ),
-        State = reader.GetValue<RemSampleStates>( IntervalTrendSqlQueryColumns.LagState ),
+        State = reader.GetValue<TrendServer.RemSampleStates>( IntervalTrendSqlQueryColumns.LagState ),
       };
       var rightSample = new RemSample
       {
         Timestamp = reader.GetTimestamp( IntervalTrendSqlQueryColumns.LedTimestamp ) ?? DateTime.MaxValue,
         Value = BitConverter.Int64BitsToDouble( reader.GetValue<Int64>( IntervalTrendSqlQueryColumns.LedValue ) ),
-        State = reader.GetValue<RemSampleStates>( IntervalTrendSqlQueryColumns.LedState ),
+        State = reader.GetValue<TrendServer.RemSampleStates>( IntervalTrendSqlQueryColumns.LedState ),
       };
 
       return (trendName, leftSample, rightSample);
