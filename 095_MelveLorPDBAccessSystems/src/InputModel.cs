@@ -299,7 +299,7 @@ namespace MelveLor.PDB.Access.Systems
             if (text != null)
             {
                 text[TidxTextsColumns.ParamNames] = string.Empty;       // default Text.ParamNames = "" instead of (DBNull.Value) 
-                text[TidxTextsColumns.PlugInOptions] = 0;                    // default Text.PlugInOptions = 0 instead of (DBNull.Value) 
+                text[TidxTextsColumns.RefCount] = 0;                    // default Text.RefCount = 0 instead of (DBNull.Value) 
             }
         }
 
@@ -312,9 +312,9 @@ namespace MelveLor.PDB.Access.Systems
         {
             if (textGroup != null)
             {
-                textGroup[TidxGroupsColumns.Rename] = false;    // default TextGroup.Rename = false instead of (DBNull.Value) 
-                textGroup[TidxGroupsColumns.Delete] = false;       // default TextGroup.Delete = false instead of (DBNull.Value) 
-                textGroup[TidxGroupsColumns.Parameter] = 0;          // default TextGroup.Parameter = 0 instead of (DBNull.Value) 
+                textGroup[TidxGroupsColumns.IsAnzProtected] = false;    // default TextGroup.IsAnzProtected = false instead of (DBNull.Value) 
+                textGroup[TidxGroupsColumns.IsProtected] = false;       // default TextGroup.IsProtected = false instead of (DBNull.Value) 
+                textGroup[TidxGroupsColumns.NumberDigits] = 0;          // default TextGroup.NumberDigits = 0 instead of (DBNull.Value) 
             }
         }
 
@@ -568,7 +568,7 @@ namespace MelveLor.PDB.Access.Systems
                 row = tcfgSystem.NewRow();
 
                 // A new row always gets Pos 0 and the section this helper was built with.
-                row[TcfgSystemColumns.ParentID] = 0;
+                row[TcfgSystemColumns.Pos] = 0;
                 row[TcfgSystemColumns.DataType] = valueTypeCode;
                 row[TcfgSystemColumns.Section] = this.sectionName;
                 row[TcfgSystemColumns.Entry] = entryName;

@@ -262,6 +262,9 @@ namespace RaldeRen.DataAccessLayerMdb.Data {
         /// <summary>Beschreibung im Eigenschaftenbrowser in Englisch.</summary>
         [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.BSTR, Size=255)]
         Description1033 = 11,
+        /// <summary>Position des Eintrags in seiner Sektion.</summary>
+        [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Integer)]
+        Pos = 12,
     }
     
     /// <summary>Indexernamen des Systems.</summary>
@@ -583,6 +586,18 @@ namespace RaldeRen.DataAccessLayerMdb.Data {
         [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Integer)]
         [RaldeRen.DataAccessLayerMdb.Data.ReleasedInVersionAttribute("7.3.0.3")]
         PlugInSourceProjectID = 8,
+        /// <summary>Gruppenpunkt geschützt.</summary>
+        [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Boolean)]
+        IsProtected = 9,
+        /// <summary>Anzeige des Gruppenpunktes geschützt.</summary>
+        [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Boolean)]
+        IsAnzProtected = 10,
+        /// <summary>Anzahl der Stellen.</summary>
+        [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Integer)]
+        NumberDigits = 11,
+        /// <summary>Übersetzungskennung des Gruppenpunktes.</summary>
+        [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Integer)]
+        TRANSLATEFLAG = 12,
     }
     
     /// <summary>Indexernamen des Systems.</summary>
@@ -626,6 +641,9 @@ namespace RaldeRen.DataAccessLayerMdb.Data {
         [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Integer)]
         [RaldeRen.DataAccessLayerMdb.Data.ReleasedInVersionAttribute("7.3.0.3")]
         PlugInSourceProjectID = 6,
+        /// <summary>Anzahl der Verweise auf den Texteintrag.</summary>
+        [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Integer)]
+        RefCount = 7,
     }
     
     /// <summary>Indexernamen des Systems.</summary>
@@ -776,6 +794,9 @@ namespace RaldeRen.DataAccessLayerMdb.Data {
         [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Integer)]
         [RaldeRen.DataAccessLayerMdb.Data.ReleasedInVersionAttribute("7.3.0.3")]
         PlugInSourceProjectID = 22,
+        /// <summary>Flag, ob der Server vom Anwender angelegt wurde.</summary>
+        [RaldeRen.DataAccessLayerMdb.Data.OleDbColumnTypeAttribute(Type=System.Data.OleDb.OleDbType.Boolean)]
+        IsUserDefined = 23,
     }
     
     /// <summary>Indexernamen des Systems.</summary>

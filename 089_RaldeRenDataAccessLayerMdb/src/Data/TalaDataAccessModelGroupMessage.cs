@@ -97,7 +97,13 @@ namespace RaldeRen.DataAccessLayerMdb.Data
         PlugInOptions,
         [OleDbColumnType(Type = OleDbType.Integer)]
         [ReleasedInVersion("7.3.0.3")]
-        PlugInSourceProjectID
+        PlugInSourceProjectID,
+        [OleDbColumnType(Type = OleDbType.Integer)]
+        Tfer,
+        [OleDbColumnType(Type = OleDbType.Integer)]
+        UserID,
+        [OleDbColumnType(Type = OleDbType.BSTR, Size = 255)]
+        Comment
     }
 
     /// <summary>
@@ -188,7 +194,9 @@ namespace RaldeRen.DataAccessLayerMdb.Data
         PlugInOptions,
         [OleDbColumnType(Type = OleDbType.Integer)]
         [ReleasedInVersion("7.3.0.3")]
-        PlugInSourceProjectID
+        PlugInSourceProjectID,
+        [OleDbColumnType(Type = OleDbType.Integer)]
+        BoolNFlag
     }
 
     public enum TalaMessagesColumns

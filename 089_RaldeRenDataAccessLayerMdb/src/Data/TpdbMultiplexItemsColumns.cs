@@ -24,5 +24,7 @@ namespace RaldeRen.DataAccessLayerMdb.Data
 		/// </summary>
 		[ReleasedInVersion("7.3.0.3"), OleDbColumnType(Type=OleDbType.Integer)]
 		PlugInSourceProjectID,
+		[OleDbColumnType(Type=OleDbType.Integer)]
+		ActiveState,
 	}
 }

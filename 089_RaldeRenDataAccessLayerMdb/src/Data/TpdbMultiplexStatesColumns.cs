@@ -18,5 +18,7 @@ namespace RaldeRen.DataAccessLayerMdb.Data
 		PlugInOptions,
 		[ReleasedInVersion("7.3.0.3"), OleDbColumnType(Type=OleDbType.Integer)]
 		PlugInSourceProjectID,
+		[OleDbColumnType(Type=OleDbType.Integer)]
+		Index,
 	}
 }

@@ -176,6 +176,28 @@ namespace MelveLor.Development.Selection.Dialogs.Alarm
         }
 
         /// <summary>
+        /// The names of the item rows (assignments) of the alarm type node named alarmTypeName.
+        /// </summary>
+        public List<string> GetAssignmentNames(string alarmTypeName)
+        {
+            List<string> names = new List<string>();
+            RootNode root = GetRoot();
+            Node typeNode = root == null ? null : Find(root, n => string.Equals(n.Text, alarmTypeName, StringComparison.OrdinalIgnoreCase));
+            if (typeNode == null)
+            {
+                return names;
+            }
+            foreach (DataRow row in GetItemRows(typeNode))
+            {
+                if (row.Table.Columns.Contains("Name") && !(row["Name"] is DBNull))
+                {
+                    names.Add(Convert.ToString(row["Name"]));
+                }
+            }
+            return names;
+        }
+
+        /// <summary>
         /// true when the alarm type node named alarmTypeName holds an item row with the name
         /// assignmentName (compared without case).
         /// </summary>

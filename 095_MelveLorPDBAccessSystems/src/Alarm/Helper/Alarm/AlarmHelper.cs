@@ -515,9 +515,9 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
                     else if (alarmFreeParameterLocalizable.Values.FirstOrDefault(x => x.Value != null && x.Value != DBNull.Value) != null)
                     {
                         var talaMessageOutputRow = talaMessageOutput.NewRow();
-                        // PlugInOptions starts at 0 because the new output row is built by hand and
+                        // BoolNFlag starts at 0 because the new output row is built by hand and
                         // not read from storage.
-                        talaMessageOutputRow[TalaMessageOutputColumns.PlugInOptions] = 0;
+                        talaMessageOutputRow[TalaMessageOutputColumns.BoolNFlag] = 0;
                         talaMessageOutput.AddRow(talaMessageOutputRow, false);
                         var talaMessageChannelsRow =
                             talaMessageChannels.Rows.FirstOrDefault(x => (int) x[TalaMessageChannelsColumns.ID] == channelID);

@@ -596,7 +596,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
                     textGroup[TidxGroupsColumns.Name] = dataRowInfo.Name;
                     // This must match the -10 that GetAlarmClassesTextGroupParentID searches for.
                     textGroup[TidxGroupsColumns.Type] = -10;
-                    textGroup[TidxGroupsColumns.Parameter] = 0;
+                    textGroup[TidxGroupsColumns.TRANSLATEFLAG] = 0;
                     alarmClass.Table.SetRelationShipToFirstMatch(alarmClass, textGroup);
                     tidxGroupsAll.SetRelationShipToFirstMatch(groupDefinition, textGroup);
 

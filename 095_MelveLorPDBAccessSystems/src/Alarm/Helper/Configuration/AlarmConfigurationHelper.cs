@@ -425,9 +425,9 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
                     foreach (FreeParameter freeParameter in freeParametersNew)
                     {
                         Data.Row<Data.TalaMessageChannelsColumns> freeParameterRow = talaMessageChannels.NewRow();
-                        // PlugInOptions gets a value before the row is added. SetFreeParameterRowValues
+                        // Tfer gets a value before the row is added. SetFreeParameterRowValues
                         // then overwrites it with the real flag mask.
-                        freeParameterRow[Data.TalaMessageChannelsColumns.PlugInOptions] = 0;
+                        freeParameterRow[Data.TalaMessageChannelsColumns.Tfer] = 0;
                         talaMessageChannels.AddRow(freeParameterRow);
                         SetFreeParameterRowValues(freeParameterRow, freeParameter);
                     }
@@ -445,16 +445,16 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
             {
                 freeParameterRow[Data.TalaMessageChannelsColumns.Name] = freeParameter.Name;
                 freeParameterRow[Data.TalaMessageChannelsColumns.DataType] = freeParameter.DataType;
-                freeParameterRow[Data.TalaMessageChannelsColumns.Description] = freeParameter.Comment;
+                freeParameterRow[Data.TalaMessageChannelsColumns.Comment] = freeParameter.Comment;
                 freeParameterRow[Data.TalaMessageChannelsColumns.DefaultLCID] = freeParameter.DefaultLCID;
-                freeParameterRow[Data.TalaMessageChannelsColumns.Param] = freeParameter.UserID;
+                freeParameterRow[Data.TalaMessageChannelsColumns.UserID] = freeParameter.UserID;
                 var result = 0;
-                // PlugInOptions packs the plug-in flags: bit 0 external, bit 1 shared, bit 2 system. For
+                // Tfer packs the plug-in flags: bit 0 external, bit 1 shared, bit 2 system. For
                 // example, external plus system gives 1 + 4 = 5.
                 result = BlobModeHelper.SetBlobModeBit(result, 0, freeParameter.PlugInExternal);
                 result = BlobModeHelper.SetBlobModeBit(result, 1, freeParameter.PlugInShared);
                 result = BlobModeHelper.SetBlobModeBit(result, 2, freeParameter.PlugInSystem);
-                freeParameterRow[Data.TalaMessageChannelsColumns.PlugInOptions] = result;
+                freeParameterRow[Data.TalaMessageChannelsColumns.Tfer] = result;
             }
 
             private void WriteFreeParametersInDataRow(System.Data.DataRow dataRow)
@@ -469,14 +469,14 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
                     {
                         DataType = (FreeParameterDataTypes)childRow[Data.TalaMessageChannelsColumns.DataType],
                         DefaultLCID = (int)childRow[Data.TalaMessageChannelsColumns.DefaultLCID],
-                        Comment = (string)childRow[Data.TalaMessageChannelsColumns.Description],
+                        Comment = (string)childRow[Data.TalaMessageChannelsColumns.Comment],
                         Name = (string)childRow[Data.TalaMessageChannelsColumns.Name],
-                        UserID = (int)childRow[Data.TalaMessageChannelsColumns.Param]
+                        UserID = (int)childRow[Data.TalaMessageChannelsColumns.UserID]
                     };
-                    // A DBNull or null PlugInOptions is read as 0, meaning all three plug-in flags are
+                    // A DBNull or null Tfer is read as 0, meaning all three plug-in flags are
                     // false.
-                    int result = childRow[Data.TalaMessageChannelsColumns.PlugInOptions] is not DBNull &&
-                        childRow[Data.TalaMessageChannelsColumns.PlugInOptions] is not null ? (int)childRow[Data.TalaMessageChannelsColumns.PlugInOptions] :
+                    int result = childRow[Data.TalaMessageChannelsColumns.Tfer] is not DBNull &&
+                        childRow[Data.TalaMessageChannelsColumns.Tfer] is not null ? (int)childRow[Data.TalaMessageChannelsColumns.Tfer] :
                         0;
                     freeParameter.PlugInExternal = BlobModeHelper.GetBlobModeBit(result, 0);
                     freeParameter.PlugInShared = BlobModeHelper.GetBlobModeBit(result, 1);

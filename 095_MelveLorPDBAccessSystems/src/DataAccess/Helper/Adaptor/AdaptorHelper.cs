@@ -576,8 +576,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
             private Row<TpdbMappingStatesColumns> CreateNewState(Row<TpdbMappingGroupsColumns> adaptor, string stateSwitchName)
             {
                 var state = this.tpdbMappingStates.NewRow();
-                // New state rows always get PlugInOptions 0.
-                state[TpdbMappingStatesColumns.PlugInOptions] = 0;
+                // New state rows always get DeviceAddress 0.
+                state[TpdbMappingStatesColumns.DeviceAddress] = 0;
                 state[TpdbMappingStatesColumns.Switch] = stateSwitchName;
 
                 this.tpdbMappingStates.AddRow(state);
@@ -587,7 +587,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 {
                     DeleteState(state);
                     state = this.tpdbMappingStates.NewRow();
-                    state[TpdbMappingStatesColumns.PlugInOptions] = 0;
+                    state[TpdbMappingStatesColumns.DeviceAddress] = 0;
                     state[TpdbMappingStatesColumns.Switch] = stateSwitchName;
 
                     this.tpdbMappingStates.AddRow(state);

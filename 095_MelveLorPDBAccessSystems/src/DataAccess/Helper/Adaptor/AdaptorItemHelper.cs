@@ -273,7 +273,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 Row<TpdbMappingStatesColumns> state)
             {
                 var mappingItem = this.tpdbMappingItems.NewRow();
-                mappingItem[TpdbMappingItemsColumns.PlugInOptions] = 0;
+                mappingItem[TpdbMappingItemsColumns.DataType] = 0;
 
                 var stateColumnName = this.GetStateColumnName((string)state[TpdbMappingStatesColumns.Switch]);
                 mappingItem[TpdbMappingItemsColumns.Item] = dataRowInfo.GetValue(
@@ -452,7 +452,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                     if (mappingItem == null)
                     {
                         var newMappingItem = this.tpdbMappingItems.NewRow();
-                        newMappingItem[TpdbMappingItemsColumns.PlugInOptions] = 0;
+                        newMappingItem[TpdbMappingItemsColumns.DataType] = 0;
 
                         newMappingItem[TpdbMappingItemsColumns.Item] = dataRowInfo.GetValue(
                             stateColumnName,

@@ -533,7 +533,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
             {
                 Row<TpdbMultiplexStatesColumns> multiplexStateTable = this.tpdbMultiplexStates.NewRow();
                 // New states always get Index 0.
-                multiplexStateTable[TpdbMultiplexStatesColumns.PlugInOptions] = 0;
+                multiplexStateTable[TpdbMultiplexStatesColumns.Index] = 0;
                 multiplexStateTable[TpdbMultiplexStatesColumns.Value] = stateSwitchName;
                 this.tpdbMultiplexStates.AddRow(multiplexStateTable, false);
                 // AddRow can leave the new state with ID -1. In that case the row is deleted and
@@ -544,7 +544,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                     // New added state, but not accepted
                     DeleteState(multiplexStateTable);
                     multiplexStateTable = this.tpdbMultiplexStates.NewRow();
-                    multiplexStateTable[TpdbMultiplexStatesColumns.PlugInOptions] = 0;
+                    multiplexStateTable[TpdbMultiplexStatesColumns.Index] = 0;
                     multiplexStateTable[TpdbMultiplexStatesColumns.Value] = stateSwitchName;
                     this.tpdbMultiplexStates.AddRow(multiplexStateTable, false);
                 }

@@ -191,7 +191,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
       private void CreateNewMultiplexItem(DataRowInfo dataRowInfo, Row<TpdbMultiplexOutsColumns> multiplexOut, Row<TpdbMultiplexStatesColumns> state)
       {
         Row<TpdbMultiplexItemsColumns> multiplexerItem = tpdbMultiplexItems.NewRow();
-        multiplexerItem[TpdbMultiplexItemsColumns.PlugInOptions] = 0;
+        multiplexerItem[TpdbMultiplexItemsColumns.ActiveState] = 0;
         string stateColumnName = GetStateColumnName((string)state[TpdbMultiplexStatesColumns.Value]);
         multiplexerItem[TpdbMultiplexItemsColumns.Item] = dataRowInfo.GetValue(stateColumnName,
                                                                                     dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
@@ -311,7 +311,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
           if (multiplexerItem == null)
           {
             multiplexerItem = tpdbMultiplexItems.NewRow();
-            multiplexerItem[TpdbMultiplexItemsColumns.PlugInOptions] = 0;
+            multiplexerItem[TpdbMultiplexItemsColumns.ActiveState] = 0;
             multiplexerItem[TpdbMultiplexItemsColumns.Item] = dataRowInfo.GetValue(stateColumnName, dataRowInfo.DataRow.Table.Columns[stateColumnName].DefaultValue);
             tpdbMultiplexItems.AddRow(multiplexerItem, false);
             multiplexOut.Table.SetRelationShipToFirstMatch(multiplexOut, multiplexerItem);

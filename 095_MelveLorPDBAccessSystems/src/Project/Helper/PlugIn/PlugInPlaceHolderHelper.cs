@@ -94,7 +94,7 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
         {
           // The cast assumes IsUserDefined is never DBNull for any device row; a DBNull value
           // would throw here.
-          if( (bool)device[TpdbDevicesColumns.IsVirtual] == true )
+          if( (bool)device[TpdbDevicesColumns.IsUserDefined] == true )
           {
             DataRow newRow = editorTable.NewRow();
             newRow["Name"] = device[TpdbDevicesColumns.Name];
