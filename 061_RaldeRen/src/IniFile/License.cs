@@ -98,6 +98,37 @@ namespace RaldeRen.IniFile
         Mail,
         ExpirationDate,
         OEM,
+
+        // The keys the project runtime (its JSON licence reader and licence values) asks for.
+        EXPIRES,
+        MAX,
+        MODERNUI,
+        MODERNUIVIEWER,
+        MOBILEUI,
+        MOBILEUIVIEWER,
+        EXTERNALACCESS,
+        OPCUA,
+        RaldeRenDLLName,
+        RaldeRenDLLName_1,
+        RaldeRenDLLName_2,
+        RaldeRenDLLName_3,
+        RaldeRenDLLName_3a,
+        RaldeRenDLLName_3b,
+        SOFTWAREUSER,
+        ORDERNO,
+        HASH,
+        LICENSEE,
+
+        /// <summary>
+        /// The runtime's client-count and domain-access values read the same licence entries under
+        /// these names.
+        /// </summary>
+        MaxClients = MODERNUI,
+        MaxViewer = MODERNUIVIEWER,
+        MaxWebClients = MOBILEUI,
+        MaxWebViewer = MOBILEUIVIEWER,
+        MaxOPCUAServer = OPCUA,
+        UserDomainAccess = EXTERNALACCESS,
     }
 
     /// <summary>
@@ -110,6 +141,19 @@ namespace RaldeRen.IniFile
         Licensed = 1,
         WrongHardware = 2,
         OEM = 3,
+
+        /// <summary>
+        /// The license (or a licensed value) is expired, but the project still starts with a warning.
+        /// </summary>
+        ExpiredSoftProtection = 4,
+
+        // The names the project runtime uses for the same results: an invalid license runs as
+        // demo, a checked value or license is licensed.
+        Invalid = Demo,
+        Ok = Licensed,
+        OK = Licensed,
+        Valid = Licensed,
+        Oem = OEM,
     }
 
     /// <summary>
@@ -123,6 +167,22 @@ namespace RaldeRen.IniFile
         Customer,
         License,
         OEM,
+
+        // The sections the project runtime asks for: Project holds the vendor texts, User the
+        // licensee, Identification the limits; OEM configuration values of the host are kept under
+        // OemConfigurationDword.
+        Identification,
+        Project,
+        User,
+        OemConfigurationDword,
+
+        /// <summary>
+        /// The runtime's licence values read their limits from the Identification entries under
+        /// these names.
+        /// </summary>
+        PROJECT = Identification,
+        UserManager = Identification,
+        AdditionalFunctions = Identification,
     }
 
     /// <summary>
@@ -146,6 +206,11 @@ namespace RaldeRen.IniFile
         /// A development license bound to this device.
         /// </summary>
         DeviceDependendAndDevelopment = 256,
+
+        /// <summary>
+        /// No license type can be told (a JSON license has no flag type).
+        /// </summary>
+        Unknown = 512,
     }
     #endregion
 }

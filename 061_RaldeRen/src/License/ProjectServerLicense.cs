@@ -44,6 +44,21 @@ namespace RaldeRen.License
         Ultimate,
         Hyper,
         Oem,
+
+        /// <summary>
+        /// A development license; the runtime stops the project after 4 h.
+        /// </summary>
+        Development,
+
+        /// <summary>
+        /// A development license with restrictions; counted as development.
+        /// </summary>
+        DevelopmentRestricted,
+
+        /// <summary>
+        /// No license read.
+        /// </summary>
+        Unknown,
     }
 
     public enum EnableSystem
@@ -72,5 +87,11 @@ namespace RaldeRen.License
         /// The 7.4 project server, under the name the Server Manager uses for it.
         /// </summary>
         SybeRen = RaldeRenCps_V704,
+
+        /// <summary>
+        /// The project server of the first session, the 7.3 server; the runtime names its licence
+        /// value paths after it.
+        /// </summary>
+        Session0 = RaldeRenCps_V703,
     }
 }

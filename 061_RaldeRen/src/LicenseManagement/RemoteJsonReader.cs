@@ -189,6 +189,31 @@ namespace RaldeRen.LicenseManagement
         }
 
         /// <summary>
+        /// Tries to retrieve a value of the license file itself (e.g. its expiration date).
+        /// </summary>
+        /// <typeparam name="T">The type of value to retrieve.</typeparam>
+        /// <param name="getValueFunc">A function that extracts the value from the <see cref="LicenseFile"/>.</param>
+        /// <param name="resultValue">The resulting value if it exists.</param>
+        /// <returns>True if the value was successfully retrieved; otherwise, false.</returns>
+        public bool TryGetLicenseValue<T>(Func<LicenseFile, T> getValueFunc, out T resultValue)
+        {
+            resultValue = default!;
+            if (LicenseFile is null)
+                return false;
+
+            try
+            {
+                resultValue = getValueFunc(LicenseFile);
+                // as in TryGetProjectServerValue: an empty string counts as missing
+                return resultValue is not string s || !string.IsNullOrEmpty(s);
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Tries to retrieve a nullable value from the project server license options.
         /// </summary>
         /// <typeparam name="T">The struct type of value to retrieve.</typeparam>

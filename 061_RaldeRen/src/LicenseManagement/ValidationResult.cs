@@ -23,6 +23,21 @@ namespace RaldeRen.LicenseManagement
         /// The license comes from a development dongle or license ini file.
         /// </summary>
         ThirdPartyDongle = 6,
+
+        /// <summary>
+        /// The license could not be validated (an error while reading or checking it).
+        /// </summary>
+        Error = 7,
+
+        /// <summary>
+        /// The license manager did not answer in time.
+        /// </summary>
+        Timeout = 8,
+
+        // The names the project runtime uses for the same results.
+        Ok = Valid,
+        InvalidLicense = Invalid,
+        InvalidSignature = NoSignature,
     }
 
     /// <summary>

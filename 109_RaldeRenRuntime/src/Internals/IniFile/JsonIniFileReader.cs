@@ -192,5 +192,16 @@ namespace RaldeRen.Runtime.Internals.IniFile
             resultValue = null;
             return false;
         }
+
+        /// <summary>
+        /// The same section and key pairs as TryGetLicString; true only where the text is a
+        /// number.
+        /// </summary>
+        public static bool TryGetLicInt(this RaldeRen.License.LicenseFile licenseFile, RaldeRen.License.KnownProjectServer psId, LicenseSection section, LicenseKey key, out int resultValue)
+        {
+            resultValue = 0;
+            return licenseFile.TryGetLicString(psId, section, key, out var text)
+                   && int.TryParse(text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out resultValue);
+        }
     }
 }
