@@ -1,6 +1,5 @@
 using System.Linq;
 using Microsoft.Extensions.DependencyInjection;
-using FAST.UI.Communication.Contracts;
 using FAST.UI.Logging.Contracts;
 using FAST.UI.Mappings;
 using FAST.UI.Service.Provider;
@@ -22,7 +21,7 @@ namespace FAST.UI.LEM
         public static RemClause[] BuildClauses(string[] desiredClassesList)
         {
             return ClauseBuilder<HistoricalAlarmColumns>.Create()
-                .And(HistoricalAlarmColumns.Class)
+                .And(HistoricalAlarmColumns.ClassName)
                 .In(desiredClassesList)
                 .ContainingList.Select(clause => clause.ToRemClause()).ToArray();
         }

@@ -31,7 +31,7 @@ namespace FAST.UI.LEM
 
         Task AddOrUpdateValueAsync(string name, object value);
 
-        Task AddOrUpdateValuesAsync(params (string Key, object Value)[] parameters);
+        Task AddOrUpdateValuesAsync(params (string name, object value)[] parameters);
 
         bool Contains(string key);
 

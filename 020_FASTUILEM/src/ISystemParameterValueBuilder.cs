@@ -11,7 +11,7 @@ namespace FAST.UI.LEM
     {
         Task SetTextParameterValueAsync(LocalizableText text);
 
-        Task SetTextParameterValueAsync(string text, params (string Key, object Value)[] textParameters);
+        Task SetTextParameterValueAsync(string text, params (string Name, object Value)[] textParameters);
 
         Task SetTextParameterValueAsync(string localizableText, string localizableName, int? index, string name, string comment, bool storable);
 

@@ -6,7 +6,8 @@ namespace FAST.UI.LEM
     using System.Linq;
     using System.Threading.Tasks;
 
-    using global::FAST.UI.LEM.Contracts.LEM;
+    using static global::FAST.UI.LEM.Contracts.LEM;
+    using global::FAST.UI.LMH.Enums;
     using global::FAST.UI.Logging.Contracts;
     using global::FAST.UI.Logbook.Contracts;
     using global::FAST.UI.Service.Provider.Contracts;
@@ -352,7 +353,7 @@ namespace FAST.UI.LEM
 
                     // Only alarms that are present in the runtime are cleared, and entries in the
                     // ResetAlarm state are left untouched by this method.
-                    if (!alarmExists || lemComponentEntry.ES == EventStateEnum.ResetAlarm)
+                    if (!alarmExists || (EventStateEnum)lemComponentEntry.ES == EventStateEnum.ResetAlarm)
                     {
                         continue;
                     }
@@ -735,7 +736,7 @@ namespace FAST.UI.LEM
                         lemErrorText = "[Event-ID is not defined in ErrorManagement-TextList in the PLC project]";
                     }
 
-                    var eventStateEnum = lemComponentEntry.ES;
+                    var eventStateEnum = (EventStateEnum)lemComponentEntry.ES;
 
                     switch (eventStateEnum)
                     {
@@ -924,7 +925,7 @@ namespace FAST.UI.LEM
                                     AddToAlarmsIdList(lemAlarmText, lemComponentEntry, lemComponent);
 
                                     success = await _alarmServer
-                                        .SetAlarmAsync(lemAlarmText, lemComponentUpdateDateTime, _lemUserInfo)
+                                        .SetAlarmAsync(lemAlarmText, lemComponentUpdateDateTime, _lemUserInfo, null)
                                         .ConfigureAwait(false);
                                 }
 

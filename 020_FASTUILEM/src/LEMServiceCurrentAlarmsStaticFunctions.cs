@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using FAST.UI.LEM.Contracts;
-using FAST.UI.LEM.Contracts.LEM;
+using static FAST.UI.LEM.Contracts.LEM;
 using FAST.UI.Logbook.Contracts;
 using FAST.UI.Runtime;
 using FAST.UI.Service.Provider.Contracts;

@@ -1,7 +1,7 @@
 using FAST.UI.Logbook;
 using FAST.UI.Logbook.Contracts;
 using FAST.UI.LMH.Contracts;
-using FAST.UI.LMH.Contracts.LMH;
+using static FAST.UI.LMH.Contracts.LMH;
 using FAST.UI.Logging.Contracts;
 using FAST.UI.Mappings;
 using FAST.UI.Service.Provider.Contracts;
@@ -126,7 +126,7 @@ namespace FAST.UI.LEM
 				orderBy = new OrderBy[]
 				{
 				new OrderBy
-				{ direction = OrderDirection.Descending,
+				{ direction = Direction.Descending,
 				field = "T"}
 			}
 			};

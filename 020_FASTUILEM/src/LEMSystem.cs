@@ -5,7 +5,7 @@ namespace FAST.UI.LEM
     /// <summary>
     /// Empty subclass of the RaldeRen SystemBase; all its behavior comes from the base class.
     /// </summary>
-    public class LEMSystem : SystemBase
+    public partial class LEMSystem : SystemBase
     {
     }
 }

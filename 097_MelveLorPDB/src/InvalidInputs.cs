@@ -123,6 +123,19 @@ namespace MelveLor.PDB
       }
 
       /// <summary>
+      /// Checks a computer name (a host name or an address): it must not be empty nor hold a
+      /// character of a name's invalid set or a blank.
+      /// </summary>
+      public static InvalidInputsResult CheckComputerName(string computerName)
+      {
+         if (string.IsNullOrEmpty(computerName))
+         {
+            return new InvalidInputsResult(false, "The computer name must not be empty.");
+         }
+         return (NameChars + " ").IsAllowed(null, computerName);
+      }
+
+      /// <summary>
       /// True when the value holds none of the invalid characters.
       /// </summary>
       public static bool IsAllowed(string value, string invalidInputs)

@@ -328,7 +328,7 @@ namespace RaldeRen.Runtime
                              "Starting Project '{0}' by '{1}'.", this.ActualProject, clientId);
         StartedClientId = clientId;
 
-        if (LocalizationValuesService.TryCreate(ObjectService, out ILocalizationValuesService localizationValuesService))
+        if (global::FAST.UI.LEM.DynAlarms.LocalizationValuesService.TryCreate(ObjectService, out ILocalizationValuesService localizationValuesService))
           Log.Init(TraceSource.ModuleName, projectFile, localizationValuesService, ObjectService.GetObject<ISystemLoggingServer>());
 
         if (TaskEx.RunSequential)
@@ -340,7 +340,7 @@ namespace RaldeRen.Runtime
         {
           DebugTrace.WriteLine(DebugTraceLevel.Error, RuntimeTraceGroupNames.RuntimeAdapter, RuntimeAdapterTraceGroups.SystemStartup,
                                "Error starting runtime servers. Running server: {0}.",
-                               (await runtimeServers.GetRunningServerNamesAsync()).ArrayToString());
+                               (await runtimeServers.GetRunningServerNamesAsync()).ArrayToString(", ", s => s));
           await runtimeServers.FreeServersAsync().ConfigureAwait(false);
         }
         else
@@ -517,7 +517,7 @@ namespace RaldeRen.Runtime
 
     public RemServerManagerRuntimeHandling GetServerManagerRuntimeHandling()
     {
-      return projectFile.GetSystemOrDefault<ProjectSystem>().GlobalConfig.ServerManagerRuntimeHandling;
+      return (RemServerManagerRuntimeHandling)projectFile.GetSystemOrDefault<ProjectSystem>().GlobalConfig.ServerManagerRuntimeHandling;
     }
 
     public IProjectLicense License { get { return licenseManager; } }

@@ -39,6 +39,18 @@ namespace RaldeRen.Controls.Design
         BitVariables = 1L << 23,
         IntegerVariables = Integer,
         ConstantsOrDimNoBitNumberArrays = 1L << 24,
+        // The names the studio's property pages use for these types.
+        All = Numeric | Text | Timmer | DateTime | TimeSpan | DateTimeArray | BitVariables | ConstantsOrDimNoBitNumberArrays,
+        Analog = Numeric,
+        SInt = Sint,
+        USInt = Usint,
+        UInt = Uint,
+        LongBit = Dint | Udint,
+        BYTE = Byte,
+        WORD = UInt16,
+        DWORD = UInt32,
+        INT = Int,
+        UINT = Uint,
     }
 
     /// <summary>Whether the dialog offers single values, arrays, or both (None).</summary>
@@ -49,6 +61,10 @@ namespace RaldeRen.Controls.Design
         Scalar = 1,
         Array = 2,
         SubItemsNotAllowed = 4,
+        // The names the studio's property pages use.
+        All = Scalar | Array,
+        NoComplexItem = Scalar | SubItemsNotAllowed,
+        Variable = Scalar,
     }
 
     /// <summary>What the item selection dialog of a property offers.</summary>

@@ -113,5 +113,37 @@ namespace RaldeRen.Provider
 
             throw new NotSupportedException(name + ": not written yet");
         }
+
+        public bool DeleteAlarmClasses(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteAlarmClass(name));
+
+        public bool DeleteAlarmFreeParameters(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteAlarmFreeParameter(name));
+
+        public bool DeleteBitBlockAlarmTypes(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteBitBlockAlarmType(name));
+
+        public bool DeleteBitBlockAlarms(string parentName, IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteBitBlockAlarm(parentName, name));
+
+        public bool InsertAlarmClasses(IEnumerable<AlarmClass> items) => WriteEach.All(items, item => this.InsertAlarmClass(item));
+
+        public bool InsertAlarmFreeParameters(IEnumerable<AlarmFreeParameter> items) => WriteEach.All(items, item => this.InsertAlarmFreeParameter(item));
+
+        public bool InsertBitBlockAlarmTypes(IEnumerable<BitBlockAlarmType> items) => WriteEach.All(items, item => this.InsertBitBlockAlarmType(item));
+
+        public bool InsertBitBlockAlarms(string parentName, IEnumerable<BitBlockAlarm> items) => WriteEach.All(items, item => this.InsertBitBlockAlarm(parentName, item));
+
+        public bool UpdateAlarmClasses(IEnumerable<string> names, IEnumerable<AlarmClass> items) => WriteEach.All(names, items, (name, item) => this.UpdateAlarmClass(name, item));
+
+        public bool UpdateAlarmFreeParameters(IEnumerable<string> names, IEnumerable<AlarmFreeParameter> items) => WriteEach.All(names, items, (name, item) => this.UpdateAlarmFreeParameter(name, item));
+
+        public bool UpdateAlarmGroups(string parentName, IEnumerable<string> names, IEnumerable<AlarmGroup> items) => WriteEach.All(names, items, (name, item) => this.UpdateAlarmGroup(parentName, name, item));
+
+        public bool UpdateAlarms(string parentName, IEnumerable<string> names, IEnumerable<Alarm> items) => WriteEach.All(names, items, (name, item) => this.UpdateAlarm(parentName, name, item));
+
+        public bool UpdateBitBlockAlarmTypes(IEnumerable<string> names, IEnumerable<BitBlockAlarmType> items) => WriteEach.All(names, items, (name, item) => this.UpdateBitBlockAlarmType(name, item));
+
+        public bool UpdateBitBlockAlarms(string parentName, IEnumerable<string> names, IEnumerable<BitBlockAlarm> items) => WriteEach.All(names, items, (name, item) => this.UpdateBitBlockAlarm(parentName, name, item));
+
+        public bool UpdateNumericalAlarmTypes(IEnumerable<string> names, IEnumerable<NumericalAlarmType> items) => WriteEach.All(names, items, (name, item) => this.UpdateNumericalAlarmType(name, item));
+
+        public bool UpdateNumericalAlarms(string parentName, IEnumerable<string> names, IEnumerable<NumericalAlarm> items) => WriteEach.All(names, items, (name, item) => this.UpdateNumericalAlarm(parentName, name, item));
     }
 }

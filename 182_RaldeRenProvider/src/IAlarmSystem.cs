@@ -107,5 +107,37 @@ namespace RaldeRen.Provider
         bool DeleteNumericalAlarms(string parentName, IEnumerable<string> names);
 
         bool InsertNumericalAlarms(string parentName, IEnumerable<NumericalAlarm> items);
+
+        bool DeleteAlarmClasses(IEnumerable<string> names);
+
+        bool DeleteAlarmFreeParameters(IEnumerable<string> names);
+
+        bool DeleteBitBlockAlarmTypes(IEnumerable<string> names);
+
+        bool DeleteBitBlockAlarms(string parentName, IEnumerable<string> names);
+
+        bool InsertAlarmClasses(IEnumerable<AlarmClass> items);
+
+        bool InsertAlarmFreeParameters(IEnumerable<AlarmFreeParameter> items);
+
+        bool InsertBitBlockAlarmTypes(IEnumerable<BitBlockAlarmType> items);
+
+        bool InsertBitBlockAlarms(string parentName, IEnumerable<BitBlockAlarm> items);
+
+        bool UpdateAlarmClasses(IEnumerable<string> names, IEnumerable<AlarmClass> items);
+
+        bool UpdateAlarmFreeParameters(IEnumerable<string> names, IEnumerable<AlarmFreeParameter> items);
+
+        bool UpdateAlarmGroups(string parentName, IEnumerable<string> names, IEnumerable<AlarmGroup> items);
+
+        bool UpdateAlarms(string parentName, IEnumerable<string> names, IEnumerable<Alarm> items);
+
+        bool UpdateBitBlockAlarmTypes(IEnumerable<string> names, IEnumerable<BitBlockAlarmType> items);
+
+        bool UpdateBitBlockAlarms(string parentName, IEnumerable<string> names, IEnumerable<BitBlockAlarm> items);
+
+        bool UpdateNumericalAlarmTypes(IEnumerable<string> names, IEnumerable<NumericalAlarmType> items);
+
+        bool UpdateNumericalAlarms(string parentName, IEnumerable<string> names, IEnumerable<NumericalAlarm> items);
     }
 }

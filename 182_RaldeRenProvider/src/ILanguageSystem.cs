@@ -59,5 +59,29 @@ namespace RaldeRen.Provider
         bool UpdateTextGroup(string parentName, string name, TextGroup item);
 
         bool InsertTexts(string parentName, IEnumerable<Text> items);
+
+        bool DeleteFontClasses(IEnumerable<string> names);
+
+        bool DeleteFonts(IEnumerable<string> names);
+
+        bool DeleteLanguages(IEnumerable<int> names);
+
+        bool DeleteTextGroups(string parentName, IEnumerable<string> names);
+
+        bool DeleteTexts(string parentName, IEnumerable<string> names);
+
+        bool InsertFontClasses(IEnumerable<FontClass> items);
+
+        bool InsertFonts(IEnumerable<FontType> items);
+
+        bool InsertLanguages(IEnumerable<Language> items);
+
+        bool UpdateFontClasses(IEnumerable<string> names, IEnumerable<FontClass> items);
+
+        bool UpdateFonts(IEnumerable<string> names, IEnumerable<FontType> items);
+
+        bool UpdateLanguages(IEnumerable<int> names, IEnumerable<Language> items);
+
+        bool UpdateTexts(string parentName, IEnumerable<string> names, IEnumerable<Text> items);
     }
 }

@@ -43,5 +43,21 @@ namespace RaldeRen.Provider
         bool UpdateSubRecipe(string parentName, string name, SubRecipe item);
 
         bool InsertRecipeVariables(string parentName, IEnumerable<RecipeVariable> items);
+
+        bool DeleteRecipeVariables(string parentName, IEnumerable<string> names);
+
+        bool DeleteRecipes(IEnumerable<string> names);
+
+        bool DeleteSubRecipes(string parentName, IEnumerable<string> names);
+
+        bool InsertRecipes(IEnumerable<Recipe> items);
+
+        bool InsertSubRecipes(string parentName, IEnumerable<SubRecipe> items);
+
+        bool UpdateRecipeVariables(string parentName, IEnumerable<string> names, IEnumerable<RecipeVariable> items);
+
+        bool UpdateRecipes(IEnumerable<string> names, IEnumerable<Recipe> items);
+
+        bool UpdateSubRecipes(string parentName, IEnumerable<string> names, IEnumerable<SubRecipe> items);
     }
 }

@@ -33,5 +33,15 @@ namespace RaldeRen.Provider
         bool UpdateTrendConfiguration(TrendConfiguration item);
 
         bool InsertTrends(string parentName, IEnumerable<Trend> items);
+
+        bool DeleteArchives(IEnumerable<string> names);
+
+        bool DeleteTrends(string parentName, IEnumerable<string> names);
+
+        bool InsertArchives(IEnumerable<Archive> items);
+
+        bool UpdateArchives(IEnumerable<string> names, IEnumerable<Archive> items);
+
+        bool UpdateTrends(string parentName, IEnumerable<string> names, IEnumerable<Trend> items);
     }
 }

@@ -43,5 +43,21 @@ namespace RaldeRen.Provider
         bool UpdateUserManagerConfiguration(UserManagerConfiguration item);
 
         bool InsertUsers(string parentName, IEnumerable<User> items);
+
+        bool DeleteRights(IEnumerable<string> names);
+
+        bool DeleteUserGroups(IEnumerable<string> names);
+
+        bool DeleteUsers(string parentName, IEnumerable<string> names);
+
+        bool InsertRights(IEnumerable<Right> items);
+
+        bool InsertUserGroups(IEnumerable<UserGroup> items);
+
+        bool UpdateRights(IEnumerable<string> names, IEnumerable<Right> items);
+
+        bool UpdateUserGroups(IEnumerable<string> names, IEnumerable<UserGroup> items);
+
+        bool UpdateUsers(string parentName, IEnumerable<string> names, IEnumerable<User> items);
     }
 }

@@ -171,5 +171,69 @@ namespace RaldeRen.Provider
         bool UpdateVariables(string parentName, IEnumerable<string> names, IEnumerable<Variable> items);
 
         bool InsertStructureMembers(string parentName, IEnumerable<StructureMember> items);
+
+        bool DeleteChannels(IEnumerable<string> names);
+
+        bool DeleteMultiplexerItems(string parentName, IEnumerable<string> names);
+
+        bool DeleteMultiplexerStates(string parentName, IEnumerable<string> names);
+
+        bool DeleteMultiplexers(IEnumerable<string> names);
+
+        bool DeleteStructureMembers(string parentName, IEnumerable<string> names);
+
+        bool DeleteStructures(IEnumerable<string> names);
+
+        bool DeleteUnitClassLanguages(IEnumerable<string> names);
+
+        bool DeleteUnitClassVariables(IEnumerable<string> names);
+
+        bool DeleteUnitLanguages(string parentName, IEnumerable<int> names);
+
+        bool DeleteUnitVariables(string parentName, IEnumerable<int> names);
+
+        bool DeleteVariableGroups(IEnumerable<string> names);
+
+        bool InsertChannels(IEnumerable<Channel> items);
+
+        bool InsertMultiplexerItems(string parentName, IEnumerable<MultiplexerItem> items);
+
+        bool InsertMultiplexerStates(string parentName, IEnumerable<MultiplexerState> items);
+
+        bool InsertMultiplexers(IEnumerable<Multiplexer> items);
+
+        bool InsertStructures(IEnumerable<Structure> items);
+
+        bool InsertUnitClassLanguages(IEnumerable<UnitClassLanguage> items);
+
+        bool InsertUnitClassVariables(IEnumerable<UnitClassVariable> items);
+
+        bool InsertUnitLanguages(string parentName, IEnumerable<UnitLanguage> items);
+
+        bool InsertUnitVariables(string parentName, IEnumerable<UnitVariable> items);
+
+        bool InsertVariableGroups(IEnumerable<VariableGroup> items);
+
+        bool UpdateChannels(IEnumerable<string> names, IEnumerable<Channel> items);
+
+        bool UpdateMultiplexerItems(string parentName, IEnumerable<string> names, IEnumerable<MultiplexerItem> items);
+
+        bool UpdateMultiplexerStates(string parentName, IEnumerable<string> names, IEnumerable<MultiplexerState> items);
+
+        bool UpdateMultiplexers(IEnumerable<string> names, IEnumerable<Multiplexer> items);
+
+        bool UpdateStructureMembers(string parentName, IEnumerable<string> names, IEnumerable<StructureMember> items);
+
+        bool UpdateStructures(IEnumerable<string> names, IEnumerable<Structure> items);
+
+        bool UpdateUnitClassLanguages(IEnumerable<string> names, IEnumerable<UnitClassLanguage> items);
+
+        bool UpdateUnitClassVariables(IEnumerable<string> names, IEnumerable<UnitClassVariable> items);
+
+        bool UpdateUnitLanguages(string parentName, IEnumerable<int> names, IEnumerable<UnitLanguage> items);
+
+        bool UpdateUnitVariables(string parentName, IEnumerable<int> names, IEnumerable<UnitVariable> items);
+
+        bool UpdateVariableGroups(IEnumerable<string> names, IEnumerable<VariableGroup> items);
     }
 }

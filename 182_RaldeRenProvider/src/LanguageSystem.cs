@@ -226,5 +226,29 @@ namespace RaldeRen.Provider
                 }
             }
         }
+
+        public bool DeleteFontClasses(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteFontClass(name));
+
+        public bool DeleteFonts(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteFont(name));
+
+        public bool DeleteLanguages(IEnumerable<int> names) => WriteEach.All(names, name => this.DeleteLanguage(name));
+
+        public bool DeleteTextGroups(string parentName, IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteTextGroup(parentName, name));
+
+        public bool DeleteTexts(string parentName, IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteText(parentName, name));
+
+        public bool InsertFontClasses(IEnumerable<FontClass> items) => WriteEach.All(items, item => this.InsertFontClass(item));
+
+        public bool InsertFonts(IEnumerable<FontType> items) => WriteEach.All(items, item => this.InsertFont(item));
+
+        public bool InsertLanguages(IEnumerable<Language> items) => WriteEach.All(items, item => this.InsertLanguage(item));
+
+        public bool UpdateFontClasses(IEnumerable<string> names, IEnumerable<FontClass> items) => WriteEach.All(names, items, (name, item) => this.UpdateFontClass(name, item));
+
+        public bool UpdateFonts(IEnumerable<string> names, IEnumerable<FontType> items) => WriteEach.All(names, items, (name, item) => this.UpdateFont(name, item));
+
+        public bool UpdateLanguages(IEnumerable<int> names, IEnumerable<Language> items) => WriteEach.All(names, items, (name, item) => this.UpdateLanguage(name, item));
+
+        public bool UpdateTexts(string parentName, IEnumerable<string> names, IEnumerable<Text> items) => WriteEach.All(names, items, (name, item) => this.UpdateText(parentName, name, item));
     }
 }

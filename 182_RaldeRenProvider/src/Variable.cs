@@ -46,5 +46,7 @@ namespace RaldeRen.Provider
         public string PLCAddress { get; set; }
 
         public bool SendOnStartup { get; set; }
+
+        public int FieldSize { get; set; }
     }
 }

@@ -168,5 +168,69 @@ namespace RaldeRen.Provider
 
             throw new NotSupportedException(name + ": not written yet");
         }
+
+        public bool DeleteChannels(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteChannel(name));
+
+        public bool DeleteMultiplexerItems(string parentName, IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteMultiplexerItem(parentName, name));
+
+        public bool DeleteMultiplexerStates(string parentName, IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteMultiplexerState(parentName, name));
+
+        public bool DeleteMultiplexers(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteMultiplexer(name));
+
+        public bool DeleteStructureMembers(string parentName, IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteStructureMember(parentName, name));
+
+        public bool DeleteStructures(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteStructure(name));
+
+        public bool DeleteUnitClassLanguages(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteUnitClassLanguage(name));
+
+        public bool DeleteUnitClassVariables(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteUnitClassVariable(name));
+
+        public bool DeleteUnitLanguages(string parentName, IEnumerable<int> names) => WriteEach.All(names, name => this.DeleteUnitLanguage(parentName, name));
+
+        public bool DeleteUnitVariables(string parentName, IEnumerable<int> names) => WriteEach.All(names, name => this.DeleteUnitVariable(parentName, name));
+
+        public bool DeleteVariableGroups(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteVariableGroup(name));
+
+        public bool InsertChannels(IEnumerable<Channel> items) => WriteEach.All(items, item => this.InsertChannel(item));
+
+        public bool InsertMultiplexerItems(string parentName, IEnumerable<MultiplexerItem> items) => WriteEach.All(items, item => this.InsertMultiplexerItem(parentName, item));
+
+        public bool InsertMultiplexerStates(string parentName, IEnumerable<MultiplexerState> items) => WriteEach.All(items, item => this.InsertMultiplexerState(parentName, item));
+
+        public bool InsertMultiplexers(IEnumerable<Multiplexer> items) => WriteEach.All(items, item => this.InsertMultiplexer(item));
+
+        public bool InsertStructures(IEnumerable<Structure> items) => WriteEach.All(items, item => this.InsertStructure(item));
+
+        public bool InsertUnitClassLanguages(IEnumerable<UnitClassLanguage> items) => WriteEach.All(items, item => this.InsertUnitClassLanguage(item));
+
+        public bool InsertUnitClassVariables(IEnumerable<UnitClassVariable> items) => WriteEach.All(items, item => this.InsertUnitClassVariable(item));
+
+        public bool InsertUnitLanguages(string parentName, IEnumerable<UnitLanguage> items) => WriteEach.All(items, item => this.InsertUnitLanguage(parentName, item));
+
+        public bool InsertUnitVariables(string parentName, IEnumerable<UnitVariable> items) => WriteEach.All(items, item => this.InsertUnitVariable(parentName, item));
+
+        public bool InsertVariableGroups(IEnumerable<VariableGroup> items) => WriteEach.All(items, item => this.InsertVariableGroup(item));
+
+        public bool UpdateChannels(IEnumerable<string> names, IEnumerable<Channel> items) => WriteEach.All(names, items, (name, item) => this.UpdateChannel(name, item));
+
+        public bool UpdateMultiplexerItems(string parentName, IEnumerable<string> names, IEnumerable<MultiplexerItem> items) => WriteEach.All(names, items, (name, item) => this.UpdateMultiplexerItem(parentName, name, item));
+
+        public bool UpdateMultiplexerStates(string parentName, IEnumerable<string> names, IEnumerable<MultiplexerState> items) => WriteEach.All(names, items, (name, item) => this.UpdateMultiplexerState(parentName, name, item));
+
+        public bool UpdateMultiplexers(IEnumerable<string> names, IEnumerable<Multiplexer> items) => WriteEach.All(names, items, (name, item) => this.UpdateMultiplexer(name, item));
+
+        public bool UpdateStructureMembers(string parentName, IEnumerable<string> names, IEnumerable<StructureMember> items) => WriteEach.All(names, items, (name, item) => this.UpdateStructureMember(parentName, name, item));
+
+        public bool UpdateStructures(IEnumerable<string> names, IEnumerable<Structure> items) => WriteEach.All(names, items, (name, item) => this.UpdateStructure(name, item));
+
+        public bool UpdateUnitClassLanguages(IEnumerable<string> names, IEnumerable<UnitClassLanguage> items) => WriteEach.All(names, items, (name, item) => this.UpdateUnitClassLanguage(name, item));
+
+        public bool UpdateUnitClassVariables(IEnumerable<string> names, IEnumerable<UnitClassVariable> items) => WriteEach.All(names, items, (name, item) => this.UpdateUnitClassVariable(name, item));
+
+        public bool UpdateUnitLanguages(string parentName, IEnumerable<int> names, IEnumerable<UnitLanguage> items) => WriteEach.All(names, items, (name, item) => this.UpdateUnitLanguage(parentName, name, item));
+
+        public bool UpdateUnitVariables(string parentName, IEnumerable<int> names, IEnumerable<UnitVariable> items) => WriteEach.All(names, items, (name, item) => this.UpdateUnitVariable(parentName, name, item));
+
+        public bool UpdateVariableGroups(IEnumerable<string> names, IEnumerable<VariableGroup> items) => WriteEach.All(names, items, (name, item) => this.UpdateVariableGroup(name, item));
     }
 }

@@ -15,6 +15,13 @@ namespace MelveLor
         ServerDevelopment,
         ServerPlugin,
         wwsRuntimeSystem,
-        HMIDesignerNode
+        HMIDesignerNode,
+        // The kinds the studio's project management and its templates name: a solution of several
+        // projects, a single project, and the server and client projects (the development
+        // projects the provider opens).
+        Group,
+        Single,
+        Server = ServerDevelopment,
+        Client = ClientDevelopment
     }
 }

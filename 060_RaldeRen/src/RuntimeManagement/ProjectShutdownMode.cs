@@ -11,5 +11,8 @@ public enum ProjectShutdownMode
 
     RunInfinite,
 
-    ShutDownAfterLastClientOffline
+    ShutDownAfterLastClientOffline,
+    // Used by the project runtime (109).
+    Immediate = 4,
+    ShutdownOnClientDisconnect = 5,
 }

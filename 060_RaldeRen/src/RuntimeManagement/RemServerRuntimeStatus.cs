@@ -41,6 +41,17 @@ public enum RemServerRuntimeStatus
     Limited,
     ReadOnly,
     Offline,
+    // Statuses the FAST UI runtime modules (020-026) return from their lifecycle steps
+    Created,
+    Initiated,
+    Initialized,
+    Activating,
+    Activated,
+    Deactivated,
+    NoError,
+    Ok,
+    WaitForConfiguration,
+    ShuttingDown,
 
     // Statuses of the Server Manager's own project hosts (111)
     Unknown = 100,
@@ -67,5 +78,8 @@ public enum RemServerRuntimeStatus
     ServerRuntimeStatusUnregistered,
     ServerShutdownStarting,
     StartedWithoutResult,
-    StartupFailed
+    StartupFailed,
+    // Used by the runtime client link (088 ServerProxyRemoteBase).
+    ProjectIsOutOfDate,
+    ProjectConnecting
 }

@@ -28,5 +28,7 @@ public enum RemSystemStates
     AbleForMaster = 1048576,
     ReadyForMaster = 2097152,
     SwitchMaster = 4194304,
-    ReadyForEvents = 8388608
+    ReadyForEvents = 8388608,
+    // Used by the runtime client link (088 ServerProxyRedundancy).
+    StatusActiveStandby = 16777216
 }

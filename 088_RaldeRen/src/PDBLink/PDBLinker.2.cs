@@ -343,13 +343,13 @@ namespace RaldeRen.PDBLink
             {
                 var pLanguages = projectFile.GetSystemOrDefault<LanguageSystem>();
                 // The keys are resolved concurrently, and Task.WhenAll keeps the result order
-                // equal to the key order, so each Value still matches its own key.
+                // equal to the key order, so each FullTextKey still matches its own key.
                 if (pLanguages?.Languages.GetValueOrDefault(lcid) != null)
                     result = await Task.WhenAll(
                         localizableTextKeys.Select(async crtKey => new RemLocalizedTextObject
                         {
-                            Name = await pLanguages.GetLocalizedFormatAsync(lcid, crtKey, CancellationToken.None).ConfigureAwait(false),
-                            Value = crtKey
+                            TextFormat = await pLanguages.GetLocalizedFormatAsync(lcid, crtKey, CancellationToken.None).ConfigureAwait(false),
+                            FullTextKey = crtKey
                         })).ConfigureAwait(false);
             }
 

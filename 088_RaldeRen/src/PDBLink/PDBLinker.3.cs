@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
-using Essentials;
+using ClauseBuilder = RaldeRen.Runtime.ClauseBuilder;
 using RaldeRen.Communication.NetCommand;
 using RaldeRen.Diagnostics;
 using RaldeRen.Extensions;
-using RaldeRen.PDBErrHandling;
-using RaldeRen.LanguageHandling;
 using RaldeRen.RemoteService;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime;
@@ -24,7 +23,7 @@ namespace RaldeRen.PDBLink
             // Only one key is requested, so the first localized value is the answer. The result is
             // null when the call yields nothing.
             var result = await this.CallServerAdapterFunctionAsync(serverAlias,
-                (remIf, ci) => remIf.GetLocalizedValuesAsync(ci, Language, new[] { parameterKey }), message: nameof(GetServerValueAsync)).ConfigureAwait(false);
+                (remIf, ci) => remIf.GetLocalizedValuesAsync(ci, Language, new[] { parameterKey }), functionName: nameof(GetServerValueAsync)).ConfigureAwait(false);
             return result?.FirstOrDefault();
         }
 
@@ -49,9 +48,9 @@ namespace RaldeRen.PDBLink
                         return (await rtLng.Value.RemoveTextsAsync(textKeys, saveChanges, (level, text) =>
                         {
                             SystemLog(PDBEventSource.Text, level.ToLogLevel(), text);
-                        }).ConfigureAwait(false)).All(x => x);
+                        }, CancellationToken.None).ConfigureAwait(false)).All(x => x);
                     })).ConfigureAwait(false);
-                else results = await Task.WhenAll(runtimeLanguages.Select(async rtLng => await rtLng.Value.ClearAsync().ConfigureAwait(false))).ConfigureAwait(false);
+                else results = await Task.WhenAll(runtimeLanguages.Select(async rtLng => await rtLng.Value.ClearAsync(CancellationToken.None).ConfigureAwait(false))).ConfigureAwait(false);
             }
             else if (textKeys.IsNullOrEmpty())
                 results = await Task.WhenAll(lcids.Select(async lcid =>
@@ -63,7 +62,7 @@ namespace RaldeRen.PDBLink
                         SystemLog(PDBEventSource.Text, NLog.LogLevel.Error, $"Cannot reset runtime text formats. Language {lcid} is not defined.");
                         return false;
                     }
-                    return await rtFiles.ClearAsync().ConfigureAwait(false);
+                    return await rtFiles.ClearAsync(CancellationToken.None).ConfigureAwait(false);
                 })).ConfigureAwait(false);
             else if (lcids.Length == textKeys.Length)
                 results = await Task.WhenAll(lcids.Zip(textKeys, (i, s) => (i, s)).GroupBy(tuple => tuple.i, tuple => tuple.s).Select(async texts =>
@@ -76,7 +75,7 @@ namespace RaldeRen.PDBLink
                     return (await rtFiles.RemoveTextsAsync(texts.ToArray(), saveChanges, (level, text) =>
                     {
                         SystemLog(PDBEventSource.Text, level.ToLogLevel(), text);
-                    }).ConfigureAwait(false)).All(x => x);
+                    }, CancellationToken.None).ConfigureAwait(false)).All(x => x);
                 })).ConfigureAwait(false);
             else
             {
@@ -121,7 +120,7 @@ namespace RaldeRen.PDBLink
                 return (from r in await runtimeLanguages[lcid.Lcid].AddOrModifyTextAsync(@group.ToArray(), saveChanges, (level, text) =>
                  {
                      SystemLog(PDBEventSource.Text, level.ToLogLevel(), text);
-                 }).ConfigureAwait(false)
+                 }, CancellationToken.None).ConfigureAwait(false)
                         select r).All(r => r);
             })).ConfigureAwait(false)).All(t => t);
         }
@@ -129,12 +128,12 @@ namespace RaldeRen.PDBLink
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.TextFunctions)]
         public Task<bool> ChangeServerTextFormatsAsync(string strServer, RemChangedTextFormats[] changedTextFormats,
             bool bSaveSettings) =>
-            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.ChangeTextFormatsAsync(ci, changedTextFormats, bSaveSettings), message: nameof(ChangeServerTextFormatsAsync));
+            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.ChangeTextFormatsAsync(ci, changedTextFormats, bSaveSettings), functionName: nameof(ChangeServerTextFormatsAsync));
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.TextFunctions)]
         public Task<bool> ResetServerTextFormatsAsync(string strServer, string[] textKeys,
             int[] lcids, bool bSaveSettings) =>
-            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.ResetTextFormatsAsync(ci, textKeys, lcids, bSaveSettings), message: nameof(ResetServerTextFormatsAsync));
+            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.ResetTextFormatsAsync(ci, textKeys, lcids, bSaveSettings), functionName: nameof(ResetServerTextFormatsAsync));
 
         /// <summary>
         /// Returns null when there is no project file, no language system, or no localized font of
@@ -144,7 +143,7 @@ namespace RaldeRen.PDBLink
         {
             var languages = projectFile?.GetSystemOrDefault<LanguageSystem>();
             return languages?.GetLocalizedFont(Language, fontClassName)?
-                .Pipe(font => new PDBFont
+                .Let(font => new PDBFont
                 {
                     bBold = font.Bold,
                     bItalic = font.Italic,
@@ -203,15 +202,15 @@ namespace RaldeRen.PDBLink
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
         public Task<IReadOnlyStream<RemAlarmClass>> GetAlarmClassesAsync(string strServer) =>
-            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetAlarmClassesAsync(ci), message: nameof(GetAlarmClassesAsync));
+            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetAlarmClassesAsync(ci), functionName: nameof(GetAlarmClassesAsync));
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
         public Task<IReadOnlyStream<RemAlarmGroup>> GetAlarmGroupsAsync(string strServer) =>
-            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetAlarmGroupsAsync(ci), message: nameof(GetAlarmGroupsAsync));
+            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetAlarmGroupsAsync(ci), functionName: nameof(GetAlarmGroupsAsync));
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
         public Task<IReadOnlyStream<RemAlarmDef>> GetAlarmDefsAsync(string strServer) =>
-            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetAlarmDefsAsync(ci), message: nameof(GetAlarmDefsAsync));
+            this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetAlarmDefsAsync(ci), functionName: nameof(GetAlarmDefsAsync));
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
         public Task ConnectToAlarmServerAsync(string serverAlias) =>
@@ -259,7 +258,7 @@ namespace RaldeRen.PDBLink
             this.CallServerAdapterFunctionAsync(strServer,
                 (remIf, ci) => remIf.ClearAlarmsAsync(ci, dtTimestamp,
                     ClauseBuilder.ClauseBuilder<RaldeRen.Runtime.Filter.HistoricalAlarmColumns>.Create()
-                    .And(RaldeRen.Runtime.Filter.HistoricalAlarmColumns.Group)
+                    .And(RaldeRen.Runtime.Filter.HistoricalAlarmColumns.GroupFullName)
                     .Equals(strName).ToRemClauses()), true, nameof(ClearAlarmGroupAsync));
 
         /// <summary>
@@ -270,7 +269,7 @@ namespace RaldeRen.PDBLink
             this.CallServerAdapterFunctionAsync(strServer,
                 (remIf, ci) => remIf.ClearAlarmsAsync(ci, dtTimestamp,
                     ClauseBuilder.ClauseBuilder<RaldeRen.Runtime.Filter.HistoricalAlarmColumns>.Create()
-                    .And(RaldeRen.Runtime.Filter.HistoricalAlarmColumns.AlarmClass)
+                    .And(RaldeRen.Runtime.Filter.HistoricalAlarmColumns.ClassName)
                     .Equals(strName).ToRemClauses()), true, nameof(ClearAlarmClassAsync));
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
@@ -305,7 +304,7 @@ namespace RaldeRen.PDBLink
             this.CallServerAdapterFunctionAsync(strServer,
                 (remIf, ci) => remIf.AcknowledgeAlarmsAsync(ci, dtTimestamp,
                     ClauseBuilder.ClauseBuilder<RaldeRen.Runtime.Filter.HistoricalAlarmColumns>.Create()
-                    .And(RaldeRen.Runtime.Filter.HistoricalAlarmColumns.Group)
+                    .And(RaldeRen.Runtime.Filter.HistoricalAlarmColumns.GroupFullName)
                     .Equals(strName).ToRemClauses()), true, nameof(AcknowledgeAlarmGroupAsync));
 
         /// <summary>
@@ -316,7 +315,7 @@ namespace RaldeRen.PDBLink
             this.CallServerAdapterFunctionAsync(strServer,
                 (remIf, ci) => remIf.AcknowledgeAlarmsAsync(ci, dtTimestamp,
                     ClauseBuilder.ClauseBuilder<RaldeRen.Runtime.Filter.HistoricalAlarmColumns>.Create()
-                    .And(RaldeRen.Runtime.Filter.HistoricalAlarmColumns.AlarmClass)
+                    .And(RaldeRen.Runtime.Filter.HistoricalAlarmColumns.ClassName)
                     .Equals(strName).ToRemClauses()), true, nameof(AcknowledgeAlarmClassAsync));
 
         /// <summary>

@@ -7,12 +7,10 @@ namespace RaldeRen.PDBLink
     using System.Threading.Tasks;
 
     using RaldeRen.Communication.NetCommand;
-    using RaldeRen.Extensions.NETFramework;
     using RaldeRen.NetCommands;
     using RaldeRen.RemoteService;
     using RaldeRen.Runtime;
     using RaldeRen.RuntimeManagement;
-    using RaldeRen.Shared.Properties;
 
     using StreamOperationStatus = RaldeRen.Communication.NetCommand.StreamOperationStatus;
 
@@ -25,7 +23,7 @@ namespace RaldeRen.PDBLink
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
         public Task<bool> AcknowledgeAlarmAsync(string strServer, string strName, DateTime dtTimestamp)
         {
-            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.AcknowledgeAlarmAsync(ci, strName, timestamp: dtTimestamp), true);
+            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.AcknowledgeAlarmAsync(ci, strName, alarmText: null, timestamp: dtTimestamp), true);
         }
 
         /// <inheritdoc/>
@@ -38,7 +36,7 @@ namespace RaldeRen.PDBLink
         {
             // The alarm server is addressed by the enum name as a string, so renaming that enum
             // member changes which server the request targets.
-            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetCurrentDirectoryAsync(ci, RemRaldeRenServers.Alarm.ToString()));
+            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetCurrentDirectoryAsync(ci, RemRaldeRenServers.AlarmServer.ToString(), ALARM_FILEMANAGER_CONFIG));
         }
 
         /// <inheritdoc/>
@@ -47,7 +45,7 @@ namespace RaldeRen.PDBLink
         {
             // Storage handler names are requested from the alarm server, not from a logging
             // server, even though the method name says logging.
-            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetStorageHandlerNamesAsync(ci, RemRaldeRenServers.Alarm.ToString()));
+            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetStorageHandlerNamesAsync(ci, RemRaldeRenServers.AlarmServer.ToString()));
         }
 
         /// <inheritdoc/>
@@ -56,14 +54,14 @@ namespace RaldeRen.PDBLink
         {
             // Any answer other than Failed counts as success, so partial or alternate success
             // values of the directory change all yield true.
-            return (await this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.ChangeCurrentDirectoryAsync(ci, RemRaldeRenServers.Alarm.ToString(), strNewPath: strNewPath)).ConfigureAwait(false)) != RemChangeDirectorySuccess.Failed;
+            return (await this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.ChangeCurrentDirectoryAsync(ci, RemRaldeRenServers.AlarmServer.ToString(), ALARM_FILEMANAGER_CONFIG, newDirectory: strNewPath)).ConfigureAwait(false)) != RemChangeDirectorySuccess.Failed;
         }
 
         /// <inheritdoc/>
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
         public Task<string> GetCurrentAlarmFileAsync(string strServer)
         {
-            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetCurrentStorageNameAsync(ci, RemRaldeRenServers.Alarm.ToString()));
+            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetCurrentStorageNameAsync(ci, RemRaldeRenServers.AlarmServer.ToString(), ALARM_FILEMANAGER_CONFIG));
         }
 
         /// <inheritdoc/>
@@ -72,7 +70,7 @@ namespace RaldeRen.PDBLink
         {
             // The returned success value is passed through unchanged, and callers must interpret
             // it.
-            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.StartNewStorageAsync(ci, RemRaldeRenServers.Alarm.ToString(), strStorageName: strFilename));
+            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.StartNewStorageAsync(ci, RemRaldeRenServers.AlarmServer.ToString(), ALARM_FILEMANAGER_CONFIG, fileName: strFilename, historicalName: null));
         }
 
         /// <inheritdoc/>
@@ -90,12 +88,12 @@ namespace RaldeRen.PDBLink
 
                 // A cancelled stream surfaces as OperationCanceledException, so callers can treat
                 // it like token cancellation.
-                if (dynamicStream.Status == StreamOperationStatus.CompletionCanceled)
+                if (dynamicStream.Status == StreamOperationStatus.Canceled)
                 {
                     throw new OperationCanceledException();
                 }
 
-                if (dynamicStream.Status == StreamOperationStatus.CompletionFailed)
+                if (dynamicStream.Status == StreamOperationStatus.Faulted)
                 {
                     throw new ApplicationException("UNDONE");
                 }
@@ -116,14 +114,14 @@ namespace RaldeRen.PDBLink
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
         public Task<string[]> EnumAlarmFilesAsync(string strServer)
         {
-            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetStorageNamesAsync(ci, RemRaldeRenServers.Alarm.ToString()));
+            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetStorageNamesAsync(ci, RemRaldeRenServers.AlarmServer.ToString(), ALARM_FILEMANAGER_CONFIG));
         }
 
         /// <inheritdoc/>
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
         public Task<RemStorageInfo> GetAlarmFileInfoAsync(string strServer, string strFilename)
         {
-            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetStorageInfoAsync(ci, RemRaldeRenServers.Alarm.ToString(), strStorageName: strFilename));
+            return this.CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetStorageInfoAsync(ci, RemRaldeRenServers.AlarmServer.ToString(), ALARM_FILEMANAGER_CONFIG, storageName: strFilename));
         }
 
         /// <inheritdoc/>
@@ -174,10 +172,10 @@ namespace RaldeRen.PDBLink
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.AlarmFunctions)]
         public Task<RemChangedAlarmsResult> ChangeActivatedAlarmsAsync(string serverAlias, IEnumerable<RemAlarmStateInfo> changeAlarm)
         {
-            // Changes never overwrite existing alarms. The sequence is materialised once into an
+            // Changes always get historical entries. The sequence is materialised once into an
             // array when the call runs, and a null sequence throws ArgumentNullException at that
             // point.
-            return this.CallServerAdapterFunctionAsync(serverAlias, (server, ci) => server.ChangeActivatedAlarmsAsync(ci, newAlarm: changeAlarm.ToArray(), overwriteExisting: false));
+            return this.CallServerAdapterFunctionAsync(serverAlias, (server, ci) => server.ChangeActivatedAlarmsAsync(ci, alarmChanges: changeAlarm.ToArray(), skipHistoricalEntries: false));
         }
 
         /// <inheritdoc/>
@@ -185,8 +183,8 @@ namespace RaldeRen.PDBLink
         public Task<RemActivatedAlarmsResult> SetActivatedAlarmsAsync(string serverAlias, IEnumerable<RemAlarmStateInfo> newAlarm, bool createHistoricalEntries)
         {
             // The server flag is the inverse of the caller's flag: asking for historical entries
-            // sends overwriteExisting false, and skipping them sends true.
-            return this.CallServerAdapterFunctionAsync(serverAlias, (server, ci) => server.SetActivatedAlarmsAsync(ci, newAlarm: newAlarm.ToArray(), overwriteExisting: !createHistoricalEntries));
+            // sends skipHistoricalEntries false, and skipping them sends true.
+            return this.CallServerAdapterFunctionAsync(serverAlias, (server, ci) => server.SetActivatedAlarmsAsync(ci, activatedAlarms: newAlarm.ToArray(), skipHistoricalEntries: !createHistoricalEntries));
         }
 
         /// <inheritdoc/>
@@ -332,14 +330,14 @@ namespace RaldeRen.PDBLink
 
                 // Cancellation is reported as OperationCanceledException rather than as a general
                 // failure.
-                if (dynamicStream.Status == StreamOperationStatus.CompletionCanceled)
+                if (dynamicStream.Status == StreamOperationStatus.Canceled)
                 {
                     throw new OperationCanceledException();
                 }
 
                 // A failed build of the stream throws before any entries are read, so callers
                 // never get a partial array.
-                if (dynamicStream.Status == StreamOperationStatus.CompletionFailed)
+                if (dynamicStream.Status == StreamOperationStatus.Faulted)
                 {
                     throw new Exception("Operation to build historical log data stream failed");
                 }

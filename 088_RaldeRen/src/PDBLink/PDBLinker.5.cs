@@ -4,13 +4,9 @@ namespace RaldeRen.PDBLink
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Threading.Tasks;
-	using RaldeRen.Logging;
 	using RaldeRen.ProjectFileModel;
-	using RaldeRen.ProjectFileModel.Application;
-	using RaldeRen.ProjectFileModel.Types;
 	using RaldeRen.RemoteService;
 	using RaldeRen.Runtime;
-	using RaldeRen.Runtime.Extensions;
 	using RaldeRen.RuntimeManagement;
 	using RaldeRen.Runtime.Security;
 
@@ -57,7 +53,7 @@ namespace RaldeRen.PDBLink
 		{
 			return CallServerAdapterFunctionAsync<string>(
 				strServer,
-				(remIf, ci) => remIf.GetCurrentDirectoryAsync(ci, RemRaldeRenServers.Logger.ToString(), storageName),
+				(remIf, ci) => remIf.GetCurrentDirectoryAsync(ci, RemRaldeRenServers.LoggingServer.ToString(), storageName),
 				false,
 				nameof(GetLogFilePathAsync)
 			);
@@ -68,7 +64,7 @@ namespace RaldeRen.PDBLink
 		{
 			return CallServerAdapterFunctionAsync<string>(
 				strServer,
-				(remIf, ci) => remIf.GetCurrentStorageNameAsync(ci, RemRaldeRenServers.Logger.ToString(), storageName),
+				(remIf, ci) => remIf.GetCurrentStorageNameAsync(ci, RemRaldeRenServers.LoggingServer.ToString(), storageName),
 				false,
 				nameof(GetCurrentLogFileAsync)
 			);
@@ -79,7 +75,7 @@ namespace RaldeRen.PDBLink
 		{
 			return await CallServerAdapterFunctionAsync(
 				strServer,
-				(remIf, ci) => remIf.GetStorageNamesAsync(ci, RemRaldeRenServers.Logger.ToString(), storageName),
+				(remIf, ci) => remIf.GetStorageNamesAsync(ci, RemRaldeRenServers.LoggingServer.ToString(), storageName),
 				false,
 				nameof(EnumLogfilesAsync)
 			).ConfigureAwait(false);
@@ -90,7 +86,7 @@ namespace RaldeRen.PDBLink
 		{
 			return CallServerAdapterFunctionAsync<RemStorageInfo>(
 				strServer,
-				(remIf, ci) => remIf.GetStorageInfoAsync(ci, RemRaldeRenServers.Logger.ToString(), storageName, strFileName),
+				(remIf, ci) => remIf.GetStorageInfoAsync(ci, RemRaldeRenServers.LoggingServer.ToString(), storageName, strFileName),
 				false,
 				nameof(GetLogFileInfoAsync)
 			);
@@ -102,7 +98,7 @@ namespace RaldeRen.PDBLink
 			// Every result except Failed counts as success.
 			return await CallServerAdapterFunctionAsync(
 				strServer,
-				(remIf, ci) => remIf.ChangeCurrentDirectoryAsync(ci, RemRaldeRenServers.Logger.ToString(), storageName, strNewPath),
+				(remIf, ci) => remIf.ChangeCurrentDirectoryAsync(ci, RemRaldeRenServers.LoggingServer.ToString(), storageName, strNewPath),
 				false,
 				nameof(SetLogFilePathAsync)
 			).ConfigureAwait(false) != RemChangeDirectorySuccess.Failed;
@@ -113,7 +109,7 @@ namespace RaldeRen.PDBLink
 		{
 			return CallServerAdapterFunctionAsync<RemStartNewStorageSuccess>(
 				strServer,
-				(remIf, ci) => remIf.StartNewStorageAsync(ci, RemRaldeRenServers.Logger.ToString(), storageName, strFileName, historicalFileName),
+				(remIf, ci) => remIf.StartNewStorageAsync(ci, RemRaldeRenServers.LoggingServer.ToString(), storageName, strFileName, historicalFileName),
 				false,
 				nameof(SetNextLogFileAsync)
 			);
@@ -128,19 +124,14 @@ namespace RaldeRen.PDBLink
 		{
 			InvokeSynchronized(() => LoggingCategoriesModified?.Invoke(this, e));
 		}
-		/// <summary>
-		/// Every runtime server proxy. Log-on and log-off are repeated on each connected one other
-		/// than the user manager proxy.
-		/// </summary>
-		RuntimeProxyCollection runtimeProxies;
 
 		public Task<RemAuthorizationSystemTypes> GetAuthorizationSystemAsync()
 		{
-			// Classic is reported when the user manager call gives no answer.
+			// Level (the classic authorization system) is reported when the user manager call gives no answer.
 			return CallUserManagerFunctionAsync(
 				(remIf, ci) => remIf.GetAuthorizationSystemAsync(),
 				false,
-				RemAuthorizationSystemTypes.Classic,
+				RemAuthorizationSystemTypes.Level,
 				nameof(GetAuthorizationSystemAsync)
 			);
 		}
@@ -180,7 +171,7 @@ namespace RaldeRen.PDBLink
 		{
 			// A null user is answered with Failed without contacting any server.
 			if (newUser == null)
-				return Task.FromResult<RemAddUserResult>(new RemAddUserResult { Result = RemAddUserSuccess.Failed });
+				return Task.FromResult<RemAddUserResult>(new RemAddUserResult { Result = RemAddUserSuccess.MethodCallFailed });
 
 			// The password is encrypted in place on the caller's object, so after this call the
 			// caller's definition holds the encrypted value.
@@ -209,7 +200,7 @@ namespace RaldeRen.PDBLink
 		public Task<RemChangeUserResult> ChangeUserAsync(RemUserDefinition changedUser)
 		{
 			if (changedUser == null)
-				return Task.FromResult<RemChangeUserResult>(new RemChangeUserResult { Result = RemChangeUserSuccess.Failed });
+				return Task.FromResult<RemChangeUserResult>(new RemChangeUserResult { Result = RemChangeUserSuccess.MethodCallFailed });
 
 			// The caller's definition is changed in place, as in AddUserAsync.
 			changedUser.Password = CryptoHelper.Encrypt(changedUser.Password);
@@ -268,7 +259,7 @@ namespace RaldeRen.PDBLink
 			return CallUserManagerFunctionAsync(
 				(remIf, ci) => remIf.VerifyUserAsync(ci, strUser, strPassword, strCode),
 				false,
-				RemLogOnVerifySuccess.Failed,
+				RemLogOnVerifySuccess.MethodCallFailed,
 				nameof(VerifyUserAsync)
 			);
 		}
@@ -281,7 +272,7 @@ namespace RaldeRen.PDBLink
 			var retval = await CallUserManagerFunctionAsync(
 				(remIf, ci) => remIf.LogOnAsync(ci, strUser, strPassword, strCode),
 				false,
-				RemLogOnVerifySuccess.Failed,
+				RemLogOnVerifySuccess.MethodCallFailed,
 				nameof(LogOnAsync)
 			).ConfigureAwait(false);
 
@@ -289,7 +280,7 @@ namespace RaldeRen.PDBLink
 			// current user and spreads the log-on. Every other result is returned at once and
 			// leaves the other servers untouched.
 			if (retval != RemLogOnVerifySuccess.Succeeded &&
-				retval != RemLogOnVerifySuccess.LoginUserSucceededButPasswordMustBeChanged)
+				retval != RemLogOnVerifySuccess.SucceededChangePasswordSoon)
 				return retval;
 
 			Settings.CurrentUser = strUser;
@@ -315,7 +306,7 @@ namespace RaldeRen.PDBLink
 							catch (Exception ex)
 							{
 								HandleRuntimeException(pr, "LogOn", ex);
-								return RemLogOnVerifySuccess.Failed;
+								return RemLogOnVerifySuccess.MethodCallFailed;
 							}
 						})
 				)
@@ -339,7 +330,7 @@ namespace RaldeRen.PDBLink
 			// On a null result from the user manager this dereference throws, since null is the
 			// fallback value passed above.
 			if (retval.Result != RemLogOnVerifySuccess.Succeeded &&
-				retval.Result != RemLogOnVerifySuccess.LoginUserSucceededButPasswordMustBeChanged)
+				retval.Result != RemLogOnVerifySuccess.SucceededChangePasswordSoon)
 				return retval;
 
 			Settings.CurrentUser = retval.UserName;
@@ -363,7 +354,7 @@ namespace RaldeRen.PDBLink
 							catch (Exception ex)
 							{
 								HandleRuntimeException(pr, "LogOnWithCode", ex);
-								return RemLogOnVerifySuccess.Failed;
+								return RemLogOnVerifySuccess.MethodCallFailed;
 							}
 						})
 				)

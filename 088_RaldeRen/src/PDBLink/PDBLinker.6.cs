@@ -1,8 +1,5 @@
-using RaldeRen.Runtime.Resources;
 using RaldeRen.RemoteService;
-using RaldeRen.BaseResources;
 using RaldeRen.Runtime;
-using RaldeRen.Runtime.SourceTraceLog;
 using RaldeRen.RuntimeManagement;
 
 namespace RaldeRen.PDBLink

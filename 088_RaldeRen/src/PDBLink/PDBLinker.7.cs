@@ -1,17 +1,10 @@
 using System;
 using System.Threading.Tasks;
 using System.Linq;
-using RaldeRen.Client.Linking;
-using RaldeRen.RecipeManagement;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.RemoteService;
-using RaldeRen.Houses.Model.Common;
-using RaldeRen.Houses.Model.Server;
 using NLog;
-using RaldeRen.Client.Description;
-using RaldeRen.Essentials.Patterns;
 using RaldeRen.Runtime;
-using RaldeRen.Essentials;
 
 namespace RaldeRen.PDBLink
 {

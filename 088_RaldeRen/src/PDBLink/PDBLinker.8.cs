@@ -15,7 +15,6 @@ using RaldeRen.Runtime;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.RuntimeFile;
-using RaldeRen.Essentials.Collections;
 using NLog;
 
 namespace RaldeRen.PDBLink
@@ -34,6 +33,10 @@ namespace RaldeRen.PDBLink
         /// </summary>
         private static readonly ConcurrentExclusiveSchedulerPair scheduler = new ConcurrentExclusiveSchedulerPair();
 
+        /// <summary>
+        /// Every runtime server proxy. Log-on and log-off are repeated on each connected one other
+        /// than the user manager proxy.
+        /// </summary>
         private RuntimeProxyCollection runtimeProxies = new RuntimeProxyCollection();
         private readonly Dictionary<int, RtLocalizedTextCollectionContainer> runtimeLanguages = new Dictionary<int, RtLocalizedTextCollectionContainer>();
         private ConcurrentDictionary<ValueTuple<IServerAdapter, string>, object> multiRequestCollectors = new ConcurrentDictionary<ValueTuple<IServerAdapter, string>, object>();
@@ -189,7 +192,7 @@ namespace RaldeRen.PDBLink
         {
             // This proxy is returned even when it is disconnected, because the core call method
             // checks the connection.
-            string serverAlias = Configuration.GetDefaultSystemServerName(RemRaldeRenServers.UserManager);
+            string serverAlias = Configuration.GetDefaultSystemServerName(RemRaldeRenServers.UserManagerServer);
 
             if (runtimeProxies.Contains(serverAlias))
             {
@@ -274,7 +277,7 @@ namespace RaldeRen.PDBLink
 
                 if (requireWriteAccess && m_bViewer)
                 {
-                    this.SystemLog(PDBEventSource.System, LogLevel.Warn, $"{functionName}: viewer clients are not allowed to influence the process");
+                    SystemLog(PDBEventSource.System, LogLevel.Warn, $"{functionName}: viewer clients are not allowed to influence the process");
                     // Read-only viewer clients get the default value and a warning instead of an
                     // exception, so UI callers don't need a separate check. For bool results this
                     // means false.
@@ -341,7 +344,7 @@ namespace RaldeRen.PDBLink
         public bool IsWebProject
         {
             // If Settings is null, both comparisons are false, so the result is false.
-            get => Settings?.ApplicationType == ClientApplicationTypes.WebApp || Settings?.ProductType == ProductTypes.WebEdition;
+            get => Settings?.ApplicationType == ClientApplicationTypes.WebApp || Settings?.ProductType == ProductTypes.Web;
         }
 
         public T GetConfigurationObject<T>()

@@ -13,21 +13,11 @@ using RaldeRen.RemoteService;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.RuntimeFile;
-using RaldeRen.Services;
-using RaldeRen.Services.Compiling;
-using RaldeRen.Services.Compiling.Environment;
-using RaldeRen.Services.ProjectItems.Internals;
-using RaldeRen.Services.ProjectItems.Language;
-using RaldeRen.Services.ProjectItems.Language.Internals;
-using RaldeRen.Services.ProjectItems.Localization;
-using RaldeRen.Services.ProjectItems.Localization.Internals;
-using RaldeRen.Services.ProjectItems.Runtime;
 using RaldeRen.Xaml;
 
 namespace RaldeRen.PDBLink
 {
   using RaldeRen.Diagnostics;
-  using RaldeRen.Essentials.Logging;
 
   /// <summary>
   /// Class to enable a link to PDB
@@ -40,6 +30,9 @@ namespace RaldeRen.PDBLink
 
     #region Methods
 
+#if false
+    // Another copy of ChangeRightAsync/AddRightAsync/RemoveRightAsync: the ones built are in
+    // PDBLinker.UserFunctions.cs (add, change) and PDBLinker.10.cs (remove).
     /// <summary>
     /// Changes an existing user right on the server
     /// </summary>
@@ -77,6 +70,8 @@ namespace RaldeRen.PDBLink
           (remIf, ci) => remIf.RemoveRightsAsync(ci, new[] { strName })).ConfigureAwait(false))?.FirstOrDefault()?.Result ?? RemRemoveRightSuccess.NotAllowed;
     }
 
+#endif
+
     /// <summary>
     /// Initializes the connection with project file
     /// </summary>
@@ -95,12 +90,12 @@ namespace RaldeRen.PDBLink
         path = this.FindProjectFileInDirectoryTree(this.Settings.ProjectDirectory);
         if (path == null)
         {
-          SystemLog(PDBEventSource.ApplicationManagement, NLog.LogLevel.Warn, "Cannot find project file in registered directory '" + this.Settings.ProjectDirectory + "'.");
+          SystemLog(PDBEventSource.Application, NLog.LogLevel.Warn, "Cannot find project file in registered directory '" + this.Settings.ProjectDirectory + "'.");
           // Second search in the application directory, only when the project directory yields
           // nothing and an application directory is set.
           if (!string.IsNullOrEmpty(this.Settings.ApplicationDirectory))
           {
-            SystemLog(PDBEventSource.ApplicationManagement, NLog.LogLevel.Info, "Try to find project file in directory tree '" + this.Settings.ApplicationDirectory + "'.");
+            SystemLog(PDBEventSource.Application, NLog.LogLevel.Info, "Try to find project file in directory tree '" + this.Settings.ApplicationDirectory + "'.");
             path = this.FindProjectFileInDirectoryTree(this.Settings.ApplicationDirectory);
           }
         }
@@ -128,7 +123,7 @@ namespace RaldeRen.PDBLink
             // A saved client LCID only counts when the runtime changes file loaded and the key was
             // not marked deleted there; otherwise the value from the project file is skipped so
             // the configured startup order applies.
-            if (this.runtimeObjectFile == null || this.runtimeObjectFile.GetState(hierarchicalItemKey) == RuntimeStorableObjectState.Deleted)
+            if (this.runtimeObjectFile == null || this.runtimeObjectFile.GetState(hierarchicalItemKey) == RuntimeStorableObjectState.Removed)
             {
               relativeStorablePathCurrentLcid = null;
             }

@@ -27,7 +27,7 @@ namespace RaldeRen.PDBLink
         {
             // nTimeOut is not passed to TryLockRecipeAsync; the server decides how long to wait.
             // The result tells whether the lock was taken.
-            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.TryLockRecipeAsync(ci, strClass), true, traceBookmark: "LockRecipeAsync");
+            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.TryLockRecipeAsync(ci, strClass), true, functionName: "LockRecipeAsync");
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace RaldeRen.PDBLink
             // With bForceUnlock set, the unlock request is passed to the server as a forced
             // unlock.
             return
-                CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.UnlockRecipeAsync(ci, strClass, bForceUnlock), true, traceBookmark: "UnlockRecipeAsync");
+                CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.UnlockRecipeAsync(ci, strClass, bForceUnlock), true, functionName: "UnlockRecipeAsync");
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace RaldeRen.PDBLink
         public Task<bool> UnlockAllRecipesAsync(string strServer)
         {
             // Releases every recipe lock on the given server, not only those for one class.
-            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.UnlockAllRecipesAsync(ci), true, traceBookmark: "UnlockAllRecipesAsync");
+            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.UnlockAllRecipesAsync(ci), true, functionName: "UnlockAllRecipesAsync");
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace RaldeRen.PDBLink
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.RecipeFunctions)]
         public Task<RemRecipeLockInfo> GetRecipeLockStateAsync(string strServer, string strClass)
         {
-            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetRecipeLockStateAsync(ci, strClass), true, traceBookmark: "GetRecipeLockStateAsync");
+            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.GetRecipeLockStateAsync(ci, strClass), true, functionName: "GetRecipeLockStateAsync");
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace RaldeRen.PDBLink
         {
             // Despite its name, this writes the recipe's current values to the process through
             // WriteValuesToProcessAsync.
-            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.WriteValuesToProcessAsync(ci, strClass), true, traceBookmark: "SetRecipeAsync");
+            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.WriteValuesToProcessAsync(ci, strClass), true, functionName: "SetRecipeAsync");
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace RaldeRen.PDBLink
         {
             // Reads values from the process into the recipe; the opposite direction to
             // SetRecipeAsync.
-            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.ReadValuesFromProcessAsync(ci, strClass), true, traceBookmark: "GetRecipeAsync");
+            return CallServerAdapterFunctionAsync(strServer, (remIf, ci) => remIf.ReadValuesFromProcessAsync(ci, strClass), true, functionName: "GetRecipeAsync");
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace RaldeRen.PDBLink
             // to the process instead.
             return CallServerAdapterFunctionAsync(strServer,
                 (remIf, ci) => remIf.LoadValuesFromFileAsync(ci, strClass, strFile, bNormalized),
-                true, traceBookmark: "LoadRecipeAsync");
+                true, functionName: "LoadRecipeAsync");
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace RaldeRen.PDBLink
             // parameter's comment describes.
             return CallServerAdapterFunctionAsync(strServer,
                 (remIf, ci) => remIf.SetDefaultValuesAsync(ci, strClass, defaultValueSource, recursive),
-                true, traceBookmark: "SetRecipeDefaultValuesAsync");
+                true, functionName: "SetRecipeDefaultValuesAsync");
         }
 
         /// <summary>
@@ -143,7 +143,7 @@ namespace RaldeRen.PDBLink
             // them into the recipe.
             return CallServerAdapterFunctionAsync(strServer,
                 (remIf, ci) => remIf.SendFileValuesToProcessAsync(ci, strClass, strFile, bNormalized),
-                true, traceBookmark: "SendRecipeAsync");
+                true, functionName: "SendRecipeAsync");
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace RaldeRen.PDBLink
             // the same name.
             return CallServerAdapterFunctionAsync(strServer,
                 (remIf, ci) =>
-                    remIf.SaveValuesToFileAsync(ci, strClass, strFile, strDescription, bForceReplace, bNormalized), true, traceBookmark: "SaveRecipeAsync");
+                    remIf.SaveValuesToFileAsync(ci, strClass, strFile, strDescription, bForceReplace, bNormalized), true, functionName: "SaveRecipeAsync");
         }
 
         /// <summary>
@@ -176,10 +176,10 @@ namespace RaldeRen.PDBLink
         public Task<bool> IsExistingRecipeAsync(string strServer, string strClass, string strFile)
         {
             // The storage calls identify the recipe server by the string from
-            // RemRaldeRenServers.Recipe.ToString(), so renaming that enum member changes the key
+            // RemRaldeRenServers.RecipeServer.ToString(), so renaming that enum member changes the key
             // sent. These calls pass false instead of true as the helper flag.
             return CallServerAdapterFunctionAsync(strServer,
-                (remIf, ci) => remIf.StorageExistsAsync(ci, RemRaldeRenServers.Recipe.ToString(), strClass, strFile), false, traceBookmark: "IsExistingRecipeAsync");
+                (remIf, ci) => remIf.StorageExistsAsync(ci, RemRaldeRenServers.RecipeServer.ToString(), strClass, strFile), false, functionName: "IsExistingRecipeAsync");
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace RaldeRen.PDBLink
             // Returns the server's current directory for this recipe class, not a path on the
             // client.
             return CallServerAdapterFunctionAsync(strServer,
-                (remIf, ci) => remIf.GetCurrentDirectoryAsync(ci, RemRaldeRenServers.Recipe.ToString(), strClass), false, traceBookmark: "GetRecipePathAsync");
+                (remIf, ci) => remIf.GetCurrentDirectoryAsync(ci, RemRaldeRenServers.RecipeServer.ToString(), strClass), false, functionName: "GetRecipePathAsync");
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace RaldeRen.PDBLink
         {
             // Changes the directory on the server; the result enum reports whether it succeeded.
             return CallServerAdapterFunctionAsync(strServer,
-                (remIf, ci) => remIf.ChangeCurrentDirectoryAsync(ci, RemRaldeRenServers.Recipe.ToString(), strClass, strPath), false, traceBookmark: "SetRecipePathAsync");
+                (remIf, ci) => remIf.ChangeCurrentDirectoryAsync(ci, RemRaldeRenServers.RecipeServer.ToString(), strClass, strPath), false, functionName: "SetRecipePathAsync");
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace RaldeRen.PDBLink
             // Deletes the stored recipe file on the server side. The result enum holds the
             // outcome, and the shown code does not check that the file exists first.
             return CallServerAdapterFunctionAsync(strServer,
-                (remIf, ci) => remIf.DeleteStorageAsync(ci, RemRaldeRenServers.Recipe.ToString(), strClass, strFile), false, traceBookmark: "DeleteRecipeAsync");
+                (remIf, ci) => remIf.DeleteStorageAsync(ci, RemRaldeRenServers.RecipeServer.ToString(), strClass, strFile), false, functionName: "DeleteRecipeAsync");
         }
 
         #endregion

@@ -24,7 +24,7 @@ namespace RaldeRen.PDBLink
             // The bool arguments after the delegate are omitted here, so this write uses the
             // helper's default flags, unlike the read methods below that pass false.
             var result = await CallUserManagerFunctionAsync(async (remIf, ci) =>
-                await remIf.ChangeUserGroupsAsync(ci, new[] { group }), traceBookmark: "ChangeUserGroupAsync").ConfigureAwait(false);
+                await remIf.ChangeUserGroupsAsync(ci, new[] { group }), functionName: "ChangeUserGroupAsync").ConfigureAwait(false);
             return result?.FirstOrDefault()?.Result ?? default(RemChangeGroupSuccess);
         }
 
@@ -36,7 +36,7 @@ namespace RaldeRen.PDBLink
         public async Task<NamedResult<RemChangeGroupSuccess>[]> ChangeUserGroupsAsync(RemUserGroup[] groups)
         {
             var result = await CallUserManagerFunctionAsync(async (remIf, ci) =>
-                await remIf.ChangeUserGroupsAsync(ci, groups), traceBookmark: "ChangeUserGroupsAsync").ConfigureAwait(false);
+                await remIf.ChangeUserGroupsAsync(ci, groups), functionName: "ChangeUserGroupsAsync").ConfigureAwait(false);
             return result;
         }
 
@@ -48,7 +48,7 @@ namespace RaldeRen.PDBLink
         public async Task<RemRemoveGroupSuccess> RemoveUserGroupAsync(string strName)
         {
             var result = await CallUserManagerFunctionAsync(async (remIf, ci) =>
-                await remIf.RemoveUserGroupsAsync(ci, new[] { strName }), traceBookmark: "RemoveUserGroupAsync").ConfigureAwait(false);
+                await remIf.RemoveUserGroupsAsync(ci, new[] { strName }), functionName: "RemoveUserGroupAsync").ConfigureAwait(false);
             return result?.FirstOrDefault()?.Result ?? default(RemRemoveGroupSuccess);
         }
 
@@ -60,7 +60,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.GetUserGroupAsync(ci, strName), false, traceBookmark: "GetUserGroupAsync");
+                    await remIf.GetUserGroupAsync(ci, strName), false, functionName: "GetUserGroupAsync");
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace RaldeRen.PDBLink
                     // group name.
                     if (userInfo == null) return null;
                     return await remIf.GetUserGroupAsync(ci, userInfo.Group).ConfigureAwait(false);
-                }, false, traceBookmark: "GetAUsersGroupAsync");
+                }, false, functionName: "GetAUsersGroupAsync");
         }
 
         /// <summary>
@@ -91,34 +91,37 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.GetUserGroupsAsync(ci), false, traceBookmark: "GetUserGroupsAsync");
+                    await remIf.GetUserGroupsAsync(ci), false, functionName: "GetUserGroupsAsync");
         }
 
         /// <summary>
-        /// When the result is null or empty, this reports Error_UnknownException rather than the
-        /// enum default, so a missing answer is not mistaken for success.
+        /// When the result is null or empty, this reports MethodCallFailed, so a missing answer is
+        /// not mistaken for success.
         /// </summary>
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
         public async Task<RemAddRightSuccess> AddRightAsync(RemRight newRight)
         {
             var result = await CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.AddRightsAsync(ci, new[] { newRight }), traceBookmark: "AddRightAsync").ConfigureAwait(false);
-            return result?.FirstOrDefault()?.Result ?? RemAddRightSuccess.Error_UnknownException;
+                    await remIf.AddRightsAsync(ci, new[] { newRight }), functionName: "AddRightAsync").ConfigureAwait(false);
+            return result?.FirstOrDefault()?.Result ?? RemAddRightSuccess.MethodCallFailed;
         }
 
         /// <summary>
-        /// Same fallback as AddRightAsync: a null or empty result becomes Error_UnknownException.
+        /// Same fallback as AddRightAsync: a null or empty result becomes MethodCallFailed.
         /// </summary>
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
         public async Task<RemChangeRightSuccess> ChangeRightAsync(RemRight changedRight)
         {
             var result = await CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.ChangeRightsAsync(ci, new[] { changedRight }), traceBookmark: "ChangeRightAsync").ConfigureAwait(false);
-            return result?.FirstOrDefault()?.Result ?? RemChangeRightSuccess.Error_UnknownException;
+                    await remIf.ChangeRightsAsync(ci, new[] { changedRight }), functionName: "ChangeRightAsync").ConfigureAwait(false);
+            return result?.FirstOrDefault()?.Result ?? RemChangeRightSuccess.MethodCallFailed;
         }
 
+#if false
+        // Another copy of RemoveRightAsync: the one built is in PDBLinker.10.cs (a missing answer
+        // gives MethodCallFailed there).
         /// <summary>
         /// Unlike add and change, a null or empty result here maps to Error_None, so a missing
         /// answer reads as a successful removal.
@@ -128,9 +131,11 @@ namespace RaldeRen.PDBLink
         {
             var result = await CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.RemoveRightsAsync(ci, new[] { strName }), traceBookmark: "RemoveRightAsync").ConfigureAwait(false);
+                    await remIf.RemoveRightsAsync(ci, new[] { strName }), functionName: "RemoveRightAsync").ConfigureAwait(false);
             return result?.FirstOrDefault()?.Result ?? RemRemoveRightSuccess.Error_None;
         }
+
+#endif
 
         /// <summary>
         /// Retrieves the right.
@@ -140,7 +145,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.GetRightAsync(ci, strName), false, traceBookmark: "GetRightAsync");
+                    await remIf.GetRightAsync(ci, strName), false, functionName: "GetRightAsync");
         }
 
         /// <summary>
@@ -151,7 +156,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.GetRightsAsync(ci), false, traceBookmark: "GetRightsAsync");
+                    await remIf.GetRightsAsync(ci), false, functionName: "GetRightsAsync");
         }
 
 
@@ -167,7 +172,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.SetUserGroupsForMachineAsync(ci, strMachine, userAndGroupNames), true, false, traceBookmark: "SetUserGroupsForMachineAsync");
+                    await remIf.SetUserGroupsForMachineAsync(ci, strMachine, userAndGroupNames), true, false, functionName: "SetUserGroupsForMachineAsync");
         }
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
@@ -175,7 +180,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.SetMachineGroupsForUserAsync(ci, strUser, groupNameAndMachines), true, false, traceBookmark: "SetMachineGroupsForUserAsync");
+                    await remIf.SetMachineGroupsForUserAsync(ci, strUser, groupNameAndMachines), true, false, functionName: "SetMachineGroupsForUserAsync");
         }
 
         /// <summary>
@@ -186,7 +191,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.GetUserGroupsForMachineAsync(ci, strMachine), false, traceBookmark: "EnumUserGroupsForMachineAsync");
+                    await remIf.GetUserGroupsForMachineAsync(ci, strMachine), false, functionName: "EnumUserGroupsForMachineAsync");
         }
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
@@ -194,7 +199,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.GetMachineGroupsForUserAsync(ci, strUser), false, traceBookmark: "EnumMachineGroupsForUserAsync");
+                    await remIf.GetMachineGroupsForUserAsync(ci, strUser), false, functionName: "EnumMachineGroupsForUserAsync");
         }
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
@@ -202,7 +207,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.MGDeleteUserOnMachineAsync(ci, strUser, strMachine), true, false, traceBookmark: "MGDeleteUserOnMachineAsync");
+                    await remIf.MGDeleteUserOnMachineAsync(ci, strUser, strMachine), true, false, functionName: "MGDeleteUserOnMachineAsync");
         }
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
@@ -210,7 +215,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.MGDeleteMachineAsync(ci, strMachine), true, false, traceBookmark: "MGDeleteMachineAsync");
+                    await remIf.MGDeleteMachineAsync(ci, strMachine), true, false, functionName: "MGDeleteMachineAsync");
         }
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
@@ -218,7 +223,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.MGDeleteUserGroupAsync(ci, strGroup), true, false, traceBookmark: "MGDeleteUserGroupAsync");
+                    await remIf.MGDeleteUserGroupAsync(ci, strGroup), true, false, functionName: "MGDeleteUserGroupAsync");
         }
 
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
@@ -226,7 +231,7 @@ namespace RaldeRen.PDBLink
         {
             return CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
-                    await remIf.MGDeleteUserAsync(ci, strUser), true, false, traceBookmark: "MGDeleteUserAsync");
+                    await remIf.MGDeleteUserAsync(ci, strUser), true, false, functionName: "MGDeleteUserAsync");
         }
         #endregion
 

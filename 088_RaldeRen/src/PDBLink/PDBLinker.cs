@@ -120,10 +120,10 @@ namespace RaldeRen.PDBLink
             }
             catch
             {
-                return StartResult.Canceled;
+                return StartResult.InvalidClientSettings;
             }
 
-            var configuration = await this.GetClientConfigurationAsync();
+            var configuration = await this.OpenProjectFilesAsync();
             // Web projects and callers without a synchronisation context raise events directly.
             // Otherwise the captured context is later used to marshal events back to the caller's
             // thread.
@@ -155,11 +155,11 @@ namespace RaldeRen.PDBLink
             }
             catch
             {
-                return StartResult.Canceled;
+                return StartResult.InvalidClientSettings;
             }
             // A null config is loaded from the project. If loading also yields null,
             // InternalStartAsync treats the start as having no configuration.
-            config = config ?? await this.GetClientConfigurationAsync();
+            config = config ?? await this.OpenProjectFilesAsync();
             if (this.IsWebProject || SynchronizationContext.Current == null)
             {
                 m_bNoSyncContext = true;
@@ -208,7 +208,7 @@ namespace RaldeRen.PDBLink
             }
 
             // Handle project file types that can be load with ProjectFileModel
-            if (Settings.ProjectFileType == ProjectFileType.Xml)
+            if (Settings.ProjectFileType == ProjectFileType.XmlProjectFile)
             {
                 try
                 {
@@ -279,7 +279,7 @@ namespace RaldeRen.PDBLink
 
         private static void ValidateClientSettings(ClientSettings settings)
         {
-            // Invalid settings throw here, and StartAsync turns that into StartResult.Canceled.
+            // Invalid settings throw here, and StartAsync turns that into StartResult.InvalidClientSettings.
             if (string.IsNullOrEmpty(settings.ProjectName))
             {
                 throw new NullReferenceException("settings.ProjectName");
@@ -389,9 +389,9 @@ namespace RaldeRen.PDBLink
             {
                 EnsureSingleInstanceApplication();
             }
-            // AutoDetect is treated like Viewer here.
-            if (this.Configuration.ClientAccessMode == ClientAccessMode.Viewer ||
-                this.Configuration.ClientAccessMode == ClientAccessMode.AutoDetect)
+            // AutoDetect was treated like Viewer here; the project model's ClientAccessMode (102)
+            // has no AutoDetect, so only Viewer is checked.
+            if (this.Configuration.ClientAccessMode == ClientAccessMode.Viewer)
             {
                 m_bViewer = true;
             }
@@ -474,7 +474,7 @@ namespace RaldeRen.PDBLink
                 {
                     SystemLog(PDBEventSource._CsPDBLink, LogLevel.Fatal, 
                         "Cannot find projectfile (" + Settings.ProjectDirectory + "\\" + Settings.ProjectName + ".VW7). Projectstart canceled!");
-                    return StartResult.BadConfigFile;
+                    return StartResult.NoServerConfiguration;
                 }
 
                 isShutdownRequested = false;
@@ -496,22 +496,22 @@ namespace RaldeRen.PDBLink
                     {
                         SystemLog(PDBEventSource._CsPDBLink, LogLevel.Info, $"System partially started. Running: {results.Count(t => t)}/{results.Length} servers");
                     }
-                    return StartResult.Success;
+                    return StartResult.Succeeded;
                 }
                 if (!startTaskCancellationTokenSource.IsCancellationRequested)
                 {
                     await ShutdownInternalAsync().ConfigureAwait(false);
-                    return StartResult.InternalError;
+                    return StartResult.ExceptionStartingServer;
                 }
             }
             catch
             {
-                return StartResult.InternalError;
+                return StartResult.ExceptionStartingServer;
             }
             // Reached when every server failed because the start was cancelled by ShutdownAsync.
             // That method already runs the shutdown, so Success is returned without shutting down
             // a second time.
-            return StartResult.Success;
+            return StartResult.Succeeded;
         }
 
         /// <summary>
@@ -596,7 +596,7 @@ namespace RaldeRen.PDBLink
                     }
                     catch (Exception)
                     {
-                        SystemLog(PDBEventSource.ServerConnection, LogLevel.Error,
+                        SystemLog(PDBEventSource.Connection, LogLevel.Error,
                             "Connection can not be established. Check the physical connection, IP/Port and the firewall settings. " +
                             $"Server: {pro.Configuration.ServerMachine}, Port: {pro.Configuration.ServerPort}, Timeout: {timeout.TotalSeconds} s, " +
                             (attempts < 0 ? "unlimited Attempts left" : $"Attempt {pro.Configuration.ConnectionAttempts}, {attempts} Attempts left"));
@@ -612,7 +612,7 @@ namespace RaldeRen.PDBLink
                         // try to start server
                         if (await this.StartServerAsync(pro, ct).ConfigureAwait(false))
                         {
-                            SystemLog(PDBEventSource.ServerConnection, LogLevel.Info,
+                            SystemLog(PDBEventSource.Connection, LogLevel.Info,
                                 $"... server {pro.Configuration.ServerProjectName} on machine {pro.Configuration.ServerMachine} started, success: {true}");
                             if (pro is IRemoteServerProxy rsp)
                             {
@@ -627,7 +627,7 @@ namespace RaldeRen.PDBLink
                         }
                     }
                     // Handle error while on server start
-                    SystemLog(PDBEventSource.ServerConnection, LogLevel.Error, "Cannot load server project. Name: " +
+                    SystemLog(PDBEventSource.Connection, LogLevel.Error, "Cannot load server project. Name: " +
                                                                                                      pro.Configuration.ServerProjectName + ", Machine: " +
                                                                                                      pro.Configuration.ServerMachine);
                     // only wait when perform more conection attempts
@@ -734,10 +734,10 @@ namespace RaldeRen.PDBLink
             if (sender is IServerProxy serverProxy)
             {
                 string machine = sender is IRemoteServerProxy sp ? sp.ServerMachine : string.Empty;
-                SystemLog(PDBEventSource.ServerConnection, LogLevel.Error,
+                SystemLog(PDBEventSource.Connection, LogLevel.Error,
                     "Connection to server " + serverProxy.Name + " on machine " + machine + " lost!");
                 serverProxy.DetachFromRuntimeEvents();
-                Fire_SystemConnectionChanged(serverProxy.Name, ConnectionState.Error, -2);
+                Fire_SystemConnectionChanged(serverProxy.Name, ConnectionState.Lost, -2);
             }
         }
 
@@ -752,13 +752,13 @@ namespace RaldeRen.PDBLink
                 {
                     if (t.IsCanceled || t.IsFaulted)
                     {
-                        SystemLog(PDBEventSource.ServerConnection, LogLevel.Fatal,
+                        SystemLog(PDBEventSource.Connection, LogLevel.Fatal,
                             $"Connection can not be established. Check the physical connection, IP / port, and firewall settings: Name: {serverProxy.Name}, Server: {remoteServerProxy?.ServerMachine}, Port: {remoteServerProxy?.ServerPort}");
                         return;
                     }
                     if (t.Result)
                     {
-                        SystemLog(PDBEventSource.ServerConnection, LogLevel.Info,
+                        SystemLog(PDBEventSource.Connection, LogLevel.Info,
                             "Server " + serverProxy.Name + " on machine " + remoteServerProxy?.ServerMachine + " reconnected");
                         // Unlike the log line, remoteServerProxy is not null-checked here. Only
                         // senders implementing IRemoteServerProxy subscribe to this event, since
@@ -767,7 +767,7 @@ namespace RaldeRen.PDBLink
                     }
                     else
                     {
-                        SystemLog(PDBEventSource.ServerConnection, LogLevel.Fatal,
+                        SystemLog(PDBEventSource.Connection, LogLevel.Fatal,
                             $"Connection can not be established. Check the physical connection, IP / port, and firewall settings: Name: {serverProxy.Name}, Server: {remoteServerProxy?.ServerMachine}, Port: {remoteServerProxy?.ServerPort}");
                     }
                 });

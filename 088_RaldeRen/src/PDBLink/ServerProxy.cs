@@ -17,6 +17,7 @@ using RaldeRen.ProjectFileModel;
 using System.Text;
 using System.Text.RegularExpressions;
 using RaldeRen.Communication.NetCommand;
+using RaldeRen.Communication.NetCommands.Builder;
 using System.Collections.Concurrent;
 
 namespace RaldeRen.PDBLink
@@ -70,13 +71,13 @@ namespace RaldeRen.PDBLink
                     ServerAdapterFactory.LoadServerFromGAC(this.Settings.ProjectFileType);
             }
 
-            if (!this.Settings.IsRegistered && this.Settings.ProjectFileType == ProjectFileType.Project)
+            if (!this.Settings.IsRegistered && this.Settings.ProjectFileType == ProjectFileType.Mdb)
             {
                 // A project file that is not registered yet must finish registration before the
                 // runtime can enter it.
                 await localServerManagerProxy.RegisterProjectTask.WithCancellation(ct);
             }
-            if (this.Settings.ProjectFileType == ProjectFileType.Project)
+            if (this.Settings.ProjectFileType == ProjectFileType.Mdb)
             {
                 if (this.Server is IMdbServerAdapter mdbServer)
                 {

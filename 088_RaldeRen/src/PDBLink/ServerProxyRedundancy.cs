@@ -281,11 +281,11 @@ namespace RaldeRen.PDBLink
             var server = this.Connection.ServiceClientProxy;
 
             // Variable-Handle für Status-Variable holen
-            var handles = await server.GetVariableHandlesAsync(this.Settings.GetClientInformation(), SystemStateVariableName).ConfigureAwait(false);
+            var handles = await server.GetVariableHandlesAsync(this.Settings.GetClientInformation(), new[] { SystemStateVariableName }).ConfigureAwait(false);
             // A handle of 0 means the variable was not found; the checks below rely on that.
             this.handleSystemStateVariable = handles.FirstOrDefault();
 
-            handles = await server.GetVariableHandlesAsync(this.Settings.GetClientInformation(), MasterServerVariableName).ConfigureAwait(false);
+            handles = await server.GetVariableHandlesAsync(this.Settings.GetClientInformation(), new[] { MasterServerVariableName }).ConfigureAwait(false);
             this.handleMasterServerVariable = handles.FirstOrDefault();
 
             // Status-Variable vorhanden?
@@ -303,8 +303,8 @@ namespace RaldeRen.PDBLink
 
             // Erfolgreich mit Variable "registrieren"
             var attachResult = await server.AttachVariablesAsync(this.Settings.GetClientInformation(),
-                this.handleSystemStateVariable,
-                this.handleMasterServerVariable).ConfigureAwait(false);
+                new[] { this.handleSystemStateVariable,
+                this.handleMasterServerVariable }).ConfigureAwait(false);
             if (!attachResult.Succeeded)
             {
                 // Error codes are reported only when both entries are present: index 0 is the
@@ -355,7 +355,7 @@ namespace RaldeRen.PDBLink
             if (server != null)
             {
                 // redundanz aushändigen
-                server.DetachVariablesAsync(this.Settings.GetClientInformation(), this.handleSystemStateVariable, this.handleMasterServerVariable).ConfigureAwait(false);
+                server.DetachVariablesAsync(this.Settings.GetClientInformation(), new[] { this.handleSystemStateVariable, this.handleMasterServerVariable }).ConfigureAwait(false);
             }
 
             // The handles are cleared even without a live connection, so later change
@@ -377,7 +377,7 @@ namespace RaldeRen.PDBLink
                     return;
                 }
 
-                var isRuntimeStatusError = (systemState.Value & RemSystemStates.StatusError) == RemSystemStates.StatusError;
+                var isRuntimeStatusError = (systemState.Value & RemSystemStates.SystemError) == RemSystemStates.SystemError;
                 if (isRuntimeStatusError)
                 {
                     return;
@@ -385,8 +385,8 @@ namespace RaldeRen.PDBLink
 
                 // When a redundancy fault or a sync-interface error is reported, the client stops
                 // following the state variables instead of switching servers.
-                if ((systemState.Value & RemSystemStates.ReasonRedundancyFault) == RemSystemStates.ReasonRedundancyFault ||
-                    (systemState.Value & RemSystemStates.ReasonSyncIfConnectionError) == RemSystemStates.ReasonSyncIfConnectionError)
+                if ((systemState.Value & RemSystemStates.RedundancyError) == RemSystemStates.RedundancyError ||
+                    (systemState.Value & RemSystemStates.CommunicationError) == RemSystemStates.CommunicationError)
                 {
                     await this.DisconnectStateVarsAsync().ConfigureAwait(false);
                     this.SystemLog(PDBEventSource.PDBLinkClient, LogLevel.Error, "Server " + this.ServerMachine + ": error in redundancy system, sync-interface not connected");

@@ -120,14 +120,14 @@ namespace RaldeRen.PDBLink
         }
 
         /// <summary>
-        /// Once the project has loaded, this returns Ok without taking the connection lock. It
-        /// returns the default value, Ok, when there is no current connection.
+        /// Once the project has loaded, this returns Running without taking the connection lock. It
+        /// returns the default value, Running, when there is no current connection.
         /// </summary>
         public Task<PDBProjectServerStatus> GetStatusAsync()
         {
             if (this.isLoadSucceeded)
             {
-                return Task.FromResult(PDBProjectServerStatus.Ok);
+                return Task.FromResult(PDBProjectServerStatus.Running);
             }
             return this.ExecuteWithCurrentConnectionAsync(CheckStatus);
 
@@ -153,7 +153,7 @@ namespace RaldeRen.PDBLink
                     }
                 }
 
-                return PDBProjectServerStatus.Ok;
+                return PDBProjectServerStatus.Running;
             }
         }
 

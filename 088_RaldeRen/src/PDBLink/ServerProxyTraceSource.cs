@@ -39,6 +39,8 @@ namespace RaldeRen.PDBLink
         UserEvents = 0x8000000,
         LoggingFunctions = 0x10000000,
         LoggingEvents = 0x20000000,
+        // Used by PDBLinker for server functions without a ServerProxyTraceSource attribute.
+        DefaultGroup = 0x40000000,
     }
 
     internal class ServerProxyTraceSource : DebugTraceSource<ServerProxyTraceGroups>

@@ -279,11 +279,11 @@ namespace RaldeRen.RemoteService
         // lock.
         if (Settings.ClientInfoId.ToString() == e.Owner)
         {
-          lockState = RemRecipeLockState.OwnLock;
+          lockState = RemRecipeLockState.LockedByThisClient;
         }
         else
         {
-          lockState = RemRecipeLockState.ForeignLock;
+          lockState = RemRecipeLockState.LockedByOtherClient;
         }
       }
       EventForwarder?.FireRecipeLockStateChanged(new PDBRecipeLockStateChangedEventArgs

@@ -75,6 +75,16 @@ namespace MelveLor.PDB.Collections
          if (name != null && !_systemNames.Contains(name)) _systemNames.Add(name);
       }
 
+      public bool HasSystemNames
+      {
+         get { return _systemNames.Count > 0; }
+      }
+
+      public bool IsSystemName(string name)
+      {
+         return name != null && _systemNames.Contains(name);
+      }
+
       /// <summary>
       /// The helper that keeps the column's names unique, as the editor takes it.
       /// </summary>

@@ -12,6 +12,11 @@ namespace MelveLor.PDB.Collections
    public class GroupToElementConnection
    {
       private readonly bool _originalConnected;
+      private bool _connected;
+
+      // The collection the connection belongs to; it raises Changed when Connected switches.
+      [NonSerialized]
+      internal GroupToElementsConnections Owner;
 
       public GroupToElementConnection(string name, int id, bool connected)
       {
@@ -23,7 +28,17 @@ namespace MelveLor.PDB.Collections
 
       public string Name { get; set; }
       public int ID { get; set; }
-      public bool Connected { get; set; }
+
+      public bool Connected
+      {
+         get { return _connected; }
+         set
+         {
+            if (_connected == value) return;
+            _connected = value;
+            if (Owner != null) Owner.OnChanged();
+         }
+      }
 
       public string Text
       {
@@ -53,9 +68,27 @@ namespace MelveLor.PDB.Collections
    {
       private readonly List<GroupToElementConnection> _connections = new List<GroupToElementConnection>();
 
+      /// <summary>
+      /// Raised when a connection of the collection is switched.
+      /// </summary>
+      [field: NonSerialized]
+      public event EventHandler Changed;
+
+      internal void OnChanged()
+      {
+         if (Changed != null) Changed(this, EventArgs.Empty);
+      }
+
+      [System.Runtime.Serialization.OnDeserialized]
+      private void SetOwners(System.Runtime.Serialization.StreamingContext context)
+      {
+         foreach (GroupToElementConnection connection in _connections) connection.Owner = this;
+      }
+
       public GroupToElementConnection AddConnection(string name, int id, bool connected)
       {
          GroupToElementConnection connection = new GroupToElementConnection(name, id, connected);
+         connection.Owner = this;
          _connections.Add(connection);
          return connection;
       }

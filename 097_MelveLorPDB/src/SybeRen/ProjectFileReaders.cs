@@ -34,6 +34,39 @@ namespace SybeRen.PDB.AccessHelper
          }
       }
 
+      /// <summary>
+      /// Encodes the runtime data password (TcfgSystem entry Encryption) with the project name: each
+      /// character times its position plus a character of the lower-case project name, in reverse
+      /// order (the scheme the runtime configuration node of the property pages writes). The
+      /// version is part of the call; this scheme does not use it.
+      /// </summary>
+      public static string GetAccessStringE(string value, string projectName, string version)
+      {
+         if (string.IsNullOrEmpty(value)) return string.Empty;
+         char[] project = projectName.ToLower().ToCharArray();
+         string encoded = string.Empty;
+         for (int i = 0; i < value.Length; i++)
+         {
+            encoded = Convert.ToChar(value[i] * (i + 1) + project[i % project.Length]).ToString() + encoded;
+         }
+         return encoded;
+      }
+
+      /// <summary>
+      /// Decodes a password that GetAccessStringE encoded with the same project name.
+      /// </summary>
+      public static string GetAccessStringD(string value, string projectName, string version)
+      {
+         if (string.IsNullOrEmpty(value)) return string.Empty;
+         char[] project = projectName.ToLower().ToCharArray();
+         string decoded = string.Empty;
+         for (int i = 0; i < value.Length; i++)
+         {
+            decoded = decoded + Convert.ToChar((value[value.Length - i - 1] - project[i % project.Length]) / (i + 1)).ToString();
+         }
+         return decoded;
+      }
+
       public void Dispose()
       {
          _connection.Dispose();

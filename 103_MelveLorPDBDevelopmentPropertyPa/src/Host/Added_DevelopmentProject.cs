@@ -53,6 +53,27 @@ namespace MelveLor.Development
         {
             GoToRequested?.Invoke(this, new GoToEventArgs(source, systemType, nodeType, definitionGroupName, definitionItemName));
         }
+
+        /// <summary>
+        /// true when the project keeps its recipes in XML files: the recipe system's configuration
+        /// (node "RecipeSystemConfiguration") has the file mode RecipeFileModes.XML.
+        /// </summary>
+        public bool IsRecipeSystemConfigurationFileModeXML()
+        {
+            if (Communicator == null)
+            {
+                return false;
+            }
+            using (IDataPage dataPage = Communicator.GetDataPage(SystemTypes.Recipe, "RecipeSystemConfiguration", EditorTableTypes.Default, Guid.NewGuid()))
+            {
+                System.Data.DataTable parameter = dataPage?.Parameter;
+                if (parameter == null || parameter.Rows.Count == 0 || !parameter.Columns.Contains("filemode") || parameter.Rows[0]["filemode"] is DBNull)
+                {
+                    return false;
+                }
+                return (int)parameter.Rows[0]["filemode"] == (int)MelveLor.PDB.Development.PropertyPages.PropertyObjects.RecipeFileModes.XML;
+            }
+        }
     }
 
     public class GoToEventArgs : EventArgs

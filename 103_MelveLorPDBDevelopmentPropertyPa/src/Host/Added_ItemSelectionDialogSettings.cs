@@ -12,6 +12,15 @@ namespace MelveLor.Development
         Variables = 1,
         Dim = 2,
         Constants = 4,
+        TagDefinition = 8,
+        TagTypeDefinition = 16,
+        AlarmDefinition = 32,
+        AlarmTypeDefinition = 64,
+        BITBLOCK = 128,
+        Connected = 256,
+        MemoryOnly = 512,
+        TagItems = Variables,
+        All = Variables | Dim | Constants | TagDefinition | TagTypeDefinition | AlarmDefinition | AlarmTypeDefinition | BITBLOCK | Connected | MemoryOnly,
     }
 
     /// <summary>

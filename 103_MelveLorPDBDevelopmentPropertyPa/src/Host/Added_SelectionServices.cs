@@ -83,6 +83,68 @@ namespace MelveLor.Development.Selection.Dialogs
         }
 
         /// <summary>
+        /// A value of the server projects configuration (the project system's node
+        /// "ServerProjectConfigurations"); defaultValue when the project has no such value.
+        /// </summary>
+        public static object GetServerProjectsConfigValue(ICommunicator communicator, string name, object defaultValue)
+        {
+            return GetConfigValue(communicator, "ServerProjectConfigurations", name, defaultValue);
+        }
+
+        /// <summary>
+        /// Writes a value of the server projects configuration back to the project.
+        /// </summary>
+        public static void SetServerProjectsConfigValue(ICommunicator communicator, string name, object value)
+        {
+            SetConfigValue(communicator, "ServerProjectConfigurations", name, value);
+        }
+
+        /// <summary>
+        /// A value of the plug-in system configuration (the project system's node
+        /// "PlugInSystemConfiguration"); defaultValue when the project has no such value.
+        /// </summary>
+        public static object GetPlugInSystemConfigurationValue(ICommunicator communicator, string name, object defaultValue)
+        {
+            return GetConfigValue(communicator, "PlugInSystemConfiguration", name, defaultValue);
+        }
+
+        private static object GetConfigValue(ICommunicator communicator, string key, string name, object defaultValue)
+        {
+            if (communicator == null)
+            {
+                return defaultValue;
+            }
+            using (IDataPage dataPage = communicator.GetDataPage(SystemTypes.Project, key, EditorTableTypes.Default, Guid.NewGuid()))
+            {
+                DataTable parameter = dataPage?.Parameter;
+                if (parameter == null || parameter.Rows.Count == 0 || !parameter.Columns.Contains(name) || parameter.Rows[0][name] is DBNull)
+                {
+                    return defaultValue;
+                }
+                return parameter.Rows[0][name];
+            }
+        }
+
+        private static void SetConfigValue(ICommunicator communicator, string key, string name, object value)
+        {
+            if (communicator == null)
+            {
+                return;
+            }
+            Guid editorGuid = Guid.NewGuid();
+            using (IDataPage dataPage = communicator.GetDataPage(SystemTypes.Project, key, EditorTableTypes.Default, editorGuid))
+            {
+                DataTable parameter = dataPage?.Parameter;
+                if (parameter == null || parameter.Rows.Count == 0 || !parameter.Columns.Contains(name))
+                {
+                    return;
+                }
+                parameter.Rows[0][name] = value;
+                communicator.SetDataPage(dataPage, editorGuid);
+            }
+        }
+
+        /// <summary>
         /// true when the data access system holds a virtual adaptor (a node of type
         /// AdaptorDataAccess), which a virtual channel can be the default channel of.
         /// </summary>

@@ -391,6 +391,19 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects {
 
   //
   // Summary:
+  //     The folder the runtime keeps its data in.
+  public string RuntimeDataDirectory {
+   get {
+    return DataRowObjectHelper<string>.TryToGet(_dataRow, "DataDirectory");
+   }
+   set {
+    _dataRow["DataDirectory"] = value;
+    this.OnChanged();
+   }
+  }
+
+  //
+  // Summary:
   //     Configures the encryption password..
   public string RuntimeDataEncryptionPassword {
    get {

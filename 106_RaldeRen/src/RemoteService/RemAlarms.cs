@@ -223,6 +223,19 @@ namespace RaldeRen.RemoteService
         /// </summary>
         [Order(165)]
         public string Machine { get; set; }
+
+        /// <summary>
+        /// The alarm's name, as the FAST UI LEM module (020) builds its alarm keys from it: the name of a value
+        /// or bit-block alarm, the definition's name of a custom alarm.
+        /// </summary>
+        public string GetName()
+            => this switch
+            {
+                RemValueAlarm valueAlarm => valueAlarm.Name,
+                RemBitBlockAlarm bitBlockAlarm => bitBlockAlarm.Name,
+                RemCustomAlarm customAlarm => customAlarm.AlarmDefinition?.Name,
+                _ => null
+            };
     }
 
     /// <summary>

@@ -450,7 +450,10 @@ namespace RaldeRen.RemoteService
     ActiveInactive = Active | Inactive,
     ForceStop = 0x20,
     // Used by the MDB project runtime (110).
-    Deleting = 0x40
+    Deleting = 0x40,
+    // Names the FAST UI LEM module (020) uses: a newly raised alarm, an alarm back to normal.
+    New = Active,
+    Normal = Inactive
   }
 
   /// <summary>
@@ -686,7 +689,17 @@ namespace RaldeRen.RemoteService
     RaldeRenServer = 21,
     ClientVariableRefresh = 22,
     // Used by the MDB project runtime (110).
-    RuntimeData
+    RuntimeData,
+    // Used by the FAST UI runtime modules (020-026).
+    FromClient,
+    HMI,
+    Internal,
+    LocalLogic,
+    Program,
+    RuntimeInternal,
+    UserChange,
+    VisualizationDirectWrite,
+    Write
   }
 	/// <summary>
 	/// Ergebnis eines DoActivatedAlarms()-Aufrufes

@@ -29,5 +29,8 @@ namespace RaldeRen.PDBLink
         /// Signals that the process will run as an OPC UA client.
         /// </summary>
         OpcUaClient = 4,
+
+        // Used by the runtime client link (088 PDBLinker.IsWebProject).
+        WebApp,
     }
 }

@@ -22,6 +22,11 @@ namespace RaldeRen.PDBLink
         Logging = 0x00000400,
         Forms = 0x00000800,
         Drivers = 0x00001000,
-        Application = 0x00002000
+        Application = 0x00002000,
+        // Used by the runtime client link (088 PDBLinker, ServerProxyRedundancy, ServerProxyRemoteBase).
+        PDBLinkClient = 0x00004000,
+        _CsPDBLink = 0x00008000,
+        Text = 0x00010000,
+        Client = 0x00020000
     }
 }

@@ -9,6 +9,10 @@ namespace RaldeRen.PDBLink
         ProjectStartupFailed = 1,
         UnknownProject = 2,
         DisconnectedByError = 3,
-        NoConnectionToRemoteHost = 4
+        NoConnectionToRemoteHost = 4,
+        // Used by the runtime client link (088 ServerProxyRemoteBase.GetStatusAsync).
+        Error,
+        ProjectIsOutOfDate,
+        Connecting
     }
 }

@@ -6,5 +6,7 @@ namespace RaldeRen.Provider
     public class AlarmFreeParameter
     {
         public string Name { get; set; }
+
+        public AlarmFreeParameterDataType DataType { get; set; }
     }
 }

@@ -19,5 +19,7 @@ namespace RaldeRen.Provider
         public string Text { get; set; }
 
         public IEnumerable<TextInfo> TextInfos { get; set; }
+
+        public int VariableDeactivationBitNumber { get; set; }
     }
 }

@@ -7,5 +7,7 @@ namespace RaldeRen.Provider
     {
         DataType,
         AlarmDefinition,
+        UseField = AlarmDefinition,
+        UseAlarmTypePriority,
     }
 }

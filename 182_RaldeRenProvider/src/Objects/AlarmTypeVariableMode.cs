@@ -8,5 +8,7 @@ namespace RaldeRen.Provider
         AlarmName,
         AlarmDefinition,
         AlarmTypeDefinition,
+        ConfigureVariableOrField = AlarmDefinition,
+        UseVariableFromAlarmType = AlarmTypeDefinition,
     }
 }

@@ -25,5 +25,7 @@ namespace RaldeRen.Provider
         public string VariableXAxis { get; set; }
 
         public string Comment { get; set; }
+
+        public ArchiveType ArchiveType { get; set; }
     }
 }

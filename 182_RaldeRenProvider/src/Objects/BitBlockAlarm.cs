@@ -14,5 +14,13 @@ namespace RaldeRen.Provider
         public string VariableAcknowledgeFullName { get; set; }
 
         public string VariableStateFullName { get; set; }
+
+        public int BitNumber { get; set; }
+
+        public int Priority { get; set; }
+
+        public string ClassName { get; set; }
+
+        public string Text { get; set; }
     }
 }

@@ -6,5 +6,13 @@ namespace RaldeRen.Provider
     public class BitBlockAlarmType
     {
         public string Name { get; set; }
+
+        public string Comment { get; set; }
+
+        public AlarmTypeVariableMode AcknowledgeVariableMode { get; set; }
+
+        public AlarmTypeVariableMode StateVariableMode { get; set; }
+
+        public AlarmTypePriorityMode PriorityMode { get; set; }
     }
 }

@@ -6,5 +6,17 @@ namespace RaldeRen.Provider
     public class FontType
     {
         public string Name { get; set; }
+
+        public string FontFamilyName { get; set; }
+
+        public double Size { get; set; }
+
+        public bool Bold { get; set; }
+
+        public bool Italic { get; set; }
+
+        public bool Strikeout { get; set; }
+
+        public bool Underline { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace RaldeRen.Provider
         public string Name { get; set; }
 
         public string SwitchVariable { get; set; }
+
+        public string Comment { get; set; }
     }
 }

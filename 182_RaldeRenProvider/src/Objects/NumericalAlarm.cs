@@ -28,5 +28,7 @@ namespace RaldeRen.Provider
         public int Priority { get; set; }
 
         public int Value { get; set; }
+
+        public string Text { get; set; }
     }
 }

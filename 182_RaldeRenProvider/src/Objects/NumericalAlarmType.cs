@@ -13,7 +13,7 @@ namespace RaldeRen.Provider
 
         public AlarmTypePriorityMode PriorityMode { get; set; }
 
-        public int ResetMode { get; set; }
+        public AlarmTypeResetMode ResetMode { get; set; }
 
         public AlarmTypeVariableMode StateVariableMode { get; set; }
     }

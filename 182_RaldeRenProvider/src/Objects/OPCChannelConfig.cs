@@ -5,5 +5,6 @@ namespace RaldeRen.Provider
     /// </summary>
     public class OPCChannelConfig : ChannelConfig
     {
+        public string ComputerName { get; set; }
     }
 }

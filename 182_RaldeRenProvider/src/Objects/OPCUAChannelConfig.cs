@@ -1,12 +1,10 @@
 namespace RaldeRen.Provider
 {
     /// <summary>
-    /// The OPC UA configuration of a channel.
+    /// The OPC UA configuration of a channel (an OPC configuration: its server in ComputerName).
     /// </summary>
-    public class OPCUAChannelConfig : ChannelConfig
+    public class OPCUAChannelConfig : OPCChannelConfig
     {
-        public string ComputerName { get; set; }
-
         public string DefaultAccesspath { get; set; }
 
         public bool OnCreateMonitorItemsDoNotUseRegisterNodes { get; set; }

@@ -24,5 +24,7 @@ namespace RaldeRen.Provider
         public string VariableWriteTrigger { get; set; }
 
         public string Comment { get; set; }
+
+        public bool LoadLastRecipeFileOnStartup { get; set; }
     }
 }

@@ -12,5 +12,7 @@ namespace RaldeRen.Provider
         public IEnumerable<TextInfo> TextInfos { get; set; }
 
         public string Comment { get; set; }
+
+        public string Text { get; set; }
     }
 }

@@ -23,5 +23,9 @@ namespace RaldeRen.Provider
         public string VariableStructureName { get; set; }
 
         public IEnumerable<TextInfo> TextInfos { get; set; }
+
+        public int OrderNumber { get; set; }
+
+        public int BitNumber { get; set; }
     }
 }

@@ -29,5 +29,7 @@ namespace RaldeRen.Provider
         public string VariableSurrogateMinimum { get; set; }
 
         public string Comment { get; set; }
+
+        public string Text { get; set; }
     }
 }

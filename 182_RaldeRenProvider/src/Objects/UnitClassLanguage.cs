@@ -6,5 +6,9 @@ namespace RaldeRen.Provider
     public class UnitClassLanguage
     {
         public string Name { get; set; }
+
+        public int DefaultLanguage { get; set; }
+
+        public string Comment { get; set; }
     }
 }

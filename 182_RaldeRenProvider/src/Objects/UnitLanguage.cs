@@ -8,5 +8,13 @@ namespace RaldeRen.Provider
         public string Name { get; set; }
 
         public int LangaugeLCID { get; set; }
+
+        public string X1 { get; set; }
+
+        public string X2 { get; set; }
+
+        public string Y1 { get; set; }
+
+        public string Y2 { get; set; }
     }
 }

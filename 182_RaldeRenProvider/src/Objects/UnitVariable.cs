@@ -7,6 +7,14 @@ namespace RaldeRen.Provider
     {
         public string Name { get; set; }
 
-        public double VariableValue { get; set; }
+        public int VariableValue { get; set; }
+
+        public string X1 { get; set; }
+
+        public string X2 { get; set; }
+
+        public string Y1 { get; set; }
+
+        public string Y2 { get; set; }
     }
 }

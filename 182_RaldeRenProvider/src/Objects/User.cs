@@ -12,5 +12,9 @@ namespace RaldeRen.Provider
         public string Comment { get; set; }
 
         public string FullName { get; set; }
+
+        public string EncryptedPassword { get; set; }
+
+        public UserState State { get; set; }
     }
 }

@@ -13,5 +13,7 @@ namespace RaldeRen.Provider
         Write = 2,
         ReadValue = Read,
         ReadWriteValue = Read | Write,
+        ReadOnly = Read,
+        WriteOnly = Write,
     }
 }

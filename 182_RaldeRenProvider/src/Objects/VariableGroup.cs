@@ -12,5 +12,11 @@ namespace RaldeRen.Provider
         public string Activation { get; set; }
 
         public ActivationMode ActivationMode { get; set; }
+
+        public int UpdateRate { get; set; }
+
+        public bool AsyncRead { get; set; }
+
+        public bool AsyncWrite { get; set; }
     }
 }

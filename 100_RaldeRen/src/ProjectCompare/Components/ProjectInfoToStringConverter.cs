@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows.Data;
 using RaldeRen.Localization;
 using RaldeRen.ProjectCompare.Model;
+using RaldeRen.Provider;
 
 namespace RaldeRen.ProjectCompare.Components;
 

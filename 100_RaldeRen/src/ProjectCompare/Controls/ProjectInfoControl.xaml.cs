@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Runtime.CompilerServices;
 using RaldeRen.ProjectCompare.Model;
+using RaldeRen.Provider;
 
 namespace RaldeRen.ProjectCompare.Controls
 {

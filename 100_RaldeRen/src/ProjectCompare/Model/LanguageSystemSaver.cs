@@ -291,7 +291,7 @@ namespace RaldeRen.ProjectCompare.Model
                 // The FontClassInfo children are folded back into the FontClassInfos list on each
                 // side before the write, so the list written out reflects what the user chose per
                 // entry.
-                fontClass.FindAllOfFirstLevelChilds(CompareObjectType.FontClassInfo).PasteObjectListAsProperty(fontClassLeft,
+                fontClass.FindAllOfFirstLevelChilds(CompareObjectType.FontClassInfo).PasteObjectListAsProperty<FontClass, FontClassInfo>(fontClassLeft,
                     fontClassRight, (o, v) => o.FontClassInfos = v);
 
                 Lambda.WriteObjToSystems(systemLeft, systemRight, fontClassLeft, fontClassRight,

@@ -9,6 +9,8 @@ namespace RaldeRen.ProjectFileModel.Internals
         PreferRight,
         LeaveLeft,
         ForceRight,
+        // Used by the project runtime (109).
+        OnlyUseItemNameAndMergeProperties = 4,
     }
 
     public interface IMergable

@@ -309,7 +309,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
 				{
 					try
 					{
-						if (PDB.Global.IsInputAllowed(PDBNamesHelper.Instance.UserSystem.Right.Name.ClipboardName, _right.Table, ec.Value, true))
+						if (Global.IsInputAllowed(PDBNamesHelper.Instance.UserSystem.Right.Name.ClipboardName, _right.Table, ec.Value, true))
 						{
 							_right.Name	= (string)ec.Value;
 						}
@@ -326,7 +326,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
 				}
 				else if (ec == txtText)
 				{
-					if (PDB.Global.IsInputAllowed(PDB.Global.GetTextClipBoardName(_right.Project.Communicator), _right.Table, ec.Value, true))
+					if (Global.IsInputAllowed(Global.GetTextClipBoardName(_right.Project.Communicator), _right.Table, ec.Value, true))
 					{
 						_right.LocalizedText	= (string)ec.Value;
 					}
@@ -337,7 +337,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
 				}
 				else if (ec == txtComment)
 				{
-					if (PDB.Global.IsInputAllowed(PDBNamesHelper.Instance.UserSystem.Right.Comment.ClipboardName, _right.Table, ec.Value, true))
+					if (Global.IsInputAllowed(PDBNamesHelper.Instance.UserSystem.Right.Comment.ClipboardName, _right.Table, ec.Value, true))
 					{
 						_right.Comment	= (string)ec.Value;
 					}
@@ -390,13 +390,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
 			string objName = lstUsergroups.SelectedItem?.ToString();
 			if (!string.IsNullOrEmpty(objName))
 			{
-				PDB.Global.GoToDefinition(e, _right, SystemTypes.User, NodeTypes.UserGroup, objName, string.Empty);
+				Global.GoToDefinition(e, _right, SystemTypes.User, NodeTypes.UserGroup, objName, string.Empty);
 			}
 		}
 
 		private void TxtText_KeyUp(object sender, KeyEventArgs e)
 		{
-			PDB.Global.GoToText(e, _right, _right.Name, _right.LocalizedText, _right.ParamNames);
+			Global.GoToText(e, _right, _right.Name, _right.LocalizedText, _right.ParamNames);
 		}
 
 		#endregion

@@ -439,7 +439,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
                 { Filter.RecipeColumns.Machine.ToString(), change.Machine },
                 { Filter.RecipeColumns.User.ToString(), change.User },
                 { Filter.RecipeColumns.Timestamp.ToString(), change.Timestamp },
-                { Filter.RecipeColumns.VarName.ToString(), change.VariableName }
+                { Filter.RecipeColumns.VariableName.ToString(), change.VariableName }
             };
         }
 

@@ -87,7 +87,7 @@ namespace RaldeRen.RuntimeHost
             // Initialize internal DebugTrace to get diagnostic data between register and enter
             DebugTrace.Initialize(ProcessParameters.ProjectKey, ChannelClient);
 
-            await RuntimeServerManager.InitializeAsync(ChannelClient).ConfigureAwait(false);
+            await RuntimeServerManager.InitializeAsync(ChannelClient, CancellationToken.None).ConfigureAwait(false);
 
             await OnInitAsync();
 

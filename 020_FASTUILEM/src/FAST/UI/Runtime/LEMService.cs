@@ -2,6 +2,7 @@ using FAST.UI.Communication.CallBacks.Contracts;
 using FAST.UI.DataProcessing.Contracts;
 using FAST.UI.LEM;
 using FAST.UI.LEM.Contracts;
+using FAST.UI.LEM.ServiceModule.Contracts;
 using FAST.UI.Logbook;
 using FAST.UI.Logbook.Contracts;
 using FAST.UI.Logging.Contracts;
@@ -29,7 +30,7 @@ namespace FAST.UI.Runtime
     /// reset, refresh, filter, trigger and delete. Most request handlers act only when the variable
     /// turns true, and several reset the request variable themselves once the work is done.
     /// </summary>
-    public class LEMService : RuntimeServerAsync<LEMSystem, LEMServiceTraceGroups>, ILEMServiceModule
+    public partial class LEMService : RuntimeServerAsync<LEMSystem, LEMServiceTraceGroups>, ILEMServiceModule
     {
         /// <summary>
         /// Static, so every instance of this class in the process shares the same alarm maps.
@@ -133,7 +134,7 @@ namespace FAST.UI.Runtime
         /// waiting for the variable connections, and the steps may finish in any order. Their bool
         /// results are discarded.
         /// </summary>
-        protected override Task<RemServerRuntimeStatus> OnActivateAsync()
+        protected override Task<RemServerRuntimeStatus> OnActivateAsync(System.Threading.CancellationToken cancellation)
         {
             _logger.Log("OnActivateAsync LEMService");
 
@@ -208,7 +209,7 @@ namespace FAST.UI.Runtime
                   });
             // The runtime status is taken from the base implementation. The Init tasks above may
             // still be running at this point.
-            return base.OnActivateAsync();
+            return base.OnActivateAsync(cancellation);
         }
 
         /// <summary>
@@ -275,7 +276,7 @@ namespace FAST.UI.Runtime
 
             // Fire and forget. The logbook reload, the target group publish and the callback setup
             // run in this order on a pool thread, and the method returns before they finish.
-            System.Threading.Tasks.Task.Run(() =>
+            global::System.Threading.Tasks.Task.Run(() =>
             {
                 _logger.Log("UpdateLogbookAtStartup before ");
                 // Reloading the historical logbook is expected to raise
@@ -735,7 +736,7 @@ namespace FAST.UI.Runtime
         /// Acts only on a true value. A null or false value returns immediately without clearing
         /// anything, and the write of false after a reset arrives here and stops at this check.
         /// </summary>
-        private Task OnRequestResetCurrentAlarmsAsync(VariableValueChange arg)
+        private Task OnRequestResetCurrentAlarmsAsync(VariableValueChange<object> arg)
         {
             int success;
 
@@ -776,7 +777,7 @@ namespace FAST.UI.Runtime
         /// Only logs the change when the value parses as true. Anything that does not parse as
         /// "True" or "False" counts as false.
         /// </summary>
-        private Task OnValueChangedCurrentAlarmsAsync(VariableValueChange arg)
+        private Task OnValueChangedCurrentAlarmsAsync(VariableValueChange<object> arg)
         {
             // ToString is called on the value, so this relies on Value being non-null.
             bool.TryParse(arg.Value.ToString(), out bool value);
@@ -880,7 +881,7 @@ namespace FAST.UI.Runtime
         /// Null and false are ignored. Any other value, including non-bool values, starts the
         /// filter.
         /// </summary>
-        private async Task OnRequestLogbookFilterAsync(VariableValueChange arg)
+        private async Task OnRequestLogbookFilterAsync(VariableValueChange<object> arg)
         {
             if (arg.Value == null || arg.Value is bool value && !value)
                 return;
@@ -982,7 +983,7 @@ namespace FAST.UI.Runtime
         /// Publishes the stored page and order again without reading new filter options. It relies
         /// on _logbookFilterOptions having been set by the logbook change or a filter request.
         /// </summary>
-        private async Task OnRequestLogbookTriggerAsync(VariableValueChange arg)
+        private async Task OnRequestLogbookTriggerAsync(VariableValueChange<object> arg)
         {
             if (arg.Value == null || arg.Value is bool value && !value)
                 return;
@@ -1029,7 +1030,7 @@ namespace FAST.UI.Runtime
         /// Deletes the stored logbook file and blanks the published JSON. The request variable is
         /// reset only if blanking succeeded, and the logbook is then reloaded.
         /// </summary>
-        private async Task<bool> OnDeleteLogbookChangedAsync(VariableValueChange arg)
+        private async Task<bool> OnDeleteLogbookChangedAsync(VariableValueChange<object> arg)
         {
             _logger.Log($"OnDeleteLogbookChangedAsync LEMService {arg.ChangeSource} {arg.ErrorCode} {arg.Quality} {arg.PreviousValue} {arg.Value}");
 
@@ -1072,7 +1073,7 @@ namespace FAST.UI.Runtime
         /// Reports true only when the provider returns exactly 1. The update request variable is
         /// reset later by the logbook change handler, not here.
         /// </summary>
-        private async Task<bool> OnUpdateLogbookChangedAsync(VariableValueChange arg)
+        private async Task<bool> OnUpdateLogbookChangedAsync(VariableValueChange<object> arg)
         {
             if (arg.Value == null || !(bool)arg.Value)
                 return false;
@@ -1094,7 +1095,7 @@ namespace FAST.UI.Runtime
         /// A false bool is ignored. Any other non-null value is taken as the instance id in its
         /// string form.
         /// </summary>
-        private async Task<bool> OnInstanceIdChangedAsync(VariableValueChange arg)
+        private async Task<bool> OnInstanceIdChangedAsync(VariableValueChange<object> arg)
         {
             if (arg.Value == null || arg.Value is bool value && !value)
                 return false;
@@ -1120,7 +1121,7 @@ namespace FAST.UI.Runtime
         /// Sets the filter helper's instance id back to "0x0", then clears the reset request
         /// variable. The instance id in _logbookFilterOptions is left as it is.
         /// </summary>
-        private async Task<bool> OnResetInstanceIdChangedAsync(VariableValueChange arg)
+        private async Task<bool> OnResetInstanceIdChangedAsync(VariableValueChange<object> arg)
         {
             if (arg.Value == null || !(bool)arg.Value)
                 return false;

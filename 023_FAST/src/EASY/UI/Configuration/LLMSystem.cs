@@ -5,7 +5,7 @@ namespace EASY.UI.Configuration
     /// <summary>
     /// Declares no members of its own; everything it provides comes from SystemBase.
     /// </summary>
-    public class LLMSystem : SystemBase
+    public partial class LLMSystem : SystemBase
     {
     }
 }

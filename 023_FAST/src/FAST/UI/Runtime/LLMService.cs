@@ -14,7 +14,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.Internals;
-using RaldeRen.Runtime.License;
+using RaldeRen.Runtime.Internals.License;
 using RaldeRen.Runtime.VariableServer;
 using RaldeRen.RuntimeManagement;
 using Microsoft.Extensions.DependencyInjection;
@@ -128,7 +128,7 @@ namespace FAST.UI.Runtime
             return RemServerRuntimeStatus.Initialized;
         }
 
-        protected override Task<RemServerRuntimeStatus> OnActivateAsync()
+        protected override Task<RemServerRuntimeStatus> OnActivateAsync(System.Threading.CancellationToken cancellation)
         {
             _logger.Log($"OnActivateAsync LLMService", LogType.Trace);
 
@@ -158,7 +158,7 @@ namespace FAST.UI.Runtime
                 });
             }
 
-            return base.OnActivateAsync();
+            return base.OnActivateAsync(cancellation);
         }
 
 

@@ -1,7 +1,5 @@
 using RaldeRen.ProjectFileModel;
 using RaldeRen.ProjectFileModel.Internals;
-using RaldeRen.ProjectFileModel.Releases;
-using RaldeRen.ProjectFileModel.ReleaseSets;
 
 
 
@@ -12,7 +10,7 @@ namespace EASY.UI.Configuration
     /// Project-tree node for this subsystem; every override here defers unchanged to SystemBase
     /// behaviour.
     /// </summary>
-    public class LMHSystem : SystemBase
+    public partial class LMHSystem : SystemBase
     {
 
         public override int GetHashCode()

@@ -113,13 +113,13 @@ namespace FAST.UI.Runtime
         }
 
 
-        protected override Task<RemServerRuntimeStatus> OnActivateAsync()
+        protected override Task<RemServerRuntimeStatus> OnActivateAsync(System.Threading.CancellationToken cancellation)
         {
             _logger.Log("OnActivateAsync LMHService", LogType.DBG);
 
             // Removes crash dump files matching the pattern, only in /tmp itself and not in
             // subfolders.
-            var deletedCoreDump = _fileHandling.DeleteFile(@"/tmp/", "core-dotnet-sig*", System.IO.SearchOption.TopDirectoryOnly);
+            var deletedCoreDump = _fileHandling.DeleteFile(@"/tmp/", "core-dotnet-sig*", global::System.IO.SearchOption.TopDirectoryOnly);
             _logger.Log($"OnActivateAsync Delete CoreDumps {deletedCoreDump}", LogType.DBG);
 
  
@@ -139,7 +139,7 @@ namespace FAST.UI.Runtime
             // Trace activation of FAST UI Service for LMH.
             TraceSource.TraceInformation(LMHServiceTraceGroups.Informational, "FAST UI Service for LMH is activated.");
 
-            return base.OnActivateAsync();
+            return base.OnActivateAsync(cancellation);
         }
 
         protected override Task<RemServerRuntimeStatus> OnExitAsync()
@@ -208,9 +208,9 @@ namespace FAST.UI.Runtime
             _lmhServiceProvider.CreateLogEntry(instanceId, LEM_EVENT_ID.LeStartup, LEM_SEVERITY.LeInformational, LEM_EVENT_PRIORITY.LeNormalPrio, LEM_EVENT_TARGET_GROUP.LeServiceAdmin, LEM_EVENT_CONTROL.AddLogService, true);
             // Each entry is followed by a half-second pause, so the three entries take about one
             // second in total.
-            System.Threading.Thread.Sleep(500);
+            global::System.Threading.Thread.Sleep(500);
             _lmhServiceProvider.CreateLogEntry(instanceId, LEM_EVENT_ID.LeDemoEvent, LEM_SEVERITY.LeWarning, LEM_EVENT_PRIORITY.LeNormalPrio, LEM_EVENT_TARGET_GROUP.LeServiceAdmin, LEM_EVENT_CONTROL.NoLogService, true);
-            System.Threading.Thread.Sleep(500);
+            global::System.Threading.Thread.Sleep(500);
             _lmhServiceProvider.CreateLogEntry(instanceId, LEM_EVENT_ID.AlarmDemo, LEM_SEVERITY.LeFatalError, LEM_EVENT_PRIORITY.LeNormalPrio, LEM_EVENT_TARGET_GROUP.LeServiceAdmin, LEM_EVENT_CONTROL.LogError, true);
             return true;
         }
@@ -229,7 +229,7 @@ namespace FAST.UI.Runtime
         private async Task<bool> LMHLoggingAsync()
         {
             var instanceId = InitLEMLogging();
-            System.Threading.Thread.Sleep(300);
+            global::System.Threading.Thread.Sleep(300);
             return true;
         }
 
@@ -254,7 +254,7 @@ namespace FAST.UI.Runtime
                 }
                 try
                 {
-                    _lmhJson = _lmhJsonHandling.GetJson<Contracts.ILMH>(e.LMHFunctionView);
+                    _lmhJson = _lmhJsonHandling.GetJson<ILMH>(e.LMHFunctionView);
                     _logger.Log(" --------------------------- LMHFunctionView >>>>>>>>>>>>>>>>>>>>>>>>> ", LogType.DBG);
                     _logger.Log("\n\n " + _lmhJson + " \n", LogType.MSG);
                     _logger.Log(" <<<<<<<<<<<<<<<<<<<<<<<<<<< LMHFunctionView ------------------------- ", LogType.DBG);

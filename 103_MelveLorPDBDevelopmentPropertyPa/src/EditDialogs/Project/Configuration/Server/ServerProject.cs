@@ -179,7 +179,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 
         private void btnSelectServerProject_Click(object sender, EventArgs e)
         {
-            string serverProjectName = MelveLor.Development.Selection.Dialogs.Project.FServerProjects.ShowDialog("7.3", (string)txtServerProjectName.Value);
+            string serverProjectName = MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.Dialogs.FServerProjects.ShowDialog("7.3", (string)txtServerProjectName.Value);
 
             // A cancelled or empty selection keeps the current project name.
             if (!string.IsNullOrEmpty(serverProjectName))

@@ -217,7 +217,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 					settings = new ItemSelectionDialogSettings();
 					// This fallback is used when no filter is registered. It limits the trigger
 					// fields to the integer types BYTE, WORD, DWORD, INT and UINT.
-					settings.ItemDataTypeFilter = MelveLor.Development.ItemDataTypeFilter.BYTE | MelveLor.Development.ItemDataTypeFilter.WORD | MelveLor.Development.ItemDataTypeFilter.DWORD  |  MelveLor.Development.ItemDataTypeFilter.INT | MelveLor.Development.ItemDataTypeFilter.UINT;
+					settings.ItemDataTypeFilter = RaldeRen.Controls.Design.ItemDataTypeFilter.BYTE | RaldeRen.Controls.Design.ItemDataTypeFilter.WORD | RaldeRen.Controls.Design.ItemDataTypeFilter.DWORD  |  RaldeRen.Controls.Design.ItemDataTypeFilter.INT | RaldeRen.Controls.Design.ItemDataTypeFilter.UINT;
 				}
 				// The dialog opens with the variable currently in the field already selected.
 				settings.Item = (string)txt.Value;

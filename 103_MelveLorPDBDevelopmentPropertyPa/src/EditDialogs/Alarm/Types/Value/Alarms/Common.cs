@@ -6,6 +6,9 @@ using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using MelveLor.Development;
 using MelveLor.Development.EditControl;
 
+using ItemComplexFilter = RaldeRen.Controls.Design.ItemComplexFilter;
+using ItemDataTypeFilter = RaldeRen.Controls.Design.ItemDataTypeFilter;
+
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.Alarms
 {
 

@@ -1,0 +1,38 @@
+// Written as the XAML compiler generates it from OptionsDialog.xaml, which is not in the tree: the named
+// elements and event hooks the code-behind uses, and the loading of the compiled view.
+namespace RaldeRen.ProjectCompare.View
+{
+    public partial class OptionsDialog : System.Windows.Markup.IComponentConnector
+    {
+        private bool _contentLoaded;
+
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCode]
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+            {
+                return;
+            }
+
+            _contentLoaded = true;
+            System.Uri resourceLocater = new System.Uri("/RaldeRen.ProjectCompare;component/view/optionsdialog.xaml", System.UriKind.Relative);
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+        }
+
+        [System.Diagnostics.DebuggerNonUserCode]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
+        {
+            switch (connectionId)
+            {
+                case 1:
+                    ((System.Windows.Controls.Button)target).Click += new System.Windows.RoutedEventHandler(this.OK_Click);
+                    return;
+            }
+
+            this._contentLoaded = true;
+        }
+    }
+}

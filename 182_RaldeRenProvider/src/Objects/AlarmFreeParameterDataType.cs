@@ -1,0 +1,12 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// The data type of an alarm's free parameter.
+    /// </summary>
+    public enum AlarmFreeParameterDataType
+    {
+        Int32,
+        Double,
+        Text,
+    }
+}

@@ -1,0 +1,10 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// The kind of a trend archive.
+    /// </summary>
+    public enum ArchiveType
+    {
+        LongTerm,
+    }
+}

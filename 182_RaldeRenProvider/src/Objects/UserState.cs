@@ -1,0 +1,11 @@
+namespace RaldeRen.Provider
+{
+    /// <summary>
+    /// Whether a user of the user management may log on.
+    /// </summary>
+    public enum UserState
+    {
+        Active,
+        Inactive,
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Threading.Tasks;
+using FAST.UI.Runtime;
+using Net.Tests.FASTUICommunicationCallBacks;
+using RaldeRen.ProjectFileModel;
+using RaldeRen.RuntimeManagement;
+using Xunit;
+
+namespace Net.Tests.FASTUIRuntimeModules
+{
+    [Collection("FastFrameComLib")]
+    public class LMHServiceTests
+    {
+        /// <summary>
+        /// LMH job: the runtime starts the LMH module (FAST.UI.Runtime.LMHService, its services from 028's Aggregator);
+        /// a module registered with the native frame (stand-in) arrives as the function view with its state, and the
+        /// module publishes the device tree (components, application view) and the number of components to the
+        /// project's variables.
+        /// </summary>
+        [Fact]
+        public async Task RegisteredModuleIsPublishedAsDeviceTree()
+        {
+            await using var host = await RuntimeModuleHost.StartAsync(
+                ("__FAST.LMH.DeviceTree", VariableDataType.String), ("__FAST.LMH.NumberOfComponents", VariableDataType.Int32));
+            var module = (LMHService)Activator.CreateInstance(typeof(LMHService));
+            var steps = await host.StartModuleAsync(module);
+            Assert.Equal(RemServerRuntimeStatus.Initiated, steps[1].Status);
+            IntPtr instanceId = IntPtr.Zero;
+            try
+            {
+                await Task.Delay(500); // InitLMHService attaches the provider and opens the callbacks on a pool thread
+                instanceId = CallBackServiceTests.RegisterTestComponent("Gripper3");
+                var tree = (string)await host.WaitForValueAsync("__FAST.LMH.DeviceTree", v => v is string s && s.Contains("Gripper3"));
+                Assert.Contains("Gripper3", tree);
+                Assert.Contains($"0x{(long)instanceId:x}", tree);
+                Assert.True((int)await host.WaitForValueAsync("__FAST.LMH.NumberOfComponents", v => v is int n && n > 0) > 0);
+            }
+            finally
+            {
+                if (instanceId != IntPtr.Zero)
+                    CallBackNativeMethods.LMH_WrapUnregisterComponent(instanceId);
+                await module.ExitAsync();
+            }
+        }
+    }
+}

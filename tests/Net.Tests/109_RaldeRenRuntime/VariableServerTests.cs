@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using RaldeRen.ProjectFileModel;
+using RaldeRen.RemoteService;
+using RaldeRen.Runtime;
+using RaldeRen.Runtime.VariableServer;
+using RaldeRen.RuntimeManagement;
+using Xunit;
+
+namespace Net.Tests.RaldeRenRuntime
+{
+    public class VariableServerTests
+    {
+        /// <summary>
+        /// The host's object registry (the runtime's own one needs a running host).
+        /// </summary>
+        private sealed class ObjectRegistry : IObjectService
+        {
+            private readonly ConcurrentDictionary<(Type, string), object> objects = new ConcurrentDictionary<(Type, string), object>();
+
+            public T GetObject<T>(string name = null) => objects.TryGetValue((typeof(T), name ?? string.Empty), out var o) ? (T)o : default;
+
+            public void RegisterObject<T>(T pUnk, string name = null) => objects[(typeof(T), name ?? string.Empty)] = pUnk;
+
+            public T GetOrRegisterObject<T>(Func<T> objectFactory, string name = null) => (T)objects.GetOrAdd((typeof(T), name ?? string.Empty), _ => objectFactory());
+
+            public void UnregisterObject<T>(string name = null) => objects.TryRemove((typeof(T), name ?? string.Empty), out _);
+        }
+
+        [Fact]
+        public async Task ClientWritesReadsAndIsNotifiedOfAProjectVariable()
+        {
+            var projectFile = new ProjectFile();
+            var variableSystem = new VariableSystem();
+            projectFile.Systems.Add(variableSystem);
+            projectFile.Systems.Add(new LanguageSystem());
+            variableSystem.VariableGroups.Add(new VariableGroup { Name = "Default", ActivationMode = VariableGroupActivationMode.Always });
+            var channel = new Channel { Name = "Internal", ChannelType = ChannelType.Intern };
+            variableSystem.Channels.Add(channel);
+            channel.Variables.Add("Level", new Variable { DataType = VariableDataType.Int32, GroupName = "Default" });
+
+            var objects = new ObjectRegistry();
+            var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
+            var variableServer = new VariableServer();
+            await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
+            await variableServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
+            await languageServer.InitializeAsync(CancellationToken.None);
+            Assert.Equal(RemServerRuntimeStatus.Started, (await variableServer.InitializeAsync(CancellationToken.None)).Status);
+            Assert.Equal(RemServerRuntimeStatus.Running, (await variableServer.ActivateAsync(CancellationToken.None)).Status);
+            try
+            {
+                var server = objects.GetObject<IVariableServer>();
+                var viewer = new RemClientInformation { ClientId = Guid.NewGuid() };
+                var changes = new TaskCompletionSource<RemVariableValueChange[]>(TaskCreationOptions.RunContinuationsAsynchronously);
+                await server.RegisterChangeHandlerAsync(viewer.ClientId, c => changes.TrySetResult(c));
+                var handle = server.GetVariableHandles("Level").Single();
+                Assert.True((await server.AttachAsync(viewer.ClientId, new[] { handle })).Succeeded);
+
+                var writer = new RemClientInformation { ClientId = Guid.NewGuid() };
+                var written = await server.WriteAsync(writer, new[] { new RemValueHandle { VariableHandle = handle, Value = 42 } }, true);
+                Assert.True(written.Succeeded);
+
+                var read = await server.ReadAsync(viewer, new[] { "Level" }, false, true);
+                Assert.Equal(42, read.VariableValues.Single().Value);
+                Assert.Same(changes.Task, await Task.WhenAny(changes.Task, Task.Delay(10000)));
+                Assert.Equal(42, changes.Task.Result.Single(c => c.VariableHandle == handle).Value);
+                Assert.Equal(RemVariableValueErrorCode.VariableNotFound, (await server.ReadAsync(viewer, new[] { "Missing" }, false, true)).VariableValues.Single().ErrorCode);
+            }
+            finally
+            {
+                await variableServer.ExitAsync();
+            }
+        }
+    }
+}
