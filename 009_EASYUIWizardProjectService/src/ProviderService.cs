@@ -9,6 +9,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using RaldeRen.Provider;
+using RaldeRen.Settings;
+using RaldeRen.MWin.BaseType;
+using RaldeRen.DataAccessLayerMdb.Extentions;
 
 namespace EASY.UI.Wizard.ProjectService
 {
@@ -2887,7 +2890,7 @@ namespace EASY.UI.Wizard.ProjectService
 
         /// <summary>
         /// Creates an inactive user whose full name equals the login name. The plain password is
-        /// passed through UserManagerSystem.EncryptString, and only the result is stored.
+        /// passed through the project database's password crypt (CryptString), and only the result is stored.
         /// </summary>
         private void InsertUser(string nameOfUserGroup, string nameOfUser, String passwordOfUser)
         {
@@ -2896,7 +2899,7 @@ namespace EASY.UI.Wizard.ProjectService
             User user = new User();
             user.Name = nameOfUser;
             user.FullName = nameOfUser;
-            user.EncryptedPassword = UserManagerSystem.EncryptString(passwordOfUser);
+            user.EncryptedPassword = passwordOfUser.CryptString().ToString();
             user.State = UserState.Inactive;
             user.Comment = "automatic generated user including password";
 
@@ -2957,7 +2960,7 @@ namespace EASY.UI.Wizard.ProjectService
             User user = new User();
             user.Name = "TestUserUpdated";
             user.FullName = "TestUserUpdated TestUserUpdated";
-            user.EncryptedPassword = UserManagerSystem.EncryptString("4321");
+            user.EncryptedPassword = "4321".CryptString().ToString();
             user.State = UserState.Inactive;
             user.Comment = "Comment TestUser Updated";
             userManagerSystem.UpdateUser("TestUserGroup", "TestUser", user);

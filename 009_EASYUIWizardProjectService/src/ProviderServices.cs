@@ -166,7 +166,7 @@ namespace EASY.UI.Wizard.ProjectService
             List<string> ListToDel = new List<string>();
             foreach (var item in alarmSystemAlarmGroups)
             {
-                if (item.Name.StartsWith(RootAlarmGroupPrefix))
+                if (item.Name.StartsWith(ProviderService.AlarmGroupPrefix))
                 {
                     ListToDel.Add(item.Name);
                 }
@@ -288,7 +288,7 @@ namespace EASY.UI.Wizard.ProjectService
             List<string> ListToDel = new List<string>();
             foreach (var item in alarmSystemAlarmGroups)
             {
-                if (item.Name.StartsWith(RootAlarmGroupPrefix))
+                if (item.Name.StartsWith(ProviderService.AlarmGroupPrefix))
                 {
                     ListToDel.Add(item.Name);
                 }

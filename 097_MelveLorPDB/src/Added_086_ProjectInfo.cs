@@ -17,6 +17,17 @@ namespace MelveLor.PDB
          ProductType = projectInfo.ProductType;
       }
 
+      /// <summary>
+      /// A project as it is registered on this computer (RaldeRenInfo.GetRegisteredProjects).
+      /// </summary>
+      public ProjectInfo(string name, string path, string melveLorVersion, ProjectTypes projectType)
+      {
+         Name = name;
+         Path = path;
+         MelveLorVersion = melveLorVersion;
+         ProjectType = projectType;
+      }
+
       public string Name { get; private set; }
       public string Path { get; private set; }
       public string MelveLorVersion { get; private set; }

@@ -253,7 +253,7 @@ namespace RaldeRen.Runtime
 		/// </summary>
 		public Task<RemRecipeNote[]> GetRecipeNotesAsync(RemClientInformation clientInfo, string className, string fileName, RemClause[] filterClauses)
 		{			
-			return CallRuntimeFunctionAsync(recipeNotes, (runtime) => runtime.GetRecipeNotesAsync(clientInfo.ToExecutingUserInfo(userManager), className, fileName, filterClauses), nameof(GetRecipeNotesAsync));
+			return CallRuntimeFunctionAsync(recipeNotes, (runtime) => runtime.GetRecipeNotesFromFileAsync(clientInfo.ToExecutingUserInfo(userManager), className, fileName, filterClauses), nameof(GetRecipeNotesAsync));
 		}
 		#endregion
 

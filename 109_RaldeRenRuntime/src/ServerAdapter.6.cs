@@ -164,7 +164,7 @@ namespace RaldeRen.Runtime
                     nameof(this.RecordTrendSampleAsync)).ConfigureAwait(false);
             // Only a Saved result counts as success; every other recording outcome is reported to
             // the client as false.
-            if (recordTrendSampleResult.Result == RemRecordTrendSampleSuccess.Saved)
+            if (recordTrendSampleResult.Result == RemSetTrendArchiveSuccess.Succeeded)
             {
                 return true;
             }

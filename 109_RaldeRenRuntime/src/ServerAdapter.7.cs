@@ -406,7 +406,7 @@ namespace RaldeRen.Runtime
         {
             VerifyLicense(clientInfo, true);
 
-            return CallRuntimeFunctionAsync(variableServer, server => server.AttachAndReadAsync(clientInfo, variableHandles, forRead: true), nameof(AttachAndReadAsync));
+            return CallRuntimeFunctionAsync(variableServer, server => server.AttachAndReadAsync(clientInfo, variableHandles, true), nameof(AttachAndReadAsync));
         }
 
         /// <summary>

@@ -107,6 +107,18 @@ namespace RaldeRen.Runtime
             }.ToParameters();
         }
 
+        /// <summary>
+        /// Runs a call on the custom settings (the configuration entries) of the archive's files, kept by the
+        /// archive's storage handler; the default of T when its storage keeps none.
+        /// </summary>
+        private Task<T> HistoricalTrendFileManagerInvoke<T>(string strArchive, Func<ICustomSettingsStorageHandler, Task<T>> functionCall, [System.Runtime.CompilerServices.CallerMemberName] string methodName = "")
+        {
+            return CallStorageHandlerFunction<ITrendDataRecording, IStorageHandler, T>(trendDataRecording, strArchive, methodName,
+                storageHandler => storageHandler is ICustomSettingsStorageHandler customSettings
+                    ? functionCall(customSettings)
+                    : Task.FromResult(default(T)));
+        }
+
         public Task<object> ReadArchiveConfigEntryAsync(RemClientInformation clientInfo, string strArchive, string strFile, string strSection, string strEntry, object DefaultValue)
         {
             return this.HistoricalTrendFileManagerInvoke(

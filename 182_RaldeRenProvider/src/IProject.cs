@@ -15,6 +15,16 @@ namespace RaldeRen.Provider
         bool IsReadOnly { get; }
 
         /// <summary>
+        /// True while the development environment is not licensed for editing projects (demo mode).
+        /// </summary>
+        bool IsDemoMode { get; }
+
+        /// <summary>
+        /// Where the project is kept (the project path of its project info).
+        /// </summary>
+        string FilePath { get; }
+
+        /// <summary>
         /// The subsystem of the given interface type, or null when the project has none.
         /// </summary>
         T GetSystem<T>() where T : class, ISystem;

@@ -38,6 +38,8 @@ namespace RaldeRen.Provider
 
         bool DeleteVariableGroup(string name);
 
+        Channel GetChannel(string name);
+
         IEnumerable<Channel> GetChannels();
 
         Multiplexer GetMultiplexer(string name);

@@ -23,8 +23,12 @@ namespace RaldeRen.Provider
         public ProjectInfo ProjectInfo { get; }
 
         // The provider refuses every write while the licence forbids project edit; this tells the callers.
-        public bool IsReadOnly => this.Communicator == null
+        public bool IsReadOnly => this.IsDemoMode;
+
+        public bool IsDemoMode => this.Communicator == null
             || !LicenseHelper.CheckProjectEdit(this.Communicator.ProjectInfo, this.Communicator.ProjectInfo.UIType);
+
+        public string FilePath => this.ProjectInfo.Path;
 
         public T GetSystem<T>() where T : class, ISystem
         {

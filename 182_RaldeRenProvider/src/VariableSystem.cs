@@ -27,6 +27,11 @@ namespace RaldeRen.Provider
 
         private ICommunicator Communicator => this.project.Communicator;
 
+        public Channel GetChannel(string name)
+        {
+            return this.GetChannels().FirstOrDefault(c => c.Name == name);
+        }
+
         public IEnumerable<Channel> GetChannels()
         {
             RootNode root = this.Communicator.GetSystemRoot(SystemTypes.DataAccess);

@@ -6,9 +6,9 @@ using System.Data.OleDb;
 
 namespace RaldeRen.DataAccessLayerMdb.Extentions
 {
-  internal static class GlobalExtentions
+  public static class GlobalExtentions
   {
-    internal static int CryptString(this String s)
+    public static int CryptString(this String s)
     {
       int[] popa = {7,11,13,17,19};
       int[] bobo = {0,0,0,0};

@@ -9,7 +9,7 @@ namespace MelveLor.PDB.Helper
    /// <summary>
    /// Facts about the installation the development tools run in.
    /// </summary>
-   public class RaldeRenInfo
+   public partial class RaldeRenInfo
    {
       /// <summary>
       /// The install folder: the environment variable RALDEREN_PATH, else the folder of this

@@ -8,6 +8,6 @@ namespace RaldeRen.Provider
         DataType,
         AlarmDefinition,
         UseField = AlarmDefinition,
-        UseAlarmTypePriority,
+        UseAlarmTypePriority = DataType,
     }
 }

@@ -5,6 +5,19 @@ namespace RaldeRen.Provider
     /// </summary>
     public class FontClassInfo
     {
+        public FontClassInfo()
+        {
+        }
+
+        /// <summary>
+        /// The font type (by name) a font class uses for one language.
+        /// </summary>
+        public FontClassInfo(int lcid, string name)
+        {
+            this.LCID = lcid;
+            this.Name = name;
+        }
+
         public string Name { get; set; }
 
         public int LCID { get; set; }

@@ -5,6 +5,19 @@ namespace RaldeRen.Provider
     /// </summary>
     public class MultiplexerItemState
     {
+        public MultiplexerItemState()
+        {
+        }
+
+        /// <summary>
+        /// The variable a multiplexer item switches to in the given state.
+        /// </summary>
+        public MultiplexerItemState(string stateName, string variableName)
+        {
+            this.StateName = stateName;
+            this.VariableName = variableName;
+        }
+
         public string Name { get; set; }
 
         public string VariableName { get; set; }

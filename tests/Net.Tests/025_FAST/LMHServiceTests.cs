@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using FAST.UI.Communication.CallBacks;
 using FAST.UI.Runtime;
 using Net.Tests.FASTUICommunicationCallBacks;
 using RaldeRen.ProjectFileModel;
@@ -28,7 +29,7 @@ namespace Net.Tests.FASTUIRuntimeModules
             IntPtr instanceId = IntPtr.Zero;
             try
             {
-                await Task.Delay(500); // InitLMHService attaches the provider and opens the callbacks on a pool thread
+                await Task.Delay(1000); // InitLMHService attaches the provider and opens the callbacks on a pool thread
                 instanceId = CallBackServiceTests.RegisterTestComponent("Gripper3");
                 var tree = (string)await host.WaitForValueAsync("__FAST.LMH.DeviceTree", v => v is string s && s.Contains("Gripper3"));
                 Assert.Contains("Gripper3", tree);

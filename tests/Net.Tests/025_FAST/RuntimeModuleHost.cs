@@ -8,6 +8,7 @@ using RaldeRen.RemoteService;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.Internals;
 using RaldeRen.Runtime.VariableServer;
+using RaldeRen.RuntimeManagement;
 
 namespace Net.Tests.FASTUIRuntimeModules
 {
@@ -32,14 +33,26 @@ namespace Net.Tests.FASTUIRuntimeModules
         }
 
         private readonly VariableServer variableServer = new VariableServer();
+        private RaldeRen.Runtime.AlarmServer.AlarmServer alarmServer;
 
         public IObjectService Objects { get; } = new ObjectRegistry();
 
         public ProjectFile Project { get; } = new ProjectFile();
 
-        public static async Task<RuntimeModuleHost> StartAsync(params (string name, VariableDataType type)[] variables)
+        public static Task<RuntimeModuleHost> StartAsync(params (string name, VariableDataType type)[] variables)
+            => StartAsync(null, variables);
+
+        /// <summary>Starts the servers; with an alarm system the runtime's alarm server too.</summary>
+        public static async Task<RuntimeModuleHost> StartAsync(AlarmSystem alarmSystem, params (string name, VariableDataType type)[] variables)
         {
             var host = new RuntimeModuleHost();
+            if (alarmSystem != null)
+            {
+                host.Project.Systems.Add(new ProjectSystem());
+                host.Project.Systems.Add(new LoggingSystem());
+                host.Project.Systems.Add(alarmSystem);
+                host.alarmServer = new RaldeRen.Runtime.AlarmServer.AlarmServer();
+            }
             var variableSystem = new VariableSystem();
             host.Project.Systems.Add(variableSystem);
             host.Project.Systems.Add(new LanguageSystem());
@@ -55,6 +68,12 @@ namespace Net.Tests.FASTUIRuntimeModules
             await languageServer.InitializeAsync(CancellationToken.None);
             await host.variableServer.InitializeAsync(CancellationToken.None);
             await host.variableServer.ActivateAsync(CancellationToken.None);
+            if (host.alarmServer != null)
+            {
+                await host.alarmServer.CreateAsync(host.Objects, null, host.Project, CancellationToken.None);
+                await host.alarmServer.InitializeAsync(CancellationToken.None);
+                await host.alarmServer.ActivateAsync(CancellationToken.None);
+            }
             return host;
         }
 
@@ -82,6 +101,11 @@ namespace Net.Tests.FASTUIRuntimeModules
             return value;
         }
 
-        public async ValueTask DisposeAsync() => await variableServer.ExitAsync();
+        public async ValueTask DisposeAsync()
+        {
+            if (alarmServer != null)
+                await alarmServer.ExitAsync();
+            await variableServer.ExitAsync();
+        }
     }
 }
