@@ -51,6 +51,10 @@ namespace RaldeRen.Controls.Design
         DWORD = UInt32,
         INT = Int,
         UINT = Uint,
+        AllTypes = All,
+        AllFilter = All,
+        DefaultUserFilter = All,
+        Reference = 1L << 25,
     }
 
     /// <summary>Whether the dialog offers single values, arrays, or both (None).</summary>
@@ -65,6 +69,7 @@ namespace RaldeRen.Controls.Design
         All = Scalar | Array,
         NoComplexItem = Scalar | SubItemsNotAllowed,
         Variable = Scalar,
+        NonComplexVariableTypes = Scalar | SubItemsNotAllowed,
     }
 
     /// <summary>What the item selection dialog of a property offers.</summary>

@@ -84,6 +84,7 @@ namespace C1.Win.C1FlexGrid
 
         public int Index => grid.Rows.IndexOf(this);
         public bool Selected { get; set; }
+        public bool AllowEditing { get; set; } = true;
         public object this[int col] { get => grid.GetData(Index, col); set => grid.SetData(Index, col, value); }
         public object this[string col] { get => grid.GetData(Index, col); set => grid.SetData(Index, col, value); }
     }
@@ -185,6 +186,11 @@ namespace C1.Win.C1FlexGrid
             Controls.Add(view);
             view.CellBeginEdit += (s, e) =>
             {
+                if (!Rows[e.RowIndex + Rows.Fixed].AllowEditing)
+                {
+                    e.Cancel = true;
+                    return;
+                }
                 RowColEventArgs args = new RowColEventArgs(e.RowIndex + Rows.Fixed, e.ColumnIndex);
                 BeforeEdit?.Invoke(this, args);
                 e.Cancel = args.Cancel;
@@ -230,7 +236,8 @@ namespace C1.Win.C1FlexGrid
         public bool ExtendLastCol { get; set; }
         public bool AutoResize { get; set; }
         public string StyleInfo { get; set; }
-        public new BorderStyle BorderStyle { get; set; }
+        public new C1.Win.C1FlexGrid.Util.BaseControls.BorderStyleEnum BorderStyle { get; set; }
+        public object this[int row, string col] { get => GetData(row, col); set => SetData(row, col, value); }
 
         public int Row
         {
@@ -383,5 +390,5 @@ namespace C1.Win.C1FlexGrid
 
 namespace C1.Win.C1FlexGrid.Util.BaseControls
 {
-    public enum BorderStyleEnum { None, Light, Fixed3D, FixedSingle }
+    public enum BorderStyleEnum { None, Light, Fixed3D, FixedSingle, Light3D }
 }

@@ -20,7 +20,16 @@ namespace MelveLor.Development
         Connected = 256,
         MemoryOnly = 512,
         TagItems = Variables,
-        All = Variables | Dim | Constants | TagDefinition | TagTypeDefinition | AlarmDefinition | AlarmTypeDefinition | BITBLOCK | Connected | MemoryOnly,
+        Device = 1024,
+        IPC = 2048,
+        TagDevice = 4096,
+        L1 = 8192,
+        L2 = 16384,
+        L3 = 32768,
+        L4 = 65536,
+        L5 = 131072,
+        All = Variables | Dim | Constants | TagDefinition | TagTypeDefinition | AlarmDefinition | AlarmTypeDefinition | BITBLOCK | Connected | MemoryOnly | Device | IPC | TagDevice | L1 | L2 | L3 | L4 | L5,
+        AllTypes = All,
     }
 
     /// <summary>

@@ -563,5 +563,46 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
                 OnChanged();
             }
         }
+
+        // The members below are taken from 104's copy of this class; its pages use them.
+        public string UserName
+        {
+            get { return DataRowObjectHelper<string>.TryToGet(_dataRow, "UserName"); }
+            set
+            {
+                _dataRow["UserName"] = value;
+                OnChanged();
+            }
+        }
+
+        public string PasswordCrypt
+        {
+            get { return DataRowObjectHelper<string>.TryToGet(_dataRow, "PasswordCrypt"); }
+            set
+            {
+                _dataRow["PasswordCrypt"] = value;
+                OnChanged();
+            }
+        }
+
+        /// <summary>
+        /// The plain password and its encrypted form live in separate columns. Setting this
+        /// property resets the encrypted column, while setting PasswordCrypt leaves this column as
+        /// it is.
+        /// </summary>
+        public string Password
+        {
+            get { return DataRowObjectHelper<string>.TryToGet(_dataRow, "Password"); }
+            set
+            {
+                // Clearing the stored encrypted form first means a newly typed password is never
+                // paired with an encrypted value from the earlier password.
+                _dataRow["PasswordCrypt"] = null;
+                // An empty string is stored as null, so "no password" has a single stored form and
+                // a cleared field does not count as a set password.
+                _dataRow["Password"] = (String.IsNullOrEmpty(value) ? null : value);
+                OnChanged();
+            }
+        }
     }
 }

@@ -267,5 +267,92 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
             set { _dataRow["SaveUserCache"] = value; OnChanged(); }
         }
         #endregion
+
+        // The members below are taken from 105's copy of this class; its pages use them.
+		//	<xs:element name="Password_MaximumLength" type="xs:unsignedByte"/>
+		public int PasswordMaximumLength
+		{
+			// Nothing checks that this value is at least PasswordMinimumLength, so the edit
+			// dialogs have to keep the pair consistent.
+			get
+			{return (int)_dataRow["Password_MaximumLength"];}
+			set
+			{
+				_dataRow["Password_MaximumLength"] = value;
+				OnChanged();
+			}
+		}
+
+		//	<xs:element name="Password_MaximumSubsequentEqualChars" type="xs:unsignedByte"/>
+		public int PasswordMaximumSubsequentEqualChars
+		{
+			get
+			{return (int)_dataRow["Password_MaximumSubsequentEqualChars"];}
+			set
+			{
+				_dataRow["Password_MaximumSubsequentEqualChars"] = value;
+				OnChanged();
+			}
+		}
+
+		//	<xs:element name="Password_MinimumDiffCharsToPriorPW" type="xs:unsignedByte"/>
+		public int PasswordMinimumDiffCharsToPriorPW
+		{
+			get
+			{return (int)_dataRow["Password_MinimumDiffCharsToPriorPW"];}
+			set
+			{
+				_dataRow["Password_MinimumDiffCharsToPriorPW"] = value;
+				OnChanged();
+			}
+		}
+
+		//	<xs:element name="Password_MinimumDifferentChars" type="xs:unsignedByte"/>
+		public int PasswordMinimumDifferentChars
+		{
+			get
+			{return (int)_dataRow["Password_MinimumDifferentChars"];}
+			set
+			{
+				_dataRow["Password_MinimumDifferentChars"] = value;
+				OnChanged();
+			}
+		}
+
+		//	<xs:element name="Password_MinimumLength" type="xs:unsignedByte"/>
+		public int PasswordMinimumLength
+		{
+			get
+			{return (int)_dataRow["Password_MinimumLength"];}
+			set
+			{
+				_dataRow["Password_MinimumLength"] = value;
+				OnChanged();
+			}
+		}
+
+		//	<xs:element name="Password_MustContainUpperandLowerCase" type="bool-byte"/>
+		public bool PasswordMustContainUpperandLowerCase
+		{
+			get
+			{return Helper.DataRowObjectHelper<bool>.TryToGet(_dataRow, "Password_MustContainUpperandLowerCase");}
+			set
+			{
+				_dataRow["Password_MustContainUpperandLowerCase"] = value;
+				OnChanged();
+			}
+		}
+
+		//	<xs:element name="Password_UserNameUnequalPassword" type="bool-byte"/>
+		public bool PasswordUserNameUnequal
+		{
+			get
+			{return Helper.DataRowObjectHelper<bool>.TryToGet(_dataRow, "Password_UserNameUnequalPassword");}
+			set
+			{
+				_dataRow["Password_UserNameUnequalPassword"] = value;
+				OnChanged();
+			}
+		}
     }
 }

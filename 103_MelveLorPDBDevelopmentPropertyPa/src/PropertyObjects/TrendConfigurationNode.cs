@@ -74,5 +74,19 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
             get { return DataRowObjectHelper<bool>.TryToGet(_dataRow, "FlushFileBuffers"); }
             set { _dataRow["FlushFileBuffers"] = value; OnChanged(); }
         }
+
+        // The members below are taken from 105's copy of this class; its pages use them.
+		//		<xs:element name="DBPath" type="xs:string"/>
+		public string FilePath
+		{
+			get
+			{return Helper.DataRowObjectHelper<string>.TryToGet(_dataRow, "DBPath");}				
+			set
+			{
+				// Only the DBPath column is written; this class does not check the path.
+				_dataRow["DBPath"] = value;
+				OnChanged();
+			}
+		}
     }
 }

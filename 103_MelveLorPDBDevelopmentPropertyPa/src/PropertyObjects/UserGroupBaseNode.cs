@@ -151,5 +151,67 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
             set { _dataRow["Level"] = value; OnChanged(); }
         }
 
+        // The members below are taken from 105's copy of this class; its pages use them.
+		//		<xs:element name="ExcludeInactiveUserTime" type="xs:unsignedByte"/>
+		public int ExcludeInactiveUserTime
+		{
+			get
+			{return Helper.DataRowObjectHelper<int>.TryToGet(_dataRow, "ExcludeInactiveUserTime");}
+			set
+			{
+				_dataRow["ExcludeInactiveUserTime"] = value;
+				OnChanged();
+			}
+		}
+
+		//		<xs:element name="MinimumPasswordAge" type="xs:unsignedByte"/>
+		public int MinimumPasswordAge
+		{
+			get
+			{return Helper.DataRowObjectHelper<int>.TryToGet(_dataRow, "MinimumPasswordAge");}
+			set
+			{
+				_dataRow["MinimumPasswordAge"] = value;
+				OnChanged();
+			}
+		}
+
+		//		<xs:element name="ProposeLastUserTime" type="xs:unsignedByte"/>
+		public int ProposeLastUserTime
+		{
+			get
+			{return Helper.DataRowObjectHelper<int>.TryToGet(_dataRow, "ProposeLastUserTime");}
+			set
+			{
+				_dataRow["ProposeLastUserTime"] = value;
+				OnChanged();
+			}
+		}
+
+		//		<xs:element name="RenewPasswordHintTime" type="xs:unsignedByte"/>
+		public int RenewPasswordHintTime
+		{
+			// The schema declares unsignedByte but the property takes any int, so values outside 0
+			// to 255 are not rejected here.
+			get
+			{return Helper.DataRowObjectHelper<int>.TryToGet(_dataRow, "RenewPasswordHintTime");}
+			set
+			{
+				_dataRow["RenewPasswordHintTime"] = value;
+				OnChanged();
+			}
+		}
+
+		//		<xs:element name="UserExclusionTime" type="xs:unsignedByte"/>
+		public int UserExclusionTime
+		{
+			get
+			{return Helper.DataRowObjectHelper<int>.TryToGet(_dataRow, "UserExclusionTime");}
+			set
+			{
+				_dataRow["UserExclusionTime"] = value;
+				OnChanged();
+			}
+		}
     }
 }

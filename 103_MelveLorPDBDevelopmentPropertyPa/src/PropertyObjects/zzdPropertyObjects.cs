@@ -418,6 +418,50 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects {
     this.OnChanged();
    }
   }
+
+        // The members below are taken from 105's copy of this class; its pages use them.
+        /// <summary>
+        /// Each getter casts directly, so a DBNull in the column throws.
+        /// </summary>
+        public int BlinkCycle 
+		{
+			get { return (int)_dataRow["BlinkCycle"]; }
+			set { _dataRow["BlinkCycle"] = value; OnChanged(); }
+		}
+
+		public int ToggleAlarmLineCycle 
+		{
+			get { return (int)_dataRow["ToggleAlarmLineCycle"]; }
+			set { _dataRow["ToggleAlarmLineCycle"] = value; OnChanged(); }
+		}
+
+		public bool TopAlarmToggleNormal 
+		{
+			get { return (bool)_dataRow["TopAlarmToggleNormal"]; }
+			set { _dataRow["TopAlarmToggleNormal"] = value; OnChanged(); }
+		}
+
+		/// <summary>
+		/// The column names here, NewLimitEvents and NewUnitConversion, differ from the Extended...
+		/// names used by ClientConfigurationNode.
+		/// </summary>
+		public bool NewLimitEvents 
+		{
+			get { return (bool)_dataRow["NewLimitEvents"]; }
+			set { _dataRow["NewLimitEvents"] = value; OnChanged(); }
+		}
+
+		public bool NewUnitConversion 
+		{
+			get { return (bool)_dataRow["NewUnitConversion"]; }
+			set { _dataRow["NewUnitConversion"] = value; OnChanged(); }
+		}
+
+		public bool OptimizedItemActivation 
+		{
+			get { return (bool)_dataRow["OptimizedItemActivation"]; }
+			set { _dataRow["OptimizedItemActivation"] = value; OnChanged(); }
+		}
  }
 
 //
@@ -685,6 +729,42 @@ public class ServerProjectConfigurationNode : DataRowObjectBase {
     }
    }
   }
+
+        // The members below are taken from 105's copy of this class; its pages use them.
+        /// <summary>
+        /// A direct cast to ushort. The column must hold a UInt16, not an int.
+        /// </summary>
+        public ushort ClientPort
+        {
+            get { return (ushort)_dataRow["ClientPort"]; }
+            set { _dataRow["ClientPort"] = value; OnChanged(); }
+        }
+
+        public ushort ClientPortSlave
+        {
+            get { return (ushort)_dataRow["SlaveClientPort"]; }
+            set { _dataRow["SlaveClientPort"] = value; OnChanged(); }
+        }
+
+        public string BindToNIC
+        {
+            get { return (string)_dataRow["BindToNIC"]; }
+            // Network card names are registered with FSelectComputerName in the same way as
+            // computer names.
+            set { SybeRen.PDB.Global.Helper.FSelectComputerName.AddComputerName(value); _dataRow["BindToNIC"] = value; OnChanged(); }
+        }
+
+        public string BindToNICSlave
+        {
+            get { return (string)_dataRow["SlaveBindToNIC"]; }
+            set { SybeRen.PDB.Global.Helper.FSelectComputerName.AddComputerName(value); _dataRow["SlaveBindToNIC"] = value; OnChanged(); }
+        }
+
+        public bool ReconnectOnError
+        {
+            get { return (bool)_dataRow["ReconnectOnError"]; }
+            set { _dataRow["ReconnectOnError"] = value; OnChanged(); }
+        }
  }
 
  //
@@ -1501,5 +1581,13 @@ public class ServerProjectConfigurationNode : DataRowObjectBase {
     this.OnChanged();
    }
   }
+
+        // The members below are taken from 105's copy of this class; its pages use them.
+        public uint MaxFiles
+        {
+            // Read through the helper as uint. The setter stores a boxed uint into the column.
+            get { return DataRowObjectHelper<uint>.TryToGet(_dataRow, "MaxFiles"); }
+            set { _dataRow["MaxFiles"] = value; OnChanged(); }
+        }
  }
 }

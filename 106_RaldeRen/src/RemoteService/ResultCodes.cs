@@ -451,9 +451,10 @@ namespace RaldeRen.RemoteService
     ForceStop = 0x20,
     // Used by the MDB project runtime (110).
     Deleting = 0x40,
-    // Names the FAST UI LEM module (020) uses: a newly raised alarm, an alarm back to normal.
-    New = Active,
-    Normal = Inactive
+    // States the FAST UI LEM module (020) uses: a custom alarm it hands in to be raised (the alarm server sets
+    // the alarm's own state on activation), and an alarm back to normal.
+    New = 0x80,
+    Normal = 0x100
   }
 
   /// <summary>

@@ -7,6 +7,7 @@ using System.Xml;
 using RaldeRen.Runtime.MultipleTableDocument.Internals;
 using static RaldeRen.Runtime.MultipleTableDocument.Internals.DocumentProperties;
 using RaldeRen.Runtime.PowerFail;
+using Version = RaldeRen.Runtime.MultipleTableDocument.Internals.DocumentProperties.Version;
 
 namespace RaldeRen.Runtime.MultipleTableDocument
 {

@@ -781,13 +781,13 @@ internal class RecipeData : IValueChangeCallback
 				case RemRecipeMemberErrorCode.Succeeded:
 					return Value;
 				case RemRecipeMemberErrorCode.NoMember:
-					source = mode.NoValueForMember;
+					source = (RemRecipeDefaultValueSource)mode.NoValueForMember;
 					break;
 				case RemRecipeMemberErrorCode.DatatypeConversionError:
-					source = mode.DataTypeConversionError;
+					source = (RemRecipeDefaultValueSource)mode.DataTypeConversionError;
 					break;
 				case RemRecipeMemberErrorCode.CommunicationError:
-					source = mode.CommunicationError;
+					source = (RemRecipeDefaultValueSource)mode.CommunicationError;
 					break;
 			}
 

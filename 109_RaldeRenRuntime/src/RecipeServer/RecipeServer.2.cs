@@ -79,7 +79,7 @@ namespace RaldeRen.Runtime.RecipeServer
                 // file, so they are looked up there and merged in place.
                 if (recipe.IncludeSubRecipesInFile)
                 {
-                    var unknownMemberNames= unknownMembers.Select(t => t.name).ToArray();
+                    var unknownMemberNames= unknownMembers.Select(t => t.variableName).ToArray();
                     var recursiveResults = await CallInSubRecipesWhileIncludeSubRecipesInFileAsync(
                         recipe, async subRecipe =>
                         {
@@ -148,7 +148,7 @@ namespace RaldeRen.Runtime.RecipeServer
                     .ConfigureAwait(false);
                 if (recipe.IncludeSubRecipesInFile && unknownMemberValues is not null)
                 {
-                    var unknownValues = unknownMemberValues.Select(t => t.memberValue).ToArray();
+                    var unknownValues = unknownMemberValues.Select(t => t.item).ToArray();
                     // Results are keyed by variable name so that a sub-recipe setter can replace
                     // the root's entry for a member it owns, instead of adding a second one.
                     var rootMembersResult = changedValuesResult.ToDictionary(x => x.VariableName, x => x);
@@ -316,7 +316,7 @@ namespace RaldeRen.Runtime.RecipeServer
             {
                 var recipeStorageHandler = await GetStorageHandlerAsync(recipe).ConfigureAwait(false);
                 (var loadResult, recipeData, storedSubRecipeData) =
-                    await LoadRecipeInternalAsync(executingUserInfo, recipe, recipeStorageHandler, fileName)
+                    await LoadRecipeToBufferAsync(recipe, executingUserInfo, recipeStorageHandler, fileName)
                     .ConfigureAwait(false);
                 result.Data = loadResult;
                 if (recipe.SubRecipes is not null)
@@ -330,8 +330,8 @@ namespace RaldeRen.Runtime.RecipeServer
                             // parent data.
                             if (subRecipe.Parent.IncludeSubRecipesInFile)
                             {
-                                return await SetLoadedLoadedSubRecipeDataAsync(executingUserInfo, subDef, 
-                                    recipeData, storedSubRecipeData, fileName).ConfigureAwait(false);
+                                return await LoadRecipeToBufferAsync(subDef, recipeData, executingUserInfo,
+                                    fileName, storedSubRecipeData).ConfigureAwait(false);
                             }
                             object subRecipeFileNameValue = null;
                             // A missing parent data set or a missing file-name variable is
@@ -344,7 +344,7 @@ namespace RaldeRen.Runtime.RecipeServer
                                 RemRecipeActionSuccess.FileNotFound, RemRecipeMemberErrorCode.MemberNotFound), null);
                             }
                             var subhandler = await GetStorageHandlerAsync(subDef).ConfigureAwait(false);
-                            var (subResult, recdata, _) = await LoadRecipeInternalAsync(executingUserInfo, subDef, subhandler, 
+                            var (subResult, recdata, _) = await LoadRecipeToBufferAsync(subDef, executingUserInfo, subhandler, 
                                 subRecipeFileNameValue?.ToString() ?? string.Empty).ConfigureAwait(false);
                             return (subResult, recdata);
                         }).ConfigureAwait(false);

@@ -181,7 +181,7 @@ namespace RaldeRen.Runtime.RecipeServer
             var resultData = await this.OnRecipeWrittenToProcessAsync(RemRecipeChangedAction.WriteBufferToProcess, executingUserInfo, recipeInfo, recipe, memberErrors, RemRecipeActionSuccess.Succeeded).ConfigureAwait(false);
             if (!string.IsNullOrEmpty(recipe.NameInPlcVariableFullName))
             {
-                await this.variableConnectionManager.SetValueAsync(recipe.NameInPlcVariableFullName, resultData.Details.ToValue(recipe)).ConfigureAwait(false);
+                await this.variableConnectionManager.SetValueAsync(recipe.NameInPlcVariableFullName, resultData.Details.ToValue(recipe), RemChangeSources.System).ConfigureAwait(false);
             }
             return resultData;
         }
@@ -196,7 +196,7 @@ namespace RaldeRen.Runtime.RecipeServer
             var recipeResultData = result;
             if (!string.IsNullOrEmpty(recipe.NameInPlcVariableFullName))
             {
-                await this.variableConnectionManager.SetValueAsync(recipe.NameInPlcVariableFullName, recipeResultData.Details.ToValue(recipe)).ConfigureAwait(false);
+                await this.variableConnectionManager.SetValueAsync(recipe.NameInPlcVariableFullName, recipeResultData.Details.ToValue(recipe), RemChangeSources.System).ConfigureAwait(false);
             }
 
             // Only the set path is logged as sent to the PLC; the send path above does not log.

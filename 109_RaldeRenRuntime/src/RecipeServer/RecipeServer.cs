@@ -545,7 +545,8 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             // Logged on every outcome, including locked and failed reads, under the recipe's
             // logging category.
-            Log.Invoke(recipe?.LoggingCategoryName, manager => manager.Log(result.Data.Error, recipe?.Name));
+            Log.Invoke(recipe?.LoggingCategoryName, manager => manager.RecipeReadFromPLC(executingUserInfo.MachineName, executingUserInfo.UserName,
+                executingUserInfo.ClientId.ToString(), className, recipe?.LocalizableName, result.Data.Error.ToString()));
             return result;
         }
     }

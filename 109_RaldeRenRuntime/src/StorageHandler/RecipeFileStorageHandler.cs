@@ -10,6 +10,8 @@ using RaldeRen.Runtime.Internals.Extensions;
 using RaldeRen.Runtime.RecipeServer;
 using RaldeRen.Runtime.StorageServer;
 using RaldeRen.SystemLogging;
+using RecipeSystemServer = RaldeRen.Runtime.Internals.RuntimeServerAsync<RaldeRen.ProjectFileModel.RecipeSystem, RaldeRen.Runtime.RecipeServer.RecipeSystemTraceGroups>;
+using LocalizationValuesService = FAST.UI.LEM.DynAlarms.LocalizationValuesService;
 
 namespace RaldeRen.Runtime.StorageHandler
 {
@@ -152,7 +154,7 @@ namespace RaldeRen.Runtime.StorageHandler
                 var set = await subClasses.Select(file.GetStoredDataAsync).WhenAll().ConfigureAwait(false);
                 // Only the root's status is returned as the overall status; each subclass carries
                 // its own.
-                return ((root.storedData, set), root.success);
+                return ((storedData: root.data, set), root.result);
             }).ConfigureAwait(false);
             return (x.storedData, y, x.set);
         }
@@ -162,8 +164,8 @@ namespace RaldeRen.Runtime.StorageHandler
             {
                 var result = await file.GetRecipeInfoAsync(className).ConfigureAwait(false);
 
-                if (this.EnableDataValidation && result.success == RemRecipeActionSuccess.Succeeded)
-                    result.success = file.ValidateChecksum() ?? false ? result.success : RemRecipeActionSuccess.FileCorrupted;
+                if (this.EnableDataValidation && result.result == RemRecipeActionSuccess.Succeeded)
+                    result.result = file.ValidateChecksum() ?? false ? result.result : RemRecipeActionSuccess.FileCorrupted;
 
                 return result;
             });

@@ -7,19 +7,16 @@ using Net.Tests.FASTUICommunicationCallBacks;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.AlarmServer;
+using RaldeRen.Runtime.LanguageServer;
+using RaldeRen.Runtime.VariableServer;
 using RaldeRen.RuntimeManagement;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Net.Tests.FASTUIRuntimeModules
 {
     [Collection("FastFrameComLib")]
     public class LEMServiceTests
     {
-        private readonly ITestOutputHelper output;
-
-        public LEMServiceTests(ITestOutputHelper output) => this.output = output;
-
         /// <summary>
         /// LEM job: the runtime starts the LEM module (FAST.UI.Runtime.LEMService) beside its alarm server; an error that a
         /// module notifies through the native frame (stand-in) becomes an active runtime alarm of the LEM alarm group with
@@ -34,10 +31,12 @@ namespace Net.Tests.FASTUIRuntimeModules
             alarmSystem.AlarmGroups.Add(new AlarmGroup { Name = "LMH_AlarmGroup", Enabled = true });
             await using var host = await RuntimeModuleHost.StartAsync(alarmSystem,
                 ("__FAST.LEM.CurrentAlarms", VariableDataType.String), ("__FAST.LEM.NumberOfCurrentAlarms", VariableDataType.Int32),
-                ("__FAST.LEM.RequestReset", VariableDataType.Boolean));
+                ("__FAST.LEM.RequestReset", VariableDataType.Boolean), ("Internal.__CURRENT_LANGUAGE.LCID", VariableDataType.Int32),
+                ("__FAST.LMH.DeviceTree", VariableDataType.String), ("__FAST.LMH.NumberOfComponents", VariableDataType.Int32));
+            var lmh = (LMHService)Activator.CreateInstance(typeof(LMHService));
+            await host.StartModuleAsync(lmh);
             var module = (LEMService)Activator.CreateInstance(typeof(LEMService));
-            var steps = await host.StartModuleAsync(module);
-            foreach (var s in steps) output.WriteLine($"{s.ServerName} {s.Status}");
+            Assert.Equal(RemServerRuntimeStatus.Initialized, (await host.StartModuleAsync(module))[1].Status);
             var alarmServer = host.Objects.GetObject<IAlarmServer>();
             IntPtr instanceId = IntPtr.Zero;
             try
@@ -45,25 +44,35 @@ namespace Net.Tests.FASTUIRuntimeModules
                 await Task.Delay(1000);
                 instanceId = CallBackServiceTests.RegisterTestComponent("Axis2");
                 Assert.Equal(0, CallBackServiceTests.NotifyErrorOf(instanceId, 0x51));
-                RemAlarmStateInfo[] active = Array.Empty<RemAlarmStateInfo>();
-                for (var end = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < end && active.Length == 0; await Task.Delay(100))
-                    active = await alarmServer.GetActiveAlarmsAsync();
-                foreach (var a in active)
-                {
-                    output.WriteLine($"{a.GetType().Name} {a.ID} {a.State} {a.GetName()}");
-                    if (a is RemCustomAlarm c)
-                        foreach (var p in c.ParameterValues ?? Array.Empty<RemParameterValue>())
-                            output.WriteLine($"  {p.GetType().Name} {p.Name} {(p as RemLocalizableTextParameterValue)?.LocalizableText}");
-                }
-                output.WriteLine((string)await host.WaitForValueAsync("__FAST.LEM.CurrentAlarms", v => v is string s && s.Contains("Axis2")));
-                Assert.NotEmpty(active);
+                var alarm = (RemCustomAlarm)await WaitForActiveAlarmsAsync(alarmServer, a => a.Length > 0);
+                Assert.Equal($"Err_10754_81_0x{(long)instanceId:x}", alarm.GetName());
+                Assert.Equal("ERROR_LEM", alarm.AlarmDefinition.Class);
+                var text = alarm.ParameterValues.OfType<RemLocalizableTextParameterValue>().Single(p => p.Name == "#Text#");
+                Assert.Equal(host.Objects.GetObject<ILanguageServer>().GetServerTextId("@AlarmSystem.ValueTypes.Err_10754.Err_10754_81Text"), text.LocalizableText);
+                Assert.Contains("Axis2", (string)await host.WaitForValueAsync("__FAST.LEM.CurrentAlarms", v => v is string s && s.Contains("Axis2")));
+
+                var variables = host.Objects.GetObject<IVariableServer>();
+                var hmi = new RemClientInformation { ClientId = Guid.NewGuid() };
+                var reset = variables.GetVariableHandles("__FAST.LEM.RequestReset").Single();
+                Assert.True((await variables.WriteAsync(hmi, new[] { new RemValueHandle { VariableHandle = reset, Value = true } }, true)).Succeeded);
+                Assert.Null(await WaitForActiveAlarmsAsync(alarmServer, a => a.Length == 0));
             }
             finally
             {
                 if (instanceId != IntPtr.Zero)
                     CallBackNativeMethods.LMH_WrapUnregisterComponent(instanceId);
                 await module.ExitAsync();
+                await lmh.ExitAsync();
             }
+        }
+
+        /// <summary>Polls the alarm server's active alarms until the condition holds (10 s); returns the first alarm.</summary>
+        private static async Task<RemAlarmStateInfo> WaitForActiveAlarmsAsync(IAlarmServer alarmServer, Func<RemAlarmStateInfo[], bool> condition)
+        {
+            var active = await alarmServer.GetActiveAlarmsAsync();
+            for (var end = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < end && !condition(active); await Task.Delay(100))
+                active = await alarmServer.GetActiveAlarmsAsync();
+            return active.FirstOrDefault();
         }
     }
 }

@@ -14,8 +14,9 @@ namespace Net.Tests.FASTUIRuntimeModules
 {
     /// <summary>
     /// Does the runtime's part for the FAST UI runtime modules (020-026): a project with the internal variables the
-    /// module publishes to, the runtime's language and variable servers started on it, and the module started after
-    /// them through the same lifecycle (create, initialize, activate, exit) on the same object registry.
+    /// module publishes to, the FAST UI composition root (028's Aggregator), the runtime's language, variable (and alarm)
+    /// servers started on it, and the modules started after them through the same lifecycle (create, initialize,
+    /// activate, exit) on the same object registry.
     /// </summary>
     internal sealed class RuntimeModuleHost : IAsyncDisposable
     {
@@ -45,6 +46,9 @@ namespace Net.Tests.FASTUIRuntimeModules
         /// <summary>Starts the servers; with an alarm system the runtime's alarm server too.</summary>
         public static async Task<RuntimeModuleHost> StartAsync(AlarmSystem alarmSystem, params (string name, VariableDataType type)[] variables)
         {
+            // The composition root of the FAST UI services the modules resolve (a runtime process builds it once; its
+            // callback service opens and closes the native callback interface once).
+            FAST.UI.Mappings.Aggregator.CreateHostBuilder();
             var host = new RuntimeModuleHost();
             if (alarmSystem != null)
             {

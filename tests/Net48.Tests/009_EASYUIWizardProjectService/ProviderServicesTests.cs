@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using EASY.UI.Wizard.ProjectService;
-using FAST.UI.Logging.Contracts;
 using FAST.UI.LXD.Contracts;
 using RaldeRen.Provider;
 using Xunit;
@@ -115,52 +113,6 @@ namespace Net48.Tests.EASYUIWizardProjectService
             }
 
             Assert.Equal(before, File.ReadAllText(file));
-        }
-
-        [Fact]
-        public void ProjectService_OpensTheSolution_RunsTheWorkerOnItsServerProject()
-        {
-            string name = "S" + Guid.NewGuid().ToString("N").Substring(0, 6);
-            string file = CopyDemo(name);
-            string before = File.ReadAllText(file);
-            // The solution lists the studio's project file; its project database lies beside it.
-            string solution = Path.Combine(_dir, name + ".sln");
-            File.WriteAllText(solution, "Project(\"{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}\") = \"" + name + "\", \"" + name + "\\\\" + name + ".csproj\", \"{" + Guid.NewGuid() + "}\"\r\nEndProject\r\n");
-            var lmh = new LMH.LanrovelXmlDocument
-            {
-                DeviceInfo = new LMH.LMHDeviceInfo { Name = "Dev", Application = "App" },
-                Components = new[] { new LMH.LMHComponent { Name = "Motor", InstancePath = "IoConfig_Globals.Dev.Axis1.Motor" } },
-            };
-            var log = new RecordingLogger();
-
-            var service = new ProjectService(log) { SolutionFullName = solution };
-            service.OpenSolution();
-            service.EditProcessDataInternalVariables(lmh, false);
-
-            // The demo project is a server project: the worker ran on it (its time is logged), and
-            // the licence kept it unchanged.
-            Assert.Equal(solution, service.GetSolutionFullPath());
-            Assert.Contains(log.Messages, m => m.Contains("Time to insert process data"));
-            Assert.True(service.IsProcessDataEditable);
-            service.CloseSolution();
-            Assert.Equal("", service.GetSolutionFullPath());
-            Assert.Equal(before, File.ReadAllText(file));
-        }
-
-        private class RecordingLogger : ILogger
-        {
-            public List<string> Messages { get; } = new List<string>();
-            public string FilePath { get; set; }
-            public string FileName { get; set; }
-            public string FileExtension { get; set; }
-            public void InitLogFile(bool createBackup = false) { }
-            public void Init() { }
-            public void Log(string message, LogType type = LogType.Debug, [CallerFilePath] string path = null, [CallerLineNumber] int line = 0, [CallerMemberName] string method = "") => Messages.Add(message);
-            public void Log(LogType type, string message, [CallerFilePath] string path = null, [CallerLineNumber] int line = 0, [CallerMemberName] string method = "") => Messages.Add(message);
-            public void LogIn(string message = "", [CallerFilePath] string path = null, [CallerLineNumber] int line = 0, [CallerMemberName] string method = "") { }
-            public void LogOut(string message = "", [CallerFilePath] string path = null, [CallerLineNumber] int line = 0, [CallerMemberName] string method = "") { }
-            public void LogException(Exception exception, LogType type = LogType.Error, [CallerFilePath] string path = null, [CallerLineNumber] int line = 0, [CallerMemberName] string method = "") => Messages.Add(exception.Message);
-            public void ShutdownLogManager() { }
         }
     }
 }

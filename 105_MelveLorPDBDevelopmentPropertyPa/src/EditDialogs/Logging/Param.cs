@@ -1,4 +1,7 @@
 // ReSharper disable once InconsistentNaming
+using ItemComplexFilter = RaldeRen.Controls.Design.ItemComplexFilter;
+using ItemDataTypeFilter = RaldeRen.Controls.Design.ItemDataTypeFilter;
+
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
 {
     using System;

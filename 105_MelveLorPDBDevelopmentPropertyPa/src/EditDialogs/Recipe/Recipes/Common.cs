@@ -7,6 +7,9 @@ using MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using EditControl = MelveLor.Development.EditControl;
 
+using ItemComplexFilter = RaldeRen.Controls.Design.ItemComplexFilter;
+using ItemDataTypeFilter = RaldeRen.Controls.Design.ItemDataTypeFilter;
+
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 {
 	/// <summary>

@@ -5,6 +5,9 @@ using MelveLor.Development.EditControl;
 using MelveLor.Development.Selection.Dialogs;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 
+using ItemComplexFilter = RaldeRen.Controls.Design.ItemComplexFilter;
+using ItemDataTypeFilter = RaldeRen.Controls.Design.ItemDataTypeFilter;
+
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 {
 	/// <summary>
