@@ -85,6 +85,8 @@ namespace C1.Win.C1FlexGrid
         public int Index => grid.Rows.IndexOf(this);
         public bool Selected { get; set; }
         public bool AllowEditing { get; set; } = true;
+        // The choices of the row's cells, "|A|B": a cell holding one of them is edited in a list.
+        public string ComboList { get; set; }
         public object this[int col] { get => grid.GetData(Index, col); set => grid.SetData(Index, col, value); }
         public object this[string col] { get => grid.GetData(Index, col); set => grid.SetData(Index, col, value); }
     }
@@ -174,7 +176,14 @@ namespace C1.Win.C1FlexGrid
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class C1FlexGrid : UserControl, ISupportInitialize
+    // The grid's base class; the pages reach the columns through it.
+    public class C1FlexGridBase : UserControl
+    {
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public ColumnCollection Cols { get; protected set; }
+    }
+
+    public class C1FlexGrid : C1FlexGridBase, ISupportInitialize
     {
         private readonly DataGridView view = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false };
         private bool redraw = true;
@@ -217,8 +226,6 @@ namespace C1.Win.C1FlexGrid
         public event EventHandler RowColChange;
         public event RowColEventHandler CellChanged;
 
-        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public ColumnCollection Cols { get; }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public RowCollection Rows { get; }
@@ -309,7 +316,7 @@ namespace C1.Win.C1FlexGrid
         {
             if (row < 0 || row >= Rows.Count || col < 0 || col >= Cols.Count) return false;
             Rows[row].Cells[col] = value;
-            if (row >= Rows.Fixed && redraw && row - Rows.Fixed < view.Rows.Count) view.Rows[row - Rows.Fixed].Cells[col].Value = value;
+            if (row >= Rows.Fixed && redraw && row - Rows.Fixed < view.Rows.Count) ShowCell(Rows[row], row - Rows.Fixed, col, value);
             CellChanged?.Invoke(this, new RowColEventArgs(row, col));
             return true;
         }
@@ -365,6 +372,19 @@ namespace C1.Win.C1FlexGrid
         /// <summary>
         /// Shows the cells of the rows below the fixed rows.
         /// </summary>
+        // Shows a cell's value; a value that is one of its row's ComboList choices is edited in a list.
+        private void ShowCell(Row row, int viewRow, int col, object value)
+        {
+            string[] choices = string.IsNullOrEmpty(row.ComboList) ? null : row.ComboList.TrimStart('|').Split('|');
+            if (choices != null && Array.IndexOf(choices, value as string) >= 0 && !(view.Rows[viewRow].Cells[col] is DataGridViewComboBoxCell))
+            {
+                DataGridViewComboBoxCell combo = new DataGridViewComboBoxCell();
+                combo.Items.AddRange(choices);
+                view.Rows[viewRow].Cells[col] = combo;
+            }
+            view.Rows[viewRow].Cells[col].Value = value;
+        }
+
         internal void Refill()
         {
             if (!redraw || Cols == null || Rows == null) return;
@@ -381,7 +401,7 @@ namespace C1.Win.C1FlexGrid
                 int index = view.Rows.Add();
                 foreach (KeyValuePair<int, object> cell in Rows[i].Cells)
                 {
-                    if (cell.Key < Cols.Count) view.Rows[index].Cells[cell.Key].Value = cell.Value;
+                    if (cell.Key < Cols.Count) ShowCell(Rows[i], index, cell.Key, cell.Value);
                 }
             }
         }

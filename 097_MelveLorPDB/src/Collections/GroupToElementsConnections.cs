@@ -212,6 +212,22 @@ namespace MelveLor.PDB.Collections
       {
       }
 
+      /// <summary>
+      /// Raised when an entry is set through the indexer.
+      /// </summary>
+      [field: NonSerialized]
+      public event EventHandler Changed;
+
+      public new object this[string key]
+      {
+         get { return base[key]; }
+         set
+         {
+            base[key] = value;
+            if (Changed != null) Changed(this, EventArgs.Empty);
+         }
+      }
+
       protected ConfigEntryDictionary(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
          : base(info, context)
       {

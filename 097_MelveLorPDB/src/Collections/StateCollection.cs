@@ -12,12 +12,16 @@ namespace MelveLor.PDB.Collections
    [Serializable]
    public class State
    {
-      internal State(DataRow row)
+      internal State(DataRow row, StateCollection owner)
       {
          Row = row;
+         Owner = owner;
       }
 
       internal DataRow Row { get; private set; }
+
+      // The collection the state belongs to; it raises Changed when the state is edited.
+      internal StateCollection Owner { get; private set; }
 
       public int ID
       {
@@ -27,6 +31,43 @@ namespace MelveLor.PDB.Collections
       public string Name
       {
          get { return (string)Row["Name"]; }
+         set
+         {
+            Row["Name"] = value;
+            Owner.OnChanged();
+         }
+      }
+
+      /// <summary>
+      /// The names of the channels the state deactivates (DeactivatedChannelsString, separated by ';').
+      /// </summary>
+      public string[] DeactivatedChannels
+      {
+         get { return DeactivatedChannelsString.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries); }
+      }
+
+      public void AddChannel(string channel)
+      {
+         List<string> channels = new List<string>(DeactivatedChannels);
+         if (channels.Contains(channel)) return;
+         channels.Add(channel);
+         DeactivatedChannelsString = string.Join(";", channels.ToArray());
+         Owner.OnChanged();
+      }
+
+      public void RemoveChannel(string channel)
+      {
+         List<string> channels = new List<string>(DeactivatedChannels);
+         if (!channels.Remove(channel)) return;
+         DeactivatedChannelsString = string.Join(";", channels.ToArray());
+         Owner.OnChanged();
+      }
+
+      public void ClearChannels()
+      {
+         if (DeactivatedChannelsString.Length == 0) return;
+         DeactivatedChannelsString = string.Empty;
+         Owner.OnChanged();
       }
 
       public string DeactivatedChannelsString
@@ -69,6 +110,17 @@ namespace MelveLor.PDB.Collections
 
       private readonly DataTable _table = new DataTable("States");
 
+      /// <summary>
+      /// Raised when the editor adds, removes, renames or changes a state.
+      /// </summary>
+      [field: NonSerialized]
+      public event EventHandler Changed;
+
+      internal void OnChanged()
+      {
+         if (Changed != null) Changed(this, EventArgs.Empty);
+      }
+
       public StateCollection(int parentID)
       {
          ParentID = parentID;
@@ -92,7 +144,7 @@ namespace MelveLor.PDB.Collections
          get
          {
             DataRow row = _table.Rows.Find(name);
-            return row == null || row.RowState == DataRowState.Deleted ? null : new State(row);
+            return row == null || row.RowState == DataRowState.Deleted ? null : new State(row, this);
          }
       }
 
@@ -118,7 +170,7 @@ namespace MelveLor.PDB.Collections
             row = _table.Rows.Add(id, name, deactivatedChannels ?? string.Empty);
             row.AcceptChanges();
          }
-         return new State(row);
+         return new State(row, this);
       }
 
       /// <summary>
@@ -128,12 +180,27 @@ namespace MelveLor.PDB.Collections
       {
          DataRow row = _table.Rows.Find(name);
          if (row == null) row = _table.Rows.Add(0, name, string.Empty);
-         return new State(row);
+         OnChanged();
+         return new State(row, this);
+      }
+
+      /// <summary>
+      /// Adds a new state under the first free name State1, State2, ...
+      /// </summary>
+      public State NewState()
+      {
+         int number = 1;
+         while (_table.Rows.Find("State" + number) != null) number++;
+         return Add("State" + number);
       }
 
       public void Remove(State state)
       {
-         if (state != null && state.Row.RowState != DataRowState.Deleted) state.Row.Delete();
+         if (state != null && state.Row.RowState != DataRowState.Deleted)
+         {
+            state.Row.Delete();
+            OnChanged();
+         }
       }
 
       public void Remove(string name)
@@ -181,7 +248,7 @@ namespace MelveLor.PDB.Collections
       {
          foreach (DataRow row in _table.Rows)
          {
-            if (row.RowState != DataRowState.Deleted) yield return new State(row);
+            if (row.RowState != DataRowState.Deleted) yield return new State(row, this);
          }
       }
 
@@ -209,7 +276,29 @@ namespace MelveLor.PDB.Collections
 
       public string Name { get; private set; }
       public string[] States { get; private set; }
-      public string ActiveState { get; set; }
+      private string _activeState;
+
+      /// <summary>
+      /// Raised when the active state is switched.
+      /// </summary>
+      [field: NonSerialized]
+      public event EventHandler Changed;
+
+      public string ActiveState
+      {
+         get { return _activeState; }
+         set
+         {
+            if (_activeState == value) return;
+            _activeState = value;
+            if (Changed != null) Changed(this, EventArgs.Empty);
+         }
+      }
+
+      public string[] AvailableStates
+      {
+         get { return States; }
+      }
 
       public bool IsChanged
       {

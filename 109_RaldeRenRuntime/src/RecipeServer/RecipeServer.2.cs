@@ -253,7 +253,7 @@ namespace RaldeRen.Runtime.RecipeServer
                     // One throttled handler exists per root recipe, so a burst of process changes
                     // leads to few saves instead of one per value. The handler is created once per
                     // recipe through GetOrAdd, and the run is not awaited while the lock is held.
-                    _ = this.throttledSaveHandlers.GetOrAdd(rootRecipeClass, new ThrottledTaskHandler<(ExecutingUserInfo, Recipe)>
+                    this.throttledSaveHandlers.GetOrAdd(rootRecipeClass, new ThrottledTaskHandler<(ExecutingUserInfo, Recipe)>
                         (InvokeSaveAsync, 0, 10))
                         .Run((ServerSideConstants.UserInfo, rootRecipeClass));
                 }

@@ -388,6 +388,9 @@ namespace RaldeRen.Runtime.RecipeServer
             recipeActionResult.Data.HasChangesForPlc = hasChangesForPlc;
 
             return recipeActionResult;
+
+            Task<(RemRecipeResultData resultData, IBufferInfo bufferInfo)> ApplyDefaultValuesAsync(Recipe r, List<RemRecipeResultData> subResults, int depth)
+                => this.ApplyDefaultValuesAsync(executingUserInfo, r, defaultValueSource, recursive, subResults, depth);
         }
 
         public Task<RemRecipeFileInfo[]> GetRecipeInfosAsync(string className, string[] fileNames)

@@ -372,7 +372,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 					{
 						// A value that is not allowed is rejected by restoring the previous text.
 						// The node keeps its old name.
-						if (Global.Global.IsInputAllowed(
+						if (Global.IsInputAllowed(
 							MelveLor.PDB.PDBNamesHelper.Instance.DataAccessSystem.Multiplexer.Name.ClipboardName,
 							_itemmultiplexerNode.Table,
 							edit.Value,
@@ -391,7 +391,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 				{
 					// The comment follows the same rule: only an allowed value reaches the node,
 					// and otherwise the old text comes back.
-					if (Global.Global.IsInputAllowed(
+					if (Global.IsInputAllowed(
 							MelveLor.PDB.PDBNamesHelper.Instance.DataAccessSystem.Multiplexer.Comment.ClipboardName,
 							_itemmultiplexerNode.Table,
 							edit.Value,
@@ -403,7 +403,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 				else if (edit == this.txtSwitchItem)
 				{
 					// The switch variable is checked the same way before it is stored on the node.
-					if (Global.Global.IsInputAllowed(
+					if (Global.IsInputAllowed(
 							MelveLor.PDB.PDBNamesHelper.Instance.DataAccessSystem.Multiplexer.Switch.ClipboardName,
 							_itemmultiplexerNode.Table,
 							edit.Value,
@@ -422,7 +422,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 		{		
 			// Key presses in the switch variable field are handed to GoToVariable together with
 			// the current node.
-			MelveLor.PDB.Development.PropertyPages.Global.Global.GoToVariable(sender, e, _itemmultiplexerNode);
+			MelveLor.PDB.Development.PropertyPages.Global.GoToVariable(sender, e, _itemmultiplexerNode);
 		}
 		#endregion _keyevents
 

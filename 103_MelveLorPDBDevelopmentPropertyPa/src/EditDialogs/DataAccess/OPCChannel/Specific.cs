@@ -651,7 +651,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         }
         #endregion
         #region Events Behandlungsroutinen
-        private void tvwSpecific_AfterSelect(TreeControl tc, NodeEventArgs e)
+        private void tvwSpecific_AfterSelect(TreeControl tc, Crownwood.DotNetMagic.Controls.NodeEventArgs e)
         {
             MyNode node = e.Node as MyNode;
             if (node != null)
@@ -1102,7 +1102,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         /// ControlType selects the editor. Default is the stored default, and DefaultDisplayValue
         /// is what the Default box shows.
         /// </summary>
-        private class MyNode : Node
+        private class MyNode : Crownwood.DotNetMagic.Controls.Node
         {
             private ControlTypeDevice m_ControlType;
             private object m_Default;

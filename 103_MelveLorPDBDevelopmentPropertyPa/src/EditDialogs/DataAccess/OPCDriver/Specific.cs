@@ -121,7 +121,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
             cboComboBoxValue.HelpRequested -= new HelpEventHandler(tvwSpecific_HelpRequested);
         }
 
-        private void tvwSpecific_AfterSelect(TreeControl tc, NodeEventArgs e)
+        private void tvwSpecific_AfterSelect(TreeControl tc, Crownwood.DotNetMagic.Controls.NodeEventArgs e)
         {
             MyNode selected = e.Node as MyNode;
             if (selected != null)
@@ -1109,7 +1109,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
         /// Tree node carrying one parameter's metadata. Name is the config key and stays "" for
         /// branch nodes, whose ControlType is None.
         /// </summary>
-        private class MyNode : Node
+        private class MyNode : Crownwood.DotNetMagic.Controls.Node
         {
             #region internal data
             private ControlTypeDevice m_ControlType;

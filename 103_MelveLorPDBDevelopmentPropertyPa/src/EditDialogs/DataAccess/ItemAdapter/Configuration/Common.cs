@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Data;
 
 using MelveLor.Development;
+using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using RaldeRen.Development.PDB;
 

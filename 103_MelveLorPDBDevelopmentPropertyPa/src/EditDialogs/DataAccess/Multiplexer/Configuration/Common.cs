@@ -6,6 +6,7 @@ using C1.Win.C1FlexGrid;
 using System.Data;
 
 using MelveLor.Development;
+using MelveLor.PDB.Collections;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiplexer.Configuration
 {
