@@ -1643,7 +1643,15 @@ namespace RaldeRen.Driver.Diagnostic
       /// <summary>Same as <see cref="ItemActivation"/>: the active items changed.</summary>
       WriteTrackingChange = ItemActivation,
       /// <summary>Items were written (no other change given).</summary>
-      Write = 5
+      Write = 5,
+      /// <summary>Same as <see cref="ItemActivation"/>: the active state of an item changed.</summary>
+      ActivationChange = ItemActivation,
+      /// <summary>An item became bad.</summary>
+      BadItem = 6,
+      /// <summary>An item became good.</summary>
+      GoodItem = 7,
+      /// <summary>An item got a warning state.</summary>
+      WarningItem = 8
    }
 
 

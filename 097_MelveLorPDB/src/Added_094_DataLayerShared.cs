@@ -91,6 +91,28 @@ namespace MelveLor.PDB
       {
          return Values.Any(v => v.IsChanged());
       }
+
+      /// <summary>
+      /// True when the alarm table carries the per-language values of the free parameters (the
+      /// column AlarmFreeParameterLocalizables the data layer adds).
+      /// </summary>
+      public static bool IsLocalizableFreeparametersAllowed(EditorTable table)
+      {
+         return table != null && table.Columns.Contains("AlarmFreeParameterLocalizables");
+      }
+
+      /// <summary>
+      /// Sets the value of the named free parameter for one language in the alarm's list; a
+      /// language without a value yet gets one. Nothing happens when the list lacks the parameter.
+      /// </summary>
+      public static void SetAlarmFreeParameterLocalizedValue(string name, List<AlarmFreeParameterLocalizable> localizables, int lcid, object value)
+      {
+         AlarmFreeParameterLocalizable localizable = localizables == null ? null : localizables.FirstOrDefault(l => l.Name == name);
+         if (localizable == null) return;
+         AlarmFreeParameterLocalizableValue localizedValue = localizable.Values.FirstOrDefault(v => v.LCID == lcid);
+         if (localizedValue == null) localizable.AddValue(lcid, value);
+         else localizedValue.Value = value;
+      }
    }
 }
 

@@ -45,6 +45,14 @@ namespace MelveLor.PDB
          ID = id;
       }
 
+      /// <summary>
+      /// A parameter the editor adds; it gets its ID when it is written.
+      /// </summary>
+      public FreeParameter()
+         : this(0)
+      {
+      }
+
       public int ID { get; set; }
       public string Name { get; set; }
       public string Comment { get; set; }

@@ -136,6 +136,19 @@ namespace MelveLor.PDB
       }
 
       /// <summary>
+      /// Checks the name of an alarm free parameter: it must not be empty nor hold a character of
+      /// a name's invalid set or a blank.
+      /// </summary>
+      public static InvalidInputsResult CheckFreeParammeterName(string name)
+      {
+         if (string.IsNullOrEmpty(name))
+         {
+            return new InvalidInputsResult(false, "The name must not be empty.");
+         }
+         return (NameChars + " ").IsAllowed(null, name);
+      }
+
+      /// <summary>
       /// True when the value holds none of the invalid characters.
       /// </summary>
       public static bool IsAllowed(string value, string invalidInputs)

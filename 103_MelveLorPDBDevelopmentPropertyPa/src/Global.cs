@@ -151,6 +151,15 @@ namespace MelveLor.PDB.Development.PropertyPages
                 editControl.BackColor = color;
         }
 
+        /// <summary>
+        /// Applies a restriction's settings to the page's controls (from 104's copy of this class).
+        /// </summary>
+        internal static void SetControlsRestrictions(MelveLor.Development.Restriction.Parameter parameter, Control[] controls, DataRowObjectBase dataRow)
+        {
+            if (parameter != null)
+                parameter.SetControlsRestrictions(controls, dataRow);
+        }
+
         public static void GoToVariable(object sender, KeyEventArgs eventArgs, DataRowObjectBase dataRowObjectBase)
         {
             if (dataRowObjectBase != null)

@@ -61,7 +61,7 @@ public sealed partial class ServerAdapter
 		// channelName selects which driver's IDriverDiagnostics receives the snapshot. readItems
 		// and groupName are passed to it unchanged.
 		this.InvokeDriverMethod<IDriverDiagnostics>(channelName,
-			server => server.LogDriverDiagnosticSnapshot(diagnosticView, readItems, groupName));
+			server => server.LogDiagnosticSnapshot((DiagnosticView)diagnosticView, readItems, groupName));
 	}
 
 	/// <inheritdoc />

@@ -120,7 +120,7 @@ namespace RaldeRen.Runtime {
         {
             // LogDiagnosticSnapshot is synchronous; it is wrapped in a completed task so it fits
             // the async action wrapper.
-            return CallRuntimeActionAsync(driverDiagnostics, server => { server.LogDiagnosticSnapshot(diagnosticView, readItems, groupName); return Task.FromResult<object>(null); }, "LogDiagnosticSnapshotAsync");
+            return CallRuntimeActionAsync(driverDiagnostics, server => { server.LogDiagnosticSnapshot((DiagnosticView)diagnosticView, readItems, groupName); return Task.FromResult<object>(null); }, "LogDiagnosticSnapshotAsync");
         }
 
         public Task<RemRecipeNote[]> GetRecipeNotesFromFileAsync(RuntimeManagement.RemClientInformation clientInfo, string className, string fileName, RemClause[] filterClauses) {

@@ -48,6 +48,8 @@ namespace RaldeRen.Runtime
     private UserManagerServer.IMachineGroups machineGroups;
 
     private VariableServer.IVariableServer variableServer;
+    // Driver diagnostics reached without a channel name (LogDiagnosticSnapshotAsync); no module registers one, so those calls trace the missing interface.
+    private RaldeRen.Driver.Diagnostic.IDriverDiagnostics driverDiagnostics;
     #endregion
 
     private volatile bool projectServersAreConnected;
@@ -396,7 +398,7 @@ namespace RaldeRen.Runtime
           TraceSource.TraceError(RuntimeAdapterTraceGroups.SystemStartup, $"Reject client '{clientInfo.ClientId}[{clientInfo.MachineName}]/{clientInfo.AccessMode}' connection, project server is '{status}'.");
           return new RemProjectStartInfo()
           {
-            License = RemServerLicenseType.Locked,
+            License = (int)RemServerLicenseType.Locked,
             Success = RemStartServerSuccess.ProblemWithTheProject,
             ProjectName = ServerProjectName,
             StartedFrom = String.Empty,

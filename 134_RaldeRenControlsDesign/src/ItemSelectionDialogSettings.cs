@@ -55,6 +55,22 @@ namespace RaldeRen.Controls.Design
         AllFilter = All,
         DefaultUserFilter = All,
         Reference = 1L << 25,
+        Bool = BitVariables,
+        String = UnlimitedString,
+        ExpandString = UnlimitedString,
+        Float = Real,
+        BoolArray = 1L << 26,
+        StringArray = 1L << 27,
+        ByteArray = 1L << 28,
+        SByteArray = 1L << 29,
+        Int16Array = 1L << 30,
+        UInt16Array = 1L << 31,
+        Int32Array = 1L << 32,
+        UInt32Array = 1L << 33,
+        Int64Array = 1L << 34,
+        UInt64Array = 1L << 35,
+        FloatArray = 1L << 36,
+        DoubleArray = 1L << 37,
     }
 
     /// <summary>Whether the dialog offers single values, arrays, or both (None).</summary>

@@ -359,6 +359,8 @@ namespace C1.Win.C1FlexGrid
 
         public bool FinishEditing() => FinishEditing(false);
 
+        public bool StartEditing() => StartEditing(Row, Col);
+
         public bool StartEditing(int row, int col)
         {
             Row = row;

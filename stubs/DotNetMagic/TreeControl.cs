@@ -17,15 +17,15 @@ namespace Crownwood.DotNetMagic.Controls
 
     public enum TreeControlStyles { Explorer, Group, List }
 
-    public enum TreeBorderStyle { None, Solid, Theme }
+    public enum TreeBorderStyle { None, Solid, Theme, NoBorder }
 
-    public enum GroupBorderStyle { None, AllEdges, BottomEdge }
+    public enum GroupBorderStyle { None, AllEdges, BottomEdge, Rounded }
 
-    public enum GroupColoring { ControlProperties, Office2003Light, Office2003Dark }
+    public enum GroupColoring { ControlProperties, Office2003Light, Office2003Dark, Normal }
 
     public enum LineBoxVisibility { Nowhere, None, Everywhere, OnlyBelowRoot }
 
-    public enum TreeGradientColoring { VerySoftVertical, SoftVertical, MediumVertical, StrongVertical }
+    public enum TreeGradientColoring { VerySoftVertical, SoftVertical, MediumVertical, StrongVertical, BackgroundLeftRight }
 
     public class NodeEventArgs : EventArgs
     {

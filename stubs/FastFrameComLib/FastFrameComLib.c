@@ -6,10 +6,13 @@
  *    ComServer interface and on the logging interface, and calls them back with
  *    (int *length, unsigned char *utf8 data);
  *  - LMH: registers components (hands out instance ids) and sends the function view (LMH XML)
- *    to the FUNCTION_VIEW callback;
+ *    to the FUNCTION_VIEW callback; a component that registers again under its name and instance
+ *    path keeps its instance id and announces its new state (Active);
  *  - LEM: notify/clear/reset error commands keep the current alarms, send them (LEM XML) to the
  *    ALARM_HANDLING callback and append notified errors to the logbook, which
- *    LEM_ExportLogBookContentToFile writes in the file format FAST.UI.Logbook.LogbookReader reads.
+ *    LEM_ExportLogBookContentToFile writes in the file format FAST.UI.Logbook.LogbookReader reads,
+ *    a bare file name into the frame's export folder (/tmp/LogBook/Export, where the LEM service
+ *    provider of 030 watches for it).
  * No licence or controller is involved; nothing is sent anywhere.
  */
 #include <stdint.h>
@@ -18,6 +21,7 @@
 #include <string.h>
 #include <time.h>
 #include <pthread.h>
+#include <sys/stat.h>
 
 typedef int (*callback_t)(int *pLength, unsigned char *pData);
 
@@ -29,6 +33,7 @@ enum { LEM_NOTIFYERROR = 1, LEM_NOTIFYERRORSHORT = 2, LEM_CLEARERROR = 3, LEM_RE
 #define MAX_ALARMS 256
 #define MAX_LOGBOOK 1024
 #define DEFAULT_TEXT_REF_ID 10754 /* LANROVEL_FAST_UI_RUNTIME_LEM_TEXT_REF_ID */
+#define EXPORT_DIRECTORY "/tmp/LogBook/Export" /* 030 LEMServiceProvider.LEMHistoricalLogbookFileDirectory */
 
 /* layouts as the callers marshal them (x64, natural alignment) */
 typedef struct { uint32_t Version; int32_t Size; } LMHDataHeader;
@@ -149,12 +154,18 @@ int LMH_WrapRegisterComponent(LMHComponentRegistrationData *data)
 {
     if (!data) return -1;
     pthread_mutex_lock(&lock);
-    if (componentCount == MAX_COMPONENTS) { pthread_mutex_unlock(&lock); return -13; }
-    Component *c = &components[componentCount++];
-    memset(c, 0, sizeof *c);
-    c->id = nextInstanceId++;
-    snprintf(c->name, sizeof c->name, "%s", data->ComponentName ? data->ComponentName : "");
-    snprintf(c->path, sizeof c->path, "%s", data->InstancePath ? data->InstancePath : "");
+    const char *name = data->ComponentName ? data->ComponentName : "", *path = data->InstancePath ? data->InstancePath : "";
+    Component *c = NULL;
+    for (int i = 0; i < componentCount; i++)
+        if (strcmp(components[i].name, name) == 0 && strcmp(components[i].path, path) == 0) c = &components[i];
+    if (!c) {
+        if (componentCount == MAX_COMPONENTS) { pthread_mutex_unlock(&lock); return -13; }
+        c = &components[componentCount++];
+        memset(c, 0, sizeof *c);
+        c->id = nextInstanceId++;
+        snprintf(c->name, sizeof c->name, "%s", name);
+        snprintf(c->path, sizeof c->path, "%s", path);
+    }
     c->type = data->ComponentType; c->layer = data->Layer; c->active = data->Active; c->textRefId = DEFAULT_TEXT_REF_ID;
     LMHServiceRegistrationData *service = data->ServiceRegistrationData;
     if (service && data->ServiceRegistrationDataSize >= (int)sizeof *service) {
@@ -232,6 +243,15 @@ int LEM_UpdateLogBook(void) { return 0; }
 
 int LEM_DeleteLogBook(void) { pthread_mutex_lock(&lock); logCount = 0; pthread_mutex_unlock(&lock); return 0; }
 
+/* a bare file name lies in the frame's export folder; fills path, returns it */
+static const char *export_path(const char *fileName, char *path, size_t size)
+{
+    if (strchr(fileName, '/')) return fileName;
+    mkdir("/tmp/LogBook", 0777); mkdir(EXPORT_DIRECTORY, 0777);
+    snprintf(path, size, "%s/%s", EXPORT_DIRECTORY, fileName);
+    return path;
+}
+
 static void put(unsigned char **p, uint64_t v, int n) { for (int i = 0; i < n; i++) *(*p)++ = (unsigned char)(v >> (8 * i)); }
 
 /* logbook file: see FAST.UI.Logbook.LogbookReader */
@@ -253,11 +273,12 @@ int LEM_ExportLogBookContentToFile(const char *fileName)
     uint32_t sum = 0;
     for (unsigned char *q = buf; q < p; q++) sum += *q;
     put(&p, sum, 4);
-    FILE *f = fopen(fileName, "wb");
+    char path[512];
+    FILE *f = fopen(export_path(fileName, path, sizeof path), "wb");
     int rc = f && fwrite(buf, 1, (size_t)(p - buf), f) == (size_t)(p - buf) ? 0 : -1;
     if (f) fclose(f);
     free(buf);
     return rc;
 }
 
-int LEM_DeleteExportFile(const char *fileName) { return fileName && remove(fileName) == 0 ? 0 : -1; }
+int LEM_DeleteExportFile(const char *fileName) { char path[512]; return fileName && remove(export_path(fileName, path, sizeof path)) == 0 ? 0 : -1; }

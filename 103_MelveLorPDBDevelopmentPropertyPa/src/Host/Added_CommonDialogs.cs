@@ -55,6 +55,24 @@ namespace MelveLor.Development.Selection.Dialogs
         }
 
         /// <summary>
+        /// The item selection settings for the event variable of an alarm when the project type
+        /// gives no filter: one variable of any type.
+        /// </summary>
+        public static ItemSelectionDialogSettings GetItemSelectionDialogSettingsForAlarmEventItem()
+        {
+            return new ItemSelectionDialogSettings { ItemComplexFilter = RaldeRen.Controls.Design.ItemComplexFilter.Scalar };
+        }
+
+        /// <summary>
+        /// Lets the user choose a date and time format (the patterns of the current culture);
+        /// null when cancelled.
+        /// </summary>
+        public static string SelectDateTime(string format, Font font)
+        {
+            return ListSelectionDialog.Select("Date/Time", System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetAllDateTimePatterns(), format, font);
+        }
+
+        /// <summary>
         /// Lets the user choose a text of the language system by name; null when cancelled.
         /// </summary>
         public static TextInfo SelectText(ICommunicator communicator, string textName, DialogTextTypes textTypes, bool multiSelect)

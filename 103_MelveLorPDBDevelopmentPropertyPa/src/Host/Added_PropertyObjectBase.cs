@@ -51,6 +51,15 @@ namespace MelveLor.Development
             }
         }
 
+        /// <summary>
+        /// Reports a change made to the row by a helper of the property object
+        /// (HistoricalFileStorageHelper), as the object's own setters do.
+        /// </summary>
+        public void DataRowHasChanged()
+        {
+            OnChanged();
+        }
+
         protected void OnChanged()
         {
             HasChanges = true;

@@ -35,4 +35,20 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
         Standard = 0,
         Redundancy = 1,
     }
+
+    /// <summary>
+    /// When the logging system starts a new file (its configuration's PageEvent, values 0 to 6 as
+    /// the data layer offers them): at each day, week, month or year, on a transition of the
+    /// trigger variable, never, or periodically after PageEventInterval.
+    /// </summary>
+    public enum FileChangeEventsTypes
+    {
+        Days = 0,
+        Weeks = 1,
+        Months = 2,
+        Years = 3,
+        OnTriggerVariableTransition = 4,
+        Never = 5,
+        Periodically = 6,
+    }
 }

@@ -34,6 +34,29 @@ namespace MelveLor.Development.Restriction
         public double? MinValue { get; set; }
 
         public double? MaxValue { get; set; }
+
+        /// <summary>
+        /// Locks the page's controls of the field when the restriction does not let it be edited,
+        /// and hides them when it may not be shown.
+        /// </summary>
+        public void SetControlsRestrictions(System.Windows.Forms.Control[] controls, DataRowObjectBase dataRow)
+        {
+            foreach (System.Windows.Forms.Control control in controls)
+            {
+                if (control == null)
+                {
+                    continue;
+                }
+                if (!Enabled)
+                {
+                    control.Enabled = false;
+                }
+                if (!Visible)
+                {
+                    control.Visible = false;
+                }
+            }
+        }
     }
 }
 

@@ -16,6 +16,21 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
     [Serializable]
     public class AlarmSystemConfigurationNode : DataRowObjectBase, IPlugInDataRowExtension
     {
+        // Taken from 104's copy of this class; its Common page uses it.
+        private HistoricalFileStorageHelper historicalFileStorageHelper = null;
+
+        public HistoricalFileStorageHelper HistoricalFileStorageHelper
+        {
+            get
+            {
+                if (historicalFileStorageHelper == null)
+                {
+                    historicalFileStorageHelper = new HistoricalFileStorageHelper(this);
+                }
+                return historicalFileStorageHelper;
+            }
+        }
+
         #region members
 
         /// <summary>

@@ -13,6 +13,21 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
     [Serializable]
     public class LoggingSystemConfigurationNode : DataRowObjectBase, IPlugInDataRowExtension
     {
+        // Taken from 104's copy of this class; its Common page uses it.
+        private HistoricalFileStorageHelper historicalFileStorageHelper = null;
+
+        public HistoricalFileStorageHelper HistoricalFileStorageHelper
+        {
+            get
+            {
+                if (historicalFileStorageHelper == null)
+                {
+                    historicalFileStorageHelper = new HistoricalFileStorageHelper(this);
+                }
+                return historicalFileStorageHelper;
+            }
+        }
+
         /// <summary>
         /// Wraps one logging configuration row; every setter writes straight into the shared
         /// DataRow and then raises OnChanged so the page sees the edit.

@@ -6,6 +6,11 @@ using Crownwood.DotNetMagic.Controls;
 
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs
 {
+    // The tree's nodes, not the project database's (MelveLor.PDB.Node).
+    using Node = Crownwood.DotNetMagic.Controls.Node;
+    using NodeCollection = Crownwood.DotNetMagic.Controls.NodeCollection;
+    using NodeEventArgs = Crownwood.DotNetMagic.Controls.NodeEventArgs;
+
     /// <summary>
     /// Heading label over a grouped tree whose node selection is re-raised as AfterSelect.
     /// </summary>

@@ -3,7 +3,6 @@ using System.Data;
 using MelveLor.Development;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Helper;
-using MelveLor.PDB.Interfaces;
 
 namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
 {

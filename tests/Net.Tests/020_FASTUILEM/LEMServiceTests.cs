@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading.Tasks;
 using FAST.UI.Communication.CallBacks;
@@ -20,7 +22,9 @@ namespace Net.Tests.FASTUIRuntimeModules
         /// <summary>
         /// LEM job: the runtime starts the LEM module (FAST.UI.Runtime.LEMService) beside its alarm server; an error that a
         /// module notifies through the native frame (stand-in) becomes an active runtime alarm of the LEM alarm group with
-        /// the error's text, and the HMI's reset request (__FAST.LEM.RequestReset) clears it.
+        /// the error's text, and the HMI's reset request (__FAST.LEM.RequestReset) clears it. On the HMI's logbook request
+        /// (__FAST.LEM.UpdateLogbook) the native frame exports its logbook and the module publishes it (__FAST.LEM.Logbook)
+        /// with the error's text from the device description (LXD) of the controller.
         /// </summary>
         [Fact]
         public async Task NotifiedErrorBecomesActiveAlarmAndResetClearsIt()
@@ -29,9 +33,18 @@ namespace Net.Tests.FASTUIRuntimeModules
             foreach (var name in new[] { "ERROR_LEM", "INFO_LEM", "WARNING_LEM", "FAULT_LEM", "TROUBLE_LEM", "DEBUG_LEM" })
                 alarmSystem.AlarmClasses.Add(new AlarmClass { Name = name });
             alarmSystem.AlarmGroups.Add(new AlarmGroup { Name = "LMH_AlarmGroup", Enabled = true });
+            // The controller's device description package (030 LEMServiceProvider.LDPFileDirectory/LDPFileName) with the
+            // error texts of the frame's text list (10754).
+            const string ldp = "/tmp/SoftPlcParameter/PTADeviceDescription.lpk";
+            Directory.CreateDirectory(Path.GetDirectoryName(ldp));
+            using (var zip = ZipFile.Open(ldp, ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("Device.LXD").Open()))
+                writer.Write("<LanrovelXmlDocument Lang=\"en-US\"><Device><ErrorList><Error RID=\"E81\" Number=\"81\" TextRefID=\"10754\">Axis jammed</Error></ErrorList></Device></LanrovelXmlDocument>");
             await using var host = await RuntimeModuleHost.StartAsync(alarmSystem,
                 ("__FAST.LEM.CurrentAlarms", VariableDataType.String), ("__FAST.LEM.NumberOfCurrentAlarms", VariableDataType.Int32),
                 ("__FAST.LEM.RequestReset", VariableDataType.Boolean), ("Internal.__CURRENT_LANGUAGE.LCID", VariableDataType.Int32),
+                ("__FAST.LEM.UpdateLogbook", VariableDataType.Boolean), ("__FAST.LEM.Logbook", VariableDataType.String),
+                ("__FAST.LEM.NumberOfLogbookItems", VariableDataType.UInt32), ("__FAST.LEM.NumberOfPageLogbookItems", VariableDataType.Int32),
                 ("__FAST.LMH.DeviceTree", VariableDataType.String), ("__FAST.LMH.NumberOfComponents", VariableDataType.Int32));
             var lmh = (LMHService)Activator.CreateInstance(typeof(LMHService));
             await host.StartModuleAsync(lmh);
@@ -56,6 +69,12 @@ namespace Net.Tests.FASTUIRuntimeModules
                 var reset = variables.GetVariableHandles("__FAST.LEM.RequestReset").Single();
                 Assert.True((await variables.WriteAsync(hmi, new[] { new RemValueHandle { VariableHandle = reset, Value = true } }, true)).Succeeded);
                 Assert.Null(await WaitForActiveAlarmsAsync(alarmServer, a => a.Length == 0));
+
+                var update = variables.GetVariableHandles("__FAST.LEM.UpdateLogbook").Single();
+                Assert.True((await variables.WriteAsync(hmi, new[] { new RemValueHandle { VariableHandle = update, Value = true } }, true)).Succeeded);
+                var id = $"\"ID\":\"0x{(long)instanceId:x}\"";
+                var logbook = (string)await host.WaitForValueAsync("__FAST.LEM.Logbook", v => v is string s && s.Contains(id));
+                Assert.Contains(id + ",\"ET\":\"Axis jammed\"", logbook);
             }
             finally
             {
@@ -63,6 +82,8 @@ namespace Net.Tests.FASTUIRuntimeModules
                     CallBackNativeMethods.LMH_WrapUnregisterComponent(instanceId);
                 await module.ExitAsync();
                 await lmh.ExitAsync();
+                File.Delete(ldp);
+                File.Delete("/tmp/LogBook/Export/EASYUILogDataExport.bin");
             }
         }
 

@@ -1,10 +1,17 @@
+using FAST.UI.DataProcessing;
+using FAST.UI.LEM;
 using FAST.UI.Logbook;
 using FAST.UI.Logbook.Contracts;
+using FAST.UI.Logging;
 using FAST.UI.Service.Provider;
 using Xunit;
 
 namespace Net.Tests.FASTUILogbook
 {
+    /// <summary>
+    /// The export file lies where the LEM module's provider watches it (as with the native frame stand-in's export).
+    /// </summary>
+    [Collection("FastFrameComLib")]
     public class LogbookReaderTests
     {
         /// <summary>
@@ -79,6 +86,13 @@ namespace Net.Tests.FASTUILogbook
                 Assert.Equal("Overtemperature 85 degrees at fan", first.ET);
                 Assert.Equal("Fan blocked", entries[1].ET);
                 Assert.Null(entries[2].ET);
+
+                // The LEM module (020) filters the entries with the HMI's filter options (here: severity 11 only).
+                var filterOptions = new LEMServiceLogbookFilterOptions(new Logger(new FileHandling()), null, new LMHServiceProvider(null), lemServiceProvider);
+                var options = filterOptions.SetLogbookFilterOptionsInitial();
+                options.severities = new[] { 11 };
+                var filtered = filterOptions.GetFilteredLogbook(entries, new List<ILogbookEntry>(), options);
+                Assert.Equal(new uint[] { 2, 3 }, filtered.Select(e => e.NR));
             }
             finally
             {

@@ -13,6 +13,13 @@ public enum DriverItemStateChangeSource
     ItemAddress = 3,
 
     ItemActivation = 4,
+
+    /// <summary>Same as <see cref="ItemActivation"/>.</summary>
+    ActivationChange = ItemActivation,
+
+    BadItem = 6,
+
+    GoodItem = 7,
 }
 
 /// <summary>

@@ -12,6 +12,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
     using MelveLor.Development.Selection.Dialogs;
     using static MelveLor.Development.Selection.Dialogs.CommonDialogs;
     using MelveLor.Development;
+    using ItemDataTypeFilter = RaldeRen.Controls.Design.ItemDataTypeFilter;
 
     public class Common : PropertyDialogBase, IPropertyDialog
     {
@@ -701,7 +702,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
 
         private void TxtTriggerVar_KeyUp(object sender, KeyEventArgs e)
         {
-            MelveLor.PDB.Development.Global.GoToVariable(sender, e, this._config);
+            MelveLor.PDB.Development.PropertyPages.Global.GoToVariable(sender, e, this._config);
         }
 
         #region ControlRights
@@ -756,7 +757,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
         {
             // Every lookup is made under the PDB alarm configuration node type, keyed by the
             // clipboard name of the property.
-            Description desc = restrictionHelper?.GetGroupParameter(SystemTypes.PDB, NodeTypes.PDBAlarmConfiguration, clipboardName);
+            MelveLor.Development.Restriction.Parameter desc = restrictionHelper?.GetGroupParameter(SystemTypes.PDB, NodeTypes.PDBAlarmConfiguration, clipboardName);
             Global.SetControlsRestrictions(desc, controls, this._config);
         }
 

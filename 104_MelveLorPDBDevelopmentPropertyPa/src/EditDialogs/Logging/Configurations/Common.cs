@@ -8,6 +8,8 @@ using MelveLor.Development.EditControl;
 using MelveLor.Development.Selection.Dialogs;
 using MelveLor.Development.Helper;
 
+using ItemDataTypeFilter = RaldeRen.Controls.Design.ItemDataTypeFilter;
+
 namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurations
 {
 	/// <summary>
