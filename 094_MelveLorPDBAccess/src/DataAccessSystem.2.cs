@@ -252,7 +252,7 @@ namespace MelveLor.PDB.Access
                                                    key,
                                                    "",
                                                    (DBParameterDictionary)_parentScriptEngine.GetParameterValue("@NewNodeParameters"),
-                                                   GetGroupsConfiguration(NodeTypes.DAOpcChannel));
+                                                   GetGroupsConfiguration(NodeTypes.ChannelOPCDA));
                 }
                 else if (channelType == Development.DeviceDescriptions.ChannelTypes.VWOPCUA)
                 {
@@ -345,9 +345,9 @@ namespace MelveLor.PDB.Access
             {
                 switch (node.NodeType)
                 {                   
-                    case NodeTypes.DAOpcChannel:
-                    case NodeTypes.DAOpcUAChannel:
-                    case NodeTypes.DADrvChannel:
+                    case NodeTypes.ChannelOPCDA:
+                    case NodeTypes.ChannelOPCUA:
+                    case NodeTypes.ChannelDRV:
 
                         return RemoveChannelNode(node, false);
                     case NodeTypes.DAGroup:
@@ -475,7 +475,7 @@ namespace MelveLor.PDB.Access
             if (channelNode != null)
             {
                 NodeTypes type = channelNode.NodeType;
-                if (type == NodeTypes.DAOpcChannel || type == NodeTypes.DADrvChannel || type == NodeTypes.DAOpcUAChannel)
+                if (type == NodeTypes.ChannelOPCDA || type == NodeTypes.ChannelDRV || type == NodeTypes.ChannelOPCUA)
                 {
                     // The project settings section for the channel is deleted before the database
                     // script runs. It stays deleted even if the script later fails.
@@ -500,7 +500,7 @@ namespace MelveLor.PDB.Access
                     string sqlItems = "DELETE * FROM TpdbItems WHERE DeviceID = @DeviceID ";
                     string sqlDevices = "DELETE * FROM TpdbDevices WHERE ID = @DeviceID ";
                     string[] channelCommands = null;
-                    if (channelNode.NodeType == NodeTypes.DAOpcChannel || channelNode.NodeType == NodeTypes.DAOpcUAChannel)
+                    if (channelNode.NodeType == NodeTypes.ChannelOPCDA || channelNode.NodeType == NodeTypes.ChannelOPCUA)
                     {
                         channelCommands = new string[] {"SQL | " + sqlTexts + " | NULL-Transact ",
                                                     "SQL | " + sqlConnections + " | NULL-Transact ",
@@ -531,7 +531,7 @@ namespace MelveLor.PDB.Access
                         // After the device row is gone, the OPC configuration is removed only when
                         // no other device still uses the same ProgID. The loop stops at the first
                         // match.
-                        if (channelNode.NodeType == NodeTypes.DAOpcChannel)
+                        if (channelNode.NodeType == NodeTypes.ChannelOPCDA)
                         {
                             _parentScriptEngine.Command(new string[] { "DATAREADER | SELECT ProgID FROM TpdbDevices | @Devices " });
                             string oldProgID = (string)channelNode.DBParameters["ProgID"].Value;
@@ -791,7 +791,7 @@ namespace MelveLor.PDB.Access
             text = CreateChannelName(text, progID);
 
             Node
-            node = new Node(SystemType, NodeTypes.DAOpcChannel, text, key, "Channels")
+            node = new Node(SystemType, NodeTypes.ChannelOPCDA, text, key, "Channels")
             {
                 Symbol = "ItemChannel",
                 Functions = EditFunctions.Rename | EditFunctions.Delete | EditFunctions.Customize,
@@ -822,7 +822,7 @@ namespace MelveLor.PDB.Access
             text = CreateChannelName(text, progID);
 
             Node
-            node = new Node(SystemType, NodeTypes.DAOpcUAChannel, text, key, "Channels")
+            node = new Node(SystemType, NodeTypes.ChannelOPCUA, text, key, "Channels")
             {
                 Symbol = "ItemChannel",
                 Functions = EditFunctions.Rename | EditFunctions.Delete | EditFunctions.Customize,
@@ -849,7 +849,7 @@ namespace MelveLor.PDB.Access
             if (parameters == null)
                 parameters = new DBParameterDictionary();
 
-            Node node = new Node(SystemType, NodeTypes.DADrvChannel, text, key, "Channels")
+            Node node = new Node(SystemType, NodeTypes.ChannelDRV, text, key, "Channels")
             {
                 Symbol = "ItemChannel",
                 Functions = EditFunctions.Rename | EditFunctions.Delete | EditFunctions.Customize,

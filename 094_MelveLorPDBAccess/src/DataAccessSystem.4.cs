@@ -181,7 +181,7 @@ namespace MelveLor.PDB.Access
                #endregion
 
                #region OPC UA
-               case NodeTypes.OPCUAChannel:
+               case NodeTypes.ChannelOPCUA:
 
                   // only if there are changes
                   if (row.RowState == DataRowState.Modified)

@@ -46,7 +46,7 @@ namespace MelveLor.PDB.Access
             // types build parameterData themselves, which makes that shared block skip them.
             switch(node.NodeType)
             {
-                case NodeTypes.OPCChannel:
+                case NodeTypes.ChannelOPCDA:
                     {
                         propertyObjectSelect = "SELECT * FROM TpdbDevices WHERE ID = @ChannelID";
                         this._parentScriptEngine.SetParameterValue("@ChannelID", node.DBParameters["ID"].Value);
@@ -56,7 +56,7 @@ namespace MelveLor.PDB.Access
                         propertyObjectCaption2 = this._resTexts.GetText("ChannelOPC.Caption");
                     }
                     break;
-                case NodeTypes.OPCUAChannel:
+                case NodeTypes.ChannelOPCUA:
                     {
                         propertyObjectSelect = "SELECT * FROM TpdbDevices WHERE ID = @ChannelID";
                         this._parentScriptEngine.SetParameterValue("@ChannelID", node.DBParameters["ID"].Value);
@@ -68,7 +68,7 @@ namespace MelveLor.PDB.Access
                     break;
                 // No property object type name is set for this case; the NetDRV branch below
                 // assigns one depending on the driver kind found in BlobMode.
-                case NodeTypes.NetDRVChannel:
+                case NodeTypes.ChannelDRV:
                     {
                         propertyObjectSelect = "SELECT * FROM TpdbDevices WHERE ID = @ChannelID";
                         this._parentScriptEngine.SetParameterValue("@ChannelID", node.DBParameters["ID"].Value);
@@ -492,7 +492,7 @@ namespace MelveLor.PDB.Access
 
                     // Browser columns are added with empty defaults before the settings file is
                     // read, so that SetRowChannelInfosFromSettingsFile has columns to fill.
-                    if(node.NodeType == NodeTypes.OPCChannel || node.NodeType == NodeTypes.OPCUAChannel || node.NodeType == NodeTypes.NetDRVChannel)
+                    if(node.NodeType == NodeTypes.ChannelOPCDA || node.NodeType == NodeTypes.ChannelOPCUA || node.NodeType == NodeTypes.ChannelDRV)
                     {
                         parameterData.Columns.Add("Browser", typeof(string)).DefaultValue = "";
                         parameterData.Columns.Add("BrowserConfig", typeof(string)).DefaultValue = "";
@@ -502,11 +502,11 @@ namespace MelveLor.PDB.Access
                         this.SetRowChannelInfosFromSettingsFile(row);
                     }
 
-                    if(node.NodeType == NodeTypes.OPCChannel || node.NodeType == NodeTypes.OPCUAChannel || node.NodeType == NodeTypes.NetDRVChannel)
+                    if(node.NodeType == NodeTypes.ChannelOPCDA || node.NodeType == NodeTypes.ChannelOPCUA || node.NodeType == NodeTypes.ChannelDRV)
                     {
                         #region OPC Channel
 
-                        if(node.NodeType == NodeTypes.OPCChannel)
+                        if(node.NodeType == NodeTypes.ChannelOPCDA)
                         {
                             parameterData.Columns.Add("ComputerName", typeof(string));
                             parameterData.Columns.Add("OpcServerName", typeof(string));
@@ -628,7 +628,7 @@ namespace MelveLor.PDB.Access
                         #endregion
                         #region OPC UA Channel
 
-                        else if(node.NodeType == NodeTypes.OPCUAChannel)
+                        else if(node.NodeType == NodeTypes.ChannelOPCUA)
                         {
                             parameterData.Columns.Add("ComputerName", typeof(string));
                             parameterData.Columns.Add("OpcServerName", typeof(string));
@@ -834,7 +834,7 @@ namespace MelveLor.PDB.Access
                         #endregion
                         #region Netz Treiber Channel
 
-                        else if(node.NodeType == NodeTypes.NetDRVChannel)
+                        else if(node.NodeType == NodeTypes.ChannelDRV)
                         {
                             parameterData.Columns.Add("Type", typeof(int));
                             parameterData.Columns.Add("Device", typeof(string));

@@ -60,20 +60,21 @@ namespace MelveLor.PDB.Access
     }
 
     /// <summary>
-    /// The server components as flags, in the order the project settings list them.
+    /// The server components as flags, with the bits of the property pages' ServerComponents
+    /// (105), which map the chosen flags back to the component columns.
     /// </summary>
     [System.Flags]
     internal enum ServerComponents
     {
-        LanguageSystem = 1 << 0,
+        AlarmSystem = 1 << 0,
         KernelSystem = 1 << 1,
         ServerVariableSystem = KernelSystem,
-        TrendSystem = 1 << 2,
-        RecipeSystem = 1 << 3,
-        UserManagerSystem = 1 << 4,
-        LogbookSystem = 1 << 5,
-        SupervisionSystem = 1 << 6,
-        AlarmSystem = 1 << 7,
+        LanguageSystem = 1 << 2,
+        LogbookSystem = 1 << 3,
+        RecipeSystem = 1 << 4,
+        SupervisionSystem = 1 << 5,
+        TrendSystem = 1 << 6,
+        UserManagerSystem = 1 << 7,
         RedundanceSystem = 1 << 8,
     }
 

@@ -1,9 +1,12 @@
+using System;
+
 namespace MelveLor.PDB.Collections
 {
    /// <summary>
    /// The display value of one server component in the project's ServerComponents enumeration:
    /// its localized name and description.
    /// </summary>
+   [Serializable]
    public class ServerComponentsEntry
    {
       public ServerComponentsEntry(string name, string description)

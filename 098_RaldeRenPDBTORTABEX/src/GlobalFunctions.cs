@@ -89,7 +89,7 @@ namespace RaldeRen.PDB.TORTABEX
 			if (viewNodeRoot != null)
 			{
 				//Special treatment for Channels node
-				if (viewNodeRoot.NodeType == NodeTypes.CHANNEL_ROOT && !string.IsNullOrEmpty(name))
+				if (viewNodeRoot.NodeType == NodeTypes.DefinitionNode && !string.IsNullOrEmpty(name))
 				{
 					String[] splitteName = name.Split(':');
 					//iterate over all childs

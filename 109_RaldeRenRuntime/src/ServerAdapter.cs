@@ -332,7 +332,7 @@ namespace RaldeRen.Runtime
         {
           case ProjectShutdownMode.ShutDownAfterLastClientOffline:
             shutDown = connectedClientCount <= 0;
-            // After deciding whether to stop, LastClient and StartingClient jump into the
+            // After deciding whether to stop, ShutDownAfterLastClientOffline and RunUntilStartedClientLeft jump into the
             // Immediate branch, which holds the shared stop-and-report logic.
             goto case ProjectShutdownMode.Immediate;
 

@@ -56,7 +56,7 @@ namespace MelveLor.Development
             }
             foreach (EnumerationValue value in values)
             {
-                comboBox.Items.Add(new ComboBoxItemInt32(value.DisplayValue, Convert.ToInt32(value.Value, CultureInfo.InvariantCulture)));
+                comboBox.Items.Add(new ComboBoxItemInt32(value.DisplayValue?.ToString(), Convert.ToInt32(value.Value, CultureInfo.InvariantCulture)));
             }
         }
 
@@ -110,7 +110,7 @@ namespace MelveLor.Development
             }
             foreach (EnumerationValue value in values)
             {
-                comboBox.Items.Add(new ComboBoxItemString(value.DisplayValue, Convert.ToString(value.Value, CultureInfo.InvariantCulture)));
+                comboBox.Items.Add(new ComboBoxItemString(value.DisplayValue?.ToString(), Convert.ToString(value.Value, CultureInfo.InvariantCulture)));
             }
         }
 
@@ -157,7 +157,7 @@ namespace MelveLor.Development
             }
             foreach (EnumerationValue value in values)
             {
-                comboBox.Items.Add(new ComboBoxItemObject(value.DisplayValue, value.Value));
+                comboBox.Items.Add(new ComboBoxItemObject(value.DisplayValue?.ToString(), value.Value));
             }
         }
 

@@ -31,12 +31,7 @@ namespace FAST.UI.Runtime
 
         // names the service providers (030) use
         LEM_EVENT_CONTROL_NONE = NO_ACK_NEEDED,
-        LEM_EVENT_CONTROL_DEFAULT = EVENT_CONTROL_NOT_USED,
-
-        // names the LMH runtime module (025) uses
-        AddLogService = EVENT_CONTROL_NOT_USED,
-        NoLogService = NO_ACK_NEEDED,
-        LogError = ACK_NEEDED
+        LEM_EVENT_CONTROL_DEFAULT = EVENT_CONTROL_NOT_USED
     }
 
     public enum LEM_EVENT_PRIORITY : Byte
@@ -52,10 +47,7 @@ namespace FAST.UI.Runtime
         // names the service providers (030) use
         LEM_EVENT_PRIORITY_HIGHEST = PRIO_0,
         LEM_EVENT_PRIORITY_LOW = PRIO_5,
-        LEM_EVENT_PRIORITY_DEFAULT = PRIORITY_INFO_NOT_USED,
-
-        // names the LMH runtime module (025) uses
-        LeNormalPrio = PRIORITY_INFO_NOT_USED
+        LEM_EVENT_PRIORITY_DEFAULT = PRIORITY_INFO_NOT_USED
     }
 
     public enum LEM_EVENT_TARGET_GROUP : Byte
@@ -73,10 +65,7 @@ namespace FAST.UI.Runtime
 
         // names the service providers (030) use
         LEM_EVENT_TARGET_GROUP_4 = USER_GROUP_4,
-        LEM_EVENT_TARGET_GROUP_NOTIFY_012 = MANUFACTURER_GROUP_2,
-
-        // names the LMH runtime module (025) uses
-        LeServiceAdmin = USER_GROUP_4
+        LEM_EVENT_TARGET_GROUP_NOTIFY_012 = MANUFACTURER_GROUP_2
     }
 
     /// <summary>
@@ -101,12 +90,7 @@ namespace FAST.UI.Runtime
         // names the service providers (030) use
         LEM_SEVERITY_RECOVER = LEM_SEV_INFORMATION,
         LEM_SEVERITY_WARNING = LEM_SEV_WARNING,
-        LEM_SEVERITY_ERROR = LEM_SEV_FAULT,
-
-        // names the LMH runtime module (025) uses
-        LeInformational = LEM_SEV_INFORMATION,
-        LeWarning = LEM_SEV_WARNING,
-        LeFatalError = LEM_SEV_FAULT
+        LEM_SEVERITY_ERROR = LEM_SEV_FAULT
     }
 
     /// <summary>
@@ -123,11 +107,6 @@ namespace FAST.UI.Runtime
         LEM_EVENT_RESERVED_FIRST = FAST_UI_RUNTIME_STARTED,
         LEM_EVENT_TEST_PLUGIN = FAST_UI_RUNTIME_TEST,
         LEM_EVENT_TEST_CLEAR = FAST_UI_RUNTIME_TEST,
-        LEM_EVENT_MAINTENANCE_MANUAL_LEM_CLEAR_COMPONENT_ERRORS = 0x2,
-
-        // names the LMH runtime module (025) uses for its startup log entries
-        LeStartup = FAST_UI_RUNTIME_STARTED,
-        LeDemoEvent = FAST_UI_RUNTIME_TEST,
-        AlarmDemo = FAST_UI_RUNTIME_UNIVERSE
+        LEM_EVENT_MAINTENANCE_MANUAL_LEM_CLEAR_COMPONENT_ERRORS = 0x2
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace MelveLor.PDB.Collections
 {
    /// <summary>
-   /// One choice of an enumeration field: the stored value and the text shown for it.
+   /// One choice of an enumeration field: the stored value and what is shown for it.
    /// </summary>
    [Serializable]
    public class EnumerationValue
@@ -17,7 +17,7 @@ namespace MelveLor.PDB.Collections
       public EnumerationValue(object value, object displayValue)
       {
          Value = value;
-         DisplayValue = displayValue == null ? null : displayValue.ToString();
+         DisplayValue = displayValue;
       }
 
       public EnumerationValue(object value)
@@ -29,11 +29,14 @@ namespace MelveLor.PDB.Collections
       /// The stored value: a number for most enumerations, a text for some (fonts, names).
       /// </summary>
       public object Value { get; set; }
-      public string DisplayValue { get; set; }
+      /// <summary>
+      /// The object shown for the value: a text, or an object whose ToString() gives the text.
+      /// </summary>
+      public object DisplayValue { get; set; }
 
       public override string ToString()
       {
-         return DisplayValue;
+         return DisplayValue?.ToString();
       }
    }
 
@@ -65,7 +68,7 @@ namespace MelveLor.PDB.Collections
       public string GetDisplayValue(object value)
       {
          EnumerationValue found = Find(e => Equals(e.Value, value) || e.Value != null && value != null && e.Value.ToString() == value.ToString());
-         return found == null ? null : found.DisplayValue;
+         return found?.DisplayValue?.ToString();
       }
    }
 }

@@ -104,8 +104,9 @@ namespace MelveLor.PDB.Collections
          Value,
          Added,
          SingleStates = Value,
-         // The XAML data layer's name for the states of a library (adaptor) item.
-         Library
+         // The XAML data layer's name for the states of a library (adaptor) item: their changes
+         // carry the Value column, as the layer reads them.
+         Library = Value
       }
 
       private readonly DataTable _table = new DataTable("States");

@@ -5,7 +5,7 @@ using System.Timers;
 namespace RaldeRen.PDBLink
 {
     /// <summary>
-    /// Helper for client settings (the dialog codes are in PDBLinker.10.cs of 088).
+    /// Helper for client settings and dialog codes.
     /// </summary>
     public partial class PDBLinker
     {
@@ -25,6 +25,176 @@ namespace RaldeRen.PDBLink
                 ProjectVersion = projectVersion
             };
         }
+
+#if PDBLINKER_DIALOGS_107
+        // Built from 088's PDBLinker.10.cs, which holds the same codes; this copy stays out.
+        /// <summary>
+        /// Dialog codes: positive values are trace or progress notices, negative values are errors.
+        /// </summary>
+        public enum Dialogs
+        {
+            /// <summary>
+            /// The trace start server
+            /// </summary>
+            TraceStartServer = 1,
+            /// <summary>
+            /// The trace license ok
+            /// </summary>
+            TraceLicenseOK = 2,
+            /// <summary>
+            /// The trace server started
+            /// </summary>
+            TraceServerStarted = 3,
+            /// <summary>
+            /// The trace all server started
+            /// </summary>
+            TraceAllServerStarted = 4,
+            /// <summary>
+            /// The trace server reconnected
+            /// </summary>
+            TraceServerReconnected = 5,
+            /// <summary>
+            /// The trace connect to remote server
+            /// </summary>
+            TraceConnectToRemoteServer = 6,
+            /// <summary>
+            /// The trace connect to local server
+            /// </summary>
+            TraceConnectToLocalServer = 7,
+            /// <summary>
+            /// The trace sys vars ok
+            /// </summary>
+            TraceSysVarsOK = 8,
+            /// <summary>
+            /// The trace master changed
+            /// </summary>
+            TraceMasterChanged = 9,
+            /// <summary>
+            /// The trace client started without server
+            /// </summary>
+            TraceClientStartedWithoutServer = 10,
+            /// <summary>
+            /// The error register remoting
+            /// </summary>
+            ErrorRegisterRemoting = -1,
+            /// <summary>
+            /// The error start ralderen server
+            /// </summary>
+            ErrorStartRaldeRenServer = -2,
+            /// <summary>
+            /// The error kernel connection
+            /// </summary>
+            ErrorKernelConnection = -3,
+            /// <summary>
+            /// The error load communicator
+            /// </summary>
+            ErrorLoadCommunicator = -4,
+            /// <summary>
+            /// The error dongle VWN not allowed
+            /// </summary>
+            ErrorDongleVWNNotAllowed = -5,
+            /// <summary>
+            /// The error dongle to many viewers
+            /// </summary>
+            ErrorDongleToManyViewers = -6,
+            /// <summary>
+            /// The error dongle remote not allowed
+            /// </summary>
+            ErrorDongleRemoteNotAllowed = -7,
+            /// <summary>
+            /// The error dongle to many client
+            /// </summary>
+            ErrorDongleToManyClient = -8,
+            /// <summary>
+            /// The error dongle unknown
+            /// </summary>
+            ErrorDongleUnknown = -9,
+            /// <summary>
+            /// The error dongle demo
+            /// </summary>
+            ErrorDongleDemo = -10,
+            /// <summary>
+            /// The error dongle4 hours
+            /// </summary>
+            ErrorDongle4Hours = -11,
+            /// <summary>
+            /// The error cant start server project
+            /// </summary>
+            ErrorCantStartServerProject = -12,
+            /// <summary>
+            /// The error test time exeeded
+            /// </summary>
+            ErrorTestTimeExeeded = -13,
+            /// <summary>
+            /// The error internal function call
+            /// </summary>
+            ErrorInternalFunctionCall = -14,
+            /// <summary>
+            /// The error server not in list
+            /// </summary>
+            ErrorServerNotInList = -15,
+            /// <summary>
+            /// The error server reconnected
+            /// </summary>
+            ErrorServerReconnected = -16,
+            /// <summary>
+            /// The error viewer
+            /// </summary>
+            ErrorViewer = -17,
+            /// <summary>
+            /// The error server connection lost
+            /// </summary>
+            ErrorServerConnectionLost = -18,
+            /// <summary>
+            /// The error server restarting
+            /// </summary>
+            ErrorServerRestarting = -19,
+            /// <summary>
+            /// The error server connection fault
+            /// </summary>
+            ErrorServerConnectionFault = -20,
+            /// <summary>
+            /// The error TCPIP connection fault
+            /// </summary>
+            ErrorTCPIPConnectionFault = -21,
+            /// <summary>
+            /// The error TCPIP comm fault
+            /// </summary>
+            ErrorTCPIPCommFault = -22,
+            /// <summary>
+            /// The error project start timeout
+            /// </summary>
+            ErrorProjectStartTimeout = -23,
+            /// <summary>
+            /// The error all connections failed
+            /// </summary>
+            ErrorAllConnectionsFailed = -24,
+            /// <summary>
+            /// The error get sys var handle
+            /// </summary>
+            ErrorGetSysVarHandle = -25,
+            /// <summary>
+            /// The error connect to sys var
+            /// </summary>
+            ErrorConnectToSysVar = -26,
+            /// <summary>
+            /// The error sync interface
+            /// </summary>
+            ErrorSyncInterface = -27,
+            /// <summary>
+            /// The error change server
+            /// </summary>
+            ErrorChangeServer = -28,
+            /// <summary>
+            /// The error timeout
+            /// </summary>
+            ErrorTimeout = -29,
+            /// <summary>
+            /// The error load server project
+            /// </summary>
+            ErrorLoadServerProject = -30
+        }
+#endif
     }
 
     /// <summary>

@@ -594,7 +594,7 @@ namespace RaldeRen.Runtime
                     state = AlarmState.Active;
                     break;
                 // Both acknowledgement kinds send the same acknowledge. They differ only in the
-                // state reported back: Confirmed for a regular ack, ConditionGone for a ready ack.
+                // state reported back: ActiveAck for a regular ack, InactiveAck for a ready ack.
                 case AlarmStateTransition.ActiveToAcknowledged:
                     state = AlarmState.ActiveAck;
                     communicator.AcknowledgeAlarm(alarmStateInfo.Id, alarmStateInfo.Timestamp);
@@ -613,7 +613,7 @@ namespace RaldeRen.Runtime
                     break;
                 case AlarmStateTransition.ActiveToInactive:
                 // Disappearing and explicit clearing are handled the same way: the alarm is
-                // cleared and reported as Init.
+                // cleared and reported as None.
                 case AlarmStateTransition.ActiveAckToInactive:
                     state = AlarmState.None;
                     communicator.ClearAlarm(alarmStateInfo.Id, alarmStateInfo.Timestamp);

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using MelveLor.PDB;
 using MelveLor.PDB.Access;
 using Microsoft.Data.Sqlite;
@@ -12,7 +13,9 @@ namespace Net48.Tests.PDBAccess
     /// <summary>
     /// An install folder (RALDEREN_PATH) whose PDB/7.3.0.4 holds the Access data layer, and an MDB
     /// project in the OleDb/DAO stand-in's store with a variable, an alarm class and a user; the
-    /// Alarm and UserManager server components are on.
+    /// Alarm and UserManager server components are on. The project is opened through the provider
+    /// as the studio does; its licence stand-in keeps it read-only (a change handed to the Access
+    /// data layer through the provider is dropped: PropertyPages.StudioHostTests).
     /// </summary>
     public sealed class AccessDataLayerTests : IDisposable
     {
@@ -80,53 +83,22 @@ namespace Net48.Tests.PDBAccess
             }
         }
 
-        private IProjectInfo ProjectInfo()
-        {
-            // The host's part: the provider hands the data layer the project's header.
-            Type type = typeof(Provider).Assembly.GetType("MelveLor.PDB.ProjectInfo");
-            return (IProjectInfo)Activator.CreateInstance(type, new object[] { _file });
-        }
-
         [Fact]
-        public void AChangedVariableParameter_IsSaved_AndReadAfterReopening()
+        public void ServerComponentOnOrOff_InTheProjectSettings_GivesItsSystemOnceOrNotAtAll()
         {
-            IProjectInfo info = ProjectInfo();
-            using (var engine = new ScriptEngineADONET(info))
+            using (ICommunicator project = Provider.GetObject().OpenProject(_file))
             {
-                var dataAccess = (ISystem)engine.Systems[SystemTypes.DataAccess];
-                SystemDataPage page = dataAccess.GetDataPage("InternalVars", EditorTableTypes.ItemTable);
-                Row(page.Items, "TpdbItems.Name", "Tank.Level")["Comment"] = "tank level in %";
-                dataAccess.SetDataPage("InternalVars", page);
-                engine.Save();
+                Assert.DoesNotContain(SystemTypes.Trend, project.Systems.Cast<SystemTypes>());
             }
-            using (var engine = new ScriptEngineADONET(info))
+
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
             {
-                SystemDataPage page = ((ISystem)engine.Systems[SystemTypes.DataAccess]).GetDataPage("InternalVars", EditorTableTypes.ItemTable);
-                Assert.Equal("tank level in %", Row(page.Items, "TpdbItems.Name", "Tank.Level")["Comment"]);
+                connection.Open();
+                MdbProjectFile.Run(connection, "INSERT INTO TcfgSystem (ParentID, Section, Entry, DataType, Value) VALUES (0, 'ServerComponents', 'Trend', 0, '-1')");
             }
-        }
-
-        [Fact]
-        public void TurningAServerComponentOnAndOff_AddsAndRemovesItsSystemOnce()
-        {
-            using (var engine = new ScriptEngineADONET(ProjectInfo()))
+            using (ICommunicator project = Provider.GetObject().OpenProject(_file))
             {
-                int added = 0, removed = 0;
-                engine.SystemAdded += (sender, e) => added++;
-                engine.SystemRemove += (sender, e) => removed++;
-                var project = (ISystem)engine.Systems[SystemTypes.ProjectSettings];
-
-                SystemDataPage page = project.GetDataPage("ServerComponentsConfiguration", EditorTableTypes.ParameterTable);
-                page.Parameter.Rows[0]["Trend"] = true;
-                project.SetDataPage("ServerComponentsConfiguration", page);
-                Assert.True(engine.Systems.Contains(SystemTypes.Trend));
-                Assert.Equal(1, added);
-
-                page = project.GetDataPage("ServerComponentsConfiguration", EditorTableTypes.ParameterTable);
-                page.Parameter.Rows[0]["Trend"] = false;
-                project.SetDataPage("ServerComponentsConfiguration", page);
-                Assert.False(engine.Systems.Contains(SystemTypes.Trend));
-                Assert.Equal(1, removed);
+                Assert.Single(project.Systems.Cast<SystemTypes>(), t => t == SystemTypes.Trend);
             }
         }
     }

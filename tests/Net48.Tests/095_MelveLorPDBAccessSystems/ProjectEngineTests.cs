@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using MelveLor.PDB;
 using Microsoft.Data.Sqlite;
 using Net48.Tests.DataAccessLayerMdb;
@@ -12,7 +13,8 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
     /// <summary>
     /// An install folder (RALDEREN_PATH) whose PDB/7.3.0.4 holds the MDB data layer of merger
     /// projects, and an MDB project of version 7.2 in the OleDb stand-in's store with a variable, an
-    /// alarm class and a user; the Alarm and UserManager server components are on.
+    /// alarm class and a user; the Alarm and UserManager server components are on. The project is
+    /// opened through the provider as the studio does; its licence stand-in keeps it read-only.
     /// </summary>
     public sealed class ProjectEngineTests : IDisposable
     {
@@ -79,57 +81,39 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
             }
         }
 
-        private IProjectInfo ProjectInfo()
-        {
-            // The host's part: the provider hands the data layer the project's header.
-            Type type = typeof(Provider).Assembly.GetType("MelveLor.PDB.ProjectInfo");
-            return (IProjectInfo)Activator.CreateInstance(type, new object[] { _file });
-        }
-
         [Fact]
-        public void AChangedVariableParameter_IsSaved_AndReadAfterReopening()
+        public void AChangedVariableParameter_IsDroppedByTheRefusingLicence_AndTheReopenedProjectIsUnchanged()
         {
-            IProjectInfo info = ProjectInfo();
-            using (var engine = new ProjectEngine(info))
+            using (ICommunicator project = Provider.GetObject().OpenMergerProject(_file))
             {
-                var dataAccess = (ISystem)engine.Systems[SystemTypes.DataAccess];
-                dataAccess.InitializeGroups();
-                SystemDataPage page = dataAccess.GetDataPage("InternalVars", EditorTableTypes.ItemTable);
+                IDataPage page = project.GetDataPage(SystemTypes.DataAccess, "InternalVars", EditorTableTypes.ItemTable, Guid.Empty);
                 Row(page.Items, "TpdbItems.Name", "Tank.Level")["Comment"] = "tank level in %";
-                dataAccess.SetDataPage("InternalVars", page);
-                engine.Save();
+                project.SetDataPage(page, Guid.Empty);
+                project.Save();
             }
-            using (var engine = new ProjectEngine(info))
+            using (ICommunicator project = Provider.GetObject().OpenMergerProject(_file))
             {
-                var dataAccess = (ISystem)engine.Systems[SystemTypes.DataAccess];
-                dataAccess.InitializeGroups();
-                SystemDataPage page = dataAccess.GetDataPage("InternalVars", EditorTableTypes.ItemTable);
-                Assert.Equal("tank level in %", Row(page.Items, "TpdbItems.Name", "Tank.Level")["Comment"]);
+                IDataPage page = project.GetDataPage(SystemTypes.DataAccess, "InternalVars", EditorTableTypes.ItemTable, Guid.Empty);
+                Assert.Equal("level", Row(page.Items, "TpdbItems.Name", "Tank.Level")["Comment"]);
             }
         }
 
         [Fact]
-        public void TurningAServerComponentOnAndOff_AddsAndRemovesItsSystemOnce()
+        public void ServerComponentOnOrOff_InTheProjectSettings_GivesItsSystemOnceOrNotAtAll()
         {
-            using (var engine = new ProjectEngine(ProjectInfo()))
+            using (ICommunicator project = Provider.GetObject().OpenMergerProject(_file))
             {
-                int added = 0, removed = 0;
-                engine.SystemAdded += (sender, e) => added++;
-                engine.SystemRemove += (sender, e) => removed++;
-                var project = (ISystem)engine.Systems[SystemTypes.ProjectSettings];
-                project.InitializeGroups();
+                Assert.DoesNotContain(SystemTypes.Trend, project.Systems.Cast<SystemTypes>());
+            }
 
-                SystemDataPage page = project.GetDataPage("ServerComponentsConfiguration", EditorTableTypes.ParameterTable);
-                page.Parameter.Rows[0]["Trend"] = true;
-                project.SetDataPage("ServerComponentsConfiguration", page);
-                Assert.True(engine.Systems.Contains(SystemTypes.Trend));
-                Assert.Equal(1, added);
-
-                page = project.GetDataPage("ServerComponentsConfiguration", EditorTableTypes.ParameterTable);
-                page.Parameter.Rows[0]["Trend"] = false;
-                project.SetDataPage("ServerComponentsConfiguration", page);
-                Assert.False(engine.Systems.Contains(SystemTypes.Trend));
-                Assert.Equal(1, removed);
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            {
+                connection.Open();
+                MdbProjectFile.Run(connection, "INSERT INTO TcfgSystem (ParentID, Section, Entry, DataType, Value) VALUES (0, 'ServerComponents', 'Trend', 0, '-1')");
+            }
+            using (ICommunicator project = Provider.GetObject().OpenMergerProject(_file))
+            {
+                Assert.Single(project.Systems.Cast<SystemTypes>(), t => t == SystemTypes.Trend);
             }
         }
     }

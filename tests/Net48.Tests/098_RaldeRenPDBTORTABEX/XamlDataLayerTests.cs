@@ -77,7 +77,7 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
         private string[] Variables(ICommunicator project)
         {
             project.InitializeSystem(SystemTypes.DataAccess);
-            Node channelInGroup = project.GetSystemRoot(SystemTypes.DataAccess).FlatNodes.Cast<Node>().Single(n => n.NodeType == NodeTypes.GroupChannelDataAccess);
+            Node channelInGroup = project.GetSystemRoot(SystemTypes.DataAccess).FlatNodes.Cast<Node>().Single(n => n.NodeType == NodeTypes.SelectableVariableNode);
             IDataPage page = project.GetDataPage(SystemTypes.DataAccess, channelInGroup.Key, EditorTableTypes.GroupTable, Guid.Empty);
             return page.SubGroups.Rows.Cast<DataRow>().Select(r => r["TpdbItems.Name"] + " " + r["Comment"]).ToArray();
         }
@@ -99,7 +99,7 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
             {
                 ISystem dataAccess = db.Systems[SystemTypes.DataAccess];
                 dataAccess.InitializeGroups();
-                string key = dataAccess.SystemRoot.FlatNodes.Cast<Node>().Single(n => n.NodeType == NodeTypes.GroupChannelDataAccess).Key;
+                string key = dataAccess.SystemRoot.FlatNodes.Cast<Node>().Single(n => n.NodeType == NodeTypes.SelectableVariableNode).Key;
                 SystemDataPage page = dataAccess.GetDataPage(key, EditorTableTypes.GroupTable);
                 page.SubGroups.Rows[1]["Comment"] = "Target speed";
                 dataAccess.SetDataPage(key, page);

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using MelveLor.Development;
 using MelveLor.PDB;
+using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using Xunit;
 using EditControl = MelveLor.Development.EditControl.EditControl;
@@ -205,6 +206,38 @@ namespace Net48.Tests.PropertyPages
                 Assert.Equal(internalVariables.ToString(), PropertyWindow.Find<Label>(form, "lblInternalVarsValue").Text);
                 Assert.Equal(tier, tierLabel.Text);
             }
+        }
+
+        [Fact]
+        public void ServerComponentsPage_ListsTheDataLayersComponentsAndWritesACheckBack()
+        {
+            project.AddNode(SystemTypes.Project, NodeTypes.ServerComponentsConfiguration, "ServerComponentsConfiguration", null);
+            EditorTable components = project.SetTable(SystemTypes.Project, NodeTypes.ServerComponentsConfiguration, "ServerComponentsConfiguration", false,
+                ("Kernel", typeof(bool), true), ("Language", typeof(bool), true), ("Trend", typeof(bool), false), ("Recipe", typeof(bool), true),
+                ("UserManager", typeof(bool), false), ("Logbook", typeof(bool), false), ("Supervision", typeof(bool), false),
+                ("Alarm", typeof(bool), true), ("Redundancy", typeof(bool), false));
+            // As the data layers hand it over: the flag as value, a ServerComponentsEntry as display value.
+            ConfigurationEntry entry = components.Configuration.AddVisibleConfigurationEntry("ServerComponents", FieldType.Enumeration);
+            entry.EnumerationValues.Add(1, new ServerComponentsEntry("Alarm", "Alarm server"));
+            entry.EnumerationValues.Add(16, new ServerComponentsEntry("Recipe", "Recipe server"));
+            entry.EnumerationValues.Add(64, new ServerComponentsEntry("Trend", "Trend server"));
+
+            var node = Open(SystemTypes.Project, "ServerComponentsConfiguration", false, (p, r) => new ServerComponentsConfigurationNode(p, r));
+            using (Form form = PropertyWindow.Show(node, out List<IPropertyDialog> pages))
+            {
+                ListView servers = PropertyWindow.Find<ListView>(form, "lvwServers");
+                Assert.Equal(new[] { "Alarm", "Recipe", "Trend" }, servers.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal("Trend server", servers.Items[2].SubItems[1].Text);
+                Assert.Equal(new[] { true, true, false }, servers.Items.Cast<ListViewItem>().Select(i => i.Checked));
+
+                servers.Focus();
+                servers.Items[2].Checked = true;
+                pages[0].SaveData();
+            }
+
+            var reopened = Open(SystemTypes.Project, "ServerComponentsConfiguration", false, (p, r) => new ServerComponentsConfigurationNode(p, r));
+            Assert.Equal(ServerComponents.Language | ServerComponents.Kernel | ServerComponents.Alarm | ServerComponents.Recipe | ServerComponents.Trend,
+                reopened.ActivatedServerComponents);
         }
     }
 }

@@ -205,13 +205,13 @@ namespace FAST.UI.Runtime
 
         private bool LMHCreateLog(IntPtr instanceId)
         {
-            _lmhServiceProvider.CreateLogEntry(instanceId, LEM_EVENT_ID.LeStartup, LEM_SEVERITY.LeInformational, LEM_EVENT_PRIORITY.LeNormalPrio, LEM_EVENT_TARGET_GROUP.LeServiceAdmin, LEM_EVENT_CONTROL.AddLogService, true);
+            _lmhServiceProvider.CreateLogEntry(instanceId, LEM_EVENT_ID.FAST_UI_RUNTIME_STARTED, LEM_SEVERITY.LEM_SEV_INFORMATION, LEM_EVENT_PRIORITY.PRIORITY_INFO_NOT_USED, LEM_EVENT_TARGET_GROUP.USER_GROUP_4, LEM_EVENT_CONTROL.EVENT_CONTROL_NOT_USED, true);
             // Each entry is followed by a half-second pause, so the three entries take about one
             // second in total.
             global::System.Threading.Thread.Sleep(500);
-            _lmhServiceProvider.CreateLogEntry(instanceId, LEM_EVENT_ID.LeDemoEvent, LEM_SEVERITY.LeWarning, LEM_EVENT_PRIORITY.LeNormalPrio, LEM_EVENT_TARGET_GROUP.LeServiceAdmin, LEM_EVENT_CONTROL.NoLogService, true);
+            _lmhServiceProvider.CreateLogEntry(instanceId, LEM_EVENT_ID.FAST_UI_RUNTIME_TEST, LEM_SEVERITY.LEM_SEV_WARNING, LEM_EVENT_PRIORITY.PRIORITY_INFO_NOT_USED, LEM_EVENT_TARGET_GROUP.USER_GROUP_4, LEM_EVENT_CONTROL.NO_ACK_NEEDED, true);
             global::System.Threading.Thread.Sleep(500);
-            _lmhServiceProvider.CreateLogEntry(instanceId, LEM_EVENT_ID.AlarmDemo, LEM_SEVERITY.LeFatalError, LEM_EVENT_PRIORITY.LeNormalPrio, LEM_EVENT_TARGET_GROUP.LeServiceAdmin, LEM_EVENT_CONTROL.LogError, true);
+            _lmhServiceProvider.CreateLogEntry(instanceId, LEM_EVENT_ID.FAST_UI_RUNTIME_UNIVERSE, LEM_SEVERITY.LEM_SEV_FAULT, LEM_EVENT_PRIORITY.PRIORITY_INFO_NOT_USED, LEM_EVENT_TARGET_GROUP.USER_GROUP_4, LEM_EVENT_CONTROL.ACK_NEEDED, true);
             return true;
         }
 

@@ -133,7 +133,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
 
             internal override void Initialize(Node viewNode)
             {
-                // Rows are processed in DataGroup order, so top-level groups (DataGroup 0) are
+                // Rows are processed in ParentID order, so top-level groups (ParentID 0) are
                 // added first.
                 foreach (var alarmGroup in this.talaGroupsAll.Rows.OrderBy(x => x[TalaGroupsColumns.ParentID]))
                 {
@@ -150,7 +150,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                     if (talaGroupParent == null)
                     {
                         // A null parent definition means the root view node, whose rows are the
-                        // groups with DataGroup 0.
+                        // groups with ParentID 0.
                         foreach (var talaGroup in this.talaGroupsAll.Rows.Where(def => (int)def[TalaGroupsColumns.ParentID] == 0).ToList())
                         {
                             this.CreateNewDataRow(editorTable, talaGroup);
@@ -403,8 +403,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 var efAlarmGroup = EditFunctions.SelectAll | EditFunctions.Remove | EditFunctions.Modify | EditFunctions.Sort
                                    | EditFunctions.Append | EditFunctions.Copy | EditFunctions.Cut;
                 // A node's parent key is derived from DataGroup, and its own key from TabGroupID.
-                // For example, TabGroupID 5 with DataGroup 2 gives key "AlarmGroup5" under
-                // "AlarmGroup2". DataGroup 0 places the node directly under the "AlarmGroups"
+                // For example, TabGroupID 5 with ParentID 2 gives key "AlarmGroup5" under
+                // "AlarmGroup2". ParentID 0 places the node directly under the "AlarmGroups"
                 // root.
                 var key = datagroup == 0 ? "AlarmGroups" : "AlarmGroup" + datagroup;
                 
@@ -549,7 +549,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
 
             /// <summary>
             /// Names are returned lowercased for case-insensitive lookups. A null parent definition
-            /// means the top level, which consists of the rows with DataGroup 0.
+            /// means the top level, which consists of the rows with ParentID 0.
             /// </summary>
             private List<string> GetExistingAlarmGroupNames(Node viewNodeParent)
             {
@@ -634,7 +634,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 var alarmGroupNew = this.talaGroupsAll.NewRow();
                 Row<TidxGroupsColumns> groupInfoParent = null;
                 // Defaults are set before AddRow so that the new row never enters the table with
-                // empty PlugInOptions or DataGroup. DataGroup 0 is only the initial value before
+                // empty PlugInOptions or ParentID. ParentID 0 is only the initial value before
                 // the parent relationship is set.
                 alarmGroupNew[TalaGroupsColumns.PlugInOptions] = 0;
                 alarmGroupNew[TalaGroupsColumns.ParentID] = 0;
@@ -712,8 +712,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 var findAlarmSystem = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == -1 && (int)x[TidxGroupsColumns.ParentID] == 0);
                 if (findAlarmSystem != null)
                 {
-                    // The alarm-groups text group is the row whose Type holds the ID of the alarm
-                    // system text group found above. This returns -1 if either row is missing.
+                    // The alarm-groups text group is the row of Type -11 whose ParentID is the ID of
+                    // the alarm system text group found above. This returns -1 if either row is missing.
                     var findAlarmGroups = tidxGroupsAll.Rows.FirstOrDefault(x => (int)x[TidxGroupsColumns.Type] == -11 && (int)x[TidxGroupsColumns.ParentID] == (int)findAlarmSystem[TidxGroupsColumns.ID]);
                     if (findAlarmGroups != null)
                     {

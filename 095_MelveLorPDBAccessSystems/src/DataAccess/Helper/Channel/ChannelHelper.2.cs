@@ -785,7 +785,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                 if (channelType == ChannelTypes.OPC_DA)
                     return NodeTypes.DataAccessChannel;
                 else if (channelType == ChannelTypes.OPCUA)
-                    return NodeTypes.OPCUAChannel;
+                    return NodeTypes.ChannelOPCUA;
 
                 //ChannelTypes.DRV or ChannelTypes.KEPServerEX
                 return NodeTypes.DAChannelDRV;
@@ -961,7 +961,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                     editorTable.Columns.Add("BooleanSizeOneByte", typeof(bool));
                     editorTable.Columns.Add("Configuration", typeof(ConfigEntryDictionary));
                 }
-                else if (viewNode.NodeType == NodeTypes.OPCUAChannel)
+                else if (viewNode.NodeType == NodeTypes.ChannelOPCUA)
                 {
                     editorTable.Symbol = "ItemChannel";
                     editorTable.CaptionItems = dataAccessSystemHelper.ResTexts.GetText("ChannelOPCUA.Caption");
@@ -1143,7 +1143,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                             configurationDictionary.AddInvisibleConfigurationEntry("BooleanSizeOneByte", "ChannelOPC.Parameter.BooleanSizeOneByte");
                             configurationDictionary.AddInvisibleConfigurationEntry("CreateItems", "ChannelOPC.Parameter.CreateItems");
                         }
-                        else if (viewNode.NodeType == NodeTypes.OPCUAChannel)
+                        else if (viewNode.NodeType == NodeTypes.ChannelOPCUA)
                         {
                             configurationEntry = configurationDictionary.AddVisibleConfigurationEntry("StructureAccess", FieldType.ComboBox);
                             configurationEntry.ClipboardName = dataAccessSystemHelper.ResTexts.GetClipboardName("ChannelOPCUA.Parameter.StructureAccess");

@@ -437,7 +437,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper
                     return this.channelHelper.RemoveViewNode(viewNodeToRemove);
                 case MelveLorPDB.NodeTypes.StructureDefinition:
                     return this.structureHelper.RemoveViewNode(viewNodeToRemove);
-                case MelveLorPDB.NodeTypes.GroupDataAccess:
+                case MelveLorPDB.NodeTypes.VariableNode:
                     return this.variableGroupHelper.RemoveViewNode(viewNodeToRemove);
                 case MelveLorPDB.NodeTypes.Unit:
                 case MelveLorPDB.NodeTypes.UnitClassPrefix:
@@ -483,7 +483,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper
                     return this.adaptorConfigurationHelper.GetParameterForView(viewNode);
                 case MelveLorPDB.NodeTypes.AdaptorDataAccess:
                     return this.adaptorHelper.GetParameterForView(viewNode);
-                case MelveLorPDB.NodeTypes.GroupDataAccess:
+                case MelveLorPDB.NodeTypes.VariableNode:
                     return this.variableGroupHelper.GetParameterForView(viewNode);
             }
             return null;
@@ -521,7 +521,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper
                 case MelveLorPDB.NodeTypes.UnitClassPrefix:
                     this.unitClassHelper.SetParameterFromView(viewNode, editorTable);
                     return;
-                case MelveLorPDB.NodeTypes.GroupDataAccess:
+                case MelveLorPDB.NodeTypes.VariableNode:
                     this.variableGroupHelper.SetParameterFromView(viewNode, editorTable);
                     return;
             }
@@ -551,8 +551,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper
                 case MelveLorPDB.NodeTypes.UnitClassDefinitionLD:
                     return this.unitClassHelper.GetGroupsForView(viewNode);
                 case MelveLorPDB.NodeTypes.GroupDefinitionDataAccess:
-                case MelveLorPDB.NodeTypes.GroupDataAccess:
-                case MelveLorPDB.NodeTypes.GroupChannelDataAccess:
+                case MelveLorPDB.NodeTypes.VariableNode:
+                case MelveLorPDB.NodeTypes.SelectableVariableNode:
                     return this.variableGroupHelper.GetGroupsForView(viewNode);
             }
             return null;
@@ -583,8 +583,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper
                     this.unitClassHelper.SetGroupsFromView(viewNode, editorTable);
                     return;
                 case MelveLorPDB.NodeTypes.GroupDefinitionDataAccess:
-                case MelveLorPDB.NodeTypes.GroupDataAccess:
-                case MelveLorPDB.NodeTypes.GroupChannelDataAccess:
+                case MelveLorPDB.NodeTypes.VariableNode:
+                case MelveLorPDB.NodeTypes.SelectableVariableNode:
                     this.variableGroupHelper.SetGroupsFromView(viewNode, editorTable);
                     return;
             }

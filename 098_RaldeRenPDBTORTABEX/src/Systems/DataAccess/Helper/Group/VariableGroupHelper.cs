@@ -218,7 +218,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Group
 
       // Group nodes and channel nodes inside a group are edited through the variable helper; every
       // other node shows the list of all groups.
-      if (viewNode.NodeType == NodeTypes.NodeTextEntryField || viewNode.NodeType == NodeTypes.NodeVarSet)
+      if (viewNode.NodeType == NodeTypes.SelectableVariableNode || viewNode.NodeType == NodeTypes.VariableNode)
       {
         if (this.variableHelper != null)
         {
@@ -250,7 +250,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Group
     {
       // The same node types as in GetGroupsForView decide whether variables or group definitions
       // are written.
-      if (viewNode.NodeType == NodeTypes.NodeTextEntryField || viewNode.NodeType == NodeTypes.NodeVarSet)
+      if (viewNode.NodeType == NodeTypes.SelectableVariableNode || viewNode.NodeType == NodeTypes.VariableNode)
       {
         if (this.variableHelper != null)
         {
@@ -703,7 +703,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Group
         // The key counter is static and only grows, so keys stay unique across all instances of
         // the helper for the life of the process, for example VariableGroup0, VariableGroup1 and
         // so on.
-        viewNode = new Node(this.dataAccessSystemHelper.DataAccessSystem.SystemType, NodeTypes.NodeVarSet, definition.Name, "VariableGroup" + (keyIndexForViewNode++).ToString(), viewNodeParent.Key);
+        viewNode = new Node(this.dataAccessSystemHelper.DataAccessSystem.SystemType, NodeTypes.VariableNode, definition.Name, "VariableGroup" + (keyIndexForViewNode++).ToString(), viewNodeParent.Key);
         viewNode.Symbol = "ItemGroup";
         viewNode.SymbolSelected = "ItemGroup";
 
@@ -954,7 +954,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Group
         // The channel key joins the channel name, the group node key and the shared counter, for
         // example Group|Chan1|VariableGroup3|7, so the same channel under different groups never
         // gets the same key.
-        Node viewNode = new Node(viewNodeParent.SystemType, NodeTypes.NodeTextEntryField, channelName, "Group|" + channelName + "|" + viewNodeParent.Key + "|" + (keyIndexForViewNode++).ToString(), viewNodeParent.Key);
+        Node viewNode = new Node(viewNodeParent.SystemType, NodeTypes.SelectableVariableNode, channelName, "Group|" + channelName + "|" + viewNodeParent.Key + "|" + (keyIndexForViewNode++).ToString(), viewNodeParent.Key);
         viewNode.Symbol = "ItemGroup";
         viewNode.DBParameters.Add(GlobalFunctions.COLUMN_NAME_NAME, new DBParameter(channelName));
         viewNode.DBParameters.Add("GroupName", new DBParameter(groupName));

@@ -1,0 +1,184 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using RaldeRen.RuntimeManagement;
+using RaldeRen.ServerManager.Controlling;
+using Xunit;
+using Pfm = RaldeRen.ProjectFileModel;
+
+namespace Net.Tests.RuntimeHost
+{
+    /// <summary>
+    /// The job "start a project": the Server Manager (032) starts the runtime host (108, "SybeRen.Server") for a
+    /// registered project folder; the host loads the project file, starts its modules, opens its channel and reports
+    /// Running; a stop ends the host.
+    /// </summary>
+    public class RuntimeHostStartTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "rt108-" + Guid.NewGuid().ToString("N"));
+        private readonly int port = FreePort();
+        private Process? manager;
+
+        public void Dispose()
+        {
+            foreach (var pid in RuntimeProcesses())
+            {
+                try { Process.GetProcessById(pid).Kill(true); } catch (ArgumentException) { } catch (InvalidOperationException) { }
+            }
+            if (manager is { HasExited: false })
+            {
+                manager.Kill(true);
+            }
+            try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+
+        [Fact]
+        public async Task The_server_manager_starts_the_project_the_host_reports_running_and_stops()
+        {
+            // The runtime host beside its settings: the Server Manager's local channel port.
+            string runtime = Path.Combine(root, "runtime");
+            CopyDirectory(BinDirectory("108_RaldeRen"), runtime);
+            File.WriteAllText(Path.Combine(runtime, "SybeRen.Server.dll.config"), Settings(("CommunicationSettings.LocalTcpPort", port.ToString())));
+            string app = Path.Combine(root, "app");
+            CopyDirectory(BinDirectory("032_RaldeRenServerManager"), app);
+            File.WriteAllText(Path.Combine(app, "SybeRen.Server.Manager.dll.config"), Settings(
+                ("CommonDataDirectory", Path.Combine(root, "data")), ("CommonLoggingDirectory", Path.Combine(root, "log")),
+                ("LicenseDirectory", Path.Combine(root, "license")), ("RuntimeDirectory", runtime),
+                ("Communication.Port", port.ToString()), ("Communication.TcpEnabled", "false"), ("Communication.SslEnabled", "false"),
+                ("CommunicationSettings.LocalTcpPort", port.ToString())));
+
+            // A project with an internal variable, registered for autostart.
+            string project = Path.Combine(root, "projects", "Plant");
+            Directory.CreateDirectory(project);
+            var projectFile = new Pfm.ProjectFile(new Pfm.ProjectFileFactoryXaml(), Path.Combine(project, "Plant.vw7"));
+            var projectSystem = new Pfm.ProjectSystem { ServerConfig = new Pfm.ServerConfig(), ClientConfig = new Pfm.ClientConfig() };
+            projectSystem.GlobalConfig.Lcid = 1033;
+            projectSystem.GlobalConfig.RaldeRenVersion = "7.3";
+            projectSystem.GlobalConfig.ProjectType = "Server";
+            projectFile.Systems.Add(projectSystem);
+            var languages = new Pfm.LanguageSystem();
+            languages.Languages.Add(new Pfm.Language { Name = "English", Lcid = 1033 });
+            projectFile.Systems.Add(languages);
+            var variables = new Pfm.VariableSystem();
+            variables.VariableGroups.Add(new Pfm.VariableGroup { Name = "Default", ActivationMode = Pfm.VariableGroupActivationMode.Always });
+            var channel = new Pfm.Channel { Name = "Internal", ChannelType = Pfm.ChannelType.Intern };
+            variables.Channels.Add(channel);
+            channel.Variables.Add("Level", new Pfm.Variable { Name = "Level", DataType = Pfm.VariableDataType.Int32, GroupName = "Default" });
+            projectFile.Systems.Add(variables);
+            projectFile.Save();
+
+            var settings = new ServerManagerSettings { CommonDataDirectory = Path.Combine(root, "data"), LicenseDirectory = Path.Combine(root, "license"), RuntimeDirectory = runtime };
+            settings.Communication.Port = FreePort();
+            settings.Communication.TcpEnabled = false;
+            settings.Communication.SslEnabled = false;
+            var registration = new ServerProjectManager(settings, null);
+            registration.Create();
+            registration.Initialize();
+            registration.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.3", ProjectDirectory = project, AutostartEnabled = true });
+            registration.Exit();
+
+            var startInfo = new ProcessStartInfo("dotnet") { WorkingDirectory = root, RedirectStandardOutput = true, RedirectStandardError = true };
+            startInfo.ArgumentList.Add(Path.Combine(app, "SybeRen.Server.Manager.dll"));
+            startInfo.ArgumentList.Add("/mode=console");
+            startInfo.ArgumentList.Add("/autostart");
+            manager = Process.Start(startInfo)!;
+            manager.OutputDataReceived += (_, _) => { };
+            manager.ErrorDataReceived += (_, _) => { };
+            manager.BeginOutputReadLine();
+            manager.BeginErrorReadLine();
+            Assert.True(WaitFor(() => RuntimeProcesses().Length == 1, TimeSpan.FromSeconds(20)), "The Server Manager did not start the runtime host");
+
+            // The host reports its status to the Server Manager; a client reads it there.
+            RuntimeStatus status = RuntimeStatus.Undefined;
+            var watch = Stopwatch.StartNew();
+            RuntimeControl? runtimeControl = null;
+            var control = new ServerManagerControl();
+            await control.ConnectAsync("127.0.0.1", port);
+            while (watch.Elapsed < TimeSpan.FromSeconds(15) && status != RuntimeStatus.Running)
+            {
+                runtimeControl = await (await control.GetRegisteredProjectAsync("Plant", "7.3")).GetRuntimeControlAsync();
+                status = runtimeControl.Status;
+                if (status != RuntimeStatus.Running)
+                    await Task.Delay(500);
+            }
+            Assert.Equal(RuntimeStatus.Running, status);
+
+            // Stop: the host leaves the project and ends.
+            using var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(5));
+            try { await runtimeControl!.StopAsync(stopTimeout.Token); } catch (OperationCanceledException) { }
+            Assert.True(WaitFor(() => RuntimeProcesses().Length == 0, TimeSpan.FromSeconds(10)), "The runtime host did not end on stop");
+            await control.DisconnectAsync();
+
+            Assert.Equal(0, kill(manager.Id, 15)); // SIGTERM
+            Assert.True(manager.WaitForExit(TimeSpan.FromSeconds(20)));
+        }
+
+        private static string Settings(params (string key, string value)[] entries) =>
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<configuration>\n  <appSettings>\n" +
+            string.Concat(entries.Select(e => $"    <add key=\"{e.key}\" value=\"{e.value}\" />\n")) +
+            "  </appSettings>\n</configuration>\n";
+
+        private int[] RuntimeProcesses()
+        {
+            var found = new List<int>();
+            foreach (var dir in Directory.EnumerateDirectories("/proc"))
+            {
+                if (!int.TryParse(Path.GetFileName(dir), out int pid))
+                    continue;
+                try
+                {
+                    string commandLine = File.ReadAllText(Path.Combine(dir, "cmdline")).Replace('\0', ' ');
+                    if (commandLine.Contains(Path.Combine(root, "runtime", "SybeRen.Server")) && commandLine.Contains("/projectkey:Plant(V7.3)"))
+                        found.Add(pid);
+                }
+                catch (IOException) { }
+                catch (UnauthorizedAccessException) { }
+            }
+            return found.ToArray();
+        }
+
+        private static string BinDirectory(string part)
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Embedded.sln")))
+                dir = dir.Parent;
+            string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
+            return Path.Combine(dir!.FullName, part, "bin", configuration, "net10.0");
+        }
+
+        private static void CopyDirectory(string from, string to)
+        {
+            foreach (var file in Directory.EnumerateFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target)!);
+                File.Copy(file, target);
+            }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int free = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return free;
+        }
+
+        private static bool WaitFor(Func<bool> condition, TimeSpan timeout)
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.Elapsed < timeout)
+            {
+                if (condition())
+                    return true;
+                Thread.Sleep(200);
+            }
+            return condition();
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int kill(int pid, int sig);
+    }
+}
