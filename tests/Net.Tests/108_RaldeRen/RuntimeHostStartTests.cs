@@ -114,7 +114,7 @@ namespace Net.Tests.RuntimeHost
             Assert.True(manager.WaitForExit(TimeSpan.FromSeconds(20)));
         }
 
-        private static string Settings(params (string key, string value)[] entries) =>
+        internal static string Settings(params (string key, string value)[] entries) =>
             "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<configuration>\n  <appSettings>\n" +
             string.Concat(entries.Select(e => $"    <add key=\"{e.key}\" value=\"{e.value}\" />\n")) +
             "  </appSettings>\n</configuration>\n";
@@ -138,7 +138,7 @@ namespace Net.Tests.RuntimeHost
             return found.ToArray();
         }
 
-        private static string BinDirectory(string part)
+        internal static string BinDirectory(string part)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Embedded.sln")))
@@ -147,7 +147,7 @@ namespace Net.Tests.RuntimeHost
             return Path.Combine(dir!.FullName, part, "bin", configuration, "net10.0");
         }
 
-        private static void CopyDirectory(string from, string to)
+        internal static void CopyDirectory(string from, string to)
         {
             foreach (var file in Directory.EnumerateFiles(from, "*", SearchOption.AllDirectories))
             {
@@ -157,7 +157,7 @@ namespace Net.Tests.RuntimeHost
             }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -166,7 +166,7 @@ namespace Net.Tests.RuntimeHost
             return free;
         }
 
-        private static bool WaitFor(Func<bool> condition, TimeSpan timeout)
+        internal static bool WaitFor(Func<bool> condition, TimeSpan timeout)
         {
             var watch = Stopwatch.StartNew();
             while (watch.Elapsed < timeout)

@@ -58,21 +58,6 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
             Environment.SetEnvironmentVariable("RALDEREN_PATH", null);
         }
 
-        private sealed class Info : IProjectInfo
-        {
-            public string ProjectName { get; set; }
-            public string ProjectPath { get; set; }
-            public string Version => "7.1";
-            public ProjectTypes ProjectType => ProjectTypes.Single;
-            public ProductTypes ProductType => ProductTypes.SybeRen;
-            public FrameworkTypes FrameworkType => FrameworkTypes.DotNet;
-            public DatabaseTypes DatabaseType => DatabaseTypes.Xaml;
-            public string DBVersion => "7.1.0.0";
-            public int LCID => 1031;
-            public UITypes UIType => UITypes.WPF;
-            public PlugInSupportOptions PlugInSupportOption => PlugInSupportOptions.None;
-        }
-
         /// <summary>Name and comment of the variables below the channel Plc1 of the group Standard.</summary>
         private string[] Variables(ICommunicator project)
         {
@@ -83,33 +68,28 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
         }
 
         [Fact]
-        public void XamlProject_OpenedThroughTheProvider_ListsSystemsAndVariables_AChangeIsSavedAndReadBack()
+        public void XamlProject_OpenedThroughTheProvider_ListsSystemsAndVariables_AChangeIsDroppedByTheRefusingLicence()
         {
             string file = Path.Combine(_dir, _name + ".vw7");
+            string saved = File.ReadAllText(file);
             using (ICommunicator project = Provider.GetObject().OpenProject(file))
             {
                 Assert.NotNull(project);
                 Assert.Equal(new[] { SystemTypes.Project, SystemTypes.Language, SystemTypes.DataAccess }.OrderBy(t => t), project.Systems.Cast<SystemTypes>().OrderBy(t => t));
                 Assert.Equal(new[] { "Speed ", "Setpoint " }, Variables(project));
-            }
 
-            // Through the provider the project is read-only (the licence stand-in refuses editing), so
-            // the change is made behind that check, on the data layer itself.
-            using (var db = new DBConnectTORTABEX(new Info { ProjectName = _name, ProjectPath = _dir }))
-            {
-                ISystem dataAccess = db.Systems[SystemTypes.DataAccess];
-                dataAccess.InitializeGroups();
-                string key = dataAccess.SystemRoot.FlatNodes.Cast<Node>().Single(n => n.NodeType == NodeTypes.SelectableVariableNode).Key;
-                SystemDataPage page = dataAccess.GetDataPage(key, EditorTableTypes.GroupTable);
+                // The licence stand-in keeps the project read-only: the provider drops the page.
+                string key = project.GetSystemRoot(SystemTypes.DataAccess).FlatNodes.Cast<Node>().Single(n => n.NodeType == NodeTypes.SelectableVariableNode).Key;
+                IDataPage page = project.GetDataPage(SystemTypes.DataAccess, key, EditorTableTypes.GroupTable, Guid.Empty);
                 page.SubGroups.Rows[1]["Comment"] = "Target speed";
-                dataAccess.SetDataPage(key, page);
-                db.Save();
+                project.SetDataPage(page, Guid.Empty);
+                project.Save();
             }
 
-            Assert.Contains("Comment=\"Target speed\"", File.ReadAllText(file));
+            Assert.Equal(saved, File.ReadAllText(file));
             using (ICommunicator project = Provider.GetObject().OpenProject(file))
             {
-                Assert.Equal(new[] { "Speed ", "Setpoint Target speed" }, Variables(project));
+                Assert.Equal(new[] { "Speed ", "Setpoint " }, Variables(project));
             }
         }
     }

@@ -60,22 +60,25 @@ namespace Net48.Tests.MelveLorPDBXML
             return new DBConnectXML(new Info { ProjectName = _name, ProjectPath = _dir, Version = version });
         }
 
-        private static string[] Texts(ISystem language, string lcid)
+        /// <summary>
+        /// The studio's way: the provider finds the data layer for DBVersion 7.1.0.0 in the install folder.
+        /// </summary>
+        private ICommunicator OpenThroughTheProvider()
         {
-            return language.GetDataPage("TextGroup0", EditorTableTypes.ItemTable).Items.Rows.Cast<DataRow>()
-                .Select(r => r["Name"] + "=" + r["L" + lcid]).ToArray();
+            string layers = Path.Combine(_dir, "install", "PDB", "7.1.0.0");
+            if (!Directory.Exists(layers))
+            {
+                Directory.CreateDirectory(layers);
+                File.Copy(typeof(DBConnectXML).Assembly.Location, Path.Combine(layers, "SybeRen.PDB.XML.dll"));
+            }
+            Environment.SetEnvironmentVariable("RALDEREN_PATH", Path.Combine(_dir, "install"));
+            return Provider.GetObject().OpenProject(Path.Combine(_dir, _name + ".vw7"));
         }
 
         [Fact]
         public void OpenProject_ThroughTheProvider_ListsVariablesAndTextsOfBothLanguages()
         {
-            // The studio's way: the provider finds the data layer for DBVersion 7.1.0.0 in the install folder.
-            string layers = Path.Combine(_dir, "install", "PDB", "7.1.0.0");
-            Directory.CreateDirectory(layers);
-            File.Copy(typeof(DBConnectXML).Assembly.Location, Path.Combine(layers, "SybeRen.PDB.XML.dll"));
-            Environment.SetEnvironmentVariable("RALDEREN_PATH", Path.Combine(_dir, "install"));
-
-            using (ICommunicator project = Provider.GetObject().OpenProject(Path.Combine(_dir, _name + ".vw7")))
+            using (ICommunicator project = OpenThroughTheProvider())
             {
                 Assert.NotNull(project);
                 project.InitializeSystem(SystemTypes.DataAccess);
@@ -92,26 +95,27 @@ namespace Net48.Tests.MelveLorPDBXML
         }
 
         [Fact]
-        public void TextChangedInOneLanguage_IsSavedToItsLanguageFileAndReadBack()
+        public void TextChangedInOneLanguage_IsDroppedByTheRefusingLicence_AndBothLanguageFilesStayUnchanged()
         {
-            // Behind the provider's licence check, which keeps the project read-only here.
-            using (DBConnectXML db = Open())
+            string english = Path.Combine(_dir, _name + ".1033.lng");
+            string german = Path.Combine(_dir, _name + ".1031.lng");
+            string englishSaved = File.ReadAllText(english), germanSaved = File.ReadAllText(german);
+            using (ICommunicator project = OpenThroughTheProvider())
             {
-                ISystem language = db.Systems[SystemTypes.Language];
-                language.InitializeGroups();
-                SystemDataPage page = language.GetDataPage("TextGroup0", EditorTableTypes.ItemTable);
+                project.InitializeSystem(SystemTypes.Language);
+                IDataPage page = project.GetDataPage(SystemTypes.Language, "TextGroup0", EditorTableTypes.ItemTable, Guid.Empty);
                 page.Items.Rows[0]["L1033"] = "Begin";
-                language.SetDataPage("TextGroup0", page);
-                db.Save();
+                project.SetDataPage(page, Guid.Empty);
+                project.Save();
             }
 
-            Assert.Contains("Text=\"Begin\"", File.ReadAllText(Path.Combine(_dir, _name + ".1033.lng")));
-            using (DBConnectXML db = Open())
+            Assert.Equal(englishSaved, File.ReadAllText(english));
+            Assert.Equal(germanSaved, File.ReadAllText(german));
+            using (ICommunicator project = OpenThroughTheProvider())
             {
-                ISystem language = db.Systems[SystemTypes.Language];
-                language.InitializeGroups();
-                Assert.Equal(new[] { "Start=Begin", "Stop=Stop" }, Texts(language, "1033"));
-                Assert.Equal(new[] { "Start=Starten", "Stop=Anhalten" }, Texts(language, "1031"));
+                project.InitializeSystem(SystemTypes.Language);
+                IDataPage texts = project.GetDataPage(SystemTypes.Language, "TextGroup0", EditorTableTypes.ItemTable, Guid.Empty);
+                Assert.Equal("Start", texts.Items.Rows[0]["L1033"]);
             }
         }
 

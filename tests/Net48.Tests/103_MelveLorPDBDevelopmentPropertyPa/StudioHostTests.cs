@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using MelveLor.Development;
 using MelveLor.PDB;
@@ -102,6 +103,31 @@ namespace Net48.Tests.PropertyPages
                 // project edit, so the provider drops it and the reopened node shows the old value.
                 DataRowObjectBase reopened = studio.Open(systemType, key, items);
                 Assert.Equal(shown, reopened.GetType().GetProperty(property).GetValue(reopened));
+            }
+        }
+
+        [Fact]
+        public void ServerComponentsPage_ChecksTheProjectsComponents_AndTheRefusingLicenceKeepsThemUnchanged()
+        {
+            using (var studio = new StudioHost())
+            {
+                var node = (ServerComponentsConfigurationNode)studio.Open(SystemTypes.Project, "ServerComponentsConfiguration", false);
+                ServerComponents before = node.ActivatedServerComponents;
+                using (Form form = PropertyWindow.Show(node, out List<IPropertyDialog> pages))
+                {
+                    ListView servers = PropertyWindow.Find<ListView>(form, "lvwServers");
+                    Func<ServerComponents, ListViewItem> item = c => servers.Items.Cast<ListViewItem>().Single(i => (int)i.Tag == (int)c);
+                    Assert.True(item(ServerComponents.Alarm).Checked);
+                    Assert.False(item(ServerComponents.Trend).Checked);
+
+                    servers.Focus();
+                    item(ServerComponents.Trend).Checked = true;
+                    Assert.True(node.ActivatedServerComponents.HasFlag(ServerComponents.Trend));
+                    pages[0].SaveData();
+                }
+
+                var reopened = (ServerComponentsConfigurationNode)studio.Open(SystemTypes.Project, "ServerComponentsConfiguration", false);
+                Assert.Equal(before, reopened.ActivatedServerComponents);
             }
         }
     }

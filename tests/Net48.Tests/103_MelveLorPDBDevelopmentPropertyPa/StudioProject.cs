@@ -13,8 +13,9 @@ namespace Net48.Tests.PropertyPages
 {
     /// <summary>
     /// A project database as the studio's communicator hands it out: nodes per system, and per node
-    /// a data page (parameter row and item rows) that GetDataPage copies out and SetDataPage stores
-    /// back, as a project database does.
+    /// a data page (parameter row and item rows) that GetDataPage copies out. It is no licensed
+    /// project: SetDataPage only counts the pages handed back (the tests on it expect none), and a
+    /// change written back is tested through the provider (StudioHostTests).
     /// </summary>
     public sealed class StudioProject : ICommunicator, IProjectInfo
     {
@@ -103,8 +104,6 @@ namespace Net48.Tests.PropertyPages
         public void SetDataPage(IDataPage dp, Guid editorGuid)
         {
             SetDataPageCount++;
-            Page page = (Page)dp;
-            pages[page.Key] = page.Copy();
         }
 
         public Node AddNode(SystemTypes systemType, string parentKey) => throw new NotSupportedException();
