@@ -48,7 +48,7 @@ namespace RaldeRen.Runtime.Database
         private const string ParameterEntriesIndex =
             "CREATE INDEX IF NOT EXISTS [IX_ParameterEntries_StateEntry_Id] ON [ParameterEntries] ([StateEntry_Id])";
 
-        /// <summary>The notes of a stored alarm state or logging entry (StateEntry_Id); UTCOffset from schema version 2.</summary>
+        /// <summary>The notes of a stored alarm state, logging entry or trend sample (StateEntry_Id); UTCOffset from schema version 2.</summary>
         private const string NoteEntriesTable =
             "CREATE TABLE IF NOT EXISTS [NoteEntries] ([Id] INTEGER NOT NULL PRIMARY KEY AUTOINCREMENT, [UserName] TEXT, [MachineName] TEXT, " +
             "[Timestamp] INTEGER, [Text] TEXT, [StateEntry_Id] INTEGER, [UTCOffset] INTEGER)";
@@ -156,7 +156,12 @@ namespace RaldeRen.Runtime.Database
                     ParameterEntriesIndex, NoteEntriesTable, NoteEntriesIndex,
                 }
             },
-            { DatabaseFiles.TrendArchiveFile, new[] { MetadataTable, TrendEntriesTable, SampleEntriesTable, SampleEntriesIndex } },
+            {
+                DatabaseFiles.TrendArchiveFile, new[]
+                {
+                    MetadataTable, TrendEntriesTable, SampleEntriesTable, SampleEntriesIndex, NoteEntriesTable, NoteEntriesIndex,
+                }
+            },
             {
                 DatabaseFiles.RecipeFile, new[]
                 {

@@ -95,6 +95,7 @@ namespace Net.Tests.WebGateway
             }
             Assert.Equal(RuntimeStatus.Running, status);
             await control.DisconnectAsync();
+            { var cs = RaldeRen.Communication.CommunicationSettings.Default; cs.LocalTcpPort = port; var cc = new RaldeRen.Communication.LocalChannelClient(cs); await cc.ConnectAsync(CancellationToken.None); foreach (var ci in cc.GetChannelInfos()) File.AppendAllText("/tmp/7c-channels.log", ci.ChannelUri + "\n"); } //DEBUG7C
 
             int wsPort = FreePort();
             Start(Path.Combine(gateway, "SybeRen.WebGateway.Console.dll"), "/port=" + wsPort, "/servermanagerport=" + port, "/LocalIp=127.0.0.1");

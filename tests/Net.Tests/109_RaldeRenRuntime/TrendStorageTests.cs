@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using RaldeRen.ProjectFileModel;
+using RaldeRen.Runtime;
+using RaldeRen.Runtime.Database;
+using RaldeRen.Runtime.StorageHandler;
+using RaldeRen.Runtime.TrendServer;
+using RaldeRen.RuntimeManagement;
+using Xunit;
+
+namespace Net.Tests.RaldeRenRuntime
+{
+    public class TrendStorageTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "rt109-trend-" + Guid.NewGuid().ToString("N"));
+
+        private sealed class ObjectRegistry : IObjectService
+        {
+            private readonly ConcurrentDictionary<(Type, string), object> objects = new ConcurrentDictionary<(Type, string), object>();
+
+            public T GetObject<T>(string name = null) => objects.TryGetValue((typeof(T), name ?? string.Empty), out var o) ? (T)o : default;
+
+            public void RegisterObject<T>(T pUnk, string name = null) => objects[(typeof(T), name ?? string.Empty)] = pUnk;
+
+            public T GetOrRegisterObject<T>(Func<T> objectFactory, string name = null) => (T)objects.GetOrAdd((typeof(T), name ?? string.Empty), _ => objectFactory());
+
+            public void UnregisterObject<T>(string name = null) => objects.TryRemove((typeof(T), name ?? string.Empty), out _);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+
+        // The storage server makes the trend server's archive handler (as the trend archive does), the handler
+        // creates a new archive file, writes a buffered sample of a trend into it on stop, and the file reads it back.
+        [Fact]
+        public async Task A_trend_sample_is_stored_in_a_new_archive_file_and_read_back()
+        {
+            var projectFile = new ProjectFile(new ProjectFileFactoryXaml(), Path.Combine(root, "Plant.vw7"));
+            var projectSystem = new ProjectSystem { ServerConfig = new ServerConfig(), ClientConfig = new ClientConfig() };
+            projectSystem.GlobalConfig.Lcid = 1033;
+            projectFile.Systems.Add(projectSystem);
+            var languages = new LanguageSystem();
+            languages.Languages.Add(new Language { Name = "English", Lcid = 1033 });
+            projectFile.Systems.Add(languages);
+
+            var objects = new ObjectRegistry();
+            objects.RegisterObject<IHostConfiguration>(new HostConfiguration().SetToDefaults().UsingSqlClientFactory<SQLiteClientFactory>());
+            var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
+            await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
+            await languageServer.InitializeAsync(CancellationToken.None);
+            var storageServer = new RaldeRen.Runtime.StorageServer.StorageServer();
+            await storageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
+
+            var archiveDirectory = Path.Combine(root, "Archive1");
+            var configuration = new HistoricalFileStorageHandlerConfiguration { Name = "Archive1", Directory = archiveDirectory };
+            var handler = (TrendDataFileStorageHandler)await storageServer.CreateStorageHandlerAsync<ITrendDataStorageHandler>(new TrendServer(), configuration);
+            Assert.NotNull(handler);
+            await handler.StartAsync();
+
+            var timestamp = new DateTime(2026, 3, 1, 10, 0, 0, DateTimeKind.Utc);
+            var trend = new TrendObject(new Trend { Name = "Level" }, null, languageServer);
+            await handler.AddSampleToCacheAsync(new StorableTrendSample(new RemSample { Timestamp = timestamp, Value = 42.5, State = RemSampleStates.Standard }, trend));
+            await handler.StopAsync();
+
+            var file = await handler.OpenFileAsync(await handler.GetCurrentContextNameAsync());
+            Assert.NotNull(file);
+            try
+            {
+                var stored = await file.GetStoredEntriesAsync(Array.Empty<IClause>(), null);
+                var definition = Assert.Single(stored.TrendDefinitions);
+                Assert.Equal("Level", definition.Name);
+                var sample = Assert.Single(stored.Samples);
+                Assert.Equal(definition.Id, sample.TrendDefinitionId);
+                Assert.Equal(42.5, sample.Value);
+                Assert.Equal(timestamp, sample.Timestamp);
+            }
+            finally
+            {
+                await file.CloseAsync();
+                ((IDisposable)file).Dispose();
+            }
+        }
+    }
+}
