@@ -112,7 +112,7 @@ namespace RaldeRen.WebGateway.Handler
                     timeout = true;
                 }
 
-                DebugTrace.WriteLine(DebugTraceLevel.Error, "WebGateway", (Enum)WebGatewayTraceGroups.Handler, e.ToString()); System.Console.Error.WriteLine(e); //DEBUG7C
+                DebugTrace.WriteLine(DebugTraceLevel.Error, "WebGateway", (Enum)WebGatewayTraceGroups.Handler, e.ToString());
             }
 
             // Called even when startInfo is null, so StartProjectSucceeded has to handle a null
