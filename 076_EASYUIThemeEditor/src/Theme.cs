@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System.ComponentModel;
 using System.Windows.Media;
+using ColorHexConverter = EASY.UI.ProjectSettings.ColorHexConverter;
 
 namespace EASY.UI.ThemeEditor
 {
