@@ -33,8 +33,8 @@ public enum RemServerRuntimeStatus
     ErrorNoHostConnection,
     ByIndividualClient,
     ByIndividualClientWithoutClientControl,
-    Started,
-    FullyClosed,
+    Started = Running,
+    FullyClosed = 26,
     // States of the project runtime (109) and its server modules
     Stopping,
     Inactive,

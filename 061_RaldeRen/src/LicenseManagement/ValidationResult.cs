@@ -15,9 +15,10 @@ namespace RaldeRen.LicenseManagement
         Valid = 4,
 
         /// <summary>
-        /// The project the license was asked for is not loaded by the Server Manager.
+        /// The project the license was asked for is not loaded by the Server Manager: it runs without a
+        /// license, in demo mode.
         /// </summary>
-        ProjectNotLoaded = 5,
+        ProjectNotLoaded = NoLicense,
 
         /// <summary>
         /// The license comes from a development dongle or license ini file.

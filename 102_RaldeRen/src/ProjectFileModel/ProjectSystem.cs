@@ -41,7 +41,7 @@ namespace RaldeRen.ProjectFileModel
 
         public ServerConfig ServerConfig
         {
-            get => serverConfig;
+            get => serverConfig ?? (ServerConfig = new ServerConfig());
             set
             {
                 serverConfig = value;

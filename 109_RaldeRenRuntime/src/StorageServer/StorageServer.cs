@@ -86,7 +86,7 @@ namespace RaldeRen.Runtime.StorageServer
     {
       // Initialization leaves the server deactivated; handlers are only started by
       // OnActivateAsync.
-      return Task.FromResult(RemServerRuntimeStatus.Stopped);
+      return Task.FromResult(RemServerRuntimeStatus.Loaded);
     }
 
     protected override async Task<RemServerRuntimeStatus> OnActivateAsync(CancellationToken cancellation)
@@ -110,7 +110,7 @@ namespace RaldeRen.Runtime.StorageServer
       }
 
       // Success also reports Deactivated, the same status as after initialization.
-      return RemServerRuntimeStatus.Stopped;
+      return RemServerRuntimeStatus.Loaded;
     }
 
     /// <summary>

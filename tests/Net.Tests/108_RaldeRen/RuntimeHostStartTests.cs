@@ -57,6 +57,10 @@ namespace Net.Tests.RuntimeHost
             projectSystem.GlobalConfig.RaldeRenVersion = "7.3";
             projectSystem.GlobalConfig.ProjectType = "Server";
             projectFile.Systems.Add(projectSystem);
+            // Its server modules besides the storage, which always runs.
+            foreach (var name in new[] { "VariableServer", "LanguageServer" })
+                projectSystem.ServerConfig.ServerComponents.Add(new Pfm.ServerComponent { Name = name, Active = true });
+            projectFile.Systems.Add(new Pfm.LoggingSystem());
             var languages = new Pfm.LanguageSystem();
             languages.Languages.Add(new Pfm.Language { Name = "English", Lcid = 1033 });
             projectFile.Systems.Add(languages);

@@ -97,7 +97,6 @@ namespace Net.Tests.WebGateway
             }
             Assert.Equal(RuntimeStatus.Running, status);
             await control.DisconnectAsync();
-            { var cs = RaldeRen.Communication.CommunicationSettings.Default; cs.LocalTcpPort = port; var cc = new RaldeRen.Communication.LocalChannelClient(cs); await cc.ConnectAsync(CancellationToken.None); foreach (var ci in cc.GetChannelInfos()) File.AppendAllText("/tmp/7c-channels.log", ci.ChannelUri + "\n"); } //DEBUG7C
 
             int wsPort = FreePort();
             Start(Path.Combine(gateway, "SybeRen.WebGateway.Console.dll"), "/port=" + wsPort, "/servermanagerport=" + port, "/LocalIp=127.0.0.1");
@@ -122,8 +121,8 @@ namespace Net.Tests.WebGateway
                 startInfo.ArgumentList.Add(arg);
             var process = Process.Start(startInfo)!;
             started.Add(process);
-            var log = "/tmp/7c-" + Path.GetFileName(dll) + ".log"; process.OutputDataReceived += (_, e) => { lock (started) File.AppendAllText(log, e.Data + "\n"); };
-            process.ErrorDataReceived += (_, e) => { lock (started) File.AppendAllText(log, e.Data + "\n"); }; //DEBUG7C
+            process.OutputDataReceived += (_, _) => { };
+            process.ErrorDataReceived += (_, _) => { };
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
         }

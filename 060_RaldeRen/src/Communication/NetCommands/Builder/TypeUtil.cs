@@ -126,6 +126,14 @@ public static class TypeUtil
             {
                 Collect(field.FieldType, result, seen);
             }
+            // A member declared as a data class may carry one of its subclasses.
+            if (type.IsClass && !type.IsSealed)
+            {
+                foreach (var derived in type.Assembly.GetExportedTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)))
+                {
+                    Collect(derived, result, seen);
+                }
+            }
         }
     }
 }

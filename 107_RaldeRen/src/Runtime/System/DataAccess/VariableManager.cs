@@ -408,6 +408,15 @@ namespace RaldeRen.Runtime.System.DataAccess
                 return new RemWriteVariableValuesResult { Succeeded = false, ErrorCodes = unknown };
             }
 
+            // The server doesn't send a client's own write back to it: the written values of the
+            // attached variables go to their observers here.
+            HandleValuesChanged(valueHandles
+                .Where(vh => result.ErrorCodes?.Any(e => e.VariableHandle == vh.VariableHandle && e.ErrorCode != RemVariableValueErrorCode.Succeeded) != true)
+                .Select(vh => (vh, cached: namesByHandle.TryGetValue(vh.VariableHandle, out var name) && valueCache.TryGetValue(name, out var c) ? c : null))
+                .Where(x => x.cached != null)
+                .Select(x => new RemVariableValueChange { VariableHandle = x.vh.VariableHandle, Value = x.vh.Value, Quality = x.cached.Quality, Timestamp = DateTime.Now, ChangeSource = RemChangeSources.Application })
+                .ToArray());
+
             if (unknown.Length > 0)
             {
                 result.Succeeded = false;
