@@ -11,8 +11,8 @@ public enum ProjectShutdownMode
 
     RunInfinite,
 
-    ShutDownAfterLastClientOffline,
     // Used by the project runtime (109).
+    ShutDownAfterLastClientOffline = RunUntilClientsLeft,
     Immediate = 4,
-    ShutdownOnClientDisconnect = 5,
+    ShutdownOnClientDisconnect = RunUntilStartedClientLeft,
 }

@@ -12,6 +12,8 @@ public enum RemServerRuntimeStatus
     Loaded = 1,
     Starting = 2,
     Running = 3,
+    // The project runtime's (109) and web server's (068) name for a running project.
+    Started = Running,
     Stopped = 4,
     OnExit = 5,
     ErrorOnLoading = 6,
@@ -33,7 +35,6 @@ public enum RemServerRuntimeStatus
     ErrorNoHostConnection,
     ByIndividualClient,
     ByIndividualClientWithoutClientControl,
-    Started = Running,
     FullyClosed = 26,
     // States of the project runtime (109) and its server modules
     Stopping,

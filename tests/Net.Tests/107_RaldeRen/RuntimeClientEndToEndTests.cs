@@ -1,9 +1,7 @@
 using System.Diagnostics;
-using System.Runtime.InteropServices;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.System;
 using RaldeRen.RuntimeManagement;
-using RaldeRen.ServerManager.Controlling;
 using Xunit;
 using Host = Net.Tests.RuntimeHost.RuntimeHostStartTests;
 using Pfm = RaldeRen.ProjectFileModel;
@@ -32,11 +30,7 @@ namespace Net.Tests.RaldeRenRuntimeClient
             try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
 
-        // Not run yet: the runtime does not enter the project (see README, issue 12, runtime start): an all-default
-        // ServerConfig is not written and reads back null (102), the Server Manager's licence answer (a JsonLicense
-        // declared ProjectLicense) is not serialized (060 TypeUtil), 111's Demo (ProjectNotLoaded) has no mapping in
-        // 061 ToLicenseResult; with those three mended the project still stays Starting.
-        [Fact(Skip = "the runtime does not enter the project yet; see README, issue 12, runtime start")]
+        [Fact]
         public async Task A_client_connects_to_the_running_project_uses_variables_alarms_language_and_disconnects()
         {
             await StartProjectAsync();
@@ -64,7 +58,7 @@ namespace Net.Tests.RaldeRenRuntimeClient
                 if (active.Length == 0) await Task.Delay(100);
             }
             var alarm = Assert.Single(active);
-            Assert.True(await client.AlarmManager.AcknowledgeAlarmAsync(alarm.Name));
+            Assert.True(await client.AlarmManager.AcknowledgeAlarmAsync(alarm.ID));
 
             // Language.
             Assert.True(await client.LanguageManager.ChangeLanguageAsync(1031));
@@ -76,36 +70,8 @@ namespace Net.Tests.RaldeRenRuntimeClient
 
         private async Task StartProjectAsync()
         {
-            string runtime = Path.Combine(root, "runtime");
-            Host.CopyDirectory(Host.BinDirectory("108_RaldeRen"), runtime);
-            File.WriteAllText(Path.Combine(runtime, "SybeRen.Server.dll.config"), Host.Settings(("CommunicationSettings.LocalTcpPort", port.ToString())));
-            string app = Path.Combine(root, "app");
-            Host.CopyDirectory(Host.BinDirectory("032_RaldeRenServerManager"), app);
-            File.WriteAllText(Path.Combine(app, "SybeRen.Server.Manager.dll.config"), Host.Settings(
-                ("CommonDataDirectory", Path.Combine(root, "data")), ("CommonLoggingDirectory", Path.Combine(root, "log")),
-                ("LicenseDirectory", Path.Combine(root, "license")), ("RuntimeDirectory", runtime),
-                ("Communication.Port", port.ToString()), ("Communication.TcpEnabled", "false"), ("Communication.SslEnabled", "false"),
-                ("CommunicationSettings.LocalTcpPort", port.ToString())));
-
             // A project with an internal variable and a numeric alarm on it (value 3 raises "High").
-            string project = Path.Combine(root, "projects", "Plant");
-            Directory.CreateDirectory(project);
-            var projectFile = new Pfm.ProjectFile(new Pfm.ProjectFileFactoryXaml(), Path.Combine(project, "Plant.vw7"));
-            var projectSystem = new Pfm.ProjectSystem { ServerConfig = new Pfm.ServerConfig(), ClientConfig = new Pfm.ClientConfig() };
-            projectSystem.GlobalConfig.Lcid = 1033;
-            projectSystem.GlobalConfig.RaldeRenVersion = "7.3";
-            projectSystem.GlobalConfig.ProjectType = "Server";
-            projectFile.Systems.Add(projectSystem);
-            var languages = new Pfm.LanguageSystem();
-            languages.Languages.Add(new Pfm.Language { Name = "English", Lcid = 1033 });
-            languages.Languages.Add(new Pfm.Language { Name = "German", Lcid = 1031 });
-            projectFile.Systems.Add(languages);
-            var variables = new Pfm.VariableSystem();
-            variables.VariableGroups.Add(new Pfm.VariableGroup { Name = "Default", ActivationMode = Pfm.VariableGroupActivationMode.Always });
-            var channel = new Pfm.Channel { Name = "Internal", ChannelType = Pfm.ChannelType.Intern };
-            variables.Channels.Add(channel);
-            channel.Variables.Add("Level", new Pfm.Variable { Name = "Level", DataType = Pfm.VariableDataType.Int32, GroupName = "Default" });
-            projectFile.Systems.Add(variables);
+            var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "AlarmServer");
             var alarms = new Pfm.AlarmSystem();
             alarms.AlarmClasses.Add(new Pfm.AlarmClass { Name = "Alarm" });
             var levelType = new Pfm.ValueAlarmType { Name = "LevelLimits" };
@@ -117,39 +83,9 @@ namespace Net.Tests.RaldeRenRuntimeClient
             projectFile.Systems.Add(alarms);
             projectFile.Save();
 
-            var settings = new ServerManagerSettings { CommonDataDirectory = Path.Combine(root, "data"), LicenseDirectory = Path.Combine(root, "license"), RuntimeDirectory = runtime };
-            settings.Communication.Port = Host.FreePort();
-            settings.Communication.TcpEnabled = false;
-            settings.Communication.SslEnabled = false;
-            var registration = new ServerProjectManager(settings, null);
-            registration.Create();
-            registration.Initialize();
-            registration.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.3", ProjectDirectory = project, AutostartEnabled = true });
-            registration.Exit();
-
-            var startInfo = new ProcessStartInfo("dotnet") { WorkingDirectory = root, RedirectStandardOutput = true, RedirectStandardError = true };
-            startInfo.ArgumentList.Add(Path.Combine(app, "SybeRen.Server.Manager.dll"));
-            startInfo.ArgumentList.Add("/mode=console");
-            startInfo.ArgumentList.Add("/autostart");
-            manager = Process.Start(startInfo)!;
-            manager.OutputDataReceived += (_, _) => { };
-            manager.ErrorDataReceived += (_, _) => { };
-            manager.BeginOutputReadLine();
-            manager.BeginErrorReadLine();
-            Assert.True(Host.WaitFor(() => RuntimeProcesses().Length == 1, TimeSpan.FromSeconds(20)), "The Server Manager did not start the runtime host");
-
-            var control = new ServerManagerControl();
-            await control.ConnectAsync("127.0.0.1", port);
-            var status = RuntimeStatus.Undefined;
-            var watch = Stopwatch.StartNew();
-            while (watch.Elapsed < TimeSpan.FromSeconds(20) && status != RuntimeStatus.Running)
-            {
-                status = (await (await control.GetRegisteredProjectAsync("Plant", "7.3")).GetRuntimeControlAsync()).Status;
-                if (status != RuntimeStatus.Running)
-                    await Task.Delay(300);
-            }
+            var (process, control, _) = await Host.StartProjectAsync(root, port, projectFile.FilePath);
+            manager = process;
             await control.DisconnectAsync();
-            Assert.Equal(RuntimeStatus.Running, status);
         }
 
         private int[] RuntimeProcesses()

@@ -36,7 +36,62 @@ namespace Net.Tests.RuntimeHost
         [Fact]
         public async Task The_server_manager_starts_the_project_the_host_reports_running_and_stops()
         {
-            // The runtime host beside its settings: the Server Manager's local channel port.
+            // A project with an internal variable and its server modules besides the storage, which always runs.
+            var projectFile = NewProject(root, "VariableServer", "LanguageServer");
+            projectFile.Save();
+
+            var (process, control, runtimeControl) = await StartProjectAsync(root, port, projectFile.FilePath);
+            manager = process;
+            Assert.Single(RuntimeProcesses());
+            Assert.Equal(RuntimeStatus.Running, runtimeControl.Status);
+
+            // Stop: the host leaves the project and ends.
+            using var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(5));
+            try { await runtimeControl.StopAsync(stopTimeout.Token); } catch (OperationCanceledException) { }
+            Assert.True(WaitFor(() => RuntimeProcesses().Length == 0, TimeSpan.FromSeconds(10)), "The runtime host did not end on stop");
+            await control.DisconnectAsync();
+
+            Assert.Equal(0, kill(manager.Id, 15)); // SIGTERM
+            Assert.True(manager.WaitForExit(TimeSpan.FromSeconds(20)));
+        }
+
+        /// <summary>
+        /// A server project "Plant" (runtime 7.3) in root/projects with an internal variable "Level" and the given server
+        /// modules.
+        /// </summary>
+        internal static Pfm.ProjectFile NewProject(string root, params string[] serverModules)
+        {
+            string project = Path.Combine(root, "projects", "Plant");
+            Directory.CreateDirectory(project);
+            var projectFile = new Pfm.ProjectFile(new Pfm.ProjectFileFactoryXaml(), Path.Combine(project, "Plant.vw7"));
+            var projectSystem = new Pfm.ProjectSystem { ServerConfig = new Pfm.ServerConfig(), ClientConfig = new Pfm.ClientConfig() };
+            projectSystem.GlobalConfig.Lcid = 1033;
+            projectSystem.GlobalConfig.RaldeRenVersion = "7.3";
+            projectSystem.GlobalConfig.ProjectType = "Server";
+            foreach (var name in serverModules)
+                projectSystem.ServerConfig.ServerComponents.Add(new Pfm.ServerComponent { Name = name, Active = true });
+            projectFile.Systems.Add(projectSystem);
+            projectFile.Systems.Add(new Pfm.LoggingSystem());
+            var languages = new Pfm.LanguageSystem();
+            languages.Languages.Add(new Pfm.Language { Name = "English", Lcid = 1033 });
+            languages.Languages.Add(new Pfm.Language { Name = "German", Lcid = 1031 });
+            projectFile.Systems.Add(languages);
+            var variables = new Pfm.VariableSystem();
+            variables.VariableGroups.Add(new Pfm.VariableGroup { Name = "Default", ActivationMode = Pfm.VariableGroupActivationMode.Always });
+            var channel = new Pfm.Channel { Name = "Internal", ChannelType = Pfm.ChannelType.Intern };
+            variables.Channels.Add(channel);
+            channel.Variables.Add("Level", new Pfm.Variable { Name = "Level", DataType = Pfm.VariableDataType.Int32, GroupName = "Default" });
+            projectFile.Systems.Add(variables);
+            return projectFile;
+        }
+
+        /// <summary>
+        /// The Server Manager program (032) beside a copy of the runtime host (108), both on the local channel port; the
+        /// project is registered through the control SDK (065) and its runtime started, as a client of the Server
+        /// Manager does it.
+        /// </summary>
+        internal static async Task<(Process manager, ServerManagerControl control, RuntimeControl runtimeControl)> StartProjectAsync(string root, int port, string projectFilePath)
+        {
             string runtime = Path.Combine(root, "runtime");
             CopyDirectory(BinDirectory("108_RaldeRen"), runtime);
             File.WriteAllText(Path.Combine(runtime, "SybeRen.Server.dll.config"), Settings(("CommunicationSettings.LocalTcpPort", port.ToString())));
@@ -48,74 +103,34 @@ namespace Net.Tests.RuntimeHost
                 ("Communication.Port", port.ToString()), ("Communication.TcpEnabled", "false"), ("Communication.SslEnabled", "false"),
                 ("CommunicationSettings.LocalTcpPort", port.ToString())));
 
-            // A project with an internal variable, registered for autostart.
-            string project = Path.Combine(root, "projects", "Plant");
-            Directory.CreateDirectory(project);
-            var projectFile = new Pfm.ProjectFile(new Pfm.ProjectFileFactoryXaml(), Path.Combine(project, "Plant.vw7"));
-            var projectSystem = new Pfm.ProjectSystem { ServerConfig = new Pfm.ServerConfig(), ClientConfig = new Pfm.ClientConfig() };
-            projectSystem.GlobalConfig.Lcid = 1033;
-            projectSystem.GlobalConfig.RaldeRenVersion = "7.3";
-            projectSystem.GlobalConfig.ProjectType = "Server";
-            projectFile.Systems.Add(projectSystem);
-            // Its server modules besides the storage, which always runs.
-            foreach (var name in new[] { "VariableServer", "LanguageServer" })
-                projectSystem.ServerConfig.ServerComponents.Add(new Pfm.ServerComponent { Name = name, Active = true });
-            projectFile.Systems.Add(new Pfm.LoggingSystem());
-            var languages = new Pfm.LanguageSystem();
-            languages.Languages.Add(new Pfm.Language { Name = "English", Lcid = 1033 });
-            projectFile.Systems.Add(languages);
-            var variables = new Pfm.VariableSystem();
-            variables.VariableGroups.Add(new Pfm.VariableGroup { Name = "Default", ActivationMode = Pfm.VariableGroupActivationMode.Always });
-            var channel = new Pfm.Channel { Name = "Internal", ChannelType = Pfm.ChannelType.Intern };
-            variables.Channels.Add(channel);
-            channel.Variables.Add("Level", new Pfm.Variable { Name = "Level", DataType = Pfm.VariableDataType.Int32, GroupName = "Default" });
-            projectFile.Systems.Add(variables);
-            projectFile.Save();
-
-            var settings = new ServerManagerSettings { CommonDataDirectory = Path.Combine(root, "data"), LicenseDirectory = Path.Combine(root, "license"), RuntimeDirectory = runtime };
-            settings.Communication.Port = FreePort();
-            settings.Communication.TcpEnabled = false;
-            settings.Communication.SslEnabled = false;
-            var registration = new ServerProjectManager(settings, null);
-            registration.Create();
-            registration.Initialize();
-            registration.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.3", ProjectDirectory = project, AutostartEnabled = true });
-            registration.Exit();
-
             var startInfo = new ProcessStartInfo("dotnet") { WorkingDirectory = root, RedirectStandardOutput = true, RedirectStandardError = true };
             startInfo.ArgumentList.Add(Path.Combine(app, "SybeRen.Server.Manager.dll"));
             startInfo.ArgumentList.Add("/mode=console");
-            startInfo.ArgumentList.Add("/autostart");
-            manager = Process.Start(startInfo)!;
+            var manager = Process.Start(startInfo)!;
             manager.OutputDataReceived += (_, _) => { };
             manager.ErrorDataReceived += (_, _) => { };
             manager.BeginOutputReadLine();
             manager.BeginErrorReadLine();
-            Assert.True(WaitFor(() => RuntimeProcesses().Length == 1, TimeSpan.FromSeconds(20)), "The Server Manager did not start the runtime host");
 
-            // The host reports its status to the Server Manager; a client reads it there.
-            RuntimeStatus status = RuntimeStatus.Undefined;
-            var watch = Stopwatch.StartNew();
-            RuntimeControl? runtimeControl = null;
             var control = new ServerManagerControl();
-            await control.ConnectAsync("127.0.0.1", port);
-            while (watch.Elapsed < TimeSpan.FromSeconds(15) && status != RuntimeStatus.Running)
+            var watch = Stopwatch.StartNew();
+            while (!control.IsConnected)
             {
-                runtimeControl = await (await control.GetRegisteredProjectAsync("Plant", "7.3")).GetRuntimeControlAsync();
-                status = runtimeControl.Status;
-                if (status != RuntimeStatus.Running)
-                    await Task.Delay(500);
+                try { await control.ConnectAsync("127.0.0.1", port); }
+                catch (Exception) when (watch.Elapsed < TimeSpan.FromSeconds(20)) { await Task.Delay(300); } // not listening yet
             }
-            Assert.Equal(RuntimeStatus.Running, status);
-
-            // Stop: the host leaves the project and ends.
-            using var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(5));
-            try { await runtimeControl!.StopAsync(stopTimeout.Token); } catch (OperationCanceledException) { }
-            Assert.True(WaitFor(() => RuntimeProcesses().Length == 0, TimeSpan.FromSeconds(10)), "The runtime host did not end on stop");
-            await control.DisconnectAsync();
-
-            Assert.Equal(0, kill(manager.Id, 15)); // SIGTERM
-            Assert.True(manager.WaitForExit(TimeSpan.FromSeconds(20)));
+            await control.RegisterProjectAsync(projectFilePath);
+            RuntimeControl? runtimeControl = null;
+            while (runtimeControl == null && watch.Elapsed < TimeSpan.FromSeconds(30))
+            {
+                var registration = await control.GetRegisteredProjectAsync("Plant", "7.3");
+                runtimeControl = registration == null ? null : await registration.GetRuntimeControlAsync();
+                if (runtimeControl == null)
+                    await Task.Delay(300);
+            }
+            using var startTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+            Assert.Equal(RuntimeStatus.Running, await runtimeControl!.StartAsync(startTimeout.Token));
+            return (manager, control, runtimeControl);
         }
 
         internal static string Settings(params (string key, string value)[] entries) =>

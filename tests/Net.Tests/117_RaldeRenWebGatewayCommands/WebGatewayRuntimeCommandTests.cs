@@ -1,12 +1,9 @@
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using System.Net.WebSockets;
-using System.Runtime.InteropServices;
 using System.Text;
-using RaldeRen.RuntimeManagement;
-using RaldeRen.ServerManager.Controlling;
 using Xunit;
+using RaldeRen.ProjectFileModel.Internals;
+using Host = Net.Tests.RuntimeHost.RuntimeHostStartTests;
 using Pfm = RaldeRen.ProjectFileModel;
 
 namespace Net.Tests.WebGateway
@@ -14,12 +11,12 @@ namespace Net.Tests.WebGateway
     /// <summary>
     /// A project command answered for a running runtime: the Server Manager (032) runs the project's runtime
     /// host (108); the gateway console (066 on 067, command layer 117 of version 7.3) reaches the same Server
-    /// Manager; a web client starts the project (QRunProject) and reads a variable (QGetValues).
+    /// Manager; a web client starts the project (QRunProject), logs on (QLogOn) and reads a variable (QGetValues).
     /// </summary>
     public class WebGatewayRuntimeCommandTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "gw117-" + Guid.NewGuid().ToString("N"));
-        private readonly int port = FreePort();
+        private readonly int port = Host.FreePort();
         private readonly List<Process> started = new List<Process>();
 
         public void Dispose()
@@ -35,70 +32,28 @@ namespace Net.Tests.WebGateway
             try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
 
-        // Not run yet: the runtime does not enter the project, so the command layer's QRunProject is answered
-        // ErrorOnStarting (see README, issue 12, runtime start).
-        [Fact(Skip = "the runtime does not enter the project yet; see README, issue 12, runtime start")]
+        [Fact]
         public async Task VariableOfARunningProjectIsReadThroughTheGateway()
         {
-            // Runtime host, Server Manager and gateway, each beside its settings file naming the Server Manager's
-            // local channel port (the runtime client in the gateway reads it from the gateway's settings).
-            string runtime = Copy("108_RaldeRen", "runtime", "SybeRen.Server.dll.config", ("CommunicationSettings.LocalTcpPort", port.ToString()));
-            string app = Copy("032_RaldeRenServerManager", "app", "SybeRen.Server.Manager.dll.config",
-                ("CommonDataDirectory", Path.Combine(root, "data")), ("CommonLoggingDirectory", Path.Combine(root, "log")),
-                ("LicenseDirectory", Path.Combine(root, "license")), ("RuntimeDirectory", runtime),
-                ("Communication.Port", port.ToString()), ("Communication.TcpEnabled", "false"), ("Communication.SslEnabled", "false"),
-                ("CommunicationSettings.LocalTcpPort", port.ToString()));
-            string gateway = Copy("066_part", "gateway", "SybeRen.WebGateway.Console.dll.config", ("CommunicationSettings.LocalTcpPort", port.ToString()));
-
-            // A project with an internal variable, registered for autostart.
-            string project = Path.Combine(root, "projects", "Plant");
-            Directory.CreateDirectory(project);
-            var projectFile = new Pfm.ProjectFile(new Pfm.ProjectFileFactoryXaml(), Path.Combine(project, "Plant.vw7"));
-            var projectSystem = new Pfm.ProjectSystem { ServerConfig = new Pfm.ServerConfig(), ClientConfig = new Pfm.ClientConfig() };
-            projectSystem.GlobalConfig.Lcid = 1033;
-            projectSystem.GlobalConfig.RaldeRenVersion = "7.3";
-            projectSystem.GlobalConfig.ProjectType = "Server";
-            projectFile.Systems.Add(projectSystem);
-            var languages = new Pfm.LanguageSystem();
-            languages.Languages.Add(new Pfm.Language { Name = "English", Lcid = 1033 });
-            projectFile.Systems.Add(languages);
-            var variables = new Pfm.VariableSystem();
-            variables.VariableGroups.Add(new Pfm.VariableGroup { Name = "Default", ActivationMode = Pfm.VariableGroupActivationMode.Always });
-            var channel = new Pfm.Channel { Name = "Internal", ChannelType = Pfm.ChannelType.Intern };
-            variables.Channels.Add(channel);
-            channel.Variables.Add("Level", new Pfm.Variable { Name = "Level", DataType = Pfm.VariableDataType.Int32, GroupName = "Default" });
-            projectFile.Systems.Add(variables);
+            // A project with an internal variable and a user "op" (password "secret"), run by the Server Manager.
+            var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "UserManagerServer");
+            var users = new Pfm.UserManagerSystem();
+            projectFile.Systems.Add(users);
+            var operators = new Pfm.UserGroup { Name = "Operators", InvalidateAfterFailedLogOns = 3 };
+            users.UserGroups.Add(operators);
+            var op = new Pfm.User { Name = "op", GroupName = "Operators", State = Pfm.UserState.Activated, CryptedPassword = "secret".CryptString() };
+            users.Users.Add(op);
+            operators.Checksum = operators.CalculateCheckSum();
+            op.Checksum = op.CalculateCheckSum();
             projectFile.Save();
-
-            var settings = new ServerManagerSettings { CommonDataDirectory = Path.Combine(root, "data"), LicenseDirectory = Path.Combine(root, "license"), RuntimeDirectory = runtime };
-            settings.Communication.Port = FreePort();
-            settings.Communication.TcpEnabled = false;
-            settings.Communication.SslEnabled = false;
-            var registration = new ServerProjectManager(settings, null);
-            registration.Create();
-            registration.Initialize();
-            registration.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.3", ProjectDirectory = project, AutostartEnabled = true });
-            registration.Exit();
-
-            Start(Path.Combine(app, "SybeRen.Server.Manager.dll"), "/mode=console", "/autostart");
-            var watch = Stopwatch.StartNew();
-            var status = RuntimeStatus.Undefined;
-            var control = new ServerManagerControl();
-            while (watch.Elapsed < TimeSpan.FromSeconds(20) && status != RuntimeStatus.Running)
-            {
-                await Task.Delay(500);
-                try
-                {
-                    if (!control.IsConnected)
-                        await control.ConnectAsync("127.0.0.1", port);
-                    status = (await (await control.GetRegisteredProjectAsync("Plant", "7.3")).GetRuntimeControlAsync()).Status;
-                }
-                catch (Exception) { } // the Server Manager may not listen yet
-            }
-            Assert.Equal(RuntimeStatus.Running, status);
+            var (manager, control, _) = await Host.StartProjectAsync(root, port, projectFile.FilePath);
+            started.Add(manager);
             await control.DisconnectAsync();
 
-            int wsPort = FreePort();
+            // The gateway beside its settings file naming the Server Manager's local channel port (its runtime client
+            // reads it from there).
+            string gateway = Copy("066_part", "gateway", "SybeRen.WebGateway.Console.dll.config", ("CommunicationSettings.LocalTcpPort", port.ToString()));
+            int wsPort = Host.FreePort();
             Start(Path.Combine(gateway, "SybeRen.WebGateway.Console.dll"), "/port=" + wsPort, "/servermanagerport=" + port, "/LocalIp=127.0.0.1");
             using var ws = await ConnectAsync(wsPort);
             using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(30));
@@ -107,7 +62,12 @@ namespace Net.Tests.WebGateway
             string run = await ReceiveAsync(ws, "RRunProject", cts.Token);
             Assert.True(run.Contains("\\\"Succeeded\\\":true"), run);
 
-            await SendAsync(ws, "QGetValues", "{\"RequestID\":\"2\",\"ItemList\":[\"Level\"]}");
+            // Project commands are answered once a user is logged on.
+            await SendAsync(ws, "QLogOn", "{\"RequestID\":\"2\",\"User\":\"op\",\"Password\":\"secret\"}");
+            string logOn = await ReceiveAsync(ws, "RLogOn", cts.Token);
+            Assert.True(logOn.Contains("\\\"Authorized\\\":true"), logOn);
+
+            await SendAsync(ws, "QGetValues", "{\"RequestID\":\"3\",\"ItemList\":[\"Level\"]}");
             string values = await ReceiveAsync(ws, "RGetValues", cts.Token);
             Assert.Contains("\\\"Name\\\":\\\"Level\\\"", values);
             Assert.Contains("\\\"Value\\\":0", values);
@@ -129,19 +89,9 @@ namespace Net.Tests.WebGateway
 
         private string Copy(string part, string name, string configFile, params (string key, string value)[] entries)
         {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Embedded.sln")))
-                dir = dir.Parent;
-            string from = Path.Combine(dir!.FullName, part, "bin", new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name, "net10.0");
             string to = Path.Combine(root, name);
-            foreach (var file in Directory.EnumerateFiles(from, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(to, Path.GetRelativePath(from, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target)!);
-                File.Copy(file, target);
-            }
-            File.WriteAllText(Path.Combine(to, configFile), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<configuration>\n  <appSettings>\n" +
-                string.Concat(entries.Select(e => $"    <add key=\"{e.key}\" value=\"{e.value}\" />\n")) + "  </appSettings>\n</configuration>\n");
+            Host.CopyDirectory(Host.BinDirectory(part), to);
+            File.WriteAllText(Path.Combine(to, configFile), Host.Settings(entries));
             return to;
         }
 
@@ -203,15 +153,6 @@ namespace Net.Tests.WebGateway
                     await Task.Delay(200);
                 }
             }
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int free = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return free;
         }
     }
 }

@@ -90,6 +90,31 @@ namespace RaldeRen.Communication.NetCommand
       }
     }
 
+    /// <summary>
+    /// A callback event of the server carries the id of the registered handler first and then the
+    /// arguments of its delegate.
+    /// </summary>
+    protected override void OnEventCommandReceived(ClientInfo client, NetCommandBase<TCmd> receivedCommand)
+    {
+      CallbackHandler hndl = null;
+      lock (((ICollection)registeredCallbacks).SyncRoot)
+      {
+        if (registeredCallbacks.Contains(receivedCommand.Header.Command))
+        {
+          hndl = registeredCallbacks[receivedCommand.Header.Command];
+        }
+      }
+
+      if (hndl != null && receivedCommand is INetCommandGeneric genericCommand && genericCommand.Parameters?.Length > 0
+          && genericCommand.GetParameter(0) is Guid id && id == hndl.Id)
+      {
+        hndl.Method.DynamicInvoke(genericCommand.Parameters.Skip(1).ToArray());
+        return;
+      }
+
+      base.OnEventCommandReceived(client, receivedCommand);
+    }
+
     protected override void OnResponseCommandReceived(ClientInfo client, NetCommandBase<TCmd> receivedCommand)
     {
       // Only async command kinds are matched against pending results; all others go to the base

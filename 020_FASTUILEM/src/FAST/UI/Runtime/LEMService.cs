@@ -76,6 +76,7 @@ namespace FAST.UI.Runtime
         private ILEMServiceLogbookFilterOptions _lemServiceLogbookFilterOptions;
 
         private IList<ILogbookEntry> _lemLogbookEntries = new List<ILogbookEntry>();
+        private readonly object _logbookReadLock = new object();
         private IList<ILogbookEntry> _lemFilteredLogbookEntries = new List<ILogbookEntry>();
         private ILogbookFilterOptions _logbookFilterOptions;
         private LogbookFilterOptionsTimeStamp _logbookFilterOptionsTimeStamp;
@@ -667,7 +668,10 @@ namespace FAST.UI.Runtime
         {
             if (_lemServiceProvider != null && _lemServiceProvider.ErrorDictionary != null)
             {
-                _lemLogbookEntries = _logbookService.GetLogbook(_lemServiceProvider.ErrorDictionary, _languageServer);
+                // The logbook service clears and fills one list on each read, and a read runs for each
+                // change of the logbook file: reads are taken one at a time, each into its own copy.
+                lock (_logbookReadLock)
+                    _lemLogbookEntries = _logbookService.GetLogbook(_lemServiceProvider.ErrorDictionary, _languageServer).ToList();
                 _logger.Log("GetLogbook");
                 _logger.Log($"GetLogbook Number of Entries: {_lemLogbookEntries.Count}", LogType.Debug);
             }

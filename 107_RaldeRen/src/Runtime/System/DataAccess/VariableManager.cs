@@ -90,21 +90,13 @@ namespace RaldeRen.Runtime.System.DataAccess
             });
         }
 
+        /// <summary>
+        /// The client disposes its managers while it holds its connection, which it closes next; the
+        /// server forgets the change handler with the connection.
+        /// </summary>
         public void Dispose()
         {
-            if (handlerRegistered)
-            {
-                try
-                {
-                    client.ExecuteServerAdapterAction((adapter, clientInfo) => adapter.UnregisterVariableValuesChangeHandler(clientInfo));
-                }
-                catch (Exception ex)
-                {
-                    TraceSource.WriteLine(DebugTraceLevel.Info, VariableManagerDebugFlags.General, "Unregistering the change handler failed: {0}", ex.Message);
-                }
-
-                handlerRegistered = false;
-            }
+            handlerRegistered = false;
 
             foreach (var unitClass in unitClasses.Values)
             {
