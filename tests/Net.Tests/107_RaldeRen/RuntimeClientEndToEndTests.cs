@@ -68,6 +68,36 @@ namespace Net.Tests.RaldeRenRuntimeClient
             Assert.False(client.IsRunning);
         }
 
+        [Fact]
+        public async Task A_client_that_lost_its_runtime_is_suspended_and_resumes_when_the_project_runs_again()
+        {
+            await StartProjectAsync();
+            var client = new ServerRuntimeClient();
+            var states = new List<ConnectionState>();
+            client.ConnectionStateChanged += (s, e) => { lock (states) states.Add(e.State); };
+            Assert.True((await client.StartAsync("Plant", "7.3", serverName: "127.0.0.1", serverPort: port)).StartProjectSucceeded());
+
+            // The project is stopped and its runtime ends: the client is suspended.
+            var control = new RaldeRen.ServerManager.Controlling.ServerManagerControl();
+            await control.ConnectAsync("127.0.0.1", port);
+            var runtimeControl = await (await control.GetRegisteredProjectAsync("Plant", "7.3")).GetRuntimeControlAsync();
+            using (var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(5)))
+                try { await runtimeControl.StopAsync(stopTimeout.Token, true); } catch (OperationCanceledException) { }
+            Assert.True(Host.WaitFor(() => RuntimeProcesses().Length == 0, TimeSpan.FromSeconds(10)), "the runtime did not end");
+            Assert.True(Host.WaitFor(() => { lock (states) return states.Contains(ConnectionState.Lost); }, TimeSpan.FromSeconds(10)), "no lost connection seen");
+
+            // The project runs again; the same start resumes the client.
+            runtimeControl = await (await control.GetRegisteredProjectAsync("Plant", "7.3")).GetRuntimeControlAsync();
+            using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+            Assert.Equal(RaldeRen.ServerManager.Controlling.RuntimeStatus.Running, await runtimeControl.StartAsync(timeout.Token));
+            await control.DisconnectAsync();
+            Assert.True((await client.StartAsync("Plant", "7.3", serverName: "127.0.0.1", serverPort: port)).StartProjectSucceeded());
+            lock (states)
+                Assert.Equal(ConnectionState.Reconnected, states.Last());
+            Assert.Equal(0, await client.VariableManager.GetRawValueAsync("Level", true));
+            await client.StopAsync();
+        }
+
         private async Task StartProjectAsync()
         {
             // A project with an internal variable and a numeric alarm on it (value 3 raises "High").
