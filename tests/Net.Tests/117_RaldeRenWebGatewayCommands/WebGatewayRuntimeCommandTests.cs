@@ -71,6 +71,15 @@ namespace Net.Tests.WebGateway
             string values = await ReceiveAsync(ws, "RGetValues", cts.Token);
             Assert.Contains("\\\"Name\\\":\\\"Level\\\"", values);
             Assert.Contains("\\\"Value\\\":0", values);
+
+            // The logged-on client suspends and resumes; the gateway confirms the resume only for a suspended session,
+            // and answers again.
+            await SendAsync(ws, "SuspendCommunication", "{}");
+            await Task.Delay(1000); // the gateway handles each message on a task of its own
+            await SendAsync(ws, "ResumeCommunication", "{}");
+            await ReceiveAsync(ws, "ResumeCommunication", cts.Token);
+            await SendAsync(ws, "QGetValues", "{\"RequestID\":\"4\",\"ItemList\":[\"Level\"]}");
+            Assert.Contains("\\\"RequestID\\\":\\\"4\\\"", await ReceiveAsync(ws, "RGetValues", cts.Token));
         }
 
         private void Start(string dll, params string[] args)
