@@ -22,7 +22,7 @@ namespace RaldeRen.Runtime.VariableServer
     /// to the other modules (through <see cref="VariableConnectionManager"/>), and runs the driver
     /// update cycle.
     /// </summary>
-    public class VariableServer : RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>, IVariableServer
+    public class VariableServer : RuntimeServerAsync<VariableSystem, VariableServerTraceGroups>, IVariableServer, IClientDisconnectedCallback
     {
         private const int DefaultUpdateRate = 100;
 
@@ -456,6 +456,11 @@ namespace RaldeRen.Runtime.VariableServer
                 clientChangeHandlers.TryRemove(clientId, out _);
             }
         }
+
+        /// <summary>
+        /// A client that left loses its change handler and attachments, as if it had unregistered.
+        /// </summary>
+        public Task ClientDisconnected(Guid clientId) => UnregisterChangeHandlerAsync(clientId);
 
         public async Task<RemAttachResult> AttachAsync(Guid clientId, uint[] variableHandles)
         {
