@@ -20,7 +20,10 @@ namespace Net.Tests.FASTUIRuntimeModules
     /// </summary>
     internal sealed class RuntimeModuleHost : IAsyncDisposable
     {
-        private sealed class ObjectRegistry : IObjectService
+        /// <summary>
+        /// The host's object registry (the runtime's own one needs a running host); the runtime's module tests use it too.
+        /// </summary>
+        internal sealed class ObjectRegistry : IObjectService
         {
             private readonly ConcurrentDictionary<(Type, string), object> objects = new ConcurrentDictionary<(Type, string), object>();
 

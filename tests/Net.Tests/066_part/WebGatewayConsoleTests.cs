@@ -14,7 +14,7 @@ namespace Net.Tests.WebGateway
     /// </summary>
     public class WebGatewayConsoleTests
     {
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -45,7 +45,7 @@ namespace Net.Tests.WebGateway
             return process;
         }
 
-        private static async Task<ClientWebSocket> ConnectAsync(int port)
+        internal static async Task<ClientWebSocket> ConnectAsync(int port)
         {
             for (var attempt = 0; ; attempt++)
             {
@@ -63,7 +63,7 @@ namespace Net.Tests.WebGateway
             }
         }
 
-        private static async Task<string> ReceiveAsync(ClientWebSocket ws, CancellationToken ct)
+        internal static async Task<string> ReceiveAsync(ClientWebSocket ws, CancellationToken ct)
         {
             var buffer = new byte[4096];
             var message = new List<byte>();
@@ -77,7 +77,7 @@ namespace Net.Tests.WebGateway
             return Encoding.UTF8.GetString(message.ToArray());
         }
 
-        private static Task SendAsync(ClientWebSocket ws, string text)
+        internal static Task SendAsync(ClientWebSocket ws, string text)
             => ws.SendAsync(Encoding.UTF8.GetBytes(text), WebSocketMessageType.Text, true, CancellationToken.None);
 
         [Fact]

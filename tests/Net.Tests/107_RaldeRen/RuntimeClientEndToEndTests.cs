@@ -17,18 +17,7 @@ namespace Net.Tests.RaldeRenRuntimeClient
         private readonly int port = Host.FreePort();
         private Process? manager;
 
-        public void Dispose()
-        {
-            foreach (var pid in RuntimeProcesses())
-            {
-                try { Process.GetProcessById(pid).Kill(true); } catch (ArgumentException) { } catch (InvalidOperationException) { }
-            }
-            if (manager is { HasExited: false })
-            {
-                manager.Kill(true);
-            }
-            try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-        }
+        public void Dispose() => Host.CleanUp(root, manager);
 
         [Fact]
         public async Task A_client_connects_to_the_running_project_uses_variables_alarms_language_and_disconnects()
@@ -83,7 +72,7 @@ namespace Net.Tests.RaldeRenRuntimeClient
             var runtimeControl = await (await control.GetRegisteredProjectAsync("Plant", "7.3")).GetRuntimeControlAsync();
             using (var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(5)))
                 try { await runtimeControl.StopAsync(stopTimeout.Token, true); } catch (OperationCanceledException) { }
-            Assert.True(Host.WaitFor(() => RuntimeProcesses().Length == 0, TimeSpan.FromSeconds(10)), "the runtime did not end");
+            Assert.True(Host.WaitFor(() => Host.RuntimeProcesses(root).Length == 0, TimeSpan.FromSeconds(10)), "the runtime did not end");
             Assert.True(Host.WaitFor(() => { lock (states) return states.Contains(ConnectionState.Lost); }, TimeSpan.FromSeconds(10)), "no lost connection seen");
 
             // The project runs again; the same start resumes the client.
@@ -116,24 +105,6 @@ namespace Net.Tests.RaldeRenRuntimeClient
             var (process, control, _) = await Host.StartProjectAsync(root, port, projectFile.FilePath);
             manager = process;
             await control.DisconnectAsync();
-        }
-
-        private int[] RuntimeProcesses()
-        {
-            var found = new List<int>();
-            foreach (var dir in Directory.EnumerateDirectories("/proc"))
-            {
-                if (!int.TryParse(Path.GetFileName(dir), out int pid))
-                    continue;
-                try
-                {
-                    if (File.ReadAllText(Path.Combine(dir, "cmdline")).Replace('\0', ' ').Contains(Path.Combine(root, "runtime", "SybeRen.Server")))
-                        found.Add(pid);
-                }
-                catch (IOException) { }
-                catch (UnauthorizedAccessException) { }
-            }
-            return found.ToArray();
         }
     }
 }

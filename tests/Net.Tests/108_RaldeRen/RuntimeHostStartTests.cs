@@ -20,15 +20,20 @@ namespace Net.Tests.RuntimeHost
         private readonly int port = FreePort();
         private Process? manager;
 
-        public void Dispose()
+        public void Dispose() => CleanUp(root, manager);
+
+        /// <summary>
+        /// Ends the runtime hosts started from root's copy and the given processes, and deletes root.
+        /// </summary>
+        internal static void CleanUp(string root, params Process?[] started)
         {
-            foreach (var pid in RuntimeProcesses())
+            foreach (var pid in RuntimeProcesses(root))
             {
                 try { Process.GetProcessById(pid).Kill(true); } catch (ArgumentException) { } catch (InvalidOperationException) { }
             }
-            if (manager is { HasExited: false })
+            foreach (var process in started)
             {
-                manager.Kill(true);
+                try { if (process is { HasExited: false }) process.Kill(true); } catch (InvalidOperationException) { }
             }
             try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
@@ -42,13 +47,13 @@ namespace Net.Tests.RuntimeHost
 
             var (process, control, runtimeControl) = await StartProjectAsync(root, port, projectFile.FilePath);
             manager = process;
-            Assert.Single(RuntimeProcesses());
+            Assert.Single(RuntimeProcesses(root));
             Assert.Equal(RuntimeStatus.Running, runtimeControl.Status);
 
             // Stop: the host leaves the project and ends.
             using var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(5));
             try { await runtimeControl.StopAsync(stopTimeout.Token); } catch (OperationCanceledException) { }
-            Assert.True(WaitFor(() => RuntimeProcesses().Length == 0, TimeSpan.FromSeconds(10)), "The runtime host did not end on stop");
+            Assert.True(WaitFor(() => RuntimeProcesses(root).Length == 0, TimeSpan.FromSeconds(10)), "The runtime host did not end on stop");
             await control.DisconnectAsync();
 
             Assert.Equal(0, kill(manager.Id, 15)); // SIGTERM
@@ -138,7 +143,10 @@ namespace Net.Tests.RuntimeHost
             string.Concat(entries.Select(e => $"    <add key=\"{e.key}\" value=\"{e.value}\" />\n")) +
             "  </appSettings>\n</configuration>\n";
 
-        private int[] RuntimeProcesses()
+        /// <summary>
+        /// The runtime hosts of project Plant (7.3) started from root's copy of 108.
+        /// </summary>
+        internal static int[] RuntimeProcesses(string root)
         {
             var found = new List<int>();
             foreach (var dir in Directory.EnumerateDirectories("/proc"))

@@ -10,6 +10,7 @@ using RaldeRen.Runtime.Database;
 using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.TrendServer;
 using RaldeRen.RuntimeManagement;
+using Net.Tests.FASTUIRuntimeModules;
 using Xunit;
 
 namespace Net.Tests.RaldeRenRuntime
@@ -17,19 +18,6 @@ namespace Net.Tests.RaldeRenRuntime
     public class TrendStorageTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "rt109-trend-" + Guid.NewGuid().ToString("N"));
-
-        private sealed class ObjectRegistry : IObjectService
-        {
-            private readonly ConcurrentDictionary<(Type, string), object> objects = new ConcurrentDictionary<(Type, string), object>();
-
-            public T GetObject<T>(string name = null) => objects.TryGetValue((typeof(T), name ?? string.Empty), out var o) ? (T)o : default;
-
-            public void RegisterObject<T>(T pUnk, string name = null) => objects[(typeof(T), name ?? string.Empty)] = pUnk;
-
-            public T GetOrRegisterObject<T>(Func<T> objectFactory, string name = null) => (T)objects.GetOrAdd((typeof(T), name ?? string.Empty), _ => objectFactory());
-
-            public void UnregisterObject<T>(string name = null) => objects.TryRemove((typeof(T), name ?? string.Empty), out _);
-        }
 
         public void Dispose()
         {
@@ -49,7 +37,7 @@ namespace Net.Tests.RaldeRenRuntime
             languages.Languages.Add(new Language { Name = "English", Lcid = 1033 });
             projectFile.Systems.Add(languages);
 
-            var objects = new ObjectRegistry();
+            var objects = new RuntimeModuleHost.ObjectRegistry();
             objects.RegisterObject<IHostConfiguration>(new HostConfiguration().SetToDefaults().UsingSqlClientFactory<SQLiteClientFactory>());
             var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
             await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);

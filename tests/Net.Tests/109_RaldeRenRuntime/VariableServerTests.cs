@@ -8,28 +8,13 @@ using RaldeRen.RemoteService;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.VariableServer;
 using RaldeRen.RuntimeManagement;
+using Net.Tests.FASTUIRuntimeModules;
 using Xunit;
 
 namespace Net.Tests.RaldeRenRuntime
 {
     public class VariableServerTests
     {
-        /// <summary>
-        /// The host's object registry (the runtime's own one needs a running host).
-        /// </summary>
-        private sealed class ObjectRegistry : IObjectService
-        {
-            private readonly ConcurrentDictionary<(Type, string), object> objects = new ConcurrentDictionary<(Type, string), object>();
-
-            public T GetObject<T>(string name = null) => objects.TryGetValue((typeof(T), name ?? string.Empty), out var o) ? (T)o : default;
-
-            public void RegisterObject<T>(T pUnk, string name = null) => objects[(typeof(T), name ?? string.Empty)] = pUnk;
-
-            public T GetOrRegisterObject<T>(Func<T> objectFactory, string name = null) => (T)objects.GetOrAdd((typeof(T), name ?? string.Empty), _ => objectFactory());
-
-            public void UnregisterObject<T>(string name = null) => objects.TryRemove((typeof(T), name ?? string.Empty), out _);
-        }
-
         [Fact]
         public async Task ClientWritesReadsAndIsNotifiedOfAProjectVariable()
         {
@@ -42,7 +27,7 @@ namespace Net.Tests.RaldeRenRuntime
             variableSystem.Channels.Add(channel);
             channel.Variables.Add("Level", new Variable { DataType = VariableDataType.Int32, GroupName = "Default" });
 
-            var objects = new ObjectRegistry();
+            var objects = new RuntimeModuleHost.ObjectRegistry();
             var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
             var variableServer = new VariableServer();
             await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);

@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using RaldeRen.RuntimeManagement;
 using Xunit;
+using static Net.Tests.RuntimeHost.RuntimeHostStartTests;
 
 namespace Net.Tests.ServerManagerProgram
 {
@@ -53,34 +54,6 @@ namespace Net.Tests.ServerManagerProgram
             try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
 
-        private static string BinDirectory(string part)
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Embedded.sln")))
-                dir = dir.Parent;
-            string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
-            return Path.Combine(dir!.FullName, part, "bin", configuration, "net10.0");
-        }
-
-        private static void CopyDirectory(string from, string to)
-        {
-            foreach (var file in Directory.EnumerateFiles(from, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(to, Path.GetRelativePath(from, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target)!);
-                File.Copy(file, target);
-            }
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int free = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return free;
-        }
-
         [DllImport("libc", SetLastError = true)]
         private static extern int kill(int pid, int sig);
 
@@ -118,18 +91,6 @@ namespace Net.Tests.ServerManagerProgram
             {
                 return false;
             }
-        }
-
-        private static bool WaitFor(Func<bool> condition, TimeSpan timeout)
-        {
-            var watch = Stopwatch.StartNew();
-            while (watch.Elapsed < timeout)
-            {
-                if (condition())
-                    return true;
-                Thread.Sleep(200);
-            }
-            return condition();
         }
 
         /// <summary> Child processes of the Server Manager whose command line holds all the given parts (Linux /proc). </summary>

@@ -5,6 +5,7 @@ using System.Net.WebSockets;
 using System.Text;
 using RaldeRen.WebGateway;
 using Xunit;
+using static Net.Tests.WebGateway.WebGatewayConsoleTests;
 
 namespace Net.Tests.WebGateway
 {
@@ -14,47 +15,6 @@ namespace Net.Tests.WebGateway
     /// </summary>
     public class WebGatewayCommandLayerTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        private static async Task<string> ReceiveAsync(ClientWebSocket ws, CancellationToken ct)
-        {
-            var buffer = new byte[4096];
-            var message = new List<byte>();
-            WebSocketReceiveResult result;
-            do
-            {
-                result = await ws.ReceiveAsync(new ArraySegment<byte>(buffer), ct);
-                message.AddRange(buffer.Take(result.Count));
-            }
-            while (!result.EndOfMessage);
-            return Encoding.UTF8.GetString(message.ToArray());
-        }
-
-        private static async Task<ClientWebSocket> ConnectAsync(int port)
-        {
-            for (var attempt = 0; ; attempt++)
-            {
-                var ws = new ClientWebSocket();
-                try
-                {
-                    await ws.ConnectAsync(new Uri($"ws://127.0.0.1:{port}/"), CancellationToken.None);
-                    return ws;
-                }
-                catch (WebSocketException) when (attempt < 100)
-                {
-                    ws.Dispose();
-                    await Task.Delay(200);
-                }
-            }
-        }
-
         [Fact]
         public async Task RunProjectOfHandlerVersionIsAnsweredByTheCommandLayer()
         {

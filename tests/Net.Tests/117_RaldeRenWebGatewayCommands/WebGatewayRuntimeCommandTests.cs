@@ -19,18 +19,7 @@ namespace Net.Tests.WebGateway
         private readonly int port = Host.FreePort();
         private readonly List<Process> started = new List<Process>();
 
-        public void Dispose()
-        {
-            foreach (var pid in RuntimeProcesses())
-            {
-                try { Process.GetProcessById(pid).Kill(true); } catch (ArgumentException) { } catch (InvalidOperationException) { }
-            }
-            foreach (var process in started)
-            {
-                try { if (!process.HasExited) process.Kill(true); } catch (InvalidOperationException) { }
-            }
-            try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-        }
+        public void Dispose() => Host.CleanUp(root, started.ToArray());
 
         [Fact]
         public async Task VariableOfARunningProjectIsReadThroughTheGateway()
@@ -55,7 +44,7 @@ namespace Net.Tests.WebGateway
             string gateway = Copy("066_part", "gateway", "SybeRen.WebGateway.Console.dll.config", ("CommunicationSettings.LocalTcpPort", port.ToString()));
             int wsPort = Host.FreePort();
             Start(Path.Combine(gateway, "SybeRen.WebGateway.Console.dll"), "/port=" + wsPort, "/servermanagerport=" + port, "/LocalIp=127.0.0.1");
-            using var ws = await ConnectAsync(wsPort);
+            using var ws = await WebGatewayConsoleTests.ConnectAsync(wsPort);
             using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(30));
 
             await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
@@ -104,24 +93,6 @@ namespace Net.Tests.WebGateway
             return to;
         }
 
-        private int[] RuntimeProcesses()
-        {
-            var found = new List<int>();
-            foreach (var dir in Directory.EnumerateDirectories("/proc"))
-            {
-                if (!int.TryParse(Path.GetFileName(dir), out int pid))
-                    continue;
-                try
-                {
-                    if (File.ReadAllText(Path.Combine(dir, "cmdline")).Replace('\0', ' ').Contains(Path.Combine(root, "runtime", "SybeRen.Server")))
-                        found.Add(pid);
-                }
-                catch (IOException) { }
-                catch (UnauthorizedAccessException) { }
-            }
-            return found.ToArray();
-        }
-
         private static Task SendAsync(ClientWebSocket ws, string cmd, string val) =>
             ws.SendAsync(Encoding.UTF8.GetBytes("{\"cmd\":\"" + cmd + "\",\"val\":" + System.Text.Json.JsonSerializer.Serialize(val) + "}"),
                 WebSocketMessageType.Text, true, CancellationToken.None);
@@ -131,36 +102,9 @@ namespace Net.Tests.WebGateway
             // Pings and runtime status notices may come first.
             while (true)
             {
-                var buffer = new byte[4096];
-                var message = new List<byte>();
-                WebSocketReceiveResult result;
-                do
-                {
-                    result = await ws.ReceiveAsync(new ArraySegment<byte>(buffer), ct);
-                    message.AddRange(buffer.Take(result.Count));
-                }
-                while (!result.EndOfMessage);
-                string text = Encoding.UTF8.GetString(message.ToArray());
+                string text = await WebGatewayConsoleTests.ReceiveAsync(ws, ct);
                 if (text.Contains("\"cmd\":\"" + cmd + "\""))
                     return text;
-            }
-        }
-
-        private static async Task<ClientWebSocket> ConnectAsync(int port)
-        {
-            for (var attempt = 0; ; attempt++)
-            {
-                var ws = new ClientWebSocket();
-                try
-                {
-                    await ws.ConnectAsync(new Uri($"ws://127.0.0.1:{port}/"), CancellationToken.None);
-                    return ws;
-                }
-                catch (WebSocketException) when (attempt < 100)
-                {
-                    ws.Dispose();
-                    await Task.Delay(200);
-                }
             }
         }
     }
