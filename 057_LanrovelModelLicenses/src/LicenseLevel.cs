@@ -9,10 +9,10 @@ namespace Lanrovel.Model.Licenses
         None = 0,
         Advanced = 1,
         Professional = 2,
-        Ultimate = 3,
-        Easy = 4,
-        Expert = 5,
-        VirtualCommissioning = 6,
-        W = 7
+        Easy = 3,
+        Expert = 4,
+        VirtualCommissioning = 5,
+        W = 6,
+        Ultimate = 7
     }
 }

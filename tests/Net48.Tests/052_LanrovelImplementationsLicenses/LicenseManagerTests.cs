@@ -68,6 +68,18 @@ namespace Net48.Tests.LanrovelLicenses
         }
 
         [Fact]
+        public void EngineerLicenceIsTheTopLevelWithUnlimitedDevices()
+        {
+            this.licenseManager.RegisterLicense("10019232", "User", "Company");
+            var features = SystemManager.GetService<ILicensedFeatures>();
+
+            Assert.True(this.licenseManager.HasLicense(LicenseLevel.Easy));
+            Assert.True(this.licenseManager.HasLicense(LicenseLevel.W));
+            Assert.Equal(int.MaxValue, features.NumberOfAllowedDevices);
+            Assert.True(features.CanSaveOfflineDevices);
+        }
+
+        [Fact]
         public void EncryptedNumberIsRefusedWithoutTheDecoder()
         {
             this.licenseManager.RegisterLicense("ABCD-EFGH-IJKL-MNOP", "User", "Company");
