@@ -57,6 +57,8 @@ namespace Net48.Tests.LanrovelEngineering
             Assert.Equal("EASY Starter", OEMSettings.Title);
             Assert.Equal("Lanrovel", OEMSettings.CompanyNameKey);
             Assert.EndsWith("Lanrovel\\EASY Starter", OEMSettings.ApplicationDataPath);
+            Assert.Equal("EASY Package Manager", OEMSettings.PackageManagerSettings.Title);
+            Assert.False(OEMSettings.Functions.IsFunctionAdded(EngineeringFunctions.SafetyEditor));
         }
     }
 }

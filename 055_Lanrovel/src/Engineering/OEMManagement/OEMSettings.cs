@@ -276,7 +276,10 @@ namespace Lanrovel.Engineering.OEMManagement
             {
                 var filePath = new FileInfo(Path.Combine(directoryPath, ConfigurationFileName));
                 if (!filePath.Exists)
+                {
+                    Clear();
                     return false;
+                }
 
                 return Read(filePath);
             }
