@@ -23,6 +23,8 @@ namespace Lanrovel.Engineering.AddOns
         /// </summary>
         internal static void Initialize()
         {
+            InstalledAddOns.Clear();
+
             // The key comes from the tool registration; when it is absent nothing is read and
             // every IsInstalled call returns false.
             var addOnsKey = OEMSettings.GetRegistryKeyFromToolRegistration("Customers");
@@ -79,9 +81,7 @@ namespace Lanrovel.Engineering.AddOns
                 // Add add-on info if version is valid
                 if (addOnVersion != null)
                     {
-                    // Only entries with a valid version are stored. Add throws on a duplicate key,
-                    // so calling Initialize twice without clearing the dictionary fails on the
-                    // first add-on already present.
+                    // Only entries with a valid version are stored.
                     InstalledAddOns.Add(id, new AddOn(id, addOnVersion, addOnInstallationDate));
                 }
             }
@@ -94,8 +94,7 @@ namespace Lanrovel.Engineering.AddOns
         /// <returns><see langword="true"/> if the add-on is installed, <c>false</c> otherwise.</returns>
         public static bool IsInstalled(Guid id)
         {
-            // Answers only from what Initialize stored; before Initialize has run this is always
-            // false.
+            // Answers from what Initialize (run by OEMSettings.Initialize) stored.
             return InstalledAddOns.ContainsKey(id);
         }
     }

@@ -278,10 +278,14 @@ namespace Lanrovel.Engineering.OEMManagement
                 if (!filePath.Exists)
                 {
                     Clear();
+                    AddOnManager.Initialize();
                     return false;
                 }
 
-                return Read(filePath);
+                // The add-ons are read under the company key that the settings have just given.
+                var isRead = Read(filePath);
+                AddOnManager.Initialize();
+                return isRead;
             }
 
             return false;
