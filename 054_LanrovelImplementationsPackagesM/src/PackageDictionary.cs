@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml;
 using Lanrovel.Engineering;
@@ -48,6 +49,20 @@ namespace Lanrovel.Implementations.Packages.Model
                 {
                     manifests.Add(manifest);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Reads the manifests of a dictionary file: one PackageManifest node each under its root.
+        /// </summary>
+        public void Read(FileInfo dictionaryFile)
+        {
+            Reset();
+            var document = new XmlDocument { XmlResolver = null };
+            document.Load(dictionaryFile.FullName);
+            foreach (XmlNode node in document.DocumentElement.SelectNodes("PackageManifest"))
+            {
+                Read(node);
             }
         }
 

@@ -79,7 +79,7 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
                         {
                             IsInstallable = false,
                             IsInstalled = true,
-                            Message = string.Format(CultureSettings.Language, Resources.MotorWithUserPackageIdAlreadyExists, installedEquivalentPackage.Name),
+                            Message = string.Format(CultureSettings.Language, Resources.MotorWithUserPackageIdAlreadyExists, installedEquivalentPackage.Name, " V" + installedEquivalentPackage.Version, installedEquivalentPackage.Properties["UserPackageId"]),
                             InstalledPackage = installedEquivalentPackage
                         };
                     }

@@ -3,6 +3,7 @@ namespace Net48.Tests.LanrovelPackages
     using System;
     using System.IO;
     using System.Linq;
+    using System.Xml;
     using Lanrovel.Engineering;
     using Lanrovel.Implementations.ModuleRepository;
     using Lanrovel.Implementations.Packages;
@@ -80,6 +81,33 @@ namespace Net48.Tests.LanrovelPackages
 
             Assert.Throws<ArgumentException>(() => new StandardInstallStrategy().InstallModule(package, package.Modules[0], root));
             Assert.False(File.Exists(Path.Combine(folder.FullName, "Outside", "a.txt")));
+        }
+
+        [Fact]
+        public void MotorStrategyFindsTheSameMotorInstalledInTheModuleRepository()
+        {
+            var repository = (ModuleRepository)SystemManager.GetService<IModuleRepository>();
+            repository.GlobalInstallationFolder = folder.CreateSubdirectory("Repository");
+            IPackage motor = packageManager.OpenPackage(MakePackage("Motor", "Motors", "MotorWithUserPackageIdInstallStrategy", "motor.xml", "motor"));
+            motor.Manifest.Properties["UserPackageId"] = "M-1";
+            var manifest = new XmlDocument();
+            using (var stream = new MemoryStream())
+            {
+                motor.Manifest.Write(stream);
+                stream.Position = 0;
+                manifest.Load(stream);
+            }
+
+            var dictionary = new XmlDocument();
+            dictionary.AppendChild(dictionary.CreateElement("PackageDictionary")).AppendChild(dictionary.ImportNode(manifest.DocumentElement, true));
+            dictionary.Save(Path.Combine(repository.GlobalInstallationFolder.FullName, "PackageDictionary.xml"));
+
+            InstallationState state = new MotorWithUserPackageIdInstallStrategy().GetInstallationState(motor);
+
+            Assert.True(state.IsInstalled);
+            Assert.Contains("user package ID 'M-1'", state.Message);
+            Assert.Equal(motor.Manifest.Id, state.InstalledPackage.Id);
+            Assert.Equal(Path.Combine(repository.GlobalInstallationFolder.FullName, "Motors", "motor.xml"), repository.GetModuleFile(state.InstalledPackage, "motor.xml").FullName);
         }
 
         private FileInfo MakePackage(string name, string content, string strategy, string moduleName, string moduleText)
