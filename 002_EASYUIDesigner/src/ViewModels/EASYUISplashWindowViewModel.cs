@@ -239,9 +239,7 @@ namespace EASY.UI.Designer.ViewModels
                 OnTopMostChanged));
 
             this.InstallingInfo = Properties.Resources.InitializingEASYUIDesigner;
-            // MainWindow is used here without a null check, so a main window must already exist
-            // when this constructor runs.
-            Application.Current.MainWindow.Refresh();
+            Application.Current.MainWindow?.Refresh();
             System.Threading.Thread.Sleep(300); 
               
             this.EASYUIDesignerVersion = "V" + RegistryHelper.CheckEASYUIDesignerVersion();
