@@ -1,3 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using RaldeRen.ProjectServerExtension.Alarm;
 using RaldeRen.ProjectServerExtension.Base;
 using RaldeRen.ProjectServerExtension.Runtime;
@@ -5,11 +11,11 @@ using RaldeRen.Runtime.Shared;
 using RaldeRen.RuntimeManagement;
 using Xunit;
 
-namespace Net.Tests.RaldeRenProjectServerExtension
+namespace Net48.Tests.RaldeRenProjectServerExtension
 {
     /// <summary>
-    /// The project server's part, as the runtime hosts the extensions: its project configuration,
-    /// the project folder, and the alarms an extension raises and clears.
+    /// The project server's part, as the MDB runtime's ServerAdapter (110, net48) hosts the extensions: its project
+    /// configuration, the project folder, and the alarms an extension raises and clears.
     /// </summary>
     public class ExtensionManagerTests : IDisposable
     {
