@@ -319,7 +319,7 @@ namespace MelveLor.PDB
       Fonts = 179,
       FontsNode = 180,
       FreeParameterDefinition = 181,
-      Global = 182,
+      Global = GlobalConfiguration,
       GlobalConfiguration = 183,
       Group = 184,
       Group2000 = 185,

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using MelveLor.Development;
 using MelveLor.PDB;
 using Net48.Tests.MelveLorPDB;
@@ -6,20 +7,30 @@ using Xunit;
 namespace Net48.Tests.MelveLorCommunicator
 {
     /// <summary>
-    /// The project's language codes, read through a communicator of an opened project the way the
-    /// property pages read them.
+    /// The project's language codes, read through a communicator of an XML project opened through
+    /// the provider and the XML data layer (099), the way the property pages read them.
     /// </summary>
     public class CommunicatorLCIDTests
     {
         [Fact]
-        public void DevelopmentAndDesignLCID_AreReadFromTheProjectProperties()
+        public void DevelopmentAndDesignLCID_AreReadFromTheProjectsGlobalConfiguration()
         {
             using (var install = new PdbTestInstall())
             using (ICommunicator communicator = Provider.GetObject().OpenProject(install.WriteXmlProject(PdbTestInstall.NewName())))
             {
-                // The data layer's project properties hold LCID 1033 and DesignLCID 1036.
-                Assert.Equal(1033, communicator.GetDevelopmentLCID());
-                Assert.Equal(1036, communicator.GetDesignLCID());
+                // The project's Global section holds LCID 1031 and no DesignLCID.
+                Assert.Equal(1031, communicator.GetDevelopmentLCID(9999));
+                Assert.Equal(1031, communicator.GetDesignLCID(9999));
+            }
+        }
+
+        [Fact]
+        public void LCIDs_AreTheLanguagesOfTheProject()
+        {
+            using (var install = new PdbTestInstall())
+            using (ICommunicator communicator = Provider.GetObject().OpenProject(install.WriteXmlProject(PdbTestInstall.NewName())))
+            {
+                Assert.Equal(new List<int> { 1031, 1033 }, communicator.GetLCIDs());
             }
         }
     }
