@@ -332,6 +332,7 @@ namespace MelveLor.Development
         private static List<int> GetLCIDsFromProject(ICommunicator communicator)
         {
             var result = new List<int>();
+            communicator.InitializeSystem(SystemTypes.Settings);
             var rootNodeWithSettings = communicator.GetSystemRoot(SystemTypes.Settings);
             Node nodeWithLNG = null;
 

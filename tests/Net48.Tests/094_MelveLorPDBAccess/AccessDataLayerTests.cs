@@ -2,6 +2,8 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
+using MelveLor.Development;
 using MelveLor.PDB;
 using MelveLor.PDB.Access;
 using Microsoft.Data.Sqlite;
@@ -80,6 +82,7 @@ namespace Net48.Tests.PDBAccess
                 {
                     Assert.NotNull(Row(users.Items, "Name", "jane"));
                 }
+                Assert.Equal(new List<int> { 1031 }, project.GetLCIDs());
             }
         }
 

@@ -2,6 +2,8 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
+using MelveLor.Development;
 using MelveLor.PDB;
 using Microsoft.Data.Sqlite;
 using Net48.Tests.DataAccessLayerMdb;
@@ -78,6 +80,7 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
                 {
                     Assert.NotNull(Row(users.Items, "Name", "jane"));
                 }
+                Assert.Equal(new List<int> { 1031 }, project.GetLCIDs());
             }
         }
 

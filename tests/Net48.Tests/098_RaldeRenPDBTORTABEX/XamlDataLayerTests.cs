@@ -4,6 +4,8 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
+using MelveLor.Development;
 using MelveLor.PDB;
 using SybeRen.PDB;
 using Xunit;
@@ -77,6 +79,7 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
                 Assert.NotNull(project);
                 Assert.Equal(new[] { SystemTypes.Project, SystemTypes.Language, SystemTypes.DataAccess }.OrderBy(t => t), project.Systems.Cast<SystemTypes>().OrderBy(t => t));
                 Assert.Equal(new[] { "Speed ", "Setpoint " }, Variables(project));
+                Assert.Equal(new List<int> { 1031 }, project.GetLCIDs());
 
                 // The licence stand-in keeps the project read-only: the provider drops the page.
                 string key = project.GetSystemRoot(SystemTypes.DataAccess).FlatNodes.Cast<Node>().Single(n => n.NodeType == NodeTypes.SelectableVariableNode).Key;
