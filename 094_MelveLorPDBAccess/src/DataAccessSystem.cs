@@ -177,7 +177,7 @@ namespace MelveLor.PDB.Access
 					// DRV channels
 					foreach (DataRow dtRow in dtChannels.Rows)
 					{
-						if (GetChannelType(dtRow) == ChannelTypes.OPCUAChannel)
+						if (GetChannelType(dtRow) == ChannelTypes.Driver)
 						{
 							string strChannelName = this.CreateChannelName((string)dtRow["Name"], (dtRow["ProgID"] is string ? (string)dtRow["ProgID"] : ""));
 							Node drvChannelNode = CreateDrvChannel(strChannelName, "Channel" + dtRow["ID"]?.ToString(), null);

@@ -14,7 +14,8 @@ namespace Net48.Tests.PDBAccess
 {
     /// <summary>
     /// An install folder (RALDEREN_PATH) whose PDB/7.3.0.4 holds the Access data layer, and an MDB
-    /// project in the OleDb/DAO stand-in's store with a variable, an alarm class and a user; the
+    /// project in the OleDb/DAO stand-in's store with a variable, a driver channel Plc7 with a
+    /// variable in the group Line1, an alarm class and a user; the
     /// Alarm and UserManager server components are on. The project is opened through the provider
     /// as the studio does; its licence stand-in keeps it read-only (a change handed to the Access
     /// data layer through the provider is dropped: PropertyPages.StudioHostTests).
@@ -37,6 +38,12 @@ namespace Net48.Tests.PDBAccess
                     "INSERT INTO TidxTexts (ID, ParentID, Name, L1031) VALUES (1, 0, 'Tank.Level', 'Füllstand'), (2, 0, 'Warning', 'Warnung'), (3, 0, 'Operators', 'Bediener');" +
                     "INSERT INTO TpdbItems (ID, Name, DeviceID, ItemAccess, DataType, AccessRights, DefaultMode, MaxVal, MinVal, StructID, FieldSize, WriteThru, Enabled, Comment, TextID, Options, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Tank.Level', 0, 'Tank.Level', 5, 3, 0, 100, 0, 0, 0, 0, 1, 'level', 1, 0, 0, 0);" +
                     "INSERT INTO TpdbConnections (GroupID, ItemID) VALUES (0, 1); INSERT INTO TpdbSimulation (ItemID, SimulationFunction, SimulationParameters) VALUES (1, '0', '');" +
+                    "INSERT INTO TpdbDevices (ID, ProgID, Name, CreateItems, BlobMode, WriteSingleFieldElements, Enabled, Comment, HierarchBrowseSeparator, ShortDescriptor, ProgIDConfigTool, IsBrowsed, DriverConfiguration, Encryption, Security, SecurityAndEncryptionOptions, ServerCertificate, PlugInOptions, IsVirtual, BrowserStructurePrefix, DefaultAccessPath, IsDefaultChannel, PlugInSourceProjectID, IsUserDefined) VALUES " +
+                    "(7, 'Sample.Driver', 'Plc7', 0, 3, 0, 1, '', '.', '', '', 0, '', 255, 3, 0, '', 0, 0, '', '', 0, 0, 0);" +
+                    "INSERT INTO TpdbGroups (ID, Name, ActiveMode, Activation, AsyncRead, AsyncWrite, PercentDeadband, TimeBias, UpdateRate, Enabled, Comment, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Line1', 0, '', 0, 0, 0, 0, 1000, 1, '', 0, 0);" +
+                    "INSERT INTO TpdbItems (ID, Name, DeviceID, ItemAccess, DataType, AccessRights, DefaultMode, MaxVal, MinVal, StructID, FieldSize, WriteThru, Enabled, Comment, TextID, Options, PlugInOptions, PlugInSourceProjectID) VALUES " +
+                    "(2, 'Line1.Speed', 7, 'DB1.Speed', 5, 3, 0, 100, 0, 0, 0, 0, 1, '', 0, 0, 0, 0);" +
+                    "INSERT INTO TpdbConnections (GroupID, ItemID) VALUES (1, 2); INSERT INTO TpdbSimulation (ItemID, SimulationFunction, SimulationParameters) VALUES (2, '0', '');" +
                     "INSERT INTO TalaMessageClasses (ID, Name, Comment, Acknowledge, Event, Handling, Print, Save, TextID, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Warning', '', 1, 0, 0, 0, 1, 2, 0, 0);" +
                     "INSERT INTO TusrUserGroups (ID, Name, Comment, AutoLogOffTime, PermitDelete, Deleted, TextID, Checksum, Level, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Operators', '', 0, 1, 0, 3, 0, 1, 0, 0);" +
                     "INSERT INTO TusrUsers (ID, ParentID, FullName, Name, Password, FailedLogOns, UserState, Comment, Deleted, Checksum, PlugInOptions, PlugInSourceProjectID) VALUES (1, 1, 'Jane Doe', 'jane', '', 0, 0, '', 0, 0, 0, 0)");
@@ -83,6 +90,24 @@ namespace Net48.Tests.PDBAccess
                     Assert.NotNull(Row(users.Items, "Name", "jane"));
                 }
                 Assert.Equal(new List<int> { 1031 }, project.GetLCIDs());
+            }
+        }
+
+        [Fact]
+        public void DriverChannel_IsInTheChannelsFolder_AndItsVariableInItsGroupView()
+        {
+            using (ICommunicator project = Provider.GetObject().OpenProject(_file))
+            {
+                project.InitializeSystem(SystemTypes.DataAccess);
+                Assert.Equal(NodeTypes.ChannelDRV, project.GetSystemRoot(SystemTypes.DataAccess).FlatNodes["Channel7"].NodeType);
+                using (IDataPage channels = project.GetDataPage(SystemTypes.DataAccess, "Channels", EditorTableTypes.GroupTable, Guid.NewGuid()))
+                {
+                    Assert.NotNull(Row(channels.SubGroups, "Name", "Plc7"));
+                }
+                using (IDataPage line1 = project.GetDataPage(SystemTypes.DataAccess, "Group1|Channel7", EditorTableTypes.ItemTable, Guid.NewGuid()))
+                {
+                    Assert.NotNull(Row(line1.Items, "ItemName", "Line1.Speed"));
+                }
             }
         }
 

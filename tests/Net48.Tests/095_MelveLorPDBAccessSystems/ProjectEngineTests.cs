@@ -14,9 +14,11 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
 {
     /// <summary>
     /// An install folder (RALDEREN_PATH) whose PDB/7.3.0.4 holds the MDB data layer of merger
-    /// projects, and an MDB project of version 7.2 in the OleDb stand-in's store with a variable, an
-    /// alarm class and a user; the Alarm and UserManager server components are on. The project is
-    /// opened through the provider as the studio does; its licence stand-in keeps it read-only.
+    /// projects, and an MDB project of version 7.2 in the OleDb stand-in's store with a variable, a
+    /// driver channel Plc7 (variable in the group Line1), an OPC channel Opc8 and an OPC UA channel
+    /// Ua9 with a variable each, an alarm class and a user; the Alarm and UserManager server
+    /// components are on. The project is opened through the provider as the studio does; its
+    /// licence stand-in keeps it read-only.
     /// </summary>
     public sealed class ProjectEngineTests : IDisposable
     {
@@ -35,6 +37,14 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
                     "INSERT INTO TcfgSystem (ParentID, Section, Entry, DataType, Value) VALUES (0, 'ServerComponents', 'Alarm', 0, '-1'), (0, 'ServerComponents', 'UserManager', 0, '-1');" +
                     "INSERT INTO TidxTexts (ID, ParentID, Name, L1031) VALUES (1, 0, 'Tank.Level', 'Füllstand'), (2, 0, 'Warning', 'Warnung'), (3, 0, 'Operators', 'Bediener'), (4, 0, 'Warning.Sign1', 'K'), (5, 0, 'Warning.Sign2', 'G'), (6, 0, 'Warning.Sign3', 'Q'), (7, 0, 'Warning.Sign4', 'E');" +
                     "INSERT INTO TpdbItems (ID, Name, DeviceID, ItemAccess, DataType, AccessRights, DefaultMode, MaxVal, MinVal, StructID, FieldSize, WriteThru, Enabled, Comment, TextID, Options, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Tank.Level', 0, 'Tank.Level', 5, 3, 0, 100, 0, 0, 0, 0, 1, 'level', 1, 0, 0, 0);" +
+                    "INSERT INTO TpdbDevices (ID, ProgID, Name, CreateItems, BlobMode, WriteSingleFieldElements, Enabled, Comment, HierarchBrowseSeparator, ShortDescriptor, ProgIDConfigTool, IsBrowsed, DriverConfiguration, Encryption, Security, SecurityAndEncryptionOptions, ServerCertificate, PlugInOptions, IsVirtual, BrowserStructurePrefix, DefaultAccessPath, IsDefaultChannel, PlugInSourceProjectID, IsUserDefined) VALUES " +
+                    "(7, 'Sample.Driver', 'Plc7', 0, 3, 0, 1, '', '.', '', '', 0, '', 255, 3, 0, '', 0, 0, '', '', 0, 0, 0), " +
+                    "(8, 'Sample.OpcServer', 'Opc8', 0, 0, 0, 1, '', '.', '', '', 0, '', 255, 3, 0, '', 0, 0, '', '', 0, 0, 0), (9, 'opc.tcp://localhost', 'Ua9', 0, 5, 0, 1, '', '.', '', '', 0, '', 255, 3, 0, '', 0, 0, '', '', 0, 0, 0);" +
+                    "INSERT INTO TpdbGroups (ID, Name, ActiveMode, Activation, AsyncRead, AsyncWrite, PercentDeadband, TimeBias, UpdateRate, Enabled, Comment, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Line1', 0, '', 0, 0, 0, 0, 1000, 1, '', 0, 0);" +
+                    "INSERT INTO TpdbItems (ID, Name, DeviceID, ItemAccess, DataType, AccessRights, DefaultMode, MaxVal, MinVal, StructID, FieldSize, WriteThru, Enabled, Comment, TextID, Options, PlugInOptions, PlugInSourceProjectID) VALUES " +
+                    "(2, 'Line1.Speed', 7, 'DB1.Speed', 5, 3, 0, 100, 0, 0, 0, 0, 1, '', 0, 0, 0, 0), " +
+                    "(3, 'Level', 8, 'Level', 5, 3, 0, 100, 0, 0, 0, 0, 1, '', 0, 0, 0, 0), (4, 'Flow', 9, 'ns=2;s=Flow', 5, 3, 0, 100, 0, 0, 0, 0, 1, '', 0, 0, 0, 0);" +
+                    "INSERT INTO TpdbConnections (GroupID, ItemID) VALUES (1, 2);" +
                     "INSERT INTO TalaMessageClasses (ID, Name, Comment, Acknowledge, Event, Handling, Print, Save, TextID, Sign1, Sign2, Sign3, Sign4, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Warning', '', 1, 0, 0, 0, 1, 2, 4, 5, 6, 7, 0, 0);" +
                     "INSERT INTO TusrUserGroups (ID, Name, Comment, AutoLogOffTime, PermitDelete, Deleted, TextID, Checksum, Level, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Operators', '', 0, 1, 0, 3, 0, 1, 0, 0);" +
                     "INSERT INTO TusrUsers (ID, ParentID, FullName, Name, Password, FailedLogOns, UserState, Comment, Deleted, Checksum, PlugInOptions, PlugInSourceProjectID) VALUES (1, 1, 'Jane Doe', 'jane', '', 0, 0, '', 0, 0, 0, 0)");
@@ -98,6 +108,21 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
             {
                 IDataPage page = project.GetDataPage(SystemTypes.DataAccess, "InternalVars", EditorTableTypes.ItemTable, Guid.Empty);
                 Assert.Equal("level", Row(page.Items, "TpdbItems.Name", "Tank.Level")["Comment"]);
+            }
+        }
+
+        [Fact]
+        public void DriverOpcAndOpcUaChannels_ListTheirVariables()
+        {
+            using (ICommunicator project = Provider.GetObject().OpenMergerProject(_file))
+            {
+                foreach (string[] channel in new[] { new[] { "Channel7", "Line1.Speed" }, new[] { "Channel8", "Level" }, new[] { "Channel9", "Flow" } })
+                {
+                    using (IDataPage variables = project.GetDataPage(SystemTypes.DataAccess, channel[0], EditorTableTypes.ItemTable, Guid.NewGuid()))
+                    {
+                        Assert.NotNull(Row(variables.Items, "TpdbItems.Name", channel[1]));
+                    }
+                }
             }
         }
 
