@@ -67,15 +67,16 @@ namespace Net48.Tests.RaldeRenProjectCompare
             Assert.Equal(CompareState.Different, setpoint.State);
             Assert.Equal(CompareState.Different, viewModel.Root.State);
 
-            // Copy the right variable to the left: the left model object takes the right type.
-            setpoint.CopyToSide(Side.Left);
+            // Copy the right variable to the left, as the compare view's copy command does: the left
+            // model object takes the right type.
+            viewModel.CopyToLeftCommand.Execute(setpoint);
             Assert.Equal("VT_R4", ((Variable)setpoint.ObjectLeft).Type);
             Assert.Equal(CompareState.Identical, setpoint.State);
 
             // Without a licence for project edit the provider keeps both projects read-only: the
             // saver hands the page on, the provider drops it, and the file stays as it was.
             Assert.True(viewModel.ProjectLeft.IsReadOnly);
-            viewModel.Save(new NestableProgress());
+            viewModel.SaveCommand.Execute(null);
             Assert.Contains("<Item Name=\"Setpoint\" Type=\"VT_I4\" />", File.ReadAllText(left));
             Assert.Equal("VT_I4", viewModel.ProjectLeft.GetSystem<IVariableSystem>().GetVariable("Plc1", "Setpoint").Type);
         }

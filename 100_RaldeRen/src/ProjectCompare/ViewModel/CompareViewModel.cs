@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using RaldeRen.ProjectCompare.Components;
 using RaldeRen.ProjectCompare.Model;
 using RaldeRen.ProjectCompare.Services;
 using RaldeRen.Provider;
@@ -15,6 +16,13 @@ namespace RaldeRen.ProjectCompare.ViewModel
         private ProjectFileNamesParameters fileNames;
         private CompareRoot root;
 
+        public CompareViewModel()
+        {
+            this.CopyToLeftCommand = new SimpleCommand(item => (item as CompareBase)?.CopyToSide(Side.Left));
+            this.CopyToRightCommand = new SimpleCommand(item => (item as CompareBase)?.CopyToSide(Side.Right));
+            this.SaveCommand = new SimpleCommand(_ => this.Save(new NestableProgress()));
+        }
+
         public Type ModelType => null;
 
         public IModel Model { set { } }
@@ -28,6 +36,15 @@ namespace RaldeRen.ProjectCompare.ViewModel
             get => this.root;
             private set { this.root = value; this.OnPropertyChanged(); }
         }
+
+        /// <summary>
+        /// The view's copy commands: the parameter is the compare object chosen in the view.
+        /// </summary>
+        public SimpleCommand CopyToLeftCommand { get; }
+
+        public SimpleCommand CopyToRightCommand { get; }
+
+        public SimpleCommand SaveCommand { get; }
 
         public Task SetParameters(IParameters parameters)
         {
