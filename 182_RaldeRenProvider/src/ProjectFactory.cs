@@ -13,11 +13,13 @@ namespace RaldeRen.Provider
         }
 
         /// <summary>
-        /// Opens the project file (.vw7 and the like) through the project database provider.
+        /// Opens the project file (.vw7 and the like) through the project database provider; null
+        /// when the provider can't open it.
         /// </summary>
         public static IProject CreateProject(string projectFileName)
         {
-            return new Project(global::MelveLor.PDB.Provider.GetObject().OpenProject(projectFileName));
+            ICommunicator communicator = global::MelveLor.PDB.Provider.GetObject().OpenProject(projectFileName);
+            return communicator == null ? null : new Project(communicator);
         }
     }
 }

@@ -81,6 +81,21 @@ namespace Net48.Tests.RaldeRenProjectCompare
             Assert.Equal("VT_I4", viewModel.ProjectLeft.GetSystem<IVariableSystem>().GetVariable("Plc1", "Setpoint").Type);
         }
         [Fact]
+        public void MissingRightProject_IsReportedInsteadOfCompared()
+        {
+            string left = CopyDemo("L" + Guid.NewGuid().ToString("N").Substring(0, 6), t => t);
+            string right = Path.Combine(_dir, "Missing", "Missing.vw7");
+
+            // The provider can't open the file: the factory answers null, and the view model reports
+            // it instead of comparing.
+            Assert.Null(ProjectFactory.CreateProject(right));
+            var viewModel = new CompareViewModel();
+            viewModel.SetParameters(new ProjectFileNamesParameters { ProjectFileNameLeft = left, ProjectFileNameRight = right }).Wait();
+            viewModel.Init();
+            Assert.Null(viewModel.Root);
+        }
+
+        [Fact]
         public void AlarmClassOnlyInTheRightProject_IsFoundAndCopied_SaveIsRefused()
         {
             string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);

@@ -1,9 +1,11 @@
 using System;
 using System.Threading.Tasks;
+using RaldeRen.Localization;
 using RaldeRen.ProjectCompare.Components;
 using RaldeRen.ProjectCompare.Model;
 using RaldeRen.ProjectCompare.Services;
 using RaldeRen.Provider;
+using RaldeRen.Tools;
 
 namespace RaldeRen.ProjectCompare.ViewModel
 {
@@ -53,7 +55,8 @@ namespace RaldeRen.ProjectCompare.ViewModel
         }
 
         /// <summary>
-        /// Compares the projects of the command line once the view is loaded.
+        /// Compares the projects of the command line once the view is loaded; a project file that
+        /// can't be opened is reported instead.
         /// </summary>
         public void Init()
         {
@@ -62,7 +65,15 @@ namespace RaldeRen.ProjectCompare.ViewModel
                 return;
             }
 
-            this.Compare(ProjectFactory.CreateProject(this.fileNames.ProjectFileNameLeft), ProjectFactory.CreateProject(this.fileNames.ProjectFileNameRight), new NestableProgress());
+            IProject left = ProjectFactory.CreateProject(this.fileNames.ProjectFileNameLeft);
+            IProject right = ProjectFactory.CreateProject(this.fileNames.ProjectFileNameRight);
+            if (left == null || right == null)
+            {
+                Program.Notification?.Notify(NotifyType.Error, TextRes.GetText("MsgReadProjectFile") + Environment.NewLine + (left == null ? this.fileNames.ProjectFileNameLeft : this.fileNames.ProjectFileNameRight));
+                return;
+            }
+
+            this.Compare(left, right, new NestableProgress());
         }
 
         /// <summary>
