@@ -9,9 +9,10 @@ namespace RaldeRen.Provider
     /// <summary>
     /// The language system over the PDBLanguage pages: the text groups are nodes named by their Name
     /// parameter (a dotted path, e.g. "Application.TestTextGroup1"), and each group's item table holds
-    /// its texts, one L&lt;LCID&gt; column per language. Languages, fonts and font classes are not
-    /// read yet: their getters give null; writes that need a new node (groups, languages, fonts) are
-    /// refused while the project is read-only and not supported otherwise.
+    /// its texts, one L&lt;LCID&gt; column per language. The languages are the rows of the Languages
+    /// node. Fonts and font classes are not read yet: their getters give null; writes that need a
+    /// new node (groups, languages, fonts) are refused while the project is read-only and not
+    /// supported otherwise.
     /// </summary>
     internal class LanguageSystem : ILanguageSystem
     {
@@ -95,7 +96,13 @@ namespace RaldeRen.Provider
 
         public Language GetLanguage(int name) => null;
 
-        public IEnumerable<Language> GetLanguages() => null;
+        public IEnumerable<Language> GetLanguages()
+        {
+            IDataPage page = this.Communicator.GetDataPage(SystemTypes.PDBLanguage, "Languages", EditorTableTypes.ItemTable, Guid.Empty);
+            return page == null ? Enumerable.Empty<Language>()
+                : page.Items.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted)
+                    .Select(r => new Language { LCID = Convert.ToInt32(r["LCID"]), Name = r["Name"] as string }).ToList();
+        }
 
         public bool InsertLanguage(Language item) => this.Refuse("InsertLanguage");
 

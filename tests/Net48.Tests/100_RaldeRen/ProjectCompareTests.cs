@@ -96,6 +96,16 @@ namespace Net48.Tests.RaldeRenProjectCompare
         }
 
         [Fact]
+        public void LanguageSystem_GivesTheProjectsLanguages()
+        {
+            string file = CopyDemo("L" + Guid.NewGuid().ToString("N").Substring(0, 6), t => t);
+            using (IProject project = ProjectFactory.CreateProject(file))
+            {
+                Assert.Equal(new[] { "1031 Deutsch", "1033 English" }, project.GetSystem<ILanguageSystem>().GetLanguages().Select(l => l.LCID + " " + l.Name));
+            }
+        }
+
+        [Fact]
         public void AlarmClassOnlyInTheRightProject_IsFoundAndCopied_SaveIsRefused()
         {
             string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
