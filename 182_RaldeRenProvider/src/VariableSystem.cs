@@ -42,11 +42,11 @@ namespace RaldeRen.Provider
 
             // The channel nodes hang under "Channels"; their name is the Name parameter (the node
             // text adds the driver's ProgID).
-            // The internal variables' node (key InternalVars) is the channel "Intern", the name
-            // its texts are kept under.
+            // The internal variables' node (key InternalVars) is not listed: its variables are the
+            // fixed channel "Intern", the name its texts are kept under, which callers add themselves.
             return root.FlatNodes.Cast<Node>()
-                .Where(n => n.ParentKey == "Channels")
-                .Select(n => new Channel { Name = n.Key == InternalVarsKey ? InternChannelName : n.DBParameters.Contains("Name") ? n.DBParameters["Name"].Value as string : n.Text, Key = n.Key })
+                .Where(n => n.ParentKey == "Channels" && n.Key != InternalVarsKey)
+                .Select(n => new Channel { Name = n.DBParameters.Contains("Name") ? n.DBParameters["Name"].Value as string : n.Text, Key = n.Key })
                 .ToList();
         }
 
@@ -146,9 +146,9 @@ namespace RaldeRen.Provider
 
         private IDataPage GetPage(string channelName)
         {
-            Channel channel = this.GetChannels().FirstOrDefault(c => c.Name == channelName);
-            return channel == null ? null
-                : this.Communicator.GetDataPage(SystemTypes.DataAccess, channel.Key, EditorTableTypes.ItemTable, Guid.Empty);
+            string key = channelName == InternChannelName ? InternalVarsKey : this.GetChannels().FirstOrDefault(c => c.Name == channelName)?.Key;
+            return key == null ? null
+                : this.Communicator.GetDataPage(SystemTypes.DataAccess, key, EditorTableTypes.ItemTable, Guid.Empty);
         }
 
         /// <summary>

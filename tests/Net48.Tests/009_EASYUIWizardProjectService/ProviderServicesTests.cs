@@ -102,7 +102,7 @@ namespace Net48.Tests.EASYUIWizardProjectService
                 // page the worker hands on is dropped, and the project reads back as it was.
                 Assert.True(providerProject.IsReadOnly);
                 IVariableSystem variables = providerProject.GetSystem<IVariableSystem>();
-                Assert.Contains("Intern", variables.GetChannels().Select(c => c.Name));
+                Assert.DoesNotContain("Intern", variables.GetChannels().Select(c => c.Name));
                 Assert.Empty(variables.GetVariables("Intern"));
                 Assert.Equal(new[] { "Speed", "Setpoint" }, variables.GetVariables("Plc1").Select(v => v.Name));
                 Assert.Equal(new[] { "ERROR_LEM" }, providerProject.GetSystem<IAlarmSystem>().GetAlarmClasses().Select(c => c.Name));

@@ -61,6 +61,8 @@ namespace Net48.Tests.RaldeRenProjectCompare
             viewModel.SetParameters(new ProjectFileNamesParameters { ProjectFileNameLeft = left, ProjectFileNameRight = right }).Wait();
             viewModel.Init();
 
+            // The channel "Intern" is in the tree once, beside the project's own channel.
+            Assert.Equal(new[] { "Intern", "Plc1" }, viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Channel).Select(c => c.Name));
             var variables = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Variable).ToDictionary(c => c.Name);
             Assert.Equal(CompareState.Identical, variables["Speed"].State);
             CompareBase setpoint = variables["Setpoint"];
