@@ -61,24 +61,52 @@ namespace Net48.Tests.RaldeRenProjectCompare
             viewModel.SetParameters(new ProjectFileNamesParameters { ProjectFileNameLeft = left, ProjectFileNameRight = right }).Wait();
             viewModel.Init();
 
+            // The channel "Intern" is in the tree once, beside the project's own channel.
+            Assert.Equal(new[] { "Intern", "Plc1" }, viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Channel).Select(c => c.Name));
             var variables = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Variable).ToDictionary(c => c.Name);
             Assert.Equal(CompareState.Identical, variables["Speed"].State);
             CompareBase setpoint = variables["Setpoint"];
             Assert.Equal(CompareState.Different, setpoint.State);
             Assert.Equal(CompareState.Different, viewModel.Root.State);
 
-            // Copy the right variable to the left: the left model object takes the right type.
-            setpoint.CopyToSide(Side.Left);
+            // Copy the right variable to the left, as the compare view's copy command does: the left
+            // model object takes the right type.
+            viewModel.CopyToLeftCommand.Execute(setpoint);
             Assert.Equal("VT_R4", ((Variable)setpoint.ObjectLeft).Type);
             Assert.Equal(CompareState.Identical, setpoint.State);
 
             // Without a licence for project edit the provider keeps both projects read-only: the
             // saver hands the page on, the provider drops it, and the file stays as it was.
             Assert.True(viewModel.ProjectLeft.IsReadOnly);
-            viewModel.Save(new NestableProgress());
+            viewModel.SaveCommand.Execute(null);
             Assert.Contains("<Item Name=\"Setpoint\" Type=\"VT_I4\" />", File.ReadAllText(left));
             Assert.Equal("VT_I4", viewModel.ProjectLeft.GetSystem<IVariableSystem>().GetVariable("Plc1", "Setpoint").Type);
         }
+        [Fact]
+        public void MissingRightProject_IsReportedInsteadOfCompared()
+        {
+            string left = CopyDemo("L" + Guid.NewGuid().ToString("N").Substring(0, 6), t => t);
+            string right = Path.Combine(_dir, "Missing", "Missing.vw7");
+
+            // The provider can't open the file: the factory answers null, and the view model reports
+            // it instead of comparing.
+            Assert.Null(ProjectFactory.CreateProject(right));
+            var viewModel = new CompareViewModel();
+            viewModel.SetParameters(new ProjectFileNamesParameters { ProjectFileNameLeft = left, ProjectFileNameRight = right }).Wait();
+            viewModel.Init();
+            Assert.Null(viewModel.Root);
+        }
+
+        [Fact]
+        public void LanguageSystem_GivesTheProjectsLanguages()
+        {
+            string file = CopyDemo("L" + Guid.NewGuid().ToString("N").Substring(0, 6), t => t);
+            using (IProject project = ProjectFactory.CreateProject(file))
+            {
+                Assert.Equal(new[] { "1031 Deutsch", "1033 English" }, project.GetSystem<ILanguageSystem>().GetLanguages().Select(l => l.LCID + " " + l.Name));
+            }
+        }
+
         [Fact]
         public void AlarmClassOnlyInTheRightProject_IsFoundAndCopied_SaveIsRefused()
         {
