@@ -580,6 +580,8 @@ namespace EASY.UI.PreCompatibilityCheck.Compatibility
 
     public void CompatibilityCheckOpening(string solutionPath,string solutionName)
     {
+      Reason = Reason.None;
+      SelectionOption = string.Empty;
       if (File.Exists(solutionPath))
       {
         LoadProjectConfiguration(Path.GetDirectoryName(solutionPath), Path.GetFileNameWithoutExtension(solutionName));

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using EASY.UI.PackageImplementation.Solution;
+using EASY.UI.PreCompatibilityCheck.Enumerations;
 using Net48.Tests.PreCompatibilityCheck;
 using Xunit;
 
@@ -27,6 +30,34 @@ namespace Net48.Tests.EASYUIPackage
             package.SolutionOpening(second, "Demo.sln");
             Assert.True(package.CompatibilityCheckViewModel.IsCompatible);
             Assert.Equal(Path.Combine(Path.GetDirectoryName(second), "Demo.Device.config"), package.CompatibilityCheckViewModel.DeviceConfigPath);
+        }
+
+        /// <summary>
+        /// The studio's part after a solution opened: the IDE's Solution of the folder (no projects yet)
+        /// handed to the package.
+        /// </summary>
+        private static void Opened(SolutionExtension package, string solutionFile)
+        {
+            var solution = (IDE.Extensibility.Solution)Activator.CreateInstance(typeof(IDE.Extensibility.Solution),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { "Demo", Path.GetDirectoryName(solutionFile) }, null);
+            typeof(IDE.Extensibility.Solution).GetMethod("SetProjects", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(solution, new object[] { Enumerable.Empty<IDE.Extensibility.Project>() });
+            typeof(IDE.Extensibility.SolutionPackageBase).GetMethod("SolutionOpened", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(package, new object[] { solution });
+        }
+
+        [Fact]
+        public void AfterACompatibleSolutionOpenedTheNextSolutionsLicenceMismatchIsReported()
+        {
+            var package = new SolutionExtension();
+            string first = CompatibilityCheckTests.MakeSolution(Path.Combine(root, "a"), "c550");
+            package.SolutionOpening(first, "Demo.sln");
+            Opened(package, first);
+            Assert.Equal(Reason.Compatible, package.CompatibilityCheckViewModel.Reason);
+
+            package.SolutionOpening(CompatibilityCheckTests.MakeSolution(Path.Combine(root, "b"), "c430"), "Demo.sln");
+            Assert.False(package.CompatibilityCheckViewModel.IsCompatible);
+            Assert.Equal(Reason.NoMatchOfConfigAndLicense, package.CompatibilityCheckViewModel.Reason);
         }
 
         public void Dispose()
