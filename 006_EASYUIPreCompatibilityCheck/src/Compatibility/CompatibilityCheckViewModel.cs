@@ -553,7 +553,7 @@ namespace EASY.UI.PreCompatibilityCheck.Compatibility
 
     private string CheckFileExtensionExists(string folderPath, string extension)
     {
-      string licFolderPath = string.Empty;
+      string licFolderPath = folderPath + "\\" + Path.GetFileName(folderPath) + extension;
       try
       {
         DirectoryInfo di = new DirectoryInfo(folderPath);

@@ -48,6 +48,20 @@ namespace Net48.Tests.PreCompatibilityCheck
             Assert.Contains("c430", other.LicenseCompatibilityMessage);
         }
 
+        [Fact]
+        public void AMissingDeviceConfigurationIsCreatedForTheProjectsTypeOfDevice()
+        {
+            string solution = MakeSolution(root, "c550");
+            string deviceConfig = Path.Combine(Path.GetDirectoryName(solution), "Demo.Device.config");
+            File.Delete(deviceConfig);
+
+            var check = new CompatibilityCheckViewModel();
+            check.CompatibilityCheckOpening(solution, "Demo.sln");
+
+            Assert.True(check.IsCompatible, check.LicenseCompatibilityMessage);
+            Assert.Contains("<Name>c550</Name>", File.ReadAllText(deviceConfig));
+        }
+
         public void Dispose()
         {
             if (Directory.Exists(root))
