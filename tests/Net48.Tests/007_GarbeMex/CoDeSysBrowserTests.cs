@@ -83,6 +83,24 @@ namespace Net48.Tests.CoDeSysBrowser
             Assert.Empty(BrowseRoot().Branches);
         }
 
+        [Fact]
+        public void EachDevicesItemIdNamesItsOwnDeviceType()
+        {
+            string symbols = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(CoDeSysBrowserTests).Assembly.Location), "..", "..", "..", "007_GarbeMex", "Plant.Symbols.xml"));
+            Func<string, string> device = alias => "<Device><Alias>" + alias + "</Alias><Filename>" + symbols + "</Filename>" +
+                "<NamespaceIndex>4</NamespaceIndex><DeviceType>CODESYS_Control_" + alias + "</DeviceType></Device>";
+            File.WriteAllText(Path.Combine(dir, "Plant", "Channel1.BrowserConfig.xml"),
+                "<Config><SplitArrays>true</SplitArrays><SplitStructs>true</SplitStructs><SyncBrowserWithProject>false</SyncBrowserWithProject>" +
+                "<SyncProjectWithSymbolConfig>false</SyncProjectWithSymbolConfig><Messages>false</Messages>" + device("Mixer") + device("Oven") + "</Config>");
+            File.WriteAllText(Path.Combine(dir, "Plant", "C143.0.0.lic"), "<License><RaldeRen><Powertags>250</Powertags></RaldeRen></License>");
+            var browser = new Browser();
+            browser.Initialize(new BrowserInitInfo(null, "", "", new ProjectInfo(new Project(Path.Combine(dir, "Plant"))), new Channel()));
+            Assert.Equal(new[] { "Mixer", "Oven" }, browser.Browse(null, false).Branches.Select(b => b.Name));
+
+            Assert.Equal(new[] { "s=|var|CODESYS_Control_Mixer.Application.GVL.bStart", "s=|var|CODESYS_Control_Oven.Application.GVL.bStart" },
+                browser.GetItemIdRange(new[] { "Mixer.Application.GVL.bStart", "Oven.Application.GVL.bStart" }));
+        }
+
         private class Channel : IChannelInfo
         {
             public string Name => "Channel1";

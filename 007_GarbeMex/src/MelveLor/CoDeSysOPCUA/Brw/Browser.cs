@@ -283,6 +283,12 @@ namespace MelveLor.CoDeSysOPCUA.Brw
         /// <returns>Item id</returns>
         protected override string OnGetItemId(string alias)
         {
+            // The parser built each browsed item's id with its own device's type
+            ItemInfo item = FindItem(_NullBranch, alias);
+            if (item != null)
+            {
+                return item.ItemID;
+            }
             bool isDeviceNamespace = true;
             // Check, whether the aias belongs to multiple devices
             foreach (IBranch subBranch in _RootBranch.Branches)
@@ -309,6 +315,33 @@ namespace MelveLor.CoDeSysOPCUA.Brw
             {   // Get item id for multiple devices, because the alias belongs to multiple devices
                 return "s=|var|" + CoDeSysHelper._DeviceType + "." + alias.Substring(alias.IndexOf('.') + 1);
             }
+        }
+
+        /// <summary>
+        /// Finds the browsed item of the given alias in the branch and its sub-branches
+        /// </summary>
+        private static ItemInfo FindItem(IBranch branch, string alias)
+        {
+            if (branch == null)
+            {
+                return null;
+            }
+            foreach (ItemInfo item in branch.Items)
+            {
+                if (item.Alias == alias)
+                {
+                    return item;
+                }
+            }
+            foreach (IBranch subBranch in branch.Branches)
+            {
+                ItemInfo item = FindItem(subBranch, alias);
+                if (item != null)
+                {
+                    return item;
+                }
+            }
+            return null;
         }
 
         /// <summary>
