@@ -826,9 +826,9 @@ namespace FAST.UI.Service.Provider
         }
 
         /// <summary>
-        /// The event and its parameters are taken from fixed values, not from the arguments; only
-        /// clearLogEntry affects the flow. No native call is made here, so result is always
-        /// LMH_SUCCESS and the method completes synchronously despite being async.
+        /// Notifies the event with the given parameters to the frame's LEM service for the component
+        /// instanceId and, with clearLogEntry, clears it again; returns the frame's answer. The method
+        /// completes synchronously despite being async.
         /// </summary>
         public async Task<LMH_ERROR_CODES> CreateLogEntry(IntPtr instanceId, LEM_EVENT_ID eventID, LEM_SEVERITY severity, LEM_EVENT_PRIORITY priority, LEM_EVENT_TARGET_GROUP targetGroup, LEM_EVENT_CONTROL eventControl, bool clearLogEntry)
         {
@@ -836,11 +836,11 @@ namespace FAST.UI.Service.Provider
             LEMNotifyErrorData notifyErrorData = new LEMNotifyErrorData
             {
                 Version = 1,
-                ErrorID = LEM_EVENT_ID.LEM_EVENT_TEST_PLUGIN,
-                Severity = LEM_SEVERITY.LEM_SEVERITY_ERROR,
-                Priority = LEM_EVENT_PRIORITY.LEM_EVENT_PRIORITY_HIGHEST,
-                Group = LEM_EVENT_TARGET_GROUP.LEM_EVENT_TARGET_GROUP_NOTIFY_012,
-                EventControl = LEM_EVENT_CONTROL.LEM_EVENT_CONTROL_NONE,
+                ErrorID = eventID,
+                Severity = severity,
+                Priority = priority,
+                Group = targetGroup,
+                EventControl = eventControl,
                 ParameterCount = 0
             };
             int notifyErrorDataSize = Unsafe.SizeOf<LEMNotifyErrorData>();
@@ -859,6 +859,7 @@ namespace FAST.UI.Service.Provider
 
             try
             {
+                result = (LMH_ERROR_CODES)CallBackNativeMethods.LMH_WrapCallServiceFunction(instanceId, LMH_SERVICE_ID.LMH_SERVICE_LEM, LEM_COMMAND.LEM_COMMAND_NOTIFY_ERROR, notifyErrorDataSize, notifyErrorDataPointer);
                 _logger.Log($"LMHServiceProvider LMH_CallServiceFunction Notify - Result: {result}");
             }
             catch (Exception exp)
@@ -867,7 +868,6 @@ namespace FAST.UI.Service.Provider
             }
 
             _logger.Log("LMHServiceProvider CreateLogEntry Notify after");
-            // With result fixed to LMH_SUCCESS this early return is never taken.
             if (result != LMH_ERROR_CODES.LMH_SUCCESS) return result;
             if (clearLogEntry)
             {
@@ -877,7 +877,7 @@ namespace FAST.UI.Service.Provider
                 LEMClearErrorData clearErrorData = new LEMClearErrorData
                 {
                     Version = 1,
-                    EventId = LEM_EVENT_ID.LEM_EVENT_TEST_PLUGIN
+                    EventId = eventID
                 };
 
                 int clearErrorDataSize = Unsafe.SizeOf<LEMClearErrorData>();
@@ -893,6 +893,7 @@ namespace FAST.UI.Service.Provider
                 }
 
                 _logger.Log("LMHServiceProvider CreateLogEntry Clear before");
+                result = (LMH_ERROR_CODES)CallBackNativeMethods.LMH_WrapCallServiceFunction(instanceId, LMH_SERVICE_ID.LMH_SERVICE_LEM, LEM_COMMAND.LEM_COMMAND_CLEARERROR, clearErrorDataSize, clearErrorDataPointer);
                 _logger.Log($"LMHServiceProvider LMH_CallServiceFunction Clear - Result: {result}");
                 _logger.Log("LMHServiceProvider CreateLogEntry Clear after");
             }

@@ -1,7 +1,9 @@
 using FAST.UI.Communication.CallBacks;
 using FAST.UI.Communication.CallBacks.Contracts;
 using FAST.UI.DataProcessing;
+using FAST.UI.LEM.Contracts;
 using FAST.UI.Logging;
+using FAST.UI.Runtime;
 using FAST.UI.Service.Provider;
 using FAST.UI.Service.Provider.Contracts;
 using Net.Tests.FASTUICommunicationCallBacks;
@@ -51,6 +53,52 @@ namespace Net.Tests.FASTUIServiceProvider
             {
                 CallBackNativeMethods.LMH_WrapUnregisterComponent(instanceId);
                 service.UnRegisterLMHCallBacks();
+                service.CloseCallBackInterface();
+                service.CloseLoggingCallBackInterface();
+            }
+        }
+    
+
+        /// <summary>
+        /// LEM logging job: a log entry the LMH provider creates for a component reaches the frame
+        /// with the given event and severity and is published as its current alarm; with clearing,
+        /// the frame clears it again.
+        /// </summary>
+        [Fact]
+        public async Task LogEntryReachesTheFrameWithItsEventAndIsClearedOnRequest()
+        {
+            var logger = new Logger(new FileHandling());
+            var lmh = new LMHServiceProvider(logger);
+            var lem = new LEMServiceProvider(logger, new FileHandling(), new ArrayHandling(), null, null) { LEMServiceActive = true };
+            var published = new BlockingCollection<LEM.LanrovelXmlDocument>();
+            lem.LEMCurrentAlarmsChanged += (s, e) => published.Add((LEM.LanrovelXmlDocument)e.LEMCurrentAlarms);
+            var (llm, _) = ProviderRecorder.Create<ILLMServiceProvider>();
+            var (lam, _) = ProviderRecorder.Create<ILAMServiceProvider>();
+            ICallBackService service = new CallBackService(logger,
+                new CallBackLEMService(logger, lem), new CallBackLMHService(logger, lmh),
+                new CallBackLLMService(logger, llm), new CallBackLAMService(logger, lam));
+
+            service.InitLEMCallBackService();
+            IntPtr instanceId = CallBackServiceTests.RegisterTestComponent("Logger1");
+            string iid = $"0x{(long)instanceId:x}";
+            try
+            {
+                Assert.Equal(LMH_ERROR_CODES.LMH_SUCCESS, await lmh.CreateLogEntry(instanceId, LEM_EVENT_ID.FAST_UI_RUNTIME_UNIVERSE, LEM_SEVERITY.LEM_SEV_WARNING,
+                    LEM_EVENT_PRIORITY.PRIORITY_INFO_NOT_USED, LEM_EVENT_TARGET_GROUP.USER_GROUP_4, LEM_EVENT_CONTROL.NO_ACK_NEEDED, false));
+                Assert.True(published.TryTake(out var alarms, 5000));
+                var entry = alarms.Component.Single(c => c.IID == iid).E.Single();
+                Assert.Equal(("0x0042", (byte)LEM_SEVERITY.LEM_SEV_WARNING), (entry.EID, entry.S));
+
+                Assert.Equal(LMH_ERROR_CODES.LMH_SUCCESS, await lmh.CreateLogEntry(instanceId, LEM_EVENT_ID.FAST_UI_RUNTIME_UNIVERSE, LEM_SEVERITY.LEM_SEV_WARNING,
+                    LEM_EVENT_PRIORITY.PRIORITY_INFO_NOT_USED, LEM_EVENT_TARGET_GROUP.USER_GROUP_4, LEM_EVENT_CONTROL.NO_ACK_NEEDED, true));
+                Assert.True(published.TryTake(out _, 5000));
+                Assert.True(published.TryTake(out var afterClear, 5000));
+                Assert.DoesNotContain(afterClear.Component, c => c.IID == iid && c.E.Count > 0);
+            }
+            finally
+            {
+                CallBackNativeMethods.LMH_WrapUnregisterComponent(instanceId);
+                service.UnRegisterLEMCallBacks();
                 service.CloseCallBackInterface();
                 service.CloseLoggingCallBackInterface();
             }
