@@ -1347,7 +1347,7 @@ namespace EASY.UI.Wizard.ProjectService
                                 // name segment.
                                 string comPath = errorList.CommunicationPath.Replace(".", "_");
                                 // no duplicate with same communication path
-                                if (NumericalAlarmTypes.Any(s => (s.Name.Contains($"{comPath}_{numericalAlarmTypeName}"))) == false)
+                                if (NumericalAlarmTypes.Any(s => s.Name == (Settings.Default.IsTextRefIDSeparatedByComPath ? $"{comPath}_{numericalAlarmTypeName}" : numericalAlarmTypeName)) == false)
                                 {
                                     if (Settings.Default.IsTextRefIDSeparatedByComPath)
                                     {
@@ -1384,7 +1384,7 @@ namespace EASY.UI.Wizard.ProjectService
                                     numericalAlarmTypeName = $"{ErrorIDPrefix}{data.TextRefID.ToString()}";
                                     string comPath = errorList.CommunicationPath.Replace(".", "_");
                                     // no duplicate with same communication path
-                                    if (NumericalAlarmTypes.Any(s => (s.Name.Contains($"{comPath}_{numericalAlarmTypeName}"))) == false)
+                                    if (NumericalAlarmTypes.Any(s => s.Name == (Settings.Default.IsTextRefIDSeparatedByComPath ? $"{comPath}_{numericalAlarmTypeName}" : numericalAlarmTypeName)) == false)
                                     {
                                         if (Settings.Default.IsTextRefIDSeparatedByComPath)
                                         {
@@ -1424,7 +1424,7 @@ namespace EASY.UI.Wizard.ProjectService
 
                                 string comPath = errorList.CommunicationPath.Replace(".", "_");
                                 // no duplicate with same communication path
-                                if (NumericalAlarmTypes.Any(s => (s.Name.Contains($"{comPath}_{numericalAlarmTypeName}"))) == false)
+                                if (NumericalAlarmTypes.Any(s => s.Name == (Settings.Default.IsTextRefIDSeparatedByComPath ? $"{comPath}_{numericalAlarmTypeName}" : numericalAlarmTypeName)) == false)
                                 {
                                     if (Settings.Default.IsTextRefIDSeparatedByComPath)
                                     {
@@ -1873,9 +1873,10 @@ namespace EASY.UI.Wizard.ProjectService
                             }
                             temp1.TextInfos = refTextList;
                             instancePath = instancePath.Replace(".", "_");
-                            // Components sharing leading segments add the same group more than
-                            // once under the same parent.
-                            projectAlarmGroups.Add(Tuple.Create(rootGroup2, temp1));
+                            // Components sharing leading segments add each group once under the
+                            // same parent.
+                            if (!projectAlarmGroups.Any(g => g.Item1 == rootGroup2 && g.Item2.Name == temp1.Name))
+                                projectAlarmGroups.Add(Tuple.Create(rootGroup2, temp1));
                             rootGroup2 = rootGroup2 + "." + temp1.Name;
 
                             instancePath = instancePath.Replace(".", "_");
@@ -2310,11 +2311,14 @@ namespace EASY.UI.Wizard.ProjectService
 
                         string ErrId = $"Err_0";
 
-                        textSystem.InsertTexts($"{AlarmNumericalPrefix}." + ErrId, proTexts1);
+                        // Each alarm type's texts go to its own text group, e.g. "Alarms.AlarmTypes.Numerical.Err_5".
+                        texts.ToLookup(t => t.Name.Substring(AlarmValueTypesPrefix.Length + 1).Split('.')[0]).ToList().ForEach(s =>
+                        {
+                            var success = textSystem.InsertTexts($"{AlarmNumericalPrefix}." + s.Key, s.ToList());
+                        });
 
                         TextGroup txtAppGroup = new TextGroup();
                         txtAppGroup.Name = "TestTextGroup1";
-                        bool success = textSystem.InsertTextGroup("Application", txtAppGroup);
                         
                         List<Text> proTexts2 = new List<Text>();
                         string AlarmName = "_hallo";
@@ -2327,8 +2331,6 @@ namespace EASY.UI.Wizard.ProjectService
                             TextInfos = textInfoList02
                         });
 
-                        success = textSystem.InsertTexts($"{AlarmNumericalPrefix}." + ErrId, proTexts2);
-                        success = textSystem.InsertTexts("Application.TestTextGroup1", proTexts2);
                         // Only the first inner list is processed.
                         break;
                     }
