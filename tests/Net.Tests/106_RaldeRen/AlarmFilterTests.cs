@@ -91,6 +91,28 @@ namespace Net.Tests.RaldeRenRuntimeShared
         }
 
         [Fact]
+        public void InWithOneValueFindsItsRow()
+        {
+            using var connection = new SQLiteConnection("Data Source=:memory:");
+            connection.Open();
+            using (var create = connection.CreateCommand())
+            {
+                create.CommandText = "CREATE TABLE Alarms (GroupFullName TEXT); INSERT INTO Alarms VALUES ('Kiln'), ('Dryer');";
+                create.ExecuteNonQuery();
+            }
+            var query = new SelectQuery();
+            query.SelectColumns("GroupFullName");
+            query.SelectFromTable("Alarms");
+            query.Where("GroupFullName", Comparison.In, new[] { "Kiln" });
+
+            using var command = connection.CreateCommand();
+            command.BuildQuery(query);
+
+            Assert.Contains("GroupFullName IN (@p1_GroupFullName)", command.CommandText);
+            Assert.Equal("Kiln", command.ExecuteScalar());
+        }
+
+        [Fact]
         public void SkippedWhereLevelIsRefused()
         {
             var query = new SelectQuery();

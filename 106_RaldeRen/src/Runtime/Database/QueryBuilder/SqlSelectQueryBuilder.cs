@@ -278,11 +278,11 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
                         break;
 
                     case Comparison.NotIn:
-                        builder = new StringBuilder(fieldName + " NOT IN (" + SqlSelectQueryBuilder.FormatSQLValue(value as Array) + ")");
+                        builder = new StringBuilder(fieldName + " NOT IN (" + SqlSelectQueryBuilder.FormatSQLValue(value as Array ?? new[] { value }) + ")");
                         break;
 
                     case Comparison.In:
-                        builder = new StringBuilder(fieldName + " IN (" + SqlSelectQueryBuilder.FormatSQLValue(value as Array) + ")");
+                        builder = new StringBuilder(fieldName + " IN (" + SqlSelectQueryBuilder.FormatSQLValue(value as Array ?? new[] { value }) + ")");
                         break;
                 }
             }
