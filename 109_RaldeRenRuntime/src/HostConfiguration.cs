@@ -171,6 +171,7 @@ namespace RaldeRen.Runtime
             // Replace the Folder mnemonic for directories used for storage
             pathValues.Add(DirectoryUtil.SpecialFolder.ServerDatabaseDirectory,
                 DirectoryUtil.GetAbsolutePath(pathValues, projectSystem.ServerConfig.DataDirectory));
+            pathValues.Add(DirectoryUtil.SpecialFolder.RuntimeDataDir, pathValues[DirectoryUtil.SpecialFolder.ServerDatabaseDirectory]);
 
             return DirectoryUtil.GetAbsolutePath(pathValues, directoryFormat);
         }
