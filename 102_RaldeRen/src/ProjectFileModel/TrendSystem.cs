@@ -73,12 +73,17 @@ namespace RaldeRen.ProjectFileModel
         {
             this.Enabled = true;
             this.SampleMode = SampleMode.Cyclic;
+            this.StorageHandlerConfiguration = new HistoricalFileStorageHandlerConfiguration();
         }
 
+        /// <summary>
+        /// A historical storage configuration is named after its archive, the name the trend server looks its
+        /// storage handler up by.
+        /// </summary>
         public string Name
         {
             get { return this.name; }
-            set { var oldName = GetName(); this.name = value; this.NameHasChanged(oldName); }
+            set { var oldName = GetName(); this.name = value; this.NameHasChanged(oldName); this.NameStorageHandlerConfiguration(); }
         }
 
         public bool Enabled { get; set; }
@@ -94,7 +99,14 @@ namespace RaldeRen.ProjectFileModel
             {
                 this.storageHandlerConfiguration = value;
                 this.storageHandlerConfiguration?.SetParent(this, nameof(StorageHandlerConfiguration));
+                this.NameStorageHandlerConfiguration();
             }
+        }
+
+        private void NameStorageHandlerConfiguration()
+        {
+            if (this.name != null && this.storageHandlerConfiguration is HistoricalStorageHandlerConfigurationBase historicalConfiguration)
+                historicalConfiguration.Name = this.name;
         }
 
         public TrendCollection Trends

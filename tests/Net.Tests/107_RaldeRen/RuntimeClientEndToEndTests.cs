@@ -39,6 +39,12 @@ namespace Net.Tests.RaldeRenRuntimeClient
             Assert.True(Host.WaitFor(() => { lock (seen) return seen.Contains(3); }, TimeSpan.FromSeconds(5)), "no change seen");
             Assert.Equal(3, await client.VariableManager.GetRawValueAsync("Level"));
 
+            // The cyclic trend archive "Kiln" (500 ms, no storage settings of its own) records the value each cycle
+            // into the project's data folder, beside the alarm archive.
+            string data = Path.Combine(root, "projects", "Plant", "Data");
+            Assert.True(Host.WaitFor(() => StoredSamples(Path.Combine(data, "Kiln"), 3) >= 2, TimeSpan.FromSeconds(5)), "no cyclic samples stored");
+            Assert.True(Directory.Exists(Path.Combine(data, "Alarms")));
+
             // Alarm: the value 3 raised the numeric alarm "High"; acknowledge it.
             var active = Array.Empty<RaldeRen.Runtime.System.Alarm.AlarmItem>();
             for (var i = 0; i < 50 && active.Length == 0; i++)
@@ -87,10 +93,32 @@ namespace Net.Tests.RaldeRenRuntimeClient
             await client.StopAsync();
         }
 
+        /// <summary>
+        /// The samples of the given value in the archive files of a trend archive's folder.
+        /// </summary>
+        private static long StoredSamples(string archiveDirectory, double value)
+        {
+            long count = 0;
+            foreach (var file in Directory.Exists(archiveDirectory) ? Directory.GetFiles(archiveDirectory, "*.vwa") : Array.Empty<string>())
+            {
+                try
+                {
+                    using var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + file + ";Read Only=True");
+                    connection.Open();
+                    using var command = connection.CreateCommand();
+                    command.CommandText = "SELECT COUNT(*) FROM SampleEntries WHERE Value = @value";
+                    command.Parameters.AddWithValue("@value", BitConverter.DoubleToInt64Bits(value));
+                    count += (long)command.ExecuteScalar();
+                }
+                catch (System.Data.SQLite.SQLiteException) { } // being written
+            }
+            return count;
+        }
+
         private async Task StartProjectAsync()
         {
-            // A project with an internal variable and a numeric alarm on it (value 3 raises "High").
-            var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "AlarmServer");
+            // A project with an internal variable, a numeric alarm on it (value 3 raises "High") and a cyclic trend archive.
+            var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "AlarmServer", "TrendServer");
             var alarms = new Pfm.AlarmSystem();
             alarms.AlarmClasses.Add(new Pfm.AlarmClass { Name = "Alarm" });
             var levelType = new Pfm.ValueAlarmType { Name = "LevelLimits" };
@@ -100,6 +128,11 @@ namespace Net.Tests.RaldeRenRuntimeClient
             group.Alarms.Add(new Pfm.Alarm { Name = "Level", Type = Pfm.AlarmType.Numeric, TypeName = "LevelLimits", EventVariableFullName = "Level" });
             alarms.AlarmGroups.Add(group);
             projectFile.Systems.Add(alarms);
+            var trends = new Pfm.TrendSystem();
+            var archive = new Pfm.TrendArchive { Name = "Kiln", SampleMode = Pfm.SampleMode.Cyclic, ScanTime = 500 };
+            archive.Trends.Add(new Pfm.Trend { Name = "Level", TrendVariableFullName = "Level" });
+            trends.Archives.Add(archive);
+            projectFile.Systems.Add(trends);
             projectFile.Save();
 
             var (process, control, _) = await Host.StartProjectAsync(root, port, projectFile.FilePath);
