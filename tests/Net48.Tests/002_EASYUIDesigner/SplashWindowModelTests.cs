@@ -40,7 +40,10 @@ namespace Net48.Tests.EASYUIDesigner
             Assert.True(model.DeleteProgramDataTempFolder());
             Assert.False(Directory.Exists(temp.FullName));
 
-            model.InitSystemManager(Path.GetDirectoryName(typeof(EASYUISplashWindowModel).Assembly.Location));
+            var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(root.FullName, "Embedded.sln")))
+                root = root.Parent;
+            model.InitSystemManager(Path.Combine(root.FullName, "002_EASYUIDesigner", "bin", "Debug", "net48"));   // the program's own folder
             model.CheckLicense(out bool hasLicense, new LanguageService());
 
             Assert.False(hasLicense);
