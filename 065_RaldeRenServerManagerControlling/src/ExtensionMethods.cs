@@ -122,6 +122,9 @@ namespace RaldeRen.ServerManager.Controlling
                 RaldeRen.RuntimeManagement.RegisterProjectSuccess.NeedVersionToRegister => RegisterProjectSuccess.NeedVersionToRegister,
                 RaldeRen.RuntimeManagement.RegisterProjectSuccess.Failed => RegisterProjectSuccess.Failed,
                 RaldeRen.RuntimeManagement.RegisterProjectSuccess.ProjectRestartRequired => RegisterProjectSuccess.ProjectRestartRequired,
+                RaldeRen.RuntimeManagement.RegisterProjectSuccess.Overwritten => RegisterProjectSuccess.RegistrationChanged,
+                RaldeRen.RuntimeManagement.RegisterProjectSuccess.Unchanged_PreferdValuesNotChanged => RegisterProjectSuccess.AlreadyRegistered,
+                RaldeRen.RuntimeManagement.RegisterProjectSuccess.Unregistered => RegisterProjectSuccess.ProjectDoesNotExist,
                 _ => throw new ArgumentOutOfRangeException(nameof(rem), rem, null),
             };
         }
@@ -140,8 +143,9 @@ namespace RaldeRen.ServerManager.Controlling
         }
 
         /// <summary>
-        /// Every runtime status is mapped one to one; a status added on the remote side without a
-        /// case here throws ArgumentOutOfRangeException.
+        /// The runtime states map one to one, the Server Manager's host states to the nearest
+        /// runtime state; a status added on the remote side without a case here throws
+        /// ArgumentOutOfRangeException.
         /// </summary>
         public static RuntimeStatus ToRuntimeStatus(this RemServerRuntimeStatus rem)
         {
@@ -166,6 +170,20 @@ namespace RaldeRen.ServerManager.Controlling
                 RemServerRuntimeStatus.ErrorNoLicense => RuntimeStatus.ErrorNoLicense,
                 RemServerRuntimeStatus.ErrorNoRuntime => RuntimeStatus.ErrorNoRuntime,
                 RemServerRuntimeStatus.ErrorPowerDown => RuntimeStatus.ErrorPowerDown,
+                // The states the Server Manager's project hosts and the runtime host report.
+                RemServerRuntimeStatus.Unknown => RuntimeStatus.Unknown,
+                RemServerRuntimeStatus.InProgress => RuntimeStatus.Starting,
+                RemServerRuntimeStatus.Stopping or RemServerRuntimeStatus.ShutdownInitialized => RuntimeStatus.Stopping,
+                RemServerRuntimeStatus.ProjectHasExit or RemServerRuntimeStatus.ShutdownSucessful or RemServerRuntimeStatus.Offline => RuntimeStatus.Stopped,
+                RemServerRuntimeStatus.Timeout or RemServerRuntimeStatus.ShutdownTimeout => RuntimeStatus.NotResponding,
+                RemServerRuntimeStatus.ProjectFileMissing or RemServerRuntimeStatus.ProjectNotAvailable => RuntimeStatus.ErrorDoesNotExist,
+                RemServerRuntimeStatus.ProjectServerFileFormatUnexpected => RuntimeStatus.ErrorOnLoading,
+                RemServerRuntimeStatus.ProjectServerMaxConnectionsReached => RuntimeStatus.ErrorOnStarting,
+                RemServerRuntimeStatus.ProjexctVersionNotSupported => RuntimeStatus.ErrorNoRuntime,
+                RemServerRuntimeStatus.ErrorRunCountExceeded => RuntimeStatus.ErrorNoLicense,
+                RemServerRuntimeStatus.SafeStateEntered => RuntimeStatus.ErrorPowerDown,
+                RemServerRuntimeStatus.ServerManagerNotAvailable or RemServerRuntimeStatus.ErrorNoHostConnection => RuntimeStatus.ErrorHostConnectionLost,
+                RemServerRuntimeStatus.InvalidProjectRegistration or RemServerRuntimeStatus.ErrorNoDatabase => RuntimeStatus.ErrorNoConfiguration,
                 _ => throw new ArgumentOutOfRangeException(nameof(rem), rem, null),
             };
         }

@@ -158,6 +158,12 @@ namespace RaldeRen.ServerManager.Controlling
                 {
                     return RuntimeStatus.ErrorOnLoading;
                 }
+                // A start the Server Manager refused or gave up on gets no further status update.
+                if (ret.Status.Error() || ret.Status is RemServerRuntimeStatus.Timeout or RemServerRuntimeStatus.ProjectHasExit or RemServerRuntimeStatus.ProjectNotAvailable
+                    or RemServerRuntimeStatus.ProjexctVersionNotSupported or RemServerRuntimeStatus.ProjectServerMaxConnectionsReached or RemServerRuntimeStatus.ErrorRunCountExceeded)
+                {
+                    return ret.Status.ToRuntimeStatus();
+                }
             }
 
             // A manual host that reports running by an individual client needs an explicit start

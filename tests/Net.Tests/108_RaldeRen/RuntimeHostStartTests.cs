@@ -6,13 +6,14 @@ using RaldeRen.RuntimeManagement;
 using RaldeRen.ServerManager.Controlling;
 using Xunit;
 using Pfm = RaldeRen.ProjectFileModel;
+using RegisterProjectSuccess = RaldeRen.ServerManager.Controlling.RegisterProjectSuccess;
 
 namespace Net.Tests.RuntimeHost
 {
     /// <summary>
     /// The job "start a project": the Server Manager (032) starts the runtime host (108, "SybeRen.Server") for a
     /// registered project folder; the host loads the project file, starts its modules, opens its channel and reports
-    /// Running; a stop ends the host.
+    /// Running; a stop ends the host and reports the project stopped; the project starts again and stops again.
     /// </summary>
     public class RuntimeHostStartTests : IDisposable
     {
@@ -50,10 +51,25 @@ namespace Net.Tests.RuntimeHost
             Assert.Single(RuntimeProcesses(root));
             Assert.Equal(RuntimeStatus.Running, runtimeControl.Status);
 
-            // Stop: the host leaves the project and ends.
-            using var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(5));
-            try { await runtimeControl.StopAsync(stopTimeout.Token); } catch (OperationCanceledException) { }
+            // Stop: the host leaves the project and ends; the stop completes with the project stopped, also for a new
+            // connection.
+            using (var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(20)))
+                await runtimeControl.StopAsync(stopTimeout.Token);
             Assert.True(WaitFor(() => RuntimeProcesses(root).Length == 0, TimeSpan.FromSeconds(10)), "The runtime host did not end on stop");
+            Assert.Equal(RuntimeStatus.Stopped, runtimeControl.Status);
+            var second = new ServerManagerControl();
+            await second.ConnectAsync("127.0.0.1", port);
+            Assert.Equal(RuntimeStatus.Stopped, (await (await second.GetRegisteredProjectAsync("Plant", "7.3")).GetRuntimeControlAsync()).Status);
+            await second.DisconnectAsync();
+
+            // The same folder registered again is answered; the same control starts the project again and stops it.
+            Assert.Contains(await control.RegisterProjectAsync(projectFile.FilePath), new[] { RegisterProjectSuccess.AlreadyRegistered, RegisterProjectSuccess.RegistrationChanged });
+            using (var restartTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(30)))
+                Assert.Equal(RuntimeStatus.Running, await runtimeControl.StartAsync(restartTimeout.Token));
+            Assert.Single(RuntimeProcesses(root));
+            using (var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(20)))
+                await runtimeControl.StopAsync(stopTimeout.Token);
+            Assert.True(WaitFor(() => RuntimeProcesses(root).Length == 0, TimeSpan.FromSeconds(10)), "The runtime host did not end on the second stop");
             await control.DisconnectAsync();
 
             Assert.Equal(0, kill(manager.Id, 15)); // SIGTERM
