@@ -32,16 +32,14 @@ namespace RaldeRen.ServerManager.Controlling
     public class ServerManagerControl : IProxyStubServices
     {
         /// <summary>
-        /// Versioned service URIs. GetWebServerControlAsync and GetServicesManagerAsync compare
-        /// them with the channel's registered channels to find out whether the target offers that
-        /// service.
+        /// Service URIs, versioned as the Server Manager registers them (by the version of the
+        /// assembly holding the contract). GetWebServerControlAsync and GetServicesManagerAsync
+        /// compare them with the channel's registered channels to find out whether the target
+        /// offers that service.
         /// </summary>
-        private static readonly Uri WebHostServiceUri = RaldeRen.Communication.NetCommand.ServiceUri.Create<IWebHostService>(
-            new Version(7, 1));
-        private static readonly Uri ClientProjectManagerUri = RaldeRen.Communication.NetCommand.ServiceUri.Create<IClientProjectManager>(
-            new Version(7, 1));
-        private static readonly Uri ServicesManagerUri = RaldeRen.Communication.NetCommand.ServiceUri.Create<IServicesManager>(
-            new Version(7, 1));
+        private static readonly Uri WebHostServiceUri = RaldeRen.Communication.NetCommand.ServiceUri.Create<IWebHostService>();
+        private static readonly Uri ClientProjectManagerUri = RaldeRen.Communication.NetCommand.ServiceUri.Create<IClientProjectManager>();
+        private static readonly Uri ServicesManagerUri = RaldeRen.Communication.NetCommand.ServiceUri.Create<IServicesManager>();
 
         private readonly ServerManagerControllingTraceSource traceSource = new ServerManagerControllingTraceSource();
         /// <summary>

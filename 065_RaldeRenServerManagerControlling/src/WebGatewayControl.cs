@@ -21,7 +21,7 @@ public sealed class WebGatewayControl
     /// Channel identity for the gateway control service, compared against registered channels
     /// before the proxy connects.
     /// </summary>
-    private static readonly Uri WebGatewayControlServiceUri = ServiceUri.Create<IWebGatewayControl>(new Version(7, 1));
+    private static readonly Uri WebGatewayControlServiceUri = ServiceUri.Create<IWebGatewayControl>();
     private static readonly TimeSpan WebGatewayControlConnectTimeout = TimeSpan.FromSeconds(5);
 
     private readonly IWebGatewayControl webGatewayControlProxy = ProxyBuilder.CreateProxy<IWebGatewayControl>();

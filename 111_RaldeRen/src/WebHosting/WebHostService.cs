@@ -72,7 +72,7 @@ internal class WebHostService : IWebHostService
         this.hostConfigs.Add(config);
 
         var pm = new WebServerProcessManager(
-            new WebServerProcessParameters { Directory = config.Directory, Port = config.Port, CertificateThumbprint = config.CertificateThumbprint, DisableCache = config.DisableCache },
+            new WebServerProcessParameters { Directory = config.Directory, Port = config.Port, CertificateThumbprint = config.CertificateThumbprint, DisableCache = config.DisableCache, Guid = Guid.NewGuid().ToString() },
             this.serverProjectManager.Settings);
         this.processManagers.Add(config, pm);
         // The start runs in the background. WebHostChanged is raised, possibly on a pool thread,

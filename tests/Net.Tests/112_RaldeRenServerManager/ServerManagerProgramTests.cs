@@ -34,7 +34,7 @@ namespace Net.Tests.ServerManagerProgram
                     <add key="LicenseDirectory" value="{Path.Combine(root, "license")}" />
                     <add key="RuntimeDirectory" value="{BinDirectory(Path.Combine("stubs", "ProjectServer"))}" />
                     <add key="WebGatewayServerDirectory" value="{BinDirectory("066_part")}" />
-                    <add key="WebServerDirectory" value="{BinDirectory("118_WebServer")}" />
+                    <add key="WebServerDirectory" value="{Path.Combine(root, "webserver")}" />
                     <add key="Communication.Port" value="{port}" />
                     <add key="Communication.TcpEnabled" value="false" />
                     <add key="Communication.SslEnabled" value="false" />
@@ -131,6 +131,40 @@ namespace Net.Tests.ServerManagerProgram
                 "The web gateway was not started with the Server Manager's port");
             Assert.Equal(0, Stop());
             Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.WebGateway.Console", "/servermanagerport=" + port).Length == 0, TimeSpan.FromSeconds(10)));
+        }
+
+        [Fact]
+        public async Task Hosts_two_web_folders_that_a_client_of_the_control_SDK_asks_for()
+        {
+            // The web server beside its settings file naming the Server Manager's local channel port.
+            string web = Path.Combine(root, "webserver");
+            CopyDirectory(BinDirectory("118_WebServer"), web);
+            File.WriteAllText(Path.Combine(web, "appsettings.json"), "{ \"CommunicationSettings\": { \"LocalTcpPort\": " + port + " } }");
+            Start();
+            var control = new RaldeRen.ServerManager.Controlling.ServerManagerControl();
+            await control.ConnectAsync("127.0.0.1", port);
+            var webServers = await control.GetWebServerControlAsync();
+
+            var sites = new[] { ("first", FreePort()), ("second", FreePort()) };
+            foreach (var (name, webPort) in sites)
+            {
+                string site = Path.Combine(root, name);
+                Directory.CreateDirectory(site);
+                File.WriteAllText(Path.Combine(site, "index.html"), name);
+                Assert.True(await webServers.StartWebServerAsync(site, webPort));
+            }
+
+            // Both web servers keep their channel to the Server Manager and serve their folder.
+            Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.WebServer").Length == 2, TimeSpan.FromSeconds(30)), "The web servers were not started");
+            foreach (var (name, webPort) in sites)
+            {
+                using var client = new System.Net.Http.HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + webPort) };
+                Assert.Equal(name, await (await Net.Tests.WebServer.LocalChannelFixture.GetWhenUp(client, "/")).Content.ReadAsStringAsync());
+            }
+            Assert.Equal(2, (await webServers.GetRunningWebServerInfosAsync()).Length);
+            Assert.Equal(2, ChildProcessesWith("SybeRen.WebServer").Length);
+            await control.DisconnectAsync();
+            Assert.Equal(0, Stop());
         }
 
         [Fact]
