@@ -200,6 +200,13 @@ namespace RaldeRen.WebGateway.Handler
 		private async Task HandleRunProjectAsync(QRunProject qrp)
 		{
 			DebugTrace.WriteLine(DebugTraceLevel.Info, TraceTags.WebGateway, WebGatewayTraceGroups.Normal, $"Handling QRunProject ({qrp})..");
+			// A session keeps its command handler: a repeated QRunProject goes to the handler that
+			// started the project, which answers it for the project already running.
+			if (commandHandler != null)
+			{
+				await commandHandler.HandleCommandAsync(nameof(QRunProject), Serializer.Serialize(qrp)).ConfigureAwait(false);
+				return;
+			}
 			using (DebugTrace.GetDurationTracker(TraceTags.WebGateway, WebGatewayTraceGroups.Verbose2, $"Instantiating command handler (V{qrp.RuntimeVersion}).."))
 			{
 				try

@@ -11,7 +11,8 @@ namespace Net.Tests.WebGateway
     /// <summary>
     /// A project command answered for a running runtime: the Server Manager (032) runs the project's runtime
     /// host (108); the gateway console (066 on 067, command layer 117 of version 7.3) reaches the same Server
-    /// Manager; a web client starts the project (QRunProject), logs on (QLogOn) and reads a variable (QGetValues).
+    /// Manager; a web client starts the project (QRunProject, a second one answered for the running project), logs on
+    /// (QLogOn) and reads a variable (QGetValues).
     /// </summary>
     public class WebGatewayRuntimeCommandTests : IDisposable
     {
@@ -50,6 +51,11 @@ namespace Net.Tests.WebGateway
             await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
             string run = await ReceiveAsync(ws, "RRunProject", cts.Token);
             Assert.True(run.Contains("\\\"Succeeded\\\":true"), run);
+
+            // A second run in the same session is answered for the project already running.
+            await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1b\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
+            string again = await ReceiveAsync(ws, "RRunProject", cts.Token);
+            Assert.True(again.Contains("\\\"Succeeded\\\":true"), again);
 
             // Project commands are answered once a user is logged on.
             await SendAsync(ws, "QLogOn", "{\"RequestID\":\"2\",\"User\":\"op\",\"Password\":\"secret\"}");
