@@ -25,16 +25,14 @@ namespace Net48.Tests.ServerManagerCommunicator
     /// <summary>
     /// The studio's device manager (047) with the "ServerManager" communicator (090) against the
     /// built Server Manager program (032, net10.0) on a free loopback port, with its settings in a
-    /// test folder. The Server Manager starts the runtime stand-in (stubs/ProjectServer) for the
-    /// project; the test answers on the channel for that runtime (status report and its
-    /// runtime-control service), as the runtime host does, under the id from its command line.
+    /// test folder. The Server Manager starts the runtime host (108) for the project, from a copy
+    /// whose settings name the same local channel port.
     /// </summary>
     public class ServerManagerCommunicatorTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "sm090-" + Guid.NewGuid().ToString("N"));
         private readonly int port = FreePort();
         private readonly Process serverManager;
-        private LocalChannelClient runtimeChannel;
 
         private class ConnectionInfo : IConnectionInfoSSL
         {
@@ -43,23 +41,6 @@ namespace Net48.Tests.ServerManagerCommunicator
             public int Timeout { get; set; }
             public ProtocolType Protocol { get; set; }
             public int PortSSL { get; set; }
-        }
-
-        /// <summary>The runtime's side: it obeys a stop and reports Stopped.</summary>
-        private class RuntimeAnswer : IRuntimeControlExecution
-        {
-            public RuntimeServerManagerProxy ServerManager;
-            public Guid RuntimeId;
-            public volatile bool StopReceived;
-
-            public bool InitiateStartBy(ClientInfo client, RaldeRen.RuntimeManagement.ProjectShutdownMode mode) => true;
-
-            public bool InitiateStopBy(ClientInfo client, bool forceShutdown)
-            {
-                StopReceived = true;
-                ServerManager.SetProjectStatus(RuntimeId, new RemServerProjectStatus { Status = RemServerRuntimeStatus.Stopped });
-                return true;
-            }
         }
 
         public ServerManagerCommunicatorTests()
@@ -72,12 +53,23 @@ namespace Net48.Tests.ServerManagerCommunicator
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Copy(file, target);
             }
+            string runtime = Path.Combine(root, "runtime");
+            string runtimeBin = BinDirectory("108_RaldeRen");
+            foreach (string file in Directory.GetFiles(runtimeBin, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(runtime, file.Substring(runtimeBin.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            File.WriteAllText(Path.Combine(runtime, "SybeRen.Server.dll.config"),
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
+                "<add key=\"CommunicationSettings.LocalTcpPort\" value=\"" + port + "\" /></appSettings></configuration>");
             File.WriteAllText(Path.Combine(app, "SybeRen.Server.Manager.dll.config"),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
                 "<add key=\"CommonDataDirectory\" value=\"" + Path.Combine(root, "data") + "\" />" +
                 "<add key=\"CommonLoggingDirectory\" value=\"" + Path.Combine(root, "log") + "\" />" +
                 "<add key=\"LicenseDirectory\" value=\"" + Path.Combine(root, "license") + "\" />" +
-                "<add key=\"RuntimeDirectory\" value=\"" + BinDirectory(Path.Combine("stubs", "ProjectServer")) + "\" />" +
+                "<add key=\"RuntimeDirectory\" value=\"" + runtime + "\" />" +
                 "<add key=\"WebGatewayServerDirectory\" value=\"" + BinDirectory("066_part") + "\" />" +
                 "<add key=\"WebServerDirectory\" value=\"" + BinDirectory("118_WebServer") + "\" />" +
                 "<add key=\"Communication.Port\" value=\"" + port + "\" />" +
@@ -103,7 +95,6 @@ namespace Net48.Tests.ServerManagerCommunicator
 
         public void Dispose()
         {
-            try { runtimeChannel?.Disconnect(); } catch (Exception) { }
             foreach (int child in ChildProcesses(serverManager.Id))
             {
                 try { Process.GetProcessById(child).Kill(); } catch (Exception) { }
@@ -169,6 +160,27 @@ namespace Net48.Tests.ServerManagerCommunicator
         private static IEnumerable<int> ChildProcesses(int parent) =>
             ChildCommandLines(parent).Select(c => c.Key);
 
+        /// <summary>The runtime hosts started from the test folder's copy of 108 for the project.</summary>
+        private IEnumerable<int> RuntimeProcesses()
+        {
+            var found = new List<int>();
+            foreach (string dir in Directory.GetDirectories("/proc"))
+            {
+                try
+                {
+                    string commandLine;
+                    using (var reader = new StreamReader(Path.Combine(dir, "cmdline")))
+                        commandLine = reader.ReadToEnd().Replace('\0', ' ');
+                    if (commandLine.Contains(Path.Combine(root, "runtime")) && commandLine.Contains("/projectkey:Plant(V7.3)"))
+                        found.Add(int.Parse(Path.GetFileName(dir)));
+                }
+                catch (IOException) { }
+                catch (UnauthorizedAccessException) { }
+                catch (FormatException) { }
+            }
+            return found;
+        }
+
         private static Dictionary<int, string> ChildCommandLines(int parent)
         {
             var found = new Dictionary<int, string>();
@@ -188,34 +200,20 @@ namespace Net48.Tests.ServerManagerCommunicator
             return found;
         }
 
-        /// <summary>
-        /// Waits for the runtime the Server Manager starts for the project, then connects as that
-        /// runtime (its /guid: argument), offers its runtime control and reports Running.
-        /// </summary>
-        private async Task<RuntimeAnswer> AnswerForRuntimeAsync(string projectKey)
-        {
-            string commandLine = null;
-            Assert.True(WaitFor(() => (commandLine = ChildCommandLines(serverManager.Id).Values.FirstOrDefault(c => c.Contains("/projectkey:" + projectKey))) != null, 20),
-                "The Server Manager did not start the project's runtime");
-            Guid runtimeId = Guid.Parse(commandLine.Split(' ').First(a => a.StartsWith("/guid:")).Substring("/guid:".Length));
-
-            var settings = new CommunicationSettings { LocalTcpPort = port, SendCommandTimeout = TimeSpan.FromSeconds(5), ConnectTimeout = TimeSpan.FromSeconds(10), MaxInitialConnects = -1, MaxReconnects = 0 };
-            runtimeChannel = new LocalChannelClient(runtimeId, settings, "runtime");
-            await runtimeChannel.ConnectAsync(CancellationToken.None);
-            var answer = new RuntimeAnswer { ServerManager = new RuntimeServerManagerProxy(), RuntimeId = runtimeId };
-            new RuntimeControlStub(answer).Initialize(runtimeChannel);
-            await answer.ServerManager.InitializeAsync(runtimeChannel, CancellationToken.None);
-            answer.ServerManager.SetProjectStatus(runtimeId, new RemServerProjectStatus { Status = RemServerRuntimeStatus.Running });
-            return answer;
-        }
-
         [Fact]
         public async Task Device_manager_registers_starts_and_stops_a_project_through_the_Server_Manager()
         {
             string project = Path.Combine(root, "projects", "Plant");
             Directory.CreateDirectory(project);
             string vw7 = Path.Combine(project, "Plant.vw7");
-            File.WriteAllText(vw7, "<ProjectFile><ProjectSystem><GlobalConfig ProjectType=\"Server\" RaldeRenVersion=\"7.4\" /></ProjectSystem></ProjectFile>");
+            File.WriteAllText(vw7,
+                "<ProjectFile xmlns=\"clr-namespace:RaldeRen.ProjectFileModel;assembly=SybeRen.ProjectFileModel\"><ProjectFile.Systems>" +
+                "<ProjectSystem><ProjectSystem.GlobalConfig><GlobalConfig DBVersion=\"7.3.3.0\" Lcid=\"1033\" ProjectType=\"Server\" RaldeRenVersion=\"7.3\" /></ProjectSystem.GlobalConfig></ProjectSystem>" +
+                "<LanguageSystem><LanguageSystem.Languages><Language Name=\"English\" Lcid=\"1033\" /></LanguageSystem.Languages></LanguageSystem>" +
+                "<VariableSystem><VariableSystem.Channels><Channel Name=\"Internal\" ChannelType=\"Intern\"><Channel.Variables>" +
+                "<Variable Name=\"Level\" DataType=\"Int32\" GroupName=\"Default\" /></Channel.Variables></Channel></VariableSystem.Channels>" +
+                "<VariableSystem.VariableGroups><VariableGroup Name=\"Default\" ActivationMode=\"Always\" /></VariableSystem.VariableGroups></VariableSystem>" +
+                "<LoggingSystem /></ProjectFile.Systems></ProjectFile>");
 
             // The studio's settings name the installed communicators.
             string settingsFile = Path.Combine(root, "Settings.xml");
@@ -236,19 +234,24 @@ namespace Net48.Tests.ServerManagerCommunicator
             device.ProjectStatusChanged += (sender, status) => statuses.Add(status);
 
             Assert.Contains(await Within(device.RegisterProjectAsync(vw7)), new[] { RegisterProjectSuccess.Succeeded, RegisterProjectSuccess.AlreadyRegistered });
-            Assert.True(await device.IsProjectRegisteredAsync("Plant", "7.4"));
-            Assert.True(await device.CanStartProjectAsync("Plant", "7.4"));
-            Assert.False(await device.IsProjectRunningAsync("Plant", "7.4"));
+            Assert.True(await device.IsProjectRegisteredAsync("Plant", "7.3"));
+            Assert.True(await device.CanStartProjectAsync("Plant", "7.3"));
+            Assert.False(await device.IsProjectRunningAsync("Plant", "7.3"));
 
-            Task<bool> start = device.StartProjectAsync("Plant", "7.4");
-            RuntimeAnswer runtime = await AnswerForRuntimeAsync("Plant(V7.4)");
-            Assert.True(await Within(start));
-            Assert.True(await device.IsProjectRunningAsync("Plant", "7.4"));
+            // The device's list of runtimes fills from the Server Manager's project events after the registration.
+            bool startedOk = false;
+            for (int i = 0; i < 25 && !(startedOk = await Within(device.StartProjectAsync("Plant", "7.3"), 60)); i++)
+                await Task.Delay(200);
+            Assert.True(startedOk, "The project did not start");
+            Assert.True(await device.IsProjectRunningAsync("Plant", "7.3"));
+            Assert.Single(RuntimeProcesses());
 
-            Assert.True(await Within(device.StopProjectAsync("Plant", "7.4")));
-            Assert.True(runtime.StopReceived);
-            Assert.False(await device.IsProjectRunningAsync("Plant", "7.4"));
-            Assert.Equal(new[] { RuntimeStatus.Running, RuntimeStatus.Stopped }, statuses.ToArray());
+            // The runtime host leaves the project and ends; the project reports stopped.
+            Assert.True(await Within(device.StopProjectAsync("Plant", "7.3"), 30));
+            Assert.True(WaitFor(() => !RuntimeProcesses().Any(), 15), "The runtime host did not end on stop");
+            Assert.False(await device.IsProjectRunningAsync("Plant", "7.3"));
+            Assert.Contains(RuntimeStatus.Running, statuses);
+            Assert.True(statuses.Last() == RuntimeStatus.Stopped, string.Join(",", statuses));
 
             deviceHandler.DisconnectDevice();
             Assert.False(deviceHandler.IsConnected);
