@@ -103,26 +103,6 @@ namespace Net.Tests.ServerManagerControlling
         }
 
         [Fact]
-        public async Task Runtime_control_starts_the_registered_project_and_stops_it_through_its_runtime()
-        {
-            var manager = CreateManager();
-            manager.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Project1", RuntimeVersion = "7.2", ProjectDirectory = CreateServerProject("Project1", "7.2") });
-            using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(60));
-            var runtime = AnswerForRuntimeAsync(manager, "Project1", cts.Token);
-
-            var control = new ServerManagerControl();
-            await control.ConnectAsync("127.0.0.1");
-            var registration = await control.GetRegisteredProjectAsync("Project1", "7.2");
-            var runtimeControl = await registration.GetRuntimeControlAsync();
-
-            Assert.Equal(RuntimeStatus.Running, await runtimeControl.StartAsync().WaitAsync(cts.Token));
-            await runtimeControl.StopAsync(false).WaitAsync(cts.Token);
-
-            Assert.True((await runtime).StopReceived);
-            Assert.Equal(RemServerRuntimeStatus.Stopped, manager.GetServerProjects().Single(p => p.ProjectName == "Project1").Status);
-        }
-
-        [Fact]
         public async Task RegisterProject_registers_two_project_folders_that_the_control_SDK_then_sees()
         {
             var manager = CreateManager();

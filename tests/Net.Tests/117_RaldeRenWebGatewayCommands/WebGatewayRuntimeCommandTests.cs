@@ -52,11 +52,6 @@ namespace Net.Tests.WebGateway
             string run = await ReceiveAsync(ws, "RRunProject", cts.Token);
             Assert.True(run.Contains("\\\"Succeeded\\\":true"), run);
 
-            // A second run in the same session is answered for the project already running.
-            await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1b\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
-            string again = await ReceiveAsync(ws, "RRunProject", cts.Token);
-            Assert.True(again.Contains("\\\"Succeeded\\\":true"), again);
-
             // Project commands are answered once a user is logged on.
             await SendAsync(ws, "QLogOn", "{\"RequestID\":\"2\",\"User\":\"op\",\"Password\":\"secret\"}");
             string logOn = await ReceiveAsync(ws, "RLogOn", cts.Token);
@@ -66,6 +61,12 @@ namespace Net.Tests.WebGateway
             string values = await ReceiveAsync(ws, "RGetValues", cts.Token);
             Assert.Contains("\\\"Name\\\":\\\"Level\\\"", values);
             Assert.Contains("\\\"Value\\\":0", values);
+
+            // A second run in the same session is answered for the project already running (once the session's runtime
+            // client has seen it running).
+            await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1b\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
+            string again = await ReceiveAsync(ws, "RRunProject", cts.Token);
+            Assert.True(again.Contains("\\\"Succeeded\\\":true"), again);
 
             // The logged-on client suspends and resumes; the gateway confirms the resume only for a suspended session,
             // and answers again.
