@@ -11,7 +11,8 @@ namespace Net.Tests.WebGateway
     /// <summary>
     /// A project command answered for a running runtime: the Server Manager (032) runs the project's runtime
     /// host (108); the gateway console (066 on 067, command layer 117 of version 7.3) reaches the same Server
-    /// Manager; a web client starts the project (QRunProject), logs on (QLogOn) and reads a variable (QGetValues).
+    /// Manager; a web client starts the project (QRunProject, a second one answered for the running project), logs on
+    /// (QLogOn) and reads a variable (QGetValues).
     /// </summary>
     public class WebGatewayRuntimeCommandTests : IDisposable
     {
@@ -60,6 +61,12 @@ namespace Net.Tests.WebGateway
             string values = await ReceiveAsync(ws, "RGetValues", cts.Token);
             Assert.Contains("\\\"Name\\\":\\\"Level\\\"", values);
             Assert.Contains("\\\"Value\\\":0", values);
+
+            // A second run in the same session is answered for the project already running (once the session's runtime
+            // client has seen it running).
+            await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1b\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
+            string again = await ReceiveAsync(ws, "RRunProject", cts.Token);
+            Assert.True(again.Contains("\\\"Succeeded\\\":true"), again);
 
             // The logged-on client suspends and resumes; the gateway confirms the resume only for a suspended session,
             // and answers again.
