@@ -37,6 +37,7 @@ namespace Net.Tests.FASTUIRuntimeModules
             // error texts of the frame's text list (10754).
             const string ldp = "/tmp/SoftPlcParameter/PTADeviceDescription.lpk";
             Directory.CreateDirectory(Path.GetDirectoryName(ldp));
+            File.Delete(ldp); // a run that ended before its clean-up leaves it
             using (var zip = ZipFile.Open(ldp, ZipArchiveMode.Create))
             using (var writer = new StreamWriter(zip.CreateEntry("Device.LXD").Open()))
                 writer.Write("<LanrovelXmlDocument Lang=\"en-US\"><Device><ErrorList><Error RID=\"E81\" Number=\"81\" TextRefID=\"10754\">Axis jammed</Error></ErrorList></Device></LanrovelXmlDocument>");

@@ -91,8 +91,10 @@ namespace Net.Tests.FASTUIServiceProvider
 
                 Assert.Equal(LMH_ERROR_CODES.LMH_SUCCESS, await lmh.CreateLogEntry(instanceId, LEM_EVENT_ID.FAST_UI_RUNTIME_UNIVERSE, LEM_SEVERITY.LEM_SEV_WARNING,
                     LEM_EVENT_PRIORITY.PRIORITY_INFO_NOT_USED, LEM_EVENT_TARGET_GROUP.USER_GROUP_4, LEM_EVENT_CONTROL.NO_ACK_NEEDED, true));
-                Assert.True(published.TryTake(out _, 5000));
-                Assert.True(published.TryTake(out var afterClear, 5000));
+                // The notify and the clear are each published; the last publish shows the entry cleared.
+                LEM.LanrovelXmlDocument afterClear = null;
+                while (published.TryTake(out var next, 5000) && (afterClear = next).Component.Any(c => c.IID == iid && c.E.Count > 0)) { }
+                Assert.NotNull(afterClear);
                 Assert.DoesNotContain(afterClear.Component, c => c.IID == iid && c.E.Count > 0);
             }
             finally
