@@ -13,7 +13,11 @@
  *    LEM_ExportLogBookContentToFile writes in the file format FAST.UI.Logbook.LogbookReader reads,
  *    a bare file name into the frame's export folder (/tmp/LogBook/Export, where the LEM service
  *    provider of 030 watches for it).
- * No licence or controller is involved; nothing is sent anywhere.
+ *  - one frame per machine, as on the controller: where FAST_FRAME_SOCKET names a socket path, the
+ *    process that opens the ComServer callback interface (the runtime host of the FAST UI modules)
+ *    serves the frame on that local socket, and the LMH/LEM calls of any other process (a
+ *    controller module) go to it; without the setting each process has a frame of its own.
+ * No licence or controller is involved; nothing is sent beyond the local socket.
  */
 #include <stdint.h>
 #include <stdio.h>
@@ -22,6 +26,9 @@
 #include <time.h>
 #include <pthread.h>
 #include <sys/stat.h>
+#include <sys/socket.h>
+#include <sys/un.h>
+#include <unistd.h>
 
 typedef int (*callback_t)(int *pLength, unsigned char *pData);
 
@@ -63,6 +70,48 @@ static callback_t comServerCallbacks[KINDS], loggingCallbacks[KINDS];
 static Component components[MAX_COMPONENTS]; static int componentCount; static uintptr_t nextInstanceId = 0x1000;
 static Alarm alarms[MAX_ALARMS]; static int alarmCount;
 static LogEntry logbook[MAX_LOGBOOK]; static int logCount; static uint32_t nextEntryNumber = 1;
+
+/* ---------------- one frame per machine (FAST_FRAME_SOCKET) ---------------- */
+enum { OP_REGISTER = 1, OP_UNREGISTER = 2, OP_CALL = 3, OP_RESET = 4 };
+typedef struct {
+    int32_t op; uint32_t type; uint8_t layer, active; uint16_t textRefId; int32_t lem; uint64_t id;
+    uint32_t service, command; int32_t dataSize; char name[128]; char path[256]; unsigned char data[64];
+} Request;
+typedef struct { int32_t rc; uint64_t id; } Reply;
+static int serving;
+
+static int full(int fd, void *buf, size_t n, int writing)
+{
+    for (size_t done = 0; done < n;) {
+        ssize_t k = writing ? write(fd, (char *)buf + done, n - done) : read(fd, (char *)buf + done, n - done);
+        if (k <= 0) return -1;
+        done += (size_t)k;
+    }
+    return 0;
+}
+
+static int connect_frame(const char *socketPath)
+{
+    struct sockaddr_un address = { .sun_family = AF_UNIX };
+    snprintf(address.sun_path, sizeof address.sun_path, "%s", socketPath);
+    int fd = socket(AF_UNIX, SOCK_STREAM, 0);
+    if (fd >= 0 && connect(fd, (struct sockaddr *)&address, sizeof address) == 0) return fd;
+    if (fd >= 0) close(fd);
+    return -1;
+}
+
+/* a process that does not serve the frame sends its call to the frame of FAST_FRAME_SOCKET; 1 if sent */
+static int forward(Request *request, Reply *reply)
+{
+    const char *socketPath = getenv("FAST_FRAME_SOCKET");
+    pthread_mutex_lock(&lock); int own = serving; pthread_mutex_unlock(&lock);
+    if (!socketPath || !*socketPath || own) return 0;
+    int fd = connect_frame(socketPath);
+    if (fd < 0) { reply->rc = -1; return 1; }
+    if (full(fd, request, sizeof *request, 1) || full(fd, reply, sizeof *reply, 0)) reply->rc = -1;
+    close(fd);
+    return 1;
+}
 
 static uint64_t now_ms(void) { struct timespec t; clock_gettime(CLOCK_REALTIME, &t); return (uint64_t)t.tv_sec * 1000 + t.tv_nsec / 1000000; }
 
@@ -130,7 +179,52 @@ static char *function_view_xml(void)
 }
 
 /* ---------------- callback interfaces ---------------- */
-int FastFrameComServerOpenCallBackInterface(void) { pthread_mutex_lock(&lock); comServerOpen = 1; pthread_mutex_unlock(&lock); return 0; }
+int LMH_WrapRegisterComponent(LMHComponentRegistrationData *data);
+int LMH_WrapUnregisterComponent(void *instanceId);
+int LMH_WrapCallServiceFunction(void *instanceId, uint32_t serviceId, uint32_t commandId, int dataSize, void *pData);
+int LEM_RequestReset(void);
+
+/* serves the calls of other processes, one request per connection */
+static void *serve(void *listener)
+{
+    for (int fd; (fd = accept((int)(intptr_t)listener, NULL, NULL)) >= 0; close(fd)) {
+        Request q; Reply r = { 0 };
+        if (full(fd, &q, sizeof q, 0)) continue;
+        q.name[sizeof q.name - 1] = q.path[sizeof q.path - 1] = 0;
+        if (q.op == OP_REGISTER) {
+            LEMRegistrationInfo lemInfo = { 1, q.name, q.layer, q.textRefId, 0 };
+            LMHServiceRegistrationData service = { .ServiceId = LMH_SERVICE_LEM, .SizeOfRegistrationData = sizeof lemInfo, .RegistrationData = &lemInfo };
+            LMHComponentRegistrationData data = { .ComponentType = q.type, .Layer = q.layer, .Active = q.active, .ComponentName = q.name, .InstancePath = q.path,
+                                                  .ServiceRegistrationDataSize = q.lem ? (int32_t)sizeof service : 0, .ServiceRegistrationData = q.lem ? &service : NULL };
+            r.rc = LMH_WrapRegisterComponent(&data); r.id = (uintptr_t)data.InstanceId;
+        }
+        else if (q.op == OP_UNREGISTER) r.rc = LMH_WrapUnregisterComponent((void *)(uintptr_t)q.id);
+        else if (q.op == OP_CALL) r.rc = LMH_WrapCallServiceFunction((void *)(uintptr_t)q.id, q.service, q.command, q.dataSize, q.dataSize ? q.data : NULL);
+        else if (q.op == OP_RESET) r.rc = LEM_RequestReset();
+        else r.rc = -1;
+        full(fd, &r, sizeof r, 1);
+    }
+    return NULL;
+}
+
+int FastFrameComServerOpenCallBackInterface(void)
+{
+    const char *socketPath = getenv("FAST_FRAME_SOCKET");
+    pthread_mutex_lock(&lock);
+    comServerOpen = 1;
+    if (socketPath && *socketPath && !serving) {
+        struct sockaddr_un address = { .sun_family = AF_UNIX };
+        snprintf(address.sun_path, sizeof address.sun_path, "%s", socketPath);
+        int listener = socket(AF_UNIX, SOCK_STREAM, 0);
+        unlink(socketPath);
+        pthread_t thread;
+        if (listener >= 0 && bind(listener, (struct sockaddr *)&address, sizeof address) == 0 && listen(listener, 8) == 0
+            && pthread_create(&thread, NULL, serve, (void *)(intptr_t)listener) == 0) { pthread_detach(thread); serving = 1; }
+        else if (listener >= 0) close(listener);
+    }
+    pthread_mutex_unlock(&lock);
+    return 0;
+}
 int FastFrameComServerCloseCallBackInterface(void) { pthread_mutex_lock(&lock); comServerOpen = 0; memset(comServerCallbacks, 0, sizeof comServerCallbacks); pthread_mutex_unlock(&lock); return 0; }
 int FastFrameOpenCallBackInterface(void) { pthread_mutex_lock(&lock); loggingOpen = 1; pthread_mutex_unlock(&lock); return 0; }
 int FastFrameCloseCallBackInterface(void) { pthread_mutex_lock(&lock); loggingOpen = 0; memset(loggingCallbacks, 0, sizeof loggingCallbacks); pthread_mutex_unlock(&lock); return 0; }
@@ -153,6 +247,18 @@ int FastFrameUnRegisterCallBackFunction(int kind, callback_t cb) { (void)cb; ret
 int LMH_WrapRegisterComponent(LMHComponentRegistrationData *data)
 {
     if (!data) return -1;
+    LMHServiceRegistrationData *service = data->ServiceRegistrationData;
+    int lem = service && data->ServiceRegistrationDataSize >= (int)sizeof *service && service->ServiceId == LMH_SERVICE_LEM && service->RegistrationData;
+    Request request = { .op = OP_REGISTER, .type = data->ComponentType, .layer = data->Layer, .active = data->Active, .lem = lem,
+                        .textRefId = lem ? ((LEMRegistrationInfo *)service->RegistrationData)->TextRefId : 0 };
+    snprintf(request.name, sizeof request.name, "%s", data->ComponentName ? data->ComponentName : "");
+    snprintf(request.path, sizeof request.path, "%s", data->InstancePath ? data->InstancePath : "");
+    Reply reply = { 0 };
+    if (forward(&request, &reply)) {
+        data->InstanceId = (void *)(uintptr_t)reply.id;
+        if (service && data->ServiceRegistrationDataSize >= (int)sizeof *service) { service->RegistrationStatus = 0; service->ServiceAvailable = 1; }
+        return reply.rc;
+    }
     pthread_mutex_lock(&lock);
     const char *name = data->ComponentName ? data->ComponentName : "", *path = data->InstancePath ? data->InstancePath : "";
     Component *c = NULL;
@@ -167,7 +273,6 @@ int LMH_WrapRegisterComponent(LMHComponentRegistrationData *data)
         snprintf(c->path, sizeof c->path, "%s", path);
     }
     c->type = data->ComponentType; c->layer = data->Layer; c->active = data->Active; c->textRefId = DEFAULT_TEXT_REF_ID;
-    LMHServiceRegistrationData *service = data->ServiceRegistrationData;
     if (service && data->ServiceRegistrationDataSize >= (int)sizeof *service) {
         if (service->ServiceId == LMH_SERVICE_LEM && service->RegistrationData)
             c->textRefId = ((LEMRegistrationInfo *)service->RegistrationData)->TextRefId;
@@ -183,6 +288,9 @@ int LMH_WrapRegisterComponent(LMHComponentRegistrationData *data)
 
 int LMH_WrapUnregisterComponent(void *instanceId)
 {
+    Request request = { .op = OP_UNREGISTER, .id = (uintptr_t)instanceId };
+    Reply reply = { 0 };
+    if (forward(&request, &reply)) return reply.rc;
     pthread_mutex_lock(&lock);
     int found = -1;
     for (int i = 0; i < componentCount; i++)
@@ -198,6 +306,11 @@ int LMH_WrapUnregisterComponent(void *instanceId)
 int LMH_WrapCallServiceFunction(void *instanceId, uint32_t serviceId, uint32_t commandId, int dataSize, void *pData)
 {
     (void)serviceId; /* callers pass the LEM commands for the LEM and the LLM service */
+    Request request = { .op = OP_CALL, .id = (uintptr_t)instanceId, .service = serviceId, .command = commandId,
+                        .dataSize = pData && dataSize > 0 && dataSize <= (int)sizeof request.data ? dataSize : 0 };
+    if (request.dataSize) memcpy(request.data, pData, (size_t)request.dataSize);
+    Reply reply = { 0 };
+    if (forward(&request, &reply)) return reply.rc;
     uintptr_t instance = (uintptr_t)instanceId;
     pthread_mutex_lock(&lock);
     Component *cmp = find_component(instance);
@@ -231,6 +344,9 @@ int LMH_WrapCallServiceFunction(void *instanceId, uint32_t serviceId, uint32_t c
 
 int LEM_RequestReset(void)
 {
+    Request request = { .op = OP_RESET };
+    Reply reply = { 0 };
+    if (forward(&request, &reply)) return reply.rc;
     pthread_mutex_lock(&lock);
     alarmCount = 0;
     char *xml = alarms_xml();
