@@ -14,6 +14,9 @@ public enum RemServerRuntimeStatus
     Running = 3,
     // The project runtime's (109) and web server's (068) name for a running project.
     Started = Running,
+    // The FAST UI runtime modules' (020-026) name for the same state (the runtime's "initialised"): a module that
+    // reports it after its initialization runs, and the runtime activates the project's modules.
+    Initialized = Running,
     Stopped = 4,
     OnExit = 5,
     ErrorOnLoading = 6,
@@ -45,7 +48,6 @@ public enum RemServerRuntimeStatus
     // Statuses the FAST UI runtime modules (020-026) return from their lifecycle steps
     Created,
     Initiated,
-    Initialized,
     Activating,
     Activated,
     Deactivated,

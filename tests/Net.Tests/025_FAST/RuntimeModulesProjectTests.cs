@@ -51,10 +51,11 @@ namespace Net.Tests.FASTUIRuntimeModules
 
                 // LEM: the module's error becomes an active alarm and a current alarm; the HMI's reset clears it.
                 Assert.Equal(0, CallBackServiceTests.NotifyErrorOf(instanceId, 0x51));
+                Assert.Contains("Axis2", (string)await WaitForValueAsync(client, "__FAST.LEM.CurrentAlarms", v => v is string s && s.Contains("Axis2")));
                 var alarm = Assert.Single(await WaitForAlarmsAsync(client, a => a.Length > 0));
                 Assert.Equal($"Err_10754_81_0x{(long)instanceId:x}", alarm.Name);
-                Assert.Contains("Axis2", (string)await WaitForValueAsync(client, "__FAST.LEM.CurrentAlarms", v => v is string s && s.Contains("Axis2")));
                 Assert.True(await client.VariableManager.SetRawValueAsync("__FAST.LEM.RequestReset", true));
+                Assert.DoesNotContain("Axis2", (string)await WaitForValueAsync(client, "__FAST.LEM.CurrentAlarms", v => v is string s && !s.Contains("Axis2")));
                 Assert.Empty(await WaitForAlarmsAsync(client, a => a.Length == 0));
             }
             finally
@@ -84,7 +85,7 @@ namespace Net.Tests.FASTUIRuntimeModules
             {
                 ("__FAST.LEM.CurrentAlarms", Pfm.VariableDataType.String), ("__FAST.LEM.NumberOfCurrentAlarms", Pfm.VariableDataType.Int32),
                 ("__FAST.LEM.RequestReset", Pfm.VariableDataType.Boolean), ("__FAST.LMH.DeviceTree", Pfm.VariableDataType.String),
-                ("__FAST.LMH.NumberOfComponents", Pfm.VariableDataType.Int32),
+                ("__FAST.LMH.NumberOfComponents", Pfm.VariableDataType.Int32), ("Internal.__CURRENT_LANGUAGE.LCID", Pfm.VariableDataType.Int32),
             })
                 channel.Variables.Add(name, new Pfm.Variable { Name = name, DataType = type, GroupName = "Default" });
             return projectFile;
