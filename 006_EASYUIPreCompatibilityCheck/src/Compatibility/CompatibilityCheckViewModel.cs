@@ -553,7 +553,7 @@ namespace EASY.UI.PreCompatibilityCheck.Compatibility
 
     private string CheckFileExtensionExists(string folderPath, string extension)
     {
-      string licFolderPath = string.Empty;
+      string licFolderPath = folderPath + "\\" + Path.GetFileName(folderPath) + extension;
       try
       {
         DirectoryInfo di = new DirectoryInfo(folderPath);
@@ -580,6 +580,8 @@ namespace EASY.UI.PreCompatibilityCheck.Compatibility
 
     public void CompatibilityCheckOpening(string solutionPath,string solutionName)
     {
+      Reason = Reason.None;
+      SelectionOption = string.Empty;
       if (File.Exists(solutionPath))
       {
         LoadProjectConfiguration(Path.GetDirectoryName(solutionPath), Path.GetFileNameWithoutExtension(solutionName));

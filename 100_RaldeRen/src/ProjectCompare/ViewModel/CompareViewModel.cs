@@ -1,8 +1,11 @@
 using System;
 using System.Threading.Tasks;
+using RaldeRen.Localization;
+using RaldeRen.ProjectCompare.Components;
 using RaldeRen.ProjectCompare.Model;
 using RaldeRen.ProjectCompare.Services;
 using RaldeRen.Provider;
+using RaldeRen.Tools;
 
 namespace RaldeRen.ProjectCompare.ViewModel
 {
@@ -14,6 +17,13 @@ namespace RaldeRen.ProjectCompare.ViewModel
     {
         private ProjectFileNamesParameters fileNames;
         private CompareRoot root;
+
+        public CompareViewModel()
+        {
+            this.CopyToLeftCommand = new SimpleCommand(item => (item as CompareBase)?.CopyToSide(Side.Left));
+            this.CopyToRightCommand = new SimpleCommand(item => (item as CompareBase)?.CopyToSide(Side.Right));
+            this.SaveCommand = new SimpleCommand(_ => this.Save(new NestableProgress()));
+        }
 
         public Type ModelType => null;
 
@@ -29,6 +39,15 @@ namespace RaldeRen.ProjectCompare.ViewModel
             private set { this.root = value; this.OnPropertyChanged(); }
         }
 
+        /// <summary>
+        /// The view's copy commands: the parameter is the compare object chosen in the view.
+        /// </summary>
+        public SimpleCommand CopyToLeftCommand { get; }
+
+        public SimpleCommand CopyToRightCommand { get; }
+
+        public SimpleCommand SaveCommand { get; }
+
         public Task SetParameters(IParameters parameters)
         {
             this.fileNames = parameters as ProjectFileNamesParameters;
@@ -36,7 +55,8 @@ namespace RaldeRen.ProjectCompare.ViewModel
         }
 
         /// <summary>
-        /// Compares the projects of the command line once the view is loaded.
+        /// Compares the projects of the command line once the view is loaded; a project file that
+        /// can't be opened is reported instead.
         /// </summary>
         public void Init()
         {
@@ -45,7 +65,15 @@ namespace RaldeRen.ProjectCompare.ViewModel
                 return;
             }
 
-            this.Compare(ProjectFactory.CreateProject(this.fileNames.ProjectFileNameLeft), ProjectFactory.CreateProject(this.fileNames.ProjectFileNameRight), new NestableProgress());
+            IProject left = ProjectFactory.CreateProject(this.fileNames.ProjectFileNameLeft);
+            IProject right = ProjectFactory.CreateProject(this.fileNames.ProjectFileNameRight);
+            if (left == null || right == null)
+            {
+                Program.Notification?.Notify(NotifyType.Error, TextRes.GetText("MsgReadProjectFile") + Environment.NewLine + (left == null ? this.fileNames.ProjectFileNameLeft : this.fileNames.ProjectFileNameRight));
+                return;
+            }
+
+            this.Compare(left, right, new NestableProgress());
         }
 
         /// <summary>
