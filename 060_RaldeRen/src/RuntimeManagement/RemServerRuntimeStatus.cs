@@ -14,9 +14,10 @@ public enum RemServerRuntimeStatus
     Running = 3,
     // The project runtime's (109) and web server's (068) name for a running project.
     Started = Running,
-    // The FAST UI runtime modules' (020-026) name for the same state (the runtime's "initialised"): a module that
-    // reports it after its initialization runs, and the runtime activates the project's modules.
+    // The FAST UI runtime modules' (020-026) names for the same state (the runtime's "initialised"): a module that
+    // reports one after its initialization runs, and the runtime activates the project's modules.
     Initialized = Running,
+    Initiated = Running,
     Stopped = 4,
     OnExit = 5,
     ErrorOnLoading = 6,
@@ -47,7 +48,6 @@ public enum RemServerRuntimeStatus
     Offline,
     // Statuses the FAST UI runtime modules (020-026) return from their lifecycle steps
     Created,
-    Initiated,
     Activating,
     Activated,
     Deactivated,
