@@ -871,26 +871,6 @@ namespace FAST.UI.LEM
                                                 lemErrorServerTextID,
                                                 lemGroupServerTextID)
                                             .ConfigureAwait(false);
-
-                                        // This check runs after the alarm is created. If a
-                                        // matching mapped alarm is active, it is cleared with the
-                                        // component timestamp.
-                                        if (FAST.UI.Runtime.LEMService.DynAlarmsIdList.Values.Any(x => x.EventId == lemErrorDefText + "_" + lemComponent.IID))
-                                        {
-                                            idDyn = (from current in FAST.UI.Runtime.LEMService.DynAlarmsIdList where current.Value.EventId == lemErrorDefText + "_" + lemComponent.IID select current.Key)
-                                                .FirstOrDefault();
-
-                                            if (idDyn != 0)
-                                            {
-                                                var remCurrentAlarms3 = await _alarmServer.GetActiveAlarmsAsync().ConfigureAwait(false);
-
-                                                if (remCurrentAlarms3.Any(x => x.ID == idDyn))
-                                                {
-                                                    success = await _alarmServer.ClearAlarmAsync(idDyn, lemComponentUpdateDateTime, _lemUserInfo)
-                                                        .ConfigureAwait(false);
-                                                }
-                                            }
-                                        }
                                     }
                                 }
                             }

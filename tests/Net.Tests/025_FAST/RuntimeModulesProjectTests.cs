@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO.Compression;
 using System.Runtime.InteropServices;
 using FAST.UI.Communication.CallBacks;
 using Net.Tests.FASTUICommunicationCallBacks;
@@ -22,15 +23,27 @@ namespace Net.Tests.FASTUIRuntimeModules
         private readonly int port = Host.FreePort();
         private Process? manager;
 
+        /// <summary>030 LEMServiceProvider.LDPFileDirectory/LDPFileName.</summary>
+        private const string ldp = "/tmp/SoftPlcParameter/PTADeviceDescription.lpk";
+
         public void Dispose()
         {
             SetFrameSocket(null);
             Host.CleanUp(root, manager);
+            File.Delete(ldp);
+            File.Delete("/tmp/LogBook/Export/EASYUILogDataExport.bin");
         }
 
         [Fact]
         public async Task The_runtime_runs_the_LMH_LEM_and_LLM_modules_of_a_started_project()
         {
+            // The controller's device description package with the error texts of the frame's text list (10754), read
+            // when the LEM module starts.
+            Directory.CreateDirectory(Path.GetDirectoryName(ldp)!);
+            File.Delete(ldp);
+            using (var zip = ZipFile.Open(ldp, ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("Device.LXD").Open()))
+                writer.Write("<LanrovelXmlDocument Lang=\"en-US\"><Device><ErrorList><Error RID=\"E81\" Number=\"81\" TextRefID=\"10754\">Axis jammed</Error></ErrorList></Device></LanrovelXmlDocument>");
             var projectFile = NewProject(root);
             projectFile.Save();
             string socket = Path.Combine(root, "frame.sock");
@@ -57,6 +70,11 @@ namespace Net.Tests.FASTUIRuntimeModules
                 Assert.True(await client.VariableManager.SetRawValueAsync("__FAST.LEM.RequestReset", true));
                 Assert.DoesNotContain("Axis2", (string)await WaitForValueAsync(client, "__FAST.LEM.CurrentAlarms", v => v is string s && !s.Contains("Axis2")));
                 Assert.Empty(await WaitForAlarmsAsync(client, a => a.Length == 0));
+
+                // The HMI's logbook request: the frame exports its logbook, the module publishes it with the LXD's text.
+                Assert.True(await client.VariableManager.SetRawValueAsync("__FAST.LEM.UpdateLogbook", true));
+                var id = $"\"ID\":\"0x{(long)instanceId:x}\"";
+                Assert.Contains(id + ",\"ET\":\"Axis jammed\"", (string)await WaitForValueAsync(client, "__FAST.LEM.Logbook", v => v is string s && s.Contains(id)));
             }
             finally
             {
@@ -84,7 +102,9 @@ namespace Net.Tests.FASTUIRuntimeModules
             foreach (var (name, type) in new[]
             {
                 ("__FAST.LEM.CurrentAlarms", Pfm.VariableDataType.String), ("__FAST.LEM.NumberOfCurrentAlarms", Pfm.VariableDataType.Int32),
-                ("__FAST.LEM.RequestReset", Pfm.VariableDataType.Boolean), ("__FAST.LMH.DeviceTree", Pfm.VariableDataType.String),
+                ("__FAST.LEM.RequestReset", Pfm.VariableDataType.Boolean), ("__FAST.LEM.UpdateLogbook", Pfm.VariableDataType.Boolean),
+                ("__FAST.LEM.Logbook", Pfm.VariableDataType.String), ("__FAST.LEM.NumberOfLogbookItems", Pfm.VariableDataType.UInt32),
+                ("__FAST.LEM.NumberOfPageLogbookItems", Pfm.VariableDataType.Int32), ("__FAST.LMH.DeviceTree", Pfm.VariableDataType.String),
                 ("__FAST.LMH.NumberOfComponents", Pfm.VariableDataType.Int32), ("Internal.__CURRENT_LANGUAGE.LCID", Pfm.VariableDataType.Int32),
             })
                 channel.Variables.Add(name, new Pfm.Variable { Name = name, DataType = type, GroupName = "Default" });
