@@ -13,10 +13,10 @@ using RaldeRen.RuntimeManagement;
 namespace Net.Tests.FASTUIRuntimeModules
 {
     /// <summary>
-    /// Does the runtime's part for the FAST UI runtime modules (020-026): a project with the internal variables the
-    /// module publishes to, the FAST UI composition root (028's Aggregator), the runtime's language, variable (and alarm)
-    /// servers started on it, and the modules started after them through the same lifecycle (create, initialize,
-    /// activate, exit) on the same object registry.
+    /// Does the runtime's part for the LLM module's (023) seat test: a project with the internal variables the module
+    /// publishes to, the FAST UI composition root (028's Aggregator), the runtime's language and variable servers started
+    /// on it, and the module started after them through the same lifecycle (create, initialize, activate, exit) on the same
+    /// object registry. (The FAST UI modules' end-to-end test starts them in the runtime host 108 instead.)
     /// </summary>
     internal sealed class RuntimeModuleHost : IAsyncDisposable
     {
@@ -37,29 +37,18 @@ namespace Net.Tests.FASTUIRuntimeModules
         }
 
         private readonly VariableServer variableServer = new VariableServer();
-        private RaldeRen.Runtime.AlarmServer.AlarmServer alarmServer;
 
         public IObjectService Objects { get; } = new ObjectRegistry();
 
         public ProjectFile Project { get; } = new ProjectFile();
 
-        public static Task<RuntimeModuleHost> StartAsync(params (string name, VariableDataType type)[] variables)
-            => StartAsync(null, variables);
-
-        /// <summary>Starts the servers; with an alarm system the runtime's alarm server too.</summary>
-        public static async Task<RuntimeModuleHost> StartAsync(AlarmSystem alarmSystem, params (string name, VariableDataType type)[] variables)
+        /// <summary>Starts the servers.</summary>
+        public static async Task<RuntimeModuleHost> StartAsync(params (string name, VariableDataType type)[] variables)
         {
             // The composition root of the FAST UI services the modules resolve (a runtime process builds it once; its
             // callback service opens and closes the native callback interface once).
             FAST.UI.Mappings.Aggregator.CreateHostBuilder();
             var host = new RuntimeModuleHost();
-            if (alarmSystem != null)
-            {
-                host.Project.Systems.Add(new ProjectSystem());
-                host.Project.Systems.Add(new LoggingSystem());
-                host.Project.Systems.Add(alarmSystem);
-                host.alarmServer = new RaldeRen.Runtime.AlarmServer.AlarmServer();
-            }
             var variableSystem = new VariableSystem();
             host.Project.Systems.Add(variableSystem);
             host.Project.Systems.Add(new LanguageSystem());
@@ -75,12 +64,6 @@ namespace Net.Tests.FASTUIRuntimeModules
             await languageServer.InitializeAsync(CancellationToken.None);
             await host.variableServer.InitializeAsync(CancellationToken.None);
             await host.variableServer.ActivateAsync(CancellationToken.None);
-            if (host.alarmServer != null)
-            {
-                await host.alarmServer.CreateAsync(host.Objects, null, host.Project, CancellationToken.None);
-                await host.alarmServer.InitializeAsync(CancellationToken.None);
-                await host.alarmServer.ActivateAsync(CancellationToken.None);
-            }
             return host;
         }
 
@@ -93,25 +76,8 @@ namespace Net.Tests.FASTUIRuntimeModules
                 await module.ActivateAsync(CancellationToken.None),
             };
 
-        /// <summary>Waits until the variable holds a value that satisfies the condition, or 10 s have passed.</summary>
-        public async Task<object> WaitForValueAsync(string name, Func<object, bool> condition)
-        {
-            var server = Objects.GetObject<IVariableServer>();
-            var reader = new RemClientInformation { ClientId = Guid.NewGuid() };
-            object value = null;
-            for (var end = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < end; await Task.Delay(100))
-            {
-                value = (await server.ReadAsync(reader, new[] { name }, false, true)).VariableValues.Single().Value;
-                if (condition(value))
-                    break;
-            }
-            return value;
-        }
-
         public async ValueTask DisposeAsync()
         {
-            if (alarmServer != null)
-                await alarmServer.ExitAsync();
             await variableServer.ExitAsync();
         }
     }
