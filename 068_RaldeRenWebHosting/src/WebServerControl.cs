@@ -28,14 +28,14 @@ namespace RaldeRen.WebHosting
         private DebugTraceSource<WebServerTraceGroups> traceSource;
 
         /// <summary>
-        /// A negative MaxInitialConnects and zero MaxReconnects mean a lost connection is not
-        /// re-established; the Disconnected handler ends the process instead.
+        /// One initial connect means a start without a Server Manager fails; zero MaxReconnects
+        /// mean a lost connection is not re-established; the Disconnected handler ends the process instead.
         /// </summary>
         private static readonly CommunicationSettings communicationSettings = new CommunicationSettings
         {
             SendCommandTimeout = TimeSpan.FromSeconds(5),
             ConnectTimeout = TimeSpan.FromSeconds(10),
-            MaxInitialConnects = -1,
+            MaxInitialConnects = 1,
             MaxReconnects = 0,
             LocalTcpPort = CommunicationSettings.Default.LocalTcpPort,
             UseNamedPipes = CommunicationSettings.Default.UseNamedPipes

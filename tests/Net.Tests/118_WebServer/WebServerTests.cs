@@ -43,9 +43,9 @@ namespace Net.Tests.WebServer
 
         /// <summary>
         /// The web server's build output (README: 118_WebServer/bin/...), copied beside a settings file
-        /// that points its local channel at the fixture's port.
+        /// that points its local channel at the given port.
         /// </summary>
-        private string InstallWebServer()
+        internal static string InstallWebServer(int port)
         {
             var dir = Directory.CreateTempSubdirectory("webserver").FullName;
             foreach (var file in Directory.GetFiles(AppContext.BaseDirectory))
@@ -54,7 +54,7 @@ namespace Net.Tests.WebServer
                 if (name.StartsWith("SybeRen.WebServer") || name.StartsWith("RaldeRen.") || name.StartsWith("System."))
                     File.Copy(file, Path.Combine(dir, name));
             }
-            File.WriteAllText(Path.Combine(dir, "appsettings.json"), "{ \"CommunicationSettings\": { \"LocalTcpPort\": " + Port + " } }");
+            File.WriteAllText(Path.Combine(dir, "appsettings.json"), "{ \"CommunicationSettings\": { \"LocalTcpPort\": " + port + " } }");
             return dir;
         }
 
@@ -71,7 +71,7 @@ namespace Net.Tests.WebServer
         public Process StartWebServer(params string[] args)
         {
             var startInfo = new ProcessStartInfo("dotnet") { RedirectStandardError = true, RedirectStandardOutput = true };
-            startInfo.ArgumentList.Add(Path.Combine(InstallWebServer(), "SybeRen.WebServer.dll"));
+            startInfo.ArgumentList.Add(Path.Combine(InstallWebServer(Port), "SybeRen.WebServer.dll"));
             foreach (var arg in args)
                 startInfo.ArgumentList.Add(arg);
             return Process.Start(startInfo);
