@@ -19,6 +19,7 @@
  *    controller module) go to it; without the setting each process has a frame of its own.
  * No licence or controller is involved; nothing is sent beyond the local socket.
  */
+#include <errno.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -84,6 +85,7 @@ static int full(int fd, void *buf, size_t n, int writing)
 {
     for (size_t done = 0; done < n;) {
         ssize_t k = writing ? write(fd, (char *)buf + done, n - done) : read(fd, (char *)buf + done, n - done);
+        if (k < 0 && errno == EINTR) continue; /* the .NET runtime's own signals interrupt blocking calls */
         if (k <= 0) return -1;
         done += (size_t)k;
     }
@@ -95,7 +97,9 @@ static int connect_frame(const char *socketPath)
     struct sockaddr_un address = { .sun_family = AF_UNIX };
     snprintf(address.sun_path, sizeof address.sun_path, "%s", socketPath);
     int fd = socket(AF_UNIX, SOCK_STREAM, 0);
-    if (fd >= 0 && connect(fd, (struct sockaddr *)&address, sizeof address) == 0) return fd;
+    int rc = -1;
+    if (fd >= 0) while ((rc = connect(fd, (struct sockaddr *)&address, sizeof address)) != 0 && errno == EINTR) { }
+    if (rc == 0) return fd;
     if (fd >= 0) close(fd);
     return -1;
 }
@@ -187,7 +191,8 @@ int LEM_RequestReset(void);
 /* serves the calls of other processes, one request per connection */
 static void *serve(void *listener)
 {
-    for (int fd; (fd = accept((int)(intptr_t)listener, NULL, NULL)) >= 0; close(fd)) {
+    for (int fd; (fd = accept((int)(intptr_t)listener, NULL, NULL)) >= 0 || errno == EINTR; fd >= 0 ? close(fd) : 0) {
+        if (fd < 0) continue;
         Request q; Reply r = { 0 };
         if (full(fd, &q, sizeof q, 0)) continue;
         q.name[sizeof q.name - 1] = q.path[sizeof q.path - 1] = 0;

@@ -62,10 +62,16 @@ namespace Net.Tests.WebGateway
             Assert.Contains("\\\"Name\\\":\\\"Level\\\"", values);
             Assert.Contains("\\\"Value\\\":0", values);
 
-            // A second run in the same session is answered for the project already running (once the session's runtime
-            // client has seen it running).
-            await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1b\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
-            string again = await ReceiveAsync(ws, "RRunProject", cts.Token);
+            // A second run in the same session is answered for the project already running, once the session's runtime
+            // client has seen it running (107 learns the status from the Server Manager's events, so it is asked again).
+            string again = null;
+            for (int i = 0; i < 10 && (again == null || again.Contains("ignoring command")); i++)
+            {
+                if (again != null)
+                    await Task.Delay(500);
+                await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1b\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
+                again = await ReceiveAsync(ws, "RRunProject", cts.Token);
+            }
             Assert.True(again.Contains("\\\"Succeeded\\\":true"), again);
 
             // The logged-on client suspends and resumes; the gateway confirms the resume only for a suspended session,
