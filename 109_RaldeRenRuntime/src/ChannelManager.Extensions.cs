@@ -12,7 +12,7 @@ namespace RaldeRen.Runtime
         public static async Task ReleaseClientLicenseAsync(this LicenseClientCountValue license, RemClientInformation clientInfo, int runMembers)
         {
             // Releases first, so the traced values show the state after the release.
-            await license.ReleaseCurrentValueAsync(runMembers).ConfigureAwait(false);
+            await license.ReleaseCurrentValueAsync(runMembers, clientInfo).ConfigureAwait(false);
 
             ProjectManager.TraceSource.TraceInformation(
                 ProjectManagerTraceGroups.License,
@@ -47,7 +47,7 @@ namespace RaldeRen.Runtime
             // Built once because every trace branch below uses it.
             string clientInfoString = clientInfo.ToInfoString();
 
-            var (result, accepted) = await license.ValidateClientValueAsync(runMembers).ConfigureAwait(false);
+            var (result, accepted) = await license.ValidateClientValueAsync(runMembers, clientInfo).ConfigureAwait(false);
 
             // Accepted results other than the three listed are returned without a trace.
             if (accepted)

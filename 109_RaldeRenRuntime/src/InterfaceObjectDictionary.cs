@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RaldeRen.Communication;
+using RaldeRen.IniFile;
+using RaldeRen.Runtime.Internals.License;
 
 namespace RaldeRen.Runtime
 {
@@ -79,11 +81,20 @@ namespace RaldeRen.Runtime
       }
 
       /// <summary>
-      /// Called once all server modules are created and have registered their objects; the
-      /// dictionary answers the same before and after.
+      /// Called once all server modules are created and have registered their objects: the licence
+      /// callbacks they registered by name go to the project's licence manager. Modules name them by
+      /// the licence file's [RaldeRen] keys; the web client seats are the runtime's MaxWebClients value.
       /// </summary>
       public void CreateFinished()
       {
+         var licenseManager = GetObject<LicenseManager>();
+         lock (objects)
+         {
+            foreach (var ((type, name), registered) in objects.Where(o => o.Key.type == typeof(ILicenseValueCallback)))
+            {
+               licenseManager?.RegisterCallback(name == "RaldeRen.WebClients" ? $"{LicenseSection.PROJECT}.{LicenseKey.MaxWebClients}" : name, (ILicenseValueCallback)registered);
+            }
+         }
       }
 
       public string[] GetRegisteredObjects()

@@ -75,6 +75,17 @@ namespace Net.Tests.FASTUIRuntimeModules
                 Assert.True(await client.VariableManager.SetRawValueAsync("__FAST.LEM.UpdateLogbook", true));
                 var id = $"\"ID\":\"0x{(long)instanceId:x}\"";
                 Assert.Contains(id + ",\"ET\":\"Axis jammed\"", (string)await WaitForValueAsync(client, "__FAST.LEM.Logbook", v => v is string s && s.Contains(id)));
+
+                // LLM: the licence stand-in's demo licence allows one web client; the LLM module gives it a free seat,
+                // which returns when the client leaves (a seat kept would make the third need a key, which is refused).
+                for (int i = 0; i < 3; i++)
+                {
+                    var web = new ServerRuntimeClient();
+                    Assert.True((await web.StartWithWebAccessModeAsync("Plant", "7.3", "web" + i, false, "127.0.0.1", port, default)).StartProjectSucceeded());
+                    if (i == 2)
+                        Assert.False((await new ServerRuntimeClient().StartWithWebAccessModeAsync("Plant", "7.3", "more", false, "127.0.0.1", port, default)).StartProjectSucceeded());
+                    await web.StopAsync();
+                }
             }
             finally
             {

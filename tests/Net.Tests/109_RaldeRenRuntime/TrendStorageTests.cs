@@ -10,7 +10,6 @@ using RaldeRen.Runtime.Database;
 using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.TrendServer;
 using RaldeRen.RuntimeManagement;
-using Net.Tests.FASTUIRuntimeModules;
 using Xunit;
 
 namespace Net.Tests.RaldeRenRuntime
@@ -37,7 +36,7 @@ namespace Net.Tests.RaldeRenRuntime
             languages.Languages.Add(new Language { Name = "English", Lcid = 1033 });
             projectFile.Systems.Add(languages);
 
-            var objects = new RuntimeModuleHost.ObjectRegistry();
+            var objects = new InterfaceObjectDictionary(null);
             objects.RegisterObject<IHostConfiguration>(new HostConfiguration().SetToDefaults().UsingSqlClientFactory<SQLiteClientFactory>());
             var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
             await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);

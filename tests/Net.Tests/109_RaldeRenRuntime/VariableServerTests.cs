@@ -8,7 +8,6 @@ using RaldeRen.RemoteService;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.VariableServer;
 using RaldeRen.RuntimeManagement;
-using Net.Tests.FASTUIRuntimeModules;
 using Xunit;
 
 namespace Net.Tests.RaldeRenRuntime
@@ -27,7 +26,7 @@ namespace Net.Tests.RaldeRenRuntime
             variableSystem.Channels.Add(channel);
             channel.Variables.Add("Level", new Variable { DataType = VariableDataType.Int32, GroupName = "Default" });
 
-            var objects = new RuntimeModuleHost.ObjectRegistry();
+            var objects = new InterfaceObjectDictionary(null);
             var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
             var variableServer = new VariableServer();
             await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);

@@ -36,9 +36,9 @@ namespace RaldeRen.Runtime.Internals.License
 			return licenseValue == -1 || currentValue <= licenseValue;
 		}
 
-		public async Task<(RemStartServerSuccess, bool)> ValidateClientValueAsync(int membersCount)
+		public async Task<(RemStartServerSuccess, bool)> ValidateClientValueAsync(int membersCount, RemClientInformation? clientInfo = null)
 		{
-			if (await ValidateCurrentValueAsync(membersCount).ConfigureAwait(false))
+			if (await ValidateCurrentValueAsync(membersCount, clientInfo).ConfigureAwait(false))
 			{
 				// Returns the start result and whether the start is allowed; an invalid count with
 				// a non-development license gives -1 and false.

@@ -162,13 +162,13 @@ namespace RaldeRen.Runtime.Internals.License
         /// Errors thrown by the check or by the callback are swallowed, so the release step in
         /// OnReleaseValueAsync still runs.
         /// </summary>
-        public Task ReleaseCurrentValueAsync(T current)
+        public Task ReleaseCurrentValueAsync(T current, object infoTag = null)
         {
             CurrentValue = current;
             try
             {
                 Valid = OnCheckValue(CurrentValue, Value);
-                valueCallback?.OnReleaseLicense(Id, PropertyFullName, Value, current);
+                valueCallback?.OnReleaseLicense(Id, infoTag ?? PropertyFullName, Value, current);
             }
             catch
             {
@@ -182,14 +182,17 @@ namespace RaldeRen.Runtime.Internals.License
             return Task.CompletedTask;
         }
 
-        public async Task<bool> ValidateCurrentValueAsync(T current)
+        /// <summary>
+        /// The callback is told the source of the check: the given tag (a client's information), else the value's name.
+        /// </summary>
+        public async Task<bool> ValidateCurrentValueAsync(T current, object infoTag = null)
         {
             CurrentValue = current;
             
             var valid = await OnValidateValue(reader, current).ConfigureAwait(false);
             // Both the comparison and the callback must agree. Without a callback, only the
             // comparison decides.
-            valid = Valid = valid && (valueCallback?.OnCheckLicense(Id, PropertyFullName, Value, CurrentValue) ?? true);
+            valid = Valid = valid && (valueCallback?.OnCheckLicense(Id, infoTag ?? PropertyFullName, Value, CurrentValue) ?? true);
 
             return valid;
         }
