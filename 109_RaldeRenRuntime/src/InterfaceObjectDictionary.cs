@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RaldeRen.Communication;
-using RaldeRen.IniFile;
 using RaldeRen.Runtime.Internals.License;
 
 namespace RaldeRen.Runtime
@@ -82,8 +81,7 @@ namespace RaldeRen.Runtime
 
       /// <summary>
       /// Called once all server modules are created and have registered their objects: the licence
-      /// callbacks they registered by name go to the project's licence manager. Modules name them by
-      /// the licence file's [RaldeRen] keys; the web client seats are the runtime's MaxWebClients value.
+      /// callbacks they registered by name go to the project's licence manager.
       /// </summary>
       public void CreateFinished()
       {
@@ -92,7 +90,7 @@ namespace RaldeRen.Runtime
          {
             foreach (var ((type, name), registered) in objects.Where(o => o.Key.type == typeof(ILicenseValueCallback)))
             {
-               licenseManager?.RegisterCallback(name == "RaldeRen.WebClients" ? $"{LicenseSection.PROJECT}.{LicenseKey.MaxWebClients}" : name, (ILicenseValueCallback)registered);
+               licenseManager?.RegisterCallback(name, (ILicenseValueCallback)registered);
             }
          }
       }

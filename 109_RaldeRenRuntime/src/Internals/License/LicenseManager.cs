@@ -306,7 +306,8 @@ internal partial class LicenseManager : IProjectLicense
 			return;
 		}
 
-		var result = this.values.GetValue(name);
+		// Modules name the web client seats by the licence file's [RaldeRen] key; the runtime's value is MaxWebClients.
+		var result = this.values.GetValue(name == "RaldeRen.WebClients" ? $"{LicenseSection.PROJECT}.{LicenseKey.MaxWebClients}" : name);
 		// Unknown names find no value, so the callback is dropped.
 		result?.AddCallback(licValCb);
 	}
