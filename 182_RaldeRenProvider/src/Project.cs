@@ -69,6 +69,11 @@ namespace RaldeRen.Provider
                 return new LanguageSystem(this);
             }
 
+            if (type == typeof(IRecipeSystem))
+            {
+                return new RecipeSystem(this);
+            }
+
             return null;
         }
 
