@@ -1,6 +1,7 @@
 extern alias pdbxml;
 
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RaldeRen.ProjectCompare.Model;
@@ -49,6 +50,17 @@ namespace Net48.Tests.RaldeRenProjectCompare
             return Path.Combine(dir, name + ".vw7");
         }
 
+        /// <summary>
+        /// Compares the two project files as the compare view does once they are opened (the view
+        /// runs this under its progress dialog).
+        /// </summary>
+        private static CompareViewModel Compare(string left, string right)
+        {
+            var viewModel = new CompareViewModel();
+            viewModel.Compare(ProjectFactory.CreateProject(left), ProjectFactory.CreateProject(right), new NestableProgress());
+            return viewModel;
+        }
+
         [Fact]
         public void ChangedVariable_IsFoundAndCopied_SaveIsRefusedWhileTheLicenceKeepsTheProjectReadOnly()
         {
@@ -57,9 +69,7 @@ namespace Net48.Tests.RaldeRenProjectCompare
             string right = CopyDemo("R" + suffix, t => t
                 .Replace("<Item Name=\"Setpoint\" Type=\"VT_I4\" />", "<Item Name=\"Setpoint\" Type=\"VT_R4\" />"));
 
-            var viewModel = new CompareViewModel();
-            viewModel.SetParameters(new ProjectFileNamesParameters { ProjectFileNameLeft = left, ProjectFileNameRight = right }).Wait();
-            viewModel.Init();
+            var viewModel = Compare(left, right);
 
             // The channel "Intern" is in the tree once, beside the project's own channel.
             Assert.Equal(new[] { "Intern", "Plc1" }, viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Channel).Select(c => c.Name));
@@ -69,16 +79,16 @@ namespace Net48.Tests.RaldeRenProjectCompare
             Assert.Equal(CompareState.Different, setpoint.State);
             Assert.Equal(CompareState.Different, viewModel.Root.State);
 
-            // Copy the right variable to the left, as the compare view's copy command does: the left
-            // model object takes the right type.
-            viewModel.CopyToLeftCommand.Execute(setpoint);
+            // Copy the right variable to the left, as the compare view's copy command does (nothing
+            // blocks it, so there is nothing to ask): the left model object takes the right type.
+            Assert.Empty(viewModel.Copy(setpoint, Side.Left, blocker => throw new InvalidOperationException("asked")));
             Assert.Equal("VT_R4", ((Variable)setpoint.ObjectLeft).Type);
             Assert.Equal(CompareState.Identical, setpoint.State);
 
             // Without a licence for project edit the provider keeps both projects read-only: the
             // saver hands the page on, the provider drops it, and the file stays as it was.
             Assert.True(viewModel.ProjectLeft.IsReadOnly);
-            viewModel.SaveCommand.Execute(null);
+            viewModel.Save(new NestableProgress());
             Assert.Contains("<Item Name=\"Setpoint\" Type=\"VT_I4\" />", File.ReadAllText(left));
             Assert.Equal("VT_I4", viewModel.ProjectLeft.GetSystem<IVariableSystem>().GetVariable("Plc1", "Setpoint").Type);
         }
@@ -118,9 +128,7 @@ namespace Net48.Tests.RaldeRenProjectCompare
             string right = CopyDemo("R" + suffix, t => alarms(t, "<Class Name=\"Alarm\" /><Class Name=\"Warning\" SngAck=\"-1\" />")
                 .Replace("</TextSystem>", "<Group Name=\"AlarmSystem\"><Groups><Group Name=\"Classes\"><Groups><Group Name=\"Warning\"><Texts><Text Name=\"Active\" Text=\"Kommt\" /></Texts></Group></Groups></Group></Groups></Group></TextSystem>"));
 
-            var viewModel = new CompareViewModel();
-            viewModel.SetParameters(new ProjectFileNamesParameters { ProjectFileNameLeft = left, ProjectFileNameRight = right }).Wait();
-            viewModel.Init();
+            var viewModel = Compare(left, right);
 
             var classes = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.AlarmClass).ToDictionary(c => c.Name);
             Assert.Equal(CompareState.Identical, classes["Alarm"].State);
@@ -137,6 +145,96 @@ namespace Net48.Tests.RaldeRenProjectCompare
             viewModel.Save(new NestableProgress());
             Assert.DoesNotContain("Warning", File.ReadAllText(left));
             Assert.Equal(new[] { "Alarm" }, viewModel.ProjectLeft.GetSystem<IAlarmSystem>().GetAlarmClasses().Select(c => c.Name));
+        }
+
+        /// <summary>
+        /// Compares two copies of the Demo project with recipes, the right one changed further by
+        /// changeRight.
+        /// </summary>
+        private CompareViewModel CompareRecipes(string leftRecipes, string rightRecipes, Func<string, string> changeRight = null)
+        {
+            Func<string, string, string> withRecipes = (text, recipes) => text
+                .Replace("<ServerComponents />", "<ServerComponents Recipe=\"1\" />")
+                .Replace("</ItemSystem>", "</ItemSystem><RecipeSystem><Recipes>" + recipes + "</Recipes></RecipeSystem>");
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            return Compare(CopyDemo("L" + suffix, t => withRecipes(t, leftRecipes)),
+                CopyDemo("R" + suffix, t => (changeRight ?? (x => x))(withRecipes(t, rightRecipes))));
+        }
+
+        [Fact]
+        public void RecipeAndLanguage_OfTheRightProject_AreFoundBesideTheOtherSystems()
+        {
+            var viewModel = CompareRecipes("<Recipe Name=\"Bread\" Cmt=\"Rye\" />", "<Recipe Name=\"Bread\" Cmt=\"Wheat\" /><Recipe Name=\"Cake\" />",
+                t => t.Replace("<Language LCID=\"1033\" Name=\"English\" />", "<Language LCID=\"1033\" Name=\"English\" /><Language LCID=\"1036\" Name=\"Francais\" />"));
+
+            // Every system both projects hand out is compared, the project settings first.
+            Assert.Equal(new[] { CompareObjectType.ProjectSystem, CompareObjectType.LanguageSystem, CompareObjectType.VariableSystem, CompareObjectType.AlarmSystem, CompareObjectType.RecipeSystem },
+                viewModel.Root.Containers.Select(c => c.ObjectType).ToArray());
+            var recipes = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Recipe).ToDictionary(c => c.Name, c => c.State);
+            Assert.Equal(CompareState.Different, recipes["Bread"]);
+            Assert.Equal(CompareState.RightOnly, recipes["Cake"]);
+            var languages = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Language).ToDictionary(c => c.Name, c => c.State);
+            Assert.Equal(CompareState.Identical, languages["1033"]);
+            Assert.Equal(CompareState.RightOnly, languages["1036"]);
+        }
+
+        [Fact]
+        public void NextDiffAndPrevDiff_SelectTheNextAndPreviousElementThatIsNotIdentical()
+        {
+            var viewModel = CompareRecipes("<Recipe Name=\"A\" /><Recipe Name=\"B\" Cmt=\"1\" /><Recipe Name=\"C\" />",
+                "<Recipe Name=\"A\" /><Recipe Name=\"B\" Cmt=\"2\" /><Recipe Name=\"C\" /><Recipe Name=\"D\" />");
+
+            // The compare starts on the list of the systems, at the first; the recipes are the first
+            // that differ.
+            Assert.Equal(CompareObjectType.ProjectSystem, viewModel.Selected.ObjectType);
+            viewModel.NextDiffCommand.Execute(null);
+            Assert.Equal(CompareObjectType.RecipeSystem, viewModel.Selected.ObjectType);
+            viewModel.OpenContainerCommand.Execute(null);
+            viewModel.OpenContainerCommand.Execute(null);
+            Assert.Equal(new[] { "A", "B", "C", "D" }, viewModel.Elements.Select(e => e.Name));
+            Assert.Equal("A", viewModel.Selected.Name);
+
+            viewModel.NextDiffCommand.Execute(null);
+            Assert.Equal("B", viewModel.Selected.Name);
+            viewModel.NextDiffCommand.Execute(null);
+            Assert.Equal("D", viewModel.Selected.Name);
+            viewModel.NextDiffCommand.Execute(null);
+            Assert.Equal("D", viewModel.Selected.Name);
+            viewModel.PrevDiffCommand.Execute(null);
+            Assert.Equal("B", viewModel.Selected.Name);
+            viewModel.PrevDiffCommand.Execute(null);
+            Assert.Equal("B", viewModel.Selected.Name);
+            viewModel.PrevCommand.Execute(null);
+            Assert.Equal("A", viewModel.Selected.Name);
+
+            // Back goes up to the list the recipe classes are in.
+            viewModel.BackCommand.Execute(null);
+            Assert.Equal(CompareObjectType.RecipeClasses, viewModel.Selected.ObjectType);
+        }
+
+        [Fact]
+        public void CopyOfARecipeThatNeedsAVariableOnlyInTheRightProject_IsNotDoneWhenTheQuestionIsRefused()
+        {
+            var viewModel = CompareRecipes("", "<Recipe Name=\"Cake\" ItmLoad=\"Plc1.Load\" />",
+                t => t.Replace("<Item Name=\"Setpoint\" Type=\"VT_I4\" />", "<Item Name=\"Setpoint\" Type=\"VT_I4\" /><Item Name=\"Load\" Type=\"VT_BOOL\" />"));
+            CompareBase cake = viewModel.Root.GetAllChilds().Single(c => c.ObjectType == CompareObjectType.Recipe);
+            Assert.Equal(CompareState.RightOnly, cake.State);
+
+            // The recipe's load trigger is only in the right project: the copy to the left asks
+            // whether it goes along (with its channel, which is one-sided through it; the copy
+            // commands ask with AskCopyBlockerDialog); refused, nothing is copied.
+            ISet<CompareBase> asked = null;
+            Assert.Empty(viewModel.Copy(cake, Side.Left, blocker => { asked = blocker; return false; }));
+            CompareBase load = asked.Single(b => b.ObjectType == CompareObjectType.Variable);
+            Assert.Equal("Plc1.Load", load.FullName);
+            Assert.Equal(CompareState.RightOnly, cake.State);
+            Assert.Null(cake.ObjectLeft);
+            Assert.Equal(CompareState.RightOnly, load.State);
+
+            // Agreed, the variable is copied with the recipe.
+            viewModel.Copy(cake, Side.Left, blocker => true);
+            Assert.Equal(CompareState.Identical, cake.State);
+            Assert.Equal(CompareState.Identical, load.State);
         }
     }
 }

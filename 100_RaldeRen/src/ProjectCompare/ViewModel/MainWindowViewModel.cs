@@ -2,13 +2,16 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using RaldeRen.Localization;
+using RaldeRen.ProjectCompare.Components;
 using RaldeRen.ProjectCompare.Model;
 using RaldeRen.ProjectCompare.Services;
+using RaldeRen.ProjectCompare.View;
 
 namespace RaldeRen.ProjectCompare.ViewModel
 {
     /// <summary>
-    /// The main window: shows each view the navigation service integrates as its content.
+    /// The main window: shows each view the navigation service integrates as its content, and runs
+    /// the menu's commands that are not the compare view's: quit and about.
     /// </summary>
     internal class MainWindowViewModel : ViewModelBase, IMainWindowViewModel
     {
@@ -17,6 +20,16 @@ namespace RaldeRen.ProjectCompare.ViewModel
 
         public MainWindowViewModel()
         {
+            this.QuitCommand = new SimpleCommand(_ => this.App?.MainWindow?.Close());
+            this.AboutCommand = new SimpleCommand(_ => ServiceProvider.GetService<INavigationService>()?.ShowDialogView(typeof(AboutDialog)));
+
+            // The colours of the compare states are those the settings keep.
+            var settings = ServiceProvider.GetService<ISettingsService>();
+            if (settings != null)
+            {
+                UiOptions.Read(settings);
+            }
+
             var navigation = ServiceProvider.GetService<INavigationService>();
             if (navigation != null)
             {
@@ -47,6 +60,10 @@ namespace RaldeRen.ProjectCompare.ViewModel
             get => this.content;
             set { this.content = value; this.OnPropertyChanged(); }
         }
+
+        public SimpleCommand QuitCommand { get; }
+
+        public SimpleCommand AboutCommand { get; }
 
         public Task SetParameters(IParameters parameters)
         {

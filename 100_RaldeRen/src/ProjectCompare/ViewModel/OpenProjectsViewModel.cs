@@ -241,7 +241,7 @@ namespace RaldeRen.ProjectCompare.ViewModel
 
         /// <summary>
         /// Each project moves to the top of its side's list and the pair to the top of the groups,
-        /// with the time now; pins are kept.
+        /// with the time now; pins are kept. The dialog closes and the pair goes to the compare view.
         /// </summary>
         private void Compare(object parameter)
         {
@@ -266,6 +266,8 @@ namespace RaldeRen.ProjectCompare.ViewModel
             }
 
             DialogResult = true;
+            // The compare view compares the chosen files.
+            ServiceProvider.GetService<IMessageService>()?.SendMessage(this, typeof(CompareViewModel), new ProjectFileNamesParameters { ProjectFileNameLeft = ProjectFileNameLeft, ProjectFileNameRight = ProjectFileNameRight });
         }
 
         private static RecentProjectsCollection AddRecentProject(RecentProjectsCollection recentProjects, string fileName, DateTime now)
