@@ -235,6 +235,10 @@ namespace Net48.Tests.RaldeRenProjectCompare
             viewModel.Copy(cake, Side.Left, blocker => true);
             Assert.Equal(CompareState.Identical, cake.State);
             Assert.Equal(CompareState.Identical, load.State);
+
+            // The provider refuses the writes while the licence keeps the left project read-only.
+            viewModel.Save(new NestableProgress());
+            Assert.Empty(viewModel.ProjectLeft.GetSystem<IRecipeSystem>().GetRecipes());
         }
     }
 }
