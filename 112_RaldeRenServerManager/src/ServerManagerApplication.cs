@@ -28,6 +28,8 @@ public class ServerManagerApplication
     {
         Parameters = parameters;
         Settings = new ServerManagerSettings().Setup(parameters);
+        Settings.ProcessManagerFactory.Add<IMdbRuntimeServerProcessManager, MdbRuntimeServerProcessManager>();
+        Settings.ProcessManagerFactory.Add<ISingleProcessManager, SingleProcessManager>();
         ServerProjectManager = new ServerProjectManager(Settings, null);
     }
 

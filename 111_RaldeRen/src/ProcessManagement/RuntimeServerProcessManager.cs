@@ -7,7 +7,7 @@ namespace RaldeRen.ProcessManagement;
 /// The runtime process of one project: the project server "SybeRen.Server" in the runtime folder
 /// the project host sets, started with the project's <see cref="RuntimeProcessParameters"/>.
 /// </summary>
-internal class RuntimeServerProcessManager : ProcessManager<RuntimeProcessParameters>, IRuntimeServerProcessManager
+public class RuntimeServerProcessManager : ProcessManager<RuntimeProcessParameters>, IRuntimeServerProcessManager
 {
     public const string AssemblyName = "SybeRen.Server";
 

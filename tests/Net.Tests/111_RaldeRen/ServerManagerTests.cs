@@ -83,6 +83,23 @@ namespace Net.Tests.ServerManager
         }
 
         [Fact]
+        public async Task Mdb_project_start_is_refused_on_unix_before_its_runtime_is_looked_for()
+        {
+            // An MDB project's registration (as written where MDB projects run) and its database file.
+            string dir = Directory.CreateDirectory(Path.Combine(root, "projects", "Legacy")).FullName;
+            File.WriteAllBytes(Path.Combine(dir, "Legacy.vw7"), new byte[] { 0, 1, 0, 0 });
+            Directory.CreateDirectory(Path.Combine(root, "data"));
+            File.WriteAllText(Path.Combine(root, "data", "ProjectRegistration.xaml"),
+                $"""<ProjectRegistrationCollection xmlns="clr-namespace:RaldeRen.RuntimeManagement;assembly=RaldeRen.RuntimeManagement"><ProjectRegistration ProjectName="Legacy" ProjectType="Server" FileType="Mdb" RuntimeVersion="7.2" ProjectDirectory="{dir}" /></ProjectRegistrationCollection>""");
+            var host = CreateManager().ServerProjectHosts.Values.Single(h => h.ProjectName == "Legacy");
+
+            // The start that LoadProject makes stops at the platform rule (060's IsCrossPlatform), before the
+            // MDB runtime's process manager is asked for.
+            var refused = await Assert.ThrowsAsync<NotSupportedException>(() => host.StartRuntimeServerAsync(new RemClientInformation { ProjectName = "Legacy", Version = "7.2" }, false, false));
+            Assert.Equal("Failed to load project (Legacy(V7.2)). MDB projects are not supported.", refused.Message);
+        }
+
+        [Fact]
         public void Changed_configuration_is_read_back_and_kept_for_the_next_start()
         {
             var manager = CreateManager();

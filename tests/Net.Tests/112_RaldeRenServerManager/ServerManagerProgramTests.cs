@@ -2,7 +2,10 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
+using RaldeRen.Communication;
+using RaldeRen.NetCommands.Extensions;
 using RaldeRen.RuntimeManagement;
+using RaldeRen.ServerManager.Controlling;
 using Xunit;
 using static Net.Tests.RuntimeHost.RuntimeHostStartTests;
 
@@ -192,6 +195,33 @@ namespace Net.Tests.ServerManagerProgram
             Start("/autostart");
             Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.Server", "/projectkey:Plant(V7.4)", "/autostart").Length == 1, TimeSpan.FromSeconds(30)),
                 "The autostart project's runtime was not started");
+            Assert.Equal(0, Stop());
+        }
+    
+        [Fact]
+        public async Task Starts_the_executable_of_a_registered_client_project()
+        {
+            string project = Path.Combine(root, "projects", "Viewer");
+            Directory.CreateDirectory(project);
+            File.WriteAllText(Path.Combine(project, "Viewer.vw7"),
+                "<ProjectFile><ProjectSystem><GlobalConfig ProjectType=\"Client\" RaldeRenVersion=\"7.4\" /></ProjectSystem></ProjectFile>");
+            // The client application beside its project file (its default name): it notes its start and stays.
+            string executable = Path.Combine(project, "Viewer.exe");
+            File.WriteAllText(executable, "#!/bin/sh\necho $PPID > started\nexec sleep 30\n");
+            File.SetUnixFileMode(executable, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            Start();
+            var control = new ServerManagerControl();
+            await control.ConnectAsync("127.0.0.1", port);
+            await control.RegisterProjectAsync(Path.Combine(project, "Viewer.vw7"));
+            var channel = new TcpChannelClient("127.0.0.1", port, CommunicationSettings.Default, "client");
+            await channel.ConnectAsync();
+            using var projects = await channel.CreateProxyAsync<IClientProjectManager>();
+
+            // The start then waits for the application to report to the Server Manager, which this one does not.
+            _ = projects.Interface.StartProject(new RemClientInformation { ProjectName = "Viewer", Version = "7.4", ClientId = Guid.NewGuid() }, "7.4", "Viewer");
+            Assert.True(WaitFor(() => File.Exists(Path.Combine(project, "started")), TimeSpan.FromSeconds(30)), "The client project's executable was not started");
+            Assert.Equal(process!.Id.ToString(), File.ReadAllText(Path.Combine(project, "started")).Trim());
+            await control.DisconnectAsync();
             Assert.Equal(0, Stop());
         }
     }
