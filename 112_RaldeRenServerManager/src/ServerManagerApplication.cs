@@ -2,6 +2,7 @@ using System.Diagnostics;
 using RaldeRen.ProcessManagement;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.Services.ServerManagement;
+using RaldeRen.ServicesManagement;
 
 namespace RaldeRen.ServerManager;
 
@@ -91,6 +92,7 @@ public class ServerManagerApplication
         serviceServers.Add((opcUaServer, opcUaServer, opcUaServer.StartServiceAsync));
         var webServices = new WebServicesProcessManager(snapshot, ServerProjectManager);
         serviceServers.Add((webServices, webServices, webServices.StartServiceAsync));
+        ServerProjectManager.AddNewServerStub<IServicesManager>(new ServicesManagerServer(ServerProjectManager, serviceServers.Select(s => (s.Process, s.Service))));
     }
 
     /// <summary>

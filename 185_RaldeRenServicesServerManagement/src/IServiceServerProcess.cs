@@ -22,4 +22,8 @@ public interface IServiceServerProcess
     Task<bool> SetStartEnabledAsync(ServerManagerConfiguration config, bool enabled);
 
     Task<ProcessStatus> GetStatusAsync();
+
+    Task<bool> GetStartEnabledAsync();
+
+    Task HandleConfigurationChangedAsync();
 }

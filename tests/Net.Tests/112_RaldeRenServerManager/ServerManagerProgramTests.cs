@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using RaldeRen.Communication;
 using RaldeRen.NetCommands.Extensions;
+using RaldeRen.ProcessManagement;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.ServerManager.Controlling;
 using Xunit;
@@ -38,6 +39,7 @@ namespace Net.Tests.ServerManagerProgram
                     <add key="RuntimeDirectory" value="{BinDirectory(Path.Combine("stubs", "ProjectServer"))}" />
                     <add key="WebGatewayServerDirectory" value="{BinDirectory("066_part")}" />
                     <add key="WebServerDirectory" value="{Path.Combine(root, "webserver")}" />
+                    <add key="WebServicesDirectory" value="{Path.Combine(root, "webservices")}" />
                     <add key="Communication.Port" value="{port}" />
                     <add key="Communication.TcpEnabled" value="false" />
                     <add key="Communication.SslEnabled" value="false" />
@@ -221,6 +223,34 @@ namespace Net.Tests.ServerManagerProgram
             _ = projects.Interface.StartProject(new RemClientInformation { ProjectName = "Viewer", Version = "7.4", ClientId = Guid.NewGuid() }, "7.4", "Viewer");
             Assert.True(WaitFor(() => File.Exists(Path.Combine(project, "started")), TimeSpan.FromSeconds(30)), "The client project's executable was not started");
             Assert.Equal(process!.Id.ToString(), File.ReadAllText(Path.Combine(project, "started")).Trim());
+            await control.DisconnectAsync();
+            Assert.Equal(0, Stop());
+        }
+
+        [Fact]
+        public async Task Serves_the_status_and_configuration_of_its_service_servers()
+        {
+            Directory.CreateDirectory(Path.Combine(root, "webservices"));
+            File.WriteAllText(Path.Combine(root, "webservices", "appsettings.json"), "{ \"WebUiStaticFileOptions\": { \"MatchUrl\": \"/webui\" } }");
+            Start("/startwebgateway");
+            Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.WebGateway.Console").Length == 1, TimeSpan.FromSeconds(30)), "The web gateway was not started");
+            var control = new ServerManagerControl();
+            await control.ConnectAsync("127.0.0.1", port);
+            var services = await control.GetServicesManagerAsync();
+            var changes = new List<string>();
+            services.StatusChanged += (_, e) => { lock (changes) changes.Add($"{e.ServiceName} autostart {e.AutostartEnabled}"); };
+            services.ConfigurationChanged += (_, e) => { lock (changes) changes.Add($"{e.ServiceName} {e.Json}"); };
+
+            var status = (await services.GetAvailableServicesStatus()).ToDictionary(s => s.ServiceName);
+            Assert.Equal((ProcessStatus.Running, true), (status["SybeRen.WebGateway.Console"].Status, status["SybeRen.WebGateway.Console"].AutostartForced));
+            Assert.Equal((ProcessStatus.Unknown, false), (status["SybeRen.OpcUa.Console"].Status, status["SybeRen.OpcUa.Console"].AutostartEnabled));
+            Assert.Equal("""{"WebUiStaticFileOptions":{"MatchUrl":"/webui","CacheEnabled":null}}""", await services.GetConfigurationAsync("SybeRen.Web.Services.Console"));
+
+            Assert.True(await services.SetConfigurationAsync("SybeRen.Web.Services.Console", "WebUiStaticFileOptions:CacheEnabled", false));
+            Assert.True(await services.SetAutostartEnabledAsync("SybeRen.WebGateway.Console", true));
+            Assert.True((await services.GetAvailableServicesStatus()).Single(s => s.ServiceName == "SybeRen.WebGateway.Console").AutostartEnabled);
+            string[] expected = { """SybeRen.Web.Services.Console {"WebUiStaticFileOptions":{"MatchUrl":"/webui","CacheEnabled":false}}""", "SybeRen.WebGateway.Console autostart True" };
+            Assert.True(WaitFor(() => { lock (changes) return expected.All(changes.Contains); }, TimeSpan.FromSeconds(10)), "The services manager's events did not come: " + string.Join("; ", changes));
             await control.DisconnectAsync();
             Assert.Equal(0, Stop());
         }
