@@ -2,6 +2,7 @@ using System.Diagnostics;
 using RaldeRen.ProcessManagement;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.Services.ServerManagement;
+using RaldeRen.ServicesManagement;
 
 namespace RaldeRen.ServerManager;
 
@@ -28,6 +29,8 @@ public class ServerManagerApplication
     {
         Parameters = parameters;
         Settings = new ServerManagerSettings().Setup(parameters);
+        Settings.ProcessManagerFactory.Add<IMdbRuntimeServerProcessManager, MdbRuntimeServerProcessManager>();
+        Settings.ProcessManagerFactory.Add<ISingleProcessManager, SingleProcessManager>();
         ServerProjectManager = new ServerProjectManager(Settings, null);
     }
 
@@ -89,6 +92,7 @@ public class ServerManagerApplication
         serviceServers.Add((opcUaServer, opcUaServer, opcUaServer.StartServiceAsync));
         var webServices = new WebServicesProcessManager(snapshot, ServerProjectManager);
         serviceServers.Add((webServices, webServices, webServices.StartServiceAsync));
+        ServerProjectManager.AddNewServerStub<IServicesManager>(new ServicesManagerServer(ServerProjectManager, serviceServers.Select(s => (s.Process, s.Service))));
     }
 
     /// <summary>
