@@ -582,6 +582,9 @@ namespace EASY.UI.PreCompatibilityCheck.Compatibility
     {
       Reason = Reason.None;
       SelectionOption = string.Empty;
+      ProjectConfigurationTypeOfDevice = null;
+      ProjectConfiguration = null;
+      DeviceConfig = null;
       if (File.Exists(solutionPath))
       {
         LoadProjectConfiguration(Path.GetDirectoryName(solutionPath), Path.GetFileNameWithoutExtension(solutionName));
