@@ -97,8 +97,9 @@ namespace Net48.Tests.CoDeSysBrowser
             browser.Initialize(new BrowserInitInfo(null, "", "", new ProjectInfo(new Project(Path.Combine(dir, "Plant"))), new Channel()));
             Assert.Equal(new[] { "Mixer", "Oven" }, browser.Browse(null, false).Branches.Select(b => b.Name));
 
-            Assert.Equal(new[] { "s=|var|CODESYS_Control_Mixer.Application.GVL.bStart", "s=|var|CODESYS_Control_Oven.Application.GVL.bStart" },
-                browser.GetItemIdRange(new[] { "Mixer.Application.GVL.bStart", "Oven.Application.GVL.bStart" }));
+            // A name the browsed tree does not hold names the device of its alias, too.
+            Assert.Equal(new[] { "s=|var|CODESYS_Control_Mixer.Application.GVL.bStart", "s=|var|CODESYS_Control_Oven.Application.GVL.bStart", "s=|var|CODESYS_Control_Mixer.Application.GVL.bGone" },
+                browser.GetItemIdRange(new[] { "Mixer.Application.GVL.bStart", "Oven.Application.GVL.bStart", "Mixer.Application.GVL.bGone" }));
         }
 
         private class Channel : IChannelInfo

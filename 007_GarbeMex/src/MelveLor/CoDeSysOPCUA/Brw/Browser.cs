@@ -289,6 +289,9 @@ namespace MelveLor.CoDeSysOPCUA.Brw
             {
                 return item.ItemID;
             }
+            // Else the channel's device named by the alias's first part gives the device type
+            DeviceItem device = CoDeSysHelper._Devices.Find(d => d.Alias == alias.Split('.')[0]);
+            string deviceType = device != null ? device.DeviceType : CoDeSysHelper._DeviceType;
             bool isDeviceNamespace = true;
             // Check, whether the aias belongs to multiple devices
             foreach (IBranch subBranch in _RootBranch.Branches)
@@ -309,11 +312,11 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                 // A device-namespace alias gets a double dot after the device type. For alias
                 // "A.B.C" with device type "T" this gives "s=|var|T..B.C"; the other branch gives
                 // "s=|var|T.B.C".
-                return "s=|var|" + CoDeSysHelper._DeviceType + ".." + alias.Substring(alias.IndexOf('.') + 1);
+                return "s=|var|" + deviceType + ".." + alias.Substring(alias.IndexOf('.') + 1);
             }
             else
             {   // Get item id for multiple devices, because the alias belongs to multiple devices
-                return "s=|var|" + CoDeSysHelper._DeviceType + "." + alias.Substring(alias.IndexOf('.') + 1);
+                return "s=|var|" + deviceType + "." + alias.Substring(alias.IndexOf('.') + 1);
             }
         }
 
