@@ -44,7 +44,7 @@ namespace EASY.UI.Designer.Properties
         }
 
         [UserScopedSetting]
-        [DefaultSettingValue("False")]
+        [DefaultSettingValue("True")]
         public bool UsePackageManager
         {
             get => (bool)this[nameof(UsePackageManager)];
@@ -52,7 +52,7 @@ namespace EASY.UI.Designer.Properties
         }
 
         [UserScopedSetting]
-        [DefaultSettingValue("False")]
+        [DefaultSettingValue("True")]
         public bool InitSystemManager
         {
             get => (bool)this[nameof(InitSystemManager)];

@@ -43,11 +43,16 @@ namespace Net48.Tests.EASYUIDesigner
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(root.FullName, "Embedded.sln")))
                 root = root.Parent;
-            model.InitSystemManager(Path.Combine(root.FullName, "002_EASYUIDesigner", "bin", "Debug", "net48"));   // the program's own folder
-            model.CheckLicense(out bool hasLicense, new LanguageService());
+            // The splash window's steps as the settings the program ships switch them on.
+            var settings = EASY.UI.Designer.Properties.Settings.Default;
+            if (settings.InitSystemManager)
+                model.InitSystemManager(Path.Combine(root.FullName, "002_EASYUIDesigner", "bin", "Debug", "net48"));   // the program's own folder
+            bool hasLicense = true;
+            if (settings.CheckLicense)
+                model.CheckLicense(out hasLicense, new LanguageService());
 
             Assert.False(hasLicense);
-            Assert.Equal("EASY Package Manager", model.CheckPackageManager());
+            Assert.Equal("EASY Package Manager", settings.UsePackageManager && settings.InitSystemManager ? model.CheckPackageManager() : null);
             Assert.False(model.StartIDE(string.Empty));
         }
     }
