@@ -740,7 +740,7 @@ namespace FAST.UI.LEM
 
                     switch (eventStateEnum)
                     {
-                        case EventStateEnum.SetAlarm:
+                        case EventStateEnum.ResetAlarm:
                             try
                             {
                                 success = false;
@@ -871,6 +871,26 @@ namespace FAST.UI.LEM
                                                 lemErrorServerTextID,
                                                 lemGroupServerTextID)
                                             .ConfigureAwait(false);
+
+                                        // This check runs after the alarm is created. If a
+                                        // matching mapped alarm is active, it is cleared with the
+                                        // component timestamp.
+                                        if (FAST.UI.Runtime.LEMService.DynAlarmsIdList.Values.Any(x => x.EventId == lemErrorDefText + "_" + lemComponent.IID))
+                                        {
+                                            idDyn = (from current in FAST.UI.Runtime.LEMService.DynAlarmsIdList where current.Value.EventId == lemErrorDefText + "_" + lemComponent.IID select current.Key)
+                                                .FirstOrDefault();
+
+                                            if (idDyn != 0)
+                                            {
+                                                var remCurrentAlarms3 = await _alarmServer.GetActiveAlarmsAsync().ConfigureAwait(false);
+
+                                                if (remCurrentAlarms3.Any(x => x.ID == idDyn))
+                                                {
+                                                    success = await _alarmServer.ClearAlarmAsync(idDyn, lemComponentUpdateDateTime, _lemUserInfo)
+                                                        .ConfigureAwait(false);
+                                                }
+                                            }
+                                        }
                                     }
                                 }
                             }
@@ -885,7 +905,7 @@ namespace FAST.UI.LEM
                                 success ? LogType.Info : LogType.Error);
                             break;
 
-                        case EventStateEnum.ResetAlarm:
+                        case EventStateEnum.SetAlarm:
 
                             try
                             {
@@ -951,7 +971,7 @@ namespace FAST.UI.LEM
                                         lemErrorText = await LEMServiceCurrentAlarmsStaticFunctions.GetLEMErrorText(_lemServiceProvider, lemComponentEntry, lemComponent, _logbookService, _variableConnectionManager, string.Empty);
 
                                         // In web diagnosis the group name here is
-                                        // device.application.component, unlike the SetAlarm
+                                        // device.application.component, unlike the ResetAlarm
                                         // branch, which uses only the component name.
                                         alarmGroupName = device + "." + application + "." + componentName;
                                     }
