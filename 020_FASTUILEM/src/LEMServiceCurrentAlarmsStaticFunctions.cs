@@ -190,8 +190,8 @@ namespace FAST.UI.LEM
                 elem?.ES != 0));
 
             numberOfCurrentAlarms = 0;
-            // Throws if lemCurrentAlarms is null, because tmpNotNullAlarms is then null.
-            foreach (var comp in tmpNotNullAlarms)
+            // No alarms received yet (lemCurrentAlarms null) gives an empty list.
+            foreach (var comp in tmpNotNullAlarms ?? Enumerable.Empty<LEMComponent>())
             {
                 var entryAlarms = comp?.E.Where(elem =>
                     elem?.EID != "0" &&
