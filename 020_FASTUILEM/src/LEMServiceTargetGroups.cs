@@ -52,16 +52,13 @@ namespace FAST.UI.LEM
 
             _logger.Log($"WriteLEMTargetGroupVariableAsync");
 
-            // These conversions and the log line below sit outside the try block, so a null
-            // dictionary or too few entries throws to the caller instead of returning false.
-            var logbookTargetGroups = logbookTargetGroupsDictionary.Values.ToArray();
-            var lanrovelTargetGroupMapping = lanrovelTargetGroupMappingDictionary.Values.ToArray();
-            // Reads logbookTargetGroups[1] before the write, so fewer than two target groups fail
-            // here already.
-            _logger.Log($"WriteLEMTargetGroupVariableAsync  VariableFullName: " + LEMTargetGroupVariableNames[1] + " - logbookTargetGroups[1]: " + logbookTargetGroups[1]);
-
             try
             {
+                // A null dictionary or too few entries is logged and gives false.
+                var logbookTargetGroups = logbookTargetGroupsDictionary.Values.ToArray();
+                var lanrovelTargetGroupMapping = lanrovelTargetGroupMappingDictionary.Values.ToArray();
+                _logger.Log($"WriteLEMTargetGroupVariableAsync  VariableFullName: " + LEMTargetGroupVariableNames[1] + " - logbookTargetGroups[1]: " + logbookTargetGroups[1]);
+
                 var variableValues = new List<RaldeRen.RemoteService.RemValueWithFullName>
                 {
                     new RaldeRen.RemoteService.RemValueWithFullName()
