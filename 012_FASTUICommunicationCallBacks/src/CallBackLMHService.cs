@@ -27,6 +27,7 @@ namespace FAST.UI.Communication.CallBacks
         public static int[] length = new int[1];
         public static byte[] data;
         private string functionView;
+        private Task functionViewHandled = Task.CompletedTask;
 
         private readonly ILogger _logger;
         public readonly ILMHServiceProvider _lmhServiceProvider;
@@ -45,12 +46,12 @@ namespace FAST.UI.Communication.CallBacks
             // A zero length gives -1; a negative length throws before any decoding.
             data = new byte[length[0]];
             Marshal.Copy(pData, data, 0, data.Length);
-            functionView = Encoding.UTF8.GetString(data);
-            if (!string.IsNullOrEmpty(functionView))
+            var xml = Encoding.UTF8.GetString(data);
+            if (!string.IsNullOrEmpty(xml))
             {
-                // The field is read when the task runs; a newer callback may already have replaced
-                // it.
-                Task.Run(() => FunctionView = functionView);
+                // Handled off the callback thread, each after the one before, in the order the frame
+                // calls back.
+                lock (this) functionViewHandled = functionViewHandled.ContinueWith(_ => FunctionView = xml);
                 return 1;
             }
             else

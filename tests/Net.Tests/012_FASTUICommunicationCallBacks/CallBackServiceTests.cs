@@ -126,7 +126,7 @@ namespace Net.Tests.FASTUICommunicationCallBacks
 
         /// <summary>
         /// The native frame calls back the device tree and the current alarms; they reach the LMH
-        /// and LEM providers until the callbacks are unregistered and the interface is closed.
+        /// and LEM providers (in the order of the calls) until the callbacks are unregistered and the interface is closed.
         /// </summary>
         [Fact]
         public void NativeCallbacksReachTheRegisteredServicesUntilClosed()
@@ -148,6 +148,12 @@ namespace Net.Tests.FASTUICommunicationCallBacks
                     .Deserialize(new StringReader(lmhCalls.Next(nameof(ILMHServiceProvider.LMHChangedFunction))));
                 var component = functionView.Components.Single(c => c.Name == "Axis1");
                 Assert.Equal($"0x{(long)instanceId:x}", component.InstanceID);
+
+                // The frame's device tree changes reach the provider in the order the frame calls back.
+                var more = Enumerable.Range(0, 20).Select(i => RegisterComponent("Axis1_" + i)).ToArray();
+                var counts = more.Select(_ => lmhCalls.Next(nameof(ILMHServiceProvider.LMHChangedFunction)).Split("<InstancePath>").Length - 1).ToArray();
+                Assert.Equal(Enumerable.Range(counts[0], 20), counts);
+                Array.ForEach(more, id => CallBackNativeMethods.LMH_WrapUnregisterComponent(id));
 
                 Assert.Equal(0, NotifyErrorOf(instanceId, 0x42));
                 var alarms = (LEM.LanrovelXmlDocument)new XmlSerializer(typeof(LEM.LanrovelXmlDocument))

@@ -276,7 +276,8 @@ namespace FAST.UI.Runtime
                 _lmhServiceFunctionView = new LMHServiceFunctionView(_logger, _variableConnectionManager, _variableServer);
                 // Blocks on the check; a missing or null variable skips the write.
                 if (!_lmhServiceFunctionView.CheckLMHFunctionViewVariable().Result) return;
-                await _lmhServiceFunctionView.WriteLMHFunctionViewVariablesAsync(_lmhJson, _lmhNumberOfComponentsVariableValue).ConfigureAwait(false);
+                // Blocks until written, so the next change is written after this one.
+                _lmhServiceFunctionView.WriteLMHFunctionViewVariablesAsync(_lmhJson, _lmhNumberOfComponentsVariableValue).Wait();
             }
         }
         #endregion
