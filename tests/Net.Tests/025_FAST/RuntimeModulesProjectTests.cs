@@ -43,7 +43,7 @@ namespace Net.Tests.FASTUIRuntimeModules
             File.Delete(ldp);
             using (var zip = ZipFile.Open(ldp, ZipArchiveMode.Create))
             using (var writer = new StreamWriter(zip.CreateEntry("Device.LXD").Open()))
-                writer.Write("<LanrovelXmlDocument Lang=\"en-US\"><Device><ErrorList><Error RID=\"E81\" Number=\"81\" TextRefID=\"10754\">Axis jammed</Error></ErrorList></Device></LanrovelXmlDocument>");
+                writer.Write("<LanrovelXmlDocument Lang=\"en-US\"><Device><ErrorList><Error RID=\"E81\" Number=\"81\" TextRefID=\"10754\">Axis jammed</Error><Error RID=\"E82\" Number=\"82\" TextRefID=\"10754\">Belt slipped</Error></ErrorList></Device></LanrovelXmlDocument>");
             var projectFile = NewProject(root);
             projectFile.Save();
             string socket = Path.Combine(root, "frame.sock");
@@ -55,20 +55,27 @@ namespace Net.Tests.FASTUIRuntimeModules
             Assert.True((await client.StartAsync("Plant", "7.3", serverName: "127.0.0.1", serverPort: port)).StartProjectSucceeded());
             Assert.True(Host.WaitFor(() => File.Exists(socket), TimeSpan.FromSeconds(10)), "the LMH/LEM modules did not open the frame");
 
-            // LMH: a controller module registers with the frame; the runtime's LMH module publishes the device tree.
-            IntPtr instanceId = CallBackServiceTests.RegisterTestComponent("Axis2");
+            // LMH: two controller modules register with the frame; the runtime's LMH module publishes the device tree.
+            IntPtr instanceId = CallBackServiceTests.RegisterTestComponent("Axis2"), second = CallBackServiceTests.RegisterTestComponent("Axis3");
             try
             {
-                var tree = (string)await WaitForValueAsync(client, "__FAST.LMH.DeviceTree", v => v is string s && s.Contains("Axis2"));
+                var tree = (string)await WaitForValueAsync(client, "__FAST.LMH.DeviceTree", v => v is string s && s.Contains("Axis2") && s.Contains("Axis3"));
                 Assert.Contains($"0x{(long)instanceId:x}", tree);
 
-                // LEM: the module's error becomes an active alarm and a current alarm; the HMI's reset clears it.
-                Assert.Equal(0, CallBackServiceTests.NotifyErrorOf(instanceId, 0x51));
-                Assert.Contains("Axis2", (string)await WaitForValueAsync(client, "__FAST.LEM.CurrentAlarms", v => v is string s && s.Contains("Axis2")));
-                var alarm = Assert.Single(await WaitForAlarmsAsync(client, a => a.Length > 0));
-                Assert.Equal($"Err_10754_81_0x{(long)instanceId:x}", alarm.Name);
+                // LEM: the HMI's reset with no alarm ever sent ends with the request back at False.
                 Assert.True(await client.VariableManager.SetRawValueAsync("__FAST.LEM.RequestReset", true));
-                Assert.DoesNotContain("Axis2", (string)await WaitForValueAsync(client, "__FAST.LEM.CurrentAlarms", v => v is string s && !s.Contains("Axis2")));
+                Assert.False((bool)await WaitForValueAsync(client, "__FAST.LEM.RequestReset", v => v is false));
+
+                // Each module's error becomes an active alarm and a current alarm, the first stays active beside the
+                // second; the HMI's reset clears both.
+                Assert.Equal(0, CallBackServiceTests.NotifyErrorOf(instanceId, 0x51));
+                Assert.Single(await WaitForAlarmsAsync(client, a => a.Length > 0));
+                Assert.Equal(0, CallBackServiceTests.NotifyErrorOf(second, 0x52));
+                Assert.Contains("Axis2", (string)await WaitForValueAsync(client, "__FAST.LEM.CurrentAlarms", v => v is string s && s.Contains("Axis3")));
+                var alarms = await WaitForAlarmsAsync(client, a => a.Length > 1);
+                Assert.Equal(new[] { $"Err_10754_81_0x{(long)instanceId:x}", $"Err_10754_82_0x{(long)second:x}" }, alarms.Select(a => a.Name).Order());
+                Assert.True(await client.VariableManager.SetRawValueAsync("__FAST.LEM.RequestReset", true));
+                Assert.DoesNotContain("Axis", (string)await WaitForValueAsync(client, "__FAST.LEM.CurrentAlarms", v => v is string s && !s.Contains("Axis")));
                 Assert.Empty(await WaitForAlarmsAsync(client, a => a.Length == 0));
 
                 // The HMI's logbook request: the frame exports its logbook, the module publishes it with the LXD's text.
@@ -90,6 +97,7 @@ namespace Net.Tests.FASTUIRuntimeModules
             finally
             {
                 CallBackNativeMethods.LMH_WrapUnregisterComponent(instanceId);
+                CallBackNativeMethods.LMH_WrapUnregisterComponent(second);
                 await client.StopAsync();
             }
         }
