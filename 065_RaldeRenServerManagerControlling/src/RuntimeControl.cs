@@ -307,7 +307,8 @@ namespace RaldeRen.ServerManager.Controlling
             {
                 this.tcs?.TrySetResult(this.Status);
             }
-            if (project.Status.NextIsUnloaded())
+            // The runtime host reports Offline before it ends; the end of its process follows.
+            if (project.Status.NextIsUnloaded() && project.Status != RemServerRuntimeStatus.Offline)
             {
                 this.stopTcs?.TrySetResult(null);
             }

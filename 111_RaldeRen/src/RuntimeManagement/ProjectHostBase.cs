@@ -260,7 +260,7 @@ namespace RaldeRen.RuntimeManagement
 
         /// <summary>
         /// The process manager is cleared before the status change so IsLoadedOrRunning turns
-        /// false.
+        /// false; the change is told to the clients, for whom it is the end of the host.
         /// </summary>
         private void RuntimeHost_ProcessHasExit(int processId)
         {
@@ -269,7 +269,7 @@ namespace RaldeRen.RuntimeManagement
                 this.processManager = default;
             }
 
-            this.ChangeStatus(new RemServerProjectStatus
+            this.ServerProjectManager.ChangeServerProjectStatus(this, new RemServerProjectStatus
             {
                 Clients = 0,
                 Status = RemServerRuntimeStatus.ProjectHasExit,

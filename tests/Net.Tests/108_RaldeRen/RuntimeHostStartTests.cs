@@ -13,7 +13,8 @@ namespace Net.Tests.RuntimeHost
     /// <summary>
     /// The job "start a project": the Server Manager (032) starts the runtime host (108, "SybeRen.Server") for a
     /// registered project folder; the host loads the project file, starts its modules, opens its channel and reports
-    /// Running; a stop ends the host and reports the project stopped; the project starts again and stops again.
+    /// Running; a stop returns once the host has ended and reports the project stopped; the project starts again at once
+    /// and stops again.
     /// </summary>
     public class RuntimeHostStartTests : IDisposable
     {
@@ -51,25 +52,25 @@ namespace Net.Tests.RuntimeHost
             Assert.Single(RuntimeProcesses(root));
             Assert.Equal(RuntimeStatus.Running, runtimeControl.Status);
 
-            // Stop: the host leaves the project and ends; the stop completes with the project stopped, also for a new
-            // connection.
+            // Stop: the stop completes once the host has ended, with the project stopped; the same control starts the
+            // project again at once.
             using (var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(20)))
                 await runtimeControl.StopAsync(stopTimeout.Token);
-            Assert.True(WaitFor(() => RuntimeProcesses(root).Length == 0, TimeSpan.FromSeconds(10)), "The runtime host did not end on stop");
+            Assert.Empty(RuntimeProcesses(root));
             Assert.Equal(RuntimeStatus.Stopped, runtimeControl.Status);
+            using (var restartTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(30)))
+                Assert.Equal(RuntimeStatus.Running, await runtimeControl.StartAsync(restartTimeout.Token));
+            Assert.Single(RuntimeProcesses(root));
+
+            // The project stops again, stopped also for a new connection; the same folder registered again is answered.
+            using (var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(20)))
+                await runtimeControl.StopAsync(stopTimeout.Token);
+            Assert.Empty(RuntimeProcesses(root));
             var second = new ServerManagerControl();
             await second.ConnectAsync("127.0.0.1", port);
             Assert.Equal(RuntimeStatus.Stopped, (await (await second.GetRegisteredProjectAsync("Plant", "7.3")).GetRuntimeControlAsync()).Status);
             await second.DisconnectAsync();
-
-            // The same folder registered again is answered; the same control starts the project again and stops it.
             Assert.Contains(await control.RegisterProjectAsync(projectFile.FilePath), new[] { RegisterProjectSuccess.AlreadyRegistered, RegisterProjectSuccess.RegistrationChanged });
-            using (var restartTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(30)))
-                Assert.Equal(RuntimeStatus.Running, await runtimeControl.StartAsync(restartTimeout.Token));
-            Assert.Single(RuntimeProcesses(root));
-            using (var stopTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(20)))
-                await runtimeControl.StopAsync(stopTimeout.Token);
-            Assert.True(WaitFor(() => RuntimeProcesses(root).Length == 0, TimeSpan.FromSeconds(10)), "The runtime host did not end on the second stop");
             await control.DisconnectAsync();
 
             Assert.Equal(0, kill(manager.Id, 15)); // SIGTERM
