@@ -51,6 +51,10 @@ namespace Net.Tests.WebGateway
             await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
             string run = await ReceiveAsync(ws, "RRunProject", cts.Token);
             Assert.True(run.Contains("\\\"Succeeded\\\":true"), run);
+            // A second run in the same session, sent at once, is answered for the project already running.
+            await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1b\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
+            string again = await ReceiveAsync(ws, "RRunProject", cts.Token);
+            Assert.True(again.Contains("project already running"), again);
 
             // Project commands are answered once a user is logged on.
             await SendAsync(ws, "QLogOn", "{\"RequestID\":\"2\",\"User\":\"op\",\"Password\":\"secret\"}");
@@ -61,18 +65,6 @@ namespace Net.Tests.WebGateway
             string values = await ReceiveAsync(ws, "RGetValues", cts.Token);
             Assert.Contains("\\\"Name\\\":\\\"Level\\\"", values);
             Assert.Contains("\\\"Value\\\":0", values);
-
-            // A second run in the same session is answered for the project already running, once the session's runtime
-            // client has seen it running (107 learns the status from the Server Manager's events, so it is asked again).
-            string again = null;
-            for (int i = 0; i < 10 && (again == null || again.Contains("ignoring command")); i++)
-            {
-                if (again != null)
-                    await Task.Delay(500);
-                await SendAsync(ws, "QRunProject", "{\"RequestID\":\"1b\",\"ProjectName\":\"Plant\",\"RuntimeVersion\":\"7.3\",\"Timeout\":15}");
-                again = await ReceiveAsync(ws, "RRunProject", cts.Token);
-            }
-            Assert.True(again.Contains("\\\"Succeeded\\\":true"), again);
 
             // The logged-on client suspends and resumes; the gateway confirms the resume only for a suspended session,
             // and answers again.

@@ -347,6 +347,8 @@ namespace RaldeRen.Runtime.System
                         {
                             state = ClientState.Started;
                             latestProjectStartInfo = projectStartInfo;
+                            // The own start tells the runtime status (IsRunning) before the Server Manager's event does.
+                            latestRuntimeStatus = projectStartInfo.Status;
                             var connectionState = ConnectionState.Connected;
 
                             // On resume, managers built before the disconnect are resumed rather
