@@ -93,6 +93,9 @@ namespace RegisterProject
                     case RegisterProjectSuccess.Succeeded:
                     case RegisterProjectSuccess.RegistrationChanged:
                     case RegisterProjectSuccess.AlreadyRegistered:
+                    case RegisterProjectSuccess.Overwritten:
+                    case RegisterProjectSuccess.Unchanged_PreferdValuesNotChanged:
+                    case RegisterProjectSuccess.ProjectRestartRequired:
                         {
                             Console.WriteLine($"Project registration successful. Result: {success}");
                             break;

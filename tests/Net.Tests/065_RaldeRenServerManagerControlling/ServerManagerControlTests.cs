@@ -103,7 +103,7 @@ namespace Net.Tests.ServerManagerControlling
         }
 
         [Fact]
-        public async Task RegisterProject_registers_two_project_folders_that_the_control_SDK_then_sees()
+        public async Task RegisterProject_registers_two_project_folders_that_the_control_SDK_then_sees_and_one_again()
         {
             var manager = CreateManager();
             string plant = Path.Combine(CreateServerProject("Plant", "7.2"), "Plant.vw7");
@@ -111,9 +111,11 @@ namespace Net.Tests.ServerManagerControlling
 
             string first = Run(() => RegisterProjectMain(plant));
             string second = Run(() => RegisterProjectMain(line));
+            string again = Run(() => RegisterProjectMain(plant), "\n");
 
             Assert.Contains("Project registration successful", first);
             Assert.Contains("Project registration successful", second);
+            Assert.Contains("Project registration successful", again); // the same folder a second time
             var control = new ServerManagerControl();
             await control.ConnectAsync("127.0.0.1");
             Assert.NotNull(await control.GetRegisteredProjectAsync("Plant", "7.2"));
