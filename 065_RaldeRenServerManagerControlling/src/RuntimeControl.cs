@@ -193,7 +193,7 @@ namespace RaldeRen.ServerManager.Controlling
             {
                 return;
             }
-            // Assigned before connecting the proxy so a status update signalling unload during
+            // Assigned before connecting the proxy so a status update signalling the host's end during
             // that connect already completes this wait.
             var localTcs = this.stopTcs = new TaskCompletionSource<object>(TaskCreationOptions.RunContinuationsAsynchronously);
 
@@ -307,8 +307,9 @@ namespace RaldeRen.ServerManager.Controlling
             {
                 this.tcs?.TrySetResult(this.Status);
             }
-            // The runtime host reports Offline before it ends; the end of its process follows.
-            if (project.Status.NextIsUnloaded() && project.Status != RemServerRuntimeStatus.Offline)
+            // A stop ends with the host: the runtime's own Stopping and Offline come while its process still runs, the
+            // Server Manager reports the end of that process.
+            if (project.Status == RemServerRuntimeStatus.ProjectHasExit)
             {
                 this.stopTcs?.TrySetResult(null);
             }

@@ -32,7 +32,10 @@ namespace Net.Tests.ServerManagerControlling
 
         private string CreateServerProject(string name, string version) => site.CreateServerProject(name, version);
 
-        /// <summary>The runtime's side of the channel: it reports Running and obeys a stop.</summary>
+        /// <summary>
+        /// The runtime's side of the channel: it reports Running and obeys a stop; its host's end, which the Server Manager
+        /// reports, is reported for it (no runtime process runs here).
+        /// </summary>
         private sealed class RuntimeAnswer : IRuntimeControlExecution
         {
             private readonly ServerProjectManager manager;
@@ -51,6 +54,7 @@ namespace Net.Tests.ServerManagerControlling
             {
                 StopReceived = true;
                 manager.SetProjectStatus(runtimeId, new RemServerProjectStatus { Status = RemServerRuntimeStatus.Stopped });
+                manager.SetProjectStatus(runtimeId, new RemServerProjectStatus { Status = RemServerRuntimeStatus.ProjectHasExit });
                 return true;
             }
         }
@@ -99,7 +103,7 @@ namespace Net.Tests.ServerManagerControlling
             Assert.True(manager.ProjectRegistration.GetProjectConfiguration("Project1", "7.2").RunSingleAsClientServer);
             Assert.True((await runtime).StopReceived);
             Assert.Contains("Running", output);
-            Assert.Equal(RemServerRuntimeStatus.Stopped, manager.GetServerProjects().Single(p => p.ProjectName == "Project1").Status);
+            Assert.Equal(RemServerRuntimeStatus.ProjectHasExit, manager.GetServerProjects().Single(p => p.ProjectName == "Project1").Status);
         }
 
         [Fact]
