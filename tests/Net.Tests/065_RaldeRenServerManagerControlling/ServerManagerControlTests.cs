@@ -32,7 +32,10 @@ namespace Net.Tests.ServerManagerControlling
 
         private string CreateServerProject(string name, string version) => site.CreateServerProject(name, version);
 
-        /// <summary>The runtime's side of the channel: it reports Running and obeys a stop.</summary>
+        /// <summary>
+        /// The runtime's side of the channel: it reports Running and obeys a stop; its host's end, which the Server Manager
+        /// reports, is reported for it (no runtime process runs here).
+        /// </summary>
         private sealed class RuntimeAnswer : IRuntimeControlExecution
         {
             private readonly ServerProjectManager manager;
@@ -51,6 +54,7 @@ namespace Net.Tests.ServerManagerControlling
             {
                 StopReceived = true;
                 manager.SetProjectStatus(runtimeId, new RemServerProjectStatus { Status = RemServerRuntimeStatus.Stopped });
+                manager.SetProjectStatus(runtimeId, new RemServerProjectStatus { Status = RemServerRuntimeStatus.ProjectHasExit });
                 return true;
             }
         }
@@ -99,11 +103,11 @@ namespace Net.Tests.ServerManagerControlling
             Assert.True(manager.ProjectRegistration.GetProjectConfiguration("Project1", "7.2").RunSingleAsClientServer);
             Assert.True((await runtime).StopReceived);
             Assert.Contains("Running", output);
-            Assert.Equal(RemServerRuntimeStatus.Stopped, manager.GetServerProjects().Single(p => p.ProjectName == "Project1").Status);
+            Assert.Equal(RemServerRuntimeStatus.ProjectHasExit, manager.GetServerProjects().Single(p => p.ProjectName == "Project1").Status);
         }
 
         [Fact]
-        public async Task RegisterProject_registers_two_project_folders_that_the_control_SDK_then_sees()
+        public async Task RegisterProject_registers_two_project_folders_that_the_control_SDK_then_sees_and_one_again()
         {
             var manager = CreateManager();
             string plant = Path.Combine(CreateServerProject("Plant", "7.2"), "Plant.vw7");
@@ -111,9 +115,11 @@ namespace Net.Tests.ServerManagerControlling
 
             string first = Run(() => RegisterProjectMain(plant));
             string second = Run(() => RegisterProjectMain(line));
+            string again = Run(() => RegisterProjectMain(plant), "\n");
 
             Assert.Contains("Project registration successful", first);
             Assert.Contains("Project registration successful", second);
+            Assert.Contains("Project registration successful", again); // the same folder a second time
             var control = new ServerManagerControl();
             await control.ConnectAsync("127.0.0.1");
             Assert.NotNull(await control.GetRegisteredProjectAsync("Plant", "7.2"));
