@@ -43,6 +43,8 @@ if [ -n "$np$nf" ]; then np=${np:-0}; nf=${nf:-0}; fi
 if [ -z "$np" ] && [ "$trc" -eq 0 ]; then np=0; nf=0; fi
 [ "$trc" -eq 0 ] || rc=1
 [ -n "$np" ] || { tail -30 /tmp/net-tests.log; np=0; nf=1; rc=1; }
+# A run that ended badly (a test host crashed or hung) counts as a failure even with no failed test.
+[ "$trc" -eq 0 ] || [ "$nf" -gt 0 ] || { grep -E "aborted|The test running when" -A1 /tmp/net-tests.log | head -8; nf=1; }
 passed=$((passed + np)); failed=$((failed + nf))
 [ "$failed" -eq 0 ] || rc=1
 echo "$passed passed, $failed failed"
