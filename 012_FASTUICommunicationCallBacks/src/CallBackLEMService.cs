@@ -32,6 +32,7 @@ namespace FAST.UI.Communication.CallBacks
         public static int[] length = new int[1];
         public static byte[] data;
         private string alarmHandling;
+        private Task alarmHandlingHandled = Task.CompletedTask;
         private string loggingHandling;
 
         private readonly ILogger _logger;
@@ -53,14 +54,13 @@ namespace FAST.UI.Communication.CallBacks
             // A zero length returns -1 without raising anything; a negative length throws.
             data = new byte[length[0]];
             Marshal.Copy(pData, data, 0, data.Length);
-            // The field is written here before the task runs, so AlarmHandling's getter already
-            // returns the new text.
-            alarmHandling = Encoding.UTF8.GetString(data);
-            if (!string.IsNullOrEmpty(alarmHandling))
+            var xml = Encoding.UTF8.GetString(data);
+            if (!string.IsNullOrEmpty(xml))
             {
-                // The setter runs off the callback thread, so event handlers and the provider call
-                // must not assume the native caller's thread.
-                Task.Run(() => AlarmHandling = alarmHandling);
+                // The setter runs off the callback thread, each after the one before, in the order the
+                // frame calls back, so event handlers and the provider call must not assume the native
+                // caller's thread.
+                lock (this) alarmHandlingHandled = alarmHandlingHandled.ContinueWith(_ => AlarmHandling = xml);
                 return 1;
             }
             else

@@ -162,6 +162,11 @@ namespace Net.Tests.FASTUICommunicationCallBacks
                 Assert.Equal("0x0042", alarm.EID);
                 Assert.Equal((byte)LEM_SEVERITY.LEM_SEVERITY_WARNING, alarm.S);
 
+                // The frame's alarm lists reach the provider in the order the frame calls back.
+                Array.ForEach(Enumerable.Range(0x50, 20).ToArray(), id => NotifyErrorOf(instanceId, (ushort)id));
+                var alarmCounts = Enumerable.Range(0, 20).Select(_ => lemCalls.Next(nameof(ILEMServiceProvider.LEMCurrentAlarmsChangedFunction)).Split("<Entry>").Length - 1).ToArray();
+                Assert.Equal(Enumerable.Range(alarmCounts[0], 20), alarmCounts);
+
                 service.UnRegisterLEMCallBacks();
                 Assert.Equal(0, NotifyErrorOf(instanceId, 0x43));
                 Assert.Null(lemCalls.Next(nameof(ILEMServiceProvider.LEMCurrentAlarmsChangedFunction), 500));
