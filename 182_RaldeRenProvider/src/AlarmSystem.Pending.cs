@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using MelveLor.PDB;
 
 namespace RaldeRen.Provider
 {
     /// <summary>
-    /// The parts of the alarm system whose data pages are not read yet (groups, alarms, alarm types,
-    /// free parameters, configuration): their getters give null, which the callers take as none;
-    /// their writes are refused while the project is read-only and not supported otherwise.
+    /// The parts of the alarm system whose data pages are not written yet (groups, alarms, alarm
+    /// types, free parameters, configuration): their writes are refused while the project is
+    /// read-only and not supported otherwise. The XML format holds no free parameters: their
+    /// getters give null, which the callers take as none.
     /// </summary>
     internal partial class AlarmSystem
     {
@@ -24,35 +27,35 @@ namespace RaldeRen.Provider
 
         public bool DeleteNumericalAlarmType(string name) => this.Refuse("DeleteNumericalAlarmType");
 
-        public Alarm GetAlarm(string parentName, string name) => null;
+        public Alarm GetAlarm(string parentName, string name) => this.GetAlarms(parentName).FirstOrDefault(a => a.Name == name);
 
-        public AlarmConfiguration GetAlarmConfiguartion() => null;
+        public AlarmConfiguration GetAlarmConfiguartion() => this.Nodes(NodeTypes.AlarmConfig).Select(n => new AlarmConfiguration { Name = n.Text }).FirstOrDefault();
 
         public AlarmFreeParameter GetAlarmFreeParameter(string name) => null;
 
         public IEnumerable<AlarmFreeParameter> GetAlarmFreeParameters() => null;
 
-        public AlarmGroup GetAlarmGroup(string parentName, string name) => null;
+        public AlarmGroup GetAlarmGroup(string parentName, string name) => this.GetAlarmGroups(parentName).FirstOrDefault(g => g.Name == name);
 
-        public IEnumerable<AlarmGroup> GetAlarmGroups(string parentName) => null;
+        public IEnumerable<AlarmGroup> GetAlarmGroups(string parentName) => this.GroupNodes(parentName).Select(ToAlarmGroup).ToList();
 
-        public IEnumerable<Alarm> GetAlarms(string parentName) => null;
+        public IEnumerable<Alarm> GetAlarms(string parentName) => this.Rows(this.GroupKey(parentName)).Select(ToAlarm).ToList();
 
-        public BitBlockAlarm GetBitBlockAlarm(string parentName, string name) => null;
+        public BitBlockAlarm GetBitBlockAlarm(string parentName, string name) => this.GetBitBlockAlarms(parentName).FirstOrDefault(a => a.Name == name);
 
-        public BitBlockAlarmType GetBitBlockAlarmType(string name) => null;
+        public BitBlockAlarmType GetBitBlockAlarmType(string name) => this.GetBitBlockAlarmTypes().FirstOrDefault(t => t.Name == name);
 
-        public IEnumerable<BitBlockAlarmType> GetBitBlockAlarmTypes() => null;
+        public IEnumerable<BitBlockAlarmType> GetBitBlockAlarmTypes() => this.Nodes(NodeTypes.BitBlockAlarmType).Select(ToBitBlockAlarmType).ToList();
 
-        public IEnumerable<BitBlockAlarm> GetBitBlockAlarms(string parentName) => null;
+        public IEnumerable<BitBlockAlarm> GetBitBlockAlarms(string parentName) => this.Rows(this.TypeKey(NodeTypes.BitBlockAlarmType, parentName)).Select(ToBitBlockAlarm).ToList();
 
-        public NumericalAlarm GetNumericalAlarm(string parentName, string name) => null;
+        public NumericalAlarm GetNumericalAlarm(string parentName, string name) => this.GetNumericalAlarms(parentName).FirstOrDefault(a => a.Name == name);
 
-        public NumericalAlarmType GetNumericalAlarmType(string name) => null;
+        public NumericalAlarmType GetNumericalAlarmType(string name) => this.GetNumericalAlarmTypes().FirstOrDefault(t => t.Name == name);
 
-        public IEnumerable<NumericalAlarmType> GetNumericalAlarmTypes() => null;
+        public IEnumerable<NumericalAlarmType> GetNumericalAlarmTypes() => this.Nodes(NodeTypes.ValueAlarmType).Select(ToNumericalAlarmType).ToList();
 
-        public IEnumerable<NumericalAlarm> GetNumericalAlarms(string parentName) => null;
+        public IEnumerable<NumericalAlarm> GetNumericalAlarms(string parentName) => this.Rows(this.TypeKey(NodeTypes.ValueAlarmType, parentName)).Select(ToNumericalAlarm).ToList();
 
         public bool InsertAlarm(string parentName, Alarm item) => this.Refuse("InsertAlarm");
 

@@ -10,7 +10,7 @@ namespace RaldeRen.Provider
     {
         public string Name { get; set; }
 
-        public IEnumerable<AlarmFreeParameterValue> AlarmFreeParameterValues { get; set; }
+        public IEnumerable<AlarmFreeParameterValue> AlarmFreeParameterValues;
 
         public AlarmType AlarmType { get; set; }
 

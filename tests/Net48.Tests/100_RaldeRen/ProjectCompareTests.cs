@@ -147,6 +147,27 @@ namespace Net48.Tests.RaldeRenProjectCompare
             Assert.Equal(new[] { "Alarm" }, viewModel.ProjectLeft.GetSystem<IAlarmSystem>().GetAlarmClasses().Select(c => c.Name));
         }
 
+        [Fact]
+        public void AlarmGroupsAndAlarms_Differences_AreFound()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            Func<string, string, string, string> alarms = (t, groups, value) => t
+                .Replace("<ServerComponents />", "<ServerComponents Alarm=\"1\" />")
+                .Replace("</ItemSystem>", "</ItemSystem><AlarmSystem><Settings /><Types><ValueAlarms><Type Name=\"Level\"><Values><Value Name=\"High\" Value=\"" + value
+                    + "\" /></Values></Type></ValueAlarms></Types><Groups><Group Name=\"Plant\"><Groups>" + groups + "</Groups><Alarms><Alarm Name=\"Stop\" ItmEvt=\"Plc1.Speed\" /></Alarms></Group></Groups><Classes><Class Name=\"Alarm\" /></Classes></AlarmSystem>");
+            string left = CopyDemo("L" + suffix, t => alarms(t, "<Group Name=\"Pumps\"><Alarms><Alarm Name=\"Dry\" Prio=\"1\" /></Alarms></Group><Group Name=\"Old\" />", "90"));
+            string right = CopyDemo("R" + suffix, t => alarms(t, "<Group Name=\"Pumps\"><Alarms><Alarm Name=\"Dry\" Prio=\"2\" /><Alarm Name=\"Wet\" AType=\"Numeric\" TypeName=\"Level\" /></Alarms></Group><Group Name=\"New\" />", "95"));
+
+            var viewModel = Compare(left, right);
+
+            // The groups nest by their parent (Pumps, Old and New are in Plant), the alarms are those
+            // of their group, the numerical alarms those of their value alarm type.
+            Func<CompareObjectType, IDictionary<string, CompareState>> states = type => viewModel.Root.GetAllChilds().Where(c => c.ObjectType == type).ToDictionary(c => c.Name, c => c.State);
+            Assert.Equal(new Dictionary<string, CompareState> { ["Plant"] = CompareState.Different, ["Pumps"] = CompareState.Different, ["Old"] = CompareState.LeftOnly, ["New"] = CompareState.RightOnly }, states(CompareObjectType.AlarmGroup));
+            Assert.Equal(new Dictionary<string, CompareState> { ["Stop"] = CompareState.Identical, ["Dry"] = CompareState.Different, ["Wet"] = CompareState.RightOnly }, states(CompareObjectType.Alarm));
+            Assert.Equal(CompareState.Different, states(CompareObjectType.NumericalAlarm)["High"]);
+        }
+
         /// <summary>
         /// Compares two copies of the Demo project with recipes, the right one changed further by
         /// changeRight.
