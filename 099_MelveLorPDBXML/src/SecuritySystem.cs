@@ -357,12 +357,14 @@ namespace MelveLor.PDB.XML
                 string textXPath = "/child::MelveLorProjectFile/child::LanguageSwitching/child::TextSystem/child::Group[@Name='UserSystem']/child::Groups/child::Group[@Name='Rights']/child::Texts/child::Text";
                 EditorTable rights = _dbConnect.GetFilledEditorTableFromXPath("Right", defXPath, null, editorTable, textXPath);
                 rights.Columns["Name"].Unique = true;
+                rights.Columns.Add("Groups", typeof(GroupToElementsConnections));  // Connections !!
 
                 string xpath = "/child::MelveLorProjectFile/child::UserSystem/child::UserGroups/child::UserGroup";
                 XPathNodeIterator iter = _dbConnect.ProjectDB.CreateNavigator().Select(xpath, _dbConnect.NamespaceManager);
 
                 foreach (DataRow row in rights.Rows)
                 {
+                    row["Groups"] = new GroupToElementsConnections();
                     GroupToElementsConnections connections = (GroupToElementsConnections)row["Groups"];
 
                     foreach (XPathNavigator group in iter) 
@@ -384,6 +386,7 @@ namespace MelveLor.PDB.XML
                         connections.AddConnection(group.GetAttribute("Name", ""), 0, isConnected);
                     }
                 }
+                rights.AcceptChanges();
                 return rights;
             }
             return null;

@@ -74,6 +74,21 @@ namespace RaldeRen.Provider
                 return new RecipeSystem(this);
             }
 
+            if (type == typeof(ILoggingSystem))
+            {
+                return new LoggingSystem(this);
+            }
+
+            if (type == typeof(ITrendSystem))
+            {
+                return new TrendSystem(this);
+            }
+
+            if (type == typeof(IUserManagerSystem))
+            {
+                return new UserManagerSystem(this);
+            }
+
             return null;
         }
 

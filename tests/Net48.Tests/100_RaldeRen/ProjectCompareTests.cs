@@ -168,7 +168,7 @@ namespace Net48.Tests.RaldeRenProjectCompare
                 t => t.Replace("<Language LCID=\"1033\" Name=\"English\" />", "<Language LCID=\"1033\" Name=\"English\" /><Language LCID=\"1036\" Name=\"Francais\" />"));
 
             // Every system both projects hand out is compared, the project settings first.
-            Assert.Equal(new[] { CompareObjectType.ProjectSystem, CompareObjectType.LanguageSystem, CompareObjectType.VariableSystem, CompareObjectType.AlarmSystem, CompareObjectType.RecipeSystem },
+            Assert.Equal(new[] { CompareObjectType.ProjectSystem, CompareObjectType.LanguageSystem, CompareObjectType.VariableSystem, CompareObjectType.AlarmSystem, CompareObjectType.LoggingSystem, CompareObjectType.RecipeSystem, CompareObjectType.TrendSystem, CompareObjectType.UserManagmentSystem },
                 viewModel.Root.Containers.Select(c => c.ObjectType).ToArray());
             var recipes = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Recipe).ToDictionary(c => c.Name, c => c.State);
             Assert.Equal(CompareState.Different, recipes["Bread"]);
@@ -176,6 +176,33 @@ namespace Net48.Tests.RaldeRenProjectCompare
             var languages = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.Language).ToDictionary(c => c.Name, c => c.State);
             Assert.Equal(CompareState.Identical, languages["1033"]);
             Assert.Equal(CompareState.RightOnly, languages["1036"]);
+        }
+
+        [Fact]
+        public void LoggingTrendsAndUsers_Differences_AreFound()
+        {
+            Func<string, string, string, string, string> systems = (t, archives, categories, groups) => t
+                .Replace("<ServerComponents />", "<ServerComponents Logbook=\"1\" Trend=\"1\" UserManager=\"1\" />")
+                .Replace("</ItemSystem>", "</ItemSystem><ArchiveSystem><Archives><Archive Name=\"Hourly\"><Trends>" + archives + "</Trends></Archive></Archives></ArchiveSystem>"
+                    + "<LoggingSystem><Settings /><Categories><Category Name=\"Process\"><Events>" + categories + "</Categories></LoggingSystem>"
+                    + "<UserSystem><Settings /><UserGroups><UserGroup Name=\"Operators\"><Users>" + groups + "</UserGroups></UserSystem>");
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string left = CopyDemo("L" + suffix, t => systems(t, "<Trend Name=\"Temp\" TrendVar=\"Plc1.Speed\" />",
+                "<Event Name=\"Start\" /></Events></Category><Category Name=\"Service\" />",
+                "<User Name=\"Anna\" /></Users></UserGroup><UserGroup Name=\"Guests\" />"));
+            string right = CopyDemo("R" + suffix, t => systems(t, "<Trend Name=\"Temp\" TrendVar=\"Plc1.Speed\" Cmt=\"Oven\" /><Trend Name=\"Pressure\" />",
+                "<Event Name=\"Start\" Cmt=\"Pump\" /></Events></Category>",
+                "<User Name=\"Anna\" Fullname=\"Anna Berg\" /><User Name=\"Ben\" /></Users></UserGroup>"));
+
+            var viewModel = Compare(left, right);
+
+            var states = viewModel.Root.GetAllChilds().ToLookup(c => c.ObjectType, c => c.Name + " " + c.State);
+            Assert.Equal(new[] { "Hourly Different" }, states[CompareObjectType.Archive]);
+            Assert.Equal(new[] { "Pressure RightOnly", "Temp Different" }, states[CompareObjectType.Trend]);
+            Assert.Equal(new[] { "Process Different", "Service LeftOnly" }, states[CompareObjectType.Category]);
+            Assert.Equal(new[] { "Start Different" }, states[CompareObjectType.Event]);
+            Assert.Equal(new[] { "Guests LeftOnly", "Operators Different" }, states[CompareObjectType.UserGroup]);
+            Assert.Equal(new[] { "Anna Different", "Ben RightOnly" }, states[CompareObjectType.User]);
         }
 
         [Fact]
