@@ -54,6 +54,16 @@ namespace MelveLor.PDB.XML
                 nodeLangs.SymbolSelected = "LanguageLanguages open";
                 this._systemRoot.AddSubNode(nodeLangs);
 
+                Node nodeFonts = new Node(SystemType, NodeTypes.FontsNode, _resTexts.GetText("DefinitionNode.Fonts"), "Fonts", "LanguageConfiguration");
+                nodeFonts.Symbol = "LanguageFonts closed";
+                nodeFonts.SymbolSelected = "LanguageFonts open";
+                this._systemRoot.AddSubNode(nodeFonts);
+
+                Node nodeFontClasses = new Node(SystemType, NodeTypes.FontClassesNode, _resTexts.GetText("DefinitionNode.FontClasses"), "FontClasses", "LanguageConfiguration");
+                nodeFontClasses.Symbol = "LanguageFontClasses closed";
+                nodeFontClasses.SymbolSelected = "LanguageFontClasses open";
+                this._systemRoot.AddSubNode(nodeFontClasses);
+
                 this.CreateTextGroupNodes();
                 this._initialized = true;
             }
@@ -861,9 +871,9 @@ namespace MelveLor.PDB.XML
                     entry.FrozenColumnIndex = 1;
                     entry.InvalidInputs = InvalidInputs.GetInvalidInputs(InvalidInputs.InvalidInputFileType.DBSystem, node.SystemType, node.NodeType, true, entry.ClipboardName);
                     entry = config.AddVisibleConfigurationEntry("Def", FieldType.Enum, "FontClass.Column.Default");
-                    // The choices for Def come from the configured languages of the other language
-                    // system, when that system is present.
-                    ISystem languagesSystem = _dbConnect.Systems[SystemTypes.PDBLanguages];
+                    // The choices for Def come from the project languages of the global
+                    // configuration page, which the project system holds.
+                    ISystem languagesSystem = _dbConnect.Systems[SystemTypes.Global];
                     if (languagesSystem != null)
                     {
                         foreach (MelveLor.PDB.Collections.EnumerationValue value in languagesSystem.GetDataPage("GlobalConfiguration", EditorTableTypes.Properties).Parameter.Configuration["Languages"].EnumerationValues)

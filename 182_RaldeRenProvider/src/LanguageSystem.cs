@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using MelveLor.PDB;
 
@@ -10,9 +11,9 @@ namespace RaldeRen.Provider
     /// The language system over the PDBLanguage pages: the text groups are nodes named by their Name
     /// parameter (a dotted path, e.g. "Application.TestTextGroup1"), and each group's item table holds
     /// its texts, one L&lt;LCID&gt; column per language. The languages are the rows of the Languages
-    /// node. Fonts and font classes are not read yet: their getters give null; writes that need a
-    /// new node (groups, languages, fonts) are refused while the project is read-only and not
-    /// supported otherwise.
+    /// node, the fonts those of the Fonts node, the font classes those of the FontClasses node (the
+    /// font of each language in its L&lt;LCID&gt; column). Writes that need a new node (groups,
+    /// languages, fonts) are refused while the project is read-only and not supported otherwise.
     /// </summary>
     internal class LanguageSystem : ILanguageSystem
     {
@@ -94,7 +95,7 @@ namespace RaldeRen.Provider
 
         public bool DeleteTextGroup(string parentName, string name) => this.Refuse("DeleteTextGroup");
 
-        public Language GetLanguage(int name) => null;
+        public Language GetLanguage(int name) => this.GetLanguages().FirstOrDefault(l => l.LCID == name);
 
         public IEnumerable<Language> GetLanguages()
         {
@@ -110,13 +111,27 @@ namespace RaldeRen.Provider
 
         public bool DeleteLanguage(int name) => this.Refuse("DeleteLanguage");
 
-        public FontType GetFont(string name) => null;
+        public FontType GetFont(string name) => this.GetFonts().FirstOrDefault(f => f.Name == name);
 
-        public IEnumerable<FontType> GetFonts() => null;
+        public IEnumerable<FontType> GetFonts() => this.Rows("Fonts").Select(r => new FontType
+        {
+            Name = r["Name"] as string,
+            FontFamilyName = r["FontName"] as string,
+            Size = Convert.ToDouble(r["Size"], CultureInfo.InvariantCulture),
+            Bold = (bool)r["Bold"],
+            Italic = (bool)r["Italic"],
+            Strikeout = (bool)r["Strikeout"],
+            Underline = (bool)r["Underline"],
+        }).ToList();
 
-        public FontClass GetFontClass(string name) => null;
+        public FontClass GetFontClass(string name) => this.GetFontClasses().FirstOrDefault(c => c.Name == name);
 
-        public IEnumerable<FontClass> GetFontClasses() => null;
+        public IEnumerable<FontClass> GetFontClasses() => this.Rows("FontClasses").Select(r => new FontClass
+        {
+            Name = r["Name"] as string,
+            FontClassInfos = r.Table.Columns.Cast<DataColumn>().Where(c => c.ColumnName.StartsWith("L") && int.TryParse(c.ColumnName.Substring(1), out int lcid))
+                .Select(c => new FontClassInfo(int.Parse(c.ColumnName.Substring(1)), r[c] as string)).ToList(),
+        }).ToList();
 
         public bool InsertFont(FontType item) => this.Refuse("InsertFont");
 
@@ -129,6 +144,15 @@ namespace RaldeRen.Provider
         public bool UpdateFontClass(string name, FontClass item) => this.Refuse("UpdateFontClass");
 
         public bool DeleteFontClass(string name) => this.Refuse("DeleteFontClass");
+
+        /// <summary>
+        /// The rows of a node's element page; none when there is no such page.
+        /// </summary>
+        private IEnumerable<DataRow> Rows(string key)
+        {
+            IDataPage page = this.Communicator.GetDataPage(SystemTypes.PDBLanguage, key, EditorTableTypes.ItemTable, Guid.Empty);
+            return page == null ? Enumerable.Empty<DataRow>() : page.Items.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted);
+        }
 
         private IEnumerable<Node> GetGroupNodes()
         {

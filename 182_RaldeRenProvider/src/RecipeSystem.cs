@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using MelveLor.PDB;
 
@@ -8,10 +9,11 @@ namespace RaldeRen.Provider
     /// <summary>
     /// The recipe system over the Recipe tree: each Recipe node is a recipe, its attributes in the
     /// node's parameters (Cmt the comment, ItmLoad/ItmRead/ItmSave/ItmWrite the trigger variables,
-    /// ItmDescription and ItmRecipeName the description and file name variables). Sub recipes,
-    /// recipe variables and the configuration are not read yet: their getters give null, which the
-    /// callers take as none; writes are refused while the project is read-only and not supported
-    /// otherwise.
+    /// ItmDescription and ItmRecipeName the description and file name variables). A recipe's list
+    /// page holds its sub recipes (Type the recipe, Item the file name variable), its element page
+    /// its variables (Name). The XML format holds no recipe configuration: its getter gives null,
+    /// which the callers take as none. Writes are refused while the project is read-only and not
+    /// supported otherwise.
     /// </summary>
     internal class RecipeSystem : IRecipeSystem
     {
@@ -36,13 +38,15 @@ namespace RaldeRen.Provider
 
         public RecipeConfiguration GetRecipeConfiguration() => null;
 
-        public RecipeVariable GetRecipeVariable(string parentName, string name) => null;
+        public RecipeVariable GetRecipeVariable(string parentName, string name) => this.GetRecipeVariables(parentName).FirstOrDefault(v => v.Name == name);
 
-        public IEnumerable<RecipeVariable> GetRecipeVariables(string parentName) => null;
+        public IEnumerable<RecipeVariable> GetRecipeVariables(string parentName) => this.Rows(parentName, EditorTableTypes.ItemTable)
+            .Select(r => new RecipeVariable { Name = r["Name"] as string }).ToList();
 
-        public SubRecipe GetSubRecipe(string parentName, string name) => null;
+        public SubRecipe GetSubRecipe(string parentName, string name) => this.GetSubRecipes(parentName).FirstOrDefault(s => s.Name == name);
 
-        public IEnumerable<SubRecipe> GetSubRecipes(string parentName) => null;
+        public IEnumerable<SubRecipe> GetSubRecipes(string parentName) => this.Rows(parentName, EditorTableTypes.GroupTable)
+            .Select(r => new SubRecipe { Name = r["Type"] as string, RecipeName = r["Type"] as string, VariableFileName = r["Item"] as string }).ToList();
 
         public bool DeleteRecipe(string name) => this.Refuse("DeleteRecipe");
 
@@ -87,6 +91,19 @@ namespace RaldeRen.Provider
         /// project read-only, as the provider would drop it; otherwise not supported.
         /// </summary>
         private bool Refuse(string name) => this.project.IsReadOnly ? false : throw new NotSupportedException(name + ": not written yet");
+
+        /// <summary>
+        /// The rows of a recipe's list page (GroupTable) or element page (ItemTable); none when
+        /// there is no such recipe.
+        /// </summary>
+        private IEnumerable<DataRow> Rows(string recipeName, EditorTableTypes type)
+        {
+            Node node = this.project.Communicator.GetSystemRoot(SystemTypes.Recipe)?.FlatNodes.Cast<Node>()
+                .FirstOrDefault(n => n.NodeType == NodeTypes.Recipe && ToRecipe(n).Name == recipeName);
+            IDataPage page = node == null ? null : this.project.Communicator.GetDataPage(SystemTypes.Recipe, node.Key, type, Guid.Empty);
+            EditorTable table = type == EditorTableTypes.GroupTable ? page?.SubGroups : page?.Items;
+            return table == null ? Enumerable.Empty<DataRow>() : table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted);
+        }
 
         private static Recipe ToRecipe(Node node)
         {

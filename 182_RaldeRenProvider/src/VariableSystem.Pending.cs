@@ -1,13 +1,24 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using MelveLor.PDB;
+using MelveLor.PDB.Collections;
 
 namespace RaldeRen.Provider
 {
     /// <summary>
-    /// The parts of the variable system whose data pages are not read yet (groups, structures,
-    /// adaptors, unit classes, multiplexers): their getters give null, which the callers take as
-    /// none; their writes and the channel writes are refused while the project is read-only and
-    /// not supported otherwise.
+    /// The parts of the variable system whose data pages are not written yet: groups (the list page
+    /// of "Groups": name, update rate, asynchronous read and write), structures (the list page of
+    /// "Structures", each structure's members on its element page), unit classes (the list page of
+    /// the unit classes, process classes switching by a variable, display classes by the language;
+    /// each class's units on its element page) and multiplexers (the list page of "Multiplexers",
+    /// their states and active states from the "MultiplexerConfiguration" page, each multiplexer's
+    /// items on its element page). The members' data types are not read: the XML stores VARTYPE
+    /// names, which the member object has no field for. The XML format holds no variable adaptors:
+    /// their getters give null, which the callers take as none. The writes of all these and the
+    /// channel writes are refused while the project is read-only and not supported otherwise.
     /// </summary>
     internal partial class VariableSystem
     {
@@ -39,43 +50,80 @@ namespace RaldeRen.Provider
 
         public bool DeleteVariableGroup(string name) => this.Refuse("DeleteVariableGroup");
 
-        public Multiplexer GetMultiplexer(string name) => null;
+        public Multiplexer GetMultiplexer(string name) => this.GetMultiplexers().FirstOrDefault(m => m.Name == name);
 
-        public MultiplexerConfig GetMultiplexerConfiguration() => null;
+        public MultiplexerConfig GetMultiplexerConfiguration()
+        {
+            ConfigStateEntry[] entries = this.StateEntries();
+            return entries == null ? null : new MultiplexerConfig
+            {
+                MultiplexerActiveStates = entries.Select(e => new MultiplexerActiveState { MultiplexerName = e.Name, ActiveStateName = e.ActiveState }).ToList(),
+            };
+        }
 
-        public MultiplexerItem GetMultiplexerItem(string parentName, string name) => null;
+        public MultiplexerItem GetMultiplexerItem(string parentName, string name) => this.GetMultiplexerItems(parentName).FirstOrDefault(i => i.Name == name);
 
-        public IEnumerable<MultiplexerItem> GetMultiplexerItems(string parentName) => null;
+        /// <summary>
+        /// The element page of a multiplexer holds the items of all multiplexers, with one column
+        /// "MultiplexState.&lt;multiplexer&gt;.&lt;state&gt;" per state of this one.
+        /// </summary>
+        public IEnumerable<MultiplexerItem> GetMultiplexerItems(string parentName)
+        {
+            string state = "MultiplexState." + parentName + ".";
+            return this.Rows(this.KeyOf(NodeTypes.Multiplexer, parentName), EditorTableTypes.ItemTable).Where(r => (string)r["Multiplexer"] == parentName)
+                .Select(r => new MultiplexerItem
+                {
+                    Name = r["Item"] as string,
+                    States = r.Table.Columns.Cast<DataColumn>().Where(c => c.ColumnName.StartsWith(state) && r[c] is string)
+                        .Select(c => new MultiplexerItemState(c.ColumnName.Substring(state.Length), (string)r[c])).ToList(),
+                }).ToList();
+        }
 
-        public MultiplexerState GetMultiplexerState(string parentName, string name) => null;
+        public MultiplexerState GetMultiplexerState(string parentName, string name) => this.GetMultiplexerStates(parentName).FirstOrDefault(s => s.Name == name);
 
-        public IEnumerable<MultiplexerState> GetMultiplexerStates(string parentName) => null;
+        public IEnumerable<MultiplexerState> GetMultiplexerStates(string parentName) => (this.StateEntries() ?? new ConfigStateEntry[0])
+            .Where(e => e.Name == parentName).SelectMany(e => e.States).Select(s => new MultiplexerState { Name = s }).ToList();
 
-        public IEnumerable<Multiplexer> GetMultiplexers() => null;
+        public IEnumerable<Multiplexer> GetMultiplexers() => this.Rows("Multiplexers", EditorTableTypes.GroupTable)
+            .Select(r => new Multiplexer { Name = r["Name"] as string, SwitchVariable = r["SwitchItem"] as string, Comment = r["Cmt"] as string }).ToList();
 
-        public Structure GetStructure(string name) => null;
+        public Structure GetStructure(string name) => this.GetStructures().FirstOrDefault(s => s.Name == name);
 
-        public StructureMember GetStructureMember(string parentName, string name) => null;
+        public StructureMember GetStructureMember(string parentName, string name) => this.GetStructureMembers(parentName).FirstOrDefault(m => m.Name == name);
 
-        public IEnumerable<StructureMember> GetStructureMembers(string parentName) => null;
+        public IEnumerable<StructureMember> GetStructureMembers(string parentName) => this.Rows(this.KeyOf(NodeTypes.StructDef, parentName), EditorTableTypes.ItemTable)
+            .Select(r => new StructureMember
+            {
+                Name = r["Name"] as string,
+                VariableStructureName = r["Struct"] as string,
+                MaxVariable = r["Max"] as string,
+                MinVariable = r["Min"] as string,
+                UnitClassDisplayName = r["UnitDisp"] as string,
+                UnitClassProcessName = r["UnitProc"] as string,
+            }).ToList();
 
-        public IEnumerable<Structure> GetStructures() => null;
+        public IEnumerable<Structure> GetStructures() => this.Rows("Structures", EditorTableTypes.GroupTable)
+            .Select(r => new Structure { Name = r["Name"] as string, Comment = r["Cmt"] as string, OrderByOffset = (bool)r["OrderByOffset"] }).ToList();
 
-        public UnitClassLanguage GetUnitClassLanguage(string name) => null;
+        public UnitClassLanguage GetUnitClassLanguage(string name) => this.GetUnitClassLanguages().FirstOrDefault(c => c.Name == name);
 
-        public IEnumerable<UnitClassLanguage> GetUnitClassLanguages() => null;
+        public IEnumerable<UnitClassLanguage> GetUnitClassLanguages() => this.UnitClassRows(1)
+            .Select(r => new UnitClassLanguage { Name = r["Name"] as string, DefaultLanguage = int.TryParse(r["Switch"] as string, out int lcid) ? lcid : 0, Comment = r["Cmt"] as string }).ToList();
 
-        public UnitClassVariable GetUnitClassVariable(string name) => null;
+        public UnitClassVariable GetUnitClassVariable(string name) => this.GetUnitClassVariables().FirstOrDefault(c => c.Name == name);
 
-        public IEnumerable<UnitClassVariable> GetUnitClassVariables() => null;
+        public IEnumerable<UnitClassVariable> GetUnitClassVariables() => this.UnitClassRows(0)
+            .Select(r => new UnitClassVariable { Name = r["Name"] as string, SwitchVariable = r["Switch"] as string, Comment = r["Cmt"] as string }).ToList();
 
-        public UnitLanguage GetUnitLanguage(string parentName, int name) => null;
+        public UnitLanguage GetUnitLanguage(string parentName, int name) => this.GetUnitLanguages(parentName).FirstOrDefault(u => u.LangaugeLCID == name);
 
-        public IEnumerable<UnitLanguage> GetUnitLanguages(string parentName) => null;
+        public IEnumerable<UnitLanguage> GetUnitLanguages(string parentName) => this.Rows(this.KeyOf(NodeTypes.UnitClassLD, parentName), EditorTableTypes.ItemTable)
+            .Select(r => new UnitLanguage { Name = r["UnitText"] as string, LangaugeLCID = (int)r["SwitchID"], X1 = Text(r["x1"]), X2 = Text(r["x2"]), Y1 = Text(r["y1"]), Y2 = Text(r["y2"]) }).ToList();
 
-        public UnitVariable GetUnitVariable(string parentName, int name) => null;
+        public UnitVariable GetUnitVariable(string parentName, int name) => this.GetUnitVariables(parentName).FirstOrDefault(u => u.VariableValue == name);
 
-        public IEnumerable<UnitVariable> GetUnitVariables(string parentName) => null;
+        public IEnumerable<UnitVariable> GetUnitVariables(string parentName) => this.Rows(this.KeyOf(NodeTypes.UnitClassVD, parentName), EditorTableTypes.ItemTable)
+            .Select(r => new UnitVariable { Name = r["UnitText"] as string, VariableValue = (int)r["SwitchID"], X1 = Text(r["x1"]), X2 = Text(r["x2"]), Y1 = Text(r["y1"]), Y2 = Text(r["y2"]) }).ToList();
 
         public VariableAdaptor GetVariableAdaptor(string name) => null;
 
@@ -91,9 +139,10 @@ namespace RaldeRen.Provider
 
         public IEnumerable<VariableAdaptor> GetVariableAdaptors() => null;
 
-        public VariableGroup GetVariableGroup(string name) => null;
+        public VariableGroup GetVariableGroup(string name) => this.GetVariableGroups().FirstOrDefault(g => g.Name == name);
 
-        public IEnumerable<VariableGroup> GetVariableGroups() => null;
+        public IEnumerable<VariableGroup> GetVariableGroups() => this.Rows("Groups", EditorTableTypes.GroupTable)
+            .Select(r => new VariableGroup { Name = r["Name"] as string, UpdateRate = (int)r["UpdateRate"], AsyncRead = (bool)r["AsyncRead"], AsyncWrite = (bool)r["AsyncWrite"] }).ToList();
 
         public bool InsertChannel(Channel item) => this.Refuse("InsertChannel");
 
@@ -154,6 +203,40 @@ namespace RaldeRen.Provider
         public bool UpdateVariableAdaptorState(string parentName, string name, VariableAdaptorState item) => this.Refuse("UpdateVariableAdaptorState");
 
         public bool UpdateVariableGroup(string name, VariableGroup item) => this.Refuse("UpdateVariableGroup");
+
+        /// <summary>
+        /// The rows of a node's list page (GroupTable) or element page (ItemTable); none when the
+        /// project has no such node.
+        /// </summary>
+        private IEnumerable<DataRow> Rows(string key, EditorTableTypes type)
+        {
+            IDataPage page = key == null ? null : this.Communicator.GetDataPage(SystemTypes.DataAccess, key, type, Guid.Empty);
+            EditorTable table = type == EditorTableTypes.GroupTable ? page?.SubGroups : page?.Items;
+            return table == null ? Enumerable.Empty<DataRow>() : table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted);
+        }
+
+        /// <summary>
+        /// The key of the node of the given type named so (its Name parameter).
+        /// </summary>
+        private string KeyOf(NodeTypes type, string name)
+        {
+            return this.Communicator.GetSystemRoot(SystemTypes.DataAccess)?.FlatNodes.Cast<Node>()
+                .FirstOrDefault(n => n.NodeType == type && n.DBParameters.Contains("Name") && n.DBParameters["Name"].Value as string == name)?.Key;
+        }
+
+        /// <summary>
+        /// The unit classes of one kind (SwitchType 0 process, 1 display) from their common list page.
+        /// </summary>
+        private IEnumerable<DataRow> UnitClassRows(int switchType) => this.Rows("UnitClassesVD", EditorTableTypes.GroupTable).Where(r => (int)r["SwitchType"] == switchType);
+
+        /// <summary>
+        /// The multiplexers with their states and active state, null when the project has no
+        /// multiplexer configuration.
+        /// </summary>
+        private ConfigStateEntry[] StateEntries() => (ConfigStateEntry[])this.Communicator
+            .GetDataPage(SystemTypes.DataAccess, "MultiplexerConfiguration", EditorTableTypes.ParameterTable, Guid.Empty)?.Parameter.Rows[0]["MultiplexerStateEntries"];
+
+        private static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
 
         /// <summary>
         /// A write whose data page is not written yet: refused (false) while the licence keeps the

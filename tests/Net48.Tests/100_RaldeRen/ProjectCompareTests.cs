@@ -108,6 +108,25 @@ namespace Net48.Tests.RaldeRenProjectCompare
         }
 
         [Fact]
+        public void ProjectSettingsAndVariableGroups_Differences_AreFound()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string left = CopyDemo("L" + suffix, t => t.Replace("UIType=\"WPF\"", "UIType=\"WPF\" Customer=\"Mill\""));
+            string right = CopyDemo("R" + suffix, t => t.Replace("UIType=\"WPF\"", "UIType=\"WPF\" Customer=\"Bakery\"")
+                .Replace("<Group Name=\"Standard\" />", "<Group Name=\"Standard\" /><Group Name=\"Fast\" UpdateRate=\"100\" />"));
+
+            var viewModel = Compare(left, right);
+
+            // The Global configuration differs in its customer alone (the project names are not compared).
+            var global = (CompareObject)viewModel.Root.GetAllChilds().Single(c => c.ObjectType == CompareObjectType.GlobalConfiguration);
+            Assert.Equal(CompareState.Different, global.State);
+            Assert.Equal(new[] { "Customer" }, global.Properties.Where(p => p.State == CompareState.Different).Select(p => p.Name));
+            var groups = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.VariableGroup).ToDictionary(c => c.Name, c => c.State);
+            Assert.Equal(CompareState.Identical, groups["Standard"]);
+            Assert.Equal(CompareState.RightOnly, groups["Fast"]);
+        }
+
+        [Fact]
         public void LanguageSystem_GivesTheProjectsLanguages()
         {
             string file = CopyDemo("L" + Guid.NewGuid().ToString("N").Substring(0, 6), t => t);
