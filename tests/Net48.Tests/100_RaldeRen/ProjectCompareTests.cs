@@ -108,25 +108,6 @@ namespace Net48.Tests.RaldeRenProjectCompare
         }
 
         [Fact]
-        public void ProjectSettingsAndVariableGroups_Differences_AreFound()
-        {
-            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
-            string left = CopyDemo("L" + suffix, t => t.Replace("UIType=\"WPF\"", "UIType=\"WPF\" Customer=\"Mill\""));
-            string right = CopyDemo("R" + suffix, t => t.Replace("UIType=\"WPF\"", "UIType=\"WPF\" Customer=\"Bakery\"")
-                .Replace("<Group Name=\"Standard\" />", "<Group Name=\"Standard\" /><Group Name=\"Fast\" UpdateRate=\"100\" />"));
-
-            var viewModel = Compare(left, right);
-
-            // The Global configuration differs in its customer alone (the project names are not compared).
-            var global = (CompareObject)viewModel.Root.GetAllChilds().Single(c => c.ObjectType == CompareObjectType.GlobalConfiguration);
-            Assert.Equal(CompareState.Different, global.State);
-            Assert.Equal(new[] { "Customer" }, global.Properties.Where(p => p.State == CompareState.Different).Select(p => p.Name));
-            var groups = viewModel.Root.GetAllChilds().Where(c => c.ObjectType == CompareObjectType.VariableGroup).ToDictionary(c => c.Name, c => c.State);
-            Assert.Equal(CompareState.Identical, groups["Standard"]);
-            Assert.Equal(CompareState.RightOnly, groups["Fast"]);
-        }
-
-        [Fact]
         public void LanguageSystem_GivesTheProjectsLanguages()
         {
             string file = CopyDemo("L" + Guid.NewGuid().ToString("N").Substring(0, 6), t => t);
@@ -166,27 +147,6 @@ namespace Net48.Tests.RaldeRenProjectCompare
             Assert.Equal(new[] { "Alarm" }, viewModel.ProjectLeft.GetSystem<IAlarmSystem>().GetAlarmClasses().Select(c => c.Name));
         }
 
-        [Fact]
-        public void AlarmGroupsAndAlarms_Differences_AreFound()
-        {
-            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
-            Func<string, string, string, string> alarms = (t, groups, value) => t
-                .Replace("<ServerComponents />", "<ServerComponents Alarm=\"1\" />")
-                .Replace("</ItemSystem>", "</ItemSystem><AlarmSystem><Settings /><Types><ValueAlarms><Type Name=\"Level\"><Values><Value Name=\"High\" Value=\"" + value
-                    + "\" /></Values></Type></ValueAlarms></Types><Groups><Group Name=\"Plant\"><Groups>" + groups + "</Groups><Alarms><Alarm Name=\"Stop\" ItmEvt=\"Plc1.Speed\" /></Alarms></Group></Groups><Classes><Class Name=\"Alarm\" /></Classes></AlarmSystem>");
-            string left = CopyDemo("L" + suffix, t => alarms(t, "<Group Name=\"Pumps\"><Alarms><Alarm Name=\"Dry\" Prio=\"1\" /></Alarms></Group><Group Name=\"Old\" />", "90"));
-            string right = CopyDemo("R" + suffix, t => alarms(t, "<Group Name=\"Pumps\"><Alarms><Alarm Name=\"Dry\" Prio=\"2\" /><Alarm Name=\"Wet\" AType=\"Numeric\" TypeName=\"Level\" /></Alarms></Group><Group Name=\"New\" />", "95"));
-
-            var viewModel = Compare(left, right);
-
-            // The groups nest by their parent (Pumps, Old and New are in Plant), the alarms are those
-            // of their group, the numerical alarms those of their value alarm type.
-            Func<CompareObjectType, IDictionary<string, CompareState>> states = type => viewModel.Root.GetAllChilds().Where(c => c.ObjectType == type).ToDictionary(c => c.Name, c => c.State);
-            Assert.Equal(new Dictionary<string, CompareState> { ["Plant"] = CompareState.Different, ["Pumps"] = CompareState.Different, ["Old"] = CompareState.LeftOnly, ["New"] = CompareState.RightOnly }, states(CompareObjectType.AlarmGroup));
-            Assert.Equal(new Dictionary<string, CompareState> { ["Stop"] = CompareState.Identical, ["Dry"] = CompareState.Different, ["Wet"] = CompareState.RightOnly }, states(CompareObjectType.Alarm));
-            Assert.Equal(CompareState.Different, states(CompareObjectType.NumericalAlarm)["High"]);
-        }
-
         /// <summary>
         /// Compares two copies of the Demo project with recipes, the right one changed further by
         /// changeRight.
@@ -219,30 +179,46 @@ namespace Net48.Tests.RaldeRenProjectCompare
         }
 
         [Fact]
-        public void LoggingTrendsAndUsers_Differences_AreFound()
+        public void EveryPartOfTwoProjects_ShowsEachDifference()
         {
-            Func<string, string, string, string, string> systems = (t, archives, categories, groups) => t
-                .Replace("<ServerComponents />", "<ServerComponents Logbook=\"1\" Trend=\"1\" UserManager=\"1\" />")
-                .Replace("</ItemSystem>", "</ItemSystem><ArchiveSystem><Archives><Archive Name=\"Hourly\"><Trends>" + archives + "</Trends></Archive></Archives></ArchiveSystem>"
-                    + "<LoggingSystem><Settings /><Categories><Category Name=\"Process\"><Events>" + categories + "</Categories></LoggingSystem>"
-                    + "<UserSystem><Settings /><UserGroups><UserGroup Name=\"Operators\"><Users>" + groups + "</UserGroups></UserSystem>");
+            // Each part differs by an item on one side only and a changed value.
             string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
-            string left = CopyDemo("L" + suffix, t => systems(t, "<Trend Name=\"Temp\" TrendVar=\"Plc1.Speed\" />",
-                "<Event Name=\"Start\" /></Events></Category><Category Name=\"Service\" />",
-                "<User Name=\"Anna\" /></Users></UserGroup><UserGroup Name=\"Guests\" />"));
-            string right = CopyDemo("R" + suffix, t => systems(t, "<Trend Name=\"Temp\" TrendVar=\"Plc1.Speed\" Cmt=\"Oven\" /><Trend Name=\"Pressure\" />",
-                "<Event Name=\"Start\" Cmt=\"Pump\" /></Events></Category>",
-                "<User Name=\"Anna\" Fullname=\"Anna Berg\" /><User Name=\"Ben\" /></Users></UserGroup>"));
+            string Project(string name, string customer, string group, string high, string alarms, string trends, string events, string users) => CopyDemo(name + suffix, t => t
+                .Replace("UIType=\"WPF\"", "UIType=\"WPF\" Customer=\"" + customer + "\"")
+                .Replace("<ServerComponents />", "<ServerComponents Alarm=\"1\" Logbook=\"1\" Trend=\"1\" UserManager=\"1\" />")
+                .Replace("<Group Name=\"Standard\" />", "<Group Name=\"Standard\" />" + group)
+                .Replace("</ItemSystem>", "</ItemSystem><AlarmSystem><Settings /><Types><ValueAlarms><Type Name=\"Level\"><Values><Value Name=\"High\" Value=\"" + high
+                    + "\" /></Values></Type></ValueAlarms></Types><Groups><Group Name=\"Plant\"><Groups>" + alarms + "</Groups><Alarms><Alarm Name=\"Stop\" ItmEvt=\"Plc1.Speed\" /></Alarms></Group></Groups><Classes><Class Name=\"Alarm\" /></Classes></AlarmSystem>"
+                    + "<ArchiveSystem><Archives><Archive Name=\"Hourly\"><Trends>" + trends + "</Trends></Archive></Archives></ArchiveSystem>"
+                    + "<LoggingSystem><Settings /><Categories><Category Name=\"Process\"><Events>" + events + "</Categories></LoggingSystem>"
+                    + "<UserSystem><Settings /><UserGroups><UserGroup Name=\"Operators\"><Users>" + users + "</UserGroups></UserSystem>"));
+            string left = Project("L", "Mill", "", "90", "<Group Name=\"Pumps\"><Alarms><Alarm Name=\"Dry\" Prio=\"1\" /></Alarms></Group><Group Name=\"Old\" />",
+                "<Trend Name=\"Temp\" TrendVar=\"Plc1.Speed\" />", "<Event Name=\"Start\" /></Events></Category><Category Name=\"Service\" />",
+                "<User Name=\"Anna\" /></Users></UserGroup><UserGroup Name=\"Guests\" />");
+            string right = Project("R", "Bakery", "<Group Name=\"Fast\" UpdateRate=\"100\" />", "95",
+                "<Group Name=\"Pumps\"><Alarms><Alarm Name=\"Dry\" Prio=\"2\" /><Alarm Name=\"Wet\" AType=\"Numeric\" TypeName=\"Level\" /></Alarms></Group><Group Name=\"New\" />",
+                "<Trend Name=\"Temp\" TrendVar=\"Plc1.Speed\" Cmt=\"Oven\" /><Trend Name=\"Pressure\" />", "<Event Name=\"Start\" Cmt=\"Pump\" /></Events></Category>",
+                "<User Name=\"Anna\" Fullname=\"Anna Berg\" /><User Name=\"Ben\" /></Users></UserGroup>");
 
             var viewModel = Compare(left, right);
 
+            // The Global configuration differs in its customer alone (the project names are not compared);
+            // the alarm groups nest by their parent, the numerical alarms are those of their value alarm type.
+            var global = (CompareObject)viewModel.Root.GetAllChilds().Single(c => c.ObjectType == CompareObjectType.GlobalConfiguration);
+            Assert.Equal(CompareState.Different, global.State);
+            Assert.Equal(new[] { "Customer" }, global.Properties.Where(p => p.State == CompareState.Different).Select(p => p.Name));
             var states = viewModel.Root.GetAllChilds().ToLookup(c => c.ObjectType, c => c.Name + " " + c.State);
-            Assert.Equal(new[] { "Hourly Different" }, states[CompareObjectType.Archive]);
-            Assert.Equal(new[] { "Pressure RightOnly", "Temp Different" }, states[CompareObjectType.Trend]);
-            Assert.Equal(new[] { "Process Different", "Service LeftOnly" }, states[CompareObjectType.Category]);
-            Assert.Equal(new[] { "Start Different" }, states[CompareObjectType.Event]);
-            Assert.Equal(new[] { "Guests LeftOnly", "Operators Different" }, states[CompareObjectType.UserGroup]);
-            Assert.Equal(new[] { "Anna Different", "Ben RightOnly" }, states[CompareObjectType.User]);
+            Func<CompareObjectType, string[]> of = type => states[type].OrderBy(x => x).ToArray();
+            Assert.Equal(new[] { "Fast RightOnly", "Standard Identical" }, of(CompareObjectType.VariableGroup));
+            Assert.Equal(new[] { "New RightOnly", "Old LeftOnly", "Plant Different", "Pumps Different" }, of(CompareObjectType.AlarmGroup));
+            Assert.Equal(new[] { "Dry Different", "Stop Identical", "Wet RightOnly" }, of(CompareObjectType.Alarm));
+            Assert.Equal(new[] { "High Different" }, of(CompareObjectType.NumericalAlarm));
+            Assert.Equal(new[] { "Hourly Different" }, of(CompareObjectType.Archive));
+            Assert.Equal(new[] { "Pressure RightOnly", "Temp Different" }, of(CompareObjectType.Trend));
+            Assert.Equal(new[] { "Process Different", "Service LeftOnly" }, of(CompareObjectType.Category));
+            Assert.Equal(new[] { "Start Different" }, of(CompareObjectType.Event));
+            Assert.Equal(new[] { "Guests LeftOnly", "Operators Different" }, of(CompareObjectType.UserGroup));
+            Assert.Equal(new[] { "Anna Different", "Ben RightOnly" }, of(CompareObjectType.User));
         }
 
         [Fact]
