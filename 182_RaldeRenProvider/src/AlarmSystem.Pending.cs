@@ -103,19 +103,7 @@ namespace RaldeRen.Provider
 
         public bool InsertNumericalAlarms(string parentName, IEnumerable<NumericalAlarm> items) => this.Refuse("InsertNumericalAlarms");
 
-        /// <summary>
-        /// A write whose data page is not written yet: refused (false) while the licence keeps the
-        /// project read-only, as the provider would drop the page; otherwise not supported.
-        /// </summary>
-        private bool Refuse(string name)
-        {
-            if (this.project.IsReadOnly)
-            {
-                return false;
-            }
-
-            throw new NotSupportedException(name + ": not written yet");
-        }
+        private bool Refuse(string name) => this.project.Refuse(name);
 
         public bool DeleteAlarmClasses(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteAlarmClass(name));
 

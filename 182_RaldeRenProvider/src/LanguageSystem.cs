@@ -211,15 +211,7 @@ namespace RaldeRen.Provider
             return !this.project.IsReadOnly;
         }
 
-        private bool Refuse(string name)
-        {
-            if (this.project.IsReadOnly)
-            {
-                return false;
-            }
-
-            throw new NotSupportedException(name + ": not written yet");
-        }
+        private bool Refuse(string name) => this.project.Refuse(name);
 
         private static DataRow Find(DataTable table, string name)
         {

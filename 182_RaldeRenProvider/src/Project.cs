@@ -92,6 +92,12 @@ namespace RaldeRen.Provider
             return null;
         }
 
+        /// <summary>
+        /// A write whose data page is not written yet: refused (false) while the licence keeps the
+        /// project read-only, as the provider would drop the page; otherwise not supported.
+        /// </summary>
+        internal bool Refuse(string name) => this.IsReadOnly ? false : throw new NotSupportedException(name + ": not written yet");
+
         public void Save()
         {
             this.Communicator?.Save();

@@ -130,18 +130,6 @@ namespace RaldeRen.Provider
             return node == null ? null : create(node.Text);
         }
 
-        /// <summary>
-        /// A write whose data page is not written yet: refused (false) while the licence keeps the
-        /// project read-only, as the provider would drop the page; otherwise not supported.
-        /// </summary>
-        private bool Refuse(string name)
-        {
-            if (this.Project.IsReadOnly)
-            {
-                return false;
-            }
-
-            throw new NotSupportedException(name + ": not written yet");
-        }
+        private bool Refuse(string name) => this.project.Refuse(name);
     }
 }

@@ -90,7 +90,7 @@ namespace RaldeRen.Provider
         /// A write whose node is not written yet: refused (false) while the licence keeps the
         /// project read-only, as the provider would drop it; otherwise not supported.
         /// </summary>
-        private bool Refuse(string name) => this.project.IsReadOnly ? false : throw new NotSupportedException(name + ": not written yet");
+        private bool Refuse(string name) => this.project.Refuse(name);
 
         /// <summary>
         /// The rows of a recipe's list page (GroupTable) or element page (ItemTable); none when

@@ -77,7 +77,7 @@ namespace RaldeRen.Provider
         /// A write whose node is not written yet: refused (false) while the licence keeps the
         /// project read-only, as the provider would drop it; otherwise not supported.
         /// </summary>
-        private bool Refuse(string name) => this.project.IsReadOnly ? false : throw new NotSupportedException(name + ": not written yet");
+        private bool Refuse(string name) => this.project.Refuse(name);
 
         private IEnumerable<Node> ArchiveNodes()
         {

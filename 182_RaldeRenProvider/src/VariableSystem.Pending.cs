@@ -238,19 +238,7 @@ namespace RaldeRen.Provider
 
         private static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
 
-        /// <summary>
-        /// A write whose data page is not written yet: refused (false) while the licence keeps the
-        /// project read-only, as the provider would drop the page; otherwise not supported.
-        /// </summary>
-        private bool Refuse(string name)
-        {
-            if (this.project.IsReadOnly)
-            {
-                return false;
-            }
-
-            throw new NotSupportedException(name + ": not written yet");
-        }
+        private bool Refuse(string name) => this.project.Refuse(name);
 
         public bool DeleteChannels(IEnumerable<string> names) => WriteEach.All(names, name => this.DeleteChannel(name));
 
