@@ -131,14 +131,7 @@ namespace RaldeRen.Provider
             return this.Nodes(type).FirstOrDefault(n => Value(n, "Name") as string == name)?.Key;
         }
 
-        /// <summary>
-        /// The rows of the item table of the node with the key (none for a null key).
-        /// </summary>
-        private IEnumerable<DataRow> Rows(string key)
-        {
-            IDataPage page = key == null ? null : this.Communicator.GetDataPage(SystemTypes.Alarm, key, EditorTableTypes.ItemTable, Guid.Empty);
-            return page == null ? Enumerable.Empty<DataRow>() : page.Items.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted).ToList();
-        }
+        private IEnumerable<DataRow> Rows(string key) => this.project.Rows(SystemTypes.Alarm, key);
 
         private static object Value(Node node, string name) => node.DBParameters[name]?.Value;
 

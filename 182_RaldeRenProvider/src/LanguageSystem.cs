@@ -145,14 +145,7 @@ namespace RaldeRen.Provider
 
         public bool DeleteFontClass(string name) => this.Refuse("DeleteFontClass");
 
-        /// <summary>
-        /// The rows of a node's element page; none when there is no such page.
-        /// </summary>
-        private IEnumerable<DataRow> Rows(string key)
-        {
-            IDataPage page = this.Communicator.GetDataPage(SystemTypes.PDBLanguage, key, EditorTableTypes.ItemTable, Guid.Empty);
-            return page == null ? Enumerable.Empty<DataRow>() : page.Items.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted);
-        }
+        private IEnumerable<DataRow> Rows(string key) => this.project.Rows(SystemTypes.PDBLanguage, key);
 
         private IEnumerable<Node> GetGroupNodes()
         {

@@ -64,15 +64,8 @@ namespace RaldeRen.Provider
 
         public bool InsertEvents(string parentName, IEnumerable<Event> items) => WriteEach.All(items, item => this.InsertEvent(parentName, item));
 
-        /// <summary>
-        /// A write whose node is not written yet: refused (false) while the licence keeps the
-        /// project read-only, as the provider would drop it; otherwise not supported.
-        /// </summary>
         private bool Refuse(string name) => this.project.Refuse(name);
 
-        private IEnumerable<Node> Children(string key)
-        {
-            return (IEnumerable<Node>)this.project.Communicator.GetSystemRoot(SystemTypes.Logging)?.FlatNodes[key]?.Children ?? Enumerable.Empty<Node>();
-        }
+        private IEnumerable<Node> Children(string key) => this.project.Children(SystemTypes.Logging, key);
     }
 }

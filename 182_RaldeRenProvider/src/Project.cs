@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using MelveLor.PDB;
 using MelveLor.PDB.Helper;
 
@@ -97,6 +99,25 @@ namespace RaldeRen.Provider
         /// project read-only, as the provider would drop the page; otherwise not supported.
         /// </summary>
         internal bool Refuse(string name) => this.IsReadOnly ? false : throw new NotSupportedException(name + ": not written yet");
+
+        /// <summary>
+        /// The rows, not deleted, of the list page (GroupTable) or element page (ItemTable) of the
+        /// system's node with the key; none for a null key or when there is no such page.
+        /// </summary>
+        internal IEnumerable<DataRow> Rows(SystemTypes system, string key, EditorTableTypes type = EditorTableTypes.ItemTable)
+        {
+            IDataPage page = key == null ? null : this.Communicator.GetDataPage(system, key, type, Guid.Empty);
+            EditorTable table = type == EditorTableTypes.GroupTable ? page?.SubGroups : page?.Items;
+            return table == null ? Enumerable.Empty<DataRow>() : table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted);
+        }
+
+        /// <summary>
+        /// The child nodes of the system's node with the key; none when there is no such node.
+        /// </summary>
+        internal IEnumerable<Node> Children(SystemTypes system, string key)
+        {
+            return (IEnumerable<Node>)this.Communicator.GetSystemRoot(system)?.FlatNodes[key]?.Children ?? Enumerable.Empty<Node>();
+        }
 
         public void Save()
         {

@@ -100,9 +100,7 @@ namespace RaldeRen.Provider
         {
             Node node = this.project.Communicator.GetSystemRoot(SystemTypes.Recipe)?.FlatNodes.Cast<Node>()
                 .FirstOrDefault(n => n.NodeType == NodeTypes.Recipe && ToRecipe(n).Name == recipeName);
-            IDataPage page = node == null ? null : this.project.Communicator.GetDataPage(SystemTypes.Recipe, node.Key, type, Guid.Empty);
-            EditorTable table = type == EditorTableTypes.GroupTable ? page?.SubGroups : page?.Items;
-            return table == null ? Enumerable.Empty<DataRow>() : table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted);
+            return this.project.Rows(SystemTypes.Recipe, node?.Key, type);
         }
 
         private static Recipe ToRecipe(Node node)

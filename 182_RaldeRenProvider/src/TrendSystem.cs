@@ -38,9 +38,7 @@ namespace RaldeRen.Provider
         public IEnumerable<Trend> GetTrends(string parentName)
         {
             Node archive = this.ArchiveNodes().FirstOrDefault(n => n.Text == parentName);
-            IDataPage page = archive == null ? null : this.project.Communicator.GetDataPage(SystemTypes.Trend, archive.Key, EditorTableTypes.ItemTable, Guid.Empty);
-            return page == null ? Enumerable.Empty<Trend>()
-                : page.Items.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted).Select(ToTrend).ToList();
+            return this.project.Rows(SystemTypes.Trend, archive?.Key).Select(ToTrend).ToList();
         }
 
         public Trend GetTrend(string parentName, string name) => this.GetTrends(parentName).FirstOrDefault(t => t.Name == name);
@@ -73,16 +71,9 @@ namespace RaldeRen.Provider
 
         public bool UpdateTrends(string parentName, IEnumerable<string> names, IEnumerable<Trend> items) => WriteEach.All(names, items, (name, item) => this.UpdateTrend(parentName, name, item));
 
-        /// <summary>
-        /// A write whose node is not written yet: refused (false) while the licence keeps the
-        /// project read-only, as the provider would drop it; otherwise not supported.
-        /// </summary>
         private bool Refuse(string name) => this.project.Refuse(name);
 
-        private IEnumerable<Node> ArchiveNodes()
-        {
-            return (IEnumerable<Node>)this.project.Communicator.GetSystemRoot(SystemTypes.Trend)?.FlatNodes[ArchivesKey]?.Children ?? Enumerable.Empty<Node>();
-        }
+        private IEnumerable<Node> ArchiveNodes() => this.project.Children(SystemTypes.Trend, ArchivesKey);
 
         private static Archive ToArchive(Node node)
         {

@@ -96,25 +96,11 @@ namespace RaldeRen.Provider
 
         public bool UpdateUsers(string parentName, IEnumerable<string> names, IEnumerable<User> items) => WriteEach.All(names, items, (name, item) => this.UpdateUser(parentName, name, item));
 
-        /// <summary>
-        /// A write whose node is not written yet: refused (false) while the licence keeps the
-        /// project read-only, as the provider would drop it; otherwise not supported.
-        /// </summary>
         private bool Refuse(string name) => this.project.Refuse(name);
 
-        private IEnumerable<Node> GroupNodes()
-        {
-            return (IEnumerable<Node>)this.project.Communicator.GetSystemRoot(SystemTypes.Security)?.FlatNodes[UserGroupsKey]?.Children ?? Enumerable.Empty<Node>();
-        }
+        private IEnumerable<Node> GroupNodes() => this.project.Children(SystemTypes.Security, UserGroupsKey);
 
-        /// <summary>
-        /// The rows of the item table of the node with the key; none without the node.
-        /// </summary>
-        private IEnumerable<DataRow> Rows(string key)
-        {
-            IDataPage page = key == null ? null : this.project.Communicator.GetDataPage(SystemTypes.Security, key, EditorTableTypes.ItemTable, Guid.Empty);
-            return page == null ? Enumerable.Empty<DataRow>() : page.Items.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted);
-        }
+        private IEnumerable<DataRow> Rows(string key) => this.project.Rows(SystemTypes.Security, key);
 
         private static UserGroup ToUserGroup(Node node)
         {

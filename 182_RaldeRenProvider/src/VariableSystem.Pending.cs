@@ -204,16 +204,7 @@ namespace RaldeRen.Provider
 
         public bool UpdateVariableGroup(string name, VariableGroup item) => this.Refuse("UpdateVariableGroup");
 
-        /// <summary>
-        /// The rows of a node's list page (GroupTable) or element page (ItemTable); none when the
-        /// project has no such node.
-        /// </summary>
-        private IEnumerable<DataRow> Rows(string key, EditorTableTypes type)
-        {
-            IDataPage page = key == null ? null : this.Communicator.GetDataPage(SystemTypes.DataAccess, key, type, Guid.Empty);
-            EditorTable table = type == EditorTableTypes.GroupTable ? page?.SubGroups : page?.Items;
-            return table == null ? Enumerable.Empty<DataRow>() : table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted);
-        }
+        private IEnumerable<DataRow> Rows(string key, EditorTableTypes type) => this.project.Rows(SystemTypes.DataAccess, key, type);
 
         /// <summary>
         /// The key of the node of the given type named so (its Name parameter).
