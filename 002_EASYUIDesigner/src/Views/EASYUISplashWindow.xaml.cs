@@ -25,11 +25,6 @@ namespace EASY.UI.Designer.Views {
         /// </summary>
         protected override void OnClosing(CancelEventArgs e) {
             Dispatcher.InvokeAsync(ShutdownApplication, DispatcherPriority.Normal);
-            System.Diagnostics.Process.GetCurrentProcess().Kill();
-            System.Windows.Application.Current.Shutdown();
-            Close();
-            System.Environment.Exit(0);
-            System.Windows.Application.Current.Dispatcher.Invoke(() => System.Windows.Application.Current.Shutdown());
 
         }
         /// <summary>
