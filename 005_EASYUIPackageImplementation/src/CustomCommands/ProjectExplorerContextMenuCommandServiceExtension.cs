@@ -14,7 +14,7 @@ namespace EASY.UI.PackageImplementation.CustomCommands
             // below allows for that.
             ProjectExplorerViewNode selectedNode = contextMenuProvider.SelectedNodes.FirstOrDefault();
 
-            if (selectedNode != null &&
+            if (selectedNode?.NodeType != null &&
                 selectedNode.NodeType?.DesignNodeType != DesignTypes.None)
             {
                 if (selectedNode.NodeType?.ProcessDataNodeType != NodeTypes.None)
