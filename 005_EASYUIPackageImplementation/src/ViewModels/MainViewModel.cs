@@ -325,22 +325,22 @@ namespace EASY.UI.PackageImplementation.ViewModels
         options[i] = options[i].Trim();
       }
 
-      // The out argument writes the picked option straight into the field behind OptionsText,
-      // bypassing its setter. The null check below treats null as cancel.
+      // The out argument receives the picked option. The null check below treats null as cancel.
+      string selectedOption;
       _messageService.ShowCustomMessageBox(
           SelectionDialogMessage,
           SelectionDialogTitle,
           HeaderText,
           options,
-          out _optionsText,
+          out selectedOption,
           MessageBoxButton.YesNoCancel,
           MessageBoxImage.Question,
           options.Length > 0 ? options[0] : null,
           AllowCustomInput);
 
-      if (_optionsText != null)
+      if (selectedOption != null)
       {
-        SelectedOptionResult = $"You selected: {_optionsText}";
+        SelectedOptionResult = $"You selected: {selectedOption}";
       }
       else
       {
