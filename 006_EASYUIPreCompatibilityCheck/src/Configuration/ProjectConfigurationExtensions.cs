@@ -82,11 +82,11 @@ namespace EASY.UI.PreCompatibilityCheck.Configuration
                 {
                      new Server
                      {
-                        // The server name is fixed regardless of the arguments. The device file
+                        // The server name comes from nameOfServer, matching the client. The device file
                         // names derive from deviceName. For example, "c530" gives
                         // "c530.Device.config" and "c530.Server.Restriction.config". Offline
                         // communication is active and online communication is off, with port 0.
-                        NameOfServer = "Project_CompatibilityCheck_Server",
+                        NameOfServer = nameOfServer,
                         ProjectTemplate = "TORTABEX",
                         ProjectType = "Server",
                         Device = new EASY.UI.PreCompatibilityCheck.ProjectConfiguration.Device
