@@ -84,6 +84,8 @@ namespace GarbeMex.Base
 		public object Clone()
 		{
 			Branch ret = new Branch(Parent, Name);
+			ret.NodeID = NodeID;
+			ret.FullName = FullName;
 			ret._itemInfos.AddRange(_itemInfos);
 			ret._subBranches.AddRange(_subBranches);
 			return ret;
