@@ -691,7 +691,7 @@ namespace GarbeMex.Base
                             {
                                 // This reads SpsDataType without a null check, so such a member
                                 // must have one.
-                                mInfo.Alias = member.Alias + "[" + i.ToString() + "]" + member.SpsDataType.Replace("#", string.Empty);
+                                mInfo.Alias = member.Alias + "[" + i.ToString() + "]#" + member.SpsDataType.Replace("#", string.Empty);
                             }
                             else
                             {
@@ -727,7 +727,7 @@ namespace GarbeMex.Base
 								mInfo.BitNumber = offset.Value;
 							}
 
-							if (mInfo.DataType == EvbevioDataTypes.String && mInfo.SpsDataType.Contains("#"))
+							if (mInfo.DataType == EvbevioDataTypes.String && mInfo.SpsDataType != null && mInfo.SpsDataType.Contains("#"))
                             {
                                 var split = mInfo.SpsDataType.Split('#');
                                 mInfo.FieldSize = int.Parse(split[1]);
@@ -1066,10 +1066,10 @@ namespace GarbeMex.Base
 
 							if (item.OrderByOffset.HasValue)
 							{
-								// counter starts at 0, not at FieldsOffset, so the element
-								// distance computed in GetMemberOffset is counter minus the
-								// member's FieldsOffset.
-								var offset = GetMemberOffset(member, counter);
+								// counter starts at 0, not at FieldsOffset, so FieldsOffset is
+								// added to make the element distance computed in GetMemberOffset
+								// equal to counter.
+								var offset = GetMemberOffset(member, member.FieldsOffset + counter);
 								memInfo.Offset = offset.Key;
 								memInfo.BitNumber = offset.Value;
 							}
@@ -1132,9 +1132,9 @@ namespace GarbeMex.Base
             for (int i = 0; i < branches.Count; i++)
             {
                 Branch sb = (Branch)branches[i];
-                // The inner loop covers only later positions. Items of same-named branches are
-                // appended to the first one, and the later duplicates are skipped by the names
-                // check, so their sub-branches are not carried over.
+                // The inner loop covers only later positions. Items and sub-branches of same-named
+                // branches are appended to the first one, and the later duplicates are skipped by
+                // the names check.
                 for (int j = i; j < branches.Count; j++)
                 {
                     Branch tb = (Branch)branches[j];
@@ -1145,6 +1145,8 @@ namespace GarbeMex.Base
                             if (!names.Contains(tb.Name))
                             {
                                 sb._itemInfos.AddRange(tb._itemInfos);
+                                sb._subBranches.AddRange(tb._subBranches);
+                                sb._subBranches = MergeBranches(sb._subBranches);
                             }
                         }
                     }
