@@ -92,9 +92,9 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                             }
                             else
                             {
-                                // TrimStart removes every leading 'T' and '_' character, not just
-                                // one "T_" prefix.
-                                _Types.Add(_type.Attribute("name").Value, _type.Attribute("basetype").Value.TrimStart('T', '_'));
+                                // Only one leading "T_" prefix is removed from the basetype.
+                                var _aliasBase = _type.Attribute("basetype").Value;
+                                _Types.Add(_type.Attribute("name").Value, _aliasBase.StartsWith("T_") ? _aliasBase.Substring(2) : _aliasBase);
                             }
                         }
                         catch { }
@@ -210,6 +210,15 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                             // item and no sub-branches are built.
                             foreach (XElement _xInsideElement in _xe.Elements())
                                 {
+                                    if (_xInsideElement.Attribute("type") == null)
+                                    {
+                                        continue;
+                                    }
+                                    if (!_Types.ContainsKey(_xInsideElement.Attribute("type").Value))
+                                    {
+                                        LogMessages.CreateErrorLogEntry(new KeyNotFoundException(), "XMLParser.Parse()", CoDeSysHelper.GetTextParams("TypeMissing", _xInsideElement.Attribute("type").Value));
+                                        continue;
+                                    }
                                     var item = CreateItemInfo(string.Empty, _xInsideElement);
                                     if (item != null)
                                     {
