@@ -58,14 +58,15 @@ namespace EASY.UI.Wizard.ProjectService.Helper
 						var matchingNode = overAllNodeList.FirstOrDefault(n =>
 						n.Node.Header.ToString() == nodeList[i].Node.Header.ToString()&&
 						n.Level == nodeList[i].Level &&
-						n.RootText == nodeList[i].RootText);
+						n.RootText == nodeList[i].RootText &&
+						n.ParentId == nodeList[i].ParentId);
 						if (matchingNode != null && i + 1 < nodeList.Count)
 						{
 							// On a match, the next segment is attached to the existing node's Id,
 							// so a shared prefix appears only once.
 							nodeList[i + 1].ParentId = matchingNode.Id;
 						}
-						else
+						else if (matchingNode == null)
 						{
 							overAllNodeList.Add(nodeList[i]);
 						}
