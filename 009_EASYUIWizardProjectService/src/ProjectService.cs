@@ -126,12 +126,12 @@ namespace EASY.UI.Wizard.ProjectService
         public bool CreateSaveAsSolution(string newGroupName, string newGroupPath)
         {
             // The solution template is looked up for version "7.3", whatever SelectedVersion
-            // holds. The method returns true even when CreateSolution fails.
+            // holds. The method returns the result of CreateSolution.
             SelectedSolutionTemplate = ProjectManagementService.GetTemplateInformations("7.3").FirstOrDefault(x => x.Name.StartsWith("Group") && x.ProjectType == ProjectTypes.Group && x.UIType == UITypes.Group);
             SolutionName = newGroupName;
             SolutionPath = newGroupPath;
             var result = CreateSolution();
-            return true;
+            return result;
         }
         public RaldeRen.IDE.ProjectManagement.Project AddExistingProjectToSolution(string projectFullName)
         {
@@ -272,6 +272,8 @@ namespace EASY.UI.Wizard.ProjectService
         {
             _logger?.Log(LogType.Info, $" EditProcessDataUserManagement - start ");
             this.IsProcessDataEditable = false;
+            try
+            {
             if (ProjectManagementService?.CurrentSolution != null)
             {
                 ProviderServices providerServices = new ProviderServices(_logger);
@@ -301,6 +303,11 @@ namespace EASY.UI.Wizard.ProjectService
                         }
                     }
                 }
+            }
+            }
+            catch (Exception e)
+            {
+                _logger?.Log(LogType.Error, $"EASY.UI.ProjectService - Error: {e?.Message} - {e?.InnerException}");
             }
             this.IsProcessDataEditable = true;
             _logger?.Log(LogType.Info, $" EditProcessDataUserManagement - stop ");
