@@ -2128,7 +2128,7 @@ namespace EASY.UI.Wizard.ProjectService
 
             List<string> classNames = new List<string>();
             IEnumerable<AlarmClass> alarmClasses = alarmSystemPaste.GetAlarmClasses();
-            String groupNameOfNumericAlarmType = "";
+            String groupNameOfNumericAlarmType = "Err_11264";
             List<Tuple<String, NumericalAlarm>> keyNumericAlarmTuples = new List<Tuple<String, NumericalAlarm>>();
             foreach (AlarmClass alarmClass in alarmClasses)
             {
@@ -2149,7 +2149,8 @@ namespace EASY.UI.Wizard.ProjectService
             numericAlarmTuplePropertyValue.Name = "";
             numericAlarmTuplePropertyValue.Value = 42;
             numericAlarmTuplePropertyValue.Text = "";
-            // Each tuple pairs an alarm type name with an alarm. The key here is an empty string.
+            // Each tuple pairs an alarm type name with an alarm. The key here is the type created by
+            // InsertNumericAlarmType.
             keyNumericAlarmTuples.Add(Tuple.Create(groupNameOfNumericAlarmType, numericAlarmTuplePropertyValue));
 
 
@@ -2299,7 +2300,7 @@ namespace EASY.UI.Wizard.ProjectService
         private void InsertAlarmGroup()
         {
             IAlarmSystem alarmSystemPaste = raldeRenProjectPasteProject.GetSystem<IAlarmSystem>();
-            List<NumericalAlarmType> numericalAlarmTypes = null;
+            List<NumericalAlarmType> numericalAlarmTypes = alarmSystemPaste.GetNumericalAlarmTypes().ToList();
 
 
             IEnumerable<AlarmGroup> alarmGroups = alarmSystemPaste.GetAlarmGroups("RootAlarmGroup");
