@@ -126,6 +126,12 @@ namespace FAST.UI.Communication.OPCUA
             byte[] cp;
             List<ReferenceDescription> initialRefs = session.Browse(nodeId, out cp);
 
+            // The remaining references are fetched first, so every batch also creates its assets.
+            while (cp != null)
+            {
+                initialRefs.AddRange(session.BrowseNext(ref cp));
+            }
+
             PrintBrowseResults(initialRefs);
 
             if (initialRefs.Count > 0)
@@ -196,8 +202,8 @@ namespace FAST.UI.Communication.OPCUA
             // their parent asset already in place.
             AddBrowsedNodes(initialRefs);
 
-            // While the server returns a continuation point, BrowseNext fetches the rest of the
-            // references; each batch is added and recursed into the same way.
+            // The continuation point is already used up above, so this loop only runs if one
+            // remains; each batch is added and recursed into the same way.
             while (cp != null)
             {
                 initialRefs = session.BrowseNext(ref cp);
@@ -855,6 +861,9 @@ namespace FAST.UI.Communication.OPCUA
 
             SetApplicationUri();
 
+            if (DiscoveryUrls == null || Endpoints == null)
+                return;
+
             Console.WriteLine();
 
             int j = 0;
@@ -1088,12 +1097,13 @@ namespace FAST.UI.Communication.OPCUA
                     Shutdown();
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 Shutdown();
+                return "Error: " + e.Message;
             }
 
-            // An empty string means either success or a failure that was swallowed by the catch.
+            // An empty string is returned when no exception was caught.
             return "";
         }
 
@@ -1128,7 +1138,7 @@ namespace FAST.UI.Communication.OPCUA
                 }
                 else
                 {
-                    differenceList.Add(length);
+                    break;
                 }
             }
             while (length > 16384);
@@ -1238,6 +1248,9 @@ namespace FAST.UI.Communication.OPCUA
             state = FindServers();
 
             SetApplicationUri("LCS");
+
+            if (DiscoveryUrls == null || Endpoints == null)
+                return;
 
             Console.WriteLine();
 
@@ -1813,6 +1826,8 @@ namespace FAST.UI.Communication.OPCUA
 
         private SortedList<NodeId, string> SortedAssetList { get; set; }
 
+        private IAsset m_lastFilledAsset;
+
         private List<DataValue> CertificatePropertiesList { get; set; }
 
         /// <summary>
@@ -1918,6 +1933,8 @@ namespace FAST.UI.Communication.OPCUA
         /// </summary>
         public void ReadSortedList(List<SortedList<NodeId, string>> sortedList)
         {
+            m_lastFilledAsset = null;
+
             foreach (SortedList<NodeId, string> list in sortedList)
             {
                 Read(list);
@@ -1970,7 +1987,7 @@ namespace FAST.UI.Communication.OPCUA
 
             var mylist = SortedAssetList.ToList();
 
-            IAsset aSSet = null;
+            IAsset aSSet = m_lastFilledAsset;
             int i = 0;
             while (i < results.Count)
             {
@@ -2072,6 +2089,8 @@ namespace FAST.UI.Communication.OPCUA
 
                 i++;
             }
+
+            m_lastFilledAsset = aSSet;
         }
 
         // Write Operations    
