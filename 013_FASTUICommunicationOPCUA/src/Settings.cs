@@ -144,7 +144,7 @@ namespace FAST.UI.Communication.OPCUA
                 },
                 MethodReadTrustListSize = new MethodDescription()
                 {
-                    ObjectId = new NodeId((uint)21642, NamespaceIndexCertificates),
+                    ObjectId = new NodeId((uint)12642, NamespaceIndexCertificates),
                     MethodId = new NodeId((uint)12643, NamespaceIndexCertificates),
                     InputArguments = new List<Variant>() { }
                 },
