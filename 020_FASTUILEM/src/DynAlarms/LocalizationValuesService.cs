@@ -110,9 +110,8 @@ namespace FAST.UI.LEM.DynAlarms
                 return Task.FromResult(variableServer.GetLocalizableVariableName(variableHandle));
             }
 
-            // Returns a null Task, not a task holding null, so awaiting it throws
-            // NullReferenceException.
-            return null;
+            // Returns a task holding null when the name was not found.
+            return Task.FromResult<string>(null);
         }
 
         /// <summary>
