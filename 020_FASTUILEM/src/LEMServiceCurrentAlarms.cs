@@ -313,6 +313,7 @@ namespace FAST.UI.LEM
                     var application = Application;
 
                     var lmhComponent =
+                        _lmhServiceProvider?.LMHFunctionView?.Components == null ? null :
                         Array.Find(
                             _lmhServiceProvider?.LMHFunctionView?.Components,
                             y => y.InstanceID == lemComponent.IID);
@@ -364,7 +365,7 @@ namespace FAST.UI.LEM
 
                         // The active list is read again right before clearing, because earlier
                         // clears in this loop may have already removed the alarm.
-                        if (activeAlarms.Any(x => x.ID.ToString() == lemAlarm))
+                        if (activeAlarms.Any(x => (x as RemValueAlarm)?.GroupFullName + "." + x.GetName() + "#" + (x as RemValueAlarm)?.AssignmentName == lemAlarm))
 
                         {
                             if (LEMService.IsWebDiagnosis)
@@ -470,7 +471,7 @@ namespace FAST.UI.LEM
 
                                     activeAlarms = await _alarmServer.GetActiveAlarmsAsync().ConfigureAwait(false);
 
-                                    if (activeAlarms.Any(x => x.ID.ToString() == id))
+                                    if (activeAlarms.Any(x => (x as RemValueAlarm)?.GroupFullName + "." + x.GetName() + "#" + (x as RemValueAlarm)?.AssignmentName == lemAlarm))
                                     {
                                         success = await _alarmServer.ClearAlarmAsync(lemAlarm, dateTime, _lemUserInfo)
                                             .ConfigureAwait(false);
@@ -544,7 +545,7 @@ namespace FAST.UI.LEM
                                         // The cast to RemActiveCustomAlarm assumes the alarm is of
                                         // that type. This branch runs only when no map id was
                                         // found.
-                                        success = await _alarmServer.AcknowledgeAlarmAsync((remAlarm as RemActiveCustomAlarm).AlarmDefinition.Name, dateTime, "", _lemUserInfo)
+                                        success = await _alarmServer.AcknowledgeAlarmAsync((remAlarm as RemCustomAlarm).AlarmDefinition.Name, dateTime, "", _lemUserInfo)
                                             .ConfigureAwait(false);
 
                                         if (!success)
@@ -602,7 +603,7 @@ namespace FAST.UI.LEM
                                     }
                                     else
                                     {
-                                        success = await _alarmServer.ClearAlarmAsync((remAlarm as RemActiveCustomAlarm).AlarmDefinition.Name, dateTime, _lemUserInfo)
+                                        success = await _alarmServer.ClearAlarmAsync((remAlarm as RemCustomAlarm).AlarmDefinition.Name, dateTime, _lemUserInfo)
                                             .ConfigureAwait(true);
                                     }
 
