@@ -76,8 +76,7 @@ namespace FAST.UI.LEM
         public async Task AddOrUpdateLocalizableTextAsync(string name, LocalizableText value)
         {
             // An existing localizable text entry is changed in place. Any other entry with the
-            // same name makes this return false, and a second entry with that name is then
-            // appended.
+            // same name makes this return false, and that entry is then replaced.
             if(await TrySetLocalizableTextAsync(name, value)) return;
             var localizableTextParameter = new RemLocalizableTextParameterValue
             {
@@ -85,12 +84,11 @@ namespace FAST.UI.LEM
                 ParameterValues = value.ParameterValues.ToArray(),
                 Parameter = new RemLocalizableTextParameter { Name = name }
             };
-            parameterValues.Add(localizableTextParameter);
+            AddOrUpdate(localizableTextParameter);
         }
         
         /// <summary>
-        /// Always appends and never replaces, so calling it twice with one name leaves duplicates
-        /// that make later lookups throw.
+        /// Replaces an existing entry with the same name in place, otherwise appends.
         /// </summary>
         public async Task AddOrUpdateLocalizableTextAsync(string name, RemLocalizableTextParameter value)
         {
@@ -103,7 +101,9 @@ namespace FAST.UI.LEM
                     Index = null, Storable = true
                 }
             };
-            parameterValues.Add(localizableTextParameter);
+            var index = parameterValues.FindIndex(itm => itm.Name == name);
+            if (index != -1) parameterValues[index] = localizableTextParameter;
+            else parameterValues.Add(localizableTextParameter);
         }
 
         public void AddOrUpdateRange(IEnumerable<RemParameterValue> parameterValueList)
