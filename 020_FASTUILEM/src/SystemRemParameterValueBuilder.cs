@@ -139,9 +139,10 @@ namespace FAST.UI.LEM
             if (string.IsNullOrEmpty(text)) return;
             if (text[0] == '@')
             {
-                // Replaces the builder's service for this and all later calls, also for other
-                // parameters.
-                DynAlarms.LocalizationValuesService.TryCreate(objectService,out LocalizationValuesService);
+                // When one can be created, replaces the builder's service for this and all later
+                // calls, also for other parameters.
+                if (DynAlarms.LocalizationValuesService.TryCreate(objectService, out var createdService))
+                    LocalizationValuesService = createdService;
                 var localizableText = await LocalizableText.CreateAsync(LocalizationValuesService, text, textParameters)
                     .ConfigureAwait(false);
                 await SetTextParameterValueAsync(localizableText).ConfigureAwait(false);
