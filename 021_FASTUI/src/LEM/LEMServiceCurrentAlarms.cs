@@ -86,7 +86,7 @@ namespace FAST.UI.LEM
             //Start check on current VW7 AlarmServer SetAlarms
             foreach (RemAlarm remCurrentAlarm in remCurrentAlarms)
             {
-                _logger.Log("ClearLEMCurrentAlarmsAsync ActiveAlarm (vw7): " + remCurrentAlarm.GroupFullName + "." + remCurrentAlarm.GetName() + "#" + ((RemValueAlarm) remCurrentAlarm).AssignmentName + " ");
+                _logger.Log("ClearLEMCurrentAlarmsAsync ActiveAlarm (vw7): " + remCurrentAlarm.GroupFullName + "." + remCurrentAlarm.GetName() + "#" + (remCurrentAlarm as RemValueAlarm)?.AssignmentName + " ");
             }
 
             //Clear Alarms
@@ -164,7 +164,7 @@ namespace FAST.UI.LEM
 
             // This snapshot is taken once. The reset branch below checks against it, so alarms
             // cleared in the first loop still count as present there.
-            RemAlarm[] remCurrentAlarms = await _alarmServer.GetActiveAlarmsAsync();
+            RemAlarm[] remCurrentAlarms = await _alarmServer.GetActiveAlarmsAsync() ?? Array.Empty<RemAlarm>();
 
             //Start check on current VW7 AlarmServer SetAlarms
             foreach (RemAlarm remCurrentAlarm in remCurrentAlarms)
@@ -260,7 +260,7 @@ namespace FAST.UI.LEM
                                 if (remCurrentAlarms.Length != 0)
                                 {
                                     Boolean remAlarmExists = remCurrentAlarms.Any(
-                                        remAlarm => (remAlarm as RemValueAlarm).GroupFullName + "." + (remAlarm as RemValueAlarm).GetName() + "#" + (remAlarm as RemValueAlarm).AssignmentName == lemAlarm
+                                        remAlarm => remAlarm.GroupFullName + "." + remAlarm.GetName() + "#" + (remAlarm as RemValueAlarm)?.AssignmentName == lemAlarm
                                     );
 
                                     if (remAlarmExists)
