@@ -482,6 +482,13 @@ namespace FAST.UI.LEM
 					continue;
 				}
 
+				if (i >= lemFilteredLogbookEntries.Count -
+					logbookFilterOptions.pageSize * (logbookFilterOptions.pageNumber - 1)
+				)
+				{
+					break;
+				}
+
 				_lemSelectionFilteredLogbookEntries.Add(logbookEntry);
 
 				if (_lemSelectionFilteredLogbookEntries.Count == logbookFilterOptions.pageSize)
