@@ -100,7 +100,7 @@ namespace FAST.UI.Logbook
                         switch (parameter.DataType)
                         {
                             case ParameterDataType.SINT:
-                                return parameter.Value[0].ToString(_regionalSettings);
+                                return ((sbyte)parameter.Value[0]).ToString(_regionalSettings);
                             case ParameterDataType.INT:
                                 return BitConverter.ToInt16(parameter.Value, 0).ToString(_regionalSettings);
                             case ParameterDataType.DINT:
