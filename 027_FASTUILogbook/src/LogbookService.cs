@@ -84,7 +84,7 @@ namespace FAST.UI.Logbook
 
             // FileMode.Open throws if the file disappears between the lookup and here. The stream
             // is closed when the block ends, including on the early return below.
-            using (Stream stream = new FileStream(filePath, FileMode.Open))
+            using (Stream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 _logger?.Log("GetLogbook ReadLogFile before");
                 _logbookReader.ReadLogFile(stream);
