@@ -136,15 +136,15 @@ namespace FAST.UI.Runtime
         }
 
         /// <summary>
-        /// Forward search with an optional start index; the loop bound stops two positions short of
-        /// the last start where the pattern would fit, so a match right at the end of the array is
-        /// not found.
+        /// Forward search with an optional start index; the loop bound includes the last start
+        /// where the pattern would fit, so a match right at the end of the array is also
+        /// found.
         /// </summary>
         public static int IndexOf2(byte[] bytes, byte[] searchBytes, int index = 0)
         {
-            // For 10 bytes and a 2-byte pattern the bound is 10 - 1 - 2 - 1 = 6, so start
-            // positions 0..6 are tried while 7 and 8 are not.
-            for (int bytesIndex = index; bytesIndex <= bytes.Length - 1 - searchBytes.Length - 1; bytesIndex++)
+            // For 10 bytes and a 2-byte pattern the bound is 10 - 2 = 8, so start
+            // positions 0..8 are tried.
+            for (int bytesIndex = index; bytesIndex <= bytes.Length - searchBytes.Length; bytesIndex++)
             {
                 for (int searchIndex = 0; searchIndex < searchBytes.Length; searchIndex++)
                 {
