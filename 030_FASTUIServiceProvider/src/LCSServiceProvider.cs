@@ -94,8 +94,8 @@ namespace FAST.UI.Service.Provider
             // Process request asset list
             bool success = LCSChangedFunction(data);
             _logger.Log($" InitOPCUAClient Init Success: {success} ");
-            // This always returns true; the processing result is only logged.
-            return true;
+            // Returns the processing result.
+            return success;
         }
 
         /// <summary>
