@@ -26,7 +26,7 @@ namespace FAST.UI.Service.Provider
             if (System.IO.File.Exists(path))
             {
                 // Errors opening the file occur outside the try and reach the caller.
-                using (FileStream fileStream = new FileStream(path, FileMode.Open))
+                using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     if (fileStream != null)
                     {
