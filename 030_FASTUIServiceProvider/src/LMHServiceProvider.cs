@@ -43,10 +43,11 @@ namespace FAST.UI.Service.Provider
                 return false;
 
             LMHChangedEventArgs args = new LMHChangedEventArgs();
-            // A malformed document makes this null, and the next lines then throw a
-            // NullReferenceException instead of returning false. The method only returns false for
-            // a null or empty string.
+            // A malformed document makes this null, and the method then returns false, as it does
+            // for a null or empty string.
             args.LMHFunctionView = GetLMHFunctionViewDirect(xml);
+            if (args.LMHFunctionView == null)
+                return false;
 
             LMHFunctionView = args.LMHFunctionView;
 
@@ -232,11 +233,14 @@ namespace FAST.UI.Service.Provider
                         if (!_deactivatedComponents.ContainsKey(component.InstancePath))
                         {
                             // The key is the instance path, so a second component with the same
-                            // path but a different InstanceID is not recorded. Entries are never
-                            // removed, so a component that was inactive in an earlier XML stays
-                            // filtered out of the trees after it becomes active again.
+                            // path but a different InstanceID is not recorded. An entry is
+                            // removed when its component is active again in a later XML.
                             _deactivatedComponents.Add(component.InstancePath, component.InstanceID);
                         }
+                    }
+                    else
+                    {
+                        _deactivatedComponents.Remove(component.InstancePath);
                     }
                 }
             }
