@@ -105,7 +105,7 @@ namespace FAST.UI.Service.Provider
         /// </summary>
         public void ExtractLDPAndFillLXDList(string zipFile, LXD.Contracts.LXD lxdList)
         {
-            var archive = new ZipFile(zipFile);
+            using var archive = new ZipFile(zipFile);
 
             foreach (ZipEntry ze in archive)
             {
@@ -114,8 +114,8 @@ namespace FAST.UI.Service.Provider
                 {
                     _logger.Log("Add LXD : " + path, LogType.Info);
                     var element = GetLXD_XElement(archive, ze);
-                    // Throws if GetLXD_XElement returned null.
-                    if (element.Attributes().Where(x => x.Name.LocalName == "Lang")
+                    // An entry that does not load is skipped, as in the overload below.
+                    if (element != null && element.Attributes().Where(x => x.Name.LocalName == "Lang")
                         .Any(lang => lang.Value == "en-US"))
                         XElementList.Add(element);
                 }
@@ -163,7 +163,7 @@ namespace FAST.UI.Service.Provider
         public List<LXDErrorIDList> ExtractLDPAndFillLXDList(string zipFile, string archiveName) // fill all list, combine all LXDs and SlaveMappings there
         {
             var steRealName = archiveName;
-            var archive = new ZipFile(zipFile);
+            using var archive = new ZipFile(zipFile);
             foreach (ZipEntry ze in archive)
             {
                 // Runs as its own first pass so mappings exist before any document is matched.
@@ -181,15 +181,17 @@ namespace FAST.UI.Service.Provider
                     _logger.Log("Add LXD : " + path, LogType.Info);
 
                     var element = GetLXD_XElement(archive, elementInsideZip);
+                    if (element == null)
+                        continue;
                     var serializer = new XmlSerializer(typeof(LXD.Contracts.LXD.LanrovelXmlDocument));
                     LXDList = (LXD.Contracts.LXD.LanrovelXmlDocument)serializer.Deserialize(element.CreateReader());
-                    // Yields one match or null per mapping, matching on the file name after the
-                    // last "/"; with two mappings and a single match, the document is added once
-                    // as a slave entry and once as a Controller entry.
+                    // Yields the matches of all mappings, matching on the file name after the
+                    // last "/"; when mappings exist but none match, a single null adds one
+                    // Controller entry.
                     foreach (var x in
                         SlaveMappings.Select(slaveMapping =>
                             slaveMapping.SlaveDevice.FirstOrDefault(x =>
-                                x.LxdFile == elementInsideZip.Name.Substring(elementInsideZip.Name.LastIndexOf("/", StringComparison.Ordinal) + 1))))
+                                x.LxdFile == elementInsideZip.Name.Substring(elementInsideZip.Name.LastIndexOf("/", StringComparison.Ordinal) + 1))).Where(m => m != null).DefaultIfEmpty())
                         if (x != null)
                         {
                             FullLXDErrorIDList.Add(new LXDErrorIDList
@@ -202,7 +204,7 @@ namespace FAST.UI.Service.Provider
                                 LxdFile = x.LxdFile
                             });
                         }
-                        else
+                        else if (SlaveMappings.Count > 0)
                         {
                             // For a nested archive, the temp path is replaced by its file name;
                             // for "a/b.ldp", only "b.ldp" is kept.
@@ -267,6 +269,7 @@ namespace FAST.UI.Service.Provider
                     {
                         try
                         {
+                            File.Delete(tempPath);
                         }
                         catch (Exception e)
                         {
