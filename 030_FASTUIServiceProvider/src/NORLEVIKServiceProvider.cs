@@ -100,8 +100,8 @@ namespace FAST.UI.Service.Provider
             // Process request asset list
             bool success = NORLEVIKChangedFunction(data);
             _logger.Log($" InitOPCUAClient Init Success: {success} ");
-            // This always returns true regardless of success, as do the other certificate methods.
-            return true;
+            // This returns the result of processing the data.
+            return success;
         }
 
         /// <summary>
@@ -122,8 +122,8 @@ namespace FAST.UI.Service.Provider
             // Process request asset list
             bool success = NORLEVIKChangedFunction(data);
             _logger.Log($" InitOPCUAClient Init Success: {success} ");
-            // This always returns true; success is only logged.
-            return true;
+            // This returns the result of processing the data.
+            return success;
         }
 
         /// <summary>
@@ -142,8 +142,8 @@ namespace FAST.UI.Service.Provider
             // Process request asset list
             bool success = NORLEVIKChangedFunction(data);
             _logger.Log($" InitOPCUAClient Init Success: {success} ");
-            // This always returns true; success is only logged.
-            return true;
+            // This returns the result of processing the data.
+            return success;
         }
 
         /// <summary>
@@ -164,8 +164,8 @@ namespace FAST.UI.Service.Provider
             // Process request asset list
             bool success = NORLEVIKChangedFunction(data);
             _logger.Log($" InitOPCUAClient Init Success: {success} ");
-            // This always returns true; success is only logged.
-            return true;
+            // This returns the result of processing the data.
+            return success;
         }
 
         /// <summary>
