@@ -55,7 +55,15 @@ namespace RegisterProject
             {
                 // No timeout is given to initialization here; the five-second limit applies only
                 // to the wait on registrationCompleted.
-                await registrationProxy.InitializeAsync(clientChannel, Timeout.InfiniteTimeSpan).AsTask().ConfigureAwait(false);
+                try
+                {
+                    await registrationProxy.InitializeAsync(clientChannel, Timeout.InfiniteTimeSpan).AsTask().ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    registrationCompleted.SetException(ex);
+                    return;
+                }
                 // For "C:\Proj\Plant.dll" this sends ProjectDirectory "C:\Proj" and ProjectName
                 // "Plant".
                 var registration = new RemProjectRegistration
