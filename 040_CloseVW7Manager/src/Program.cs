@@ -26,7 +26,21 @@ namespace CloseVW7Manager
                 // match is killed.
                 Process[] proceesesToClose = Process.GetProcessesByName(name);
                 if (proceesesToClose.Length > 0)
+                {
+                    ManagementObjectSearcher childSearcher = new ManagementObjectSearcher
+                      ("select * from Win32_Process where ParentProcessId = " + proceesesToClose[0].Id);
+                    foreach (ManagementObject child in childSearcher.Get())
+                    {
+                        try
+                        {
+                            Process.GetProcessById(Convert.ToInt32(child["ProcessId"])).Kill();
+                        }
+                        catch (ArgumentException)
+                        {
+                        }
+                    }
                     proceesesToClose[0].Kill();
+                }
             }
             catch (ArgumentException)
             {
