@@ -127,6 +127,7 @@ namespace MelveLor.Development
                 }
 
                 SetDevelopmentLCIDToProject(communicator, LCID);
+                communicator.ClearDesignLCID();
             }
         }
 
