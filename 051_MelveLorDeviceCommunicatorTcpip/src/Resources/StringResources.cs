@@ -58,10 +58,10 @@ namespace MelveLor.DeviceCommunicator.Tcpip.Resources
             string resultString = resMan.GetString(name);
 
 
-            // With no resource the default string comes back as it is, without args inserted.
+            // With no resource the default string is used, with args inserted.
             if (resultString == null || resultString.Length <= 0)
             {
-                return defaultString;
+                return string.Format(defaultString, args);
             }
             else
             {
