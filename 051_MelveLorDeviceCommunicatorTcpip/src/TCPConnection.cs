@@ -384,7 +384,7 @@ namespace MelveLor.DeviceCommunicator.Tcpip
                     sMsg = "";
                     do
                     {
-                        if (TCPReadString(out s) < 0)
+                        if (TCPReadString(out s) <= 0)
                             throw new Exception();
                         sMsg = sMsg + s;
                     }
@@ -433,9 +433,11 @@ namespace MelveLor.DeviceCommunicator.Tcpip
                     while (lRecv < lFileLen)
                     {
                         lMemDiff = lFileLen - lRecv > BUFSIZE ? BUFSIZE : lFileLen - lRecv;
-                        // A read of 0 bytes adds nothing, so a closed stream keeps this loop
-                        // going; a receive timeout throws instead.
+                        // A read of 0 bytes means the stream was closed and fails the download;
+                        // a receive timeout throws as well.
                         lMemReturn = m_networkStream.Read(buf, 0, (Int32)lMemDiff);
+                        if (lMemReturn <= 0)
+                            throw new Exception();
                         fileStream.Write(buf, 0, (Int32)lMemReturn);
                         lRecv = lRecv + lMemReturn;
                     }
@@ -486,7 +488,7 @@ namespace MelveLor.DeviceCommunicator.Tcpip
             fileInfo = new global::MelveLor.DeviceManager.FileInfo("");
             do
             {
-                if (TCPReadString(out s) < 0)
+                if (TCPReadString(out s) <= 0)
                 {
                     fileInfo = null;
                     return false;
@@ -550,7 +552,7 @@ namespace MelveLor.DeviceCommunicator.Tcpip
             String s;
             do
             {
-                if (TCPReadString(out s) < 0)
+                if (TCPReadString(out s) <= 0)
                 {
                     sMsg = "TCP Error";
                     // On a read error the message goes in slot 1, while protocol errors go in slot
@@ -617,7 +619,7 @@ namespace MelveLor.DeviceCommunicator.Tcpip
             String s;
             do
             {
-                if (TCPReadString(out s) < 0)
+                if (TCPReadString(out s) <= 0)
                 {
                     sMsg = "TCP Error";
                     fileNames[1] = sMsg;
@@ -761,7 +763,7 @@ namespace MelveLor.DeviceCommunicator.Tcpip
             //Antwort
             do
             {
-                if (TCPReadString(out s) < 0)
+                if (TCPReadString(out s) <= 0)
                 {
                     info = null;
                     return info;
@@ -840,7 +842,7 @@ namespace MelveLor.DeviceCommunicator.Tcpip
             //Antwort
             do
             {
-                if (TCPReadString(out s) < 0)
+                if (TCPReadString(out s) <= 0)
                 {
                     info = null;
                     return info;
@@ -929,7 +931,7 @@ namespace MelveLor.DeviceCommunicator.Tcpip
             //Antwort empfangen
             do
             {
-                if (TCPReadString(out s) < 0)
+                if (TCPReadString(out s) <= 0)
                 {
                     return defaultvalue;
                 }
