@@ -92,6 +92,8 @@ namespace Lanrovel.Engineering
                                    Source = eventSource.ToString()
                                };
                 }
+
+                eventLog.Source = eventSource.ToString();
                 
                 // The invariant culture keeps messages the same on every machine, e.g. "{0}" with
                 // 1.5 gives "1.5" rather than "1,5".
