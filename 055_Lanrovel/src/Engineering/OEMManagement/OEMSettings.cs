@@ -510,6 +510,7 @@ namespace Lanrovel.Engineering.OEMManagement
                 connectionsElement = oemSettings.SelectSingleNode("Connections") as XmlElement;
 
                 functions = Functions.Read(oemSettings);
+                customers = Customers.Read(oemSettings);
                 // Like ReduceHeader, the presence of the element is enough; its content is
                 // ignored.
                 RemoveLicensedFunctions = oemSettings["RemoveLicensedFunctions"] != null;
