@@ -71,8 +71,8 @@ public class RemoveViewModel : BindableBase
                 DialogIcon.Question, DialogButtons.Ok | DialogButtons.Cancel | DialogButtons.Close)
             .HandleTaskEnd(this.controller, res =>
             {
-                // Any result other than Cancel, including Close, goes on to remove.
-                if (res != DialogResult.Cancel)
+                // Only Ok goes on to remove; Cancel and Close leave the installation as it is.
+                if (res == DialogResult.Ok)
                 {
                     this.Remove();
                 }
