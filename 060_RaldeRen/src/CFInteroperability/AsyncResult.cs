@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace RaldeRen.CFInteroperability
@@ -115,14 +117,14 @@ namespace RaldeRen.CFInteroperability
 								 try
 								 {
 									 // DynamicInvoke wraps a thrown exception in
-									 // TargetInvocationException, and End rethrows that wrapper.
+									 // TargetInvocationException, and End rethrows its inner exception.
 									 this.result = workerDelegate.DynamicInvoke(arguments);
 								 }
 								 catch (Exception exception)
 								 {
 									 lock (thisLock)
 									 {
-										 this.exception = exception;
+										 this.exception = exception is TargetInvocationException tie && tie.InnerException != null ? tie.InnerException : exception;
 									 }
 								 }
 								 finally
@@ -179,7 +181,7 @@ namespace RaldeRen.CFInteroperability
 				{
 					if (exception != null)
 					{
-						throw exception;
+						ExceptionDispatchInfo.Capture(exception).Throw();
 					}
 					return result;
 				}
