@@ -64,7 +64,7 @@ namespace RaldeRen.Communication
 
             // Fails only after end of stream was signalled and every queued chunk has been
             // consumed; until then remaining data can still be read.
-            if (this.chunks.IsCompleted)
+            if (this.chunks.IsCompleted && this.currentChunk == null)
             {
                 throw new ObjectDisposedException(this.GetType().Name);
             }
