@@ -176,16 +176,16 @@ namespace RaldeRen.Communication
                 }
 
                 var ch = new OwnerChannelConnection(uri, this);
-                channelConnections.Add(uri, new WeakReference(ch));
+                channelConnections[uri] = new WeakReference(ch);
                 return ch;
             }
         }
 
         protected override void OnChannelUnregistered(ChannelUnregisteredEventArgs channelUnregisteredEventArgs)
         {
-            // Uses GetChannel rather than GetChannelConnection, so an unregistration can create a
+            // Uses GetChannelConnection rather than GetChannel, so an unregistration never creates a
             // connection entry for a URI that had none.
-            GetChannel(channelUnregisteredEventArgs.Channel.ChannelUri)?.OnUnregistered(channelUnregisteredEventArgs);
+            GetChannelConnection(channelUnregisteredEventArgs.Channel.ChannelUri)?.OnUnregistered(channelUnregisteredEventArgs);
             base.OnChannelUnregistered(channelUnregisteredEventArgs);
         }
 
@@ -197,7 +197,7 @@ namespace RaldeRen.Communication
 
         protected override void OnRemoteClientLeft(ClientLeftEventArgs clientLeftEventArgs)
         {
-            GetChannel(clientLeftEventArgs.Channel.ChannelUri)?.OnClientLeft(clientLeftEventArgs);
+            GetChannelConnection(clientLeftEventArgs.Channel.ChannelUri)?.OnClientLeft(clientLeftEventArgs);
             base.OnRemoteClientLeft(clientLeftEventArgs);
         }
 
