@@ -109,8 +109,8 @@ namespace RaldeRen.Communication
         {
             if (Owner != null)
             {
-                // The sum may overflow, which wraps silently under default unchecked arithmetic.
-                return Owner.Id.GetHashCode() + ChannelUri.GetHashCode();
+                // The owner is left out, since an info without an owner equals one with the same URI.
+                return ChannelUri.GetHashCode();
             }
             return ChannelUri.GetHashCode();
         }
