@@ -400,17 +400,23 @@ namespace RaldeRen.Communication
                     // The owner is looked up among the connected clients and added as the first
                     // subscriber.
                     var ownerClientInfo = this.GetClientInfoEntryById(owner);
-                    channelInfoEntry.Subscribers.Add(ownerClientInfo);
+                    if (ownerClientInfo != null)
+                    {
+                        channelInfoEntry.Subscribers.Add(ownerClientInfo);
 
-                    // The owner receives its events first, then every other client receives the
-                    // same pair: registered, then joined.
-                    this.InvokeCallbackAction(ownerClientInfo, cb => cb.OnChannelRegistered(new ChannelRegisteredEventArgsTransport { Channel = channelInfoEntry.ChannelInfo }));
-                    this.InvokeCallbackAction(ownerClientInfo, cb => cb.OnClientJoined(new ClientJoinedEventArgsTransport { Client = ownerClientInfo.ClientInfo.Id, Channel = channelInfoEntry.ChannelInfo.ChannelUri }));
+                        // The owner receives its events first, then every other client receives the
+                        // same pair: registered, then joined.
+                        this.InvokeCallbackAction(ownerClientInfo, cb => cb.OnChannelRegistered(new ChannelRegisteredEventArgsTransport { Channel = channelInfoEntry.ChannelInfo }));
+                        this.InvokeCallbackAction(ownerClientInfo, cb => cb.OnClientJoined(new ClientJoinedEventArgsTransport { Client = ownerClientInfo.ClientInfo.Id, Channel = channelInfoEntry.ChannelInfo.ChannelUri }));
+                    }
 
                     foreach (var client in this.clients.Values.Where(cl => cl.ClientInfo.Id != owner).ToArray())
                     {
                         this.InvokeCallbackAction(client, cb => cb.OnChannelRegistered(new ChannelRegisteredEventArgsTransport { Channel = channelInfoEntry.ChannelInfo }));
-                        this.InvokeCallbackAction(client, cb => cb.OnClientJoined(new ClientJoinedEventArgsTransport { Client = ownerClientInfo.ClientInfo.Id, Channel = channelInfoEntry.ChannelInfo.ChannelUri }));
+                        if (ownerClientInfo != null)
+                        {
+                            this.InvokeCallbackAction(client, cb => cb.OnClientJoined(new ClientJoinedEventArgsTransport { Client = ownerClientInfo.ClientInfo.Id, Channel = channelInfoEntry.ChannelInfo.ChannelUri }));
+                        }
                     }
                 }
             }
@@ -645,10 +651,18 @@ namespace RaldeRen.Communication
                 }
                 catch
                 {
-                    // A failing callback removes the client from the hub, then rethrows so the
-                    // queue sees the failure. Disconnect does nothing for an id that is no longer
-                    // in clients, so repeated failures do not notify twice.
-                    this.Disconnect(clientInfo.Id);
+                    // A failing callback removes the client from the hub if it is still the current
+                    // entry for its id, then rethrows so the queue sees the failure. Disconnect does
+                    // nothing for an id that is no longer in clients, so repeated failures do not
+                    // notify twice.
+                    lock (this.thisLock)
+                    {
+                        if (this.GetClientInfoEntryById(clientInfo.Id) == client)
+                        {
+                            this.Disconnect(clientInfo.Id);
+                        }
+                    }
+
                     throw;
                 }
             });
