@@ -50,11 +50,11 @@ namespace RaldeRen.Communication
 		#region public methods
 
 		/// <summary>
-		/// UnregisterMode is not copied, so the clone always has the default mode.
+		/// UnregisterMode is copied, so the clone keeps the mode of the original.
 		/// </summary>
 		public ChannelInfoTransport Clone()
 		{
-			return new ChannelInfoTransport { ChannelUri = ChannelUri, Owner = Owner };
+			return new ChannelInfoTransport { ChannelUri = ChannelUri, Owner = Owner, UnregisterMode = UnregisterMode };
 		}
 
 		public override string ToString()
@@ -91,8 +91,18 @@ namespace RaldeRen.Communication
 
 		public InitialClientInfoTransport Clone()
 		{
-			// Only Id is copied; all other fields of the clone are left at their defaults.
-			return new InitialClientInfoTransport { Id = Id };
+			// All fields are copied to the clone.
+			return new InitialClientInfoTransport
+			{
+				Id = Id,
+				Started = Started,
+				Alias = Alias,
+				UserName = UserName,
+				OSVersion = OSVersion,
+				MachineName = MachineName,
+				UserDomainName = UserDomainName,
+				DotNetVersion = DotNetVersion
+			};
 		}
 
 		public override string ToString()
