@@ -144,7 +144,7 @@ namespace RaldeRen.Communication.NetCommand
                 // it can signal.
                 lock (this.completedLock)
                 {
-                    this.asyncWaitHandle = new ManualResetEvent(false);
+                    this.asyncWaitHandle = new ManualResetEvent(this.Status != AsyncStatus.Started);
                 }
 
                 // The handle is disposed after the wait; a later SetResponse could still call Set
