@@ -47,7 +47,7 @@ namespace RaldeRen.Communication.NetCommand.Commands
                     return Type.EmptyTypes;
                 }
 
-                return Parameters.Select(item => item.GetType()).ToArray();
+                return Parameters.Select(item => item?.GetType() ?? typeof(object)).ToArray();
             }
         }
 
@@ -201,12 +201,20 @@ namespace RaldeRen.Communication.NetCommand.Commands
 
         public INetCommandGeneric CreateResponse(params object[] returnValues)
         {
-            return new NetCommandGeneric<TCmd>(Header.Command, CommandDirection.Response, returnValues, Serializer);
+            return WithRequestId(new NetCommandGeneric<TCmd>(Header.Command, CommandDirection.Response, returnValues, Serializer));
+        }
+
+        private INetCommandGeneric WithRequestId(NetCommandGeneric<TCmd> response)
+        {
+            var header = response.Header;
+            header.RequestId = Header.RequestId;
+            response.Header = header;
+            return response;
         }
 
         public INetCommandGeneric CreateVoidResponse()
         {
-            return new NetCommandGeneric<TCmd>(Header.Command, CommandDirection.Response, new object[0], Serializer);
+            return WithRequestId(new NetCommandGeneric<TCmd>(Header.Command, CommandDirection.Response, new object[0], Serializer));
         }
 
         public T GetReturnValue<T>()
