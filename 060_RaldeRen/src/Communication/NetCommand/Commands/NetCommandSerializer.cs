@@ -115,6 +115,8 @@ public abstract class NetCommandSerializer
                 {
                     OnAddInterfaceTypesAction(this);
                 }
+                AddType<DateTimeOffset>(true);
+                AddType<decimal>(true);
                 isInitialized = true;
             }
         }
@@ -185,7 +187,7 @@ public abstract class NetCommandSerializer
             }
             if (type == typeof(Uri))
             {
-                return new Uri(reader.ReadString());
+                return new Uri(reader.ReadString(), UriKind.RelativeOrAbsolute);
             }
             if (type == typeof(TimeSpan))
             {
@@ -207,6 +209,8 @@ public abstract class NetCommandSerializer
                     return reader.ReadChar();
                 case TypeCode.DateTime:
                     return DateTime.FromBinary(reader.ReadInt64());
+                case TypeCode.Decimal:
+                    return reader.ReadDecimal();
                 case TypeCode.Double:
                     return reader.ReadDouble();
                 case TypeCode.Int16:
@@ -345,6 +349,10 @@ public abstract class NetCommandSerializer
             writer.Write(dateTimeOffset.DateTime.ToBinary());
             writer.Write(dateTimeOffset.Offset.Ticks);
         }
+        else if (parameterType == typeof(decimal))
+        {
+            writer.Write((decimal)parameter);
+        }
         else if (parameterType == typeof(double))
         {
             writer.Write((double)parameter);
@@ -429,9 +437,8 @@ public abstract class NetCommandSerializer
             }
             else
             {
-                var enumerableByte = (ICollection<byte>)enumerable;
-                var bytes = new byte[count];
-                enumerableByte.CopyTo(bytes, 0);
+                var enumerableByte = (IEnumerable<byte>)enumerable;
+                var bytes = enumerableByte.ToArray();
                 writer.Write(bytes);
             }
         }
