@@ -120,7 +120,7 @@ namespace RaldeRen.Communication.NetCommand
             // Response layout: return value first, then out and ref values in parameter order. For
             // a void method, slot 0 receives the first out value's place, so its null result
             // occupies it.
-            var outValuesCount = (hasReturnValue ? 1 : 0) + returnValueParameterPositions.Count;
+            var outValuesCount = (hasReturnValue || returnValueParameterPositions.Count > 0 ? 1 : 0) + returnValueParameterPositions.Count;
             var outValues = new object?[outValuesCount];
             if (outValuesCount > 0)
             {
