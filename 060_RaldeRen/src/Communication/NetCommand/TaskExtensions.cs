@@ -22,6 +22,10 @@ namespace RaldeRen.Communication.NetCommand
             var taskType = task.GetType();
 
             var resultProperty = resultPropertyInfos.GetOrAdd(taskType, _ => taskType.GetProperty("Result"));
+            if (resultProperty == null)
+            {
+                return false;
+            }
 
             var taskResult = resultProperty?.GetValue(task);
             // A Task that is secretly a Task of VoidTaskResult has a Result that is no real value,
@@ -42,13 +46,12 @@ namespace RaldeRen.Communication.NetCommand
 
         public static AsyncStatus ToAsyncStatus(this Task task)
         {
-            // Tasks still waiting to be scheduled map to Error, unlike Created and Running, which
-            // map to Started.
+            // Tasks still waiting to be scheduled map to Started, like Created and Running.
             return task.Status switch
             {
                 TaskStatus.Created => AsyncStatus.Started,
-                TaskStatus.WaitingForActivation => AsyncStatus.Error,
-                TaskStatus.WaitingToRun => AsyncStatus.Error,
+                TaskStatus.WaitingForActivation => AsyncStatus.Started,
+                TaskStatus.WaitingToRun => AsyncStatus.Started,
                 TaskStatus.Running => AsyncStatus.Started,
                 TaskStatus.WaitingForChildrenToComplete => AsyncStatus.Started,
                 TaskStatus.RanToCompletion => AsyncStatus.Completed,
