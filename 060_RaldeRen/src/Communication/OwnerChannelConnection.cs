@@ -1,5 +1,7 @@
 using System;
 using RaldeRen.Communication.Authorization;
+using RaldeRen.Communication.Diagnostics;
+using RaldeRen.Diagnostics;
 
 namespace RaldeRen.Communication
 {
@@ -32,8 +34,17 @@ namespace RaldeRen.Communication
 			Client.RegisterChannel(ChannelUri, unregisterMode);
 			if (Client.AuthorizationInfo != null)
 			{
-				await Client.AuthorizationInfo.SetChannelAuthenticationAsync(ChannelUri, roles, toArray, local)
-				.ConfigureAwait(false);
+				try
+				{
+					await Client.AuthorizationInfo.SetChannelAuthenticationAsync(ChannelUri, roles, toArray, local)
+					.ConfigureAwait(false);
+				}
+				catch (Exception ex)
+				{
+					// The channel stays registered without the roles; no caller can observe this
+					// failure, so it is traced.
+					ChannelManager.TraceSource.WriteLine(DebugTraceLevel.Exception, ChannelManagerTraceGroups.Connection, ex.ToString());
+				}
 			}
 		}
 	}
