@@ -964,17 +964,20 @@ namespace RaldeRen.Communication.TransportChannels
                                                 }
                                                 catch (IOException)
                                                 {
-                                                        // The loop keeps going after a failure until Stop
-                                                        // cancels it.
+                                                        // The loop ends after a failure; disconnect handling
+                                                        // runs once on its own task.
                                                         Task.Run(() => onDisconnected(TransportConnectionStateChangedCause.TransportFailure));
+                                                        break;
                                                 }
                                                 catch (ObjectDisposedException)
                                                 {
                                                         Task.Run(() => onDisconnected(TransportConnectionStateChangedCause.TransportFailure));
+                                                        break;
                                                 }
                                                 catch (Exception)
                                                 {
                                                         Task.Run(() => onDisconnected(TransportConnectionStateChangedCause.TransportFailure));
+                                                        break;
                                                 }
                                         }
                                 }, this.stopEvent.Token);
