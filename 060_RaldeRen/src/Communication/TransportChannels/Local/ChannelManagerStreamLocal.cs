@@ -28,8 +28,9 @@ namespace RaldeRen.Communication.TransportChannels.Local
 
         public void Connect(Int32 millisecondsTimeout)
         {            
-            clientStream = new LocalClientStream();
-            this.clientStream.Connect(millisecondsTimeout);
+            LocalClientStream stream = new LocalClientStream();
+            stream.Connect(millisecondsTimeout);
+            clientStream = stream;
         }
 
         public void Close()
