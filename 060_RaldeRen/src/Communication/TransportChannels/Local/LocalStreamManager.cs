@@ -224,6 +224,11 @@ internal class LocalStreamManager
             lock (this.thisLock)
             {
                 this.IsCompleted = true;
+                if (this.asyncWaitHandle != null)
+                {
+                    this.asyncWaitHandle.Set();
+                }
+
                 action = this.InternalCallback;
                 callback = this.UserCallback;
             }
