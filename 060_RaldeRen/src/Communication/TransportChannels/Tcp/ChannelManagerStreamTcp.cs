@@ -73,7 +73,11 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
 			try
 			{
 				if (!ar.AsyncWaitHandle.WaitOne (millisecondsTimeout))
+				{
+					tcpClient.Close ();
+					tcpClient = null;
 					throw new TimeoutException ("ConnectTimeout");
+				}
 			}
 			finally
 			{
