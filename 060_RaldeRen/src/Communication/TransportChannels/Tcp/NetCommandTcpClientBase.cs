@@ -97,8 +97,10 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
     {
       if (ServerAddress == null) throw new InvalidOperationException("ServerAddress is null.");
 
-      // The existing client is reused. After Disconnect or Dispose the field is null, so a fresh
+      // Any previous client is closed, because a used socket cannot connect again, so a fresh
       // client is created.
+      if (networkStream != null) { networkStream.Close(); networkStream = null; }
+      if (tcpClient != null) { tcpClient.Close(); tcpClient = null; }
       if (tcpClient == null)
       {
         tcpClient = new TcpClient();
@@ -111,7 +113,12 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
       {
         // After ConnectTimeout the connect is abandoned with a TimeoutException and EndConnect is
         // never reached.
-        if (!asyncResult.AsyncWaitHandle.WaitOne(ConnectTimeout)) throw new TimeoutException(nameof(ConnectTimeout));
+        if (!asyncResult.AsyncWaitHandle.WaitOne(ConnectTimeout))
+        {
+          tcpClient.Close();
+          tcpClient = null;
+          throw new TimeoutException(nameof(ConnectTimeout));
+        }
       }
       finally
       {
@@ -328,7 +335,7 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
       // unchecked by default. Replies are matched by this id.
       command.Header.RequestId = requestId++;
 
-      Func<NetCommandTcpClientBase, INetCommandFactory, NetworkStream, INetCommand, INetCommand> func = InternalSendCommand;
+      Func<NetCommandTcpClientBase, INetCommandFactory, Stream, INetCommand, INetCommand> func = InternalSendCommand;
 
       return func.BeginInvokeExt(
           callback
@@ -349,7 +356,7 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
     [MethodImpl(MethodImplOptions.Synchronized)]
     public INetCommand EndSendCommand(IAsyncResult asyncResult)
     {
-      var func = (Func<NetCommandTcpClientBase, INetCommandFactory, NetworkStream, INetCommand, INetCommand>)((object[])asyncResult.AsyncState)[0];
+      var func = (Func<NetCommandTcpClientBase, INetCommandFactory, Stream, INetCommand, INetCommand>)((object[])asyncResult.AsyncState)[0];
       var responseCommand = (INetCommand)func.EndInvokeExt(asyncResult);
 
       if (responseCommand == null)
@@ -366,7 +373,7 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
       return responseCommand;
     }
 
-    private static INetCommand InternalSendCommand(NetCommandTcpClientBase client, INetCommandFactory commandFactory, NetworkStream networkStream, INetCommand requestCommand)
+    private static INetCommand InternalSendCommand(NetCommandTcpClientBase client, INetCommandFactory commandFactory, Stream networkStream, INetCommand requestCommand)
     {
       var stopWatch = Stopwatch.StartNew();
       INetCommand responseCmd = null;
