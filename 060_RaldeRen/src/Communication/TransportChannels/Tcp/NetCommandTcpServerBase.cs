@@ -214,6 +214,9 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
                         ChannelManagerTraceGroups.Connection,
                         string.Format(CultureInfo.InvariantCulture, "Client connected: Tcp | RemoteEndPoint={0}",
                             client.Client.RemoteEndPoint));
+
+                    var eventHandler = ClientConnected;
+                    eventHandler?.Invoke(this, EventArgs.Empty);
                 }
             }
         }
@@ -308,6 +311,8 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
                 // Also runs after the return above. A second call is harmless because the entry is
                 // already gone.
                 OnClientDisconnected(client, stream);
+                stream.Close();
+                client.Close();
             }
         }
 
