@@ -104,9 +104,11 @@ namespace RaldeRen.Comparer
 				if (char.IsDigit(space1[0]) && char.IsDigit(space2[0]))
 				{
 					// Both runs are numeric, so they compare by value: "10" sorts after "9".
-					int thisNumericChunk = int.Parse(str1);
-					int thatNumericChunk = int.Parse(str2);
-					result = thisNumericChunk.CompareTo(thatNumericChunk);
+					string thisNumericChunk = new string(space1, 0, loc1).TrimStart('0');
+					string thatNumericChunk = new string(space2, 0, loc2).TrimStart('0');
+					result = thisNumericChunk.Length != thatNumericChunk.Length
+						? thisNumericChunk.Length.CompareTo(thatNumericChunk.Length)
+						: string.CompareOrdinal(thisNumericChunk, thatNumericChunk);
 				}
 				else
 				{
