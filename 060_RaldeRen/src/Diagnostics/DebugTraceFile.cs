@@ -233,7 +233,7 @@ namespace RaldeRen.Diagnostics
                 {
                     // Completes the task handed out by EnterSafeState once this write has
                     // finished.
-                    this.taskCompletionSource?.SetResult(null);
+                    this.taskCompletionSource?.TrySetResult(null);
                 }
             }
 
@@ -297,6 +297,7 @@ namespace RaldeRen.Diagnostics
             {
                 return;
             }
+            bool wasWriting = this.isWriting;
             try
             {
                 this.isWriting = true;
@@ -348,10 +349,10 @@ namespace RaldeRen.Diagnostics
             }
             finally
             {
-                this.isWriting = false;
-                if (this.safeState)
+                this.isWriting = wasWriting;
+                if (this.safeState && !wasWriting)
                 {
-                    this.taskCompletionSource?.SetResult(null);
+                    this.taskCompletionSource?.TrySetResult(null);
                 }
             }
         }
@@ -472,7 +473,7 @@ namespace RaldeRen.Diagnostics
                 this.isWriting = false;
                 if (this.safeState)
                 {
-                    this.taskCompletionSource?.SetResult(null);
+                    this.taskCompletionSource?.TrySetResult(null);
                 }
             }
         }
