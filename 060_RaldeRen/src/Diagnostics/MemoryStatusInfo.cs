@@ -23,15 +23,15 @@ namespace RaldeRen.Diagnostics
             internal uint dwLength;
             public int MemoryLoad;
             /// <summary>
-            /// Byte counts held in 32-bit signed ints; sizes above int.MaxValue do not fit and can
-            /// show as negative.
+            /// Byte counts held in pointer-sized unsigned fields, matching the native SIZE_T
+            /// members.
             /// </summary>
-            public int TotalPhysical;
-            public int AvailablePhysical;
-            public int TotalPageFile;
-            public int AvailablePageFile;
-            public int TotalVirtual;
-            public int AvailableVirtual;
+            public UIntPtr TotalPhysical;
+            public UIntPtr AvailablePhysical;
+            public UIntPtr TotalPageFile;
+            public UIntPtr AvailablePageFile;
+            public UIntPtr TotalVirtual;
+            public UIntPtr AvailableVirtual;
         }
 
         [DllImport("kernel32.dll")]
@@ -61,7 +61,7 @@ namespace RaldeRen.Diagnostics
                 if (!m_bValid)
                     UpdateInfo();
                 // The cast to double happens before dividing, so fractional kilobytes are kept.
-                return ((double)m_mem.TotalVirtual) / 1024;
+                return ((double)m_mem.TotalVirtual.ToUInt64()) / 1024;
             }
         } 
 
@@ -71,7 +71,7 @@ namespace RaldeRen.Diagnostics
             {
                 if (!m_bValid)
                     UpdateInfo();
-                return ((double)m_mem.AvailableVirtual) / 1024;
+                return ((double)m_mem.AvailableVirtual.ToUInt64()) / 1024;
             }
         }
         internal static double MemUsedByCurrentProcess  // in kBytes
@@ -109,7 +109,7 @@ namespace RaldeRen.Diagnostics
                     UpdateInfo();
                 // Reads AvailablePhysical, so the value reported under this name is the available,
                 // not the total, physical memory.
-                return ((double)m_mem.AvailablePhysical) / 1024;
+                return ((double)m_mem.AvailablePhysical.ToUInt64()) / 1024;
             }
         }
         internal static Int32 PercentMemLoad                       // percentage
