@@ -36,6 +36,9 @@ namespace RaldeRen.ProcessManagement
             // Initialization to have completed.
             this.quickThread = new Thread(() => this.PowerFailThreadHandler(this.SignalPowerfailQuick, PowerFailStatus.QuickPowerDown));
             this.powerFailThread = new Thread(() => this.PowerFailThreadHandler(this.SignalPowerfail, PowerFailStatus.PowerDown));
+            // Background threads, so a wait that never gets a signal does not keep the process alive.
+            this.quickThread.IsBackground = true;
+            this.powerFailThread.IsBackground = true;
 
             TraceSource.WriteLine(DebugTraceLevel.Verbose, PowerFailTraceGroups.Initialization, "Power-fail consumer initialized (Guid=" + this.serverGuidName + ")");
         }
@@ -74,7 +77,14 @@ namespace RaldeRen.ProcessManagement
                 // AbandonedMutexException, which is caught below.
                 if (powerfail.WaitOne() && this.running)
                 {
-                    this.EnterSafeState?.Invoke(status);
+                    try
+                    {
+                        this.EnterSafeState?.Invoke(status);
+                    }
+                    catch (Exception e)
+                    {
+                        DebugTrace.WriteLine(DebugTraceLevel.Error, "PowerFail", "Exception occurred in EnterSafeState: " + e);
+                    }
                     // Ready was created on the mutex thread and mutex ownership is per thread, so
                     // it must be released there.
                     this.RunOnMutexThreadAsync(() => this.PowerfailReady.ReleaseMutex()).Wait();
