@@ -31,9 +31,13 @@ namespace RaldeRen.ProcessManagement
             // it unowned and the wait below returns at once.
             await this.CreateResultHandlerAsync().ConfigureAwait(false);
 
-            // Blocks a pool thread, not the caller, until the consumer releases Ready after
-            // reaching the safe state.
-            await Task.Run(() => this.PowerfailReady.WaitOne()).ConfigureAwait(false);
+            // Blocks the mutex thread, not the caller, until the consumer releases Ready after
+            // reaching the safe state, then hands Ready back on that same thread.
+            await this.RunOnMutexThreadAsync(() =>
+            {
+                this.PowerfailReady.WaitOne();
+                this.PowerfailReady.ReleaseMutex();
+            }).ConfigureAwait(false);
         }
     }
 }
