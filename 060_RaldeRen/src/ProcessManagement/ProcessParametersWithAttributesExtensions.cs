@@ -88,7 +88,7 @@ namespace RaldeRen.ProcessManagement
                 {
                     // Throws on values that cannot be converted, so callers get an exception
                     // rather than false.
-                    var obj = Convert.ChangeType(value, pi.PropertyType);
+                    var obj = Convert.ChangeType(value, Nullable.GetUnderlyingType(pi.PropertyType) ?? pi.PropertyType);
                     pi.SetValue(target, obj);
                     return true;
                 }
