@@ -178,13 +178,13 @@ public static class MdbProjectFileExtensions
         var result = defaultValue;
         // Placeholders are positional in OleDb, so section must be added before entry; the
         // parameter names are not matched.
-        var command = new OleDbCommand(
+        using var command = new OleDbCommand(
                            "SELECT [TcfgSystem.Value] FROM TcfgSystem WHERE " +
                            "[TcfgSystem.Section]=? AND " +
                            "[TcfgSystem.Entry]=?", oleDbConnection);
         command.Parameters.AddWithValue("@section", (object?)sectionName ?? string.Empty);
         command.Parameters.AddWithValue("@entry", (object?)entryName ?? string.Empty);
-        var reader = command.ExecuteReader();
+        using var reader = command.ExecuteReader();
         if (reader?.HasRows == true)
         {
             // Only the first matching row is used; with no row the default value is returned.
