@@ -90,7 +90,7 @@ public static class ProjectFileExtensions
         var rk = new TorrerelRegistryKeys(projectRegistration.RuntimeVersion);
         using (var projectListKey = rk.GetProjectKey(projectRegistration.ProjectName))
         {
-            return projectListKey.GetRunSingleAsClientServer();
+            return projectListKey != null && projectListKey.GetRunSingleAsClientServer();
         }
     }
 
@@ -218,8 +218,12 @@ public static class ProjectFileExtensions
             // the file is read and the result written back.
             if (!projectListKey.TryUpdateProjectProperties(projectFileInfo))
             {
-                projectFileInfo = fi.GetProjectFileInfo()!;
-                projectFileInfo.SaveProjectFileInfo();
+                ProjectFileInfo? fileInfo = fi?.GetProjectFileInfo();
+                if (fileInfo != null)
+                {
+                    projectFileInfo = fileInfo;
+                    projectFileInfo.SaveProjectFileInfo();
+                }
             }
 
             return projectFileInfo;
