@@ -153,17 +153,21 @@ namespace RaldeRen.Runtime
 
             private static OffsetCache CreateNewCache(DateTime dateTime, int year)
             {
+                // Rules read from tz data (Mono, .NET on Unix) cover one period each, not whole
+                // years: the year's daylight time starts in its last daylight rule and ends in its first.
+                TimeZoneInfo.AdjustmentRule first = null, last = null;
                 foreach (var rule in rules)
                 {
-                    if (rule.DateStart <= dateTime && rule.DateEnd >= dateTime)
+                    if (rule.DaylightDelta != TimeSpan.Zero && rule.DateStart.Year <= year && rule.DateEnd.Year >= year)
                     {
-                        return new OffsetCache(rule,
-                            TransitionTimeToUtcDateTime(year, rule.DaylightTransitionStart),
-                            TransitionTimeToUtcDateTime(year, rule.DaylightTransitionEnd));
+                        first = first ?? rule;
+                        last = rule;
                     }
                 }
 
-                return null;
+                return first == null ? null : new OffsetCache(first,
+                    TransitionTimeToUtcDateTime(year, last.DaylightTransitionStart),
+                    TransitionTimeToUtcDateTime(year, first.DaylightTransitionEnd));
             }
 
             public static long GetLocalUtcOffsetTicks(DateTime dateTime, out bool isAmb)
@@ -186,12 +190,14 @@ namespace RaldeRen.Runtime
                 }
 
                 isAmb = false;
-                if (dtt < daylightTransitionStartTicks)
+                if (dtt < daylightTransitionStartTicks &&
+                    (daylightTransitionStartTicks <= daylightTransitionEndTicks || dtt >= daylightTransitionEndTicks))
                 {
                     return TimeZoneInfo.Local.BaseUtcOffset.Ticks;
                 }
 
-                if (dtt >= daylightTransitionEndTicks)
+                if (dtt >= daylightTransitionEndTicks &&
+                    (daylightTransitionStartTicks <= daylightTransitionEndTicks || dtt < daylightTransitionStartTicks))
                 {
                     return TimeZoneInfo.Local.BaseUtcOffset.Ticks;
                 }
