@@ -15,10 +15,7 @@ namespace RaldeRen.Runtime.Security
                 foreach (var extension in certificate.Extensions)
                 {
                     // Create an AsnEncodedData object using the extensions information.
-                    if (extension is X509EnhancedKeyUsageExtension
-                        || extension is X509BasicConstraintsExtension
-                        || extension is X509KeyUsageExtension
-                        || extension is X509SubjectKeyIdentifierExtension)
+                    if (extension.Oid == null || extension.Oid.Value != "2.5.29.17")
                     {
                         continue;
                     }
@@ -33,7 +30,8 @@ namespace RaldeRen.Runtime.Security
                             var keyVal = s.Split('=');
                             return Tuple.Create(keyVal[0], keyVal.Length == 2 ? keyVal[1] : string.Empty);
                         })
-                        .ToDictionary(keyValuePair => keyValuePair.Item1, keyValuePair => keyValuePair.Item2);
+                        .GroupBy(keyValuePair => keyValuePair.Item1)
+                        .ToDictionary(group => group.Key, group => string.Join(", ", group.Select(keyValuePair => keyValuePair.Item2)));
                 }
             }
             catch
