@@ -131,7 +131,7 @@ namespace RaldeRen.Runtime.Shared
             // Each supported version gets its own copy of the parameters with RuntimeVersion
             // overridden. Distinct removes duplicates when the path has no %RuntimeVersion%.
             return (from supportedVersion in SupportedVersions
-                    let properties = new Hashtable(parameters) { { SpecialFolder.RuntimeVersion, supportedVersion } }
+                    let properties = new Hashtable(parameters) { [SpecialFolder.RuntimeVersion] = supportedVersion }
                     select GetAbsolutePath(properties, path)).Distinct().ToArray();
         }
 
@@ -251,7 +251,10 @@ namespace RaldeRen.Runtime.Shared
 
         // This collapses the doubled separators that appear when an expanded value ends in a
         // backslash and the template adds another one.
+        var isNetworkPath = builder.ToString().StartsWith("\\\\");
         builder.Replace("\\\\", "\\");
+        if (isNetworkPath)
+            builder.Insert(0, "\\");
         var result = builder.ToString();
 
         // handle ".." (so GetAbsolutePath(..) == Path.GetFullPath(..)
@@ -283,7 +286,7 @@ namespace RaldeRen.Runtime.Shared
                 fullPath[0] += "\\";
 
             if (fullPath.Count > 0)
-                result = Path.Combine(fullPath.ToArray());
+                result = (isNetworkPath ? "\\\\" : string.Empty) + Path.Combine(fullPath.ToArray());
         }
 
         return result;
