@@ -28,13 +28,13 @@ namespace RaldeRen.Runtime.Shared
 		public GlobalPropertyConfig()
 		{
 			// Existence is checked next to the executing assembly. The file is optional and
-			// reloads on change.
+			// is read afresh by each new instance.
 			var appConfig = Path.Combine(DirectoryUtil.GetDirectory(Assembly.GetExecutingAssembly()), AppSettingsJsonFileName);
 			check = File.Exists(appConfig);
 			if (check.Value)
 			{
 				configuration = new Microsoft.Extensions.Configuration.ConfigurationBuilder()
-					.AddJsonFile(AppSettingsJsonFileName, true, true)
+					.AddJsonFile(AppSettingsJsonFileName, true, false)
 					.Build();
 			}
 		}
