@@ -187,7 +187,7 @@ namespace RaldeRen.Runtime.Shared
                 // Convert.ChangeType converts the raw registry object, so a REG_SZ "5" read as int
                 // becomes 5; text that cannot be parsed throws instead of falling back to the
                 // default.
-                value = (T)Convert.ChangeType(key?.GetValue(valueName, defaultValue), typeof(T));
+                value = key == null ? defaultValue : (T)Convert.ChangeType(key.GetValue(valueName, defaultValue), typeof(T));
                 value = value != null ? value : defaultValue;
             }
             return value;
