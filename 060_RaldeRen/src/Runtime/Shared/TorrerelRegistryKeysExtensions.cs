@@ -372,7 +372,7 @@ namespace RaldeRen.Runtime.Shared
             }
             else
             {
-                regKey.SetValue(keyName, value, RegistryValueKind.String);
+                regKey?.SetValue(keyName, value, RegistryValueKind.String);
             }
         }
     }
