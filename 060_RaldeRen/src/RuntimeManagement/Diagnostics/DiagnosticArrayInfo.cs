@@ -85,8 +85,8 @@ namespace RaldeRen.RuntimeManagement.Diagnostics
             else
             {
                // this is a dimension, that starts with another index than 0 - this happens inside a bit array
-               arrayDimensionsString += dimension.Offset.ToString() + ".." +
-                   dimension.Length.ToString() + // pDimensInfo[ ieArrayDim ].ulElementCount
+               arrayDimensionsString +=
+                   dimension.Length.ToString() + ".." + // pDimensInfo[ ieArrayDim ].ulElementCount
                    dimension.Offset.ToString(); // pDimensInfo[ ieArrayDim ].lBound
             }
          }
