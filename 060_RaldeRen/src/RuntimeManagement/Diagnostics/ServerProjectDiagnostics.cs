@@ -82,10 +82,9 @@ namespace RaldeRen.RuntimeManagement.Diagnostics
       /// </summary>
       public DiagnosticChannelSuccess AddDriverItemStateChangedCallback(string channelName, Action callbackAction)
       {
-         // This overload sends the parameterless action as an ordinary argument instead of a
-         // registered callback, and the argument order is channel then action.
-         return SendCommand(ServerProjectDiagnosticsCommand.AddDriverItemStateChangedCallback, channelName, callbackAction)
-             .GetReturnValue<DiagnosticChannelSuccess>();
+         // This overload wraps the parameterless action and registers it through the callback
+         // overload above, so the base client can route later notifications to it.
+         return AddDriverItemStateChangedCallback(channelName, source => callbackAction());
       }
 
       /// <summary>
