@@ -72,7 +72,7 @@ public class XamlObjectDeserializer
         var xmlReader = XmlReader.Create(objectXmlStream, serializerSettings);
         xmlReader.MoveToContent();
         var root = XNode.ReadFrom(xmlReader) as XElement;
-        this.assemblyCache.Add(objectType.Assembly.GetName().Name, objectType.Assembly);
+        this.assemblyCache[objectType.Assembly.GetName().Name] = objectType.Assembly;
 
         return FromXElement(root, objectType, cancellation);
     }
@@ -183,7 +183,7 @@ public class XamlObjectDeserializer
 
         if (XamlSerializer.IsConvertibleType(propertyInfo.PropertyType))
         {
-            propertyInfo.SetValue(newObject, element.Value, null);
+            propertyInfo.SetValue(newObject, ((IConvertible)element.Value).ToType(propertyInfo.PropertyType, CultureInfo.InvariantCulture), null);
             return;
         }
 
