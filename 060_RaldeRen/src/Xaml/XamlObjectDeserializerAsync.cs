@@ -100,6 +100,11 @@ namespace RaldeRen.Xaml
                     Assembly serializedAssembly = FindAssembly(cNamespace.AssemblyName);
                     Type serializedObjectType = serializedAssembly.GetType(cNamespace.ClrNamespaceName + "." + serializedObjectElement.LocalName);
 
+                    if (serializedObjectType != null && !XamlSerializer.IsConvertibleType(serializedObjectType))
+                    {
+                        return await this.FromXmlReaderAsync(serializedObjectElement, serializedObjectType, propDeserialized, cancellation).ConfigureAwait(false);
+                    }
+
                     await serializedObjectElement.ReadAsync().ConfigureAwait(false);
                     if (serializedObjectElement.NodeType == XmlNodeType.Text && XamlSerializer.IsConvertibleType(serializedObjectType))
                     {
@@ -185,7 +190,15 @@ namespace RaldeRen.Xaml
                                             if (XamlSerializer.IsConvertibleType(propertyInfo.PropertyType))
                                             {
                                                 // simple type
-                                                propertyValue = ((IConvertible)serializedObjectSubtree.Value).ToType(propertyInfo.PropertyType, CultureInfo.InvariantCulture);
+                                                string text = string.Empty;
+                                                if (!serializedObjectSubtree.IsEmptyElement &&
+                                                    await serializedObjectSubtree.ReadAsync().ConfigureAwait(false) &&
+                                                    serializedObjectSubtree.NodeType == XmlNodeType.Text)
+                                                {
+                                                    text = serializedObjectSubtree.Value;
+                                                }
+
+                                                propertyValue = ((IConvertible)text).ToType(propertyInfo.PropertyType, CultureInfo.InvariantCulture);
                                                 propertyInfo.SetValue(newObject, propertyValue, null);
                                             }
                                             else
@@ -504,7 +517,7 @@ namespace RaldeRen.Xaml
 
                     try
                     {
-                        return loadedAssemblies.SingleOrDefault(ass => ass.GetName().Name == asmName);
+                        return loadedAssemblies.SingleOrDefault(ass => ass.GetName().Name == asmName) ?? Assembly.Load(asmName);
                     }
                     catch
                     {
