@@ -134,7 +134,7 @@ namespace RaldeRen.Xaml
 
                 return objectElement;
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is OperationCanceledException && cancellationToken.IsCancellationRequested))
             {
                 XamlSerializer.OnUnhandledSerializeException(this, ex, obj);
                 return null;
@@ -271,7 +271,7 @@ namespace RaldeRen.Xaml
                     {
                         XElement propertyValueElement = await ToXElementAsync(value, cancellationToken).ConfigureAwait(false);
 
-                        if (!propertyValueElement.IsEmpty || propertyValueElement.HasAttributes)
+                        if (propertyValueElement != null && (!propertyValueElement.IsEmpty || propertyValueElement.HasAttributes))
                         {
                             XElement propertyElement = new XElement(objectElement.Name?.ToString() + "." + publicGetSetProperty.Name);
                             objectElement.Add(propertyElement);
