@@ -142,7 +142,6 @@ namespace RaldeRen.Xaml
                                         return null;
                                     }).
                                     Where(itm => itm != null).
-                                    Where(itm => itm.isAttributeProp).
                                     GroupBy(grp => grp.isAttributeProp).OrderBy(grp => grp.Key);
                                 foreach (var serializeGroup in itemsHavingAttributes)
                                 {
@@ -257,13 +256,14 @@ namespace RaldeRen.Xaml
                 if (!(options?.SerializeEmptyCollections ?? false) && collectionProperty.Count == 0)
                     return;
                     
+                if (value is Array && (!publicGetSetProperty.CanWrite || publicGetSetProperty.GetSetMethod() == null))
+                    return;
+
                 // Property element syntax, e.g. "Order.Items".
                 await targetStream.WriteStartElementAsync(objectElementName + "." + publicGetSetProperty.Name, clrNamespace ).ConfigureAwait(false);
 
                 if (value is Array objValueArray)
                 {
-                    if (!publicGetSetProperty.CanWrite || publicGetSetProperty.GetSetMethod() == null)
-                        return;
                     // Arrays are wrapped in sys:Array, whose sys:Type holds the element type's
                     // full name, e.g. "System.Int32". The extra end tag below closes this wrapper.
                     await targetStream.WriteStartElementAsync(typeof(Array).Name, XamlSerializer.ClrNamespace.MscoreLibSystemNamespace ).ConfigureAwait(false);
