@@ -327,7 +327,7 @@ namespace RaldeRen.Runtime.OpcUa
         public bool IsValidCountry()
         {
             // The country is valid when it is absent or exactly two characters long and accepted
-            // by CultureInfo. Any other length is rejected without ever creating a culture.
+            // by RegionInfo. Any other length is rejected without ever creating a region.
             bool isValid = false;
             if (string.IsNullOrEmpty(this.Country))
             {
@@ -339,14 +339,14 @@ namespace RaldeRen.Runtime.OpcUa
                 !string.IsNullOrEmpty(this.Country) &&
                 this.Country.Length == 2)
             {
-                // CultureInfo throws for names it does not know, and the empty catch turns that
-                // into "invalid". Which two-letter codes pass therefore depends on the cultures
+                // RegionInfo throws for names it does not know, and the empty catch turns that
+                // into "invalid". Which two-letter codes pass therefore depends on the regions
                 // available on the running platform.
                 try
                 {
                     // Whenever the constructor returns, the result is non-null, so the comparison
                     // is true exactly when the code is accepted without an exception.
-                    isValid = new CultureInfo(this.Country) != null;
+                    isValid = new RegionInfo(this.Country) != null;
                 }
                 catch
                 {
@@ -515,13 +515,32 @@ namespace RaldeRen.Runtime.OpcUa
             string key,
             string value)
         {
-            // Values are inserted verbatim, without escaping. A comma or "=" inside a value will
-            // therefore show up unchanged in the joined string.
+            // Values containing special characters such as a comma or "=" are enclosed in quotes,
+            // with embedded quotes doubled.
             if (!string.IsNullOrEmpty(key) &&
                 !string.IsNullOrEmpty(value))
             {
-                parts.Add(key + SubjectNamePartEqOp + value);
+                parts.Add(key + SubjectNamePartEqOp + QuoteSubjectValue(value));
             }
+        }
+
+        /// <summary>
+        /// Quotes a subject name value when it contains special characters.
+        /// </summary>
+        /// <param name="value">
+        /// Attribute value.
+        /// </param>
+        /// <returns>
+        /// Value safe to place into a subject name.
+        /// </returns>
+        private static string QuoteSubjectValue(string value)
+        {
+            if (value.IndexOfAny(new[] { ',', '=', '+', '<', '>', '#', ';', '"', '\\', '\r', '\n' }) < 0)
+            {
+                return value;
+            }
+
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>
