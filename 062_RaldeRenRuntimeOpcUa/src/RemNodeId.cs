@@ -178,7 +178,7 @@ namespace RaldeRen.Runtime.OpcUa
                         return -1;
                     }
 
-                    var numericIdA = ((uint)this.Identifier);
+                    var numericIdA = ((uint?)this.Identifier) ?? 0u;
                     var numericIdB = numericId.Value;
 
                     if (numericIdA == numericIdB)
