@@ -273,9 +273,10 @@ namespace RaldeRen.ProjectServerExtension
                 {
                     TValue data = cache[name];
                     cache.Remove(name);
-                    // The index is derived again from the value. If it differs from the index the
-                    // entry was added under, the old index entry is left behind.
-                    finder.Remove(OnGetIndex(data));
+                    // Every index entry that points at this name is removed, whatever index it was
+                    // added under.
+                    foreach (TIdx idx in finder.Where(p => p.Value == name).Select(p => p.Key).ToArray())
+                        finder.Remove(idx);
                     return data;
                 }
                 return default(TValue);
