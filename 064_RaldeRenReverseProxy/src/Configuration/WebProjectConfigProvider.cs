@@ -69,16 +69,16 @@ namespace RaldeRen.ReverseProxy.Configuration
         /// <returns>Task.</returns>
         public async Task Update()
         {
-            // The previous snapshot is captured before the rebuild so it can be signalled only
-            // after the new one is published; the gateway reacts to the signal by calling
-            // GetConfig again and must see the new snapshot, not the old one.
-            var oldConfig = config;
+            // The previous snapshot is taken in the same step that publishes the new one, so the
+            // snapshot actually replaced is signalled, and only after the new one is published;
+            // the gateway reacts to the signal by calling GetConfig again and must see the new
+            // snapshot, not the old one.
             var webProjectInfos = await webProjectController.GetInfosAsync().ConfigureAwait(false);
             // The sequence is materialized once so the routes and clusters below come from the
             // same pass and stay paired by index.
             var dynamicProxies = CreateDestinationProxies(webProjectInfos).ToArray();
 
-            config = new InMemoryConfig(dynamicProxies.Select(dp => dp.Item1).ToArray(), dynamicProxies.Select(dp => dp.Item2).ToArray());
+            var oldConfig = Interlocked.Exchange(ref config, new InMemoryConfig(dynamicProxies.Select(dp => dp.Item1).ToArray(), dynamicProxies.Select(dp => dp.Item2).ToArray()));
             // Cancelling the old snapshot's token is the change notification. On the first build
             // there is no previous snapshot, so nothing is signalled.
             oldConfig?.SignalChange();
