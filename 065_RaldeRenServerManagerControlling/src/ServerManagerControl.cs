@@ -224,7 +224,7 @@ namespace RaldeRen.ServerManager.Controlling
         /// </summary>
         public async Task ConnectAsync(string hostname, int port, TimeSpan timeOut)
         {
-            using CancellationTokenSource cts = new CancellationTokenSource(timeOut);
+            using CancellationTokenSource cts = new CancellationTokenSource(timeOut == default ? Timeout.InfiniteTimeSpan : timeOut);
             await ConnectAsync(hostname, port, cts.Token, new CommunicationSettings { SendCommandTimeout = timeOut == default ? CommunicationSettings.Default.SendCommandTimeout : timeOut, ConnectTimeout = CommunicationSettings.Default.ConnectTimeout, MaxInitialConnects = 1 }, useSsl: false).ConfigureAwait(false);
             // When the server requires login, the lists stay empty until LogInUserAsync succeeds.
             if (!IsAuthentificationRequired)
@@ -354,8 +354,8 @@ namespace RaldeRen.ServerManager.Controlling
 
         private async Task InitializeProjectLists(CancellationToken ct = default)
         {
-            // Hooked once per instance. ExitAsync unhooks them without resetting the flag, so
-            // after ExitAsync the events stay unhooked on later loads.
+            // Hooked once until ExitAsync unhooks them and resets the flag, so a later load
+            // hooks them again.
             if (!projectEventsAttached)
             {
                 await projectRegistrationProxy.InvokeAsync(pr =>
@@ -430,6 +430,7 @@ namespace RaldeRen.ServerManager.Controlling
                 {
                     spm.ServerProjectChanged -= HandleServerProjectChanged;
                 }).ConfigureAwait(false);
+                projectEventsAttached = false;
 
                 if (IsConfigurationChangedEventHandlerAdded)
                 {
