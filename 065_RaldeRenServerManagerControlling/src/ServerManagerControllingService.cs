@@ -24,7 +24,16 @@ sealed class ServerManagerControllingService : IServerManagerControllingService
             // The control is stored only after ConnectAsync succeeds; a failed connect throws and
             // leaves nothing cached, so the next call retries.
             await control.ConnectAsync(host, port).ConfigureAwait(false);
-            this.controls.Add(key, control);
+            bool added;
+            lock (this.controls)
+            {
+                added = !this.controls.ContainsKey(key);
+                if (added) this.controls.Add(key, control);
+            }
+            if (!added)
+            {
+                await control.DisconnectAsync().ConfigureAwait(false);
+            }
         }
         return this.controls[key];
     }
