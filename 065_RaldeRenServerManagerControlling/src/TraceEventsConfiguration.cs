@@ -2,6 +2,7 @@ namespace RaldeRen.ServerManager.Controlling;
 
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using RaldeRen.Diagnostics.Communication;
@@ -13,7 +14,7 @@ public class TraceEventsConfiguration
 {
     /// <summary>
     /// The task, not the result, is cached, so concurrent requests for one application share a
-    /// single remote creation; a faulted task stays cached, and later calls get the same failure.
+    /// single remote creation; a faulted or cancelled task is dropped, so later calls retry.
     /// </summary>
     private readonly ConcurrentDictionary<string, Task<ApplicationEventConfiguration>>
         applicationEventConfigurations = new();
@@ -45,18 +46,25 @@ public class TraceEventsConfiguration
     {
         // A null application returns a null Task rather than a completed one, so awaiting the
         // result directly throws.
-        return application == null
+        var task = application == null
             ? null
             : this.applicationEventConfigurations.GetOrAdd(application, async s =>
             {
                 // The token of the first caller is captured in the cached task; cancelling it
-                // cancels creation for every later caller of the same application.
+                // cancels creation for every caller sharing that task.
                 var config = await ApplicationEventConfiguration
                     .CreateAsync(this.traceConfigurationProxy, s, cancellation).ConfigureAwait(false);
                 this.OnApplicationChanged(
                     new ApplicationEventConfigurationEventArgs(EventConfigurationAction.Added, config));
                 return config;
             });
+        task?.ContinueWith(
+            t => ((ICollection<KeyValuePair<string, Task<ApplicationEventConfiguration>>>)this.applicationEventConfigurations).Remove(
+                new KeyValuePair<string, Task<ApplicationEventConfiguration>>(application, t)),
+            CancellationToken.None,
+            TaskContinuationOptions.NotOnRanToCompletion | TaskContinuationOptions.ExecuteSynchronously,
+            TaskScheduler.Default);
+        return task;
     }
 
 
