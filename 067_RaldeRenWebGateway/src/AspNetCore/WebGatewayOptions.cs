@@ -37,15 +37,15 @@ namespace RaldeRen.WebGateway.AspNetCore
 
             timeout ??= dynamicTimeout;
 
-            // Accepts TimeSpan text such as "00:01:30" first, then plain integer text as seconds;
+            // Accepts plain integer text as seconds first, then TimeSpan text such as "00:01:30";
             // anything else leaves the timeout unset.
-            if (TimeSpan.TryParse(timeout, out var timeSpan))
-            {
-                options.CommunicationTimeout = timeSpan;
-            }
-            else if (int.TryParse(timeout, out var seconds))
+            if (int.TryParse(timeout, out var seconds))
             {
                 options.CommunicationTimeout = TimeSpan.FromSeconds(seconds);
+            }
+            else if (TimeSpan.TryParse(timeout, out var timeSpan))
+            {
+                options.CommunicationTimeout = timeSpan;
             }
         }
     }
