@@ -216,14 +216,16 @@ namespace RaldeRen.WebGateway.Handler
 					var commandHandlerFactory = CommandHandlerFactory;
 					if (commandHandlerFactory != null)
 					{
-						commandHandler = await commandHandlerFactory(Serializer, config, Send, webClientIp, OnLogOnAsync, OnLogOffAsync).ConfigureAwait(false);
-						var runtimeVersionOfHandler = commandHandler.GetType().Assembly.GetName().Version.ToString(2);
+						var configuredHandler = await commandHandlerFactory(Serializer, config, Send, webClientIp, OnLogOnAsync, OnLogOffAsync).ConfigureAwait(false);
+						var runtimeVersionOfHandler = configuredHandler.GetType().Assembly.GetName().Version.ToString(2);
 						if (runtimeVersionOfHandler != qrp.RuntimeVersion)
 						{
 							DebugTrace.WriteLine(DebugTraceLevel.Error, TraceTags.WebGateway, WebGatewayTraceGroups.Normal, $"Configured WebGateway handler ({runtimeVersionOfHandler}) is not compatible with project runtime version ({qrp.RuntimeVersion})!");
+							configuredHandler.Dispose();
 							SendRRunProjectError(qrp);
 							return;
 						}
+						commandHandler = configuredHandler;
 					}
 					else
 					{
@@ -255,11 +257,8 @@ namespace RaldeRen.WebGateway.Handler
 						// fails inside the catch below.
 						var handlerType = handlerAssembly.GetType(CommandHandlerTypeName);
 						commandHandlerFactory = CommandHandlerFactoryFromType(handlerType, qrp.RuntimeVersion);
+						commandHandler = await commandHandlerFactory(Serializer, config, Send, webClientIp, OnLogOnAsync, OnLogOffAsync).ConfigureAwait(false);
 					}
-
-					// On the configured-factory path this calls the factory a second time, so the
-					// first handler instance is replaced.
-					commandHandler = await commandHandlerFactory(Serializer, config, Send, webClientIp, OnLogOnAsync, OnLogOffAsync).ConfigureAwait(false);
 				}
 				catch (Exception ex)
 				{
@@ -386,14 +385,14 @@ namespace RaldeRen.WebGateway.Handler
         {
             // Starting from RaldeRen-7.4, CommandHandler is instantiated using async static factory method instead of constructor
             // Using async factory method allows to close connection on errors that occur in CommandHandler constructor.
-            if (runtimeVersion == "7.4")
+            if (Version.TryParse(runtimeVersion, out var parsedVersion) && parsedVersion >= new Version(7, 4))
             {
                 var createMethod = commandHandlerType.GetMethod("CreateAsync", BindingFlags.Static | BindingFlags.Public);
                 return (serializer, serviceConfig, sendCommandAction, ip, logOnAction, logOffAction) => (Task<ICommandHandler>)createMethod.Invoke(null, [serializer, serviceConfig, sendCommandAction, ip, logOnAction, logOffAction]);
             }
             else
             {
-                // Other versions use a constructor with the same six arguments, wrapped in a
+                // Earlier versions use a constructor with the same six arguments, wrapped in a
                 // finished task.
                 return (serializer, serviceConfig, sendCommandAction, ip, logOnAction, logOffAction) => Task.FromResult<ICommandHandler>((ICommandHandler)Activator.CreateInstance(commandHandlerType, [serializer, serviceConfig, sendCommandAction, ip, logOnAction, logOffAction]));
             }
