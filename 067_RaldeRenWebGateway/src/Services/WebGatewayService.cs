@@ -219,9 +219,12 @@ namespace RaldeRen.WebGateway.Services
 
 			private readonly HashSet<Type> typesToSerializeWithStringEnumConverter = new HashSet<Type>();
 			private readonly JsonConverter stringEnumConverter = new StringEnumConverter();
+			private readonly object settingsLock = new object();
 
 			public string Serialize( object toSerializeObject )
 			{
+				lock( this.settingsLock )
+				{
 				TypeNameHandling defaultTypeNameHandlingSetting = this.Settings.TypeNameHandling;
 				this.Settings.TypeNameHandling = TypeNameHandling.None;
 
@@ -241,15 +244,19 @@ namespace RaldeRen.WebGateway.Services
 
 					this.Settings.Converters.Remove( this.stringEnumConverter );
 				}
+				}
 			}
 
 			public T Deserialize<T>( string str )
 			{
+				lock( this.settingsLock )
+				{
 				this.Settings.Error = ( object sender, Newtonsoft.Json.Serialization.ErrorEventArgs args ) =>
 				{
 					VerboseConsole.WriteLine( "" );
 				};
 				return Newtonsoft.Json.JsonConvert.DeserializeObject<T>( str, this.Settings );
+				}
 			}
 
 			public object ToObjectArray( object o )
