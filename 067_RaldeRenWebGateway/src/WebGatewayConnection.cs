@@ -100,7 +100,7 @@ namespace RaldeRen.WebGateway
 				if( message.Contains( "QDetachItems" ) || message.Contains( "QAttachItems" ) )
 				{
 					await exclusiveTaskFactory.StartNew(
-						async () => await messageHandler.HandleMessageAsync( message ),
+						() => messageHandler.HandleMessageAsync( message ).GetAwaiter().GetResult(),
 						TaskCreationOptions.HideScheduler | TaskCreationOptions.RunContinuationsAsynchronously )
 						.ConfigureAwait( false );
 				}
@@ -176,7 +176,11 @@ namespace RaldeRen.WebGateway
 					.ConfigureAwait( false );
 			
 				// 4) Receive-Loop endet → signalisiere Kanal-Ende + brich Sender ab
-				cts.Cancel();
+				try
+				{
+					cts.Cancel();
+				}
+				catch( ObjectDisposedException ) { }
 				sendQueue.Writer.TryComplete();
 			
 				// 5) Socket abbrechen, falls noch nicht geschlossen
