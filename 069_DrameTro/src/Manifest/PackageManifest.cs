@@ -53,6 +53,8 @@ namespace DrameTro.Manifest
         throw new ArgumentNullException("original");
       }
 
+      this.Id = original.Id;
+      this.Version = original.Version;
       this.packageName = new LocalizedText(original.packageName);
       this.Content = original.Content;
       this.contentText = new LocalizedText(original.contentText);
