@@ -121,9 +121,15 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
             var contentDirectory = moduleRepositoryRootFolder.Combine(packageManifest.Content).Combine(packageManifest.Id.ToString());
             if (!contentDirectory.Exists)
             {
-                // In the fallback case the whole content folder is the one deleted below, together
-                // with anything else stored in it.
+                // In the fallback case only the module file is deleted, since the content folder
+                // may hold other packages.
                 contentDirectory = moduleRepositoryRootFolder.Combine(packageManifest.Content);
+                var moduleFile = new FileInfo(Path.Combine(contentDirectory.FullName, packageModule.Name));
+                if (moduleFile.Exists)
+                {
+                    moduleFile.Delete();
+                }
+                return;
             }
             if (contentDirectory.Exists)
             {
