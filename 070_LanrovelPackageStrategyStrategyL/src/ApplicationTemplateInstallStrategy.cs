@@ -160,7 +160,8 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
 
             // The module's folder is removed only when it holds no files. Subfolders do not count
             // toward that check, and the delete is recursive.
-            if (null != directory && directory.Exists && directory.GetFiles().Length == 0)
+            if (null != directory && directory.Exists && directory.GetFiles().Length == 0
+                && !string.Equals(directory.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), contentDirectory.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
             {
                 try
                 {
