@@ -194,12 +194,19 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
         {
             // Group first
             Dictionary<UserMotorIdentificationAttributes, IList<IImportFileSupplement>> orderedCandidatesDic = new Dictionary<UserMotorIdentificationAttributes, IList<IImportFileSupplement>>();
+            List<IImportFileSupplement> candidatesWithoutId = new List<IImportFileSupplement>();
             foreach (var candidate in candidates)
             {
                 // Candidates are grouped by UserPackageId. Because the dictionary hashes its keys,
-                // a candidate without an id throws here rather than being left out.
+                // a candidate without an id is kept out of it and treated as unambiguous.
                 if (GetOnlineIdentificationAttributes(candidate.Package) is UserMotorIdentificationAttributes onlineIdentification)
                 {
+                    if (string.IsNullOrEmpty(onlineIdentification.GetAttributeText))
+                    {
+                        candidatesWithoutId.Add(candidate);
+                        continue;
+                    }
+
                     if (!orderedCandidatesDic.ContainsKey(onlineIdentification))
                     {
                         orderedCandidatesDic.Add(onlineIdentification,new List<IImportFileSupplement>());
@@ -212,6 +219,7 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
             // Split
             List<IImportFileSupplement> candidatesWithSameUserPackageId = new List<IImportFileSupplement>();
             List<IImportFileSupplement> candidatesWithoutUserPackageId = new List<IImportFileSupplement>();
+            candidatesWithoutUserPackageId.AddRange(candidatesWithoutId);
 
             // Order
             foreach (var key in orderedCandidatesDic.Keys)
