@@ -100,9 +100,8 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
                 file.Delete();
             }
 
-            // Only files are counted, and the delete is recursive. A language folder with leftover
-            // subfolders is removed too.
-            if (directory != null && directory.Exists && directory.GetFiles().Length == 0)
+            // Files and subfolders are counted. The folder is removed only when it is empty.
+            if (directory != null && directory.Exists && directory.GetFileSystemInfos().Length == 0)
             {
                 try
                 {
