@@ -90,12 +90,18 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
             DirectoryInfo packageContentInstallationPath =
                 moduleRepositoryRootFolder.Combine(packageManifest.Content).Combine(packageManifest.Id.ToString());
             // Packages installed before the GUID was added to the path live directly in
-            // root\Content. Deleting that fallback folder with recursion removes every package
-            // stored there.
+            // root\Content. In that fallback folder only the module file of this package is
+            // deleted.
             if (!packageContentInstallationPath.Exists)
             {
                 // this is for backward compatibility, because earlier the GUID was not part of path, we have to check both cases during uninstallation
                 packageContentInstallationPath = moduleRepositoryRootFolder.Combine(packageManifest.Content);
+                FileInfo legacyModuleFile = new FileInfo(Path.Combine(packageContentInstallationPath.FullName, packageModule.Name));
+                if (legacyModuleFile.Exists)
+                {
+                    legacyModuleFile.Delete();
+                }
+                return;
             }
 
             if (packageContentInstallationPath.Exists)
@@ -144,7 +150,7 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
                 // The identification of the incoming package is built once and compared against
                 // every installed package with the same content type. Its document name is read
                 // lazily and cached, so extraction happens at most once.
-                PdbOnlineIdentificationAttributes identification = GetIdentification(package.Manifest);
+                PdbOnlineIdentificationAttributes identification = (PdbOnlineIdentificationAttributes)GetOnlineIdentificationAttributes(package);
                 foreach (var installedPackage in SystemManager.GetService<IModuleRepository>().InstalledPackagesDictionary.PackageManifests)
                 {
                     // Only installed packages of the same content type are candidates; packages of
