@@ -77,7 +77,7 @@ namespace Parser.Sample
             // convert the string access right to the format that RaldeRen Import accepts
             parserVariable.ReadRight = CanRead(sampleItemInfo.AccessRight);
             // Both rights are plain substring tests on the access right string, so "ReadWrite"
-            // sets both. A null AccessRight throws in Contains.
+            // sets both. A null AccessRight grants neither right.
             parserVariable.WriteRight = CanWrite(sampleItemInfo.AccessRight);
 
             // !!!!!!!! Currently not supported !!!!!!
@@ -303,12 +303,12 @@ namespace Parser.Sample
         /// </summary>
         private static bool CanRead(string readWriteRight)
         {
-            return readWriteRight.Contains("Read");
+            return readWriteRight != null && readWriteRight.Contains("Read");
         }
 
         private static bool CanWrite(string readWriteRight)
         {
-            return readWriteRight.Contains("Write");
+            return readWriteRight != null && readWriteRight.Contains("Write");
         }
         #endregion
 
