@@ -123,9 +123,9 @@ namespace PostSetupWorker
 						return;
 					}
 
-                    RegistrySecurity rs = new RegistrySecurity();
+                    RegistrySecurity rs = registryKey.GetAccessControl();
                     rs.AddAccessRule(new RegistryAccessRule(account.ToString(),
-                        RegistryRights.FullControl,
+                        RegistryRights.ReadKey | RegistryRights.WriteKey | RegistryRights.Delete,
                         InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                         PropagationFlags.None,
                         AccessControlType.Allow));
