@@ -347,7 +347,10 @@ namespace RaldeRen.Driver {
             // When diag groups are added, there is already the group from Fieldbus
             Item[] newIds = groupList[group.Name].ServerItemIds;
             if (newIds != null) {
-              serverIdHelp.ToArray().CopyTo(newIds, newIds.Length - 1);    // info: the last element is already present
+              Item[] combinedIds = new Item[newIds.Length + serverIdHelp.Count];
+              newIds.CopyTo(combinedIds, 0);
+              serverIdHelp.ToArray().CopyTo(combinedIds, newIds.Length);
+              groupList[group.Name] = new ItemGroup(group, combinedIds);
             }
           } else {
             ItemGroup newGroup = new ItemGroup(group, serverIdHelp.ToArray());
@@ -988,6 +991,7 @@ namespace RaldeRen.Driver {
               if (itemCommand.Quality.Data == OPCQualityTypes.Good) {
                 readWriteResults.CheckResultList(dataItem.ServerHandle, now, writeItem.Value, -1, -1, false);
               }
+              index++;
             }
             break;
           }
@@ -1093,7 +1097,6 @@ namespace RaldeRen.Driver {
     }
 
     private bool InternalAsyncWrite(IAsyncDriverData command, int transactionId) {
-      transactionId = Global.GetNewTransactionId();
       try {
         int item;
         switch (command.Type) {
