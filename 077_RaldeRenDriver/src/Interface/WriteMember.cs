@@ -55,9 +55,8 @@ namespace RaldeRen.Driver.Interface
                 else
                 {
                     WriteMember writeMember = new WriteMember();
-                    // The handle is taken from the enclosing structure, not from the member m, so
-                    // all leaves of one structure share the same client handle.
-                    writeMember.ClientMemberHandle = item.ClientHandle;
+                    // The handle is taken from the member m, so each leaf carries its own client handle.
+                    writeMember.ClientMemberHandle = m.ClientHandle;
                     writeMember.Quality = quality;
                     members.Add(writeMember);
                     index++;
