@@ -170,7 +170,8 @@ namespace RaldeRen.Driver.Internal
 				{
 					// The install path is the part of the assembly location before
 					// "RaldeRen.Driver.Core.dll", so the location must contain that file name.
-					this.installPath = assembly.Location.Substring(0, assembly.Location.IndexOf("RaldeRen.Driver.Core.dll"));
+					int coreIndex = assembly.Location.IndexOf("RaldeRen.Driver.Core.dll");
+					this.installPath = coreIndex < 0 ? Path.GetDirectoryName(assembly.Location) : assembly.Location.Substring(0, coreIndex);
 		
 					MyResourceManager satelliteResourceManager = this.GetSatelliteResourceManager(assembly, this.lcid);
 					if (satelliteResourceManager == null)
@@ -298,10 +299,10 @@ namespace RaldeRen.Driver.Internal
 				// separator both join cleanly.
 				if (!localizationPathPart1.EndsWith(@"\"))
 				{
-					return string.Format(@"{0}\{1}", localizationPathPart1, this.cultureInfo.Name);
+					return string.Format(@"{0}\{1}", localizationPathPart1, CultureInfo.GetCultureInfo(this.lcid).Name);
 				}
 
-				return string.Format(@"{0}{1}", localizationPathPart1, this.cultureInfo.Name);
+				return string.Format(@"{0}{1}", localizationPathPart1, CultureInfo.GetCultureInfo(this.lcid).Name);
 			}
 
 			private string GetLocalizationPathPart1()
