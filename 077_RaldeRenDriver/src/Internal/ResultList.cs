@@ -55,9 +55,15 @@ namespace RaldeRen.Driver.Internal
                             // A multi result passes its own list index i for each inner result, so
                             // a delete on any inner match removes the whole multi result from the
                             // list.
+                            int countBefore = results.Count;
                             foreach (IDriverResult result in ((IMultiResult)driverResult).Values)
                             {
                                 CheckResult(serverHandle, deleteEntry, result, i, itemValue, arrayIndex, bitNumber, timestamp);
+                                // Once the multi result has been removed, its remaining inner results are not checked.
+                                if (results.Count < countBefore)
+                                {
+                                    break;
+                                }
                             }
                         }
                         else
