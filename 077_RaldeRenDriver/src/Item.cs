@@ -182,13 +182,13 @@ namespace RaldeRen.Driver
         }
 
         /// <summary>
-        /// Uses the global switch, not the AccessDiagnostics field, so enabling it after an item
-        /// was built throws NullReferenceException here. Any type other than Read counts as a
+        /// Skips the update when the global switch is off or this item has no AccessDiagnostics.
+        /// Any type other than Read counts as a
         /// write.
         /// </summary>
         public void UpdateStatistics(ReadWriteType readWriteType, DataQualities dataQualities, object value)
         {
-            if (!Global.UseAccessDiagnostics)
+            if (!Global.UseAccessDiagnostics || this.AccessDiagnostics == null)
             {
                 return;
             }
@@ -233,7 +233,7 @@ namespace RaldeRen.Driver
         /// </summary>
         public void UpdateStatistics(ReadWriteType readWriteType, DataQualities dataQualities, object value, long duration)
         {
-            if (!Global.UseAccessDiagnostics)
+            if (!Global.UseAccessDiagnostics || this.AccessDiagnostics == null)
             {
                 return;
             }
@@ -245,7 +245,7 @@ namespace RaldeRen.Driver
 
         public void UpdateDuration(Int32 duration)
         {
-            if (!Global.UseAccessDiagnostics)
+            if (!Global.UseAccessDiagnostics || this.AccessDiagnostics == null)
             {
                 return;
             }
