@@ -12,24 +12,23 @@ namespace RaldeRen.Driver
 	public class Logger<TEnum> : Logger where TEnum : IConvertible
 	{
 		/// <summary>
-		/// Reports the core trace groups, not TEnum, so the flags handed to the debug trace are the
-		/// DriverCoreTraceGroups bits.
+		/// Reports the TEnum trace groups, so the flags handed to the debug trace are the
+		/// driver-specific TEnum bits.
 		/// </summary>
 		protected override IEnumerable<DriverDebugTraceFlagInfo> OnGetDebugFlagInfo()
 		{
-			return CreateDebugFlagInfo<DriverCoreTraceGroups>();
+			return CreateDebugFlagInfo<TEnum>();
 		}
 
 		#region public methods
 		/// <summary>
-		/// Always returns false, even when a debug trace exists; the CheckToTrace result is
-		/// discarded.
+		/// Returns false without a debug trace; otherwise returns the CheckToTrace result.
 		/// </summary>
 		public bool IsTraceActive(TEnum traceGroup)
 		{
 			if (DebugTrace != null)
 			{
-				DebugTrace.CheckToTrace((Enum)(object)traceGroup);
+				return DebugTrace.CheckToTrace((Enum)(object)traceGroup);
 			}
 
 			return false;
@@ -111,12 +110,12 @@ namespace RaldeRen.Driver
 		}
 
 		/// <summary>
-		/// The new logger gets only the event log; the debug trace field is not copied, so its
-		/// trace calls are no-ops.
+		/// The new logger gets the event log and the debug trace of the given logger.
 		/// </summary>
 		public static Logger<T> ToGenericLogger<T>(Logger logger) where T : IConvertible
 		{
 			Logger<T> genericLogger = new Logger<T>() { ExternalLogger = logger.ExternalLogger };
+			((Logger)genericLogger).debugTrace = logger.debugTrace;
 			return genericLogger;
 		}
 
