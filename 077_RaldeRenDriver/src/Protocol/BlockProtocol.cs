@@ -582,9 +582,9 @@ namespace RaldeRen.Driver.Protocol
             int offset;
             BlockItemInfoBase blockItemInfo = (BlockItemInfoBase)item.ItemInfo;
             BlockItemInfoBase blockItemInfoCE = (BlockItemInfoBase)communicationElement.ItemInformationBlock;
-            // The offset is computed as block start minus item start, the reverse of the read
+            // The offset is computed as item start minus block start, as on the read
             // path.
-            offset = blockItemInfoCE.StartByte - blockItemInfo.StartByte;
+            offset = blockItemInfo.StartByte - blockItemInfoCE.StartByte;
             byte[] bytes = ValueToByteblock(item, value, arrayIndex, bit);
             communicationElement.ArrayIndex = arrayIndex;
             communicationElement.BitNumber = bit;
@@ -598,7 +598,7 @@ namespace RaldeRen.Driver.Protocol
                     communicationElement.DataBlock = bytes;
             }
             else
-                communicationElement.DataBlock.CopyTo(bytes, offset); 
+                bytes.CopyTo(communicationElement.DataBlock, offset); 
         }
 
         /// <summary>
@@ -1108,7 +1108,9 @@ namespace RaldeRen.Driver.Protocol
         /// <param name="readResult">Event arguments</param>
         protected virtual void OnCyclicReadStructResult(ChangeDataStructEventArgs readResult)
         {
-            CyclicReadStructResult(this, readResult);
+            var handler = CyclicReadStructResult;
+            if (handler != null)
+                handler(this, readResult);
         }
 
         #endregion
