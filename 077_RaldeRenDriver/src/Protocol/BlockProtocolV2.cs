@@ -137,7 +137,7 @@ namespace RaldeRen.Driver.Protocol
 		private void PutValueToRawData(BlockCommunicationElement communicationElement, Item item, object value, int arrayIndex, int bit)
 		{
 			BlockItemInfoBase blockItemInfoBase = (BlockItemInfoBase)item.ItemInfo;
-			int startOffset = ((BlockItemInfoBase)communicationElement.ItemInformationBlock).StartByte - blockItemInfoBase.StartByte;
+			int startOffset = blockItemInfoBase.StartByte - ((BlockItemInfoBase)communicationElement.ItemInformationBlock).StartByte;
 			byte[] array = ValueToByteblock(item, value, arrayIndex, bit);
 			communicationElement.ArrayIndex = arrayIndex;
 			communicationElement.BitNumber = bit;
@@ -156,7 +156,7 @@ namespace RaldeRen.Driver.Protocol
 			}
 			else
 			{
-				communicationElement.DataBlock.CopyTo(array, startOffset);
+				array.CopyTo(communicationElement.DataBlock, startOffset);
 			}
 		}
 
@@ -179,11 +179,23 @@ namespace RaldeRen.Driver.Protocol
 					object[] destinationArray = new object[value.Length - valueIndex];
 					Array.Copy(value, valueIndex, destinationArray, 0, value.Length - valueIndex);
 					PutStructureToRawData(communicationElement, memberStructure, destinationArray);
+					valueIndex += CountStructureValues(memberStructure);
 					continue;
 				}
 				PutValueToRawData(communicationElement, member, value[valueIndex], -1, -1);
 				valueIndex++;
 			}
+		}
+
+		private static int CountStructureValues(Structure structure)
+		{
+			int count = 0;
+			foreach (Item member in structure.Members)
+			{
+				Structure memberStructure = member as Structure;
+				count += (memberStructure != null) ? CountStructureValues(memberStructure) : 1;
+			}
+			return count;
 		}
 
 		private BlockCommunicationElement CreateNewBlockCommunicationElement(BlockItemInfoBase itemInfo)
@@ -282,8 +294,8 @@ namespace RaldeRen.Driver.Protocol
 								// precedence over decoding DataBlock.
 								if (value == null)
 								{
-									int startOffset = blockItemInfoBase.StartByte;
-									// Uses the item's absolute StartByte as the offset. If the
+									int startOffset = blockItemInfoBase.StartByte - ((BlockItemInfoBase)blockCommunicationElement.ItemInformationBlock).StartByte;
+									// Uses the item's offset relative to the block start. If the
 									// block is too short, value stays null and the event is still
 									// raised with the read quality.
 									if (blockCommunicationElement.DataBlock != null && blockCommunicationElement.DataBlock.Length > startOffset)
