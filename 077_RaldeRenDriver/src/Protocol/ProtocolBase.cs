@@ -741,8 +741,8 @@ namespace RaldeRen.Driver.Protocol
         public byte[] ValueToByteblock(Item item, object itemValue, int arrayIndex, int bit)
         {
             Array itemArray = itemValue as Array;
-            // For an array value, the whole configured array is always encoded, even if arrayIndex
-            // picks one element.
+            // For an array value, the whole configured array is encoded unless arrayIndex picks
+            // one element.
             if (itemArray != null)
             {
                 // itemValue is an Array (in RaldeRen-context)
@@ -750,6 +750,7 @@ namespace RaldeRen.Driver.Protocol
                 {
                     // only one element of itemValue should be converted
                     itemValue = itemArray.GetValue(arrayIndex);
+                    return this.InternalValueToByteblock(item.OPCType & ~OPCDataTypes.Array, item.ItemInfo, itemValue, bit, 0);
                 }
                 
                 IItemInfo itemInfo = item.ItemInfo;
