@@ -653,10 +653,10 @@ namespace RaldeRen.Driver.Protocol
 
             if (itemArray != null)
             {
-                // The selected element is assigned to itemValue, but the array branch below always
-                // encodes the whole array.
+                // A selected element is encoded on its own; otherwise the whole array is encoded
+                // below.
                 if (arrayIndex > -1)
-                    itemValue = itemArray.GetValue(arrayIndex);
+                    return InternalValueToByteblock(item.OPCType & ~OPCDataTypes.Array, itemInfo, itemArray.GetValue(arrayIndex), bit, 0);
                 // typeconverting for  whole array
                 if (itemInfo.ArraySize < 0)
                     return null;
@@ -1160,9 +1160,8 @@ namespace RaldeRen.Driver.Protocol
         /// <param name="items">all adresses</param>
         protected virtual void ReadItems(Item[] items)
         {
-            // A read that throws reports OutOfService on the first item, and on later items it
-            // reports the previous item's quality and value, because quality and itemResult are
-            // reused.
+            // A read that throws reports OutOfService with an empty result for that item, because
+            // quality and itemResult are reset when the read fails.
             var quality = new OPCQuality((uint) OPCQualities.OutOfService);
             var itemResult = new ItemResult();
 
@@ -1200,6 +1199,8 @@ namespace RaldeRen.Driver.Protocol
                         {
                             logger.LogMessage(EventCategory.Exception,
                                 "Driver.Global.SimpleProtocolReadItemsOnReadEX", exc2.Message, item.Address);
+                            quality = new OPCQuality((uint) OPCQualities.OutOfService);
+                            itemResult = new ItemResult();
                         }
                     }
                     finally
