@@ -77,8 +77,8 @@ namespace RaldeRen.Driver.Protocol
         {
             var itemResult = new ItemResultQ();
 
-            // The flag carries over between items: after a throw it still holds the previous
-            // item's result, so stale values in itemResult can be reported.
+            // The flag is cleared before each item's read, so a throw leaves it false
+            // and no result is reported for that item.
             var currentReadValueSuceeded = false;
             try
             {
@@ -106,6 +106,7 @@ namespace RaldeRen.Driver.Protocol
                         {
                             // Timing starts before the lock is taken, so the duration includes
                             // time spent waiting for the lock.
+                            currentReadValueSuceeded = false;
                             durationTracker.Start();
                             ReadWriteLockEnter();
                             currentReadValueSuceeded = OnReadItemAsync(item, -1, itemResult);
