@@ -209,7 +209,7 @@ namespace RaldeRen.Driver.Tools
                     // A numeric attribute is tried first, e.g. "3" becomes the enum member with
                     // value 3. A name such as "Bad" throws FormatException and is then parsed by
                     // name, ignoring case.
-                    return (T)Convert.ChangeType(int.Parse(value, NumberStyles.Integer, NumberFormatInfo), typeof(T), NumberFormatInfo);
+                    return (T)Enum.ToObject(typeof(T), int.Parse(value, NumberStyles.Integer, NumberFormatInfo));
                 }
                 catch (FormatException)
                 {
