@@ -100,7 +100,7 @@ namespace RaldeRen.Driver
 					string collectedStrings = listEntries.Count > 0 ? listEntries.Dequeue() : null;
 					// Taken after one dequeue, so it is one less than the buffered count, e.g. 5
 					// buffered lines leave 4 here.
-					countLines = listEntries.Count;
+					countLines += collectedStrings != null ? listEntries.Count + 1 : 0;
 					while (collectedStrings != null)
 					{
 						this.Driver.dialogDiag.AddUserLogText(collectedStrings);
