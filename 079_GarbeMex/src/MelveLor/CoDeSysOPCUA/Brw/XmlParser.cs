@@ -143,10 +143,10 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                             }
                             else
                             {
-                                // Other user types resolve to their base type. TrimStart removes
-                                // every leading 'T' and '_' character, e.g. "T_DINT" becomes
-                                // "DINT".
-                                _Types.Add(type.Attribute("name")?.Value, type.Attribute("basetype")?.Value.TrimStart('T', '_'));
+                                // Other user types resolve to their base type. A leading "T_"
+                                // prefix is removed, e.g. "T_DINT" becomes "DINT".
+                                string baseTypeName = type.Attribute("basetype")?.Value;
+                                _Types.Add(type.Attribute("name")?.Value, baseTypeName != null && baseTypeName.StartsWith("T_") ? baseTypeName.Substring(2) : baseTypeName);
                             }
                         }
                         catch (Exception ex)
@@ -303,10 +303,18 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                         //create item infos
                         foreach (XElement symbol in node.Elements())
                         {
-                            ItemInfo itemInfo = CreateItemInfo("", symbol);
-                            if (itemInfo != null)
+                            if (symbol.Attribute("type") != null && _Types.ContainsKey(symbol.Attribute("type").Value))
                             {
-                                _RootBranch._itemInfos.Add(itemInfo);
+                                ItemInfo itemInfo = CreateItemInfo("", symbol);
+                                if (itemInfo != null)
+                                {
+                                    _RootBranch._itemInfos.Add(itemInfo);
+                                }
+                            }
+                            else
+                            {
+                                LogMessages.CreateErrorLogEntry(new KeyNotFoundException(),
+                                    "XMLParser.Parse()", CoDeSysHelper.GetTextParams("TypeMissing", symbol.Attribute("type")?.Value, symbol.Attribute("name")?.Value));
                             }
 
                         }//foreach (XElement symbol in node.Elements())
@@ -444,7 +452,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                                     }
                                     else if (member.DataType == EvbevioDataTypes.IT_S7_STRING)
                                     {
-                                        string[] stringValues = elementType.Split('#');
+                                        string[] stringValues = values[2].Split('#');
                                         member.SpsDataType = stringValues[0];
                                     }
 
@@ -473,7 +481,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
 
                                     if (member.DataType == EvbevioDataTypes.IT_S7_STRING)
                                     {
-                                        string[] stringValues = elementType.Split('#');
+                                        string[] stringValues = values[2].Split('#');
                                         member.SpsDataType = stringValues[0];
                                     }
 
@@ -744,7 +752,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                             }
                             else if(itemInfo.DataType == EvbevioDataTypes.IT_S7_STRING)
                             {
-                                string[] stringValues = codesysType.Split('#');
+                                string[] stringValues = values[2].Split('#');
                                 itemInfo.SpsDataType = stringValues[0];
                             }
                             
@@ -772,7 +780,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
 
                             if (itemInfo.DataType == EvbevioDataTypes.IT_S7_STRING)
                             {
-                                string[] stringValues = codesysType.Split('#');
+                                string[] stringValues = values[2].Split('#');
                                 itemInfo.SpsDataType = stringValues[0];
                             }
                         }
