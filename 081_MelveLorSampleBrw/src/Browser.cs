@@ -57,6 +57,8 @@ namespace MelveLor.Sample.Brw
         /// </summary>
         public override IBranch Browse(IBranch branchToBrowse, bool bDeep)
         {
+            if (branchToBrowse == null && this.SampleAddresspace == null)
+                return new SampleBranch();
             if (branchToBrowse == null)
                 return new SampleBranch()
                 {
