@@ -42,7 +42,10 @@ namespace SampleDriver.DynamicFunctions
             // For signed types, the pattern with the top bit set is stored as a negative number,
             // so that the conversion to that type succeeds. Unsigned types are stored as their
             // positive value.
-            args.ItemValue = Convert.ChangeType(RollightValue, ValueType);
+            long shownValue = RollightValue & (long)(ulong.MaxValue >> (64 - BitLength));
+            if (shownValue >= (1L << (BitLength - 1)) && (ValueType == typeof(sbyte) || ValueType == typeof(short) || ValueType == typeof(int)))
+                shownValue -= 1L << BitLength;
+            args.ItemValue = Convert.ChangeType(shownValue, ValueType);
             args.Quality = DataQualities.Good;
         }
 
