@@ -89,8 +89,8 @@ namespace SampleDriver.DynamicFunctions
         {
         }
         /// <summary>
-        /// Every getter reports lastRun as its timestamp, but nothing in this class assigns
-        /// lastRun, so it stays at its default DateTime value.
+        /// Every getter reports lastRun as its timestamp, which Run sets to the time of its
+        /// latest step.
         /// </summary>
         public void OnGetMember1Result(object sender, ItemResultEventArgs args)
         {
@@ -413,6 +413,8 @@ namespace SampleDriver.DynamicFunctions
             this.Member18 = !this.Member18;
             this.Member19 = !this.Member19;
             this.Member20 = !this.Member20;
+
+            this.lastRun = RaldeRen.Runtime.FastDateTime.Now;
         }
 
         /// <summary>
