@@ -44,9 +44,8 @@ namespace SampleDriver
         /// </summary>
         Animated = 0x2,
         /// <summary>
-        /// DataTypes shares the value 0x1 with Static. Under [Flags] the two are indistinguishable,
-        /// and a HasFlag test for one also matches the other.
+        /// The data types function is supported.
         /// </summary>
-        DataTypes = 0x1
+        DataTypes = 0x4
     }
 }
