@@ -233,7 +233,8 @@ namespace RaldeRen.AssetService
                 var assetFileDirectory = string.Format("{0}{1}\\Development\\Assets\\{2}\\", ProjectContext.Instance.RaldeRenSettings.Path, projectVersion, uiType);
                 projectAssetConfigurationFileName = assetFileDirectory + AssetConfigurationFileName;
 
-                assetFilesExtension = Directory.GetFiles(assetFileDirectory, "*" + AssetConfigurationExtensionSuffix);
+                if (Directory.Exists(assetFileDirectory))
+                    assetFilesExtension = Directory.GetFiles(assetFileDirectory, "*" + AssetConfigurationExtensionSuffix);
             }
 
             // UWP
