@@ -306,7 +306,7 @@ namespace RaldeRen.Browser.Utils
 
         if (filterNodes)
         {
-          return UseBWBranchFilter(filter, condition, (Branch)branch, branch.Name);
+          return UseBWBranchFilter(filter, condition, filteredBranch, branch.Name);
         }
         else
         {
@@ -868,7 +868,7 @@ namespace RaldeRen.Browser.Utils
           if (IsMatch(sm.StructureName, filter)) return true;
 
           //recursive call
-          return IsRealMatch(sm.StructureName, filter, structs);
+          if (IsRealMatch(sm.StructureName, filter, structs)) return true;
         }
       }
       return false;
@@ -2641,6 +2641,8 @@ namespace RaldeRen.Browser.Utils
           if ((i != j) && (brw.Name == subBrw.Name) && (!parsedNames.Contains(subBrw.Name)))
           {
             brw._itemInfos.AddRange(subBrw._itemInfos);
+            brw._subBranches.AddRange(subBrw._subBranches);
+            brw._subBranches = MergeBranches(brw._subBranches);
           }
         }
 
