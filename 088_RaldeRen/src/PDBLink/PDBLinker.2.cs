@@ -335,9 +335,8 @@ namespace RaldeRen.PDBLink
 
         public async Task<RemLocalizedTextObject[]> GetClientTextObjectsAsync(int lcid, IEnumerable<string> localizableTextKeys)
         {
-            // Project texts are only a first result: in a single-project setup the server lookup
-            // below always runs and replaces them, even when the project already supplied every
-            // key.
+            // Project texts take precedence: in a single-project setup the server lookup below
+            // runs only when the project does not define this LCID.
             RemLocalizedTextObject[] result = null;
             if (projectFile != null)
             {
@@ -353,7 +352,7 @@ namespace RaldeRen.PDBLink
                         })).ConfigureAwait(false);
             }
 
-            if (IsSingleProject)
+            if (result == null && IsSingleProject)
                 result = await GetServerTextObjectsAsync(Configuration.DefaultServerName, lcid, localizableTextKeys).ConfigureAwait(false);
 
             return result;
