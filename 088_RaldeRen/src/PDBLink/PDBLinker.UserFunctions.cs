@@ -123,8 +123,7 @@ namespace RaldeRen.PDBLink
         // Another copy of RemoveRightAsync: the one built is in PDBLinker.10.cs (a missing answer
         // gives MethodCallFailed there).
         /// <summary>
-        /// Unlike add and change, a null or empty result here maps to Error_None, so a missing
-        /// answer reads as a successful removal.
+        /// Same fallback as AddRightAsync: a null or empty result becomes MethodCallFailed.
         /// </summary>
         [ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
         public async Task<RemRemoveRightSuccess> RemoveRightAsync(string strName)
@@ -132,7 +131,7 @@ namespace RaldeRen.PDBLink
             var result = await CallUserManagerFunctionAsync(
                 async (remIf, ci) =>
                     await remIf.RemoveRightsAsync(ci, new[] { strName }), functionName: "RemoveRightAsync").ConfigureAwait(false);
-            return result?.FirstOrDefault()?.Result ?? RemRemoveRightSuccess.Error_None;
+            return result?.FirstOrDefault()?.Result ?? RemRemoveRightSuccess.MethodCallFailed;
         }
 
 #endif
