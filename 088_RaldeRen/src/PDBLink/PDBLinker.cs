@@ -631,7 +631,7 @@ namespace RaldeRen.PDBLink
                                                                                                      pro.Configuration.ServerProjectName + ", Machine: " +
                                                                                                      pro.Configuration.ServerMachine);
                     // only wait when perform more conection attempts
-                    if (attempts > 1)
+                    if (attempts > 1 || attempts < 0)
                     {
                         // Cancelling the start token during this wait throws, which faults the
                         // task. It does not return false.
@@ -917,6 +917,7 @@ namespace RaldeRen.PDBLink
                     // ignored
                 }
             }
+            runtimeProxies.Clear();
             this.localServerManagerProxy?.Dispose();
             this.localServerManagerProxy = null;
 
