@@ -279,7 +279,7 @@ namespace RaldeRen.PDBLink
 			{
 				NetCommandServiceClient.Disconnected -= OnDisconnected;
 				NetCommandServiceClient.ServerDisconnected -= OnRuntimeServerDisconnected;
-				NetCommandServiceClient.ServerReconnected -= OnReconnected;
+				NetCommandServiceClient.ServerReconnected -= OnServerReconnected;
 
 				this.FireDisposingCurrentServerProxy();
 
