@@ -259,6 +259,7 @@ namespace RaldeRen.PDBLink
                 return base.OnUnregisterRemoteObject(serverObject);
             }
             netCommandClient.Exit();
+            this.stubObjects.Remove(serverObject);
             return true;
         }
 
