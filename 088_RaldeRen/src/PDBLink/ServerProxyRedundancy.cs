@@ -410,9 +410,8 @@ namespace RaldeRen.PDBLink
                 return;
             }
 
-            // Held during the whole switch so that a disconnect handler cannot change the current
-            // connection at the same time.
-            using (await this.ConnectionLock.LockAsync().ConfigureAwait(false))
+            // ConnectionLock is not re-entrant and the steps below (ServerMachine, Clear/Activate)
+            // take it themselves, so it is not held around the whole switch.
             {
                 var currConnection = this.Connection;
                 if (currConnection.IsConnected)
@@ -427,22 +426,29 @@ namespace RaldeRen.PDBLink
 
                 if (await this.TryActivateConnectionAsync(nextMaster).ConfigureAwait(false))
                 {
-                    // After the switch, checks again with the other server of the pair as the
-                    // requested master, so the new server's state is evaluated.
-                    await this.CheckSystemStateAsync(systemState, this.GetNextServerConnection(requestedMaster)).ConfigureAwait(false);
+                    // After the switch, checks again with the same requested master, so the new
+                    // server's state is evaluated.
+                    await this.CheckSystemStateAsync(systemState, requestedMaster).ConfigureAwait(false);
                 }
                 else
                 {
-                    // When the new master cannot be activated, subscribers are told about a
-                    // reconnect after the disconnect event fired above.
-                    this.FireReconnectedEvent();
+                    // A failed load leaves nextMaster as the current connection; it is cleared so
+                    // the previous server can be activated again.
+                    await this.ClearCurrentConnectionAsync().ConfigureAwait(false);
+                    if (currConnection.IsAvailable && await this.TryActivateConnectionAsync(currConnection).ConfigureAwait(false))
+                    {
+                        // When the new master cannot be activated and the previous server is
+                        // activated again, subscribers are told about a reconnect after the
+                        // disconnect event fired above.
+                        this.FireReconnectedEvent();
+                    }
                 }
             }
         }
 
         protected override async void OnDisposing()
         {
-            using (this.ConnectionLock.LockAsync())
+            using (await this.ConnectionLock.LockAsync().ConfigureAwait(false))
             {
                 // Cancelling first stops any startup connection attempt that is still running
                 // before the connections are torn down.
@@ -450,7 +456,6 @@ namespace RaldeRen.PDBLink
                 this.disposeTokenSource.Dispose();
 
                 await this.DisconnectStateVarsAsync().ConfigureAwait(false);
-                await this.ClearCurrentConnectionAsync().ConfigureAwait(false);
 
                 this.ClearRemoteConnection(this.masterServerConnection);
                 this.masterServerConnection.Dispose();
@@ -458,6 +463,8 @@ namespace RaldeRen.PDBLink
                 this.ClearRemoteConnection(this.slaveServerConnection);
                 this.slaveServerConnection.Dispose();
             }
+            // Takes ConnectionLock itself (not re-entrant), so it runs after the lock is released.
+            await this.ClearCurrentConnectionAsync().ConfigureAwait(false);
         }
     }
 }
