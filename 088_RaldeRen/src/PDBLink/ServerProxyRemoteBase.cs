@@ -32,6 +32,7 @@ namespace RaldeRen.PDBLink
 
         protected virtual void OnRuntimeServerDisconnected(object sender, EventArgs e)
         {
+            ClearRuntime();
             ReloadProject();
         }
 
