@@ -100,8 +100,11 @@ namespace RaldeRen.RemoteService
       }
       catch
       {
+        // Handlers attached before the failure are removed again, so a later call does not add them twice.
+        OnDetachFromRuntimeEvents(remoteServer);
         // Clearing the forwarder marks the events as not attached, so a later call tries again.
         EventForwarder = null;
+        throw;
       }
     }
 
