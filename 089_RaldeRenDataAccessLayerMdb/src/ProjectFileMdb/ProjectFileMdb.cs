@@ -162,9 +162,9 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
                                     await SaveInternalAsync(writeConnection, transaction, selectCommand, insertCommand,
                                                             updateCommand,
                                                             deleteCommand,
-                                                            async (row, tableColumns) =>
+                                                            (row, tableColumns) =>
                                                             {
-                                                                await insertCommand.ExecuteNonQueryAsync().ConfigureAwait(false);
+                                                                insertCommand.ExecuteNonQuery();
                                                                 // Tables that have find columns do not read
                                                                 // @@IDENTITY after each insert. Their keys are read
                                                                 // back in one pass by readPrimaryIndexBack, after
@@ -178,7 +178,7 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
                                                                 // transaction as the insert, because @@IDENTITY
                                                                 // returns the last autoincrement value generated on
                                                                 // that connection.
-                                                                var primaryColumnValue = await getIdCommand.ExecuteScalarAsync().ConfigureAwait(false);
+                                                                var primaryColumnValue = getIdCommand.ExecuteScalar();
                                                                 UpdatePrimaryColumn(primaryColumnValue, tableColumns, row);
                                                                 // The new key is pushed into the child rows before
                                                                 // their own tables are saved, so their foreign
@@ -197,7 +197,7 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
                                                                 {
                                                                     updateCommand.Prepare();
                                                                 }
-                                                            }, async (table, tableColumns) =>
+                                                            }, (table, tableColumns) =>
                                                             {
                                                                 var findColumns = table.GetFindColumns();
 
@@ -207,9 +207,9 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
                                                                 }
                                                                 selectCommand.CommandText = BuildPrimaryValueSelectCommand(table);
                                                                 var readerInformation = new Dictionary<string, object>(StringComparer.Ordinal);
-                                                                using (var reader = await selectCommand.ExecuteReaderAsync().ConfigureAwait(false))
+                                                                using (var reader = selectCommand.ExecuteReader())
                                                                 {
-                                                                    while (await reader.ReadAsync().ConfigureAwait(false))
+                                                                    while (reader.Read())
                                                                     {
                                                                         var compareKey = "";
                                                                         var useStringNotPipe = true;
@@ -467,6 +467,7 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
         /// </summary>
         private async Task SaveTcfgLanguagesChangesAsync(TcfgLanguages table, DbConnection connection, DbTransaction transaction = null)
         {
+            var languagesRenamed = false;
             foreach (Row<TcfgLanguagesColumns> languagesRow in table.Rows)
             {
                 foreach (Type tableTypeWithDynamicColumn in TableContainer.TcfgLanguages.DynamicColumnTableCollection)
@@ -493,9 +494,13 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
                         case RowState.Modified:
                             // Renames go through RenameLanguage, which opens its own DAO workspace
                             // on the file. They are therefore not part of the OleDb transaction.
-                            foreach (KeyValuePair<string, string> item in TableContainer.TcfgLanguages.DatabaseDynamicColumns.Where(item => item.Key != item.Value))
+                            if (!languagesRenamed)
                             {
-                                RenameLanguage(item.Key, item.Value);
+                                foreach (KeyValuePair<string, string> item in TableContainer.TcfgLanguages.DatabaseDynamicColumns.Where(item => item.Key != item.Value))
+                                {
+                                    RenameLanguage(item.Key, item.Value);
+                                }
+                                languagesRenamed = true;
                             }
                             break;
                     }
@@ -805,6 +810,7 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
             }
 
             var paramIndex = 0;
+            var setParameterCount = columnArray.Length + (row.DynamicValues?.Count ?? 0);
 
             var hasWhereClauseColumns = false;
             var idx = 0;
@@ -812,8 +818,8 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
             for (int colums = 0; colums < columnArray.Length; colums++)
             {
                 // For an UPDATE, the WHERE parameters come after the SET parameters, hence the
-                // offset of columnArray.Length. For a DELETE they start at 0.
-                paramIndex = isDeleteClause ? idx : columnArray.Length + idx;
+                // offset of the fixed and dynamic SET parameters. For a DELETE they start at 0.
+                paramIndex = isDeleteClause ? idx : setParameterCount + idx;
 
                 object columnEnum = columnArray.GetValue(colums);
                 if (WhereClauseAttribute.GetAttribute(columnEnum) == null)
@@ -836,7 +842,7 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
             //second if we do not find one we take all columns
             for (int colums = 0; colums < columnArray.Length; colums++)
             {
-                paramIndex = isDeleteClause ? colums : columnArray.Length + colums;
+                paramIndex = isDeleteClause ? colums : setParameterCount + colums;
 
                 object columnEnum = columnArray.GetValue(colums);
 
