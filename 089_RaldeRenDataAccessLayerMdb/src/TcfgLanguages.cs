@@ -170,7 +170,7 @@ namespace RaldeRen.DataAccessLayerMdb
                     table.DynamicForeignCollection.Remove(relationship);
                 }
 
-                foreach (var relationship in foreignList)
+                foreach (var relationship in foreignList.ToList())
                 {
                     table.ForeignCollection.Remove(relationship);
                 }
