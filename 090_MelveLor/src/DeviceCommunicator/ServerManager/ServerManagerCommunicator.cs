@@ -128,11 +128,14 @@ namespace MelveLor.DeviceCommunicator.ServerManager
 
                 // Subscribing after a successful connect means a failed first attempt leaves no
                 // handlers on the control.
-                if (isNewServerManagerControl)
+                if (!isNewServerManagerControl)
                 {
-                    this.serverManagerControl.Connected += this.ServerManagerControlOnConnected;
-                    this.serverManagerControl.Disconnected += this.ServerManagerControlOnDisconnected;
+                    this.serverManagerControl.Connected -= this.ServerManagerControlOnConnected;
+                    this.serverManagerControl.Disconnected -= this.ServerManagerControlOnDisconnected;
                 }
+
+                this.serverManagerControl.Connected += this.ServerManagerControlOnConnected;
+                this.serverManagerControl.Disconnected += this.ServerManagerControlOnDisconnected;
                 // Every successful call returns a new connection object that shares the same
                 // control.
                 return new ServerManagerConnection(this.serverManagerControl);
