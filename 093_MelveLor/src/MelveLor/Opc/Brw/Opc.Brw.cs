@@ -404,6 +404,10 @@ namespace MelveLor.Opc.Brw
 			{
 				_bBrowseFlat = true;
 				ItemInfo[] allItems = BrowseFlat();
+				if(allItems == null)
+				{
+					return null;
+				}
 				// GetBranch(null) always yields a new unregistered root, so flat results are
 				// rebuilt on every call.
 				Branch br = GetBranch(null);
@@ -565,6 +569,10 @@ namespace MelveLor.Opc.Brw
 		private IBranch BrowseDeep(IBranch branchToBrowse)
 		{
 			IBranch branch = Browse(branchToBrowse);
+			if(branch == null)
+			{
+				return null;
+			}
 			// Recurses depth-first. Cancellation is checked before each child so a deep tree stops
 			// promptly.
 			for(int i = 0; i < branch.Branches.Length; ++i)
