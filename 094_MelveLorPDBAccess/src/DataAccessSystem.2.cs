@@ -538,7 +538,7 @@ namespace MelveLor.PDB.Access
                             int oldChannelCount = 0;
                             foreach (DataRow row in ((DataTable)_parentScriptEngine.GetParameterValue("@Devices")).Rows)
                             {
-                                if ((string)row["ProgID"] == oldProgID)
+                                if ((row["ProgID"] as string) == oldProgID)
                                     ++oldChannelCount;
                                 if (oldChannelCount > 0)
                                     break;
