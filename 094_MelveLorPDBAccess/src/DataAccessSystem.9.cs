@@ -448,7 +448,7 @@ namespace MelveLor.PDB.Access
                     int id = (int)outRow["ID"];
                     row["ID"] = id;
                     row["OutID"] = id;
-                    row["ParentID"] = id;
+                    row["ParentID"] = node.DBParameters["ID"].Value;
                     row["OutItem"] = outRow["OutItem"] != DBNull.Value ? (string)outRow["OutItem"] : "";
                     row["DefaultItem"] = outRow["DefaultItem"] != DBNull.Value ? (string)outRow["DefaultItem"] : "";
                     row["Enabled"] = outRow["Enabled"];
@@ -472,6 +472,8 @@ namespace MelveLor.PDB.Access
 
             // Accepting the loaded rows marks them Unchanged, so only edits made afterwards show
             // up as changes.
+            if (editorTableAdapter == null)
+                return editorTable;
             editorTableAdapter.AcceptChanges();
 
             editorTable = editorTableAdapter;
@@ -679,6 +681,8 @@ namespace MelveLor.PDB.Access
             // The filter shows only the current node's rows, while the table still holds all
             // multiplexer outputs. This lets the unique Item column reject names already used by
             // other multiplexers.
+            if (editorTableMux == null)
+                return editorTable;
             editorTableMux.DefaultView.RowFilter = "ParentID = " + strParentID;
 
             editorTableMux.AcceptChanges();
@@ -791,7 +795,7 @@ namespace MelveLor.PDB.Access
                         break;
                     case NodeTypes.DChannelOPC:
                         SetGroupsDataTable(node, groups);
-                        SetUnitClassesEnumurationDirty();
+                        SetVariableGroupsEnumurationDirty();
                         break;
                     case NodeTypes.DUnitClass:
                     case NodeTypes.DUnitClassData:
