@@ -1139,7 +1139,7 @@ namespace MelveLor.PDB.Access
       if ((node != null) && (elements != null) && (node.NodeType == NodeTypes.RecipeRecipe))
       {
         int recipeID = (int)node.DBParameters["ID"].Value;
-        string recipeName = (string)node.DBParameters["Name"].Value;
+        string recipeName = node.Text;
         // Einziges Parent-Verzeichnis von dem Rezept welches mehrere SubRecipeMember beinhaltet
         object textGroupIDValue = ReadFromCommandText(_parentScriptEngine.OleDbConnection, null, "Select * FROM TidxGroups " + "WHERE Type = " + ((int)NodeTypes.RecipeSystemGroups).ToString() + " AND Parameter = " + recipeID + " AND Name = @Name", "ID",
                                                       new OleDbParameter("Name", recipeName ?? string.Empty));
