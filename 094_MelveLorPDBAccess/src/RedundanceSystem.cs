@@ -138,9 +138,11 @@ namespace MelveLor.PDB.Access
                 string[] parameter = new string[] {
                     "DATAREADER | " + script + " | @Data",
                     };
-                _parentScriptEngine.Command(parameter);
-                // The cast assumes the reader filled @Data; if the command failed, the table or
-                // its ItemName column may be missing and the next line throws.
+                if (!_parentScriptEngine.Command(parameter))
+                {
+                    return null;
+                }
+                // The cast assumes the reader filled @Data, which a successful command does.
                 table = (EditorTable)_parentScriptEngine.GetParameterValue("@Data");
 
                 // An item name may occur only once in the replication list, so duplicates are
