@@ -596,6 +596,8 @@ namespace MelveLor.PDB.Access
             alTransactions.Add(mTransaction);
 
             // execute scripts
+            try
+            {
             for (int i = 0; i < cmd.Length; i++)
             {
                 // Fields are split on '|' and trimmed by the handlers, so no field can contain
@@ -768,6 +770,18 @@ namespace MelveLor.PDB.Access
                         return false;
                     }
                 }
+            }
+
+            }
+            catch
+            {
+                mTransaction.Rollback();
+                alTransactions.Remove(mTransaction);
+                if (alTransactions.Count > 0)
+                    mTransaction = (OleDbTransaction)alTransactions[alTransactions.Count - 1];
+                else
+                    mTransaction = null;
+                throw;
             }
 
             // commit transaction for command group
@@ -1619,6 +1633,7 @@ namespace MelveLor.PDB.Access
                             if (!Command(sdp.ScriptAddNew))
                             {
                                 mDataRow.RejectChanges();
+                                i--;
                             }
                         }
                     }
@@ -2217,7 +2232,7 @@ namespace MelveLor.PDB.Access
                     }
 
                     // Decimal values are passed to the provider as double.
-                    if (column.DataType == typeof(Decimal))
+                    if (column.DataType == typeof(Decimal) && value != DBNull.Value)
                     {
                         value = Convert.ToDouble(value);
                     }
