@@ -1431,7 +1431,7 @@ namespace MelveLor.PDB.Access
 										dr[ "Password" ] = (string)dr[ "PasswordCrypt" , DataRowVersion.Current ]; 
 									}
 									else
-									if ( dr[ "Password" , DataRowVersion.Original ] != dr[ "Password" , DataRowVersion.Current ] )
+									if ( !object.Equals( dr[ "Password" , DataRowVersion.Original ] , dr[ "Password" , DataRowVersion.Current ] ) )
 									{
 										string pw = (string)dr[ "Password" , DataRowVersion.Current ];
 										dr[ "Password" ] = CryptString( pw ).ToString();
