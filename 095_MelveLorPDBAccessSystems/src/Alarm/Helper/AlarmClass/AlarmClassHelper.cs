@@ -444,7 +444,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
                     alarmClass[TalaMessageClassesColumns.Name] = dataRowInfo.GetValue("Name", string.Empty);
 
                     // Set group text.
-                    var textGroup = textDefinition.ParentRows.FirstOrDefault(x => x is Row<TidxGroupsColumns>) as Row<TidxGroupsColumns>;
+                    var textGroup = textDefinition?.ParentRows.FirstOrDefault(x => x is Row<TidxGroupsColumns>) as Row<TidxGroupsColumns>;
                     if (textGroup != null)
                     {
                         textGroup[TidxGroupsColumns.Name] = alarmClass[TalaMessageClassesColumns.Name];
@@ -659,14 +659,14 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
             /// Deletes the alarm classes in <see cref="TalaMessageClasses"/>.
             /// </summary>
             /// <param name="alarmClassesToDelete">The alarm classes we want to delete.</param>
-            private async void DeleteAlarmClasses(List<Row<TalaMessageClassesColumns>> alarmClassesToDelete)
+            private void DeleteAlarmClasses(List<Row<TalaMessageClassesColumns>> alarmClassesToDelete)
             {
                 foreach (var alarmClass in alarmClassesToDelete)
                 {
                     // The cache is cleared before each delete, so a reader never gets a cached
                     // list that still contains a removed class.
                     SetAlarmClassesEnumurationDirty();
-                    await talaMessageClassesAll.DeleteRowAsync(alarmClass);
+                    talaMessageClassesAll.DeleteRowAsync(alarmClass).GetAwaiter().GetResult();
                 }
             }
 
