@@ -722,9 +722,9 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmGroup
                 }
                 return -1;
             }
-            private async void RemoveAlarmGroup(Row<TalaGroupsColumns> alarmGroupToDelete)
+            private void RemoveAlarmGroup(Row<TalaGroupsColumns> alarmGroupToDelete)
             {
-                await this.talaGroupsAll.DeleteRowAsync(alarmGroupToDelete);
+                this.talaGroupsAll.DeleteRowAsync(alarmGroupToDelete).GetAwaiter().GetResult();
             }
         }
     }
