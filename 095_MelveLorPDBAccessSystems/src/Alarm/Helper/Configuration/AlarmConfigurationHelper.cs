@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using RaldeRen.DataAccessLayerMdb;
 using MelveLor.Development;
 using MelveLor.Development.Helper;
@@ -495,12 +496,15 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
             /// <summary>
             /// Rows are deleted one after another, each awaited before the next starts.
             /// </summary>
-            private async void DeleteFreeParameters(System.Collections.Generic.List<Data.Row<Data.TalaMessageChannelsColumns>> rowsDeleted)
+            private void DeleteFreeParameters(System.Collections.Generic.List<Data.Row<Data.TalaMessageChannelsColumns>> rowsDeleted)
             {
-                foreach (Data.Row<Data.TalaMessageChannelsColumns> childRow in rowsDeleted)
+                Task.Run(async () =>
                 {
-                    await talaMessageChannels.DeleteRowAsync(childRow);
-                }
+                    foreach (Data.Row<Data.TalaMessageChannelsColumns> childRow in rowsDeleted)
+                    {
+                        await talaMessageChannels.DeleteRowAsync(childRow);
+                    }
+                }).GetAwaiter().GetResult();
             }
         }
 
