@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Threading.Tasks;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.Development;
@@ -388,15 +389,15 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
             }
 
             /// <summary>
-            /// Each row is deleted one after another, and each delete is awaited before the next
-            /// one starts. The caller does not wait for this loop, so control returns to
-            /// SetItemsFromView after the first await.
+            /// Each row is deleted one after another, and each delete completes before the next
+            /// one starts. The caller waits for this loop, so control returns to
+            /// SetItemsFromView only after all rows are deleted.
             /// </summary>
-            private async void DeleteAlarmTypeValues(List<Row<TalaTypeValuesColumns>> alarmTypeValuesToDelete)
+            private void DeleteAlarmTypeValues(List<Row<TalaTypeValuesColumns>> alarmTypeValuesToDelete)
             {
                 foreach (Row<TalaTypeValuesColumns> alarmTypeValue in alarmTypeValuesToDelete)
                 {
-                    await talaTypeValuesAll.DeleteRowAsync(alarmTypeValue);
+                    Task.Run(() => talaTypeValuesAll.DeleteRowAsync(alarmTypeValue)).GetAwaiter().GetResult();
                 }
             }
         }
