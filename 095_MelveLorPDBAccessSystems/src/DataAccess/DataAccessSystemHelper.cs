@@ -341,7 +341,10 @@ namespace MelveLor.PDB.Access.Systems.DataAccess
                 case NodeTypes.ProfiTyconMultiplexer:
                     return MultiplexerHelper.RemoveViewNode(actNode);
 
-                // Variable groups collections, structures and configuration nodes are not handled
+                case NodeTypes.Structure:
+                    return StructureHelper.RemoveViewNode(actNode);
+
+                // Variable groups collections and configuration nodes are not handled
                 // here and fall to this error path.
                 default:
                     // The log text starts with "AlarmSystem" even though this class is
