@@ -422,11 +422,11 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
         return multiplexerOut;
       }
 
-      private async void DeleteMultiplexOuts(List<Row<TpdbMultiplexOutsColumns>> multiplexerOutsToDelete)
+      private void DeleteMultiplexOuts(List<Row<TpdbMultiplexOutsColumns>> multiplexerOutsToDelete)
       {
         foreach (Row<TpdbMultiplexOutsColumns> multiplexerOut in multiplexerOutsToDelete)
         {
-          await tpdbMultiplexOuts.DeleteRowAsync(multiplexerOut);
+          tpdbMultiplexOuts.DeleteRowAsync(multiplexerOut).GetAwaiter().GetResult();
         }
       }
 
