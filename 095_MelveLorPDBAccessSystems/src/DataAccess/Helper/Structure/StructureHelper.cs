@@ -538,13 +538,14 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
             }
 
             /// <summary>
-            /// The method is async void: callers go on without waiting, and an exception from
-            /// DeleteRowAsync does not reach them. The cache is cleared before the await starts.
+            /// Waits until DeleteRowAsync has finished, so an exception from it reaches the caller.
+            /// The cache is cleared before and after the delete.
             /// </summary>
-            private async void DeleteStructure(Row<TpdbStructDefsColumns> structureToDelete)
+            private void DeleteStructure(Row<TpdbStructDefsColumns> structureToDelete)
             {
                 this.SetDataTypesEnumerationDirty();
-                await this.tpdbStructDefsAll.DeleteRowAsync(structureToDelete);
+                this.tpdbStructDefsAll.DeleteRowAsync(structureToDelete).GetAwaiter().GetResult();
+                this.SetDataTypesEnumerationDirty();
             }
 
             /// <summary>
