@@ -447,12 +447,13 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
             /// <summary>
             /// The rows are deleted from the members table. Their order follows DeletedRows.
             /// </summary>
-            private async void DeleteStructMembers(List<Row<TpdbStructMembersColumns>> structMembersToDelete)
+            private void DeleteStructMembers(List<Row<TpdbStructMembersColumns>> structMembersToDelete)
             {
-                // Deletions are awaited one at a time, in the order they were collected.
+                // Deletions complete one at a time, in the order they were collected, before this
+                // method returns.
                 foreach (var item in structMembersToDelete)
                 {
-                    await tpdbStructMembersAll.DeleteRowAsync(item);
+                    tpdbStructMembersAll.DeleteRowAsync(item).GetAwaiter().GetResult();
                 }
             }
         }
