@@ -306,15 +306,14 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
             }
 
             /// <summary>
-            /// async void: the caller does not wait, so SetItemsFromView may go on and accept
-            /// changes before every delete has finished; any error is not passed back to the
-            /// caller.
+            /// Blocks until every delete has finished, so SetItemsFromView goes on only after the
+            /// deletes; any error is passed back to the caller.
             /// </summary>
-            private async void DeleteUnits(List<Row<TpdbUnitsColumns>> unitsToDelete)
+            private void DeleteUnits(List<Row<TpdbUnitsColumns>> unitsToDelete)
             {
                 foreach (Row<TpdbUnitsColumns> unit in unitsToDelete)
                 {
-                    await tpdbUnitsAll.DeleteRowAsync(unit);
+                    tpdbUnitsAll.DeleteRowAsync(unit).GetAwaiter().GetResult();
                 }
             }
         }
