@@ -185,8 +185,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                     variablesToDelete.Add(definitionDataRowInfoHelper.GetDefinition(dataRowInfo));
                 }
 
-                // DeleteVariables is async void and is not awaited, so deletions after the first
-                // may still be running when SetItemsFromView returns.
+                // DeleteVariables waits for each deletion, so all deletions are complete before
+                // additions and modifications run.
                 DeleteVariables(variablesToDelete);
             }
 
@@ -689,11 +689,11 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
                 return null;
             }
 
-            private async void DeleteVariables(List<Row<TpdbItemsColumns>> variablesToDelete)
+            private void DeleteVariables(List<Row<TpdbItemsColumns>> variablesToDelete)
             {
                 foreach (Row<TpdbItemsColumns> rowItem in variablesToDelete)
                 {
-                    await tpdbItemsAll.DeleteRowAsync(rowItem);
+                    tpdbItemsAll.DeleteRowAsync(rowItem).GetAwaiter().GetResult();
                 }
             }
             #endregion ItemDefinitionHelper
