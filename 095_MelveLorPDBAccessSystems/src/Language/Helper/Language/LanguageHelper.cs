@@ -4,6 +4,7 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Language
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
+    using System.Threading.Tasks;
 
     using RaldeRen.DataAccessLayerMdb;
     using RaldeRen.DataAccessLayerMdb.Data;
@@ -123,6 +124,9 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Language
                         this.CreateNewDataRow(viewNode, editorTable, language);
                     }
 
+                    // Runs after the rows are loaded, so LCIDs missing from the locale list are found.
+                    this.InsertCustomerLanguages(editorTable);
+
 
 
                     
@@ -159,8 +163,8 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Language
                     languagesToDelete.Add(this.definitionDataRowInfoHelper.GetDefinition(dataRowInfo));
                 }
 
-                // DeleteLangauges is async void and is not awaited, so the deletes may still be
-                // running when the adds and modifications start.
+                // DeleteLangauges waits for each delete, so the deletes are finished before the
+                // adds and modifications start.
                 this.DeleteLangauges(languagesToDelete);
             }
 
@@ -207,9 +211,6 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Language
                 editorTable.Columns.Add("PlugInOptions", 0, false);
 
                 editorTable.Columns.Add("PlugInSourceProjectID", typeof(int));
-
-                // Runs before any rows are loaded, so at this point editorTable.Rows is empty.
-                this.InsertCustomerLanguages(editorTable);
 
                 return editorTable;
             }
@@ -323,15 +324,15 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Language
             }
 
             /// <summary>
-            /// Deletes one row at a time. Because the method is async void, any exception from
-            /// DeleteRowAsync never reaches the caller.
+            /// Deletes one row at a time and waits for each delete, so any exception from
+            /// DeleteRowAsync reaches the caller.
             /// </summary>
-            private async void DeleteLangauges(List<Row<TcfgLanguagesColumns>> languagesToDelete)
+            private void DeleteLangauges(List<Row<TcfgLanguagesColumns>> languagesToDelete)
             {
                 foreach (Row<TcfgLanguagesColumns> language in languagesToDelete)
                 {
 
-                    await this.tcfgLanguagesAll.DeleteRowAsync(language);
+                    Task.Run(() => this.tcfgLanguagesAll.DeleteRowAsync(language)).GetAwaiter().GetResult();
                 }
             }
 
