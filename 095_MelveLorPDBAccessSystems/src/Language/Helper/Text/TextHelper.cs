@@ -4,6 +4,7 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Text
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
+    using System.Threading.Tasks;
     using RaldeRen.DataAccessLayerMdb;
     using RaldeRen.DataAccessLayerMdb.Data;
     using MelveLor.PDB.Access.Systems.Language.Helper.Text;
@@ -278,14 +279,14 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Text
             }
 
             /// <summary>
-            /// The async void method returns to the caller at the first await, so SetItemsFromView
-            /// may go on to additions before all deletions are done.
+            /// Each deletion is waited for, so SetItemsFromView goes on to additions only after all
+            /// deletions are done.
             /// </summary>
-            private async void DeleteTexts(List<Row<TidxTextsColumns>> textsToDelete)
+            private void DeleteTexts(List<Row<TidxTextsColumns>> textsToDelete)
             {
                 foreach (var text in textsToDelete)
                 {
-                    await this.tidxTextsAll.DeleteRowAsync(text);
+                    Task.Run(() => this.tidxTextsAll.DeleteRowAsync(text)).GetAwaiter().GetResult();
                 }
             }
         }
