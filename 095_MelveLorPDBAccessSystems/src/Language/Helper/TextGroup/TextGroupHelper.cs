@@ -410,7 +410,7 @@ internal class TextGroupHelper : GroupsHelper<LanguageSystemHelper>
                 dataRow["Type"] = textGroup[TidxGroupsColumns.Type];
                 dataRow["Delete"] = textGroup[TidxGroupsColumns.Delete];
                 dataRow["Rename"] = textGroup[TidxGroupsColumns.Rename];
-                dataRow["Type"] = textGroup[TidxGroupsColumns.Type];
+                dataRow["Parameter"] = textGroup[TidxGroupsColumns.Parameter];
                 dataRow["PlugInOptions"] = textGroup[TidxGroupsColumns.PlugInOptions];
                 dataRow["PlugInSourceProjectID"] = textGroup[TidxGroupsColumns.PlugInSourceProjectID];
             }
