@@ -69,8 +69,9 @@ namespace RaldeRen.Browser.Utils
 
         public object Clone()
         {
-            // NodeID and FullName are not copied; the clone starts with them null.
             Branch cln = new Branch(Parent, Name);
+            cln.NodeID = NodeID;
+            cln.FullName = FullName;
             cln._itemInfos.AddRange(this._itemInfos);
             // Shallow copy: the clone gets new lists, but they hold the same child and item
             // objects, so changes to a shared child show through both trees.
