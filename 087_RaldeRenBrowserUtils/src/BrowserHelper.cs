@@ -1943,7 +1943,7 @@ namespace RaldeRen.Browser.Utils
               }
               else if ((mi.DataType == EvbevioDataTypes.AXWSTRING) && (st.OrderByOffset.HasValue) && (!mi.SpsDataType.Contains("#")))
               {
-                tempMemberInfo.Alias = mi.Alias + "[" + fSize.ToString() + "]" + mi.SpsDataType.Replace("#", string.Empty);
+                tempMemberInfo.Alias = mi.Alias + "[" + fSize.ToString() + "]#" + mi.SpsDataType.Replace("#", string.Empty);
               }
               else
               {
@@ -1977,7 +1977,7 @@ namespace RaldeRen.Browser.Utils
                 tempMemberInfo.Offset = memberOffset.Key;
                 tempMemberInfo.BitNumber = memberOffset.Value;
               }
-              if ((tempMemberInfo.DataType == EvbevioDataTypes.AXWSTRING) 
+              if ((tempMemberInfo.DataType == EvbevioDataTypes.AXWSTRING) && (tempMemberInfo.SpsDataType != null)
                 && (tempMemberInfo.SpsDataType.Contains("#")))
               {
                 string[] arrTemp = tempMemberInfo.SpsDataType.Split(new char[] { '#' });
@@ -2361,9 +2361,8 @@ namespace RaldeRen.Browser.Utils
               if (st.OrderByOffset.HasValue)
               {
                 // Here index counts from 0 across the flattened indexes, while GetMemberOffset
-                // subtracts FieldsOffset from it. The two split methods therefore pass their index
-                // in different forms.
-                KeyValuePair<int, int> memberOffset = GetMemberOffset(mi, index);
+                // subtracts FieldsOffset from it, so FieldsOffset is added first.
+                KeyValuePair<int, int> memberOffset = GetMemberOffset(mi, mi.FieldsOffset + index);
                 tempMemberInfo.Offset = memberOffset.Key;
                 tempMemberInfo.BitNumber = memberOffset.Value;
               }
