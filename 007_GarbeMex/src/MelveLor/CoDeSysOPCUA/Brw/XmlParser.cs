@@ -589,7 +589,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                                     }
                                     if (member.DataType == EvbevioDataTypes.STRING)
                                     {
-                                        string[] splitted2 = type_.Split('#');
+                                        string[] splitted2 = splitted[2].Split('#');
                                         member.SpsDataType = splitted2[0];
                                     }
                                 }
@@ -616,7 +616,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
 
                                     if (member.DataType == EvbevioDataTypes.STRING)
                                     {
-                                        string[] splitted2 = type_.Split('#');
+                                        string[] splitted2 = splitted[2].Split('#');
                                         member.SpsDataType = splitted2[0];
                                     }
                                 }
@@ -774,7 +774,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
                         }
                         if (item.DataType == EvbevioDataTypes.STRING)
                         {
-                            string[] splitted3 = type.Split('#');
+                            string[] splitted3 = splitted[2].Split('#');
                             item.SpsDataType = splitted3[0];
                         }
                     }
@@ -801,7 +801,7 @@ namespace MelveLor.CoDeSysOPCUA.Brw
 
                         if (item.DataType == EvbevioDataTypes.STRING)
                         {
-                            string[] splitted2 = type.Split('#');
+                            string[] splitted2 = splitted[2].Split('#');
                             item.SpsDataType = splitted2[0];
                         }
                     }
