@@ -102,6 +102,44 @@ namespace Net48.Tests.CoDeSysBrowser
                 browser.GetItemIdRange(new[] { "Mixer.Application.GVL.bStart", "Oven.Application.GVL.bStart", "Mixer.Application.GVL.bGone" }));
         }
 
+        /// <summary>
+        /// The channel's device on a licensed symbol file of the given types and nodes, browsed at the root.
+        /// </summary>
+        private IBranch BrowseSymbols(string types, string nodes)
+        {
+            string symbols = Path.Combine(dir, "Plant", "Own.Symbols.xml"), config = Path.Combine(dir, "Plant", "Channel1.BrowserConfig.xml");
+            File.WriteAllText(symbols, "<Symbolconfiguration xmlns=\"http://www.3s-software.com/schemas/Symbolconfiguration.xsd\"><TypeList>" +
+                "<TypeSimple name=\"T_BOOL\" size=\"1\" swapsize=\"0\" typeclass=\"Bool\" iecname=\"BOOL\" />" + types + "</TypeList><NodeList>" + nodes + "</NodeList></Symbolconfiguration>");
+            File.WriteAllText(config, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(config), "<Filename>.*</Filename>", "<Filename>" + symbols + "</Filename>"));
+            File.WriteAllText(Path.Combine(dir, "Plant", "C143.0.0.lic"), "<License><RaldeRen><Powertags>250</Powertags></RaldeRen></License>");
+            return BrowseRoot();
+        }
+
+        [Fact]
+        public void WithoutNamespaceLayerATimeSymbolIsSkippedAndTheStringArrayAfterItKeepsItsStringType()
+        {
+            IBranch plc = Assert.Single(BrowseSymbols(
+                "<TypeSimple name=\"T_TIME\" size=\"4\" swapsize=\"4\" typeclass=\"Time\" iecname=\"TIME\" />" +
+                "<TypeSimple name=\"T_STRING_80\" size=\"81\" swapsize=\"0\" typeclass=\"String\" iecname=\"STRING(80)\" />" +
+                "<TypeArray name=\"T_ARRAY__0__1__OF_STRING_80\" size=\"162\" nativesize=\"162\" typeclass=\"Array\" iecname=\"ARRAY [0..1] OF STRING(80)\" basetype=\"T_STRING_80\">" +
+                "<ArrayDim minrange=\"0\" maxrange=\"1\" /></TypeArray>",
+                "<Node name=\"\"><Node name=\"tUptime\" type=\"T_TIME\" access=\"Read\" /><Node name=\"bStart\" type=\"T_BOOL\" access=\"ReadWrite\" />" +
+                "<Node name=\"asNames\" type=\"T_ARRAY__0__1__OF_STRING_80\" access=\"Read\" /></Node>").Branches);
+            Assert.Equal(new[] { ("PLC1.asNames[0]", "String"), ("PLC1.asNames[1]", "String"), ("PLC1.bStart", (string)null) },
+                plc.Items.Select(i => (i.Alias, i.SpsDataType)));
+        }
+
+        [Fact]
+        public void AnApplicationListedTwiceIsBrowsedOnceWithTheNamespacesOfBoth()
+        {
+            Func<string, string> gvl = name => "<Node name=\"GVL\"><Node name=\"" + name + "\" type=\"T_BOOL\" access=\"ReadWrite\" /></Node>";
+            IBranch plc = Assert.Single(BrowseSymbols("", "<Node name=\"Application\">" + gvl("bStart") + "</Node><Node name=\"Application\">" + gvl("bStop") +
+                "<Node name=\"PLC_PRG\"><Node name=\"bRun\" type=\"T_BOOL\" access=\"ReadWrite\" /></Node></Node>").Branches);
+            IBranch app = Assert.Single(plc.Branches);
+            Assert.Equal(new[] { "GVL", "PLC_PRG" }, app.Branches.Select(b => b.Name));
+            Assert.Equal(new[] { "bStart", "bStop" }, app.Branches[0].Items.Select(i => i.DisplayName));
+        }
+
         private class Channel : IChannelInfo
         {
             public string Name => "Channel1";
