@@ -60,6 +60,15 @@ namespace Net48.Tests.SampleBrowser
                 browser.GetItemIdRange(new[] { "Heartbeat", "Line1.Valves.V1Open", "Line1.Unknown" }));
         }
 
+        [Fact]
+        public void WithNoAddressSpaceLoadedTheRootIsEmpty()
+        {
+            // The state a device folder without Sample.Brw.Config.xaml leaves (Initialize only logs that).
+            IBranch root = new Browser().Browse(null, false);
+            Assert.Empty(root.Branches);
+            Assert.Empty(root.Items);
+        }
+
         private class Channel : IChannelInfo
         {
             public string Name => "Channel1";
