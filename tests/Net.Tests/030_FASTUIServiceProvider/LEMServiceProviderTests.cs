@@ -59,5 +59,35 @@ namespace Net.Tests.FASTUIServiceProvider
                 service.CloseLoggingCallBackInterface();
             }
         }
+
+        /// <summary>
+        /// LEM start-up reads the device description package: an entry that is not an LXD document
+        /// is skipped and the package's English LXD is still loaded for the error texts.
+        /// </summary>
+        [Fact]
+        public void UnreadableLXDEntryOfThePackageIsSkipped()
+        {
+            string package = Path.GetTempFileName();
+            try
+            {
+                using (var zip = System.IO.Compression.ZipFile.Open(package, System.IO.Compression.ZipArchiveMode.Update))
+                {
+                    using (var writer = new StreamWriter(zip.CreateEntry("Broken.LXD").Open()))
+                        writer.Write("truncated <LanrovelXml");
+                    using (var writer = new StreamWriter(zip.CreateEntry("Device.LXD").Open()))
+                        writer.Write("<LanrovelXmlDocument Lang=\"en-US\"><Device /></LanrovelXmlDocument>");
+                }
+                var lxd = new LXDServiceProvider(new Logger(new FileHandling()));
+                lxd.InitLXDList();
+
+                lxd.ExtractLDPAndFillLXDList(package, lxd.LXD);
+
+                Assert.Equal("Device", Assert.Single(lxd.XElementList).Elements().Single().Name.LocalName);
+            }
+            finally
+            {
+                File.Delete(package);
+            }
+        }
     }
 }
