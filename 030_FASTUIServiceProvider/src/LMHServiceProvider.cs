@@ -115,10 +115,9 @@ namespace FAST.UI.Service.Provider
         {
             if (!File.Exists(path)) return null;
 
-            // FileMode.Open with the default access opens the file read/write, so a read-only file
-            // or one locked by another process throws here, outside the try block. A file deleted
-            // after the Exists check throws here as well.
-            using (FileStream fileStream = new FileStream(path, FileMode.Open))
+            // The file is opened for reading only. A file deleted after the Exists check throws
+            // here, outside the try block.
+            using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(LanrovelXmlDocument));
                 try
@@ -294,7 +293,7 @@ namespace FAST.UI.Service.Provider
         {
             if (!File.Exists(path)) return null;
 
-            using (FileStream fileStream = new FileStream(path, FileMode.Open))
+            using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(LanrovelXmlDocument));
                 try
@@ -318,7 +317,7 @@ namespace FAST.UI.Service.Provider
             // the return value.
             if (File.Exists(path))
             {
-                using (FileStream fileStream = new FileStream(path, FileMode.Open))
+                using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     if (fileStream != null)
                     {
@@ -382,7 +381,7 @@ namespace FAST.UI.Service.Provider
         {
             if (File.Exists(path))
             {
-                using (FileStream fileStream = new FileStream(path, FileMode.Open))
+                using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     if (fileStream != null)
                     {
