@@ -195,10 +195,9 @@ namespace FAST.UI.Service.Provider
             // A missing file gives null, the same result as a failed deserialization, so callers
             // cannot tell the two apart.
             if (!File.Exists(path)) return null;
-            // FileMode.Open without an explicit FileShare, so a writer holding the file open can
-            // make opening it throw; that exception is outside the try block and reaches the
-            // caller.
-            using (FileStream reader = new FileStream(path, FileMode.Open))
+            // The file is opened for reading only; an exception opening it is outside the try
+            // block and reaches the caller.
+            using (FileStream reader = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
 
                 // Create an instance of the XmlSerializer class;
