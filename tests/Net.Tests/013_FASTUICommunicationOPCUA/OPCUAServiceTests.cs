@@ -65,6 +65,39 @@ namespace Net.Tests.FASTUICommunicationOPCUA
         }
 
         /// <summary>
+        /// LAM assets job with more nodes than one read request takes (Settings.MaxNumberOfBulkItems):
+        /// the values that fall at the start of the next request still go to their asset.
+        /// </summary>
+        [Fact]
+        public async Task AssetValuesSplitAcrossReadRequestsAreKept()
+        {
+            using var server = new UaServerStandIn();
+            ushort ns = server.AddNamespace("urn:Lanrovel:LanrovelBaseModel");
+            var root = new NodeId(5003u, ns);
+            server.AddChild(ObjectIds.ObjectsFolder, root, NodeClass.Object, "Assets");
+            for (uint i = 0; i < 30; i++)
+            {
+                var drive = new NodeId(6000u + 4 * i, ns);
+                server.AddChild(root, drive, NodeClass.Object, "Drive" + i);
+                server.AddChild(drive, new NodeId(6001u + 4 * i, ns), NodeClass.Variable, "Manufacturer", "Lanrovel SE");
+                server.AddChild(drive, new NodeId(6002u + 4 * i, ns), NodeClass.Variable, "Model", "M-200");
+                server.AddChild(drive, new NodeId(6003u + 4 * i, ns), NodeClass.Variable, "SerialNumber", "SN-" + i);
+            }
+            server.Start();
+
+            OPCUAService.Assets.Clear();
+            var logger = new Logger(new FileHandling());
+            var lam = new LAMServiceProvider(logger, ServiceFor(server, logger), new JsonHandling());
+            List<IAsset> published = null;
+            lam.LAMChanged += (s, e) => published = e.Assets;
+
+            Assert.True(await lam.Init());
+
+            Assert.Equal(30, published.Count);
+            Assert.All(published, asset => Assert.Equal("SN-" + asset.Name.Substring("Drive".Length), asset.SerialNumber));
+        }
+
+        /// <summary>
         /// NORLEVIK certificates job: a certificate added through the provider is written into the
         /// server's trust list, which is read back in chunks together with the rejected list;
         /// deleting it by thumbprint removes it from the server again.
