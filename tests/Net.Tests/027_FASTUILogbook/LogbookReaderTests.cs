@@ -100,6 +100,16 @@ namespace Net.Tests.FASTUILogbook
             }
         }
 
+        /// <summary>
+        /// A signed byte parameter (SINT) of a logbook entry fills its %d placeholder with its sign.
+        /// </summary>
+        [Fact]
+        public void NegativeSignedByteParameterIsWrittenWithItsSign()
+        {
+            var parameters = new List<ILogbookParameter> { new LogbookParameter(ParameterDataType.SINT, new[] { (byte)0xFB }) };
+            Assert.Equal("Offset -5 mm", new LXDService(null).ReplaceParameters("Offset %d mm", parameters, 8201));
+        }
+
         [Fact]
         public void RefusesAFileWithABadChecksumVersionOrFormat()
         {
