@@ -60,6 +60,27 @@ namespace Net.Tests.FASTUIServiceProvider
     
 
         /// <summary>
+        /// LMH job: a module the controller reports inactive is left out of the application view and
+        /// comes back once a later function view reports it active again.
+        /// </summary>
+        [Fact]
+        public void ModuleActiveAgainReturnsToTheApplicationView()
+        {
+            string FunctionView(int active) => "<LanrovelXmlDocument><Components><Component><Name>Axis1</Name><InstancePath>Device.Axis1</InstancePath>" +
+                $"<InstanceID>0x1001</InstanceID><Active>{active}</Active></Component></Components><ApplicationView><Component><Name>Device</Name>" +
+                "<InstanceID>0x0</InstanceID><Component><Name>Axis1</Name><InstanceID>0x1001</InstanceID></Component></Component></ApplicationView><CommunicationView /></LanrovelXmlDocument>";
+            var lmh = new LMHServiceProvider(new Logger(new FileHandling())) { LMHServiceActive = true };
+            LMHChangedEventArgs published = null;
+            lmh.LMHChanged += (s, e) => published = e;
+
+            Assert.True(lmh.LMHChangedFunction(FunctionView(0)));
+            Assert.Empty(published.LMHFunctionView.ApplicationView.Component.Component);
+
+            Assert.True(lmh.LMHChangedFunction(FunctionView(1)));
+            Assert.Equal("Axis1", Assert.Single(published.LMHFunctionView.ApplicationView.Component.Component).Name);
+        }
+
+        /// <summary>
         /// LEM logging job: a log entry the LMH provider creates for a component reaches the frame
         /// with the given event and severity and is published as its current alarm; with clearing,
         /// the frame clears it again.
