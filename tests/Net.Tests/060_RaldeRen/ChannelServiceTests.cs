@@ -1,6 +1,7 @@
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using RaldeRen.CFInteroperability;
 using RaldeRen.Communication;
 using RaldeRen.Communication.NetCommand;
 using RaldeRen.Communication.NetCommand.Commands;
@@ -29,6 +30,16 @@ namespace Net.Tests.RaldeRenCore
         int Add(int a, int b);
 
         MeasuredValue Scale(MeasuredValue value, int factor);
+    }
+
+    public enum SplitterCommand
+    {
+        Split,
+    }
+
+    public class Splitter
+    {
+        public void Split(int value, out int half) => half = value / 2;
     }
 
     public class CalculatorService : ICalculatorService
@@ -120,6 +131,74 @@ namespace Net.Tests.RaldeRenCore
             serializer.DeserializeDataType(reader, out _, out _);
             Assert.Equal(7, serializer.Deserialize(reader));
             Assert.Equal("flow", serializer.Deserialize(reader));
+        }
+
+        [Fact]
+        public void SerializerCarriesDecimalAndRelativeUri()
+        {
+            var serializer = new MeasuredValueSerializer();
+            using var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            serializer.Serialize(writer, 12.5m);
+            serializer.Serialize(writer, new Uri("channels/alarms", UriKind.Relative));
+
+            stream.Position = 0;
+            var reader = new BinaryReader(stream);
+            Assert.Equal(12.5m, serializer.Deserialize(reader));
+            Assert.Equal("channels/alarms", serializer.Deserialize(reader).ToString());
+        }
+
+        [Fact]
+        public void VoidMethodWithOutParameterIsAnsweredWithTheOutValue()
+        {
+            var request = new NetCommandGeneric<SplitterCommand>(SplitterCommand.Split, CommandDirection.Request, new object[] { 8 }, new MeasuredValueSerializer());
+
+            var response = new GenericCommandHandler<Splitter>(new Splitter(), request).Invoke();
+
+            Assert.Equal(4, response.GetTypedParameter<int>(1));
+        }
+
+        [Fact]
+        public void ChannelRegisteredForAnOwnerNotConnectedHasNoNullSubscriber()
+        {
+            var hub = new ChannelManager();
+            var uri = new Uri("net.local://test/absent-owner");
+
+            hub.RegisterChannel(uri, Guid.NewGuid(), ChannelUnregisterMode.OnExplicitUnregister);
+
+            Assert.Empty(hub.GetSubscribers(uri));
+        }
+
+        [Fact]
+        public async Task ChannelLookedUpBeforeItExistsCanThenBeCreated()
+        {
+            var client = new LocalChannelClient(Guid.NewGuid(), CommunicationSettings.Default, "owner");
+            await client.ConnectAsync(ChannelManagerFixture.Timeout());
+            try
+            {
+                var uri = new Uri("net.local://test/created-after-lookup");
+                var lookedUp = client.GetChannel(uri);
+
+                var created = client.CreateChannel(uri);
+
+                Assert.Same(created, client.GetChannel(uri));
+                GC.KeepAlive(lookedUp);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void EndInvokeExtRethrowsTheWorkersOwnException()
+        {
+#pragma warning disable CS0618 // BeginInvokeExt is obsolete but still used by the transports.
+            Func<int> work = () => throw new InvalidDataException("broken frame");
+            var asyncResult = work.BeginInvokeExt(null, null);
+
+            Assert.Throws<InvalidDataException>(() => work.EndInvokeExt(asyncResult));
+#pragma warning restore CS0618
         }
 
         [Fact]
