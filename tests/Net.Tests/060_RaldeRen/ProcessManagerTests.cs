@@ -90,5 +90,18 @@ namespace Net.Tests.RaldeRenCore
                 }, changes);
             }
         }
+
+        private class PortParameters
+        {
+            public int? Port { get; set; }
+        }
+
+        [Fact]
+        public void NullableNumberParameterTakesItsValue()
+        {
+            var target = new PortParameters();
+            Assert.True(typeof(PortParameters).GetProperty(nameof(PortParameters.Port)).TrySetPropertyValue("7100", target));
+            Assert.Equal(7100, target.Port);
+        }
     }
 }
