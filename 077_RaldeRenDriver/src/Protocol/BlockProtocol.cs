@@ -616,11 +616,23 @@ namespace RaldeRen.Driver.Protocol
                     object[] rest = new object[values.Length - valueIndex];
                     Array.Copy(values, valueIndex, rest, 0, rest.Length);
                     PutStructureToRawData(communicationElement, member_Struct, rest);
+                    valueIndex += CountStructureValues(member_Struct);
                     continue;
                 }
                 PutValueToRawData(communicationElement, member, values[valueIndex], -1, -1);
                 valueIndex++;
             }
+        }
+
+        private static int CountStructureValues(Structure structure)
+        {
+            int count = 0;
+            foreach (var member in structure.Members)
+            {
+                Structure member_Struct = member as Structure;
+                count += (member_Struct != null) ? CountStructureValues(member_Struct) : 1;
+            }
+            return count;
         }
 
         /// <summary>
