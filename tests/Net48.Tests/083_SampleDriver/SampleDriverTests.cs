@@ -196,5 +196,55 @@ namespace Net48.Tests.SampleDriver
             Assert.Contains(results, r => (double)r.Value == 42.0);
             Assert.All(results, r => Assert.True((double)r.Value == 42.0 || r.TimeStamp >= writeTime));
         }
+
+        [Fact]
+        public void ItemsAddedLaterJoinTheirGroup()
+        {
+            AddGroup(100, Variable(1, "Sinus1"));
+            Assert.True(bridge.AddItems(new IItemGroup[] {
+                new CItemGroup("Group1", 100, true, new IInitItem[] { Variable(2, "Sinus1.Period"), Variable(3, "Sawtooth1") }),
+                new CItemGroup("Group2", 100, true, new IInitItem[] { Variable(4, "Rectangle1") }) }));
+            var diagnostics = bridge.GetDriverDiagnostics();
+            Assert.Equal(new[] { "Group1", "Group2" }, diagnostics.GetGroupNames());
+            Assert.Equal(3, diagnostics.GetGroupItems("Group1").Count());
+        }
+
+        [Fact]
+        public void RollightFillingOnAWrittenByteStaysReadable()
+        {
+            var light = new InitItemEmpty { ClientHandle = 1, Address = "Rollight1", OPCType = OPCDataTypes.VT_UI1, TrackType = "" };
+            var style = new InitItemEmpty { ClientHandle = 2, Address = "Rollight1.RollightStyle", OPCType = OPCDataTypes.VT_I4, TrackType = "" };
+            AddGroup(50, light, style);
+            Assert.True(bridge.StartCommunication());
+            Activate(true, light);
+            Assert.True(bridge.SyncWrite(new CWriteDataSingle(style.ServerHandle, 3)));   // fill from bit 0
+            var read = new CReadDataSingle(light.ServerHandle);
+            var end = DateTime.UtcNow.AddSeconds(5);
+            do { Thread.Sleep(5); bridge.SyncRead(read); } while (Convert.ToInt32(read.Value) == 0 && DateTime.UtcNow < end);
+            Assert.InRange(Convert.ToInt32(read.Value), 1, 31);
+
+            // The next steps add bits 1..6 to 200, past 255, before bit 7 sets all ones.
+            Assert.True(bridge.SyncWrite(new CWriteDataSingle(light.ServerHandle, (byte)200)));
+            for (end = DateTime.UtcNow.AddSeconds(1); DateTime.UtcNow < end; Thread.Sleep(10))
+            {
+                read = new CReadDataSingle(light.ServerHandle);
+                Assert.True(bridge.SyncRead(read));
+                Assert.Equal(DataQualities.Good, read.Quality.Data);
+            }
+        }
+
+        [Fact]
+        public void Structure20MembersCarryTheirUpdateTime()
+        {
+            var member = new InitItemEmpty { ClientHandle = 1, Address = "Structure201.Member11", OPCType = OPCDataTypes.VT_BOOL, TrackType = "" };
+            AddGroup(50, member);
+            DateTime start = DateTime.Now;
+            Assert.True(bridge.StartCommunication());
+            Activate(true, member);
+            WaitForReads(member, 2);
+            var read = new CReadDataSingle(member.ServerHandle);
+            Assert.True(bridge.SyncRead(read));
+            Assert.InRange(read.TimeStamp, start.AddSeconds(-1), DateTime.Now.AddSeconds(1));
+        }
     }
 }
