@@ -63,5 +63,18 @@ namespace Net48.Tests.DataAccessLayerMdb
                 Assert.Equal("7.3.0.4", project.TableContainer.CurrentVersion);
             }
         }
+
+        [Fact]
+        public void DeletingALanguage_WithTheFontTableLoaded_Succeeds()
+        {
+            using (var project = new RaldeRen.DataAccessLayerMdb.ProjectFileMdb.ProjectFileMdb(_file))
+            {
+                project.Load();
+                Assert.Empty(project.TableContainer.Tables.GetTable<TidxFonts>().Rows);
+                var languages = project.TableContainer.Tables.GetTable<TcfgLanguages>();
+                languages.DeleteRowAsync(languages.Rows.Single()).GetAwaiter().GetResult();
+                Assert.Empty(languages.Rows.Where(r => r.State != RowState.Deleted));
+            }
+        }
     }
 }
