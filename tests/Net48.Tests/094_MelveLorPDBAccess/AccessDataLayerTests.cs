@@ -8,6 +8,7 @@ using MelveLor.PDB;
 using MelveLor.PDB.Access;
 using Microsoft.Data.Sqlite;
 using Net48.Tests.DataAccessLayerMdb;
+using SybeRen.PDB;
 using Xunit;
 
 namespace Net48.Tests.PDBAccess
@@ -108,6 +109,45 @@ namespace Net48.Tests.PDBAccess
                 {
                     Assert.NotNull(Row(line1.Items, "ItemName", "Line1.Speed"));
                 }
+            }
+        }
+
+        private sealed class Info : IProjectInfo
+        {
+            public string ProjectName => "Demo";
+            public string ProjectPath { get; set; }
+            public string Version => "7.2";
+            public ProjectTypes ProjectType => ProjectTypes.Single;
+            public ProductTypes ProductType => ProductTypes.SybeRen;
+            public FrameworkTypes FrameworkType => FrameworkTypes.DotNet;
+            public DatabaseTypes DatabaseType => DatabaseTypes.MDB;
+            public string DBVersion => "7.3.0.4";
+            public int LCID => 1031;
+            public UITypes UIType => UITypes.WPF;
+            public PlugInSupportOptions PlugInSupportOption => PlugInSupportOptions.None;
+        }
+
+        /// <summary>
+        /// The database refuses the delete (as Jet does for a row another table still references).
+        /// </summary>
+        [Fact]
+        public void ADeleteTheDatabaseRefuses_LeavesLaterScriptsSaved()
+        {
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            {
+                connection.Open();
+                MdbProjectFile.Run(connection, "CREATE TRIGGER Referenced BEFORE DELETE ON TpdbItems BEGIN SELECT RAISE(ABORT, 'referenced'); END");
+            }
+            using (var engine = new ScriptEngineADONET(new Info { ProjectPath = _dir }))
+            {
+                Assert.ThrowsAny<Exception>(() => engine.Command(new[] { "DELETEROW | TpdbItems | ID = 1" }));
+                Assert.True(engine.Command(new[] { "SQL | UPDATE TpdbItems SET Comment = 'tank level in %' WHERE ID = 1" }));
+            }
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            using (SqliteCommand command = new SqliteCommand("SELECT Comment FROM TpdbItems WHERE ID = 1", connection))
+            {
+                connection.Open();
+                Assert.Equal("tank level in %", command.ExecuteScalar());
             }
         }
 
