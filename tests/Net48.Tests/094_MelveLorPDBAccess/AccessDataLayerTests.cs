@@ -112,7 +112,7 @@ namespace Net48.Tests.PDBAccess
             }
         }
 
-        private sealed class Info : IProjectInfo
+        internal sealed class Info : IProjectInfo
         {
             public string ProjectName => "Demo";
             public string ProjectPath { get; set; }

@@ -7,8 +7,10 @@ using MelveLor.Development;
 using MelveLor.PDB;
 using Microsoft.Data.Sqlite;
 using Net48.Tests.DataAccessLayerMdb;
+using SybeRen.PDB;
 using Xunit;
 using ProjectEngine = MelveLor.PDB.Access.ProjectEngine;
+using Info = Net48.Tests.PDBAccess.AccessDataLayerTests.Info;
 
 namespace Net48.Tests.PDBDataAccessLayerMdb
 {
@@ -123,6 +125,23 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
                         Assert.NotNull(Row(variables.Items, "TpdbItems.Name", channel[1]));
                     }
                 }
+            }
+        }
+
+        [Fact]
+        public void AStructure_CanBeRemovedFromTheDataAccessTree()
+        {
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            {
+                connection.Open();
+                MdbProjectFile.Run(connection, "INSERT INTO TpdbStructDefs (ID, Name, OrderByOffset, Comment, PlugInOptions, PlugInSourceProjectID) VALUES (5, 'Motor', 0, '', 0, 0)");
+            }
+            using (var engine = new ProjectEngine(new Info { ProjectPath = _dir }))
+            {
+                ISystem dataAccess = engine.Systems[SystemTypes.DataAccess];
+                dataAccess.InitializeGroups();
+                Assert.True(dataAccess.RemoveNode("Structure5"));
+                Assert.Null(dataAccess.SystemRoot.FlatNodes["Structure5"]);
             }
         }
 
