@@ -577,15 +577,14 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Alarm
             }
 
             /// <summary>
-            /// Fire-and-forget: callers get control back before the deletions finish, so
-            /// SetItemsFromView's AcceptChanges and any later reads may still see rows that are
-            /// queued for deletion. Deletions run one after another, each awaited in list order.
+            /// Callers get control back after the deletions finish, so SetItemsFromView's
+            /// AcceptChanges runs after them. Deletions run one after another, in list order.
             /// </summary>
-            private async void DeleteAlarms(List<Row<TalaMessagesColumns>> alarmsToDelete)
+            private void DeleteAlarms(List<Row<TalaMessagesColumns>> alarmsToDelete)
             {
                 foreach (var dataRowInfo in alarmsToDelete)
                 {
-                    await talaMessagesAll.DeleteRowAsync(dataRowInfo);
+                    talaMessagesAll.DeleteRowAsync(dataRowInfo).GetAwaiter().GetResult();
                 }
             }
 
