@@ -707,16 +707,15 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
             }
 
             /// <summary>
-            /// Declared async void, so callers get no task to await. RemoveAlarmType goes on to
-            /// remove the view node and return true before the row deletion completes, and any
-            /// exception from DeleteRowAsync is not seen by the caller. The cached enumeration is
-            /// cleared first, so the next GetTypesEnumeration call rebuilds it and leaves out rows
-            /// that are already in the ToBeDeleted state.
+            /// RemoveAlarmType goes on to remove the view node and return true after the row
+            /// deletion completes, and any exception from DeleteRowAsync reaches the caller. The
+            /// cached enumeration is cleared first, so the next GetTypesEnumeration call rebuilds it
+            /// and leaves out rows that are already in the ToBeDeleted state.
             /// </summary>
-            private async void DeleteAlarmType(Row<TalaTypesColumns> alarmTypeToDelete)
+            private void DeleteAlarmType(Row<TalaTypesColumns> alarmTypeToDelete)
             {
                 this.SetTypesEnumurationDirty();
-                await talaTypesAll.DeleteRowAsync(alarmTypeToDelete);
+                talaTypesAll.DeleteRowAsync(alarmTypeToDelete).GetAwaiter().GetResult();
             }
             #endregion // Private methods
 
