@@ -598,11 +598,10 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 return state;
             }
 
-            private async void DeleteState(Row<TpdbMappingStatesColumns> state)
+            private void DeleteState(Row<TpdbMappingStatesColumns> state)
             {
-                // The deletion is awaited inside this method only, so callers go on without
-                // waiting for it to finish.
-                await this.tpdbMappingStates.DeleteRowAsync(state);
+                // Callers go on once the deletion has finished.
+                this.tpdbMappingStates.DeleteRowAsync(state).GetAwaiter().GetResult();
             }
 
             private Node CreateAdaptor(NodeTypes nodeType, string name, string key, string parentKey, string symbol, EditFunctions functions)
@@ -635,9 +634,9 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                 return true;
             }
 
-            private async void DeleteAdaptor(Row<TpdbMappingGroupsColumns> adaptorToDelete)
+            private void DeleteAdaptor(Row<TpdbMappingGroupsColumns> adaptorToDelete)
             {
-                await this.tpdbMappingGroups.DeleteRowAsync(adaptorToDelete);
+                this.tpdbMappingGroups.DeleteRowAsync(adaptorToDelete).GetAwaiter().GetResult();
             }
             #endregion
         }
