@@ -596,15 +596,14 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
             }
 
             /// <summary>
-            /// Being async void, this returns to the caller at the first await. Later deletes can
-            /// still be running while AddDefinitions and ModifyDefinitions run, and exceptions do
-            /// not reach TryToSetDefinitions.
+            /// Returns once every delete has finished, before AddDefinitions and ModifyDefinitions
+            /// run, and exceptions reach TryToSetDefinitions.
             /// </summary>
-            private async void DeleteMappingOuts(List<Row<TpdbMappingOutsColumns>> mappingOutsToDelete)
+            private void DeleteMappingOuts(List<Row<TpdbMappingOutsColumns>> mappingOutsToDelete)
             {
                 foreach (var mappingOut in mappingOutsToDelete)
                 {
-                    await this.tpdbMappingOuts.DeleteRowAsync(mappingOut);
+                    this.tpdbMappingOuts.DeleteRowAsync(mappingOut).GetAwaiter().GetResult();
                 }
             }
 
