@@ -837,8 +837,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
             /// </summary>
             bool RemoveChannel(Node viewNodeDelete, Row<TpdbDevicesColumns> channelDelete, bool withEvent)
             {
-                // The async void overload is not awaited. The row deletion may still be running
-                // when this method returns.
+                // The overload returns once the row deletion has finished.
                 RemoveChannel(channelDelete);
 
                 if (withEvent)
@@ -850,9 +849,9 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                 return true;
             }
 
-            async void RemoveChannel(Row<TpdbDevicesColumns> channelToDelete)
+            void RemoveChannel(Row<TpdbDevicesColumns> channelToDelete)
             {
-                await tpdbDevicesAll.DeleteRowAsync(channelToDelete);
+                tpdbDevicesAll.DeleteRowAsync(channelToDelete).GetAwaiter().GetResult();
             }
 
             /// <summary>
