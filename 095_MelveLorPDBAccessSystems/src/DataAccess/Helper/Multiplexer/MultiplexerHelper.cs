@@ -554,9 +554,9 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                 return multiplexStateTable;
             }
 
-            private async void DeleteState(Row<TpdbMultiplexStatesColumns> state)
+            private void DeleteState(Row<TpdbMultiplexStatesColumns> state)
             {
-                await this.tpdbMultiplexStates.DeleteRowAsync(state);
+                this.tpdbMultiplexStates.DeleteRowAsync(state).GetAwaiter().GetResult();
             }
 
             private Node CreateMultiplexer(NodeTypes nodeType, String name, String key, String parentKey, String symbol, EditFunctions functions)
@@ -577,9 +577,9 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Multiplexer
                 return true;
             }
 
-            private async void DeleteMultiplexer(Row<TpdbMultiplexColumns> multiplexToDelete)
+            private void DeleteMultiplexer(Row<TpdbMultiplexColumns> multiplexToDelete)
             {
-                await this.tpdbMultiplex.DeleteRowAsync(multiplexToDelete);
+                this.tpdbMultiplex.DeleteRowAsync(multiplexToDelete).GetAwaiter().GetResult();
             }
 
             #endregion
