@@ -595,16 +595,14 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
             }
 
             /// <summary>
-            /// Not awaited by callers: RemoveUnitClass goes on to raise the delete event and drop
-            /// the tree node before the row deletion completes. Exceptions from the deletion
-            /// surface on the synchronization context, not at the call site. The caches are cleared
-            /// before the await so the value lists rebuild even while the deletion is still
-            /// pending.
+            /// RemoveUnitClass goes on to raise the delete event and drop the tree node after the
+            /// row deletion completes. Exceptions from the deletion reach the call site. The caches
+            /// are cleared before the deletion.
             /// </summary>
-            private async void DeleteUnitClass(Row<TpdbUnitClassesColumns> unitClassToDelete)
+            private void DeleteUnitClass(Row<TpdbUnitClassesColumns> unitClassToDelete)
             {
                 this.SetUnitClassEnumurationDirty();
-                await tpdbUnitClassesAll.DeleteRowAsync(unitClassToDelete);
+                tpdbUnitClassesAll.DeleteRowAsync(unitClassToDelete).GetAwaiter().GetResult();
             }
 
             /// <summary>
