@@ -798,14 +798,13 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Variable
             }
 
             /// <summary>
-            /// The method returns to its caller as soon as the delete has started, so the steps
-            /// that follow in RemoveVariableGroup do not wait for the row delete to finish. The
-            /// cache is cleared before the await, so it is already reset when the caller continues.
+            /// The method returns to its caller once the row delete has finished. The cache is
+            /// cleared before the delete.
             /// </summary>
-            private async void DeleteVariableGroup(Row<TpdbGroupsColumns> variableGroupToDelete)
+            private void DeleteVariableGroup(Row<TpdbGroupsColumns> variableGroupToDelete)
             {
                 SetVariableGroupsEnumerationDirty();
-                await this.tpdbGroupsAll.DeleteRowAsync(variableGroupToDelete);
+                this.tpdbGroupsAll.DeleteRowAsync(variableGroupToDelete).GetAwaiter().GetResult();
             }
         }
         #endregion
