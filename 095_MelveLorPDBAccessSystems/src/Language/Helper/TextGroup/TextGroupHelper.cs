@@ -796,9 +796,9 @@ internal class TextGroupHelper : GroupsHelper<LanguageSystemHelper>
         /// </summary>
         /// <param name="textGroupToDelete"></param>
         [SuppressMessage("Usage", "VSTHRD110:Mindestens einen Methodenaufruf im Grafen beachten", Justification = "---")]
-        private async void RemoveTextGroup(Row<TidxGroupsColumns> textGroupToDelete)
+        private void RemoveTextGroup(Row<TidxGroupsColumns> textGroupToDelete)
         {
-            await tidxGroupsAll.DeleteRowAsync(textGroupToDelete);
+            tidxGroupsAll.DeleteRowAsync(textGroupToDelete).GetAwaiter().GetResult();
         }
         #endregion
     }
