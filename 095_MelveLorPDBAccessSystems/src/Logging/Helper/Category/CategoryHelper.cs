@@ -473,12 +473,12 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
             }
 
             /// <summary>
-            /// Fire-and-forget async void: the caller's node removal and event run without waiting
-            /// for the row delete, and any exception from the delete is not seen by the caller.
+            /// The caller's node removal and event run after the row delete, and any exception
+            /// from the delete reaches the caller.
             /// </summary>
-            private async void RemoveCategory(_CategoryRow category)
+            private void RemoveCategory(_CategoryRow category)
             {
-                await tlogCategories.DeleteRowAsync(category);
+                tlogCategories.DeleteRowAsync(category).GetAwaiter().GetResult();
             }
 
             // Track for new Category Systemgroups
