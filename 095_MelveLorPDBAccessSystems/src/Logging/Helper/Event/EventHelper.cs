@@ -323,14 +323,13 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Event
             }
 
             /// <summary>
-            /// Being async void, this returns before the deletions finish and callers cannot await
-            /// it or catch its exceptions.
+            /// Returns after the deletions finish, and callers can catch its exceptions.
             /// </summary>
-            private async void DeleteLogEvent(List<Row<TlogEventsColumns>> logEventsToDelete)
+            private void DeleteLogEvent(List<Row<TlogEventsColumns>> logEventsToDelete)
             {
                 foreach (var logEvent in logEventsToDelete)
                 {
-                    await this.tlogEventsAll.DeleteRowAsync(logEvent);
+                    this.tlogEventsAll.DeleteRowAsync(logEvent).GetAwaiter().GetResult();
                 }
             }
         }
