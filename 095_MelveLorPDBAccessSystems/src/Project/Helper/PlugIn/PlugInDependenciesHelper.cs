@@ -126,8 +126,7 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
                     }
                 }
 
-                // DeleteDependencies is async void, so this call returns without waiting for the
-                // deletes to finish.
+                // DeleteDependencies returns once the deletes have finished.
                 DeleteDependencies(dependenciesToDelete);
             }
 
@@ -251,10 +250,10 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
                 this.tcfgPlugInDependencies.AddRow(dependency, false);
                 return dependency;
             }
-            private async void DeleteDependencies(List<Row<TcfgPlugInDependenciesColumns>> dependenciesToDelete)
+            private void DeleteDependencies(List<Row<TcfgPlugInDependenciesColumns>> dependenciesToDelete)
             {
                 foreach(var roleToDelete in dependenciesToDelete)
-                    await tcfgPlugInDependencies.DeleteRowAsync(roleToDelete);
+                    tcfgPlugInDependencies.DeleteRowAsync(roleToDelete).GetAwaiter().GetResult();
            }
         }
     }
