@@ -190,9 +190,8 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
             }
           }
 
-          // The deletion is started but not awaited, because DeletePlaceHolders returns void.
-          // SetItemsFromView may therefore continue and call AcceptChanges before every row is
-          // gone, and an exception thrown by DeleteRowAsync does not reach this caller.
+          // DeletePlaceHolders returns once every row is gone, so SetItemsFromView calls
+          // AcceptChanges afterwards, and an exception thrown by DeleteRowAsync reaches this caller.
           this.DeletePlaceHolders( placeHoldersToDelete );
         }
       }
@@ -312,14 +311,13 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.PlugIn
         return newRow;
       }
       /// <summary>
-      /// The method is async void, so callers cannot await it or catch its exceptions. The rows are
-      /// deleted one at a time, in list order.
+      /// Callers can catch its exceptions. The rows are deleted one at a time, in list order.
       /// </summary>
-      private async void DeletePlaceHolders( List<Row<TcfgPlugInPlaceHoldersColumns>> placeHoldersToDelete )
+      private void DeletePlaceHolders( List<Row<TcfgPlugInPlaceHoldersColumns>> placeHoldersToDelete )
       {
         foreach( var placeHoldersRow in placeHoldersToDelete )
         { 
-          await this.tcfgPlugInPlaceHolders.DeleteRowAsync( placeHoldersRow );
+          this.tcfgPlugInPlaceHolders.DeleteRowAsync( placeHoldersRow ).GetAwaiter().GetResult();
         }
 
       }
