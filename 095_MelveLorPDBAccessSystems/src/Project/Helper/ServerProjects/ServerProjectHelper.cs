@@ -406,13 +406,12 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.ServerProjects
             }
 
             /// <summary>
-            /// Because the method is async void, it returns to the caller at the first await, so
-            /// RemoveServerProject(Node, ...) goes on to remove the tree node while the table
-            /// deletion is still running.
+            /// Returns once the table deletion has finished, so RemoveServerProject(Node, ...)
+            /// removes the tree node afterwards.
             /// </summary>
-            private async void RemoveServerProject(Row<TcfgServerProjectsColumns> alarmGroupToDelete)
+            private void RemoveServerProject(Row<TcfgServerProjectsColumns> alarmGroupToDelete)
             {
-                await this.tcfgServerProjects.DeleteRowAsync(alarmGroupToDelete);
+                this.tcfgServerProjects.DeleteRowAsync(alarmGroupToDelete).GetAwaiter().GetResult();
             }
         }
     }
