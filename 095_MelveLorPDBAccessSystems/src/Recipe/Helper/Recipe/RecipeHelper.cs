@@ -703,9 +703,9 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.Recipe
                 return true;
             }
 
-            private async void DeleteRecipe(Row<TrcpRecipeColumns> recipeToDelete)
+            private void DeleteRecipe(Row<TrcpRecipeColumns> recipeToDelete)
             {
-                await this.trcpRecipeAll.DeleteRowAsync(recipeToDelete);
+                this.trcpRecipeAll.DeleteRowAsync(recipeToDelete).GetAwaiter().GetResult();
             }
 
             private int GetRecipeTextGroupParentID()
