@@ -356,14 +356,14 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.RecipeElement
             }
 
             /// <summary>
-            /// Async void: callers continue before the deletions finish and cannot observe their
-            /// exceptions; deletions run one after another in list order.
+            /// Callers continue after the deletions finish and observe their exceptions;
+            /// deletions run one after another in list order.
             /// </summary>
-            private async void DeleteRecipeItem(List<Row<TrcpRecipeMemberColumns>> recipeElementsToDelete)
+            private void DeleteRecipeItem(List<Row<TrcpRecipeMemberColumns>> recipeElementsToDelete)
             {
                 foreach (var recipeElementToDelete in recipeElementsToDelete)
                 {
-                    await trcpRecipeMemberAll!.DeleteRowAsync(recipeElementToDelete);
+                    trcpRecipeMemberAll!.DeleteRowAsync(recipeElementToDelete).GetAwaiter().GetResult();
                 }
             }
         }
