@@ -341,11 +341,11 @@ namespace MelveLor.PDB.Access.Systems.Recipe.Helper.SubRecipe
       /// <summary>
       /// Deletes the rows one at a time, in list order.
       /// </summary>
-      private async void DeleteRecipeItem(List<DataRow> recipeElementsToDelete)
+      private void DeleteRecipeItem(List<DataRow> recipeElementsToDelete)
       {
         foreach (DataRow recipeElementToDelete in recipeElementsToDelete)
         {
-          await this.trcpRecipeMemberAll.DeleteRowAsync(recipeElementToDelete);
+          this.trcpRecipeMemberAll.DeleteRowAsync(recipeElementToDelete).GetAwaiter().GetResult();
         }
       }
 
