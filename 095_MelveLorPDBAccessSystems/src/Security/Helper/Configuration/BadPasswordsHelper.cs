@@ -278,15 +278,14 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Configuration
             }
 
             /// <summary>
-            /// As an async void method, its caller goes on without waiting, so the later add and
-            /// modify steps can run while deletions are still pending, and exceptions are not
-            /// passed back to the caller.
+            /// Returns once every row is deleted, so the later add and modify steps run after the
+            /// deletions, and exceptions are passed back to the caller.
             /// </summary>
-            private async void DeleteBadPasswords(System.Collections.Generic.List<Row<TusrBadPasswordsColumns>> badPasswordsToDelete)
+            private void DeleteBadPasswords(System.Collections.Generic.List<Row<TusrBadPasswordsColumns>> badPasswordsToDelete)
             {
                 foreach (Row<TusrBadPasswordsColumns> badPasswordToDelete in badPasswordsToDelete)
                 {
-                    await tusrBadPasswordsAll.DeleteRowAsync(badPasswordToDelete);
+                    tusrBadPasswordsAll.DeleteRowAsync(badPasswordToDelete).GetAwaiter().GetResult();
                 }
             }
             #endregion
