@@ -300,12 +300,12 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
             }
 
             /// <summary>
-            /// async void: the caller continues without waiting for the deletion to finish, and an
-            /// exception thrown here does not reach the caller.
+            /// The caller continues once the deletion has finished, and an exception thrown here
+            /// reaches the caller.
             /// </summary>
-            private async void DeleteUsrConnection(Row<TusrConnectionsColumns> usrConnection)
+            private void DeleteUsrConnection(Row<TusrConnectionsColumns> usrConnection)
             {
-                await tusrConnectionsAll.DeleteRowAsync(usrConnection);
+                tusrConnectionsAll.DeleteRowAsync(usrConnection).GetAwaiter().GetResult();
             }
 
             /// <summary>
@@ -338,14 +338,14 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
             }
 
             /// <summary>
-            /// async void: deletions run in list order, but SetItemsFromView goes on to add and
-            /// modify rows before they have finished.
+            /// Deletions run in list order, and SetItemsFromView goes on to add and modify rows
+            /// after they have finished.
             /// </summary>
-            private async void DeleteRights(List<Row<TusrRightsColumns>> rightsToDelete)
+            private void DeleteRights(List<Row<TusrRightsColumns>> rightsToDelete)
             {
                 foreach (var tusrRight in rightsToDelete)
                 {
-                    await tusrRightsAll.DeleteRowAsync(tusrRight);
+                    tusrRightsAll.DeleteRowAsync(tusrRight).GetAwaiter().GetResult();
                 }
             }
 
