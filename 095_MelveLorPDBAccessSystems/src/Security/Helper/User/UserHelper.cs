@@ -123,9 +123,8 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.User
                     usersToDelete.Add(this.definitionDataRowInfoHelper.GetDefinition(dataRowInfo));
                 }
 
-                // DeleteUser is async void and is not awaited, so SetItemsFromView may continue
-                // before all deletions have finished, and exceptions from it do not reach this
-                // caller.
+                // DeleteUser returns once all deletions have finished, and exceptions from it
+                // reach this caller.
                 DeleteUser(usersToDelete);
             }
 
@@ -343,11 +342,11 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.User
                 return user;
             }
 
-            async void DeleteUser(List<Row<TusrUsersColumns>> usersToDelete)
+            void DeleteUser(List<Row<TusrUsersColumns>> usersToDelete)
             {
                 foreach (var user in usersToDelete)
                 {
-                    await this.tusrUsersAll.DeleteRowAsync(user);
+                    this.tusrUsersAll.DeleteRowAsync(user).GetAwaiter().GetResult();
                 }
             }
 
