@@ -591,9 +591,8 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                             {
                                 if (usrConection != null)
                                 {
-                                    // The delete is awaited inside an async void method, so this
-                                    // call returns before the row is gone and any exception does
-                                    // not reach this caller.
+                                    // The call returns once the row is gone; an exception
+                                    // reaches this caller.
                                     this.DeleteUsrConnection(usrConection);
                                 }
                             }
@@ -602,9 +601,9 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                 }
             }
 
-            private async void DeleteUsrConnection(Row<TusrConnectionsColumns> usrConnection)
+            private void DeleteUsrConnection(Row<TusrConnectionsColumns> usrConnection)
             {
-                await this.tusrConnectionsAll.DeleteRowAsync(usrConnection);
+                this.tusrConnectionsAll.DeleteRowAsync(usrConnection).GetAwaiter().GetResult();
             }
 
             private void ModifyDefinition(DataRowInfoModified dataRowInfoModified, Row<TusrUserGroupsColumns> userGroup, Node nodeUpdated)
@@ -671,9 +670,9 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                 return true;
             }
 
-            private async void DeleteUserGroup(Row<TusrUserGroupsColumns> userGroupToDelete)
+            private void DeleteUserGroup(Row<TusrUserGroupsColumns> userGroupToDelete)
             {
-                await this.tusrUserGroupsAll.DeleteRowAsync(userGroupToDelete);
+                this.tusrUserGroupsAll.DeleteRowAsync(userGroupToDelete).GetAwaiter().GetResult();
             }
 
             private Row<TidxGroupsColumns> GetUserGropsRootTextGroup()
