@@ -760,8 +760,7 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 
 			/// <summary>
 			/// Starts the row deletion before raising the event and removing the node.
-			/// DeleteArchive is not awaited, so the row may still be in the middle of deleting when
-			/// this method returns true.
+			/// DeleteArchive returns once the row is deleted.
 			/// </summary>
 			private bool RemoveArchive(Node viewNodeDelete, Row<TchrArchivesColumns> archiveDelete, bool withEvent)
 			{
@@ -776,11 +775,11 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Archive
 			}
 
 			/// <summary>
-			/// The returned task is not observed by any caller shown here.
+			/// Waits for the deletion, so an exception from it reaches the caller.
 			/// </summary>
-			private async void DeleteArchive(Row<TchrArchivesColumns> archiveToDelete)
+			private void DeleteArchive(Row<TchrArchivesColumns> archiveToDelete)
 			{
-				await tchrArchivesAll.DeleteRowAsync(archiveToDelete);
+				tchrArchivesAll.DeleteRowAsync(archiveToDelete).GetAwaiter().GetResult();
 			}
 		}
 	}
