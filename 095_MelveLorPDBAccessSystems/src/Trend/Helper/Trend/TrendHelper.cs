@@ -584,11 +584,11 @@ namespace MelveLor.PDB.Access.Systems.Trend.Helper.Trend
                 return newTchrTrendsRow;
             }
 
-            private async void DeleteTrend(List<Row<TchrTrendsColumns>> trendsToDelete)
+            private void DeleteTrend(List<Row<TchrTrendsColumns>> trendsToDelete)
             {
                 foreach (Row<TchrTrendsColumns> row in trendsToDelete)
                 {
-                    await tchrTrendsAll.DeleteRowAsync(row);
+                    tchrTrendsAll.DeleteRowAsync(row).GetAwaiter().GetResult();
                 }
             }
             #endregion
