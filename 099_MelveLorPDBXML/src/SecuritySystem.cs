@@ -1349,7 +1349,7 @@ namespace MelveLor.PDB.XML
                                         {
                                             cryptPassword = CryptString(password).ToString();
                                         }
-                                        else if (row.RowState == DataRowState.Modified && row["Password"] != row["Password", DataRowVersion.Original])
+                                        else if (row.RowState == DataRowState.Modified && !object.Equals(row["Password"], row["Password", DataRowVersion.Original]))
                                         {
                                             cryptPassword = CryptString(password).ToString();
                                         }
