@@ -1,11 +1,13 @@
 // Stand-in for System.Management (WMI), which Mono does not implement: ManagementObjectSearcher.Get
 // there throws. It answers WQL queries on the Win32_Process class from this machine's process list
 // (System.Diagnostics.Process), e.g. "select * from Win32_Process where name = 'X'". Name is the
-// process name as this machine reports it (no ".exe" on Linux); ProcessId is the process id.
+// process name as this machine reports it (no ".exe" on Linux); ProcessId is the process id;
+// ParentProcessId is the parent's id from /proc/<id>/stat (0 where it can't be read).
 // Only the members the product calls, and what their results need, are here.
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Text.RegularExpressions;
 
 namespace System.Management
@@ -84,6 +86,21 @@ namespace System.Management
         {
             properties["Name"] = name;
             properties["ProcessId"] = (uint)processId;
+            properties["ParentProcessId"] = ParentOf(processId);
+        }
+
+        // "/proc/<id>/stat" reads "id (name) state parent ..."; the name may hold blanks and ')'.
+        private static uint ParentOf(int processId)
+        {
+            try
+            {
+                string stat = File.ReadAllText("/proc/" + processId + "/stat");
+                return uint.Parse(stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1]);
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
 
         public object this[string propertyName]
