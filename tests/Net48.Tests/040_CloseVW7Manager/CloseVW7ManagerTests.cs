@@ -42,5 +42,31 @@ namespace Net48.Tests.CloseVW7Manager
                 }
             }
         }
+
+        [Fact]
+        public void KillsTheChildrenOfTheServerManagerUi()
+        {
+            // A shell named like the manager UI that starts a child and waits for it; the child
+            // holds the shell's output open until it ends.
+            string dir = Path.Combine(Path.GetTempPath(), "CloseVW7ManagerTests", "shell");
+            Directory.CreateDirectory(dir);
+            string fake = Path.Combine(dir, ManagerName);
+            File.Copy("/bin/sh", fake, true);
+            var start = new ProcessStartInfo(fake, "-c \"sleep 60 & echo $!; wait\"") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process manager = Process.Start(start))
+            {
+                int child = int.Parse(manager.StandardOutput.ReadLine());
+                try
+                {
+                    RunProgram();
+                    Assert.True(manager.StandardOutput.ReadToEndAsync().Wait(5000));
+                }
+                finally
+                {
+                    try { Process.GetProcessById(child).Kill(); } catch (System.Exception) { }
+                    if (!manager.HasExited) manager.Kill();
+                }
+            }
+        }
     }
 }
