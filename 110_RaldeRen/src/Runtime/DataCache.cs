@@ -391,7 +391,8 @@ namespace RaldeRen.Runtime
                 {
                     var val = cache[name];
                     cache.Remove(name);
-                    finder.Remove(OnGetIndex(val));
+                    foreach (var idx in finder.Where(p => p.Value == name).Select(p => p.Key).ToArray())
+                        finder.Remove(idx);
 
                     return val;
                 }
