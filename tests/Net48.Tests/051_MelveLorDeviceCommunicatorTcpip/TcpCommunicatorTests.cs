@@ -50,6 +50,19 @@ namespace Net48.Tests.DeviceCommunicatorTcpip
         }
 
         [Fact]
+        public void AnswerCutOffByTheDeviceGivesNoInfoInsteadOfWaitingForever()
+        {
+            // The stand-in ends the session on a command it does not serve, such as the system info.
+            var agent = new RemoteAccessManagerStandIn();
+            IDeviceConnection connection = new TCPCommunicator().ConnectDeviceAsync(new ConnectionInfo { HostName = "127.0.0.1", Port = agent.Port, Timeout = 5 }).Result;
+
+            var ask = System.Threading.Tasks.Task.Run(() => connection.GetTargetSystemInfo());
+
+            Assert.True(ask.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Null(ask.Result);
+        }
+
+        [Fact]
         public void UnreachablePortGivesNoConnection()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
