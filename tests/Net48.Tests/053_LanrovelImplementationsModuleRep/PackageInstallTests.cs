@@ -74,6 +74,37 @@ namespace Net48.Tests.LanrovelPackages
         }
 
         [Fact]
+        public void RemovingAnApplicationWithoutItsFolderKeepsTheOtherApplications()
+        {
+            var root = folder.CreateSubdirectory("Repository");
+            IPackage installed = packageManager.OpenPackage(MakePackage("Axis", "Applications", "Application9400Strategy", "axis.lpk", "axis"));
+            IPackage other = packageManager.OpenPackage(MakePackage("Press", "Applications", "Application9400Strategy", "press.lpk", "press"));
+            var strategy = new Application9400InstallStrategy();
+            FileInfo kept = strategy.InstallModule(installed, installed.Modules[0], root);
+
+            // The other package has no folder of its own here (never unpacked, or removed already).
+            strategy.RemoveModule(other.Manifest, other.Modules[0], root);
+
+            Assert.True(File.Exists(kept.FullName));
+        }
+
+        [Fact]
+        public void RemovingHelpWithoutLanguageKeepsTheHelpOfALanguage()
+        {
+            var root = folder.CreateSubdirectory("Repository");
+            IPackage general = packageManager.OpenPackage(MakePackage("Help", "Help", "OnlineHelpStrategy", "general.chm", "general"));
+            IPackage german = packageManager.OpenPackage(MakePackage("Hilfe", "Help", "OnlineHelpStrategy", "hilfe.chm", "hilfe"));
+            german.Manifest.Properties["Language"] = "de";
+            var strategy = new OnlineHelpInstallStrategy();
+            strategy.InstallModule(general, general.Modules[0], root);
+            FileInfo kept = strategy.InstallModule(german, german.Modules[0], root);
+
+            strategy.RemoveModule(general.Manifest, general.Modules[0], root);
+
+            Assert.True(File.Exists(kept.FullName));
+        }
+
+        [Fact]
         public void StandardStrategyRefusesModulesOutsideTheRepository()
         {
             var root = folder.CreateSubdirectory("Repository");
