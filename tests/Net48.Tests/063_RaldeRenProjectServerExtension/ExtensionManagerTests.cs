@@ -118,6 +118,23 @@ namespace Net48.Tests.RaldeRenProjectServerExtension
             Assert.Empty(alarms.Changed);
         }
 
+        private class Tags : RaldeRen.ProjectServerExtension.NamedKeyedCollection<int, string>
+        {
+            protected override int OnGetIndex(string tag) => tag.Length;
+
+            protected override string OnGetName(string tag) => tag;
+        }
+
+        [Fact]
+        public void RemovingByNameDropsTheIndexTheEntryWasAddedUnder()
+        {
+            var tags = new Tags();
+            tags.Add(7, "Pump");
+
+            Assert.True(tags.Remove("Pump"));
+            Assert.False(tags.TryGetValue(7, out _));
+        }
+
         public void Dispose()
         {
             ExtensionManager.ExtensionsDir = null;
