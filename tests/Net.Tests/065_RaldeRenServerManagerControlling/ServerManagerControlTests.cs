@@ -127,6 +127,19 @@ namespace Net.Tests.ServerManagerControlling
         }
 
         [Fact]
+        public async Task Control_connects_and_loads_the_registrations_when_no_timeout_is_given()
+        {
+            var manager = CreateManager();
+            manager.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Mixer", RuntimeVersion = "7.2", ProjectDirectory = CreateServerProject("Mixer", "7.2") });
+            var control = new ServerManagerControl();
+
+            await control.ConnectAsync("127.0.0.1", CommunicationSettings.Default.LocalTcpPort ?? 7100, default(TimeSpan));
+
+            Assert.True(control.ProjectRegistrations.Contains("Mixer", "7.2"));
+            await control.DisconnectAsync();
+        }
+
+        [Fact]
         public void RegisterProject_refuses_a_path_that_does_not_exist()
         {
             var manager = CreateManager();
