@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
+using Microsoft.Extensions.Configuration;
 using RaldeRen.WebGateway;
 using Xunit;
 
@@ -79,6 +80,18 @@ namespace Net.Tests.WebGateway
 
         internal static Task SendAsync(ClientWebSocket ws, string text)
             => ws.SendAsync(Encoding.UTF8.GetBytes(text), WebSocketMessageType.Text, true, CancellationToken.None);
+
+        [Fact]
+        public void CommunicationTimeoutGivenAsPlainNumberIsSeconds()
+        {
+            var configuration = new ConfigurationBuilder()
+                .AddInMemoryCollection(new Dictionary<string, string> { ["CommunicationTimeout"] = "30" }).Build();
+            var options = new RaldeRen.WebGateway.AspNetCore.WebGatewayOptions();
+
+            new RaldeRen.WebGateway.AspNetCore.WebGatewayOptionsBinder(configuration).Configure(options);
+
+            Assert.Equal(TimeSpan.FromSeconds(30), options.CommunicationTimeout);
+        }
 
         [Fact]
         public async Task ClientAnsweringPingsStaysConnectedAndSilentClientIsClosed()
