@@ -106,5 +106,15 @@ namespace Net.Tests.RaldeRenRuntimeOpcUa
                 stub.Exit();
             }
         }
+
+        [Fact]
+        public void CertificateInformationTakesCountryCodesAndKeepsACommaInsideItsValue()
+        {
+            var information = new RemCreateCertificateInformation { CommonName = "Line 1", Organization = "Acme, Inc.", Country = "US" };
+
+            Assert.True(information.IsValidCountry());
+            Assert.False(new RemCreateCertificateInformation { Country = "EN" }.IsValidCountry()); // a language, no country
+            Assert.Equal("CN=Line 1, C=US, O=\"Acme, Inc.\"", information.CreateSubjectName());
+        }
     }
 }
