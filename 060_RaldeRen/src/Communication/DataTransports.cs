@@ -54,7 +54,7 @@ namespace RaldeRen.Communication
 		/// </summary>
 		public ChannelInfoTransport Clone()
 		{
-			return new ChannelInfoTransport { ChannelUri = ChannelUri, Owner = Owner, UnregisterMode = UnregisterMode };
+			return (ChannelInfoTransport)MemberwiseClone();
 		}
 
 		public override string ToString()
@@ -92,17 +92,7 @@ namespace RaldeRen.Communication
 		public InitialClientInfoTransport Clone()
 		{
 			// All fields are copied to the clone.
-			return new InitialClientInfoTransport
-			{
-				Id = Id,
-				Started = Started,
-				Alias = Alias,
-				UserName = UserName,
-				OSVersion = OSVersion,
-				MachineName = MachineName,
-				UserDomainName = UserDomainName,
-				DotNetVersion = DotNetVersion
-			};
+			return (InitialClientInfoTransport)MemberwiseClone();
 		}
 
 		public override string ToString()
