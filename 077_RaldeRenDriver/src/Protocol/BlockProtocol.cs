@@ -603,9 +603,10 @@ namespace RaldeRen.Driver.Protocol
 
         /// <summary>
         /// PUT the member values of a structure into the rawdata, in the member order of
-        /// GetStructureFromRawData.
+        /// GetStructureFromRawData. Returns the number of values taken, nested structures'
+        /// values included.
         /// </summary>
-        private void PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] values)
+        private int PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] values)
         {
             int valueIndex = 0;
             foreach (var member in structure.Members)
@@ -615,24 +616,13 @@ namespace RaldeRen.Driver.Protocol
                 {
                     object[] rest = new object[values.Length - valueIndex];
                     Array.Copy(values, valueIndex, rest, 0, rest.Length);
-                    PutStructureToRawData(communicationElement, member_Struct, rest);
-                    valueIndex += CountStructureValues(member_Struct);
+                    valueIndex += PutStructureToRawData(communicationElement, member_Struct, rest);
                     continue;
                 }
                 PutValueToRawData(communicationElement, member, values[valueIndex], -1, -1);
                 valueIndex++;
             }
-        }
-
-        private static int CountStructureValues(Structure structure)
-        {
-            int count = 0;
-            foreach (var member in structure.Members)
-            {
-                Structure member_Struct = member as Structure;
-                count += (member_Struct != null) ? CountStructureValues(member_Struct) : 1;
-            }
-            return count;
+            return valueIndex;
         }
 
         /// <summary>

@@ -160,16 +160,17 @@ namespace RaldeRen.Driver.Protocol
 			}
 		}
 
-		private void PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] value)
+		private int PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] value)
 		{
-			PutStructureToRawData(communicationElement, structure, value, 0);
+			return PutStructureToRawData(communicationElement, structure, value, 0);
 		}
 
 		/// <summary>
 		/// valueIndex walks the flat value array produced in GetStructureFromRawData order. A
-		/// nested structure receives the remaining tail of the array, starting at index 0.
+		/// nested structure receives the remaining tail of the array, starting at index 0. Returns
+		/// the index reached, so a nested call returns the number of values it took.
 		/// </summary>
-		private void PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] value, int valueIndex)
+		private int PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] value, int valueIndex)
 		{
 			foreach (Item member in structure.Members)
 			{
@@ -178,24 +179,13 @@ namespace RaldeRen.Driver.Protocol
 				{
 					object[] destinationArray = new object[value.Length - valueIndex];
 					Array.Copy(value, valueIndex, destinationArray, 0, value.Length - valueIndex);
-					PutStructureToRawData(communicationElement, memberStructure, destinationArray);
-					valueIndex += CountStructureValues(memberStructure);
+					valueIndex += PutStructureToRawData(communicationElement, memberStructure, destinationArray);
 					continue;
 				}
 				PutValueToRawData(communicationElement, member, value[valueIndex], -1, -1);
 				valueIndex++;
 			}
-		}
-
-		private static int CountStructureValues(Structure structure)
-		{
-			int count = 0;
-			foreach (Item member in structure.Members)
-			{
-				Structure memberStructure = member as Structure;
-				count += (memberStructure != null) ? CountStructureValues(memberStructure) : 1;
-			}
-			return count;
+			return valueIndex;
 		}
 
 		private BlockCommunicationElement CreateNewBlockCommunicationElement(BlockItemInfoBase itemInfo)
