@@ -762,11 +762,7 @@ namespace MelveLor.PDB.Access
                         // Popping this level makes the parent current again, so the caller's
                         // remaining lines keep running inside it.
                         mTransaction.Rollback();
-                        alTransactions.Remove(mTransaction);
-                        if (alTransactions.Count > 0)
-                            mTransaction = (OleDbTransaction)alTransactions[alTransactions.Count - 1];
-                        else
-                            mTransaction = null;
+                        PopTransaction();
                         return false;
                     }
                 }
@@ -776,11 +772,7 @@ namespace MelveLor.PDB.Access
             catch
             {
                 mTransaction.Rollback();
-                alTransactions.Remove(mTransaction);
-                if (alTransactions.Count > 0)
-                    mTransaction = (OleDbTransaction)alTransactions[alTransactions.Count - 1];
-                else
-                    mTransaction = null;
+                PopTransaction();
                 throw;
             }
 
@@ -788,12 +780,20 @@ namespace MelveLor.PDB.Access
             mTransaction.Commit();
             // Commit ends only this level. A later rollback of an outer level still undoes these
             // changes.
+            PopTransaction();
+            return true;
+        }
+
+        /// <summary>
+        /// Ends the current transaction level: the parent level, if any, becomes current again.
+        /// </summary>
+        private void PopTransaction()
+        {
             alTransactions.Remove(mTransaction);
             if (alTransactions.Count > 0)
                 mTransaction = (OleDbTransaction)alTransactions[alTransactions.Count - 1];
             else
                 mTransaction = null;
-            return true;
         }
 
         private bool cmdFeedback(string[] vcmd)
