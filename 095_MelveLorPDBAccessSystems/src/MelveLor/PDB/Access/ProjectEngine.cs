@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
 using System.Linq;
+using System.Threading.Tasks;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using RaldeRen.DataAccessLayerMdb.ProjectFileMdb;
@@ -301,16 +302,17 @@ namespace MelveLor.PDB.Access
 
 
         /// <summary>
-        /// async void: callers cannot await completion or catch a failure of the save; the
+        /// Returns only after the save has completed, so a failure of the save reaches the caller; the
         /// timestamp is written into the "Global" settings before saving so it is part of the saved
         /// file.
         /// </summary>
-        public async void Save()
+        public void Save()
         {
             var timeStamp = DateTime.Now.ToRaldeRenInvariantString();
             var globalSettings = new TcfgSystemHelper(projectFileMdb.TableContainer.Tables.GetTable<TcfgSystem>(), "Global");
             globalSettings.SetValue("DateLastModified", timeStamp);
-            await projectFileMdb.SaveAsync().ConfigureAwait(false);
+            var mdb = projectFileMdb;
+            Task.Run(() => mdb.SaveAsync()).GetAwaiter().GetResult();
         }
         private PlugInHelper plugInHelper;
         internal PlugInHelper PlugInHelper => plugInHelper;
