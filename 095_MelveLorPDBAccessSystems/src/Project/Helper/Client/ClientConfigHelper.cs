@@ -77,7 +77,7 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.Client
                 entry.EnumerationValues.Add(new EnumerationValue(i, projectSystemHelper.ResTexts.GetText("ClientConfigurationNode.Parameter.ClientTyp.EnumValue." + i.ToString())));
             }
             config.AddVisibleConfigurationEntry("BlinkCycle", FieldType.Decimal, "ClientConfigurationNode.Parameter.BlinkCycle");
-            config.AddVisibleConfigurationEntry("ToggleAlarmLineCycle", FieldType.Boolean, "ClientConfigurationNode.Parameter.ToggleAlarmLineCycle");
+            config.AddVisibleConfigurationEntry("ToggleAlarmLineCycle", FieldType.Decimal, "ClientConfigurationNode.Parameter.ToggleAlarmLineCycle");
             config.AddVisibleConfigurationEntry("TopAlarmToggleNormal", FieldType.Boolean, "ClientConfigurationNode.Parameter.TopAlarmToggleNormal");
             config.AddVisibleConfigurationEntry("EventLog", FieldType.Decimal, "ClientConfigurationNode.Parameter.EventLogFlags");
             config.AddVisibleConfigurationEntry("EventView", FieldType.Decimal, "ClientConfigurationNode.Parameter.EventViewFlags");
