@@ -52,9 +52,9 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.Runtime
             definition.AddVisibleConfigurationEntry("DisableStartStopExitMenu", FieldType.Boolean, "RuntimeConfiguration.Parameter.DisableStartStopExitMenu");
             definition.AddVisibleConfigurationEntry("DisableConfigurationDialog", FieldType.Boolean, "RuntimeConfiguration.Parameter.DisableConfigurationDialog");
             definition.AddVisibleConfigurationEntry("StorageWithNames", FieldType.Boolean, "RuntimeConfiguration.Parameter.StorageWithNames");
-            // Listed as Boolean, but the column and its default of 1825 are Int32. Both places
+            // Listed as Numeric, matching the Int32 column and its default of 1825. Both places
             // must be changed together if the field type changes.
-            definition.AddVisibleConfigurationEntry("CertificateValidTime", FieldType.Boolean, "RuntimeConfiguration.Parameter.CertificateValidTime");
+            definition.AddVisibleConfigurationEntry("CertificateValidTime", FieldType.Numeric, "RuntimeConfiguration.Parameter.CertificateValidTime");
             definition.AddVisibleConfigurationEntry("EnableStringArrays", FieldType.Boolean, "RuntimeConfiguration.Parameter.EnableStringArrays");
             definition.AddVisibleConfigurationEntry("ProjectServerExtensionsEnabled", FieldType.Boolean, "RuntimeConfiguration.Parameter.ProjectServerExtensionsEnabled");
 
