@@ -114,13 +114,13 @@ namespace MelveLor.PDB.Access.Systems.Recipe
     }
 
     /// <summary>
-    /// Only group-definition nodes are passed on for removal. Any other node type returns false
+    /// Only item-definition (recipe) nodes are passed on for removal. Any other node type returns false
     /// without changing anything.
     /// </summary>
     public bool RemoveNode(string viewNodeKey)
     {
       Node node = this.RecipeSystem.SystemRoot.FlatNodes[viewNodeKey];
-      if (node.NodeType == NodeTypes.GroupDefinition)
+      if (node.NodeType == NodeTypes.ItemDefinition)
       {
         return this.RecipeHelper.RemoveViewNode(node);
       }
