@@ -584,7 +584,12 @@ namespace RaldeRen.PDB.TORTABEX
 					fixedContentParameter = CreateFixedContentParameter(name, fileName, index, comment, storable);
 					attachedParameters.Add(fixedContentParameter);
 				}
-				SaveToBinaryFile(value, contentDirectory + @"\" + fileName);
+				if (!SaveToBinaryFile(value, contentDirectory + @"\" + fileName))
+				{
+					// Content that could not be written is not referenced by a parameter.
+					RemoveFixedContentParameterFile(contentDirectory, fixedContentParameter);
+					attachedParameters.Remove(fixedContentParameter);
+				}
 			}
 			else
 			{
