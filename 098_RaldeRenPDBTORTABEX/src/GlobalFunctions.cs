@@ -324,7 +324,7 @@ namespace RaldeRen.PDB.TORTABEX
 			LocalizedText localizedText;
 			if (!language.LocalizedTexts.TryGetValue(localizableName, out localizedText))
 			{
-				if (!String.IsNullOrEmpty(localizableName))
+				if (createNew && !String.IsNullOrEmpty(localizableName))
 				{
 					localizedText = new LocalizedText();
 					localizedText.Name = localizableName;
