@@ -50,14 +50,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Alarm
       EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
 
       this.itemDefinitionHelper.RemoveDefinitions(viewNode, newPdbAlarmGroup, editorTableHelper);
-      // Removals run before additions so that a name freed by a deleted row can be reused by an
-      // added row in the same save. AddDefinitions skips any name that still exists in the group.
-      // Modifications run last.
-      this.itemDefinitionHelper.AddDefinitions(viewNode, newPdbAlarmGroup, editorTableHelper);
+      // Removals and modifications run before additions so that a name freed by a deleted or
+      // renamed row can be reused by an added row in the same save. AddDefinitions skips any name
+      // that still exists in the group.
       // A fresh dictionary is passed for each save. It holds alarms parked under temporary names
       // while renames that swap or shift names are resolved, so it must not carry entries from an
       // earlier save.
       this.itemDefinitionHelper.ModifyDefinitions(viewNode, newPdbAlarmGroup, editorTableHelper, new Dictionary<string, RaldeRen.ProjectFileModel.Alarm>());
+      this.itemDefinitionHelper.AddDefinitions(viewNode, newPdbAlarmGroup, editorTableHelper);
 
       // The table's changes are accepted after the write-back, so the same edits are not applied
       // again on a later save.
@@ -452,20 +452,17 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Alarm
           RaldeRen.ProjectFileModel.Alarm dummyPdbAlarm = null;
           if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
           {
-            if (!newPdbAlarmGroup.Alarms.Contains(dataRowInfoModified.Name))
+            // If another row earlier in this save parked this row's real alarm under a temporary
+            // name, that alarm is taken back here and removed from the map. Example: rows A→B
+            // and B→A. Row one parks the old B under a temporary name and stores it under key
+            // "B", then renames A to B. Row two finds "B" (the former A), takes the parked alarm
+            // and renames it to A.
+            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
             {
-              // If another row earlier in this save parked this row's real alarm under a temporary
-              // name, that alarm is taken back here and removed from the map. Example: rows A→B
-              // and B→A. Row one parks the old B under a temporary name and stores it under key
-              // "B", then renames A to B. Row two finds "B" (the former A), sees that "A" is free,
-              // takes the parked alarm and renames it to A.
-              if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-              {
-                newPdbAlarm = dummyNameDefintions[dataRowInfoModified.OldName];
-                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-              }
+              newPdbAlarm = dummyNameDefintions[dataRowInfoModified.OldName];
+              dummyNameDefintions.Remove(dataRowInfoModified.OldName);
             }
-            else
+            if (newPdbAlarmGroup.Alarms.Contains(dataRowInfoModified.Name))
             {
               // The target name is still held by another alarm. That alarm is renamed to a unique
               // temporary name so the rename can go ahead without a duplicate. It is stored under
