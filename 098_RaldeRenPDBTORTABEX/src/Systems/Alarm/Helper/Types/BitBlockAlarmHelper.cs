@@ -428,10 +428,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 
                             //dann muß der andere umbenannt werden
                             dummyNameDefintions.Add(ambiguousDefinition.Name, ambiguousDefinition);
-                            // Parks the other bit under a new dummy name. The row's values are
-                            // written to it too; its own modified row, if present, writes them
-                            // again later.
-                            this.WriteInObject(ambiguousDefinition, dataRowInfoModified, GlobalFunctions.CreateNewDummyName());
+                            // Parks the other bit under a new dummy name. Only its name changes;
+                            // its texts move to the new key and its own values stay.
+                            string ambiguousOldLocalizableText = ambiguousDefinition.LocalizableText;
+                            ambiguousDefinition.Name = (string)GlobalFunctions.CreateNewDummyName();
+                            GlobalFunctions.RenameLanguageKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, ambiguousOldLocalizableText, ambiguousDefinition.LocalizableText);
                         }
                     }
 
