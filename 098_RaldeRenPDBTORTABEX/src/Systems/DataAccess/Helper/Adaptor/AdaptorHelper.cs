@@ -452,18 +452,18 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
 
 					String deactivatedChannels = "";
 					// The "Default" state's channels are always written back, before the change
-					// list, because edits to it may not show up as switch changes; this assumes
-					// the adaptor itself still has a state named "Default".
+					// list, because edits to it may not show up as switch changes; this is
+					// skipped when the adaptor itself no longer has a state named "Default".
 					if (states["Default"] != null)
 					{
 						deactivatedChannels = states["Default"].DeactivatedChannelsString;
 					}
 
-					if (deactivatedChannels.Length > 0)
+					if (definition.States["Default"] != null && deactivatedChannels.Length > 0)
 					{
 						definition.States["Default"].DeactivatedChannelNames = deactivatedChannels.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 					}
-					else
+					else if (definition.States["Default"] != null)
 					{
 						definition.States["Default"].DeactivatedChannelNames = null;
 					}
