@@ -976,7 +976,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                 editorTable.Columns.Add("ServerCertificate", this.opcUAChannelConfigDefaultValues.ServerCertificate, false);
                 editorTable.Columns.Add("CertificateLifetimeInMonths", this.opcUAChannelConfigDefaultValues.CertificateLifetimeInMonths, false);
                 editorTable.Columns.Add("DefaultAccesspath", this.opcUAChannelConfigDefaultValues.DefaultAccessPath, false);
-                editorTable.Columns.Add("OnCreateMonitorItemsDoNotUseRegisterNodes", opcUAChannelConfigDefaultValues.NodesRegistrationMode == RaldeRen.ProjectFileModel.OPCUANodesRegistrationMode.Both || opcUAChannelConfigDefaultValues.NodesRegistrationMode == RaldeRen.ProjectFileModel.OPCUANodesRegistrationMode.NoNodes, false);
+                editorTable.Columns.Add("OnCreateMonitorItemsDoNotUseRegisterNodes", !(opcUAChannelConfigDefaultValues.NodesRegistrationMode == RaldeRen.ProjectFileModel.OPCUANodesRegistrationMode.Both || opcUAChannelConfigDefaultValues.NodesRegistrationMode == RaldeRen.ProjectFileModel.OPCUANodesRegistrationMode.NoNodes), false);
                 editorTable.Columns.Add("OnReadingWritingVariablesUseNodeId", opcUAChannelConfigDefaultValues.NodesRegistrationMode == RaldeRen.ProjectFileModel.OPCUANodesRegistrationMode.Both || opcUAChannelConfigDefaultValues.NodesRegistrationMode == RaldeRen.ProjectFileModel.OPCUANodesRegistrationMode.InReadME, false);
                 editorTable.Columns.Add("UserName", this.opcUAChannelConfigDefaultValues.UserName, false);
                 editorTable.Columns.Add<string>("Password", null, false);
