@@ -125,6 +125,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Language {
                         // Renames happen in row order, so a target LCID can only be freed by a row
                         // processed earlier.
                         if(editorTableRow.OldID != editorTableRow.ID) {
+                            if(oldIdsByLcid.ContainsKey(editorTableRow.OldID)) {
+                                language = oldIdsByLcid[editorTableRow.OldID];
+                                oldIdsByLcid.Remove(editorTableRow.OldID);
+                            }
+
                             Language changeLanguage = FindLanguageByLcid(editorTableRow.ID);
                             if(changeLanguage != null) {
                                 // Dictionary.Add throws if two rows move different languages onto
@@ -133,11 +138,6 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Language {
                                 // Dummy LCIDs start above 1000000 so that, during the pass, they
                                 // do not collide with the locale IDs in the table.
                                 changeLanguage.Lcid = ++lcidDummyLcidStartWert;
-                            } else {
-                                if(oldIdsByLcid.ContainsKey(editorTableRow.OldID)) {
-                                    language = oldIdsByLcid[editorTableRow.OldID];
-                                    oldIdsByLcid.Remove(editorTableRow.OldID);
-                                }
                             }
                         }
 
