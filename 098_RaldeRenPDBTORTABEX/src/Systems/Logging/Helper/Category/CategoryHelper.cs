@@ -501,6 +501,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Category
 
                 // Each row gets its own empty list as the default value for this column.
                 editorTable.Columns.Add("ParamNames", typeof(List<TextAttachedParameterBase>)).DefaultValue = new List<TextAttachedParameterBase>();
+                editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
 
                 return editorTable;
             }
