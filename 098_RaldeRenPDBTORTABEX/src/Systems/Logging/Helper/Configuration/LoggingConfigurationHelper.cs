@@ -164,15 +164,18 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Configuration
                 loggingSystemHelper.NewPdbLoggingystem.Config.SaveUserName = (bool)dataRowInfoModified.GetValue(LoggingConfigurationConsts.Columns.SaveUsers, loggingConfigDefault.SaveUserName);
                 loggingSystemHelper.NewPdbLoggingystem.Config.SystemUserText = (string)dataRowInfoModified.GetValue(LoggingConfigurationConsts.Columns.SystemUserText, loggingConfigDefault.SystemUserText);
 
-                HistoricalFileStorageHandlerConfiguration configuration = loggingSystemHelper.NewPdbLoggingystem.StorageHandlerConfigurations.FirstOrDefault(x => x.GetType() == typeof(HistoricalFileStorageHandlerConfiguration)) as HistoricalFileStorageHandlerConfiguration;
-                if (configuration == null)
+                if (loggingSystemHelper.NewPdbLoggingystem.StorageHandlerConfigurations != null)
                 {
-                    // A storage configuration created here has no default directory set, unlike
-                    // the one created when the row is filled.
-                    configuration = new HistoricalFileStorageHandlerConfiguration();
-                    loggingSystemHelper.NewPdbLoggingystem.StorageHandlerConfigurations.Add(configuration);
+                    HistoricalFileStorageHandlerConfiguration configuration = loggingSystemHelper.NewPdbLoggingystem.StorageHandlerConfigurations.FirstOrDefault(x => x.GetType() == typeof(HistoricalFileStorageHandlerConfiguration)) as HistoricalFileStorageHandlerConfiguration;
+                    if (configuration == null)
+                    {
+                        // A storage configuration created here has no default directory set, unlike
+                        // the one created when the row is filled.
+                        configuration = new HistoricalFileStorageHandlerConfiguration();
+                        loggingSystemHelper.NewPdbLoggingystem.StorageHandlerConfigurations.Add(configuration);
+                    }
+                    historicalFileStorageHelper.SetDataRowToConfiguration(dataRowInfoModified, configuration);
                 }
-                historicalFileStorageHelper.SetDataRowToConfiguration(dataRowInfoModified, configuration);
             }
         }
         #endregion helper methods
