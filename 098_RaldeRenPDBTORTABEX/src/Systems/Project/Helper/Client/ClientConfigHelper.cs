@@ -275,9 +275,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.Client
             row["IsMultiServer"] = this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.MultipleServerEnabled;
             row["UseDefaultServerNameAsPrefix"] = this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.UseDefaultServerNameAsPrefix;
             // An empty or null DefaultServerName shows the name of the first server config
-            // instead, so ServerProjectConfigs must hold at least one entry here or the index
-            // throws.
-            row["DefaultServerName"] = string.IsNullOrEmpty(this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.DefaultServerName) ? this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs[0].Name : this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.DefaultServerName;
+            // instead, or an empty name when there is no server config.
+            row["DefaultServerName"] = string.IsNullOrEmpty(this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.DefaultServerName) ? (this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs.Count > 0 ? this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs[0].Name : "") : this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.DefaultServerName;
             // User server and the per-area default servers are read from the multi-server system
             // config by the RemRaldeRenServers name; the two filter columns receive server lists
             // instead of a single name.
@@ -357,10 +356,10 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.Client
                 // not written back here; only DefaultServerName is stored.
                 this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.DefaultServerName = editorTableRow.GetValueTyped("DefaultServerName", this.clientConfigDefaultValues.DefaultServerName);
 
-                // Connection values are written back only when multi-server is off and at least
-                // one server config exists, and then only into the first one; in multi-server mode
+                // Connection values are written back only when multi-server is off and exactly
+                // one server config exists, and then only into that one; in multi-server mode
                 // the edited connection columns are not stored.
-                if (!this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.MultipleServerEnabled && this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs.Count > 0)
+                if (!this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.MultipleServerEnabled && this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs.Count == 1)
                 {
                     this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs[0].ConnectionTimeout = TimeSpan.FromSeconds((int)editorTableRow.GetValue<int>("ConnectionTimeout", Convert.ToInt32(this.serverProjectConfigTypeDefaultValues.ConnectionTimeout.TotalSeconds)));
                     this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs[0].Timeout = TimeSpan.FromSeconds((int)editorTableRow.GetValue<int>("RPCTimeOut", Convert.ToInt32(this.serverProjectConfigTypeDefaultValues.Timeout.TotalSeconds)));
