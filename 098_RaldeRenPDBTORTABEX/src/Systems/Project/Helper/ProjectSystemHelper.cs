@@ -321,9 +321,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper
 		/// <param name="editorTable">the given Node</param>
 		public void SetSubGroupEditorTableToProjectFile(Node viewNode, EditorTable editorTable)
 		{
-			// Writing back accepts only ServerProjectView nodes, a different type from the
-			// ServerProject nodes the matching reader accepts.
-			if (viewNode != null && viewNode.NodeType == NodeTypes.ServerProjectView)
+			// Writing back accepts only ServerProject nodes, the same type the matching reader
+			// accepts.
+			if (viewNode != null && viewNode.NodeType == NodeTypes.ServerProject)
 			{
 				serverProjectHelper.SetParameterFromView(viewNode, editorTable);
 			}
