@@ -382,7 +382,10 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
                         // Dictionary.Add throws when the same existing name is parked twice in one
                         // batch.
                         dummyNameDefintions.Add(definitionExisting.Name, definitionExisting);
-                        this.ModifyDefinition(definitionExisting, viewNodeExisting, dataRowInfoModified, GlobalFunctions.CreateNewDummyName());
+                        string dummyName = (string)GlobalFunctions.CreateNewDummyName();
+                        this.projectSystemHelper.ProjectSystem.RenameServerNamesInClientConfig(definitionExisting.Parent, definitionExisting.Name, dummyName);
+                        definitionExisting.Name = dummyName;
+                        this.UpdateViewNodeEdit(viewNodeExisting, definitionExisting.Name, definitionExisting.GetHierarchicalItemKey());
                     }
                 }
                 this.ModifyDefinition(definitionEdit, viewNodeEdit, dataRowInfoModified, null);
@@ -565,8 +568,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
                     definition.ServerMachine = (string)dataRowInfo.GetValue("ServerComputerName", this.serverProjectConfigTypeDefaultValues.ServerMachine);
                     definition.ServerProjectName = (string)dataRowInfo.GetValue("ServerProject", this.serverProjectConfigTypeDefaultValues.ServerProjectName);
                     definition.ServerPort = (int)dataRowInfo.GetValue("ServerPort", this.serverProjectConfigTypeDefaultValues.ServerPort);
-                    definition.ConnectionTimeout = TimeSpan.FromSeconds((int)dataRowInfo.GetValue("ConnectionTimeout", this.serverProjectConfigTypeDefaultValues.ConnectionTimeout));
-                    definition.Timeout = TimeSpan.FromSeconds((int)dataRowInfo.GetValue("RPCTimeOut", this.serverProjectConfigTypeDefaultValues.Timeout));
+                    definition.ConnectionTimeout = TimeSpan.FromSeconds((int)dataRowInfo.GetValue("ConnectionTimeout", Convert.ToInt32(this.serverProjectConfigTypeDefaultValues.ConnectionTimeout.TotalSeconds)));
+                    definition.Timeout = TimeSpan.FromSeconds((int)dataRowInfo.GetValue("RPCTimeOut", Convert.ToInt32(this.serverProjectConfigTypeDefaultValues.Timeout.TotalSeconds)));
                     definition.MaxReconnect = (int?)dataRowInfo.GetValue("MaxReconnect", this.serverProjectConfigTypeDefaultValues.MaxReconnect);
                     definition.ConnectionAttempts = (int)dataRowInfo.GetValue("ConnectionAttempts", this.serverProjectConfigTypeDefaultValues.ConnectionAttempts);
 
@@ -590,8 +593,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
                         redundancyServerProjectConfig.ConnectSlaveAtStartUp = (bool)dataRowInfo.GetValue("ConnectSlaveAtStartUp", this.redundancyServerProjectConfigDefaultValues.ConnectSlaveAtStartUp);
                         redundancyServerProjectConfig.SlaveServerMachine = (string)dataRowInfo.GetValue("SlaveComputerName", this.redundancyServerProjectConfigDefaultValues.SlaveServerMachine);
                         redundancyServerProjectConfig.SlaveServerPort = (int)dataRowInfo.GetValue("SlaveServerPort", this.redundancyServerProjectConfigDefaultValues.SlaveServerPort);
-                        redundancyServerProjectConfig.SlaveConnectDelay = TimeSpan.FromMilliseconds((int)dataRowInfo.GetValue("SlaveConnectDelay", this.redundancyServerProjectConfigDefaultValues.SlaveConnectDelay));
-                        redundancyServerProjectConfig.RedundancyVariableInitializationDelay = TimeSpan.FromMilliseconds((int)dataRowInfo.GetValue("VariableInitializationDelay", this.redundancyServerProjectConfigDefaultValues.RedundancyVariableInitializationDelay));
+                        redundancyServerProjectConfig.SlaveConnectDelay = TimeSpan.FromMilliseconds((int)dataRowInfo.GetValue("SlaveConnectDelay", Convert.ToInt32(this.redundancyServerProjectConfigDefaultValues.SlaveConnectDelay.TotalMilliseconds)));
+                        redundancyServerProjectConfig.RedundancyVariableInitializationDelay = TimeSpan.FromMilliseconds((int)dataRowInfo.GetValue("VariableInitializationDelay", Convert.ToInt32(this.redundancyServerProjectConfigDefaultValues.RedundancyVariableInitializationDelay.TotalMilliseconds)));
                         // The hierarchical item key comes from the object now in the collection.
                         // After a swap the node must point at the new object, or later lookups
                         // through the key would hit the removed one.
