@@ -309,9 +309,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Trend
                     definition.DataFilters.SetConfig<TrendValueFilterConfiguration>(filter =>
                     {
                         filter.Mode = (TrendValueFilterMode)dataRowInfo.GetValue("Filter", trendValueFilterDefaultValues.Mode);
-                        // Convert.ToUInt32 throws OverflowException on a negative depth entered in
-                        // the table.
-                        filter.Depth = Convert.ToUInt32(dataRowInfo.GetValue("FilterDepth", trendValueFilterDefaultValues.Depth));
+                        // A negative depth entered in the table falls back to the default depth.
+                        long depth = Convert.ToInt64(dataRowInfo.GetValue("FilterDepth", trendValueFilterDefaultValues.Depth));
+                        filter.Depth = depth < 0 ? trendValueFilterDefaultValues.Depth : Convert.ToUInt32(depth);
                     });
                     definition.DataFilters.SetConfig<TrendHysteresisConfiguration>(filter =>
                     {
