@@ -379,6 +379,8 @@ namespace MelveLor.PDB.XML
                         _dbConnect.XmlDBManger.ValidateSubNode(xpath, textXPath);
 
 
+                        _dbConnect.SetDefaultText(textXPath + "/child::Groups/child::Group[@Name='" + name + "']", textXPath + "/child::Groups", name, "");
+
                         string nodeName = name;
                         string nodeKey;
                         if (parentNode.NodeType == NodeTypes.ValueAlarmTypes)
@@ -1959,6 +1961,7 @@ namespace MelveLor.PDB.XML
                         {
                             _dbConnect.EndTransaction("/child::MelveLorProjectFile/child::AlarmSystem", false);
                             _dbConnect.EndTransaction("/child::MelveLorProjectFile/child::LanguageSwitching/child::TextSystem", false);
+                            return;
                         }
                         _dbConnect.EndTransaction("/child::MelveLorProjectFile/child::AlarmSystem", true);
                         _dbConnect.EndTransaction("/child::MelveLorProjectFile/child::LanguageSwitching/child::TextSystem", true);
