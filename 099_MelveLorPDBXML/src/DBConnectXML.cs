@@ -565,10 +565,10 @@ namespace MelveLor.PDB.XML
             XmlNode parentsNode = _xmlDBManager.ProjectDataBase.SelectSingleNode(xpathParent, _xmlDBManager.NamespaceManager);
             if (parentsNode.SelectSingleNode("child::" + childName, _xmlDBManager.NamespaceManager) == null)
             {
-                // A missing child is inserted at the index its element has in the parent's schema
-                // sequence, keeping the schema order. With sequence A, B, C and children A and C
-                // present, B goes before C. When the index is past the last child, ChildNodes
-                // yields null and InsertBefore appends.
+                // A missing child is inserted before the first existing child whose element comes
+                // later in the parent's schema sequence, keeping the schema order. With sequence
+                // A, B, C and children A and C present, B goes before C. When there is no such
+                // child, ChildNodes yields null and InsertBefore appends.
                 int pos = parentsNode.ChildNodes.Count;
                 if (parentsNode.HasChildNodes)
                 {
@@ -582,7 +582,7 @@ namespace MelveLor.PDB.XML
                             {
                                 if ((schemaSequence.Items[i] as XmlSchemaElement).Name == childName)
                                 {
-                                    pos = i;
+                                    pos = GetSchemaInsertPosition(parentsNode, schemaSequence, i);
                                     break;
                                 }
                             }
@@ -772,26 +772,35 @@ namespace MelveLor.PDB.XML
                 //and xpathDatasetGroupParent is set to the dataset's name
                 if (xpathText != null)
                 {
-                    // xpathText must contain "Group", or LastIndexOf gives -1 and IndexOf throws.
-                    // For ".../child::Groups/child::Group[@Name='G1']/child::Texts/child::Text"
-                    // the last "Group" is the one in "Group[", so the parent becomes
-                    // ".../child::Group[@Name='G1']". A path ending in
-                    // "/child::Groups/child::Group" addresses the group texts themselves, and its
-                    // parent is the part before that suffix.
-                    int groupNamePosStart = xpathText.LastIndexOf("Group");
-                    int groupNamePosEnd = xpathText.IndexOf('/', groupNamePosStart);
-
-                    if (groupNamePosEnd >= 0)
-                        xpathDatasetGroupParent = xpathText.Substring(0, groupNamePosEnd);
-                    else
+                    try
                     {
-                        string grouptextPath = "/child::Groups/child::Group";
-                        if (xpathText.EndsWith(grouptextPath))
-                            xpathDatasetGroupParent = xpathText.Substring(0, xpathText.Length - grouptextPath.Length);
-                    }
+                        // xpathText must contain "Group", or LastIndexOf gives -1 and IndexOf throws.
+                        // For ".../child::Groups/child::Group[@Name='G1']/child::Texts/child::Text"
+                        // the last "Group" is the one in "Group[", so the parent becomes
+                        // ".../child::Group[@Name='G1']". A path ending in
+                        // "/child::Groups/child::Group" addresses the group texts themselves, and its
+                        // parent is the part before that suffix.
+                        int groupNamePosStart = xpathText.LastIndexOf("Group");
+                        int groupNamePosEnd = xpathText.IndexOf('/', groupNamePosStart);
 
-                    if (bUseTransactions)
-                        BeginTransaction(xpathDatasetGroupParent);
+                        if (groupNamePosEnd >= 0)
+                            xpathDatasetGroupParent = xpathText.Substring(0, groupNamePosEnd);
+                        else
+                        {
+                            string grouptextPath = "/child::Groups/child::Group";
+                            if (xpathText.EndsWith(grouptextPath))
+                                xpathDatasetGroupParent = xpathText.Substring(0, xpathText.Length - grouptextPath.Length);
+                        }
+
+                        if (bUseTransactions)
+                            BeginTransaction(xpathDatasetGroupParent);
+                    }
+                    catch
+                    {
+                        if (bUseTransactions)
+                            EndTransaction(xpathParent, true);
+                        throw;
+                    }
                 }
 
                 //process dataset groups
@@ -889,8 +898,8 @@ namespace MelveLor.PDB.XML
 
                                 // Dataset texts live under the group node found through the
                                 // "Group" segment. Group texts, addressed by the
-                                // "/child::Groups/child::Group" suffix, are written with an empty
-                                // group path.
+                                // "/child::Groups/child::Group" suffix, are added as "Group"
+                                // entries when missing, otherwise written with an empty group path.
                                 if (groupNamePosEnd >= 0)
                                 {
                                     string groupTextNodeForGroupParent = xpathText.Substring(0, groupNamePosEnd);
@@ -917,7 +926,10 @@ namespace MelveLor.PDB.XML
                                         //group's text
                                         string attrTextGroup = (string)row[fullColumnNameText];
                                         string paramNamesGroup = (string)row[fullColumnNameParamNames];
-                                        SetDefaultText(xpathTextModify, "", attrTextGroup, paramNamesGroup);
+                                        if (_xmlDBManager.ProjectDataBase.SelectSingleNode(xpathTextModify, _xmlDBManager.NamespaceManager) == null && _xmlDBManager.LanguageDataBases[DefaultLanguageLCID].SelectSingleNode(xpathTextModify, _xmlDBManager.NamespaceManager) == null)
+                                            AddTextSystemNode(xpathText.Substring(0, xpathText.Length - grouptextPath.Length), "Groups", "Group", row[identifierName, DataRowVersion.Original].ToString(), attrTextGroup, paramNamesGroup);
+                                        else
+                                            SetDefaultText(xpathTextModify, "", attrTextGroup, paramNamesGroup);
                                     }
                                 }
                             }
@@ -1187,6 +1199,23 @@ namespace MelveLor.PDB.XML
         #endregion
 
         #region PRIVATE METHODS
+        /// <summary>
+        /// Index of the first child whose element comes after the given schema index, or the child count.
+        /// </summary>
+        private static int GetSchemaInsertPosition(XmlNode parentsNode, XmlSchemaSequence schemaSequence, int schemaIndex)
+        {
+            for (int c = 0; c < parentsNode.ChildNodes.Count; c++)
+            {
+                for (int j = schemaIndex + 1; j < schemaSequence.Items.Count; j++)
+                {
+                    XmlSchemaElement element = schemaSequence.Items[j] as XmlSchemaElement;
+                    if (element != null && element.Name == parentsNode.ChildNodes[c].LocalName)
+                        return c;
+                }
+            }
+            return parentsNode.ChildNodes.Count;
+        }
+
         /// <summary>
         /// Internel method of <see cref="DBConnectXML"/>
         /// </summary> 
