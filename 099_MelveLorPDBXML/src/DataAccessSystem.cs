@@ -435,7 +435,7 @@ namespace MelveLor.PDB.XML
                                     channel.NodeType == NodeTypes.ChannelOPCUA ||
                                     channel.NodeType == NodeTypes.ChannelDRV)
                                 {
-                                    if (channel.DBParameters["Name"].Value == dataRow["Name", DataRowVersion.Original])
+                                    if (object.Equals(channel.DBParameters["Name"].Value, dataRow["Name", DataRowVersion.Original]))
                                     {
                                         foundChannelNode = channel;
                                         break;
@@ -455,15 +455,16 @@ namespace MelveLor.PDB.XML
 
                         case DataRowState.Modified:
 
-                            // Only OPC and OPC UA channels are matched here; a modified driver
-                            // channel row finds no node and is skipped.
+                            // OPC, OPC UA and driver channels are matched here; a row without a
+                            // matching node is skipped.
                             Node channelNode = null;
                             foreach (Node channel in _systemRoot.FlatNodes["Channels"].Children)
                             {
                                 if (channel.NodeType == NodeTypes.Channel ||
-                                    channel.NodeType == NodeTypes.ChannelOPCUA)
+                                    channel.NodeType == NodeTypes.ChannelOPCUA ||
+                                    channel.NodeType == NodeTypes.ChannelDRV)
                                 {
-                                    if (channel.DBParameters["Name"].Value == dataRow["Name", DataRowVersion.Original])
+                                    if (object.Equals(channel.DBParameters["Name"].Value, dataRow["Name", DataRowVersion.Original]))
                                     {
                                         channelNode = channel;
                                         break;
