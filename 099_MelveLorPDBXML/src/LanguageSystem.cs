@@ -196,6 +196,7 @@ namespace MelveLor.PDB.XML
                 }
                 catch (Exception e)
                 {
+                    ErrLog.Log(MethodBase.GetCurrentMethod(), "", e, ErrorType.Error);
                     _dbConnect.EndTransaction(XPathParent, false);
                     return null;
                 }
@@ -822,6 +823,8 @@ namespace MelveLor.PDB.XML
                                     // SetParameter call below then renames it to the name the user
                                     // entered.
                                     Node newNode = AddNode(node.Key);
+                                    if (newNode == null)
+                                        break;
 
                                     dataPage = GetParameter(newNode);
                                     row = dataPage.Rows[0];
