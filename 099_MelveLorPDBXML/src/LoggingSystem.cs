@@ -394,11 +394,14 @@ namespace MelveLor.PDB.XML
 						// category case.
 						_dbConnect.XmlDBManger.ValidateSubNode(xpathNodeOfCategoriesSystem, xpathNodeOfTextSystem);
 
+						//Set DefaultLanguageText
+						_dbConnect.SetDefaultText(xpathNodeOfTextSystem + "/child::Groups/child::Group[@Name='" + newName + "']", xpathNodeOfTextSystem + "/child::Groups", newName, "");
+
 						//Create new nodes in node tree
 
 						string name = newName;
-						// Unlike the category case, no default text is set here, so the read of
-						// the "Text" attribute below relies on the group already carrying one.
+						// As in the category case, the default text is set above, so the read of
+						// the "Text" attribute below finds it on the new group.
 						string key = "Event" + (_eventID++).ToString();
 
 						newNode = new Node(this.SystemType, NodeTypes.Event, name, key, parentkey);
@@ -962,9 +965,9 @@ namespace MelveLor.PDB.XML
 								if (node.NodeType == NodeTypes.Event)
 								{
 									// In the project database the LogText entry carries only
-									// Params, set to empty here; its Text goes into the default
-									// language database just below.
-									this.SetLogTextDBParameter(textNode, "");
+									// Params, taken from the row here; its Text goes into the
+									// default language database just below.
+									this.SetLogTextDBParameter(textNode, row["ParamNamesLogText"] as string ?? "");
 								}
 
 								//Set Text
