@@ -588,10 +588,11 @@ namespace MelveLor.PDB.XML {
                 }
             }
             catch (Exception) {
-				// This closes the transaction with false and rejects the node's changes. The line
-				// after the catch still runs, so EndTransaction is then called again with true.
+				// This closes the transaction with false and rejects the node's changes. It then
+				// returns, so the EndTransaction call with true after the catch does not run.
 				_dbConnect.EndTransaction("/child::MelveLorProjectFile/child::Configuration", false);
                 actNode.RejectChanges();
+                return;
             }
             _dbConnect.EndTransaction("/child::MelveLorProjectFile/child::Configuration", true);
         }
