@@ -633,6 +633,7 @@ namespace MelveLor.PDB.XML
                     recipeColumnTypes.Add("StandardValue", typeof(double));
                     recipeColumnTypes.Add("SaveChanges", typeof(bool));
                     recipeColumnTypes.Add("SaveSubRecipes", typeof(bool));
+                    recipeColumnTypes.Add("Options", typeof(int));
 
                     String selectPath = "/child::MelveLorProjectFile/child::RecipeSystem/child::Recipes/child::Recipe";
                     groups = _dbConnect.GetFilledEditorTableFromXPath("Recipe", selectPath, recipeColumnTypes, null, null);
@@ -794,6 +795,10 @@ namespace MelveLor.PDB.XML
                                             // name; the grid's values are then written through
                                             // SetParameter, which renames it.
                                             Node addedNode = AddNode(node.Key);
+                                            if (addedNode == null)
+                                            {
+                                                break;
+                                            }
                                             EditorTable par = GetParameter(addedNode);
                                             DataRow sr = par.Rows[0];
 
