@@ -1394,8 +1394,11 @@ namespace MelveLor.PDB.XML
                                         searchName = (string)row["Name", DataRowVersion.Original];
                                         xpath = "/child::MelveLorProjectFile/child::UserSystem/child::UserGroups/child::UserGroup/child::Rights/child::Right[@Name='" + searchName + "']";
                                         pendIter = _dbConnect.ProjectDB.CreateNavigator().Select(xpath, _dbConnect.NamespaceManager);
+                                        List<XPathNavigator> pendNodes = new List<XPathNavigator>();
                                         while (pendIter.MoveNext())
-                                            pendIter.Current.DeleteSelf();
+                                            pendNodes.Add(pendIter.Current.Clone());
+                                        foreach (XPathNavigator pendNode in pendNodes)
+                                            pendNode.DeleteSelf();
                                         break;
                                     }
                                 case DataRowState.Modified:
