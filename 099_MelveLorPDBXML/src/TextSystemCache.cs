@@ -237,13 +237,15 @@ namespace MelveLor.PDB.XML
 				string text = "";
 				// Cloned for each project group so every search starts from the same position,
 				// whatever order the groups appear in.
-				XPathNavigator iterNavi = textGroupIter.Current.Clone();
+				XPathNodeIterator searchIter = textGroupIter.Clone();
+				XPathNavigator iterNavi = null;
 
 				bool found = false;
-				while (iterNavi.MoveToNext())
+				while (searchIter.MoveNext())
 				{
-					if (pdbGroup.Name == iterNavi.GetAttribute("Name", ""))
+					if (pdbGroup.Name == searchIter.Current.GetAttribute("Name", ""))
 					{
+						iterNavi = searchIter.Current.Clone();
 						text = iterNavi.GetAttribute("Text", "");
 						found = true;
 						break;
@@ -269,12 +271,13 @@ namespace MelveLor.PDB.XML
 									break;
 								}
 							}
-							// Returns to the group element so the next key and the recursive call
+							// Returns to the group element so the next key and the Groups step
 							// below both start from the group.
 							iterNavi.MoveToParent();
 						}
 					}
 
+					iterNavi.MoveToChild("Groups", "");
 					this.ReadLDB(lcid, pdbGroup, iterNavi); //recursive aufruf
 				}
 			}
