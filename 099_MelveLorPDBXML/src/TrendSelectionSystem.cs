@@ -152,8 +152,17 @@ namespace MelveLor.PDB.XML
 					string path = "/child::MelveLorProjectFile/child::ArchiveSystem/child::Archives/child::Archive[@Name=" + ToXPathLiteral(Convert.ToString(node.DBParameters["Name"].Value)) + "]/child::Trends/child::Trend";
 					elementsTable = _dbConnect.GetFilledEditorTableFromXPath("Trend", path, fieldTypes);
 					// If the archive holds two trends with the same name, setting Unique here
-					// fails.
-					elementsTable.Columns["Name"].Unique = true;
+					// fails and the column is left without the constraint.
+					try
+					{
+						elementsTable.Columns["Name"].Unique = true;
+					}
+					catch (ArgumentException)
+					{
+					}
+					catch (System.Data.DataException)
+					{
+					}
 					// This walks backwards because RemoveAt shifts the later columns down, and a
 					// forward loop would skip the next one.
 					for (int i = elementsTable.Columns.Count-1; i >= 0; i--)
