@@ -803,6 +803,8 @@ namespace MelveLor.PDB.XML
                                     // name. The row's values, including its Name, are then applied
                                     // as an edit, and that edit renames the archive.
                                     Node aNode = this.AddNode(node.Key);
+                                    if (aNode == null)
+                                        break;
                                     EditorTable editorTable = this.GetParameter(aNode);
                                     DataRow editedRow = editorTable.Rows[0];
                                     foreach (DataColumn column in changes.Columns)
