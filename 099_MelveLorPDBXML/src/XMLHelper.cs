@@ -167,15 +167,15 @@ namespace MelveLor.PDB.XML
 
                     DataColumn column = null;
 
-                    // The existence check uses the XML attribute name, while a new column is added
-                    // under the translated name when a translation base is set.
+                    if (table.TranslationBaseName != null)
+                    {
+                        columnName = TranslationService.TranslateName(table.TranslationBaseName, attribute.Name, DatabaseTypes.Xml, DatabaseTypes.Database);
+                    }
+
+                    // The existence check and a new column both use the translated name when a
+                    // translation base is set.
                     if (!table.Columns.Contains(columnName))
                     {
-                        if (table.TranslationBaseName != null)
-                        {
-                            columnName = TranslationService.TranslateName(table.TranslationBaseName, attribute.Name, DatabaseTypes.Xml, DatabaseTypes.Database);
-                        }
-
                         Type attributeType = attribute.AttributeSchemaType.Datatype.ValueType;
                         // Byte and sbyte schema types are stored as int columns.
                         if (attributeType == typeof(byte) || attributeType == typeof(sbyte))
@@ -195,10 +195,10 @@ namespace MelveLor.PDB.XML
 
                         if (attribute.DefaultValue != null)
                         {
-                            string defaultValue = attribute.DefaultValue;
+                            object defaultValue = attribute.DefaultValue;
                             if (attributeType == typeof(float) || attributeType == typeof(double) || attributeType == typeof(decimal))
                             {
-                                defaultValue = Convert.ToString(attribute.DefaultValue, CultureInfo.InvariantCulture);
+                                defaultValue = Convert.ChangeType(attribute.DefaultValue, attributeType, CultureInfo.InvariantCulture);
                             }
 
                             if (specialTypes != null && specialTypes.ContainsKey(attribute.Name))
@@ -206,7 +206,7 @@ namespace MelveLor.PDB.XML
                                 // With a special type, the default text is converted with the same
                                 // rules as the attribute values. Otherwise the string is assigned
                                 // and the column's type decides the conversion.
-                                column.DefaultValue = ConvertToDatabasetype(defaultValue, (Type)specialTypes[attribute.Name]);
+                                column.DefaultValue = ConvertToDatabasetype(attribute.DefaultValue, (Type)specialTypes[attribute.Name]);
                             }
                             else
                             {
