@@ -131,7 +131,12 @@ namespace MelveLor.PDB.XML
 		public string ProjectFullName { get { return _sProjectFullName; } }
         public string Namespace { get { return _sNamespace; } }
         public XmlNamespaceManager NamespaceManager { get { return _namespaceManager; } }
-		public XmlDocument ProjectDataBase { get { return _xmlProjectDB; } }
+		public XmlDocument ProjectDataBase 
+            { 
+                get { 
+                    if (!IsInitialized)
+                        WaitForInitialize();
+                    return _xmlProjectDB; } }
 		public Dictionary<string, XmlDocument> LanguageDataBases 
             { 
                 get { 
@@ -338,9 +343,8 @@ namespace MelveLor.PDB.XML
         {
             lock (this)
             {
-                // Nothing is written unless the project file changed; a change only in a language
-                // document waits until the project changes too.
-                if (_changedDocuments.Contains(_xmlProjectDB))
+                // Nothing is written unless a document changed.
+                if (_changedDocuments.Count > 0)
                 {
                     try
                     {
@@ -403,9 +407,9 @@ namespace MelveLor.PDB.XML
                     // Validation runs after the cleanup, and its errors are only logged, so saving
                     // goes on regardless.
                     this.ValidateAll();
-                    // Language documents are written only if the project file was written; each is
-                    // skipped unless it is on the changed list.
-                    if (this.Save(_xmlProjectDB, _sProjectFullName))
+                    // Language documents are written only if the project file was written or did not
+                    // change; each is skipped unless it is on the changed list.
+                    if (this.Save(_xmlProjectDB, _sProjectFullName) || !_changedDocuments.Contains(_xmlProjectDB))
                     {
                         foreach (string language in _dictLanguageDBs.Keys)
                         {
@@ -421,12 +425,12 @@ namespace MelveLor.PDB.XML
             bool saved = false;
             try
             {
-                // Taken off the list before writing; if writing fails, the document stays
-                // unobserved and off the list until it is observed again.
+                // Taken off the list after writing; if writing fails, the document stays
+                // on the list and is written by the next save.
                 if (_changedDocuments.Contains(document))
                 {
-                    _changedDocuments.Remove(document);
                     document.Save(sFileName);
+                    _changedDocuments.Remove(document);
                     ObserveXmlDocument(document);
                     saved = true;
                 }
@@ -446,11 +450,13 @@ namespace MelveLor.PDB.XML
         {
             lock (this)
             {
-                _xmlProjectDB.Validate(_validationEventHandler);
+                if (_xmlProjectDB.Schemas.Count > 0)
+                    _xmlProjectDB.Validate(_validationEventHandler);
 
                 foreach (XmlDocument lang in _dictLanguageDBs.Values)
                 {
-                    lang.Validate(_validationEventHandler);
+                    if (lang.Schemas.Count > 0)
+                        lang.Validate(_validationEventHandler);
                 }
             }
         }
@@ -665,6 +671,8 @@ namespace MelveLor.PDB.XML
                 ErrLog.Log(MethodBase.GetCurrentMethod(), string.Format("Filename'{0}'", fileName), ex, ErrorType.Warning);
                 // The retry skips character checks; since this changes the shared settings, every
                 // later load with them skips the check too.
+                if (xmlReaderSettings == null)
+                    xmlReaderSettings = new XmlReaderSettings();
                 xmlReaderSettings.CheckCharacters = false;
                 using (XmlReader reader = XmlReader.Create(fileName, xmlReaderSettings))
                 {
