@@ -75,7 +75,7 @@ namespace RaldeRen.ProjectCompare.Model
             {
                 // Read lazily from the root and then cached. A later change on the root does not
                 // reach children that have already cached the list.
-                if (this.compareLanguages == null)
+                if (this.compareLanguages == null && this.Parent != null)
                 {
                     this.compareLanguages = this.Root.CompareLanguages;
                 }
