@@ -212,6 +212,11 @@ namespace RaldeRen.ProjectCompare.Model
                         break;
                     case CompareObjectType.OPCChannelConfig:
                     case CompareObjectType.OPCUAChannelConfig:
+                        if (channelConfig is CompareContainer plainCon)
+                        {
+                            plainCon.PastePropertiesToObjects();
+                        }
+
                         // The OPCUA check comes first. A pair is only taken when both sides hold
                         // the same config class; otherwise it is left out of both lists.
                         if (channelConfig is CompareObject co && co.ObjectLeft is OPCUAChannelConfig && co.ObjectRight is OPCUAChannelConfig)
@@ -231,8 +236,11 @@ namespace RaldeRen.ProjectCompare.Model
                 }
             }
 
-            // Each channel's config list is replaced by exactly the configs gathered above, in
-            // child order. A config not represented by a compare child does not come back.
+            // Each channel's config list is replaced by the configs gathered above, in child
+            // order, followed by the configs not represented by a compare child.
+            configsLeft.AddRange(this.ChannelLeft.ChannelConfigs.Where(c => !channelConfigs.Any(o => ReferenceEquals(o.ObjectLeft, c))));
+            configsRight.AddRange(this.ChannelRight.ChannelConfigs.Where(c => !channelConfigs.Any(o => ReferenceEquals(o.ObjectRight, c))));
+
             this.ChannelLeft.ChannelConfigs.Clear();
             this.ChannelLeft.ChannelConfigs.AddRange(configsLeft);
 
@@ -318,10 +326,16 @@ namespace RaldeRen.ProjectCompare.Model
                 o.PastePropertiesToObjects();
 
                 // After pasting, the value of each compared parameter is written into the
-                // collection entry with the same key. That key must already exist in both
-                // collections.
-                dicLeft[kvLeft.Key].Value = kvLeft.Value;
-                dicRight[kvRight.Key].Value = kvRight.Value;
+                // collection entry with the same key, for each side that holds the parameter.
+                if (kvLeft != null)
+                {
+                    dicLeft[kvLeft.Key].Value = kvLeft.Value;
+                }
+
+                if (kvRight != null)
+                {
+                    dicRight[kvRight.Key].Value = kvRight.Value;
+                }
             }
         }
 
@@ -406,6 +420,8 @@ namespace RaldeRen.ProjectCompare.Model
                 this.GetTargetAndSourceChannel(copyState, out var target, out var source);
                 target.DevelopmentPath = source.DevelopmentPath;
                 target.DeviceId = source.DeviceId;
+                target.ChannelConfigs.Clear();
+                target.ChannelConfigs.AddRange(source.ChannelConfigs);
                 target.Browser = source.Browser;
                 target.BrowserConfig = source.BrowserConfig;
                 target.BrowserProperties = source.BrowserProperties;
