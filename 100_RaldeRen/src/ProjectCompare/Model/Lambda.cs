@@ -179,8 +179,8 @@ namespace RaldeRen.ProjectCompare.Model
         /// </summary>
         public static CopyState PasteObjectListAsProperty<TSystem, TObject>(this IEnumerable<CompareBase> objectList, TSystem objectLeft, TSystem objectRight, Action<TSystem, IEnumerable<TObject>> setter)
         {
-            // With no right object nothing is written, even to the left side.
-            if (objectRight == null)
+            // With neither owner object there is nothing to write.
+            if (objectLeft == null && objectRight == null)
             {
                 return CopyState.NotCopied;
             }
