@@ -55,9 +55,9 @@ namespace RaldeRen.ProjectCompare.Model
                     rp.Add(item);
                 }
             }
-            // Pinned entries come first, then the oldest opened, because ThenBy sorts in ascending
-            // order.
-            return new RecentProjectsCollection(rp.OrderByDescending(p => p.IsPinned).ThenBy(p => p.LastOpened));
+            // Pinned entries come first, then the most recently opened, because ThenByDescending
+            // sorts in descending order.
+            return new RecentProjectsCollection(rp.OrderByDescending(p => p.IsPinned).ThenByDescending(p => p.LastOpened));
         }
 
         public void SetRecentProjects(Side side, RecentProjectsCollection recentProjects)
