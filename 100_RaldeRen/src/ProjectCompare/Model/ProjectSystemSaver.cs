@@ -168,10 +168,10 @@ namespace RaldeRen.ProjectCompare.Model
             if (compareContainer.FindFirstOf(CompareObjectType.ServerConnection) is CompareObject serverCon)
             {
                 copyState |= serverCon.CopyState | serverCon.PastePropertiesToObjects();
-                // Both configurations are dereferenced here, but the guard above only excludes the
-                // case where both are null. If only one side exists, this line throws.
-                originalConfiguration.ServerConnection = serverCon.ObjectLeft as ServerConnection;
-                editedConfiguration.ServerConnection = serverCon.ObjectRight as ServerConnection;
+                // The guard above only excludes the case where both are null, so each side is
+                // checked before its connection is set.
+                if (originalConfiguration is not null) originalConfiguration.ServerConnection = serverCon.ObjectLeft as ServerConnection;
+                if (editedConfiguration is not null) editedConfiguration.ServerConnection = serverCon.ObjectRight as ServerConnection;
             }
             // Configurations exist once per system, so only a getter and an update are passed,
             // with no insert or delete.
