@@ -138,9 +138,8 @@ public class SettingsService : ISettingsService
     {
         foreach (string key in values.Keys.ToList())
         {
-            // Besides the prefix, a separator must follow after the first character past the
-            // prefix, so only keys below the path are removed.
-            if (key.StartsWith(path) && key.IndexOf(PathSeparator, path.Length + 1) != -1)
+            // The prefix must be followed by a separator, so only keys below the path are removed.
+            if (key.StartsWith(path + PathSeparator))
             {
                 values.Remove(key);
             }
@@ -218,9 +217,8 @@ public class SettingsService : ISettingsService
             // Attributes become values; element names become path segments.
             dic.Add(path + xAttrib.Name, xAttrib.Value);
         }
-        // This cast throws if the element holds text or comment nodes, since it expects only
-        // elements.
-        foreach (XmlElement xChildElement in xElement.ChildNodes)
+        // Only element nodes are read; text or comment nodes are skipped.
+        foreach (XmlElement xChildElement in xElement.ChildNodes.OfType<XmlElement>())
         {
             ReadElement(dic, path + xChildElement.Name, xChildElement);
         }
