@@ -72,11 +72,11 @@ namespace RaldeRen.Tools
             foreach (var key in Values.Keys)
             {
                 int indexLast = key.LastIndexOf('.');
-                // Searching from indexLast finds that same dot again, so indexFirst equals
-                // indexLast and the length works out to 0.
-                int indexFirst = key.LastIndexOf('.', indexLast);
-                string entryPath = key.Substring(0, indexLast);
-                string entryName = key.Substring(indexLast + 1, indexLast - indexFirst);
+                // Searching before indexLast finds the dot that ends the parent path, or -1 for
+                // an element directly below the root.
+                int indexFirst = key.LastIndexOf('.', indexLast - 1);
+                string entryPath = indexFirst < 0 ? "" : key.Substring(0, indexFirst);
+                string entryName = key.Substring(indexFirst + 1, indexLast - indexFirst - 1);
                 if (entryPath == startPath && entryName.StartsWith(pathFilter))
                 {
                     if (!paths.Contains(entryName))
@@ -92,8 +92,8 @@ namespace RaldeRen.Tools
         {
             foreach (var key in Values.Keys.ToList())
             {
-                // This is a prefix match on the text, so path "A" also matches keys under "AB".
-                if (key.StartsWith(path) && key.IndexOf('.', path.Length + 1) != -1)
+                // Matches the direct attributes and all nested keys of path.
+                if (key.StartsWith(path + '.'))
                 {
                     Values.Remove(key);
                 }
@@ -156,8 +156,8 @@ namespace RaldeRen.Tools
                 // to the same path.
                 dic.Add(path + xAttribute.Name, xAttribute.Value);
             }
-            // Any non-element child, such as a comment or text, fails this cast and throws.
-            foreach (XmlElement xChild in xElement.ChildNodes)
+            // Non-element children, such as comments or text, are skipped.
+            foreach (XmlElement xChild in xElement.ChildNodes.OfType<XmlElement>())
             {
                 ReadElement(dic, path + xChild.Name, xChild);
             }
