@@ -118,9 +118,9 @@ namespace RaldeRen.Tools
                         Console.Out.WriteLine(message);
                         break;
                     case JournalizeType.Error:
-                        // An error does not lower an exception's 3 or overwrite an earlier
-                        // warning's 1, because only 0 is replaced.
-                        if (Environment.ExitCode == 0)
+                        // An error does not lower an exception's 3, but it replaces 0 or an
+                        // earlier warning's 1.
+                        if (Environment.ExitCode == 0 || Environment.ExitCode == 1)
                         {
                             Environment.ExitCode = 2;
                         }
