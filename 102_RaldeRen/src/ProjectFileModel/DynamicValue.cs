@@ -47,7 +47,7 @@ namespace RaldeRen.ProjectFileModel
                 return new DynamicValue { Value = resultValue };
             }
 
-            return new DynamicValue { VariableName = stringData };
+            return new DynamicValue { VariableName = stringData, Value = null };
         }
 
         private bool Equals(DynamicValue other)
@@ -108,10 +108,12 @@ namespace RaldeRen.ProjectFileModel
             if (double.TryParse(str, NumberStyles.Any, CultureInfo.InvariantCulture, out var v))
             {
                 Value = v;
+                VariableName = null;
             }
             else
             {
                 VariableName = str;
+                Value = null;
             }
         }
 
