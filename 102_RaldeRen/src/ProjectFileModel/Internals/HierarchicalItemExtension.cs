@@ -216,7 +216,7 @@ public static class HierarchicalItemExtension
     public static string GetFullName(this IHierarchicalItem element)
     {
         // Stops before the SystemBase, so the system name is not part of the result.
-        return element.GetFullName(parent => parent is SystemBase, null).ToString();
+        return element.GetFullName(parent => parent is SystemBase, null)?.ToString();
     }
     public static string GetFullName(this IHierarchicalItem element, Func<IHierarchicalItem, bool> breakingCondition)
     {
@@ -234,8 +234,8 @@ public static class HierarchicalItemExtension
                 GetFullName(parent, breakingCondition, fullNameBuilder)?.Append(".");
             }
         }
-        // Unnamed collections give null, which callers such as GetFullName(element) turn into an
-        // exception through ToString.
+        // Unnamed collections give null, which callers such as GetFullName(element) pass on as a
+        // null name.
         if (string.IsNullOrEmpty(element.GetName()) && element is ICollection)
         {
             return null;
@@ -325,8 +325,8 @@ public static class HierarchicalItemExtension
     }
     public static void PropertyChangeRequest<T>(this IHierarchicalItem element, string propertyName, T newValue, ref T propertyField)
     {
-        // Throws NullReferenceException when the current field value is null.
-        if (!propertyField.Equals(newValue))
+        // A null field value is compared safely against the new value.
+        if (!Equals(propertyField, newValue))
         {
             propertyField = newValue;
         }
@@ -477,7 +477,11 @@ public static class HierarchicalItemExtension
                 continue;
             }
             var value = prop.GetValueOrDefault(element);
-            // Throws when a property returns null.
+            // Properties holding null are skipped.
+            if (value == null)
+            {
+                continue;
+            }
             var valueType = value.GetType();
             if (value is IConvertible)
             {
