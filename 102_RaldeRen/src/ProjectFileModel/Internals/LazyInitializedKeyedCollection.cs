@@ -141,7 +141,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 			}
 			set
 			{
-				this.ValueList[index] = value;
+				this.SetItem(index, value);
 			}
 		}
 
@@ -484,7 +484,8 @@ namespace RaldeRen.ProjectFileModel.Internals
 			{
 				var value = this[index];
 				var key = this.GetKeyForItem(this.ValueList[index]);
-				if (key != null)
+				TValue mapped;
+				if (key != null && this.ValueDictionary.TryGetValue(key, out mapped) && EqualityComparer<TValue>.Default.Equals(mapped, value))
 				{
 					this.ValueDictionary.Remove(key);
 				}
