@@ -30,9 +30,9 @@ namespace RaldeRen.ProjectFileModel.Internals
         {
             if (data != null && !string.IsNullOrEmpty(fullFilePath))
             {
-                // FileMode.CreateNew throws if the file already exists, so an existing file is
-                // never overwritten here.
-                using (var fs = new FileStream(fullFilePath, FileMode.CreateNew))
+                // FileMode.Create replaces an existing file, so new data for the same file name
+                // overwrites the previous content.
+                using (var fs = new FileStream(fullFilePath, FileMode.Create))
                 using (var bw = new BinaryWriter(fs))
                 {
                     bw.Write(data);
