@@ -122,9 +122,9 @@ namespace RaldeRen.ProjectFileModel.Internals
 
 				// merge complex type
 				{
-					// A left value still at its default is replaced by the right value outright.
+					// A left value that is null or still at its default is replaced by the right value outright.
 					// Otherwise the two values are merged recursively.
-					propertyInfo.SetValue(lhObject, leftValue != null && leftValue.Equals(defaultValue) ? rightValue : MergeObject(leftValue, rightValue, getStrategyFunc), null);
+					propertyInfo.SetValue(lhObject, leftValue == null || leftValue.Equals(defaultValue) ? rightValue : MergeObject(leftValue, rightValue, getStrategyFunc), null);
 				}
 			}
 			return lhObject;
