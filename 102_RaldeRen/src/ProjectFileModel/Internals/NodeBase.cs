@@ -60,7 +60,7 @@ namespace RaldeRen.ProjectFileModel.Internals
             if (nodes != null && index < nodes.Count)
                 invokeInNodes(index);
             else if (leafs != null)
-                invokeInLeafs(index);
+                invokeInLeafs(index - (nodes?.Count ?? 0));
         }
 
         /// <summary>
@@ -290,9 +290,13 @@ namespace RaldeRen.ProjectFileModel.Internals
         {
             EnsureValuesCreated();
 
-            return InvokeInCollections(value as ITreeItem
+            ITreeItem item = value as ITreeItem;
+            if (item is NodeBase ? nodes == null : leafs == null)
+                return -1;
+
+            return InvokeInCollections(item
                                        , node => nodes.IndexOf(node)
-                                       , leaf => leafs.IndexOf(leaf));
+                                       , leaf => { int lidx = leafs.IndexOf(leaf); return lidx < 0 ? lidx : lidx + (nodes?.Count ?? 0); });
         }
 
         void IList.Insert(int index, object value)
@@ -351,8 +355,8 @@ namespace RaldeRen.ProjectFileModel.Internals
                 InvokeInCollections
                 (
                     value as ITreeItem
-                  , node => nodes.Insert(index, node)
-                  , leaf => leafs.Insert(index, leaf)
+                  , node => ((IList)nodes)[index] = node
+                  , leaf => ((IList)leafs)[index - (nodes?.Count ?? 0)] = leaf
                 );
             }
         }
@@ -409,6 +413,10 @@ namespace RaldeRen.ProjectFileModel.Internals
             // this node.
             if (rhObject is NodeBase rhNodeBase)
             {
+                if (rhNodeBase.nodes != null)
+                    CreateNodeCollectionIfEmpty();
+                if (rhNodeBase.leafs != null)
+                    CreateLeafCollectionIfEmpty();
                 this.nodes
                     = MergeCollection<NodeCollection, INode>(this.nodes, rhNodeBase.nodes, strategy);
                 this.leafs
