@@ -30,7 +30,7 @@ namespace RaldeRen.ProjectFileModel.Internals
             if (item.Parent != null && item.GetName() != previousName)
             {
                 INode parentNode = item.Parent as INode;
-                if (parentNode != null && parentNode.Nodes != null)
+                if (parentNode != null && parentNode.Leafs != null)
                     parentNode.Leafs.HierarchicalItemNameChanged(item, previousName);
             }
         }
