@@ -115,9 +115,13 @@ namespace RaldeRen.ProjectFileModel
         {
             get
             {
-                if (data == null || !data.IsAlive)
-                    data = new WeakReference(this.GetDataFromFile());
-                return data.Target;
+                object value = data?.Target;
+                if (value == null)
+                {
+                    value = this.GetDataFromFile();
+                    data = new WeakReference(value);
+                }
+                return value;
             }
             internal set
             {
