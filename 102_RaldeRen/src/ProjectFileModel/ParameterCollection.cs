@@ -55,7 +55,7 @@ namespace RaldeRen.ProjectFileModel
 						int result2;
 						return int.TryParse( p2.Name, out result2 ) ? result.CompareTo( result2 ) : -1;
 					}
-					return 0;
+					return int.TryParse( p2.Name, out result ) ? 1 : 0;
 				}
 			 ) );
 		}
