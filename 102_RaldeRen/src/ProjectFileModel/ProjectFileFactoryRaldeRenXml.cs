@@ -112,8 +112,8 @@ namespace RaldeRen.ProjectFileModel
                 if (system == null)
                 {
                     // An unknown element is skipped up to its matching end tag; an empty element
-                    // without attributes has no end tag and needs no skipping.
-                    if (!reader.IsEmptyElement || reader.HasAttributes)
+                    // has no end tag and needs no skipping.
+                    if (!reader.IsEmptyElement)
                     {
                         int readerDepth = reader.Depth;
                         while (reader.Read())
