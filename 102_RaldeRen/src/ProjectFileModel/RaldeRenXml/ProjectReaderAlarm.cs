@@ -407,13 +407,13 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
           {
             return alarmType;
           }
-          // Values is taken as belonging to a value alarm type and Bits to a bit block type; the
-          // casts assume the tag matches the type kind.
-          if (xmlReader.Name == XMLConst.XMLALARMVALUES)
+          // Values is read as value alarms for a value alarm type and as bits for a bit block
+          // type; Bits is taken as belonging to a bit block type.
+          if (xmlReader.Name == XMLConst.XMLALARMVALUES && valueAlarmType != null)
           {
             ReadValueAlarmTypeValues(xmlReader, valueAlarmType.Values);
           }
-          else if (xmlReader.Name == XMLConst.XMLALARMBITS)
+          else if (xmlReader.Name == XMLConst.XMLALARMVALUES || xmlReader.Name == XMLConst.XMLALARMBITS)
           {
             ReadBitBlockAlarmTypeValues(xmlReader, (alarmType as BitBlockAlarmType).Bits);
           }
