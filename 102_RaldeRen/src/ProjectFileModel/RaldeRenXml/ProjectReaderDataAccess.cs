@@ -503,7 +503,7 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
 
 			//Check for Grid empty element
 			if (reader.IsEmptyElement)
-				return null;
+				return newUnitClass;
 
 			int origDepth = reader.Depth;
 			while (reader.Read() && reader.Depth > origDepth && reader.NodeType != XmlNodeType.EndElement)
