@@ -80,7 +80,7 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
         /// </summary>
         public static void ReadFonts(XmlReader reader, FontTypeCollection fontTypes)
         {
-            while (reader.Read() && reader.Name != "Fonts")
+            while (reader.Name != "Fonts" && reader.Read())
             {}
             while (reader.Read() && reader.Name == "Font") 
             {
@@ -107,7 +107,7 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
         /// </summary>
         public static void ReadFontClasses(XmlReader reader, LanguageCollection languages)
         {
-            while (reader.Read() && reader.Name != "FontClasses")
+            while (reader.Name != "FontClasses" && reader.Read())
             {}
             while (reader.Read() && reader.Name == "FontClass") 
             {
@@ -201,12 +201,12 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
                     var group = textGroups.GetValueOrDefault(groupName);
                     // Only top-level groups, where no text collection is passed yet, can be system
                     // groups; the flag then carries down through all nested groups.
-                    systemObject = texts == null && systemTextGroupConverter.ContainsKey(groupName);
+                    var systemGroup = texts == null && systemTextGroupConverter.ContainsKey(groupName);
                     if (group == null)
                     {
                         // System groups get their mapped name and are not added to the collection,
                         // so texts inside them are read into a group that is thrown away.
-                        if (systemObject)
+                        if (systemGroup)
                             group = new TextGroup { Name = systemTextGroupConverter[groupName] };
                         else
                         {
@@ -217,7 +217,7 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
                     // An empty group element has no end tag, so recursing would consume its
                     // siblings.
                     if (!reader.IsEmptyElement)
-                        ReadAndFilterTextsRekursiv(reader, systemObject, system, group.TextGroups, group.Texts, xmlDataAction);
+                        ReadAndFilterTextsRekursiv(reader, systemObject || systemGroup, system, group.TextGroups, group.Texts, xmlDataAction);
                     continue;
                 }
                 // Texts outside any group are ignored because there is no collection to put them
