@@ -46,8 +46,8 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
             // Stops at the end tag of "Recipes" or when the reader leaves the element's depth.
             while (xmlReader.Read() && (xmlReader.Depth > recipesDepth) && (xmlReader.Name != "Recipes" || xmlReader.NodeType != XmlNodeType.EndElement))
             {
-                // Empty recipe elements are skipped, so a recipe without children is never added.
-                if (xmlReader.Name == "Recipe" && !xmlReader.IsEmptyElement && xmlReader.NodeType != XmlNodeType.EndElement)
+                // Each "Recipe" start element is added once, whether self-closing or not.
+                if (xmlReader.Name == "Recipe" && xmlReader.NodeType == XmlNodeType.Element)
                 {
                     recipes.Add(ReadRecipeDefinition(xmlReader));
                 }
@@ -121,7 +121,7 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
         }
 
         /// <summary>
-        /// Only non-empty "SubRecipe" elements are added; a self-closing one is dropped.
+        /// Each "SubRecipe" start element is added once, whether self-closing or not.
         /// </summary>
         private void ReadSubRecipes(XmlReader xmlReader, SubRecipeCollection subRecipes)
         {
@@ -131,7 +131,7 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
             var subReciepsDepth = xmlReader.Depth;
             while (xmlReader.Read() && (xmlReader.Depth > subReciepsDepth) && (xmlReader.Name != "SubRecipes" || xmlReader.NodeType != XmlNodeType.EndElement))
             {
-                if (xmlReader.Name == "SubRecipe" && !xmlReader.IsEmptyElement)
+                if (xmlReader.Name == "SubRecipe" && xmlReader.NodeType == XmlNodeType.Element)
                 {
                     var subRecipe = new SubRecipe
                     {
@@ -155,8 +155,8 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
             var itemDepth = xmlReader.Depth;
             while (xmlReader.Read() && (xmlReader.Depth > itemDepth) && (xmlReader.Name != "Items" || xmlReader.NodeType != XmlNodeType.EndElement))
             {
-                // Self-closing "Item" elements are skipped and not added.
-                if (xmlReader.Name == "Item" && !xmlReader.IsEmptyElement)
+                // Each "Item" start element is added once, whether self-closing or not.
+                if (xmlReader.Name == "Item" && xmlReader.NodeType == XmlNodeType.Element)
                 {
                     var recipeItem = new RecipeItem
                     {
