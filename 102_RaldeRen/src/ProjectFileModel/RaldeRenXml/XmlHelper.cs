@@ -144,8 +144,8 @@ namespace RaldeRen.ProjectFileModel.RaldeRenXml
         /// </summary>
         internal static ulong ReadUlongAttributs(XmlReader reader, string strName, ulong nDefault)
         {
-            return Convert.ToUInt64(ReadIntAttribute(reader, strName, (int)(nDefault & ushort.MaxValue))) |
-                   (Convert.ToUInt64(ReadIntAttribute(reader, strName + "2", (int)(nDefault >> 32))) << 32);
+            return (ulong)(uint)ReadIntAttribute(reader, strName, (int)(nDefault & uint.MaxValue)) |
+                   ((ulong)(uint)ReadIntAttribute(reader, strName + "2", (int)(nDefault >> 32)) << 32);
         }
 
         internal static T ReadEnumAttribute<T>(XmlReader reader, string strName, T nDefault)
