@@ -65,13 +65,12 @@ namespace RaldeRen.ProjectFileModel
         protected virtual object OnMerge(ExtendedServerComponent serverComponent, MergeStrategy strategy)
         {
             Active = serverComponent.Active;
-            return null;
+            return this;
         }
 
         protected virtual object OnMerge(CustomServerComponent serverComponent, MergeStrategy strategy)
         {
-            Active = serverComponent.Active;
-            return null;
+            return OnMerge((ExtendedServerComponent)serverComponent, strategy);
         }
     }
 
