@@ -81,8 +81,8 @@ namespace RaldeRen.ProjectFileModel
 				{
 					if ( settingsNode.Leafs[ name ] is SettingsEntry settingsValue )
 					{
-						// A null stored Value throws here, because GetType is called on it.
-						if ( settingsValue.Value.GetType() == typeof( T ) )
+						// A null stored Value yields default(T).
+						if ( settingsValue.Value?.GetType() == typeof( T ) )
 						{
 							value = (T)settingsValue.Value;
 						}
