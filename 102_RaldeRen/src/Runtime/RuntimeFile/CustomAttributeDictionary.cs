@@ -353,7 +353,7 @@ namespace RaldeRen.Runtime.RuntimeFile
                         // A name such as "Owner.Property" is reduced to "Property".
                         var propertyName = subElement.Name.LocalName.Split('.').Last();
                         var property = modifiedItemType.GetProperty(propertyName, Reflection.BindingFlags.Instance | Reflection.BindingFlags.Public);
-                        if (property == null || property.CanRead)
+                        if (property != null && property.CanRead)
                         {
                             var value = property.GetValueOrDefault(HierarchicalItem);
                             yield return new PropertyAttribute { Name = propertyName, PropertyInfo = property, Value = value };
