@@ -26,9 +26,9 @@ namespace RaldeRen.Runtime.RuntimeFile
                     var xmlWriterAttribute = attribute as CustomXmlWriterAttributeDictionary.XmlWriterAttribute;
                     if (xmlWriterAttribute.Name == "RuntimeStorableObject.State")
                     {
-                        // Unboxes the value, so it must actually be a RuntimeStorableObjectState
-                        // or this throws.
-                        return (RuntimeStorableObjectState)xmlWriterAttribute.Value == RuntimeStorableObjectState.Modified;
+                        // The value may be a RuntimeStorableObjectState or its string form,
+                        // so it is parsed by name.
+                        return ParseHelper.EnumParse<RuntimeStorableObjectState>(xmlWriterAttribute.Value.ToString()) == RuntimeStorableObjectState.Modified;
                     }
                 }
             }
@@ -41,7 +41,7 @@ namespace RaldeRen.Runtime.RuntimeFile
             {
                 if (attribute != null && attribute.Name == "RuntimeStorableObject.State")
                 {
-                    return (RuntimeStorableObjectState)attribute.Value == RuntimeStorableObjectState.Removed;
+                    return ParseHelper.EnumParse<RuntimeStorableObjectState>(attribute.Value.ToString()) == RuntimeStorableObjectState.Removed;
                 }
             }
             return false;
@@ -49,7 +49,7 @@ namespace RaldeRen.Runtime.RuntimeFile
     }
     /// <summary>
     /// A variant that writes through an XmlWriter, storing name/value pairs instead of XObjects;
-    /// the lists grow by appending, so duplicates are kept.
+    /// an entry replaces an earlier one of the same name.
     /// </summary>
     public class CustomXmlWriterAttributeDictionary : Dictionary<object, IList<CustomXmlWriterAttributeDictionary.XmlWriterAttribute>>, ICustomAttributeDictionary, IEnumerable<IChangedPropertiesInfo>
     {
@@ -132,6 +132,8 @@ namespace RaldeRen.Runtime.RuntimeFile
             // if there are already custom attributes defined for the given element, we add to them
             if (ContainsKey(element))
             {
+                var existing = this[element].FirstOrDefault(itm => itm.Name == attribute.Name);
+                if (existing != null) this[element].Remove(existing);
                 this[element].Add(attribute);
             }
             else
