@@ -223,9 +223,9 @@ namespace RaldeRen.Runtime.RuntimeFile
             }
 
             // Prefix match on the key drops the item's own entry and all of its property changes.
-            // It also matches sibling keys that merely start with the same text, such as "A.B" and
-            // "A.BC".
-            var propertyKeyList = runtimeObjectList.Keys.Where(k => k.StartsWith(key)).ToArray();
+            // Sibling keys that merely start with the same text, such as "A.B" and "A.BC", are not
+            // matched.
+            var propertyKeyList = runtimeObjectList.Keys.Where(k => k == key || k.StartsWith(key + ".")).ToArray();
 
             if (propertyKeyList.Length > 0)
             {
@@ -560,6 +560,8 @@ namespace RaldeRen.Runtime.RuntimeFile
                         case RuntimeStorableObjectState.Removed:
 
                             var projectFileRemoveItem = projectFile.GetHierarchicalItem(objectKey);
+                            if (projectFileRemoveItem == null)
+                                continue;
                             var projectFileParentItem = (IHierarchicalItem)projectFileRemoveItem.Parent;
                             var collection = projectFileRemoveItem.Parent as IHierarchicalCollection ??
                                 projectFileParentItem.GetPropertyByName<IHierarchicalCollection>(projectFileRemoveItem.PropertyName);
@@ -567,35 +569,36 @@ namespace RaldeRen.Runtime.RuntimeFile
                             if (collection == null)
                             {
                                 projectFileParentItem.SetPropertyByName(projectFileRemoveItem.PropertyName, null);
-                                // return, not continue: every entry after this one in the
-                                // dictionary is left unapplied.
-                                return;
                             }
                             else
                             {
                                 // The item is removed by name from the project collection, then
                                 // recorded as Removed so the next save writes the removal again.
                                 collection.RemoveNamedElement(projectFileRemoveItem.GetName());
-
-                                var clone = propertiesInfo.HierarchicalItem.CreateHierarchicalEmbeddedClone(out var removedItem);
-
-                                if (clone == null)
-                                    continue;
-
-                                runtimeObjectList.TryAdd(objectKey,
-                                        new RuntimeStorableObject
-                                            {
-                                                State = RuntimeStorableObjectState.Removed,
-                                                Parent = clone,
-                                                Value = removedItem
-                                            });
                             }
+
+                            var clone = propertiesInfo.HierarchicalItem.CreateHierarchicalEmbeddedClone(out var removedItem);
+
+                            if (clone == null)
+                                continue;
+
+                            runtimeObjectList.TryAdd(objectKey,
+                                    new RuntimeStorableObject
+                                        {
+                                            State = RuntimeStorableObjectState.Removed,
+                                            Parent = clone,
+                                            Value = removedItem
+                                        });
                             break;
 
 
                         case RuntimeStorableObjectState.Modified:
 
-                            RehabilitateModifiedProperties(projectFile.GetHierarchicalItem(objectKey),
+                            var projectFileModifiedItem = projectFile.GetHierarchicalItem(objectKey);
+                            if (projectFileModifiedItem == null)
+                                continue;
+
+                            RehabilitateModifiedProperties(projectFileModifiedItem,
                                 propertiesInfo, objectKey);
 
                             break;
