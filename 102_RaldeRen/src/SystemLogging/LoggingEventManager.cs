@@ -88,15 +88,23 @@ namespace RaldeRen.SystemLogging
 
             // The arguments are passed by position, so the first two land in logMachineName and
             // logUserName.
-            await CreateSystemLogEntryAsync(
-                methodName: eventName,
-                machineName,
-                userName,
-                timestamp: timestamp,
-                logEvent =>
-                {
-                    return Task.WhenAll(this.GetParameterValues(logEvent, parameters, loggingMethodParameters));
-                });
+            try
+            {
+                await CreateSystemLogEntryAsync(
+                    methodName: eventName,
+                    machineName,
+                    userName,
+                    timestamp: timestamp,
+                    logEvent =>
+                    {
+                        return Task.WhenAll(this.GetParameterValues(logEvent, parameters, loggingMethodParameters));
+                    });
+            }
+            catch (Exception ex)
+            {
+                DebugTrace.Instance.WriteThis(TraceModuleName, DebugTraceLevel.Warning,
+                        $"Logging event '{eventName}' could not be stored: {ex.Message}");
+            }
         }
 
         protected void LogMethodWithParameters(string userName, string machineName, RemParameterValue[] parameterValues, [CallerMemberName] string methodName = "")
@@ -111,18 +119,26 @@ namespace RaldeRen.SystemLogging
                 DebugTrace.Instance.WriteThis(TraceModuleName, DebugTraceLevel.UserAction, this.GetTraceableText(methodName, parameterValues.Select(p => p.Name).ToArray(), parameterValues.Select(p => p.GetValue()).ToArray()));    
             }
 
-            // These arguments are passed by position as well, in the order userName, machineName.
-            await CreateSystemLogEntryAsync(
-                methodName,
-                userName,
-                machineName,
-                timestamp: timestamp,
-                logEvent =>
-                {
-                    // Values are passed through unchanged; no attached parameters of the event are
-                    // consulted.
-                    return Task.FromResult(parameterValues);
-                });
+            // These arguments are passed by position as well, in the order machineName, userName.
+            try
+            {
+                await CreateSystemLogEntryAsync(
+                    methodName,
+                    machineName,
+                    userName,
+                    timestamp: timestamp,
+                    logEvent =>
+                    {
+                        // Values are passed through unchanged; no attached parameters of the event are
+                        // consulted.
+                        return Task.FromResult(parameterValues);
+                    });
+            }
+            catch (Exception ex)
+            {
+                DebugTrace.Instance.WriteThis(TraceModuleName, DebugTraceLevel.Warning,
+                        $"Logging event '{methodName}' could not be stored: {ex.Message}");
+            }
         }
 
         /// <summary>
