@@ -224,9 +224,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
 
 		private void GrdFreeParameters_BeforeEdit(object sender, RowColEventArgs e)
 		{
-			// The delete button is enabled again first, so leaving an external row does not leave
-			// it disabled.
-			btnDeleteMappingState.Enabled = true;
+			// The delete button is enabled again first, unless the project type forbids deleting,
+			// so leaving an external row does not leave it disabled.
+			btnDeleteMappingState.Enabled = _config == null || _config.Project.ProjectInfo.ProjectType != ProjectTypes.E;
 			// Fixed header rows have no parameter, so they are skipped.
 			if (e.Row >= grdFreeParameters.Rows.Fixed)
 			{
