@@ -131,6 +131,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
           // _config without a null check.
           this.CreateGridRefreshEvents();
         }
+        else
+        {
+          this.DeleteGridRefreshEvents();
+        }
       }
     }
 
