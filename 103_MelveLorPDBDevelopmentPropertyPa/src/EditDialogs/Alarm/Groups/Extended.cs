@@ -159,6 +159,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Groups
 			set
 			{
 				this._alarmGroupNode = value as AlarmGroupNode;
+				DeleteGridRefreshEvents();
 
 				// A data source that is not an AlarmGroupNode leaves the controls showing the
 				// previous node's values, while _alarmGroupNode is now null.
