@@ -245,6 +245,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
                     chkLowActive.Checked = _alarm.LowActive;
                     CreateGridRefreshEvents();
                 }
+                else
+                    DeleteGridRefreshEvents();
             }
         }
 
