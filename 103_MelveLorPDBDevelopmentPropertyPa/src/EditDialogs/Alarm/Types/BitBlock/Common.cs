@@ -187,6 +187,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
                 // If the value is not a BitBlockAlarmTypeNode, _alarmNode becomes null and the
                 // controls keep whatever they last showed. Every handler below reads _alarmNode
                 // without a check, so they must stay unhooked in that case.
+                DeleteGridRefreshEvents();
                 _alarmNode = value as BitBlockAlarmTypeNode;
                 if (null != _alarmNode)
                 {
