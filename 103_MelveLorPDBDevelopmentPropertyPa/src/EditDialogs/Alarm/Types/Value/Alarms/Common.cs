@@ -176,6 +176,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 
 					CreateGridRefreshEvents();
 				}
+				else
+				{
+					DeleteGridRefreshEvents();
+				}
 			}
 		}
 
