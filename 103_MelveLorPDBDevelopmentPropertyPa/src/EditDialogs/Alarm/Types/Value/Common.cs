@@ -172,6 +172,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value
       {
         // Any object that is not a ValueAlarmTypeNode leaves _alarmNode null. The controls then
         // keep their old contents, and SaveData does nothing.
+        DeleteGridRefreshEvents();
         _alarmNode = value as ValueAlarmTypeNode;
         if (_alarmNode != null)
         {
