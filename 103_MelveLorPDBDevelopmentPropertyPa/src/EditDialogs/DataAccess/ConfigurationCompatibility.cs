@@ -137,7 +137,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 			CheckBox chk = sender as CheckBox;
 			if (chk != null)
 			{
-				if (chk == chkEnableStringArrays)
+				if (chk == chkEnableStringArrays && _config != null)
 				{
 					// Changes the node in memory only; ApplyChanges runs in SaveData.
 					_config.EnableStringArrays = chk.Checked;
