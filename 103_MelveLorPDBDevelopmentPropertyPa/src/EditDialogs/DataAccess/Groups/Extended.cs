@@ -586,9 +586,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Groups
 				_group.ActiveMode = MelveLor.Development.ComboBoxItemInt32.GetComboBoxValue(cboBox);
 
                 MelveLor.Development.ComboBoxItemInt32 selItem = (MelveLor.Development.ComboBoxItemInt32)cboBox.Items[cboBox.SelectedIndex];
-                // Only mode 1 keeps the typed control variable on the group. Every other mode
+                // Modes 1 and 2 keep the typed control variable on the group. Every other mode
                 // writes null to the group's control object, while the text box keeps its text.
-                if (selItem.DisplayValue == 1)
+                if (selItem.DisplayValue == 1 || selItem.DisplayValue == 2)
                 {
                     _group.ControlObject = (string)txtActivationItem.Value;
                 }
