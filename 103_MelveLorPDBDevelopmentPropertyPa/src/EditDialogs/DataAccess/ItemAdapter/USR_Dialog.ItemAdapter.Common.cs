@@ -89,6 +89,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.ItemAdap
                 // A value that is not an ItemadaptorNode leaves the field null and the controls
                 // unchanged.
                 _itemadaptorNode = value as ItemadaptorNode;
+                DeleteGridRefreshEvents();
                 if (_itemadaptorNode != null)
                 {
                     // Handlers are detached before the controls are filled, so loading a node does
