@@ -74,6 +74,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
 					// Any object that is not a DataAccessItemRowObject sets the item to null and
 					// leaves the controls showing the previous values.
 					_item = value as DataAccessItemRowObject;
+					DeleteGridRefreshEvents();
 					if (_item != null)
 					{
 						// Change handlers are detached while the controls are loaded so that
