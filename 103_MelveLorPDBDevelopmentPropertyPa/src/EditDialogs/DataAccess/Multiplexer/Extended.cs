@@ -110,11 +110,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
         {
             set
             {
-                // A value of any other type leaves the field null and the grid untouched, so the
-                // page keeps showing the previous contents.
-                _multiplexerNode = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.MultiplexerNode;
-                if (_multiplexerNode != null)
+                // A value of any other type leaves the field and the grid untouched, so the
+                // page keeps showing and editing the previous contents.
+                MelveLor.PDB.Development.PropertyPages.PropertyObjects.MultiplexerNode multiplexerNode = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.MultiplexerNode;
+                if (multiplexerNode != null)
                 {
+                    _multiplexerNode = multiplexerNode;
                     // Handlers are detached before the rows are rebuilt and attached again
                     // afterwards, which also prevents them from being attached twice when
                     // DataSource is set again.
