@@ -129,6 +129,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
                 // Detaches the handler from the previous channel before the field is replaced, so
                 // an old channel no longer switches this page.
                 DeleteVirtualizationEvents();
+                DeleteGridRefreshEvents();
                 _drv = value as NetDRVChannelNode;
 				if (_drv != null)
 				{
@@ -192,6 +193,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
                 // The page is disabled while the channel is virtual, but only if the virtual
                 // option is shown for the channel.
                 Enabled = !(_drv.IsVirtual == true);
+            }
+            else if (_drv != null)
+            {
+                Enabled = true;
             }
         }
 
