@@ -360,6 +360,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 				// Unsubscribes from the previous channel before _opc is replaced, so a page reused
 				// for another channel does not keep reacting to the old one's VirtualChanged.
 				DeleteVirtualizationEvents();
+				DeleteGridRefreshEvents();
 				_opc = value as OPCChannelNode;
 
 				if (_opc != null)
