@@ -32,8 +32,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
     }
 
     /// <summary>
-    /// Removes the handlers on the channel and on the checkboxes when disposing. Dispose only
-    /// releases components, so this is never reached from there.
+    /// Removes the handlers on the channel and on the checkboxes when disposing. Called from
+    /// Dispose.
     /// </summary>
     private void DisposeObjects(bool disposing)
     {
@@ -208,10 +208,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
     {
       if (_opc != null)
       {
-        // The page is locked only while IsVirtualVisible is set. If it is not set, Enabled keeps
-        // whatever it was before, including false from an earlier virtual channel.
-        if (_opc.IsVirtualVisible)
-          Enabled = !_opc.IsVirtual;
+        // The page is locked only while IsVirtualVisible is set. If it is not set, the page is
+        // enabled, so a lock from an earlier virtual channel does not remain.
+        Enabled = !_opc.IsVirtualVisible || !_opc.IsVirtual;
       }
     }
 
@@ -274,7 +273,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
     private void CheckBoxChanged(object sender, EventArgs e)
     {
       CheckBox cbx = sender as CheckBox;
-      if (cbx != null)
+      if (cbx != null && _opc != null)
       {
         if (cbx == chkActivateItemStatic) _opc.ActivateItemsStatic = cbx.Checked;
         if (cbx == chkDontReadInitValuesSynchron) _opc.DontReadStartValuesSynchronous = cbx.Checked;
@@ -290,6 +289,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 
     protected override void Dispose(bool disposing)
     {
+      DisposeObjects(disposing);
       if (disposing && (components != null))
       {
         components.Dispose();
