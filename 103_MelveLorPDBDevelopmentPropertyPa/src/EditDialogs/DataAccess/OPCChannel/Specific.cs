@@ -77,6 +77,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 
         protected override void Dispose(bool disposing)
         {
+            this.DisposeObjects(disposing);
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
