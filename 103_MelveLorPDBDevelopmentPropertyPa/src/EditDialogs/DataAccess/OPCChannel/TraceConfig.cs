@@ -354,6 +354,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         /// </summary>
         protected override void Dispose( bool disposing )
         {
+            DisposeObjects(disposing);
             if( disposing )
             {
                 if (components != null) 
