@@ -439,11 +439,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
     #region Dispose
 
         /// <summary>
-        /// Disposes the designer components. Subscriptions and the helper are released separately
+        /// Disposes the designer components. Subscriptions and the helper are released first
         /// through DisposeObjects.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            DisposeObjects(disposing);
             if (disposing && (components != null))
             {
                 components.Dispose();
