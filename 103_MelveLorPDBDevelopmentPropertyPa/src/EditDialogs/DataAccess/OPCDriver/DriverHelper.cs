@@ -36,9 +36,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
 		public void Dispose()
 		{
 			_configEntryDictionary = null;
-			// Also resets the static instance, so after any page disposes it, Instance returns
-			// null.
-			_instance = null;
+			// Also resets the static instance, but only when this object is the current one.
+			if (_instance == this)
+				_instance = null;
 		}
 
 		#endregion
