@@ -33,13 +33,16 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 		DriverHelper(XmlDocument configurationDocument)
 		{
             _configurationDocument = configurationDocument;
-            // The section is looked up as a direct child of the document, so a document whose root
-            // element has another name gets a second top-level element appended.
+            // The section is looked up as the root element or as a child of it; when missing it is
+            // created under the root element, or as the root element of an empty document.
             _configurationNode     = _configurationDocument.SelectSingleNode(gcsConfigurationSection);
+            if (_configurationNode == null && _configurationDocument.DocumentElement != null)
+                _configurationNode = _configurationDocument.DocumentElement.SelectSingleNode(gcsConfigurationSection);
             if (_configurationNode == null)
             {
                 // After this every accessor can rely on _configurationNode being non-null.
-                _configurationNode = configurationDocument.AppendChild(_configurationDocument.CreateElement(gcsConfigurationSection));
+                XmlNode parent = _configurationDocument.DocumentElement != null ? (XmlNode)_configurationDocument.DocumentElement : _configurationDocument;
+                _configurationNode = parent.AppendChild(_configurationDocument.CreateElement(gcsConfigurationSection));
             }
 		}
 		public void Dispose()
