@@ -110,6 +110,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
         // the old node can no longer be unsubscribed and would keep this page alive and calling
         // back.
         DeleteVirtualizationEvents();
+        DeleteGridRefreshEvents();
 
         // A value that is not an OPCUAChannelNode leaves _opc null and the controls untouched, and
         // SaveData then does nothing.
