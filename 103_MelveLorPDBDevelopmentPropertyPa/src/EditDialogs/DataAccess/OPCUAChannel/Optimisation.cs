@@ -398,6 +398,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			/// </summary>
 			protected override void Dispose(bool disposing)
 			{
+				DisposeObjects(disposing);
 				if( disposing )
 				{
 					if(components != null)
