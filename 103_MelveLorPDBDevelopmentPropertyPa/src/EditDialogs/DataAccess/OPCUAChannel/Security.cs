@@ -52,6 +52,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
                 // channel would keep raising VirtualChanged into this page. When the new value is
                 // not an OPCUAChannelNode, _opc becomes null and no control is reloaded.
                 DeleteVirtualizationEvents();
+                DeleteGridRefreshEvents();
 
                 _opc = value as OPCUAChannelNode;
 
