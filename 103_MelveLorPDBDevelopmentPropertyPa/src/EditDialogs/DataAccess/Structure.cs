@@ -114,6 +114,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 			set
 			{
 				_structure = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.StructureNode;
+				DeleteGridRefreshEvents();
 
 				// A value that is not a StructureNode leaves the controls showing the previous
 				// node's data.
