@@ -417,7 +417,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
 
         private void CboUnitClassLanguage_KeyUp(object sender, KeyEventArgs e)
         {
-            GoToDefinition(sender as ComboBox, e, NodeTypes.DataType);
+            GoToDefinition(sender as ComboBox, e, NodeTypes.DisplayUnitClass);
         }
         private void CboDatatype_KeyUp(object sender, KeyEventArgs e)
         {
