@@ -107,6 +107,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
         {
             set
             {
+                DeleteGridRefreshEvents();
+
                 //rowobject konvertieren
                 _struMember = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.DataAccessStrucMembersRowObject;
 
