@@ -226,8 +226,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
         {
             this.cboSecurity.Enabled = enabled;
             this.txtSQLServerName.Enabled = enabled;
-            this.txtSQLUserName.Enabled = enabled;
-            this.txtSQLPassword.Enabled = enabled;
+            this.txtSQLUserName.Enabled = enabled && ComboBoxItemInt32.GetComboBoxValue(this.cboSecurity) != (int)SQLSecurityMode.WindowsNT;
+            this.txtSQLPassword.Enabled = enabled && ComboBoxItemInt32.GetComboBoxValue(this.cboSecurity) != (int)SQLSecurityMode.WindowsNT;
 
             this.chkCptNameInDbName.Enabled = enabled;
             this.numConnectionTimeout.Enabled = enabled;
