@@ -128,6 +128,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
 				// A value that is not an EventDataRowObject leaves the field null and the controls
 				// unchanged, and SaveData then does nothing.
 				_event = value as EventDataRowObject;
+				DeleteGridRefreshEvents();
 				if ( _event != null )
 				{
 					// Handlers are removed before filling the controls so the loaded values are
