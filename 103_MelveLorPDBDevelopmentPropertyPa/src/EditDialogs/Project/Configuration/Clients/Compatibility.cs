@@ -113,6 +113,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                     chkSwitchMarkupXmlLanguage.Checked = _client.SwitchMarkupXmlLanguage;
                     CreateGridRefreshEvents();
                 }
+                else
+                {
+                    DeleteGridRefreshEvents();
+                }
             }
         }
 
