@@ -100,6 +100,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 // Any value other than a ClientConfigurationNode leaves _client null and the
                 // checkboxes unchanged.
+                DeleteGridRefreshEvents();
                 _client = value as ClientConfigurationNode;
                 if (_client != null)
                 {
