@@ -124,6 +124,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 // daten übernehmen
                 this._client = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.ClientConfigurationNode;
+                this.DeleteGridRefreshEvents();
                 if (this._client != null)
                 {
                     // Handlers must be detached before the controls are filled. Otherwise every
@@ -566,6 +567,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 // daten übernehmen
                 this._client = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.ClientConfigurationNode;
+                this.DeleteGridRefreshEvents();
                 if (this._client != null)
                 {
                     // Handlers must be detached before the controls are filled, so loading does
