@@ -89,7 +89,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				// A value of another type leaves this null. The check boxes keep their previous
-				// states and their handlers are not touched.
+				// states and their handlers are detached.
+				DeleteGridRefreshEvents();
 				plugInSystemConfiguration = value as PlugInSystemConfigurationNode;
 
 				if ( plugInSystemConfiguration != null )
