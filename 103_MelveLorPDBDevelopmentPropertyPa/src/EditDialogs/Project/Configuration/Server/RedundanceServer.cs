@@ -97,9 +97,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                     panel1.Enabled = chkRedundanceServer.Checked;
 
                     panel1.Enabled = chkRedundanceServer.Checked;
-                    // Clears the stashed computer name so that a name from a previously assigned
+                    // Stashes this node's computer name so that a name from a previously assigned
                     // node cannot be restored when the checkbox is ticked again.
-                    txtComputerNameSlave.Tag = "";
+                    txtComputerNameSlave.Tag = _serverProject.ComputerNameSlave;
                     txtComputerNameSlave.Value = _serverProject.ComputerNameSlave;
                     numServerPortSlave.Value = _serverProject.ServerPortSlave;
                     chkConnectSlaveAtStartUp.Checked = _serverProject.ConnectSlaveAtStartUp;
