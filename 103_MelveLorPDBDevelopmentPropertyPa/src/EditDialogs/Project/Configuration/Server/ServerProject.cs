@@ -79,6 +79,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 _serverProject = value as ServerProjectConfigurationNode;
 
+                DeleteGridRefreshEvents();
+
                 if (_serverProject != null)
                 {
                     // Handlers are detached while the fields are filled so that loading a node
