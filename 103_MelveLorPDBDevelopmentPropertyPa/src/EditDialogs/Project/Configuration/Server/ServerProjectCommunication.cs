@@ -160,12 +160,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 					InitMe();
                    
                     // A zero in either timeout means no watch: the box is cleared and both fields
-                    // are left as they are, since the check handler writes zero to both only once
-                    // the grid events are attached.
+                    // are zeroed and disabled. The grid events are not attached yet, so the node
+                    // keeps its stored timeouts until the user changes them.
                     if ((_client.RPCTimeOut == 0) || (_client.ConnectionTimeout == 0))
 					{
 						//keine Überwachung
 						this.chkTimeOutWatch.Checked = false;
+						this.EnableTimeOutWatch(false);
 					}
 					else
 					{
