@@ -262,7 +262,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             this.panMultiServer.Name = "panMultiServer";
             this.panMultiServer.Size = new System.Drawing.Size(598, 176);
             this.panMultiServer.TabIndex = 2;
-            this.panMultiServer.Visible = false;
+            this.panMultiServer.Visible = true;
             // 
             // chkUseDefaultServerNameAsPrefix
             // 
