@@ -105,6 +105,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             // leaves the controls showing whatever they held before.
             set
             {
+                DeleteGridRefreshEvents();
                 _client = value as ServerProjectsConfigurationNode;
                 if (_client != null)
                 {
