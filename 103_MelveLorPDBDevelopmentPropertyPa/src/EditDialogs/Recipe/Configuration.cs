@@ -74,6 +74,7 @@ public class Configuration : PropertyDialogBase, IPropertyDialog {
   public object DataSource {
     set {
       _configuration = value as RecipeSystemConfigurationNode;
+      DeleteGridRefreshEvents();
       if (_configuration != null) {
         // Runs before SelectedIndex is set because the lookup needs the combo to be filled
         // already.
