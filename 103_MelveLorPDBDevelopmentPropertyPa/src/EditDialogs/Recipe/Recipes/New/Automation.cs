@@ -120,6 +120,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 				// Any value that is not a RecipeNode leaves _recipeNode null. The fields then keep
 				// their old contents and SaveData does nothing.
 				_recipeNode = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.RecipeNode;
+				this.DeleteGridRefreshEvents();
 				if (_recipeNode!=null)
 				{
 					// The change handlers are detached while the fields are filled. Otherwise each
