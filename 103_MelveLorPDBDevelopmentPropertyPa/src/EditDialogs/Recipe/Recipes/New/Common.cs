@@ -326,6 +326,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
     {
       set
       {
+        DeleteGridRefreshEvents();
         _recipeNode = value as RecipeNode;
         if (_recipeNode != null)
         {
