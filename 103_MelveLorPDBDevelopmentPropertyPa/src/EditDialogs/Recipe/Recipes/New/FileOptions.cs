@@ -70,6 +70,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
             {
                 // A DataSource that is not a RecipeNode clears the node and leaves the controls
                 // unchanged. SaveData then does nothing.
+                DeleteGridRefreshEvents();
                 _recipeNode = value as RecipeNode;
                 if (_recipeNode != null)
                 {
