@@ -65,6 +65,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
             {
                 // Only a RecipeNode is accepted; any other value, or null, leaves the controls
                 // showing their previous contents.
+                DeleteGridRefreshEvents();
                 _recipeNode = value as RecipeNode;
                 if (_recipeNode != null)
                 {
