@@ -125,6 +125,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe
             set
             {
                 _recipeDataRow = value as SubRecipeDataRowObject;
+                DeleteGridRefreshEvents();
                 if (_recipeDataRow != null)
                 {
                     // Handlers are detached before the controls are filled so that loading a row
