@@ -189,6 +189,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
 					// DataSource repeatedly never stacks duplicate handlers.
 					this.CreateGridRefreshEvents();
 				}
+				else
+				{
+					this.DeleteGridRefreshEvents();
+				}
 			}
 		}
 
