@@ -35,7 +35,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
 			InitializeComponent();
 
 			// The height is fixed here and overrides the designer size of 667.
-			this.Height = 200;
+			this.Height = Math.Max(200, panelRaldeRen.Top + panelLDAP.Height);
 
 			CreateEvents();
 		}
