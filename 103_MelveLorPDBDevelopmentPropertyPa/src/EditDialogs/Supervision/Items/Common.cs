@@ -94,6 +94,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
                 // Any object that is not a SupervisionDataRowObject leaves _supervision null, so
                 // SaveData does nothing and the fields keep their previous values.
                 _supervision = value as SupervisionDataRowObject;
+                DeleteGridRefreshEvents();
                 if (_supervision != null)
                 {
                     // Ereignisse solange abschalten
@@ -251,9 +252,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
                 EditControl.EditControl txtCtrl = (EditControl.EditControl)btn.Tag;
                 ItemSelectionDialogSettings settings;
 
-                // Both picker handlers expect a row to be set; with no DataSource, sup is null and
-                // reading sup.Project throws.
+                // Both picker handlers need a row to be set; with no DataSource, sup is null and
+                // no selection dialog is opened.
                 SupervisionDataRowObject sup = (SupervisionDataRowObject)_supervision;
+                if (sup == null)
+                {
+                    return;
+                }
 
                 settings =
                   ItemSelectionDialogFilter.GetFilter(sup.Project.ProjectInfo.ProjectType,
@@ -291,6 +296,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
                 ItemSelectionDialogSettings settings;
 
                 SupervisionDataRowObject sup = (SupervisionDataRowObject)_supervision;
+                if (sup == null)
+                {
+                    return;
+                }
 
                 settings =
                   ItemSelectionDialogFilter.GetFilter(sup.Project.ProjectInfo.ProjectType,
