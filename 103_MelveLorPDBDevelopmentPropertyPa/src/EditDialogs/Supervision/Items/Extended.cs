@@ -97,8 +97,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
         {
             set {
                 // A value that is not a SupervisionDataRowObject leaves _supervision null and the
-                // boxes keep their old text. The select dialog and the change handler then
-                // dereference the null entry.
+                // boxes keep their old text. The change handlers are unhooked and the select
+                // buttons do nothing until an entry is bound.
                 _supervision = value as SupervisionDataRowObject;
                 if (_supervision != null)
                 {
@@ -120,6 +120,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
                     // user edits reach the entry.
                     CreateGridRefreshEvents();
                 }
+                else { DeleteGridRefreshEvents(); }
             }
         }
 
@@ -252,7 +253,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
         private void SelectNumericItem(object sender, EventArgs e)
         {
             Button btn = (Button)sender;
-            if (btn != null && btn.Tag != null)
+            if (btn != null && btn.Tag != null && this._supervision != null)
             {
                 EditControl myDestination = (EditControl)btn.Tag;
 
