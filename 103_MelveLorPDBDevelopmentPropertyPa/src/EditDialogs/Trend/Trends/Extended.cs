@@ -77,6 +77,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
       set
       {
         _trend = value as TrendDataRowObject;
+        DeleteGridRefreshEvents();
 
         // DataSource values other than a TrendDataRowObject leave _trend null and the controls
         // untouched, but SaveData and OnLeave already tolerate that.
