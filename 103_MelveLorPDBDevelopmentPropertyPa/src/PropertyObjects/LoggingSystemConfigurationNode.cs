@@ -190,7 +190,7 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
         /// </summary>
         public string FileChangeTimeout
         {
-            get { return (string)_dataRow[FileChangeTimeoutColumnName]; }
+            get { return DataRowObjectHelper<string>.TryToGet(_dataRow, FileChangeTimeoutColumnName); }
             set { _dataRow[FileChangeTimeoutColumnName] = value; OnChanged(); }
         }
 
