@@ -507,7 +507,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Classes
                 {
                     txtInActiveText.ReadOnly = !parTemp.Enabled;
                 }
-                parTemp = mHelper.GetItemParameter(SystemTypes.PDB, NodeTypes.AlarmClasses, PDBNamesHelper.Instance.AlarmSystem.AlarmClass.StatusTextInActive.ClipboardName);
+                parTemp = mHelper.GetItemParameter(SystemTypes.PDB, NodeTypes.AlarmClasses, PDBNamesHelper.Instance.AlarmSystem.AlarmClass.StatusTextInActiveAcknowledge.ClipboardName);
                 if (parTemp != null && txtAckInActiveText.ReadOnly == false)
                 {
                     txtAckInActiveText.ReadOnly = !parTemp.Enabled;
