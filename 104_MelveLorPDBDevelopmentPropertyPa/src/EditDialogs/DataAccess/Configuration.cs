@@ -184,6 +184,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
         {
             set
             {
+                DeleteGridRefreshEvents();
                 _config = value as RuntimeConfigurationNode;
                 if(_config != null)
                 {
