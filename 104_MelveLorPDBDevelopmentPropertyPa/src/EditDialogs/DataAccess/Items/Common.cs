@@ -88,6 +88,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
                     {
                         txtName.ReadOnly = true;
                     }
+                    else
+                    {
+                        txtName.ReadOnly = false;
+                    }
                     txtName.Value = CGlobal.GetStringValue(_item.Name);
                     txtItemAccess.Value = CGlobal.GetStringValue(_item.ItemAccess);
                     txtText.Value = CGlobal.GetStringValue(_item.LocalizedText);
