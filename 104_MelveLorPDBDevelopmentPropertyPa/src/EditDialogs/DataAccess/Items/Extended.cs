@@ -78,6 +78,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
         { 
             set 
 			{
+                DeleteGridRefreshEvents();
                 this._item = value as DataAccessItemRowObject;
                 if (this._item != null)
                 {
