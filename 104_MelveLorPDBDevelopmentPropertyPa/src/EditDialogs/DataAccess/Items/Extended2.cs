@@ -85,6 +85,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
         { 
             set 
 			{
+                if (this._item != null)
+                {
+                    DeleteGridRefreshEvents();
+                }
                 this._item = value as DataAccessItemRowObject;
                 if (this._item != null)
                 {
@@ -118,9 +122,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
                     // again and so decides its final enabled state.
                     TryToControlDefaultMode();
 
-                    // Also subscribes to the item's DataTypeChanged; since only the current item
-                    // is unsubscribed, an earlier item stays subscribed when DataSource switches
-                    // items.
+                    // Also subscribes to the item's DataTypeChanged; the earlier item is
+                    // unsubscribed when DataSource is set again.
                     CreateGridRefreshEvents();
                 }
             }
@@ -342,7 +345,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
         /// </summary>
         void SendFromTo(object sender, System.EventArgs e)
         {
-            TryToControlDefaultMode();
+            if (this._item != null)
+            {
+                TryToControlDefaultMode();
+            }
         }
 
         protected override void OnLeave(System.EventArgs e)
