@@ -70,6 +70,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
         {
             set
             {
+                DeleteGridRefreshEvents();
                 _item = value as DataAccessItemRowObject;
                 if (_item != null)
                 {
