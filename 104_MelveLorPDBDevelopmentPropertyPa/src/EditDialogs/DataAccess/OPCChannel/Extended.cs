@@ -171,6 +171,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
             set
             {
                 this._opc = value as OPCChannelNode;
+                DeleteGridRefreshEvents();
                 if (this._opc != null)
                 {
                     // Handlers are detached before the controls are filled, so loading values from
