@@ -80,7 +80,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 					
 					txtLogInName.Value = CGlobal.GetStringValue(_opc.UserName);
 					txtPasswordCrypt1.Value = CGlobal.GetStringValue(_opc.PasswordCrypt);
-					chkUseAuthentication.Checked = IsApplyButtonEnabled();
+					chkUseAuthentication.Checked = !string.IsNullOrEmpty(txtLogInName.Text) || !string.IsNullOrEmpty(txtPasswordCrypt1.Text);
 					ControlLogInControls();
 					if (chkUseAuthentication.Checked)
 					{
@@ -253,8 +253,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 
 		private bool IsApplyButtonEnabled()
 		{
-			// Apply is offered only when both the name and the password are non-empty; the same
-			// test decides the initial check state.
+			// Apply is offered only when both the name and the password are non-empty.
 			return string.IsNullOrEmpty(txtLogInName.Text) || string.IsNullOrEmpty(txtPasswordCrypt1.Text) ? false : true;
 			
 		}
