@@ -93,6 +93,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
             set
             {
                 _opc = value as OPCUAChannelNode;
+                this.DeleteGridRefreshEvents();
                 if (_opc != null)
                 {
                     // Handlers are detached while the controls are filled from the node. Otherwise
