@@ -60,7 +60,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
                 // to the previous node.
                 _opc = value as OPCUAChannelNode;
                 if (_opc == null)
+                {
+                    DeleteGridRefreshEvents();
                     return;
+                }
 
                 // Detach the change handlers before loading, so that filling the controls from the
                 // node does not write the same values straight back to the node.
