@@ -120,6 +120,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
 			{
 				// Anything that is not a DataAccessStrucMembersRowObject leaves the member null,
 				// so the controls are not reloaded or rewired.
+				DeleteGridRefreshEvents();
 				this._struMember=value as DataAccessStrucMembersRowObject;
                 if (this._struMember != null)
                 {
@@ -206,7 +207,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
             this.chkOPCKernel.CheckedChanged -= new EventHandler(this.CheckBoxChanged);
             this.chkPowerTags.CheckedChanged -= new EventHandler(this.CheckBoxChanged);
             this.txtDefaultValue.ValueChanged -= new ValueChangedEventHandler(this.TextBoxChanged);
-            _struMember.DataTypeChanged -= new EventHandler(_struMember_DataTypeChanged);
+            if (_struMember != null)
+                _struMember.DataTypeChanged -= new EventHandler(_struMember_DataTypeChanged);
         }
         private void TextBoxChanged(object sender, ValueChangedEventArgs e)
         {            
