@@ -87,9 +87,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
 
                 // A value that is not a DataAccessStrucMembersRowObject leaves the page without
                 // handlers and with the previous control contents.
+                DeleteGridRefreshEvents();
                 if (_struMember == null) return;
                 //
-                DeleteGridRefreshEvents();
                 // DataSource may be set again on the same page, so handlers are removed first;
                 // assigning the text boxes and check boxes below would otherwise write the loaded
                 // values straight back into the member through TextBoxChanged.
@@ -366,6 +366,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
         private void SelectNumericItem(object sender, EventArgs e)
         {
             Button btn = (Button)sender;
+            if (_struMember == null) return;
             if ((btn != null) && (btn.Tag != null))
             {
                 // The cast throws if Tag was not replaced by InitTagProperties, since the designer
