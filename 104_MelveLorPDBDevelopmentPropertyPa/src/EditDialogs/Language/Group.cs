@@ -121,6 +121,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Language
                 // Any value that is not a TextGroupNode leaves _textgroup null. The controls then
                 // keep their previous contents, and SaveData does nothing.
                 this._textgroup = value as TextGroupNode;
+                this.DeleteGridRefreshEvents();
                 if (this._textgroup != null)
                 {
                     // Handlers are detached before the name is filled in. Otherwise setting
