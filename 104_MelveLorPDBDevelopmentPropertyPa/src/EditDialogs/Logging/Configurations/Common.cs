@@ -714,9 +714,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
 					this.numMaximumEntriesPerFile.Value = _config.HistoricalFileStorageHelper.MaximumEntriesPerFile;
 
 					// Only the Days, Hours, Minutes and Seconds parts are shown. Days above 364
-					// cannot be shown, and milliseconds are dropped, because numDay has a maximum
-					// of 364.
-					this.numDay.Value = _config.HistoricalFileStorageHelper.FileChangeTimeout.Days;
+					// are shown as the numDay maximum of 364, and milliseconds are dropped.
+					this.numDay.Value = Math.Min(_config.HistoricalFileStorageHelper.FileChangeTimeout.Days, this.numDay.Maximum);
 					this.numHour.Value = _config.HistoricalFileStorageHelper.FileChangeTimeout.Hours;
 					this.numMinute.Value = _config.HistoricalFileStorageHelper.FileChangeTimeout.Minutes;
 					this.numSecond.Value = _config.HistoricalFileStorageHelper.FileChangeTimeout.Seconds;
