@@ -186,8 +186,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 // Writes the kB value times 1000, for example 3 becomes 3000; an empty or
                 // non-numeric entry becomes 0. The field's upper limit equals Int32.MaxValue, so a
-                // large entry multiplied here can exceed the Int32 range.
-                if (txtBox == numLogFileSize) { _client.EventLogMaxSize = (CGlobal.GetNumericValue(txtBox.Value, 0) * 1000); }
+                // large entry is capped at the largest kB value whose product still fits in Int32.
+                if (txtBox == numLogFileSize) { _client.EventLogMaxSize = (Math.Min(CGlobal.GetNumericValue(txtBox.Value, 0), Int32.MaxValue / 1000) * 1000); }
             }
         }
 
