@@ -73,7 +73,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 		private void chkStoreLanguagesExplicit_CheckedChanged( object sender, System.EventArgs e )
 		{
 			// The flag is kept in _system and applied only when the page is left.
-			_system.StoreLanguagesExplicit = this.chkStoreLanguagesExplicit.Checked;
+			if( _system != null )
+				_system.StoreLanguagesExplicit = this.chkStoreLanguagesExplicit.Checked;
 		}
 		// -------------------------------------------------------------------------
 		protected override void OnLeave( System.EventArgs e )
