@@ -92,8 +92,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				if (_serverProject != null)
 				{
 
-					// Each assignment of the same object adds this handler once more, and
-					// DeleteEvents removes it only from the object currently held.
+					// The handler is removed before it is added, so a repeated assignment of the
+					// same object subscribes it only once. DeleteEvents removes it only from the
+					// object currently held.
+					_serverProject.RedundanceServerChanged -= _serverProject_RedundanceServerChanged;
 					_serverProject.RedundanceServerChanged += _serverProject_RedundanceServerChanged;
 
 					// The ValueChanged handlers are detached around the Enabled changes and
@@ -161,12 +163,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			{
 				// Tag keeps the backup address while redundancy is off, so switching it back on
 				// restores the entry instead of leaving the field empty. The Tag starts unset, so
-				// turning redundancy on without turning it off first copies that unset Tag into
-				// Value.
+				// it is only copied back into Value once it holds a value.
 				txtBindToNICSlave.Tag = txtBindToNICSlave.Value;
 				txtBindToNICSlave.Value = "";
 			}
-			else
+			else if (txtBindToNICSlave.Tag != null)
 			{
 				txtBindToNICSlave.Value = txtBindToNICSlave.Tag;
 			}
