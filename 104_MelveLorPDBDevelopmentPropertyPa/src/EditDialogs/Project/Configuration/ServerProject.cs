@@ -212,7 +212,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 
     private void btnSelectComputerName_Click(object sender, EventArgs e)
     {
-      string connection = FSelectComputerName.ShowDialog(((object) txtComputerName.Value).ToString());
+      string connection = FSelectComputerName.ShowDialog(CGlobal.GetStringValue(txtComputerName.Value, ""));
       // Whitespace-only results are ignored as well, so the computer name is never cleared from
       // this dialog.
       if(!string.IsNullOrWhiteSpace(connection))
