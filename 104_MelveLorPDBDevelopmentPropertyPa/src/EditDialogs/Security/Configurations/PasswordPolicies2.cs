@@ -82,6 +82,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
             {
                 // Any other object type leaves the field null, and the panel then keeps its
                 // previous control states and saves nothing.
+                DeleteGridRefreshEvents();
                 _config = value as SecuritySystemConfigurationNode;
                 if (_config != null)
                 {
