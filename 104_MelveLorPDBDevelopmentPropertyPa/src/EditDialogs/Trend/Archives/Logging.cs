@@ -382,7 +382,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
             if (restrict != null)
             {
                 SetRestrictionControls(restrict, new System.Windows.Forms.Control[] { cboSampleMode }, "SampleMode");
-                SetRestrictionControls(restrict, new System.Windows.Forms.Control[] { txtTriggerItem, btnTriggerItem }, "TriggerVariable");
+                SetRestrictionControls(restrict, new System.Windows.Forms.Control[] { txtTriggerItem, btnTriggerItem }, "ItemTrigger");
                 SetRestrictionControls(restrict, new System.Windows.Forms.Control[] { numScanTime }, "ScanTime");
                 SetRestrictionControls(restrict, new System.Windows.Forms.Control[] { txtResetItem, btnResetItem }, "ItemReset");
                 SetRestrictionControls(restrict, new System.Windows.Forms.Control[] { txtStartStopItem, btnStartStopItem }, "ItemStartStop");
