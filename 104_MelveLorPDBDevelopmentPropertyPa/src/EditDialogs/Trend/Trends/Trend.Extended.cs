@@ -94,6 +94,7 @@ public class Extended : PropertyDialogBase, IPropertyDialog
             // Anything other than a TrendDataRowObject leaves the page unbound and its controls
             // unchanged.
             _trend = value as TrendDataRowObject;
+            DeleteGridRefreshEvents();
             if (_trend != null)
             {
                 // Write-back handlers are detached while the controls are loaded, so filling them
