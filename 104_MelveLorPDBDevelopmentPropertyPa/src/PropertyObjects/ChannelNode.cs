@@ -461,9 +461,11 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
             // The Configuration column is expected to hold an XmlDocument, and the handler is
             // attached right away, so a null value makes construction fail.
             _configuration = DataRowObjectHelper<XmlDocument>.TryToGet(_dataRow, "Configuration");
-            // Only NodeChanged is handled here. Inserting or removing nodes in this document does
-            // not by itself raise OnChanged.
+            // Changes, inserts and removals inside this document are all reported as a change of
+            // this node.
             _configuration.NodeChanged += new XmlNodeChangedEventHandler(ConfigurationChanged);
+            _configuration.NodeInserted += new XmlNodeChangedEventHandler(ConfigurationChanged);
+            _configuration.NodeRemoved += new XmlNodeChangedEventHandler(ConfigurationChanged);
         }
 
         /// <summary>
