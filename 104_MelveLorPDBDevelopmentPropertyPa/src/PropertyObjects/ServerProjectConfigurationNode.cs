@@ -101,7 +101,9 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
         {
             get
             {
-                return (string)this._dataRow["ServerProject"];
+                if (this._dataRow["ServerProject"] != DBNull.Value)
+                    return (string)this._dataRow["ServerProject"];
+                return "";
             }
             set
             {
