@@ -630,8 +630,8 @@ namespace MelveLor.PDB.XML
             XPathNavigator projectText = _xmlDBManager.ProjectDataBase.CreateNavigator().SelectSingleNode(xpathText, _xmlDBManager.NamespaceManager);
             XPathNavigator ldbText = _xmlDBManager.LanguageDataBases[DefaultLanguageLCID].CreateNavigator().SelectSingleNode(xpathText, _xmlDBManager.NamespaceManager);
 
-            // When both nodes exist, only attributes already present are overwritten; a missing
-            // Text or Params attribute is not added.
+            // When both nodes exist, Text is set and added where missing, as on a group just
+            // created with only its Name; Params is overwritten only where present.
             if (projectText != null && ldbText != null)
             {
                 if (ldbText.MoveToAttribute("Text", ""))
@@ -639,6 +639,8 @@ namespace MelveLor.PDB.XML
                     ldbText.SetValue(attrText);
                     ldbText.MoveToParent();
                 }
+                else
+                    ldbText.CreateAttribute("", "Text", "", attrText);
                 if (projectText.MoveToAttribute("Params", ""))
                 {
                     projectText.SetValue(paramNames);
