@@ -133,5 +133,23 @@ namespace Net48.Tests.MelveLorPDBXML
 
             Assert.Throws<WrongVersionException>(() => Open("7.0"));
         }
+
+        [Fact]
+        public void ValueAlarmTypeAdded_GetsItsNameAsDefaultText()
+        {
+            string file = Path.Combine(_dir, _name + ".vw7");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<ServerComponents />", "<ServerComponents Alarm=\"-1\" />")
+                .Replace("</ItemSystem>", "</ItemSystem><AlarmSystem><Settings /><Types><ValueAlarms /></Types><Groups /></AlarmSystem>")
+                .Replace("<TextSystem>", "<TextSystem><Group Name=\"AlarmSystem\"><Groups><Group Name=\"Types\"><Groups><Group Name=\"ValueAlarms\" /></Groups></Group></Groups></Group>"));
+
+            using (DBConnectXML db = Open())
+            {
+                ISystem alarm = db.Systems[SystemTypes.Alarm];
+                alarm.InitializeGroups();
+                Node type = alarm.AddNode("ValueAlarmTypes");
+                Assert.NotNull(type);
+                Assert.Equal(type.Text, type.DBParameters["LanguageText"].Value);
+            }
+        }
     }
 }
