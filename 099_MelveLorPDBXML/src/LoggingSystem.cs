@@ -1378,6 +1378,8 @@ namespace MelveLor.PDB.XML
 										#region Add category/event
 										//Add category/event
 										Node addNode = AddNode(node.Key);
+										if (addNode == null)
+											break;
 									
 										//Set name to default name
 										EditorTable addTable = GetParameter(addNode);
