@@ -1129,6 +1129,8 @@ namespace MelveLor.PDB.XML
                                         break;
                                     case DataRowState.Added:
                                         Node newNode = AddNode(node.Key);
+                                        if (newNode == null)
+                                            break;
                                         parameter = GetParameter(newNode);
                                         parameterRow = parameter.Rows[0];
                                         
