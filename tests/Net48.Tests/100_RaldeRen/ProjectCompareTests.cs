@@ -93,6 +93,21 @@ namespace Net48.Tests.RaldeRenProjectCompare
             Assert.Equal("VT_I4", viewModel.ProjectLeft.GetSystem<IVariableSystem>().GetVariable("Plc1", "Setpoint").Type);
         }
         [Fact]
+        public void CopiedTranslation_IsWrittenIntoTheLeftTextOnSave()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            var viewModel = Compare(CopyDemo("L" + suffix, t => t), CopyDemo("R" + suffix, t => t.Replace("Text=\"Anhalten\"", "Text=\"Halt\"")));
+
+            // Only the German text of "Stop" is copied to the left; saving folds it into the left
+            // text's list of translations.
+            var stop = (CompareObject)viewModel.Root.GetAllChilds().Single(c => c.ObjectType == CompareObjectType.Text && c.Name == "Stop");
+            var german = ((CompareTextInfos)stop.TextInfoCompareObjects.Single()).Properties.Cast<CompareTextProperty>().Single(p => p.Lcid == 1031);
+            Assert.Empty(viewModel.Copy(german, Side.Left, blocker => throw new InvalidOperationException("asked")));
+            viewModel.Save(new NestableProgress());
+            Assert.Equal("Halt", ((Text)stop.ObjectLeft).TextInfos.Single(i => i.LCID == 1031).Text);
+        }
+
+        [Fact]
         public void MissingRightProject_IsReportedInsteadOfCompared()
         {
             string left = CopyDemo("L" + Guid.NewGuid().ToString("N").Substring(0, 6), t => t);
