@@ -64,5 +64,23 @@ namespace Net48.Tests.RaldeRenProjectCompare
             Assert.Empty(dialog.RecentProjectsRight);
             Assert.False(dialog.HasTodayProjectGroups);
         }
+
+        [Fact]
+        public void RecentProjects_ComeWithTheLastOpenedFirst()
+        {
+            ServiceProvider.RegisterService<ISettingsService>(new SettingsService());
+            string older = Path.Combine(_dir, "Older.vw7");
+            string newer = Path.Combine(_dir, "Newer.vw7");
+            File.WriteAllText(older, "");
+            File.WriteAllText(newer, "");
+
+            var model = new OpenProjectsModel();
+            model.SetRecentProjects(Side.Left, new RecentProjectsCollection(new[]
+            {
+                new RecentProject { FileName = older, LastOpened = new DateTime(2026, 1, 2) },
+                new RecentProject { FileName = newer, LastOpened = new DateTime(2026, 1, 3) },
+            }));
+            Assert.Equal(new[] { newer, older }, model.GetRecentProjects(Side.Left).Select(p => p.FileName));
+        }
     }
 }
