@@ -102,6 +102,18 @@ namespace Net.Tests.ProjectFileModel
         }
 
         [Fact]
+        public void MergeTakesAConfigurationTheProjectLacks()
+        {
+            var project = CreateProject(Path.Combine(directory, "Left.vw7"));
+            var include = new ProjectFile();
+            include.Systems.Add(new ProjectSystem { ClientConfig = new ClientConfig { CurrentLcid = 1033 } });
+
+            project.Merge(include, MergeStrategy.PreferLeft);
+
+            Assert.Equal(1033, project.GetSystem<ProjectSystem>().ClientConfig.CurrentLcid);
+        }
+
+        [Fact]
         public void MigrationStampsTheVersionAndAppliesTheChanges()
         {
             var oldPath = Path.Combine(directory, "Old.vw7");
@@ -152,6 +164,31 @@ namespace Net.Tests.ProjectFileModel
             Assert.Equal(new[] { "anna", "carl" }, userSystem.Users.Select(u => u.Name));
             Assert.Equal(7, userSystem.UserGroups["Operators"].Level);
             Assert.Equal(RuntimeStorableObjectState.Added, reloaded.GetObjectState(userSystem.Users["carl"]));
+        }
+
+        [Fact]
+        public void RuntimeRemovalOfAnItemTheProjectNoLongerHasIsSkipped()
+        {
+            var path = Path.Combine(directory, "Demo.vw7");
+            CreateProject(path).Save();
+            var runtimePath = Path.Combine(directory, "Demo.rtvw7");
+            var running = ProjectFileFactory.CreateProjectFile(path);
+            var changes = new RuntimeObjectFile(runtimePath);
+            changes.Remove(running.GetSystem<UserManagerSystem>().Users["anna"]);
+            changes.Save();
+
+            // The project is edited afterwards and loses the user too.
+            var edited = ProjectFileFactory.CreateProjectFile(path);
+            edited.GetSystem<UserManagerSystem>().Users.RemoveNamedElement("anna");
+            edited.Save();
+
+            var restarted = ProjectFileFactory.CreateProjectFile(path);
+            var customAttributes = new CustomAttributeDictionary();
+            var runtimeFile = ProjectFileFactory.CreateRuntimeFile(runtimePath, customAttributes.DeserializeCustomAttributes);
+            new RuntimeObjectFile(runtimePath).Initialize(customAttributes, runtimeFile, restarted);
+
+            Assert.Empty(restarted.GetSystem<UserManagerSystem>().Users);
+            Assert.Equal(3, restarted.GetSystem<UserManagerSystem>().UserGroups["Operators"].Level);
         }
     }
 }
