@@ -216,6 +216,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
                 // A value that is not a RuntimeConfigurationNode leaves _config null and the
                 // controls unchanged.
                 _config = value as RuntimeConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_config != null)
                 {
                     // Detach the write-back handlers before filling the controls. Otherwise every
