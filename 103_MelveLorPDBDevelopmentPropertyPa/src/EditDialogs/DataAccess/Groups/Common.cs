@@ -114,6 +114,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Groups
 				// A value that is not a GroupNode leaves _group null, and the controls keep their
 				// previous content.
 				_group = value as GroupNode;
+				DeleteGridRefreshEvents();
 				if (_group != null)
 				{
 					// trivially, but DataSource is called on every click
