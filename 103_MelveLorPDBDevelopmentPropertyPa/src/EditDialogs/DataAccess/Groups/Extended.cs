@@ -338,6 +338,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Groups
 			set
 			{		
 				_group = value as PropertyObjects.GroupNode;
+				DeleteGridRefreshEvents();
 			
 				if (_group != null)
 				{
