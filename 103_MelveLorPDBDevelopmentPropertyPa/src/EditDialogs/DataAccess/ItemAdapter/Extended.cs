@@ -57,6 +57,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.ItemAdap
                 // Handlers are detached first so that refilling the grid and list does not fire
                 // RowColChange or ItemCheck and write into the new node while it is being loaded.
                 _itemadaptorNode = value as ItemadaptorNode;
+                DeleteGridRefreshEvents();
                 if (_itemadaptorNode != null)
                 {
                     DeleteGridRefreshEvents();
