@@ -81,6 +81,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
                 }
 
                 _item = value as DataAccessItemRowObject;
+                DeleteGridRefreshEvents();
                 if (_item != null)
                 {
                     _item.DataTypeChanged += _item_DataTypeChanged;
