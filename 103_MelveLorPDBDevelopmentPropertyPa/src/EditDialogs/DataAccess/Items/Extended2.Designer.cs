@@ -28,6 +28,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
             set
                 {
                 _item = value as DataAccessItemRowObject;
+                DeleteGridRefreshEvents();
                 if(_item != null)
                     {
                     DeleteGridRefreshEvents();
