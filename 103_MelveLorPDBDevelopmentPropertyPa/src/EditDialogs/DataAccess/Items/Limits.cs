@@ -80,6 +80,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
 				// Any other object type leaves the page unchanged and keeps the handlers as they
 				// were, but _item becomes null.
 				_item = value as DataAccessItemRowObject;
+				DeleteGridRefreshEvents();
 				if (_item != null)
 				{
 					DeleteGridRefreshEvents();
