@@ -256,6 +256,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 			set
 			{
 				_itemmultiplexerNode = value as PropertyPages.PropertyObjects.MultiplexerNode;
+				DeleteGridRefreshEvents();
 
 				if(_itemmultiplexerNode!=null) 
 				{
