@@ -178,6 +178,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
             set
             {
                 _drv = value as NetDRVChannelNode;
+                DeleteGridRefreshEvents();
                 if (_drv != null)
                 {
                     // The driver helper instance is rebuilt from this node's configuration before
