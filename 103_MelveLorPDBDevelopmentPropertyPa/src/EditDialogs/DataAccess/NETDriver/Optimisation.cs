@@ -102,6 +102,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
 				// Unlike the Extended page, the handler is not first removed from a previous
 				// channel, so each new assignment adds one more VirtualChanged handler.
 				_drv = value as NetDRVChannelNode;
+				DeleteGridRefreshEvents();
 				if (_drv != null)
 				{
                     CreateVirtualizationEvents();
