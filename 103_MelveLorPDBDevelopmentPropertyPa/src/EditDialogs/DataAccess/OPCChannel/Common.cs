@@ -129,6 +129,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         // Anything other than an OPCChannelNode leaves _opc null and the controls untouched;
         // SaveData then does nothing.
         _opc = value as OPCChannelNode;
+        DeleteGridRefreshEvents();
         if (_opc != null)
         {
           // The shared DriverHelper is rebuilt for each bound channel, so DriverHelper.Instance
