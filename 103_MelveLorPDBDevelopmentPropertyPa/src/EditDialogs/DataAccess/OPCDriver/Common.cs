@@ -175,6 +175,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
 				// Any object that is not a DRVChannelNode leaves _drv null, and the page then
 				// shows no data and saves nothing.
 				_drv = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.DRVChannelNode;
+				DeleteGridRefreshEvents();
 
 				if (_drv != null)
 				{
