@@ -214,6 +214,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
 			set
 			{
 				_drv = value as DRVChannelNode;
+				DeleteGridRefreshEvents();
            
 				if (_drv != null)
 				{
