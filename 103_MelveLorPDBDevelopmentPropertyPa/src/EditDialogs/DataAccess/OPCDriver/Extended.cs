@@ -109,6 +109,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
             set
             {
                 _drv = value as DRVChannelNode;
+                DeleteGridRefreshEvents();
                 if (_drv != null)
                 {
                     // The entry count is taken before loading because ReadConfig may add missing
