@@ -168,6 +168,7 @@ public class Common : PropertyDialogBase, IPropertyDialog
 		set
 		{
 			this._opc = value as OPCUAChannelNode;
+			this.DeleteGridRefreshEvents();
 			if (this._opc != null)
 			{
 				// The driver helper instance is created per node before anything else, because the
