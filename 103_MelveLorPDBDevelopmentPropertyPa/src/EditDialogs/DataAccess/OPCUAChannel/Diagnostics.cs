@@ -61,6 +61,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			set
 			{
 				_opc = value as OPCUAChannelNode;
+				DeleteGridRefreshEvents();
 				if (_opc != null)
 				{
 					DriverHelper.CreateInstance(_opc.OpcConfiguration);
