@@ -160,6 +160,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
                     // handler. A value that is not an OPCUAChannelNode leaves _opc null and the
                     // controls untouched.
                     _opc = value as OPCUAChannelNode;
+                    DeleteGridRefreshEvents();
 					if (_opc != null)
 					{
 						// create events for virtualization
