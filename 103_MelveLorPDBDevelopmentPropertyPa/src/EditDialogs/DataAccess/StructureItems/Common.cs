@@ -45,6 +45,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
             {
                 // Any other object gives null, and the controls then keep their previous contents.
                 _struMember = value as DataAccessStrucMembersRowObject;
+                DeleteGridRefreshEvents();
 
                 if (_struMember != null)
                 {
