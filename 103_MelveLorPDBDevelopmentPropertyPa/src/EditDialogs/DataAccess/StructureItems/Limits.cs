@@ -114,6 +114,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
             set
             {
                 this._struMember = value as DataAccessStrucMembersRowObject;
+                this.DeleteGridRefreshEvents();
 
 
                 if (this._struMember != null)
