@@ -114,6 +114,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 				// A value that is not a UnitClassLDNode leaves the controls showing the previous
 				// node's data.
 				_unitclass = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.UnitClassLDNode;
+				DeleteGridRefreshEvents();
 
 				if (_unitclass != null)
 				{
