@@ -134,6 +134,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 				// Any other object leaves _unitclass null and the fields unchanged; SaveData then
 				// does nothing.
 				_unitclass = value as UnitClassVDNode;
+				DeleteGridRefreshEvents();
 				if(_unitclass!=null)
 				{
 					// Detach the change handlers before loading values. Otherwise each assignment
