@@ -151,6 +151,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
                 // A value of any other type leaves _unit null, and the controls keep showing
                 // whatever they showed before.
                 this._unit = value as DataAccessUnitLD;
+                DeleteGridRefreshEvents();
                 if (this._unit != null)
                 {
                     // Detach the change handlers before loading values, so that writing the new
