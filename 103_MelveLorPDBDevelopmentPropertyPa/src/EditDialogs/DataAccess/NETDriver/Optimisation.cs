@@ -162,6 +162,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
 				// shown for the channel.
 				Enabled = !(_drv.IsVirtual == true);
 			}
+			else if (_drv != null)
+			{
+				Enabled = true;
+			}
 		}
 
 		private void _drv_VirtualChanged(object sender, EventArgs e)
