@@ -268,10 +268,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
 		#region _virtualization
 		private void SetVirtualStates()
 		{
-			// The enabled state is touched only when virtualization applies to the node. Otherwise
-			// the page keeps whatever state it has.
-			if(_drv != null && _drv.IsVirtualVisible)
-				base.Enabled = ! _drv.IsVirtual;
+			// The page is locked only when virtualization applies to the node. Otherwise it is
+			// enabled, so a lock from an earlier virtual channel does not remain.
+			if(_drv != null)
+				base.Enabled = !_drv.IsVirtualVisible || ! _drv.IsVirtual;
 		}
 
 		private void _drv_VirtualChanged(object sender, System.EventArgs e)
