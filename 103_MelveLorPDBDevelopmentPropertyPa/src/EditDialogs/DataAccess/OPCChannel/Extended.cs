@@ -484,11 +484,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 		void SetVirtualStates()
 		{
 			// The lock only applies when the channel reports virtualisation as visible; otherwise
-			// the page's Enabled state is left as it is.
-			if (_opc != null && _opc.IsVirtualVisible == true)
+			// the page is enabled, so a lock from an earlier virtual channel does not remain.
+			if (_opc != null)
 			{
 				// A virtual channel makes the whole page read-only, not just single controls.
-				this.Enabled = !_opc.IsVirtual;
+				this.Enabled = !_opc.IsVirtualVisible || !_opc.IsVirtual;
 			}
 		}
 
