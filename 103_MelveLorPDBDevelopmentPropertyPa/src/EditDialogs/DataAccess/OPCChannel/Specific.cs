@@ -789,9 +789,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         /// </summary>
         private void SetVirtualStates()
         {
-            if (this._opc != null && this._opc.IsVirtualVisible)
+            if (this._opc != null)
             {
-                this.Enabled = !this._opc.IsVirtual;
+                this.Enabled = !this._opc.IsVirtualVisible || !this._opc.IsVirtual;
             }
         }
 
