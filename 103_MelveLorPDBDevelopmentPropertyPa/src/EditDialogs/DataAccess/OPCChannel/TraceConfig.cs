@@ -237,9 +237,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         /// </summary>
         private void SetVirtualStates()
         {
-            if (_opc != null && _opc.IsVirtualVisible)
+            if (_opc != null)
             {
-                Enabled = !_opc.IsVirtual;
+                Enabled = !_opc.IsVirtualVisible || !_opc.IsVirtual;
             }
         }
 
