@@ -307,11 +307,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         {
             if (_opc != null)
             {
-                // Enabled is changed only while the node reports IsVirtualVisible. Otherwise the
-                // page keeps whatever Enabled state it already had. A virtual channel locks the
-                // whole page, including every checkbox.
-                if (_opc.IsVirtualVisible)
-                    Enabled = !_opc.IsVirtual;
+                // The page is locked only while the node reports IsVirtualVisible. Otherwise it
+                // is enabled, so a lock from an earlier virtual channel does not remain. A virtual
+                // channel locks the whole page, including every checkbox.
+                Enabled = !_opc.IsVirtualVisible || !_opc.IsVirtual;
             }
         }
 
