@@ -185,9 +185,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 
     private void SetVirtualStates()
     {
-      if (_opc != null && _opc.IsVirtualVisible)
+      if (_opc != null)
       {
-        Enabled = !_opc.IsVirtual;
+        Enabled = !_opc.IsVirtualVisible || !_opc.IsVirtual;
       }
     }
 
