@@ -241,12 +241,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			private void SetVirtualStates()
 			{
 				// set virtual aspects property
-				if (_opc != null && _opc.IsVirtualVisible)
+				if (_opc != null)
 				{
-					// The enabled state is only changed when the channel exposes virtualization.
-					// Otherwise it keeps whatever state it had before, including one set by an
-					// earlier channel.
-					this.Enabled = _opc.IsVirtual ? false : true;
+					// The page is locked only when the channel exposes virtualization. Otherwise it
+					// is enabled, so a lock set by an earlier channel does not remain.
+					this.Enabled = _opc.IsVirtualVisible && _opc.IsVirtual ? false : true;
 				}
 			}
 
