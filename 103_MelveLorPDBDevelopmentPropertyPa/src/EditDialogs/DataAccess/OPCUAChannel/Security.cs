@@ -122,11 +122,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
         }
         private void SetVirtualStates()
         {
-            // The enabled state is only changed when virtualization applies to the channel;
-            // otherwise the page keeps whatever Enabled state it already had.
-            if ((_opc != null) && (_opc.IsVirtualVisible))
+            // The page is locked only when virtualization applies to the channel; otherwise it
+            // is enabled, so a lock from an earlier virtual channel does not remain.
+            if (_opc != null)
             {
-                this.Enabled = !_opc.IsVirtual;
+                this.Enabled = !_opc.IsVirtualVisible || !_opc.IsVirtual;
             }
         }
 
