@@ -6,6 +6,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 
         protected override void Dispose(bool disposing)
         {
+            DisposeObjects(disposing);
             if (disposing && (components != null))
             {
                 components.Dispose();
