@@ -20,6 +20,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
         /// <param name="disposing">True, wenn verwaltete Ressourcen gelöscht werden sollen; andernfalls False.</param>
         protected override void Dispose(bool disposing)
         {
+            DisposeObjects(disposing);
             if (disposing && (components != null))
             {
                 components.Dispose();
