@@ -38,8 +38,7 @@ namespace Net48.Tests.PropertyPages
             return create(page, items ? page.Items.Rows[0] : page.Parameter.Rows[0]);
         }
 
-        [Fact]
-        public void VariablePage_FieldSizeBelowItsMinimumIsRefusedAndAValueInsideIsTaken()
+        private DataAccessItemRowObject OpenVariable()
         {
             project.AddNode(SystemTypes.DataAccess, NodeTypes.Channel, "Chan1", null);
             EditorTable items = project.SetTable(SystemTypes.DataAccess, NodeTypes.Channel, "Chan1", true,
@@ -49,7 +48,13 @@ namespace Net48.Tests.PropertyPages
                 StudioProject.Enumeration(items, column, (0, "-"));
             }
 
-            var item = Open(SystemTypes.DataAccess, "Chan1", true, (p, r) => new DataAccessItemRowObject(p, r));
+            return Open(SystemTypes.DataAccess, "Chan1", true, (p, r) => new DataAccessItemRowObject(p, r));
+        }
+
+        [Fact]
+        public void VariablePage_FieldSizeBelowItsMinimumIsRefusedAndAValueInsideIsTaken()
+        {
+            var item = OpenVariable();
             using (Form form = PropertyWindow.Show(item, out List<IPropertyDialog> pages))
             {
                 EditControl fieldSize = PropertyWindow.Find<EditControl>(form, "numFieldSize");
@@ -66,6 +71,20 @@ namespace Net48.Tests.PropertyPages
                 Assert.Equal(5, item.FieldSize);
             }
             Assert.Equal(0, project.SetDataPageCount);
+        }
+
+        [Fact]
+        public void VariablePage_AnEditAfterTheDataSourceIsClearedLeavesTheVariableAlone()
+        {
+            var item = OpenVariable();
+            using (Form form = PropertyWindow.Show(item, out List<IPropertyDialog> pages))
+            {
+                // The studio hands the page something that is not a variable: the page keeps
+                // showing the old values, and an edit there reaches no variable.
+                pages[0].DataSource = null;
+                PropertyWindow.Find<EditControl>(form, "numFieldSize").Increment(5);
+                Assert.Equal(0, item.FieldSize);
+            }
         }
 
         [Theory]
