@@ -343,6 +343,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Groups
 				// Any other type leaves the field null and the controls unchanged, so later event
 				// handlers must not run until a node has been assigned.
 				_alarmGroupNode = value as AlarmGroupNode;
+				DeleteGridRefreshEvents();
 				if ( _alarmGroupNode != null )
 				{
 					// Handlers are detached before the fields are filled, so loading a node's
