@@ -156,6 +156,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
             set
             {
                 this._alarm = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.AlarmDataRowObject;
+                DeleteGridRefreshEvents();
                 if (this._alarm != null)
                 {
                     // Detach the change handlers before loading a new row, so that filling the
