@@ -149,6 +149,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 				// A value of any other type sets _alarm to null and leaves the fields as they
 				// were.
 				_alarm = value as AlarmDataRowObject;
+				this.DeleteGridRefreshEvents();
 				if(_alarm != null)
 				{
           // The ValueChanged handlers are detached while the fields are filled from the alarm, so
