@@ -139,6 +139,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Classes
         // A value that is not an AlarmClassesDataRowObject leaves the page bound to nothing and
         // the controls unchanged.
         this._alarmClass = value as AlarmClassesDataRowObject;
+        this.DeleteGridRefreshEvents();
         if (this._alarmClass != null)
         {
           this.DeleteGridRefreshEvents();
