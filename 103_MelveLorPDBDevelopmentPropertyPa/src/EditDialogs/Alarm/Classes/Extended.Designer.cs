@@ -806,6 +806,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Classes
             set
             {
                 _alarmClass = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.AlarmClassesDataRowObject;
+                DeleteGridRefreshEvents();
                 if (_alarmClass != null)
                 {
                     DeleteGridRefreshEvents();
