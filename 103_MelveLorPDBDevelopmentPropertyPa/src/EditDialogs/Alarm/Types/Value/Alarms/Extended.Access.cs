@@ -187,6 +187,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 			{
 				// scan object
 				_alarm = value as ValueAlarmDataRowObject;
+				this.DeleteGridRefreshEvents();
 				// Any object that is not a ValueAlarmDataRowObject leaves _alarm null. The
 				// controls then keep whatever they showed before, and SaveData does nothing.
 				if (_alarm != null)
