@@ -142,6 +142,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
                 // Any object that is not a BitBlockAlarmDataRowObject sets the field to null and
                 // leaves the controls showing the previous row's values.
                 _alarm = value as BitBlockAlarmDataRowObject;
+                DeleteGridRefreshEvents();
 
                 if (_alarm != null)
                 {
