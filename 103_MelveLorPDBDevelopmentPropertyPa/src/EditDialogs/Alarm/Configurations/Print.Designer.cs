@@ -156,6 +156,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
             set
             {
                 _config = value as PropertyObjects.AlarmSystemConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_config != null)
                 {
                     DeleteGridRefreshEvents();
