@@ -104,6 +104,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
 			set 
 			{
 				_config = value as AlarmSystemConfigurationNode ;
+				DeleteGridRefreshEvents();
 				if (_config != null)
 				{
 					ProjectTypes projectType = _config.Project.ProjectInfo.ProjectType;
