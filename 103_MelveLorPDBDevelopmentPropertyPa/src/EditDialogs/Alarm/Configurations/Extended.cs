@@ -159,6 +159,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
 			set
 			{
 				_config = value as AlarmSystemConfigurationNode;
+				DeleteGridRefreshEvents();
 
 				if (_config != null)
 				{
