@@ -123,6 +123,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
 				// A value that is not a CategoryNode leaves the field null and the controls
 				// unchanged, and SaveData then does nothing.
 				_categoryNode = value as CategoryNode;
+				DeleteGridRefreshEvents();
 				if ( _categoryNode != null )
 				{
 					// Handlers are removed before filling the controls so the loaded values are
