@@ -105,6 +105,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
                 // A value of any other type leaves _config null, and the controls keep whatever
                 // they showed before.
                 _config = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.LoggingSystemConfigurationNode;
+                DeleteGridRefreshEvents();
 				if(_config != null)
 				{
                     // Handlers are removed before the loaded values go into the controls.
