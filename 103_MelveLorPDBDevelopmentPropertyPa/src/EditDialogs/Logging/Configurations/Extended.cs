@@ -111,6 +111,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
             {
                 // Any other type of object makes _config null and leaves the controls as they are.
                 this._config = value as LoggingSystemConfigurationNode;
+                this.DeleteGridRefreshEvents();
 
                 if (this._config != null)
                 {
