@@ -93,6 +93,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         // A value of any other type leaves _client null and the controls unchanged, and SaveData
         // then does nothing.
         _client = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.ServerProjectsConfigurationNode;
+        DeleteGridRefreshEvents();
         if (_client != null)
         {
           // Handlers are detached while the controls are loaded, so setting Checked and
