@@ -87,6 +87,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _serverProject = value as ServerProjectConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_serverProject != null)
                 {
                     // The write-back handlers are detached while the node's values are loaded.
