@@ -152,6 +152,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_client = value as ServerProjectConfigurationNode;
+				DeleteGridRefreshEvents();
 				if (_client != null)
 				{
                     // Grid events are detached while the fields are filled, so loading a node does
