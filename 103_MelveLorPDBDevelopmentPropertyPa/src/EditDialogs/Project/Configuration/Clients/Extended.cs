@@ -100,6 +100,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_client = value as ClientConfigurationNode;
+				DeleteGridRefreshEvents();
 				if(_client!=null)
 				{
 					// Detach while filling the lists, so loading does not write back into the
