@@ -159,6 +159,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _system = value as GlobalConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_system != null)
                 {
                     // ValueChanged handlers are detached while the fields are loaded, so filling
