@@ -133,6 +133,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				// A value that is not a GlobalConfigurationNode leaves _system null, the controls
 				// untouched and no handlers attached, so SaveData and OnLeave then do nothing.
 				_system = value as GlobalConfigurationNode;
+				DeleteGridRefreshEvents();
 				if(_system != null)
 				{
 					// Handlers are detached before the controls are filled, so writing the loaded
