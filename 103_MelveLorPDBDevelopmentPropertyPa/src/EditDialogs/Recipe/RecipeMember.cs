@@ -68,6 +68,7 @@ public class RecipeMember : PropertyDialogBase, IPropertyDialog {
   public object DataSource {
     set {
       _recipeMember = value as RecipeMemberDataRowObject;
+      DeleteGridRefreshEvents();
       if (_recipeMember != null) {
         // Detach the change handlers before loading, so that filling the controls is not taken as
         // user input and sent back through validation.
