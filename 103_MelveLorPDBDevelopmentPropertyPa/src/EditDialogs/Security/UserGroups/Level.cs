@@ -124,6 +124,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
 		{
 			set {
 				this._userGroup =value as UserGroupLevelNode;
+				this.DeleteGridRefreshEvents();
 
 				if (this._userGroup !=null)
 				{
