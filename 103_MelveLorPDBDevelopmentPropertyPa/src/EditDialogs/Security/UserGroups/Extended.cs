@@ -133,6 +133,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
 				// Any object that is not a UserGroupBaseNode leaves the field null and the
 				// controls keep the values of the previous group.
 				this._userGroup =value as UserGroupBaseNode;
+				this.DeleteGridRefreshEvents();
 
 				if (this._userGroup !=null)
 				{
