@@ -160,6 +160,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
                 // Any object that is not a UserGroupRightNode leaves the page unchanged apart from
                 // clearing _userGroup.
                 _userGroup = value as UserGroupRightNode;
+                this.DeleteGridRefreshEvents();
                 if(_userGroup != null)
                 {
                     // Column 0 holds the plug-in state image. It is 20 wide only for Subsystem,
