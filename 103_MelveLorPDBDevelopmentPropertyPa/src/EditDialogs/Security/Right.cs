@@ -113,6 +113,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
 			set
 			{
 				_right = value as RightsDataRowObject;
+				DeleteGridRefreshEvents();
 
 				if (_right != null)
 				{
