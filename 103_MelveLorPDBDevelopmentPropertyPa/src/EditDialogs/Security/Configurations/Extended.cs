@@ -119,6 +119,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
 			set
 			{
 				_config = value as SecuritySystemConfigurationNode;
+				DeleteGridRefreshEvents();
 
 				if (_config != null)
 				{
