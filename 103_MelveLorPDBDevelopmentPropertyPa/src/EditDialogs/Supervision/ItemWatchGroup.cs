@@ -69,6 +69,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision
 			set 
 			{
 				_groupNode = value as SupervisionGroupNode;
+				DeleteGridRefreshEvents();
 				if (_groupNode != null)
 				{
 					// Handlers are detached before the controls are filled, so loading a node does
