@@ -87,6 +87,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
 		{	set
 			{
 				_trend = value as TrendDataRowObject;
+				DeleteGridRefreshEvents();
 				if (_trend != null)
 				{	m_bInitStarted = true;
 					// Save handlers are detached before the fields are filled, so loading the
