@@ -45,6 +45,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
 			set
 			{
 				_trend = value as TrendDataRowObject;
+				DeleteGridRefreshEvents();
 
 				// A value that is not a TrendDataRowObject leaves _trend null and the controls
 				// keep whatever they showed before.
