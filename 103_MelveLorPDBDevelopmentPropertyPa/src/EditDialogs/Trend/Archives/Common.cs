@@ -122,6 +122,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
             set
             {
                 _archiveNode = value as ArchiveNode;
+                DeleteGridRefreshEvents();
                 if (_archiveNode != null)
                 {
                     // Handlers are detached while the node's values are loaded, so filling the
