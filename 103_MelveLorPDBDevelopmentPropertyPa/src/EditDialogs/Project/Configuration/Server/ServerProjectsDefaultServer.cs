@@ -110,6 +110,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
     {
       set
       {
+        DeleteGridRefreshEvents();
         _client = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.ServerProjectsConfigurationNode;
         if (_client != null)
         {
