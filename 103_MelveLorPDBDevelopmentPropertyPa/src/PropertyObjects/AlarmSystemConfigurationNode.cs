@@ -214,8 +214,8 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
         public string FileChangeTimeout
         {
             // The column name comes from the configuration clipboard entry. If that lookup yields
-            // null, the row indexer receives a null name and throws.
-            get => (string)_dataRow[FileChangeTimeoutColumnName];
+            // null, the getter returns null and the setter's row indexer throws.
+            get => Hlp.DataRowObjectHelper<string>.TryToGet(_dataRow, FileChangeTimeoutColumnName);
             set { _dataRow[FileChangeTimeoutColumnName] = value; OnChanged(); }
         }
 
