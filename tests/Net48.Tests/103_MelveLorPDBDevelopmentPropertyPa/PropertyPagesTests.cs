@@ -9,6 +9,8 @@ using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using Xunit;
 using EditControl = MelveLor.Development.EditControl.EditControl;
+using LoggingFileFormatPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurations.Extended;
+using PlugInSystemPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.PlugInSystemConfiguration;
 
 namespace Net48.Tests.PropertyPages
 {
@@ -84,6 +86,56 @@ namespace Net48.Tests.PropertyPages
                 pages[0].DataSource = null;
                 PropertyWindow.Find<EditControl>(form, "numFieldSize").Increment(5);
                 Assert.Equal(0, item.FieldSize);
+            }
+        }
+
+        [Fact]
+        public void LoggingFileFormatPage_BackToSqlServerKeepsTheWindowsLoginCredentialsDisabled()
+        {
+            project.AddNode(SystemTypes.Logging, NodeTypes.LoggingConfiguration, "Logging", null);
+            EditorTable table = project.SetTable(SystemTypes.Logging, NodeTypes.LoggingConfiguration, "Logging", false,
+                ("DataSystem", typeof(int), 1), ("DataServer", typeof(string), "sql1"), ("DataServerUsername", typeof(string), ""),
+                ("DataServerPassword", typeof(string), ""), ("ConnectionTimeout", typeof(int), 30000), ("UseMachineName", typeof(bool), false));
+            StudioProject.Enumeration(table, "DataSystem", (0, "Access"), (1, "SQL Server"));
+
+            var config = Open(SystemTypes.Logging, "Logging", false, (p, r) => new LoggingSystemConfigurationNode(p, r));
+            using (Form form = new Form())
+            {
+                var page = new LoggingFileFormatPage();
+                form.Controls.Add(page);
+                page.DataSource = config;
+                form.Show();
+                EditControl userName = PropertyWindow.Find<EditControl>(form, "txtSQLUserName");
+                Assert.False(userName.Enabled);
+
+                // An empty user name means Windows login; leaving SQL Server and coming back keeps it.
+                ComboBox fileFormat = PropertyWindow.Find<ComboBox>(form, "cboFileFormat");
+                fileFormat.SelectedIndex = 0;
+                fileFormat.SelectedIndex = 1;
+                Assert.False(userName.Enabled);
+                Assert.False(PropertyWindow.Find<EditControl>(form, "txtSQLPassword").Enabled);
+            }
+        }
+
+        [Fact]
+        public void PlugInSystemPage_NoLongerBoundToANode_IgnoresAToggle()
+        {
+            project.AddNode(SystemTypes.Project, NodeTypes.PlugInSystemConfiguration, "PlugIns", null);
+            project.SetTable(SystemTypes.Project, NodeTypes.PlugInSystemConfiguration, "PlugIns", false,
+                new[] { "Alarm", "Logging", "Recipe", "Trend", "User", "Variable", "Language", "Project" }
+                    .Select(s => ("Manage" + s + "Configuration", typeof(bool), (object)false)).ToArray());
+
+            var plugIns = Open(SystemTypes.Project, "PlugIns", false, (p, r) => new PlugInSystemConfigurationNode(p, r));
+            using (Form form = new Form())
+            {
+                var page = new PlugInSystemPage();
+                form.Controls.Add(page);
+                page.DataSource = plugIns;
+                form.Show();
+                page.DataSource = null;
+
+                PropertyWindow.Find<CheckBox>(form, "chkManageAlarmConfiguration").Checked = true;
+                Assert.False(plugIns.ManageAlarmConfiguration);
             }
         }
 
