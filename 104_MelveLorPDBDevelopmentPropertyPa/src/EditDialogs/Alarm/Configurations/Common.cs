@@ -229,10 +229,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
                     this.numMaximumEntriesPerFile.Value = this._config.HistoricalFileStorageHelper.MaximumEntriesPerFile;
 
                     // The four spinners take the components of the stored TimeSpan, so a timeout
-                    // is shown in full only when it is below 365 days (numDay allows 0 to 364).
+                    // is shown in full only when it is below 365 days (numDay allows 0 to 364;
+                    // more days are shown as 364).
                     // Milliseconds are not shown, and they are dropped when the value is rebuilt
                     // in Timespan_ValueChanged.
-                    this.numDay.Value = this._config.HistoricalFileStorageHelper.FileChangeTimeout.Days;
+                    this.numDay.Value = Math.Min(this._config.HistoricalFileStorageHelper.FileChangeTimeout.Days, this.numDay.Maximum);
                     this.numHour.Value = this._config.HistoricalFileStorageHelper.FileChangeTimeout.Hours;
                     this.numMinute.Value = this._config.HistoricalFileStorageHelper.FileChangeTimeout.Minutes;
                     this.numSecond.Value = this._config.HistoricalFileStorageHelper.FileChangeTimeout.Seconds;
