@@ -220,8 +220,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 if (editControl == this.numLogFileSize)
                 {
                     // Converts the kilobyte entry back to bytes, e.g. 2048 becomes 2048000; falls
-                    // back to 0 when the value is not numeric.
-                    this._client.EventLogMaxSize = CGlobal.GetNumericValue(editControl.Value, 0) * 1000;
+                    // back to 0 when the value is not numeric. A large entry is capped at the
+                    // largest kB value whose product still fits in Int32.
+                    this._client.EventLogMaxSize = Math.Min(CGlobal.GetNumericValue(editControl.Value, 0), Int32.MaxValue / 1000) * 1000;
                 }
             }
         }
