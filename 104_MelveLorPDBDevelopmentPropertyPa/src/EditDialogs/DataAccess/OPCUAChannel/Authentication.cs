@@ -66,6 +66,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 				set
 				{
 					_opc = value as OPCUAChannelNode;
+					DeleteGridRefreshEvents();
 					if(null == _opc)
 						return;
 					
