@@ -185,9 +185,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Groups
             set
             {
                 // Only an AlarmGroupNode binds the page; any other value leaves _alarmGroupNode
-                // null and the controls keep what they showed before, while the handlers below
-                // would then dereference null.
+                // null and the controls keep what they showed before; the handlers below are
+                // detached, as they would dereference null.
                 _alarmGroupNode = value as AlarmGroupNode;
+                DeleteGridRefreshEvents();
                 if (_alarmGroupNode != null)
                 {
                     // Handlers are detached before the fields are filled, so writing the loaded
