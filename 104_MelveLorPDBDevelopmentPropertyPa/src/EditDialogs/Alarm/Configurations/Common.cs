@@ -200,6 +200,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
             set
             {
                 this._config = value as AlarmSystemConfigurationNode;
+                this.DeleteGridRefreshEvents();
                 if (this._config != null)
                 {
                     // The write-back handlers are detached while the controls are filled, so that
