@@ -173,6 +173,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
 				// A value that is not an AlarmSystemConfigurationNode leaves _config null and the
 				// controls untouched, so SaveData and the change handlers later see no node.
 				_config = value as AlarmSystemConfigurationNode;
+				this.DeleteGridRefreshEvents();
 				if(_config != null)
 				{
 					// Write-back handlers are detached before the controls are loaded, so the
