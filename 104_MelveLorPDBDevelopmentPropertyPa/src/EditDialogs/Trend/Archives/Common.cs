@@ -40,6 +40,7 @@ public class Common : PropertyDialogBase, IPropertyDialog
             // Any value that is not an ArchiveNode makes _archiveNode null, and the controls then
             // keep whatever they showed before.
             _archiveNode = value as ArchiveNode;
+            DeleteGridRefreshEvents();
             if (_archiveNode != null)
             {
                 // Unhooks the change handlers first so that filling the controls from the node
