@@ -161,6 +161,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
                 // A value that is not an ArchiveNode sets the field to null and leaves the
                 // controls as they were.
                 _archiveNode = value as ArchiveNode;
+                DeleteGridRefreshEvents();
                 if (_archiveNode != null)
                 {
                     // Change handlers are detached while the controls are filled from the node.
