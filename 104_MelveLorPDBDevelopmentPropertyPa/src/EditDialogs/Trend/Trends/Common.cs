@@ -119,6 +119,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
             set
             {
                 this._trend = value as TrendDataRowObject;
+                this.DeleteGridRefreshEvents();
                 if (this._trend != null)
                 {
                     this.m_bInitStarted = true;
