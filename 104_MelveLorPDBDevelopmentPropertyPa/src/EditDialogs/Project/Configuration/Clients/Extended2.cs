@@ -80,6 +80,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 // A value that is not a ClientConfigurationNode leaves _client null and the
                 // controls unchanged, and SaveData then does nothing.
                 _client = value as ClientConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_client != null)
                 {
                     // Handlers are detached while the controls are filled, so setting them does
