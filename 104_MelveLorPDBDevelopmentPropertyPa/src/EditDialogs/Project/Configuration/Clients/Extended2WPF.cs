@@ -84,6 +84,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 // Anything that is not a ClientConfigurationNode leaves _client null and the
                 // controls untouched.
                 this._client = value as ClientConfigurationNode;
+                this.DeleteGridRefreshEvents();
                 if(this._client != null)
                 {
                     // Handlers are detached while the controls are loaded so that setting them
