@@ -86,6 +86,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 this._client = value as ClientConfigurationNode;
+                this.DeleteGridRefreshEvents();
                 if(this._client != null)
                 {
                     // Detaching first keeps filling the lists from raising SelectionChanged and
