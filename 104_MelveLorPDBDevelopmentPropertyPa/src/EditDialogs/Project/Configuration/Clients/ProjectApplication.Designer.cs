@@ -112,6 +112,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _client = value as PropertyObjects.ClientConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_client != null)
                 {
                     DeleteGridRefreshEvents();
