@@ -104,6 +104,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
             set
             {
                 _config = value as RuntimeConfigurationNode;
+                this.DeleteGridRefreshEvents();
                 if (_config != null)
                 {
                     this.DeleteGridRefreshEvents();
