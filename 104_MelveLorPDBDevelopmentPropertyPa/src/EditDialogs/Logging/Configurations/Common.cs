@@ -685,6 +685,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
 			set
 			{
 				_config = value as LoggingSystemConfigurationNode;
+				DeleteGridRefreshEvents();
                 // Leaving this page writes the buffered changes through SaveData, so the handlers
                 // below only stage values on the helper until then.
                 if (_config != null)
