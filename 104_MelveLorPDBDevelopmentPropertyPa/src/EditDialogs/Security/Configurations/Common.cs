@@ -64,6 +64,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
             set
             {
                 this._config = value as SecuritySystemConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (this._config != null)
                 {
                     // Handlers are detached while the controls are filled so that loading does not
