@@ -184,6 +184,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
 			set
 			{
 				_config = value as SecuritySystemConfigurationNode;
+				DeleteGridRefreshEvents();
 				if (_config != null)
 				{
 					// Handlers are detached before the controls are refilled and preset, so
