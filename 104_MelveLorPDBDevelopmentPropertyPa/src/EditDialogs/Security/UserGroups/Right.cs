@@ -122,6 +122,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
             set
             {
                 this._userGroup = value as UserGroupRightNode;
+                DeleteGridRefreshEvents();
                 if (this._userGroup != null)
                 {
                     // Handlers are detached while the controls are filled, otherwise loading the
