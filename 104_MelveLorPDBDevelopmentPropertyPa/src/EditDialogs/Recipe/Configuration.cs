@@ -75,6 +75,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe
                 // Any other object type leaves the field null and the controls keep their previous
                 // state.
                 _configuration = value as RecipeSystemConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_configuration != null)
                 {
                     // The list is filled before the index is set below, and only while it is
