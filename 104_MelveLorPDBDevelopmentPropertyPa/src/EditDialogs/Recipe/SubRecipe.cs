@@ -156,6 +156,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe
                 // untouched; SaveData and SelectItem then do nothing, but the change handlers are
                 // not attached either.
                 this._recipeDataRow = value as SubRecipeDataRowObject;
+                this.DeleteGridRefreshEvents();
 
                 if (this._recipeDataRow != null)
                 {
