@@ -62,6 +62,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 			{
 
 				_recipeNode = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.RecipeNode;
+				DeleteGridRefreshEvents();
 
 				if (_recipeNode != null)
 				{
