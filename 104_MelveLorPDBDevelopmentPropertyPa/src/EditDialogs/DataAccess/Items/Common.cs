@@ -74,6 +74,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
                 // A value of any other type sets the item to null and leaves the controls
                 // unchanged.
                 _item = value as PropertyObjects.DataAccessItemRowObject;
+                DeleteGridRefreshEvents();
                 if (_item != null)
                 {
                     // Detach the change handlers while the controls are loaded from the new item,
