@@ -174,8 +174,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
             set
             {
                 // A value that is not a DataAccessStrucMembersRowObject, or null, leaves the panel
-                // showing the previous member's values, and its handlers stay attached.
+                // showing the previous member's values, and its handlers are detached.
                 _struMember = value as DataAccessStrucMembersRowObject;
+                DeleteGridRefreshEvents();
                 if (_struMember != null)
                 {
                     // Handlers are detached before the controls are filled, so loading values does
