@@ -102,6 +102,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
             set
             {
                 _structure = value as StructureNode;
+                DeleteGridRefreshEvents();
 
                 if (_structure != null)
                 {
