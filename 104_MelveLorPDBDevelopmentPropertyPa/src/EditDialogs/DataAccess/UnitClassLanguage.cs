@@ -104,6 +104,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
             set
             {
                 _unitclass = value as UnitClassLDNode;
+                DeleteGridRefreshEvents();
 
                 if (_unitclass != null)
                 {
