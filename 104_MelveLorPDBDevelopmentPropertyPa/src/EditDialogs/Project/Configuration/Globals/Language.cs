@@ -83,6 +83,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			{
 				// A value of any other type leaves _system null and the page unchanged.
 				_system = value as GlobalConfigurationNode;
+				RemoveEvents();
 				if( _system != null )
 				{
 					// The handlers are detached while the combos are refilled, so clearing and
