@@ -73,6 +73,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         // A value of another type leaves the field null and the controls unchanged, which makes
         // SaveData a no-op.
         _serverProject = value as ServerProjectConfigurationNode;
+        DeleteGridRefreshEvents();
         
         if (_serverProject != null)
         {
