@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using MelveLor.Development;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
@@ -137,6 +138,44 @@ namespace Net48.Tests.PropertyPages
                 PropertyWindow.Find<CheckBox>(form, "chkManageAlarmConfiguration").Checked = true;
                 Assert.False(plugIns.ManageAlarmConfiguration);
             }
+        }
+
+        [Fact]
+        public void OpcUaAuthenticationPage_KeepsAStoredUserNameThatHasNoPassword()
+        {
+            project.AddNode(SystemTypes.DataAccess, NodeTypes.ChannelOPCUA, "UA1", null);
+            project.SetTable(SystemTypes.DataAccess, NodeTypes.ChannelOPCUA, "UA1", false,
+                ("Configuration", typeof(XmlDocument), new XmlDocument()), ("UserName", typeof(string), "operator"),
+                ("Password", typeof(string), null), ("PasswordCrypt", typeof(string), null));
+
+            var channel = Open(SystemTypes.DataAccess, "UA1", false, (p, r) => new OPCUAChannelNode(p, r));
+            using (var page = new MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUAChannel.Authentication())
+            {
+                page.DataSource = channel;
+                Assert.True(PropertyWindow.Find<CheckBox>(page, "chkUseAuthentication").Checked);
+            }
+            Assert.Equal("operator", channel.UserName);
+            Assert.False(channel.HasChanges);
+        }
+
+        [Fact]
+        public void LoggingConfigurationPage_LoadsAFileChangeTimeoutOfAYearOrMore()
+        {
+            project.AddNode(SystemTypes.Logging, NodeTypes.LoggingSystemConfiguration, "LoggingConfiguration", null);
+            EditorTable table = project.SetTable(SystemTypes.Logging, NodeTypes.LoggingSystemConfiguration, "LoggingConfiguration", false,
+                ("FileName", typeof(string), ""), ("ParamNames", typeof(string), ""), ("FilePath", typeof(string), "logs"),
+                ("PageEvent", typeof(int), 0), ("Trigger", typeof(string), ""), ("MaxFiles", typeof(int), 10),
+                ("MaxSizeKb", typeof(int), 1024), ("FlushTime", typeof(double), 5.0), ("MaximumCachedEntriesCount", typeof(int), 100),
+                ("MaximumEntriesPerFile", typeof(double), 1000.0), ("FileChangeTimeout", typeof(TimeSpan), TimeSpan.FromDays(400)));
+            StudioProject.Enumeration(table, "PageEvent", (0, "-"));
+
+            var config = Open(SystemTypes.Logging, "LoggingConfiguration", false, (p, r) => new LoggingSystemConfigurationNode(p, r));
+            using (var page = new MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurations.Common())
+            {
+                page.DataSource = config;
+                Assert.Equal(364, PropertyWindow.Find<NumericUpDown>(page, "numDay").Value);
+            }
+            Assert.Equal(TimeSpan.FromDays(400), config.HistoricalFileStorageHelper.FileChangeTimeout);
         }
 
         [Theory]
