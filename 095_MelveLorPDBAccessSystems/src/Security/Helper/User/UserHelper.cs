@@ -153,7 +153,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.User
 
                 // Add specific columns
                 editorTable.Columns.Add("Name", typeof(string)).Unique = true;
-                editorTable.Columns.Add("FullName", typeof(string)).Unique = true;
+                editorTable.Columns.Add("FullName", typeof(string)).Unique = false;
                 editorTable.Columns.Add<string>("Comment", string.Empty, false);
                 editorTable.Columns.Add<int>("Checksum", 0, false);
                 editorTable.Columns.Add<string>("Code", string.Empty, false);
