@@ -163,5 +163,20 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
                 Assert.Single(project.Systems.Cast<SystemTypes>(), t => t == SystemTypes.Trend);
             }
         }
+
+        [Fact]
+        public void TwoUsersWithTheSameFullName_AreBothListed()
+        {
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            {
+                connection.Open();
+                MdbProjectFile.Run(connection, "INSERT INTO TusrUsers (ID, ParentID, FullName, Name, Password, FailedLogOns, UserState, Comment, Deleted, Checksum, PlugInOptions, PlugInSourceProjectID) VALUES (2, 1, 'Jane Doe', 'jane2', '', 0, 0, '', 0, 0, 0, 0)");
+            }
+            using (ICommunicator project = Provider.GetObject().OpenMergerProject(_file))
+            using (IDataPage users = project.GetDataPage(SystemTypes.Security, "UserGroup1", EditorTableTypes.ItemTable, Guid.NewGuid()))
+            {
+                Assert.NotNull(Row(users.Items, "Name", "jane2"));
+            }
+        }
     }
 }
