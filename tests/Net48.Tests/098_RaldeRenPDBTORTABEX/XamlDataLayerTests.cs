@@ -29,8 +29,9 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
             Environment.SetEnvironmentVariable("MELVELOR_ERRLOG", Path.Combine(_dir, "ErrLog.log"));
 
             var project = new Pfm.ProjectFile(new Pfm.ProjectFileFactoryXaml(), Path.Combine(_dir, _name + ".vw7"));
-            var projectSystem = new Pfm.ProjectSystem { ServerConfig = new Pfm.ServerConfig(), ClientConfig = new Pfm.ClientConfig() };
+            var projectSystem = new Pfm.ProjectSystem { ServerConfig = new Pfm.ServerConfig(), ClientConfig = new Pfm.ClientConfig { EatsF1 = true } };
             projectSystem.GlobalConfig.Lcid = 1031;
+            projectSystem.GlobalConfig.ProjectType = "Single";
             projectSystem.GlobalConfig.DBVersion = "7.1.0.0";
             projectSystem.GlobalConfig.RaldeRenVersion = "7.1";
             projectSystem.ServerConfig.ServerComponents.Add(new Pfm.ServerComponent { Name = "VariableServer", Active = true });
@@ -93,6 +94,17 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
             using (ICommunicator project = Provider.GetObject().OpenProject(file))
             {
                 Assert.Equal(new[] { "Speed ", "Setpoint " }, Variables(project));
+            }
+        }
+
+        [Fact]
+        public void ClientConfiguration_OfAProjectWithoutServerProjects_OpensWithAnEmptyDefaultServer()
+        {
+            using (ICommunicator project = Provider.GetObject().OpenProject(Path.Combine(_dir, _name + ".vw7")))
+            {
+                project.InitializeSystem(SystemTypes.Project);
+                IDataPage page = project.GetDataPage(SystemTypes.Project, "ClientConfiguration", EditorTableTypes.ParameterTable, Guid.Empty);
+                Assert.Equal("", page.Parameter.Rows[0]["DefaultServerName"]);
             }
         }
     }
