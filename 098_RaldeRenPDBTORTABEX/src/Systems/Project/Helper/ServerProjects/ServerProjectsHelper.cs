@@ -87,9 +87,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
             // Fill the data row with values.
             dataRow["IsMultiServer"] = this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.MultipleServerEnabled;
             dataRow["UseDefaultServerNameAsPrefix"] = this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.UseDefaultServerNameAsPrefix;
-            // When no default server name is stored, the first server project is shown instead.
-            // This assumes ServerProjectConfigs has at least one entry; an empty list throws here.
-            dataRow["DefaultServerName"] = string.IsNullOrEmpty(this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.DefaultServerName) ? this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs[0].Name : this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.DefaultServerName;
+            // When no default server name is stored, the first server project is shown instead,
+            // or an empty name when there is no server project.
+            dataRow["DefaultServerName"] = string.IsNullOrEmpty(this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.DefaultServerName) ? (this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs.Count > 0 ? this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.ServerProjectConfigs[0].Name : "") : this.projectSystemHelper.NewPdbProjectSystem.ClientConfig.DefaultServerName;
             // Subsystems are keyed by the enum member's name as a string, so renaming a
             // RemRaldeRenServers member changes the key that is read and written.
             dataRow[Columns.UserServerName] = this.projectSystemHelper.ProjectSystem.GetMultipleServerSystemConfigDefaultServer(RemRaldeRenServers.CentralUserManagement.ToString());
