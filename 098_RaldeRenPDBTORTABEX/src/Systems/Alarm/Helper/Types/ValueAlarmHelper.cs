@@ -81,10 +81,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 
 			// Remove Definitions from PDB
 			itemDefinitionHelper.RemoveDefinitions(viewNode, valueAlarmTypes, editorTableHelper);
+			// Modify Definitions in PDB, before the additions, so a name freed by a rename can be
+			// taken by an added row
+			itemDefinitionHelper.ModifyDefinitions(viewNode, valueAlarmTypes, editorTableHelper, new Dictionary<string, NewPdb.ValueAlarm>());
 			// Add Definitions to PDB
 			itemDefinitionHelper.AddDefinitions(viewNode, valueAlarmTypes, editorTableHelper);
-			// Modify Definitions in PDB
-			itemDefinitionHelper.ModifyDefinitions(viewNode, valueAlarmTypes, editorTableHelper, new Dictionary<string, NewPdb.ValueAlarm>());
 
 			// Accepting the changes clears the row states, so the next save sees only later edits
 			// as added, deleted or modified rows.
@@ -504,16 +505,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 					// Beim Namen gibt es eine Änderung
 					if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
 					{
-						if (newPdbValueAlarmType.Values.Contains(dataRowInfoModified.Name) == false)
+						// Wurde im ersten WriteInObject der dummyname vergeben, dann wieder durch den Alten ersetzen.
+						if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
 						{
-							// Wurde im ersten WriteInObject der dummyname vergeben, dann wieder durch den Alten ersetzen.
-							if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-							{
-								valueAlarm = dummyNameDefintions[dataRowInfoModified.OldName];
-								dummyNameDefintions.Remove(dataRowInfoModified.OldName); // Eintrag wieder löschen
-							}
+							valueAlarm = dummyNameDefintions[dataRowInfoModified.OldName];
+							dummyNameDefintions.Remove(dataRowInfoModified.OldName); // Eintrag wieder löschen
 						}
-						else
+						if (newPdbValueAlarmType.Values.Contains(dataRowInfoModified.Name))
 						{
 							// Beim ModifyDefinition gibt es das Problem, daß es sein kann, daß ein Datensatz
 							// ein Valuealarm A auf VA B umbenannt wird, aber VA B bereits in dataRowInfoModifieds ist.
