@@ -63,13 +63,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
                 GlobalFunctions.GetHierarchicalItemFromViewNode(this.alarmSystemHelper.AlarmSystem.DBConnect, viewNode) as BitBlockAlarmType;
 
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
-            // Removals run before additions so that a name deleted and re-added in the same edit
-            // is free again when AddDefinitions checks Contains.
+            // Removals and modifications run before additions so that a name deleted or renamed in
+            // the same edit is free again when AddDefinitions checks Contains.
             this.itemDefinitionHelper.RemoveDefinitions(viewNode, hierarchicalItem, editorTableHelper);
-            this.itemDefinitionHelper.AddDefinitions(viewNode, hierarchicalItem, editorTableHelper);
             // A fresh dictionary per save: names parked under dummy names while resolving rename
             // collisions are only tracked for this one pass.
             this.itemDefinitionHelper.ModifyDefinitions(viewNode, hierarchicalItem, editorTableHelper, new Dictionary<string, BitBlockAlarm>());
+            this.itemDefinitionHelper.AddDefinitions(viewNode, hierarchicalItem, editorTableHelper);
 
             // Accepting after the write-back clears added, deleted and modified states, so the
             // next save only sees new edits.
@@ -410,19 +410,16 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
                     // previous name.
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!newPdbBitBlockAlarmType.Bits.Contains(dataRowInfoModified.Name))
+                        // The old name was parked earlier in this pass under a dummy name;
+                        // that parked object, not the one now found under the old name, is
+                        // this row's definition.
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            // The old name was parked earlier in this pass under a dummy name;
-                            // that parked object, not the one now found under the old name, is
-                            // this row's definition.
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                definition = dummyNameDefintions[dataRowInfoModified.OldName];
-                                // Removed so each parked definition is claimed by at most one row.
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            definition = dummyNameDefintions[dataRowInfoModified.OldName];
+                            // Removed so each parked definition is claimed by at most one row.
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (newPdbBitBlockAlarmType.Bits.Contains(dataRowInfoModified.Name))
                         {
                             ambiguousDefinition = newPdbBitBlockAlarmType.Bits[dataRowInfoModified.Name];
 
