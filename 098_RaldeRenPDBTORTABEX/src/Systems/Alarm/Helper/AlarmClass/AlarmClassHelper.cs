@@ -73,10 +73,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.AlarmClass
         {
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
 
-            // Deletions run before additions, so a name freed by a deleted row can be taken by an
-            // added row in the same save.
+            // Deletions and modifications run before additions, so a name freed by a deleted or
+            // renamed row can be taken by an added row in the same save.
             itemDefinitionHelper.RemoveDefinitions(viewNode, alarmSystemHelper.NewPdAlarmSystem, editorTableHelper);
-            itemDefinitionHelper.AddDefinitions(viewNode, alarmSystemHelper.NewPdAlarmSystem, editorTableHelper);
 
             // A new, empty dictionary is passed on each save. Classes moved aside under a
             // temporary name during rename swaps are tracked only within this one call.
@@ -84,6 +83,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.AlarmClass
                 alarmSystemHelper.NewPdAlarmSystem,
                 editorTableHelper,
                 new Dictionary<string, aliasNameProjectFileModel::RaldeRen.ProjectFileModel.AlarmClass>());
+            itemDefinitionHelper.AddDefinitions(viewNode, alarmSystemHelper.NewPdAlarmSystem, editorTableHelper);
 
             // Marks the written edits as committed, so the next save does not apply them again.
             editorTable.AcceptChanges();
