@@ -474,17 +474,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.AlarmClass
                     // Rows whose OldName is not in the alarm system are skipped.
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!alarmSystem.AlarmClasses.Contains(dataRowInfoModified.Name))
+                        // Picks up a class moved aside earlier in this same save, and removes
+                        // it from the dictionary so it is used only once.
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            // Picks up a class moved aside earlier in this same save, and removes
-                            // it from the dictionary so it is used only once.
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                alarmClass = dummyNameDefintions[dataRowInfoModified.OldName];
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            alarmClass = dummyNameDefintions[dataRowInfoModified.OldName];
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (alarmSystem.AlarmClasses.Contains(dataRowInfoModified.Name))
                         {
                             existingAlarmClassDummy = alarmSystem.AlarmClasses[dataRowInfoModified.Name];
                             // Registered under the original name before renaming, since
