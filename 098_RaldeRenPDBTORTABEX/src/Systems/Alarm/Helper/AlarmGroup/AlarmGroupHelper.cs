@@ -124,11 +124,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.AlarmGroup
 
             if(definitionParent != null)
             {
-                // The order matters. Deletes run first to free names, adds next, and renames and
-                // edits last, so renamed rows find the final set of siblings.
+                // The order matters. Deletes run first to free names, renames and edits next, and
+                // adds last, so an added row can take a name freed by a delete or a rename.
                 groupDefinitionHelper.RemoveDefinitions(viewNode, definitionParent, editorTableHelper);
-                groupDefinitionHelper.AddDefinitions(viewNode, definitionParent, editorTableHelper);
                 groupDefinitionHelper.ModifyDefinitions(viewNode, definitionParent, editorTableHelper);
+                groupDefinitionHelper.AddDefinitions(viewNode, definitionParent, editorTableHelper);
                 editorTable.AcceptChanges();
             }
         }
