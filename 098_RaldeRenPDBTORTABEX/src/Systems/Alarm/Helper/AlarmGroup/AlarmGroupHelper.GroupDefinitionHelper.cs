@@ -203,19 +203,16 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.AlarmGroup
                 // holds the target name right now.
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (alarmGroupRenamed == null)
+                    // If an earlier row in this batch moved this group aside, it now has a
+                    // temporary name, so the group and its node are taken from the dictionary
+                    // instead, whether or not the target name is free.
+                    if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        // The target name is free. If an earlier row in this batch moved this
-                        // group aside, it now has a temporary name, so the group and its node are
-                        // taken from the dictionary instead.
-                        if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            alarmGroup = dummyNameDefintions[dataRowInfoModified.OldName];
-                            viewNode = GlobalFunctions.FindViewNodeByName(viewNodeParent, alarmGroup.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                        alarmGroup = dummyNameDefintions[dataRowInfoModified.OldName];
+                        viewNode = GlobalFunctions.FindViewNodeByName(viewNodeParent, alarmGroup.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (alarmGroupRenamed != null)
                     {
                         // The current holder of the target name is moved to a new temporary name
                         // and recorded under its real name. A later row with that OldName will
