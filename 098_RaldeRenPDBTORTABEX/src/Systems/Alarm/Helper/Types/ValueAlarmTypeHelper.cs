@@ -109,13 +109,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 
         internal override void SetGroupsFromView(Node viewNode, EditorTable editorTable)
         {
-            // Deletions run first, then additions, then modifications. Deleted rows are matched to
+            // Deletions run first, then modifications, then additions. Deleted rows are matched to
             // view nodes by name, so running them first keeps those lookups from hitting nodes
-            // that added or renamed rows would create with the same names.
+            // that added or renamed rows would create with the same names; additions run last so
+            // an added row can take a name that a rename freed.
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
             this.groupDefinitionHelper.RemoveDefinitions(viewNode, this.alarmSystemHelper.NewPdAlarmSystem.ValueAlarmTypes, editorTableHelper);
-            this.groupDefinitionHelper.AddDefinitions(viewNode, this.alarmSystemHelper.NewPdAlarmSystem.ValueAlarmTypes, editorTableHelper);
             this.groupDefinitionHelper.ModifyDefinitions(viewNode, this.alarmSystemHelper.NewPdAlarmSystem.ValueAlarmTypes, editorTableHelper);
+            this.groupDefinitionHelper.AddDefinitions(viewNode, this.alarmSystemHelper.NewPdAlarmSystem.ValueAlarmTypes, editorTableHelper);
             // Marks all rows unchanged, so the next commit reports only edits made after this one.
             editorTable.AcceptChanges();
         }
@@ -287,24 +288,21 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
                 // Renames can swap names within one table commit, for example A->B and B->A. On
                 // the first row, B still exists, so B is parked under a dummy name and stored in
                 // dummyNameDefintions under its original name "B". A then becomes B. On the second
-                // row the old name "B" now finds the renamed A in the tree. Because no "A" exists
-                // any more, the parked object is taken from the dictionary instead, its node is
-                // found by the dummy name, and it is renamed to A.
+                // row the old name "B" now finds the renamed A in the tree, so the parked object is
+                // taken from the dictionary instead, its node is found by the dummy name, and it is
+                // renamed to A.
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (pdbValueAlarmType2 == null)
+                    if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            // The object found by OldName is the one that just took that name. The
-                            // object the row really describes is the parked one, so the lookup
-                            // switches to it and to its node, which carries the dummy name.
-                            pdbValueAlarmType = dummyNameDefintions[dataRowInfoModified.OldName];
-                            viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdbValueAlarmType.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName );
-                        }
+                        // The object found by OldName is the one that just took that name. The
+                        // object the row really describes is the parked one, so the lookup
+                        // switches to it and to its node, which carries the dummy name.
+                        pdbValueAlarmType = dummyNameDefintions[dataRowInfoModified.OldName];
+                        viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdbValueAlarmType.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName );
                     }
-                    else
+                    if (pdbValueAlarmType2 != null)
                     {
                         // Dictionary.Add throws if this original name is already parked, so one
                         // table commit may move a given name aside only once.
