@@ -136,12 +136,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
       internal override void SetGroupsFromView(Node viewNode, EditorTable editorTable)
       {
          EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
-         // The order matters. Deletions run first so that their names are free, then additions,
-         // then modifications. Modifications resolve nodes by name and can see the newly added
-         // nodes.
+         // The order matters. Deletions run first so that their names are free, then
+         // modifications, then additions, so an added row can take a name that a rename freed.
          this.groupDefinitionHelper.RemoveDefinitions(viewNode, this.alarmSystemHelper.NewPdAlarmSystem.BitBlockAlarmTypes, editorTableHelper);
-         this.groupDefinitionHelper.AddDefinitions(viewNode, this.alarmSystemHelper.NewPdAlarmSystem.BitBlockAlarmTypes, editorTableHelper);
          this.groupDefinitionHelper.ModifyDefinitions(viewNode, this.alarmSystemHelper.NewPdAlarmSystem.BitBlockAlarmTypes, editorTableHelper);
+         this.groupDefinitionHelper.AddDefinitions(viewNode, this.alarmSystemHelper.NewPdAlarmSystem.BitBlockAlarmTypes, editorTableHelper);
          editorTable.AcceptChanges();
       }
 
@@ -318,25 +317,20 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
              */
             if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
             {
-               if (pdBitBlockAlarmInsert == null)
+               // Maybe the saved name is a dummy name
+               // The modified name is changed again to the dummy name (only in dictionary)
+               // (check of IsNameExisting and saving of failed).
+               if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                {
-                  // New name not existing ...
-
-                  // ... but maybe the saved name is a dummy name
-                  // The modified name is changed again to the dummy name (only in dictionary)
-                  // (check of IsNameExisting and saving of failed).
-                  if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                  {
-                     // The old name in the row no longer belongs to the object, because the object
-                     // was parked under a dummy name earlier in this batch. The real object and
-                     // its tree node are therefore looked up by the dummy name, and the entry is
-                     // consumed so it is used only once.
-                     pdBitBlockAlarmEdit = dummyNameDefintions[dataRowInfoModified.OldName];
-                     viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdBitBlockAlarmEdit.Name, true);
-                     dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                  }
+                  // The old name in the row no longer belongs to the object, because the object
+                  // was parked under a dummy name earlier in this batch. The real object and
+                  // its tree node are therefore looked up by the dummy name, and the entry is
+                  // consumed so it is used only once.
+                  pdBitBlockAlarmEdit = dummyNameDefintions[dataRowInfoModified.OldName];
+                  viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdBitBlockAlarmEdit.Name, true);
+                  dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                }
-               else
+               if (pdBitBlockAlarmInsert != null)
                {
                   // New name already existing. The name has to be resettet to a dummy name during
                   // the modification of the definition.
