@@ -132,14 +132,15 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Variable
             // renamed rows. AddDefinitions skips any name that still exists.
             itemDefinitionHelper.RemoveDefinitions(viewNode, newPdbChannel, editorTableHelper);
 
-            // Adds run before modifications. When no channel is resolved (VariableNode), both add
-            // and remove do nothing and only modifications are written back.
-            itemDefinitionHelper.AddDefinitions(viewNode, newPdbChannel, editorTableHelper);
-
             // The dummy-name map is scoped to this one save. Renames that collide within the same
             // save are resolved through it.
             Dictionary<string, ProjectFileModel.Variable> dummyNameDefintions = new Dictionary<string, ProjectFileModel.Variable>();
             itemDefinitionHelper.ModifyDefinitions(viewNode, newPdbChannel, editorTableHelper, dummyNameDefintions);
+
+            // Adds run after modifications, so a name freed by a rename can be reused. When no
+            // channel is resolved (VariableNode), both add and remove do nothing and only
+            // modifications are written back.
+            itemDefinitionHelper.AddDefinitions(viewNode, newPdbChannel, editorTableHelper);
 
             // Accepting after write-back resets the row states, so a second save does not apply
             // the same changes again.
@@ -934,17 +935,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Variable
 
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!newPdbChannel.Variables.ContainsKey(dataRowInfoModified.Name))
+                        // If this variable was moved aside earlier as a collision victim under
+                        // its old name, that stored instance is the one that gets renamed.
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            // If this variable was moved aside earlier as a collision victim under
-                            // its old name, that stored instance is the one that gets renamed.
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                modifiedDefinition = dummyNameDefintions[dataRowInfoModified.OldName];
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            modifiedDefinition = dummyNameDefintions[dataRowInfoModified.OldName];
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (newPdbChannel.Variables.ContainsKey(dataRowInfoModified.Name))
                         {
                             // the new name is already used -> give the existing definition a dummy name
                             existingDefinition = newPdbChannel.Variables[dataRowInfoModified.Name];
