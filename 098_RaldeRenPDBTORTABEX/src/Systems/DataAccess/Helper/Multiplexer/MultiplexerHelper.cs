@@ -144,10 +144,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Multiplexer
         {
             EditorTableHelper etHelper = new EditorTableHelper(editorTable, MultiplexerConsts.Columns.Name);
             // Deletions run first so names they free can be reused by added or renamed rows;
-            // modifications run last and may swap names.
+            // modifications run next and may swap names; additions run last so an added row can
+            // take a name that a rename freed.
             this.groupDefinitionHelper.RemoveDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.Multiplexers, etHelper);
-            this.groupDefinitionHelper.AddDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.Multiplexers, etHelper);
             this.groupDefinitionHelper.ModifyDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.Multiplexers, etHelper);
+            this.groupDefinitionHelper.AddDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.Multiplexers, etHelper);
             editorTable.AcceptChanges();
         }
 
@@ -378,21 +379,18 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Multiplexer
 
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (multiplexerExistsWithNewName == null)
+                    // A multiplexer parked under a dummy name in an earlier row is taken up
+                    // again here and given its final name.
+                    if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        // A multiplexer parked under a dummy name in an earlier row is taken up
-                        // again here and given its final name.
-                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            // Restore "dummy name" definiton entry.
-                            multiplexerEdit = dummyNameDefintions[dataRowInfoModified.OldName];
-                            // The node is found again by the current dummy name, since its text
-                            // was changed when it was parked.
-                            viewNodeEditOld = GlobalFunctions.FindViewNodeByName(viewNodeParent, multiplexerEdit.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                        // Restore "dummy name" definiton entry.
+                        multiplexerEdit = dummyNameDefintions[dataRowInfoModified.OldName];
+                        // The node is found again by the current dummy name, since its text
+                        // was changed when it was parked.
+                        viewNodeEditOld = GlobalFunctions.FindViewNodeByName(viewNodeParent, multiplexerEdit.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (multiplexerExistsWithNewName != null)
                     {
                         // Some multiplexers are interchanged.
                         // For example: A -> B, B -> A
