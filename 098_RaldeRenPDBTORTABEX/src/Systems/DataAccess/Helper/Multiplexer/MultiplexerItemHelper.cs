@@ -89,14 +89,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Multiplexer
             RaldeRen.ProjectFileModel.Multiplexer multiplexer = GlobalFunctions.GetHierarchicalItemFromViewNode(dataAccessSystemHelper.DataAccessSystem.DBConnect, viewNode) as RaldeRen.ProjectFileModel.Multiplexer;
 
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, MultiplexerItemConsts.Columns.Name);
-            // Deletions run before additions, so a row deleted and re-added under the same name is
-            // not skipped by the Contains check in AddDefinitions. Renames run last, on the
-            // resulting item set.
+            // Deletions and renames run before additions, so a row deleted or renamed and re-added
+            // under the same name is not skipped by the Contains check in AddDefinitions.
             itemDefinitionHelper.RemoveDefinitions(viewNode, multiplexer, editorTableHelper);
-            itemDefinitionHelper.AddDefinitions(viewNode, multiplexer, editorTableHelper);
             // A new dictionary is passed on each save, so parked dummy-named items are only
             // tracked for this one save.
             itemDefinitionHelper.ModifyDefinitions(viewNode, multiplexer, editorTableHelper, new Dictionary<string, RaldeRen.ProjectFileModel.MultiplexerItem>());
+            itemDefinitionHelper.AddDefinitions(viewNode, multiplexer, editorTableHelper);
             // Resets row states so the same edits are not applied again on the next save.
             editorTable.AcceptChanges();
         }
@@ -395,7 +394,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Multiplexer
                             // that row is also written into the renamed item below.
                             WriteInObject(multiplexerItemExistingDummy, dataRowInfoModified, GlobalFunctions.CreateNewDummyName());
                         }
-                        else if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
                             // The item should have been renamed before but existed already.                             
                             multiplexerItem = dummyNameDefintions[(dataRowInfoModified.OldName)];
