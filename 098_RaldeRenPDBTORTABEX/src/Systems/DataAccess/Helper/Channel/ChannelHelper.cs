@@ -104,16 +104,16 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
         }
 
         /// <summary>
-        /// Deletes run first, then adds, then edits. This frees names before new rows claim them
-        /// and before renames are resolved. AcceptChanges afterwards makes the next save see only
+        /// Deletes run first, then edits, then adds. This frees names before renames are resolved
+        /// and before new rows claim them. AcceptChanges afterwards makes the next save see only
         /// new edits.
         /// </summary>
         internal override void SetGroupsFromView(Node viewNode, EditorTable editorTable)
         {
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
             groupDefinitionHelper.RemoveDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.Channels, editorTableHelper);
-            groupDefinitionHelper.AddDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.Channels, editorTableHelper);
             groupDefinitionHelper.ModifyDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.Channels, editorTableHelper);
+            groupDefinitionHelper.AddDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.Channels, editorTableHelper);
             editorTable.AcceptChanges();
         }
 
@@ -292,23 +292,20 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Channel
                 // only the other columns are written back.
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (definitionToRename == null)
+                    // This row's old name may be one parked by an earlier row. In that case the
+                    // parked channel, now under its temporary name, is the object to finish
+                    // renaming.
+                    if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        // No channel holds the new name, but this row's old name may be one parked
-                        // by an earlier row. In that case the parked channel, now under its
-                        // temporary name, is the object to finish renaming.
-                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            newPdbChannel = dummyNameDefintions[dataRowInfoModified.OldName];
-                            // The parked channel's node was renamed to the temporary name, so it
-                            // must be looked up again under that name.
-                            viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, newPdbChannel.Name, true);
-                            // Each parked entry is used once. Removing it keeps a later row with
-                            // the same old name from grabbing it again.
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                        newPdbChannel = dummyNameDefintions[dataRowInfoModified.OldName];
+                        // The parked channel's node was renamed to the temporary name, so it
+                        // must be looked up again under that name.
+                        viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, newPdbChannel.Name, true);
+                        // Each parked entry is used once. Removing it keeps a later row with
+                        // the same old name from grabbing it again.
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (definitionToRename != null)
                     {
                         // The channel that blocks the new name is recorded under its current name
                         // before it is renamed. A later row that renames it can then still find it
