@@ -86,12 +86,12 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
 
 		internal override void SetGroupsFromView(Node viewNode, EditorTable editorTable)
 		{
-			// Removals run before additions and renames so a name freed by a deleted row can be
-			// reused by a new or renamed one in the same edit.
+			// Removals run first and renames before additions, so a name freed by a deleted or
+			// renamed row can be reused by a new or renamed one in the same edit.
 			EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
 			groupDefinitionHelper.RemoveDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.VariableAdaptors, editorTableHelper);
-			groupDefinitionHelper.AddDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.VariableAdaptors, editorTableHelper);
 			groupDefinitionHelper.ModifyDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.VariableAdaptors, editorTableHelper);
+			groupDefinitionHelper.AddDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.VariableAdaptors, editorTableHelper);
 			editorTable.AcceptChanges();
 		}
 
@@ -253,18 +253,15 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
 				// parks B under a dummy, the second renames the parked one to A.
 				if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
 				{
-					if (variableAdaptorNew == null)
+					// Without an entry here, variableAdaptor stays the one found by the old
+					// name, which is the plain rename case.
+					if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
 					{
-						// Without an entry here, variableAdaptor stays the one found by the old
-						// name, which is the plain rename case.
-						if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-						{
-							variableAdaptor = dummyNameDefintions[dataRowInfoModified.OldName];
-							viewNode = GlobalFunctions.FindViewNodeByName(viewNodeParent, variableAdaptor.Name, true);
-							dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-						}
+						variableAdaptor = dummyNameDefintions[dataRowInfoModified.OldName];
+						viewNode = GlobalFunctions.FindViewNodeByName(viewNodeParent, variableAdaptor.Name, true);
+						dummyNameDefintions.Remove(dataRowInfoModified.OldName);
 					}
-					else
+					if (variableAdaptorNew != null)
 					{
 						// Keyed by the name the holder had before parking; Add throws if two rows
 						// in one batch free the same name, which the caller's single dictionary
