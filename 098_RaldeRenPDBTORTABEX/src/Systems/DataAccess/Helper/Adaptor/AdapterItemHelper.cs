@@ -58,10 +58,10 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, AdaptorItemConsts.Columns.Name);
 
             this.itemDefinitionHelper.RemoveDefinitions(viewNode, variableAdapterParent, editorTableHelper);
-            this.itemDefinitionHelper.AddDefinitions(viewNode, variableAdapterParent, editorTableHelper);
             // A new dictionary on each save limits dummy-name swaps to the modified rows of this
             // one save.
             this.itemDefinitionHelper.ModifyDefinitions(viewNode, variableAdapterParent, editorTableHelper, new Dictionary<string, VariableAdaptorItem>());
+            this.itemDefinitionHelper.AddDefinitions(viewNode, variableAdapterParent, editorTableHelper);
             // The saved edits become the new original values, so the next save compares against
             // what was just written.
             editorTable.AcceptChanges();
@@ -303,15 +303,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
                     VariableAdaptorItem modifiedVariableAdaptorItem = newPdbVariableAdaptor.Items[dataRowInfoModified.OldName];
                     VariableAdaptorItem existingDefinition = null;
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
-                        if (!newPdbVariableAdaptor.Items.Contains(dataRowInfoModified.Name))
+                    {
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                modifiedVariableAdaptorItem = dummyNameDefintions[dataRowInfoModified.OldName];
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            modifiedVariableAdaptorItem = dummyNameDefintions[dataRowInfoModified.OldName];
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (newPdbVariableAdaptor.Items.Contains(dataRowInfoModified.Name))
                         {
                             existingDefinition = newPdbVariableAdaptor.Items[dataRowInfoModified.Name];
                             // The key is the name before the dummy rename, so that a later row
@@ -320,6 +318,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
                             dummyNameDefintions.Add(existingDefinition.Name, existingDefinition);
                             WriteInObject(existingDefinition, dataRowInfoModified, GlobalFunctions.CreateNewDummyName());
                         }
+                    }
                     // This always runs, also after a collision, so the modified item takes the new
                     // name only after the colliding item has moved away from it.
                     WriteInObject(modifiedVariableAdaptorItem, dataRowInfoModified, null);
