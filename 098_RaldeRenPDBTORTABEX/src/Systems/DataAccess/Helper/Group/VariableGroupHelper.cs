@@ -259,13 +259,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Group
       }
       else
       {
-        // Deletes run before adds and adds before modifications, so a removed name is free again
-        // before it is reused by a new or renamed row.
+        // Deletes run before modifications and modifications before adds, so a removed or
+        // renamed name is free again before it is reused by a new or renamed row.
         EditorTableHelper editorTableHelper = new RaldeRen.PDB.TORTABEX.EditorTableHelper(editorTable, GlobalFunctions.COLUMN_NAME_NAME);
 
         this.groupDefinitionHelper.RemoveDefinitions(viewNode, this.dataAccessSystemHelper.NewPdbVariableSystem.VariableGroups, editorTableHelper);
-        this.groupDefinitionHelper.AddDefinitions(viewNode, this.dataAccessSystemHelper.NewPdbVariableSystem.VariableGroups, editorTableHelper);
         this.groupDefinitionHelper.ModifyDefinitions(viewNode, this.dataAccessSystemHelper.NewPdbVariableSystem.VariableGroups, editorTableHelper);
+        this.groupDefinitionHelper.AddDefinitions(viewNode, this.dataAccessSystemHelper.NewPdbVariableSystem.VariableGroups, editorTableHelper);
 
         editorTable.AcceptChanges();
       }
@@ -522,18 +522,15 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Group
         if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
         {
           // Coordinates modified with the other view nodes. This is done by dummy names.
-          if (newPdbVariableExisting == null)
+          // Compine back old name and begin again with real change of name 
+          // after all names are unique (dummy names or completly new names)
+          if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
           {
-            // Compine back old name and begin again with real change of name 
-            // after all names are unique (dummy names or completly new names)
-            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-            {
-              newPdbVariableEdit = dummyNameDefintions[dataRowInfoModified.OldName];
-              viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, newPdbVariableEdit.Name, true);
-              dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-            }
+            newPdbVariableEdit = dummyNameDefintions[dataRowInfoModified.OldName];
+            viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, newPdbVariableEdit.Name, true);
+            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
           }
-          else 
+          if (newPdbVariableExisting != null)
           {
             // Save data of waiting change of name
             dummyNameDefintions.Add(newPdbVariableExisting.Name, newPdbVariableExisting);
