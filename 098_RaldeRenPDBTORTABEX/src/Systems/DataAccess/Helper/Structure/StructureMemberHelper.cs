@@ -52,13 +52,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Structure
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "TpdbStructMembers.Name");
 
             // The order matters. Deletions run first so a deleted member's name is free again
-            // before added or renamed rows claim it. Modifications run last, after the member set
-            // is final.
+            // before added or renamed rows claim it. Additions run last, so an added row can also
+            // claim a name that a rename freed.
             this.itemDefinitionHelper.RemoveDefinitions(viewNode, newPdbStructure, editorTableHelper);
-            this.itemDefinitionHelper.AddDefinitions(viewNode, newPdbStructure, editorTableHelper);
             // A fresh dictionary is passed on every save, so temporary names parked during one
             // save's renames never carry over to the next.
             this.itemDefinitionHelper.ModifyDefinitions(viewNode, newPdbStructure, editorTableHelper, new Dictionary<string, RaldeRen.ProjectFileModel.StructureMember>());
+            this.itemDefinitionHelper.AddDefinitions(viewNode, newPdbStructure, editorTableHelper);
             // Marks the rows as unchanged, so the next save reports only edits made after this
             // one.
             editorTable.AcceptChanges();
@@ -451,18 +451,15 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Structure
 
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!newPdbStructure.Members.ContainsKey(dataRowInfoModified.Name))
+                        // If this member was parked earlier under its old name, that parked
+                        // instance is the one to write, and it is taken out of the dictionary so
+                        // it is used only once.
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            // The target name is free here. If this member was parked earlier
-                            // under its old name, that parked instance is the one to write, and it
-                            // is taken out of the dictionary so it is used only once.
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                structureMemberItem = dummyNameDefintions[dataRowInfoModified.OldName];
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            structureMemberItem = dummyNameDefintions[dataRowInfoModified.OldName];
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (newPdbStructure.Members.ContainsKey(dataRowInfoModified.Name))
                         {
                             structureMemberKeyItem = newPdbStructure.Members[dataRowInfoModified.Name];
                             // The dictionary must not be null on this path, and Add throws if the
