@@ -48,14 +48,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.UnitClass
         viewNode) as RaldeRen.ProjectFileModel.UnitClass;
 
 
-      // Removal runs before adding so that a switch id freed by a deleted row can be taken by a
-      // new row in the same save.
+      // Removal and modification run before adding so that a switch id freed by a deleted or
+      // changed row can be taken by a new row in the same save.
       this.itemDefinitionHelper.RemoveDefinitions(viewNode, unitClassRoot, editorTableHelper);
-      this.itemDefinitionHelper.AddDefinitions(viewNode, unitClassRoot, editorTableHelper);
       // A fresh dictionary per save carries units parked under a dummy switch id between rows of
       // this one modify pass.
       this.itemDefinitionHelper.ModifyDefinitions(viewNode, unitClassRoot, editorTableHelper,
         new System.Collections.Generic.Dictionary<string, RaldeRen.ProjectFileModel.Unit>());
+      this.itemDefinitionHelper.AddDefinitions(viewNode, unitClassRoot, editorTableHelper);
 
       // Accepting changes only after all three passes keeps the added, deleted and modified row
       // sets stable while they are written back.
@@ -295,20 +295,17 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.UnitClass
           RaldeRen.ProjectFileModel.Unit unitDummy = null;
           if (dataRowInfoModified.ID != dataRowInfoModified.OldID)
           {
-            // Target id is free: if the unit under the old id was parked earlier in this pass, the
-            // parked unit is the one renamed.
-            if (!newPdbUnitClass.Units.Contains(dataRowInfoModified.ID))
+            // If the unit under the old id was parked earlier in this pass, the parked unit is the
+            // one renamed.
+            if (dummyNameDefintions != null)
             {
-              if (dummyNameDefintions != null)
+              if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldID.ToString()))
               {
-                if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldID.ToString()))
-                {
-                  unit = dummyNameDefintions[dataRowInfoModified.OldID.ToString()];
-                  dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                }
+                unit = dummyNameDefintions[dataRowInfoModified.OldID.ToString()];
+                dummyNameDefintions.Remove(dataRowInfoModified.OldID.ToString());
               }
             }
-            else
+            if (newPdbUnitClass.Units.Contains(dataRowInfoModified.ID))
             {
               // Target id is taken: the unit holding it moves to a dummy id and is stored under
               // its former switch id, so a later row that renames from that id finds it.
