@@ -104,10 +104,10 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Structure
       EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
 
       // Deletions run first so a deleted name is free again when added rows reuse it; renames run
-      // last, against the final set of nodes.
+      // before the additions, so an added row can also reuse a name a rename freed.
       this.groupDefinitionHelper.RemoveDefinitions(viewNode, this.dataAccessSystemHelper.NewPdbVariableSystem.StructureDefinitions, editorTableHelper);
-      this.groupDefinitionHelper.AddDefinitions(viewNode, this.dataAccessSystemHelper.NewPdbVariableSystem.StructureDefinitions, editorTableHelper);
       this.groupDefinitionHelper.ModifyDefinitions(viewNode, this.dataAccessSystemHelper.NewPdbVariableSystem.StructureDefinitions, editorTableHelper);
+      this.groupDefinitionHelper.AddDefinitions(viewNode, this.dataAccessSystemHelper.NewPdbVariableSystem.StructureDefinitions, editorTableHelper);
 
       editorTable.AcceptChanges();
     }
@@ -264,22 +264,19 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Structure
         // change column name
         if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
         {
-          if (structureExisting == null)
+          // edit value may be parked, take it from dummy
+          if (dummyNameDefintions != null)
           {
-            // edit value is not existing as name, take it from dummy
-            if (dummyNameDefintions != null)
+            if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
             {
-              if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-              {
-                // The structure under the old name was parked earlier under a temporary name, so
-                // it is renamed from there and its node is found under that temporary name.
-                structureEdit = dummyNameDefintions[dataRowInfoModified.OldName];
-                viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, structureEdit.Name, true);
-                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-              }
+              // The structure under the old name was parked earlier under a temporary name, so
+              // it is renamed from there and its node is found under that temporary name.
+              structureEdit = dummyNameDefintions[dataRowInfoModified.OldName];
+              viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, structureEdit.Name, true);
+              dummyNameDefintions.Remove(dataRowInfoModified.OldName);
             }
           }
-          else
+          if (structureExisting != null)
           {
             // put existing value to dummy
             dummyNameDefintions.Add(structureExisting.Name, structureExisting);
