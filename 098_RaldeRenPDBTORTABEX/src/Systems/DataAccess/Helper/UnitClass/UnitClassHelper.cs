@@ -124,14 +124,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.UnitClass
 
         /// <summary>
         /// Removals run first, so a deleted name is free again before added or renamed rows claim
-        /// it.
+        /// it; renames run before additions, so an added row can claim a name a rename freed.
         /// </summary>
         internal override void SetGroupsFromView(Node viewNode, EditorTable editorTable)
         {
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, UnitClassConsts.Columns.Name);
             groupDefinitionHelper.RemoveDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.UnitClasses, editorTableHelper);
-            groupDefinitionHelper.AddDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.UnitClasses, editorTableHelper);
             groupDefinitionHelper.ModifyDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.UnitClasses, editorTableHelper);
+            groupDefinitionHelper.AddDefinitions(viewNode, dataAccessSystemHelper.NewPdbVariableSystem.UnitClasses, editorTableHelper);
             editorTable.AcceptChanges();
         }
 
@@ -328,16 +328,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.UnitClass
                 // dictionary rather than looked up again.
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (pdbUnitClassIsEdit == null)
+                    if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            pdbUnitClass = dummyNameDefintions[dataRowInfoModified.OldName];
-                            viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdbUnitClass.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                        pdbUnitClass = dummyNameDefintions[dataRowInfoModified.OldName];
+                        viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdbUnitClass.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (pdbUnitClassIsEdit != null)
                     {
                         dummyNameDefintions.Add(pdbUnitClassIsEdit.Name, pdbUnitClassIsEdit);
                         ModifyDefinition(pdbUnitClassIsEdit, viewNodeIsEdit, dataRowInfoModified, GlobalFunctions.CreateNewDummyName());
