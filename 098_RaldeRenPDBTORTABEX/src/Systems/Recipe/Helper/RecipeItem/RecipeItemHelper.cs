@@ -48,14 +48,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.RecipeItem
         {
             VarItemDefinitionParent newPdbRecipe = GlobalFunctions.GetHierarchicalItemFromViewNode(this.recipeSystemHelper.RecipeSystem.DBConnect, viewNode) as VarItemDefinitionParent;
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, RecipeItemConsts.Columns.Name);
-            // Removals run before additions so a name deleted and re-added in the same edit is
-            // first freed in the item list; otherwise the Contains check in AddDefinitions would
-            // skip the new row.
+            // Removals and renames run before additions so a name deleted or renamed and re-added
+            // in the same edit is first freed in the item list; otherwise the Contains check in
+            // AddDefinitions would skip the new row.
             this.itemDefinitionHelper.RemoveDefinitions(viewNode, newPdbRecipe, editorTableHelper);
-            this.itemDefinitionHelper.AddDefinitions(viewNode, newPdbRecipe, editorTableHelper);
             // A fresh dictionary per save holds items parked under dummy names while renames swap
             // names; it must not carry over between saves.
             this.itemDefinitionHelper.ModifyDefinitions(viewNode, newPdbRecipe, editorTableHelper, new Dictionary<string, VarItemDefinition>());
+            this.itemDefinitionHelper.AddDefinitions(viewNode, newPdbRecipe, editorTableHelper);
 
             // alle Änderungen akzeptieren 
             editorTable.AcceptChanges();
@@ -297,18 +297,15 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.RecipeItem
                     // Wenn der Name durch einen Edit  geändert wird, muss die definition aus der ItemDefinitionList ausgetragen / eingetragen werden
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!newPdbRecipe.Items.Contains(dataRowInfoModified.Name))
+                        // If the old name belongs to an item parked under a dummy name by an
+                        // earlier row, that parked item is the one to rename, not the item now
+                        // holding the old name.
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            // If the old name belongs to an item parked under a dummy name by an
-                            // earlier row, that parked item is the one to rename, not the item now
-                            // holding the old name.
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                definition = dummyNameDefintions[dataRowInfoModified.OldName];
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            definition = dummyNameDefintions[dataRowInfoModified.OldName];
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (newPdbRecipe.Items.Contains(dataRowInfoModified.Name))
                         {
                             // Falls das Ziel der Umbenennung schon ein Element hat, muss dieser Name freigemacht werden, indem hier das vorhandene Element umbenannt wird.
                             dummyNameDefinition = newPdbRecipe.Items[dataRowInfoModified.Name];
