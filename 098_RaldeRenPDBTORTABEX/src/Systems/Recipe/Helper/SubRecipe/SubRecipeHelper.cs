@@ -52,10 +52,10 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.SubRecipe
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Type");
 
             this.itemDefinitionHelper.RemoveDefinitions(viewNode, pdbRecipe, editorTableHelper);
-            this.itemDefinitionHelper.AddDefinitions(viewNode, pdbRecipe, editorTableHelper);
             // A fresh dictionary per save holds sub-recipes that were given a temporary name
             // during a rename swap.
             this.itemDefinitionHelper.ModifyDefinitions(viewNode, pdbRecipe, editorTableHelper, new Dictionary<string, RaldeRen.ProjectFileModel.SubRecipe>());
+            this.itemDefinitionHelper.AddDefinitions(viewNode, pdbRecipe, editorTableHelper);
 
             // Accepting here makes the current rows the new baseline, so the same edits are not
             // applied twice on the next save.
@@ -287,18 +287,15 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.SubRecipe
                     RaldeRen.ProjectFileModel.SubRecipe existingSubRecipe = null;
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!newPdbRecipe.SubRecipes.Contains(dataRowInfoModified.Name))
+                        // setze den echten Namen
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            // setze den echten Namen
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                // The temporary name was given to a different object, so the
-                                // parked object found here replaces the one looked up by old name.
-                                subRecipe = dummyNameDefintions[dataRowInfoModified.OldName];
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            // The temporary name was given to a different object, so the
+                            // parked object found here replaces the one looked up by old name.
+                            subRecipe = dummyNameDefintions[dataRowInfoModified.OldName];
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (newPdbRecipe.SubRecipes.Contains(dataRowInfoModified.Name))
                         {
                             existingSubRecipe = newPdbRecipe.SubRecipes[dataRowInfoModified.Name];
                             // The entry is stored under its real name before it is renamed, which
