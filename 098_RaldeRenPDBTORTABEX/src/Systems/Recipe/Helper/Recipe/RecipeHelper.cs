@@ -148,8 +148,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Recipe
         }
 
         /// <summary>
-        /// Applies a whole overview table. Deletes run first, then adds, then modifications. A name
-        /// freed by a deleted row can then be taken by an added or renamed row in the same batch.
+        /// Applies a whole overview table. Deletes run first, then modifications, then adds. A name
+        /// freed by a deleted or renamed row can then be taken by an added or renamed row in the
+        /// same batch.
         /// Changing this order can make an add or rename collide with a recipe that is about to be
         /// removed.
         /// </summary>
@@ -158,8 +159,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Recipe
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
 
             this.groupDefinitionHelper.RemoveDefinitions(viewNode, this.recipeSystemHelper.NewPdbRecipeSystem.Recipes, editorTableHelper);
-            this.groupDefinitionHelper.AddDefinitions(viewNode, this.recipeSystemHelper.NewPdbRecipeSystem.Recipes, editorTableHelper);
             this.groupDefinitionHelper.ModifyDefinitions(viewNode, this.recipeSystemHelper.NewPdbRecipeSystem.Recipes, editorTableHelper);
+            this.groupDefinitionHelper.AddDefinitions(viewNode, this.recipeSystemHelper.NewPdbRecipeSystem.Recipes, editorTableHelper);
             // Accepting commits the whole batch so the rows are not replayed on the next save.
             editorTable.AcceptChanges();
         }
@@ -394,19 +395,16 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Recipe
                 // other columns go straight to the final write.
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (pdbRecipeExistingNewName == null)
+                    // Picks up the recipe that an earlier row moved to a dummy name. Its
+                    // current node is found by that dummy name, and it is removed from the
+                    // dictionary so it is picked up only once.
+                    if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        // Picks up the recipe that an earlier row moved to a dummy name. Its
-                        // current node is found by that dummy name, and it is removed from the
-                        // dictionary so it is picked up only once.
-                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            pdbRecipeOriginal = dummyNameDefintions[dataRowInfoModified.OldName];
-                            viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdbRecipeOriginal.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                        pdbRecipeOriginal = dummyNameDefintions[dataRowInfoModified.OldName];
+                        viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdbRecipeOriginal.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (pdbRecipeExistingNewName != null)
                     {
                         // A dummy name must be applied to the item, whose name is in use.
                         dummyNameDefintions.Add(pdbRecipeExistingNewName.Name, pdbRecipeExistingNewName);
