@@ -47,8 +47,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Event
         }
 
         /// <summary>
-        /// The order matters: deletes run first so their names are free again before added rows are
-        /// checked against the category, and renames run last against the final set of events.
+        /// The order matters: deletes and renames run first so their names are free again before
+        /// added rows are checked against the category.
         /// </summary>
         internal override void SetItemsFromView(MelveLor.PDB.Node viewNode, MelveLor.PDB.EditorTable editorTable)
         {
@@ -58,11 +58,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Event
 
             this.definitionHelper.RemoveDefinitions(viewNode, category, editorTableHelper);
 
-            this.definitionHelper.AddDefinitions(viewNode, category, editorTableHelper);
-
             // A fresh dictionary on each save holds events that were parked under a temporary name
             // while a rename swapped two names; it only lives for this one save.
             this.definitionHelper.ModifyDefinitions(viewNode, category, editorTableHelper, new Dictionary<string, EventItem>());
+
+            this.definitionHelper.AddDefinitions(viewNode, category, editorTableHelper);
 
             // Clears the row states, so rows saved here are not treated as added, deleted or
             // modified again on the next save.
@@ -337,19 +337,16 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Event
                     //the new name has changed
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!newPdbCategory.Events.Contains(dataRowInfoModified.Name))
+                        // When an earlier row parked the event under OldName, that parked
+                        // event is the one that gets the new name.
+                        if ((dummyNameDefintions != null) && (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName)))
                         {
-                            // When an earlier row parked the event under OldName, that parked
-                            // event is the one that gets the new name.
-                            if ((dummyNameDefintions != null) && (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName)))
-                            {
-                                //rebuild the definition with the old name
-                                eventItem = dummyNameDefintions[dataRowInfoModified.OldName];
-                                //no further use
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            //rebuild the definition with the old name
+                            eventItem = dummyNameDefintions[dataRowInfoModified.OldName];
+                            //no further use
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (newPdbCategory.Events.Contains(dataRowInfoModified.Name))
                         {
                             //temporary rename to the new name, because it already exists
                             tempEventItemToBackup = newPdbCategory.Events[dataRowInfoModified.Name];
