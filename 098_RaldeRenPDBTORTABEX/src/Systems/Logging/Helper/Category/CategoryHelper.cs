@@ -124,12 +124,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Category
             CategoryCollection definitionParent = definition != null ? definition.Categories : loggingSystemHelper.NewPdbLoggingystem.Categories;
             if (definitionParent != null)
             {
-                // The order is needed. Deletions free names first, and additions happen before the
-                // modified rows, so renames see the final set of siblings. AcceptChanges then
-                // clears the row states so the same edits are not applied again on the next save.
+                // The order is needed. Deletions free names first, and the modified rows run before
+                // the additions, so an added row can take a name that a rename freed.
+                // AcceptChanges then clears the row states so the same edits are not applied again
+                // on the next save.
                 groupDefinitionHelper.RemoveDefinitions(viewNode, definitionParent, editorTableHelper);
-                groupDefinitionHelper.AddDefinitions(viewNode, definitionParent, editorTableHelper);
                 groupDefinitionHelper.ModifyDefinitions(viewNode, definitionParent, editorTableHelper);
+                groupDefinitionHelper.AddDefinitions(viewNode, definitionParent, editorTableHelper);
                 editorTable.AcceptChanges();
             }
         }
@@ -441,21 +442,18 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Category
                 // under "B", renames the dummy to A, and removes the entry.
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (sameNameDefinition == null)
+                    // If the old name points to a sibling parked under a dummy name earlier,
+                    // that sibling is the one to rename, not the category now carrying the old
+                    // name.
+                    if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        // Nothing holds the target name. If the old name points to a sibling
-                        // parked under a dummy name earlier, that sibling is the one to rename,
-                        // not the category now carrying the old name.
-                        if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            definitionToModify = dummyNameDefintions[dataRowInfoModified.OldName];
-                            // The parked sibling's node is found by its current dummy name, since
-                            // its old name now belongs to another node.
-                            viewNodeToModify = GlobalFunctions.FindViewNodeByName(viewNodeParent, definitionToModify.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                        definitionToModify = dummyNameDefintions[dataRowInfoModified.OldName];
+                        // The parked sibling's node is found by its current dummy name, since
+                        // its old name now belongs to another node.
+                        viewNodeToModify = GlobalFunctions.FindViewNodeByName(viewNodeParent, definitionToModify.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (sameNameDefinition != null)
                     {
                         // Adding throws if two rows in one pass move onto the same existing name,
                         // because the key is already present.
