@@ -59,13 +59,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Trend
 
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
 
-            // Deletions run before additions so a row deleted and re-added under the same name in
-            // one edit frees the name before the add checks Trends.Contains.
+            // Deletions and renames run before additions so a row deleted or renamed and re-added
+            // under the same name in one edit frees the name before the add checks Trends.Contains.
             itemDefinitionHelper.RemoveDefinitions(viewNode, definitionParent, editorTableHelper);
-            itemDefinitionHelper.AddDefinitions(viewNode, definitionParent, editorTableHelper);
             // A fresh dictionary per save holds trends parked under temporary names while renames
             // are resolved. Its entries exist only for the duration of this call.
             itemDefinitionHelper.ModifyDefinitions(viewNode, definitionParent, editorTableHelper, new Dictionary<string, Trend>());
+            itemDefinitionHelper.AddDefinitions(viewNode, definitionParent, editorTableHelper);
 
             // Accepting changes resets every row to Unchanged, so the next save reports only edits
             // made after this point.
@@ -351,15 +351,12 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Trend
                     Trend existingDummyNameObject = null;
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!newPdbRecipe.Trends.Contains(dataRowInfoModified.Name))
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                trend = dummyNameDefintions[dataRowInfoModified.OldName];
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            trend = dummyNameDefintions[dataRowInfoModified.OldName];
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (newPdbRecipe.Trends.Contains(dataRowInfoModified.Name))
                         {
                             existingDummyNameObject = newPdbRecipe.Trends[dataRowInfoModified.Name];
                             dummyNameDefintions.Add(existingDummyNameObject.Name, existingDummyNameObject);
