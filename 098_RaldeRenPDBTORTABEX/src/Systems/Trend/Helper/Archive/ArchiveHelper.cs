@@ -171,20 +171,16 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Archive
 
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (archiveDummyName == null)
+                    // The old name may have been parked under a temporary name earlier in this
+                    // batch; the parked archive and its view node are picked up here, and the
+                    // entry is removed so it is consumed only once.
+                    if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        // When the old name is no longer in the collection, it may have been
-                        // parked under a temporary name earlier in this batch; the parked archive
-                        // and its view node are picked up here, and the entry is removed so it is
-                        // consumed only once.
-                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            archiveModify = dummyNameDefintions[dataRowInfoModified.OldName];
-                            viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, archiveModify.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                        archiveModify = dummyNameDefintions[dataRowInfoModified.OldName];
+                        viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, archiveModify.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (archiveDummyName != null)
                     {
                         // The row's target name belongs to another archive still in the
                         // collection, so that archive is parked under a temporary name first and
@@ -613,11 +609,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Archive
 
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
 
-            // Removals run first, then adds, then modifications, so freed names can be reused by
+            // Removals run first, then modifications, then adds, so freed names can be reused by
             // rows added or renamed in the same edit.
             groupDefinitionHelper.RemoveDefinitions(viewNode, trendSystemHelper.NewPdbTrendSystem.Archives, editorTableHelper);
-            groupDefinitionHelper.AddDefinitions(viewNode, trendSystemHelper.NewPdbTrendSystem.Archives, editorTableHelper);
             groupDefinitionHelper.ModifyDefinitions(viewNode, trendSystemHelper.NewPdbTrendSystem.Archives, editorTableHelper);
+            groupDefinitionHelper.AddDefinitions(viewNode, trendSystemHelper.NewPdbTrendSystem.Archives, editorTableHelper);
             editorTable.AcceptChanges();
         }
     }
