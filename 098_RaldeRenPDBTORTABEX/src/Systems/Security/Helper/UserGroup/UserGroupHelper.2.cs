@@ -95,11 +95,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.UserGroup
         internal override void SetGroupsFromView(Node viewNode, EditorTable editorTable)
         {
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
-            // Order matters: deletions free their names first, so added rows may reuse them, and
-            // renames run last against the updated collection.
+            // Order matters: deletions free their names first, renames run next, and additions run
+            // last, so added rows may reuse names freed by either.
             this.groupDefinitionHelper.RemoveDefinitions(viewNode, this.securitySystemHelper.NewPdbSecuritySystem.UserGroups, editorTableHelper);
-            this.groupDefinitionHelper.AddDefinitions(viewNode, this.securitySystemHelper.NewPdbSecuritySystem.UserGroups, editorTableHelper);
             this.groupDefinitionHelper.ModifyDefinitions(viewNode, this.securitySystemHelper.NewPdbSecuritySystem.UserGroups, editorTableHelper);
+            this.groupDefinitionHelper.AddDefinitions(viewNode, this.securitySystemHelper.NewPdbSecuritySystem.UserGroups, editorTableHelper);
             // Marks all rows unchanged so the next save only sees edits made after this one.
             editorTable.AcceptChanges();
         }
@@ -270,20 +270,17 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.UserGroup
                 // Rename existing.
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (otherUserGroup == null)
+                    // The old name may belong to a group parked earlier under a dummy name. The
+                    // parked object and its view node (found by the dummy name) then replace the
+                    // ones found by name, because the node now carrying the old name belongs to a
+                    // different group.
+                    if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        // The target name is free, but the old name may belong to a group parked
-                        // earlier under a dummy name. The parked object and its view node (found
-                        // by the dummy name) then replace the ones found by name, because the node
-                        // now carrying the old name belongs to a different group.
-                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            newUserGroup = dummyNameDefintions[dataRowInfoModified.OldName];
-                            viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, newUserGroup.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                        newUserGroup = dummyNameDefintions[dataRowInfoModified.OldName];
+                        viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, newUserGroup.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (otherUserGroup != null)
                     {
                         // Set other definitions to dummy name first if the new name is used by another definition.
                         dummyNameDefintions.Add(otherUserGroup.Name, otherUserGroup);
