@@ -49,11 +49,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.BadPassword
       EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, BadPasswordConsts.Columns.Name);
 
       // Removal runs first so a name freed by a deleted row can be reused by an added or renamed
-      // row in the same save.
+      // row in the same save; additions run last so they can also reuse a name a rename freed.
       itemDefinitionHelper.RemoveDefinitions(viewNode, newPdbUserManagerSystem, editorTableHelper);
-      itemDefinitionHelper.AddDefinitions(viewNode, newPdbUserManagerSystem, editorTableHelper);
       // A fresh dictionary each save holds entries pushed aside by a rename onto an existing name.
       itemDefinitionHelper.ModifyDefinitions(viewNode, newPdbUserManagerSystem, editorTableHelper, new System.Collections.Generic.Dictionary<string, BadPassword>());
+      itemDefinitionHelper.AddDefinitions(viewNode, newPdbUserManagerSystem, editorTableHelper);
       editorTable.AcceptChanges();
     }
     #endregion Methods
@@ -228,20 +228,17 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.BadPassword
 
           if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
           {
-            if (!newPdbUserManagerSystem.BadPasswords.Contains(dataRowInfoModified.Name))
+            if (dummyNameDefintions != null)
             {
-              if (dummyNameDefintions != null)
+              // When the entry under OldName was pushed aside earlier in this save, the
+              // remembered object is the one renamed, not whatever now holds OldName.
+              if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
               {
-                // When the entry under OldName was pushed aside earlier in this save, the
-                // remembered object is the one renamed, not whatever now holds OldName.
-                if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                {
-                  definition = dummyNameDefintions[dataRowInfoModified.OldName];
-                  dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                }
+                definition = dummyNameDefintions[dataRowInfoModified.OldName];
+                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
               }
             }
-            else
+            if (newPdbUserManagerSystem.BadPasswords.Contains(dataRowInfoModified.Name))
             {
               newDefinition = newPdbUserManagerSystem.BadPasswords[dataRowInfoModified.Name];
               // Unlike the check above, this assumes dummyNameDefintions is not null, and adding a
