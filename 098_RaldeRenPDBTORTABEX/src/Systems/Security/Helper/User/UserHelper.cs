@@ -64,10 +64,10 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.User
             ProjectFileModel.UserGroup newProjectItem = GlobalFunctions.GetHierarchicalItemFromViewNode(securitrySystemHelper.SecuritySystem.DBConnect, viewNode) as ProjectFileModel.UserGroup;
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
             itemDefinitionHelper.RemoveDefinitions(viewNode, newProjectItem, editorTableHelper);
-            itemDefinitionHelper.AddDefinitions(viewNode, newProjectItem, editorTableHelper);
 
             Dictionary<string, ProjectFileModel.User> dummyNameDefintions = new Dictionary<string, ProjectFileModel.User>();
             itemDefinitionHelper.ModifyDefinitions(viewNode, newProjectItem, editorTableHelper, dummyNameDefintions);
+            itemDefinitionHelper.AddDefinitions(viewNode, newProjectItem, editorTableHelper);
 
             editorTable.AcceptChanges();
         }
@@ -302,16 +302,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.User
 
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!userManagerSystem.Users.Contains(dataRowInfoModified.Name))
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                foundUser = dummyNameDefintions[dataRowInfoModified.OldName];
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            foundUser = dummyNameDefintions[dataRowInfoModified.OldName];
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
 
-                        else
+                        if (userManagerSystem.Users.Contains(dataRowInfoModified.Name))
                         {
                             ProjectFileModel.User PdbUser = userManagerSystem.Users[dataRowInfoModified.Name];
                             dummyNameDefintions.Add(PdbUser.Name, PdbUser);
