@@ -65,19 +65,19 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right
         }
 
         /// <summary>
-        /// Order matters: deletions run first so that a deleted name is free again before an added
-        /// row with the same name is checked, and renames run last against the updated set.
+        /// Order matters: deletions and renames run first so that a deleted or renamed name is free
+        /// again before an added row with the same name is checked.
         /// </summary>
         internal override void SetItemsFromView(Node viewNode, EditorTable editorTable)
         {
             UserManagerSystem newPdbUserManagerSystem = securitrySystemHelper.NewPdbSecuritySystem;
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, "Name");
             itemDefinitionHelper.RemoveDefinitions(viewNode, newPdbUserManagerSystem, editorTableHelper);
-            itemDefinitionHelper.AddDefinitions(viewNode, newPdbUserManagerSystem, editorTableHelper);
             // A new, empty map per save holds rights that were moved aside under a dummy name
             // while names were swapped within this one save.
             itemDefinitionHelper.ModifyDefinitions(viewNode, newPdbUserManagerSystem, editorTableHelper,
                 new Dictionary<string, RaldeRen.ProjectFileModel.Right>());
+            itemDefinitionHelper.AddDefinitions(viewNode, newPdbUserManagerSystem, editorTableHelper);
             // Resets the row states so the same edits are not applied again on the next save.
             editorTable.AcceptChanges();
         }
@@ -369,19 +369,16 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Right
 
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        if (!newPdbUserManagerSystem.Rights.Contains(dataRowInfoModified.Name))
+                        // When this row's old name is a right that was moved to a dummy name
+                        // earlier in this save, that remembered definition is the one that
+                        // gets renamed.
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            // When this row's old name is a right that was moved to a dummy name
-                            // earlier in this save, that remembered definition is the one that
-                            // gets renamed.
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                definition = dummyNameDefintions[dataRowInfoModified.OldName];
-                                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            definition = dummyNameDefintions[dataRowInfoModified.OldName];
+                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
 
-                        else
+                        if (newPdbUserManagerSystem.Rights.Contains(dataRowInfoModified.Name))
                         {
                             doppDefintion = newPdbUserManagerSystem.Rights[dataRowInfoModified.Name];
                             // Keyed by the name before the dummy rename, which is the row's old
