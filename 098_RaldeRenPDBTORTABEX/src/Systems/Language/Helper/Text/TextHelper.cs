@@ -82,12 +82,12 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Text
 
 			TextGroup textGroup = GlobalFunctions.GetHierarchicalItemFromViewNode(languageSystemHelper.LanguageSystem.DBConnect, viewNode) as TextGroup;
 
-			// Deletions run first so a name freed by a deleted row can be reused by an added row;
-			// AddDefinitions skips names that still exist.
+			// Deletions and renames run first so a name freed by a deleted or renamed row can be
+			// reused by an added row; AddDefinitions skips names that still exist.
 			this.itemDefinitionHelper.RemoveDefinitions(viewNode, textGroup, editorTableHelper);
-			this.itemDefinitionHelper.AddDefinitions(viewNode, textGroup, editorTableHelper);
 			// An empty dictionary is passed; ModifyDefinitions does not read it.
 			this.itemDefinitionHelper.ModifyDefinitions(viewNode, textGroup, editorTableHelper, new Dictionary<string, TextDefinition>());
+			this.itemDefinitionHelper.AddDefinitions(viewNode, textGroup, editorTableHelper);
 
 			editorTable.AcceptChanges();
 		}
