@@ -46,11 +46,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Font {
         internal override void SetItemsFromView(Node viewNode, EditorTable editorTable) {
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, FontClassConsts.Columns.Name);
 
-            // Removals run first so that a class deleted and re-added under the same name is
-            // recreated rather than skipped.
+            // Removals and renames run first so that a class deleted or renamed and re-added under
+            // the same name is recreated rather than skipped.
             itemDefinitionHelper.RemoveDefinitions(viewNode, languageSystemHelper.NewPdbLanguageSystem, editorTableHelper);
-            itemDefinitionHelper.AddDefinitions(viewNode, languageSystemHelper.NewPdbLanguageSystem, editorTableHelper);
             itemDefinitionHelper.ModifyDefinitions(viewNode, languageSystemHelper.NewPdbLanguageSystem, editorTableHelper, new Dictionary<string, LocalizedFont>());
+            itemDefinitionHelper.AddDefinitions(viewNode, languageSystemHelper.NewPdbLanguageSystem, editorTableHelper);
             editorTable.AcceptChanges();
         }
 
