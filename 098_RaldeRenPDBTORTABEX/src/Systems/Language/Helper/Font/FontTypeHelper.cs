@@ -74,13 +74,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Font
 
             var dummyDefinitionNames = new Dictionary<string, FontType>();
 
-            // Deletions run before additions and modifications, so a name freed by a deleted row
-            // can be reused by an added or renamed row in the same save.
+            // Deletions run first, then modifications, then additions, so a name freed by a deleted
+            // or renamed row can be reused by an added or renamed row in the same save.
             this.itemDefinitionHelper.RemoveDefinitions(viewNode, this.languageSystemHelper.NewPdbLanguageSystem, editorTableHelper);
-            this.itemDefinitionHelper.AddDefinitions(viewNode, this.languageSystemHelper.NewPdbLanguageSystem, editorTableHelper);
             // The dictionary lives only for this one save; it carries definitions parked under
             // dummy names from one modified row to the next.
             this.itemDefinitionHelper.ModifyDefinitions(viewNode, this.languageSystemHelper.NewPdbLanguageSystem, editorTableHelper, dummyDefinitionNames);
+            this.itemDefinitionHelper.AddDefinitions(viewNode, this.languageSystemHelper.NewPdbLanguageSystem, editorTableHelper);
 
             // Accepting changes afterwards makes the next save see only edits made after this
             // point as added, deleted or modified.
@@ -346,17 +346,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Font
 
                     if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                     {
-                        // The target name is still free, so a definition parked earlier under the
-                        // old name, if any, is the one that takes the new name.
-                        if (!languageSystem.FontTypes.Contains(dataRowInfoModified.Name))
+                        // A definition parked earlier under the old name, if any, is the one that
+                        // takes the new name.
+                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                         {
-                            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                            {
-                                fontType = dummyNameDefintions[dataRowInfoModified.OldName];
-                                _ = dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                            }
+                            fontType = dummyNameDefintions[dataRowInfoModified.OldName];
+                            _ = dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                         }
-                        else
+                        if (languageSystem.FontTypes.Contains(dataRowInfoModified.Name))
                         {
                             // The target name is held by another definition that was itself
                             // renamed later in the table; it is parked under a dummy name with
