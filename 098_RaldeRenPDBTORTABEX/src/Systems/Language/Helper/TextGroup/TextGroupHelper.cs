@@ -140,12 +140,12 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.TextGroup
             ProjectFileModel.TextGroupCollection textGroupCollection = textGroup == null ? this.languageSystemHelper.NewPdbLanguageSystem.TextGroups : textGroup.TextGroups;
             if (textGroupCollection != null)
             { 
-                // Deletions run first, then additions, then renames. Removing first frees names,
-                // so added or renamed rows can reuse them, and renames run last, after the
-                // collection is in its final shape.
+                // Deletions run first, then renames, then additions. Removing first frees names,
+                // so added or renamed rows can reuse them, and additions run last, so they can also
+                // reuse a name a rename freed.
                 this.groupDefinitionHelper.RemoveDefinitions(viewNode, textGroupCollection, editorTableHelper);
-                this.groupDefinitionHelper.AddDefinitions(viewNode, textGroupCollection, editorTableHelper);
                 this.groupDefinitionHelper.ModifyDefinitions(viewNode, textGroupCollection, editorTableHelper);
+                this.groupDefinitionHelper.AddDefinitions(viewNode, textGroupCollection, editorTableHelper);
                 editorTable.AcceptChanges();
             }
         }
@@ -319,19 +319,16 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.TextGroup
                     ProjectFileModel.TextGroup pdbTextGroupExisting = null;
                     pdbTextGroupChanged = definitionParent.GetNamedElement(dataRowInfoModified.OldName) as ProjectFileModel.TextGroup;
                     pdbTextGroupExisting = definitionParent.GetNamedElement(dataRowInfoModified.Name) as ProjectFileModel.TextGroup;
-                    if (pdbTextGroupExisting == null)
+                    // A name that was parked under a dummy name by an earlier row in this
+                    // batch is renamed from that dummy. The map is keyed by the real old name,
+                    // and the view node is looked up again by the dummy name it now carries.
+                    if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
                     {
-                        // A name that was parked under a dummy name by an earlier row in this
-                        // batch is renamed from that dummy. The map is keyed by the real old name,
-                        // and the view node is looked up again by the dummy name it now carries.
-                        if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            pdbTextGroupChanged = dummyNameDefintions[dataRowInfoModified.OldName];
-                            viewNodeModify = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdbTextGroupChanged.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                        pdbTextGroupChanged = dummyNameDefintions[dataRowInfoModified.OldName];
+                        viewNodeModify = GlobalFunctions.FindViewNodeByName(viewNodeParent, pdbTextGroupChanged.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (pdbTextGroupExisting != null)
                     {
                         // The target name is currently held by another group, as happens when two
                         // groups swap names. That group is moved to a unique dummy name first and
