@@ -40,15 +40,15 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Language {
         }
 
         /// <summary>
-        /// Removals run first so that their LCIDs are free again. Otherwise AddDefinitions would
-        /// skip a re-added LCID, because Contains would still find it.
+        /// Removals and LCID changes run first so that their LCIDs are free again. Otherwise
+        /// AddDefinitions would skip a re-added LCID, because Contains would still find it.
         /// </summary>
         internal override void SetItemsFromView(Node viewNode, EditorTable editorTable) {
             EditorTableHelper editorTableHelper = new EditorTableHelper(editorTable, LanguageConsts.Columns.LCID);
 
             itemDefinitionHelper.RemoveDefinitions(viewNode, languageSystemHelper.NewPdbLanguageSystem.Languages, editorTableHelper);
-            itemDefinitionHelper.AddDefinitions(viewNode, languageSystemHelper.NewPdbLanguageSystem.Languages, editorTableHelper);
             itemDefinitionHelper.ModifyDefinitions(viewNode, languageSystemHelper.NewPdbLanguageSystem.Languages, editorTableHelper, new Dictionary<string, Language>());
+            itemDefinitionHelper.AddDefinitions(viewNode, languageSystemHelper.NewPdbLanguageSystem.Languages, editorTableHelper);
             // Clears the row states so that a second call does not apply the same edits again.
             editorTable.AcceptChanges();
         }
