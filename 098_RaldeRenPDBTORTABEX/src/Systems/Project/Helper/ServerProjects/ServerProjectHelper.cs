@@ -132,9 +132,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
         #region SetGroupsFromView
 
         /// <summary>
-        /// The order matters. Deletions run first so their names are free, then additions, then
-        /// edits. Renames can then take names of deleted rows, and edits can find newly added nodes
-        /// by name.
+        /// The order matters. Deletions run first so their names are free, then edits, then
+        /// additions. Renames can then take names of deleted rows, and additions can take names of
+        /// deleted or renamed rows.
         /// </summary>
         internal override void SetGroupsFromView(Node viewNode, EditorTable editorTable)
         {
@@ -144,9 +144,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
 
             groupDefinitionHelper.RemoveDefinitions(viewNode, serverProjects, editorTableHelper);
 
-            groupDefinitionHelper.AddDefinitions(viewNode, serverProjects, editorTableHelper);
-
             groupDefinitionHelper.ModifyDefinitions(viewNode, serverProjects, editorTableHelper);
+
+            groupDefinitionHelper.AddDefinitions(viewNode, serverProjects, editorTableHelper);
 
             editorTable.AcceptChanges();
         }
@@ -365,19 +365,16 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
                 // it is found again through the dictionary by its old name "B".
                 if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
                 {
-                    if (definitionExisting == null)
-                    {   
-                        // The definition under this old name was already renamed to a dummy by an
-                        // earlier row. Its tree node now carries the dummy name, so the node is
-                        // looked up again by that name.
-                        if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-                        {
-                            definitionEdit = dummyNameDefintions[dataRowInfoModified.OldName];
-                            viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, definitionEdit.Name, true);
-                            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-                        }
+                    // The definition under this old name may already have been renamed to a dummy
+                    // by an earlier row. Its tree node now carries the dummy name, so the node is
+                    // looked up again by that name.
+                    if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
+                    {
+                        definitionEdit = dummyNameDefintions[dataRowInfoModified.OldName];
+                        viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, definitionEdit.Name, true);
+                        dummyNameDefintions.Remove(dataRowInfoModified.OldName);
                     }
-                    else
+                    if (definitionExisting != null)
                     {
                         // Dictionary.Add throws when the same existing name is parked twice in one
                         // batch.
