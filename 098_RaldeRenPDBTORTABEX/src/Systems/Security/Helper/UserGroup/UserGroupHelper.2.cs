@@ -325,6 +325,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.UserGroup
 
                 // Add hidden columns for text attacheded parameters.
                 editorTable.Columns.Add("ParamNames", typeof(List<TextAttachedParameterBase>)).DefaultValue = new List<TextAttachedParameterBase>();
+                editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
 
                 // Add hidden columns for required levels and rights.
                 editorTable.Columns.Add<int>("Level", this.userGroupDefaultValues.Level, false);
