@@ -191,6 +191,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Trend
                 editorTable.Columns.Add("Enabled", trendDefaultValues.Enabled);
                 trendSystemHelper.TrendSystem.DBConnect.LocalizedTextsHelper.SetConfigurationEntries(editorTable, editorTable.Configuration, null);
                 editorTable.Columns.Add("ParamNames", typeof(List<TextAttachedParameterBase>)).DefaultValue = new List<TextAttachedParameterBase>();
+                editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
                 // A null variable name becomes an empty string because the column default is set
                 // from it.
                 editorTable.Columns.Add("TrendVar", trendDefaultValues.TrendVariableFullName == null ? "" : trendDefaultValues.TrendVariableFullName);
