@@ -230,8 +230,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Trend.Helper.Archive
                 trendSystemHelper.TrendSystem.DBConnect.LocalizedTextsHelper.SetConfigurationEntries(
                     editorTable, editorTable.Configuration);
 
-                // The default list instance is shared by the rows that take the default.
+                // Each new row gets its own list; the default list instance is not shared.
                 editorTable.Columns.Add("ParamNames", typeof(List<TextAttachedParameterBase>)).DefaultValue = new List<TextAttachedParameterBase>();
+                editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
 
                 // Column defaults come from a fresh TrendArchive, so new rows start with the
                 // model's default values.
