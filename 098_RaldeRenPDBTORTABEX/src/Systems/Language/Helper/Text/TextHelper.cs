@@ -333,6 +333,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Text
 				editorTable.Columns.Add("ParamNames",
 										typeof(List<TextAttachedParameterBase>))
 						.DefaultValue = new List<TextAttachedParameterBase>();
+				editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
 
 				foreach (Language language in this.languageSystemHelper.NewPdbLanguageSystem.Languages)
 				{
