@@ -260,9 +260,10 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.AlarmGroup
                 // The per-language text columns are added here from the configuration, so they sit
                 // between Icon and ParamNames.
                 alarmSystemHelper.AlarmSystem.DBConnect.LocalizedTextsHelper.SetConfigurationEntries(editorTable, editorTable.Configuration);
-                // ParamNames holds a list object, not a scalar. Its default is one list instance
-                // created here.
+                // ParamNames holds a list object, not a scalar. Each new row gets a list of its
+                // own.
                 editorTable.Columns.Add("ParamNames", typeof(List<TextAttachedParameterBase>)).DefaultValue = new List<TextAttachedParameterBase>();
+                editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
 
                 editorTable.Columns.Add<String>("VarAck", alarmGroupDefaultValues.AcknowledgeVariableFullName, false);
                 editorTable.Columns.Add<Int32>("VarAckBitNo", Convert.ToInt32(alarmGroupDefaultValues.AcknowledgeVariableBitNo), false);
