@@ -221,6 +221,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
                 alarmSystemHelper.AlarmSystem.DBConnect.LocalizedTextsHelper.SetConfigurationEntries(editorTable, editorTable.Configuration, null);
 
                 editorTable.Columns.Add("ParamNames", typeof(List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>)).DefaultValue = new List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>();
+                editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>(); };
 
                 editorTable.Columns.Add<string>("Comment", this.bitBlockAlarmDefaultValues.Comment, false);
                 // An empty default class name falls back to "Alarm" so new rows always have a
