@@ -208,6 +208,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Alarm
         editorTable.Columns.Add("VarStateBitNo", Convert.ToInt32(this.alarmDefaultValues.StateVariableBitNumber));
 
         editorTable.Columns.Add("ParamNames", typeof(List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>)).DefaultValue = new List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>();
+        editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>(); };
 
         // Free-parameter columns exist only when the alarm system defines attached parameters. The
         // same count check guards WriteFreeParametersInDataRow.
