@@ -206,8 +206,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.AlarmClass
 				editorTable.Columns.Add<string>("Comment", alarmClassDefaultValues.Comment, false);
 				editorTable.Columns.Add<AcknowledgeType>("Acknowledge", alarmClassDefaultValues.AcknowledgeType, false);
 
-				// The default is a single list instance that serves as the column default.
+				// Each new row gets its own list instead of the single default instance.
 				editorTable.Columns.Add("ParamNames", typeof(List<TextAttachedParameterBase>)).DefaultValue = new List<TextAttachedParameterBase>();
+				editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
 
 				// Adds the localized-text columns for the current languages. They sit between the
 				// fixed columns and the colour columns.
