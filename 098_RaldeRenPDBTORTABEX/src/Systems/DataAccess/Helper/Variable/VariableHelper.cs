@@ -475,9 +475,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Variable
                 dataAccessSystemHelper.DataAccessSystem.DBConnect.LocalizedTextsHelper.SetConfigurationEntries(table, table.Configuration, null);
 
                 System.Data.DataColumn dataColumn = table.Columns.Add("ParamNames", typeof(List<TextAttachedParameterBase>));
-                // The default is a single list instance shared by every new row that keeps the
-                // default.
+                // The default is a single list instance; each new row gets a list of its own.
                 dataColumn.DefaultValue = new List<TextAttachedParameterBase>();
+                table.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
 
                 table.Columns.Add<string>("GroupID", variableDefaultValues.GroupName, false);
 
