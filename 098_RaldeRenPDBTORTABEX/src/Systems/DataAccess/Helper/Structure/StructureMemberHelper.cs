@@ -200,8 +200,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Structure
                 this.dataAccessSystemHelper.DataAccessSystem.DBConnect.LocalizedTextsHelper.SetConfigurationEntries(structMemberEditorTable, structMemberEditorTable.Configuration, null);
 
                 // Each new row needs its own parameter list. The shared list set as DefaultValue
-                // is the same instance for every row that does not replace it.
+                // is the same instance for every row, so new rows get a list of their own.
                 structMemberEditorTable.Columns.Add("ParamNames", typeof(List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>)).DefaultValue = new List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>();
+                structMemberEditorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>(); };
 
                 structMemberEditorTable.Columns.Add<string>("UnitClassIDDisplayDependent", this.structureMemberDefaultValues.UnitClassDisplayName);
                 structMemberEditorTable.Columns.Add<string>("UnitClassIDItemDependent", this.structureMemberDefaultValues.UnitClassProcessName);
