@@ -180,6 +180,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.RecipeItem
                 // the Configuration assignment above.
                 this.recipeSystemHelper.RecipeSystem.DBConnect.LocalizedTextsHelper.SetConfigurationEntries(editorTable, editorTable.Configuration);
                 editorTable.Columns.Add(RecipeItemConsts.Columns.ParamNames, typeof(List<TextAttachedParameterBase>)).DefaultValue = new List<TextAttachedParameterBase>();
+                editorTable.TableNewRow += (sender, e) => { e.Row[RecipeItemConsts.Columns.ParamNames] = new List<TextAttachedParameterBase>(); };
                 return editorTable;
             }
 
