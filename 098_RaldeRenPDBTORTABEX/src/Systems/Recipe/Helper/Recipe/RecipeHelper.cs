@@ -452,6 +452,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Recipe
                 // "ParamNames" and the file columns.
                 reciepSystemHelper.RecipeSystem.DBConnect.LocalizedTextsHelper.SetConfigurationEntries(editorTable, editorTable.Configuration, null);
                 ((DataTable)editorTable).Columns.Add("ParamNames", typeof(List<TextAttachedParameterBase>)).DefaultValue = new List<TextAttachedParameterBase>();
+                ((DataTable)editorTable).TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
 
                 RaldeRen.ProjectFileModel.RecipeFileStorageHandlerConfiguration recipeFileStorageHandlerConfiguration = this.recipeTypeDefaultValues.StorageHandlerConfiguration as RaldeRen.ProjectFileModel.RecipeFileStorageHandlerConfiguration;
                 // A fresh Recipe may have no file storage configuration, or one of another type. A
