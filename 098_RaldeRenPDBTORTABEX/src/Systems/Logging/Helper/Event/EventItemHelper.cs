@@ -223,9 +223,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Logging.Helper.Event
 
                 //adding a parameter string variable to the table
                 DataColumn column = editorTable.Columns.Add("ParamNames", typeof(List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>));
-                // This one list instance is the column default, so new rows that have no value of
-                // their own share it.
+                // This one list instance is the column default; new rows get a list of their own.
                 column.DefaultValue = new List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>();
+                editorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<MelveLor.Development.Selection.Dialogs.Language.TextAttachedParameterBase>(); };
 
                 return editorTable;
             }
