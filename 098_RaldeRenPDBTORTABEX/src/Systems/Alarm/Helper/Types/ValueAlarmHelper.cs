@@ -520,7 +520,10 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 							// Dictionary.Add throws if the same name is parked twice within one
 							// save; SetItemsFromView passes a fresh dictionary for each save.
 							dummyNameDefintions.Add(valueAlarmOldNameFound.Name, valueAlarmOldNameFound);
-							this.WriteInObject(valueAlarmOldNameFound, dataRowInfoModified, GlobalFunctions.CreateNewDummyName());
+							// Only its name changes; its texts move to the new key and its own values stay.
+							string oldLocalizableText = valueAlarmOldNameFound.LocalizableText;
+							valueAlarmOldNameFound.Name = (string)GlobalFunctions.CreateNewDummyName();
+							GlobalFunctions.RenameLanguageKeys(alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableText, valueAlarmOldNameFound.LocalizableText);
 						}
 					}
 					// Runs for every modified row, renamed or not, so all columns and texts are
