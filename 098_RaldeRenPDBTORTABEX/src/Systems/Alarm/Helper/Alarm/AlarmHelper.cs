@@ -471,7 +471,15 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Alarm
               // here, and Add throws if that name is already parked.
               dummyPdbAlarm = newPdbAlarmGroup.Alarms[dataRowInfoModified.Name];
               dummyNameDefintions.Add(dummyPdbAlarm.Name, dummyPdbAlarm);
-              this.WriteInObject(dummyPdbAlarm, dataRowInfoModified, GlobalFunctions.CreateNewDummyName());
+              // Only its name changes; its texts and free-parameter values move to the new keys and
+              // its own values stay.
+              string oldLocalizableName = dummyPdbAlarm.LocalizableName;
+              string oldLocalizableText = dummyPdbAlarm.LocalizableText;
+              Dictionary<string, RaldeRen.ProjectFileModel.LocalizableValueParameter> renameLocalizedValueKeys = FreeParametersHelper.GetRenameLocalizedValueKeys(dummyPdbAlarm.AttachedParameters);
+              dummyPdbAlarm.Name = (string)GlobalFunctions.CreateNewDummyName();
+              GlobalFunctions.RenameLanguageKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableName, dummyPdbAlarm.LocalizableName);
+              GlobalFunctions.RenameLanguageKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableText, dummyPdbAlarm.LocalizableText);
+              FreeParametersHelper.RenameLocalizableValueKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, renameLocalizedValueKeys);
             }
           }
 
