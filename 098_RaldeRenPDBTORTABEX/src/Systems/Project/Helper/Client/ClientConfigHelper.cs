@@ -76,7 +76,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.Client
                 "ClientConfigurationNode.Parameter.BlinkCycle");
             cd.AddVisibleConfigurationEntry(
                 "ToggleAlarmLineCycle",
-                FieldType.Bool,
+                FieldType.Int,
                 "ClientConfigurationNode.Parameter.ToggleAlarmLineCycle");
             cd.AddVisibleConfigurationEntry(
                 "SingleInstanceApplication",
