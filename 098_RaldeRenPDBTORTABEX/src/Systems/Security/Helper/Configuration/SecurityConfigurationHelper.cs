@@ -175,18 +175,18 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.Configuration
         // set as its negation, so the two flags never both hold the same value after a save.
         securitySystemHelper.NewPdbSecuritySystem.Config.DomainControllerUseProjectGroups = System.Convert.ToBoolean(dataRow["DCUseAllGroups"]);
         securitySystemHelper.NewPdbSecuritySystem.Config.DomainControllerUsePrimaryUserGroup = !securitySystemHelper.NewPdbSecuritySystem.Config.DomainControllerUseProjectGroups;
-        // Convert.ToUInt64 and ToUInt32 throw OverflowException for a negative entry, aborting the
-        // write with earlier fields already applied.
-        securitySystemHelper.NewPdbSecuritySystem.UserPolicies.MaximumLength = System.Convert.ToUInt64(dataRow["Username_MaximumLength"]);
-        securitySystemHelper.NewPdbSecuritySystem.UserPolicies.MinimumLength = System.Convert.ToUInt64(dataRow["Username_MinimumLength"]);
-        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MaximumLength = System.Convert.ToUInt32(dataRow["Password_MaximumLength"]);
-        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MinimumLength = System.Convert.ToUInt32(dataRow["Password_MinimumLength"]);
+        // A negative entry falls back to the column default 0; Convert.ToUInt64 and ToUInt32 would
+        // throw OverflowException for it, aborting the write with earlier fields already applied.
+        securitySystemHelper.NewPdbSecuritySystem.UserPolicies.MaximumLength = System.Convert.ToUInt64(System.Math.Max(0, (int)dataRow["Username_MaximumLength"]));
+        securitySystemHelper.NewPdbSecuritySystem.UserPolicies.MinimumLength = System.Convert.ToUInt64(System.Math.Max(0, (int)dataRow["Username_MinimumLength"]));
+        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MaximumLength = System.Convert.ToUInt32(System.Math.Max(0, (int)dataRow["Password_MaximumLength"]));
+        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MinimumLength = System.Convert.ToUInt32(System.Math.Max(0, (int)dataRow["Password_MinimumLength"]));
         // Whole days only, so an aging time with a fractional day is lost on the next save.
         securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.AgingTime = System.TimeSpan.FromDays(System.Convert.ToDouble(dataRow["Password_AgingTime"]));
-        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MinimumChangeCount = System.Convert.ToUInt32(dataRow["Password_AgingCount"]);
-        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MaximumSubsequentEqualChars = System.Convert.ToUInt32(dataRow["Password_MaximumSubsequentEqualChars"]);
-        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MinimumDiffCharsToPriorPW = System.Convert.ToUInt32(dataRow["Password_MinimumDiffCharsToPriorPW"]);
-        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MinimumDifferentChars = System.Convert.ToUInt32(dataRow["Password_MinimumDifferentChars"]);
+        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MinimumChangeCount = System.Convert.ToUInt32(System.Math.Max(0, (int)dataRow["Password_AgingCount"]));
+        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MaximumSubsequentEqualChars = System.Convert.ToUInt32(System.Math.Max(0, (int)dataRow["Password_MaximumSubsequentEqualChars"]));
+        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MinimumDiffCharsToPriorPW = System.Convert.ToUInt32(System.Math.Max(0, (int)dataRow["Password_MinimumDiffCharsToPriorPW"]));
+        securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MinimumDifferentChars = System.Convert.ToUInt32(System.Math.Max(0, (int)dataRow["Password_MinimumDifferentChars"]));
         securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MustContainDigits = (bool)dataRow["Password_MustContainDigits"];
         securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MustContainLetters = (bool)dataRow["Password_MustContainLetters"];
         securitySystemHelper.NewPdbSecuritySystem.PasswordPolicies.MustContainSpecialCharacters = (bool)dataRow["Password_MustContainSpecialCharacters"];
