@@ -402,7 +402,9 @@ namespace RaldeRen.PDB.TORTABEX
 							// before it is written.
 							if (!System.IO.File.Exists(contentDirectory + "\\" + localizedContentValue.FileName))
 								localizedContentValue.FileName = AttachedParameterHelper.CreateBinaryDataFileName(contentDirectory);
-							AttachedParameterHelper.SaveToBinaryFile((byte[])value, contentDirectory + "\\" + localizedContentValue.FileName);
+							// Content that could not be written is not referenced.
+							if (!AttachedParameterHelper.SaveToBinaryFile((byte[])value, contentDirectory + "\\" + localizedContentValue.FileName))
+								language.LocalizedValues.Remove(parameter.ValueKey);
 
 						}
 					}
@@ -413,8 +415,8 @@ namespace RaldeRen.PDB.TORTABEX
 							FileName = AttachedParameterHelper.CreateBinaryDataFileName(contentDirectory),
 							Name = parameter.ValueKey
 						};
-						AttachedParameterHelper.SaveToBinaryFile((byte[])value, contentDirectory + "\\" + localizedContentValue.FileName);
-						language.LocalizedValues.Add(localizedContentValue);
+						if (AttachedParameterHelper.SaveToBinaryFile((byte[])value, contentDirectory + "\\" + localizedContentValue.FileName))
+							language.LocalizedValues.Add(localizedContentValue);
 					}
 				}
 				else if (value != defaultValue)
@@ -431,8 +433,8 @@ namespace RaldeRen.PDB.TORTABEX
 						FileName = AttachedParameterHelper.CreateBinaryDataFileName(contentDirectory),
 						Name = parameter.ValueKey
 					};
-					AttachedParameterHelper.SaveToBinaryFile((byte[])value, contentDirectory + "\\" + localizedContentValue.FileName);
-					language.LocalizedValues.Add(localizedContentValue);
+					if (AttachedParameterHelper.SaveToBinaryFile((byte[])value, contentDirectory + "\\" + localizedContentValue.FileName))
+						language.LocalizedValues.Add(localizedContentValue);
 				}
 			}
 			else
@@ -483,7 +485,8 @@ namespace RaldeRen.PDB.TORTABEX
 				// row holds a non-null value. The byte array cast assumes the column holds byte
 				// data.
 				if (fixedValueParameter != null && dataRowInfo.GetValue(attachedParameter.Name, null) != null && fixedValueParameter != null && ((byte[])dataRowInfo.GetValue(attachedParameter.Name, null)) != defaultValue)
-					AttachedParameterHelper.SaveToBinaryFile((byte[])dataRowInfo.GetValue(attachedParameter.Name, defaultValue), contentDirectory + "\\" + fixedValueParameter.FileName);
+					if (!AttachedParameterHelper.SaveToBinaryFile((byte[])dataRowInfo.GetValue(attachedParameter.Name, defaultValue), contentDirectory + "\\" + fixedValueParameter.FileName))
+						parameterCollection.Remove(fixedValueParameter);
 			}
 			else
 			{
@@ -492,8 +495,8 @@ namespace RaldeRen.PDB.TORTABEX
 					FixedContentParameter fixedContentParameter = new RaldeRen.ProjectFileModel.FixedContentParameter();
 					fixedContentParameter.Name = attachedParameter.Name;
 					fixedContentParameter.FileName = AttachedParameterHelper.CreateBinaryDataFileName(contentDirectory);
-					AttachedParameterHelper.SaveToBinaryFile((byte[])dataRowInfo.GetValue(attachedParameter.Name, defaultValue), contentDirectory + "\\" + fixedContentParameter.FileName);
-					parameterCollection.Add(fixedContentParameter);
+					if (AttachedParameterHelper.SaveToBinaryFile((byte[])dataRowInfo.GetValue(attachedParameter.Name, defaultValue), contentDirectory + "\\" + fixedContentParameter.FileName))
+						parameterCollection.Add(fixedContentParameter);
 				}
 			}
 		}
