@@ -53,17 +53,6 @@ namespace RegisterProject
             // in client connected handler, propagate up to RegisterProject
             clientChannel.Connected += async (sender, ea) =>
             {
-                // No timeout is given to initialization here; the five-second limit applies only
-                // to the wait on registrationCompleted.
-                try
-                {
-                    await registrationProxy.InitializeAsync(clientChannel, Timeout.InfiniteTimeSpan).AsTask().ConfigureAwait(false);
-                }
-                catch (Exception ex)
-                {
-                    registrationCompleted.SetException(ex);
-                    return;
-                }
                 // For "C:\Proj\Plant.dll" this sends ProjectDirectory "C:\Proj" and ProjectName
                 // "Plant".
                 var registration = new RemProjectRegistration
@@ -71,10 +60,13 @@ namespace RegisterProject
                     ProjectDirectory = Path.GetDirectoryName(filePath),
                     ProjectName = Path.GetFileNameWithoutExtension(filePath)
                 };
-                // Any exception from RegisterProject is passed to the waiting code through the
-                // completion source and printed by the general catch below.
+                // Any exception from initialization or RegisterProject is passed to the waiting code
+                // through the completion source and printed by the general catch below.
                 try
                 {
+                    // No timeout is given to initialization here; the five-second limit applies only
+                    // to the wait on registrationCompleted.
+                    await registrationProxy.InitializeAsync(clientChannel, Timeout.InfiniteTimeSpan).AsTask().ConfigureAwait(false);
                     var result = registrationProxy.RegisterProject(registration);
                     registrationCompleted.SetResult(result);
                 }

@@ -107,11 +107,7 @@ namespace RaldeRen.Communication
 
         public override int GetHashCode()
         {
-            if (Owner != null)
-            {
-                // The owner is left out, since an info without an owner equals one with the same URI.
-                return ChannelUri.GetHashCode();
-            }
+            // The owner is left out, since an info without an owner equals one with the same URI.
             return ChannelUri.GetHashCode();
         }
     }

@@ -96,9 +96,6 @@ namespace RaldeRen.Comparer
 
 				// If we have collected numbers, compare them numerically.
 				// Otherwise, if we have strings, compare them alphabetically.
-				string str1 = new string(space1);
-				string str2 = new string(space2);
-
 				int result;
 
 				if (char.IsDigit(space1[0]) && char.IsDigit(space2[0]))
@@ -113,6 +110,8 @@ namespace RaldeRen.Comparer
 				else
 				{
 					// string.CompareTo is culture-sensitive.
+					string str1 = new string(space1);
+					string str2 = new string(space2);
 					result = str1.CompareTo(str2);
 				}
 

@@ -151,7 +151,7 @@ namespace RaldeRen.Runtime
                 currentRule = adjustmentRule;
             }
 
-            private static OffsetCache CreateNewCache(DateTime dateTime, int year)
+            private static OffsetCache CreateNewCache(int year)
             {
                 // Rules read from tz data (Mono, .NET on Unix) cover one period each, not whole
                 // years: the year's daylight time starts in its last daylight rule and ends in its first.
@@ -174,7 +174,7 @@ namespace RaldeRen.Runtime
             {
                 isAmb = false;
 
-                var cache = cacheOfYears.GetOrAdd(dateTime.Year, year => CreateNewCache(dateTime, year));
+                var cache = cacheOfYears.GetOrAdd(dateTime.Year, CreateNewCache);
 
                 return cache?.LocalUtcOffsetTicks(dateTime, out isAmb) ?? TimeZoneInfo.Local.BaseUtcOffset.Ticks;
             }
@@ -190,14 +190,11 @@ namespace RaldeRen.Runtime
                 }
 
                 isAmb = false;
-                if (dtt < daylightTransitionStartTicks &&
-                    (daylightTransitionStartTicks <= daylightTransitionEndTicks || dtt >= daylightTransitionEndTicks))
-                {
-                    return TimeZoneInfo.Local.BaseUtcOffset.Ticks;
-                }
-
-                if (dtt >= daylightTransitionEndTicks &&
-                    (daylightTransitionStartTicks <= daylightTransitionEndTicks || dtt < daylightTransitionStartTicks))
+                // Where daylight time spans the turn of the year, it starts after it ends.
+                var inDaylight = daylightTransitionStartTicks <= daylightTransitionEndTicks
+                    ? dtt >= daylightTransitionStartTicks && dtt < daylightTransitionEndTicks
+                    : dtt >= daylightTransitionStartTicks || dtt < daylightTransitionEndTicks;
+                if (!inDaylight)
                 {
                     return TimeZoneInfo.Local.BaseUtcOffset.Ticks;
                 }

@@ -88,23 +88,15 @@ namespace RaldeRen.SystemLogging
 
             // The arguments are passed by position, so the first two land in logMachineName and
             // logUserName.
-            try
-            {
-                await CreateSystemLogEntryAsync(
-                    methodName: eventName,
-                    machineName,
-                    userName,
-                    timestamp: timestamp,
-                    logEvent =>
-                    {
-                        return Task.WhenAll(this.GetParameterValues(logEvent, parameters, loggingMethodParameters));
-                    });
-            }
-            catch (Exception ex)
-            {
-                DebugTrace.Instance.WriteThis(TraceModuleName, DebugTraceLevel.Warning,
-                        $"Logging event '{eventName}' could not be stored: {ex.Message}");
-            }
+            await TryCreateSystemLogEntryAsync(
+                methodName: eventName,
+                machineName,
+                userName,
+                timestamp: timestamp,
+                logEvent =>
+                {
+                    return Task.WhenAll(this.GetParameterValues(logEvent, parameters, loggingMethodParameters));
+                });
         }
 
         protected void LogMethodWithParameters(string userName, string machineName, RemParameterValue[] parameterValues, [CallerMemberName] string methodName = "")
@@ -120,19 +112,32 @@ namespace RaldeRen.SystemLogging
             }
 
             // These arguments are passed by position as well, in the order machineName, userName.
+            await TryCreateSystemLogEntryAsync(
+                methodName,
+                machineName,
+                userName,
+                timestamp: timestamp,
+                logEvent =>
+                {
+                    // Values are passed through unchanged; no attached parameters of the event are
+                    // consulted.
+                    return Task.FromResult(parameterValues);
+                });
+        }
+
+        /// <summary>
+        /// For the async void log methods: a failure to store the entry is traced, not thrown.
+        /// </summary>
+        private async Task TryCreateSystemLogEntryAsync(
+            string methodName,
+            string logMachineName,
+            string logUserName,
+            DateTimeOffset timestamp,
+            Func<EventItem, Task<RemParameterValue[]>> getParameterValues)
+        {
             try
             {
-                await CreateSystemLogEntryAsync(
-                    methodName,
-                    machineName,
-                    userName,
-                    timestamp: timestamp,
-                    logEvent =>
-                    {
-                        // Values are passed through unchanged; no attached parameters of the event are
-                        // consulted.
-                        return Task.FromResult(parameterValues);
-                    });
+                await CreateSystemLogEntryAsync(methodName, logMachineName, logUserName, timestamp, getParameterValues);
             }
             catch (Exception ex)
             {

@@ -206,9 +206,7 @@ namespace RaldeRen.Communication.NetCommand.Commands
 
         private INetCommandGeneric WithRequestId(NetCommandGeneric<TCmd> response)
         {
-            var header = response.Header;
-            header.RequestId = Header.RequestId;
-            response.Header = header;
+            response.Header.RequestId = Header.RequestId;
             return response;
         }
 

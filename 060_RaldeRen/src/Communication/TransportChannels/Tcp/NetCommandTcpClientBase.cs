@@ -52,18 +52,14 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
     {
       if (disposing)
       {
-        if (networkStream != null)
-        {
-          networkStream.Close();
-          networkStream = null;
-        }
-
-        if (tcpClient != null)
-        {
-          tcpClient.Close();
-          tcpClient = null;
-        }
+        CloseConnection();
       }
+    }
+
+    private void CloseConnection()
+    {
+      if (networkStream != null) { networkStream.Close(); networkStream = null; }
+      if (tcpClient != null) { tcpClient.Close(); tcpClient = null; }
     }
     #endregion
 
@@ -99,14 +95,10 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
 
       // Any previous client is closed, because a used socket cannot connect again, so a fresh
       // client is created.
-      if (networkStream != null) { networkStream.Close(); networkStream = null; }
-      if (tcpClient != null) { tcpClient.Close(); tcpClient = null; }
-      if (tcpClient == null)
-      {
-        tcpClient = new TcpClient();
-        // Disables Nagle's algorithm so small commands are sent at once instead of being batched.
-        tcpClient.NoDelay = true;
-      }
+      CloseConnection();
+      tcpClient = new TcpClient();
+      // Disables Nagle's algorithm so small commands are sent at once instead of being batched.
+      tcpClient.NoDelay = true;
 
       var asyncResult = tcpClient.BeginConnect(ServerAddress, ServerPort, null, null);
       try
@@ -115,8 +107,7 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
         // never reached.
         if (!asyncResult.AsyncWaitHandle.WaitOne(ConnectTimeout))
         {
-          tcpClient.Close();
-          tcpClient = null;
+          CloseConnection();
           throw new TimeoutException(nameof(ConnectTimeout));
         }
       }
@@ -275,8 +266,7 @@ namespace RaldeRen.Communication.TransportChannels.Tcp
 
     public void Disconnect()
     {
-      if (networkStream != null) { networkStream.Close(); networkStream = null; }
-      if (tcpClient != null) { tcpClient.Close(); tcpClient = null; }
+      CloseConnection();
       // Raised even when no connection was open.
       OnDisconnected();
     }
