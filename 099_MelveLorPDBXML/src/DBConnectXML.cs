@@ -929,7 +929,7 @@ namespace MelveLor.PDB.XML
                                         string attrTextGroup = (string)row[fullColumnNameText];
                                         string paramNamesGroup = (string)row[fullColumnNameParamNames];
                                         if (_xmlDBManager.ProjectDataBase.SelectSingleNode(xpathTextModify, _xmlDBManager.NamespaceManager) == null && _xmlDBManager.LanguageDataBases[DefaultLanguageLCID].SelectSingleNode(xpathTextModify, _xmlDBManager.NamespaceManager) == null)
-                                            AddTextSystemNode(xpathText.Substring(0, xpathText.Length - grouptextPath.Length), "Groups", "Group", row[identifierName, DataRowVersion.Original].ToString(), attrTextGroup, paramNamesGroup);
+                                            AddTextSystemNode(xpathDatasetGroupParent, "Groups", "Group", row[identifierName, DataRowVersion.Original].ToString(), attrTextGroup, paramNamesGroup);
                                         else
                                             SetDefaultText(xpathTextModify, "", attrTextGroup, paramNamesGroup);
                                     }

@@ -204,8 +204,9 @@ namespace MelveLor.PDB.XML
                             if (specialTypes != null && specialTypes.ContainsKey(attribute.Name))
                             {
                                 // With a special type, the default text is converted with the same
-                                // rules as the attribute values. Otherwise the string is assigned
-                                // and the column's type decides the conversion.
+                                // rules as the attribute values. Otherwise a float, double or decimal
+                                // default is converted invariantly, and another string is left to the
+                                // column's type.
                                 column.DefaultValue = ConvertToDatabasetype(attribute.DefaultValue, (Type)specialTypes[attribute.Name]);
                             }
                             else

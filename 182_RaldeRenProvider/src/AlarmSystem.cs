@@ -99,11 +99,7 @@ namespace RaldeRen.Provider
             return table.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted && (string)r["Name"] == name);
         }
 
-        private IEnumerable<Node> Nodes(NodeTypes type)
-        {
-            RootNode root = this.Communicator.GetSystemRoot(SystemTypes.Alarm);
-            return root == null ? Enumerable.Empty<Node>() : root.FlatNodes.Cast<Node>().Where(n => n.NodeType == type).ToList();
-        }
+        private IEnumerable<Node> Nodes(NodeTypes type) => this.project.Nodes(SystemTypes.Alarm, type);
 
         /// <summary>
         /// The key of the group of the full name ("A.B"; empty for the "AlarmGroups" node), null
@@ -112,9 +108,10 @@ namespace RaldeRen.Provider
         private string GroupKey(string fullName)
         {
             string key = AlarmGroupsKey;
+            IEnumerable<Node> groups = this.Nodes(NodeTypes.AlarmGroup);
             foreach (string name in (fullName ?? string.Empty).Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                key = key == null ? null : this.Nodes(NodeTypes.AlarmGroup).FirstOrDefault(n => n.ParentKey == key && Value(n, "Name") as string == name)?.Key;
+                key = key == null ? null : groups.FirstOrDefault(n => n.ParentKey == key && Value(n, "Name") as string == name)?.Key;
             }
 
             return key;
@@ -126,10 +123,7 @@ namespace RaldeRen.Provider
             return this.Nodes(NodeTypes.AlarmGroup).Where(n => n.ParentKey == key);
         }
 
-        private string TypeKey(NodeTypes type, string name)
-        {
-            return this.Nodes(type).FirstOrDefault(n => Value(n, "Name") as string == name)?.Key;
-        }
+        private string TypeKey(NodeTypes type, string name) => this.project.KeyOf(SystemTypes.Alarm, type, name);
 
         private IEnumerable<DataRow> Rows(string key) => this.project.Rows(SystemTypes.Alarm, key);
 

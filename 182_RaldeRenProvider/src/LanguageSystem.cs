@@ -129,8 +129,7 @@ namespace RaldeRen.Provider
         public IEnumerable<FontClass> GetFontClasses() => this.Rows("FontClasses").Select(r => new FontClass
         {
             Name = r["Name"] as string,
-            FontClassInfos = r.Table.Columns.Cast<DataColumn>().Where(c => c.ColumnName.StartsWith("L") && int.TryParse(c.ColumnName.Substring(1), out int lcid))
-                .Select(c => new FontClassInfo(int.Parse(c.ColumnName.Substring(1)), r[c] as string)).ToList(),
+            FontClassInfos = PerLanguage(r, (lcid, text) => new FontClassInfo(lcid, text)).ToList(),
         }).ToList();
 
         public bool InsertFont(FontType item) => this.Refuse("InsertFont");
@@ -213,16 +212,26 @@ namespace RaldeRen.Provider
 
         private static Text ToText(DataRow row)
         {
-            int lcid = 0;
             return new Text
             {
                 Name = row["Name"] as string,
                 Description = row.Table.Columns.Contains("Descr") ? row["Descr"] as string : null,
-                TextInfos = row.Table.Columns.Cast<DataColumn>()
-                    .Where(c => c.ColumnName.StartsWith("L") && int.TryParse(c.ColumnName.Substring(1), out lcid))
-                    .Select(c => new TextInfo(int.Parse(c.ColumnName.Substring(1)), row[c] as string))
-                    .ToList(),
+                TextInfos = PerLanguage(row, (lcid, text) => new TextInfo(lcid, text)).ToList(),
             };
+        }
+
+        /// <summary>
+        /// The row's value of each language, from its L&lt;LCID&gt; columns.
+        /// </summary>
+        private static IEnumerable<T> PerLanguage<T>(DataRow row, Func<int, string, T> create)
+        {
+            foreach (DataColumn column in row.Table.Columns)
+            {
+                if (column.ColumnName.StartsWith("L") && int.TryParse(column.ColumnName.Substring(1), out int lcid))
+                {
+                    yield return create(lcid, row[column] as string);
+                }
+            }
         }
 
         private static void Fill(DataRow row, Text item)

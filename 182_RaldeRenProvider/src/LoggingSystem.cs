@@ -36,8 +36,7 @@ namespace RaldeRen.Provider
         public IEnumerable<Event> GetEvents(string parentName)
         {
             Node category = this.Children(CategoriesKey).FirstOrDefault(n => n.Text == parentName);
-            return category == null ? Enumerable.Empty<Event>()
-                : this.Children(category.Key).Select(n => new Event { Name = n.Text, Comment = n.DBParameters["Cmt"]?.Value as string }).ToList();
+            return this.Children(category?.Key).Select(n => new Event { Name = n.Text, Comment = n.DBParameters["Cmt"]?.Value as string }).ToList();
         }
 
         public Event GetEvent(string parentName, string name) => this.GetEvents(parentName).FirstOrDefault(e => e.Name == name);

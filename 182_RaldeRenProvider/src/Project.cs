@@ -119,6 +119,30 @@ namespace RaldeRen.Provider
             return (IEnumerable<Node>)this.Communicator.GetSystemRoot(system)?.FlatNodes[key]?.Children ?? Enumerable.Empty<Node>();
         }
 
+        /// <summary>
+        /// The system's nodes of the type; none when the system has no tree.
+        /// </summary>
+        internal IEnumerable<Node> Nodes(SystemTypes system, NodeTypes type)
+        {
+            return this.Communicator.GetSystemRoot(system)?.FlatNodes.Cast<Node>().Where(n => n.NodeType == type).ToList() ?? Enumerable.Empty<Node>();
+        }
+
+        /// <summary>
+        /// The key of the system's node of the type named so (its Name parameter), null when there is none.
+        /// </summary>
+        internal string KeyOf(SystemTypes system, NodeTypes type, string name)
+        {
+            return this.Nodes(system, type).FirstOrDefault(n => n.DBParameters["Name"]?.Value as string == name)?.Key;
+        }
+
+        /// <summary>
+        /// The row of a parameter page (its first), null when the project has no such page.
+        /// </summary>
+        internal DataRow Row(SystemTypes system, string key)
+        {
+            return this.Communicator.GetDataPage(system, key, EditorTableTypes.ParameterTable, Guid.Empty)?.Parameter.Rows[0];
+        }
+
         public void Save()
         {
             this.Communicator?.Save();

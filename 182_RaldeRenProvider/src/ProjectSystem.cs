@@ -114,11 +114,7 @@ namespace RaldeRen.Provider
         /// <summary>
         /// The row of a parameter page (its first), null when the project has no such page.
         /// </summary>
-        private DataRow Row(string key)
-        {
-            IDataPage page = this.Communicator.GetDataPage(SystemTypes.Project, key, EditorTableTypes.ParameterTable, Guid.Empty);
-            return page?.Parameter.Rows[0];
-        }
+        private DataRow Row(string key) => this.project.Row(SystemTypes.Project, key);
 
         /// <summary>
         /// A configuration named by the text of its node in the project tree, null when the project

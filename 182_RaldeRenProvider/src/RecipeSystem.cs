@@ -86,10 +86,6 @@ namespace RaldeRen.Provider
 
         public bool UpdateSubRecipes(string parentName, IEnumerable<string> names, IEnumerable<SubRecipe> items) => WriteEach.All(names, items, (name, item) => this.UpdateSubRecipe(parentName, name, item));
 
-        /// <summary>
-        /// A write whose node is not written yet: refused (false) while the licence keeps the
-        /// project read-only, as the provider would drop it; otherwise not supported.
-        /// </summary>
         private bool Refuse(string name) => this.project.Refuse(name);
 
         /// <summary>
@@ -98,8 +94,7 @@ namespace RaldeRen.Provider
         /// </summary>
         private IEnumerable<DataRow> Rows(string recipeName, EditorTableTypes type)
         {
-            Node node = this.project.Communicator.GetSystemRoot(SystemTypes.Recipe)?.FlatNodes.Cast<Node>()
-                .FirstOrDefault(n => n.NodeType == NodeTypes.Recipe && ToRecipe(n).Name == recipeName);
+            Node node = this.project.Nodes(SystemTypes.Recipe, NodeTypes.Recipe).FirstOrDefault(n => ToRecipe(n).Name == recipeName);
             return this.project.Rows(SystemTypes.Recipe, node?.Key, type);
         }
 

@@ -209,11 +209,7 @@ namespace RaldeRen.Provider
         /// <summary>
         /// The key of the node of the given type named so (its Name parameter).
         /// </summary>
-        private string KeyOf(NodeTypes type, string name)
-        {
-            return this.Communicator.GetSystemRoot(SystemTypes.DataAccess)?.FlatNodes.Cast<Node>()
-                .FirstOrDefault(n => n.NodeType == type && n.DBParameters.Contains("Name") && n.DBParameters["Name"].Value as string == name)?.Key;
-        }
+        private string KeyOf(NodeTypes type, string name) => this.project.KeyOf(SystemTypes.DataAccess, type, name);
 
         /// <summary>
         /// The unit classes of one kind (SwitchType 0 process, 1 display) from their common list page.
@@ -224,8 +220,7 @@ namespace RaldeRen.Provider
         /// The multiplexers with their states and active state, null when the project has no
         /// multiplexer configuration.
         /// </summary>
-        private ConfigStateEntry[] StateEntries() => (ConfigStateEntry[])this.Communicator
-            .GetDataPage(SystemTypes.DataAccess, "MultiplexerConfiguration", EditorTableTypes.ParameterTable, Guid.Empty)?.Parameter.Rows[0]["MultiplexerStateEntries"];
+        private ConfigStateEntry[] StateEntries() => (ConfigStateEntry[])this.project.Row(SystemTypes.DataAccess, "MultiplexerConfiguration")?["MultiplexerStateEntries"];
 
         private static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
 

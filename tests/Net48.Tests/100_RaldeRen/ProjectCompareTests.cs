@@ -92,6 +92,7 @@ namespace Net48.Tests.RaldeRenProjectCompare
             Assert.Contains("<Item Name=\"Setpoint\" Type=\"VT_I4\" />", File.ReadAllText(left));
             Assert.Equal("VT_I4", viewModel.ProjectLeft.GetSystem<IVariableSystem>().GetVariable("Plc1", "Setpoint").Type);
         }
+
         [Fact]
         public void CopiedTranslation_IsWrittenIntoTheLeftTextOnSave()
         {
