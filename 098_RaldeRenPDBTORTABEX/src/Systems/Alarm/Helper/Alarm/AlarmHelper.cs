@@ -373,17 +373,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Alarm
           string oldLocalizableText = null;
           Dictionary<string, RaldeRen.ProjectFileModel.LocalizableValueParameter> renameLocalizedValueKeys = null;
 
-          // A temporary name is given only while parking an alarm during a rename. The localizable
-          // keys and free-parameter value keys are read before Name is assigned, so that texts
-          // stored under the old keys can be moved afterwards.
-          if (dummyName != null)
-          {
-            oldLocalizableName = definition.LocalizableName;
-            oldLocalizableText = definition.LocalizableText;
-            renameLocalizedValueKeys = FreeParametersHelper.GetRenameLocalizedValueKeys(definition.AttachedParameters);
-            definition.Name = (string)dummyName;
-          }
-          else if (string.IsNullOrEmpty(definition.Name) || definition.Name != dataRowInfo.Name)
+          // The localizable keys and free-parameter value keys are read before Name is assigned,
+          // so that texts stored under the old keys can be moved afterwards.
+          if (string.IsNullOrEmpty(definition.Name) || definition.Name != dataRowInfo.Name)
           {
             oldLocalizableName = definition.LocalizableName;
             oldLocalizableText = definition.LocalizableText;
@@ -471,15 +463,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Alarm
               // here, and Add throws if that name is already parked.
               dummyPdbAlarm = newPdbAlarmGroup.Alarms[dataRowInfoModified.Name];
               dummyNameDefintions.Add(dummyPdbAlarm.Name, dummyPdbAlarm);
-              // Only its name changes; its texts and free-parameter values move to the new keys and
-              // its own values stay.
-              string oldLocalizableName = dummyPdbAlarm.LocalizableName;
-              string oldLocalizableText = dummyPdbAlarm.LocalizableText;
-              Dictionary<string, RaldeRen.ProjectFileModel.LocalizableValueParameter> renameLocalizedValueKeys = FreeParametersHelper.GetRenameLocalizedValueKeys(dummyPdbAlarm.AttachedParameters);
-              dummyPdbAlarm.Name = (string)GlobalFunctions.CreateNewDummyName();
-              GlobalFunctions.RenameLanguageKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableName, dummyPdbAlarm.LocalizableName);
-              GlobalFunctions.RenameLanguageKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableText, dummyPdbAlarm.LocalizableText);
-              FreeParametersHelper.RenameLocalizableValueKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, renameLocalizedValueKeys);
+              this.ParkUnderDummyName(dummyPdbAlarm);
             }
           }
 
@@ -487,6 +471,19 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Alarm
           // that name has been moved aside above.
           this.WriteInObject(newPdbAlarm, dataRowInfoModified, null);
         }
+      }
+
+      // Parks an alarm under a new temporary name. Only its name changes; its texts and
+      // free-parameter values move to the new keys and its own values stay.
+      private void ParkUnderDummyName(RaldeRen.ProjectFileModel.Alarm alarm)
+      {
+        string oldLocalizableName = alarm.LocalizableName;
+        string oldLocalizableText = alarm.LocalizableText;
+        Dictionary<string, RaldeRen.ProjectFileModel.LocalizableValueParameter> renameLocalizedValueKeys = FreeParametersHelper.GetRenameLocalizedValueKeys(alarm.AttachedParameters);
+        alarm.Name = GlobalFunctions.CreateNewDummyName();
+        GlobalFunctions.RenameLanguageKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableName, alarm.LocalizableName);
+        GlobalFunctions.RenameLanguageKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableText, alarm.LocalizableText);
+        FreeParametersHelper.RenameLocalizableValueKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, renameLocalizedValueKeys);
       }
 
       private void WriteFreeParametersInDataRow(RaldeRen.ProjectFileModel.Alarm definition, DataRow dataRow)

@@ -336,8 +336,8 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
             }
 
             /// <summary>
-            /// Copies one row into a definition. A non-null dummyName replaces the name with that
-            /// value instead of the row's name, which frees the row's name for another bit.
+            /// Copies one row into a definition, including the row's name. dummyName is not used;
+            /// parking a bit under a dummy name is done by ParkUnderDummyName.
             /// </summary>
             internal override void WriteInObject(BitBlockAlarm definition, DataRowInfo dataRowInfo, object dummyName)
             {
@@ -345,12 +345,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
                 {
                     string oldLocalizableText = null;
 
-                    if (dummyName != null)
-                    {
-                        oldLocalizableText = definition.LocalizableText;
-                        definition.Name = (string)dummyName;
-                    }
-                    else if (string.IsNullOrEmpty(definition.Name) || definition.Name != dataRowInfo.Name)
+                    if (string.IsNullOrEmpty(definition.Name) || definition.Name != dataRowInfo.Name)
                     {
                         oldLocalizableText = definition.LocalizableText;
                         definition.Name = dataRowInfo.Name;
@@ -426,11 +421,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 
                             //dann muß der andere umbenannt werden
                             dummyNameDefintions.Add(ambiguousDefinition.Name, ambiguousDefinition);
-                            // Parks the other bit under a new dummy name. Only its name changes;
-                            // its texts move to the new key and its own values stay.
-                            string ambiguousOldLocalizableText = ambiguousDefinition.LocalizableText;
-                            ambiguousDefinition.Name = (string)GlobalFunctions.CreateNewDummyName();
-                            GlobalFunctions.RenameLanguageKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, ambiguousOldLocalizableText, ambiguousDefinition.LocalizableText);
+                            this.ParkUnderDummyName(ambiguousDefinition);
                         }
                     }
 
@@ -438,6 +429,17 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
                     // which is now free.
                     this.WriteInObject(definition, dataRowInfoModified, null);
                 }
+            }
+
+            /// <summary>
+            /// Parks a bit under a new dummy name. Only its name changes; its texts move to the
+            /// new key and its own values stay.
+            /// </summary>
+            private void ParkUnderDummyName(BitBlockAlarm definition)
+            {
+                string oldLocalizableText = definition.LocalizableText;
+                definition.Name = GlobalFunctions.CreateNewDummyName();
+                GlobalFunctions.RenameLanguageKeys(this.alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableText, definition.LocalizableText);
             }
 
             #endregion

@@ -428,21 +428,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 			/// </summary>
 			/// <param name="definition">The definition within the <see cref="NewPdb.ValueAlarmType"/> collection. </param>
 			/// <param name="dataRowInfo">The data row info with the values of the value alarm.</param>
+			/// <param name="dummyName">Not used; parking under a dummy name is done by ParkUnderDummyName.</param>
 			internal override void WriteInObject(NewPdb.ValueAlarm definition, DataRowInfo dataRowInfo, object dummyName)
 			{
 				if ((definition != null) && (dataRowInfo != null) && (dataRowInfo.DataRow != null))
 				{
 					string oldPdbKey = null;
-					// A non-null dummyName only parks the alarm: the name is replaced and the text
-					// keys are renamed to follow it, while the row's values are still written in.
-					if (dummyName != null)
-					{
-						// Dummy Parameter gesetzt, dann wird ohne LocalizableText geändert.
-						oldPdbKey = definition.LocalizableText;
-						// Name in PDB auf dummyName einstellen, damit immer möglich.
-						definition.Name = (string)dummyName;
-					}
-					else if (String.IsNullOrEmpty(definition.Name) || (definition.Name != dataRowInfo.Name))
+					if (String.IsNullOrEmpty(definition.Name) || (definition.Name != dataRowInfo.Name))
 					{
 						//Gegebenenfalls umbenennen der Key's der zugehörigen Texte anhand der kompletten Aliasnamen.
 						oldPdbKey = definition.LocalizableText;
@@ -505,7 +497,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 					// Beim Namen gibt es eine Änderung
 					if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
 					{
-						// Wurde im ersten WriteInObject der dummyname vergeben, dann wieder durch den Alten ersetzen.
+						// Wurde die Definition dieser Zeile vorher in diesem Speichern unter einem Dummynamen
+						// geparkt (ParkUnderDummyName), dann die geparkte statt der unter dem alten Namen
+						// gefundenen Definition nehmen.
 						if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
 						{
 							valueAlarm = dummyNameDefintions[dataRowInfoModified.OldName];
@@ -520,16 +514,25 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 							// Dictionary.Add throws if the same name is parked twice within one
 							// save; SetItemsFromView passes a fresh dictionary for each save.
 							dummyNameDefintions.Add(valueAlarmOldNameFound.Name, valueAlarmOldNameFound);
-							// Only its name changes; its texts move to the new key and its own values stay.
-							string oldLocalizableText = valueAlarmOldNameFound.LocalizableText;
-							valueAlarmOldNameFound.Name = (string)GlobalFunctions.CreateNewDummyName();
-							GlobalFunctions.RenameLanguageKeys(alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableText, valueAlarmOldNameFound.LocalizableText);
+							this.ParkUnderDummyName(valueAlarmOldNameFound);
 						}
 					}
 					// Runs for every modified row, renamed or not, so all columns and texts are
 					// rewritten from the row.
 					this.WriteInObject(valueAlarm, dataRowInfoModified, null);
 				}
+			}
+
+			/// <summary>
+			/// Parks a value alarm under a new dummy name. Only its name changes; its texts move to
+			/// the new key and its own values stay.
+			/// </summary>
+			/// <param name="valueAlarm">The value alarm that holds a name another row is renamed to.</param>
+			private void ParkUnderDummyName(NewPdb.ValueAlarm valueAlarm)
+			{
+				string oldLocalizableText = valueAlarm.LocalizableText;
+				valueAlarm.Name = GlobalFunctions.CreateNewDummyName();
+				GlobalFunctions.RenameLanguageKeys(alarmSystemHelper.NewPdbLanguageSystem.Languages, oldLocalizableText, valueAlarm.LocalizableText);
 			}
 
 			#endregion

@@ -379,13 +379,10 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
                         // Dictionary.Add throws when the same existing name is parked twice in one
                         // batch.
                         dummyNameDefintions.Add(definitionExisting.Name, definitionExisting);
-                        string dummyName = (string)GlobalFunctions.CreateNewDummyName();
-                        this.projectSystemHelper.ProjectSystem.RenameServerNamesInClientConfig(definitionExisting.Parent, definitionExisting.Name, dummyName);
-                        definitionExisting.Name = dummyName;
-                        this.UpdateViewNodeEdit(viewNodeExisting, definitionExisting.Name, definitionExisting.GetHierarchicalItemKey());
+                        this.ParkUnderDummyName(definitionExisting, viewNodeExisting);
                     }
                 }
-                this.ModifyDefinition(definitionEdit, viewNodeEdit, dataRowInfoModified, null);
+                this.ModifyDefinition(definitionEdit, viewNodeEdit, dataRowInfoModified);
             }
             #endregion
 
@@ -539,24 +536,17 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
             #region Helper
 
             /// <summary>
-            /// Applies one edited table row to a config object and its tree node. A non-null
-            /// dummyName overrides the row's name, so the object can move off a name that another
-            /// row is about to take. Only the table's fields are written here; a config without a
-            /// row stays unchanged.
+            /// Applies one edited table row to a config object and its tree node. Only the table's
+            /// fields are written here; a config without a row stays unchanged.
             /// </summary>
-            private void ModifyDefinition(ServerProjectConfig definition, Node viewNodeEdit, DataRowInfoModified dataRowInfo, object dummyName)
+            private void ModifyDefinition(ServerProjectConfig definition, Node viewNodeEdit, DataRowInfoModified dataRowInfo)
             {
                 if (definition != null && dataRowInfo != null && dataRowInfo.DataRow != null)
                 {
                     // Renaming the server names in the client config first keeps references to the
                     // old name in step with the new one. The old name must still be on the object
                     // when that call is made.
-                    if (dummyName != null)  // means name of edit object did only exists as dummy name
-                    {
-                        this.projectSystemHelper.ProjectSystem.RenameServerNamesInClientConfig(definition.Parent, definition.Name, (string)dummyName);
-                        definition.Name = (string)dummyName;
-                    }
-                    else if (definition.Name != (string)dataRowInfo.GetValue("Name", this.serverProjectConfigTypeDefaultValues.Name))
+                    if (definition.Name != (string)dataRowInfo.GetValue("Name", this.serverProjectConfigTypeDefaultValues.Name))
                     {
                         this.projectSystemHelper.ProjectSystem.RenameServerNamesInClientConfig(definition.Parent, definition.Name, (string)dataRowInfo.GetValue("Name", ""));
                         definition.Name = (string)dataRowInfo.GetValue("Name", "");
@@ -620,6 +610,19 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
                 }
             }
         
+            /// <summary>
+            /// Parks a config under a new dummy name, so it moves off a name that another row is
+            /// about to take. Only its name changes: the server names in the client config follow
+            /// it (renamed while the old name is still on the object) and its tree node is updated.
+            /// </summary>
+            private void ParkUnderDummyName(ServerProjectConfig definition, Node viewNode)
+            {
+                string dummyName = GlobalFunctions.CreateNewDummyName();
+                this.projectSystemHelper.ProjectSystem.RenameServerNamesInClientConfig(definition.Parent, definition.Name, dummyName);
+                definition.Name = dummyName;
+                this.UpdateViewNodeEdit(viewNode, definition.Name, definition.GetHierarchicalItemKey());
+            }
+
             /// <summary>
             /// This swaps one config object for another under the same name. The copy runs before
             /// Remove so the name and base settings carry over. The new object is added at the end
