@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using RaldeRen.DataAccessLayerMdb;
 using MelveLor.Development;
 using MelveLor.Development.Helper;
@@ -494,17 +493,14 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Configuration
             }
 
             /// <summary>
-            /// Rows are deleted one after another, each awaited before the next starts.
+            /// Rows are deleted one after another, each waited for before the next starts.
             /// </summary>
             private void DeleteFreeParameters(System.Collections.Generic.List<Data.Row<Data.TalaMessageChannelsColumns>> rowsDeleted)
             {
-                Task.Run(async () =>
+                foreach (Data.Row<Data.TalaMessageChannelsColumns> childRow in rowsDeleted)
                 {
-                    foreach (Data.Row<Data.TalaMessageChannelsColumns> childRow in rowsDeleted)
-                    {
-                        await talaMessageChannels.DeleteRowAsync(childRow);
-                    }
-                }).GetAwaiter().GetResult();
+                    talaMessageChannels.DeleteRowAsync(childRow).GetAwaiter().GetResult();
+                }
             }
         }
 

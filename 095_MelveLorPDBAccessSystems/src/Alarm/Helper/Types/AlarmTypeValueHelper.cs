@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Threading.Tasks;
 using RaldeRen.DataAccessLayerMdb;
 using RaldeRen.DataAccessLayerMdb.Data;
 using MelveLor.Development;
@@ -397,7 +396,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
             {
                 foreach (Row<TalaTypeValuesColumns> alarmTypeValue in alarmTypeValuesToDelete)
                 {
-                    Task.Run(() => talaTypeValuesAll.DeleteRowAsync(alarmTypeValue)).GetAwaiter().GetResult();
+                    talaTypeValuesAll.DeleteRowAsync(alarmTypeValue).GetAwaiter().GetResult();
                 }
             }
         }

@@ -4,7 +4,6 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Language
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
-    using System.Threading.Tasks;
 
     using RaldeRen.DataAccessLayerMdb;
     using RaldeRen.DataAccessLayerMdb.Data;
@@ -332,7 +331,7 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Language
                 foreach (Row<TcfgLanguagesColumns> language in languagesToDelete)
                 {
 
-                    Task.Run(() => this.tcfgLanguagesAll.DeleteRowAsync(language)).GetAwaiter().GetResult();
+                    this.tcfgLanguagesAll.DeleteRowAsync(language).GetAwaiter().GetResult();
                 }
             }
 

@@ -4,7 +4,6 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Text
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
-    using System.Threading.Tasks;
     using RaldeRen.DataAccessLayerMdb;
     using RaldeRen.DataAccessLayerMdb.Data;
     using MelveLor.PDB.Access.Systems.Language.Helper.Text;
@@ -286,7 +285,7 @@ namespace MelveLor.PDB.Access.Systems.Language.Helper.Text
             {
                 foreach (var text in textsToDelete)
                 {
-                    Task.Run(() => this.tidxTextsAll.DeleteRowAsync(text)).GetAwaiter().GetResult();
+                    this.tidxTextsAll.DeleteRowAsync(text).GetAwaiter().GetResult();
                 }
             }
         }
