@@ -539,13 +539,12 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
 
             /// <summary>
             /// Waits until DeleteRowAsync has finished, so an exception from it reaches the caller.
-            /// The cache is cleared before and after the delete.
+            /// The cache is cleared before the delete.
             /// </summary>
             private void DeleteStructure(Row<TpdbStructDefsColumns> structureToDelete)
             {
                 this.SetDataTypesEnumerationDirty();
                 this.tpdbStructDefsAll.DeleteRowAsync(structureToDelete).GetAwaiter().GetResult();
-                this.SetDataTypesEnumerationDirty();
             }
 
             /// <summary>
