@@ -456,13 +456,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
 						deactivatedChannels = states["Default"].DeactivatedChannelsString;
 					}
 
-					if (definition.States["Default"] != null && deactivatedChannels.Length > 0)
+					VariableAdaptorState defaultState = definition.States["Default"];
+					if (defaultState != null && deactivatedChannels.Length > 0)
 					{
-						definition.States["Default"].DeactivatedChannelNames = deactivatedChannels.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+						defaultState.DeactivatedChannelNames = deactivatedChannels.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 					}
-					else if (definition.States["Default"] != null)
+					else if (defaultState != null)
 					{
-						definition.States["Default"].DeactivatedChannelNames = null;
+						defaultState.DeactivatedChannelNames = null;
 					}
 
 					if (changes != null)
