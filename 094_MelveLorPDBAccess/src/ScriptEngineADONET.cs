@@ -598,176 +598,175 @@ namespace MelveLor.PDB.Access
             // execute scripts
             try
             {
-            for (int i = 0; i < cmd.Length; i++)
-            {
-                // Fields are split on '|' and trimmed by the handlers, so no field can contain
-                // '|'. The first field, lowercased, picks the handler. An unknown name or an empty
-                // line leaves bRet false and so fails the whole group.
-                string[] vcmd = cmd[i].Split('|');
-                if (vcmd.Length > 0)
+                for (int i = 0; i < cmd.Length; i++)
                 {
-                    string scmd = vcmd[0].ToLowerInvariant().Trim();
-                    bool bRet = false;
-                    if (scmd == "datareader")
+                    // Fields are split on '|' and trimmed by the handlers, so no field can contain
+                    // '|'. The first field, lowercased, picks the handler. An unknown name or an empty
+                    // line leaves bRet false and so fails the whole group.
+                    string[] vcmd = cmd[i].Split('|');
+                    if (vcmd.Length > 0)
                     {
-                        bRet = cmdDataReader(vcmd);
-                    }
-                    else if (scmd == "insertrow")
-                    {
-                        bRet = this.cmdInsertRow(vcmd);
-                    }
-                    else if (scmd == "updaterow")
-                    {
-                        bRet = this.cmdUpdateRow(vcmd);
-                    }
-                    else if (scmd == "updatenode")
-                    {
-                        bRet = this.cmdUpdateNode(vcmd);
-                    }
-                    else if (scmd == "updateparameterrow")
-                    {
-                        bRet = this.cmdUpdateParameterRow(vcmd);
-                    }
-                    else if (scmd == "updatejoinednode")
-                    {
-                        bRet = this.cmdUpdateJoinedNode(vcmd);
-                    }
-                    else if (scmd == "deleterow")
-                    {
-                        bRet = this.cmdDeleteRow(vcmd);
-                    }
-                    else if (scmd == "readschema")
-                    {
-                        bRet = this.cmdReadSchema(vcmd);
-                    }
-                    else if (scmd == "readnodeparameters")
-                    {
-                        bRet = this.cmdReadNodeParameters(vcmd);
-                    }
-                    else if (scmd == "datapagescript")
-                    {
-                        bRet = this.cmdDataPageScript(vcmd);
-                    }
-                    else if (scmd == "templatename")
-                    {
-                        bRet = this.cmdTemplateName(vcmd);
-                    }
-                    else if (scmd == "sql")
-                    {
-                        bRet = this.cmdSQL(vcmd);
-                    }
-                    else if (scmd == "sqlscalar")
-                    {
-                        bRet = this.cmdSQLScalar(vcmd);
-                    }
-                    else if (scmd == "addlanguage")
-                    {
-                        bRet = this.cmdAddLanguage(vcmd);
-                    }
-                    else if (scmd == "renamelanguage")
-                    {
-                        bRet = this.cmdRenameLanguage(vcmd);
-                    }
-                    else if (scmd == "deletelanguage")
-                    {
-                        bRet = this.cmdDeleteLanguage(vcmd);
-                    }
-                    else if (scmd == "setrowvalue")
-                    {
-                        bRet = this.cmdSetRowValue(vcmd);
-                    }
-                    else if (scmd == "readrowvalue")
-                    {
-                        bRet = this.cmdReadRowValue(vcmd);
-                    }
-                    else if (scmd == "crosstable")
-                    {
-                        bRet = this.cmdCrossTable(vcmd);
-                    }
-                    else if (scmd == "feedback")
-                    {
-                        bRet = this.cmdFeedback(vcmd);
-                    }
-                    else if (scmd == "readnodeconfigurationparameters")
-                    {
-                        bRet = this.cmdReadNodeConfigurationParameters(vcmd);
-                    }
-                    else if (scmd == "readconfigurationparameters")
-                    {
-                        bRet = this.cmdReadConfigurationParameters(vcmd);
-                    }
-                    else if (scmd == "enumconfigurationparameters")
-                    {
-                        bRet = this.cmdEnumConfigurationParameters(vcmd);
-                    }
-                    else if (scmd == "enumopcconfigurationparameters")
-                    {
-                        bRet = this.cmdEnumOpcConfigurationParameters(vcmd);
-                    }
-                    else if (scmd == "writeopcconfiguration")
-                    {
-                        bRet = this.cmdWriteOpcConfiguration(vcmd);
-                    }
-                    else if (scmd == "deleteopcconfiguration")
-                    {
-                        bRet = this.cmdDeleteOpcConfiguration(vcmd);
-                    }
-                    else if (scmd == "writenodeconfigurationparameters")
-                    {
-                        bRet = this.cmdWriteNodeConfigurationParameters(vcmd);
-                    }
-                    else if (scmd == "writeconfigurationparameters")
-                    {
-                        bRet = this.cmdWriteConfigurationParameters(vcmd);
-                    }
-                    else if (scmd == "readconfigurationvalue")
-                    {
-                        bRet = this.cmdReadConfigurationValue(vcmd);
-                    }
-                    else if (scmd == "writeconfigurationvalue")
-                    {
-                        bRet = this.cmdWriteConfigurationValue(vcmd);
-                    }
-                    else if (scmd == "deleteconfigurationsection")
-                    {
-                        bRet = this.cmdDeleteConfigurationSection(vcmd);
-                    }
-                    else if (scmd == "deleteconfigurationentry")
-                    {
-                        bRet = this.cmdDeleteConfigurationEntry(vcmd);
-                    }
-                    else if (scmd == "renameconfigurationentry")
-                    {
-                        bRet = this.cmdRenameConfigurationEntry(vcmd);
-                    }
-                    else if (scmd == "if")
-                    {
-                        // IF skips the given number of following lines when its condition holds,
-                        // and skips none otherwise. A negative count fails the group.
-                        int jump = this.cmdIF(vcmd);
-                        if (jump >= 0)
+                        string scmd = vcmd[0].ToLowerInvariant().Trim();
+                        bool bRet = false;
+                        if (scmd == "datareader")
                         {
-                            bRet = true;
-                            i += jump;
+                            bRet = cmdDataReader(vcmd);
                         }
-                        else
+                        else if (scmd == "insertrow")
                         {
-                            bRet = false;
+                            bRet = this.cmdInsertRow(vcmd);
                         }
-                    }
+                        else if (scmd == "updaterow")
+                        {
+                            bRet = this.cmdUpdateRow(vcmd);
+                        }
+                        else if (scmd == "updatenode")
+                        {
+                            bRet = this.cmdUpdateNode(vcmd);
+                        }
+                        else if (scmd == "updateparameterrow")
+                        {
+                            bRet = this.cmdUpdateParameterRow(vcmd);
+                        }
+                        else if (scmd == "updatejoinednode")
+                        {
+                            bRet = this.cmdUpdateJoinedNode(vcmd);
+                        }
+                        else if (scmd == "deleterow")
+                        {
+                            bRet = this.cmdDeleteRow(vcmd);
+                        }
+                        else if (scmd == "readschema")
+                        {
+                            bRet = this.cmdReadSchema(vcmd);
+                        }
+                        else if (scmd == "readnodeparameters")
+                        {
+                            bRet = this.cmdReadNodeParameters(vcmd);
+                        }
+                        else if (scmd == "datapagescript")
+                        {
+                            bRet = this.cmdDataPageScript(vcmd);
+                        }
+                        else if (scmd == "templatename")
+                        {
+                            bRet = this.cmdTemplateName(vcmd);
+                        }
+                        else if (scmd == "sql")
+                        {
+                            bRet = this.cmdSQL(vcmd);
+                        }
+                        else if (scmd == "sqlscalar")
+                        {
+                            bRet = this.cmdSQLScalar(vcmd);
+                        }
+                        else if (scmd == "addlanguage")
+                        {
+                            bRet = this.cmdAddLanguage(vcmd);
+                        }
+                        else if (scmd == "renamelanguage")
+                        {
+                            bRet = this.cmdRenameLanguage(vcmd);
+                        }
+                        else if (scmd == "deletelanguage")
+                        {
+                            bRet = this.cmdDeleteLanguage(vcmd);
+                        }
+                        else if (scmd == "setrowvalue")
+                        {
+                            bRet = this.cmdSetRowValue(vcmd);
+                        }
+                        else if (scmd == "readrowvalue")
+                        {
+                            bRet = this.cmdReadRowValue(vcmd);
+                        }
+                        else if (scmd == "crosstable")
+                        {
+                            bRet = this.cmdCrossTable(vcmd);
+                        }
+                        else if (scmd == "feedback")
+                        {
+                            bRet = this.cmdFeedback(vcmd);
+                        }
+                        else if (scmd == "readnodeconfigurationparameters")
+                        {
+                            bRet = this.cmdReadNodeConfigurationParameters(vcmd);
+                        }
+                        else if (scmd == "readconfigurationparameters")
+                        {
+                            bRet = this.cmdReadConfigurationParameters(vcmd);
+                        }
+                        else if (scmd == "enumconfigurationparameters")
+                        {
+                            bRet = this.cmdEnumConfigurationParameters(vcmd);
+                        }
+                        else if (scmd == "enumopcconfigurationparameters")
+                        {
+                            bRet = this.cmdEnumOpcConfigurationParameters(vcmd);
+                        }
+                        else if (scmd == "writeopcconfiguration")
+                        {
+                            bRet = this.cmdWriteOpcConfiguration(vcmd);
+                        }
+                        else if (scmd == "deleteopcconfiguration")
+                        {
+                            bRet = this.cmdDeleteOpcConfiguration(vcmd);
+                        }
+                        else if (scmd == "writenodeconfigurationparameters")
+                        {
+                            bRet = this.cmdWriteNodeConfigurationParameters(vcmd);
+                        }
+                        else if (scmd == "writeconfigurationparameters")
+                        {
+                            bRet = this.cmdWriteConfigurationParameters(vcmd);
+                        }
+                        else if (scmd == "readconfigurationvalue")
+                        {
+                            bRet = this.cmdReadConfigurationValue(vcmd);
+                        }
+                        else if (scmd == "writeconfigurationvalue")
+                        {
+                            bRet = this.cmdWriteConfigurationValue(vcmd);
+                        }
+                        else if (scmd == "deleteconfigurationsection")
+                        {
+                            bRet = this.cmdDeleteConfigurationSection(vcmd);
+                        }
+                        else if (scmd == "deleteconfigurationentry")
+                        {
+                            bRet = this.cmdDeleteConfigurationEntry(vcmd);
+                        }
+                        else if (scmd == "renameconfigurationentry")
+                        {
+                            bRet = this.cmdRenameConfigurationEntry(vcmd);
+                        }
+                        else if (scmd == "if")
+                        {
+                            // IF skips the given number of following lines when its condition holds,
+                            // and skips none otherwise. A negative count fails the group.
+                            int jump = this.cmdIF(vcmd);
+                            if (jump >= 0)
+                            {
+                                bRet = true;
+                                i += jump;
+                            }
+                            else
+                            {
+                                bRet = false;
+                            }
+                        }
 
-                    // rollback transaction for command group if error
-                    if (!bRet)
-                    {
-                        // Popping this level makes the parent current again, so the caller's
-                        // remaining lines keep running inside it.
-                        mTransaction.Rollback();
-                        PopTransaction();
-                        return false;
+                        // rollback transaction for command group if error
+                        if (!bRet)
+                        {
+                            // Popping this level makes the parent current again, so the caller's
+                            // remaining lines keep running inside it.
+                            mTransaction.Rollback();
+                            PopTransaction();
+                            return false;
+                        }
                     }
                 }
-            }
-
             }
             catch
             {
