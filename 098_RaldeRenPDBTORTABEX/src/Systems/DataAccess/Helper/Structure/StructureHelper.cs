@@ -265,16 +265,13 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Structure
         if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
         {
           // edit value may be parked, take it from dummy
-          if (dummyNameDefintions != null)
+          if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
           {
-            if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-            {
-              // The structure under the old name was parked earlier under a temporary name, so
-              // it is renamed from there and its node is found under that temporary name.
-              structureEdit = dummyNameDefintions[dataRowInfoModified.OldName];
-              viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, structureEdit.Name, true);
-              dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-            }
+            // The structure under the old name was parked earlier under a temporary name, so
+            // it is renamed from there and its node is found under that temporary name.
+            structureEdit = dummyNameDefintions[dataRowInfoModified.OldName];
+            viewNodeEdit = GlobalFunctions.FindViewNodeByName(viewNodeParent, structureEdit.Name, true);
+            dummyNameDefintions.Remove(dataRowInfoModified.OldName);
           }
           if (structureExisting != null)
           {

@@ -297,13 +297,11 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.UnitClass
           {
             // If the unit under the old id was parked earlier in this pass, the parked unit is the
             // one renamed.
-            if (dummyNameDefintions != null)
+            string oldIdKey = dataRowInfoModified.OldID.ToString();
+            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(oldIdKey))
             {
-              if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldID.ToString()))
-              {
-                unit = dummyNameDefintions[dataRowInfoModified.OldID.ToString()];
-                dummyNameDefintions.Remove(dataRowInfoModified.OldID.ToString());
-              }
+              unit = dummyNameDefintions[oldIdKey];
+              dummyNameDefintions.Remove(oldIdKey);
             }
             if (newPdbUnitClass.Units.Contains(dataRowInfoModified.ID))
             {

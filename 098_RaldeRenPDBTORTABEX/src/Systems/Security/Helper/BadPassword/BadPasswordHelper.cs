@@ -228,15 +228,12 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Security.Helper.BadPassword
 
           if (dataRowInfoModified.Name != dataRowInfoModified.OldName)
           {
-            if (dummyNameDefintions != null)
+            // When the entry under OldName was pushed aside earlier in this save, the
+            // remembered object is the one renamed, not whatever now holds OldName.
+            if (dummyNameDefintions != null && dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
             {
-              // When the entry under OldName was pushed aside earlier in this save, the
-              // remembered object is the one renamed, not whatever now holds OldName.
-              if (dummyNameDefintions.ContainsKey(dataRowInfoModified.OldName))
-              {
-                definition = dummyNameDefintions[dataRowInfoModified.OldName];
-                dummyNameDefintions.Remove(dataRowInfoModified.OldName);
-              }
+              definition = dummyNameDefintions[dataRowInfoModified.OldName];
+              dummyNameDefintions.Remove(dataRowInfoModified.OldName);
             }
             if (newPdbUserManagerSystem.BadPasswords.Contains(dataRowInfoModified.Name))
             {
