@@ -470,10 +470,10 @@ namespace MelveLor.PDB.Access
                 }
             }
 
-            // Accepting the loaded rows marks them Unchanged, so only edits made afterwards show
-            // up as changes.
             if (editorTableAdapter == null)
                 return editorTable;
+            // Accepting the loaded rows marks them Unchanged, so only edits made afterwards show
+            // up as changes.
             editorTableAdapter.AcceptChanges();
 
             editorTable = editorTableAdapter;
@@ -678,11 +678,11 @@ namespace MelveLor.PDB.Access
                 }
             }
 
+            if (editorTableMux == null)
+                return editorTable;
             // The filter shows only the current node's rows, while the table still holds all
             // multiplexer outputs. This lets the unique Item column reject names already used by
             // other multiplexers.
-            if (editorTableMux == null)
-                return editorTable;
             editorTableMux.DefaultView.RowFilter = "ParentID = " + strParentID;
 
             editorTableMux.AcceptChanges();
