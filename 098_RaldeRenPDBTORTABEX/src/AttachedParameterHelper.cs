@@ -560,7 +560,8 @@ namespace RaldeRen.PDB.TORTABEX
 
 		/// <summary>
 		/// A non-null value writes the bytes to a file in contentDirectory and makes sure a content
-		/// parameter points to that file. A null value deletes both the file and the parameter.
+		/// parameter points to that file. A null value, or bytes that cannot be written, deletes
+		/// both the file and the parameter.
 		/// </summary>
 		internal static void SetFixedContentParameter(ParameterCollection attachedParameters, string contentDirectory, string name, byte[] value, int? index = null, string comment = "", bool storable = false)
 		{
