@@ -122,21 +122,17 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
             if (!contentDirectory.Exists)
             {
                 // In the fallback case only the module file is deleted, since the content folder
-                // may hold other packages.
-                contentDirectory = moduleRepositoryRootFolder.Combine(packageManifest.Content);
-                var moduleFile = new FileInfo(Path.Combine(contentDirectory.FullName, packageModule.Name));
+                // may hold other packages. GetModuleFile resolves to that fallback folder as well.
+                var moduleFile = GetModuleFile(packageManifest, packageModule, moduleRepositoryRootFolder);
                 if (moduleFile.Exists)
                 {
                     moduleFile.Delete();
                 }
                 return;
             }
-            if (contentDirectory.Exists)
-            {
-                // The delete is recursive, so every file of the package goes, not only the given
-                // module.
-                contentDirectory.Delete(true);
-            }
+            // The delete is recursive, so every file of the package goes, not only the given
+            // module.
+            contentDirectory.Delete(true);
         }
 
         /// <summary>

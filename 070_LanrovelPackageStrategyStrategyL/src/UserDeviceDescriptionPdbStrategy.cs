@@ -95,8 +95,8 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
             if (!packageContentInstallationPath.Exists)
             {
                 // this is for backward compatibility, because earlier the GUID was not part of path, we have to check both cases during uninstallation
-                packageContentInstallationPath = moduleRepositoryRootFolder.Combine(packageManifest.Content);
-                FileInfo legacyModuleFile = new FileInfo(Path.Combine(packageContentInstallationPath.FullName, packageModule.Name));
+                // GetModuleFile resolves to the same fallback folder.
+                FileInfo legacyModuleFile = GetModuleFile(packageManifest, packageModule, moduleRepositoryRootFolder);
                 if (legacyModuleFile.Exists)
                 {
                     legacyModuleFile.Delete();
@@ -104,10 +104,7 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
                 return;
             }
 
-            if (packageContentInstallationPath.Exists)
-            {
-                packageContentInstallationPath.Delete(true);
-            }
+            packageContentInstallationPath.Delete(true);
         }
         public override FileInfo GetModuleFile(IPackageManifest packageManifest, IPackageModule packageModule, DirectoryInfo moduleRepositoryRootFolder)
         {
