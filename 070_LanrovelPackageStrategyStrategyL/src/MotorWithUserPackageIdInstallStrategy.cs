@@ -194,7 +194,7 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
         {
             // Group first
             Dictionary<UserMotorIdentificationAttributes, IList<IImportFileSupplement>> orderedCandidatesDic = new Dictionary<UserMotorIdentificationAttributes, IList<IImportFileSupplement>>();
-            List<IImportFileSupplement> candidatesWithoutId = new List<IImportFileSupplement>();
+            List<IImportFileSupplement> candidatesWithoutUserPackageId = new List<IImportFileSupplement>();
             foreach (var candidate in candidates)
             {
                 // Candidates are grouped by UserPackageId. Because the dictionary hashes its keys,
@@ -203,7 +203,7 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
                 {
                     if (string.IsNullOrEmpty(onlineIdentification.GetAttributeText))
                     {
-                        candidatesWithoutId.Add(candidate);
+                        candidatesWithoutUserPackageId.Add(candidate);
                         continue;
                     }
 
@@ -218,8 +218,6 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
 
             // Split
             List<IImportFileSupplement> candidatesWithSameUserPackageId = new List<IImportFileSupplement>();
-            List<IImportFileSupplement> candidatesWithoutUserPackageId = new List<IImportFileSupplement>();
-            candidatesWithoutUserPackageId.AddRange(candidatesWithoutId);
 
             // Order
             foreach (var key in orderedCandidatesDic.Keys)
