@@ -603,20 +603,18 @@ namespace RaldeRen.Driver.Protocol
 
         /// <summary>
         /// PUT the member values of a structure into the rawdata, in the member order of
-        /// GetStructureFromRawData. Returns the number of values taken, nested structures'
-        /// values included.
+        /// GetStructureFromRawData, starting at valueIndex. A nested structure continues in the
+        /// same array from the current index. Returns the index reached, where the next member's
+        /// value starts.
         /// </summary>
-        private int PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] values)
+        private int PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] values, int valueIndex)
         {
-            int valueIndex = 0;
             foreach (var member in structure.Members)
             {
                 Structure member_Struct = member as Structure;
                 if (member_Struct != null)
                 {
-                    object[] rest = new object[values.Length - valueIndex];
-                    Array.Copy(values, valueIndex, rest, 0, rest.Length);
-                    valueIndex += PutStructureToRawData(communicationElement, member_Struct, rest);
+                    valueIndex = PutStructureToRawData(communicationElement, member_Struct, values, valueIndex);
                     continue;
                 }
                 PutValueToRawData(communicationElement, member, values[valueIndex], -1, -1);
@@ -918,7 +916,7 @@ namespace RaldeRen.Driver.Protocol
             {
                 ReadWriteLockEnter();
                 BlockCommunicationElement commElement = this.CreateNewBlockCommunicationElement((BlockItemInfoBase)item.ItemInfo);
-                this.PutStructureToRawData(commElement, item, memberValues);
+                this.PutStructureToRawData(commElement, item, memberValues, 0);
                 return this.OnWriteCommunicationElement(commElement);
             }
             finally

@@ -160,15 +160,15 @@ namespace RaldeRen.Driver.Protocol
 			}
 		}
 
-		private int PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] value)
+		private void PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] value)
 		{
-			return PutStructureToRawData(communicationElement, structure, value, 0);
+			PutStructureToRawData(communicationElement, structure, value, 0);
 		}
 
 		/// <summary>
 		/// valueIndex walks the flat value array produced in GetStructureFromRawData order. A
-		/// nested structure receives the remaining tail of the array, starting at index 0. Returns
-		/// the index reached, so a nested call returns the number of values it took.
+		/// nested structure continues in the same array from the current index. Returns the index
+		/// reached, where the next member's value starts.
 		/// </summary>
 		private int PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] value, int valueIndex)
 		{
@@ -177,9 +177,7 @@ namespace RaldeRen.Driver.Protocol
 				Structure memberStructure = member as Structure;
 				if (memberStructure != null)
 				{
-					object[] destinationArray = new object[value.Length - valueIndex];
-					Array.Copy(value, valueIndex, destinationArray, 0, value.Length - valueIndex);
-					valueIndex += PutStructureToRawData(communicationElement, memberStructure, destinationArray);
+					valueIndex = PutStructureToRawData(communicationElement, memberStructure, value, valueIndex);
 					continue;
 				}
 				PutValueToRawData(communicationElement, member, value[valueIndex], -1, -1);
