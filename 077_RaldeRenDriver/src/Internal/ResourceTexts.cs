@@ -155,6 +155,7 @@ namespace RaldeRen.Driver.Internal
 
 			private string installPath;
 
+			// Not read; creating it makes the constructor throw for an invalid LCID.
 			private CultureInfo cultureInfo;
 			
 			public ResourceTextHelper(int LCID)
@@ -294,15 +295,16 @@ namespace RaldeRen.Driver.Internal
 			private string GetLocalizationPath()
 			{
 				string localizationPathPart1 = this.GetLocalizationPathPart1();
+				string cultureName = CultureInfo.GetCultureInfo(this.lcid).Name;
 
 				// Adds a backslash only when one is missing, so paths with and without a trailing
 				// separator both join cleanly.
 				if (!localizationPathPart1.EndsWith(@"\"))
 				{
-					return string.Format(@"{0}\{1}", localizationPathPart1, CultureInfo.GetCultureInfo(this.lcid).Name);
+					return string.Format(@"{0}\{1}", localizationPathPart1, cultureName);
 				}
 
-				return string.Format(@"{0}{1}", localizationPathPart1, CultureInfo.GetCultureInfo(this.lcid).Name);
+				return string.Format(@"{0}{1}", localizationPathPart1, cultureName);
 			}
 
 			private string GetLocalizationPathPart1()
