@@ -342,7 +342,8 @@ namespace RaldeRen.Driver {
             InternalAddItem(initItem, serverIdHelp, newItem, null, ref structMemberCount);
             newItem.ActivationChanged += new EventHandler(newItem_ActivationChanged);
           }
-          // A group name seen before keeps its existing ItemGroup, and no second entry is added.
+          // A group name seen before gets no second entry; when its ItemGroup has ids, it is
+          // replaced by a new ItemGroup holding the old ids followed by this group's ids.
           if (groupList.ContainsKey(group.Name)) {
             // When diag groups are added, there is already the group from Fieldbus
             Item[] newIds = groupList[group.Name].ServerItemIds;

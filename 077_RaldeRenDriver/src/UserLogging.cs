@@ -98,8 +98,8 @@ namespace RaldeRen.Driver
 						this.Driver.dialogDiag.ClearUserLogText();
 					}
 					string collectedStrings = listEntries.Count > 0 ? listEntries.Dequeue() : null;
-					// Taken after one dequeue, so it is one less than the buffered count, e.g. 5
-					// buffered lines leave 4 here.
+					// Counts the dequeued line plus those still buffered, e.g. 5 buffered lines add 5.
+					// A null first entry ends the flush at once and adds nothing.
 					countLines += collectedStrings != null ? listEntries.Count + 1 : 0;
 					while (collectedStrings != null)
 					{
