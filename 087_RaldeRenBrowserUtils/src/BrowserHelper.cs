@@ -2630,6 +2630,7 @@ namespace RaldeRen.Browser.Utils
       for (int i = 0; i < branches.Count; i++)
       {
         Branch brw = (Branch)branches[i];
+        bool merged = false;
 
         for (int j = i; j < branches.Count; j++)
         {
@@ -2641,8 +2642,14 @@ namespace RaldeRen.Browser.Utils
           {
             brw._itemInfos.AddRange(subBrw._itemInfos);
             brw._subBranches.AddRange(subBrw._subBranches);
-            brw._subBranches = MergeBranches(brw._subBranches);
+            merged = true;
           }
+        }
+
+        // The sub-branches collected from all duplicates are merged once.
+        if (merged)
+        {
+          brw._subBranches = MergeBranches(brw._subBranches);
         }
 
         // Wenn der überprüfte Branch im Merge-Methodenaufruf nicht bereits bearbeitet wurde, muss er dieser geändert

@@ -1132,9 +1132,10 @@ namespace GarbeMex.Base
             for (int i = 0; i < branches.Count; i++)
             {
                 Branch sb = (Branch)branches[i];
+                bool merged = false;
                 // The inner loop covers only later positions. Items and sub-branches of same-named
                 // branches are appended to the first one, and the later duplicates are skipped by
-                // the names check.
+                // the names check. The collected sub-branches are merged once after the loop.
                 for (int j = i; j < branches.Count; j++)
                 {
                     Branch tb = (Branch)branches[j];
@@ -1146,10 +1147,14 @@ namespace GarbeMex.Base
                             {
                                 sb._itemInfos.AddRange(tb._itemInfos);
                                 sb._subBranches.AddRange(tb._subBranches);
-                                sb._subBranches = MergeBranches(sb._subBranches);
+                                merged = true;
                             }
                         }
                     }
+                }
+                if (merged)
+                {
+                    sb._subBranches = MergeBranches(sb._subBranches);
                 }
                 if (!names.Contains(sb.Name))
                 {
