@@ -201,15 +201,6 @@ namespace FAST.UI.Communication.OPCUA
             // Recursion runs after the asset tree for this level is built, so children always find
             // their parent asset already in place.
             AddBrowsedNodes(initialRefs);
-
-            // The continuation point is already used up above, so this loop only runs if one
-            // remains; each batch is added and recursed into the same way.
-            while (cp != null)
-            {
-                initialRefs = session.BrowseNext(ref cp);
-
-                AddBrowsedNodes(initialRefs);
-            }
         }
 
         private Client.ClientState BrowseAsync()
@@ -1128,20 +1119,12 @@ namespace FAST.UI.Communication.OPCUA
             // Splits the trust list size from the first property value into read lengths of at
             // most 16384 bytes. For example, a size of 40000 gives reads of 16384, 16384 and 7232,
             // which together cover the whole file.
-            do
+            while (length > 16384)
             {
-                if (length > 16384)
-                {
-                    differenceList.Add(16384);
+                differenceList.Add(16384);
 
-                    length = length - 16384;
-                }
-                else
-                {
-                    break;
-                }
+                length = length - 16384;
             }
-            while (length > 16384);
 
             differenceList.Add(length);
 
