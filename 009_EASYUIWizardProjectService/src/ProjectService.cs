@@ -267,6 +267,8 @@ namespace EASY.UI.Wizard.ProjectService
         /// The async methods below contain no await, so they run synchronously on the caller's
         /// thread. An exception from them cannot be caught by the caller. IsProcessDataEditable is
         /// false while they run and is set back to true only when they finish normally.
+        /// EditProcessDataUserManagement catches and logs exceptions from its project updates, so
+        /// it sets the flag back after a failed update too.
         /// </summary>
         public async void EditProcessDataUserManagement(List<UserGroup> predefinedUserGroups, List<User> predefindedUsers, int lcid , ApplicationStateEnum appState)
         {
@@ -274,36 +276,36 @@ namespace EASY.UI.Wizard.ProjectService
             this.IsProcessDataEditable = false;
             try
             {
-            if (ProjectManagementService?.CurrentSolution != null)
-            {
-                ProviderServices providerServices = new ProviderServices(_logger);
-                // Only server projects with a loaded RaldeRenProject are changed. Client projects
-                // are skipped.
-                foreach (var project in ProjectManagementService.CurrentSolution.Projects)
+                if (ProjectManagementService?.CurrentSolution != null)
                 {
-                    if (project.RaldeRenProject != null)
+                    ProviderServices providerServices = new ProviderServices(_logger);
+                    // Only server projects with a loaded RaldeRenProject are changed. Client projects
+                    // are skipped.
+                    foreach (var project in ProjectManagementService.CurrentSolution.Projects)
                     {
-                        if (project.RaldeRenProject.ProjectInfo.ProjectType == ProjectTypes.Server)
+                        if (project.RaldeRenProject != null)
                         {
-                            var stopwatch = new Stopwatch();
-                            stopwatch.Start();
-                            // Init inserts users and groups, and Update and UpdateProject update
-                            // them. Any other state only saves the project.
-                            if (appState == ApplicationStateEnum.Init)
+                            if (project.RaldeRenProject.ProjectInfo.ProjectType == ProjectTypes.Server)
                             {
-                                providerServices.InsertProcessDataUserSystem(project.RaldeRenProject.GetSystem<IUserManagerSystem>(), predefinedUserGroups, predefindedUsers, lcid, 10);
-                            }else if (appState == ApplicationStateEnum.UpdateProject || appState == ApplicationStateEnum.Update)
-                            {
-                                providerServices.UpdateProcessDataUserSystem(project.RaldeRenProject.GetSystem<IUserManagerSystem>(), predefinedUserGroups, predefindedUsers, lcid, 10);
-                            }
+                                var stopwatch = new Stopwatch();
+                                stopwatch.Start();
+                                // Init inserts users and groups, and Update and UpdateProject update
+                                // them. Any other state only saves the project.
+                                if (appState == ApplicationStateEnum.Init)
+                                {
+                                    providerServices.InsertProcessDataUserSystem(project.RaldeRenProject.GetSystem<IUserManagerSystem>(), predefinedUserGroups, predefindedUsers, lcid, 10);
+                                }else if (appState == ApplicationStateEnum.UpdateProject || appState == ApplicationStateEnum.Update)
+                                {
+                                    providerServices.UpdateProcessDataUserSystem(project.RaldeRenProject.GetSystem<IUserManagerSystem>(), predefinedUserGroups, predefindedUsers, lcid, 10);
+                                }
 
-                            project.RaldeRenProject.Save();
-                            stopwatch.Stop();
-                            _logger?.Log(LogType.Info, $" Time to insert process data async in vw7 = {stopwatch.Elapsed.TotalSeconds} (seconds)");
+                                project.RaldeRenProject.Save();
+                                stopwatch.Stop();
+                                _logger?.Log(LogType.Info, $" Time to insert process data async in vw7 = {stopwatch.Elapsed.TotalSeconds} (seconds)");
+                            }
                         }
                     }
                 }
-            }
             }
             catch (Exception e)
             {
