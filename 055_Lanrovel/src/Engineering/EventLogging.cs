@@ -87,10 +87,7 @@ namespace Lanrovel.Engineering
             {
                 if (eventLog == null)
                 {
-                    eventLog = new EventLog
-                               {
-                                   Source = eventSource.ToString()
-                               };
+                    eventLog = new EventLog();
                 }
 
                 eventLog.Source = eventSource.ToString();
