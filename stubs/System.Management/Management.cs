@@ -2,7 +2,8 @@
 // there throws. It answers WQL queries on the Win32_Process class from this machine's process list
 // (System.Diagnostics.Process), e.g. "select * from Win32_Process where name = 'X'". Name is the
 // process name as this machine reports it (no ".exe" on Linux); ProcessId is the process id;
-// ParentProcessId is the parent's id from /proc/<id>/stat (0 where it can't be read).
+// ParentProcessId is the parent's id from /proc/<id>/stat (0 where it can't be read), read when it
+// is first asked for (a where on it asks during Get).
 // Only the members the product calls, and what their results need, are here.
 using System.Collections;
 using System.Collections.Generic;
@@ -81,12 +82,14 @@ namespace System.Management
     public class ManagementObject
     {
         private readonly Dictionary<string, object> properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private readonly int processId;
+        private uint? parentProcessId;
 
         internal ManagementObject(string name, int processId)
         {
             properties["Name"] = name;
             properties["ProcessId"] = (uint)processId;
-            properties["ParentProcessId"] = ParentOf(processId);
+            this.processId = processId;
         }
 
         // "/proc/<id>/stat" reads "id (name) state parent ..."; the name may hold blanks and ')'.
@@ -107,6 +110,14 @@ namespace System.Management
         {
             get
             {
+                if (string.Equals(propertyName, "ParentProcessId", StringComparison.OrdinalIgnoreCase))
+                {
+                    if (parentProcessId == null)
+                    {
+                        parentProcessId = ParentOf(processId);
+                    }
+                    return parentProcessId.Value;
+                }
                 object value;
                 if (!properties.TryGetValue(propertyName, out value))
                 {
