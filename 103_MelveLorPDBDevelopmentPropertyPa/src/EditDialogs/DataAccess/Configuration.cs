@@ -216,14 +216,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
                 // A value that is not a RuntimeConfigurationNode leaves _config null and the
                 // controls unchanged.
                 _config = value as RuntimeConfigurationNode;
+                // Detach the write-back handlers before filling the controls. Otherwise every
+                // assignment below would raise CheckedChanged or ValueChanged and write the
+                // loaded value straight back into the node. Removing a handler that was never
+                // attached does nothing, so this is harmless on the first load.
                 DeleteGridRefreshEvents();
                 if (_config != null)
                 {
-                    // Detach the write-back handlers before filling the controls. Otherwise every
-                    // assignment below would raise CheckedChanged or ValueChanged and write the
-                    // loaded value straight back into the node. Removing a handler that was never
-                    // attached does nothing, so this is harmless on the first load.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     numCycleTime.Value = _config.MainCycle;
                     numIdletime.Value = _config.IdleTime;

@@ -114,16 +114,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 			set
 			{
 				_structure = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.StructureNode;
-				DeleteGridRefreshEvents();
+				// Handlers are off while the fields are filled, so loading does not echo the
+				// values back into the node.
+				DeleteGridRefreshEvents(); // workaround because InitGrid() triggers a save of data
 
 				// A value that is not a StructureNode leaves the controls showing the previous
 				// node's data.
 				if (_structure != null)
 				{
-					// Handlers are off while the fields are filled, so loading does not echo the
-					// values back into the node.
-					DeleteGridRefreshEvents(); // workaround because InitGrid() triggers a save of data
-
 					// set controls
 					InitMe();
 					txtName.Value = Dev.CGlobal.GetStringValue(_structure.Name);

@@ -114,14 +114,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 				// A value that is not a UnitClassLDNode leaves the controls showing the previous
 				// node's data.
 				_unitclass = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.UnitClassLDNode;
-				DeleteGridRefreshEvents();
+				// Handlers are off while the fields are filled, so setting SelectedIndex and
+				// the editors does not write back into the node.
+				DeleteGridRefreshEvents(); // workaround because InitGrid() triggers a save of data
 
 				if (_unitclass != null)
 				{
-					// Handlers are off while the fields are filled, so setting SelectedIndex and
-					// the editors does not write back into the node.
-					DeleteGridRefreshEvents(); // workaround because InitGrid() triggers a save of data
-
 					// set controls
 					InitMe();
 					txtName.Value = Dev.CGlobal.GetStringValue(_unitclass.Name);

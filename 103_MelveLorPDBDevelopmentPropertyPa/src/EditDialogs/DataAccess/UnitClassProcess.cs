@@ -134,13 +134,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 				// Any other object leaves _unitclass null and the fields unchanged; SaveData then
 				// does nothing.
 				_unitclass = value as UnitClassVDNode;
+				// Detach the change handlers before loading values. Otherwise each assignment
+				// below would fire TextBoxChanged and validate and write the value back into
+				// the node it was just read from.
 				DeleteGridRefreshEvents();
 				if(_unitclass!=null)
 				{
-					// Detach the change handlers before loading values. Otherwise each assignment
-					// below would fire TextBoxChanged and validate and write the value back into
-					// the node it was just read from.
-					DeleteGridRefreshEvents();
 					InitMe();
 	
 					// Setzen Werte

@@ -151,14 +151,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
                 // A value of any other type leaves _unit null, and the controls keep showing
                 // whatever they showed before.
                 this._unit = value as DataAccessUnitLD;
+                // Detach the change handlers before loading values, so that writing the new
+                // unit's values into the controls is not pushed back into the unit as user
+                // edits.
                 DeleteGridRefreshEvents();
                 if (this._unit != null)
                 {
-                    // Detach the change handlers before loading values, so that writing the new
-                    // unit's values into the controls is not pushed back into the unit as user
-                    // edits.
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     // GetComboBoxValue with an ID returns the index of the matching item, which

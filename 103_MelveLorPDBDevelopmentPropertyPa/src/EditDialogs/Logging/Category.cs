@@ -123,14 +123,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
 				// A value that is not a CategoryNode leaves the field null and the controls
 				// unchanged, and SaveData then does nothing.
 				_categoryNode = value as CategoryNode;
+				// Handlers are removed before filling the controls so the loaded values are
+				// not validated and written back as edits, and removing first keeps them from
+				// being attached twice when the data source is set again.
 				DeleteGridRefreshEvents();
 				if ( _categoryNode != null )
 				{
-					// Handlers are removed before filling the controls so the loaded values are
-					// not validated and written back as edits, and removing first keeps them from
-					// being attached twice when the data source is set again.
-					DeleteGridRefreshEvents();
-
 					chkActiveAtRuntime.Checked = _categoryNode.ActiveAtRuntime;
 					txtComment.Value = CGlobal.GetStringValue( _categoryNode.Comment );
 					txtName.Value = CGlobal.GetStringValue( _categoryNode.Name );

@@ -128,14 +128,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
 				// A value that is not an EventDataRowObject leaves the field null and the controls
 				// unchanged, and SaveData then does nothing.
 				_event = value as EventDataRowObject;
+				// Handlers are removed before filling the controls so the loaded values are
+				// not validated and written back as edits, and removing first keeps them from
+				// being attached twice when the data source is set again.
 				DeleteGridRefreshEvents();
 				if ( _event != null )
 				{
-					// Handlers are removed before filling the controls so the loaded values are
-					// not validated and written back as edits, and removing first keeps them from
-					// being attached twice when the data source is set again.
-					DeleteGridRefreshEvents();
-
 					txtName.Value = CGlobal.GetStringValue( _event.Name );
 					// A name the configuration marks as a system name cannot be edited.
 					txtName.ReadOnly = IsSystemName( _event.Name );

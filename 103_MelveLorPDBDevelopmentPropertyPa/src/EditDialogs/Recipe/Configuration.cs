@@ -74,14 +74,13 @@ public class Configuration : PropertyDialogBase, IPropertyDialog {
   public object DataSource {
     set {
       _configuration = value as RecipeSystemConfigurationNode;
+      // Detach the change handlers before loading values, so that setting the controls from the
+      // node does not write those same values straight back into it.
       DeleteGridRefreshEvents();
       if (_configuration != null) {
         // Runs before SelectedIndex is set because the lookup needs the combo to be filled
         // already.
         FillSortMode();
-        // Detach the change handlers before loading values, so that setting the controls from the
-        // node does not write those same values straight back into it.
-        DeleteGridRefreshEvents();
         numCountOfSameEntries.Value = _configuration.MaxConcurrentOrders;
         rdbAccess.Checked = _configuration.FileMode == RecipeFileModes.AccessDB;
         rdbXml.Checked = _configuration.FileMode == RecipeFileModes.XML;

@@ -68,11 +68,10 @@ public class RecipeMember : PropertyDialogBase, IPropertyDialog {
   public object DataSource {
     set {
       _recipeMember = value as RecipeMemberDataRowObject;
+      // Detach the change handlers before loading, so that filling the controls is not taken as
+      // user input and sent back through validation.
       DeleteGridRefreshEvents();
       if (_recipeMember != null) {
-        // Detach the change handlers before loading, so that filling the controls is not taken as
-        // user input and sent back through validation.
-        DeleteGridRefreshEvents();
         this.txtVariableName.Value = CGlobal.GetStringValue(_recipeMember.VarRecipe);
         this.txtText.Value = CGlobal.GetStringValue(_recipeMember.LocalizedText);
         this.txtText.ParamNames = CGlobal.GetStringValue(_recipeMember.ParamNames);

@@ -125,13 +125,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe
             set
             {
                 _recipeDataRow = value as SubRecipeDataRowObject;
+                // Handlers are detached before the controls are filled so that loading a row
+                // does not raise change events that write the same values back or run input
+                // validation.
                 DeleteGridRefreshEvents();
                 if (_recipeDataRow != null)
                 {
-                    // Handlers are detached before the controls are filled so that loading a row
-                    // does not raise change events that write the same values back or run input
-                    // validation.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     txtFileName.Value = CGlobal.GetStringValue(_recipeDataRow.VarRecipe);
 

@@ -117,7 +117,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
 
 				if (_right != null)
 				{
-					DeleteGridRefreshEvents();
 					InitMe();
 
 					txtName.Value		= CGlobal.GetStringValue(_right.Name);

@@ -69,13 +69,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision
 			set 
 			{
 				_groupNode = value as SupervisionGroupNode;
+				// Handlers are detached before the controls are filled, so loading a node does
+				// not write its own values back or run the name check; they are attached again
+				// at the end.
 				DeleteGridRefreshEvents();
 				if (_groupNode != null)
 				{
-					// Handlers are detached before the controls are filled, so loading a node does
-					// not write its own values back or run the name check; they are attached again
-					// at the end.
-					DeleteGridRefreshEvents();
                     InitMe();
 
 					//Name

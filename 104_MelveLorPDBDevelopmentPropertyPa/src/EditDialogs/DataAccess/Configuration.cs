@@ -184,15 +184,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
         {
             set
             {
+                // The write-back handlers must be off while the controls are filled. Otherwise
+                // every assignment below would fire TextBoxChanged or CheckBoxChanged and
+                // write the loaded value straight back into the node. Removing a handler that
+                // is not attached does nothing, so the first load is fine too.
                 DeleteGridRefreshEvents();
                 _config = value as RuntimeConfigurationNode;
                 if(_config != null)
                 {
-                    // The write-back handlers must be off while the controls are filled. Otherwise
-                    // every assignment below would fire TextBoxChanged or CheckBoxChanged and
-                    // write the loaded value straight back into the node. Removing a handler that
-                    // is not attached does nothing, so the first load is fine too.
-                    DeleteGridRefreshEvents();
                     this.InitMe();
                     //Data Times
                     numCycleTime.Value = _config.MainCycle;

@@ -107,7 +107,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
                 this.DeleteGridRefreshEvents();
                 if (_config != null)
                 {
-                    this.DeleteGridRefreshEvents();
                     this.InitMe();
 
                     this.chkDisableConfiguration.Checked = _config.DisableConfigurationDialog;

@@ -106,8 +106,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 
                 if (_structure != null)
                 {
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     this.txtName.Value = CGlobal.GetStringValue(_structure.Name);

@@ -108,8 +108,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 
                 if (_unitclass != null)
                 {
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     this.txtName.Value = CGlobal.GetStringValue(_unitclass.Name);

@@ -121,13 +121,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Language
                 // Any value that is not a TextGroupNode leaves _textgroup null. The controls then
                 // keep their previous contents, and SaveData does nothing.
                 this._textgroup = value as TextGroupNode;
+                // Handlers are detached before the name is filled in. Otherwise setting
+                // txtName.Value would raise TextBoxChanged and write the name back into the
+                // node being loaded.
                 this.DeleteGridRefreshEvents();
                 if (this._textgroup != null)
                 {
-                    // Handlers are detached before the name is filled in. Otherwise setting
-                    // txtName.Value would raise TextBoxChanged and write the name back into the
-                    // node being loaded.
-                    this.DeleteGridRefreshEvents();
                     this.InitMe();
 
                     txtName.Value = CGlobal.GetStringValue(_textgroup.Name);

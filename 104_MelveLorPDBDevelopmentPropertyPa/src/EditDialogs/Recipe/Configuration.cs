@@ -75,15 +75,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe
                 // Any other object type leaves the field null and the controls keep their previous
                 // state.
                 _configuration = value as RecipeSystemConfigurationNode;
+                // Handlers are detached so that loading values from the node does not write
+                // them back.
                 DeleteGridRefreshEvents();
                 if (_configuration != null)
                 {
                     // The list is filled before the index is set below, and only while it is
                     // empty, so repeated loads neither duplicate items nor lose the selection.
                     FillSortMode();
-                    // Handlers are detached so that loading values from the node does not write
-                    // them back.
-                    DeleteGridRefreshEvents();
                     // A file mode other than SQL or XML leaves the radio buttons as they are,
                     // which after construction means XML is checked.
                     if (_configuration.FileMode == RecipeFileModes.SQL)

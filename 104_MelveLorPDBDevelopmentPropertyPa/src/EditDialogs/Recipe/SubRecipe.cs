@@ -156,15 +156,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe
                 // untouched; SaveData and SelectItem then do nothing, but the change handlers are
                 // not attached either.
                 this._recipeDataRow = value as SubRecipeDataRowObject;
+                // Handlers are detached before the controls are filled, so loading a row does
+                // not write its own values back into it; CreateGridRefreshEvents below
+                // reattaches them only after every control is set.
                 this.DeleteGridRefreshEvents();
 
                 if (this._recipeDataRow != null)
                 {
-                    // Handlers are detached before the controls are filled, so loading a row does
-                    // not write its own values back into it; CreateGridRefreshEvents below
-                    // reattaches them only after every control is set.
-                    this.DeleteGridRefreshEvents();
-
                     //
                     // Fill and init all controls
                     //

@@ -156,14 +156,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
             set
             {
                 this._alarm = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.AlarmDataRowObject;
+                // Detach the change handlers before loading a new row, so that filling the
+                // controls from the row does not write the same values straight back to it.
+                // They are attached again once every control holds the new row's values.
                 DeleteGridRefreshEvents();
                 if (this._alarm != null)
                 {
-                    // Detach the change handlers before loading a new row, so that filling the
-                    // controls from the row does not write the same values straight back to it.
-                    // They are attached again once every control holds the new row's values.
-                    DeleteGridRefreshEvents();
-
                     // The alarm class list must be filled before the row's class is looked up in
                     // it. FillAlarmClasses fills it only on the first load, because it skips a
                     // list that already has items.

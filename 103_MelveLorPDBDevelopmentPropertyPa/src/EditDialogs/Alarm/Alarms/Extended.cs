@@ -149,13 +149,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 				// A value of any other type sets _alarm to null and leaves the fields as they
 				// were.
 				_alarm = value as AlarmDataRowObject;
+				// The ValueChanged handlers are detached while the fields are filled from the
+				// alarm, so loading does not run the input check or write the loaded values back;
+				// they are attached again only after all six fields are set.
 				this.DeleteGridRefreshEvents();
 				if(_alarm != null)
 				{
-          // The ValueChanged handlers are detached while the fields are filled from the alarm, so
-          // loading does not run the input check or write the loaded values back; they are
-          // attached again only after all six fields are set.
-          this.DeleteGridRefreshEvents();
 					InitMe();
 					txtStateItem.Value = CGlobal.GetStringValue(_alarm.VarState);
 					txtStateItemBitNr.Value = _alarm.VarStateBitNo;

@@ -142,8 +142,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Classes
         this.DeleteGridRefreshEvents();
         if (this._alarmClass != null)
         {
-          this.DeleteGridRefreshEvents();
-
           // The combo box must be filled before SelectedIndex is set below, otherwise the stored
           // value has no item to select.
           this.InitMe();

@@ -809,7 +809,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Classes
                 DeleteGridRefreshEvents();
                 if (_alarmClass != null)
                 {
-                    DeleteGridRefreshEvents();
                     InitMe();
               
                     colActiveForeColor.Value = System.Drawing.ColorTranslator.FromWin32(_alarmClass.FrClrActive);

@@ -159,15 +159,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
 			set
 			{
 				_config = value as AlarmSystemConfigurationNode;
+				// Detached while values are loaded so that filling the controls does not write
+				// back into the node. This also keeps a second DataSource assignment from
+				// adding the handlers twice.
 				DeleteGridRefreshEvents();
 
 				if (_config != null)
 				{
-					// Detached while values are loaded so that filling the controls does not write
-					// back into the node. This also keeps a second DataSource assignment from
-					// adding the handlers twice.
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
 					// Setting this fires the enable/disable handler from CreateEvents, but not

@@ -104,6 +104,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
 			set 
 			{
 				_config = value as AlarmSystemConfigurationNode ;
+				// The refresh events are removed while the grid is refilled, so filling it
+				// does not trigger them, and then they are added again.
 				DeleteGridRefreshEvents();
 				if (_config != null)
 				{
@@ -120,9 +122,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
 						btnAddMappingState.Enabled = false ;
 						btnDeleteMappingState.Enabled = false ;
 					}
-					// The refresh events are removed while the grid is refilled, so filling it
-					// does not trigger them, and then they are added again.
-					DeleteGridRefreshEvents();	
 					InitMe();
 					CreateGridRefreshEvents();
 				}

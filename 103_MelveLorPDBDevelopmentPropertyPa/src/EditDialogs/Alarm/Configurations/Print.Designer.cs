@@ -159,7 +159,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
                 DeleteGridRefreshEvents();
                 if (_config != null)
                 {
-                    DeleteGridRefreshEvents();
                     InitMe();
                     cboPrinterPort.SelectedIndex = ComboBoxItemInt32.GetComboBoxValue(cboPrinterPort, _config.PrinterPort);
                     txtPrintColumns.Value = CGlobal.GetStringValue(_config.PrintColumns);

@@ -343,14 +343,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Groups
 				// Any other type leaves the field null and the controls unchanged, so later event
 				// handlers must not run until a node has been assigned.
 				_alarmGroupNode = value as AlarmGroupNode;
+				// Handlers are detached before the fields are filled, so loading a node's
+				// values does not write them straight back to the node or run the input
+				// checks.
 				DeleteGridRefreshEvents();
 				if ( _alarmGroupNode != null )
 				{
-					// Handlers are detached before the fields are filled, so loading a node's
-					// values does not write them straight back to the node or run the input
-					// checks.
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
 					this.txtName.Value = CGlobal.GetStringValue( _alarmGroupNode.Name );

@@ -159,17 +159,16 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Groups
 			set
 			{
 				this._alarmGroupNode = value as AlarmGroupNode;
+				// Unhooks the change handlers before loading the node's values into the
+				// controls, so the assignments below are not treated as user edits and written
+				// back through the validation in TextBoxChanged; they are re-hooked only after
+				// every field is set.
 				DeleteGridRefreshEvents();
 
 				// A data source that is not an AlarmGroupNode leaves the controls showing the
 				// previous node's values, while _alarmGroupNode is now null.
 				if( _alarmGroupNode != null )
 				{
-					// Unhooks the change handlers before loading the node's values into the
-					// controls, so the assignments below are not treated as user edits and written
-					// back through the validation in TextBoxChanged; they are re-hooked only after
-					// every field is set.
-					DeleteGridRefreshEvents();
 					InitMe(_alarmGroupNode);
  	                #region Disable Data
 					txtDisableItem.Value    = CGlobal.GetStringValue(_alarmGroupNode.DeactivationVariable);    

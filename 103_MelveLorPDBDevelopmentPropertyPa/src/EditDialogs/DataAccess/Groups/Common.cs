@@ -114,13 +114,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Groups
 				// A value that is not a GroupNode leaves _group null, and the controls keep their
 				// previous content.
 				_group = value as GroupNode;
+				// trivially, but DataSource is called on every click
+				// so event has to be deleted
 				DeleteGridRefreshEvents();
 				if (_group != null)
 				{
-					// trivially, but DataSource is called on every click
-					// so event has to be deleted
-					DeleteGridRefreshEvents();
-
 					// InitMe must run before the combo indexes are looked up, because the lookup
 					// searches the items it fills.
 					InitMe();

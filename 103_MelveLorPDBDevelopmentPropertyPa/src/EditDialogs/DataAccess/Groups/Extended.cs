@@ -338,16 +338,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Groups
 			set
 			{		
 				_group = value as PropertyObjects.GroupNode;
+				// Write-back handlers are detached while the controls are loaded from the
+				// group, so these assignments don't write back into the group. Detaching first
+				// also keeps a second DataSource assignment from subscribing the handlers
+				// twice.
 				DeleteGridRefreshEvents();
 			
 				if (_group != null)
 				{
-					// Write-back handlers are detached while the controls are loaded from the
-					// group, so these assignments don't write back into the group. Detaching first
-					// also keeps a second DataSource assignment from subscribing the handlers
-					// twice.
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
                     // Setting SelectedIndex still raises the permanently wired

@@ -60,7 +60,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.ItemAdap
                 DeleteGridRefreshEvents();
                 if (_itemadaptorNode != null)
                 {
-                    DeleteGridRefreshEvents();
                     InitMe();
                     CreateGridRefreshEvents();
                 }

@@ -89,14 +89,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.ItemAdap
                 // A value that is not an ItemadaptorNode leaves the field null and the controls
                 // unchanged.
                 _itemadaptorNode = value as ItemadaptorNode;
+                // Handlers are detached before the controls are filled, so loading a node does
+                // not fire the change handlers and write its own values back; they are
+                // attached again only after all three controls are set.
                 DeleteGridRefreshEvents();
                 if (_itemadaptorNode != null)
                 {
-                    // Handlers are detached before the controls are filled, so loading a node does
-                    // not fire the change handlers and write its own values back; they are
-                    // attached again only after all three controls are set.
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     txtName.Value = CGlobal.GetStringValue(_itemadaptorNode.Name);

@@ -74,14 +74,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
 					// Any object that is not a DataAccessItemRowObject sets the item to null and
 					// leaves the controls showing the previous values.
 					_item = value as DataAccessItemRowObject;
+					// Change handlers are detached while the controls are loaded so that
+					// filling them does not write the same values back to the new item; they
+					// are attached again at the end.
 					DeleteGridRefreshEvents();
 					if (_item != null)
 					{
-						// Change handlers are detached while the controls are loaded so that
-						// filling them does not write the same values back to the new item; they
-						// are attached again at the end.
-						DeleteGridRefreshEvents();
-
 						InitMe();
 
 						// Name

@@ -81,16 +81,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
                 }
 
                 _item = value as DataAccessItemRowObject;
+                // Control events are detached while the loaded values are pushed into the
+                // controls, so setting Value, Checked and SelectedIndex does not write back to
+                // the item; they are attached again only after loading.
                 DeleteGridRefreshEvents();
                 if (_item != null)
                 {
                     _item.DataTypeChanged += _item_DataTypeChanged;
                     this.CreateClientInternEvents();
-
-                    // Control events are detached while the loaded values are pushed into the
-                    // controls, so setting Value, Checked and SelectedIndex does not write back to
-                    // the item; they are attached again only after loading.
-                    DeleteGridRefreshEvents();
 
                     // The access-rights list must be filled before the selected index is set,
                     // because the index is looked up among the combo box items.

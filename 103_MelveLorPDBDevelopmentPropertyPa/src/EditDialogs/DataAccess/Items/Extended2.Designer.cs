@@ -31,7 +31,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
                 DeleteGridRefreshEvents();
                 if(_item != null)
                     {
-                    DeleteGridRefreshEvents();
                     InitMe();
                     this.chkOPCKernel.Checked = _item.OPCKernel;
                     this.chkLogging.Checked = _item.Logging;

@@ -77,16 +77,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
 		{
 			set
 			{
-				// Any other object type leaves the page unchanged and keeps the handlers as they
-				// were, but _item becomes null.
+				// Any other object type leaves the controls unchanged and the handlers detached,
+				// and _item becomes null.
 				_item = value as DataAccessItemRowObject;
+				// Value-change handlers are detached first so that loading the item's values
+				// into the controls does not write them back into the item. They are attached
+				// again only once every control has been filled.
 				DeleteGridRefreshEvents();
 				if (_item != null)
 				{
-					DeleteGridRefreshEvents();
-					// Value-change handlers are detached first so that loading the item's values
-					// into the controls does not write them back into the item. They are attached
-					// again only once every control has been filled.
 					this.InitMe();
          
 					txtMaxValItem.Value = _item.MaxValItem;

@@ -256,14 +256,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 			set
 			{
 				_itemmultiplexerNode = value as PropertyPages.PropertyObjects.MultiplexerNode;
+				// Detach the change handlers while the node's values are copied in. Otherwise
+				// each assignment would run validation and write the same value back to the
+				// node.
 				DeleteGridRefreshEvents();
 
 				if(_itemmultiplexerNode!=null) 
 				{
-					// Detach the change handlers while the node's values are copied in. Otherwise
-					// each assignment would run validation and write the same value back to the
-					// node.
-					DeleteGridRefreshEvents();
 					InitMe();
 					
 					txtName.Value  = CGlobal.GetStringValue(_itemmultiplexerNode.Name);

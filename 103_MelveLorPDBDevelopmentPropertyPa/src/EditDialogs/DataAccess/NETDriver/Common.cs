@@ -178,6 +178,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
             set
             {
                 _drv = value as NetDRVChannelNode;
+                // Handlers are detached while fields are loaded from the node, so filling the
+                // controls does not write back into it. They are reattached once loading is
+                // done. Keep this pairing, or every load turns into an edit.
                 DeleteGridRefreshEvents();
                 if (_drv != null)
                 {
@@ -186,10 +189,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
                     // DriverHelper.Instance.DriverHasChanged on that instance.
                     DriverHelper.CreateInstance(_drv.DriverConfiguration);
 
-                    // Handlers are detached while fields are loaded from the node, so filling the
-                    // controls does not write back into it. They are reattached once loading is
-                    // done. Keep this pairing, or every load turns into an edit.
-                    this.DeleteGridRefreshEvents();
                     InitMe();
 
                     // The prefix field is editable only when the node allows a browser structure

@@ -129,6 +129,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
                 // Detaches the handler from the previous channel before the field is replaced, so
                 // an old channel no longer switches this page.
                 DeleteVirtualizationEvents();
+                // Handlers are removed while the checkboxes are filled in, so loading values
+                // does not write them back as user edits.
                 DeleteGridRefreshEvents();
                 _drv = value as NetDRVChannelNode;
 				if (_drv != null)
@@ -138,9 +140,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
                     // Snapshot of the configuration before ReadParameter with create=true may add
                     // missing defaults, so such an addition is noticed below.
                     string newOuterXml = _drv.DriverConfiguration.InnerXml;
-                    // Handlers are removed while the checkboxes are filled in, so loading values
-                    // does not write them back as user edits.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     // The diagnostic dialog flag is stored as "-1" for on and "0" for off; a

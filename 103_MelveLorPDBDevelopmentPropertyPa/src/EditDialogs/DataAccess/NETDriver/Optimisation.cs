@@ -102,13 +102,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
 				// Unlike the Extended page, the handler is not first removed from a previous
 				// channel, so each new assignment adds one more VirtualChanged handler.
 				_drv = value as NetDRVChannelNode;
+				// Handlers are removed before the checkboxes are loaded, so loading values
+				// does not write them back to the channel.
 				DeleteGridRefreshEvents();
 				if (_drv != null)
 				{
                     CreateVirtualizationEvents();
-                    // Handlers are removed before the checkboxes are loaded, so loading values
-                    // does not write them back to the channel.
-                    DeleteGridRefreshEvents();
                     InitMe();
 					chkDontReadInitValuesSynchron.Checked = _drv.DontReadStartValuesSynchronous;
 					chkStartSuspended.Checked = _drv.StartSuspended;

@@ -129,16 +129,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         // Anything other than an OPCChannelNode leaves _opc null and the controls untouched;
         // SaveData then does nothing.
         _opc = value as OPCChannelNode;
+        // Handlers are detached before the controls are filled, so loading values does not write
+        // them back into the channel; CreateGridRefreshEvents reattaches them at the end.
+        // Detaching first also keeps a second assignment from subscribing twice.
         DeleteGridRefreshEvents();
         if (_opc != null)
         {
           // The shared DriverHelper is rebuilt for each bound channel, so DriverHelper.Instance
           // always points at the configuration of the channel this page shows last.
           DriverHelper.CreateInstance(_opc.OpcConfiguration);
-          // Handlers are detached before the controls are filled, so loading values does not write
-          // them back into the channel; CreateGridRefreshEvents reattaches them at the end.
-          // Detaching first also keeps a second assignment from subscribing twice.
-          DeleteGridRefreshEvents();
           InitMe();
           txtComputerName.Value = CGlobal.GetStringValue(_opc.ComputerName);
           txtComment.Value = CGlobal.GetStringValue(_opc.Comment);

@@ -360,16 +360,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 				// Unsubscribes from the previous channel before _opc is replaced, so a page reused
 				// for another channel does not keep reacting to the old one's VirtualChanged.
 				DeleteVirtualizationEvents();
+				// Grid refresh handlers are removed before the controls are filled, so setting
+				// Checked and SelectedIndex from the channel does not echo the same values
+				// back into it as edits.
 				DeleteGridRefreshEvents();
 				_opc = value as OPCChannelNode;
 
 				if (_opc != null)
 				{
 					CreateVirtualizationEvents();
-					// Grid refresh handlers are removed before the controls are filled, so setting
-					// Checked and SelectedIndex from the channel does not echo the same values
-					// back into it as edits.
-					DeleteGridRefreshEvents();
 					InitMe();
 
 					// This assignment fires SelectedIndexChanged, which only updates the enabled

@@ -175,6 +175,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
 				// Any object that is not a DRVChannelNode leaves _drv null, and the page then
 				// shows no data and saves nothing.
 				_drv = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.DRVChannelNode;
+				// Handlers are detached before the controls are filled so that writing the
+				// loaded values does not run TextBoxChanged and write them straight back to
+				// the channel; they are attached again only after every control holds its
+				// value.
 				DeleteGridRefreshEvents();
 
 				if (_drv != null)
@@ -182,12 +186,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
 					// The driver helper instance is made for this channel's configuration before
 					// any field is loaded.
 					DriverHelper.CreateInstance(_drv.DriverConfiguration);
-
-					// Handlers are detached before the controls are filled so that writing the
-					// loaded values does not run TextBoxChanged and write them straight back to
-					// the channel; they are attached again only after every control holds its
-					// value.
-					DeleteGridRefreshEvents();
 
 					txtName.Value = CGlobal.GetStringValue(_drv.Name);					
 					txtDriverName.Value = CGlobal.GetStringValue(_drv.DriverName);

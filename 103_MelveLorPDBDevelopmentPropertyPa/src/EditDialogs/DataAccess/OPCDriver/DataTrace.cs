@@ -220,8 +220,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
 				{
 					int before = _drv.DriverConfiguration.Count;
 
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
 					// Loading never writes to the configuration, so the count check below only

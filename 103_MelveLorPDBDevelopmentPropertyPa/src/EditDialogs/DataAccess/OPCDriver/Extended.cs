@@ -109,6 +109,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
             set
             {
                 _drv = value as DRVChannelNode;
+                // Handlers are detached while the controls are filled from the configuration,
+                // so loading values does not write them straight back through WriteConfig.
+                // They are attached again only after every control holds its loaded value.
                 DeleteGridRefreshEvents();
                 if (_drv != null)
                 {
@@ -117,10 +120,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
                     // applied at once.
                     int var_OldCount = _drv.DriverConfiguration.Count;
 
-                    // Handlers are detached while the controls are filled from the configuration,
-                    // so loading values does not write them straight back through WriteConfig.
-                    // They are attached again only after every control holds its loaded value.
-                    this.DeleteGridRefreshEvents();
                     this.InitMe();
 
                     // Each control's Tag holds its configuration key, and the second argument is

@@ -168,6 +168,9 @@ public class Common : PropertyDialogBase, IPropertyDialog
 		set
 		{
 			this._opc = value as OPCUAChannelNode;
+			// Detach the change handlers before filling the controls; otherwise each value
+			// written below would fire TextBoxChanged or CheckBoxChanged and write straight
+			// back into the node while it is still being loaded.
 			this.DeleteGridRefreshEvents();
 			if (this._opc != null)
 			{
@@ -175,11 +178,6 @@ public class Common : PropertyDialogBase, IPropertyDialog
 				// server-name button later calls DriverHelper.Instance and relies on it matching
 				// this channel's configuration.
 				DriverHelper.CreateInstance(_opc.OpcConfiguration);
-
-				// Detach the change handlers before filling the controls; otherwise each value
-				// written below would fire TextBoxChanged or CheckBoxChanged and write straight
-				// back into the node while it is still being loaded.
-				this.DeleteGridRefreshEvents();
 
 				#region Eintragen der Daten
 				this.InitMe();

@@ -61,13 +61,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			set
 			{
 				_opc = value as OPCUAChannelNode;
+				// Detach before setting the selection so the programmatic change below does
+				// not fire ComboBoxChanged and write the value straight back into the node.
 				DeleteGridRefreshEvents();
 				if (_opc != null)
 				{
 					DriverHelper.CreateInstance(_opc.OpcConfiguration);
-					// Detach before setting the selection so the programmatic change below does
-					// not fire ComboBoxChanged and write the value straight back into the node.
-					DeleteGridRefreshEvents();
 					InitMe();
 					cboChannelMessageFilter.SelectedIndex = ComboBoxItemInt32.GetComboBoxValue(cboChannelMessageFilter, _opc.MessageFilter);
 					// Handler is reattached only after the stored value is shown, so from here on

@@ -110,6 +110,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
         // the old node can no longer be unsubscribed and would keep this page alive and calling
         // back.
         DeleteVirtualizationEvents();
+        // Handlers are removed before the controls are filled so that loading values does not
+        // raise CheckedChanged or SelectedIndexChanged and write them straight back into the
+        // node. They are reattached only after every control holds the node's values.
         DeleteGridRefreshEvents();
 
         // A value that is not an OPCUAChannelNode leaves _opc null and the controls untouched, and
@@ -118,10 +121,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
         if (_opc != null)
         {
           CreateVirtualizationEvents();
-          // Handlers are removed before the controls are filled so that loading values does not
-          // raise CheckedChanged or SelectedIndexChanged and write them straight back into the
-          // node. They are reattached only after every control holds the node's values.
-          DeleteGridRefreshEvents();
           InitMe();
 
           // Must follow InitMe; before FillAccessStruct runs the combo box has no items to select.

@@ -160,14 +160,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
                     // handler. A value that is not an OPCUAChannelNode leaves _opc null and the
                     // controls untouched.
                     _opc = value as OPCUAChannelNode;
+                    // remove eventes on editor controls
                     DeleteGridRefreshEvents();
 					if (_opc != null)
 					{
 						// create events for virtualization
 						CreateVirtualizationEvents();
-
-						// remove eventes on editor controls
-						DeleteGridRefreshEvents();
 
 						// init dialog first
 						InitMe();

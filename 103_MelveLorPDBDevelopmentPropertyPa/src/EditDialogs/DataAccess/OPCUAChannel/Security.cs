@@ -52,6 +52,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
                 // channel would keep raising VirtualChanged into this page. When the new value is
                 // not an OPCUAChannelNode, _opc becomes null and no control is reloaded.
                 DeleteVirtualizationEvents();
+                // Handlers are detached before the controls are loaded so that setting their
+                // values below does not write straight back into the channel. They are
+                // attached again only after every control holds the channel's value.
                 DeleteGridRefreshEvents();
 
                 _opc = value as OPCUAChannelNode;
@@ -59,11 +62,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
                 if (_opc != null)
                 {
                     CreateVirtualizationEvents();
-
-                    // Handlers are detached before the controls are loaded so that setting their
-                    // values below does not write straight back into the channel. They are
-                    // attached again only after every control holds the channel's value.
-                    DeleteGridRefreshEvents();
 
                     // The combo box has to be filled before SelectedIndex is set in the next
                     // lines, or the index for the stored option could not be found.

@@ -45,16 +45,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
             {
                 // Any other object gives null, and the controls then keep their previous contents.
                 _struMember = value as DataAccessStrucMembersRowObject;
+                // The change handlers are detached while the controls are loaded. Otherwise
+                // each assignment below would fire ValueChanged or SelectedIndexChanged and
+                // write the value back into the row, running name validation on unchanged
+                // data.
                 DeleteGridRefreshEvents();
 
                 if (_struMember != null)
                 {
-                    // The change handlers are detached while the controls are loaded. Otherwise
-                    // each assignment below would fire ValueChanged or SelectedIndexChanged and
-                    // write the value back into the row, running name validation on unchanged
-                    // data.
-                    DeleteGridRefreshEvents();
-
                     // The combo boxes must be filled before their SelectedIndex is set below. Each
                     // one is filled only while it is empty, so setting a new DataSource later does
                     // not add the items again.

@@ -107,6 +107,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
         {
             set
             {
+                //Events löschen, da sonst bei Init neue erzeugt worden ... raus !!!
                 DeleteGridRefreshEvents();
 
                 //rowobject konvertieren
@@ -115,9 +116,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
                 //Grid und EditFelder aktualisieren
                 if (_struMember != null)
                 {
-                    //Events löschen, da sonst bei Init neue erzeugt worden ... raus !!!
-                    DeleteGridRefreshEvents();
-
                     //Felder refreshen
                     this.InitMe();
 

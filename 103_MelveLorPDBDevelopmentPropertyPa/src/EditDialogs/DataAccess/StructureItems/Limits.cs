@@ -114,16 +114,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
             set
             {
                 this._struMember = value as DataAccessStrucMembersRowObject;
+                // The value handlers are detached while values are loaded. Otherwise every
+                // assignment below would run TextBoxChanged, writing back to the member and
+                // validating the variable names again. Detaching first also keeps repeated
+                // assignments from subscribing the handlers twice.
                 this.DeleteGridRefreshEvents();
 
 
                 if (this._struMember != null)
                 {
-                    // The value handlers are detached while values are loaded. Otherwise every
-                    // assignment below would run TextBoxChanged, writing back to the member and
-                    // validating the variable names again. Detaching first also keeps repeated
-                    // assignments from subscribing the handlers twice.
-                    this.DeleteGridRefreshEvents();
                     this.InitMe();
                     // The variable texts are set before the checkboxes. Clearing a checkbox runs
                     // SetMaxStates/SetMinStates, which empty the text; with the handlers detached,

@@ -111,15 +111,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
             {
                 // Any other type of object makes _config null and leaves the controls as they are.
                 this._config = value as LoggingSystemConfigurationNode;
+                // Change handlers are detached while the controls are filled so that loading
+                // values into them does not write those same values back into the
+                // configuration; they are attached again once loading has finished.
                 this.DeleteGridRefreshEvents();
 
                 if (this._config != null)
                 {
-                    // Change handlers are detached while the controls are filled so that loading
-                    // values into them does not write those same values back into the
-                    // configuration; they are attached again once loading has finished.
-                    this.DeleteGridRefreshEvents();
-
                     // Umschalten auf aktuelle Systemsprache
                     this.InitMe();
 

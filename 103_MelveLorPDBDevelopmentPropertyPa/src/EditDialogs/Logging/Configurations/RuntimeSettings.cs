@@ -105,14 +105,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
                 // A value of any other type leaves _config null, and the controls keep whatever
                 // they showed before.
                 _config = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.LoggingSystemConfigurationNode;
+                // Handlers are removed before the loaded values go into the controls.
+                // Otherwise setting Checked or Value would fire the handlers and write the
+                // same values back into the node. Removing them first also keeps a repeated
+                // DataSource assignment from attaching them twice.
                 DeleteGridRefreshEvents();
 				if(_config != null)
 				{
-                    // Handlers are removed before the loaded values go into the controls.
-                    // Otherwise setting Checked or Value would fire the handlers and write the
-                    // same values back into the node. Removing them first also keeps a repeated
-                    // DataSource assignment from attaching them twice.
-                    DeleteGridRefreshEvents();
 					InitMe();
 
                     this.chkCptNameInDbName.Checked = _config.SaveUsername;

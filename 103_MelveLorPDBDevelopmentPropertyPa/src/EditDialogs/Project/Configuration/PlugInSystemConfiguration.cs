@@ -88,19 +88,16 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 		{
 			set
 			{
-				// A value of another type leaves this null. The check boxes keep their previous
-				// states and their handlers are detached.
+				// Handlers must be off while the eight check boxes are set from the node.
+				// Setting Checked raises CheckedChanged, which would otherwise push each
+				// loaded value back into the node one at a time. Detaching a handler that was
+				// never attached does nothing. A value of another type leaves this null; the
+				// check boxes then keep their previous states, with the handlers detached.
 				DeleteGridRefreshEvents();
 				plugInSystemConfiguration = value as PlugInSystemConfigurationNode;
 
 				if ( plugInSystemConfiguration != null )
 				{
-					// Handlers must be off while the eight check boxes are set from the node.
-					// Setting Checked raises CheckedChanged, which would otherwise push each
-					// loaded value back into the node one at a time. Detaching a handler that was
-					// never attached does nothing.
-					DeleteGridRefreshEvents();
-
 					chkManageAlarmConfiguration.Checked                 = plugInSystemConfiguration.ManageAlarmConfiguration;
 					chkManageLoggingConfiguration.Checked               = plugInSystemConfiguration.ManageLoggingConfiguration;
 					chkManageRecipeConfiguration.Checked                = plugInSystemConfiguration.ManageRecipeConfiguration;

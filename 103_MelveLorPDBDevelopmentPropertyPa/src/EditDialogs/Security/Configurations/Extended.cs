@@ -119,14 +119,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
 			set
 			{
 				_config = value as SecuritySystemConfigurationNode;
+				// Handlers are detached before the combos are refilled and preselected, so
+				// filling and selecting items here does not write back into the node or rerun
+				// ControlEnabledState halfway through loading.
 				DeleteGridRefreshEvents();
 
 				if (_config != null)
 				{
-					// Handlers are detached before the combos are refilled and preselected, so
-					// filling and selecting items here does not write back into the node or rerun
-					// ControlEnabledState halfway through loading.
-					DeleteGridRefreshEvents();
 					InitMe();
 					// The node keeps one AdminSystem value, while the page splits it into a main
 					// choice (cboSystemAdministration) and a sub-option (cboRaldeRenOptions or

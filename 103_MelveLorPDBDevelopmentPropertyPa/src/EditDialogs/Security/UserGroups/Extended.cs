@@ -133,15 +133,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
 				// Any object that is not a UserGroupBaseNode leaves the field null and the
 				// controls keep the values of the previous group.
 				this._userGroup =value as UserGroupBaseNode;
+				// Detaching first keeps the handlers from being attached twice when DataSource
+				// is set again, and stops the loading below from writing values of the new
+				// group into it.
 				this.DeleteGridRefreshEvents();
 
 				if (this._userGroup !=null)
 				{
-					// Detaching first keeps the handlers from being attached twice when DataSource
-					// is set again, and stops the loading below from writing values of the new
-					// group into it.
-					this.DeleteGridRefreshEvents();
-
 					this.InitMe();
 
 					this.chkPermitDelete.Checked =this._userGroup.PermitDelete;

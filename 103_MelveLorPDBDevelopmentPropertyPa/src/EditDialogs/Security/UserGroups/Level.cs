@@ -124,15 +124,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
 		{
 			set {
 				this._userGroup =value as UserGroupLevelNode;
+				// Detaching before loading keeps the handlers from being attached twice and
+				// stops the loaded values, including the parameter names, from being written
+				// back as edits.
 				this.DeleteGridRefreshEvents();
 
 				if (this._userGroup !=null)
 				{
-					// Detaching before loading keeps the handlers from being attached twice and
-					// stops the loaded values, including the parameter names, from being written
-					// back as edits.
-					this.DeleteGridRefreshEvents();
-
 					this.InitMe();
 
 					this.txtName.Value = CGlobal.GetStringValue(this._userGroup.Name);

@@ -160,18 +160,16 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
                 // Any object that is not a UserGroupRightNode leaves the page unchanged apart from
                 // clearing _userGroup.
                 _userGroup = value as UserGroupRightNode;
+                // Detach the change handlers before the grid and text boxes are refilled.
+                // Otherwise loading the values would write them back into _userGroup through
+                // TextBoxChanged and GrdRights_CellChanged. They are attached again once
+                // loading is done.
                 this.DeleteGridRefreshEvents();
                 if(_userGroup != null)
                 {
                     // Column 0 holds the plug-in state image. It is 20 wide only for Subsystem,
                     // Pss and Web projects; for every other project type a width of 0 hides it.
                     this.grdRights.Cols[0].Width = ((_userGroup.Project.ProjectInfo.ProjectType == ProjectTypes.Subsystem) || (_userGroup.Project.ProjectInfo.ProjectType == ProjectTypes.Pss) || (_userGroup.Project.ProjectInfo.ProjectType == ProjectTypes.Web)) ? 20 : 0;
-
-                    // Detach the change handlers before the grid and text boxes are refilled.
-                    // Otherwise loading the values would write them back into _userGroup through
-                    // TextBoxChanged and GrdRights_CellChanged. They are attached again once
-                    // loading is done.
-                    this.DeleteGridRefreshEvents();
 
                     this.InitMe();
 

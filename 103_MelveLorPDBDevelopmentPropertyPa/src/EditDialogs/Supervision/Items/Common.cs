@@ -94,12 +94,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
                 // Any object that is not a SupervisionDataRowObject leaves _supervision null, so
                 // SaveData does nothing and the fields keep their previous values.
                 _supervision = value as SupervisionDataRowObject;
+                // Ereignisse solange abschalten
                 DeleteGridRefreshEvents();
                 if (_supervision != null)
                 {
-                    // Ereignisse solange abschalten
-                    DeleteGridRefreshEvents();
-
                     txtName.Value = CGlobal.GetStringValue(_supervision.Name);
                     txtWatchItem.Value = CGlobal.GetStringValue(_supervision.DefSupervise);
                     txtOutputItem.Value = CGlobal.GetStringValue(_supervision.VarSet);

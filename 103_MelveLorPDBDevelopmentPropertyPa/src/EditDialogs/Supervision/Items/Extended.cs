@@ -120,7 +120,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
                     // user edits reach the entry.
                     CreateGridRefreshEvents();
                 }
-                else { DeleteGridRefreshEvents(); }
+                else
+                {
+                    DeleteGridRefreshEvents();
+                }
             }
         }
 

@@ -122,12 +122,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
             set
             {
                 _archiveNode = value as ArchiveNode;
+                // Handlers are detached while the node's values are loaded, so filling the
+                // fields does not run validation or write back.
                 DeleteGridRefreshEvents();
                 if (_archiveNode != null)
                 {
-                    // Handlers are detached while the node's values are loaded, so filling the
-                    // fields does not run validation or write back.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     this.txtName.Value = CGlobal.GetStringValue(_archiveNode.Name);
                     this.txtComment.Value = CGlobal.GetStringValue(_archiveNode.Comment);

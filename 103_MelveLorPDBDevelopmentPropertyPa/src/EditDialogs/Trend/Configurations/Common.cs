@@ -66,12 +66,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Configuration
                 // A source of any other type leaves _configNode null and the checkbox untouched,
                 // and a later SaveData would then throw.
                 _configNode = value as TrendConfigurationNode;
+                // Handlers are detached while the stored value is loaded, so setting Checked
+                // does not write it straight back into the node.
                 DeleteGridRefreshEvents();
                 if (_configNode != null)
                 {
-                    // Handlers are detached while the stored value is loaded, so setting Checked
-                    // does not write it straight back into the node.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     chkBypassWindowsCashe.Checked = _configNode.BypassWindowsCashe;
                     CreateGridRefreshEvents();

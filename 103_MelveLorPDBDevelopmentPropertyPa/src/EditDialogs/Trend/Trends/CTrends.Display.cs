@@ -45,17 +45,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
 			set
 			{
 				_trend = value as TrendDataRowObject;
+				// Handlers are detached while the controls are filled from the record, so
+				// loading values does not fire change events that write them straight back
+				// into the same record.
 				DeleteGridRefreshEvents();
 
 				// A value that is not a TrendDataRowObject leaves _trend null and the controls
 				// keep whatever they showed before.
 				if (_trend != null)
 				{
-					// Handlers are detached while the controls are filled from the record, so
-					// loading values does not fire change events that write them straight back
-					// into the same record.
-					DeleteGridRefreshEvents();
-
 					// The curve-mode list must be filled before its index is set, since the index
 					// is looked up among the filled items.
 					this.InitMe();

@@ -87,12 +87,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
 		{	set
 			{
 				_trend = value as TrendDataRowObject;
+				// Save handlers are detached before the fields are filled, so loading the
+				// values does not write them back into the row or run the input checks.
 				DeleteGridRefreshEvents();
 				if (_trend != null)
 				{	m_bInitStarted = true;
-					// Save handlers are detached before the fields are filled, so loading the
-					// values does not write them back into the row or run the input checks.
-					DeleteGridRefreshEvents();
 
 					InitMe();
 

@@ -77,17 +77,16 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
       set
       {
         _trend = value as TrendDataRowObject;
+        // Grid refresh handlers are detached while the controls are loaded, so filling them from
+        // the row does not write the same values back through TextBoxChanged and
+        // ComboBoxChanged. They are detached first as well, so a second assignment does not
+        // subscribe them twice.
         DeleteGridRefreshEvents();
 
         // DataSource values other than a TrendDataRowObject leave _trend null and the controls
         // untouched, but SaveData and OnLeave already tolerate that.
         if (_trend != null)
         {
-          // Grid refresh handlers are detached while the controls are loaded, so filling them from
-          // the row does not write the same values back through TextBoxChanged and
-          // ComboBoxChanged. They are detached first as well, so a second assignment does not
-          // subscribe them twice.
-          DeleteGridRefreshEvents();
           // The combo boxes must be filled before SelectedIndex is set below; otherwise
           // GetComboBoxValue has no items to map the trend's value to.
           InitMe();

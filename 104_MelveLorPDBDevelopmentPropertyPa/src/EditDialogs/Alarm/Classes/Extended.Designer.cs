@@ -234,13 +234,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Classes
             set
             {
                 _alarmClass = value as AlarmClassesDataRowObject;
+                //Don't allow Evenets
                 DeleteGridRefreshEvents();
 
                 if (_alarmClass != null)
                 {
-                    //Don't allow Evenets
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     colActiveForeColor.Value = System.Drawing.ColorTranslator.FromWin32(_alarmClass.FrClrActive);

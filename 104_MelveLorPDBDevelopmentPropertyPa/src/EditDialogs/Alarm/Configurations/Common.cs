@@ -200,14 +200,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
             set
             {
                 this._config = value as AlarmSystemConfigurationNode;
+                // The write-back handlers are detached while the controls are filled, so that
+                // loading values into them does not write those same values, or the blanked
+                // file name from SetControlFileName, back into the configuration. They are
+                // attached again only at the end of the if block below.
                 this.DeleteGridRefreshEvents();
                 if (this._config != null)
                 {
-                    // The write-back handlers are detached while the controls are filled, so that
-                    // loading values into them does not write those same values, or the blanked
-                    // file name from SetControlFileName, back into the configuration. They are
-                    // attached again only at the end of this block.
-                    this.DeleteGridRefreshEvents();
                     // The file change combo must hold its items before SelectedIndex is set below;
                     // InitMe fills it only once, on the first data source.
                     this.InitMe();

@@ -173,13 +173,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
 				// A value that is not an AlarmSystemConfigurationNode leaves _config null and the
 				// controls untouched, so SaveData and the change handlers later see no node.
 				_config = value as AlarmSystemConfigurationNode;
+				// Write-back handlers are detached before the controls are loaded, so the
+				// values set below do not go back into _config as edits. They are attached
+				// again only at the end of the if block below.
 				this.DeleteGridRefreshEvents();
 				if(_config != null)
 				{
-					// Write-back handlers are detached before the controls are loaded, so the
-					// values set below do not go back into _config as edits. They are attached
-					// again only at the end of this block.
-					DeleteGridRefreshEvents();
 					this.InitMe ();
 					// The enable/disable handlers from CreateEvents stay attached and may fire
 					// here. The explicit EnableSQLControls call below then sets the final state

@@ -188,13 +188,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Groups
                 // null and the controls keep what they showed before; the handlers below are
                 // detached, as they would dereference null.
                 _alarmGroupNode = value as AlarmGroupNode;
+                // Handlers are detached before the fields are filled, so writing the loaded
+                // values into the controls does not fire TextBoxChanged or CheckBoxChanged and
+                // push them straight back into the node or run the input checks on them.
                 DeleteGridRefreshEvents();
                 if (_alarmGroupNode != null)
                 {
-                    // Handlers are detached before the fields are filled, so writing the loaded
-                    // values into the controls does not fire TextBoxChanged or CheckBoxChanged and
-                    // push them straight back into the node or run the input checks on them.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     this.txtName.Value = CGlobal.GetStringValue(_alarmGroupNode.Name);

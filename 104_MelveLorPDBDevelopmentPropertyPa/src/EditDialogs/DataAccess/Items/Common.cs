@@ -74,14 +74,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
                 // A value of any other type sets the item to null and leaves the controls
                 // unchanged.
                 _item = value as PropertyObjects.DataAccessItemRowObject;
+                // Detach the change handlers while the controls are loaded from the new item,
+                // so filling them does not write values back into the item. They are attached
+                // again as the last step.
                 DeleteGridRefreshEvents();
                 if (_item != null)
                 {
-                    // Detach the change handlers while the controls are loaded from the new item,
-                    // so filling them does not write values back into the item. They are attached
-                    // again as the last step.
-                    DeleteGridRefreshEvents();
-
                     InitMe();
                     // Items created as interface items for a process group keep their name; the
                     // name box is read-only for them.

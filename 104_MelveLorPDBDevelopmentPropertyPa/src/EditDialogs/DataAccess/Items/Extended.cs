@@ -78,14 +78,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
         { 
             set 
 			{
+                // Handlers are detached before the controls are filled so that loading values
+                // does not write them straight back into the item; they are attached again at
+                // the end.
                 DeleteGridRefreshEvents();
                 this._item = value as DataAccessItemRowObject;
                 if (this._item != null)
                 {
-                    // Handlers are detached before the controls are filled so that loading values
-                    // does not write them straight back into the item; they are attached again at
-                    // the end.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     txtAccessPath.Value = this._item.AccessPath;

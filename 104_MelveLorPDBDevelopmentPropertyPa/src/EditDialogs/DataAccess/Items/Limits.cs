@@ -70,14 +70,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
         {
             set
             {
+                // Handlers are removed while the controls are loaded, so filling them does not
+                // write back into _item; they are attached again at the end.
                 DeleteGridRefreshEvents();
                 _item = value as DataAccessItemRowObject;
                 if (_item != null)
                 {
-                    // Handlers are removed while the controls are loaded, so filling them does not
-                    // write back into _item; they are attached again at the end.
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     // The item fields are loaded before the checkboxes are set, because

@@ -171,14 +171,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
             set
             {
                 this._opc = value as OPCChannelNode;
+                // Handlers are detached before the controls are filled, so loading values from
+                // the channel does not raise CheckBoxChanged or ComboBoxChanged and write them
+                // straight back into the settings. They are attached again only after every
+                // control has been filled.
                 DeleteGridRefreshEvents();
                 if (this._opc != null)
                 {
-                    // Handlers are detached before the controls are filled, so loading values from
-                    // the channel does not raise CheckBoxChanged or ComboBoxChanged and write them
-                    // straight back into the settings. They are attached again only after every
-                    // control has been filled.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     //set form data
                     cboAccessStruct.SelectedIndex = ComboBoxItemInt32.GetComboBoxValue(cboAccessStruct, this._opc.StructureAccess);

@@ -66,13 +66,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 				set
 				{
 					_opc = value as OPCUAChannelNode;
+					// Handlers are removed before the stored values are loaded and attached again
+					// at the end, so filling the fields does not count as a user edit.
 					DeleteGridRefreshEvents();
 					if(null == _opc)
 						return;
 					
-					// Handlers are removed before the stored values are loaded and attached again
-					// at the end, so filling the fields does not count as a user edit.
-					DeleteGridRefreshEvents();
 					InitMe();
 
 					btnApplySettings.Enabled = false;

@@ -93,14 +93,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
             set
             {
                 _opc = value as OPCUAChannelNode;
+                // Handlers are detached while the controls are filled from the node. Otherwise
+                // each assignment would raise a change event and write the same value back
+                // into the node.
                 this.DeleteGridRefreshEvents();
                 if (_opc != null)
                 {
-                    // Handlers are detached while the controls are filled from the node. Otherwise
-                    // each assignment would raise a change event and write the same value back
-                    // into the node.
-                    this.DeleteGridRefreshEvents();
-
                     // The combo boxes must be filled before SelectedIndex is set, or no items
                     // would exist to select.
                     this.InitMe();

@@ -176,13 +176,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
                 // A value that is not a DataAccessStrucMembersRowObject, or null, leaves the panel
                 // showing the previous member's values, and its handlers are detached.
                 _struMember = value as DataAccessStrucMembersRowObject;
+                // Handlers are detached before the controls are filled, so loading values does
+                // not write them back into the member. They are reattached at the end, which
+                // also keeps them from being subscribed twice.
                 DeleteGridRefreshEvents();
                 if (_struMember != null)
                 {
-                    // Handlers are detached before the controls are filled, so loading values does
-                    // not write them back into the member. They are reattached at the end, which
-                    // also keeps them from being subscribed twice.
-                    DeleteGridRefreshEvents();
                     // The lists must be filled before the SelectedIndex assignments below, or
                     // there would be no item to select.
                     InitMe();

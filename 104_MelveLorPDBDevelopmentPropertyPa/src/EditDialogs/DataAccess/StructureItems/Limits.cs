@@ -86,13 +86,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
                 _struMember = value as DataAccessStrucMembersRowObject;
 
                 // A value that is not a DataAccessStrucMembersRowObject leaves the page without
-                // handlers and with the previous control contents.
+                // handlers and with the previous control contents. DataSource may be set again
+                // on the same page, so handlers are removed first; assigning the text boxes and
+                // check boxes below would otherwise write the loaded values straight back into
+                // the member through TextBoxChanged.
                 DeleteGridRefreshEvents();
                 if (_struMember == null) return;
-                //
-                // DataSource may be set again on the same page, so handlers are removed first;
-                // assigning the text boxes and check boxes below would otherwise write the loaded
-                // values straight back into the member through TextBoxChanged.
                 InitMe();
                 //
                 // fill width aktual values

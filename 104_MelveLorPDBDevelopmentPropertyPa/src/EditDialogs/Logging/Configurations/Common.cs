@@ -685,16 +685,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
 			set
 			{
 				_config = value as LoggingSystemConfigurationNode;
+				// Handlers are detached before the controls are filled, so loading values does
+				// not write them straight back into the configuration. They are attached again
+				// at the end.
 				DeleteGridRefreshEvents();
                 // Leaving this page writes the buffered changes through SaveData, so the handlers
                 // below only stage values on the helper until then.
                 if (_config != null)
                 {
-                    // Handlers are detached before the controls are filled, so loading values does
-                    // not write them straight back into the configuration. They are attached again
-                    // at the end.
-                    DeleteGridRefreshEvents();
-
 					// The file change combo box must be filled before SelectedIndex is set from
 					// the stored value.
 					InitMe();

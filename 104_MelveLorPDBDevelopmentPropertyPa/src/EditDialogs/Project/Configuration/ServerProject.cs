@@ -73,13 +73,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         // A value of another type leaves the field null and the controls unchanged, which makes
         // SaveData a no-op.
         _serverProject = value as ServerProjectConfigurationNode;
+        // Handlers are detached while the node's values are loaded; otherwise each assignment
+        // would raise ValueChanged and write the same value back to the node.
         DeleteGridRefreshEvents();
         
         if (_serverProject != null)
         {
-          // Handlers are detached while the node's values are loaded; otherwise each assignment
-          // would raise ValueChanged and write the same value back to the node.
-          DeleteGridRefreshEvents();
           txtName.Value = _serverProject.Name;
           txtComputerName.Value = _serverProject.ComputerName;
           txtServerProjectName.Value = _serverProject.ProjectName;

@@ -64,13 +64,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
             set
             {
                 this._config = value as SecuritySystemConfigurationNode;
+                // Handlers are detached while the controls are filled so that loading does not
+                // write the values straight back into the configuration.
                 DeleteGridRefreshEvents();
                 if (this._config != null)
                 {
-                    // Handlers are detached while the controls are filled so that loading does not
-                    // write the values straight back into the configuration.
-                    DeleteGridRefreshEvents();
-
                     // The combo box must be filled before its SelectedIndex is set from the stored
                     // mode.
                     InitMe();

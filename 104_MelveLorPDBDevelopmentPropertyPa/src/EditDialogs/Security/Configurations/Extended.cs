@@ -184,14 +184,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
 			set
 			{
 				_config = value as SecuritySystemConfigurationNode;
+				// Handlers are detached before the controls are refilled and preset, so
+				// setting the radio buttons and combo boxes here does not write back into the
+				// config; they are attached again at the end.
 				DeleteGridRefreshEvents();
 				if (_config != null)
 				{
-					// Handlers are detached before the controls are refilled and preset, so
-					// setting the radio buttons and combo boxes here does not write back into the
-					// config; they are attached again at the end.
-					DeleteGridRefreshEvents();
-
 					InitMe();
 					switch (_config.System)
 					{

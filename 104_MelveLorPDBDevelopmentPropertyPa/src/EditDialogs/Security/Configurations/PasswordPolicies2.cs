@@ -82,12 +82,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
             {
                 // Any other object type leaves the field null, and the panel then keeps its
                 // previous control states and saves nothing.
+                //Refrest soll während der Initialisierung unterbunden werden
                 DeleteGridRefreshEvents();
                 _config = value as SecuritySystemConfigurationNode;
                 if (_config != null)
                 {
-                    //Refrest soll während der Initialisierung unterbunden werden
-                    DeleteGridRefreshEvents();
                     InitMe();
                     chkPwdMCLetters.Checked = _config.PasswordMustContainLetters;
                     chkPwdMCDigits.Checked = _config.PasswordMustContainDigits;

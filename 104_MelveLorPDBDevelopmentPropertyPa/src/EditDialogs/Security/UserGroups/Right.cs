@@ -122,14 +122,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
             set
             {
                 this._userGroup = value as UserGroupRightNode;
+                // Handlers are detached while the controls are filled, otherwise loading the
+                // values would write them back into the node and raise the rights ItemCheck
+                // handler.
                 DeleteGridRefreshEvents();
                 if (this._userGroup != null)
                 {
-                    // Handlers are detached while the controls are filled, otherwise loading the
-                    // values would write them back into the node and raise the rights ItemCheck
-                    // handler.
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     // CGlobal.GetStringValue turns the node values into strings for the edit

@@ -40,13 +40,12 @@ public class Common : PropertyDialogBase, IPropertyDialog
             // Any value that is not an ArchiveNode makes _archiveNode null, and the controls then
             // keep whatever they showed before.
             _archiveNode = value as ArchiveNode;
+            // Unhooks the change handlers first so that filling the controls from the node
+            // below is not written back to the node as if it were a user edit; they are hooked
+            // again at the end of this setter.
             DeleteGridRefreshEvents();
             if (_archiveNode != null)
             {
-                // Unhooks the change handlers first so that filling the controls from the node
-                // below is not written back to the node as if it were a user edit; they are hooked
-                // again at the end of this setter.
-                DeleteGridRefreshEvents();
                 InitMe();
 
                 txtName.Value = CGlobal.GetStringValue(_archiveNode.Name);

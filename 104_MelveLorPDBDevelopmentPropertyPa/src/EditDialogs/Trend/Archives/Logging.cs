@@ -161,14 +161,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
                 // A value that is not an ArchiveNode sets the field to null and leaves the
                 // controls as they were.
                 _archiveNode = value as ArchiveNode;
+                // Change handlers are detached while the controls are filled from the node.
+                // Otherwise each assignment below would write back into the node and run input
+                // validation against half-loaded values.
                 DeleteGridRefreshEvents();
                 if (_archiveNode != null)
                 {
-                    // Change handlers are detached while the controls are filled from the node.
-                    // Otherwise each assignment below would write back into the node and run input
-                    // validation against half-loaded values.
-                    DeleteGridRefreshEvents();
-
                     InitMe();
                     // The combo must be filled and selected before ControlSampleMode runs, because
                     // that call reads the selected value.

@@ -123,7 +123,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
                 if (this._trend != null)
                 {
                     this.m_bInitStarted = true;
-                    this.DeleteGridRefreshEvents();
                     this.InitMe();
 
                     // Name

@@ -94,13 +94,12 @@ public class Extended : PropertyDialogBase, IPropertyDialog
             // Anything other than a TrendDataRowObject leaves the page unbound and its controls
             // unchanged.
             _trend = value as TrendDataRowObject;
+            // Write-back handlers are detached while the controls are loaded, so filling them
+            // from the trend doesn't write the same values back into it. They are attached
+            // again at the end of the if block below.
             DeleteGridRefreshEvents();
             if (_trend != null)
             {
-                // Write-back handlers are detached while the controls are loaded, so filling them
-                // from the trend doesn't write the same values back into it. They are attached
-                // again at the end of this block.
-                DeleteGridRefreshEvents();
                 // The combo boxes must be filled before a SelectedIndex is set from the trend's
                 // value.
                 InitMe();

@@ -186,16 +186,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
             {
                 // If the value is not a BitBlockAlarmTypeNode, _alarmNode becomes null and the
                 // controls keep whatever they last showed. Every handler below reads _alarmNode
-                // without a check, so they must stay unhooked in that case.
+                // without a check, so they must stay unhooked in that case. They are also
+                // unhooked while the controls are refilled, so that writing the node's values
+                // into them does not fire TextBoxChanged or ComboBoxChanged and write the same
+                // values straight back into the node. They are hooked again only at the end of
+                // the if block below, once a node is set.
                 DeleteGridRefreshEvents();
                 _alarmNode = value as BitBlockAlarmTypeNode;
                 if (null != _alarmNode)
                 {
-                    // Unhooks the change handlers before the controls are refilled, so that
-                    // writing the node's values into them does not fire TextBoxChanged or
-                    // ComboBoxChanged and write the same values straight back into the node. They
-                    // are hooked again at the end of this block, and only once a node is set.
-                    DeleteGridRefreshEvents();
                     // The combo boxes must be filled before their values are looked up below. On
                     // an empty combo box the lookup finds nothing, and the selection would stay
                     // unset.

@@ -172,15 +172,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value
       {
         // Any object that is not a ValueAlarmTypeNode leaves _alarmNode null. The controls then
         // keep their old contents, and SaveData does nothing.
+        // Unhooks the change handlers before the controls are loaded from the node, so filling
+        // the fields and combo boxes does not write the same values back to the node. They are
+        // hooked again at the end of this setter. The same removal also makes repeated
+        // assignment safe, since removing an unhooked handler has no effect.
         DeleteGridRefreshEvents();
         _alarmNode = value as ValueAlarmTypeNode;
         if (_alarmNode != null)
         {
-          // Unhooks the change handlers before the controls are loaded from the node, so filling
-          // the fields and combo boxes does not write the same values back to the node. They are
-          // hooked again at the end of this setter. The same removal also makes repeated
-          // assignment safe, since removing an unhooked handler has no effect.
-          DeleteGridRefreshEvents();
           InitMe();
           this.txtName.Value = CGlobal.GetStringValue(_alarmNode.Name);
           this.txtComment.Value = CGlobal.GetStringValue(_alarmNode.Comment);

@@ -100,14 +100,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 // Any value other than a ClientConfigurationNode leaves _client null and the
                 // checkboxes unchanged.
+                // Detach the handlers during loading, so the initial Checked values are not
+                // written back into the node. Detaching first also keeps a repeated assignment
+                // from doubling the subscriptions.
                 DeleteGridRefreshEvents();
                 _client = value as ClientConfigurationNode;
                 if (_client != null)
                 {
-                    // Detach the handlers during loading, so the initial Checked values are not
-                    // written back into the node. Detaching first also keeps a repeated assignment
-                    // from doubling the subscriptions.
-                    DeleteGridRefreshEvents();
                     chkOptimizedItemActivation.Checked = _client.OptimizedItemActivation;
                     chkUseIndextextsByUnits.Checked = _client.UnitConversionInTexts;
                     chkPropertyBindingEvaluatesOPCQuality.Checked = _client.PropertyBindingEvaluatesOPCQuality;

@@ -100,12 +100,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_client = value as ClientConfigurationNode;
+				// Detach while filling the lists, so loading does not write back into the
+				// node. Reattach afterwards.
 				DeleteGridRefreshEvents();
 				if(_client!=null)
 				{
-					// Detach while filling the lists, so loading does not write back into the
-					// node. Reattach afterwards.
-					DeleteGridRefreshEvents();
 					InitMe();
 					CreateGridRefreshEvents();
 				}

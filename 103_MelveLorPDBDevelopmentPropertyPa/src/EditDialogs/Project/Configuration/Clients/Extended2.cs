@@ -124,13 +124,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 // daten übernehmen
                 this._client = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.ClientConfigurationNode;
+                // Handlers must be detached before the controls are filled. Otherwise every
+                // assignment below would fire a change event and write the same value straight
+                // back into the client.
                 this.DeleteGridRefreshEvents();
                 if (this._client != null)
                 {
-                    // Handlers must be detached before the controls are filled. Otherwise every
-                    // assignment below would fire a change event and write the same value straight
-                    // back into the client.
-                    this.DeleteGridRefreshEvents();
                     // The combo boxes are refilled on every assignment, so their items must exist
                     // before SelectedIndex is set below.
                     this.InitMe();
@@ -567,12 +566,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 // daten übernehmen
                 this._client = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.ClientConfigurationNode;
+                // Handlers must be detached before the controls are filled, so loading does
+                // not write the same values back into the client.
                 this.DeleteGridRefreshEvents();
                 if (this._client != null)
                 {
-                    // Handlers must be detached before the controls are filled, so loading does
-                    // not write the same values back into the client.
-                    this.DeleteGridRefreshEvents();
                     // The combo boxes are refilled on every assignment, so they contain items
                     // before SelectedIndex is set.
                     this.InitMe();

@@ -159,13 +159,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _system = value as GlobalConfigurationNode;
+                // ValueChanged handlers are detached while the fields are loaded, so filling
+                // them raises no TextBoxChanged. They are attached again after the last field
+                // is set.
                 DeleteGridRefreshEvents();
                 if (_system != null)
                 {
-                    // ValueChanged handlers are detached while the fields are loaded, so filling
-                    // them raises no TextBoxChanged. They are attached again after the last field
-                    // is set.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     txtProjectName.Value = CGlobal.GetStringValue(_system.ProjectName);

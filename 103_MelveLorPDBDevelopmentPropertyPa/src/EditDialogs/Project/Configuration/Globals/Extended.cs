@@ -133,14 +133,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				// A value that is not a GlobalConfigurationNode leaves _system null, the controls
 				// untouched and no handlers attached, so SaveData and OnLeave then do nothing.
 				_system = value as GlobalConfigurationNode;
+				// Handlers are detached before the controls are filled, so writing the loaded
+				// values does not echo back into _system as edits; removing an unattached
+				// delegate is harmless, so a first assignment is fine too.
 				DeleteGridRefreshEvents();
 				if(_system != null)
 				{
-					// Handlers are detached before the controls are filled, so writing the loaded
-					// values does not echo back into _system as edits; removing an unattached
-					// delegate is harmless, so a first assignment is fine too.
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
 					txtCreatedTime.Value = _system.DateCreated.ToRaldeRenDateTimeDisplay();

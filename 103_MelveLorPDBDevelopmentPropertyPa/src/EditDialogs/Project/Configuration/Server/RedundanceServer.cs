@@ -87,13 +87,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _serverProject = value as ServerProjectConfigurationNode;
+                // The write-back handlers are detached while the node's values are loaded.
+                // Otherwise each assignment below would raise ValueChanged and write the value
+                // straight back into the node.
                 DeleteGridRefreshEvents();
                 if (_serverProject != null)
                 {
-                    // The write-back handlers are detached while the node's values are loaded.
-                    // Otherwise each assignment below would raise ValueChanged and write the value
-                    // straight back into the node.
-                    DeleteGridRefreshEvents();
                     chkRedundanceServer.Checked = _serverProject.IsRedundanceEnabled;
                     panel1.Enabled = chkRedundanceServer.Checked;
 

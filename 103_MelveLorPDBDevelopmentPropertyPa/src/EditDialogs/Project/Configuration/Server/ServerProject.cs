@@ -79,15 +79,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 _serverProject = value as ServerProjectConfigurationNode;
 
+                // Handlers are detached while the fields are filled so that loading a node
+                // does not echo each value back into it through TextBoxChanged; they are
+                // reattached only after all four values are set.
                 DeleteGridRefreshEvents();
 
                 if (_serverProject != null)
                 {
-                    // Handlers are detached while the fields are filled so that loading a node
-                    // does not echo each value back into it through TextBoxChanged; they are
-                    // reattached only after all four values are set.
-                    DeleteGridRefreshEvents();
-                    
                     txtName.Value = _serverProject.Name;
                     txtComputerName.Value = _serverProject.ComputerName;
                     txtServerProjectName.Value = _serverProject.ProjectName;

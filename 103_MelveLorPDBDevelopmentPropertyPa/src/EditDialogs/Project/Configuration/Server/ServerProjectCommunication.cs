@@ -152,12 +152,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_client = value as ServerProjectConfigurationNode;
+				// Grid events are detached while the fields are filled, so loading a node does
+				// not write the old control values back into it through TextBoxChanged.
 				DeleteGridRefreshEvents();
 				if (_client != null)
 				{
-                    // Grid events are detached while the fields are filled, so loading a node does
-                    // not write the old control values back into it through TextBoxChanged.
-                    DeleteGridRefreshEvents();
 					InitMe();
                    
                     // A zero in either timeout means no watch: the box is cleared and both fields

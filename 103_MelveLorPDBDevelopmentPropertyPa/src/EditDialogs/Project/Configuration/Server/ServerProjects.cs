@@ -93,13 +93,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         // A value of any other type leaves _client null and the controls unchanged, and SaveData
         // then does nothing.
         _client = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.ServerProjectsConfigurationNode;
+        // Handlers are detached while the controls are loaded, so setting Checked and
+        // SelectedIndex below does not write the same values back into _client; they are
+        // attached again once every control shows the node's state.
         DeleteGridRefreshEvents();
         if (_client != null)
         {
-          // Handlers are detached while the controls are loaded, so setting Checked and
-          // SelectedIndex below does not write the same values back into _client; they are
-          // attached again once every control shows the node's state.
-          DeleteGridRefreshEvents();
           // The lists must be filled before SelectedIndex is set, because the index is looked up
           // among the list entries.
           InitMe();

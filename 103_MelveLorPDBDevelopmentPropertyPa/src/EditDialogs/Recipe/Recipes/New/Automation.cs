@@ -120,13 +120,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 				// Any value that is not a RecipeNode leaves _recipeNode null. The fields then keep
 				// their old contents and SaveData does nothing.
 				_recipeNode = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.RecipeNode;
+				// The change handlers are detached while the fields are filled. Otherwise each
+				// assignment would raise ValueChanged and write the loaded value straight back
+				// into the node.
 				this.DeleteGridRefreshEvents();
 				if (_recipeNode!=null)
 				{
-					// The change handlers are detached while the fields are filled. Otherwise each
-					// assignment would raise ValueChanged and write the loaded value straight back
-					// into the node.
-					this.DeleteGridRefreshEvents();
 					this.txtSaveTriggerItem.Value		= CGlobal.GetStringValue(this._recipeNode.SaveTrigger);
 					this.txtLoadTriggerItem.Value		= CGlobal.GetStringValue(this._recipeNode.LoadTrigger);
 					this.txtReadTriggerItem.Value		= CGlobal.GetStringValue(this._recipeNode.ReadTrigger);

@@ -326,15 +326,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
     {
       set
       {
+        // Handlers are detached while the node's values are copied in, so filling the controls
+        // does not raise change events that would write the same values back to the node or run
+        // the name and text checks.
         DeleteGridRefreshEvents();
         _recipeNode = value as RecipeNode;
         if (_recipeNode != null)
         {
-          // Handlers are detached while the node's values are copied in, so filling the controls
-          // does not raise change events that would write the same values back to the node or run
-          // the name and text checks.
-          DeleteGridRefreshEvents();
-
           this.chkEnabled.Checked         = _recipeNode.DefinitionActive;
           this.txtComment.Value           = CGlobal.GetStringValue(_recipeNode.Comment);
           this.txtName.Value              = CGlobal.GetStringValue(_recipeNode.Name);

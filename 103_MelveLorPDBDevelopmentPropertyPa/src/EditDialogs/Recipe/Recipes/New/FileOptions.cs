@@ -70,14 +70,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
             {
                 // A DataSource that is not a RecipeNode clears the node and leaves the controls
                 // unchanged. SaveData then does nothing.
+                // Model-sync handlers come off first, so filling the controls from a new node
+                // never writes back into it. They go back on only after every control is
+                // filled.
                 DeleteGridRefreshEvents();
                 _recipeNode = value as RecipeNode;
                 if (_recipeNode != null)
                 {
-                    // Model-sync handlers come off first, so filling the controls from a new node
-                    // never writes back into it. They go back on only after every control is
-                    // filled.
-                    DeleteGridRefreshEvents();
                     txtFilePath.Value = CGlobal.GetStringValue(_recipeNode.FilePath);
                     txtFileExtension.Value = CGlobal.GetStringValue(_recipeNode.FileExtension);
                     chkSaveSubRecipes.Checked = _recipeNode.SaveSubRecipes;

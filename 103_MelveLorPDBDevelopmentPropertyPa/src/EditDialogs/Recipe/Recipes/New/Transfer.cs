@@ -65,14 +65,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
             {
                 // Only a RecipeNode is accepted; any other value, or null, leaves the controls
                 // showing their previous contents.
+                // Handlers are detached while the controls are filled, so loading values does
+                // not write them straight back into the node as if the user had changed them.
                 DeleteGridRefreshEvents();
                 _recipeNode = value as RecipeNode;
                 if (_recipeNode != null)
                 {
-                    // Handlers are detached while the controls are filled, so loading values does
-                    // not write them straight back into the node as if the user had changed them.
-                    DeleteGridRefreshEvents();
-
                     txtInitialRecipeName.Value = MelveLor.Development.CGlobal.GetStringValue(_recipeNode.InitialRecipeName);
                     txtInitialRecipeDescription.Value = MelveLor.Development.CGlobal.GetStringValue(_recipeNode.InitialRecipeDescription);
                     chkSaveDirekt.Checked = _recipeNode.SaveChangedValuesDirect;

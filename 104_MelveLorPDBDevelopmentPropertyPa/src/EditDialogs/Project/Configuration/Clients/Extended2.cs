@@ -80,13 +80,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 // A value that is not a ClientConfigurationNode leaves _client null and the
                 // controls unchanged, and SaveData then does nothing.
                 _client = value as ClientConfigurationNode;
+                // Handlers are detached while the controls are filled, so setting them does
+                // not write the loaded values back into the client or mark it changed; they
+                // are attached again only after every control holds the new client's values.
                 DeleteGridRefreshEvents();
                 if (_client != null)
                 {
-                    // Handlers are detached while the controls are filled, so setting them does
-                    // not write the loaded values back into the client or mark it changed; they
-                    // are attached again only after every control holds the new client's values.
-                    DeleteGridRefreshEvents();
                     // The list is rebuilt on every assignment before the selection is set, because
                     // SelectedIndex is looked up from the items present at that time.
                     InitMe();

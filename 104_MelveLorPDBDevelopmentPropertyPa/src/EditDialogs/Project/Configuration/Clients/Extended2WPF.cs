@@ -84,13 +84,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 // Anything that is not a ClientConfigurationNode leaves _client null and the
                 // controls untouched.
                 this._client = value as ClientConfigurationNode;
+                // Handlers are detached while the controls are loaded so that setting them
+                // does not write the same values back into the node; they are reattached after
+                // the last control is set.
                 this.DeleteGridRefreshEvents();
                 if(this._client != null)
                 {
-                    // Handlers are detached while the controls are loaded so that setting them
-                    // does not write the same values back into the node; they are reattached after
-                    // the last control is set.
-                    this.DeleteGridRefreshEvents();
                     // The position combo must be filled before its SelectedIndex is looked up from
                     // the stored value.
                     this.InitMe();

@@ -86,12 +86,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 this._client = value as ClientConfigurationNode;
+                // Detaching first keeps filling the lists from raising SelectionChanged and
+                // writing the values back, and keeps the handlers from being attached twice.
                 this.DeleteGridRefreshEvents();
                 if(this._client != null)
                 {
-                    // Detaching first keeps filling the lists from raising SelectionChanged and
-                    // writing the values back, and keeps the handlers from being attached twice.
-                    this.DeleteGridRefreshEvents();
                     this.InitMe();
                     this.CreateGridRefreshEvents();
                 }

@@ -115,7 +115,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 DeleteGridRefreshEvents();
                 if (_client != null)
                 {
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     chkDisableF1.Checked = _client.EatsF1;

@@ -83,13 +83,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			{
 				// A value of any other type leaves _system null and the page unchanged.
 				_system = value as GlobalConfigurationNode;
+				// The handlers are detached while the combos are refilled, so clearing and
+				// preselecting items never writes back into _system. They are attached again
+				// only after the loaded values are shown.
 				RemoveEvents();
 				if( _system != null )
 				{
-					// The handlers are detached while the combos are refilled, so clearing and
-					// preselecting items never writes back into _system. They are attached again
-					// only after the loaded values are shown.
-					RemoveEvents();
 					InitMe();
 					SetLanguages();
 					AddEvents();

@@ -70,8 +70,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 
 				if (_recipeNode != null)
 				{
-                    DeleteGridRefreshEvents();
-
                     txtFilePath.Value = CGlobal.GetStringValue(_recipeNode.FilePath);
                     txtFileExtension.Value = CGlobal.GetStringValue(_recipeNode.FileExtension);
                    

@@ -66,8 +66,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes.New
 
 				if (_recipeNode != null)
 				{
-                    DeleteGridRefreshEvents();
-
                     txtInitialRecipeName.Value = CGlobal.GetStringValue(_recipeNode.InitialRecipeName);
                     txtInitialRecipeDescription.Value = CGlobal.GetStringValue(_recipeNode.InitialRecipeDescription);
 

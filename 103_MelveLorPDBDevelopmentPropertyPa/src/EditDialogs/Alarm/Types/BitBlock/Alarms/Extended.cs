@@ -142,14 +142,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
                 // Any object that is not a BitBlockAlarmDataRowObject sets the field to null and
                 // leaves the controls showing the previous row's values.
                 _alarm = value as BitBlockAlarmDataRowObject;
+                // Handlers are detached while the new row's values are written into the
+                // controls, so filling the fields raises no ValueChanged writes or checks
+                // against the row. They are attached again only after all six values are set.
                 DeleteGridRefreshEvents();
 
                 if (_alarm != null)
                 {
-                    // Handlers are detached while the new row's values are written into the
-                    // controls, so filling the fields raises no ValueChanged writes or checks
-                    // against the row. They are attached again only after all six values are set.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     txtStateItem.Value = CGlobal.GetStringValue(_alarm.VarState);
                     txtStateItemBitNr.Value = _alarm.VarStateBitNo;

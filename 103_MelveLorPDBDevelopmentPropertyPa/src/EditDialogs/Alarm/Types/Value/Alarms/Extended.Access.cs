@@ -187,15 +187,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 			{
 				// scan object
 				_alarm = value as ValueAlarmDataRowObject;
+				// Value handlers are unhooked while the controls are filled from the data
+				// object. Otherwise each assignment below would raise ValueChanged, run the
+				// input check and write the value straight back into _alarm.
 				this.DeleteGridRefreshEvents();
 				// Any object that is not a ValueAlarmDataRowObject leaves _alarm null. The
 				// controls then keep whatever they showed before, and SaveData does nothing.
 				if (_alarm != null)
 				{
-                    // Value handlers are unhooked while the controls are filled from the data
-                    // object. Otherwise each assignment below would raise ValueChanged, run the
-                    // input check and write the value straight back into _alarm.
-                    this.DeleteGridRefreshEvents();
 					// init dialog
 					InitMe();
 
