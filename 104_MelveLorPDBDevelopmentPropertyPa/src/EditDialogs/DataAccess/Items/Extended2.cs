@@ -85,17 +85,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
         { 
             set 
 			{
-                if (this._item != null)
-                {
-                    DeleteGridRefreshEvents();
-                }
+                // Handlers are detached first so loading the checkboxes does not write values
+                // back into the item; this also detaches DataTypeChanged from the previous item,
+                // if any, before it is attached to the new one.
+                DeleteGridRefreshEvents();
                 this._item = value as DataAccessItemRowObject;
                 if (this._item != null)
                 {
-                    // Handlers are detached first so loading the checkboxes does not write values
-                    // back into the item; this also detaches DataTypeChanged from the same item
-                    // before it is attached again.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
 					chkLogging.Checked = this._item.Logging;
@@ -389,7 +385,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
             this.chkSendFromStart.CheckedChanged -= new EventHandler(CheckBoxChanged);
             this.chkSendToOPCServer.CheckedChanged -= new EventHandler(CheckBoxChanged);
 
-            this._item.DataTypeChanged -= new EventHandler(_item_DataTypeChanged);
+            if (this._item != null)
+                this._item.DataTypeChanged -= new EventHandler(_item_DataTypeChanged);
         }
 
         void TextBoxChanged(object sender, MelveLor.Development.EditControl.ValueChangedEventArgs e)
