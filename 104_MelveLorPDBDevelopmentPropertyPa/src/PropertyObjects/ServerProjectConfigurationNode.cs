@@ -99,12 +99,7 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
 
         public string ProjectNameSlave
         {
-            get
-            {
-                if (this._dataRow["ServerProject"] != DBNull.Value)
-                    return (string)this._dataRow["ServerProject"];
-                return "";
-            }
+            get { return ProjectName; }
             set
             {
                 this._dataRow["ServerProject"] = value;
