@@ -225,8 +225,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
         {
             this.cboSecurity.Enabled = enabled;
             this.txtSQLServerName.Enabled = enabled;
-            this.txtSQLUserName.Enabled = enabled && ComboBoxItemInt32.GetComboBoxValue(this.cboSecurity) != (int)SQLSecurityMode.WindowsNT;
-            this.txtSQLPassword.Enabled = enabled && ComboBoxItemInt32.GetComboBoxValue(this.cboSecurity) != (int)SQLSecurityMode.WindowsNT;
+            bool credentialsEnabled = enabled && ComboBoxItemInt32.GetComboBoxValue(this.cboSecurity) != (int)SQLSecurityMode.WindowsNT;
+            this.txtSQLUserName.Enabled = credentialsEnabled;
+            this.txtSQLPassword.Enabled = credentialsEnabled;
 
             this.chkCptNameInDbName.Enabled = enabled;
             this.numConnectionTimeout.Enabled = enabled;
