@@ -187,15 +187,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
         #region virtual states
         private void SetVirtualStates()
         {
-            if (_drv != null &&_drv.IsVirtualVisible == true)
+            if (_drv != null)
             {
                 // The page is disabled while the channel is virtual, but only if the virtual
-                // option is shown for the channel.
-                Enabled = !(_drv.IsVirtual == true);
-            }
-            else if (_drv != null)
-            {
-                Enabled = true;
+                // option is shown for the channel; otherwise it is enabled.
+                Enabled = !_drv.IsVirtualVisible || !_drv.IsVirtual;
             }
         }
 

@@ -155,15 +155,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
 		#region virtual states
 		private void SetVirtualStates()
 		{
-			if (_drv != null &&_drv.IsVirtualVisible == true)
+			if (_drv != null)
 			{
 				// The page is disabled for a virtual channel, but only when the virtual option is
-				// shown for the channel.
-				Enabled = !(_drv.IsVirtual == true);
-			}
-			else if (_drv != null)
-			{
-				Enabled = true;
+				// shown for the channel; otherwise it is enabled.
+				Enabled = !_drv.IsVirtualVisible || !_drv.IsVirtual;
 			}
 		}
 

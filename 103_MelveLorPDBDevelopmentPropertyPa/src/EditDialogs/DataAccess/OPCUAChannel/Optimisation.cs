@@ -243,7 +243,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 				{
 					// The page is locked only when the channel exposes virtualization. Otherwise it
 					// is enabled, so a lock set by an earlier channel does not remain.
-					this.Enabled = _opc.IsVirtualVisible && _opc.IsVirtual ? false : true;
+					this.Enabled = !_opc.IsVirtualVisible || !_opc.IsVirtual;
 				}
 			}
 
