@@ -82,15 +82,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
                 {
                     InitMe();
                     // Items created as interface items for a process group keep their name; the
-                    // name box is read-only for them.
-                    if (_item.DataPage.SubGroups != null && _item.DataPage.SubGroups.Functions == EditFunctions.InterfaceItemForProcessGroup)
-                    {
-                        txtName.ReadOnly = true;
-                    }
-                    else
-                    {
-                        txtName.ReadOnly = false;
-                    }
+                    // name box is read-only for them and editable for every other item.
+                    txtName.ReadOnly = _item.DataPage.SubGroups != null && _item.DataPage.SubGroups.Functions == EditFunctions.InterfaceItemForProcessGroup;
                     txtName.Value = CGlobal.GetStringValue(_item.Name);
                     txtItemAccess.Value = CGlobal.GetStringValue(_item.ItemAccess);
                     txtText.Value = CGlobal.GetStringValue(_item.LocalizedText);
