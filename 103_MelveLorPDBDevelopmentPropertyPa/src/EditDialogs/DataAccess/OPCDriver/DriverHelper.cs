@@ -17,7 +17,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
 		ConfigEntryDictionary _configEntryDictionary;
 		/// <summary>
 		/// One shared instance for all pages; it is null until CreateInstance runs and again after
-		/// any Dispose.
+		/// the current instance is disposed.
 		/// </summary>
 		private static DriverHelper _instance;
 

@@ -34,7 +34,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
 		{
 			InitializeComponent();
 
-			// The height is fixed here and overrides the designer size of 667.
+			// The height is computed here and overrides the designer size of 667: the top of
+			// panelRaldeRen plus the height of panelLDAP, but at least 200.
 			this.Height = Math.Max(200, panelRaldeRen.Top + panelLDAP.Height);
 
 			CreateEvents();
