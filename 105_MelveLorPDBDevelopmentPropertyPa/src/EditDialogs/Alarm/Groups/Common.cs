@@ -132,6 +132,7 @@ public class Common : PropertyDialogBase, IPropertyDialog
 		{
 			// A value that is not an AlarmGroupNode sets the node to null and leaves the fields
 			// showing the previous data.
+			DeleteGridRefreshEvents();
 			_alarmGroupNode = value as AlarmGroupNode;
 			if (_alarmGroupNode != null)
 			{
