@@ -174,6 +174,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Groups
             {
                 // A value that is not an AlarmGroupNode leaves _alarmGroupNode null and the fields
                 // keep whatever the previous node showed.
+                DeleteGridRefreshEvents();
                 _alarmGroupNode = value as AlarmGroupNode;
                 if (_alarmGroupNode != null)
                 {
