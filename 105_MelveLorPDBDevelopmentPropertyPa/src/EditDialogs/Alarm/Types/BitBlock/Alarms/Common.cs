@@ -151,6 +151,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
                 // Any other type gives null here, and the page then keeps showing whatever it
                 // showed before.
                 this._alarm = value as BitBlockAlarmDataRowObject;
+                this.DeleteGridRefreshEvents();
 
                 if (this._alarm != null) {
                     // Detaches the change handlers before the controls are filled, so loading the
