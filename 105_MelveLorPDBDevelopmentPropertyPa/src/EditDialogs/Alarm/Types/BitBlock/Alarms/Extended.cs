@@ -168,6 +168,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
 				// controls keep their previous values. SaveData then does nothing until a valid
 				// record is assigned.
 				_alarm = value as VWProvider.PropertyPages.PropertyObjects.BitBlockAlarmDataRowObject;
+				DeleteGridRefreshEvents();
 
 				if (_alarm != null)
 				{
