@@ -91,6 +91,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 				// A value of any other type, or null, sets the alarm reference to null and leaves
 				// the controls untouched.
 				this._alarm = value as ValueAlarmDataRowObject;
+				this.DeleteGridRefreshEvents();
 
 				if (this._alarm != null) {
                     // Detaching also makes repeated assignments safe: each call removes the
