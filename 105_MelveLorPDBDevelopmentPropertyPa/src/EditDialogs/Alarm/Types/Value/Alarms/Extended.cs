@@ -174,6 +174,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 					// user edit; calling DeleteGridRefreshEvents first keeps repeated DataSource
 					// sets from adding the handler twice.
 					CreateGridRefreshEvents();
+				} else {
+					DeleteGridRefreshEvents();
 				}
 			}
 		}
