@@ -156,6 +156,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value
             {
                 // A DataSource that is not a ValueAlarmTypeNode sets the field to null and leaves
                 // the lists as they were; SaveData then does nothing.
+                DeleteGridRefreshEvents();
                 _alarmNode = value as ValueAlarmTypeNode;
                 if (_alarmNode != null)
                 {
