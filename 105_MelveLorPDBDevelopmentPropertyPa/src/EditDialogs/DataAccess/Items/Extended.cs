@@ -77,6 +77,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
 				// Anything that is not a DataAccessItemRowObject yields null and leaves the
 				// controls unchanged. The previous item is no longer referenced, though.
 				_item = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.DataAccessItemRowObject;
+				DeleteGridRefreshEvents();
 
 				if (_item != null)
 				{
