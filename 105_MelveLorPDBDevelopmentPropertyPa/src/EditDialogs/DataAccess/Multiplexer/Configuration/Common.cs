@@ -65,8 +65,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
             set
             {
                 // A value that is not a MultiplexerConfigurationNode leaves the node null. The
-                // grid is then not filled and SaveData does nothing.
+                // grid is then left empty and SaveData does nothing.
                 _multiplexerConfigurationNode = value as MultiplexerConfigurationNode;
+                grdMultiplexActiveState.Rows.Count = grdMultiplexActiveState.Rows.Fixed;
                 if (_multiplexerConfigurationNode != null)
                 {
                     InitMe();
@@ -105,8 +106,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
         private void FillTheList()
         {
             // Fills only while the grid holds just its fixed header rows, so setting DataSource
-            // again does not append a second copy of every entry. The flip side is that a later
-            // node is never shown once rows exist.
+            // again does not append a second copy of every entry. DataSource clears the rows
+            // first, so a later node replaces the earlier one.
             if (grdMultiplexActiveState.Rows.Count == grdMultiplexActiveState.Rows.Fixed &&
                 _multiplexerConfigurationNode.MultiplexerStateEntries != null &&
                 _multiplexerConfigurationNode.MultiplexerStateEntries.Length > 0)
