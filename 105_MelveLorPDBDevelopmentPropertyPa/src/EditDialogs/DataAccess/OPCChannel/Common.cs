@@ -179,9 +179,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 					txtOPCServerName.Value = Development.CGlobal.GetStringValue(_opc.OPCServerName);
 					txtComputerName.Value = Development.CGlobal.GetStringValue(_opc.ComputerName);
                txtDescription.Value = Development.CGlobal.GetStringValue(_opc.Description);
-               // Separator is converted with ToString first, which throws if the channel has no
-               // separator.
-               txtSeparator.Value = Development.CGlobal.GetStringValue(_opc.Separator.ToString());
+               // Separator is passed as is, so a channel without a separator shows an empty field.
+               txtSeparator.Value = Development.CGlobal.GetStringValue(_opc.Separator);
                txtComment.Value = Development.CGlobal.GetStringValue(_opc.Comment);
                chkEnabled.Checked = _opc.DefinitionActive;
 					txtBrowser.Value = Development.CGlobal.GetStringValue(_opc.Browser);
@@ -240,7 +239,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 						// RaldeRen class, or when it switches class and the new device names a
 						// development file; a switch to a device without one keeps the
 						// configuration.
-						if (bOldRaldeRenOPCServer != DevicesHelper2.IsMelveLorOPCServer(fSearchDevice.DeviceProperties.DevelopmentFile))
+						if (bOldRaldeRenOPCServer != DevicesHelper2.IsMelveLorOPCServer(fSearchDevice.DeviceProperties.Name))
 						{
 							if (fSearchDevice.DeviceProperties.DevelopmentFile != null && fSearchDevice.DeviceProperties.DevelopmentFile.Length != 0)
 							{
