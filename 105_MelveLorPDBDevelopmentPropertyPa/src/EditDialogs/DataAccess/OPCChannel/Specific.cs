@@ -165,8 +165,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 
         #region Dispose
         /// <summary>
-        /// Unhooks the event handlers and the DriverHelper subscriptions. Dispose below does not
-        /// call it, so whoever owns the page must call it.
+        /// Unhooks the event handlers and the DriverHelper subscriptions. Dispose below calls it.
         /// </summary>
         private void DisposeObjects(bool disposing)
         {
@@ -179,6 +178,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 
         protected override void Dispose(bool disposing)
         {
+            DisposeObjects(disposing);
+
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -398,8 +399,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         /// Walks the child Branches recursively. A branch with MaxOccurs is added once for each
         /// occurrence, with indexes 1 through MaxOccurs. For example, MaxOccurs="3" creates
         /// sections 1, 2 and 3, each with its own tree heading and parameter set. The sub-branches
-        /// are then read only under the last section created (sectionProjectFile) and under the
-        /// unchanged newparent, not under each occurrence.
+        /// are read under each occurrence's section and tree heading.
         /// </summary>
         private void ReadConfiguration(MyNode treenode, XmlNode branchStartNode, XmlNode parentSectionProjectFile)
         {
@@ -418,17 +418,16 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
                     for (int i = 1; i <= Convert.ToInt32(maxOccurs.Value); ++i)
                     {
                         sectionProjectFile = DriverHelper.Instance.AddSection(parentSectionProjectFile, TryToGetProjectFileIdentifier(branchNode), i);
-                        TryToAddParameters(treenode, branchNode, parentSectionProjectFile, sectionProjectFile);
+                        newparent = TryToAddParameters(treenode, branchNode, parentSectionProjectFile, sectionProjectFile);
+                        ReadConfiguration(newparent, branchNode, sectionProjectFile);
                     }
                 }
                 else
                 {
                     sectionProjectFile = DriverHelper.Instance.AddSection(parentSectionProjectFile, TryToGetProjectFileIdentifier(branchNode), 0);
                     newparent = TryToAddParameters(treenode, branchNode, parentSectionProjectFile, sectionProjectFile);
+                    ReadConfiguration(newparent, branchNode, sectionProjectFile);
                 }
-                // For a MaxOccurs branch, newparent still holds its previous value, so the
-                // children of that branch attach to the outer tree node.
-                ReadConfiguration(newparent, branchNode, sectionProjectFile);
             }
         }
 
