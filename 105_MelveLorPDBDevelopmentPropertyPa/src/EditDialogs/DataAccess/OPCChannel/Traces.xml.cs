@@ -222,94 +222,94 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
                 switch (s)
                 {
                     case "ICallrItemConfigOn":
-                        chkICallrItemConfigOn.Enabled = false;
+                        chkICallrItemConfigOn.Visible = false;
                         break;
                     case "ICallrItemMgtOn":
-                        chkICallrItemMgtOn.Enabled = false;
+                        chkICallrItemMgtOn.Visible = false;
                         break;
                     case "ICallrProgramGroupOn":
-                        chkICallrProgramGroupOn.Enabled = false;
+                        chkICallrProgramGroupOn.Visible = false;
                         break;
                     case "ICallrProgramOn":
-                        chkICallrProgramOn.Enabled = false;
+                        chkICallrProgramOn.Visible = false;
                         break;
                     case "chkICallrServerOn":
-                        chkICallrServerOn.Enabled = false;
+                        chkICallrServerOn.Visible = false;
                         break;
                     case "chkIConnectionPointContainerOn":
-                        chkIConnectionPointContainerOn.Enabled = false;
+                        chkIConnectionPointContainerOn.Visible = false;
                         break;
                     case "chkIDataObjectOn":
-                        chkIDataObjectOn.Enabled = false;
+                        chkIDataObjectOn.Visible = false;
                         break;
                     case "chkIEnumOPCItemAttributesOn":
-                        chkIEnumOPCItemAttributesOn.Enabled = false;
+                        chkIEnumOPCItemAttributesOn.Visible = false;
                         break;
                     case "chkInitItemsOn":
-                        chkInitItemsOn.Enabled = false;
+                        chkInitItemsOn.Visible = false;
                         break;
                     case "chkInitPLCHeaderOn":
-                        chkInitPLCHeaderOn.Enabled = false;
+                        chkInitPLCHeaderOn.Visible = false;
                         break;
                     case "chkInitPortOn":
-                        chkInitPortOn.Enabled = false;
+                        chkInitPortOn.Visible = false;
                         break;
                     case "chkIOPCAdviseSinkOn":
-                        chkIOPCAdviseSinkOn.Enabled = false;
+                        chkIOPCAdviseSinkOn.Visible = false;
                         break;
                     case "chkIOPCAsyncIO2On":
-                        chkIOPCAsyncIO2On.Enabled = false;
+                        chkIOPCAsyncIO2On.Visible = false;
                         break;
                     case "chkIOPCAsyncIOOn":
-                        chkIOPCAsyncIOOn.Enabled = false;
+                        chkIOPCAsyncIOOn.Visible = false;
                         break;
                     case "chkIOPCCommonOn":
-                        chkIOPCCommonOn.Enabled = false;
+                        chkIOPCCommonOn.Visible = false;
                         break;
                     case "chkIOPCDataCallbackOn":
-                        chkIOPCDataCallbackOn.Enabled = false;
+                        chkIOPCDataCallbackOn.Visible = false;
                         break;
                     case "chkIOPCGroupStateMgtOn":
-                        chkIOPCGroupStateMgtOn.Enabled = false;
+                        chkIOPCGroupStateMgtOn.Visible = false;
                         break;
                     case "chkIOPCItemMgtOn":
-                        chkIOPCItemMgtOn.Enabled = false;
+                        chkIOPCItemMgtOn.Visible = false;
                         break;
                     case "chkIOPCItemPropertiesOn":
-                        chkIOPCItemPropertiesOn.Enabled = false;
+                        chkIOPCItemPropertiesOn.Visible = false;
                         break;
                     case "chkIOPCPublicGroupStateMgtOn":
-                        chkIOPCPublicGroupStateMgtOn.Enabled = false;
+                        chkIOPCPublicGroupStateMgtOn.Visible = false;
                         break;
                     case "chkIOPCServerOn":
-                        chkIOPCServerOn.Enabled = false;
+                        chkIOPCServerOn.Visible = false;
                         break;
                     case "chkIOPCServerPublicGroupsOn":
-                        chkIOPCServerPublicGroupsOn.Enabled = false;
+                        chkIOPCServerPublicGroupsOn.Visible = false;
                         break;
                     case "chkIOPCShutdownOn":
-                        chkIOPCShutdownOn.Enabled = false;
+                        chkIOPCShutdownOn.Visible = false;
                         break;
                     case "chkIOPCSyncIOOn":
-                        chkIOPCSyncIOOn.Enabled = false;
+                        chkIOPCSyncIOOn.Visible = false;
                         break;
                     case "chkIPersistFileOn":
-                        chkIPersistFileOn.Enabled = false;
+                        chkIPersistFileOn.Visible = false;
                         break;
                     case "chkIVWOPCCfgServerOn":
-                        chkIVWOPCCfgServerOn.Enabled = false;
+                        chkIVWOPCCfgServerOn.Visible = false;
                         break;
                     case "chkIVWOPCItemStructOn":
-                        chkIVWOPCItemStructOn.Enabled = false;
+                        chkIVWOPCItemStructOn.Visible = false;
                         break;
                     case "chkIVWOPCSimIOOn":
-                        chkIVWOPCSimIOOn.Enabled = false;
+                        chkIVWOPCSimIOOn.Visible = false;
                         break;
                     case "chkPLCReadOn":
-                        chkPLCReadOn.Enabled = false;
+                        chkPLCReadOn.Visible = false;
                         break;
                     case "chkPLCWriteOn":
-                        chkPLCWriteOn.Enabled = false;
+                        chkPLCWriteOn.Visible = false;
                         break;
                 }
             }
@@ -540,6 +540,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         /// </summary>
         protected override void Dispose( bool disposing )
         {
+            DisposeObjects(disposing);
             if( disposing )
             {
                 // components holds the tool tip, so disposing it releases the tool tip as well.
