@@ -368,7 +368,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
                         // add the section an get the xmlnode for the parameter
                         sectionProjectFile = DriverHelper.Instance.AddSection(parentSectionProjectFile, TryToGetProjectFileIdentifier(specificNode), index);
                         // add the section an get the xmlnode for the parameter
-                        TryToAddParameters(treenode, specificNode, parentSectionProjectFile, sectionProjectFile);
+                        parentOfParameter = TryToAddParameters(treenode, specificNode, parentSectionProjectFile, sectionProjectFile);
+
+                        // any sub section add recursive
+                        ReadConfiguration(parentOfParameter, specificNode, sectionProjectFile);
                     }
                 }
                 else
@@ -379,10 +382,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
 
                     // add the section an get the xmlnode for the parameter
                     parentOfParameter = TryToAddParameters(treenode, specificNode, parentSectionProjectFile, sectionProjectFile);
-                }
 
-                // any sub section add recursive
-                ReadConfiguration(parentOfParameter, specificNode, sectionProjectFile);
+                    // any sub section add recursive
+                    ReadConfiguration(parentOfParameter, specificNode, sectionProjectFile);
+                }
             }
         }
 
