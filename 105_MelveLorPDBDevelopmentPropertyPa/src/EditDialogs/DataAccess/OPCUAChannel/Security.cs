@@ -78,6 +78,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			set
 			{
                 _opc = value as OPCUAChannelNode;
+                DeleteGridRefreshEvents();
                 if (_opc != null)
 				{
 					// Handlers come off before the fill, so setting each control from the node
