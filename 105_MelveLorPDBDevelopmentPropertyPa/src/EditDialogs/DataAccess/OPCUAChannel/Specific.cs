@@ -513,7 +513,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 					{
 						sectionProjectFile = DriverHelper.Instance.AddSection(parentSectionProjectFile, TryToGetProjectFileIdentifier(branchNode), i);
 						
-						TryToAddParameters(treenode, branchNode, parentSectionProjectFile, sectionProjectFile);
+						aNode = TryToAddParameters(treenode, branchNode, parentSectionProjectFile, sectionProjectFile);
+						//rekursiv die weiteren Knoten durchsuchen
+						ReadConfiguration(aNode, branchNode, sectionProjectFile);
 					}
 				}
 				else
@@ -521,9 +523,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 					sectionProjectFile = DriverHelper.Instance.AddSection(parentSectionProjectFile, TryToGetProjectFileIdentifier(branchNode), 0);
 
 					aNode = TryToAddParameters(treenode, branchNode, parentSectionProjectFile, sectionProjectFile);
+					//rekursiv die weiteren Knoten durchsuchen
+					ReadConfiguration(aNode, branchNode, sectionProjectFile);
 				}
-				//rekursiv die weiteren Knoten durchsuchen
-				ReadConfiguration(aNode, branchNode, sectionProjectFile);
 			}
 		}
 
@@ -1115,8 +1117,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 				
 				if (node != null)
 				{
-					// Handlers on the shared DriverHelper instance are added on every non-null
-					// assignment, including when the same node is assigned again.
+					// Handlers on the shared DriverHelper instance are registered on every non-null
+					// assignment, replacing any earlier registration of this page.
 					CreateManageData();
 					//testen ob es sich um ein neues Selektierte Objekt handelt
 					if (node != _opc)
@@ -1173,6 +1175,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 		/// </summary>
 		private void CreateManageData()
 		{
+			DriverHelper.Instance.SetDefaultValues -= new EventHandler(Instance_SetDefaultValues);
+			DriverHelper.Instance.DriverChanged -= new EventHandler(Instance_DriverChanged);
 			DriverHelper.Instance.SetDefaultValues += new EventHandler(Instance_SetDefaultValues);
 			DriverHelper.Instance.DriverChanged += new EventHandler(Instance_DriverChanged);
 		}
@@ -1262,6 +1266,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 		{
 			if( disposing )
 			{
+				if (DriverHelper.Instance != null)
+				{
+					DriverHelper.Instance.SetDefaultValues -= new EventHandler(Instance_SetDefaultValues);
+					DriverHelper.Instance.DriverChanged -= new EventHandler(Instance_DriverChanged);
+				}
 				if(components != null)
 					components.Dispose();
 			}
