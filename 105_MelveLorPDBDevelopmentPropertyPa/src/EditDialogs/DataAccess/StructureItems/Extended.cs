@@ -135,6 +135,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
 				// A value of any other type leaves _struMember null, and the controls keep
 				// whatever they showed before.
 				_struMember = value as DataAccessStrucMembersRowObject;
+				DeleteGridRefreshEvents();
 				if( _struMember != null )
 				{
 					// Detach the change handlers before loading so that filling the controls from
