@@ -116,6 +116,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 			{
 				// Any other object type sets the field to null, and SaveData then does nothing.
 				_unitclass = value as UnitClassVDNode;
+				DeleteGridRefreshEvents();
 				if (_unitclass != null)
 				{
 					// Handlers are detached while the node's values are loaded, so that loading
