@@ -24,6 +24,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 			set
 			{
 				_unit = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.DataAccessUnitLD;
+				this.DeleteGridRefreshEvents();
 				// If the value is not a DataAccessUnitLD, _unit becomes null and the controls keep
 				// their previous contents.
 				if (_unit != null)
