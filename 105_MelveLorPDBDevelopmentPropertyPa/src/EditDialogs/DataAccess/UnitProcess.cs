@@ -177,11 +177,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 
         public object DataSource
         {
-            // A value that is not a DataAccessUnitVD sets _unit to null and leaves the controls
-            // and their handlers as they were.
+            // A value that is not a DataAccessUnitVD sets _unit to null, leaves the controls
+            // as they were and detaches their handlers.
             set
             {
                 _unit = value as DataAccessUnitVD;
+                DeleteGridRefreshEvents();
 
                 if (_unit != null)
                 {
