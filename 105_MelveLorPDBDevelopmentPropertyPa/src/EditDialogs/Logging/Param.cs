@@ -197,7 +197,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
         /// </summary>
         private void FillDatasourceTypes()
         {
-            if (this.cboType.Items.Count == 0)
+            if (this.cboType.Items.Count == 0 && this._Param.Configuration != null)
             {
                 ComboBoxItemInt32.FillComboBoxEnums(this.cboType, this._Param.Configuration["Type"].EnumerationValues.ToArray());
             }
@@ -243,6 +243,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
                     // _Param.
                     editControl.Value = myText.Text;
                     editControl.ParamNames = myText.Paramnames;
+                    editControl.Tag = myText.Paramnames;
                 }
             }
         }
