@@ -26,6 +26,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         private Button btnSelectAll;
         private CheckedListBox lstBitItems;
         private Label lblCaption;
+
+        /// <summary>
+        /// Set while check states are changed in code, so the list's handler stays quiet.
+        /// </summary>
+        private bool m_SettingChecks;
         #endregion
 
         #region Constructors
@@ -64,7 +69,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         {
             this.btnDeselectAll.Click += new EventHandler(btnDeselectAll_Click);
             this.btnSelectAll.Click += new EventHandler(btnSelectAll_Click);
-            this.lstBitItems.SelectedValueChanged += new EventHandler(lstBitItems_SelectedValueChanged);
+            this.lstBitItems.ItemCheck += new ItemCheckEventHandler(lstBitItems_ItemCheck);
             this.Resize += new EventHandler(ClientListBox_Resize);
         }
 
@@ -118,6 +123,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             this.ValueHasChanged();
         }
 
+        private void lstBitItems_ItemCheck(object sender, ItemCheckEventArgs e)
+        {
+            if (!m_SettingChecks && this.IsHandleCreated)
+            {
+                // The new check state is applied after this event, so the notification is deferred.
+                this.BeginInvoke(new MethodInvoker(this.ValueHasChanged));
+            }
+        }
+
         /// <summary>
         /// delete events
         /// </summary>
@@ -125,7 +139,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         {
             this.btnDeselectAll.Click -= new EventHandler(btnDeselectAll_Click);
             this.btnSelectAll.Click -= new EventHandler(btnSelectAll_Click);
-            this.lstBitItems.SelectedValueChanged -= new EventHandler(lstBitItems_SelectedValueChanged);
+            this.lstBitItems.ItemCheck -= new ItemCheckEventHandler(lstBitItems_ItemCheck);
             this.Resize -= new EventHandler(ClientListBox_Resize);
         }
         #endregion
@@ -222,15 +236,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         /// </summary>
         private void SetBitValues()
         {
+            m_SettingChecks = true;
             for (int i = 0; i < lstBitItems.Items.Count; i++)
             {
                 ListBoxItem item = lstBitItems.Items[i] as ListBoxItem;
                 if (item != null)
                 {
-                    // An item is checked if it shares any bit with the mask. For example, an item
-                    // with value 6 and a mask of 2 is checked, and reading ClientValue back then
-                    // gives 6. An item with value 0 is never checked.
-                    if (Convert.ToBoolean(item.DisplayValue & m_ClientValue))
+                    // An item is checked only if the mask contains all of its bits. For example, an
+                    // item with value 6 and a mask of 2 is not checked. An item with value 0 is never checked.
+                    if (item.DisplayValue != 0 && (item.DisplayValue & m_ClientValue) == item.DisplayValue)
                     {
                         lstBitItems.SetItemCheckState(i,CheckState.Checked);
                     }
@@ -241,6 +255,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 }
                 
             }
+            m_SettingChecks = false;
         }
 
         /// <summary>
@@ -270,9 +285,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         private void TryToSelect(CheckState checkstate)
         {
             // One SelectionChanged is raised for the whole batch, and only if at least one item
-            // actually changed state. SetItemCheckState does not change the selection, so the
-            // list's handler does not fire here.
+            // actually changed state. The flag keeps the list's handler from firing for each
+            // item here.
             bool fire = false;
+            m_SettingChecks = true;
 
             for (int i = 0; i < lstBitItems.Items.Count; i++)
             {
@@ -282,6 +298,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                     fire = true;
                 }
             }
+
+            m_SettingChecks = false;
 
             if (fire)
             {
