@@ -111,6 +111,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                     {
                         this.chkMaxReconnect.Checked = true;
                     }
+                    else
+                    {
+                        this.chkMaxReconnect.Checked = false;
+                    }
                     this.EnableReconnectOnError(this._client.ReconnectOnError);
                     this.chkReconnectOnError.Checked = this._client.ReconnectOnError;
                     this.numMaxReconnect.Value = this._client.MaxReconnect;
@@ -132,6 +136,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                     if (flag5)
                     {
                         this.chkCountAttemptByReconnectOnStart.Checked = true;
+                    }
+                    else
+                    {
+                        this.chkCountAttemptByReconnectOnStart.Checked = false;
                     }
                     this.EnableCountAttemptByReconnectOnStart(this.chkCountAttemptByReconnectOnStart.Checked);
                     this.numCountAttemptByReconnectOnStart.Enabled = !this.chkCountAttemptByReconnectOnStart.Checked;
