@@ -137,6 +137,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         {
             set
             {
+                DeleteGridRefreshEvents();
                 _client = value as ClientConfigurationNode;
                 // A value that is not a ClientConfigurationNode leaves _client null and the
                 // checkboxes unchanged; SaveData then does nothing.
