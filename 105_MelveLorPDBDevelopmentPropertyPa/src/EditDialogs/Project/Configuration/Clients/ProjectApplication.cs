@@ -133,6 +133,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         {
             set
             {
+                DeleteGridRefreshEvents();
+
                 // A value that is not a ClientConfigurationNode makes _client null; the controls
                 // then keep their old contents and no handlers are attached.
                 _client = value as ClientConfigurationNode;
