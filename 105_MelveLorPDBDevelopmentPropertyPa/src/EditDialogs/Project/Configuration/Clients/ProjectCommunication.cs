@@ -141,6 +141,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
       set
       {
         this._client = value as ServerProjectConfigurationNode;
+        this.DeleteGridRefreshEvents();
         if (this._client != null)
         {
           // Detach the write-back handlers first, so filling the controls below does not write
@@ -171,6 +172,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
           {
             this.chkMaxReconnect.Checked = true;
           }
+          else
+          {
+            this.chkMaxReconnect.Checked = false;
+          }
           this.EnableReconnectOnError(this._client.ReconnectOnError);
           this.chkReconnectOnError.Checked = this._client.ReconnectOnError;
           // This runs after the checkbox handlers have reset the field, so the stored count wins
@@ -180,6 +185,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
           if (this._client.ConnectionAttempts == -1)
           {
             this.chkCountAttemptByReconnectOnStart.Checked = true;
+          }
+          else
+          {
+            this.chkCountAttemptByReconnectOnStart.Checked = false;
           }
           // This resets the field to -1 or 1, so the stored attempt count has to be written after
           // it, on line 170.
