@@ -45,6 +45,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 				{
 				_serverPrjCfg = value as ServerProjectConfigurationNode;
+				DeleteGridRefreshEvents();
 				if(_serverPrjCfg != null)
 					{
 					// Detach the change handlers while loading values, so assigning the stored
