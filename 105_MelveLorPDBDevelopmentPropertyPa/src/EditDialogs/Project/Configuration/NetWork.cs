@@ -140,9 +140,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             else
             {
                 // Tag holds the address that was stashed when redundancy was switched off. If
-                // redundancy is switched on without a prior switch-off, Tag is unset and that
-                // value is written to the field.
-                txtBindToNICSlave.Value = txtBindToNICSlave.Tag;
+                // redundancy is switched on without a prior switch-off, Tag is unset and the
+                // field keeps its current value.
+                if (txtBindToNICSlave.Tag != null)
+                    txtBindToNICSlave.Value = txtBindToNICSlave.Tag;
             }
             txtBindToNICSlave.Enabled = _serverProject.IsRedundanceEnabled;
         }
