@@ -380,7 +380,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				{
 					if (lvItem.SubItems != null)
 					{
+						// Highlighting a row only pre-fills the hand-entry name; the node keeps
+						// the checked project until the name is edited by hand.
+						txtServerProjectName.ValueChanged -= new ValueChangedEventHandler(TextBoxChanged);
 						txtServerProjectName.Value = lvItem.SubItems[0].Text;
+						if (_serverProject != null)
+						{
+							txtServerProjectName.ValueChanged += new ValueChangedEventHandler(TextBoxChanged);
+						}
 					}
 				}
 
