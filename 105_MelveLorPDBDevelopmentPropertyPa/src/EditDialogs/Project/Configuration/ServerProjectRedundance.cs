@@ -130,10 +130,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
       set
       {
         _serverProject = value as ServerProjectConfigurationNode;
+        // Alte Events freigeben
+        this.DeleteGridRefreshEvents();
         if (_serverProject != null)
         {
-          // Alte Events freigeben
-          this.DeleteGridRefreshEvents();
 
           // chkRedundanceServer_CheckedChanged stays hooked, so this assignment can run it: it
           // writes IsRedundanceEnabled back and may move the slave computer name into Tag. The
@@ -284,7 +284,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             
       // The blanked or restored name above already reached the node through TextBoxChanged when
       // the grid handlers are hooked.
-      this._serverProject.IsRedundanceEnabled = chkRedundanceServer.Checked;
+      if (this._serverProject != null)
+        this._serverProject.IsRedundanceEnabled = chkRedundanceServer.Checked;
 
       panel1.Enabled = chkRedundanceServer.Checked;
       }
