@@ -416,7 +416,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			EditControl editRespons;
 			editRespons = sender as EditControl;
 			
-			if ( editRespons != null )
+			if ( editRespons != null && _recipeNode != null )
 			{
 				// Each field is matched by reference to the node property it edits. Any new field
 				// must be added to this chain and to the attach and detach lists.
