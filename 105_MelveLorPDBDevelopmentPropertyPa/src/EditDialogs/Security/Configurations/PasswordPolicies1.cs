@@ -119,6 +119,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
                 // the controls keep their previous values; later edits are then ignored by
                 // SaveData.
                 _config = value as SecuritySystemConfigurationNode;
+                DeleteGridRefreshEvents();
 
                 if (_config != null)
                 {
