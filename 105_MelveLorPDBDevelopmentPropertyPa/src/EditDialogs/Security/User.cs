@@ -91,7 +91,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
                     // Unhook the write-back handlers before loading the controls, so filling them
                     // from the record does not write the values straight back or raise duplicate
                     // notices.
-                    DeleteGridRefreshEvents();
+                    DeleteEvents();
 
                     InitMe();
 
