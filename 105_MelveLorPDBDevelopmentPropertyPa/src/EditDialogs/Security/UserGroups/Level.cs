@@ -120,6 +120,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
             {
                 // Anything other than a UserGroupLevelNode leaves _userGroup null, and the
                 // controls keep their previous contents.
+                DeleteGridRefreshEvents();
                 _userGroup = value as UserGroupLevelNode;
 
                 if (_userGroup != null)
