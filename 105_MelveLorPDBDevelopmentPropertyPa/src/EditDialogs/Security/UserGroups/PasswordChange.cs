@@ -167,7 +167,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
             EditControl edcSender = sender as EditControl;
             // Each field has a 0 to Int32.MaxValue limit check in the designer, so Convert.ToInt32
             // stays in range for accepted values.
-            if (edcSender != null)
+            if (edcSender != null && _userGroup != null)
                 if (edcSender == numMinimumPasswordAge)
                     _userGroup.MinimumPasswordAge = Convert.ToInt32(edcSender.Value);
                 else if (edcSender == numRenewPasswordHintTime)
