@@ -139,6 +139,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
 
           CreateGridRefreshEvents();
         }
+        else
+        {
+          DeleteGridRefreshEvents();
+        }
       }
     }
 
