@@ -155,6 +155,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
 		{
 		  // Anything that is not an ArchiveNode, including null, leaves _archiveNode null; the
 		  // controls then keep their old values and SaveData does nothing.
+		  DeleteGridRefreshEvents();
 		  _archiveNode = value as ArchiveNode;
 		  if (_archiveNode != null)
 		  {
