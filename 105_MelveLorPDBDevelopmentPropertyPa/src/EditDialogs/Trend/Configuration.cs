@@ -116,6 +116,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend
                 // Any value that is not a TrendConfigurationNode, null included, clears
                 // _configNode, but the controls keep the values they last showed.
                 this._configNode = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.TrendConfigurationNode;
+				DeleteGridRefreshEvents();
 				if (this._configNode != null)
 				{
 					// Handlers are removed while the box is filled, so loading a value is not
@@ -137,8 +138,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend
 
         public void SaveData()
 		{
-            // Throws if DataSource was never given a TrendConfigurationNode, and OnLeave reaches
-            // this method too.
+            // Throws if DataSource was never given a TrendConfigurationNode; OnLeave calls this
+            // method only while a node is loaded.
             this._configNode.ApplyChanges();
 		}
 
@@ -169,7 +170,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend
 		protected override void OnLeave(EventArgs e)
 		{
 			// Leaving the page commits its pending changes before the base leave handling runs.
-			this.SaveData();
+			if (this._configNode != null)
+				this.SaveData();
 			base.OnLeave(e);
 		}
 
