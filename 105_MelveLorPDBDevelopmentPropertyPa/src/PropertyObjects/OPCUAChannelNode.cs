@@ -23,9 +23,10 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
 			: base(dataPage, dataRow)
 		{
 			_configuration = DataRowObjectHelper<XmlDocument>.TryToGet(_dataRow, "Configuration");
-			// Only NodeChanged is hooked, so inserting or removing nodes in the configuration does
-			// not mark the project changed.
+			// Changing, inserting or removing nodes in the configuration marks the project changed.
 			_configuration.NodeChanged += ConfigurationChanged;
+			_configuration.NodeInserted += ConfigurationChanged;
+			_configuration.NodeRemoved += ConfigurationChanged;
 		}
 
 		private void ConfigurationChanged(object sender, XmlNodeChangedEventArgs e)
