@@ -218,7 +218,7 @@ namespace RaldeRen.RemoteService
             var remParamterValues = (value as RemParameterValue[]) ?? localizableText?.ParameterValues.ToArray();
 
             // - check if an explicit localizable text is already assigned
-            if (this.LocalizableText == null)
+            if (this.localizableText == null)
             {
                var parameter = this.Parameter;
 
