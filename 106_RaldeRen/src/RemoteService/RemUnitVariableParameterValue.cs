@@ -114,10 +114,11 @@ namespace RaldeRen.RemoteService
       /// <returns>A task that sets parameter value of the given remote parameter value.</returns>
       public override async Task OnSetParameterValueAsync(ILocalizationValuesService objectService, object value, int quality, DateTime timestamp)
       {
+         this.RawValue = value;
          await base.OnSetParameterValueAsync(objectService, value, quality, timestamp).ConfigureAwait(false);
          // The value is recalculated with language 0 right after being set, so Value matches the
          // new raw value before any client-specific recalculation.
-         await base.OnRecalculateValueAsync(objectService, 0).ConfigureAwait(false);
+         await this.OnRecalculateValueAsync(objectService, 0).ConfigureAwait(false);
       }
 
       /// <summary>
