@@ -14,9 +14,9 @@ namespace RaldeRen.Runtime
     /// <returns></returns>
     public static bool IsGood(this ushort qualityValue)
     {
-      // This is an exact comparison, unlike the masked checks below. A Good value with limit or
-      // substatus bits, such as 193, returns false.
-      return (qualityValue == 192);
+      // This is a masked comparison, like the checks below. A Good value with limit or
+      // substatus bits, such as 193, returns true.
+      return (qualityValue & 192) == 192;
     }
     /// <summary>
     /// Returns <code>true</code> if the <see cref="MainQuality"/> of the <see cref="DataQuality"/> bits has the value
