@@ -111,9 +111,9 @@ namespace RaldeRen.Runtime
         public async static Task<T> LastAsync<T>(this IReadOnlyStream<T> stream)
         {
             long oldPosition = ((IStreamBase)stream).Position;
-            // Seeking with offset 0 from End may leave nothing to read; in that case the result is
+            // An empty stream leaves nothing to read; in that case the result is
             // default(T).
-            await ((IStreamBase)stream).SeekAsync(0L, SeekOrigin.End).ConfigureAwait(continueOnCapturedContext: false);
+            await ((IStreamBase)stream).SeekAsync(stream.Length > 0 ? -1L : 0L, SeekOrigin.End).ConfigureAwait(continueOnCapturedContext: false);
             T[] batch = await stream.ReadAsync(1).ConfigureAwait(continueOnCapturedContext: false);
             T result = batch.FirstOrDefault();
             await ((IStreamBase)stream).SeekAsync(oldPosition, SeekOrigin.Begin).ConfigureAwait(continueOnCapturedContext: false);
