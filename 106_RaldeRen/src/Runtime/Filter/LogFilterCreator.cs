@@ -71,11 +71,10 @@ namespace RaldeRen.Runtime.Filter
             var catEvtFilter = catEvtCreator.CreateObject(remClause);
             var catList = new List<string>();
             var eventList = new List<string>();
-            // Categories without event names are skipped by the inner loop but fail if EventNames
-            // is null.
+            // Categories without event names are kept as a single pair with a null event name.
             foreach (var sub in catEvtFilter)
             {
-                foreach (var ev in sub.EventNames)
+                foreach (var ev in sub.EventNames ?? new string[] { null })
                 {
                     // The category is repeated for every event, e.g. category A with events e1, e2
                     // gives [A, A] and [e1, e2].
