@@ -102,9 +102,9 @@ namespace RaldeRen.Runtime.FormatingText
 		/// </remarks>
 		public Task LanguageChangedAsync(int newLcid, Func<string, Task<TextSegment[]>> getLocalizedTextFragmentsAsyncFunc = null)
 		{
-			// Only the parameter values change language; the stored lcid and
-			// getLocalizedTextFragmentsAsyncFunc are not used, so FormatToTextAsync keeps the old
-			// language.
+			// The stored lcid and the parameter values change language;
+			// getLocalizedTextFragmentsAsyncFunc is not used.
+			this.lcid = newLcid;
 			return Task.WhenAll(this.ParameterValues.Values.Select(pV => pV.ChangeLanguageAsync(newLcid)));
 		}
 
