@@ -137,6 +137,9 @@ namespace RaldeRen.Runtime.FormatingText
 			{
 				// Every space becomes '0', including spaces inside the value text itself, not only
 				// the leading padding.
+				int padCount = alignedValueString.Length - valueString.Length;
+				if(padCount > 0 && valueString.StartsWith("-", StringComparison.Ordinal))
+					return "-" + new string('0', padCount) + valueString.Substring(1).Replace(' ', '0');
 				return alignedValueString.Replace(' ', '0');
 			}
 			return alignedValueString;
@@ -237,7 +240,7 @@ namespace RaldeRen.Runtime.FormatingText
 					break;
 				default:
 					if(value is float)
-						return FormatNumericString(Convert.ToInt32(BitConverter.DoubleToInt64Bits(Convert.ToDouble(value)) >> 32), format, 4, decPoints, formatProvider);
+						return FormatNumericString(BitConverter.ToInt32(BitConverter.GetBytes((float)value), 0), format, 4, decPoints, formatProvider);
 					// Hex and binary codes print the raw IEEE bit pattern of the double, 8 bytes
 					// wide.
 					return FormatNumericString(BitConverter.DoubleToInt64Bits((double)value), format, 8, decPoints, formatProvider);
