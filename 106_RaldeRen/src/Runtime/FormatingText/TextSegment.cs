@@ -75,7 +75,7 @@ namespace RaldeRen.Runtime.FormatingText
         {
         }
         /// <summary>
-        /// Splits "name.property:format"; the last '.' and the last ':' found are the separators.
+        /// Splits "name.property:format"; the first ':' and the last '.' before it are the separators.
         /// </summary>
         public NamedTextSegment(string text) : base(TextSegmentParameterType.ParameterName)
         {
@@ -86,10 +86,12 @@ namespace RaldeRen.Runtime.FormatingText
                 switch (text[i])
                 {
                     case '.':
-                        objectSeparatorIndex = i;
+                        if (formatSeparatorIndex == int.MaxValue)
+                            objectSeparatorIndex = i;
                         break;
                     case ':':
-                        formatSeparatorIndex = i;
+                        if (formatSeparatorIndex == int.MaxValue)
+                            formatSeparatorIndex = i;
                         break;
                 }
             }
@@ -106,7 +108,7 @@ namespace RaldeRen.Runtime.FormatingText
                 {
                     objectSeparatorIndex++;
                     // The property runs up to the format separator, or to the end when there is
-                    // none; a ':' before the '.' makes the count negative and Substring throws.
+                    // none; a '.' after the ':' belongs to the format.
                     int count = Math.Min(formatSeparatorIndex, text.Length) - objectSeparatorIndex;
                     ParameterPropertyName = text.Substring(objectSeparatorIndex, count);
                 }
