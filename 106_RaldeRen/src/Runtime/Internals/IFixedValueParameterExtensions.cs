@@ -23,7 +23,7 @@ namespace RaldeRen.Runtime.Internals
 
 		public static string ParameterString(this IFixedValueParameter param)
 		{
-			if (param == null)
+			if (param == null || param.Value == null)
 			{
 				return string.Empty;
 			}
