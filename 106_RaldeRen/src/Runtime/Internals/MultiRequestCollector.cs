@@ -43,8 +43,9 @@ namespace RaldeRen.Runtime.Internals
                     {
                         throw new InvalidOperationException("parameters cannot be made null and cannot change their count");
                     }
-                    if(parameters.Where((t, i) => !currentParameters[i].Equals(t)).Any())
+                    if(parameters.Where((t, i) => !object.Equals(currentParameters[i], t)).Any())
                     {
+                        await ProcessPendingRequestsAsync().ConfigureAwait(false);
                         await requestThrottle.WaitAsync().ConfigureAwait(false);
                         try
                         {
@@ -60,13 +61,13 @@ namespace RaldeRen.Runtime.Internals
                 {
                     currentParameters = parameters;
                 }
-            }
-            foreach (TArgs key in keys)
-            {
-                (TArgs key, TaskCompletionSource<TResult> resultSource) request = (key, new TaskCompletionSource<TResult>(
-                    TaskCreationOptions.RunContinuationsAsynchronously));
-                pendingRequests.Enqueue(request);
-                resultSources.Add(request.resultSource.Task);
+                foreach (TArgs key in keys)
+                {
+                    (TArgs key, TaskCompletionSource<TResult> resultSource) request = (key, new TaskCompletionSource<TResult>(
+                        TaskCreationOptions.RunContinuationsAsynchronously));
+                    pendingRequests.Enqueue(request);
+                    resultSources.Add(request.resultSource.Task);
+                }
             }
             ProcessPendingRequestsAsync();
 
