@@ -40,9 +40,9 @@ namespace RaldeRen.Runtime.Internals
 				return;
 			}
 
-			// Reads ArrayIndex, which is null unless the array flag is set, so copying a non-array
-			// address throws here.
-			arrayIndices = (int[])tocopy.ArrayIndex.Clone();
+			// Reads ArrayIndex, which is null unless the array flag is set, so a non-array
+			// address copies no indices.
+			arrayIndices = (int[])tocopy.ArrayIndex?.Clone();
 			BaseVariableName = tocopy.BaseVariableName;
 			StructAlias = tocopy.StructAlias;
 			bitCount = tocopy.BitCount;
@@ -462,9 +462,9 @@ namespace RaldeRen.Runtime.Internals
 						if (!TryConvertToLong(value, out var valuelong))
 							return null;
 						
-						// Clears the target bits and ORs in the shifted value; the value itself is
-						// not masked, so a wider value spills into bits outside the range.
-						value = (curlong & InverseBitMask) | (valuelong << BitNo);
+						// Clears the target bits and ORs in the shifted value, masked to the range so
+						// bits outside it are kept.
+						value = (curlong & InverseBitMask) | ((valuelong << BitNo) & BitMask);
 					}
 
 					return typecode.ChangeToDataType(value, formatProvider);
