@@ -460,7 +460,7 @@ namespace RaldeRen.Runtime.Internals
 
 			// Whether the value is an array must match the variable. An int[] does not match a
 			// scalar Int32 variable, even though the element type matches.
-			if (value is Array != isArray)
+			if (value == null || value is Array != isArray)
 			{
 				return false;
 			}
@@ -1273,7 +1273,7 @@ namespace RaldeRen.Runtime.Internals
 					bool alreadyChanged = changedElements.GetValue(idxs);
 					if (!alreadyChanged)
 					{
-						alreadyChanged = ValuesAreEqual(arr1.GetValue(idxs), arr2.GetValue(idxs));
+						alreadyChanged = !ValuesAreEqual(arr1.GetValue(idxs), arr2.GetValue(idxs));
 						changedElements.SetValue(alreadyChanged, idxs);
 					}
 					comparison |= alreadyChanged;
@@ -1393,23 +1393,40 @@ namespace RaldeRen.Runtime.Internals
 
 			int dimmax = Math.Min(objOrgArray.Rank, valueToConvert.Rank);
 			int[] idxs = new int[dimmax];
+			int[] starts = new int[dimmax];
+			int[] ends = new int[dimmax];
 			for (int dim = 0; dim < dimmax; dim++)
 			{
 				// Only the overlapping index range is visited. For example, original 0..9 against
 				// new 2..12 covers 2..9.
-				int start = Math.Max(objOrgArray.GetLowerBound(dim), valueToConvert.GetLowerBound(dim));
-				int end = Math.Min(objOrgArray.GetUpperBound(dim), valueToConvert.GetUpperBound(dim));
-				for (int i = start; i <= end; i++)
+				starts[dim] = Math.Max(objOrgArray.GetLowerBound(dim), valueToConvert.GetLowerBound(dim));
+				ends[dim] = Math.Min(objOrgArray.GetUpperBound(dim), valueToConvert.GetUpperBound(dim));
+				if (ends[dim] < starts[dim])
 				{
-					idxs[dim] = i;
-					object orgObj = objOrgArray.GetValue(idxs);
-					object newObj = valueToConvert.GetValue(idxs);
-					object convObj = ChangeToDataType(elementType, newObj, formatProvider);
-					if (!Equals(orgObj, newObj))
-					{
-						result.SetValue(convObj, idxs);
-						changedElements.SetValue(true, idxs);
-					}
+					return result;
+				}
+				idxs[dim] = starts[dim];
+			}
+			while (dimmax > 0)
+			{
+				object orgObj = objOrgArray.GetValue(idxs);
+				object newObj = valueToConvert.GetValue(idxs);
+				object convObj = ChangeToDataType(elementType, newObj, formatProvider);
+				if (!Equals(orgObj, newObj))
+				{
+					result.SetValue(convObj, idxs);
+					changedElements.SetValue(true, idxs);
+				}
+
+				int d = dimmax - 1;
+				while (d >= 0 && ++idxs[d] > ends[d])
+				{
+					idxs[d] = starts[d];
+					d--;
+				}
+				if (d < 0)
+				{
+					break;
 				}
 			}
 
@@ -1461,7 +1478,7 @@ namespace RaldeRen.Runtime.Internals
 				// The new element is converted to the original element's type, so the structure
 				// keeps its member types. Only elements that differ after conversion are written
 				// and flagged.
-				var convObj = ChangeToDataType(Type.GetTypeCode(orgElement.GetType()), newElement, formatProvider);
+				var convObj = ChangeToDataType(Type.GetTypeCode((orgElement ?? newElement)?.GetType()), newElement, formatProvider);
 				if (!Equals(orgElement, convObj))
 				{
 					originalStructure.SetValue(convObj, i);
