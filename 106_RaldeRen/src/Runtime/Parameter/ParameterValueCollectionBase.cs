@@ -315,7 +315,7 @@ namespace RaldeRen.Runtime.Parameter
         public static string GetParam1Value(this RemParameterValueCollection parameterValueCollection)
         {
             var param1ParameterValue = parameterValueCollection.GetParam1();
-            return param1ParameterValue?.GetValue().ToString();
+            return param1ParameterValue?.GetValue()?.ToString();
         }
 
         public static RemFixedValueParameterValue GetParam2(this RemParameterValueCollection parameterValueCollection)
