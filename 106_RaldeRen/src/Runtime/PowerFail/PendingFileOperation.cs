@@ -65,11 +65,16 @@ namespace RaldeRen.Runtime.PowerFail
                 //We cannot do anything about it.
             }
 
-            // The fields are reset outside the lock, even when the block above threw, for example
-            // on a second Leave where cancellation is already null.
-            this.cancellation = null;
-            this.pendingWritingOperation = false;
-            this.powerfailExecuted = null;
+            // The fields are reset in a second lock, even when the block above threw, for example
+            // on a second Leave where cancellation is already null. A waiter registered in between
+            // is woken before its source is dropped.
+            lock (this)
+            {
+                this.cancellation = null;
+                this.pendingWritingOperation = false;
+                this.powerfailExecuted?.TrySetResult(true);
+                this.powerfailExecuted = null;
+            }
         }
 
         public async Task<bool> EnterSafeStateAsync(bool withCancellation)
@@ -94,6 +99,10 @@ namespace RaldeRen.Runtime.PowerFail
                         // thread calling Leave, which completes this source while holding the
                         // lock.
                         this.powerfailExecuted = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                        if (!this.pendingWritingOperation || this.cancellation == null)
+                        {
+                            this.powerfailExecuted.TrySetResult(true);
+                        }
                         if (withCancellation)
                         {
                             // Cancel(true) runs token callbacks on this thread inside the lock.
