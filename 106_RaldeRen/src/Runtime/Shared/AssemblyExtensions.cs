@@ -69,9 +69,9 @@ namespace RaldeRen.Runtime.Shared
 
         private static Assembly domain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
-            // When a requesting assembly is known it is returned itself, without checking that it
-            // is the one asked for.
-            if (args.RequestingAssembly != null)
+            // When a requesting assembly is known it is returned itself, but only when it is the
+            // one asked for.
+            if (args.RequestingAssembly != null && args.RequestingAssembly.FullName == args.Name)
             {
                 return args.RequestingAssembly;
             }
