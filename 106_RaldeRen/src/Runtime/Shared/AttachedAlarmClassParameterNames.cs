@@ -65,77 +65,77 @@ namespace RaldeRen.Runtime.Shared
         /// <summary>
         /// Without configuration, default cell background color
         /// </summary>
-        BackColorActive = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.Active,
+        BackColorActive = (int)(AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.Active),
 
         /// <summary>
         /// Without configuration, default cell background color
         /// </summary>
-        BackColorActiveAcknowledge = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge,
+        BackColorActiveAcknowledge = (int)(AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge),
 
         /// <summary>
         /// Without configuration, default cell background color
         /// </summary>
-        BackColorInactive = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.Inactive,
+        BackColorInactive = (int)(AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.Inactive),
 
         /// <summary>
         /// Without configuration, default cell background color
         /// </summary>
-        BackColorInactiveAcknowledge = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge,
+        BackColorInactiveAcknowledge = (int)(AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge),
 
         /// <summary>
         /// Without configuration, default cell background color
         /// </summary>
-        BackColorCleared = AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.Cleared,
+        BackColorCleared = (int)(AttachedAlarmClassParameterSectionalNames.BackColor | AttachedAlarmClassParameterSectionalNames.Cleared),
 
         /// <summary>
         /// Without configuration, default cell foreground color
         /// </summary>
-        ForeColorActive = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.Active,
+        ForeColorActive = (int)(AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.Active),
 
         /// <summary>
         /// Without configuration, default cell foreground color
         /// </summary>
-        ForeColorActiveAcknowledge = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge,
+        ForeColorActiveAcknowledge = (int)(AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge),
 
         /// <summary>
         /// Without configuration, default cell foreground color
         /// </summary>
-        ForeColorInactive = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.Inactive,
+        ForeColorInactive = (int)(AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.Inactive),
 
         /// <summary>
         /// Without configuration, default cell foreground color
         /// </summary>
-        ForeColorInactiveAcknowledge = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge,
+        ForeColorInactiveAcknowledge = (int)(AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge),
 
         /// <summary>
         /// Without configuration, default cell foreground color
         /// </summary>
-        ForeColorCleared = AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.Cleared,
+        ForeColorCleared = (int)(AttachedAlarmClassParameterSectionalNames.ForeColor | AttachedAlarmClassParameterSectionalNames.Cleared),
 
         /// <summary>
         /// Without configuration, there will be not shown any icons
         /// </summary>
-        IconActive = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Active,
+        IconActive = (int)(AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Active),
 
         /// <summary>
         /// Without configuration, there will be not shown any icons
         /// </summary>
-        IconActiveAcknowledge = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge,
+        IconActiveAcknowledge = (int)(AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.ActiveAcknowledge),
 
         /// <summary>
         /// Without configuration, there will be not shown any icons
         /// </summary>
-        IconInactive = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Inactive,
+        IconInactive = (int)(AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Inactive),
 
         /// <summary>
         /// Without configuration, there will be not shown any icons
         /// </summary>
-        IconInactiveAcknowledge = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge,
+        IconInactiveAcknowledge = (int)(AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.InactiveAcknowledge),
 
         /// <summary>
         /// Without configuration, there will be not shown any icons
         /// </summary>
-        IconCleared = AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Cleared,
+        IconCleared = (int)(AttachedAlarmClassParameterSectionalNames.Icon | AttachedAlarmClassParameterSectionalNames.Cleared),
         // The earlier model's names, still used by the XAML data layer (098).
         BackColor = 4096,
         BackColor2 = 4097,
