@@ -56,6 +56,27 @@ namespace RaldeRen.Diagnostics
             }
         }
 
+        /// <summary>
+        /// Forwards entries queued while the proxy was not connected. Called under the lock.
+        /// </summary>
+        private void ForwardPending()
+        {
+            if (configurationChanges.Count == 0)
+            {
+                return;
+            }
+
+            (TraceApplicationConfiguration appConfig, Action<DebugTraceConfigurationChanges> handler)[] pending =
+                configurationChanges.Values.ToArray();
+            configurationChanges.Clear();
+            foreach (
+                (TraceApplicationConfiguration appConfig, Action<DebugTraceConfigurationChanges> handler) item in
+                pending)
+            {
+                traceProxy.RegisterTraceGroups(item.appConfig, item.handler);
+            }
+        }
+
         #region IDebugTrace implementation
         public void AddTraceGroup(string applicationId, TraceModuleGroup traceGroup)
         {
@@ -65,6 +86,7 @@ namespace RaldeRen.Diagnostics
                 // recorded locally.
                 if (isInitialized && traceProxy.IsConnected)
                 {
+                    ForwardPending();
                     traceProxy.AddTraceGroup(applicationId, traceGroup);
                     return;
                 }
@@ -89,6 +111,7 @@ namespace RaldeRen.Diagnostics
             {
                 if (isInitialized && traceProxy.IsConnected)
                 {
+                    ForwardPending();
                     traceProxy.RegisterTraceGroups(appConfig, configurationChanged);
                     return;
                 }
@@ -110,6 +133,7 @@ namespace RaldeRen.Diagnostics
             {
                 if (isInitialized && traceProxy.IsConnected)
                 {
+                    ForwardPending();
                     traceProxy.UnregisterTraceGroups(applicationId);
                     return;
                 }
@@ -132,6 +156,7 @@ namespace RaldeRen.Diagnostics
                 // Trace text written while not connected is discarded, not buffered.
                 if (isInitialized && traceProxy.IsConnected)
                 {
+                    ForwardPending();
                     traceProxy.WriteThis(
                         timestamp,
                         applicationId,
