@@ -60,16 +60,18 @@ namespace RaldeRen.Project
             // entry, which is applied afterwards.
             var settings = new ClientSettings { ProjectName = projectName };
 
-            // Every public instance property is a candidate, including read-only ones such as
-            // ProductDirectory; a matching key for one of those makes SetValue throw.
+            // Every public instance property is a candidate; read-only ones such as
+            // ProductDirectory are skipped.
             foreach (var property in typeof(ClientSettings).GetProperties(
                 BindingFlags.Instance | BindingFlags.Public))
             {
-                if (parameter.TryGetValue(property.Name, out var propertyValue))
+                if (property.CanWrite && parameter.TryGetValue(property.Name, out var propertyValue))
                 {
-                    // Convert.ChangeType throws for types without IConvertible such as enums, for
+                    // Enum properties are parsed from their text; Convert.ChangeType throws for
                     // a null value on a value-type property, and for text that does not parse.
-                    property.SetValue(settings, Convert.ChangeType(propertyValue, property.PropertyType));
+                    property.SetValue(settings, property.PropertyType.IsEnum
+                        ? Enum.Parse(property.PropertyType, Convert.ToString(propertyValue))
+                        : Convert.ChangeType(propertyValue, property.PropertyType));
                 }
             }
 
