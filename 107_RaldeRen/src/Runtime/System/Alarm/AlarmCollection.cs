@@ -17,9 +17,9 @@ namespace RaldeRen.Runtime.System.Alarm
 		{
 			lock (lockObj)
 			{
-				// The lock covers only creating the enumerator; enumerating while another thread
-				// changes the list can throw.
-				return orderedAlarmItems.GetEnumerator();
+				// Enumerates a copy taken under the lock, so other threads may change the list
+				// meanwhile.
+				return new List<AlarmItem>(orderedAlarmItems).GetEnumerator();
 			}
 		}
 
