@@ -41,9 +41,9 @@ namespace RaldeRen.Runtime.System.Alarm
 					alarm.DeactivationTime = alarmChange.Timestamp;
 					break;
                 case RemAlarmStates.InactiveAck:
-					// A repeated InactiveAck counts as an acknowledgement; coming from another
-					// state it marks the deactivation.
-					if (alarm.AlarmState == AlarmState.InactiveAck)
+					// An InactiveAck on an already inactive alarm counts as an acknowledgement; coming
+					// from another state it marks the deactivation.
+					if ((alarm.AlarmState == AlarmState.InactiveAck) || (alarm.AlarmState == AlarmState.Inactive))
 						alarm.AcknowledgeTime = alarmChange.Timestamp;
 					else
 						alarm.DeactivationTime = alarmChange.Timestamp;
