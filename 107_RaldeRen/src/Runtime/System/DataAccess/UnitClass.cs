@@ -228,7 +228,7 @@ namespace RaldeRen.Runtime.System.DataAccess
             }
             catch (Exception)
             {
-                return 0f;
+                return (dataType == TypeCode.Single) ? 0f : 0d;
             }
         }
 
