@@ -172,7 +172,7 @@ namespace RaldeRen.Runtime.System.DataAccess
 		/// Without unit conversion or a display unit, the process unit text is shown, or an empty
 		/// string when there is none.
 		/// </summary>
-		public string UnitText => !UseUnitConversion || DisplayUnitClass == null ? (ProcessUnitClass != null ? ProcessUnitClass.CurrentUnit.Text : "") : DisplayUnitClass?.CurrentUnit?.Text;
+		public string UnitText => !UseUnitConversion || DisplayUnitClass == null ? (ProcessUnitClass?.CurrentUnit != null ? ProcessUnitClass.CurrentUnit.Text : "") : DisplayUnitClass?.CurrentUnit?.Text;
 
 		public int CalculatedDecPoint
 		{
