@@ -42,11 +42,15 @@ namespace RaldeRen.Runtime.System.DataAccess
 		public void UpdateAllValues(Func<VariableValueChange, VariableValueChange> updateFunc)
 		{
 			// Keys is a snapshot, so entries added during the loop are skipped and a key removed
-			// meanwhile makes the indexer throw.
+			// meanwhile is skipped as well.
 			foreach (var variableName in Keys)
 			{
-				var variableValue = updateFunc(this[variableName]);
-				this[variableName] = variableValue;
+				while (TryGetValue(variableName, out var currentValue))
+				{
+					var variableValue = updateFunc(currentValue);
+					if (TryUpdate(variableName, variableValue, currentValue))
+						break;
+				}
 			}
 		}
 
