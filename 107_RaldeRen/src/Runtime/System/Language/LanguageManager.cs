@@ -257,6 +257,9 @@ namespace RaldeRen.Runtime.System.Language
 
         private void OnTextFormatsChanged(int[] lcids)
         {
+            foreach (var key in textObjectCache.Keys.Where(k => lcids.Contains(k.lcid)).ToArray())
+                textObjectCache.TryRemove(key, out _);
+
             // Listeners are only told about changes that affect the language currently shown.
             if (lcids.Contains(CurrentLcid))
                 textFormatsChanged.Raise(this, EventArgs.Empty);
@@ -393,7 +396,7 @@ namespace RaldeRen.Runtime.System.Language
 
         public Task<string> GetTextAsync(string localizableTextKey, IEnumerable<RemParameterValue> textParams)
         {
-            return GetTextAsync(TextType.ClientApplication, localizableTextKey, null);
+            return GetTextAsync(TextType.ClientApplication, localizableTextKey, textParams);
         }
 
         public Task<string[]> GetTextsAsync(TextType textType, IEnumerable<string> localizableTextKeys)
@@ -403,7 +406,7 @@ namespace RaldeRen.Runtime.System.Language
 
         public Task<string[]> GetTextsAsync(IEnumerable<string> localizableTextKeys, IEnumerable<IEnumerable<RemParameterValue>> textParams)
         {
-            return GetTextsAsync(TextType.ClientApplication, localizableTextKeys, null);
+            return GetTextsAsync(TextType.ClientApplication, localizableTextKeys, textParams);
         }
 
         public Task<ILocalizedText> GetLocalizedTextAsync(string fullTextKey)
@@ -611,7 +614,7 @@ namespace RaldeRen.Runtime.System.Language
             // A '$' followed directly by a digit marks a system text. For "@$Srv:$12" the server
             // name becomes "Srv", the text type ServerSystem and the name "@$12", and the group
             // stays empty.
-            var dollarIndex = fullQualifiedText.IndexOf('$');
+            var dollarIndex = fullQualifiedText.IndexOf('$', fullQualifiedText.IndexOf(':') + 1);
             if (dollarIndex != -1)
             {
                 var systemTextId = fullQualifiedText.Substring(dollarIndex + 1);
