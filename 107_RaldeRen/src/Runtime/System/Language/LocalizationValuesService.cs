@@ -38,8 +38,8 @@ namespace RaldeRen.Runtime.System.Language
 
     public object GetLocalizedValue(int lcid, string textKey)
     {
-      // This hands back the Task from the async call as the object, not the awaited value.
-      return this.languageManager.GetLocalizedValueAsync(lcid, textKey);
+      // This waits for the async call and hands back its value.
+      return this.languageManager.GetLocalizedValueAsync(lcid, textKey).GetAwaiter().GetResult();
     }
 
     public Task<string> GetLocalizedFormatAsync(int lcid, string textKey)
@@ -59,8 +59,9 @@ namespace RaldeRen.Runtime.System.Language
         return TextSegmentCollection.Empty;
 
       var localizableText = LocalizableText.FromTextFullName(textKey);
-      // FromTextFullName can return null for a key it cannot split, and this line dereferences the
-      // result without a check.
+      // FromTextFullName can return null for a key it cannot split.
+      if (localizableText == null)
+        return TextSegmentCollection.Empty;
       var textSkeleton = await this.languageManager.GetTextSkeletonAsync(localizableText.TextType, localizableText.GetLocalizableFullName()).ConfigureAwait(false);
       // A missing skeleton yields null rather than an empty array, unlike the empty-key case.
       return textSkeleton?.SegmentCollection.ToArray();
