@@ -379,6 +379,8 @@ namespace RaldeRen.Runtime.System.Language
 
             if (textSkeleton.Parameters == null)
             {
+                await this.DetachTextParamsAsync().ConfigureAwait(false);
+                this.parameterValues = null;
                 return;
             }
 
@@ -517,7 +519,7 @@ namespace RaldeRen.Runtime.System.Language
         {
             // When there is nothing new and nothing attached, returning here avoids creating a
             // service and changing the timer.
-            if ((remParameterValues == null || remParameterValues.Length == 0) && this.updateVariableParameterValues?.Any() != true)
+            if ((remParameterValues == null || remParameterValues.Length == 0) && this.updateVariableParameterValues?.Any() != true && (currentAttachedParameters == null || currentAttachedParameters.Count == 0))
             {
                 return;
             }
