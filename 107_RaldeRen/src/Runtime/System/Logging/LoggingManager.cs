@@ -27,14 +27,17 @@ namespace RaldeRen.Runtime.System.Logging
 
 		public event EventHandler<RemLoggingEventsModifiedEventArgs> LoggingEventsModified
 		{
-			// Each subscriber attaches the handler to the adapter again, so the adapter may call
-			// it more than once per change; remove detaches one per subscriber in the same way.
+			// The handler is attached to the adapter for the first subscriber only; remove
+			// detaches it when the last subscriber leaves.
 			add
 			{
-				serverRuntimeClient.ExecuteServerAdapterAction(delegate (IServerAdapter adapter, RemClientInformation clientInfo)
+				if (loggingEventsModified == null)
 				{
-					((ILoggingAdapter)adapter).LoggingEventsModified += HandleLoggingEventsModified;
-				});
+					serverRuntimeClient.ExecuteServerAdapterAction(delegate (IServerAdapter adapter, RemClientInformation clientInfo)
+					{
+						((ILoggingAdapter)adapter).LoggingEventsModified += HandleLoggingEventsModified;
+					});
+				}
 				loggingEventsModified += value;
 			}
 			remove
@@ -42,10 +45,13 @@ namespace RaldeRen.Runtime.System.Logging
 				// The local list is updated before the adapter call, so it is consistent even if
 				// that call fails.
 				loggingEventsModified -= value;
-				serverRuntimeClient.ExecuteServerAdapterAction(delegate (IServerAdapter adapter, RemClientInformation clientInfo)
+				if (loggingEventsModified == null)
 				{
-					((ILoggingAdapter)adapter).LoggingEventsModified -= HandleLoggingEventsModified;
-				});
+					serverRuntimeClient.ExecuteServerAdapterAction(delegate (IServerAdapter adapter, RemClientInformation clientInfo)
+					{
+						((ILoggingAdapter)adapter).LoggingEventsModified -= HandleLoggingEventsModified;
+					});
+				}
 			}
 		}
 
@@ -53,19 +59,25 @@ namespace RaldeRen.Runtime.System.Logging
 		{
 			add
 			{
-				serverRuntimeClient.ExecuteServerAdapterAction(delegate (IServerAdapter adapter, RemClientInformation clientInfo)
+				if (loggingCategoryModified == null)
 				{
-					((ILoggingAdapter)adapter).LoggingCategoriesModified += HandleLoggingCategoriesModified;
-				});
+					serverRuntimeClient.ExecuteServerAdapterAction(delegate (IServerAdapter adapter, RemClientInformation clientInfo)
+					{
+						((ILoggingAdapter)adapter).LoggingCategoriesModified += HandleLoggingCategoriesModified;
+					});
+				}
 				loggingCategoryModified += value;
 			}
 			remove
 			{
 				loggingCategoryModified -= value;
-				serverRuntimeClient.ExecuteServerAdapterAction(delegate (IServerAdapter adapter, RemClientInformation clientInfo)
+				if (loggingCategoryModified == null)
 				{
-					((ILoggingAdapter)adapter).LoggingCategoriesModified -= HandleLoggingCategoriesModified;
-				});
+					serverRuntimeClient.ExecuteServerAdapterAction(delegate (IServerAdapter adapter, RemClientInformation clientInfo)
+					{
+						((ILoggingAdapter)adapter).LoggingCategoriesModified -= HandleLoggingCategoriesModified;
+					});
+				}
 			}
 		}
 
@@ -220,9 +232,10 @@ namespace RaldeRen.Runtime.System.Logging
 		public async Task<RemLoggingCategory> GetLogCategoryAsync(string categoryFullName)
 		{
 			RemLoggingCategory[] obj = await serverRuntimeClient.ExecuteServerAdapterFunction((IServerAdapter adapter, RemClientInformation clientInfo) => ((ILoggingAdapter)adapter).GetLogCategoriesAsync(clientInfo, new string[] { categoryFullName })).ConfigureAwait(continueOnCapturedContext: false);
-			// Matched on Name against the full name, so a nested category whose short name differs
-			// gives null.
-			return obj?.FirstOrDefault((RemLoggingCategory cat) => cat.Name == categoryFullName);
+			// Matched on Name against the full name or its last segment: the project runtime names a
+			// category by its own name, the MDB runtime by its full name.
+			string shortName = categoryFullName?.Substring(categoryFullName.LastIndexOf('.') + 1);
+			return obj?.FirstOrDefault((RemLoggingCategory cat) => cat.Name == categoryFullName || cat.Name == shortName);
 		}
 
 		public async Task<RemLoggingEvent[]> GetLogEventsAsync(string categoryFullName)
