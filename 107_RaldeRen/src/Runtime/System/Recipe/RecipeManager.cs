@@ -124,6 +124,8 @@ namespace RaldeRen.Runtime.System.Recipe
                 {
                     ((IRecipeAdapter)adapter)?.UnregisterRecipeBufferCallbackHandler(clientInfo);
                     ((IRecipeAdapter)adapter)?.UnregisterRecipeNotesChangedHandler(clientInfo);
+                    ((IRecipeAdapter)adapter).RecipeLockChanged -= this.HandleRecipeLockChanged;
+                    ((IStorageHandlerManagerAdapter)adapter).StorageChanged -= this.HandleStorageChanged;
                 });
             }).ConfigureAwait(false);
 
