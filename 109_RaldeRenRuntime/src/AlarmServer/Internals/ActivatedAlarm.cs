@@ -893,10 +893,10 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 
 			if (this.AlarmGroup.StateVariableBitMode == StateBitMode.Single)
 			{
-				// In single-bit mode only the Acknowledged bit (4) survives the mask, so the
-				// result is either 0 (Cleared) or 4, which is not a named StatusVariableState
-				// member; only its non-zero-ness matters for the bool write below.
-				newAlarmVariableState = (StatusVariableState)((int)this.StateBits & (int)ActiveStates.Acknowledged);
+				// In single-bit mode all state bits are taken, so any state change is seen; the
+				// result need not be a named StatusVariableState member, only its non-zero-ness
+				// matters for the bool write below.
+				newAlarmVariableState = (StatusVariableState)this.StateBits;
 			}
 			else
 			{
@@ -1252,8 +1252,8 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 			switch (column)
 			{
 				case HistoricalAlarmColumns.Type:
-					// This column needs an attached instance; custom alarms have none.
-					return this.GetAlarmInstance().AlarmDefinition.Type.ToString();
+					// This column needs an attached instance; custom alarms have none and give null.
+					return this.GetAlarmInstance()?.AlarmDefinition.Type.ToString();
 				case HistoricalAlarmColumns.ClassName:
 					return this.Class.Name;
 				case HistoricalAlarmColumns.GroupFullName:
