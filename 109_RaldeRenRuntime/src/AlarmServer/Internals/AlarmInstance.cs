@@ -70,9 +70,8 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 
         public bool MustBeActivatedByValue
         {
-            // Reads EventVariableHandle without a null check, so this is only meaningful after
-            // StartAsync has set the handle.
-            get { return AlarmDefinition != null && !AlarmDefinition.EnableStatusChangeByInterface && EventVariableHandle.IsValid; }
+            // Yields false until StartAsync has set a valid handle.
+            get { return AlarmDefinition != null && !AlarmDefinition.EnableStatusChangeByInterface && EventVariableHandle?.IsValid == true; }
         }
 
         internal bool Enabled { get; private set; }
@@ -204,7 +203,7 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 
 		internal Task StopAsync()
 		{
-			if (EventVariableHandle?.IsValid == false)
+			if (EventVariableHandle != null)
 				EventVariableHandle.ReleaseConnectionAsync();
 
 			return Task.CompletedTask;
