@@ -123,10 +123,10 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 			foreach(var item in BitBlockAlarmType.Bits)
 			{
 				// Add status variable of bit block item.
-				var stateVariableFullname = BitBlockAlarmType.AcknowledgeVariableMode.GetStringByMode(AlarmDefinition.StateVariableFullName, item.StateVariableFullName);
+				var stateVariableFullname = BitBlockAlarmType.StateVariableMode.GetStringByMode(AlarmDefinition.StateVariableFullName, item.StateVariableFullName);
 				if(!string.IsNullOrEmpty(stateVariableFullname))
 				{
-					statusVariables.TryAdd(AlarmDefinition.StateVariableFullName, 0);
+					statusVariables.TryAdd(stateVariableFullname, 0);
 				}
 			}
 		}
