@@ -43,7 +43,8 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				}
 				else
 				{
-					uint.Parse((string)objValue);
+					objValue = uint.Parse((string)objValue);
+					typeCode = TypeCode.UInt32;
 				}
 			}
 
