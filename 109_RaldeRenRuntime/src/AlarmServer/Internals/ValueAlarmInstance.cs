@@ -105,10 +105,10 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 			foreach(var item in ValueAlarmType.Values)
 			{
 				// Add status variable of value item.
-				var stateVariableFullname = ValueAlarmType.AcknowledgeVariableMode.GetStringByMode(AlarmDefinition.StateVariableFullName, item.StateVariableFullName);
+				var stateVariableFullname = ValueAlarmType.StateVariableMode.GetStringByMode(AlarmDefinition.StateVariableFullName, item.StateVariableFullName);
 				if(!string.IsNullOrEmpty(stateVariableFullname))
 				{
-					statusVariables.TryAdd(AlarmDefinition.StateVariableFullName, 0);
+					statusVariables.TryAdd(stateVariableFullname, 0);
 				}
 			}
 		}
