@@ -76,9 +76,9 @@ namespace RaldeRen.Runtime
             get => completed;
             set
             {
-                // A handler set after successful completion is invoked at once, because the
+                // A handler set after the task has finished is invoked at once, because the
                 // continuation has already run.
-                if (theTask.Status == TaskStatus.RanToCompletion && value != null)
+                if (theTask.IsCompleted && value != null)
                     value.Invoke(this, this.Status);
                 completed = value;
             }
