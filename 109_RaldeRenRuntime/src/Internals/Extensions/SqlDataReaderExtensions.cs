@@ -18,7 +18,7 @@ public static class SqlDataReaderExtensions
         var ordinal = reader.GetOrdinal(columnName);
         // A DBNull gives default(T). Conversion is culture-invariant. GetOrdinal throws for an
         // unknown column.
-        return !reader.IsDBNull(ordinal) ? (T?)Convert.ChangeType(reader[ordinal], typeof(T), CultureInfo.InvariantCulture) : default;
+        return !reader.IsDBNull(ordinal) ? (T?)Convert.ChangeType(reader[ordinal], Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture) : default;
     }
 
     public static bool TryGetValue<T>(this DbDataReader reader, string name, out T output)
