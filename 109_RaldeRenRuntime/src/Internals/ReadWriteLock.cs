@@ -298,9 +298,14 @@ namespace RaldeRen.Runtime.Internals
         {
             if (readerEvent != null && mutex != null)
             {
+                bool first;
+                lock (counterLock)
+                {
+                    first = Interlocked.Increment(ref counter) == 0;
+                }
                 // Only the first reader takes the event on behalf of all readers; later readers
                 // wait on readerEvent until it is set.
-                if (Interlocked.Increment(ref counter) == 0)
+                if (first)
                 {
                     mutex.WaitOne();
                     // Releases readers that arrived while the first reader was waiting for a
@@ -348,10 +353,16 @@ namespace RaldeRen.Runtime.Internals
         {
             // When the count drops below zero the last reader has left; resetting readerEvent
             // makes the next first reader wait for the event again.
-            if (readerEvent != null && mutex != null && Interlocked.Decrement(ref counter) < 0)
+            if (readerEvent != null && mutex != null)
             {
-                readerEvent.Reset();
-                mutex.Set();
+                lock (counterLock)
+                {
+                    if (Interlocked.Decrement(ref counter) < 0)
+                    {
+                        readerEvent.Reset();
+                        mutex.Set();
+                    }
+                }
             }
             return counter;
         }
@@ -397,6 +408,7 @@ namespace RaldeRen.Runtime.Internals
         private Mutex writerMutex;
         private ManualResetEvent readerEvent;
         private int counter;
+        private readonly object counterLock = new object();
 
         #endregion Fields
 
