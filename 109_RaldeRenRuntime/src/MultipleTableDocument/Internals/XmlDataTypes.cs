@@ -115,7 +115,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.Internals
                 case TypeCode.Double:
                     return ((double)Value).ToString("G17", CultureInfo.InvariantCulture);
                 default:
-                    return this.Value.ToString();
+                    return Convert.ToString(this.Value, CultureInfo.InvariantCulture);
             }
         }
         /// <summary>
