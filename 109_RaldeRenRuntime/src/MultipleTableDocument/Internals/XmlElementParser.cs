@@ -81,10 +81,19 @@ namespace RaldeRen.Runtime.MultipleTableDocument.Internals
                 {
                     if (element == null)
                     {
+                        var isData = ReferenceEquals(dataElementID, reader.LocalName);
                         element = await GetObjectFromElementAsync(reader, parentElement).ConfigureAwait(false);
-                        if (element != null)
+                        if (element != null && parentElement != null)
                         {
                             parentElement.Add(element);
+                        }
+
+                        // Data has already moved the reader onto the node after its end tag
+                        if (isData)
+                        {
+                            element = null;
+                            status = ParseStatus.ReadIsDone;
+                            continue;
                         }
 
                         // empty element
