@@ -64,6 +64,10 @@ namespace RaldeRen.Runtime.MultipleTableDocument.Internals
                 foreach (var subElement in subElements)
                 {
                     cancellation.ThrowIfCancellationRequested();
+                    if (subElement == null)
+                    {
+                        continue;
+                    }
                     await WriteXmlElementAsync(writer, subElement, cancellation).ConfigureAwait(false);
                 }
             }
