@@ -127,7 +127,7 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
 
         /// <summary>
         /// Must run after OpenAsync has filled Index, since one XmlRecipeData is built per index
-        /// row. Tables absent from the document leave the matching collection empty rather than
+        /// row whose class is not yet held. Tables absent from the document leave the matching collection empty rather than
         /// failing.
         /// </summary>
         internal async Task LoadRecipeDataAsync()
@@ -141,6 +141,11 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
             await document.LoadAsync(FilePath).ConfigureAwait(false);
             foreach (RecipeIndex idx in Index)
             {
+                if (Recipes.Contains(idx.ClassName))
+                {
+                    continue;
+                }
+
                 XmlRecipeData data = new XmlRecipeData(idx);
                 if (document.ContainsTable(idx.Key))
                 {
@@ -402,11 +407,11 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
         }
 
         /// <summary>
-        /// Loads only while no recipe is held; a file whose index is empty reloads on every call.
+        /// Loads while any indexed class is not yet held in Recipes.
         /// </summary>
         private Task EnsureRecipeDataLoadedAsync()
         {
-            if (Recipes.Count == 0)
+            if (Index.Any(idx => !Recipes.Contains(idx.ClassName)))
             {
                 return LoadRecipeDataAsync();
             }
