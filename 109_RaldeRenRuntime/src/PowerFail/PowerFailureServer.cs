@@ -156,9 +156,13 @@ namespace RaldeRen.Runtime.PowerFail
           powerDownTriggered = true;
           StoreCachedDataAsync(StoreCachedDataCause.PowerFailure).Wait();
           break;
-        // These states need no action in this handler. Modules are resumed through
-        // LeaveSafeStateAsync.
+        // Power up clears the trigger flags so later registrations are not told to power down.
+        // Modules are resumed through LeaveSafeStateAsync.
         case PowerFailStatus.PowerUp:
+          quickPowerDownTriggered = false;
+          powerDownTriggered = false;
+          break;
+        // Shutdown needs no action in this handler.
         case PowerFailStatus.Shutdown:
           break;
         default:
