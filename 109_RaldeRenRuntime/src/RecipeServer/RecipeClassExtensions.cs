@@ -90,11 +90,13 @@ namespace RaldeRen.Runtime.RecipeServer
                         }
                         if (clauses.remClauses.IsNotNullOrEmpty())
                         {
-                            // The remote composition copies only the nested clauses; its
-                            // LogicOperator and Not are not carried over.
+                            // The remote composition copies the nested clauses together with
+                            // its LogicOperator and Not.
                             remClauses.Add(new RemoteService.RemCompositionClause
                             {
-                                Clauses = clauses.remClauses
+                                Clauses = clauses.remClauses,
+                                LogicOperator = clause.LogicOperator,
+                                Not = clause.Not
                             });
                         }
                         break;
