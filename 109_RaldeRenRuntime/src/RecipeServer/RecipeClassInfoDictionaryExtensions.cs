@@ -17,7 +17,7 @@ namespace RaldeRen.Runtime.RecipeServer
             switch (action)
             {
                 case RemRecipeChangedAction.Create:
-                    return recipeClassInfos.AddOrUpdate(recipe, info => info.LastRecipeLoadedToBuffer = MakeDetails());
+                    return recipeClassInfos.AddOrUpdate(recipe, info => info.LastRecipeSavedToFile = MakeDetails());
                 case RemRecipeChangedAction.Delete:
                 // Deleting, loading from file and changing the buffer in the project are all
                 // counted as the last load into the buffer.
