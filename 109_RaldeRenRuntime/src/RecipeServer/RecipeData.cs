@@ -248,7 +248,7 @@ internal class RecipeData : IValueChangeCallback
 		// When sub-recipes are not stored inside this file, their file-name variables become
 		// ordinary members of this buffer, so the name of each linked sub-recipe file is saved
 		// with the parent.
-		if (!recipeClass.IncludeSubRecipesInFile)
+		if (!recipeClass.IncludeSubRecipesInFile && recipeClass.SubRecipes != null)
 		{
 			variableInfos = variableServer.GetFullVariableInfos(recipeClass.SubRecipes.Where(sr => sr.Enabled).Select(sr => sr.RecipeFileNameVariableFullName).ToArray());
 			foreach (var variableInfo in variableInfos)
@@ -1016,13 +1016,13 @@ internal class RecipeData : IValueChangeCallback
 		}
 
 		/// <summary>
-		/// Ids from stored notes are kept only while every incoming note has one: the first note
+		/// Ids from stored notes are kept whenever a note has one: the first note
 		/// with an Id turns index numbering off for good, while notes without an Id get an id
 		/// derived from their insertion index.
 		/// </summary>
 		protected override void InsertItem(int index, Note item)
 		{
-			if (setIndexNotes && item.Id.HasValue)
+			if (item.Id.HasValue)
 			{
 				setIndexNotes = false;
 			}
