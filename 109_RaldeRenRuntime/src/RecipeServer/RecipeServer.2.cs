@@ -36,10 +36,9 @@ namespace RaldeRen.Runtime.RecipeServer
                     // every enabled item name is taken.
                     var subRecipeItemNames = subRecipe.Items.Where(itm => itm.Enabled && !string.IsNullOrEmpty(itm.Name))
                         .Select(itm => itm.Name);
-                    // This tests the outer recipe, which is already known to include sub-recipes
-                    // in the file, so the condition is false here and only item names of the
-                    // sub-recipe are returned.
-                    if (!recipe.IncludeSubRecipesInFile && subRecipe.SubRecipes is not null)
+                    // A sub-recipe whose own sub-recipes are stored separately also contributes
+                    // the variables holding their file names.
+                    if (!subRecipe.IncludeSubRecipesInFile && subRecipe.SubRecipes is not null)
                     {
                         return Task.FromResult(subRecipeItemNames.Concat(subRecipe.SubRecipes.Where(ssr => ssr.Enabled
                          && !string.IsNullOrEmpty(ssr.RecipeFileNameVariableFullName))
@@ -260,9 +259,8 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             finally
             {
-                // Unlocks by recipe.Name, while the lock was taken on the root recipe. For a
-                // sub-recipe these names differ.
-                await this.recipeLock.UnlockRecipeAsync(recipe.Name, ServerSideConstants.ClientId, false)
+                // Unlocks the root recipe, on which the lock was taken.
+                await this.recipeLock.UnlockRecipeAsync(rootRecipeClass.Name, ServerSideConstants.ClientId, false)
                     .ConfigureAwait(false);
             }
         }
