@@ -177,7 +177,7 @@ namespace RaldeRen.Runtime.RecipeServer
             // Logging happens after the lock has been released and covers both success and error
             // results. Note that the early returns above, before the lock was taken, are not
             // logged.
-            Log.Invoke(recipe?.LoggingCategoryName, manager => manager.RecipeSent(executingUserInfo.MachineName, executingUserInfo.UserName, executingUserInfo.ClientId.ToString(), className, ((LocalizableItemDefinitionBase<RecipeSystem>)recipe)?.LocalizableName, result.Data.Details.Directory, fileName, result.ToString()));
+            Log.Invoke(recipe?.LoggingCategoryName, manager => manager.RecipeSent(executingUserInfo.MachineName, executingUserInfo.UserName, executingUserInfo.ClientId.ToString(), className, ((LocalizableItemDefinitionBase<RecipeSystem>)recipe)?.LocalizableName, result.Data.Details?.Directory, fileName, result.ToString()));
 
             return result;
         }
