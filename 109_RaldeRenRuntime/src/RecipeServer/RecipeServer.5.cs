@@ -112,7 +112,7 @@ namespace RaldeRen.Runtime.RecipeServer
         {
             // Sub-classes are only visited when the recipe itself opts in through
             // IncludeSubRecipesInFile.
-            if (recipe == null || !recipe.IncludeSubRecipesInFile)
+            if (recipe == null || !recipe.IncludeSubRecipesInFile || recipe.SubRecipes == null)
             {
                 return Task.FromResult(Array.Empty<T>());
             }
