@@ -50,12 +50,12 @@ namespace RaldeRen.Runtime.RecipeServer
 
             if (array != null)
             {
-                // The result is always a zero-based double[] using Length and GetValue(i). This
-                // assumes a one-dimensional array.
-                var result = new double[array.Length];
+                // The result is a double array with the same rank and bounds as the source.
+                var result = CreateLike(array, typeof(double));
                 for (int i = 0; i < array.Length; i++)
                 {
-                    result[i] = (double)array.GetValue(i).Normalize(scalingFactor, scalingDivisor);
+                    var index = GetIndices(array, i);
+                    result.SetValue((double)array.GetValue(index).Normalize(scalingFactor, scalingDivisor), index);
                 }
 
                 return result;
@@ -86,16 +86,48 @@ namespace RaldeRen.Runtime.RecipeServer
 
             if (array != null)
             {
-                var result = Array.CreateInstance(type, array.Length);
+                var result = CreateLike(array, type);
                 for (int i = 0; i < array.Length; i++)
                 {
-                    result.SetValue(array.GetValue(i).Scale(type, scalingFactor, scalingDivisor), i);
+                    var index = GetIndices(array, i);
+                    result.SetValue(array.GetValue(index).Scale(type, scalingFactor, scalingDivisor), index);
                 }
 
                 return result;
             }
 
             return Convert.ChangeType(Convert.ToDouble(value) / scalingFactor * scalingDivisor, type, CultureInfo.InvariantCulture);
+        }
+
+        private static Array CreateLike(Array array, Type elementType)
+        {
+            if (array.Rank == 1 && array.GetLowerBound(0) == 0)
+            {
+                return Array.CreateInstance(elementType, array.Length);
+            }
+
+            var lengths = new int[array.Rank];
+            var lowerBounds = new int[array.Rank];
+            for (int d = 0; d < array.Rank; d++)
+            {
+                lengths[d] = array.GetLength(d);
+                lowerBounds[d] = array.GetLowerBound(d);
+            }
+
+            return Array.CreateInstance(elementType, lengths, lowerBounds);
+        }
+
+        private static int[] GetIndices(Array array, int flatIndex)
+        {
+            var indices = new int[array.Rank];
+            for (int d = array.Rank - 1; d >= 0; d--)
+            {
+                var len = array.GetLength(d);
+                indices[d] = array.GetLowerBound(d) + flatIndex % len;
+                flatIndex /= len;
+            }
+
+            return indices;
         }
 
         /// <summary>
