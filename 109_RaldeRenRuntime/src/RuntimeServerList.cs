@@ -110,7 +110,7 @@ namespace RaldeRen.Runtime
                 // Expiry needs ten missed timeout periods, not one. A server with a 500 ms timeout
                 // is flagged only after more than 5000 ms without a trigger. It is reported again
                 // on every tick until it triggers.
-                if (watchdog.WatchdogTimeout * 10 < diff.TotalMilliseconds)
+                if (watchdog.WatchdogTimeout > 0 && watchdog.WatchdogTimeout * 10 < diff.TotalMilliseconds)
                 {
                     ProjectManager.TraceSource.WriteLine(DebugTraceLevel.Error, ProjectManagerTraceGroups.Transfer, "Watchdog expired on Server '{0}' with {1} ms", watchdog.Name, diff);
                     watchdog.WatchdogExpired(diff);
