@@ -327,7 +327,7 @@ namespace RaldeRen.Runtime
         // value are skipped. For example, with one full client and two LimitedControl clients
         // left, the count is 1.
         int connectedClientCount = connectedClients.Count(c => c.HasValue && c.Value.AccessMode != RemClientAccessMode.LimitedControl);
-        bool shutDown = false;
+        bool shutDown = ShutdownMode == ProjectShutdownMode.Immediate;
         switch (ShutdownMode)
         {
           case ProjectShutdownMode.ShutDownAfterLastClientOffline:
@@ -554,7 +554,7 @@ namespace RaldeRen.Runtime
 
     private Task CallRuntimeFunction<TItf>(TItf runtimeInterface, Func<TItf, Task> functionCall, [CallerMemberName] string methodName = "") where TItf : class
     {
-      return CallRuntimeFunction<TItf, Task>(runtimeInterface, functionCall, methodName) ?? Task.CompletedTask;
+      return CallRuntimeActionAsync(runtimeInterface, functionCall, methodName);
     }
 
     private async Task<TResult> CallRuntimeFunctionAsync<TItf, TResult>(TItf runtimeInterface,
