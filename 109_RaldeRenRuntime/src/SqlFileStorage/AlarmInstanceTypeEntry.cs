@@ -33,8 +33,8 @@ namespace RaldeRen.Runtime.SqlFileStorage
 
         public override int GetHashCode()
         {
-            return (TypeName + Name).GetHashCode() ^ (Value == null ? 0 : Value.GetHashCode()) ^
-                (BitNumber == null ? 0 : BitNumber.GetHashCode()) ^ LowActive.GetHashCode() ^ Priority;
+            return (TypeName + Name).GetHashCode() ^
+                LowActive.GetHashCode() ^ Priority;
         }
     }
 }
