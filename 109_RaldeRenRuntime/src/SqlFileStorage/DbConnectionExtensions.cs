@@ -230,9 +230,9 @@ public static class DbConnectionExtensions
 		{
 			var value = await command.ExecuteScalarAsync(cancellation).ConfigureAwait(false);
 
-			// Here too only null gives null; a DBNull result is not mapped to null but passed to
+			// Both null and a DBNull result give null; any other value is passed to
 			// Convert.ChangeType.
-			return value == null ? default(T?) : (T)Convert.ChangeType(value, typeof(T));
+			return value == null || value == DBNull.Value ? default(T?) : (T)Convert.ChangeType(value, typeof(T));
 		}
 	}
 
