@@ -28,7 +28,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
 
         public static DateTimeOffset ToDateTimeOffset(long utcTicks, int offset10, int schemaVersion)
         {
-            var t = new TimeSpan(offset10 / 10, offset10 % 10 * 60, 0);
+            var t = new TimeSpan(offset10 / 10, offset10 % 10 * 6, 0);
             var ticks = schemaVersion < 2
                             ? utcTicks
                             : (utcTicks + t.Ticks); 
