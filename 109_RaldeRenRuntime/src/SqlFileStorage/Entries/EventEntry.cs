@@ -76,9 +76,13 @@ namespace RaldeRen.Runtime.SqlFileStorage.Entries
                     return false;
                 }
 
-                // GetHashCode is not overridden, so hash-based collections will not treat equal
-                // keys as the same key.
+                // GetHashCode uses the name only, so it stays consistent with this comparison.
                 return Name == key.Name && Category.Equals(key.Category);
+            }
+
+            public override int GetHashCode()
+            {
+                return Name?.GetHashCode() ?? 0;
             }
 
             #endregion
