@@ -20,9 +20,8 @@ namespace RaldeRen.Runtime.SqlFileStorage.Extensions
                 // SingleOrDefault throws when the list already holds more than one equal item.
                 // Callers keep the list free of duplicates by adding only through this method.
                 T existingItemToReturn = list.SingleOrDefault(itm => itm.Equals(item));
-                // For value types a default result is non-null, so only reference types can reach
-                // the reuse branch.
-                if (existingItemToReturn != null)
+                // The item is non-default, so a default result means no equal item was found.
+                if (!EqualityComparer<T>.Default.Equals(existingItemToReturn, default))
                 {
                     return existingItemToReturn;
                 }
