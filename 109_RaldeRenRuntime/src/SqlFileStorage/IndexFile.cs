@@ -294,9 +294,8 @@ namespace RaldeRen.Runtime.SqlFileStorage
 
                 var entries = new List<IndexFileFileEntry>();
                 using var reader = await getFileDbEntryByIdCommand.ExecuteReaderAsync(ct).ConfigureAwait(false);
-                // Only the first row is read, so GetHistoricalFileDbEntriesAsync returns at most
-                // one entry despite its plural type.
-                if (await reader.ReadAsync(ct).ConfigureAwait(false) && reader.HasRows)
+                // Every row is read; single lookups take the first entry.
+                while (await reader.ReadAsync(ct).ConfigureAwait(false) && reader.HasRows)
                 {
                     entries.Add(new IndexFileFileEntry(reader));
                 }
@@ -360,8 +359,8 @@ namespace RaldeRen.Runtime.SqlFileStorage
 
                 insertFileDbEntryCommand.Parameters.AddWithValue("Name", string.IsNullOrEmpty(fileDbEntry.Name) ? (object)DBNull.Value : fileDbEntry.Name);
 
-                // A false Current is stored as NULL, not 0, so lookups with Current equal to false
-                // never match such rows.
+                // A false Current is stored as NULL, not 0; the Current lookup treats NULL as
+                // false.
                 insertFileDbEntryCommand.Parameters.AddWithValue("Current", fileDbEntry.Current ? fileDbEntry.Current : DBNull.Value);
 
                 // The insert text ends by selecting last_insert_rowid, which becomes the entry's
@@ -501,10 +500,10 @@ namespace RaldeRen.Runtime.SqlFileStorage
                     return default;
                 }
 
-                this.RemoveFile(abortLockUsingAction.Token);
-                await this.OpenConnectionAsync(abortLockUsingAction.Token).ConfigureAwait(false);
                 try
                 {
+                    this.RemoveFile(abortLockUsingAction.Token);
+                    await this.OpenConnectionAsync(abortLockUsingAction.Token).ConfigureAwait(false);
                     command = this.Connection.CreateCommand();
                     return await connectionFunc(command, abortLockUsingAction.Token).ConfigureAwait(false);
                 }
@@ -589,7 +588,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             public static readonly string GetFileDbEntryByFilePathCommand = $"SELECT * FROM [{TableName}] WHERE [FilePath] = @p1";
             public static readonly string GetFileDbEntryByName = $"SELECT * FROM [{TableName}] WHERE [Name] = @p1";
             public static readonly string GetFileDbEntryByIdCommand = $"SELECT * FROM [{TableName}] WHERE [Id] = (@p1)";
-            public static readonly string GetFileDbEntryByCurrent = $"SELECT * FROM [{TableName}] WHERE [Current] = (@p1)";
+            public static readonly string GetFileDbEntryByCurrent = $"SELECT * FROM [{TableName}] WHERE COALESCE([Current], 0) = (@p1)";
 
             public static readonly string InsertFileDbEntryCommand = $"INSERT INTO [{TableName}] ([FilePath], [Start], [End], [Hash], [Name], [Current]) VALUES (@FilePath, @Start, @End, @Hash, @Name, @Current); SELECT last_insert_rowid();";
             public static readonly string UpdateFileDbEntryCommand = $"UPDATE [{TableName}] SET [FilePath] = @FilePath, [Start] = @Start, [End] = @End, [Hash] = @Hash, [Name] = @Name, [Current] = @Current WHERE [Id] = @Id";
