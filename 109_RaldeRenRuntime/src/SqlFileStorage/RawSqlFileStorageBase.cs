@@ -38,7 +38,7 @@ namespace RaldeRen.Runtime.SqlFileStorage {
         }
 
         /// <summary>
-        /// SystemLcid is read from the metadata but is not written back here.
+        /// SystemLcid is read from the metadata and written back here.
         /// </summary>
         protected override void OnAddMetadata(DbMetadataCollection metaData) {
             base.OnAddMetadata(metaData);
@@ -46,6 +46,7 @@ namespace RaldeRen.Runtime.SqlFileStorage {
             metaData.AddOrChange("Start", Timestamp);
             metaData.AddOrChange("End", FinalizedTimestamp);
             metaData.AddOrChange("Current", Current);
+            metaData.AddOrChange("SystemLcid", SystemLcid);
         }
 
         protected override async Task<bool> OnOpenAsync(CancellationToken cancellation, bool readOnly) {
