@@ -115,8 +115,8 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
             {
                 case HistoricalAlarmNotesColumns.StateId: return "note." + NoteEntry.FkColumnName;
                 case HistoricalAlarmNotesColumns.Timestamp: return "note." + nameof(NoteEntry.Timestamp);
-                case HistoricalAlarmNotesColumns.User: return "note." + nameof(HistoricalAlarmNotesColumns.User);
-                case HistoricalAlarmNotesColumns.Machine: return "note." + nameof(HistoricalAlarmNotesColumns.Machine);
+                case HistoricalAlarmNotesColumns.User: return "note." + nameof(NoteEntry.UserName);
+                case HistoricalAlarmNotesColumns.Machine: return "note." + nameof(NoteEntry.MachineName);
                 case HistoricalAlarmNotesColumns.Text: return "note." + nameof(NoteEntry.Text);
                 default: return string.Empty;
             }
