@@ -9,8 +9,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
     {
         /// <summary>
         /// A row matches on type name plus any one non-null value column that is equal to the
-        /// parameter. A row whose three value columns are all null can never match, so such values
-        /// are inserted again on every call.
+        /// parameter, or when its three value columns and the three parameters are all null.
         /// </summary>
         private const string ObjectValueEqualityWhereClause =
             " WHERE "
@@ -20,7 +19,10 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
             " OR (" + nameof(ObjectValueEntry.StringValue) + " IS NOT NULL AND (@stringValue) IS NOT NULL" +
             " AND " + nameof(ObjectValueEntry.StringValue) + " = (@stringValue)) " +
             " OR (" + nameof(ObjectValueEntry.Data) + " IS NOT NULL AND (@data) IS NOT NULL" +
-            " AND " + nameof(ObjectValueEntry.Data) + " = (@data)))";
+            " AND " + nameof(ObjectValueEntry.Data) + " = (@data)) " +
+            " OR (" + nameof(ObjectValueEntry.BitfieldValue) + " IS NULL AND (@bitfieldValue) IS NULL" +
+            " AND " + nameof(ObjectValueEntry.StringValue) + " IS NULL AND (@stringValue) IS NULL" +
+            " AND " + nameof(ObjectValueEntry.Data) + " IS NULL AND (@data) IS NULL))";
 
         private const string InsertObjectValueCommandText = "INSERT INTO "
             + DatabaseSchema.ObjectValueEntryTable + "(" + nameof(ObjectValueEntry.ValueTypeName) + ", "
