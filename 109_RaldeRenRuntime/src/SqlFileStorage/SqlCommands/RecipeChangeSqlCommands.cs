@@ -30,7 +30,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
         private const string InsertRecipeChange = "INSERT INTO [RecipeValueChangeEntries] ([Timestamp],[User],[Machine],[ValueTypeName],[NewBitfieldValue],[NewStringValue],[NewData],[PreviousBitfieldValue],[PreviousStringValue],[PreviousData],[ArrayIndex],[RecipeValue_Id]) VALUES (@Timestamp__RID, @User__RID, @Machine__RID, @ValueTypeName__RID, @NewBitfieldValue__RID, @NewStringValue__RID, @NewData__RID, @PreviousBitfieldValue__RID, @PreviousStringValue__RID, @PreviousData__RID, @ArrayIndex__RID, @RecipeValue_Id__RID)";
 
         /// <summary>
-        /// Appended once per extra row, with the placeholder filled in on the next AddRecipeChange
+        /// Appended once per extra row, with the placeholder filled in by the same AddRecipeChange
         /// call.
         /// </summary>
         private const string RecipeChange = ",(@Timestamp__RID, @User__RID, @Machine__RID, @ValueTypeName__RID, @NewBitfieldValue__RID, @NewStringValue__RID, @NewData__RID, @PreviousBitfieldValue__RID, @PreviousStringValue__RID, @PreviousData__RID, @ArrayIndex__RID, @RecipeValue_Id__RID)";
@@ -68,12 +68,15 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
             // unknown variable adds none, so the numbering stays dense.
             string suffix = (command.Parameters.Count / 12).ToString();
             RawDBObject newValue = change.NewValue.ToDBObject<RawDBObject>();
-            RawDBObject previousValue = change.NewValue.ToDBObject<RawDBObject>();
+            RawDBObject previousValue = change.PreviousValue.ToDBObject<RawDBObject>();
             int recipeValueId = nameToIdTable[change.VariableName];
 
-            // Only the newest value tuple still holds the "__RID" placeholder, so this replaces it
-            // with the current suffix. The next tuple is appended afterwards, which keeps its own
-            // placeholder until the following call.
+            // Every row after the first appends its own tuple here. Only the newest value tuple
+            // still holds the "__RID" placeholder, so this replaces it with the current suffix.
+            if (!first)
+            {
+                command.CommandText += RecipeChange;
+            }
             command.CommandText = command.CommandText.Replace("__RID", suffix);
             command.Parameters.AddWithValue("@Timestamp" + suffix, change.Timestamp);
             command.Parameters.AddWithValue("@User" + suffix, change.User);
@@ -87,15 +90,6 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
             command.Parameters.AddWithValue("@PreviousData" + suffix, previousValue.Data);
             command.Parameters.AddWithValue("@ArrayIndex" + suffix, change.Indices.IndexesToString());
             command.Parameters.AddWithValue("@RecipeValue_Id" + suffix, recipeValueId);
-
-            // The first call leaves one open tuple, and every later call appends another. The
-            // finished text therefore always ends with a tuple whose "__RID" has not been replaced
-            // and which has no matching parameters. The caller has to deal with that before
-            // executing.
-            if (!first)
-            {
-                command.CommandText += RecipeChange;
-            }
         }
 
         /// <summary>
