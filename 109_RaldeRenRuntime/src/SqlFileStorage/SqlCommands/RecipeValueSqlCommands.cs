@@ -54,6 +54,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
       if (!first)
       {
         command.CommandText += RecipeValue;
+        command.CommandText = command.CommandText.Replace("__RID", suffix);
       }
     }
 
