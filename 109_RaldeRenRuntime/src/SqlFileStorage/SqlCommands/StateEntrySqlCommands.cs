@@ -37,8 +37,8 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
             command.Parameters.AddWithValue("@localizedGroupName_Id", state.LocalizedGroupName?.Id);
             command.Parameters.AddWithValue("@localizedClassName_Id", state.LocalizedClassName?.Id);
             command.Parameters.AddWithValue("@localizedName_Id", state.LocalizedName?.Id);
-            // This parameter and @LocalizedStateText_Id both take LocalizedStateText's id.
-            command.Parameters.AddWithValue("@localizedText_Id", state.LocalizedStateText?.Id);
+            // This parameter takes LocalizedText's id; @LocalizedStateText_Id takes LocalizedStateText's id.
+            command.Parameters.AddWithValue("@localizedText_Id", state.LocalizedText?.Id);
             command.Parameters.AddWithValue("@definition_Id", state.Definition.Id);
             command.Parameters.AddWithValue("@LocalizedStateText_Id", state.LocalizedStateText?.Id);
             command.Parameters.AddWithValue("@typeInstance_Id", state.TypeInstance.Id);
