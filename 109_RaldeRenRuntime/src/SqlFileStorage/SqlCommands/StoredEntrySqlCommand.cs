@@ -161,7 +161,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
         case HistoricalAlarmColumns.ActivationCount:
           return "st.ActivationCount";
         case HistoricalAlarmColumns.Text:
-          return "sysDefText" + ".Text";
+          return "defText" + ".Text";
       }
       return String.Empty;
     }
@@ -180,9 +180,10 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
         $"JOIN ParameterEntries paramval ON paramval.State_Id = subst.Id " +
         $"JOIN ParameterDefinitionEntries param ON paramval.ParameterDefinition_Id = param.Id " +
         $"JOIN ObjectValueEntries value ON paramval.ValueId = value.Id " +
-        $"WHERE param.Name = '{tableAlias}'" +
+        $"WHERE param.Name = {tableAlias}" +
         $") AS {tableName} ON {tableName}.StateId = st.Id ";
 
+      command.CommandText = selectString;
       command.Parameters.AddWithValue( tableAlias, filterParameter.Name );
     }
 
@@ -267,6 +268,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
         for( int i = 0; i < filterParameters.Length; i++ )
         {
           command.AddFilterParameter( filterParameters[ i ], selectString, i + 1 );
+          selectString = command.CommandText;
         }
       }
 
@@ -277,8 +279,17 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
 
     public static System.Data.Common.DbCommand GetAlarmGroupsSelectCommand( this DbConnection connection, IEnumerable<string> groupFullNames )
     {
-      var command = connection.CreateCommand( "SELECT * FROM GroupDefinitionEntries WHERE FullName IN (@groupFullNames);" );
-      command.Parameters.AddWithValue( "@groupFullNames", groupFullNames );
+      var names = new List<string>( groupFullNames );
+      var placeholders = new string[ names.Count ];
+      for( int i = 0; i < names.Count; i++ )
+      {
+        placeholders[ i ] = $"@groupFullName{i}";
+      }
+      var command = connection.CreateCommand( $"SELECT * FROM GroupDefinitionEntries WHERE FullName IN ({String.Join( ", ", placeholders )});" );
+      for( int i = 0; i < names.Count; i++ )
+      {
+        command.Parameters.AddWithValue( placeholders[ i ], names[ i ] );
+      }
       return command;
 
     }
@@ -481,6 +492,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
         for( int i = 0; i < filterParameters.Length; i++ )
         {
           command.AddFilterParameter( filterParameters[ i ], selectString, i + 1 );
+          selectString = command.CommandText;
         }
       }
 
