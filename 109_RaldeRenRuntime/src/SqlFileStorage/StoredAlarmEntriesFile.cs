@@ -52,6 +52,11 @@ namespace RaldeRen.Runtime.SqlFileStorage
         /// </summary>
         private readonly ConcurrentDictionary<ParameterDefinitionEntry, int> parameterDefinitionIdCache = new ConcurrentDictionary<ParameterDefinitionEntry, int>();
 
+        /// <summary>
+        /// Undoes the cached Ids assigned in a batch that has not been committed yet.
+        /// </summary>
+        private readonly List<Action> uncommittedIdResets = new List<Action>();
+
         protected override void OnUpdatePropertiesFromMetaData(DbMetadataCollection metaData)
         {
             base.OnUpdatePropertiesFromMetaData(metaData);
@@ -96,6 +101,14 @@ namespace RaldeRen.Runtime.SqlFileStorage
                     // is stored.
                     using (var transaction = connection.BeginTransaction())
                     {
+                        // Ids cached by an earlier batch that was never committed do not exist.
+                        foreach (var reset in uncommittedIdResets)
+                        {
+                            reset();
+                        }
+
+                        uncommittedIdResets.Clear();
+
                         foreach (var ets in entries)
                         {
                             cancellation.ThrowIfCancellationRequested();
@@ -121,6 +134,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
                         }
 
                         transaction.Commit();
+                        uncommittedIdResets.Clear();
 
                         return true;
                     }
@@ -255,24 +269,28 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 {
                     var id = await connection.ExecuteCommandScalarAsync<int>(con => con.GetInsertGroupDefinitionCommand(definition.GroupDefinition), cancellation).ConfigureAwait(false);
                     definition.GroupDefinition.Id = id;
+                    uncommittedIdResets.Add(() => definition.GroupDefinition.Id = null);
                 }
 
                 if (!alarmTypeInstance.ClassDefinition.Id.HasValue)
                 {
                     var id = await connection.ExecuteCommandScalarAsync<int>(con => con.GetInsertClassDefinitionCommand(alarmTypeInstance.ClassDefinition), cancellation).ConfigureAwait(false);
                     alarmTypeInstance.ClassDefinition.Id = id;
+                    uncommittedIdResets.Add(() => alarmTypeInstance.ClassDefinition.Id = null);
                 }
 
                 if (!alarmTypeInstance.Id.HasValue)
                 {
                     var id = await connection.ExecuteCommandScalarAsync<int>(con => con.GetInsertAlarmTypeInstanceCommand(alarmTypeInstance), cancellation).ConfigureAwait(false);
                     alarmTypeInstance.Id = id;
+                    uncommittedIdResets.Add(() => alarmTypeInstance.Id = null);
                 }
 
                 if (!definition.Id.HasValue)
                 {
                     var id = await connection.ExecuteCommandScalarAsync<int>(con => con.GetInsertAlarmDefinitionCommand(definition), cancellation).ConfigureAwait(false);
                     definition.Id = id;
+                    uncommittedIdResets.Add(() => definition.Id = null);
 
                     // Parameter definitions are inserted only together with a new definition,
                     // because each insert needs definition.Id. For a definition already written,
@@ -292,6 +310,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
                                 // Later alarms with an equal definition reuse this Id instead of
                                 // inserting again.
                                 parameterDefinitionIdCache.TryAdd(paramDef, paramDef.Id);
+                                uncommittedIdResets.Add(() => parameterDefinitionIdCache.TryRemove(paramDef, out _));
                             }
                         }
                     }
