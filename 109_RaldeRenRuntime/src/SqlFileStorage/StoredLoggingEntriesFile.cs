@@ -61,6 +61,10 @@ namespace RaldeRen.Runtime.SqlFileStorage
                     // All entries and notes of one batch share this transaction. An exception
                     // before Commit leaves it uncommitted, and disposing it discards the batch's
                     // rows.
+                    HashSet<CategoryEntry.Key> savedCategoryKeys = new HashSet<CategoryEntry.Key>(this.categoryEntryCache.Where(itm => itm.Value.Id.HasValue).Select(itm => itm.Key));
+                    HashSet<EventEntry.Key> savedEventKeys = new HashSet<EventEntry.Key>(this.eventEntryCache.Where(itm => itm.Value.Id.HasValue).Select(itm => itm.Key));
+                    HashSet<ParameterDefinitionEntry> savedParamDefs = new HashSet<ParameterDefinitionEntry>(this.parameterDefinitionIdCache.Keys);
+                    try {
                     using (DbTransaction transaction = connection.BeginTransaction()) {
                         
                         foreach (StorableLoggingEntry entry in entries)
@@ -88,6 +92,10 @@ namespace RaldeRen.Runtime.SqlFileStorage
                         }
 
                         transaction.Commit();
+                    }
+                    } catch {
+                        this.ResetUncommittedIds(savedCategoryKeys, savedEventKeys, savedParamDefs);
+                        throw;
                     }
                 }
 
@@ -148,9 +156,8 @@ namespace RaldeRen.Runtime.SqlFileStorage
                         con => con.GetInsertObjectCommand(objValue), ct).ConfigureAwait(false);
             }
 
-            // The category is inserted only while it has no Id. Because the Id is assigned before
-            // the transaction commits, a rolled-back batch can leave a cached Id whose row was
-            // never committed.
+            // The category is inserted only while it has no Id. The Id is assigned before the
+            // transaction commits and is cleared again when the batch fails.
             if (!categoryEntry.Id.HasValue) {
                 categoryEntry.Id = await connection.ExecuteCommandScalarIIAsync<int>(
                     con => con.GetInsertLoggingCategoryCommand(categoryEntry), ct).ConfigureAwait(false);
@@ -211,6 +218,13 @@ namespace RaldeRen.Runtime.SqlFileStorage
             });
         }
         
+        private void ResetUncommittedIds(HashSet<CategoryEntry.Key> savedCategoryKeys, HashSet<EventEntry.Key> savedEventKeys, HashSet<ParameterDefinitionEntry> savedParamDefs)
+        {
+            foreach (KeyValuePair<CategoryEntry.Key, CategoryEntry> pair in this.categoryEntryCache.Where(itm => !savedCategoryKeys.Contains(itm.Key)).ToArray()) pair.Value.Id = null;
+            foreach (KeyValuePair<EventEntry.Key, EventEntry> pair in this.eventEntryCache.Where(itm => !savedEventKeys.Contains(itm.Key)).ToArray()) pair.Value.Id = null;
+            foreach (ParameterDefinitionEntry paramDef in this.parameterDefinitionIdCache.Keys.Where(itm => !savedParamDefs.Contains(itm)).ToArray()) this.parameterDefinitionIdCache.TryRemove(paramDef, out _);
+        }
+
         private ParameterDefinitionEntry WithIdFromCache(ParameterDefinitionEntry paramDefinitionEntry)
         {
             if (this.parameterDefinitionIdCache.TryGetValue(paramDefinitionEntry, out int id)) {
