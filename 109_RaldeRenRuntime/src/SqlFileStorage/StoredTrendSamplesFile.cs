@@ -44,16 +44,31 @@ namespace RaldeRen.Runtime.SqlFileStorage
                     // Samples are written one by one inside a single transaction, so either all of
                     // them are committed or none are; a cancellation between samples throws before
                     // the commit.
-                    foreach (var sample in samples)
+                    var newDefinitions = new List<TrendEntry>();
+                    try
                     {
-                        cancellation.ThrowIfCancellationRequested();
-                        // The stored row id is written back onto each sample so callers can link
-                        // it to the database record.
-                        sample.HistoricalId = await SaveTrendSampleAsync(sample.SampleToStore, connection, cancellation).ConfigureAwait(false);
+                        foreach (var sample in samples)
+                        {
+                            cancellation.ThrowIfCancellationRequested();
+                            var stored = sample.SampleToStore;
+                            if (stored != null)
+                            {
+                                var definition = GetOrCreateTrendDefinition(stored.TrendName, stored.LocalizedTrendText, stored.TypeName);
+                                if (definition.Id == null) newDefinitions.Add(definition);
+                            }
+                            // The stored row id is written back onto each sample so callers can link
+                            // it to the database record.
+                            sample.HistoricalId = await SaveTrendSampleAsync(sample.SampleToStore, connection, cancellation).ConfigureAwait(false);
+                        }
+                        // Commit only after every sample is inserted; leaving the using block without
+                        // it disposes the transaction uncommitted.
+                        transaction.Commit();
                     }
-                    // Commit only after every sample is inserted; leaving the using block without
-                    // it disposes the transaction uncommitted.
-                    transaction.Commit();
+                    catch
+                    {
+                        foreach (var definition in newDefinitions) definition.Id = null;
+                        throw;
+                    }
                     return true;
                 }
             });
