@@ -81,7 +81,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 {
                     // Column name is not parsable. In this case the changeUnknownFieldName method should do something.
                     // 1. In the Drivers we have the problem that a complex variable need the variable name in special format e.g. "&TestData.Var1&"
-                    if (retValues.Contains(clause.FieldName)) 
+                    if (!retValues.Contains(clause.FieldName)) 
                     {
                         // 2. Special things happens if one column occures more than one time in a where clause.
                         // e.g.: Varname <> '&Var1&' OR Varname <> '&Var2&' 
