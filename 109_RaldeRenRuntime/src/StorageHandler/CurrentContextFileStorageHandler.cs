@@ -304,14 +304,27 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 	#region IStorageHandler implementation
 
 	/// <summary>
-	/// async void: disposal of the base class runs after the first await yields, and exceptions
-	/// from OnDisposeAsync are not observed by the caller.
+	/// Waits for OnDisposeAsync to finish before the base class is disposed; exceptions from
+	/// OnDisposeAsync are traced.
 	/// </summary>
-	protected override async void OnDisposeManaged()
+	protected override void OnDisposeManaged()
 	{
-		await this.OnDisposeAsync().ConfigureAwait(false);
-		GC.SuppressFinalize(this);
-		base.OnDisposeManaged();
+		try
+		{
+			this.OnDisposeAsync().GetAwaiter().GetResult();
+		}
+		catch (Exception e)
+		{
+			DebugTrace.WriteLine(
+				DebugTraceLevel.Error,
+				RuntimeTraceGroupNames.FileManager,
+				$"Exception occurred while disposing storage handler: {e}");
+		}
+		finally
+		{
+			GC.SuppressFinalize(this);
+			base.OnDisposeManaged();
+		}
 	}
 
 	/// <summary>
@@ -356,7 +369,7 @@ public abstract class CurrentContextFileStorageHandler<T, TEntry, TRemEntry> :
 	{
 		// Checked before taking the lock so an unchanged name returns without waiting.
 		if ((historicalName == null && name == this.CurrentFileName)
-			|| historicalName == name)
+			|| (name != null && historicalName == name))
 		{
 			return RemStartNewStorageSuccess.TargetStorageExists;
 		}
