@@ -156,7 +156,7 @@ namespace RaldeRen.Runtime.StorageHandler
             // Otherwise look for an earlier numbered variant, such as "a_b1" for "a/b", that
             // already belongs to this context. Here files that cannot be read are skipped.
             var absoluteDirectoryPath = FilePathFactory.GetAbsoluteDirectoryPath(Name, DirectoryFullName);
-            var searchPattern = $"{replacedName}*.{FileExtension}";
+            var searchPattern = $"{replacedName}*.{FileExtension?.TrimStart('.')}";
             var pathsWithSameBaseName = Directory.GetFiles(absoluteDirectoryPath, searchPattern);
             foreach (var potentialFilePath in pathsWithSameBaseName)
             {
@@ -202,7 +202,7 @@ namespace RaldeRen.Runtime.StorageHandler
             // The extension is added only when the name does not already end with it. A leading
             // dot is trimmed, so "db" and ".db" both give "name.db".
             return Path.Combine(FilePathFactory.GetAbsoluteDirectoryPath(Name, DirectoryFullName),
-                string.IsNullOrEmpty(FileExtension) || fileName.EndsWith(FileExtension)
+                string.IsNullOrEmpty(FileExtension) || fileName.EndsWith("." + FileExtension.TrimStart('.'))
                 ? fileName
                 : $"{fileName}.{FileExtension.TrimStart('.')}"
             );
@@ -344,7 +344,7 @@ namespace RaldeRen.Runtime.StorageHandler
             safeStateCancellation.Token.ThrowIfCancellationRequested();
             return Task.Run(async () =>
             {
-                var searchPattern = "*." + FileExtension;
+                var searchPattern = "*." + FileExtension?.TrimStart('.');
                 if (!Directory.Exists(directoryFullName))
                 {
                     return new string[] { };
@@ -377,8 +377,8 @@ namespace RaldeRen.Runtime.StorageHandler
                 return default;
             }
 
-            // The extension is appended directly, with no dot inserted.
-            var filePath = Path.Combine(absolutDirectory, unformattedName + FileExtension);
+            // The extension is appended the same way the other operations append it.
+            var filePath = GetAbsoluteFilePathInternal(unformattedName);
             if (!File.Exists(filePath))
             {
                 return default;
