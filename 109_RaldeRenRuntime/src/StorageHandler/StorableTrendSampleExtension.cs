@@ -13,9 +13,9 @@ namespace RaldeRen.Runtime.StorageHandler
         public static (RemSample, RemSample) UpdateIntervall(this (string TrendName, RemSample, RemSample) newSamples,
                                                              (RemSample, RemSample) oldSamples)
         {
-            if (newSamples.Item2?.Timestamp > oldSamples.Item1?.Timestamp)
+            if (newSamples.Item2 != null && (oldSamples.Item1 == null || newSamples.Item2.Timestamp > oldSamples.Item1.Timestamp))
             {
-                if (newSamples.Item3?.Timestamp < oldSamples.Item2?.Timestamp)
+                if (newSamples.Item3 != null && (oldSamples.Item2 == null || newSamples.Item3.Timestamp < oldSamples.Item2.Timestamp))
                 {
                     return (newSamples.Item2, newSamples.Item3);
                 }
@@ -24,7 +24,7 @@ namespace RaldeRen.Runtime.StorageHandler
                     return (newSamples.Item2, oldSamples.Item2);
                 }
             }
-            else if (newSamples.Item3?.Timestamp < oldSamples.Item2?.Timestamp)
+            else if (newSamples.Item3 != null && (oldSamples.Item2 == null || newSamples.Item3.Timestamp < oldSamples.Item2.Timestamp))
             {
                 return (oldSamples.Item1, newSamples.Item3);
             }
