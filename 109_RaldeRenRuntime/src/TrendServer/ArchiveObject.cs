@@ -239,10 +239,9 @@ namespace RaldeRen.Runtime.TrendServer
                 this.RecordTrends(trendObjects, timestamp);
             }
 
-            // The loop reschedules only while the archive is active and not disconnected. After
-            // deactivation nothing schedules OnCycle again, so a later reactivation does not
-            // restart cyclic recording by itself.
-            if (active == true && cycleRunning == true)
+            // The loop reschedules while the archive is not disconnected, also while it is
+            // inactive, so a later reactivation resumes cyclic recording on the next cycle.
+            if (cycleRunning == true)
             {
                 ScheduleNextRecording(System.TimeSpan.FromMilliseconds(ScanTime));
             }
