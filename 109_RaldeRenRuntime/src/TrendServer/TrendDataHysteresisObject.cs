@@ -35,9 +35,9 @@ namespace RaldeRen.Runtime.TrendServer
                 case TrendHysteresisMode.Absolute:
                     // for constant mode: a = mittel + hysteresis
                     {
-                        // Constant mode reads the hysteresis value without checking for null, so a
-                        // missing value throws here.
-                        if (Math.Abs(dftNewValue - dftLastValue) < Math.Abs(this.hysteresis.Value.Value))
+                        // Constant mode applies the threshold only when the hysteresis value
+                        // exists. Otherwise every change counts.
+                        if (this.hysteresis.Value.HasValue && Math.Abs(dftNewValue - dftLastValue) < Math.Abs(this.hysteresis.Value.Value))
                         {
                             return false;
                         }
