@@ -83,9 +83,9 @@ namespace RaldeRen.Runtime.TrendServer
 
         private RemSampleStates AdjustTrendState(RemSampleStates state)
         {
-            // Overwrite archives never get FirstValueInNewFile. A flag already set is cleared too,
-            // so only the recording-start path below can still decide it.
-            if (Archive.SampleMode == SampleMode.Overwrite || state.HasFlag(RemSampleStates.FirstValueInNewFile))
+            // Overwrite archives never get FirstValueInNewFile. Other archives keep the flag as set,
+            // unless the recording-start path below clears it.
+            if (Archive.SampleMode == SampleMode.Overwrite)
             {
                 state &= ~RemSampleStates.FirstValueInNewFile;
             }
