@@ -475,11 +475,12 @@ namespace RaldeRen.Runtime.TrendServer
         }
 
         /// <summary>
-        /// Only the trend data handler is removed on disconnect. A configuration change handler
-        /// registered by this client stays in configurationChangedHandlers.
+        /// Both the trend data handler and any configuration change handler registered by this
+        /// client are removed on disconnect.
         /// </summary>
         public Task ClientDisconnected(Guid clientId)
         {
+            configurationChangedHandlers.TryRemove(clientId, out _);
             return UnregisterTrendDataRecordedHandlerAsync(clientId);
         }
 
