@@ -39,9 +39,9 @@ namespace RaldeRen.Runtime.TrendServer
 			return new RemTrendHysteresisDefinition
 			{
 				Mode =  (RemHysteresisModes)trendHysteresisConfiguration.Mode,
-				Value = double.TryParse(trendHysteresisConfiguration.Value, out var result) ? result : 0.0,
-				Min = global::System.Double.TryParse(trendHysteresisConfiguration.Minimum, out var result2) ? result2 : 0.0,
-				Max = double.TryParse(trendHysteresisConfiguration.Maximum, out var result3) ? result3 : 0.0
+				Value = double.TryParse(trendHysteresisConfiguration.Value, global::System.Globalization.NumberStyles.Float | global::System.Globalization.NumberStyles.AllowThousands, global::System.Globalization.CultureInfo.InvariantCulture, out var result) ? result : 0.0,
+				Min = global::System.Double.TryParse(trendHysteresisConfiguration.Minimum, global::System.Globalization.NumberStyles.Float | global::System.Globalization.NumberStyles.AllowThousands, global::System.Globalization.CultureInfo.InvariantCulture, out var result2) ? result2 : 0.0,
+				Max = double.TryParse(trendHysteresisConfiguration.Maximum, global::System.Globalization.NumberStyles.Float | global::System.Globalization.NumberStyles.AllowThousands, global::System.Globalization.CultureInfo.InvariantCulture, out var result3) ? result3 : 0.0
 			};
 		}
 
@@ -521,8 +521,8 @@ namespace RaldeRen.Runtime.StorageServer
 		public async Task FlushAsync(Func<TEntry[], Task> flushBufferedDataCallback, bool force = false)
 		{
 			// A ring buffer is never flushed here; it only keeps the newest entries for
-			// GetEntriesAsync. An empty queue returns early, even if heldBackEntries is not empty.
-			if (Ringbuffer || entryQueue.Count == 0)
+			// GetEntriesAsync. It returns early only when both the queue and heldBackEntries are empty.
+			if (Ringbuffer || (entryQueue.Count == 0 && heldBackEntries.Count == 0))
 			{
 				return;
 			}
@@ -565,13 +565,14 @@ namespace RaldeRen.Runtime.StorageServer
 					{
 						try
 						{
-							// A failing callback is only traced; the waiting entries are still
-							// completed with true below.
+							// A failing callback is traced and rethrown, so the waiting entries
+							// receive the exception below.
 							await flushCallbackTask.ConfigureAwait(continueOnCapturedContext: false);
 						}
 						catch (global::System.Exception exception)
 						{
 							RuntimeServerAsync<ProjectSystem, StorageManagerTraceGroups>.TraceSource.TraceError(StorageManagerTraceGroups.SaveEntry, string.Format("Exception occured while flushing buffer: {0}", exception));
+							throw;
 						}
 					}
 					finally
