@@ -336,7 +336,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                   {
                      if (group.InvalidateAfterFailedLogOns > 0)
                      {
-                        historicalUser.RemainingLogOns = historicalUser.RemainingLogOns > 0 ? historicalUser.RemainingLogOns - 1 : 0;
+                        historicalUser.RemainingLogOns = Math.Max((historicalUser.RemainingLogOns ?? group.InvalidateAfterFailedLogOns) - 1, 0);
                         historicalUserChanged = true;
                         if (historicalUser.RemainingLogOns <= 0)
                         {
@@ -420,6 +420,7 @@ namespace RaldeRen.Runtime.UserManagerServer
                 || group.ExcludeInactiveUserTime > 0)
             {
                historicalUser.LastLogOn = timeStamp;
+               historicalUserChanged = true;
                if (!historicalUser.FirstLogOn.HasValue)
                {
                   historicalUser.FirstLogOn = timeStamp;
