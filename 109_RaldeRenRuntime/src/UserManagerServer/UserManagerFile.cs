@@ -217,7 +217,7 @@ namespace RaldeRen.Runtime.UserManagerServer
             /// LIMIT applies to the candidates ordered newest first; rows of other users are never
             /// in the keep set.
             /// </summary>
-            public static readonly string DeleteExpiredHistoricalPasswordsCommand = "DELETE FROM [HistoricalPasswords] WHERE Id NOT IN (SELECT Id FROM [HistoricalPasswords] WHERE [HistoricalPasswords].HistoricalUser_Id = @UserId AND ([HistoricalPasswords].LastUsed <= @MaximumPasswordAge OR 1 =  @IgnoreAge) ORDER BY LastUsed DESC LIMIT @MinimumPasswordChanges)";
+            public static readonly string DeleteExpiredHistoricalPasswordsCommand = "DELETE FROM [HistoricalPasswords] WHERE [HistoricalPasswords].HistoricalUser_Id = @UserId AND Id NOT IN (SELECT Id FROM [HistoricalPasswords] WHERE [HistoricalPasswords].HistoricalUser_Id = @UserId AND ([HistoricalPasswords].LastUsed >= @MaximumPasswordAge OR 1 =  @IgnoreAge) ORDER BY LastUsed DESC LIMIT @MinimumPasswordChanges)";
 
             public static readonly string InsertHistoricalPasswordCommand = "INSERT INTO [HistoricalPasswords] ([LastUsed], [CryptedPassword], [HistoricalUser_Id]) VALUES (@LastUsed, @CryptedPassword, @HistoricalUser_Id)";
             public static readonly string InsertHistoricalUserCommand = "INSERT INTO [HistoricalUsers] ([LastValidation], [FirstLogOn], [UserName], [PasswordUsedSince], [RemainingLogOns], [InvalidatedUntil]) VALUES (@LastValidation, @FirstLogOn, @UserName, @PasswordUsedSince, @RemainingLogOns, @InvalidatedUntil); SELECT last_insert_rowid();";
