@@ -176,12 +176,12 @@ namespace RaldeRen.Runtime.UserManagerServer
         #region Usergroups
 
         /// <summary>
-        /// The early return fires when IsActiveLoggingEvent("AddGroup") is true. This is the
-        /// opposite sense of the check in LogChangeUserState.
+        /// The early return fires when IsActiveLoggingEvent("AddGroup") is false. This is the
+        /// same sense as the check in LogChangeUserState.
         /// </summary>
         internal void LogAddGroup(UserGroup newGroup)
         {
-            if (this.IsActiveLoggingEvent("AddGroup"))
+            if (this.IsActiveLoggingEvent("AddGroup") == false)
             {
                 return;
             }
