@@ -730,7 +730,7 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
         /// <summary>
         /// NetApi value meaning "never" or "unlimited" for time fields.
         /// </summary>
-        private const uint TIMEQ_FOREVER = 2147483647u;
+        private const uint TIMEQ_FOREVER = uint.MaxValue;
         private const int SECONDSPERDAY = 86400;
         private const int ERROR_NO_SUCH_GROUP = 1319;
 
