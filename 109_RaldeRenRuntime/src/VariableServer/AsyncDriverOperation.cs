@@ -17,6 +17,9 @@ namespace RaldeRen.Runtime.VariableServer
     {
         private readonly HashSet<DataChannelObject> dataChannelObjectsCompleted = new HashSet<DataChannelObject>();
         private readonly HashSet<DataChannelObject> dataChannelObjectsToRead = new HashSet<DataChannelObject>();
+        private readonly object syncRoot = new object();
+        private bool channelsRegistered;
+        private bool completionRequested;
         /// <summary>
         /// Continuations run asynchronously so that code awaiting the result does not run inside
         /// the channel callback that completes it.
@@ -51,9 +54,28 @@ namespace RaldeRen.Runtime.VariableServer
             }
             else
             {
-                foreach (var dataChannelObject in channelObject.Where(dco => dco != null))
+                bool allCompleted;
+                lock (this.syncRoot)
                 {
-                    this.dataChannelObjectsToRead.Add(dataChannelObject);
+                    foreach (var dataChannelObject in channelObject.Where(dco => dco != null))
+                    {
+                        this.dataChannelObjectsToRead.Add(dataChannelObject);
+                    }
+
+                    this.channelsRegistered = true;
+                    allCompleted = this.completionRequested && this.dataChannelObjectsToRead.All(this.dataChannelObjectsCompleted.Contains);
+                }
+
+                if (allCompleted)
+                {
+                    try
+                    {
+                        this.taskCompletionSource.TrySetResult(GetCollectedResultData());
+                    }
+                    catch (Exception e)
+                    {
+                        this.taskCompletionSource.TrySetException(e);
+                    }
                 }
             }
 
@@ -64,16 +86,24 @@ namespace RaldeRen.Runtime.VariableServer
         {
             action();
 
-            if (channel != null && !this.dataChannelObjectsCompleted.Contains(channel))
+            bool allCompleted;
+            lock (this.syncRoot)
             {
-                this.dataChannelObjectsCompleted.Add(channel);
+                if (channel != null && !this.dataChannelObjectsCompleted.Contains(channel))
+                {
+                    this.dataChannelObjectsCompleted.Add(channel);
+                }
+
+                this.completionRequested = true;
+
+                // With no channels to read, the first completion call is enough to finish the
+                // operation.
+                allCompleted = this.channelsRegistered && this.dataChannelObjectsToRead.Aggregate(
+                    true,
+                    (current, channelToRead) => current && this.dataChannelObjectsCompleted.Contains(channelToRead));
             }
 
-            // With no channels to read, the first completion call is enough to finish the
-            // operation.
-            if (this.dataChannelObjectsToRead.Aggregate(
-                    true,
-                    (current, channelToRead) => current && this.dataChannelObjectsCompleted.Contains(channelToRead)))
+            if (allCompleted)
             {
                 try
                 {
