@@ -121,9 +121,12 @@ namespace RaldeRen.Runtime.VariableServer.ClientStub
           yield return h;
         }
 
-        // Each group yields its member handles first, then its own value instance handle, even if
-        // that instance is detached.
-        yield return handleCollection.Handle;
+        // Each group yields its member handles first, then its own value instance handle, only if
+        // that instance is attached.
+        if (handleCollection.VariableInstanceIsActive)
+        {
+          yield return handleCollection.Handle;
+        }
       }
     }
   }
