@@ -124,6 +124,7 @@ namespace RaldeRen.Runtime.VariableServer.ClientStub
             // Remove deferring flag
             updateToClientDeferred = false;
             // Use timer to start loading new values
+            sendChangedValuesTask.Resume();
             sendChangedValuesTask.Run();
          }
          return Task.CompletedTask;
