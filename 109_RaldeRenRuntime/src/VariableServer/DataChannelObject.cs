@@ -272,15 +272,12 @@ namespace RaldeRen.Runtime.VariableServer
 		/// <param name="active">the new active state</param>
 		internal async Task ChangeGroupsActiveStateAsync(IEnumerable<string> groupNames, bool active)
 		{
-			// Only the precondition check runs under the lock. The driver call and the
-			// activeGroups update below run without it, so concurrent callers can interleave on
-			// activeGroups.
-			using (await startLock.LockAsync().ConfigureAwait(continueOnCapturedContext: false))
+			// The precondition check, the driver call and the activeGroups update all run under
+			// the lock, so concurrent callers cannot interleave on activeGroups.
+			using var startGuard = await startLock.LockAsync().ConfigureAwait(continueOnCapturedContext: false);
+			if (!isCommunicationStarted || groupNames == null || IsDriverNotLoaded)
 			{
-				if (!isCommunicationStarted || groupNames == null || IsDriverNotLoaded)
-				{
-					return;
-				}
+				return;
 			}
 
 			try
