@@ -89,7 +89,9 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
 
             if (initialized)
             {
-                // These property calls run on the calling thread, not on the driver thread.
+                // These property and configuration calls run on the driver thread.
+                return await this.taskFactory.StartNew(() =>
+                {
                 this.WriteArrayElements = this.GetDriverProperty(nameof(this.WriteArrayElements));
                 this.WriteStructElements = this.GetDriverProperty(nameof(this.WriteStructElements));
                 this.WriteStructBranches = this.GetDriverProperty(nameof(this.WriteStructBranches));
@@ -114,6 +116,8 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
                     // rejected configuration makes initialization return false.
                     return this.theDriver.PutConfig(driverConfiguration);
                 }
+                return true;
+                }, TaskCreationOptions.LongRunning);
             }
             else
             {
