@@ -119,8 +119,8 @@ namespace RaldeRen.Runtime.VariableServer
             // Setting InnerXml throws XmlException on malformed input.
             XmlDocument xmlDoc = new XmlDocument { InnerXml = xmlString };
 
-            // Select the 'Line1' element of the 'Global' element
-            XmlElement line1Element = xmlDoc.SelectSingleNode("Configuration/Global/Line1") as XmlElement;
+            // Select the 'Line1' element of the 'OPCUA' element
+            XmlElement line1Element = xmlDoc.SelectSingleNode("Configuration/OPCUA/Line1") as XmlElement;
             
             // If the element is not found, line1Element is null and the loop below throws
             // NullReferenceException. A missing attribute reads as an empty string, and ChangeType
