@@ -39,6 +39,12 @@ namespace RaldeRen.Runtime.VariableServer
         /// </summary>
         private bool? succeeded;
 
+        /// <summary>
+        /// Lets only one collection at a time request its set of writer locks, so two sets that
+        /// overlap cannot each hold a part the other is waiting for.
+        /// </summary>
+        private static readonly System.Threading.SemaphoreSlim LockAcquisitionGate = new System.Threading.SemaphoreSlim(1, 1);
+
         internal RemVariableValueRequestCollection(RemClientInformation clientInformation, ChannelManager channelManager)
         {
             this.writtenByClientInformation = clientInformation;
@@ -211,7 +217,15 @@ namespace RaldeRen.Runtime.VariableServer
         /// </summary>
         public async Task<IDisposable> LockAsync()
         {
-            return new WriterLock(await Task.WhenAll(this.writerLocks.Values.Select(al => al.LockAsync())).ConfigureAwait(false));
+            await LockAcquisitionGate.WaitAsync().ConfigureAwait(false);
+            try
+            {
+                return new WriterLock(await Task.WhenAll(this.writerLocks.Values.Select(al => al.LockAsync())).ConfigureAwait(false));
+            }
+            finally
+            {
+                LockAcquisitionGate.Release();
+            }
         }
 
         public class VariableValueRequestHandlerCollection : List<VariableValueRequestHandler>
@@ -311,6 +325,15 @@ namespace RaldeRen.Runtime.VariableServer
                         // The other case rewrites the whole array on a copy, so the cached array
                         // stays untouched if any group fails.
                         var tempValue = (Array)(firstVariable.Value as Array)?.Clone();
+                        if (tempValue == null)
+                        {
+                            foreach (var handler in this)
+                            {
+                                handler.SetErrorResult();
+                            }
+
+                            return false;
+                        }
                         foreach (var elementGroup in elementGroups)
                         {
                             // A group without an index cannot be placed in the array, so the whole
