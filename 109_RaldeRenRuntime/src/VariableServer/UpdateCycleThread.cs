@@ -121,10 +121,12 @@ namespace RaldeRen.Runtime.VariableServer
         private void OnCyclicThreadAction()
         {
             // Runs once on the cycle thread before the loop; a cancellation during it skips the
-            // loop and never completes the stop task.
+            // loop and completes the stop task with false.
             EnterCycleFunc?.Invoke(this.cancellationTokenSource.Token)?.GetAwaiter().GetResult();
             if (this.cancellationTokenSource.IsCancellationRequested)
             {
+                running = false;
+                stopCompletionSource.TrySetResult(false);
                 return;
             }
             Stopwatch stopwatch = new Stopwatch();
