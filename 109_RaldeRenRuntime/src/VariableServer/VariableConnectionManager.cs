@@ -129,7 +129,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 		// On first access the connection is filled from a read before its cached value is used.
 		if (!variableConnection.HasValue)
 		{
-			VariableValue variableValue = await GetVariableValueAsync(variableConnection.VariableHandle, avoidCache: false);
+			VariableValue variableValue = await GetVariableValueAsync(variableConnection.VariableHandle, avoidCache: true);
 			await variableConnection.SetValueAsync(variableValue);
 		}
 		VariableValue currentValue = variableConnection.GetCurrentValue();
