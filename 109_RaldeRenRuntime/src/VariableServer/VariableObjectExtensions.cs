@@ -83,7 +83,7 @@ namespace RaldeRen.Runtime.VariableServer
 				}
 				else
 				{
-					writeData.Value = variableWithValue.Variable.VariableInstance.Value.CreateClone();
+					writeData.Value = variableWithValue.Variable.ValueInstance.Value.CreateClone();
 					(writeData.Value as System.Array)?.SetValue(variableWithValue.Value, variableWithValue.Variable.AddressInfo.ArrayIndex);
 				}
 			}
