@@ -136,7 +136,13 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                     return (value, false);
                 }
 
-                ok = this.SelectSingleMember(addressInfo).TryConvertValueToProcessValue(addressInfo, value, out var outValue);
+                var selectedMember = this.SelectSingleMember(addressInfo);
+                if (selectedMember is null)
+                {
+                    return (value, false);
+                }
+
+                ok = selectedMember.TryConvertValueToProcessValue(addressInfo, value, out var outValue);
 
                 return (value: outValue, converted: ok);
             }
