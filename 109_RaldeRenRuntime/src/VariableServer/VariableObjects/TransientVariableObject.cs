@@ -43,8 +43,8 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
                 if (this.AddressInfo.IsBitSectionType)
                 {
                     // The maximum is computed once and cached; for example a BitCount of 2 gives
-                    // (3 << 2) - 1 = 11.
-                    return this.maximum ??= new RemDynamicValue { Value = (this.AddressInfo.BitCount + 1 << 2) - 1 };
+                    // (1 << 2) - 1 = 3.
+                    return this.maximum ??= new RemDynamicValue { Value = (1 << this.AddressInfo.BitCount) - 1 };
                 }
 
                 if (this.AddressInfo.IsSingleBitType)
@@ -164,12 +164,16 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         {
             add
             {
-                // The wrapper subscribes to its source on every add and unsubscribes on every
-                // remove, so the numbers of adds and removes stay paired.
-                this.ValueInstance.DiagnosticChange += this.OnDiagnosticChange;
+                // The wrapper subscribes to its source when the first handler is added and
+                // unsubscribes when the last handler is removed.
                 lock (this.diagnosticChangeLock)
                 {
+                    bool hadHandlers = this.DiagnosticChange != null;
                     this.DiagnosticChange += value;
+                    if (!hadHandlers && this.DiagnosticChange != null)
+                    {
+                        this.ValueInstance.DiagnosticChange += this.OnDiagnosticChange;
+                    }
                 }
             }
 
@@ -177,9 +181,13 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             {
                 lock (this.diagnosticChangeLock)
                 {
+                    bool hadHandlers = this.DiagnosticChange != null;
                     this.DiagnosticChange -= value;
+                    if (hadHandlers && this.DiagnosticChange == null)
+                    {
+                        this.ValueInstance.DiagnosticChange -= this.OnDiagnosticChange;
+                    }
                 }
-                this.ValueInstance.DiagnosticChange -= this.OnDiagnosticChange;
             }
 
         }
