@@ -914,9 +914,9 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         {
             if (IsArray && !SinglePowerTag)
             {
-                // The dimension lengths are added, not multiplied. For dimensions of 3 and 4 the
-                // count is 7.
-                return ArrayDimensions.Aggregate(0, (count, ad) => ad.Length + count);
+                // The dimension lengths are multiplied. For dimensions of 3 and 4 the
+                // count is 12.
+                return ArrayDimensions.Where(ad => ad.Length > 0).Aggregate(1, (count, ad) => ad.Length * count);
             }
 
             return 1;
