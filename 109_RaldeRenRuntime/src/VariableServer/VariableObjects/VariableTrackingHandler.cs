@@ -211,6 +211,10 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
             var arrayTrackInfo = trackInfo as DebugTrackArrayInfo;
             if (addressInfo == null)
             { // get all tracked array elements
+                foreach (var whole in base.GetTracking(trackInfo, null))
+                {
+                    yield return whole;
+                }
                 foreach (var (filter, address) in this.arrayTracking)
                 {
                     if (address == null)
