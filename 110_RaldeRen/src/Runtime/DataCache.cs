@@ -49,10 +49,18 @@ namespace RaldeRen.Runtime
             {
                 var name = OnGetName(data);
                 var index = OnGetIndex(data);
-                // Dictionary.Add throws on a duplicate index or name. The index is added first, so
-                // a duplicate name leaves the index entry behind without a value.
+                // Dictionary.Add throws on a duplicate index or name. The index is added first and
+                // is removed again when the name is a duplicate.
                 finder.Add(index, name);
-                cache.Add(name, data);
+                try
+                {
+                    cache.Add(name, data);
+                }
+                catch
+                {
+                    finder.Remove(index);
+                    throw;
+                }
             }
         }
 
@@ -82,16 +90,22 @@ namespace RaldeRen.Runtime
             {
                 var index = OnGetIndex(data);
                 string name;
+                var newName = OnGetName(data);
 
                 // The old entry is found by index, so a value whose name changed replaces it under
                 // the new name. A new name already used by another index throws.
+                if (cache.ContainsKey(newName) && !(finder.TryGetValue(index, out name) && name == newName))
+                {
+                    throw new ArgumentException("An item with the same name has already been added.");
+                }
+
                 if (finder.TryGetValue(index, out name))
                 {
                     finder.Remove(index);
                     cache.Remove(name);
                 }
 
-                name = OnGetName(data);
+                name = newName;
 
                 finder.Add(index, name);
                 cache.Add(name, data);
