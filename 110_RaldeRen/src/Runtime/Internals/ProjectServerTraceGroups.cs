@@ -18,10 +18,10 @@ namespace RaldeRen.Runtime.Internals
         /// </summary>
         private readonly string registryKeyName;
         /// <summary>
-        /// The flag word as read once at construction. It is not refreshed after
+        /// The flag word as read at construction. It is refreshed when
         /// OnChangeTraceGroups writes a new value.
         /// </summary>
-        private readonly uint initialValue;
+        private uint initialValue;
 
         /// <summary>
         /// Constructor of class <see cref="ProjectServerTraceGroups{T}"/>.
@@ -80,6 +80,7 @@ namespace RaldeRen.Runtime.Internals
             {
                 // Stored as a DWORD so that GetNullableUIntValue can read it back as a uint.
                 raldeRenKey.SetValue(this.registryKeyName, traceGroups, Microsoft.Win32.RegistryValueKind.DWord);
+                this.initialValue = traceGroups;
             }
 
             // Listeners are told only after the registry write has finished, so they can read the
