@@ -29,10 +29,20 @@ namespace RaldeRen.Runtime
             /// <summary>
             /// Recursively loads members of every nested recipe reachable from this recipe.
             /// Sub-recipe names not found in the recipe map are skipped. A recipe that refers back
-            /// to itself, directly or indirectly, would recurse without end.
+            /// to itself, directly or indirectly, is not entered again along the same chain.
             /// </summary>
             public void LoadSubRecipeMembers(RecipeExt recipe)
             {
+                this.LoadSubRecipeMembers(recipe, new HashSet<RecipeExt>());
+            }
+
+            private void LoadSubRecipeMembers(RecipeExt recipe, HashSet<RecipeExt> path)
+            {
+                if (!path.Add(recipe))
+                {
+                    return;
+                }
+
                 foreach (var subRecipeClass in recipe.SubRecipes)
                 {
                     if (this.recipes.ContainsKey(subRecipeClass.RecipeName))
@@ -41,9 +51,11 @@ namespace RaldeRen.Runtime
                         this.LoadRecipeMembers(subRecipe);
                         // Recurse after loading this level so nested recipes are loaded
                         // depth-first.
-                        this.LoadSubRecipeMembers(subRecipe);
+                        this.LoadSubRecipeMembers(subRecipe, path);
                     }
                 }
+
+                path.Remove(recipe);
             }
 
             /// <summary>
