@@ -95,24 +95,31 @@ namespace RaldeRen.Runtime
         }
         private async void InitiateStopAsync(ClientInfo client, bool forceShutdown)
         {
-            using (await startStopLock.LockAsync().ConfigureAwait(false))
-            using (TraceSource.GetTracker(RuntimeAdapterTraceGroups.SystemStartup, "InitiateStopBy"))
+            try
             {
-                // Other clients are disconnected before the diagnostic communicator is exited.
-                DisconnectNoDiagnosticClients();
-
-                Communicator com;
-                if (communicators.TryRemoveDiagnosticCommunicator(client, out com))
+                using (await startStopLock.LockAsync().ConfigureAwait(false))
+                using (TraceSource.GetTracker(RuntimeAdapterTraceGroups.SystemStartup, "InitiateStopBy"))
                 {
-                    com.ExitProject(0);
-                    com.Shutdown();
-                    com.Dispose();
+                    // Other clients are disconnected before the diagnostic communicator is exited.
+                    DisconnectNoDiagnosticClients();
+
+                    Communicator com;
+                    if (communicators.TryRemoveDiagnosticCommunicator(client, out com))
+                    {
+                        com.ExitProject(0);
+                        com.Shutdown();
+                        com.Dispose();
+                    }
+
+                    if (ProjectServerExtensionsEnabled)
+                        await StopExtensionsAsync().ConfigureAwait(false);
+
+                    FireShutdownCompleted();
                 }
-
-                if (ProjectServerExtensionsEnabled)
-                    await StopExtensionsAsync().ConfigureAwait(false);
-
-                FireShutdownCompleted();
+            }
+            catch (Exception ex)
+            {
+                TraceSource.Write(ex);
             }
         }
         #endregion
