@@ -43,37 +43,45 @@ namespace RaldeRen.Runtime
             var alarms = new DynamicReadOnlyInMemoryStream<RemStoredAlarm>(observableAlarms, null);
             // The query runs without being awaited and the stream is returned at once. The caller
             // receives alarms as each OnNext is published, and the stream ends at OnCompleted.
-            // Errors are only traced, so after a failure OnCompleted is never called.
+            // Errors inside the query are passed to the stream through OnError and then traced.
             SyncInvokeInCommunicator(clientInfo, async com =>
             {
-                var creator = new AlarmFilterCreator();
-                var alarmFilter = creator.CreateObject(clauses).FirstOrDefault();
-                // When no filter clause or no file names are given, a null file name asks the
-                // communicator for alarms across all files. Otherwise each listed file is queried
-                // in turn and published as a separate batch.
-                if (alarmFilter?.FileNames == null || alarmFilter.FileNames.IsNullOrEmpty())
+                try
                 {
-                    // No file names specified, return all alarms we have
-                    var currAlarms = await com.GetHistoricalAlarmsAsync(null, alarmFilter, clientInfo.CurrentLcid).ConfigureAwait(false);
-                    // A null result for a file is skipped rather than ending the stream. The
-                    // remaining files are still queried.
-                    if (currAlarms != null)
+                    var creator = new AlarmFilterCreator();
+                    var alarmFilter = creator.CreateObject(clauses).FirstOrDefault();
+                    // When no filter clause or no file names are given, a null file name asks the
+                    // communicator for alarms across all files. Otherwise each listed file is queried
+                    // in turn and published as a separate batch.
+                    if (alarmFilter?.FileNames == null || alarmFilter.FileNames.IsNullOrEmpty())
                     {
-                        observableAlarms.OnNext(currAlarms);
-                    }
-                }
-                else
-                {
-                    foreach (var filename in alarmFilter.FileNames)
-                    {
-                        var currAlarms = await com.GetHistoricalAlarmsAsync(filename, alarmFilter, clientInfo.CurrentLcid).ConfigureAwait(false);
+                        // No file names specified, return all alarms we have
+                        var currAlarms = await com.GetHistoricalAlarmsAsync(null, alarmFilter, clientInfo.CurrentLcid).ConfigureAwait(false);
+                        // A null result for a file is skipped rather than ending the stream. The
+                        // remaining files are still queried.
                         if (currAlarms != null)
                         {
                             observableAlarms.OnNext(currAlarms);
                         }
                     }
+                    else
+                    {
+                        foreach (var filename in alarmFilter.FileNames)
+                        {
+                            var currAlarms = await com.GetHistoricalAlarmsAsync(filename, alarmFilter, clientInfo.CurrentLcid).ConfigureAwait(false);
+                            if (currAlarms != null)
+                            {
+                                observableAlarms.OnNext(currAlarms);
+                            }
+                        }
+                    }
+                    observableAlarms.OnCompleted();
                 }
-                observableAlarms.OnCompleted();
+                catch (Exception ex)
+                {
+                    observableAlarms.OnError(ex);
+                    throw;
+                }
             }).HandleErrors(TraceSource);
 
             // The stream already exists at this point, so the task completes immediately. The
@@ -362,19 +370,13 @@ namespace RaldeRen.Runtime
                 // callback thread.
                 var tcs = new TaskCompletionSource<RemGetHistoricalTrendDataResult>(TaskContinuationOptions.RunContinuationsAsynchronously);
                 var cookie = 0;
+                var ticketKnown = false;
+                var earlyEvents = new List<RemHistoricalTrendDataEventArgs>();
+                var sync = new object();
                 // ReSharper disable once ConvertToLocalFunction
                 EventHandler<RemHistoricalTrendDataEventArgs> eventHander = null;
-                // The handler is assigned after the variable is declared as null so that the
-                // lambda can refer to itself when it unsubscribes.
-                eventHander = (o, args) =>
+                Action<RemHistoricalTrendDataEventArgs> complete = args =>
                 {
-                    // Every historical trend request raises the same event, so results are matched
-                    // by ticket. Events for other requests, including ones raised before this
-                    // request's ticket is known, are ignored while the cookie is still 0.
-                    if (cookie != args.Ticket)
-                    {
-                        return;
-                    }
                     // The handler detaches itself on its matching event. If that event never
                     // arrives, the handler stays subscribed and the returned task never completes.
                     com.HistoricalTrendDataEvent -= eventHander;    // Only interested in first event
@@ -388,16 +390,50 @@ namespace RaldeRen.Runtime
                             To = args.To
                         });
                 };
+                // The handler is assigned after the variable is declared as null so that the
+                // lambda can refer to itself when it unsubscribes.
+                eventHander = (o, args) =>
+                {
+                    // Events raised before this request's ticket is known are kept and checked
+                    // once the request call has returned.
+                    lock (sync)
+                    {
+                        if (!ticketKnown)
+                        {
+                            earlyEvents.Add(args);
+                            return;
+                        }
+                    }
+                    // Every historical trend request raises the same event, so results are matched
+                    // by ticket. Events for other requests are ignored.
+                    if (cookie != args.Ticket)
+                    {
+                        return;
+                    }
+                    complete(args);
+                };
                 // The subscription comes before the request, so a result raised as soon as the
                 // ticket is assigned is not lost. A result raised before the call has returned and
-                // set the cookie would still not match.
+                // set the cookie is matched from the kept events.
                 com.HistoricalTrendDataEvent += eventHander;
-                cookie = com.GetAsyncTrendData(archiveId, ids, strFile, xFrom, xTo, nMaxSamples);
+                var ticket = com.GetAsyncTrendData(archiveId, ids, strFile, xFrom, xTo, nMaxSamples);
+                RemHistoricalTrendDataEventArgs earlyMatch;
+                lock (sync)
+                {
+                    cookie = ticket;
+                    ticketKnown = true;
+                    earlyMatch = earlyEvents.FirstOrDefault(a => a.Ticket == cookie);
+                    earlyEvents.Clear();
+                }
                 // A zero cookie means the request was not started. The handler is not removed in
                 // that case, and the returned result has no Data, From or To, unlike the empty
                 // results above.
                 if (cookie != 0)
                 {
+                    if (earlyMatch != null)
+                    {
+                        complete(earlyMatch);
+                    }
                     return tcs.Task;
                 }
                 return Task.FromResult(new RemGetHistoricalTrendDataResult { Archive = strArchive, File = strFile });
