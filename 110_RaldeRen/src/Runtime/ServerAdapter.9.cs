@@ -56,7 +56,7 @@ namespace RaldeRen.Runtime
             var cache = logCategory.Events;
             if (cache == null)
             {
-                return null;
+                return Task.FromResult<RemEventCollection>(null);
             }
 
             var result = new RemEventCollection{CategoryFullName = categoryFullName};
