@@ -480,6 +480,8 @@ namespace RaldeRen.Runtime
                                             TaskCreationOptions.RunContinuationsAsynchronously /* Otherwise we may end up by completing the task too long within the native OPC thread */
                                                                                               );
                                         int progressCookie = 0;
+                                        bool cookieAssigned = false;
+                                        var earlyEvents = new System.Collections.Generic.List<RemAsyncReadEventArgs>();
                                         EventHandler<RemAsyncReadEventArgs> eventHander = null;
                                         // The handler receives completions for every async read on
                                         // this communicator, so it ignores any ticket except its
@@ -487,6 +489,10 @@ namespace RaldeRen.Runtime
                                         // request detaches exactly one handler.
                                         eventHander = (o, args) =>
                                         {
+                                            lock (earlyEvents)
+                                            {
+                                                if (!cookieAssigned) { earlyEvents.Add(args); return; }
+                                            }
                                             if (progressCookie != args.Ticket) return;
                                             com.AsyncReadEvent -= eventHander;
                                             completionSource.TrySetResult(
@@ -499,11 +505,19 @@ namespace RaldeRen.Runtime
                                         };
                                         // The handler is subscribed before AsyncRead is called, so
                                         // a completion raised before AsyncRead returns is not
-                                        // lost. If that happens, the ticket check still sees
-                                        // progressCookie as 0 and drops the event, because the
-                                        // cookie is not yet assigned.
+                                        // lost. If that happens, the event is held until the
+                                        // cookie is assigned and then checked against it.
                                         com.AsyncReadEvent += eventHander;
-                                        progressCookie = com.AsyncRead(variableHandles, bAvoidCache);
+                                        int cookie = com.AsyncRead(variableHandles, bAvoidCache);
+                                        RemAsyncReadEventArgs[] early;
+                                        lock (earlyEvents)
+                                        {
+                                            progressCookie = cookie;
+                                            cookieAssigned = true;
+                                            early = earlyEvents.Where(a => a.Ticket == cookie).ToArray();
+                                            earlyEvents.Clear();
+                                        }
+                                        foreach (var e in early) eventHander(com, e);
                                         // A cookie of 0 means the read was not queued. The handler
                                         // stays subscribed in that case, since only a matching
                                         // ticket removes it.
@@ -590,12 +604,18 @@ namespace RaldeRen.Runtime
                                             TaskCreationOptions.RunContinuationsAsynchronously /* Otherwise we may end up by completing the task too long within the native OPC thread */
                                                                                               );
                                         int progressCookie = 0;
+                                        bool cookieAssigned = false;
+                                        var earlyEvents = new System.Collections.Generic.List<RemAsyncWriteEventArgs>();
                                         EventHandler<RemAsyncWriteEventArgs> eventHander = null;
                                         // Only the completion whose ticket equals this request's
                                         // cookie is accepted. The handler then unsubscribes itself
                                         // before setting the result.
                                         eventHander = (o, args) =>
                                         {
+                                            lock (earlyEvents)
+                                            {
+                                                if (!cookieAssigned) { earlyEvents.Add(args); return; }
+                                            }
                                             if (progressCookie != args.Ticket) return;
                                             com.AsyncWriteEvent -= eventHander;
                                             completionSource.TrySetResult(
@@ -608,8 +628,8 @@ namespace RaldeRen.Runtime
                                         };
                                         // Subscribing before AsyncWrite means a completion raised
                                         // during the call is still delivered. A ticket that
-                                        // arrives before the cookie is assigned is compared
-                                        // against 0 and ignored.
+                                        // arrives before the cookie is assigned is held and
+                                        // checked once the cookie is known.
                                         com.AsyncWriteEvent += eventHander;
                                         var variableHandles = new uint[valueHandles.Length];
                                         var vals = new object[valueHandles.Length];
@@ -618,7 +638,16 @@ namespace RaldeRen.Runtime
                                             variableHandles[idx] = valueHandles[idx].VariableHandle;
                                             vals[idx] = valueHandles[idx].Value;
                                         }
-                                        progressCookie = com.AsyncWrite(variableHandles, vals);
+                                        int cookie = com.AsyncWrite(variableHandles, vals);
+                                        RemAsyncWriteEventArgs[] early;
+                                        lock (earlyEvents)
+                                        {
+                                            progressCookie = cookie;
+                                            cookieAssigned = true;
+                                            early = earlyEvents.Where(a => a.Ticket == cookie).ToArray();
+                                            earlyEvents.Clear();
+                                        }
+                                        foreach (var e in early) eventHander(com, e);
                                         // A cookie of 0 means the write was not queued, and the
                                         // task fails at once with no error codes.
                                         if (progressCookie != 0)
