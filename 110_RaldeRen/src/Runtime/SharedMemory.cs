@@ -181,11 +181,19 @@ namespace RaldeRen.Runtime
             }
 
             memoryLock.WaitOne();
-            var bytes = Encoding.Unicode.GetBytes(value);
-            // Text longer than the buffer is cut to the buffer size. A shorter value does not
-            // clear the old bytes behind it.
-            accessor.WriteArray(pos, bytes, 0, bytes.Length > bufferSize ? bufferSize : bytes.Length);
-            memoryLock.ReleaseMutex();
+            try
+            {
+                var bytes = Encoding.Unicode.GetBytes(value);
+                // Text longer than the buffer is cut to the buffer size. A shorter value is padded
+                // with zero bytes up to the buffer size.
+                var buffer = new byte[bufferSize];
+                Array.Copy(bytes, buffer, bytes.Length > bufferSize ? bufferSize : bytes.Length);
+                accessor.WriteArray(pos, buffer, 0, bufferSize);
+            }
+            finally
+            {
+                memoryLock.ReleaseMutex();
+            }
         }
 
         protected string GetString(int pos, int bufferSize)
@@ -197,8 +205,10 @@ namespace RaldeRen.Runtime
 
             var bytes = new byte[bufferSize];
             accessor.ReadArray(pos, bytes, 0, bytes.Length);
-            // The whole buffer is decoded, so unused bytes are included in the returned string.
-            return Encoding.Unicode.GetString(bytes);
+            // The buffer is decoded and the text up to the first null character is returned.
+            var text = Encoding.Unicode.GetString(bytes);
+            var end = text.IndexOf('\0');
+            return end < 0 ? text : text.Substring(0, end);
         }
 
         public void Close()
@@ -227,7 +237,7 @@ namespace RaldeRen.Runtime
 
                 // The mutex name is derived from the memory name so that processes sharing the
                 // memory share the lock.
-                memoryLock = new Mutex(true, name + "SM_LOCK", out locked);
+                memoryLock = new Mutex(false, name + "SM_LOCK", out locked);
             }
             catch
             {
