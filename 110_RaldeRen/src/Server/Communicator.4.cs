@@ -94,9 +94,8 @@ namespace RaldeRen.Server
             // The count buffer is freed only on the normal path. If Read throws, the 8 bytes are
             // not released.
             Marshal.FreeCoTaskMem(pIntRead);
-            // GetBuffer returns the whole internal buffer, which can be longer than the data
-            // written. Callers receive the capacity, not the exact length.
-            return m_memStr.GetBuffer();
+            // ToArray copies only the data written, so callers receive the exact length.
+            return m_memStr.ToArray();
         }
 
         /// <summary>
