@@ -348,7 +348,7 @@ namespace RaldeRen.Server
                             paramValues.AddOrUpdateRange(text.ParameterValues);
                     }
                     else
-                        paramValues.SetTextParameterValueAsync(alarms[alarm].bstrMsgText);
+                        paramValues.SetTextParameterValueAsync(alarms[alarm].bstrMsgText).Wait();
 
                     customAlarms[alarm] = new RemStoredAlarm
                     {
@@ -381,6 +381,7 @@ namespace RaldeRen.Server
             catch (Exception ex)
             {
                 SystemLog("OnRequestedAlarmData2", ex);
+                request.Completion.TrySetException(ex);
             }
         }
 
@@ -738,9 +739,11 @@ namespace RaldeRen.Server
             if (!Caches.LoggingCategories.TryGetValue(categoryFullName, out var cat))
                 return false;
 
-            // Names not found in the category are left out; if none match, an empty filter is
-            // passed.
+            // Names not found in the category are left out; if none match, nothing is switched.
+            // An empty name list still switches the whole category.
             var evtIds = SelectIdsFrom(eventNames, cat.Events).ToArray();
+            if (evtIds.Length == 0 && eventNames.Length != 0)
+                return true;
             return SetLogstates(enabled, cat.Id, evtIds);
         }
 
