@@ -141,6 +141,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 			set
 			{
 				this._alarm = value as AlarmDataRowObject;
+				this.DeleteGridRefreshEvents();
 				if (this._alarm != null)
 				{
 					//übernehmen der am Objekt verändederten General-Daten
