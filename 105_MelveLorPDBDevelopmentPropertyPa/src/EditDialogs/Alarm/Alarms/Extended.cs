@@ -314,6 +314,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
                 // Any value that is not an AlarmDataRowObject leaves _alarm null, and the controls
                 // keep whatever they showed before.
                 this._alarm = value as AlarmDataRowObject;
+                this.DeleteGridRefreshEvents();
                 if (this._alarm != null)
                 {
                     //Reentrancy-protection
