@@ -125,6 +125,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Classes
             set
             {
                 _alarmClass = value as AlarmClassesDataRowObject;
+                DeleteGridRefreshEvents();
                 if (_alarmClass != null)
                 {
                     DeleteGridRefreshEvents();
