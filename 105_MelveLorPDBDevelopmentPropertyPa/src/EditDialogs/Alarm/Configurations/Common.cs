@@ -144,6 +144,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
         public object DataSource {
             set {
                 _config = value as AlarmSystemConfigurationNode;
+                DeleteGridRefreshEvents();
 
                 if (_config != null) {
                     DeleteGridRefreshEvents();
