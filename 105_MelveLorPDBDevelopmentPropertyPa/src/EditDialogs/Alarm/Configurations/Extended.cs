@@ -108,6 +108,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
             set
             {
                 _config = value as AlarmSystemConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_config != null)
                 {
                     DeleteGridRefreshEvents();
