@@ -162,6 +162,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
 			set
 			{
 				this._alarmNode = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.BitBlockAlarmTypeNode;
+				this.DeleteGridRefreshEvents();
 
 				if (this._alarmNode != null)
 				{
