@@ -187,6 +187,7 @@ public class Common : MelveLor.Development.PropertyDialogBase, MelveLor.Developm
 				// Any value that is not a ValueAlarmTypeNode leaves _alarmNode null. The controls
 				// then keep their current contents and SaveData does nothing.
 				_alarmNode = value as ValueAlarmTypeNode;
+				DeleteGridRefreshEvents();
 				if (null != _alarmNode)
 				{
 					// Handlers are detached while the controls are loaded from the node, so the
