@@ -129,6 +129,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Groups
 			set
 			{
 				_group = value as GroupNode;
+				DeleteGridRefreshEvents();
 
 				if (_group != null)
 				{
