@@ -101,6 +101,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
             {
                 // Any other type leaves _item null, and the controls keep their current values.
                 _item = value as DataAccessItemRowObject;
+                DeleteGridRefreshEvents();
 
                 if (_item != null)
                 {
