@@ -235,6 +235,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 			set
 			{
 				_itemmultiplexerNode = value as MultiplexerNode;
+				DeleteGridRefreshEvents();
 				if (_itemmultiplexerNode != null)
 				{
 					// Handlers are detached while fields load from the node, so setting Value does
@@ -517,6 +518,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 			set
 			{
 				_multiplexerNode = value as MultiplexerNode;
+				DeleteGridRefreshEvents();
 				if (_multiplexerNode != null)
 				{
 					// Change handlers are detached while the grid is rebuilt, so filling rows for
