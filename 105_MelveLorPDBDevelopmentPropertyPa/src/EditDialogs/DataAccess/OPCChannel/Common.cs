@@ -162,6 +162,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 			set
 			{
 				_opc = value as OPCChannelNode;
+				DeleteGridRefreshEvents();
 
 				if (_opc != null)
 				{
