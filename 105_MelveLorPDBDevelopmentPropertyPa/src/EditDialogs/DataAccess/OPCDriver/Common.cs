@@ -463,6 +463,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
                 // Any object that is not a DRVChannelNode leaves _drv null. The controls then keep
                 // their old contents and SaveData does nothing.
                 this._drv = value as DRVChannelNode;
+                this.DeleteGridRefreshEvents();
                 if (_drv != null)
                 {
 
