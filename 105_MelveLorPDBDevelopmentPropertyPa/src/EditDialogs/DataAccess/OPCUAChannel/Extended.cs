@@ -53,6 +53,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
             set
             {
                 this._opc = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.OPCUAChannelNode;
+                this.DeleteGridRefreshEvents();
                 if (this._opc != null)
                 {
                     // Unhook the change handler while the checkbox is loaded from the channel, so
