@@ -72,6 +72,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			set
 			{
 				_opc = value as OPCUAChannelNode;
+				DeleteGridRefreshEvents();
 				if(_opc != null)
 				{
 					// Handlers are detached while the controls are filled from the new node, so
