@@ -116,6 +116,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
                 // Any other object type sets the field to null. The controls then keep the values
                 // of the previous node, and SaveData does nothing.
                 _structure = value as StructureNode;
+                DeleteGridRefreshEvents();
                 if (_structure != null)
                 {
                     // Handlers are detached before the controls are loaded, so filling in the
