@@ -150,6 +150,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
       set
       {
         _struMember = value as DataAccessStrucMembersRowObject;
+        DeleteGridRefreshEvents();
 
         if (_struMember != null)
         {
