@@ -112,6 +112,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 				// Any other object type sets the field to null, so the controls keep the previous
 				// node's values.
 				_unitclass = value as UnitClassLDNode;
+				DeleteGridRefreshEvents();
 				if (_unitclass != null)
 				{
 					DeleteGridRefreshEvents();
