@@ -15,6 +15,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         /// <param name="disposing">True, wenn verwaltete Ressourcen gelöscht werden sollen; andernfalls False.</param>
         protected override void Dispose(bool disposing)
         {
+            DisposeObjects(disposing);
             if (disposing && (components != null))
             {
                 this.components.Dispose();
