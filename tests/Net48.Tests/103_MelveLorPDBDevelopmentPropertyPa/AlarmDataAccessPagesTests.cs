@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Windows.Forms;
+using MelveLor.Development;
+using MelveLor.PDB;
+using MelveLor.PDB.Collections;
+using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
+using Xunit;
+using EditControl = MelveLor.Development.EditControl.EditControl;
+using BitBlockAlarmTypeExtendedPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBlock.Extended;
+using ValueAlarmTypeExtendedPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.Extended;
+
+namespace Net48.Tests.PropertyPages
+{
+    /// <summary>
+    /// The alarm-type and data-access pages (the 105 variant's files) over an in-memory project: the
+    /// studio hands a page another node's object or null, and the user then edits the page.
+    /// </summary>
+    public class AlarmDataAccessPagesTests : IDisposable
+    {
+        private readonly StudioProject project = new StudioProject();
+
+        public AlarmDataAccessPagesTests()
+        {
+            DevelopmentProject.Current = new DevelopmentProject(project);
+        }
+
+        public void Dispose()
+        {
+            DevelopmentProject.Current = null;
+        }
+
+        private (IDataPage Page, DataRow Row) OpenAlarmType(NodeTypes nodeType, string key)
+        {
+            project.AddNode(SystemTypes.Alarm, nodeType, key, null);
+            EditorTable table = project.SetTable(SystemTypes.Alarm, nodeType, key, false,
+                ("Name", typeof(string), key), ("Param1Mode", typeof(int), 0), ("Param2Mode", typeof(int), 0),
+                ("StateVarMode", typeof(int), 0), ("AckVarMode", typeof(int), 0));
+            foreach (string entry in new[] { "P1Mode", "P2Mode", "ItmStMode", "ItmAckMode" })
+            {
+                StudioProject.Enumeration(table, entry, (0, "None"), (1, "Variable"));
+            }
+            IDataPage page = project.GetDataPage(SystemTypes.Alarm, key, EditorTableTypes.None, Guid.Empty);
+            return (page, page.Parameter.Rows[0]);
+        }
+
+        private static void ClearThenPickTheSecondParameter2Mode(Control page, Action<object> setDataSource)
+        {
+            using (Form form = new Form())
+            {
+                form.Controls.Add(page);
+                form.Show();
+                // The studio hands the page something that is not an alarm type: the page keeps
+                // showing the old modes, and a pick there reaches no alarm type.
+                setDataSource(null);
+                PropertyWindow.Find<ComboBox>(form, "cboP2Mode").SelectedIndex = 1;
+            }
+        }
+
+        [Fact]
+        public void ValueAlarmTypeExtendedPage_APickAfterTheDataSourceIsClearedLeavesTheAlarmTypeAlone()
+        {
+            var (dataPage, row) = OpenAlarmType(NodeTypes.AlarmTypesValue, "Level");
+            var alarmType = new ValueAlarmTypeNode(dataPage, row);
+            var page = new ValueAlarmTypeExtendedPage();
+            page.DataSource = alarmType;
+
+            ClearThenPickTheSecondParameter2Mode(page, value => page.DataSource = value);
+            Assert.Equal(0, alarmType.Parameter2Mode);
+        }
+
+        [Fact]
+        public void BitBlockAlarmTypeExtendedPage_APickAfterTheDataSourceIsClearedLeavesTheAlarmTypeAlone()
+        {
+            var (dataPage, row) = OpenAlarmType(NodeTypes.AlarmTypesBitBlock, "Bits");
+            var alarmType = new BitBlockAlarmTypeNode(dataPage, row);
+            var page = new BitBlockAlarmTypeExtendedPage();
+            page.DataSource = alarmType;
+
+            ClearThenPickTheSecondParameter2Mode(page, value => page.DataSource = value);
+            Assert.Equal(0, alarmType.Parameter2Mode);
+        }
+
+        [Fact]
+        public void UnitPage_AnEditAfterTheDataSourceIsClearedLeavesTheUnitAlone()
+        {
+            project.AddNode(SystemTypes.DataAccess, NodeTypes.UnitClasses, "Temperature", null);
+            project.SetTable(SystemTypes.DataAccess, NodeTypes.UnitClasses, "Temperature", true,
+                ("SwitchID", typeof(int), 1), ("DecPointDisp", typeof(int), 1), ("PhysicalUnitText", typeof(string), "degC"),
+                ("x1", typeof(string), "0"), ("x2", typeof(string), "100"), ("y1", typeof(string), "0"), ("y2", typeof(string), "100"));
+            IDataPage dataPage = project.GetDataPage(SystemTypes.DataAccess, "Temperature", EditorTableTypes.None, Guid.Empty);
+            var unit = new DataAccessUnitVD(dataPage, dataPage.Items.Rows[0]);
+
+            using (Form form = PropertyWindow.Show(unit, out List<IPropertyDialog> pages))
+            {
+                pages[0].DataSource = null;
+                PropertyWindow.Find<EditControl>(form, "txtUnitText").Value = "K";
+                Assert.Equal("degC", unit.PhysicalUnitText);
+            }
+        }
+    }
+}
