@@ -144,7 +144,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
           txtDescription.Value = CGlobal.GetStringValue(_opc.Description);
           txtName.Value = CGlobal.GetStringValue(_opc.Name);
           txtOPCServerName.Value = CGlobal.GetStringValue(_opc.OPCServerName);
-          txtSeparator.Value = CGlobal.GetStringValue(_opc.Separator.ToString());
+          txtSeparator.Value = CGlobal.GetStringValue(_opc.Separator);
           chkEnabled.Checked = _opc.DefinitionActive;
           // The default-channel box is shown only for a virtual channel whose project communicator
           // has a virtual adaptor; its checked state is loaded either way.
