@@ -189,7 +189,7 @@ public class Common : PropertyDialogBase, IPropertyDialog
 				this.txtOPCServerName.Value = CGlobal.GetStringValue(this._opc.OPCServerName);
 				this.txtComputerName.Value = CGlobal.GetStringValue(this._opc.ComputerName);
 				this.txtDescription.Value = CGlobal.GetStringValue(this._opc.Description);
-				this.txtSeparator.Value = CGlobal.GetStringValue(this._opc.Separator.ToString());
+				this.txtSeparator.Value = CGlobal.GetStringValue(this._opc.Separator);
 				this.txtComment.Value = CGlobal.GetStringValue(this._opc.Comment);
 
 				this.chkEnabled.Checked = this._opc.DefinitionActive;
