@@ -163,7 +163,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
                     txtOPCServerName.Value = CGlobal.GetStringValue(_opc.OPCServerName);
                     txtComputerName.Value = CGlobal.GetStringValue(_opc.ComputerName);
                     txtDescription.Value = CGlobal.GetStringValue(_opc.Description);
-                    txtSeparator.Value = CGlobal.GetStringValue(_opc.Separator.ToString());
+                    txtSeparator.Value = CGlobal.GetStringValue(_opc.Separator);
                     txtComment.Value = CGlobal.GetStringValue(_opc.Comment);
                     chkEnabled.Checked = _opc.DefinitionActive;
                     txtBrowser.Value = CGlobal.GetStringValue(_opc.Browser);
