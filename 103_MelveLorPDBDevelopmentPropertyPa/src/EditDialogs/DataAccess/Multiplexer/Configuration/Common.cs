@@ -92,6 +92,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
             set
             {
                 _multiplexerConfigurationNode = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.MultiplexerConfigurationNode;
+                this.grdMultiplexActiveState.Rows.Count = this.grdMultiplexActiveState.Rows.Fixed;
                 if (_multiplexerConfigurationNode != null)
                 {
 	                // Column 0 holds only the plug-in icon. It is 20 pixels wide for the listed
@@ -133,8 +134,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
         private void FillTheList()
         {
             // The list is filled only while the grid holds just its fixed rows, so setting
-            // DataSource again does not add duplicates but also does not refresh rows already
-            // shown.
+            // DataSource again does not add duplicates; DataSource clears the rows first, so a
+            // later node replaces the rows shown.
             if (this.grdMultiplexActiveState.Rows.Count == this.grdMultiplexActiveState.Rows.Fixed &&
                 _multiplexerConfigurationNode.MultiplexerStateEntries != null && _multiplexerConfigurationNode.MultiplexerStateEntries.Length != 0)
             {
