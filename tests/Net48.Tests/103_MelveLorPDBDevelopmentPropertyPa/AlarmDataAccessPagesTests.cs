@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
+using System.Xml;
 using MelveLor.Development;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using Xunit;
 using EditControl = MelveLor.Development.EditControl.EditControl;
+using OpcUaChannelPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUAChannel.Common;
 using BitBlockAlarmTypeExtendedPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBlock.Extended;
 using ValueAlarmTypeExtendedPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.Extended;
 
@@ -97,6 +99,25 @@ namespace Net48.Tests.PropertyPages
                 pages[0].DataSource = null;
                 PropertyWindow.Find<EditControl>(form, "txtUnitText").Value = "K";
                 Assert.Equal("degC", unit.PhysicalUnitText);
+            }
+        }
+
+        [Fact]
+        public void OpcUaChannelPage_ShowsAChannelThatHasNoSeparator()
+        {
+            project.AddNode(SystemTypes.DataAccess, NodeTypes.ChannelOPCUA, "UA1", null);
+            project.SetTable(SystemTypes.DataAccess, NodeTypes.ChannelOPCUA, "UA1", false,
+                ("Configuration", typeof(XmlDocument), new XmlDocument()), ("Name", typeof(string), "UA1"),
+                ("OpcServerName", typeof(string), "opc.tcp://localhost:4840"), ("Enabled", typeof(bool), true),
+                ("IsDefaultChannel", typeof(bool), false), ("HierarchBrowseSeparator", typeof(string), null));
+            IDataPage dataPage = project.GetDataPage(SystemTypes.DataAccess, "UA1", EditorTableTypes.None, Guid.Empty);
+            var channel = new OPCUAChannelNode(dataPage, dataPage.Parameter.Rows[0]);
+
+            using (var page = new OpcUaChannelPage())
+            {
+                page.DataSource = channel;
+                Assert.Equal("UA1", PropertyWindow.Find<EditControl>(page, "txtName").Value);
+                Assert.Equal("", PropertyWindow.Find<EditControl>(page, "txtSeparator").Value);
             }
         }
     }
