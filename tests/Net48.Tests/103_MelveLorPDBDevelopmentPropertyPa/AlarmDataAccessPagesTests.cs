@@ -1,15 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Xml.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using MelveLor.Development;
+using MelveLor.Development.DeviceDescriptions;
+using MelveLor.Development.Services;
 using MelveLor.PDB;
 using MelveLor.PDB.Collections;
 using MelveLor.PDB.Development.PropertyPages.PropertyObjects;
 using Xunit;
 using EditControl = MelveLor.Development.EditControl.EditControl;
 using OpcUaChannelPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUAChannel.Common;
+using OpcUaSpecificPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUAChannel.Specific;
 using BitBlockAlarmTypeExtendedPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBlock.Extended;
 using ValueAlarmTypeExtendedPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.Extended;
 
@@ -120,5 +125,88 @@ namespace Net48.Tests.PropertyPages
                 Assert.Equal("", PropertyWindow.Find<EditControl>(page, "txtSeparator").Value);
             }
         }
+
+        [Fact]
+        public void OpcUaSpecificPage_GivesEachOccurrenceOfARepeatedBranchItsOwnSubBranches()
+        {
+            // The studio's settings name the driver's description assembly (DeviceDescription below).
+            string dir = Path.Combine(Path.GetTempPath(), "specific-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string settingsFile = Path.Combine(dir, "Settings.xml");
+            new XElement("Settings",
+                new XElement("Section", new XAttribute("Name", "Devices"),
+                    new XElement("Section", new XAttribute("Name", "OPCUAChannel"),
+                        new XElement("Section", new XAttribute("Name", DeviceDescription.DeviceName),
+                            new XElement("Value", new XAttribute("Name", "DevelopmentFile"), typeof(DeviceDescription).Assembly.Location))))).Save(settingsFile);
+            new Settings(settingsFile);
+            try
+            {
+                project.AddNode(SystemTypes.DataAccess, NodeTypes.ChannelOPCUA, "UA1", null);
+                project.SetTable(SystemTypes.DataAccess, NodeTypes.ChannelOPCUA, "UA1", false,
+                    ("Configuration", typeof(XmlDocument), new XmlDocument()), ("Name", typeof(string), "UA1"),
+                    ("OpcServerName", typeof(string), DeviceDescription.DeviceName), ("Type", typeof(ChannelTypes), ChannelTypes.OPCUAChannel),
+                    ("Enabled", typeof(bool), true), ("IsDefaultChannel", typeof(bool), false), ("HierarchBrowseSeparator", typeof(string), "."));
+                IDataPage dataPage = project.GetDataPage(SystemTypes.DataAccess, "UA1", EditorTableTypes.None, Guid.Empty);
+                var channel = new OPCUAChannelNode(dataPage, dataPage.Parameter.Rows[0]);
+
+                // The channel's first page sets up the driver configuration that the specific page fills.
+                using (var common = new OpcUaChannelPage())
+                using (var specific = new OpcUaSpecificPage())
+                {
+                    common.DataSource = channel;
+                    specific.DataSource = channel;
+                }
+
+                // The description repeats "Connection" twice; each occurrence holds its own "Timing".
+                XmlNodeList connections = channel.OpcConfiguration.SelectNodes("Configuration/Specific/Connection");
+                Assert.Equal(2, connections.Count);
+                foreach (XmlNode connection in connections)
+                {
+                    Assert.Equal("500", connection.SelectSingleNode("Timing/@Timeout")?.Value);
+                }
+            }
+            finally
+            {
+                new Settings(Path.Combine(dir, "none.xml"));
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The description assembly of an OPC UA driver as the studio loads it (the settings' DevelopmentFile):
+    /// a specific section with a connection that can occur twice, each with its timing settings.
+    /// </summary>
+    public class DeviceDescription : IDeviceInformation
+    {
+        public const string DeviceName = "UA Driver";
+
+        public string Version => "1.0";
+
+        public XmlDocument Description
+        {
+            get
+            {
+                var description = new XmlDocument();
+                description.LoadXml(
+                    "<CfgDescription Name='UA Driver' Version='1.0'><DeviceConfiguration>" +
+                    "<Branch Section='specific' CfgXPath='Specific'><Name Lang='en-us'>Specific</Name>" +
+                    "<Branch Section='connection' CfgXPath='Connection' MaxOccurs='2'><Name Lang='en-us'>Connection</Name>" +
+                    "<Branch Section='timing' CfgXPath='Timing'><Name Lang='en-us'>Timing</Name>" +
+                    "<Parameter Section='timing' CfgXPath='Timeout'><Name Lang='en-us'>Timeout</Name><DefaultCfgValue>500</DefaultCfgValue></Parameter>" +
+                    "</Branch></Branch></Branch>" +
+                    "<DeviceSpecificConfiguration /></DeviceConfiguration></CfgDescription>");
+                return description;
+            }
+        }
+
+        public ChannelTypes Type => ChannelTypes.OPCUAChannel;
+        public string GetDeviceName(MelveLor.FrameworkTypes frameworkType) => DeviceName;
+        public ReferenceInfo[] GetReferencesInfo(MelveLor.FrameworkTypes frameworkType) => new ReferenceInfo[0];
+        public string Browser => null;
+        public IPropertyDialog[] DialogTypes => new IPropertyDialog[0];
+        public string[] HtmlFiles => new string[0];
+        public bool IsAllowedDevice(string sDeviceIdentifier) => true;
+        public bool Virtual => false;
     }
 }
