@@ -284,6 +284,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging {
         public object DataSource {
             set {
                 this._categoryNode = value as CategoryNode;
+                this.DeleteGridRefreshEvents();
                 if (this._categoryNode != null) {
                     // Handlers are removed while the controls are filled, so loading a node does
                     // not write its own values back or run the duplicate-name check.
