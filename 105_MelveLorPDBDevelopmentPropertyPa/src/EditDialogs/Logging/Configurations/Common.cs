@@ -186,6 +186,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
                 // Any other object type leaves _config null, and the controls then keep their
                 // previous values.
                 _config = value as LoggingSystemConfigurationNode;
+                DeleteGridRefreshEvents();
 
 				if (_config != null)
 				{
