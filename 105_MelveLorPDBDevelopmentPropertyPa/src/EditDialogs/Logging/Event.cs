@@ -326,6 +326,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging {
         public object DataSource {
             set {
                 this._event = value as EventDataRowObject;
+                this.DeleteGridRefreshEvents();
                 if (this._event != null) {
                     // Handlers are detached while loading, so filling the fields does not write
                     // back or trigger the duplicate-name check.
