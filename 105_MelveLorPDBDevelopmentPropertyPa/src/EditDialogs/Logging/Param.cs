@@ -122,6 +122,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
             set
             {
                 this._Param = value as ParamDataRowObject;
+                this.DeleteGridRefreshEvents();
                 if (this._Param != null)
                 {
                     this.InitMe();
