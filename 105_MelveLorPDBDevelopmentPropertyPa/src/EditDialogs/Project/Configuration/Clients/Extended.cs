@@ -124,6 +124,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _client = value as ClientConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_client != null)
                 {
                     // Handlers are detached while InitMe fills both lists, so filling them does
