@@ -272,6 +272,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_client = value as ClientConfigurationNode;
+				DeleteGridRefreshEvents();
 				if(_client != null)
 				{
 					// Detach first so that refilling the combo boxes and loading values do not
