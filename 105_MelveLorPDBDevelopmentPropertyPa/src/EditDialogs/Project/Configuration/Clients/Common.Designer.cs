@@ -90,6 +90,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 this._client = (value as ClientConfigurationNode);
+                this.DeleteGridRefreshEvents();
                 bool flag = this._client != null;
                 if (flag)
                 {
