@@ -99,6 +99,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _runtimeConfigurationNode = value as RuntimeConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_runtimeConfigurationNode != null)
                 {
                     // Detached so that loading the fields does not raise ValueChanged or
