@@ -28,6 +28,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 // A value of any other type leaves _runtimeConfiguration null; the boxes then keep
                 // their previous state and SaveData does nothing.
                 _runtimeConfiguration = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.RuntimeConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_runtimeConfiguration != null)
                 {
                     // Handlers are detached while the boxes are loaded, so setting Checked from
