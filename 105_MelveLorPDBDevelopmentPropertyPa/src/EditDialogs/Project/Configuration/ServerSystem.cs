@@ -154,6 +154,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				// A value of any other type, or null, leaves the field null and the list as it
 				// was.
 				_serversystem = value as ServerComponentsConfigurationNode;
+				DeleteGridRefreshEvents();
 				// Daten für die einzelnen Dialogseiten an diese übergeben
 				if (_serversystem != null)
 				{
