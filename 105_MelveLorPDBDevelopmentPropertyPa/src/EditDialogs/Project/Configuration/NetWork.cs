@@ -67,6 +67,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _serverProject = value as ServerProjectConfigurationNode;
+                DeleteGridRefreshEvents();
                 if (_serverProject != null)
                 {
                     // The subscription is made before the null-safe refresh. A second DataSource
