@@ -144,6 +144,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_serverProject = value as ServerProjectConfigurationNode;
+				DeleteGridRefreshEvents();
 				if (_serverProject != null)
 				{
 					// The value-changed handlers are detached while the controls are filled from
