@@ -165,6 +165,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				// A value of any other type, or null, leaves the field null and keeps the values
 				// already displayed.
 				_system = value as GlobalConfigurationNode;
+				DeleteGridRefreshEvents();
 				// Set data for controls
 				if (_system != null)
 				{
