@@ -142,6 +142,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_system = value as GlobalConfigurationNode;
+				DeleteGridRefreshEvents();
 				if (_system != null)
 				{
 					// Handlers are detached before the fields are filled, so loading values does
