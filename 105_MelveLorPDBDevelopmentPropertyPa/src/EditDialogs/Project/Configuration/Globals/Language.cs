@@ -97,6 +97,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_system = value as GlobalConfigurationNode;
+				DeleteGridRefreshEvents();
 				// Same order as on the other page: handlers off, list filled and the current
 				// language checked, then handlers on, so the initial check does not set LCID.
 				if (_system != null)
