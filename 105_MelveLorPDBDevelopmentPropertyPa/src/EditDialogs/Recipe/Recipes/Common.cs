@@ -149,6 +149,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			    // Any object that is not a RecipeNode leaves _recipeNode null and the controls
 			    // keep their previous contents.
 			    this._recipeNode = value as RecipeNode;
+			    this.DeleteGridRefreshEvents();
 
 				if (_recipeNode != null)
 				{
