@@ -124,6 +124,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
             set
             {
                 _recipeNode = value as RecipeNode;
+                DeleteGridRefreshEvents();
                 if (_recipeNode != null)
                 {
                     // Handlers are detached while the boxes are loaded, so setting Checked here
