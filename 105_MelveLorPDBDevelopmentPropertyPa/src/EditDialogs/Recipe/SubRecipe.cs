@@ -123,6 +123,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe
 			set
 			{
 				_recipeDataRow = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.SubRecipeDataRowObject;
+				DeleteGridRefreshEvents();
 				if (_recipeDataRow != null)
 				{
 					// Unhook first so that loading the file name and sub-recipe class below does
