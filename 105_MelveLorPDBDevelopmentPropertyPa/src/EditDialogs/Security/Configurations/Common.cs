@@ -70,6 +70,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
             // Anything that is not a SecuritySystemConfigurationNode leaves _config null, which
             // makes SaveData a no-op and leaves the controls as they were.
             _config = value as SecuritySystemConfigurationNode;
+            DeleteGridRefreshEvents();
             if( _config != null )
             {
                // Detached first so that filling the combo box and setting values does not raise
