@@ -117,6 +117,7 @@ public class PasswordPolicies2 : MelveLor.Development.PropertyDialogBase, MelveL
 				// Any value that is not a SecuritySystemConfigurationNode leaves _config null; the
 				// boxes then keep their old state and SaveData does nothing.
 				_config = value as SecuritySystemConfigurationNode;
+				DeleteGridRefreshEvents();
 
 				if (_config != null)
 				{
