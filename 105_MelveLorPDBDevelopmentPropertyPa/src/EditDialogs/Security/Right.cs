@@ -67,6 +67,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
                 // Any other type leaves the field null and the controls keep their previous
                 // contents.
                 _right = value as PropertyObjects.RightsDataRowObject;
+                DeleteGridRefreshEvents();
 
                 if (_right != null)
                 {
