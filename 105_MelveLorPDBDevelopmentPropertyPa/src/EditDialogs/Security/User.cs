@@ -83,6 +83,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
             set
             {
                 _user= value as UserDataRowObject;
+                DeleteGridRefreshEvents();
 
                 // A value that is not a UserDataRowObject, or null, leaves the controls showing
                 // the previous record but points SaveData at nothing.
