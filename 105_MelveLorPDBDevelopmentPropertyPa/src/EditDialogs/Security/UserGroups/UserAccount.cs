@@ -78,6 +78,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
             // A value that is not a UserGroupBaseNode leaves _userGroup null and the controls
             // untouched, so SaveData then does nothing.
             _userGroup = value as UserGroupBaseNode;
+            DeleteGridRefreshEvents();
             if( _userGroup != null )
             {
                // Handlers are detached before the controls are filled so that loading values does
