@@ -212,6 +212,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
             set
             {
                 this._archiveNode = value as ArchiveNode;
+                this.DeleteGridRefreshEvents();
                 if (this._archiveNode != null)
                 {
                     // Suppresses the enable logic in the combo and checkbox handlers while the
