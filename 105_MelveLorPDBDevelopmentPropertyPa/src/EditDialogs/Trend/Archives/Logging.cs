@@ -148,6 +148,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
                 // A value that is not an ArchiveNode sets the field to null and leaves the
                 // controls unchanged.
                 _archiveNode = value as ArchiveNode;
+                DeleteGridRefreshEvents();
                 if (_archiveNode != null)           
                 {
                     // Grid-refresh handlers are detached before the controls are filled from the
