@@ -85,6 +85,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
 			set
 			{
 				this._trend = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.TrendDataRowObject;
+				DeleteGridRefreshEvents();
 				if (this._trend != null)
 				{
                     // Detaching first keeps the loading of the fields below from firing
