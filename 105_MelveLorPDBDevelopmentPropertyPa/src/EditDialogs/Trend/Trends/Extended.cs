@@ -106,6 +106,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
                 // keep their old values. Nothing is written back to that record and no handlers
                 // are reattached.
                 _trend = value as TrendDataRowObject;
+                DeleteGridRefreshEvents();
 
                 if (_trend != null)
                 {
