@@ -47,6 +47,8 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects
             _configuration = DataRowObjectHelper<XmlDocument>.TryToGet(_dataRow, "Configuration");
             // If TryToGet yields null here, this line throws and the node is never constructed.
             _configuration.NodeChanged += new XmlNodeChangedEventHandler(ConfigurationChanged);
+            _configuration.NodeInserted += new XmlNodeChangedEventHandler(ConfigurationChanged);
+            _configuration.NodeRemoved += new XmlNodeChangedEventHandler(ConfigurationChanged);
         }
 
         /// <summary>
