@@ -211,22 +211,31 @@ namespace RaldeRen.Runtime
             var historicalLogDataStream = new DynamicReadOnlyInMemoryStream<RemHistoricalLoggingEntry>(observableLogEntries, sortHistoricalLoggingEntriesAscending);
             this.SyncInvokeInCommunicator(clientInfo, async com =>
             {
-                var filterCreator = new LogFilterCreator();
-                var filter = filterCreator.CreateObject(clauses).SingleOrDefault();
-                var filePaths = FileNameAndUserName.ExpandFileNameAndUserName(filter);
-                foreach (var filePath in filePaths)
+                try
                 {
-                    // Files are queried one after another, and a file that yields null adds
-                    // nothing to the stream.
-                    var values = await com.GetHistoricalLogData(clientInfo.CurrentLcid, filePath.FileName, filePath.UserName, filePath.MachineName, filter).ConfigureAwait(false);
-                    if (values != null)
+                    var filterCreator = new LogFilterCreator();
+                    var filter = filterCreator.CreateObject(clauses).SingleOrDefault();
+                    var filePaths = FileNameAndUserName.ExpandFileNameAndUserName(filter);
+                    foreach (var filePath in filePaths)
                     {
-                        observableLogEntries.OnNext(values);
+                        // Files are queried one after another, and a file that yields null adds
+                        // nothing to the stream.
+                        var values = await com.GetHistoricalLogData(clientInfo.CurrentLcid, filePath.FileName, filePath.UserName, filePath.MachineName, filter).ConfigureAwait(false);
+                        if (values != null)
+                        {
+                            observableLogEntries.OnNext(values);
+                        }
                     }
+                    // we expect only one server-side subscription, so complete stream immediately after read
+                    // when this changes the filter object has to be parameterized (filepath, username)
+                    observableLogEntries.OnCompleted();
                 }
-                // we expect only one server-side subscription, so complete stream immediately after read
-                // when this changes the filter object has to be parameterized (filepath, username)
-                observableLogEntries.OnCompleted();
+                catch (Exception ex)
+                {
+                    // Errors inside the query are passed to the stream through OnError and then traced.
+                    observableLogEntries.OnError(ex);
+                    throw;
+                }
             }).HandleErrors(TraceSource);
             return Task.FromResult<IDynamicReadOnlyStream<RemHistoricalLoggingEntry>>(historicalLogDataStream);
         }
