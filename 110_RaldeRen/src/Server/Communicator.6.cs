@@ -709,7 +709,7 @@ namespace RaldeRen.Server
         {
             if (Caches.LoggingCategories.TryGetValue(strCategory, out var category))
             {
-                if (!category.Events.TryGetId(strEvent, out var id))
+                if (strEvent == null || !category.Events.TryGetId(strEvent, out var id))
                     return 0;
 
                 return id;
