@@ -169,8 +169,14 @@ namespace RaldeRen.Runtime
 
             // Writes are serialized with the named mutex, but reads do not take it.
             memoryLock.WaitOne();
-            accessor.Write(pos, ref value);
-            memoryLock.ReleaseMutex();
+            try
+            {
+                accessor.Write(pos, ref value);
+            }
+            finally
+            {
+                memoryLock.ReleaseMutex();
+            }
         }
 
         protected void SetString(string value, int pos, int bufferSize)
