@@ -20,6 +20,7 @@ namespace Net.Tests.RaldeRenRuntimeShared
                 { (1031, "@Tank.Level"), "Behälter \\@1: @Level@ @Unit@" },
                 { (1033, "@Unit.Liter"), "liters" },
                 { (1031, "@Unit.Liter"), "Liter" },
+                { (1033, "@Tank.Check"), "Level @Level:n6.2@, offset @Offset:t4@, bits @Bits:X@" },
             };
 
             public Task<TextSegment[]> GetLocalizedTextFragmentsAsync(int lcid, string textKey) => Task.FromResult(formats[(lcid, textKey)].GetStringFragments());
@@ -43,6 +44,27 @@ namespace Net.Tests.RaldeRenRuntimeShared
 
             Assert.Equal("Tank @1: 12.5 liters", await text.GetTextAsync(1033));
             Assert.Equal("Behälter @1: 12,5 Liter", await text.GetTextAsync(1031));
+        }
+
+        [Fact]
+        public async Task NamedParametersAreWrittenWithTheirFormats()
+        {
+            var texts = new Texts();
+            var text = await LocalizableText.CreateAsync(texts, "@Tank.Check", ("Level", 12.5), ("Offset", -5), ("Bits", 1f));
+
+            // A format with a decimal point, a zero-filled negative number, and the 32-bit pattern
+            // of a single-precision value.
+            Assert.Equal("Level     12.50, offset -005, bits 3F800000", await text.GetTextAsync(1033));
+        }
+
+        [Fact]
+        public void NamedParameterFormatRunsFromTheFirstColon()
+        {
+            var time = new NamedTextSegment("Start:lHH:mm");
+            Assert.Equal(("Start", null, "lHH:mm"), (time.ParameterName, time.ParameterPropertyName, time.ParameterFormat));
+
+            var level = new NamedTextSegment("Tank.Level:n8.2");
+            Assert.Equal(("Tank", "Level", "n8.2"), (level.ParameterName, level.ParameterPropertyName, level.ParameterFormat));
         }
     }
 }
