@@ -58,6 +58,17 @@ namespace Net.Tests.RaldeRenRuntimeShared
         }
 
         [Fact]
+        public async Task TextIsWrittenInTheLanguageChangedTo()
+        {
+            var values = await FormattableParameterValueCollection.CreateAsync(new RemParameterValue[0], new Texts(), 1033);
+            Assert.Equal("liters", await values.FormatToTextAsync("@Unit.Liter"));
+
+            await values.LanguageChangedAsync(1031);
+
+            Assert.Equal("Liter", await values.FormatToTextAsync("@Unit.Liter"));
+        }
+
+        [Fact]
         public void NamedParameterFormatRunsFromTheFirstColon()
         {
             var time = new NamedTextSegment("Start:lHH:mm");
