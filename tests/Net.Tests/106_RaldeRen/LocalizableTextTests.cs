@@ -30,7 +30,8 @@ namespace Net.Tests.RaldeRenRuntimeShared
             public Task<object> GetLocalizedValueAsync(int lcid, string textKey) => throw new NotImplementedException();
             public Task<RemVariableValue> GetVariableValueAsync(string variableName, bool avoidCache) => throw new NotImplementedException();
             public Task<string> GetLocalizableVariableNameAsync(string variableName) => throw new NotImplementedException();
-            public Task<UnitValue> CalculateUnitValueAsync(int lcid, string variableName, object value) => throw new NotImplementedException();
+            public Task<UnitValue> CalculateUnitValueAsync(int lcid, string variableName, object value) =>
+                Task.FromResult(variableName == "Tank.Level" ? new UnitValue { ConvertedValue = Convert.ToDouble(value) / 1000, UnitText = "m³" } : null);
             public bool ForceUseUnitOnVariableParameter => false;
             public Task<string> GetLocalizableKeyFromHierarchicalKeyAsync(string hierarchicalKey) => throw new NotImplementedException();
         }
@@ -66,6 +67,16 @@ namespace Net.Tests.RaldeRenRuntimeShared
             await values.LanguageChangedAsync(1031);
 
             Assert.Equal("Liter", await values.FormatToTextAsync("@Unit.Liter"));
+        }
+
+        [Fact]
+        public async Task UnitVariableValueIsConvertedWhenSet()
+        {
+            var level = new RemUnitVariableParameterValue { Parameter = new RemVariableParameter { VariableName = "Tank.Level", UseUnitConversion = true } };
+
+            await level.OnSetParameterValueAsync(new Texts(), 2500.0, 192, DateTime.Now);
+
+            Assert.Equal((2500.0, 2.5, "m³"), (level.RawValue, level.Value, level.UnitText));
         }
 
         [Fact]
