@@ -70,6 +70,16 @@ namespace Net.Tests.RaldeRenRuntimeShared
         }
 
         [Fact]
+        public async Task TextParameterTakesTheGivenTextKey()
+        {
+            var text = new RemLocalizableTextParameterValue { Parameter = new RemLocalizableTextParameter { LocalizableText = "@Unit.Liter" } };
+
+            await ((IRemParameterValue)text).InitializeAsync(new Texts(), 1033, "@Tank.Level");
+
+            Assert.Equal("@Tank.Level", text.LocalizableText);
+        }
+
+        [Fact]
         public async Task UnitVariableValueIsConvertedWhenSet()
         {
             var level = new RemUnitVariableParameterValue { Parameter = new RemVariableParameter { VariableName = "Tank.Level", UseUnitConversion = true } };
