@@ -622,9 +622,8 @@ namespace RaldeRen.Server
                     }
                     else
                     {
-                        // The returned task is not waited on, unlike the param1 and param2
-                        // setters.
-                        remParameterCollection.SetTextParameterValueAsync(arbstrTexts[i]);
+                        // The returned task is waited on, like the param1 and param2 setters.
+                        remParameterCollection.SetTextParameterValueAsync(arbstrTexts[i]).Wait();
                     }
 
                     //Set Time parameter:
@@ -659,9 +658,10 @@ namespace RaldeRen.Server
             }
             catch (Exception ex)
             {
-                // If processing fails, the task is never completed and stays pending, because the
-                // request has already been removed.
+                // The request has already been removed, so a failure completes its task with the
+                // error.
                 SystemLog("OnRequestedLogData", ex);
+                request.Completion.TrySetException(ex);
             }
         }
 
