@@ -76,15 +76,33 @@ namespace RaldeRen.Diagnostics
             }
         }
 
+        /// <summary>
+        /// Forwards entries queued while the proxy was not connected. Called under the lock.
+        /// </summary>
+        private void ForwardPending()
+        {
+            if (this.configurationChanges.Count == 0)
+            {
+                return;
+            }
+
+            var traceConfigs = this.configurationChanges.Values.ToArray();
+            this.configurationChanges.Clear();
+            foreach (var (config, action) in traceConfigs)
+            {
+                traceProxy.RegisterTraceGroups(config, action);
+            }
+        }
+
         public void AddTraceGroup(string applicationId, TraceModuleGroup traceGroup)
         {
             lock (this.configurationChangesLock)
             {
-                // If the proxy is initialized but not connected, calls are still queued. Because
-                // the queue was already replayed, those entries stay until some later point that
-                // is not handled here.
+                // If the proxy is initialized but not connected, calls are still queued; they are
+                // forwarded with the next call made while connected.
                 if (this.isInitialized && traceProxy.IsConnected)
                 {
+                    this.ForwardPending();
                     traceProxy.AddTraceGroup(applicationId, traceGroup);
                     return;
                 }
@@ -105,6 +123,7 @@ namespace RaldeRen.Diagnostics
             {
                 if (this.isInitialized && traceProxy.IsConnected)
                 {
+                    this.ForwardPending();
                     traceProxy.RegisterTraceGroups(appConfig, configurationChanged);
                     return;
                 }
@@ -123,6 +142,7 @@ namespace RaldeRen.Diagnostics
             {
                 if (this.isInitialized && traceProxy.IsConnected)
                 {
+                    this.ForwardPending();
                     traceProxy.UnregisterTraceGroups(applicationId);
                     return;
                 }
