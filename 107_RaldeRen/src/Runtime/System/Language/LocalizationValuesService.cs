@@ -114,7 +114,7 @@ namespace RaldeRen.Runtime.System.Language
         {
           ConvertedValue = variable.DisplayUnitClass.CalculateValue(value, variableInfo.DataType),
           RawValue = value,
-          UnitText = variable.DisplayUnitClass.CurrentUnit.Text
+          UnitText = variable.DisplayUnitClass.CurrentUnit?.Text
         };
       }
       // Null means the variable is unknown or has no display unit class.
