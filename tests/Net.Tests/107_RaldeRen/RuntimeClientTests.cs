@@ -1,3 +1,5 @@
+using RaldeRen.PDBLink;
+using RaldeRen.Project;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime.System.Alarm;
 using RaldeRen.Runtime.System.DataAccess;
@@ -74,6 +76,35 @@ namespace Net.Tests.RaldeRenRuntimeClient
             Assert.Equal(1033, client.Settings.GetClientInformation().CurrentLcid);
             GC.KeepAlive(changing);
             GC.KeepAlive(changed);
+        }
+
+        [Fact]
+        public void SystemTextKeyWithServerNameIsSplitIntoServerAndSystemText()
+        {
+            var text = LocalizableText.FromTextFullName("@$Srv:$12");
+
+            Assert.Equal("Srv", text.Server);
+            Assert.Equal(TextType.ServerSystem, text.TextType);
+            Assert.Equal("@$12", text.Name);
+        }
+
+        [Fact]
+        public void SettingsAreBuiltFromTextParameters()
+        {
+            var parameter = new Dictionary<string, object>
+            {
+                ["ApplicationType"] = "WebClient",
+                ["ProjectVersion"] = "7.3",
+                ["RunSingleAsClientServer"] = "True",
+                ["ProductDirectory"] = "/opt/ralderen"
+            };
+
+            var settings = parameter.GetSettingsFromParameter("Plant");
+
+            Assert.Equal("Plant", settings.ProjectName);
+            Assert.Equal(ClientApplicationTypes.WebClient, settings.ApplicationType);
+            Assert.Equal("7.3", settings.ProjectVersion);
+            Assert.True(settings.RunSingleAsClientServer);
         }
 
         [Fact]
