@@ -93,6 +93,27 @@ namespace Net.Tests.RaldeRenRuntimeClient
             await client.StopAsync();
         }
 
+        [Fact]
+        public async Task A_client_reads_a_nested_log_category_by_its_full_name()
+        {
+            // A project whose logging system holds the category "Plant" with the child "Kiln".
+            var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "LoggingServer");
+            var plant = new Pfm.Category { Name = "Plant", Enabled = true };
+            plant.Categories.Add(new Pfm.Category { Name = "Kiln", Enabled = true });
+            projectFile.GetSystemOrDefault<Pfm.LoggingSystem>().Categories.Add(plant);
+            projectFile.Save();
+            var (process, control, _) = await Host.StartProjectAsync(root, port, projectFile.FilePath);
+            manager = process;
+            await control.DisconnectAsync();
+
+            var client = new ServerRuntimeClient();
+            Assert.True((await client.StartAsync("Plant", "7.3", serverName: "127.0.0.1", serverPort: port)).StartProjectSucceeded());
+
+            Assert.Equal("Plant", (await client.LoggingManager.GetLogCategoryAsync("Plant"))?.Name);
+            Assert.Equal("Kiln", (await client.LoggingManager.GetLogCategoryAsync("Plant.Kiln"))?.Name);
+            await client.StopAsync();
+        }
+
         /// <summary>
         /// The samples of the given value in the archive files of a trend archive's folder.
         /// </summary>
