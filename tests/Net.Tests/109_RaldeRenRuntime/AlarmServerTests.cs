@@ -1,3 +1,5 @@
+using System.Collections.Concurrent;
+using System.Linq;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime.AlarmServer.Internals;
 using Xunit;
@@ -24,6 +26,27 @@ namespace Net.Tests.RaldeRenRuntime
             var instance = new BitAlarmInstance(new Alarm { Name = "DoorOpen", ClassName = "Fault", EnableStatusChangeByInterface = false }, group, system);
 
             Assert.False(instance.MustBeActivatedByValue);
+        }
+
+        // A bit block alarm whose type takes each bit's own state variable registers that variable, so the
+        // alarm server gives it its initial value.
+        [Fact]
+        public void A_bit_block_alarm_registers_the_state_variable_of_each_bit()
+        {
+            var system = new AlarmSystem();
+            system.AlarmClasses.Add(new AlarmClass { Name = "Fault" });
+            var type = new BitBlockAlarmType { Name = "Motor", StateVariableMode = AlarmTypeStringParameterMode.UseAlarmTypeDefinitionString };
+            type.Bits.Add(new BitBlockAlarm { Name = "Overload", BitNumber = 0, StateVariableFullName = "Motor1.OverloadState" });
+            system.BitBlockAlarmTypes.Add(type);
+            var group = new AlarmGroupInstance(new AlarmGroup { Name = "Line" }, null, new RaldeRen.Runtime.AlarmServer.AlarmServer());
+            var instance = new BitBlockAlarmInstance(
+                new Alarm { Name = "Motor1", ClassName = "Fault", Type = AlarmType.BitBlock, TypeName = "Motor", StateVariableFullName = "Motor1.State" },
+                group, system);
+
+            var statusVariables = new ConcurrentDictionary<string, int>();
+            instance.AddStatusVariables(statusVariables);
+
+            Assert.Equal(new[] { "Motor1.OverloadState" }, statusVariables.Keys.ToArray());
         }
     }
 }
