@@ -41,21 +41,18 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
             // present, the suffix is "2".
             string suffix = (command.Parameters.Count / 5).ToString();
 
-            // Fills the placeholder of the latest tuple only. Tuples appended later keep "__RID"
-            // until the next call.
+            // Every row after the first appends its own tuple here. Only the newest tuple still
+            // holds the "__RID" placeholder, so this replaces it with the current suffix.
+            if (!first)
+            {
+                command.CommandText += RecipeNote;
+            }
             command.CommandText = command.CommandText.Replace("__RID", suffix);
             command.Parameters.AddWithValue("@Timestamp" + suffix, note.Timestamp);
             command.Parameters.AddWithValue("@Text" + suffix, note.Text);
             command.Parameters.AddWithValue("@User" + suffix, note.User);
             command.Parameters.AddWithValue("@Machine" + suffix, note.Machine);
             command.Parameters.AddWithValue("@RecipeInfoId" + suffix, recipeInfoId);
-
-            // Later calls append a new tuple that stays unfilled until the next call, so the
-            // command text ends with a placeholder tuple.
-            if (!first)
-            {
-                command.CommandText += RecipeNote;
-            }
         }
 
         /// <summary>
