@@ -1,0 +1,149 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using RaldeRen.Runtime.Database;
+using RaldeRen.Runtime.RecipeServer;
+using RaldeRen.Runtime.SqlFileStorage;
+using RaldeRen.Runtime.SqlFileStorage.Entries;
+using RaldeRen.Runtime.StorageServer;
+using Xunit;
+
+namespace Net.Tests.RaldeRenRuntime
+{
+    public class SqlFileStorageTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "rt109-sqlfile-" + Guid.NewGuid().ToString("N"));
+        private readonly DateTimeOffset saved = new DateTimeOffset(2026, 3, 1, 10, 0, 0, TimeSpan.Zero);
+
+        public SqlFileStorageTests()
+        {
+            // The storage server owns these files in the runtime; making it sets up the storage trace source they write to.
+            _ = new StorageServer();
+            DataBaseClientFactory.SetSqlClientFactory<SQLiteClientFactory>();
+            Directory.CreateDirectory(root);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+
+        // A recipe with two values, two notes and two value changes is written with one AddAsync, the file is closed,
+        // opened again and read back.
+        private async Task<IStoredRecipeData> SaveAndReadBackAsync()
+        {
+            var values = new IRecipeValue[]
+            {
+                new DbRecipeValueEntry { VariableName = "Speed", Value = 5 },
+                new DbRecipeValueEntry { VariableName = "Temp", Value = 2.5 },
+            };
+            var notes = new IRecipeNote[]
+            {
+                new RecipeData.Note { Timestamp = saved, Text = "first", User = "op", Machine = "hmi" },
+                new RecipeData.Note { Timestamp = saved.AddMinutes(1), Text = "second", User = "op", Machine = "hmi" },
+            };
+            var changes = new IRecipeChange[]
+            {
+                new RecipeData.Change { Timestamp = saved, VariableName = "Speed", User = "op", Machine = "hmi", PreviousValue = 1, NewValue = 5 },
+                new RecipeData.Change { Timestamp = saved, VariableName = "Temp", User = "op", Machine = "hmi", PreviousValue = 1.5, NewValue = 2.5 },
+            };
+
+            var path = Path.Combine(root, "Recipe1.db");
+            var file = new SqlRecipeFile();
+            await file.CreateAsync(null, path, "Recipe1", null, saved);
+            try
+            {
+                var info = new DbRecipeInfoEntry { ClassName = "Mixer", Name = "Recipe1", Description = "Batch", LastSavedByUser = "op", LastSavedFromMachine = "hmi", LastSaved = saved };
+                await file.AddAsync(info, values, notes, changes);
+            }
+            finally
+            {
+                await file.CloseAsync();
+                ((IDisposable)file).Dispose();
+            }
+
+            var reopened = new SqlRecipeFile();
+            Assert.True(await reopened.OpenAsync(null, path, true));
+            try
+            {
+                var (data, result) = await reopened.GetStoredDataAsync("Mixer");
+                Assert.Equal(RaldeRen.RemoteService.RemRecipeActionSuccess.Succeeded, result);
+                return data;
+            }
+            finally
+            {
+                await reopened.CloseAsync();
+                ((IDisposable)reopened).Dispose();
+            }
+        }
+
+        [Fact]
+        public async Task Every_value_of_a_recipe_with_several_values_is_stored()
+        {
+            var data = await SaveAndReadBackAsync();
+
+            var values = data.Values.OrderBy(v => v.VariableName).ToArray();
+            Assert.Equal(new[] { "Speed", "Temp" }, values.Select(v => v.VariableName));
+            Assert.Equal(5, values[0].Value);
+            Assert.Equal(2.5, values[1].Value);
+        }
+
+        [Fact]
+        public async Task Every_note_of_a_recipe_with_several_notes_is_stored()
+        {
+            var data = await SaveAndReadBackAsync();
+
+            Assert.Equal(new[] { "first", "second" }, data.Notes.Select(n => n.Text).OrderBy(t => t));
+        }
+
+        [Fact]
+        public async Task Every_change_of_a_recipe_is_stored_with_its_previous_and_new_value()
+        {
+            var data = await SaveAndReadBackAsync();
+
+            var stored = data.Changes.OrderBy(c => c.VariableName).ToArray();
+            Assert.Equal(new[] { "Speed", "Temp" }, stored.Select(c => c.VariableName));
+            Assert.Equal(1, stored[0].PreviousValue);
+            Assert.Equal(5, stored[0].NewValue);
+            Assert.Equal(1.5, stored[1].PreviousValue);
+            Assert.Equal(2.5, stored[1].NewValue);
+        }
+
+        // An alarm or log entry stamped in a zone with a half-hour offset (India, +5:30) keeps that offset when read back.
+        [Fact]
+        public void A_timestamp_with_a_half_hour_offset_reads_back_unchanged()
+        {
+            var written = new DateTimeOffset(2026, 3, 1, 15, 30, 0, new TimeSpan(5, 30, 0));
+            var stored = new DbTimestamp(written);
+
+            var read = DbTimestamp.ToDateTimeOffset(stored.UtcTicks, stored.UtcOffset10, 2);
+
+            Assert.Equal(written.Offset, read.Offset);
+            Assert.Equal(written.DateTime, read.DateTime);
+        }
+
+        // The index of an archive directory lists two finalized files and the current one; the historical lookup gives both finalized files.
+        [Fact]
+        public async Task The_index_lists_every_finalized_file_as_historical()
+        {
+            var directory = Path.Combine(root, "Archive1");
+            var index = await IndexFile.CreateAsync<StoredTrendSamplesFile>("Index.db", directory, ".tst", null);
+            try
+            {
+                await index.InsertFileDbEntryAsync(new IndexFileFileEntry { FilePath = Path.Combine(directory, "A.tst"), Name = "A", Start = saved, End = saved.AddHours(1) });
+                await index.InsertFileDbEntryAsync(new IndexFileFileEntry { FilePath = Path.Combine(directory, "B.tst"), Name = "B", Start = saved.AddHours(1), End = saved.AddHours(2) });
+                await index.InsertFileDbEntryAsync(new IndexFileFileEntry { FilePath = Path.Combine(directory, "C.tst"), Name = "C", Start = saved.AddHours(2), Current = true });
+
+                var historical = await index.GetHistoricalFileDbEntriesAsync();
+
+                Assert.Equal(new[] { "A", "B" }, historical.Select(e => e.Name).OrderBy(n => n));
+                Assert.Equal("C", (await index.GetCurrentFileDbEntryAsync()).Name);
+            }
+            finally
+            {
+                index.Close();
+            }
+        }
+    }
+}
