@@ -2,10 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using RaldeRen.RemoteService;
+using RaldeRen.Runtime;
+using RaldeRen.Runtime.AlarmServer;
 using RaldeRen.Runtime.Database;
 using RaldeRen.Runtime.RecipeServer;
 using RaldeRen.Runtime.SqlFileStorage;
 using RaldeRen.Runtime.SqlFileStorage.Entries;
+using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.StorageServer;
 using Xunit;
 
@@ -68,7 +72,7 @@ namespace Net.Tests.RaldeRenRuntime
             try
             {
                 var (data, result) = await reopened.GetStoredDataAsync("Mixer");
-                Assert.Equal(RaldeRen.RemoteService.RemRecipeActionSuccess.Succeeded, result);
+                Assert.Equal(RemRecipeActionSuccess.Succeeded, result);
                 return data;
             }
             finally
@@ -143,6 +147,58 @@ namespace Net.Tests.RaldeRenRuntime
             finally
             {
                 index.Close();
+            }
+        }
+
+        // An active alarm "Tank 1 is full" is stored in an alarm archive file and read back: its text and its state text
+        // stay apart.
+        [Fact]
+        public async Task A_stored_alarm_keeps_its_text_apart_from_its_state_text()
+        {
+            _ = new AlarmServer();
+            var path = Path.Combine(root, "Alarms.db");
+            var file = new StoredAlarmEntriesFile();
+            await file.CreateAsync(null, new IndexFileFileEntry { FilePath = path, Name = "Alarms", Start = saved, Current = true }, 1033);
+            try
+            {
+                var alarm = new StorableBitAlarmState
+                {
+                    AlarmDefinition = new StorableBitAlarmDefinition
+                    {
+                        Name = "TankFull",
+                        LocalizedName = "Tank full",
+                        LocalizedText = "Tank 1 is full",
+                        Priority = 1,
+                        GroupDefinition = new StorableAlarmGroupDefinition { FullName = "Tanks", LocalizedName = "Tanks" },
+                        ClassDefinition = new StorableClassDefinition { Name = "Error", LocalizedName = "Error" },
+                    },
+                    State = RemAlarmStates.Active,
+                    ActivationCounter = 1,
+                    ActivationTime = saved,
+                    User = "op",
+                    Machine = "hmi",
+                    AlarmTexts = new RemLocalizedAlarmTexts
+                    {
+                        Lcid = 1033,
+                        LocalizedName = "Tank full",
+                        LocalizedText = "Tank 1 is full",
+                        LocalizedStateText = "Active",
+                        LocalizedParentName = "Tanks",
+                        LocalizedClassName = "Error",
+                    },
+                };
+                Assert.True(await file.SaveEntriesAsync(new[] { new AlarmEntryToStore { AlarmToStore = alarm } }));
+
+                var stored = await file.GetStoredEntriesAsync(10, Array.Empty<IClause>(), null);
+
+                var state = Assert.Single(stored.States);
+                Assert.Equal("Tank 1 is full", state.AlarmTexts.LocalizedText);
+                Assert.Equal("Active", state.AlarmTexts.LocalizedStateText);
+            }
+            finally
+            {
+                await file.CloseAsync();
+                ((IDisposable)file).Dispose();
             }
         }
     }
