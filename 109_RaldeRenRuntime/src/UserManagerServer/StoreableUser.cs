@@ -47,7 +47,7 @@ namespace RaldeRen.Runtime.UserManagerServer
          InvalidatedUntil = reader.GetValue<DateTime>("InvalidatedUntil");
          // LastLogOn is read from the column named LastValidation.
          LastLogOn = reader.GetValue<DateTime>("LastValidation");
-         RemainingLogOns = reader.GetValue<int>("RemainingLogOns");
+         RemainingLogOns = reader.GetValue<int?>("RemainingLogOns");
          PasswordUsedSince = reader.GetValue<DateTime>("PasswordUsedSince");
       }
    }
