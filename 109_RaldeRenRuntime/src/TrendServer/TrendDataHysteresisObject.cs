@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
@@ -110,6 +111,15 @@ namespace RaldeRen.Runtime.TrendServer
             {
                 await variableConnectionManager.ReleaseConnectionAsync((uint)minimum.Handle, this).ConfigureAwait(false);
             }
+        }
+
+        /// <summary>
+        /// Numbers in the configuration are stored invariantly, as ToRemHysteresis reads them; any
+        /// other text is taken as before.
+        /// </summary>
+        private Task<(double? Value, long Handle)> AttachDynamicValueAsync(string text, IVariableConnectionManager variableConnectionManager)
+        {
+            return this.AttachDynamicValueAsync(double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var value) ? new DynamicValue { Value = value } : (DynamicValue)text, variableConnectionManager);
         }
 
         /// <summary>
