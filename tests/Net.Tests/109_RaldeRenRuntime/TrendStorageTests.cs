@@ -73,5 +73,29 @@ namespace Net.Tests.RaldeRenRuntime
                 ((IDisposable)file).Dispose();
             }
         }
+
+        // A writer waits for its buffered entry; when the flush to the file fails (e.g. a database write error),
+        // the writer gets that error instead of a report that the entry was stored.
+        [Fact]
+        public async Task A_failed_flush_is_reported_to_the_waiting_writer()
+        {
+            _ = new RaldeRen.Runtime.StorageServer.StorageServer();
+            using var scheduler = new RaldeRen.Runtime.Internals.SchedulerService();
+            var buffer = new RaldeRen.Runtime.StorageServer.StorageBuffer<int>();
+            buffer.Initialize(null, scheduler);
+            buffer.FlushBufferedDataCallback = async entries =>
+            {
+                await Task.Yield();
+                throw new IOException("disk full");
+            };
+            await buffer.StartAsync();
+
+            var written = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            await buffer.AddEntryAsync(7, written);
+            await buffer.FlushAsync();
+
+            await Assert.ThrowsAsync<IOException>(() => written.Task);
+            await buffer.StopAsync();
+        }
     }
 }
