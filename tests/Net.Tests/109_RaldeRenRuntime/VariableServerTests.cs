@@ -58,5 +58,26 @@ namespace Net.Tests.RaldeRenRuntime
                 await variableServer.ExitAsync();
             }
         }
+
+        // The update cycle is cancelled (a forced stop) while its enter step still runs; stopping it must not hang.
+        [Fact]
+        public async Task StoppingAnUpdateCycleCancelledBeforeItsLoopDoesNotHang()
+        {
+            _ = new VariableServer();
+            var entered = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var cycle = new UpdateCycleThread(100, null, null) { CyclicFunc = (rate, token) => Task.CompletedTask };
+            cycle.EnterCycleFunc = token =>
+            {
+                cycle.Cancel();
+                entered.TrySetResult(true);
+                return Task.CompletedTask;
+            };
+            cycle.Start();
+            Assert.Same(entered.Task, await Task.WhenAny(entered.Task, Task.Delay(10000)));
+
+            var stopped = cycle.StopAsync(false);
+            Assert.Same(stopped, await Task.WhenAny(stopped, Task.Delay(10000)));
+            Assert.False(await stopped);
+        }
     }
 }
