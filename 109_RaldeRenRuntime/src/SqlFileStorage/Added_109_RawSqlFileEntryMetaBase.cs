@@ -11,6 +11,13 @@ namespace RaldeRen.Runtime.SqlFileStorage
         {
             public void AddOrChange(string key, string value)
             {
+                // A null value is not stored (the reader reads every value as text); the key is then
+                // absent and reads back as its default.
+                if (value == null)
+                {
+                    return;
+                }
+
                 this.AddOrUpdate(key, k => new DbMetadata { Key = k, Value = value }, (k, metadata) =>
                 {
                     metadata.Value = value;
