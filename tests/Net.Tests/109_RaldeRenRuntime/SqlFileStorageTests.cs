@@ -201,5 +201,30 @@ namespace Net.Tests.RaldeRenRuntime
                 ((IDisposable)file).Dispose();
             }
         }
+
+        // A trend archive file is created as the runtime creates a new current file (no hash, metadata saved), closed,
+        // and opened again, as after a runtime restart.
+        [Fact]
+        public async Task An_archive_file_created_by_the_runtime_opens_again_after_closing()
+        {
+            var path = Path.Combine(root, "Trend1.tst");
+            var file = new StoredTrendSamplesFile();
+            await file.CreateAsync(null, new IndexFileFileEntry { FilePath = path, Name = "Trend1", Start = saved, Current = true }, 1033);
+            await file.SaveMetadataAsync();
+            await file.CloseAsync();
+            ((IDisposable)file).Dispose();
+
+            var reopened = new StoredTrendSamplesFile();
+            try
+            {
+                Assert.True(await reopened.OpenAsync(null, path, true));
+                Assert.Equal(1033, reopened.SystemLcid);
+            }
+            finally
+            {
+                await reopened.CloseAsync();
+                ((IDisposable)reopened).Dispose();
+            }
+        }
     }
 }
