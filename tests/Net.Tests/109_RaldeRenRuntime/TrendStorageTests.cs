@@ -23,10 +23,8 @@ namespace Net.Tests.RaldeRenRuntime
             try { Directory.Delete(root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
 
-        // The storage server makes the trend server's archive handler (as the trend archive does), the handler
-        // creates a new archive file, writes a buffered sample of a trend into it on stop, and the file reads it back.
-        [Fact]
-        public async Task A_trend_sample_is_stored_in_a_new_archive_file_and_read_back()
+        // The language and storage servers of an English project, as the runtime creates them.
+        private async Task<(RaldeRen.Runtime.LanguageServer.LanguageServer, RaldeRen.Runtime.StorageServer.StorageServer)> CreateServersAsync()
         {
             var projectFile = new ProjectFile(new ProjectFileFactoryXaml(), Path.Combine(root, "Plant.vw7"));
             var projectSystem = new ProjectSystem { ServerConfig = new ServerConfig(), ClientConfig = new ClientConfig() };
@@ -43,6 +41,15 @@ namespace Net.Tests.RaldeRenRuntime
             await languageServer.InitializeAsync(CancellationToken.None);
             var storageServer = new RaldeRen.Runtime.StorageServer.StorageServer();
             await storageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
+            return (languageServer, storageServer);
+        }
+
+        // The storage server makes the trend server's archive handler (as the trend archive does), the handler
+        // creates a new archive file, writes a buffered sample of a trend into it on stop, and the file reads it back.
+        [Fact]
+        public async Task A_trend_sample_is_stored_in_a_new_archive_file_and_read_back()
+        {
+            var (languageServer, storageServer) = await CreateServersAsync();
 
             var archiveDirectory = Path.Combine(root, "Archive1");
             var configuration = new HistoricalFileStorageHandlerConfiguration { Name = "Archive1", Directory = archiveDirectory };
@@ -96,6 +103,63 @@ namespace Net.Tests.RaldeRenRuntime
 
             await Assert.ThrowsAsync<IOException>(() => written.Task);
             await buffer.StopAsync();
+        }
+
+        // An archive whose files change by trigger is told to start a new context without a new or a historical
+        // name: the new context is started under the default name.
+        [Fact]
+        public async Task A_new_context_without_names_is_started_under_the_default_name()
+        {
+            var (_, storageServer) = await CreateServersAsync();
+
+            var configuration = new HistoricalFileStorageHandlerConfiguration
+            {
+                Name = "Archive1",
+                Directory = Path.Combine(root, "Archive1"),
+                StorageChangeEvent = StorageChangeEvent.ByTrigger,
+            };
+            var handler = (TrendDataFileStorageHandler)await storageServer.CreateStorageHandlerAsync<ITrendDataStorageHandler>(new TrendServer(), configuration);
+            await handler.StartAsync();
+            try
+            {
+                var user = ExecutingUserInfo.Create(new RemClientInformation { ClientId = Guid.NewGuid(), CurrentUser = "Operator", MachineName = "HMI1" });
+                Assert.Equal(RaldeRen.RemoteService.RemStartNewStorageSuccess.Succeeded, await handler.StartNewContextNameAsync(user, null, null));
+            }
+            finally
+            {
+                await handler.StopAsync();
+            }
+        }
+
+        private static RemSample Sample(int minute) =>
+            new RemSample { Timestamp = new DateTime(2026, 3, 1, 10, minute, 0, DateTimeKind.Utc), Value = (double)minute };
+
+        // The buffered samples gave a trend only a sample after the interval; the file supplies the sample
+        // before the interval, which is kept beside the buffered one.
+        [Fact]
+        public void A_file_sample_before_the_interval_fills_the_empty_slot()
+        {
+            var before = Sample(5);
+            var after = Sample(50);
+
+            var merged = ("Level", before, (RemSample)null).UpdateIntervall(((RemSample)null, after));
+
+            Assert.Same(before, merged.Item1);
+            Assert.Same(after, merged.Item2);
+        }
+
+        // The buffered samples gave a trend only a sample before the interval; the file supplies the sample
+        // after the interval, which is kept beside the buffered one.
+        [Fact]
+        public void A_file_sample_after_the_interval_fills_the_empty_slot()
+        {
+            var before = Sample(5);
+            var after = Sample(50);
+
+            var merged = ("Level", (RemSample)null, after).UpdateIntervall((before, (RemSample)null));
+
+            Assert.Same(before, merged.Item1);
+            Assert.Same(after, merged.Item2);
         }
     }
 }
