@@ -116,15 +116,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
                 // Any other object type sets the field to null. The controls then keep the values
                 // of the previous node, and SaveData does nothing.
                 _structure = value as StructureNode;
+                // Handlers are detached before the controls are loaded, so filling in the
+                // node's values does not fire TextBoxChanged. If it did, it would write the
+                // values back and run the name check against the node's own name. Removing
+                // handlers that were never added has no effect, so the first assignment works
+                // too.
                 DeleteGridRefreshEvents();
                 if (_structure != null)
                 {
-                    // Handlers are detached before the controls are loaded, so filling in the
-                    // node's values does not fire TextBoxChanged. If it did, it would write the
-                    // values back and run the name check against the node's own name. Removing
-                    // handlers that were never added has no effect, so the first assignment works
-                    // too.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     txtName.Value = CGlobal.GetStringValue(_structure.Name);
                     chkOrderNumber.Checked = _structure.OrderByOffset;

@@ -115,7 +115,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 				DeleteGridRefreshEvents();
 				if (_unitclass != null)
 				{
-					DeleteGridRefreshEvents();
 					// The combo box must be filled before SelectedIndex is looked up, because the
 					// index is found by matching the stored value among the items.
 					InitMe();

@@ -116,12 +116,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 			{
 				// Any other object type sets the field to null, and SaveData then does nothing.
 				_unitclass = value as UnitClassVDNode;
+				// Handlers are detached while the node's values are loaded, so that loading
+				// does not write them back or trigger the name check.
 				DeleteGridRefreshEvents();
 				if (_unitclass != null)
 				{
-					// Handlers are detached while the node's values are loaded, so that loading
-					// does not write them back or trigger the name check.
-					DeleteGridRefreshEvents();
 					InitMe();
 					txtName.Value = CGlobal.GetStringValue(_unitclass.Name);
 					txtSwitchItem.Value = CGlobal.GetStringValue(_unitclass.SwitchVariable);

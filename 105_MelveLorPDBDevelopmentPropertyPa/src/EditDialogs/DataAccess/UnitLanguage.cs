@@ -24,16 +24,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
 			set
 			{
 				_unit = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.DataAccessUnitLD;
+				// Handlers are removed before the values are loaded, so loading them never
+				// writes back into _unit. Removing a handler that was never added does
+				// nothing. Re-adding them afterwards keeps repeated loads from subscribing
+				// twice.
 				this.DeleteGridRefreshEvents();
 				// If the value is not a DataAccessUnitLD, _unit becomes null and the controls keep
 				// their previous contents.
 				if (_unit != null)
 				{
-					// Handlers are removed before the values are loaded, so loading them never
-					// writes back into _unit. Removing a handler that was never added does
-					// nothing. Re-adding them afterwards keeps repeated loads from subscribing
-					// twice.
-					this.DeleteGridRefreshEvents();
 					this.InitMe();
 					this.cboSwitchValue.SelectedIndex = MelveLor.Development.ComboBoxItemInt32.GetComboBoxValue(this.cboSwitchValue, _unit.SwitchID);
 					this.numDecPoint.Value = _unit.DecPointDisp;

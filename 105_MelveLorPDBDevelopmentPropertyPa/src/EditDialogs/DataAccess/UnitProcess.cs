@@ -182,16 +182,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
             set
             {
                 _unit = value as DataAccessUnitVD;
+                // Handlers are removed before the values are loaded so that filling the
+                // controls does not write back into the unit or run the switch ID check.
+                // Removing them first also keeps repeated assignments from subscribing the
+                // same handler twice.
                 DeleteGridRefreshEvents();
 
                 if (_unit != null)
                 {
-                    // Handlers are removed before the values are loaded so that filling the
-                    // controls does not write back into the unit or run the switch ID check.
-                    // Removing them first also keeps repeated assignments from subscribing the
-                    // same handler twice.
-                    DeleteGridRefreshEvents();
-                    
                     InitMe();
 
                     numDecPoint.Value = _unit.DecPointDisp;

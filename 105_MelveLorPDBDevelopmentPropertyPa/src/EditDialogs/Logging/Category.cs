@@ -284,11 +284,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging {
         public object DataSource {
             set {
                 this._categoryNode = value as CategoryNode;
+                // Handlers are removed while the controls are filled, so loading a node does
+                // not write its own values back or run the duplicate-name check.
                 this.DeleteGridRefreshEvents();
                 if (this._categoryNode != null) {
-                    // Handlers are removed while the controls are filled, so loading a node does
-                    // not write its own values back or run the duplicate-name check.
-                    this.DeleteGridRefreshEvents();
                     this.chkActiveAtRuntime.Checked = this._categoryNode.ActiveAtRuntime;
                     this.txtComment.Value = CGlobal.GetStringValue(this._categoryNode.Comment);
                     this.txtName.Value = CGlobal.GetStringValue(this._categoryNode.Name);

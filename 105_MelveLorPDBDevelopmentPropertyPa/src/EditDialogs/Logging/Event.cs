@@ -326,11 +326,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging {
         public object DataSource {
             set {
                 this._event = value as EventDataRowObject;
+                // Handlers are detached while loading, so filling the fields does not write
+                // back or trigger the duplicate-name check.
                 this.DeleteGridRefreshEvents();
                 if (this._event != null) {
-                    // Handlers are detached while loading, so filling the fields does not write
-                    // back or trigger the duplicate-name check.
-                    this.DeleteGridRefreshEvents();
                     this.txtName.Value = CGlobal.GetStringValue(this._event.Name);
                     // Must follow the assignment of _event, which IsSystemName reads; a system
                     // name cannot be edited.

@@ -122,13 +122,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
             set
             {
                 this._Param = value as ParamDataRowObject;
+                // Change handlers are detached before the controls are filled, so loading
+                // values does not write them straight back into _Param or run the name check.
                 this.DeleteGridRefreshEvents();
                 if (this._Param != null)
                 {
                     this.InitMe();
-                    // Change handlers are detached before the controls are filled, so loading
-                    // values does not write them straight back into _Param or run the name check.
-                    this.DeleteGridRefreshEvents();
 
                     // Werte füllen:
                     cboType.SelectedIndex = ComboBoxItemInt32.GetComboBoxValue(cboType, this._Param.Type);

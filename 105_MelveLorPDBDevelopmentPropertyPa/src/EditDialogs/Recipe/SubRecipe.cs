@@ -123,13 +123,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe
 			set
 			{
 				_recipeDataRow = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.SubRecipeDataRowObject;
+				// Unhook first so that loading the file name and sub-recipe class below does
+				// not write them back into the row as edits.
 				DeleteGridRefreshEvents();
 				if (_recipeDataRow != null)
 				{
-					// Unhook first so that loading the file name and sub-recipe class below does
-					// not write them back into the row as edits.
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
 					txtFileName.Value = CGlobal.GetStringValue(_recipeDataRow.VarRecipe);

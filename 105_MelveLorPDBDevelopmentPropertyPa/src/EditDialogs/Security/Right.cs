@@ -67,14 +67,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
                 // Any other type leaves the field null and the controls keep their previous
                 // contents.
                 _right = value as PropertyObjects.RightsDataRowObject;
+                // Handlers are detached while the fields are loaded, so assigning values here
+                // does not write back into the right or run the name check.
                 DeleteGridRefreshEvents();
 
                 if (_right != null)
                 {
-                    // Handlers are detached while the fields are loaded, so assigning values here
-                    // does not write back into the right or run the name check.
-                    DeleteGridRefreshEvents();
-
                     this.InitMe();
 
                     this.txtName.Value = CGlobal.GetStringValue(_right.Name);

@@ -116,13 +116,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend
                 // Any value that is not a TrendConfigurationNode, null included, clears
                 // _configNode, but the controls keep the values they last showed.
                 this._configNode = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.TrendConfigurationNode;
+				// Handlers are removed while the box is filled, so loading a value is not
+				// written back to the node as an edit.
 				DeleteGridRefreshEvents();
 				if (this._configNode != null)
 				{
-					// Handlers are removed while the box is filled, so loading a value is not
-					// written back to the node as an edit.
-					DeleteGridRefreshEvents();
-					
 					this.txtFilePath.Value = (string) MelveLor.Development.CGlobal.GetStringValue(this._configNode.FilePath);
 
 					// Restrictions are applied on every load. They can only disable the box, never

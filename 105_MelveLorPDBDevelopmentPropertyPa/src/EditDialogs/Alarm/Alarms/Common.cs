@@ -145,7 +145,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 				if (this._alarm != null)
 				{
 					//übernehmen der am Objekt verändederten General-Daten
-					DeleteGridRefreshEvents();
 					InitMe();
 
 					txtName.Value = CGlobal.GetStringValue(this._alarm.Name);

@@ -314,11 +314,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
                 // Any value that is not an AlarmDataRowObject leaves _alarm null, and the controls
                 // keep whatever they showed before.
                 this._alarm = value as AlarmDataRowObject;
+                //Reentrancy-protection
                 this.DeleteGridRefreshEvents();
                 if (this._alarm != null)
                 {
-                    //Reentrancy-protection
-                    this.DeleteGridRefreshEvents();
                     this.InitMe();
                     this.txtStateItem.Value = CGlobal.GetStringValue(this._alarm.VarState);
                     this.txtStateItemBitNr.Value = this._alarm.VarStateBitNo;

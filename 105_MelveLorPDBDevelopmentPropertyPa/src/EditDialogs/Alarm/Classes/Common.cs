@@ -128,8 +128,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Classes
                 DeleteGridRefreshEvents();
                 if (_alarmClass != null)
                 {
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     txtName.Value = CGlobal.GetStringValue(_alarmClass.Name);

@@ -291,16 +291,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Classes
         set
         {
           _alarmClass = value as AlarmClassesDataRowObject;
-          DeleteGridRefreshEvents();
           // The grid-refresh handlers are detached before the controls are filled. Otherwise each
           // programmatic assignment would raise ColorChanged or ValueChanged and write the value
           // straight back into the record. Detaching also prevents a second subscription when the
           // page is bound again.
+          DeleteGridRefreshEvents();
           if (_alarmClass != null)
           {
-            // Delete Events
-            DeleteGridRefreshEvents();
-          
             InitMe();
 
             // Fill Data

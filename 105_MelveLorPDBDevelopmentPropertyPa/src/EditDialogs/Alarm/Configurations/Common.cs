@@ -147,7 +147,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
                 DeleteGridRefreshEvents();
 
                 if (_config != null) {
-                    DeleteGridRefreshEvents();
                     // The enum combo boxes must be filled before SelectedIndex is set below,
                     // otherwise there is nothing to select.
                     InitMe();

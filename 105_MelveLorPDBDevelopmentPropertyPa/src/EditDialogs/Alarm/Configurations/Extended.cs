@@ -111,8 +111,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
                 DeleteGridRefreshEvents();
                 if (_config != null)
                 {
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     chkResetAckVar.Checked = _config.ResetAcknowledgementVariable;

@@ -132,13 +132,12 @@ public class Common : PropertyDialogBase, IPropertyDialog
 		{
 			// A value that is not an AlarmGroupNode sets the node to null and leaves the fields
 			// showing the previous data.
-			DeleteGridRefreshEvents();
 			_alarmGroupNode = value as AlarmGroupNode;
+			// Handlers are detached while the fields are filled, otherwise loading a node
+			// would write each value straight back into it and run the name check on it.
+			DeleteGridRefreshEvents();
 			if (_alarmGroupNode != null)
 			{
-				// Handlers are detached while the fields are filled, otherwise loading a node
-				// would write each value straight back into it and run the name check on it.
-				DeleteGridRefreshEvents();
 				InitMe();
 
 				txtName.Value = CGlobal.GetStringValue(_alarmGroupNode.Name);

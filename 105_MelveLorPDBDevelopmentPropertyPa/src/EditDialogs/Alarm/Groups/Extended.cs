@@ -174,14 +174,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Groups
             {
                 // A value that is not an AlarmGroupNode leaves _alarmGroupNode null and the fields
                 // keep whatever the previous node showed.
-                DeleteGridRefreshEvents();
                 _alarmGroupNode = value as AlarmGroupNode;
+                // Handlers are detached while the fields are filled, so loading a node does
+                // not echo its own values back through TextBoxChanged; they are attached again
+                // once all fields hold the new node's values.
+                DeleteGridRefreshEvents();
                 if (_alarmGroupNode != null)
                 {
-                    // Handlers are detached while the fields are filled, so loading a node does
-                    // not echo its own values back through TextBoxChanged; they are attached again
-                    // once all fields hold the new node's values.
-                    DeleteGridRefreshEvents();
                     InitMe(_alarmGroupNode);
                     // Anzeigen/Editieren der Daten für diesen Knoten ...
                     txtDisableItem.Value = CGlobal.GetStringValue(_alarmGroupNode.DeactivationVariable);

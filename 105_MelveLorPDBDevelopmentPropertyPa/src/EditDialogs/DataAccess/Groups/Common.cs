@@ -133,8 +133,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Groups
 
 				if (_group != null)
 				{
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
 					// The combo box must already be filled by InitMe, because the index is looked

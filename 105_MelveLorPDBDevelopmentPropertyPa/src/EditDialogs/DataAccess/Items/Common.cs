@@ -101,16 +101,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
             {
                 // Any other type leaves _item null, and the controls keep their current values.
                 _item = value as DataAccessItemRowObject;
+                // Handlers are detached before the controls are filled, so the values written
+                // below do not flow back into the item as edits. Detaching first also keeps
+                // each handler subscribed only once when DataSource is set again for another
+                // item.
                 DeleteGridRefreshEvents();
 
                 if (_item != null)
                 {
-                    // Handlers are detached before the controls are filled, so the values written
-                    // below do not flow back into the item as edits. Detaching first also keeps
-                    // each handler subscribed only once when DataSource is set again for another
-                    // item.
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     // Eigentliche Zuweisung der Daten:

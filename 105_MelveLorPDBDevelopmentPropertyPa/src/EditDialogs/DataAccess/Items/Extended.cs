@@ -77,16 +77,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
 				// Anything that is not a DataAccessItemRowObject yields null and leaves the
 				// controls unchanged. The previous item is no longer referenced, though.
 				_item = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.DataAccessItemRowObject;
+				// Handlers are detached before the controls are loaded, so that loading a new
+				// item does not write its own values back through TextBoxChanged or
+				// CheckBoxChanged. Removing a handler that is not attached does nothing, so
+				// this is also fine on the first assignment.
 				DeleteGridRefreshEvents();
 
 				if (_item != null)
 				{
-					// Handlers are detached before the controls are loaded, so that loading a new
-					// item does not write its own values back through TextBoxChanged or
-					// CheckBoxChanged. Removing a handler that is not attached does nothing, so
-					// this is also fine on the first assignment.
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
 					this.txtAccessPath.Value = _item.AccessPath;

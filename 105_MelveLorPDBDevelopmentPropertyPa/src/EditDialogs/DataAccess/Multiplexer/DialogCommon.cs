@@ -235,12 +235,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 			set
 			{
 				_itemmultiplexerNode = value as MultiplexerNode;
+				// Handlers are detached while fields load from the node, so setting Value does
+				// not write the same values back or run the name check.
 				DeleteGridRefreshEvents();
 				if (_itemmultiplexerNode != null)
 				{
-					// Handlers are detached while fields load from the node, so setting Value does
-					// not write the same values back or run the name check.
-					DeleteGridRefreshEvents();
 						InitMe();
 						txtName.Value = MelveLor.Development.CGlobal.GetStringValue(_itemmultiplexerNode.Name);
 						txtComment.Value = MelveLor.Development.CGlobal.GetStringValue(_itemmultiplexerNode.Comment);
@@ -518,12 +517,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 			set
 			{
 				_multiplexerNode = value as MultiplexerNode;
+				// Change handlers are detached while the grid is rebuilt, so filling rows for
+				// a new node does not raise edit handling against it.
 				DeleteGridRefreshEvents();
 				if (_multiplexerNode != null)
 				{
-					// Change handlers are detached while the grid is rebuilt, so filling rows for
-					// a new node does not raise edit handling against it.
-					DeleteGridRefreshEvents();
 						InitMe();
 					CreateGridRefreshEvents();
 				}

@@ -162,6 +162,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
 			set
 			{
 				_opc = value as OPCChannelNode;
+				// Handlers come off before the fields are filled, so loading values does not write
+				// them back into the node or run name validation; they are reattached at the end.
 				DeleteGridRefreshEvents();
 
 				if (_opc != null)
@@ -169,10 +171,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
                // Replaces the shared helper, so any other page using DriverHelper.Instance now
                // works on this channel's configuration document.
                DriverHelper.CreateInstance(_opc.OpcConfiguration);
-
-               // Handlers come off before the fields are filled, so loading values does not write
-               // them back into the node or run name validation; they are reattached at the end.
-               DeleteGridRefreshEvents();
 
 					InitMe();
 

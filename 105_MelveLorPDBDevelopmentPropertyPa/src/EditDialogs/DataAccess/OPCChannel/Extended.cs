@@ -106,13 +106,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
             set
             {
                 _opc = value as OPCChannelNode;
-                // Any object that is not an OPCChannelNode leaves _opc null and skips filling the
-                // controls; SaveData then does nothing.
-                if (_opc == null) { DeleteGridRefreshEvents(); return; }
                 // Handlers are removed before the controls are filled from the new node, so
                 // setting Value and Checked below does not fire the change handlers and write the
                 // same values back into the node.
                 DeleteGridRefreshEvents();
+                // Any object that is not an OPCChannelNode leaves _opc null and skips filling the
+                // controls; SaveData then does nothing.
+                if (_opc == null) return;
 
                 txtComputerName.Value = CGlobal.GetStringValue(_opc.ComputerName);
 

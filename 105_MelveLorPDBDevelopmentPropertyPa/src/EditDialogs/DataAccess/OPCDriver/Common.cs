@@ -463,6 +463,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
                 // Any object that is not a DRVChannelNode leaves _drv null. The controls then keep
                 // their old contents and SaveData does nothing.
                 this._drv = value as DRVChannelNode;
+                // Detach the change handlers before filling the controls. Otherwise each Value
+                // assignment below would fire TextBoxChanged and write the same value back
+                // into _drv, including the name check. Detaching first also stops handlers
+                // from stacking up when DataSource is set more than once.
                 this.DeleteGridRefreshEvents();
                 if (_drv != null)
                 {
@@ -471,11 +475,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
                     // else. btnDriverName_Click later calls
                     // DriverHelper.Instance.DriverHasChanged() for this channel.
                     DriverHelper.CreateInstance(this._drv.DriverConfiguration);
-                    // Detach the change handlers before filling the controls. Otherwise each Value
-                    // assignment below would fire TextBoxChanged and write the same value back
-                    // into _drv, including the name check. Detaching first also stops handlers
-                    // from stacking up when DataSource is set more than once.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     txtName.Value = CGlobal.GetStringValue(_drv.Name);

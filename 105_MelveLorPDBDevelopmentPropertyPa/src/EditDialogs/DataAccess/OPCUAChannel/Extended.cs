@@ -53,14 +53,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
             set
             {
                 this._opc = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.OPCUAChannelNode;
+                // Unhook the change handler while the checkbox is loaded from the channel, so
+                // setting Checked does not write the same value back to the node. Rehooked
+                // once the value is set.
                 this.DeleteGridRefreshEvents();
                 if (this._opc != null)
                 {
-                    // Unhook the change handler while the checkbox is loaded from the channel, so
-                    // setting Checked does not write the same value back to the node. Rehooked
-                    // once the value is set.
-                    DeleteGridRefreshEvents();
-					
 					chkIgnorBadQualityValues.Checked = this._opc.IgnoreBadQualityValues;
 					
 					CreateGridRefreshEvents();

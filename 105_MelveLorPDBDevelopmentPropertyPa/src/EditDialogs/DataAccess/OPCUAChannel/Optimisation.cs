@@ -72,12 +72,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			set
 			{
 				_opc = value as OPCUAChannelNode;
+				// Handlers are detached while the controls are filled from the new node, so
+				// loading values does not write them straight back into it.
 				DeleteGridRefreshEvents();
 				if(_opc != null)
 				{
-					// Handlers are detached while the controls are filled from the new node, so
-					// loading values does not write them straight back into it.
-					DeleteGridRefreshEvents();
 					InitMe();
                     // The checkbox state mirrors the node's SampleInactiveItems flag.
                     chkSampleInactiveItems.Checked = _opc.SampleInactiveItems;

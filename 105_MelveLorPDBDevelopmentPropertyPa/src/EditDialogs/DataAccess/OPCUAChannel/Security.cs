@@ -78,13 +78,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			set
 			{
                 _opc = value as OPCUAChannelNode;
+                // Handlers come off before the fill, so setting each control from the node
+                // raises no change events that would write the same values back. They are
+                // attached again only once every control holds the node's value.
                 DeleteGridRefreshEvents();
                 if (_opc != null)
 				{
-					// Handlers come off before the fill, so setting each control from the node
-					// raises no change events that would write the same values back. They are
-					// attached again only once every control holds the node's value.
-					DeleteGridRefreshEvents();
 					InitMe();
                     // CGlobal.GetStringValue converts the stored certificate setting to text for
                     // the edit control.

@@ -150,15 +150,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
       set
       {
         _struMember = value as DataAccessStrucMembersRowObject;
+        // Detach the write-back handlers before filling the controls, so that loading the row
+        // does not fire ValueChanged or SelectedIndexChanged and write the same values back into
+        // it. They are attached again at the end.
         DeleteGridRefreshEvents();
 
         if (_struMember != null)
         {
-          // Detach the write-back handlers before filling the controls, so that loading the row
-          // does not fire ValueChanged or SelectedIndexChanged and write the same values back into
-          // it. They are attached again at the end.
-          DeleteGridRefreshEvents();
-
           // The combo lists must be filled before SelectedIndex is set below, or the index lookup
           // finds no items.
           InitMe();

@@ -135,12 +135,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
 				// A value of any other type leaves _struMember null, and the controls keep
 				// whatever they showed before.
 				_struMember = value as DataAccessStrucMembersRowObject;
+				// Detach the change handlers before loading so that filling the controls from
+				// the new member does not write those same values straight back into it.
 				DeleteGridRefreshEvents();
 				if( _struMember != null )
 				{
-					// Detach the change handlers before loading so that filling the controls from
-					// the new member does not write those same values straight back into it.
-					DeleteGridRefreshEvents();
 					InitMe();
 					txtDefaultValue.Value = _struMember.DefaultVal;
 					txtMaximum.Value = _struMember.MaxVal;

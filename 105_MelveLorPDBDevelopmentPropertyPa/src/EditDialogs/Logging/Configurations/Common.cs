@@ -186,15 +186,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurati
                 // Any other object type leaves _config null, and the controls then keep their
                 // previous values.
                 _config = value as LoggingSystemConfigurationNode;
+                // Write-back handlers are detached while the controls are loaded from the
+                // configuration, otherwise each assignment below would write the same value
+                // back into _config.
                 DeleteGridRefreshEvents();
 
 				if (_config != null)
 				{
-                    // Write-back handlers are detached while the controls are loaded from the
-                    // configuration, otherwise each assignment below would write the same value
-                    // back into _config.
-                    DeleteGridRefreshEvents();
-
                     // Rebuilds the file change event list before the saved value is looked up; the
                     // list is filled only once, so this runs only the first time a configuration
                     // is assigned.

@@ -99,13 +99,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _runtimeConfigurationNode = value as RuntimeConfigurationNode;
+                // Detached so that loading the fields does not raise ValueChanged or
+                // CheckedChanged back into the node.
                 DeleteGridRefreshEvents();
                 if (_runtimeConfigurationNode != null)
                 {
-                    // Detached so that loading the fields does not raise ValueChanged or
-                    // CheckedChanged back into the node.
-                    DeleteGridRefreshEvents();
-
                     numToggleAlarmLineCycle.Value = _runtimeConfigurationNode.ToggleAlarmLineCycle;
                     numBlinkCycle.Value = _runtimeConfigurationNode.BlinkCycle;
                     // The box shows the inverse of TopAlarmToggleNormal: a node value of false

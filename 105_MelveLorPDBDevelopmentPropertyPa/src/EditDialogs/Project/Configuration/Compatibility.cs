@@ -28,14 +28,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 // A value of any other type leaves _runtimeConfiguration null; the boxes then keep
                 // their previous state and SaveData does nothing.
                 _runtimeConfiguration = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.RuntimeConfigurationNode;
+                // Handlers are detached while the boxes are loaded, so setting Checked from
+                // the node does not fire CheckBoxChanged and write the same values back.
+                // Removing before adding also keeps repeated DataSource assignments from
+                // stacking duplicate handlers.
                 DeleteGridRefreshEvents();
                 if (_runtimeConfiguration != null)
                 {
-                    // Handlers are detached while the boxes are loaded, so setting Checked from
-                    // the node does not fire CheckBoxChanged and write the same values back.
-                    // Removing before adding also keeps repeated DataSource assignments from
-                    // stacking duplicate handlers.
-                    DeleteGridRefreshEvents();
                     this.chkLimitEvents.Checked = _runtimeConfiguration.NewLimitEvents;
                     this.chkUnitConversion.Checked = _runtimeConfiguration.NewUnitConversion;
                     this.chkOptimizedItemActivation.Checked = _runtimeConfiguration.OptimizedItemActivation;

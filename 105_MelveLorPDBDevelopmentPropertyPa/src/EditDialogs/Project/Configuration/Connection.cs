@@ -45,12 +45,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 				{
 				_serverPrjCfg = value as ServerProjectConfigurationNode;
+				// Detach the change handlers while loading values, so assigning the stored
+				// ports to the controls does not write them straight back into the node.
 				DeleteGridRefreshEvents();
 				if(_serverPrjCfg != null)
 					{
-					// Detach the change handlers while loading values, so assigning the stored
-					// ports to the controls does not write them straight back into the node.
-					DeleteGridRefreshEvents();
 					numClientPort.Visible = true;
 					lblClientPort.Visible = numClientPort.Visible;
 					numClientPort.Value = _serverPrjCfg.ClientPort;

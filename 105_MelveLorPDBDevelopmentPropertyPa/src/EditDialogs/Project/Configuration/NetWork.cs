@@ -67,6 +67,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _serverProject = value as ServerProjectConfigurationNode;
+                // Handlers are detached while loading, so filling the fields does not write
+                // back into the node.
                 DeleteGridRefreshEvents();
                 if (_serverProject != null)
                 {
@@ -74,9 +76,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                     // assignment with the same node adds a second handler, and only one of them is
                     // removed on dispose.
                     _serverProject.RedundanceServerChanged += new EventHandler(_serverProject_RedundanceServerChanged);
-                    // Handlers are detached while loading, so filling the fields does not write
-                    // back into the node.
-                    DeleteGridRefreshEvents();
                     txtBindToNIC.Value = _serverProject.BindToNIC;
                     txtBindToNICSlave.Value = _serverProject.BindToNICSlave;
                     // The redundancy-server field can only be edited while redundancy is enabled,

@@ -144,14 +144,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_serverProject = value as ServerProjectConfigurationNode;
+				// The value-changed handlers are detached while the controls are filled from
+				// the node. Otherwise filling the text boxes and checking a list item would
+				// write those same values back into the node. They are attached again at the
+				// end.
 				DeleteGridRefreshEvents();
 				if (_serverProject != null)
 				{
-					// The value-changed handlers are detached while the controls are filled from
-					// the node. Otherwise filling the text boxes and checking a list item would
-					// write those same values back into the node. They are attached again at the
-					// end.
-					DeleteGridRefreshEvents();
 					FillServerProjects();
 					// A non-empty ComputerName marks a hand-entered project. An empty or null
 					// ComputerName means the project name should match an item in the registered

@@ -134,7 +134,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         this.DeleteGridRefreshEvents();
         if (_serverProject != null)
         {
-
           // chkRedundanceServer_CheckedChanged stays hooked, so this assignment can run it: it
           // writes IsRedundanceEnabled back and may move the slave computer name into Tag. The
           // slave name is assigned from the node below, which overrides that.

@@ -154,14 +154,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				// A value of any other type, or null, leaves the field null and the list as it
 				// was.
 				_serversystem = value as ServerComponentsConfigurationNode;
+				// Detaching first keeps the refill and the check states set below from firing
+				// ServerChanged and writing back to the node; it also prevents a second
+				// attachment when DataSource is set again.
 				DeleteGridRefreshEvents();
 				// Daten für die einzelnen Dialogseiten an diese übergeben
 				if (_serversystem != null)
 				{
-					// Detaching first keeps the refill and the check states set below from firing
-					// ServerChanged and writing back to the node; it also prevents a second
-					// attachment when DataSource is set again.
-					DeleteGridRefreshEvents();
 					InitMe();
 					// Checks must be set after the list is filled, since they are matched against
 					// the Tag of each item.

@@ -149,14 +149,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			    // Any object that is not a RecipeNode leaves _recipeNode null and the controls
 			    // keep their previous contents.
 			    this._recipeNode = value as RecipeNode;
+			    // Change handlers are detached while the controls are filled, so loading
+			    // values does not write them straight back into the node. They are reattached
+			    // only after the controls are filled and restricted.
 			    this.DeleteGridRefreshEvents();
 
 				if (_recipeNode != null)
 				{
-					// Change handlers are detached while the controls are filled, so loading
-					// values does not write them straight back into the node. They are reattached
-					// only after the controls are filled and restricted.
-					this.DeleteGridRefreshEvents();
 					this.chkEnabled.Checked			= _recipeNode.DefinitionActive;
 					this.txtComment.Value			= CGlobal.GetStringValue(_recipeNode.Comment);
 					this.txtName.Value				= CGlobal.GetStringValue(_recipeNode.Name);

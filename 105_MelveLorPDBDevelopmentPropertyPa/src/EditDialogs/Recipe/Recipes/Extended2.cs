@@ -124,13 +124,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
             set
             {
                 _recipeNode = value as RecipeNode;
+                // Handlers are detached while the boxes are loaded, so setting Checked here
+                // does not write the same values back into the node.
                 DeleteGridRefreshEvents();
                 if (_recipeNode != null)
                 {
-                    // Handlers are detached while the boxes are loaded, so setting Checked here
-                    // does not write the same values back into the node.
-                    DeleteGridRefreshEvents();
-
                     chkWriteDirekt.Checked = _recipeNode.WriteChangedValuesDirect;
                     chkSaveDirekt.Checked = _recipeNode.SaveChangedValuesDirect;
                     chkKernSaveDirekt.Checked = _recipeNode.SaveChangedVariablesKernelValuesDirect;

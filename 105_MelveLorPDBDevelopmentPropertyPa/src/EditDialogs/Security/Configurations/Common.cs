@@ -70,12 +70,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
             // Anything that is not a SecuritySystemConfigurationNode leaves _config null, which
             // makes SaveData a no-op and leaves the controls as they were.
             _config = value as SecuritySystemConfigurationNode;
+            // Detached first so that filling the combo box and setting values does not raise
+            // the change handlers and write the loaded values back.
             DeleteGridRefreshEvents();
             if( _config != null )
             {
-               // Detached first so that filling the combo box and setting values does not raise
-               // the change handlers and write the loaded values back.
-               DeleteGridRefreshEvents();
                // The combo box must be filled before SelectedIndex is set below, because the index
                // is looked up among its items.
                InitMe();

@@ -119,14 +119,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
                 // the controls keep their previous values; later edits are then ignored by
                 // SaveData.
                 _config = value as SecuritySystemConfigurationNode;
+                // Detach the value handlers before loading, so that setting each control's
+                // Value below does not fire TextBoxChanged and write the loaded values
+                // straight back into the configuration.
                 DeleteGridRefreshEvents();
 
                 if (_config != null)
                 {
-                    // Detach the value handlers before loading, so that setting each control's
-                    // Value below does not fire TextBoxChanged and write the loaded values
-                    // straight back into the configuration.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     // Setting the minimum and maximum length are independent assignments; this

@@ -117,16 +117,13 @@ public class PasswordPolicies2 : MelveLor.Development.PropertyDialogBase, MelveL
 				// Any value that is not a SecuritySystemConfigurationNode leaves _config null; the
 				// boxes then keep their old state and SaveData does nothing.
 				_config = value as SecuritySystemConfigurationNode;
+				// Unhook the handlers before filling the boxes so that setting Checked from
+				// _config is not treated as a user edit; they are hooked up again at the end
+				// once all five boxes show the stored values.
 				DeleteGridRefreshEvents();
 
 				if (_config != null)
 				{
-
-					// Unhook the handlers before filling the boxes so that setting Checked from
-					// _config is not treated as a user edit; they are hooked up again at the end
-					// once all five boxes show the stored values.
-					DeleteGridRefreshEvents();
-	
 					InitMe();
 
 					chkPwdMCLetters.Checked = _config.PasswordMustContainLetters;

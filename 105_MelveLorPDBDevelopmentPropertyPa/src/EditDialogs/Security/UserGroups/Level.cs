@@ -120,14 +120,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
             {
                 // Anything other than a UserGroupLevelNode leaves _userGroup null, and the
                 // controls keep their previous contents.
-                DeleteGridRefreshEvents();
                 _userGroup = value as UserGroupLevelNode;
+                // Detach the change handlers before loading values so that filling the
+                // controls is not written back into the node as edits.
+                DeleteGridRefreshEvents();
 
                 if (_userGroup != null)
                 {
-                    // Detach the change handlers before loading values so that filling the
-                    // controls is not written back into the node as edits.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     txtName.Value = CGlobal.GetStringValue(_userGroup.Name);

@@ -78,13 +78,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
             // A value that is not a UserGroupBaseNode leaves _userGroup null and the controls
             // untouched, so SaveData then does nothing.
             _userGroup = value as UserGroupBaseNode;
+            // Handlers are detached before the controls are filled so that loading values does
+            // not write them straight back into the group; without this every page switch would
+            // mark the node as changed.
             DeleteGridRefreshEvents();
             if( _userGroup != null )
             {
-               // Handlers are detached before the controls are filled so that loading values does
-               // not write them straight back into the group; without this every page switch would
-               // mark the node as changed.
-               DeleteGridRefreshEvents();
                InitMe();
 
                numExcludeInactiveUserTime.Value = _userGroup.ExcludeInactiveUserTime;

@@ -155,15 +155,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
 		{
 		  // Anything that is not an ArchiveNode, including null, leaves _archiveNode null; the
 		  // controls then keep their old values and SaveData does nothing.
-		  DeleteGridRefreshEvents();
 		  _archiveNode = value as ArchiveNode;
+		  // Handlers are detached before the controls are loaded, so filling them from the node
+		  // does not raise change events that would write the same values straight back. This
+		  // also keeps handlers from being attached twice when DataSource is set again.
+		  DeleteGridRefreshEvents();
 		  if (_archiveNode != null)
 		  {
-			// Handlers are detached before the controls are loaded, so filling them from the node
-			// does not raise change events that would write the same values straight back. This
-			// also keeps handlers from being attached twice when DataSource is set again.
-			DeleteGridRefreshEvents();
-			
 			InitMe(); // load initial values
 			chkEnabled.Checked = _archiveNode.Enabled;
 			txtName.Value = CGlobal.GetStringValue(_archiveNode.Name);

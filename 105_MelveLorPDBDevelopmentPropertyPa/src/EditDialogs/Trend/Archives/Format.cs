@@ -212,6 +212,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
             set
             {
                 this._archiveNode = value as ArchiveNode;
+                // Grid refresh handlers are detached before the controls are loaded and
+                // attached again at the end. Otherwise every value copied from the node here
+                // would be written straight back into the node.
                 this.DeleteGridRefreshEvents();
                 if (this._archiveNode != null)
                 {
@@ -219,10 +222,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
                     // controls are filled from the node. Without it, setting SelectedIndex below
                     // would run TryToEnableControls on half-loaded values.
                     this.m_bInitStart = true;
-                    // Grid refresh handlers are detached before the controls are loaded and
-                    // attached again at the end. Otherwise every value copied from the node here
-                    // would be written straight back into the node.
-                    this.DeleteGridRefreshEvents();
                     // The combo boxes must hold their items before SelectedIndex is set from the
                     // node values. The fill methods only fill a box while it is still empty, so a
                     // second DataSource assignment keeps the existing items.

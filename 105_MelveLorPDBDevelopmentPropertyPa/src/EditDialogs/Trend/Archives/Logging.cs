@@ -148,13 +148,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Archives
                 // A value that is not an ArchiveNode sets the field to null and leaves the
                 // controls unchanged.
                 _archiveNode = value as ArchiveNode;
+                // Grid-refresh handlers are detached before the controls are filled from the
+                // node, so loading values does not write them straight back into the node;
+                // CreateGridRefreshEvents re-attaches them only after loading.
                 DeleteGridRefreshEvents();
                 if (_archiveNode != null)           
                 {
-                    // Grid-refresh handlers are detached before the controls are filled from the
-                    // node, so loading values does not write them straight back into the node;
-                    // CreateGridRefreshEvents re-attaches them only after loading.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     // GetComboBoxValue maps the node's enum value to a list index; if the value
                     // has no entry, SelectedIndex can stay at -1, which the check below handles.

@@ -85,13 +85,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
 			set
 			{
 				this._trend = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.TrendDataRowObject;
+				// Detaching first keeps the loading of the fields below from firing
+				// TextBoxChanged and writing back into the row.
 				DeleteGridRefreshEvents();
 				if (this._trend != null)
 				{
-                    // Detaching first keeps the loading of the fields below from firing
-                    // TextBoxChanged and writing back into the row.
-                    DeleteGridRefreshEvents();
-
                     this.InitMe();
 
                     this.txtName.Value = MelveLor.Development.CGlobal.GetStringValue(this._trend.Name);

@@ -106,16 +106,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Trend.Trends
                 // keep their old values. Nothing is written back to that record and no handlers
                 // are reattached.
                 _trend = value as TrendDataRowObject;
+                // The write-back handlers are detached while the controls are filled from the
+                // record. Otherwise every programmatic assignment below would fire
+                // TextBoxChanged or ComboBoxChanged and write the value straight back into
+                // _trend. Because they are removed first, assigning the same record again
+                // never registers them twice.
                 DeleteGridRefreshEvents();
 
                 if (_trend != null)
                 {
-                    // The write-back handlers are detached while the controls are filled from the
-                    // record. Otherwise every programmatic assignment below would fire
-                    // TextBoxChanged or ComboBoxChanged and write the value straight back into
-                    // _trend. Because they are removed first, assigning the same record again
-                    // never registers them twice.
-                    DeleteGridRefreshEvents();
                     if (_trend != null)
                     {
                         // The combo boxes must be filled before SelectedIndex is set from the

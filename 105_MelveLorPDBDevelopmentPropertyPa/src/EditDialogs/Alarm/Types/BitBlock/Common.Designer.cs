@@ -147,7 +147,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
 
 				if (this._alarmNode != null)
 				{
-					this.DeleteGridRefreshEvents();
 					this.InitMe(); 
 
 					this.txtName.Value = MelveLor.Development.CGlobal.GetStringValue(this._alarmNode.Name);

@@ -166,7 +166,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
 
 				if (this._alarmNode != null)
 				{
-					this.DeleteGridRefreshEvents();
 					this.InitMe(); 
 
 					int i = 0;

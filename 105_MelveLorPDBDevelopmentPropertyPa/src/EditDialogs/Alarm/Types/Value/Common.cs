@@ -187,14 +187,12 @@ public class Common : MelveLor.Development.PropertyDialogBase, MelveLor.Developm
 				// Any value that is not a ValueAlarmTypeNode leaves _alarmNode null. The controls
 				// then keep their current contents and SaveData does nothing.
 				_alarmNode = value as ValueAlarmTypeNode;
+				// Handlers are detached while the controls are loaded from the node, so the
+				// assignments below do not write back into it. Removing before adding also
+				// keeps at most one subscription when DataSource is set repeatedly.
 				DeleteGridRefreshEvents();
 				if (null != _alarmNode)
 				{
-					// Handlers are detached while the controls are loaded from the node, so the
-					// assignments below do not write back into it. Removing before adding also
-					// keeps at most one subscription when DataSource is set repeatedly.
-					DeleteGridRefreshEvents();
-
 					// Combo-Inhalt: Alarm-Reset-Modi
 					InitMe();
 					// Textfelder

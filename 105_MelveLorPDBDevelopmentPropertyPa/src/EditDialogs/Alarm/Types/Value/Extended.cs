@@ -156,14 +156,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value
             {
                 // A DataSource that is not a ValueAlarmTypeNode sets the field to null and leaves
                 // the lists as they were; SaveData then does nothing.
-                DeleteGridRefreshEvents();
                 _alarmNode = value as ValueAlarmTypeNode;
+                // Handlers are detached while the lists are filled and selected, so setting
+                // SelectedIndex here does not write the node's own values back to it through
+                // ComboBoxChanged.
+                DeleteGridRefreshEvents();
                 if (_alarmNode != null)
                 {
-                    // Handlers are detached while the lists are filled and selected, so setting
-                    // SelectedIndex here does not write the node's own values back to it through
-                    // ComboBoxChanged.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     int index;
 

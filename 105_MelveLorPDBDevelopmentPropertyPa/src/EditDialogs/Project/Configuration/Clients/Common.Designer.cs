@@ -94,7 +94,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 bool flag = this._client != null;
                 if (flag)
                 {
-                    this.DeleteGridRefreshEvents();
                     this.InitMe();
                     bool flag2 = this._client.RPCTimeOut == 0 || this._client.ConnectionTimeout == 0;
                     if (flag2)

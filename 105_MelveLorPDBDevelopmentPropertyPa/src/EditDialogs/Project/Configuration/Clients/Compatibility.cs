@@ -137,16 +137,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         {
             set
             {
-                DeleteGridRefreshEvents();
                 _client = value as ClientConfigurationNode;
+                // Handlers are detached while the checkboxes are loaded from the node, so
+                // filling them does not write the same values straight back into _client
+                // through CheckBoxChanged.
+                DeleteGridRefreshEvents();
                 // A value that is not a ClientConfigurationNode leaves _client null and the
                 // checkboxes unchanged; SaveData then does nothing.
                 if (_client != null)
                 {
-                    // Handlers are detached while the checkboxes are loaded from the node, so
-                    // filling them does not write the same values straight back into _client
-                    // through CheckBoxChanged.
-                    DeleteGridRefreshEvents();
                     this.chkLimitEvents.Checked = _client.ExtendedLimitEvents;
                     this.chkUnitConversion.Checked = _client.ExtendedUnitConversion;
                     this.chkOptimizedItemActivation.Checked = _client.OptimizedItemActivation;

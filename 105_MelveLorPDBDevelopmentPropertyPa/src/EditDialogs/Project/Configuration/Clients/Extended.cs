@@ -124,12 +124,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             set
             {
                 _client = value as ClientConfigurationNode;
+                // Handlers are detached while InitMe fills both lists, so filling them does
+                // not write the selection back into EventView or EventLog.
                 DeleteGridRefreshEvents();
                 if (_client != null)
                 {
-                    // Handlers are detached while InitMe fills both lists, so filling them does
-                    // not write the selection back into EventView or EventLog.
-                    DeleteGridRefreshEvents();
                     InitMe();
                     // Handlers are attached again after both lists show the node's values.
                     CreateGridRefreshEvents();

@@ -272,14 +272,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_client = value as ClientConfigurationNode;
+				// Detach first so that refilling the combo boxes and loading values do not
+				// fire handlers that write into the node; this also keeps a second assignment
+				// from subscribing the handlers twice.
 				DeleteGridRefreshEvents();
 				if(_client != null)
 				{
-					// Detach first so that refilling the combo boxes and loading values do not
-					// fire handlers that write into the node; this also keeps a second assignment
-					// from subscribing the handlers twice.
-					DeleteGridRefreshEvents();
-
 					// The lists are rebuilt on every assignment, before the selection is set,
 					// because GetComboBoxValue looks up the index among the items filled here.
 					InitMe();

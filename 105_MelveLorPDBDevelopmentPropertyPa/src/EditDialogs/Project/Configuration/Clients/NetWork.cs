@@ -167,13 +167,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				// A value that is not a ClientConfigurationNode sets _client to null and leaves
 				// the text box showing its previous value.
 				_client = value as ClientConfigurationNode;
+				// Detached while the stored value is loaded, so loading it does not write it
+				// back into the node.
 				DeleteGridRefreshEvents();
 				if(_client != null)
 				{
-					// Detached while the stored value is loaded, so loading it does not write it
-					// back into the node.
-					DeleteGridRefreshEvents();
-
 					this.txtBindToNIC.Value = _client.BindToNIC;
 
 					CreateGridRefreshEvents();

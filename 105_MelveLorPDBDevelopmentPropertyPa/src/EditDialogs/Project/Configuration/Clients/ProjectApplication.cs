@@ -133,19 +133,16 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         {
             set
             {
-                DeleteGridRefreshEvents();
-
                 // A value that is not a ClientConfigurationNode makes _client null; the controls
                 // then keep their old contents and no handlers are attached.
                 _client = value as ClientConfigurationNode;
+                // Handlers come off before the controls are filled from the node, so setting
+                // Checked and Value below does not write straight back into the node; they go
+                // back on at the end of the block below.
+                DeleteGridRefreshEvents();
 
                 if (_client != null)
                 {
-                    // Handlers come off before the controls are filled from the node, so setting
-                    // Checked and Value here does not write straight back into the node; they go
-                    // back on at the end of this block.
-                    DeleteGridRefreshEvents();
-
                     InitMe();
 
                     this.chkDisableF1.Checked = _client.EatsF1;

@@ -141,13 +141,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
       set
       {
         this._client = value as ServerProjectConfigurationNode;
+        // Detach the write-back handlers first, so filling the controls below does not write
+        // values back into the node being loaded.
         this.DeleteGridRefreshEvents();
         if (this._client != null)
         {
-          // Detach the write-back handlers first, so filling the controls below does not write
-          // values back into the node being loaded.
-          this.DeleteGridRefreshEvents();
-
           this.InitMe();
 
           // A zero in either timeout means no watching: both fields stay at their defaults and the

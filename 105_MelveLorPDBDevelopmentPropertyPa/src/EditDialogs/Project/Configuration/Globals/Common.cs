@@ -165,13 +165,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				// A value of any other type, or null, leaves the field null and keeps the values
 				// already displayed.
 				_system = value as GlobalConfigurationNode;
+				// Handlers are detached while values are assigned so that filling the fields
+				// raises no change handling; they are reattached afterwards.
 				DeleteGridRefreshEvents();
 				// Set data for controls
 				if (_system != null)
 				{
-					// Handlers are detached while values are assigned so that filling the fields
-					// raises no change handling; they are reattached afterwards.
-					DeleteGridRefreshEvents();
 					InitMe();
 					// Each value goes through CGlobal.GetStringValue before display. All of these
 					// fields are set ReadOnly in the designer.

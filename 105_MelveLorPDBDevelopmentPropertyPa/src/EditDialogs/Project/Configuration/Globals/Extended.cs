@@ -142,12 +142,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 			set
 			{
 				_system = value as GlobalConfigurationNode;
+				// Handlers are detached before the fields are filled, so loading values does
+				// not write them straight back into the node as edits.
 				DeleteGridRefreshEvents();
 				if (_system != null)
 				{
-					// Handlers are detached before the fields are filled, so loading values does
-					// not write them straight back into the node as edits.
-					DeleteGridRefreshEvents();
 					InitMe();
 					// Both date fields are set to display strings; they are read-only in the
 					// designer and TextBoxChanged has no branch for them, so they never reach the

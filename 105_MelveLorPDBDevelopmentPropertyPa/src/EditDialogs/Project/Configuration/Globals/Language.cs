@@ -102,7 +102,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 				// language checked, then handlers on, so the initial check does not set LCID.
 				if (_system != null)
 				{
-					DeleteGridRefreshEvents();
 					InitMe();
 					SetDefaultLanguage();
 					CreateGridRefreshEvents();

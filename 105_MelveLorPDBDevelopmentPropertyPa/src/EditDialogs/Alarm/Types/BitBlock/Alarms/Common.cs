@@ -151,14 +151,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
                 // Any other type gives null here, and the page then keeps showing whatever it
                 // showed before.
                 this._alarm = value as BitBlockAlarmDataRowObject;
+                // Detaches the change handlers before the controls are filled, so loading the
+                // record's values does not fire TextBoxChanged and friends and write them
+                // straight back into the alarm. They are attached again only after all fields
+                // are set.
                 this.DeleteGridRefreshEvents();
 
                 if (this._alarm != null) {
-                    // Detaches the change handlers before the controls are filled, so loading the
-                    // record's values does not fire TextBoxChanged and friends and write them
-                    // straight back into the alarm. They are attached again only after all fields
-                    // are set.
-                    this.DeleteGridRefreshEvents();
                     // Must run before the class ID lookup below, because the combo has to hold the
                     // enumeration entries first.
                     this.InitMe();

@@ -168,16 +168,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
 				// controls keep their previous values. SaveData then does nothing until a valid
 				// record is assigned.
 				_alarm = value as VWProvider.PropertyPages.PropertyObjects.BitBlockAlarmDataRowObject;
+				// The handlers are detached before the controls are filled. Otherwise each
+				// assignment below would fire TextBoxChanged and write the loaded values
+				// straight back into the record. Reattaching after loading also keeps a second
+				// DataSource assignment from adding the handlers twice.
 				DeleteGridRefreshEvents();
 
 				if (_alarm != null)
 				{
-					// The handlers are detached before the controls are filled. Otherwise each
-					// assignment below would fire TextBoxChanged and write the loaded values
-					// straight back into the record. Reattaching after loading also keeps a second
-					// DataSource assignment from adding the handlers twice.
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
 					txtStateItem.Value = CGlobal.GetStringValue(_alarm.VarState);

@@ -91,17 +91,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 				// A value of any other type, or null, sets the alarm reference to null and leaves
 				// the controls untouched.
 				this._alarm = value as ValueAlarmDataRowObject;
+				// Event handlers are detached before the controls are filled and reattached
+				// only at the end. Otherwise each assignment below would fire a change handler
+				// and write the value straight back into the alarm record, or run the name
+				// duplicate check against the alarm's own name.
+				// Detaching also makes repeated assignments safe: each call removes the
+				// handlers added by the previous one, so no handler is ever attached twice.
 				this.DeleteGridRefreshEvents();
 
 				if (this._alarm != null) {
-                    // Detaching also makes repeated assignments safe: each call removes the
-                    // handlers added by the previous one, so no handler is ever attached twice.
-                    this.DeleteGridRefreshEvents();
-
-                    // Event handlers are detached before the controls are filled and reattached
-                    // only at the end. Otherwise each assignment below would fire a change handler
-                    // and write the value straight back into the alarm record, or run the name
-                    // duplicate check against the alarm's own name.
                     this.InitMe();
 
 					this.txtName.Value       =	CGlobal.GetStringValue(this._alarm.Name);
