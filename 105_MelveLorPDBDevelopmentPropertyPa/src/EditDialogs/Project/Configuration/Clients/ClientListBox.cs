@@ -118,11 +118,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             #endregion
         }
 
-        private void lstBitItems_SelectedValueChanged(object sender, EventArgs e)
-        {
-            this.ValueHasChanged();
-        }
-
         private void lstBitItems_ItemCheck(object sender, ItemCheckEventArgs e)
         {
             if (!m_SettingChecks && this.IsHandleCreated)
