@@ -192,8 +192,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging
         }
 
         /// <summary>
-        /// The type list is filled once per panel, from the first parameter's configuration; later
-        /// DataSource sets reuse it.
+        /// The type list is filled once per panel, from the first parameter that has a
+        /// configuration; later DataSource sets reuse it.
         /// </summary>
         private void FillDatasourceTypes()
         {
