@@ -404,8 +404,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCChann
         private void ReadConfiguration(MyNode treenode, XmlNode branchStartNode, XmlNode parentSectionProjectFile)
         {
             XmlNodeList branchNodes = branchStartNode.SelectNodes("Branch");
-            XmlNode sectionProjectFile = null;
-            MyNode newparent = treenode;
+            XmlNode sectionProjectFile;
+            MyNode newparent;
 
             foreach (XmlNode branchNode in branchNodes)
             {

@@ -349,8 +349,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
             XmlNodeList nodes = branchStartNode.SelectNodes("Branch");
 
             // if any parameter should be set in the project file
-            XmlNode sectionProjectFile = null;
-            MyNode parentOfParameter = treenode;
+            XmlNode sectionProjectFile;
+            MyNode parentOfParameter;
 
             foreach (XmlNode specificNode in nodes)
             {

@@ -501,8 +501,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 		{
 			XmlNodeList branchNodeList = branchStartNode.SelectNodes("Branch");
 			
-			XmlNode sectionProjectFile = null;
-			MyNode aNode = treenode;
+			XmlNode sectionProjectFile;
+			MyNode aNode;
 			foreach (XmlNode branchNode in branchNodeList)
 			{
 				XmlAttribute ListNumberAttribute = branchNode.Attributes["MaxOccurs"];
