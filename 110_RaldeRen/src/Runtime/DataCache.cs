@@ -91,24 +91,23 @@ namespace RaldeRen.Runtime
                 var index = OnGetIndex(data);
                 string name;
                 var newName = OnGetName(data);
+                var hasOldEntry = finder.TryGetValue(index, out name);
 
                 // The old entry is found by index, so a value whose name changed replaces it under
                 // the new name. A new name already used by another index throws.
-                if (cache.ContainsKey(newName) && !(finder.TryGetValue(index, out name) && name == newName))
+                if (cache.ContainsKey(newName) && !(hasOldEntry && name == newName))
                 {
                     throw new ArgumentException("An item with the same name has already been added.");
                 }
 
-                if (finder.TryGetValue(index, out name))
+                if (hasOldEntry)
                 {
                     finder.Remove(index);
                     cache.Remove(name);
                 }
 
-                name = newName;
-
-                finder.Add(index, name);
-                cache.Add(name, data);
+                finder.Add(index, newName);
+                cache.Add(newName, data);
             }
         }
 
