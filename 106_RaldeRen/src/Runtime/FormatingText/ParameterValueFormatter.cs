@@ -136,7 +136,7 @@ namespace RaldeRen.Runtime.FormatingText
 			if(!canLeaveBlanks)
 			{
 				// Every space becomes '0', including spaces inside the value text itself, not only
-				// the leading padding.
+				// the leading padding. A leading '-' stays in front of the zero padding.
 				int padCount = alignedValueString.Length - valueString.Length;
 				if(padCount > 0 && valueString.StartsWith("-", StringComparison.Ordinal))
 					return "-" + new string('0', padCount) + valueString.Substring(1).Replace(' ', '0');
