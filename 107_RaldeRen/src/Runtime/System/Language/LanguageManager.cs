@@ -332,7 +332,7 @@ namespace RaldeRen.Runtime.System.Language
             //Note: The cache would have to be cleared whenever a new text item is added or whenever the value of an already cached text is changing.
             //There's a (currently theoretical) way to get informed about text item creation events (RemClientText.DataHasChanged),
             //but there is no handler for that and the RemClientRuntime also doesn't provide a way to retrieve the details of the affected text item.
-            //For the second case (some text item got changed) there's currently no event at all on client side.
+            //For the second case (some text item got changed) OnTextFormatsChanged drops the cached entries of the changed languages.
             return textObjectCache.TryGetValue((lcid, localizableTextKey), out textObject);
         }
 
