@@ -390,8 +390,8 @@ namespace RaldeRen.Runtime
                             To = args.To
                         });
                 };
-                // The handler is assigned after the variable is declared as null so that the
-                // lambda can refer to itself when it unsubscribes.
+                // The handler is assigned after the variable is declared as null so that complete
+                // can refer to it when it unsubscribes.
                 eventHander = (o, args) =>
                 {
                     // Events raised before this request's ticket is known are kept and checked
