@@ -58,41 +58,43 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 using (DebugTrace.GetDurationTracker(RuntimeTraceGroupNames.FileManager,
                     StorageManagerTraceGroups.ExecutingSqlCommand, $"Transaction {Guid.NewGuid()}"))
                 {
-                    // All entries and notes of one batch share this transaction. An exception
-                    // before Commit leaves it uncommitted, and disposing it discards the batch's
-                    // rows.
+                    // The Ids cached before this batch. Ids the batch adds are cleared again when it
+                    // fails, because their rows are then never committed.
                     HashSet<CategoryEntry.Key> savedCategoryKeys = new HashSet<CategoryEntry.Key>(this.categoryEntryCache.Where(itm => itm.Value.Id.HasValue).Select(itm => itm.Key));
                     HashSet<EventEntry.Key> savedEventKeys = new HashSet<EventEntry.Key>(this.eventEntryCache.Where(itm => itm.Value.Id.HasValue).Select(itm => itm.Key));
                     HashSet<ParameterDefinitionEntry> savedParamDefs = new HashSet<ParameterDefinitionEntry>(this.parameterDefinitionIdCache.Keys);
                     try {
-                    using (DbTransaction transaction = connection.BeginTransaction()) {
+                        // All entries and notes of one batch share this transaction. An exception
+                        // before Commit leaves it uncommitted, and disposing it discards the batch's
+                        // rows.
+                        using (DbTransaction transaction = connection.BeginTransaction()) {
                         
-                        foreach (StorableLoggingEntry entry in entries)
-                        {
-                            int historicalLogId = await this.SaveLoggingEntryAsync(entry, connection, ct).ConfigureAwait(false);
-                            // The note below needs the stored row Id, so this has to be set before
-                            // the note is built.
-                            entry.HistoricalId = historicalLogId;
-                            
-                            // A note row is written only when the entry carries non-empty note
-                            // text.
-                            if (!string.IsNullOrEmpty(entry.NoteText))
+                            foreach (StorableLoggingEntry entry in entries)
                             {
-                                StorableNote note = new StorableNote
+                                int historicalLogId = await this.SaveLoggingEntryAsync(entry, connection, ct).ConfigureAwait(false);
+                                // The note below needs the stored row Id, so this has to be set before
+                                // the note is built.
+                                entry.HistoricalId = historicalLogId;
+                            
+                                // A note row is written only when the entry carries non-empty note
+                                // text.
+                                if (!string.IsNullOrEmpty(entry.NoteText))
                                 {
-                                    HistoricalId = entry.HistoricalId,
-                                    MachineName = entry.Machine,
-                                    Text = entry.NoteText,
-                                    Timestamp = entry.Timestamp,
-                                    UserName = entry.User
-                                };
+                                    StorableNote note = new StorableNote
+                                    {
+                                        HistoricalId = entry.HistoricalId,
+                                        MachineName = entry.Machine,
+                                        Text = entry.NoteText,
+                                        Timestamp = entry.Timestamp,
+                                        UserName = entry.User
+                                    };
                                 
-                                await this.InternalAddNoteAsync(note, connection, ct).ConfigureAwait(false);
+                                    await this.InternalAddNoteAsync(note, connection, ct).ConfigureAwait(false);
+                                }
                             }
-                        }
 
-                        transaction.Commit();
-                    }
+                            transaction.Commit();
+                        }
                     } catch {
                         this.ResetUncommittedIds(savedCategoryKeys, savedEventKeys, savedParamDefs);
                         throw;
@@ -115,7 +117,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             List<TextTableEntry> textEntries = new List<TextTableEntry>();
 
             // The cached category and event instances are shared across batches. Their Ids persist
-            // once assigned, so later entries of the same event skip those inserts.
+            // once their batch commits, so later entries of the same event skip those inserts.
             CategoryEntry categoryEntry = this.CreateOrGetCategoryEntry(storableLoggingEntry.EventDefinition.CategoryDefinition);
             EventEntry eventEntry = this.CreateOrGetEventEntry(storableLoggingEntry.EventDefinition, categoryEntry);
             LoggingEntry loggingEntry = new LoggingEntry
