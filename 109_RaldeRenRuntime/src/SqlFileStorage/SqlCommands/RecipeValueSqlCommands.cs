@@ -23,8 +23,8 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
       "VALUES (@Id__RID, @VariableName__RID, @ValueTypeName__RID, @BitfieldValue__RID, @StringValue__RID, @Data__RID, @RecipeInfoId__RID)";
 
     /// <summary>
-    /// The extra VALUES tuple keeps the __RID marker so the next AddRecipeValue call can give it
-    /// its own suffix.
+    /// The extra VALUES tuple keeps the __RID marker until the AddRecipeValue call that appends it
+    /// gives it that row's suffix.
     /// </summary>
     private const string RecipeValue =
       ",(@Id__RID, @VariableName__RID, @ValueTypeName__RID, @BitfieldValue__RID, @StringValue__RID, @Data__RID, @RecipeInfoId__RID)";
@@ -39,6 +39,12 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
     {
       var dbObject = value.Value.ToDBObject<RawDBObject>();
       var suffix = id.ToString();
+      // The first row uses the tuple already in the base insert, so a new tuple is only added for
+      // later rows.
+      if (!first)
+      {
+        command.CommandText += RecipeValue;
+      }
       // Only tuples that still hold the marker are renamed, so the tuples of earlier rows keep
       // their suffixes.
       command.CommandText = command.CommandText.Replace("__RID", suffix);
@@ -49,13 +55,6 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
       command.Parameters.AddWithValue("@StringValue" + suffix, dbObject.StringValue);
       command.Parameters.AddWithValue("@Data" + suffix, dbObject.Data);
       command.Parameters.AddWithValue("@RecipeInfoId" + suffix, recipeInfoId);
-      // The first row uses the tuple already in the base insert, so a new tuple is only added for
-      // later rows.
-      if (!first)
-      {
-        command.CommandText += RecipeValue;
-        command.CommandText = command.CommandText.Replace("__RID", suffix);
-      }
     }
 
     private const string SelectRecipeValues =
