@@ -92,31 +92,31 @@ namespace RaldeRen.Runtime.VariableServer.DriverClient
                 // These property and configuration calls run on the driver thread.
                 return await this.taskFactory.StartNew(() =>
                 {
-                this.WriteArrayElements = this.GetDriverProperty(nameof(this.WriteArrayElements));
-                this.WriteStructElements = this.GetDriverProperty(nameof(this.WriteStructElements));
-                this.WriteStructBranches = this.GetDriverProperty(nameof(this.WriteStructBranches));
-                this.WriteBits = this.GetDriverProperty(nameof(this.WriteBits));
-                this.ReadArrayElements = this.GetDriverProperty(nameof(this.ReadArrayElements));
-                this.ReadStructElements = this.GetDriverProperty(nameof(this.ReadStructElements));
-                this.ReadStructBranches = this.GetDriverProperty(nameof(this.ReadStructBranches));
-                this.SupportMultiThreading = this.GetDriverProperty(nameof(this.SupportMultiThreading));
-                this.SupportStructures = this.GetDriverProperty(nameof(this.SupportStructures));
-                this.InterfaceVersion = this.GetDriverInfo(nameof(this.InterfaceVersion));
-                this.DriverVersion = this.GetDriverInfo(nameof(this.DriverVersion));
+                    this.WriteArrayElements = this.GetDriverProperty(nameof(this.WriteArrayElements));
+                    this.WriteStructElements = this.GetDriverProperty(nameof(this.WriteStructElements));
+                    this.WriteStructBranches = this.GetDriverProperty(nameof(this.WriteStructBranches));
+                    this.WriteBits = this.GetDriverProperty(nameof(this.WriteBits));
+                    this.ReadArrayElements = this.GetDriverProperty(nameof(this.ReadArrayElements));
+                    this.ReadStructElements = this.GetDriverProperty(nameof(this.ReadStructElements));
+                    this.ReadStructBranches = this.GetDriverProperty(nameof(this.ReadStructBranches));
+                    this.SupportMultiThreading = this.GetDriverProperty(nameof(this.SupportMultiThreading));
+                    this.SupportStructures = this.GetDriverProperty(nameof(this.SupportStructures));
+                    this.InterfaceVersion = this.GetDriverInfo(nameof(this.InterfaceVersion));
+                    this.DriverVersion = this.GetDriverInfo(nameof(this.DriverVersion));
 
-                this.theDriver.SetDriverProperty("ChannelName", channelObject.Name);
-                if (!String.IsNullOrEmpty(projectName))
-                {
-                    this.theDriver.SetDriverProperty("ProjectName", projectName);
-                }
+                    this.theDriver.SetDriverProperty("ChannelName", channelObject.Name);
+                    if (!String.IsNullOrEmpty(projectName))
+                    {
+                        this.theDriver.SetDriverProperty("ProjectName", projectName);
+                    }
 
-                if (!String.IsNullOrEmpty(driverConfiguration))
-                {
-                    // When a configuration is given, its result replaces the init result, so a
-                    // rejected configuration makes initialization return false.
-                    return this.theDriver.PutConfig(driverConfiguration);
-                }
-                return true;
+                    if (!String.IsNullOrEmpty(driverConfiguration))
+                    {
+                        // When a configuration is given, its result replaces the init result, so a
+                        // rejected configuration makes initialization return false.
+                        return this.theDriver.PutConfig(driverConfiguration);
+                    }
+                    return true;
                 }, TaskCreationOptions.LongRunning);
             }
             else
