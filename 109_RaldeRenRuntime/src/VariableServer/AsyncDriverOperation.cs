@@ -68,14 +68,7 @@ namespace RaldeRen.Runtime.VariableServer
 
                 if (allCompleted)
                 {
-                    try
-                    {
-                        this.taskCompletionSource.TrySetResult(GetCollectedResultData());
-                    }
-                    catch (Exception e)
-                    {
-                        this.taskCompletionSource.TrySetException(e);
-                    }
+                    this.SetCollectedResult();
                 }
             }
 
@@ -96,6 +89,7 @@ namespace RaldeRen.Runtime.VariableServer
 
                 this.completionRequested = true;
 
+                // Until Start has registered the channels to read, Start makes this check itself.
                 // With no channels to read, the first completion call is enough to finish the
                 // operation.
                 allCompleted = this.channelsRegistered && this.dataChannelObjectsToRead.Aggregate(
@@ -105,16 +99,21 @@ namespace RaldeRen.Runtime.VariableServer
 
             if (allCompleted)
             {
-                try
-                {
-                    // An exception while building the result is passed to the awaiting caller
-                    // instead of escaping into the channel callback.
-                    this.taskCompletionSource.TrySetResult(GetCollectedResultData());
-                }
-                catch (Exception e)
-                {
-                    this.taskCompletionSource.TrySetException(e);
-                }
+                this.SetCollectedResult();
+            }
+        }
+
+        private void SetCollectedResult()
+        {
+            try
+            {
+                // An exception while building the result is passed to the awaiting caller
+                // instead of escaping into the channel callback or Start.
+                this.taskCompletionSource.TrySetResult(GetCollectedResultData());
+            }
+            catch (Exception e)
+            {
+                this.taskCompletionSource.TrySetException(e);
             }
         }
     }
