@@ -424,7 +424,6 @@ namespace RaldeRen.Runtime.UserManagerServer
                if (!historicalUser.FirstLogOn.HasValue)
                {
                   historicalUser.FirstLogOn = timeStamp;
-                  historicalUserChanged = true;
                }
             }
 
