@@ -39,10 +39,18 @@ namespace RaldeRen.Runtime.TrendServer
 			return new RemTrendHysteresisDefinition
 			{
 				Mode =  (RemHysteresisModes)trendHysteresisConfiguration.Mode,
-				Value = double.TryParse(trendHysteresisConfiguration.Value, global::System.Globalization.NumberStyles.Float | global::System.Globalization.NumberStyles.AllowThousands, global::System.Globalization.CultureInfo.InvariantCulture, out var result) ? result : 0.0,
-				Min = global::System.Double.TryParse(trendHysteresisConfiguration.Minimum, global::System.Globalization.NumberStyles.Float | global::System.Globalization.NumberStyles.AllowThousands, global::System.Globalization.CultureInfo.InvariantCulture, out var result2) ? result2 : 0.0,
-				Max = double.TryParse(trendHysteresisConfiguration.Maximum, global::System.Globalization.NumberStyles.Float | global::System.Globalization.NumberStyles.AllowThousands, global::System.Globalization.CultureInfo.InvariantCulture, out var result3) ? result3 : 0.0
+				Value = ParseConfigurationNumber(trendHysteresisConfiguration.Value),
+				Min = ParseConfigurationNumber(trendHysteresisConfiguration.Minimum),
+				Max = ParseConfigurationNumber(trendHysteresisConfiguration.Maximum)
 			};
+		}
+
+		/// <summary>
+		/// Numbers in the configuration are stored invariantly; text that is no number gives 0.0.
+		/// </summary>
+		private static double ParseConfigurationNumber(string text)
+		{
+			return double.TryParse(text, global::System.Globalization.NumberStyles.Float | global::System.Globalization.NumberStyles.AllowThousands, global::System.Globalization.CultureInfo.InvariantCulture, out var result) ? result : 0.0;
 		}
 
 		public static RemTrendFilterDefinition ToRemTrendFilter(this TrendValueFilterConfiguration trendValueFilterConfiguration)
