@@ -115,7 +115,7 @@ namespace RaldeRen.Runtime.TrendServer
 
         /// <summary>
         /// Numbers in the configuration are stored invariantly, as ToRemHysteresis reads them; any
-        /// other text is taken as before.
+        /// other text goes through DynamicValue's own string conversion.
         /// </summary>
         private Task<(double? Value, long Handle)> AttachDynamicValueAsync(string text, IVariableConnectionManager variableConnectionManager)
         {
