@@ -210,7 +210,7 @@ namespace RaldeRen.Runtime.VariableServer.VariableObjects
         {
             var arrayTrackInfo = trackInfo as DebugTrackArrayInfo;
             if (addressInfo == null)
-            { // get all tracked array elements
+            { // get the whole-variable tracking and all tracked array elements
                 foreach (var whole in base.GetTracking(trackInfo, null))
                 {
                     yield return whole;
