@@ -127,8 +127,8 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
 
         /// <summary>
         /// Must run after OpenAsync has filled Index, since one XmlRecipeData is built per index
-        /// row whose class is not yet held. Tables absent from the document leave the matching collection empty rather than
-        /// failing.
+        /// row whose class is not yet held. Tables absent from the document leave the matching
+        /// collection empty rather than failing.
         /// </summary>
         internal async Task LoadRecipeDataAsync()
         {
