@@ -44,6 +44,8 @@ namespace RaldeRen.Runtime.SqlFileStorage
                     // Samples are written one by one inside a single transaction, so either all of
                     // them are committed or none are; a cancellation between samples throws before
                     // the commit.
+                    // Definitions first inserted by this batch get their cached id cleared again
+                    // when it fails, because their rows are then never committed.
                     var newDefinitions = new List<TrendEntry>();
                     try
                     {
@@ -56,12 +58,12 @@ namespace RaldeRen.Runtime.SqlFileStorage
                                 var definition = GetOrCreateTrendDefinition(stored.TrendName, stored.LocalizedTrendText, stored.TypeName);
                                 if (definition.Id == null) newDefinitions.Add(definition);
                             }
-                            // The stored row id is written back onto each sample so callers can link
-                            // it to the database record.
+                            // The stored row id is written back onto each sample so callers can
+                            // link it to the database record.
                             sample.HistoricalId = await SaveTrendSampleAsync(sample.SampleToStore, connection, cancellation).ConfigureAwait(false);
                         }
-                        // Commit only after every sample is inserted; leaving the using block without
-                        // it disposes the transaction uncommitted.
+                        // Commit only after every sample is inserted; leaving the using block
+                        // without it disposes the transaction uncommitted.
                         transaction.Commit();
                     }
                     catch
@@ -108,7 +110,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
             {
                 // A cached definition without an id has not been inserted yet; inserting it first
                 // gives the sample a trend id to reference. After that the cached entry keeps the
-                // id and later samples skip this insert.
+                // id, unless its batch fails, and later samples skip this insert.
                 if (trendEntry.Id == null)
                 {
                     trendEntry.Id = await connection.ExecuteCommandScalarAsync<int>(
