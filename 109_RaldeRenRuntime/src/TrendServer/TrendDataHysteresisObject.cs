@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Threading.Tasks;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
@@ -119,7 +118,7 @@ namespace RaldeRen.Runtime.TrendServer
         /// </summary>
         private Task<(double? Value, long Handle)> AttachDynamicValueAsync(string text, IVariableConnectionManager variableConnectionManager)
         {
-            return this.AttachDynamicValueAsync(double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var value) ? new DynamicValue { Value = value } : (DynamicValue)text, variableConnectionManager);
+            return this.AttachDynamicValueAsync(TrendServerExtensions.TryParseConfigurationNumber(text, out var value) ? new DynamicValue { Value = value } : (DynamicValue)text, variableConnectionManager);
         }
 
         /// <summary>

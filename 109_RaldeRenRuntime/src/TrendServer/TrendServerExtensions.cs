@@ -50,7 +50,15 @@ namespace RaldeRen.Runtime.TrendServer
 		/// </summary>
 		private static double ParseConfigurationNumber(string text)
 		{
-			return double.TryParse(text, global::System.Globalization.NumberStyles.Float | global::System.Globalization.NumberStyles.AllowThousands, global::System.Globalization.CultureInfo.InvariantCulture, out var result) ? result : 0.0;
+			return TryParseConfigurationNumber(text, out var result) ? result : 0.0;
+		}
+
+		/// <summary>
+		/// Reads a number as the configuration stores it: invariantly.
+		/// </summary>
+		internal static bool TryParseConfigurationNumber(string text, out double value)
+		{
+			return double.TryParse(text, global::System.Globalization.NumberStyles.Float | global::System.Globalization.NumberStyles.AllowThousands, global::System.Globalization.CultureInfo.InvariantCulture, out value);
 		}
 
 		public static RemTrendFilterDefinition ToRemTrendFilter(this TrendValueFilterConfiguration trendValueFilterConfiguration)
