@@ -293,9 +293,12 @@ namespace RaldeRen.Server
 
                 // Buffer state is read again after the write so the result carries the current
                 // file details and the change flags for file and PLC.
-                m_RecipeInfo2.LastKnownValues(classId, out _, out _, out var curFile, out REC_CLASS_INFO rec_class_info, out _);
+                REC_FILE_INFO curFile = default(REC_FILE_INFO);
+                REC_CLASS_INFO rec_class_info = default(REC_CLASS_INFO);
+                if (m_RecipeInfo2 != null)
+                    m_RecipeInfo2.LastKnownValues(classId, out _, out _, out curFile, out rec_class_info, out _);
 
-                var details = curFile.ToRecipeInfoDetails();
+                var details = m_RecipeInfo2 != null ? curFile.ToRecipeInfoDetails() : null;
                 var hasChangesForFile = rec_class_info.bHasChangesForFile;
                 var hasChangesForPlc = rec_class_info.bHasChangesForPLC;
 
