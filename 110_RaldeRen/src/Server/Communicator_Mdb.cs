@@ -75,7 +75,12 @@ namespace RaldeRen.Server
 					else if (properties[i] == "Comment")
 						remTrendDef.Comment = values[i].ToString();
 					else if (properties[i] == "HysteresisMode")
-						remTrendDef.HysteresisMode = (RemHysteresisModes)values[i];
+					{
+						// The server numbers the modes 0 to 2, one below RemHysteresisModes, and 3
+						// (the project database's default) is no hysteresis.
+						var hysteresisMode = Convert.ToInt32(values[i]);
+						remTrendDef.HysteresisMode = hysteresisMode >= 0 && hysteresisMode < 3 ? (RemHysteresisModes)(hysteresisMode + 1) : RemHysteresisModes.NoHysteresis;
+					}
 					else if (properties[i] == "FilterDepth")
 						remTrendDef.FilterDepth = (int)values[i];
 				}
@@ -275,7 +280,7 @@ namespace RaldeRen.Server
 					trendDef.DisplayProps.LimitMaxColor,
 					trendDef.DisplayProps.LimitMinColor,
 					(int)trendDef.DisplayProps.CurveMode,
-					0
+					trendDef.DisplayProps.Options
 				};
 				var pProps = ComHelper<string>.ArrayToPtr(props);
 				var pValues = ComHelper<object>.ArrayToPtr(values);
