@@ -68,22 +68,31 @@ internal class RaldeRenProjectsDirectoryWatcher : DisposableBase
     /// </summary>
     private async void OnChanged(object sender, FileSystemEventArgs e)
     {
-        if (e.ChangeType.HasFlag(WatcherChangeTypes.Deleted))
+        try
         {
-            var changedProjectFile = new FileInfo(e.FullPath);
-            // SingleOrDefault throws if two registrations share the same directory.
-            var registration = this.projectRegistrationService.RegisteredProjects.Values.SingleOrDefault(reg => reg.ProjectDirectory == changedProjectFile.DirectoryName);
-            if (registration != null)
+            if (e.ChangeType.HasFlag(WatcherChangeTypes.Deleted))
             {
-                await Task.Run(() => this.projectRegistrationService.UnregisterProject(registration.ProjectName, registration.RuntimeVersion));
+                var changedProjectFile = new FileInfo(e.FullPath);
+                // SingleOrDefault throws if two registrations share the same directory.
+                var registration = this.projectRegistrationService.RegisteredProjects.Values.SingleOrDefault(reg => reg.ProjectDirectory == changedProjectFile.DirectoryName);
+                if (registration != null)
+                {
+                    await Task.Run(() => this.projectRegistrationService.UnregisterProject(registration.ProjectName, registration.RuntimeVersion));
+                }
+            }
+            else if (e.ChangeType.HasFlag(WatcherChangeTypes.Changed))
+            {
+                var changedProjectFile = new FileInfo(e.FullPath);
+                // The search directory is null when the sender is not a
+                // ProjectDirectoriesFileSystemWatcher.
+                await Task.Run(() => this.projectRegistrationService.GetOrAddProjectRegistrationFromFile(ProjectFileExtensions.GetProjectFileInfo(changedProjectFile), (sender as ProjectDirectoriesFileSystemWatcher)?.ProjectsSearchDirectory));
             }
         }
-        else if (e.ChangeType.HasFlag(WatcherChangeTypes.Changed))
+        catch (Exception ex)
         {
-            var changedProjectFile = new FileInfo(e.FullPath);
-            // The search directory is null when the sender is not a
-            // ProjectDirectoriesFileSystemWatcher.
-            await Task.Run(() => this.projectRegistrationService.GetOrAddProjectRegistrationFromFile(ProjectFileExtensions.GetProjectFileInfo(changedProjectFile), (sender as ProjectDirectoriesFileSystemWatcher)?.ProjectsSearchDirectory));
+            // The file may still be locked or unreadable (a later change event reads it again), or
+            // two registrations share the directory; either is traced, not passed on.
+            ServerProjectManager.TraceSource.Write(ex);
         }
     }
 
