@@ -28,11 +28,11 @@ internal class RaldeRenProjectsKeyObserver : RegistryKeyObserver
                 {
                     string[] projectNames;
 
-                    // Opens a fresh projects key for each callback and assumes it still exists;
-                    // the key is disposed after reading the subkey names.
-                    using (RegistryKey projectsKey = torrerelRegistryKeys.GetProjectsKey()!)
+                    // Opens a fresh projects key for each callback; a missing key yields no project names.
+                    // The key is disposed after reading the subkey names.
+                    using (RegistryKey? projectsKey = torrerelRegistryKeys.GetProjectsKey())
                     {
-                        projectNames = projectsKey.GetSubKeyNames();
+                        projectNames = projectsKey?.GetSubKeyNames() ?? Array.Empty<string>();
                     }
 
                     projectChangedFunc(torrerelRegistryKeys, projectNames);
