@@ -161,7 +161,7 @@ namespace RaldeRen.RuntimeManagement
         {
             if (ParseHelper.EnumTryParse<TorrerelRegistryKeys.ProjectType>(projectType, out var projectTypeValue))
             {
-                this.IsDirty = this.IsDirty || this.ProjectType != projectTypeValue;
+                this.IsDirty = this.IsDirty || (!skipChanges && this.ProjectType != projectTypeValue);
                 ProjectType = projectTypeValue;
             }
         }
@@ -467,7 +467,7 @@ namespace RaldeRen.RuntimeManagement
             var fileInfo = ProjectFileInfo.GetFileInfo(ProjectDirectory, ProjectName);
             try
             {
-                this.UpdateFromProjectFileInfo(fileInfo.GetProjectFileInfo(), null);
+                this.UpdateFromProjectFileInfo(fileInfo.GetProjectFileInfo(), null, throwException: true);
                 IsValidProjectFile = true;
             }
             catch (Exception ex)
