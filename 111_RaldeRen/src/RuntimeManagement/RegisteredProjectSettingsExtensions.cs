@@ -126,6 +126,7 @@ public static partial class RegisteredProjectSettingsExtensions
         SetOrRemoveRegistryValue(projectListKey, () => projectRegistration.HttpPort);
         SetRegistryValue(projectListKey, () => projectRegistration.ExecutablePath);
         SetRegistryValue(projectListKey, () => projectRegistration.FileType);
+        SetRegistryValue(projectListKey, () => projectRegistration.LoadAs);
         // Cleared only after every write has returned, so a throwing write leaves the settings
         // marked dirty.
         projectRegistration.ClearDirtyFlag();
