@@ -166,11 +166,11 @@ namespace RaldeRen.RuntimeManagement
     }
 
     /// <summary>
-    /// Only the debug id starts or reuses a process; any other id is accepted without being added
-    /// to the attached set.
+    /// Only the debug id starts or reuses a process; every id is added to the attached set.
     /// </summary>
     public override bool AttachInstance(Guid guid)
     {
+      attachedClients.Add(guid);
       if (guid == RuntimeProcessParameters.DebugGuid)
       {
         // A debug process that is already running is reused rather than started a second time.
