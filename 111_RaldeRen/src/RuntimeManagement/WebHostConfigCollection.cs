@@ -20,8 +20,8 @@ public class WebHostConfigCollection : Collection<WebHostConfig>
     }
 
     /// <summary>
-    /// Only persistent entries are written; if none are persistent, nothing is written and any
-    /// existing file stays as it is.
+    /// Only persistent entries are written; if none are persistent, an existing file is rewritten
+    /// with no entries and no new file is created.
     /// </summary>
     public void Save(ServerManagerSettings settings)
     {
@@ -31,7 +31,8 @@ public class WebHostConfigCollection : Collection<WebHostConfig>
             if (item.IsPersistent) webHostsToSave.Add(item);
         }
 
-        if (webHostsToSave.IsNullOrEmpty() == false)
+        if (webHostsToSave.IsNullOrEmpty() == false
+            || File.Exists(settings.GetWebHostConfigurationsFilePath()))
         {
             ServerProjectManager.TraceSource.TraceSaving(
                 "´web server", settings.GetWebHostConfigurationsFilePath(), fileName =>
