@@ -121,30 +121,39 @@ internal class WebHostService : IWebHostService
         }
 
         this.hostConfigs.Remove(config);
-        if (config.IsPersistent)
+        var hasManager = this.processManagers.Remove(config, out var manager);
+        try
         {
-            await this.serverProjectManager.ModifyConfigurationAsync(smConfig =>
+            if (config.IsPersistent)
             {
-                // Saved entries are matched by directory and port, not by instance.
-                smConfig.WebHostConfigs.RemoveAll(cfg =>
-                    cfg.Directory == config.Directory && cfg.Port == config.Port);
-                smConfig.WebHostConfigs.Save(this.Settings);
-                return Task.FromResult(false);
+                await this.serverProjectManager.ModifyConfigurationAsync(smConfig =>
+                {
+                    // Saved entries are matched by directory and port, not by instance.
+                    smConfig.WebHostConfigs.RemoveAll(cfg =>
+                        cfg.Directory == config.Directory && cfg.Port == config.Port);
+                    smConfig.WebHostConfigs.Save(this.Settings);
+                    return Task.FromResult(false);
+                });
+            }
+            if (!hasManager || manager is null)
+            {
+                return;
+            }
+
+            // Deleted is raised only after the shutdown completes, which can take up to 10 seconds.
+            await manager.ShutdownAsync(TimeSpan.FromSeconds(10));
+
+            this.WebHostChanged?.Invoke(this, new()
+            {
+                Cause = WebHostChangedChangeCause.Deleted,
+                Config = config
             });
         }
-        if (!this.processManagers.Remove(config, out var manager))
+        catch (Exception ex)
         {
-            return;
+            // Errors cannot reach a caller of this method, so they are traced here.
+            ServerProjectManager.TraceSource.Write(ex);
         }
-
-        // Deleted is raised only after the shutdown completes, which can take up to 10 seconds.
-        await manager.ShutdownAsync(TimeSpan.FromSeconds(10));
-
-        this.WebHostChanged?.Invoke(this, new()
-        {
-            Cause = WebHostChangedChangeCause.Deleted,
-            Config = config
-        });
     }
 
     public void UnhostByOwner(string owner)
