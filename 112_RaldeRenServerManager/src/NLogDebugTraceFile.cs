@@ -122,7 +122,12 @@ public class NLogDebugTraceFile : IDisposable
         {
             // Streams are notified once per call, not once per entry; All stops at the first
             // stream that returns false.
-            return streamHandler.All(sh => sh.LogAdded());
+            DynamicReadOnlyNLogStream[] streams;
+            lock (streamHandler)
+            {
+                streams = streamHandler.ToArray();
+            }
+            return streams.All(sh => sh.LogAdded());
         }
         return false;
     }
@@ -132,7 +137,12 @@ public class NLogDebugTraceFile : IDisposable
     {
         if (InternalLog(traceEntry))
         {
-            return streamHandler.All(sh => sh.LogAdded());
+            DynamicReadOnlyNLogStream[] streams;
+            lock (streamHandler)
+            {
+                streams = streamHandler.ToArray();
+            }
+            return streams.All(sh => sh.LogAdded());
         }
         return false;
     }
@@ -235,7 +245,10 @@ public class NLogDebugTraceFile : IDisposable
         public DynamicReadOnlyNLogStream(RemOptions options, MemoryTarget memoryTarget, HashSet<DynamicReadOnlyNLogStream> handler, IObservable<IEnumerable<RemTraceEntry>> dataSource)
             : base(dataSource)
         {
-            handler.Add(this);
+            lock (handler)
+            {
+                handler.Add(this);
+            }
             this.options = options;
             this.memoryTarget = memoryTarget;
             this.handler = handler;
@@ -281,13 +294,19 @@ public class NLogDebugTraceFile : IDisposable
 
         protected override Task OnCloseAsync()
         {
-            this.handler.Remove(this);
+            lock (this.handler)
+            {
+                this.handler.Remove(this);
+            }
             return base.OnCloseAsync();
         }
 
         protected override void OnDispose(bool disposing)
         {
-            this.handler.Remove(this);
+            lock (this.handler)
+            {
+                this.handler.Remove(this);
+            }
             base.OnDispose(disposing);
         }
     }
