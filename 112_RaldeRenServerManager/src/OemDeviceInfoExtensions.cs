@@ -122,8 +122,8 @@ namespace RaldeRen.ServerManager
         };
 
         /// <summary>
-        /// The type is resolved when this runs, but the instance is created lazily on the first
-        /// enumeration. Lazy's default thread-safe mode creates at most one instance.
+        /// The type is resolved when this runs, and a new instance is created on each
+        /// enumeration, because GetDeviceInfosAsync disposes it after one use.
         /// </summary>
         internal static void UpdateOemDeviceInfos(this ServerManagerApplication serverManagerApplication)
         {
@@ -134,7 +134,7 @@ namespace RaldeRen.ServerManager
                     return;
                 }
 
-                var oemDeviceInfoLazy = new Lazy<IOemDeviceInfo>(() =>
+                var createOemDeviceInfo = new Func<IOemDeviceInfo>(() =>
                 {
                     ServerProjectManager.TraceSource.WriteLine(DebugTraceLevel.Verbose, RuntimeManagementTraceGroups.Unspecified, $"Create instance of OEM Type '{oemDeviceInfoType.Name}' as IOemDeviceInfo.");
                     return (IOemDeviceInfo)Activator.CreateInstance(oemDeviceInfoType);
@@ -142,7 +142,7 @@ namespace RaldeRen.ServerManager
 
                 serverManagerApplication.ServerProjectManager.SetEnumOemDeviceInformationEntriesAsyncFunc(async () =>
                 {
-                    if (oemDeviceInfoLazy.Value is not {} oemDeviceInfo)
+                    if (createOemDeviceInfo() is not {} oemDeviceInfo)
                     {
                         ServerProjectManager.TraceSource.WriteLine(DebugTraceLevel.Error, RuntimeManagementTraceGroups.Unspecified, $"Could not instantiate OEM device info type {oemDeviceInfoType?.Name}!");
                         return Array.Empty<RemDeviceInformationEntry>();
@@ -266,8 +266,8 @@ namespace RaldeRen.ServerManager
         
         /// <summary>
         /// The entry index is the enum's numeric value, and its key name must equal the enum member
-        /// name exactly. The method returns null on a name mismatch or a non-boolean value, but
-        /// false when an exception occurs.
+        /// name exactly. The method returns null on a name mismatch, a non-boolean value, or
+        /// when an exception occurs.
         /// </summary>
         public static async Task<bool?> TryGetConfigAsync(this IOemDeviceInfo oemDeviceInfo, OemDeviceSecurityConfiguration deviceSecurityConfiguration)
         {
@@ -284,7 +284,7 @@ namespace RaldeRen.ServerManager
             {
             }
 
-            return false;
+            return null;
         }
     }
 }
