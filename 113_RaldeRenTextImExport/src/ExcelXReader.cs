@@ -42,7 +42,7 @@ namespace RaldeRen.TextImExport
 
 			try
 			{
-				int sheetId = 0;
+				string sheetPath = null;
 
 				XDocument workbookDocument;
 
@@ -57,18 +57,26 @@ namespace RaldeRen.TextImExport
 						.Where(e => e.Attribute("name").Value == "TidxTexts")
 						.FirstOrDefault();
 
-					// Without a sheet named TidxTexts, sheetId stays 0 and rows are read from the
+					// Without a sheet named TidxTexts, sheetPath stays null and rows are read from the
 					// workbook document, which has no worksheet element, so the import ends with
 					// MissingTableException.
 					if (tidxTextsWorkboookElement != null)
 					{
-						sheetId = int.Parse(tidxTextsWorkboookElement.Attribute("sheetId").Value);
+						XNamespace relNs = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+						string relId = tidxTextsWorkboookElement.Attribute(relNs + "id").Value;
+						using (Stream relsStream = _zip.GetEntry("xl/_rels/workbook.xml.rels").Open())
+						{
+							XNamespace pkgNs = "http://schemas.openxmlformats.org/package/2006/relationships";
+							string target = LoadDocument(relsStream).Root.Elements(pkgNs + "Relationship")
+								.First(e => e.Attribute("Id").Value == relId).Attribute("Target").Value;
+							sheetPath = target.StartsWith("/") ? target.TrimStart('/') : "xl/" + target;
+						}
 					}
 				}
 
-				if (sheetId != 0)
+				if (sheetPath != null)
 				{
-					using (Stream stream = _zip.GetEntry($"xl/worksheets/sheet{sheetId}.xml").Open())
+					using (Stream stream = _zip.GetEntry(sheetPath).Open())
 					{
 						workbookDocument = LoadDocument(stream);
 					}
