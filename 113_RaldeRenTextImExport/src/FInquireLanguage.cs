@@ -65,6 +65,8 @@ namespace RaldeRen.TextImExport
 					// The first subitem stays empty because it belongs to the zero-width colNull
 					// column.
 					var item = new ListViewItem(new string[] { string.Empty, ci.LCID.ToString(), ci.Name, ci.DisplayName });
+					for (int i = 0; i < item.SubItems.Count && i < this.lvwLanguages.Columns.Count; i++)
+						item.SubItems[i].Name = this.lvwLanguages.Columns[i].Name;
 
 					this.lvwLanguages.Items.Add(item);
 				}
