@@ -271,6 +271,7 @@ namespace RaldeRen.TextImExport
             catch (Exception ex)
             {
                 txtProjectFileName.Text = String.Empty;
+                _projectFile = null;
 
                 Program.Notification.Journalize("SourceFileSelected", ex);
                 Program.Notification.Notify(NotifyType.Error, TextRes.GetText("MsgError", ex.Message), true);
