@@ -99,7 +99,11 @@ namespace RaldeRen.TextImExport
 				// asking the user.
 				if (this.FirstTargetLanguage == Language.Empty)
 				{
-					TargetLanguages.Add(Language.FromFileName(this.FileName));
+					var fileNameLanguage = Language.FromFileName(this.FileName);
+					if (fileNameLanguage != Language.Empty)
+					{
+						TargetLanguages.Add(fileNameLanguage);
+					}
 				}
 
 				if (this.FirstTargetLanguage == Language.Empty)
