@@ -107,7 +107,7 @@ namespace RaldeRen.TextImExport
 
 		private void GetAlarmGroups(string parentFullName, int parentID)
 		{
-			using (var cmd = new OleDbCommand("SELECT ID, Name FROM TalaGroups WHERE ParentID = " + (string.IsNullOrEmpty(parentFullName) ? "0 OR IsNull(ParentID)" : parentID.ToString()), _cnnProject))
+			using (var cmd = new OleDbCommand("SELECT ID, Name FROM TalaGroups WHERE ParentID = " + (parentID == 0 ? "0 OR IsNull(ParentID)" : parentID.ToString()), _cnnProject))
 			{
 				var groupsInGroup = new List<TextGroup>();
 				using (var rd = cmd.ExecuteReader())
