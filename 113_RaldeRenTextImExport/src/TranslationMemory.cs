@@ -275,7 +275,7 @@ namespace RaldeRen.TextImExport
       foreach (TextGroup group in groups)
       {
         TextGroups.Add(group);
-        GetGroups(xNav.SelectSingleNode(group.XPath + "/G"), group.FullName, group.XPath + "/G");
+        GetGroups(xNav.SelectSingleNode(group.XPath), group.FullName, group.XPath);
       }
     }
   }
