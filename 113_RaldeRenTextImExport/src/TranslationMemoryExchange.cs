@@ -159,6 +159,8 @@ namespace RaldeRen.TextImExport
 					{
 						exchangeText.LocalizedTexts.Remove(languageTarget.Lcid);
 					}
+					exchangeText.LocalizedTexts.Remove(sourceLcid);
+					exchangeText.LocalizedTexts.Add(sourceLcid, text.LocalizedTexts.GetText(sourceLcid));
 				}
 			}
 
@@ -234,12 +236,15 @@ namespace RaldeRen.TextImExport
 					writer.WriteString(text.Path);
 					writer.WriteEndElement();
 
-					// Writes one tuv for every stored language entry, source included, with the
-					// language resolved through GetLanguage.
+					// Writes one tuv for every stored language entry of the source or a current
+					// target language, with the language resolved through GetLanguage.
 					foreach (var item in text.LocalizedTexts)
 					{
+						var itemLanguage = GetLanguage(item.Key);
+						if (itemLanguage == null)
+							continue;
 						writer.WriteStartElement("tuv", null);
-						writer.WriteAttributeString("xml", "lang", null, GetLanguage(item.Key).Name);
+						writer.WriteAttributeString("xml", "lang", null, itemLanguage.Name);
 						writer.WriteStartElement("seg", null);
 						writer.WriteString(item.Value);
 						writer.WriteEndElement();
@@ -278,6 +283,9 @@ namespace RaldeRen.TextImExport
 			DateTime date;
 			CreationDate = DateTime.TryParse(reader.GetAttribute("creationdate"), out date) ? date : DateTime.MinValue;
 			CreationId = reader.GetAttribute("creationid");
+
+			if (reader.IsEmptyElement)
+				return;
 
 			// Set by a targetlang prop and used by the next text node, so the prop's text must
 			// directly follow the element.
@@ -363,7 +371,8 @@ namespace RaldeRen.TextImExport
 									switch (reader.GetAttribute("type"))
 									{
 										case "group":
-											isTUGroup = true;
+											text = new LocalizableText(tuid, string.Empty);
+											isTUGroup = !reader.IsEmptyElement;
 											break;
 									}
 									break;
@@ -401,6 +410,10 @@ namespace RaldeRen.TextImExport
 
 								case "tu":
 									Texts.Add(text);
+									break;
+
+								case "prop":
+									isTUGroup = false;
 									break;
 
 								case "seg":
