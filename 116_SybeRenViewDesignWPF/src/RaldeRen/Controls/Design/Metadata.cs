@@ -735,14 +735,20 @@ namespace RaldeRen.Controls.Design
                     }
                     // UnitClassName TrendCurvesContainerTimeSpan
                     Type trendCurvesContainerTimeSan = RaldeRenTypeResolver.GetType("RaldeRen.Controls.TrendCurvesContainerTimeSpan");
-                    // No null check here: this only runs when TrendCurve resolved, and a missing
-                    // TrendCurvesContainerTimeSpan is passed on as null.
-                    builder.AddCustomAttributes(trendCurvesContainerTimeSan, "UnitClassName", new EditorAttribute(typeof(UnitClassDialogPropertyEditor), typeof(DialogPropertyEditor)));
+                    // This only runs when TrendCurve resolved; a missing
+                    // TrendCurvesContainerTimeSpan is skipped.
+                    if (trendCurvesContainerTimeSan != null)
+                    {
+                        builder.AddCustomAttributes(trendCurvesContainerTimeSan, "UnitClassName", new EditorAttribute(typeof(UnitClassDialogPropertyEditor), typeof(DialogPropertyEditor)));
+                    }
                     // IsManipulationEnabled TrendCurveManipulation
                     Type trendCurveManipulation = RaldeRenTypeResolver.GetType("RaldeRen.Controls.TrendCurveManipulation");
                     // Manipulation is kept out of the grid; it is not offered as a design-time
                     // setting.
-                    builder.AddCustomAttributes(trendCurveManipulation, "IsManipulationEnabled", new BrowsableAttribute(false));
+                    if (trendCurveManipulation != null)
+                    {
+                        builder.AddCustomAttributes(trendCurveManipulation, "IsManipulationEnabled", new BrowsableAttribute(false));
+                    }
                     // Descriptions come last in this block and cover only the curve type, not the
                     // containers.
                     SetAttributeDescriptions(builder, trendCurveType);
