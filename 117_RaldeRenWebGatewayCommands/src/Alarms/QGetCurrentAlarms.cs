@@ -9,7 +9,7 @@ namespace RaldeRen.WebGateway.Commands.Alarms
   public class QGetCurrentAlarms : IRequestCommand
   {
     /// <summary>
-    /// The priorities default to 0 on a new instance, because DefaultValue(-1) only marks a value
+    /// The priorities default to -1 on a new instance, matching DefaultValue(-1), which only marks a value
     /// for serializers.
     /// </summary>
     public string RequestID { get; set; }
@@ -35,7 +35,7 @@ namespace RaldeRen.WebGateway.Commands.Alarms
     public int MaxPriority { get; set; }
 
     /// <summary>
-    /// The DefaultValue attributes do not run here, so both priorities start at 0. The filter lists
+    /// The DefaultValue attributes do not run here, so both priorities are set to -1. The filter lists
     /// start empty, not null.
     /// </summary>
     public QGetCurrentAlarms()
@@ -43,6 +43,8 @@ namespace RaldeRen.WebGateway.Commands.Alarms
       this.DesiredClasses = new List<string>();
       this.DesiredGroups = new List<string>();
       this.DesiredStates = new List<string>();
+      this.MinPriority = -1;
+      this.MaxPriority = -1;
     }
 
   }
