@@ -329,6 +329,10 @@ namespace RaldeRen.WebGateway.Handler
                     continue;
                 }
 
+                ca.ChangeAlarm -= this.HandleChangeAlarm;
+                ca.ClearAlarm  -= this.HandleClearAlarm;
+                ca.InitAlarm   -= this.HandleInitAlarm;
+                ca.NewAlarm    -= this.HandleNewAlarm;
                 ca.ChangeAlarm += this.HandleChangeAlarm;
                 ca.ClearAlarm  += this.HandleClearAlarm;
                 ca.InitAlarm   += this.HandleInitAlarm;
