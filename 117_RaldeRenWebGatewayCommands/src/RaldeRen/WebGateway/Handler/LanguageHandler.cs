@@ -427,14 +427,35 @@ namespace RaldeRen.WebGateway.Handler
         }
 
         /// <summary>
-        /// Detaches only the language event; handlers on localized texts and text formats stay
-        /// attached.
+        /// Detaches the language event, the handlers on localized texts and text formats, and
+        /// releases the batch buffer if it was created.
         /// </summary>
         public void Dispose()
         {
             if (raldeRenClient != null)
             {
                 raldeRenClient.LanguageChanging -= HandleLanguageChanging;
+                // The command handler disposes the runtime client first, which clears its
+                // LanguageManager.
+                if (isTextFormatsChangedAttached && raldeRenClient.LanguageManager != null)
+                {
+                    isTextFormatsChangedAttached = false;
+                    raldeRenClient.LanguageManager.TextFormatsChanged -= HandleTextFormatsChanged;
+                }
+            }
+
+            foreach (var localizedText in localizedTextToId.Keys)
+            {
+                localizedText.Changed -= HandleLocalizedTextChanged;
+            }
+            localizedTextToId.Clear();
+            localizedTextToLocalizableText.Clear();
+            idToLocalizedText.Clear();
+            localizableTextToLocalizedText.Clear();
+
+            if (localizedTextChangeBuffer.IsValueCreated)
+            {
+                localizedTextChangeBuffer.Value.Dispose();
             }
         }
     }
