@@ -304,6 +304,8 @@ namespace RaldeRen.WebGateway.Handler
                 this.trendNames = new HashSet<string>(trendNames);
                 this.utcDifference = utcDifference;
                 this.client = client;
+                this.useV2 = use;
+                currentTrendData = this.trendNames.ToDictionary(tn => tn, tn => new List<RemTrendSample>());
             }
 
 
@@ -361,8 +363,8 @@ namespace RaldeRen.WebGateway.Handler
                     // repeated "on" requests must be matched by the same number of "off" requests.
                     client.TrendManager.TrendDataRecorded += HandleTrendDataRecorded;
 
-                    // The counters use a plain Dictionary with no locking, so concurrent online
-                    // changes from different requests can race.
+                    // The counters guard their dictionary with a lock, so concurrent online
+                    // changes from different requests do not corrupt it.
                     onlineCounters.Increment(archiveName, trendNames);
                     onlineTrends.AddRange(trendNames);
                 }
@@ -599,23 +601,29 @@ namespace RaldeRen.WebGateway.Handler
                 {
                     var pair = new ArchiveTrendNamePair(archiveName, trendName);
 
-                    if (!counters.ContainsKey(pair))
+                    lock (syncRoot)
                     {
-                        counters.Add(pair, 0);
+                        if (!counters.ContainsKey(pair))
+                        {
+                            counters.Add(pair, 0);
+                        }
+                        counters[pair]++;
                     }
-                    counters[pair]++;
                 }
 
                 public void Decrement(string archiveName, string trendName)
                 {
                     var pair = new ArchiveTrendNamePair(archiveName, trendName);
 
-                    if (counters.ContainsKey(pair))
+                    lock (syncRoot)
                     {
-                        counters[pair]--;
-                        if (counters[pair] == 0)
+                        if (counters.ContainsKey(pair))
                         {
-                            counters.Remove(pair);
+                            counters[pair]--;
+                            if (counters[pair] == 0)
+                            {
+                                counters.Remove(pair);
+                            }
                         }
                     }
                 }
@@ -639,9 +647,13 @@ namespace RaldeRen.WebGateway.Handler
 
                 public IEnumerable<string> GetOnlineTrends(string archive)
                 {
-                    return counters.Keys
-                        .Where(namePair => namePair.Archive == archive)
-                        .Select(namePair => namePair.Trend);
+                    lock (syncRoot)
+                    {
+                        return counters.Keys
+                            .Where(namePair => namePair.Archive == archive)
+                            .Select(namePair => namePair.Trend)
+                            .ToList();
+                    }
                 }
 
 
@@ -679,6 +691,8 @@ namespace RaldeRen.WebGateway.Handler
                 }
 
                 private readonly Dictionary<ArchiveTrendNamePair, int> counters = new Dictionary<ArchiveTrendNamePair, int>();
+
+                private readonly object syncRoot = new object();
             }
         }
 
