@@ -191,11 +191,10 @@ namespace RaldeRen.WebGateway.Handler
         public async Task<RGetUserGroup> GetUserGroupAsync(QGetUserGroup arg)
         {
             var userGroup = await raldeRenClient.UserManager.GetUserGroupAsync(arg.GroupName).ConfigureAwait(false);
-            // The text id is read with ?. but userGroup.Name on the next line is not, so a missing
-            // group ends up in that call rather than here.
+            // The text id is read with ?., and the users are only looked up when the group exists.
             var groupText = await raldeRenClient.LanguageManager.GetTextAsync(userGroup?.TextID).ConfigureAwait(false);
 
-            var users = await raldeRenClient.UserManager.GetUsersOfGroupAsync(userGroup.Name).ConfigureAwait(false);
+            var users = userGroup != null ? await raldeRenClient.UserManager.GetUsersOfGroupAsync(userGroup.Name).ConfigureAwait(false) : null;
 
             return new RGetUserGroup
             {
