@@ -330,7 +330,7 @@ namespace RaldeRen.WebGateway.Handler
             // looked up.
             var varsToSet = flatWriteInfos.Where(x => x.VariableNameValue.BitNumber < 0);
             var varInfos = await raldeRenClient.VariableManager.GetVariableInfosAsync(varsToSet.Select(x => x.VariableNameValue.Name).Distinct()).ConfigureAwait(false);
-            var varInfosDict = varInfos.ToDictionary(x => x.VariableFullName);
+            var varInfosDict = varInfos.Where(x => x != null).ToDictionary(x => x.VariableFullName);
 
             var valuesToWrite = new List<(string ReqestID, string VariableName, object NewValue)>() { };
             var bitsToWrite = new List<(string ReqestID, string VariableName, int Bit, bool Value)>() { };
@@ -367,7 +367,7 @@ namespace RaldeRen.WebGateway.Handler
                             // Array input is converted element by element to the variable's own
                             // CLR element type before writing.
                             var variableClrType = varInfosDict[varNameValue.Name].DataType.ToClrType();
-                            newValue = DataTypesConvert.ChangeType(newValue, variableClrType.MakeArrayType());
+                            newValue = DataTypesConvert.ChangeType(newValue, variableClrType?.MakeArrayType());
                         }
 
                         // Non-raw values arrive in display units and are converted back to process
@@ -386,6 +386,12 @@ namespace RaldeRen.WebGateway.Handler
                         allErrorCodes.Add((requestId, varNameValue.Name, null));
                         DebugTrace.WriteLine(DebugTraceLevel.Fatal, "WebGateway", WebGatewayTraceGroups.E_Controls,
                             $"At least one array element value has wrong type and could not be converted to variable element type!");
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                        allErrorCodes.Add((requestId, varNameValue.Name, null));
+                        DebugTrace.WriteLine(DebugTraceLevel.Fatal, "WebGateway", WebGatewayTraceGroups.E_Controls,
+                            $"Variable '{varNameValue.Name}' is unknown and could not be set!");
                     }
                 }
             }
@@ -742,14 +748,24 @@ namespace RaldeRen.WebGateway.Handler
             commandHandler.SendCommand(unitChange);
         }
 
-        public async void Dispose()
+        public void Dispose()
         {
             // Detaches all items first, then stops listening for batched value changes.
-            await DetachAllItemsAsync().ConfigureAwait(false);
-
-            if (raldeRenClient?.VariableManager != null)
+            try
             {
-                raldeRenClient.VariableManager.ValuesChanged -= HandleValuesChanged;
+                Task.Run(() => DetachAllItemsAsync()).GetAwaiter().GetResult();
+            }
+            catch (Exception ex)
+            {
+                DebugTrace.WriteLine(DebugTraceLevel.Error, "WebGateway", WebGatewayTraceGroups.E_Controls,
+                    "could not detach variables: {0}", ex.Message);
+            }
+            finally
+            {
+                if (raldeRenClient?.VariableManager != null)
+                {
+                    raldeRenClient.VariableManager.ValuesChanged -= HandleValuesChanged;
+                }
             }
         }
 
