@@ -44,7 +44,7 @@ namespace RaldeRen.Server
         public RemRecipeInfoDetails GetLastRecipeLoadedToBuffer(string recipeClassName)
         {
             // Starting-Stopping Runtime causes m_Recipe to be null
-            if (m_Recipe == null)
+            if (m_Recipe == null || m_RecipeInfo2 == null)
                 return null;
 
             REC_FILE_INFO rec_file_info;
@@ -73,7 +73,7 @@ namespace RaldeRen.Server
         public RemRecipeClassInfo GetLastKnownValues(string recipeClassName)
         {
             // Starting-Stopping Runtime causes m_Recipe to be null
-            if (m_Recipe == null)
+            if (m_Recipe == null || m_RecipeInfo2 == null)
                 return null;
 
             REC_FILE_INFO lastFromFile;
