@@ -412,13 +412,20 @@ namespace RaldeRen.RuntimeManagement
 
 
         /// <summary>
-        /// async void, so exceptions from the shutdown, such as not being loaded, are not observed
-        /// by the caller.
+        /// async void, so exceptions from the shutdown, such as not being loaded, are traced here
+        /// and not passed to the caller.
         /// </summary>
         public async void ReleaseAppDomain()
         {
-            await this.ShutdownRuntimeServerAsync(force: false)
-                .ConfigureAwait(false);
+            try
+            {
+                await this.ShutdownRuntimeServerAsync(force: false)
+                    .ConfigureAwait(false);
+            }
+            catch (Exception ex)
+            {
+                ServerProjectManager.TraceSource.Write(ex);
+            }
         }
 
         public void Exit()
