@@ -83,6 +83,19 @@ namespace Net.Tests.ServerManager
         }
 
         [Fact]
+        public void Unloading_a_project_that_is_not_loaded_leaves_it_unloaded()
+        {
+            var manager = CreateManager();
+            manager.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = CreateServerProject("Plant", "7.4") });
+            var client = new RemClientInformation { ProjectName = "Plant", Version = "7.4", MachineName = Environment.MachineName, ClientId = Guid.NewGuid() };
+
+            // The host's shutdown refuses a runtime that is not loaded; the refusal must not escape the unload.
+            manager.UnloadProject(client, manager.GetServerProjects().Single(p => p.ProjectName == "Plant").ProjectKey + "[" + ProjectHostHandling.ProjectServer + "]");
+
+            Assert.Equal(RemServerRuntimeStatus.Unloaded, manager.GetServerProjects().Single(p => p.ProjectName == "Plant").Status);
+        }
+
+        [Fact]
         public async Task Mdb_project_start_is_refused_on_unix_before_its_runtime_is_looked_for()
         {
             // An MDB project's registration (as written where MDB projects run) and its database file.
