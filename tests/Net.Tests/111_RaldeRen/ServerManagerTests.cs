@@ -96,6 +96,20 @@ namespace Net.Tests.ServerManager
         }
 
         [Fact]
+        public void Unhosted_last_persistent_web_host_is_not_hosted_again_at_the_next_start()
+        {
+            var settings = new ServerManagerSettings { CommonDataDirectory = Path.Combine(root, "data") };
+            var webHosts = new WebHostConfigCollection { new RaldeRen.WebHosting.WebHostConfig { Directory = root, Port = 8088, IsPersistent = true } };
+            webHosts.Save(settings);
+            Assert.Single(ServerManagerConfiguration.CreateFromFile(settings).WebHostConfigs);
+
+            webHosts.RemoveAll(cfg => cfg.Port == 8088);
+            webHosts.Save(settings);
+
+            Assert.Empty(ServerManagerConfiguration.CreateFromFile(settings).WebHostConfigs);
+        }
+
+        [Fact]
         public async Task Mdb_project_start_is_refused_on_unix_before_its_runtime_is_looked_for()
         {
             // An MDB project's registration (as written where MDB projects run) and its database file.
