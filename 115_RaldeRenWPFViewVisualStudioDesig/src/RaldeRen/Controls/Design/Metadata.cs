@@ -474,10 +474,14 @@ namespace RaldeRen.Controls.Design
 				{
 					new NewItemTypesAttribute(TypeResolver.GetType("RaldeRen.Controls.TrendCurve"))
 				});
-				attributeTableBuilder.AddCustomAttributes(TypeResolver.GetType("RaldeRen.Controls.TrendCurveManipulation"), "IsManipulationEnabled", new Attribute[]
+				Type trendCurveManipulation = TypeResolver.GetType("RaldeRen.Controls.TrendCurveManipulation");
+				if (trendCurveManipulation != null)
 				{
-					new BrowsableAttribute(false)
-				});
+					attributeTableBuilder.AddCustomAttributes(trendCurveManipulation, "IsManipulationEnabled", new Attribute[]
+					{
+						new BrowsableAttribute(false)
+					});
+				}
 				// The XYCurve registrations are optional and run only when XYCurve resolves.
 				// XYCurveManipulation and XYCurveContainer inside this block are resolved without
 				// their own null checks.
