@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Microsoft.Windows.Design.Features;
 using Microsoft.Windows.Design.Metadata;
 using Microsoft.Windows.Design.Model;
@@ -59,6 +60,44 @@ namespace Net48.Tests.ViewDesignWPF
 
             var listBoxItem = Drop(table, typeof(ListBoxItem));
             Assert.Equal("ListBoxItem", listBoxItem.Properties["Value"].ComputedValue);
+        }
+
+        /// <summary>
+        /// Reads the table in a domain of its own beside an older control library: the given
+        /// control classes, without members.
+        /// </summary>
+        public class OlderControlLibrary : MarshalByRefObject
+        {
+            public string[] ReadTable(string[] controlNames)
+            {
+                var module = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("OlderControls"), AssemblyBuilderAccess.Run).DefineDynamicModule("OlderControls");
+                foreach (var name in controlNames)
+                    module.DefineType(name, TypeAttributes.Public).CreateType();
+                return new viewdesign::RaldeRen.Controls.Design.Metadata().AttributeTable.AttributedTypes.Select(type => type.FullName).ToArray();
+            }
+        }
+
+        [Fact]
+        public void AControlLibraryWithTrendCurveButNoTimeSpanContainerOrManipulation_StillGetsItsTable()
+        {
+            var controlNames = typeof(Switch).Assembly.GetExportedTypes().Select(type => type.FullName)
+                .Except(new[] { "RaldeRen.Controls.TrendCurvesContainerTimeSpan", "RaldeRen.Controls.TrendCurveManipulation" }).ToArray();
+            // The domain's folder holds the test's assemblies except the stand-in control library.
+            string folder = Path.Combine(Path.GetTempPath(), "older-controls-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (var file in Directory.GetFiles(Path.GetDirectoryName(typeof(Switch).Assembly.Location), "*.dll").Where(file => file != typeof(Switch).Assembly.Location))
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            var domain = AppDomain.CreateDomain("older control library", null, new AppDomainSetup { ApplicationBase = folder });
+            try
+            {
+                var reader = (OlderControlLibrary)domain.CreateInstanceAndUnwrap(typeof(OlderControlLibrary).Assembly.FullName, typeof(OlderControlLibrary).FullName);
+                Assert.Contains("RaldeRen.Controls.TrendCurve", reader.ReadTable(controlNames));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
