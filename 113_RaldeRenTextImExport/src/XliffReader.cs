@@ -90,7 +90,7 @@ namespace RaldeRen.TextImExport
 				text.LocalizedTexts[ImportFile.SourceLanguage.Lcid] = tu["source"].InnerText;
 				var target = tu["target"];
 				// A missing target element imports as an empty string, not as a missing entry.
-				text.LocalizedTexts[_firstTargetLanguage.Lcid] = target == null ? String.Empty : target.InnerText;
+				text.LocalizedTexts[ImportFile.FirstTargetLanguage.Lcid] = target == null ? String.Empty : target.InnerText;
 				return true;
 			}
 			return false;
