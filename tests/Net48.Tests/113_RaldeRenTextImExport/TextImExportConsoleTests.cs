@@ -67,6 +67,18 @@ namespace Net48.Tests.TextImExport
         }
 
         [Fact]
+        public void XliffWithoutTargetLanguageIsImportedIntoTheLanguageOfItsFileName()
+        {
+            Run("-E", _project, Path.Combine(_dir, "out_{language}.xlf"), "Xliff", "AllTexts", "Source:de-DE", "Target:en-US", "MF:1", "LPT:Name");
+            string xliff = Path.Combine(_dir, "out.en-US.xlf");
+            File.WriteAllText(xliff, File.ReadAllText(Path.Combine(_dir, "out_en-US.xlf")).Replace("target-language=\"en-US\"", "target-language=\"\"").Replace("<target>Start</target>", "<target>Begin</target>"));
+
+            Assert.Equal(0, Run("-I", _project, xliff, "AllTexts").ExitCode);
+            Assert.Contains("Name=\"Stop\" Text=\"Stop\"", File.ReadAllText(Path.Combine(_dir, "Demo.1033.lng")));
+            Assert.Contains("Name=\"Start\" Text=\"Begin\"", File.ReadAllText(Path.Combine(_dir, "Demo.1033.lng")));
+        }
+
+        [Fact]
         public void ExportToTextFileWritesEveryTextWithItsLanguages()
         {
             var export = Run("-E", _project, Path.Combine(_dir, "out.txt"), "Text", "AllTexts", "Source:de-DE", "Target:en-US");
