@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using Xunit;
 
 namespace Net48.Tests.TextImExport
@@ -76,6 +77,28 @@ namespace Net48.Tests.TextImExport
             Assert.Equal(0, Run("-I", _project, xliff, "AllTexts").ExitCode);
             Assert.Contains("Name=\"Stop\" Text=\"Stop\"", File.ReadAllText(Path.Combine(_dir, "Demo.1033.lng")));
             Assert.Contains("Name=\"Start\" Text=\"Begin\"", File.ReadAllText(Path.Combine(_dir, "Demo.1033.lng")));
+        }
+
+        [Fact]
+        public void WorkbookWhoseSheetIdDiffersFromItsPartNumberIsImported()
+        {
+            Run("-E", _project, Path.Combine(_dir, "out_{language}.xlsx"), "ExcelX", "AllTexts", "Source:de-DE", "Target:en-US", "MF:1", "LPT:Name");
+            string xlsx = Path.Combine(_dir, "out_en-US.xlsx");
+            // As Excel saves it once an earlier sheet was deleted: sheetId 2 on the part sheet1.xml.
+            using (var zip = new ZipArchive(File.Open(xlsx, FileMode.Open), ZipArchiveMode.Update))
+            {
+                ZipArchiveEntry workbook = zip.GetEntry("xl/workbook.xml");
+                string xml;
+                using (var reader = new StreamReader(workbook.Open()))
+                    xml = reader.ReadToEnd();
+                workbook.Delete();
+                using (var writer = new StreamWriter(zip.CreateEntry("xl/workbook.xml").Open()))
+                    writer.Write(xml.Replace("sheetId=\"1\"", "sheetId=\"2\""));
+            }
+
+            var import = Run("-I", _project, xlsx, "AllTexts");
+            Assert.Equal(0, import.ExitCode);
+            Assert.Contains("3 texts imported", import.Output);
         }
 
         [Fact]
