@@ -21,6 +21,7 @@ namespace RaldeRen.WebGateway.Handler
 					return Quality.CommFailure;
 				case RemVariableValueErrorCode.Unknown:
 				case RemVariableValueErrorCode.RequestError:
+				case RemVariableValueErrorCode.InvalidHandle:
 					return Quality.Bad;
 				case RemVariableValueErrorCode.NoWriteAccess:
 					return Quality.OutOfService;
