@@ -66,6 +66,13 @@ namespace Net.Tests.WebGateway
             Assert.Contains("\\\"Name\\\":\\\"Level\\\"", values);
             Assert.Contains("\\\"Value\\\":0", values);
 
+            // A write batch naming an unknown variable reports an error for that item; the other write is still made.
+            await SendAsync(ws, "QSetValues", "{\"RequestID\":\"5\",\"ItemValues\":[{\"Name\":\"Level\",\"Value\":2},{\"Name\":\"NoSuchVariable\",\"Value\":1},{\"Name\":\"NoSuchArray\",\"Value\":[1,2]}]}");
+            string set = await ReceiveAsync(ws, "RSetValues", cts.Token);
+            Assert.Contains("\\\"Name\\\":\\\"Level\\\",\\\"Result\\\":\\\"Ok\\\"", set);
+            Assert.Contains("\\\"Name\\\":\\\"NoSuchVariable\\\",\\\"Result\\\":\\\"Error\\\"", set);
+            Assert.Contains("\\\"Name\\\":\\\"NoSuchArray\\\",\\\"Result\\\":\\\"Error\\\"", set);
+
             // The logged-on client suspends and resumes; the gateway confirms the resume only for a suspended session,
             // and answers again.
             await SendAsync(ws, "SuspendCommunication", "{}");
