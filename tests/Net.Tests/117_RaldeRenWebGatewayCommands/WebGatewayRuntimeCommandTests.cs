@@ -73,6 +73,10 @@ namespace Net.Tests.WebGateway
             Assert.Contains("\\\"Name\\\":\\\"NoSuchVariable\\\",\\\"Result\\\":\\\"Error\\\"", set);
             Assert.Contains("\\\"Name\\\":\\\"NoSuchArray\\\",\\\"Result\\\":\\\"Error\\\"", set);
 
+            // A user group that does not exist is answered too.
+            await SendAsync(ws, "QGetUserGroup", "{\"RequestID\":\"6\",\"GroupName\":\"NoSuchGroup\"}");
+            Assert.Contains("\\\"RequestID\\\":\\\"6\\\"", await ReceiveAsync(ws, "RGetUserGroup", cts.Token));
+
             // The logged-on client suspends and resumes; the gateway confirms the resume only for a suspended session,
             // and answers again.
             await SendAsync(ws, "SuspendCommunication", "{}");
