@@ -12,7 +12,7 @@ namespace Net.Tests.WebGateway
     /// A project command answered for a running runtime: the Server Manager (032) runs the project's runtime
     /// host (108); the gateway console (066 on 067, command layer 117 of version 7.3) reaches the same Server
     /// Manager; a web client starts the project (QRunProject, a second one answered for the running project), logs on
-    /// (QLogOn) and reads a variable (QGetValues).
+    /// (QLogOn), reads and writes variables (QGetValues, QSetValues) and asks for the current alarms (QGetCurrentAlarms).
     /// </summary>
     public class WebGatewayRuntimeCommandTests : IDisposable
     {
@@ -25,8 +25,18 @@ namespace Net.Tests.WebGateway
         [Fact]
         public async Task VariableOfARunningProjectIsReadThroughTheGateway()
         {
-            // A project with an internal variable and a user "op" (password "secret"), run by the Server Manager.
-            var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "UserManagerServer");
+            // A project with an internal variable, an alarm of priority 5 on it (value 3 raises "High") and a user "op"
+            // (password "secret"), run by the Server Manager.
+            var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "UserManagerServer", "AlarmServer");
+            var alarms = new Pfm.AlarmSystem();
+            alarms.AlarmClasses.Add(new Pfm.AlarmClass { Name = "Alarm" });
+            var levelType = new Pfm.ValueAlarmType { Name = "LevelLimits" };
+            levelType.Values.Add(new Pfm.ValueAlarm { Name = "High", Value = 3, ClassName = "Alarm" });
+            alarms.ValueAlarmTypes.Add(levelType);
+            var group = new Pfm.AlarmGroup { Name = "Tank" };
+            group.Alarms.Add(new Pfm.Alarm { Name = "Level", Type = Pfm.AlarmType.Numeric, TypeName = "LevelLimits", EventVariableFullName = "Level", Priority = 5 });
+            alarms.AlarmGroups.Add(group);
+            projectFile.Systems.Add(alarms);
             var users = new Pfm.UserManagerSystem();
             projectFile.Systems.Add(users);
             var operators = new Pfm.UserGroup { Name = "Operators", InvalidateAfterFailedLogOns = 3 };
@@ -67,11 +77,15 @@ namespace Net.Tests.WebGateway
             Assert.Contains("\\\"Value\\\":0", values);
 
             // A write batch naming an unknown variable reports an error for that item; the other write is still made.
-            await SendAsync(ws, "QSetValues", "{\"RequestID\":\"5\",\"ItemValues\":[{\"Name\":\"Level\",\"Value\":2},{\"Name\":\"NoSuchVariable\",\"Value\":1},{\"Name\":\"NoSuchArray\",\"Value\":[1,2]}]}");
+            await SendAsync(ws, "QSetValues", "{\"RequestID\":\"5\",\"ItemValues\":[{\"Name\":\"Level\",\"Value\":3},{\"Name\":\"NoSuchVariable\",\"Value\":1},{\"Name\":\"NoSuchArray\",\"Value\":[1,2]}]}");
             string set = await ReceiveAsync(ws, "RSetValues", cts.Token);
             Assert.Contains("\\\"Name\\\":\\\"Level\\\",\\\"Result\\\":\\\"Ok\\\"", set);
             Assert.Contains("\\\"Name\\\":\\\"NoSuchVariable\\\",\\\"Result\\\":\\\"Error\\\"", set);
             Assert.Contains("\\\"Name\\\":\\\"NoSuchArray\\\",\\\"Result\\\":\\\"Error\\\"", set);
+
+            // A current-alarm list asked for without priorities holds the raised alarm of priority 5.
+            await SendAsync(ws, "QGetCurrentAlarms", "{\"RequestID\":\"7\"}");
+            Assert.Contains("\\\"RequestID\\\":\\\"7\\\"", await ReceiveAsync(ws, "ChangeAlarm", cts.Token));
 
             // A user group that does not exist is answered too.
             await SendAsync(ws, "QGetUserGroup", "{\"RequestID\":\"6\",\"GroupName\":\"NoSuchGroup\"}");
