@@ -12,7 +12,8 @@ namespace Net.Tests.WebGateway
     /// A project command answered for a running runtime: the Server Manager (032) runs the project's runtime
     /// host (108); the gateway console (066 on 067, command layer 117 of version 7.3) reaches the same Server
     /// Manager; a web client starts the project (QRunProject, a second one answered for the running project), logs on
-    /// (QLogOn), reads and writes variables (QGetValues, QSetValues) and asks for the current alarms (QGetCurrentAlarms).
+    /// (QLogOn), reads and writes variables (QGetValues, QSetValues), asks for the current alarms (QGetCurrentAlarms)
+    /// and puts a trend online (QInitializeTrends, SetTrendOnlineState).
     /// </summary>
     public class WebGatewayRuntimeCommandTests : IDisposable
     {
@@ -27,7 +28,7 @@ namespace Net.Tests.WebGateway
         {
             // A project with an internal variable, an alarm of priority 5 on it (value 3 raises "High") and a user "op"
             // (password "secret"), run by the Server Manager.
-            var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "UserManagerServer", "AlarmServer");
+            var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "UserManagerServer", "AlarmServer", "TrendServer");
             var alarms = new Pfm.AlarmSystem();
             alarms.AlarmClasses.Add(new Pfm.AlarmClass { Name = "Alarm" });
             var levelType = new Pfm.ValueAlarmType { Name = "LevelLimits" };
@@ -37,6 +38,11 @@ namespace Net.Tests.WebGateway
             group.Alarms.Add(new Pfm.Alarm { Name = "Level", Type = Pfm.AlarmType.Numeric, TypeName = "LevelLimits", EventVariableFullName = "Level", Priority = 5 });
             alarms.AlarmGroups.Add(group);
             projectFile.Systems.Add(alarms);
+            var trends = new Pfm.TrendSystem();
+            var archive = new Pfm.TrendArchive { Name = "Kiln", SampleMode = Pfm.SampleMode.Cyclic, ScanTime = 500 };
+            archive.Trends.Add(new Pfm.Trend { Name = "Level", TrendVariableFullName = "Level" });
+            trends.Archives.Add(archive);
+            projectFile.Systems.Add(trends);
             var users = new Pfm.UserManagerSystem();
             projectFile.Systems.Add(users);
             var operators = new Pfm.UserGroup { Name = "Operators", InvalidateAfterFailedLogOns = 3 };
@@ -86,6 +92,12 @@ namespace Net.Tests.WebGateway
             // A current-alarm list asked for without priorities holds the raised alarm of priority 5.
             await SendAsync(ws, "QGetCurrentAlarms", "{\"RequestID\":\"7\"}");
             Assert.Contains("\\\"RequestID\\\":\\\"7\\\"", await ReceiveAsync(ws, "ChangeAlarm", cts.Token));
+
+            // A client of the new trend method that puts its trend online gets the recorded samples.
+            await SendAsync(ws, "QInitializeTrends", "{\"RequestID\":\"8\",\"Archive\":\"Kiln\",\"DesiredTrends\":[{\"TrendName\":\"Level\"}],\"UseNewTrendMethod\":true}");
+            await ReceiveAsync(ws, "RInitializeTrends", cts.Token);
+            await SendAsync(ws, "SetTrendOnlineState", "{\"RequestID\":\"8\",\"State\":\"on\"}");
+            Assert.Contains("\\\"TrendName\\\":\\\"Level\\\"", await ReceiveAsync(ws, "RecordedTrendData2", cts.Token));
 
             // A user group that does not exist is answered too.
             await SendAsync(ws, "QGetUserGroup", "{\"RequestID\":\"6\",\"GroupName\":\"NoSuchGroup\"}");
