@@ -4,8 +4,8 @@ using System.ComponentModel;
 namespace RaldeRen.WebGateway.Commands.Alarms
 {
   /// <summary>
-  /// No constructor, so the filter lists stay null and the priorities stay 0 unless the client
-  /// sends them.
+  /// No constructor, so the filter lists stay null unless the client sends them; the priorities
+  /// start at -1 (not considered), as their DefaultValue says.
   /// </summary>
   public class QGetHistoricalAlarmsStream : IRequestCommand
   {
@@ -21,13 +21,13 @@ namespace RaldeRen.WebGateway.Commands.Alarms
     /// Optional in stream version, mandatory in request-response version.
     /// </summary>
     [DefaultValue(-1)]
-    public int MinPriority { get; set; }
+    public int MinPriority { get; set; } = -1;
 
     /// <summary>
     /// Optional in stream version, mandatory in request-response version.
     /// </summary>
     [DefaultValue(-1)]
-    public int MaxPriority { get; set; }
+    public int MaxPriority { get; set; } = -1;
 
     public long MinTime { get; set; }
 
