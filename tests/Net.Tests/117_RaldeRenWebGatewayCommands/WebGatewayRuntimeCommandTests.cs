@@ -83,7 +83,7 @@ namespace Net.Tests.WebGateway
             Assert.Contains("\\\"Value\\\":0", values);
 
             // A write batch naming an unknown variable reports an error for that item; the other write is still made.
-            await SendAsync(ws, "QSetValues", "{\"RequestID\":\"5\",\"ItemValues\":[{\"Name\":\"Level\",\"Value\":3},{\"Name\":\"NoSuchVariable\",\"Value\":1},{\"Name\":\"NoSuchArray\",\"Value\":[1,2]}]}");
+            await SendAsync(ws, "QSetValues", "{\"RequestID\":\"5\",\"ItemValues\":[{\"Name\":\"NoSuchVariable\",\"Value\":1},{\"Name\":\"Level\",\"Value\":3},{\"Name\":\"NoSuchArray\",\"Value\":[1,2]}]}");
             string set = await ReceiveAsync(ws, "RSetValues", cts.Token);
             Assert.Contains("\\\"Name\\\":\\\"Level\\\",\\\"Result\\\":\\\"Ok\\\"", set);
             Assert.Contains("\\\"Name\\\":\\\"NoSuchVariable\\\",\\\"Result\\\":\\\"Error\\\"", set);

@@ -377,7 +377,7 @@ namespace RaldeRen.Runtime.System.DataAccess
 
         /// <summary>
         /// Writes the known variables in one call; an unknown name is reported with
-        /// InvalidHandle and makes the whole result fail.
+        /// InvalidHandle in its place and makes the whole result fail.
         /// </summary>
         public async Task<RemWriteVariableValuesResult> SetRawVariableValuesAsync((string variableName, object newValue)[] variabeValues)
         {
@@ -411,8 +411,14 @@ namespace RaldeRen.Runtime.System.DataAccess
 
             if (unknown.Length > 0)
             {
+                // One code a name in the order asked, as the server answers: each unknown name's
+                // code stands between the server's codes for the known ones.
+                var serverCodes = new Queue<RemVariableErrorCode>(result.ErrorCodes ?? new RemVariableErrorCode[0]);
                 result.Succeeded = false;
-                result.ErrorCodes = (result.ErrorCodes ?? new RemVariableErrorCode[0]).Concat(unknown).ToArray();
+                result.ErrorCodes = handles.Select(handle => handle != 0
+                        ? (serverCodes.Count > 0 ? serverCodes.Dequeue() : null)
+                        : new RemVariableErrorCode { VariableHandle = 0, ErrorCode = RemVariableValueErrorCode.InvalidHandle })
+                    .ToArray();
             }
 
             return result;
