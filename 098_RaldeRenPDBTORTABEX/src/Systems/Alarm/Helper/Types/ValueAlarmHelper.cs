@@ -263,6 +263,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Types
 				// Kollektion für den Parameternamen
 				valueAlarmEditorTable.Columns.Add("ParamNames", typeof(List<TextAttachedParameterBase>)).DefaultValue =
 					new List<TextAttachedParameterBase>();
+				valueAlarmEditorTable.TableNewRow += (sender, e) => { e.Row["ParamNames"] = new List<TextAttachedParameterBase>(); };
 
 				valueAlarmEditorTable.Columns.Add<string>("Comment", valueAlarmDefaultValues.Comment, false);
 				// An empty default class name falls back to "Alarm".
