@@ -468,7 +468,7 @@ namespace MelveLor.PDB.Access
 					dic.AddVisibleConfigurationEntry("EatsF10", FieldType.FieldTypeBoolean, "ClientConfigurationNode.Parameter.SuppressFunctionKeyF10");
 					dic.AddVisibleConfigurationEntry("TopAlarmToggleNormal", FieldType.FieldTypeBoolean, "ClientConfigurationNode.Parameter.TopAlarmToggleNormal");
 					dic.AddVisibleConfigurationEntry("BlinkCycle", FieldType.FieldTypeInteger, "ClientConfigurationNode.Parameter.BlinkCycle");
-					dic.AddVisibleConfigurationEntry("ToggleAlarmLineCycle", FieldType.FieldTypeBoolean, "ClientConfigurationNode.Parameter.ToggleAlarmLineCycle");
+					dic.AddVisibleConfigurationEntry("ToggleAlarmLineCycle", FieldType.FieldTypeInteger, "ClientConfigurationNode.Parameter.ToggleAlarmLineCycle");
 					
 					dic.AddVisibleConfigurationEntry("EventLog", FieldType.FieldTypeInteger, "ClientConfigurationNode.Parameter.EventLogFlags");
 					dic.AddVisibleConfigurationEntry("EventView", FieldType.FieldTypeInteger, "ClientConfigurationNode.Parameter.EventViewFlags");
