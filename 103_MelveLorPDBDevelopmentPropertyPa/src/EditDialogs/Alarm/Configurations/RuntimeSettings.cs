@@ -116,12 +116,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
         // A value of another type leaves _config null, so the controls keep their old values and
         // SaveData does nothing.
         this._config = value as AlarmSystemConfigurationNode;
+        // Handlers are removed while the controls are loaded, so filling them does not write the
+        // same values back into the node; for any other value they stay removed.
+        this.DeleteGridRefreshEvents();
         if (this._config != null)
         {
-          // Handlers are removed while the controls are loaded, so filling them does not write the
-          // same values back into the node.
-          this.DeleteGridRefreshEvents();
-
           // Einstellungen in den Editor übernehmen
           this.chkResetAckVar.Checked = this._config.ResetAcknowledgementVariable;
           this.numSystemAlarmPriority.Value = this._config.SystemAlarmPriority;
@@ -130,10 +129,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Configuration
           // Handlers are attached only after a valid node is set, so the change handlers can use
           // _config without a null check.
           this.CreateGridRefreshEvents();
-        }
-        else
-        {
-          this.DeleteGridRefreshEvents();
         }
       }
     }

@@ -160,14 +160,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
 				// The cast result is stored before the null test, so a value of any other type
 				// also clears the reference and leaves the controls showing the previous
 				// configuration; SaveData then does nothing.
-				if ((this._config = value as PropertyObjects.SecuritySystemConfigurationNode) != null)
+				this._config = value as PropertyObjects.SecuritySystemConfigurationNode;
+				// Handlers are detached while the controls are filled, so loading values does
+				// not write them straight back into the configuration as if the user had
+				// edited them. They are reattached only after every control holds its loaded
+				// value.
+				this.DeleteGridRefreshEvents();
+				if (this._config != null)
 				{
-					// Handlers are detached while the controls are filled, so loading values does
-					// not write them straight back into the configuration as if the user had
-					// edited them. They are reattached only after every control holds its loaded
-					// value.
-					this.DeleteGridRefreshEvents();	
-					
 					// The combo box must be filled before its SelectedIndex is set below,
 					// otherwise the index lookup has no items to match.
 					this.InitMe();
@@ -188,10 +188,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.Configurat
 					// Attached exactly once per load; because every load detaches first, setting
 					// DataSource repeatedly never stacks duplicate handlers.
 					this.CreateGridRefreshEvents();
-				}
-				else
-				{
-					this.DeleteGridRefreshEvents();
 				}
 			}
 		}

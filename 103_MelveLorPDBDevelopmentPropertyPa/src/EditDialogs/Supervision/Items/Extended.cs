@@ -100,14 +100,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
                 // boxes keep their old text. The change handlers are unhooked and the select
                 // buttons do nothing until an entry is bound.
                 _supervision = value as SupervisionDataRowObject;
+                // Unhook the change handlers before filling the boxes, otherwise each
+                // assignment below would raise ValueChanged and write the value just read back
+                // into the entry. Removing handlers that were never added does nothing, so
+                // this also holds on the first bind.
+                DeleteGridRefreshEvents();
                 if (_supervision != null)
                 {
-                    // Unhook the change handlers before filling the boxes, otherwise each
-                    // assignment below would raise ValueChanged and write the value just read back
-                    // into the entry. Removing handlers that were never added does nothing, so
-                    // this also holds on the first bind.
-                    DeleteGridRefreshEvents();
-
                     this.txtLimitLLL.Value = CGlobal.GetStringValue(_supervision.LimitLLL);
                     this.txtLimitLL.Value = CGlobal.GetStringValue(_supervision.LimitLL);
                     this.txtLimitL.Value = CGlobal.GetStringValue(_supervision.LimitL);
@@ -119,10 +118,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Supervision.Items
                     // Hook up again only after all seven boxes are filled, so from here on only
                     // user edits reach the entry.
                     CreateGridRefreshEvents();
-                }
-                else
-                {
-                    DeleteGridRefreshEvents();
                 }
             }
         }

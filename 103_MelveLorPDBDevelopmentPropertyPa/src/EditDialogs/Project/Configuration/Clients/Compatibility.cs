@@ -101,21 +101,17 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                 // A value that is not a ClientConfigurationNode sets _client to null and leaves
                 // the checkboxes as they were.
                 _client = value as ClientConfigurationNode;
+                // Detach the handlers while the checkboxes load, so setting Checked does not
+                // write the same values back into the node. Reattaching after the loads also
+                // means a second assignment never adds duplicate subscriptions.
+                DeleteGridRefreshEvents();
                 if (_client != null)
                 {
-                    // Detach the handlers while the checkboxes load, so setting Checked does not
-                    // write the same values back into the node. Reattaching after the loads also
-                    // means a second assignment never adds duplicate subscriptions.
-                    DeleteGridRefreshEvents();
                     chkIsDeferredActivationEnabled.Checked = _client.IsDeferredActivationEnabled;
                     chkUseIndextextsByUnits.Checked = _client.UnitConversionInTexts;
                     chkKeepViewsLoaded.Checked = _client.KeepViewsLoaded;
                     chkSwitchMarkupXmlLanguage.Checked = _client.SwitchMarkupXmlLanguage;
                     CreateGridRefreshEvents();
-                }
-                else
-                {
-                    DeleteGridRefreshEvents();
                 }
             }
         }

@@ -221,12 +221,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
                 // Any other object leaves _alarm null and the controls keep their old values;
                 // SaveData then does nothing.
                 _alarm = value as BitBlockAlarmDataRowObject;
+                // Handlers are detached while the controls are filled, so loading an alarm
+                // does not write its own values back into the row; they are attached again
+                // only at the end, and only for an alarm.
+                DeleteGridRefreshEvents();
                 if (_alarm != null)
                 {
-                    // Handlers are detached while the controls are filled, so loading an alarm
-                    // does not write its own values back into the row; they are attached again
-                    // only at the end.
-                    DeleteGridRefreshEvents();
                     // Must run before the class lookup below, because the combo box has to hold
                     // the class items before a position can be found in it.
                     InitMe();
@@ -245,8 +245,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.BitBloc
                     chkLowActive.Checked = _alarm.LowActive;
                     CreateGridRefreshEvents();
                 }
-                else
-                    DeleteGridRefreshEvents();
             }
         }
 

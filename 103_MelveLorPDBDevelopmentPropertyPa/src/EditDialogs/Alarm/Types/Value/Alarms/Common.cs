@@ -149,14 +149,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 				// Any object that is not a ValueAlarmDataRowObject leaves _alarm null; the page
 				// then keeps its previous control contents and SaveData does nothing.
 				_alarm = value as ValueAlarmDataRowObject;
+				// Handlers are detached while the controls are refilled so that loading a new
+				// alarm does not fire the change handlers and write the loaded values straight
+				// back into the row. They are attached again once every control shows the new
+				// alarm.
+				DeleteGridRefreshEvents();
 
 				if(_alarm != null)
 				{
-					// Handlers are detached while the controls are refilled so that loading a new
-					// alarm does not fire the change handlers and write the loaded values straight
-					// back into the row. They are attached again once every control shows the new
-					// alarm.
-					DeleteGridRefreshEvents();
 					this.InitMe();
 
 					this.txtName.Value = CGlobal.GetStringValue(_alarm.Name);
@@ -175,10 +175,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 					this.chkEnabled.Checked = _alarm.Enabled;
 
 					CreateGridRefreshEvents();
-				}
-				else
-				{
-					DeleteGridRefreshEvents();
 				}
 			}
 		}
