@@ -127,11 +127,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.NETDrive
 			set
 			{
                 // Detaches the handler from the previous channel before the field is replaced, so
-                // an old channel no longer switches this page.
-                DeleteVirtualizationEvents();
-                // Handlers are removed while the checkboxes are filled in, so loading values
-                // does not write them back as user edits.
-                DeleteGridRefreshEvents();
+                // an old channel no longer switches this page. The checkbox handlers are removed
+                // too, so filling in the checkboxes does not write the values back as user edits.
+                DeleteEvents();
                 _drv = value as NetDRVChannelNode;
 				if (_drv != null)
 				{

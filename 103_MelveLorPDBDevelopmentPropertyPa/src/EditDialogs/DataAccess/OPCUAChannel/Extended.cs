@@ -108,12 +108,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			{
         // Unhook VirtualChanged from the previous node before _opc is replaced; once reassigned,
         // the old node can no longer be unsubscribed and would keep this page alive and calling
-        // back.
-        DeleteVirtualizationEvents();
-        // Handlers are removed before the controls are filled so that loading values does not
-        // raise CheckedChanged or SelectedIndexChanged and write them straight back into the
-        // node. They are reattached only after every control holds the node's values.
-        DeleteGridRefreshEvents();
+        // back. The control handlers are removed too, so that filling the controls does not
+        // raise CheckedChanged or SelectedIndexChanged and write the values straight back into
+        // the node. They are reattached only after every control holds the node's values.
+        DeleteEvents();
 
         // A value that is not an OPCUAChannelNode leaves _opc null and the controls untouched, and
         // SaveData then does nothing.

@@ -152,16 +152,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
 			{
 				set
 				{
-					// remove events for virtualization
-					DeleteVirtualizationEvents();
+					// remove events for virtualization and on editor controls
+					DeleteEvents();
 
                     // Detaching from the previous channel must happen before this assignment,
                     // because afterwards _opc no longer refers to the object that holds the old
                     // handler. A value that is not an OPCUAChannelNode leaves _opc null and the
                     // controls untouched.
                     _opc = value as OPCUAChannelNode;
-                    // remove eventes on editor controls
-                    DeleteGridRefreshEvents();
 					if (_opc != null)
 					{
 						// create events for virtualization

@@ -51,11 +51,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
                 // Detaches from the previous channel before the field is replaced; otherwise that
                 // channel would keep raising VirtualChanged into this page. When the new value is
                 // not an OPCUAChannelNode, _opc becomes null and no control is reloaded.
-                DeleteVirtualizationEvents();
-                // Handlers are detached before the controls are loaded so that setting their
-                // values below does not write straight back into the channel. They are
-                // attached again only after every control holds the channel's value.
-                DeleteGridRefreshEvents();
+                // The control handlers are detached too, so that setting the controls' values
+                // below does not write straight back into the channel. They are attached again
+                // only after every control holds the channel's value.
+                DeleteEvents();
 
                 _opc = value as OPCUAChannelNode;
 
