@@ -133,11 +133,9 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
         /// </summary>
         private void FillTheList()
         {
-            // The list is filled only while the grid holds just its fixed rows, so setting
-            // DataSource again does not add duplicates; DataSource clears the rows first, so a
-            // later node replaces the rows shown.
-            if (this.grdMultiplexActiveState.Rows.Count == this.grdMultiplexActiveState.Rows.Fixed &&
-                _multiplexerConfigurationNode.MultiplexerStateEntries != null && _multiplexerConfigurationNode.MultiplexerStateEntries.Length != 0)
+            // DataSource clears the grid down to its fixed rows before this runs, so setting
+            // DataSource again does not add duplicates, and a later node replaces the rows shown.
+            if (_multiplexerConfigurationNode.MultiplexerStateEntries != null && _multiplexerConfigurationNode.MultiplexerStateEntries.Length != 0)
             {
                 foreach (ConfigStateEntry configState in _multiplexerConfigurationNode.MultiplexerStateEntries)
                 {
