@@ -110,14 +110,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
     {
       set
       {
+        // Handlers are detached while the lists are loaded, so setting SelectedIndex below does
+        // not write the same values back into _client. This runs before _client is replaced, so
+        // the node event is detached from the previous node, the only one it is attached to.
         DeleteGridRefreshEvents();
         _client = value as MelveLor.PDB.Development.PropertyPages.PropertyObjects.ServerProjectsConfigurationNode;
         if (_client != null)
         {
-          // Handlers are detached while the lists are loaded, so setting SelectedIndex below does
-          // not write the same values back into _client. This runs after _client has been
-          // replaced, so the node event is detached from the new node.
-          DeleteGridRefreshEvents();
           // The lists must be filled before SelectedIndex is set, because the index is looked up
           // among the list entries.
           InitMe();

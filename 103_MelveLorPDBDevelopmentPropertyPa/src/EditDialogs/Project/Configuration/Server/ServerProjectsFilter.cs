@@ -105,15 +105,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             // leaves the controls showing whatever they held before.
             set
             {
+                // Handlers are detached before loading, so setting SelectedIndex below does
+                // not raise ComboBoxChanged and write the loaded values straight back into the
+                // node. Detaching first also keeps one subscription per event when DataSource
+                // is assigned more than once; it runs before _client is replaced, so the node
+                // event comes off the previous node, the only one it is attached to.
                 DeleteGridRefreshEvents();
                 _client = value as ServerProjectsConfigurationNode;
                 if (_client != null)
                 {
-                    // Handlers are detached before loading, so setting SelectedIndex below does
-                    // not raise ComboBoxChanged and write the loaded values straight back into the
-                    // node. Detaching first also keeps one subscription per event when DataSource
-                    // is assigned more than once.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     // The filters only matter for multi-server projects, so the whole panel
