@@ -59,16 +59,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUACha
                 // A failed cast sets the field to null, so a later SaveData does not apply changes
                 // to the previous node.
                 _opc = value as OPCUAChannelNode;
-                if (_opc == null)
-                {
-                    DeleteGridRefreshEvents();
-                    return;
-                }
-
                 // Detach the change handlers before loading, so that filling the controls from the
                 // node does not write the same values straight back to the node.
                 DeleteGridRefreshEvents();
-                
+                if (_opc == null)
+                    return;
+
                 InitMe();
 
                 txtServerCertificateFileName.Value                      = CGlobal.GetStringValue(_opc.ServerCertificate);
