@@ -118,18 +118,18 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
 		{
 			set
 			{
+				// Handlers are detached before the controls are filled, so that loading the
+				// values does not fire CheckBoxChanged or TextBoxChanged and write them
+				// straight back into the member. Detaching first also keeps a second
+				// assignment of the same member from stacking duplicate handlers. Running
+				// before the cast, it also detaches DataTypeChanged from the previous member,
+				// if any, before it is attached to the new one.
+				DeleteGridRefreshEvents();
 				// Anything that is not a DataAccessStrucMembersRowObject leaves the member null,
 				// so the controls are not reloaded or rewired.
-				DeleteGridRefreshEvents();
 				this._struMember=value as DataAccessStrucMembersRowObject;
                 if (this._struMember != null)
                 {
-                    // Handlers are detached before the controls are filled, so that loading the
-                    // values does not fire CheckBoxChanged or TextBoxChanged and write them
-                    // straight back into the member. Detaching first also keeps a second
-                    // assignment of the same member from stacking duplicate handlers.
-                    DeleteGridRefreshEvents();
-
 					InitMe();
 
                     this.txtDefaultValue.Value = this._struMember.DefaultVal;
