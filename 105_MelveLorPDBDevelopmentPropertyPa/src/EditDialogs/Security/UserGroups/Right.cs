@@ -123,13 +123,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
         // A value of any other type leaves _userGroup null; the page then keeps showing the
         // previous contents and SaveData does nothing.
         _userGroup = value as UserGroupRightNode;
+        // Handlers are detached while the controls are filled, so loading values does not write
+        // them back into the data object or run the name check; they are attached again once
+        // filling is done.
+        DeleteGridRefreshEvents();
         if (_userGroup != null)
         {
-          // Handlers are detached while the controls are filled, so loading values does not write
-          // them back into the data object or run the name check; they are attached again once
-          // filling is done.
-          DeleteGridRefreshEvents();
-
           InitMe();
 
           txtName.Value = CGlobal.GetStringValue(_userGroup.Name);
@@ -138,10 +137,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
           txtComment.Value = CGlobal.GetStringValue(_userGroup.Comment);
 
           CreateGridRefreshEvents();
-        }
-        else
-        {
-          DeleteGridRefreshEvents();
         }
       }
     }

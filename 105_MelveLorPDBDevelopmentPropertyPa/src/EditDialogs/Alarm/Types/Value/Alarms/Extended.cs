@@ -154,13 +154,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 		public object DataSource {
 			set {
 				_alarm = value as ValueAlarmDataRowObject;
+				// Loading values into the edit controls would otherwise fire TextBoxChanged
+				// and write them straight back to the alarm row, so the change handlers stay
+				// detached until all six fields are filled.
+				DeleteGridRefreshEvents();
 	
 				if (_alarm != null) {
-					// Loading values into the edit controls would otherwise fire TextBoxChanged
-					// and write them straight back to the alarm row, so the change handlers stay
-					// detached until all six fields are filled.
-					DeleteGridRefreshEvents();
-
 					InitMe();
 
 					txtStateItem.Value = CGlobal.GetStringValue(_alarm.VarState);
@@ -174,8 +173,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Types.Value.A
 					// user edit; calling DeleteGridRefreshEvents first keeps repeated DataSource
 					// sets from adding the handler twice.
 					CreateGridRefreshEvents();
-				} else {
-					DeleteGridRefreshEvents();
 				}
 			}
 		}
