@@ -83,17 +83,15 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security
             set
             {
                 _user= value as UserDataRowObject;
-                DeleteGridRefreshEvents();
+                // Unhook the write-back handlers and the password TextChanged handler before
+                // loading the controls, so filling them from the record does not write the
+                // values straight back, raise duplicate notices or mark the password as edited.
+                DeleteEvents();
 
                 // A value that is not a UserDataRowObject, or null, leaves the controls showing
                 // the previous record but points SaveData at nothing.
                 if (_user != null)
                 {                   
-                    // Unhook the write-back handlers before loading the controls, so filling them
-                    // from the record does not write the values straight back or raise duplicate
-                    // notices.
-                    DeleteEvents();
-
                     InitMe();
 
                     txtCode.Value = CGlobal.GetStringValue(_user.Code);
