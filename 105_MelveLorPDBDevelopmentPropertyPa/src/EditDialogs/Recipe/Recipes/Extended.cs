@@ -214,14 +214,13 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 				// Any value that is not a RecipeNode leaves _recipeNode null. The fields keep
 				// their previous contents, and SaveData then does nothing.
 				_recipeNode = value as RecipeNode;
+				// Detach the write-back handlers while the fields are filled. Otherwise each
+				// Value assignment below would raise ValueChanged and write the value straight
+				// back into the node.
+				DeleteGridRefreshEvents();
 				
 				if ( _recipeNode != null )
 				{
-					// Detach the write-back handlers while the fields are filled. Otherwise each
-					// Value assignment below would raise ValueChanged and write the value straight
-					// back into the node.
-					DeleteGridRefreshEvents();
-
 					this.txtDescriptionItem.Value = CGlobal.GetStringValue(_recipeNode.DescriptionVariable);
 					this.txtSaveTriggerItem.Value = CGlobal.GetStringValue(_recipeNode.SaveTrigger);
 					this.txtLoadTriggerItem.Value = CGlobal.GetStringValue(_recipeNode.LoadTrigger);
@@ -416,7 +415,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Recipe.Recipes
 			EditControl editRespons;
 			editRespons = sender as EditControl;
 			
-			if ( editRespons != null && _recipeNode != null )
+			if ( editRespons != null )
 			{
 				// Each field is matched by reference to the node property it edits. Any new field
 				// must be added to this chain and to the attach and detach lists.

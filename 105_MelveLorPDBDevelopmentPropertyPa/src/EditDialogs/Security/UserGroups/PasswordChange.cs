@@ -94,12 +94,12 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
                 // Anything other than a UserGroupBaseNode leaves _userGroup null and the controls
                 // unchanged.
                 _userGroup = value as UserGroupBaseNode;
+                // Handlers are detached while the node's values are loaded so loading is not
+                // written back as an edit.
+                DeleteGridRefreshEvents();
 
                 if (_userGroup != null)
                 {
-                    // Handlers are detached while the node's values are loaded so loading is not
-                    // written back as an edit.
-                    DeleteGridRefreshEvents();
                     InitMe();
 
                     numMinimumPasswordAge.Value = _userGroup.MinimumPasswordAge;
@@ -167,7 +167,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Security.UserGroups
             EditControl edcSender = sender as EditControl;
             // Each field has a 0 to Int32.MaxValue limit check in the designer, so Convert.ToInt32
             // stays in range for accepted values.
-            if (edcSender != null && _userGroup != null)
+            if (edcSender != null)
                 if (edcSender == numMinimumPasswordAge)
                     _userGroup.MinimumPasswordAge = Convert.ToInt32(edcSender.Value);
                 else if (edcSender == numRenewPasswordHintTime)
