@@ -105,11 +105,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Multiple
 
         private void FillTheList()
         {
-            // Fills only while the grid holds just its fixed header rows, so setting DataSource
-            // again does not append a second copy of every entry. DataSource clears the rows
-            // first, so a later node replaces the earlier one.
-            if (grdMultiplexActiveState.Rows.Count == grdMultiplexActiveState.Rows.Fixed &&
-                _multiplexerConfigurationNode.MultiplexerStateEntries != null &&
+            // DataSource clears the grid down to its fixed header rows first, so setting it again
+            // does not append a second copy of every entry, and a later node replaces the earlier
+            // one.
+            if (_multiplexerConfigurationNode.MultiplexerStateEntries != null &&
                 _multiplexerConfigurationNode.MultiplexerStateEntries.Length > 0)
             {
                 foreach (ConfigStateEntry entry in _multiplexerConfigurationNode.MultiplexerStateEntries)
