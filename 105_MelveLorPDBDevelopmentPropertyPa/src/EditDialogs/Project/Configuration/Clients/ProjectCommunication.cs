@@ -166,30 +166,16 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 
           // -1 marks an unlimited count. Checking the box runs EnableMaxReconnect, which sets the
           // field to -1.
-          if (this._client.MaxReconnect == -1)
-          {
-            this.chkMaxReconnect.Checked = true;
-          }
-          else
-          {
-            this.chkMaxReconnect.Checked = false;
-          }
+          this.chkMaxReconnect.Checked = this._client.MaxReconnect == -1;
           this.EnableReconnectOnError(this._client.ReconnectOnError);
           this.chkReconnectOnError.Checked = this._client.ReconnectOnError;
           // This runs after the checkbox handlers have reset the field, so the stored count wins
           // over the default of 3 or -1.
           this.numMaxReconnect.Value = this._client.MaxReconnect;
 
-          if (this._client.ConnectionAttempts == -1)
-          {
-            this.chkCountAttemptByReconnectOnStart.Checked = true;
-          }
-          else
-          {
-            this.chkCountAttemptByReconnectOnStart.Checked = false;
-          }
+          this.chkCountAttemptByReconnectOnStart.Checked = this._client.ConnectionAttempts == -1;
           // This resets the field to -1 or 1, so the stored attempt count has to be written after
-          // it, on line 170.
+          // it, below.
           this.EnableCountAttemptByReconnectOnStart(this.chkCountAttemptByReconnectOnStart.Checked);
           this.numCountAttemptByReconnectOnStart.Enabled = !this.chkCountAttemptByReconnectOnStart.Checked;
           
