@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using JetBrains.Annotations;
+using RaldeRen.Runtime.MultidimensionalArrays;
 
 namespace RaldeRen.Runtime.RecipeServer
 {
@@ -52,11 +53,7 @@ namespace RaldeRen.Runtime.RecipeServer
             {
                 // The result is a double array with the same rank and bounds as the source.
                 var result = CreateLike(array, typeof(double));
-                for (int i = 0; i < array.Length; i++)
-                {
-                    var index = GetIndices(array, i);
-                    result.SetValue((double)array.GetValue(index).Normalize(scalingFactor, scalingDivisor), index);
-                }
+                array.ForLoop(index => result.SetValue((double)array.GetValue(index).Normalize(scalingFactor, scalingDivisor), index));
 
                 return result;
             }
@@ -87,11 +84,7 @@ namespace RaldeRen.Runtime.RecipeServer
             if (array != null)
             {
                 var result = CreateLike(array, type);
-                for (int i = 0; i < array.Length; i++)
-                {
-                    var index = GetIndices(array, i);
-                    result.SetValue(array.GetValue(index).Scale(type, scalingFactor, scalingDivisor), index);
-                }
+                array.ForLoop(index => result.SetValue(array.GetValue(index).Scale(type, scalingFactor, scalingDivisor), index));
 
                 return result;
             }
@@ -115,19 +108,6 @@ namespace RaldeRen.Runtime.RecipeServer
             }
 
             return Array.CreateInstance(elementType, lengths, lowerBounds);
-        }
-
-        private static int[] GetIndices(Array array, int flatIndex)
-        {
-            var indices = new int[array.Rank];
-            for (int d = array.Rank - 1; d >= 0; d--)
-            {
-                var len = array.GetLength(d);
-                indices[d] = array.GetLowerBound(d) + flatIndex % len;
-                flatIndex /= len;
-            }
-
-            return indices;
         }
 
         /// <summary>
