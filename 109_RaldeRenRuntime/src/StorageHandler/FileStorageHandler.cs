@@ -50,6 +50,11 @@ namespace RaldeRen.Runtime.StorageHandler
 
         public string FileExtension => GetFileExtension();
 
+        /// <summary>
+        /// The extension with a leading dot trimmed, so "db" and ".db" both give "db".
+        /// </summary>
+        private string FileExtensionWithoutDot => FileExtension?.TrimStart('.');
+
         public string Name => GetName();
 
         public string ServerName { get; }
@@ -156,7 +161,7 @@ namespace RaldeRen.Runtime.StorageHandler
             // Otherwise look for an earlier numbered variant, such as "a_b1" for "a/b", that
             // already belongs to this context. Here files that cannot be read are skipped.
             var absoluteDirectoryPath = FilePathFactory.GetAbsoluteDirectoryPath(Name, DirectoryFullName);
-            var searchPattern = $"{replacedName}*.{FileExtension?.TrimStart('.')}";
+            var searchPattern = $"{replacedName}*.{FileExtensionWithoutDot}";
             var pathsWithSameBaseName = Directory.GetFiles(absoluteDirectoryPath, searchPattern);
             foreach (var potentialFilePath in pathsWithSameBaseName)
             {
@@ -202,9 +207,9 @@ namespace RaldeRen.Runtime.StorageHandler
             // The extension is added only when the name does not already end with it. A leading
             // dot is trimmed, so "db" and ".db" both give "name.db".
             return Path.Combine(FilePathFactory.GetAbsoluteDirectoryPath(Name, DirectoryFullName),
-                string.IsNullOrEmpty(FileExtension) || fileName.EndsWith("." + FileExtension.TrimStart('.'))
+                string.IsNullOrEmpty(FileExtension) || fileName.EndsWith("." + FileExtensionWithoutDot)
                 ? fileName
-                : $"{fileName}.{FileExtension.TrimStart('.')}"
+                : $"{fileName}.{FileExtensionWithoutDot}"
             );
         }
 
@@ -344,7 +349,7 @@ namespace RaldeRen.Runtime.StorageHandler
             safeStateCancellation.Token.ThrowIfCancellationRequested();
             return Task.Run(async () =>
             {
-                var searchPattern = "*." + FileExtension?.TrimStart('.');
+                var searchPattern = "*." + FileExtensionWithoutDot;
                 if (!Directory.Exists(directoryFullName))
                 {
                     return new string[] { };
