@@ -166,10 +166,11 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
       return String.Empty;
     }
 
-    internal static void AddFilterParameter( this DbCommand command, ParameterFilterColumne filterParameter, string selectString, int id )
+    internal static string AddFilterParameter( this DbCommand command, ParameterFilterColumne filterParameter, string selectString, int id )
     {
       // The table name and parameter name are numbered by id so that several filters on one
-      // command get distinct names. The callers pass ids starting at 1.
+      // command get distinct names. The callers pass ids starting at 1. The select text with the
+      // filter's join appended is returned.
       string tableName = $"p{id}Table";
       string tableAlias = $"@filter{id}Alias";
 
@@ -183,8 +184,8 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
         $"WHERE param.Name = {tableAlias}" +
         $") AS {tableName} ON {tableName}.StateId = st.Id ";
 
-      command.CommandText = selectString;
       command.Parameters.AddWithValue( tableAlias, filterParameter.Name );
+      return selectString;
     }
 
     public static System.Data.Common.DbCommand GetHistoricalAlarmsSelectCommand( this System.Data.Common.DbConnection connection, ParameterFilterColumne[] filterParameters, IEnumerable<IClause> whereStatements )
@@ -267,8 +268,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
       {
         for( int i = 0; i < filterParameters.Length; i++ )
         {
-          command.AddFilterParameter( filterParameters[ i ], selectString, i + 1 );
-          selectString = command.CommandText;
+          selectString = command.AddFilterParameter( filterParameters[ i ], selectString, i + 1 );
         }
       }
 
@@ -491,8 +491,7 @@ namespace RaldeRen.Runtime.SqlFileStorage.SqlCommands
       {
         for( int i = 0; i < filterParameters.Length; i++ )
         {
-          command.AddFilterParameter( filterParameters[ i ], selectString, i + 1 );
-          selectString = command.CommandText;
+          selectString = command.AddFilterParameter( filterParameters[ i ], selectString, i + 1 );
         }
       }
 
