@@ -52,15 +52,9 @@ namespace RaldeRen.Runtime.SqlFileStorage
                         foreach (var sample in samples)
                         {
                             cancellation.ThrowIfCancellationRequested();
-                            var stored = sample.SampleToStore;
-                            if (stored != null)
-                            {
-                                var definition = GetOrCreateTrendDefinition(stored.TrendName, stored.LocalizedTrendText, stored.TypeName);
-                                if (definition.Id == null) newDefinitions.Add(definition);
-                            }
                             // The stored row id is written back onto each sample so callers can
                             // link it to the database record.
-                            sample.HistoricalId = await SaveTrendSampleAsync(sample.SampleToStore, connection, cancellation).ConfigureAwait(false);
+                            sample.HistoricalId = await SaveTrendSampleAsync(sample.SampleToStore, connection, cancellation, newDefinitions).ConfigureAwait(false);
                         }
                         // Commit only after every sample is inserted; leaving the using block
                         // without it disposes the transaction uncommitted.
@@ -88,9 +82,9 @@ namespace RaldeRen.Runtime.SqlFileStorage
 
         /// <summary>
         /// Returns -1 for a null sample instead of throwing, so one empty slot in a batch does not
-        /// abort the transaction.
+        /// abort the transaction. A definition inserted here is added to newDefinitions.
         /// </summary>
-        private async Task<int> SaveTrendSampleAsync(StorableTrendSample storableSample, DbConnection connection, CancellationToken ct)
+        private async Task<int> SaveTrendSampleAsync(StorableTrendSample storableSample, DbConnection connection, CancellationToken ct, List<TrendEntry> newDefinitions)
         {
             if (storableSample == null) return -1;
             // The trend definition comes from a per-instance cache keyed by name, localized text
@@ -115,6 +109,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 {
                     trendEntry.Id = await connection.ExecuteCommandScalarAsync<int>(
                         con => TrendSqlCommands.GetInsertTrendDefinitionCommand(con, trendEntry), ct).ConfigureAwait(false);
+                    newDefinitions.Add(trendEntry);
                 }
                 sampleEntry.Id = await connection.ExecuteCommandScalarAsync<int>(
                     con => TrendSqlCommands.GetInsertSampleEntryCommand(con, sampleEntry), ct).ConfigureAwait(false);
