@@ -58,11 +58,9 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 using (DebugTrace.GetDurationTracker(RuntimeTraceGroupNames.FileManager,
                     StorageManagerTraceGroups.ExecutingSqlCommand, $"Transaction {Guid.NewGuid()}"))
                 {
-                    // The Ids cached before this batch. Ids the batch adds are cleared again when it
-                    // fails, because their rows are then never committed.
-                    HashSet<CategoryEntry.Key> savedCategoryKeys = new HashSet<CategoryEntry.Key>(this.categoryEntryCache.Where(itm => itm.Value.Id.HasValue).Select(itm => itm.Key));
-                    HashSet<EventEntry.Key> savedEventKeys = new HashSet<EventEntry.Key>(this.eventEntryCache.Where(itm => itm.Value.Id.HasValue).Select(itm => itm.Key));
-                    HashSet<ParameterDefinitionEntry> savedParamDefs = new HashSet<ParameterDefinitionEntry>(this.parameterDefinitionIdCache.Keys);
+                    // One undo for each Id the batch caches. They run when the batch fails, because
+                    // its rows are then never committed.
+                    List<Action> uncommittedIdResets = new List<Action>();
                     try {
                         // All entries and notes of one batch share this transaction. An exception
                         // before Commit leaves it uncommitted, and disposing it discards the batch's
@@ -71,7 +69,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
                         
                             foreach (StorableLoggingEntry entry in entries)
                             {
-                                int historicalLogId = await this.SaveLoggingEntryAsync(entry, connection, ct).ConfigureAwait(false);
+                                int historicalLogId = await this.SaveLoggingEntryAsync(entry, connection, ct, uncommittedIdResets).ConfigureAwait(false);
                                 // The note below needs the stored row Id, so this has to be set before
                                 // the note is built.
                                 entry.HistoricalId = historicalLogId;
@@ -96,7 +94,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
                             transaction.Commit();
                         }
                     } catch {
-                        this.ResetUncommittedIds(savedCategoryKeys, savedEventKeys, savedParamDefs);
+                        foreach (Action reset in uncommittedIdResets) reset();
                         throw;
                     }
                 }
@@ -109,9 +107,9 @@ namespace RaldeRen.Runtime.SqlFileStorage
         /// Writes one entry and returns its row Id, or -1 for a null entry. Texts and object values
         /// are inserted first, then the category, the event, the parameter definitions, the entry
         /// and finally its parameter values. Each later row refers to Ids assigned by the earlier
-        /// inserts.
+        /// inserts. Each Id cached here adds its undo to uncommittedIdResets.
         /// </summary>
-        private async Task<int> SaveLoggingEntryAsync(StorableLoggingEntry storableLoggingEntry, DbConnection connection, CancellationToken ct) {
+        private async Task<int> SaveLoggingEntryAsync(StorableLoggingEntry storableLoggingEntry, DbConnection connection, CancellationToken ct, List<Action> uncommittedIdResets) {
             if ((object)storableLoggingEntry == null) return -1;
 
             List<TextTableEntry> textEntries = new List<TextTableEntry>();
@@ -163,11 +161,13 @@ namespace RaldeRen.Runtime.SqlFileStorage
             if (!categoryEntry.Id.HasValue) {
                 categoryEntry.Id = await connection.ExecuteCommandScalarIIAsync<int>(
                     con => con.GetInsertLoggingCategoryCommand(categoryEntry), ct).ConfigureAwait(false);
+                uncommittedIdResets.Add(() => categoryEntry.Id = null);
             }
 
             if (!eventEntry.Id.HasValue) {
                 eventEntry.Id = await connection.ExecuteCommandScalarIIAsync<int>(
                     con => con.GetInsertLoggingEventCommand(eventEntry), ct).ConfigureAwait(false);
+                uncommittedIdResets.Add(() => eventEntry.Id = null);
             }
 
             if (eventEntry.ParameterDefinitions != null)
@@ -184,7 +184,9 @@ namespace RaldeRen.Runtime.SqlFileStorage
                         paramDef.Id = await connection.ExecuteCommandScalarAsync<int>(
                             con => con.GetInsertParameterDefinitionCommand(eventEntry.Id.Value, paramDef),
                             ct).ConfigureAwait(false);
-                        this.parameterDefinitionIdCache.TryAdd(paramDef, paramDef.Id);
+                        if (this.parameterDefinitionIdCache.TryAdd(paramDef, paramDef.Id)) {
+                            uncommittedIdResets.Add(() => this.parameterDefinitionIdCache.TryRemove(paramDef, out _));
+                        }
                     }
                 }
             }
@@ -220,13 +222,6 @@ namespace RaldeRen.Runtime.SqlFileStorage
             });
         }
         
-        private void ResetUncommittedIds(HashSet<CategoryEntry.Key> savedCategoryKeys, HashSet<EventEntry.Key> savedEventKeys, HashSet<ParameterDefinitionEntry> savedParamDefs)
-        {
-            foreach (KeyValuePair<CategoryEntry.Key, CategoryEntry> pair in this.categoryEntryCache.Where(itm => !savedCategoryKeys.Contains(itm.Key)).ToArray()) pair.Value.Id = null;
-            foreach (KeyValuePair<EventEntry.Key, EventEntry> pair in this.eventEntryCache.Where(itm => !savedEventKeys.Contains(itm.Key)).ToArray()) pair.Value.Id = null;
-            foreach (ParameterDefinitionEntry paramDef in this.parameterDefinitionIdCache.Keys.Where(itm => !savedParamDefs.Contains(itm)).ToArray()) this.parameterDefinitionIdCache.TryRemove(paramDef, out _);
-        }
-
         private ParameterDefinitionEntry WithIdFromCache(ParameterDefinitionEntry paramDefinitionEntry)
         {
             if (this.parameterDefinitionIdCache.TryGetValue(paramDefinitionEntry, out int id)) {
