@@ -63,7 +63,7 @@ namespace RaldeRen.Runtime.VariableServer
                     }
 
                     this.channelsRegistered = true;
-                    allCompleted = this.completionRequested && this.dataChannelObjectsToRead.All(this.dataChannelObjectsCompleted.Contains);
+                    allCompleted = this.completionRequested && this.AllChannelsCompleted();
                 }
 
                 if (allCompleted)
@@ -92,15 +92,22 @@ namespace RaldeRen.Runtime.VariableServer
                 // Until Start has registered the channels to read, Start makes this check itself.
                 // With no channels to read, the first completion call is enough to finish the
                 // operation.
-                allCompleted = this.channelsRegistered && this.dataChannelObjectsToRead.Aggregate(
-                    true,
-                    (current, channelToRead) => current && this.dataChannelObjectsCompleted.Contains(channelToRead));
+                allCompleted = this.channelsRegistered && this.AllChannelsCompleted();
             }
 
             if (allCompleted)
             {
                 this.SetCollectedResult();
             }
+        }
+
+        /// <summary>
+        /// Called under syncRoot. True when every channel to read has completed, and also when
+        /// there is none.
+        /// </summary>
+        private bool AllChannelsCompleted()
+        {
+            return this.dataChannelObjectsToRead.All(this.dataChannelObjectsCompleted.Contains);
         }
 
         private void SetCollectedResult()
