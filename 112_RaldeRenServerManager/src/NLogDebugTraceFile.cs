@@ -120,14 +120,8 @@ public class NLogDebugTraceFile : IDisposable
         // written before any stream is notified.
         if (debugTraceEventArgs.All(InternalLog))
         {
-            // Streams are notified once per call, not once per entry; All stops at the first
-            // stream that returns false.
-            DynamicReadOnlyNLogStream[] streams;
-            lock (streamHandler)
-            {
-                streams = streamHandler.ToArray();
-            }
-            return streams.All(sh => sh.LogAdded());
+            // Streams are notified once per call, not once per entry.
+            return NotifyStreams();
         }
         return false;
     }
@@ -137,14 +131,24 @@ public class NLogDebugTraceFile : IDisposable
     {
         if (InternalLog(traceEntry))
         {
-            DynamicReadOnlyNLogStream[] streams;
-            lock (streamHandler)
-            {
-                streams = streamHandler.ToArray();
-            }
-            return streams.All(sh => sh.LogAdded());
+            return NotifyStreams();
         }
         return false;
+    }
+
+    /// <summary>
+    /// Tells every open stream that entries were added. The streams are copied under the lock,
+    /// so a stream opened or closed meanwhile does not break the loop; All stops at the first
+    /// stream that returns false.
+    /// </summary>
+    private bool NotifyStreams()
+    {
+        DynamicReadOnlyNLogStream[] streams;
+        lock (streamHandler)
+        {
+            streams = streamHandler.ToArray();
+        }
+        return streams.All(sh => sh.LogAdded());
     }
 
     [SuppressMessage("Critical Code Smell", "S3236:Caller information arguments should not be provided explicitly", Justification = "Log information shall be from original source")]
