@@ -369,14 +369,21 @@ namespace RaldeRen.Runtime
                 // communicator's event callback does not run the awaiting caller's code on that
                 // callback thread.
                 var tcs = new TaskCompletionSource<RemGetHistoricalTrendDataResult>(TaskContinuationOptions.RunContinuationsAsynchronously);
-                var cookie = 0;
-                var ticketKnown = false;
-                var earlyEvents = new List<RemHistoricalTrendDataEventArgs>();
-                var sync = new object();
+                var ticketFilter = new TicketFilter<RemHistoricalTrendDataEventArgs>(args => args.Ticket);
                 // ReSharper disable once ConvertToLocalFunction
                 EventHandler<RemHistoricalTrendDataEventArgs> eventHander = null;
-                Action<RemHistoricalTrendDataEventArgs> complete = args =>
+                // The handler is assigned after the variable is declared as null so that the
+                // lambda can refer to itself when it unsubscribes.
+                eventHander = (o, args) =>
                 {
+                    // Every historical trend request raises the same event, so results are matched
+                    // by ticket. Events raised before this request's ticket is known are kept and
+                    // checked once the request call has returned; events for other requests are
+                    // ignored.
+                    if (!ticketFilter.IsForRequest(args))
+                    {
+                        return;
+                    }
                     // The handler detaches itself on its matching event. If that event never
                     // arrives, the handler stays subscribed and the returned task never completes.
                     com.HistoricalTrendDataEvent -= eventHander;    // Only interested in first event
@@ -390,41 +397,12 @@ namespace RaldeRen.Runtime
                             To = args.To
                         });
                 };
-                // The handler is assigned after the variable is declared as null so that complete
-                // can refer to it when it unsubscribes.
-                eventHander = (o, args) =>
-                {
-                    // Events raised before this request's ticket is known are kept and checked
-                    // once the request call has returned.
-                    lock (sync)
-                    {
-                        if (!ticketKnown)
-                        {
-                            earlyEvents.Add(args);
-                            return;
-                        }
-                    }
-                    // Every historical trend request raises the same event, so results are matched
-                    // by ticket. Events for other requests are ignored.
-                    if (cookie != args.Ticket)
-                    {
-                        return;
-                    }
-                    complete(args);
-                };
                 // The subscription comes before the request, so a result raised as soon as the
                 // ticket is assigned is not lost. A result raised before the call has returned and
                 // set the cookie is matched from the kept events.
                 com.HistoricalTrendDataEvent += eventHander;
-                var ticket = com.GetAsyncTrendData(archiveId, ids, strFile, xFrom, xTo, nMaxSamples);
-                RemHistoricalTrendDataEventArgs earlyMatch;
-                lock (sync)
-                {
-                    cookie = ticket;
-                    ticketKnown = true;
-                    earlyMatch = earlyEvents.FirstOrDefault(a => a.Ticket == cookie);
-                    earlyEvents.Clear();
-                }
+                var cookie = com.GetAsyncTrendData(archiveId, ids, strFile, xFrom, xTo, nMaxSamples);
+                var earlyMatch = ticketFilter.SetTicket(cookie).FirstOrDefault();
                 // A zero cookie means the request was not started. The handler is not removed in
                 // that case, and the returned result has no Data, From or To, unlike the empty
                 // results above.
@@ -432,7 +410,7 @@ namespace RaldeRen.Runtime
                 {
                     if (earlyMatch != null)
                     {
-                        complete(earlyMatch);
+                        eventHander(com, earlyMatch);
                     }
                     return tcs.Task;
                 }

@@ -479,9 +479,7 @@ namespace RaldeRen.Runtime
                                         var completionSource = new TaskCompletionSource<RemReadVariableValuesResult>(
                                             TaskCreationOptions.RunContinuationsAsynchronously /* Otherwise we may end up by completing the task too long within the native OPC thread */
                                                                                               );
-                                        int progressCookie = 0;
-                                        bool cookieAssigned = false;
-                                        var earlyEvents = new System.Collections.Generic.List<RemAsyncReadEventArgs>();
+                                        var ticketFilter = new TicketFilter<RemAsyncReadEventArgs>(args => args.Ticket);
                                         EventHandler<RemAsyncReadEventArgs> eventHander = null;
                                         // The handler receives completions for every async read on
                                         // this communicator, so it ignores any ticket except its
@@ -489,11 +487,7 @@ namespace RaldeRen.Runtime
                                         // request detaches exactly one handler.
                                         eventHander = (o, args) =>
                                         {
-                                            lock (earlyEvents)
-                                            {
-                                                if (!cookieAssigned) { earlyEvents.Add(args); return; }
-                                            }
-                                            if (progressCookie != args.Ticket) return;
+                                            if (!ticketFilter.IsForRequest(args)) return;
                                             com.AsyncReadEvent -= eventHander;
                                             completionSource.TrySetResult(
                                                 new RemReadVariableValuesResult()
@@ -508,16 +502,8 @@ namespace RaldeRen.Runtime
                                         // lost. If that happens, the event is held until the
                                         // cookie is assigned and then checked against it.
                                         com.AsyncReadEvent += eventHander;
-                                        int cookie = com.AsyncRead(variableHandles, bAvoidCache);
-                                        RemAsyncReadEventArgs[] early;
-                                        lock (earlyEvents)
-                                        {
-                                            progressCookie = cookie;
-                                            cookieAssigned = true;
-                                            early = earlyEvents.Where(a => a.Ticket == cookie).ToArray();
-                                            earlyEvents.Clear();
-                                        }
-                                        foreach (var e in early) eventHander(com, e);
+                                        int progressCookie = com.AsyncRead(variableHandles, bAvoidCache);
+                                        foreach (var e in ticketFilter.SetTicket(progressCookie)) eventHander(com, e);
                                         // A cookie of 0 means the read was not queued. The handler
                                         // stays subscribed in that case, since only a matching
                                         // ticket removes it.
@@ -603,20 +589,14 @@ namespace RaldeRen.Runtime
                                         var completionSource = new TaskCompletionSource<RemWriteVariableValuesResult>(
                                             TaskCreationOptions.RunContinuationsAsynchronously /* Otherwise we may end up by completing the task too long within the native OPC thread */
                                                                                               );
-                                        int progressCookie = 0;
-                                        bool cookieAssigned = false;
-                                        var earlyEvents = new System.Collections.Generic.List<RemAsyncWriteEventArgs>();
+                                        var ticketFilter = new TicketFilter<RemAsyncWriteEventArgs>(args => args.Ticket);
                                         EventHandler<RemAsyncWriteEventArgs> eventHander = null;
                                         // Only the completion whose ticket equals this request's
                                         // cookie is accepted. The handler then unsubscribes itself
                                         // before setting the result.
                                         eventHander = (o, args) =>
                                         {
-                                            lock (earlyEvents)
-                                            {
-                                                if (!cookieAssigned) { earlyEvents.Add(args); return; }
-                                            }
-                                            if (progressCookie != args.Ticket) return;
+                                            if (!ticketFilter.IsForRequest(args)) return;
                                             com.AsyncWriteEvent -= eventHander;
                                             completionSource.TrySetResult(
                                                 new RemWriteVariableValuesResult()
@@ -638,16 +618,8 @@ namespace RaldeRen.Runtime
                                             variableHandles[idx] = valueHandles[idx].VariableHandle;
                                             vals[idx] = valueHandles[idx].Value;
                                         }
-                                        int cookie = com.AsyncWrite(variableHandles, vals);
-                                        RemAsyncWriteEventArgs[] early;
-                                        lock (earlyEvents)
-                                        {
-                                            progressCookie = cookie;
-                                            cookieAssigned = true;
-                                            early = earlyEvents.Where(a => a.Ticket == cookie).ToArray();
-                                            earlyEvents.Clear();
-                                        }
-                                        foreach (var e in early) eventHander(com, e);
+                                        int progressCookie = com.AsyncWrite(variableHandles, vals);
+                                        foreach (var e in ticketFilter.SetTicket(progressCookie)) eventHander(com, e);
                                         // A cookie of 0 means the write was not queued, and the
                                         // task fails at once with no error codes.
                                         if (progressCookie != 0)
@@ -1051,5 +1023,57 @@ namespace RaldeRen.Runtime
         }
 
         #endregion
+
+        /// <summary>
+        /// Picks out the completion events of one asynchronous communicator request by its ticket.
+        /// The handler is subscribed before the request call, so an event can arrive before the
+        /// call has returned the ticket. Such events are held, and SetTicket hands back the ones
+        /// that carry the ticket.
+        /// </summary>
+        private sealed class TicketFilter<TArgs>
+        {
+            private readonly Func<TArgs, int> getTicket;
+            private readonly System.Collections.Generic.List<TArgs> earlyEvents = new System.Collections.Generic.List<TArgs>();
+            private bool ticketKnown;
+            private int ticket;
+
+            public TicketFilter(Func<TArgs, int> getTicket)
+            {
+                this.getTicket = getTicket;
+            }
+
+            /// <summary>
+            /// True for an event with this request's ticket. An event that arrives before the
+            /// ticket is known is held and gives false, as does an event of another request.
+            /// </summary>
+            public bool IsForRequest(TArgs args)
+            {
+                lock (this.earlyEvents)
+                {
+                    if (!this.ticketKnown)
+                    {
+                        this.earlyEvents.Add(args);
+                        return false;
+                    }
+                }
+                return this.getTicket(args) == this.ticket;
+            }
+
+            /// <summary>
+            /// Sets the ticket the request call returned and gives back the held events that carry
+            /// it, in the order they arrived. The other held events are dropped.
+            /// </summary>
+            public TArgs[] SetTicket(int ticket)
+            {
+                lock (this.earlyEvents)
+                {
+                    this.ticket = ticket;
+                    this.ticketKnown = true;
+                    var early = this.earlyEvents.Where(args => this.getTicket(args) == ticket).ToArray();
+                    this.earlyEvents.Clear();
+                    return early;
+                }
+            }
+        }
     }
 }
