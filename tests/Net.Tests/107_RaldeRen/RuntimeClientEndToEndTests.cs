@@ -140,20 +140,7 @@ namespace Net.Tests.RaldeRenRuntimeClient
         {
             // A project with an internal variable, a numeric alarm on it (value 3 raises "High") and a cyclic trend archive.
             var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "AlarmServer", "TrendServer");
-            var alarms = new Pfm.AlarmSystem();
-            alarms.AlarmClasses.Add(new Pfm.AlarmClass { Name = "Alarm" });
-            var levelType = new Pfm.ValueAlarmType { Name = "LevelLimits" };
-            levelType.Values.Add(new Pfm.ValueAlarm { Name = "High", Value = 3, ClassName = "Alarm" });
-            alarms.ValueAlarmTypes.Add(levelType);
-            var group = new Pfm.AlarmGroup { Name = "Tank" };
-            group.Alarms.Add(new Pfm.Alarm { Name = "Level", Type = Pfm.AlarmType.Numeric, TypeName = "LevelLimits", EventVariableFullName = "Level" });
-            alarms.AlarmGroups.Add(group);
-            projectFile.Systems.Add(alarms);
-            var trends = new Pfm.TrendSystem();
-            var archive = new Pfm.TrendArchive { Name = "Kiln", SampleMode = Pfm.SampleMode.Cyclic, ScanTime = 500 };
-            archive.Trends.Add(new Pfm.Trend { Name = "Level", TrendVariableFullName = "Level" });
-            trends.Archives.Add(archive);
-            projectFile.Systems.Add(trends);
+            Host.AddLevelAlarmAndTrend(projectFile);
             projectFile.Save();
 
             var (process, control, _) = await Host.StartProjectAsync(root, port, projectFile.FilePath);

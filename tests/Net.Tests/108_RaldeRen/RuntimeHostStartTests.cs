@@ -108,6 +108,28 @@ namespace Net.Tests.RuntimeHost
         }
 
         /// <summary>
+        /// Adds to the project the numeric alarm "Level" (group "Tank") of the given priority on the variable "Level"
+        /// (value 3 raises "High") and the cyclic trend archive "Kiln" (500 ms) recording "Level".
+        /// </summary>
+        internal static void AddLevelAlarmAndTrend(Pfm.ProjectFile projectFile, int alarmPriority = 0)
+        {
+            var alarms = new Pfm.AlarmSystem();
+            alarms.AlarmClasses.Add(new Pfm.AlarmClass { Name = "Alarm" });
+            var levelType = new Pfm.ValueAlarmType { Name = "LevelLimits" };
+            levelType.Values.Add(new Pfm.ValueAlarm { Name = "High", Value = 3, ClassName = "Alarm" });
+            alarms.ValueAlarmTypes.Add(levelType);
+            var group = new Pfm.AlarmGroup { Name = "Tank" };
+            group.Alarms.Add(new Pfm.Alarm { Name = "Level", Type = Pfm.AlarmType.Numeric, TypeName = "LevelLimits", EventVariableFullName = "Level", Priority = alarmPriority });
+            alarms.AlarmGroups.Add(group);
+            projectFile.Systems.Add(alarms);
+            var trends = new Pfm.TrendSystem();
+            var archive = new Pfm.TrendArchive { Name = "Kiln", SampleMode = Pfm.SampleMode.Cyclic, ScanTime = 500 };
+            archive.Trends.Add(new Pfm.Trend { Name = "Level", TrendVariableFullName = "Level" });
+            trends.Archives.Add(archive);
+            projectFile.Systems.Add(trends);
+        }
+
+        /// <summary>
         /// The Server Manager program (032) beside a copy of the runtime host (108), both on the local channel port; the
         /// project is registered through the control SDK (065) and its runtime started, as a client of the Server
         /// Manager does it.

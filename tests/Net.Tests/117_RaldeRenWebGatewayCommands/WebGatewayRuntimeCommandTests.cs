@@ -26,23 +26,10 @@ namespace Net.Tests.WebGateway
         [Fact]
         public async Task VariableOfARunningProjectIsReadThroughTheGateway()
         {
-            // A project with an internal variable, an alarm of priority 5 on it (value 3 raises "High") and a user "op"
-            // (password "secret"), run by the Server Manager.
+            // A project with an internal variable, an alarm of priority 5 on it (value 3 raises "High"), the cyclic trend
+            // archive "Kiln" and a user "op" (password "secret"), run by the Server Manager.
             var projectFile = Host.NewProject(root, "VariableServer", "LanguageServer", "UserManagerServer", "AlarmServer", "TrendServer");
-            var alarms = new Pfm.AlarmSystem();
-            alarms.AlarmClasses.Add(new Pfm.AlarmClass { Name = "Alarm" });
-            var levelType = new Pfm.ValueAlarmType { Name = "LevelLimits" };
-            levelType.Values.Add(new Pfm.ValueAlarm { Name = "High", Value = 3, ClassName = "Alarm" });
-            alarms.ValueAlarmTypes.Add(levelType);
-            var group = new Pfm.AlarmGroup { Name = "Tank" };
-            group.Alarms.Add(new Pfm.Alarm { Name = "Level", Type = Pfm.AlarmType.Numeric, TypeName = "LevelLimits", EventVariableFullName = "Level", Priority = 5 });
-            alarms.AlarmGroups.Add(group);
-            projectFile.Systems.Add(alarms);
-            var trends = new Pfm.TrendSystem();
-            var archive = new Pfm.TrendArchive { Name = "Kiln", SampleMode = Pfm.SampleMode.Cyclic, ScanTime = 500 };
-            archive.Trends.Add(new Pfm.Trend { Name = "Level", TrendVariableFullName = "Level" });
-            trends.Archives.Add(archive);
-            projectFile.Systems.Add(trends);
+            Host.AddLevelAlarmAndTrend(projectFile, alarmPriority: 5);
             var users = new Pfm.UserManagerSystem();
             projectFile.Systems.Add(users);
             var operators = new Pfm.UserGroup { Name = "Operators", InvalidateAfterFailedLogOns = 3 };
