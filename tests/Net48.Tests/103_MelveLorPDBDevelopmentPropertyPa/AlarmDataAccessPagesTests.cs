@@ -38,7 +38,7 @@ namespace Net48.Tests.PropertyPages
             DevelopmentProject.Current = null;
         }
 
-        private (IDataPage Page, DataRow Row) OpenAlarmType(NodeTypes nodeType, string key)
+        private T OpenAlarmType<T>(NodeTypes nodeType, string key, Func<IDataPage, DataRow, T> create) where T : DataRowObjectBase
         {
             project.AddNode(SystemTypes.Alarm, nodeType, key, null);
             EditorTable table = project.SetTable(SystemTypes.Alarm, nodeType, key, false,
@@ -48,8 +48,7 @@ namespace Net48.Tests.PropertyPages
             {
                 StudioProject.Enumeration(table, entry, (0, "None"), (1, "Variable"));
             }
-            IDataPage page = project.GetDataPage(SystemTypes.Alarm, key, EditorTableTypes.None, Guid.Empty);
-            return (page, page.Parameter.Rows[0]);
+            return project.Open(SystemTypes.Alarm, key, false, create);
         }
 
         private static void ClearThenPickTheSecondParameter2Mode(Control page, Action<object> setDataSource)
@@ -68,8 +67,7 @@ namespace Net48.Tests.PropertyPages
         [Fact]
         public void ValueAlarmTypeExtendedPage_APickAfterTheDataSourceIsClearedLeavesTheAlarmTypeAlone()
         {
-            var (dataPage, row) = OpenAlarmType(NodeTypes.AlarmTypesValue, "Level");
-            var alarmType = new ValueAlarmTypeNode(dataPage, row);
+            var alarmType = OpenAlarmType(NodeTypes.AlarmTypesValue, "Level", (p, r) => new ValueAlarmTypeNode(p, r));
             var page = new ValueAlarmTypeExtendedPage();
             page.DataSource = alarmType;
 
@@ -80,8 +78,7 @@ namespace Net48.Tests.PropertyPages
         [Fact]
         public void BitBlockAlarmTypeExtendedPage_APickAfterTheDataSourceIsClearedLeavesTheAlarmTypeAlone()
         {
-            var (dataPage, row) = OpenAlarmType(NodeTypes.AlarmTypesBitBlock, "Bits");
-            var alarmType = new BitBlockAlarmTypeNode(dataPage, row);
+            var alarmType = OpenAlarmType(NodeTypes.AlarmTypesBitBlock, "Bits", (p, r) => new BitBlockAlarmTypeNode(p, r));
             var page = new BitBlockAlarmTypeExtendedPage();
             page.DataSource = alarmType;
 
@@ -96,8 +93,7 @@ namespace Net48.Tests.PropertyPages
             project.SetTable(SystemTypes.DataAccess, NodeTypes.UnitClasses, "Temperature", true,
                 ("SwitchID", typeof(int), 1), ("DecPointDisp", typeof(int), 1), ("PhysicalUnitText", typeof(string), "degC"),
                 ("x1", typeof(string), "0"), ("x2", typeof(string), "100"), ("y1", typeof(string), "0"), ("y2", typeof(string), "100"));
-            IDataPage dataPage = project.GetDataPage(SystemTypes.DataAccess, "Temperature", EditorTableTypes.None, Guid.Empty);
-            var unit = new DataAccessUnitVD(dataPage, dataPage.Items.Rows[0]);
+            var unit = project.Open(SystemTypes.DataAccess, "Temperature", true, (p, r) => new DataAccessUnitVD(p, r));
 
             using (Form form = PropertyWindow.Show(unit, out List<IPropertyDialog> pages))
             {
@@ -115,8 +111,7 @@ namespace Net48.Tests.PropertyPages
                 ("Configuration", typeof(XmlDocument), new XmlDocument()), ("Name", typeof(string), "UA1"),
                 ("OpcServerName", typeof(string), "opc.tcp://localhost:4840"), ("Enabled", typeof(bool), true),
                 ("IsDefaultChannel", typeof(bool), false), ("HierarchBrowseSeparator", typeof(string), null));
-            IDataPage dataPage = project.GetDataPage(SystemTypes.DataAccess, "UA1", EditorTableTypes.None, Guid.Empty);
-            var channel = new OPCUAChannelNode(dataPage, dataPage.Parameter.Rows[0]);
+            var channel = project.Open(SystemTypes.DataAccess, "UA1", false, (p, r) => new OPCUAChannelNode(p, r));
 
             using (var page = new OpcUaChannelPage())
             {
@@ -146,8 +141,7 @@ namespace Net48.Tests.PropertyPages
                     ("Configuration", typeof(XmlDocument), new XmlDocument()), ("Name", typeof(string), "UA1"),
                     ("OpcServerName", typeof(string), DeviceDescription.DeviceName), ("Type", typeof(ChannelTypes), ChannelTypes.OPCUAChannel),
                     ("Enabled", typeof(bool), true), ("IsDefaultChannel", typeof(bool), false), ("HierarchBrowseSeparator", typeof(string), "."));
-                IDataPage dataPage = project.GetDataPage(SystemTypes.DataAccess, "UA1", EditorTableTypes.None, Guid.Empty);
-                var channel = new OPCUAChannelNode(dataPage, dataPage.Parameter.Rows[0]);
+                var channel = project.Open(SystemTypes.DataAccess, "UA1", false, (p, r) => new OPCUAChannelNode(p, r));
 
                 // The channel's first page sets up the driver configuration that the specific page fills.
                 using (var common = new OpcUaChannelPage())

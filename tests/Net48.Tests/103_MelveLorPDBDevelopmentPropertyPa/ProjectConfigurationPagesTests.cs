@@ -34,12 +34,6 @@ namespace Net48.Tests.PropertyPages
             DevelopmentProject.Current = null;
         }
 
-        private T Open<T>(SystemTypes systemType, string key, Func<IDataPage, DataRow, T> create) where T : DataRowObjectBase
-        {
-            IDataPage page = project.GetDataPage(systemType, key, EditorTableTypes.None, Guid.Empty);
-            return create(page, page.Parameter.Rows[0]);
-        }
-
         private ServerProjectConfigurationNode ServerProject(string key, int maxReconnect, int connectionAttempts)
         {
             project.AddNode(SystemTypes.Project, NodeTypes.ServerProjectConfiguration, key, null);
@@ -51,7 +45,7 @@ namespace Net48.Tests.PropertyPages
                 ("ConnectionTimeout", typeof(int), 60000), ("RPCTimeOut", typeof(int), 20000),
                 ("ReconnectOnError", typeof(bool), true), ("MaxReconnect", typeof(int), maxReconnect),
                 ("ConnectionAttempts", typeof(int), connectionAttempts));
-            return Open(SystemTypes.Project, key, (p, r) => new ServerProjectConfigurationNode(p, r));
+            return project.Open(SystemTypes.Project, key, false, (p, r) => new ServerProjectConfigurationNode(p, r));
         }
 
         private ClientConfigurationNode Client(string key, int maxReconnect, int connectionAttempts)
@@ -65,7 +59,7 @@ namespace Net48.Tests.PropertyPages
                 ("ClientType", typeof(int), 0), ("TopAlarmToggleNormal", typeof(bool), true),
                 ("EventView", typeof(int), 0), ("EventLog", typeof(int), 0));
             StudioProject.Enumeration(table, "ClientEvents", (1, "Data access errors"), (2, "User management errors"), (65536, "Data access events"));
-            return Open(SystemTypes.Project, key, (p, r) => new ClientConfigurationNode(p, r));
+            return project.Open(SystemTypes.Project, key, false, (p, r) => new ClientConfigurationNode(p, r));
         }
 
         // The page first shows a node with unlimited reconnects, then one with a finite count.
@@ -180,7 +174,7 @@ namespace Net48.Tests.PropertyPages
             project.AddNode(SystemTypes.DataAccess, NodeTypes.ChannelOPCUA, "UA1", null);
             project.SetTable(SystemTypes.DataAccess, NodeTypes.ChannelOPCUA, "UA1", false,
                 ("Configuration", typeof(XmlDocument), configuration));
-            var channel = Open(SystemTypes.DataAccess, "UA1", (p, r) => new OPCUAChannelNode(p, r));
+            var channel = project.Open(SystemTypes.DataAccess, "UA1", false, (p, r) => new OPCUAChannelNode(p, r));
             Assert.False(channel.HasChanges);
 
             XmlElement server = channel.OpcConfiguration.CreateElement("Server");

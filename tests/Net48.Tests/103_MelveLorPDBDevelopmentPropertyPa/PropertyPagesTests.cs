@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -35,12 +34,6 @@ namespace Net48.Tests.PropertyPages
             DevelopmentProject.Current = null;
         }
 
-        private T Open<T>(SystemTypes systemType, string key, bool items, Func<IDataPage, DataRow, T> create) where T : DataRowObjectBase
-        {
-            IDataPage page = project.GetDataPage(systemType, key, EditorTableTypes.None, Guid.Empty);
-            return create(page, items ? page.Items.Rows[0] : page.Parameter.Rows[0]);
-        }
-
         private DataAccessItemRowObject OpenVariable()
         {
             project.AddNode(SystemTypes.DataAccess, NodeTypes.Channel, "Chan1", null);
@@ -51,7 +44,7 @@ namespace Net48.Tests.PropertyPages
                 StudioProject.Enumeration(items, column, (0, "-"));
             }
 
-            return Open(SystemTypes.DataAccess, "Chan1", true, (p, r) => new DataAccessItemRowObject(p, r));
+            return project.Open(SystemTypes.DataAccess, "Chan1", true, (p, r) => new DataAccessItemRowObject(p, r));
         }
 
         [Fact]
@@ -99,7 +92,7 @@ namespace Net48.Tests.PropertyPages
                 ("DataServerPassword", typeof(string), ""), ("ConnectionTimeout", typeof(int), 30000), ("UseMachineName", typeof(bool), false));
             StudioProject.Enumeration(table, "DataSystem", (0, "Access"), (1, "SQL Server"));
 
-            var config = Open(SystemTypes.Logging, "Logging", false, (p, r) => new LoggingSystemConfigurationNode(p, r));
+            var config = project.Open(SystemTypes.Logging, "Logging", false, (p, r) => new LoggingSystemConfigurationNode(p, r));
             using (Form form = new Form())
             {
                 var page = new LoggingFileFormatPage();
@@ -126,7 +119,7 @@ namespace Net48.Tests.PropertyPages
                 new[] { "Alarm", "Logging", "Recipe", "Trend", "User", "Variable", "Language", "Project" }
                     .Select(s => ("Manage" + s + "Configuration", typeof(bool), (object)false)).ToArray());
 
-            var plugIns = Open(SystemTypes.Project, "PlugIns", false, (p, r) => new PlugInSystemConfigurationNode(p, r));
+            var plugIns = project.Open(SystemTypes.Project, "PlugIns", false, (p, r) => new PlugInSystemConfigurationNode(p, r));
             using (Form form = new Form())
             {
                 var page = new PlugInSystemPage();
@@ -148,7 +141,7 @@ namespace Net48.Tests.PropertyPages
                 ("Configuration", typeof(XmlDocument), new XmlDocument()), ("UserName", typeof(string), "operator"),
                 ("Password", typeof(string), null), ("PasswordCrypt", typeof(string), null));
 
-            var channel = Open(SystemTypes.DataAccess, "UA1", false, (p, r) => new OPCUAChannelNode(p, r));
+            var channel = project.Open(SystemTypes.DataAccess, "UA1", false, (p, r) => new OPCUAChannelNode(p, r));
             using (var page = new MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCUAChannel.Authentication())
             {
                 page.DataSource = channel;
@@ -169,7 +162,7 @@ namespace Net48.Tests.PropertyPages
                 ("MaximumEntriesPerFile", typeof(double), 1000.0), ("FileChangeTimeout", typeof(TimeSpan), TimeSpan.FromDays(400)));
             StudioProject.Enumeration(table, "PageEvent", (0, "-"));
 
-            var config = Open(SystemTypes.Logging, "LoggingConfiguration", false, (p, r) => new LoggingSystemConfigurationNode(p, r));
+            var config = project.Open(SystemTypes.Logging, "LoggingConfiguration", false, (p, r) => new LoggingSystemConfigurationNode(p, r));
             using (var page = new MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurations.Common())
             {
                 page.DataSource = config;
@@ -195,7 +188,7 @@ namespace Net48.Tests.PropertyPages
             project.SetItems(SystemTypes.DataAccess, NodeTypes.ChannelSubGroup, "Drv1.Group", "drv", 20);
             project.SetItems(SystemTypes.DataAccess, NodeTypes.DrInternalVariables, "InternalVars", "int", internalVariables);
 
-            var licence = Open(SystemTypes.Project, "License", false, (p, r) => new LicenseInformationNode(p, r));
+            var licence = project.Open(SystemTypes.Project, "License", false, (p, r) => new LicenseInformationNode(p, r));
             using (Form form = PropertyWindow.Show(licence, out List<IPropertyDialog> pages))
             {
                 Label tierLabel = PropertyWindow.Find<Label>(form, "lblLicenseValue");

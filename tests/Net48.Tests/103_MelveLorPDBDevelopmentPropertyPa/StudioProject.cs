@@ -77,6 +77,15 @@ namespace Net48.Tests.PropertyPages
             table.AcceptChanges();
         }
 
+        /// <summary>
+        /// The node's property object over a copy of its data page, on its parameter row or its first item row.
+        /// </summary>
+        public T Open<T>(SystemTypes systemType, string key, bool items, Func<IDataPage, DataRow, T> create) where T : DataRowObjectBase
+        {
+            IDataPage page = GetDataPage(systemType, key, EditorTableTypes.None, Guid.Empty);
+            return create(page, items ? page.Items.Rows[0] : page.Parameter.Rows[0]);
+        }
+
         public static ConfigurationEntry Enumeration(EditorTable table, string column, params (int Value, string Text)[] values)
         {
             ConfigurationEntry entry = table.Configuration.AddVisibleConfigurationEntry(column, FieldType.Integer);
