@@ -1966,39 +1966,39 @@ namespace FAST.UI.Communication.OPCUA
         /// </summary>
         private void FillAsset(List<DataValue> results)
         {
-            List<ReadValueId> test1 = NodesToReadFromConfiguration(SortedAssetList).ToList();
+            List<ReadValueId> nodesToRead = NodesToReadFromConfiguration(SortedAssetList).ToList();
 
             var mylist = SortedAssetList.ToList();
 
-            IAsset aSSet = m_lastFilledAsset;
+            IAsset asset = m_lastFilledAsset;
             int i = 0;
             while (i < results.Count)
             {
                 int ii = 0;
-                string sss = "";
+                string assetName = "";
                 // Attribute 2 is NodeClass. Entries read with NodeClass are asset nodes, and each
                 // one becomes the current asset for the value entries that follow it.
-                if (test1[i].AttributeId == 2)
+                if (nodesToRead[i].AttributeId == 2)
                 {
-                    sss = test1[i].UserData.ToString();
+                    assetName = nodesToRead[i].UserData.ToString();
                     ii = i;
                     var kvp1 = mylist[ii];
-                    aSSet = AssetMethods.GetAssetByNodeId(kvp1.Key, OPCUAService.Assets, SortedAssetList);
+                    asset = AssetMethods.GetAssetByNodeId(kvp1.Key, OPCUAService.Assets, SortedAssetList);
 
-                    if (aSSet != null)
+                    if (asset != null)
                     {
-                        aSSet.Name = sss;
+                        asset.Name = assetName;
                     }
                 }
 
                 // Attribute 13 is Value. These entries are property nodes, and they are written
                 // into the most recently found asset, so a property must sort after its asset node
                 // in the NodeId order.
-                if (test1[i].AttributeId == 13)
+                if (nodesToRead[i].AttributeId == 13)
                 {
                     // Property entries that come before any asset was found, or whose asset lookup
                     // returned null, are skipped.
-                    if (aSSet != null)
+                    if (asset != null)
                     {
                         var propery = mylist[i].Value;
 
@@ -2015,53 +2015,53 @@ namespace FAST.UI.Communication.OPCUA
                                 if (!string.IsNullOrEmpty(cid))
                                 {
                                     int.TryParse(cid, out value2);
-                                    aSSet.ComponentId = string.Format("0x{0:X}", value2).ToLower();
+                                    asset.ComponentId = string.Format("0x{0:X}", value2).ToLower();
                                 }
                                 else
                                 {
-                                    aSSet.ComponentId = "";
+                                    asset.ComponentId = "";
                                 }
                                 
                                 break;
 
                             case "DeviceClass":
-                                aSSet.DeviceClass = results[i]?.Value?.ToString();
+                                asset.DeviceClass = results[i]?.Value?.ToString();
                                 break;
 
                             case "DeviceRevision":
-                                aSSet.DeviceRevision = results[i]?.Value?.ToString();
+                                asset.DeviceRevision = results[i]?.Value?.ToString();
                                 break;
 
                             case "HardwareRevision":
-                                aSSet.HardwareRevision = results[i]?.Value?.ToString();
+                                asset.HardwareRevision = results[i]?.Value?.ToString();
                                 break;
 
                             case "Manufacturer":
-                                aSSet.Manufacturer = results[i]?.Value?.ToString();
+                                asset.Manufacturer = results[i]?.Value?.ToString();
                                 break;
 
                             case "ManufacturerUri":
-                                aSSet.ManufacturerUri = results[i]?.Value?.ToString();
+                                asset.ManufacturerUri = results[i]?.Value?.ToString();
                                 break;
 
                             case "Model":
-                                aSSet.Model = results[i]?.Value?.ToString();
+                                asset.Model = results[i]?.Value?.ToString();
                                 break;
 
                             case "ProductCode":
-                                aSSet.ProductCode = results[i]?.Value?.ToString();
+                                asset.ProductCode = results[i]?.Value?.ToString();
                                 break;
 
                             case "ProductInstanceUri":
-                                aSSet.ProductInstanceUri = results[i]?.Value?.ToString();
+                                asset.ProductInstanceUri = results[i]?.Value?.ToString();
                                 break;
 
                             case "SerialNumber":
-                                aSSet.SerialNumber = results[i]?.Value?.ToString();
+                                asset.SerialNumber = results[i]?.Value?.ToString();
                                 break;
 
                             case "SoftwareRevision":
-                                aSSet.SoftwareRevision = results[i]?.Value?.ToString();
+                                asset.SoftwareRevision = results[i]?.Value?.ToString();
                                 break;
 
                             default:
@@ -2073,7 +2073,7 @@ namespace FAST.UI.Communication.OPCUA
                 i++;
             }
 
-            m_lastFilledAsset = aSSet;
+            m_lastFilledAsset = asset;
         }
 
         // Write Operations    
