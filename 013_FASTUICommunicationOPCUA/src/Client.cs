@@ -1978,7 +1978,7 @@ namespace FAST.UI.Communication.OPCUA
                 string assetName = "";
                 // Attribute 2 is NodeClass. Entries read with NodeClass are asset nodes, and each
                 // one becomes the current asset for the value entries that follow it.
-                if (nodesToRead[i].AttributeId == 2)
+                if (nodesToRead[i].AttributeId == Attributes.NodeClass)
                 {
                     assetName = nodesToRead[i].UserData.ToString();
                     ii = i;
@@ -1994,7 +1994,7 @@ namespace FAST.UI.Communication.OPCUA
                 // Attribute 13 is Value. These entries are property nodes, and they are written
                 // into the most recently found asset, so a property must sort after its asset node
                 // in the NodeId order.
-                if (nodesToRead[i].AttributeId == 13)
+                if (nodesToRead[i].AttributeId == Attributes.Value)
                 {
                     // Property entries that come before any asset was found, or whose asset lookup
                     // returned null, are skipped.
