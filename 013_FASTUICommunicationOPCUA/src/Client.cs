@@ -3550,8 +3550,7 @@ namespace FAST.UI.Communication.OPCUA
 
                 if (result?.Count > 0)
                 {
-                    Variant test = result[0];
-                    return test.ToUInt32();
+                    return result[0].ToUInt32();
                 }
                 else
                 {
@@ -3617,8 +3616,7 @@ namespace FAST.UI.Communication.OPCUA
 
                 if (result?.Count > 0)
                 {
-                    Variant test = result[0];
-                    return test.ToUInt64();
+                    return result[0].ToUInt64();
                 }
                 else
                 {
