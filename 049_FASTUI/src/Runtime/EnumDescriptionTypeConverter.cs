@@ -5,7 +5,7 @@ using System.Globalization;
 namespace FAST.UI.Runtime;
 
 // Repeat of FAST.UI.Runtime.EnumDescriptionTypeConverter, which is built from 035 (FAST.UI.Runtime);
-// moved out of EnumDescriptionTypeConverter.cs so that this copy stays out of the build.
+// moved out of E_LEMTEXTREFID_TYPE.cs so that this copy stays out of the build.
 
 /// <summary>
 /// Converter to convert enums to friendly strings.
