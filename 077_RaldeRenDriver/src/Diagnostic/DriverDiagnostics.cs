@@ -216,18 +216,18 @@ namespace RaldeRen.Driver.Diagnostic
 
                     // The argument array is reused on each pass, which works because string.Format
                     // consumes it before the next pass.
-                    object[] obj1 = new object[7];
+                    object[] activeItemFormatArgs = new object[7];
                     foreach (int item in readItems)
                     {
                         Item serverItem = this.Driver.ServerItems[item];
-                        obj1[0] = serverItem.VarNameFullStruct;
-                        obj1[1] = serverItem.AccessDiagnostics.CountRead;
-                        obj1[2] = serverItem.AccessDiagnostics.ReadPositive;
-                        obj1[3] = serverItem.AccessDiagnostics.ReadNegative;
-                        obj1[4] = serverItem.AccessDiagnostics.WriteCounter;
-                        obj1[5] = serverItem.AccessDiagnostics.WritePositive;
-                        obj1[6] = serverItem.AccessDiagnostics.WriteNegative;
-                        text = string.Format("{0} Read: {1} Pos: {2} Neg: {3} Write: {4} Pos: {5} Neg: {6}", obj1);
+                        activeItemFormatArgs[0] = serverItem.VarNameFullStruct;
+                        activeItemFormatArgs[1] = serverItem.AccessDiagnostics.CountRead;
+                        activeItemFormatArgs[2] = serverItem.AccessDiagnostics.ReadPositive;
+                        activeItemFormatArgs[3] = serverItem.AccessDiagnostics.ReadNegative;
+                        activeItemFormatArgs[4] = serverItem.AccessDiagnostics.WriteCounter;
+                        activeItemFormatArgs[5] = serverItem.AccessDiagnostics.WritePositive;
+                        activeItemFormatArgs[6] = serverItem.AccessDiagnostics.WriteNegative;
+                        text = string.Format("{0} Read: {1} Pos: {2} Neg: {3} Write: {4} Pos: {5} Neg: {6}", activeItemFormatArgs);
                         this.LogMessage(EventCategory.HighLevelInformation, "Driver.Global.BlancText", text);
                     }
 
@@ -248,18 +248,18 @@ namespace RaldeRen.Driver.Diagnostic
                     text = "Items listed: " + readItems.Length + " from group: " + groupName;
                     this.LogMessage(EventCategory.HighLevelInformation, "Driver.Global.BlancText", text);
 
-                    object[] obj2 = new object[7];
+                    object[] lastValueFormatArgs = new object[7];
                     foreach (int item in readItems)
                     {
                         Item serverItem = this.Driver.ServerItems[item];
-                        obj2[0] = serverItem.VarNameFullStruct;
-                        obj2[1] = serverItem.AccessDiagnostics.CountRead;
-                        obj2[2] = serverItem.AccessDiagnostics.ReadPositive;
-                        obj2[3] = serverItem.AccessDiagnostics.ReadNegative;
-                        obj2[4] = serverItem.AccessDiagnostics.WriteCounter;
-                        obj2[5] = serverItem.AccessDiagnostics.WritePositive;
-                        obj2[6] = serverItem.AccessDiagnostics.WriteNegative;
-                        text = string.Format("{0} Read: {1} Pos: {2} Neg: {3} Write: {4} Pos: {5} Neg: {6}", obj2);
+                        lastValueFormatArgs[0] = serverItem.VarNameFullStruct;
+                        lastValueFormatArgs[1] = serverItem.AccessDiagnostics.CountRead;
+                        lastValueFormatArgs[2] = serverItem.AccessDiagnostics.ReadPositive;
+                        lastValueFormatArgs[3] = serverItem.AccessDiagnostics.ReadNegative;
+                        lastValueFormatArgs[4] = serverItem.AccessDiagnostics.WriteCounter;
+                        lastValueFormatArgs[5] = serverItem.AccessDiagnostics.WritePositive;
+                        lastValueFormatArgs[6] = serverItem.AccessDiagnostics.WriteNegative;
+                        text = string.Format("{0} Read: {1} Pos: {2} Neg: {3} Write: {4} Pos: {5} Neg: {6}", lastValueFormatArgs);
                         this.LogMessage(EventCategory.HighLevelInformation, "Driver.Global.BlancText", text);
                     }
 

@@ -342,7 +342,7 @@ namespace RaldeRen.Driver.Protocol
 		public bool BuildCommunicationBlocks()
 		{
 			BlockItemManager blockItemManager = new BlockItemManager(this);
-			bool flag = false;
+			bool hasBlockItems = false;
 			lock (comGroups)
 			{
 				newCycle = true;
@@ -362,11 +362,11 @@ namespace RaldeRen.Driver.Protocol
 						if (item.ItemType == ItemType.SingleBaseItem || item.ItemType == ItemType.StructRootElement)
 						{
 							blockItemManager.AddItem(item);
-							flag = true;
+							hasBlockItems = true;
 						}
 					}
 				}
-				if (!flag)
+				if (!hasBlockItems)
 				{
 					// With no active block items, the base rate is set to 250.
 					base.BaseUpdateRate = 250;

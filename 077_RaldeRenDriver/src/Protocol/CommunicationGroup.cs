@@ -31,10 +31,10 @@ namespace RaldeRen.Driver.Protocol
 
 		public bool Time2Read(long currentTime)
 		{
-			long num = currentTime - startTime;
+			long elapsed = currentTime - startTime;
 			// A time that goes backwards counts as due and restarts timing. The first call after
 			// construction returns true whenever currentTime is above the update rate.
-			if (num > UpdateRate || num < 0)
+			if (elapsed > UpdateRate || elapsed < 0)
 			{
 				startTime = currentTime;
 				return true;
