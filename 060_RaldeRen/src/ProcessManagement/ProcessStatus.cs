@@ -73,9 +73,9 @@ namespace RaldeRen.ProcessManagement
                 // Every code not listed here counts as a normal exit. CheckStatusAsync restarts
                 // after Exited and restarts after UserLoggedOff only when both of its restart
                 // conditions hold.
-                case -1073741205: // Terminate user --> request by OS/user
-                case 42:
-                case 1073807364: // CTRL-Event --> terminate caused from user
+                case ProcessExitCode.STATUS_DLL_INIT_FAILED_LOGOFF: // Terminate user --> request by OS/user
+                case ProcessExitCode.UserSessionLogOff:
+                case ProcessExitCode.DBG_TERMINATE_PROCESS: // CTRL-Event --> terminate caused from user
                     return ProcessStatus.UserLoggedOff;
                 default:
                     return ProcessStatus.Exited;
