@@ -209,7 +209,7 @@ namespace RaldeRen.ServerManager.Controlling
         public Task ConnectAsync(string hostname)
         {
             // Uses the configured local TCP port, or 7100 when none is set.
-            return ConnectAsync(hostname, CommunicationSettings.Default.LocalTcpPort ?? 7100);
+            return ConnectAsync(hostname, CommunicationSettings.Default.LocalTcpPort ?? Constants.DefaultTcpPort);
         }
 
         public Task ConnectAsync(string hostname, int port)
