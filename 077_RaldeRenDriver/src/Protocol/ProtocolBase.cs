@@ -51,7 +51,7 @@ namespace RaldeRen.Driver.Protocol
         protected ProtocolBase(Logger logger)
         {
             this.logger = logger;
-            this.UpdateTimeOverrunCounter = 10;
+            this.UpdateTimeOverrunCounter = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
             this.MinThreadSleepTime = 2;
 
             this.itemList = new List<Item>();
@@ -239,16 +239,16 @@ namespace RaldeRen.Driver.Protocol
                         {
                             // Any cycle that stays within the update rate resets the overrun
                             // budget to 10, so only consecutive overruns count towards the notice.
-                            timeOverrunCounter = 10;
+                            timeOverrunCounter = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
                             // Sleeps for the rest of the cycle but never less than 2 ms, e.g. rate
                             // 1000 and 997 ms used gives 2 ms instead of 3.
-                            Thread.Sleep(this.BaseUpdateRate - calcSleepTime <= 2 ? 2 : this.BaseUpdateRate - calcSleepTime);
+                            Thread.Sleep(this.BaseUpdateRate - calcSleepTime <= DriverConstants.MIN_THREAD_SLEEPTIME ? DriverConstants.MIN_THREAD_SLEEPTIME : this.BaseUpdateRate - calcSleepTime);
                         }
                         else
                         {
                             // On overrun the thread still yields 2 ms so the loop never spins
                             // without pause.
-                            Thread.Sleep(2);
+                            Thread.Sleep(DriverConstants.MIN_THREAD_SLEEPTIME);
 
                             if (timeOverrunCounterEnabled)
                             {
@@ -261,7 +261,7 @@ namespace RaldeRen.Driver.Protocol
                             if (timeOverrunCounterEnabled && timeOverrunCounter < 0)
                             {
                                 timeOverrunCounterEnabled = false;
-                                timeOverrunCounter = 10;
+                                timeOverrunCounter = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
                                 logger.LogMessage(EventCategory.Notice, "Driver.Global.UpdateTimeOverrun", calcSleepTime - BaseUpdateRate);
                             }
                         }

@@ -52,7 +52,7 @@ namespace RaldeRen.Driver.Protocol
             this.logger = logger;
             // Overrun threshold for the first warning; the worker takes a copy once at start, so
             // later changes have no effect on a running thread.
-            UpdateTimeOverrunCounter = 10;
+            UpdateTimeOverrunCounter = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
             MinThreadSleepTime = 2;
 
             itemList = new List<Item>();
@@ -194,17 +194,17 @@ namespace RaldeRen.Driver.Protocol
                             break;
                         if (horizon < BaseUpdateRate)
                         {
-                            timeout = 10;
+                            timeout = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
 
                             // Sleeps for the rest of the cycle, at least 2 ms. Example: rate 1000,
                             // work 300 ms, sleep 700; work 999 ms, sleep 2.
-                            Thread.Sleep(BaseUpdateRate - horizon <= 2 ? 2 : BaseUpdateRate - horizon);
+                            Thread.Sleep(BaseUpdateRate - horizon <= DriverConstants.MIN_THREAD_SLEEPTIME ? DriverConstants.MIN_THREAD_SLEEPTIME : BaseUpdateRate - horizon);
                         }
                         else
                         {
                             // Overrun: only a short yield, so the next cycle starts almost at
                             // once.
-                            Thread.Sleep(2);
+                            Thread.Sleep(DriverConstants.MIN_THREAD_SLEEPTIME);
 
                             timeout--;
 
@@ -214,7 +214,7 @@ namespace RaldeRen.Driver.Protocol
                             if (debounce && timeout < 0)
                             {
                                 debounce = false;
-                                timeout = 10;
+                                timeout = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
                                 // The logged value is how many milliseconds the cycle ran past
                                 // BaseUpdateRate.
                                 logger.LogMessage(EventCategory.Information, "Driver.Global.UpdateTimeOverrun", horizon - BaseUpdateRate);
