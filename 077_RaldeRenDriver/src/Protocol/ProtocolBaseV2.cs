@@ -154,24 +154,24 @@ namespace RaldeRen.Driver.Protocol
         /// </summary>
         private void PHsUpdateThread()
         {
-            var horizon = 0;
+            var calcSleepTime = 0;
 
-            var debounce = true;
+            var timeOverrunCounterEnabled = true;
 
             // static counter for exceeded updates
-            var timeout = UpdateTimeOverrunCounter;
+            var timeOverrunCounter = UpdateTimeOverrunCounter;
 
             while (ThreadAlive)
             {
                 // TickCount wraps after about 24.9 days. The subtraction below still gives the
                 // right elapsed time across a wrap, because int arithmetic wraps the same way.
-                var baseMs = Environment.TickCount;
+                var startTime = Environment.TickCount;
                 try
                 {
                     if (CommunicationStarted)
                     {
                         if (!SkipAllCyclicReadJobs)
-                            OnCyclicUpdate(baseMs);
+                            OnCyclicUpdate(startTime);
 
                         try
                         {
@@ -180,25 +180,25 @@ namespace RaldeRen.Driver.Protocol
                             CopyAsyncJobs();
                             ExecuteAsyncJobs();
                         }
-                        catch (Exception eh1)
+                        catch (Exception exception)
                         {
-                            logger.LogMessage(EventCategory.Exception, "Driver.Global.HandleAsynJobs", eh1.Message);
+                            logger.LogMessage(EventCategory.Exception, "Driver.Global.HandleAsynJobs", exception.Message);
                         }
                     }
 
                     try
                     {
-                        horizon = Environment.TickCount - baseMs;
+                        calcSleepTime = Environment.TickCount - startTime;
                         // Checked again after the work so shutdown does not wait out a full sleep.
                         if (!ThreadAlive)
                             break;
-                        if (horizon < BaseUpdateRate)
+                        if (calcSleepTime < BaseUpdateRate)
                         {
-                            timeout = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
+                            timeOverrunCounter = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
 
                             // Sleeps for the rest of the cycle, at least 2 ms. Example: rate 1000,
                             // work 300 ms, sleep 700; work 999 ms, sleep 2.
-                            Thread.Sleep(BaseUpdateRate - horizon <= DriverConstants.MIN_THREAD_SLEEPTIME ? DriverConstants.MIN_THREAD_SLEEPTIME : BaseUpdateRate - horizon);
+                            Thread.Sleep(BaseUpdateRate - calcSleepTime <= DriverConstants.MIN_THREAD_SLEEPTIME ? DriverConstants.MIN_THREAD_SLEEPTIME : BaseUpdateRate - calcSleepTime);
                         }
                         else
                         {
@@ -206,29 +206,29 @@ namespace RaldeRen.Driver.Protocol
                             // once.
                             Thread.Sleep(DriverConstants.MIN_THREAD_SLEEPTIME);
 
-                            timeout--;
+                            timeOverrunCounter--;
 
                             // The overrun message is logged once for the life of the thread; it
-                            // needs about 11 overrun cycles in a row, and after that debounce
+                            // needs about 11 overrun cycles in a row, and after that timeOverrunCounterEnabled
                             // stays false.
-                            if (debounce && timeout < 0)
+                            if (timeOverrunCounterEnabled && timeOverrunCounter < 0)
                             {
-                                debounce = false;
-                                timeout = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
+                                timeOverrunCounterEnabled = false;
+                                timeOverrunCounter = DriverConstants.UPDATETIME_OVERRUN_COUNTER;
                                 // The logged value is how many milliseconds the cycle ran past
                                 // BaseUpdateRate.
-                                logger.LogMessage(EventCategory.Information, "Driver.Global.UpdateTimeOverrun", horizon - BaseUpdateRate);
+                                logger.LogMessage(EventCategory.Information, "Driver.Global.UpdateTimeOverrun", calcSleepTime - BaseUpdateRate);
                             }
                         }
                     }
-                    catch (Exception eh1)
+                    catch (Exception exception)
                     {
-                        logger.LogMessage(EventCategory.Exception, "Driver.Global.UpdateThreadTimeHandlingEX", eh1.Message);
+                        logger.LogMessage(EventCategory.Exception, "Driver.Global.UpdateThreadTimeHandlingEX", exception.Message);
                     }
                 }
-                catch (Exception eh2)
+                catch (Exception exception)
                 {
-                    logger.LogMessage(EventCategory.ProgramError, "Driver.Global.ThreadCommElements", eh2.Message);
+                    logger.LogMessage(EventCategory.ProgramError, "Driver.Global.ThreadCommElements", exception.Message);
                 }
             }
         }
@@ -248,9 +248,9 @@ namespace RaldeRen.Driver.Protocol
                     asyncJobList.Clear();
                 }
             }
-            catch (Exception eh2)
+            catch (Exception exception)
             {
-                logger.LogMessage(EventCategory.Exception, "Driver.Global.ThreadCopyAsyncJobs", eh2.Message);
+                logger.LogMessage(EventCategory.Exception, "Driver.Global.ThreadCopyAsyncJobs", exception.Message);
             }
         }
 
@@ -278,9 +278,9 @@ namespace RaldeRen.Driver.Protocol
                         InternalWriteItem(writeJob.Item, readJob.ArrayIndex, writeJob.Bit, writeJob.TransactionID, writeJob.Value);
                     }
                 }
-                catch (Exception eh2)
+                catch (Exception exception)
                 {
-                    logger.LogMessage(EventCategory.Exception, "Driver.Global.ThreadAsyncJobs", eh2.Message);
+                    logger.LogMessage(EventCategory.Exception, "Driver.Global.ThreadAsyncJobs", exception.Message);
                 }
                 finally // exit lock also when an exception occures
                 {
