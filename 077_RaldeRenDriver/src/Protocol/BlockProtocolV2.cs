@@ -212,7 +212,7 @@ namespace RaldeRen.Driver.Protocol
 				{
 					try
 					{
-						OPCQuality oPCQuality = new OPCQuality(0);
+						OPCQuality quality = new OPCQuality(0);
 						ReadWriteLockEnter();
 						MultiCommunicationElement multiCommunicationElement;
 						multiCommunicationElement = (communicationElement as MultiCommunicationElement);
@@ -228,13 +228,13 @@ namespace RaldeRen.Driver.Protocol
 							foreach (BlockCommunicationElement subElement in multiCommunicationElement.SubElements)
 							{
 								stopwatch.Start();
-								oPCQuality = OnReadCommunicationElementAsync(subElement);
+								quality = OnReadCommunicationElementAsync(subElement);
 								multiCommunicationElement.ReadDuration += (subElement.ReadDuration = stopwatch.ElapsedMilliseconds);
 								stopwatch.Reset();
 								// Quality 192 is the only value accepted as success here. The
 								// first failing sub-read stops the loop, so the joined buffer
 								// holds only the sub-blocks read before it.
-								if ((int)oPCQuality.Data != 192)
+								if ((int)quality.Data != 192)
 								{
 									logger.LogMessage(EventCategory.Warning, "Driver.Global.BlockCommunicationElement", multiCommunicationElement.Item, subElement.AccessInfo);
 									break;
@@ -252,7 +252,7 @@ namespace RaldeRen.Driver.Protocol
 						{
 							blockCommunicationElement = (BlockCommunicationElement)communicationElement;
 							stopwatch.Start();
-							oPCQuality = OnReadCommunicationElementAsync(blockCommunicationElement);
+							quality = OnReadCommunicationElementAsync(blockCommunicationElement);
 							blockCommunicationElement.ReadDuration = stopwatch.ElapsedMilliseconds;
 							stopwatch.Reset();
 						}
@@ -264,7 +264,7 @@ namespace RaldeRen.Driver.Protocol
 								object[] structureFromRawData = GetStructureFromRawData(blockCommunicationElement, structure);
 								ChangeDataStructEventArgs changeDataStructEventArgs = new ChangeDataStructEventArgs();
 								changeDataStructEventArgs.Structure = structure;
-								changeDataStructEventArgs.Quality = oPCQuality;
+								changeDataStructEventArgs.Quality = quality;
 								changeDataStructEventArgs.Values = structureFromRawData;
 								changeDataStructEventArgs.Timestamp = blockCommunicationElement.Timestamp;
 								OnCyclicReadStructResult(changeDataStructEventArgs);
@@ -293,11 +293,11 @@ namespace RaldeRen.Driver.Protocol
 								}
 								ChangeDataResultEventArgs changeDataResultEventArgs = new ChangeDataResultEventArgs();
 								changeDataResultEventArgs.Item = item;
-								changeDataResultEventArgs.Quality = oPCQuality;
+								changeDataResultEventArgs.Quality = quality;
 								changeDataResultEventArgs.Value = value;
 								changeDataResultEventArgs.Timestamp = blockCommunicationElement.Timestamp;
 								OnCyclicReadResult(changeDataResultEventArgs);
-								item.UpdateStatistics(ReadWriteType.Read, oPCQuality.Data, value, blockCommunicationElement.ReadDuration);
+								item.UpdateStatistics(ReadWriteType.Read, quality.Data, value, blockCommunicationElement.ReadDuration);
 							}
 						}
 					}
