@@ -212,7 +212,7 @@ namespace RaldeRen.Driver.Protocol
 				{
 					try
 					{
-						OPCQuality quality = new OPCQuality(0);
+						OPCQuality quality = new OPCQuality(OPCQualities.Bad);
 						ReadWriteLockEnter();
 						MultiCommunicationElement multiCommunicationElement;
 						multiCommunicationElement = (communicationElement as MultiCommunicationElement);
@@ -234,7 +234,7 @@ namespace RaldeRen.Driver.Protocol
 								// Quality 192 is the only value accepted as success here. The
 								// first failing sub-read stops the loop, so the joined buffer
 								// holds only the sub-blocks read before it.
-								if ((int)quality.Data != 192)
+								if ((int)quality.Data != OPCQualities.Good)
 								{
 									logger.LogMessage(EventCategory.Warning, "Driver.Global.BlockCommunicationElement", multiCommunicationElement.Item, subElement.AccessInfo);
 									break;
