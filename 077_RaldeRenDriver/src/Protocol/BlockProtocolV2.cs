@@ -104,12 +104,12 @@ namespace RaldeRen.Driver.Protocol
 
 		private object GetValueFromRawData(BlockCommunicationElement communicationElement, Item item)
 		{
-			BlockItemInfoBase blockItemInfoBase = (BlockItemInfoBase)item.ItemInfo;
-			BlockItemInfoBase blockItemInfoBase2 = (BlockItemInfoBase)communicationElement.ItemInformationBlock;
+			BlockItemInfoBase blockItemInfo = (BlockItemInfoBase)item.ItemInfo;
+			BlockItemInfoBase blockItemInfoCE = (BlockItemInfoBase)communicationElement.ItemInformationBlock;
 			// The item's offset is taken relative to the block start, because DataBlock holds only
 			// the bytes read for this element. Example: item at byte 14 in a block starting at
 			// byte 10 reads from offset 4.
-			int startOffset = blockItemInfoBase.StartByte - blockItemInfoBase2.StartByte;
+			int startOffset = blockItemInfo.StartByte - blockItemInfoCE.StartByte;
 			return ByteblockToValue(item, communicationElement.DataBlock, startOffset);
 		}
 
@@ -119,50 +119,50 @@ namespace RaldeRen.Driver.Protocol
 		/// </summary>
 		private object[] GetStructureFromRawData(BlockCommunicationElement communicationElement, Structure structure)
 		{
-			List<object> list = new List<object>();
+			List<object> values = new List<object>();
 			foreach (Item member in structure.Members)
 			{
 				Structure memberStructure = member as Structure;
 				if (memberStructure != null)
 				{
-					list.AddRange(GetStructureFromRawData(communicationElement, memberStructure));
+					values.AddRange(GetStructureFromRawData(communicationElement, memberStructure));
 					continue;
 				}
 				object valueFromRawData = GetValueFromRawData(communicationElement, member);
-				list.Add(valueFromRawData);
+				values.Add(valueFromRawData);
 			}
-			return list.ToArray();
+			return values.ToArray();
 		}
 
 		private void PutValueToRawData(BlockCommunicationElement communicationElement, Item item, object value, int arrayIndex, int bit)
 		{
-			BlockItemInfoBase blockItemInfoBase = (BlockItemInfoBase)item.ItemInfo;
-			int startOffset = blockItemInfoBase.StartByte - ((BlockItemInfoBase)communicationElement.ItemInformationBlock).StartByte;
-			byte[] array = ValueToByteblock(item, value, arrayIndex, bit);
+			BlockItemInfoBase blockItemInfo = (BlockItemInfoBase)item.ItemInfo;
+			int startOffset = blockItemInfo.StartByte - ((BlockItemInfoBase)communicationElement.ItemInformationBlock).StartByte;
+			byte[] bytes = ValueToByteblock(item, value, arrayIndex, bit);
 			communicationElement.ArrayIndex = arrayIndex;
 			communicationElement.BitNumber = bit;
 			// A fresh element has no DataBlock. A value that has no byte form is kept in
 			// DataValue, otherwise the encoded bytes become the block.
 			if (communicationElement.DataBlock == null)
 			{
-				if (array == null)
+				if (bytes == null)
 				{
 					communicationElement.DataValue = value;
 				}
 				else
 				{
-					communicationElement.DataBlock = array;
+					communicationElement.DataBlock = bytes;
 				}
 			}
 			else
 			{
-				array.CopyTo(communicationElement.DataBlock, startOffset);
+				bytes.CopyTo(communicationElement.DataBlock, startOffset);
 			}
 		}
 
-		private void PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] value)
+		private void PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] values)
 		{
-			PutStructureToRawData(communicationElement, structure, value, 0);
+			PutStructureToRawData(communicationElement, structure, values, 0);
 		}
 
 		/// <summary>
@@ -170,17 +170,17 @@ namespace RaldeRen.Driver.Protocol
 		/// nested structure continues in the same array from the current index. Returns the index
 		/// reached, where the next member's value starts.
 		/// </summary>
-		private int PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] value, int valueIndex)
+		private int PutStructureToRawData(BlockCommunicationElement communicationElement, Structure structure, object[] values, int valueIndex)
 		{
 			foreach (Item member in structure.Members)
 			{
 				Structure memberStructure = member as Structure;
 				if (memberStructure != null)
 				{
-					valueIndex = PutStructureToRawData(communicationElement, memberStructure, value, valueIndex);
+					valueIndex = PutStructureToRawData(communicationElement, memberStructure, values, valueIndex);
 					continue;
 				}
-				PutValueToRawData(communicationElement, member, value[valueIndex], -1, -1);
+				PutValueToRawData(communicationElement, member, values[valueIndex], -1, -1);
 				valueIndex++;
 			}
 			return valueIndex;
