@@ -128,8 +128,7 @@ namespace RaldeRen.Driver.Protocol
 					values.AddRange(GetStructureFromRawData(communicationElement, memberStructure));
 					continue;
 				}
-				object valueFromRawData = GetValueFromRawData(communicationElement, member);
-				values.Add(valueFromRawData);
+				values.Add(GetValueFromRawData(communicationElement, member));
 			}
 			return values.ToArray();
 		}
