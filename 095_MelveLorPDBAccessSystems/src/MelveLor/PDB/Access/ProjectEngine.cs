@@ -121,8 +121,7 @@ namespace MelveLor.PDB.Access
                 return DBNull.Value;
             }
 
-            var x = SetPlugInSourceProjectsProjectName((string)projectName);
-            return x;
+            return SetPlugInSourceProjectsProjectName((string)projectName);
         }
 
         private EditorTable EditorTableSourceProjects;
