@@ -516,7 +516,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 {
                     // Only value-type tables have a ResetMode column, so bit-block types always
                     // store 0 there.
-                    alarmType[TalaTypesColumns.ResetMode] = (int)0;
+                    alarmType[TalaTypesColumns.ResetMode] = 0;
                 }
 
                 if (definitionGroup != null)

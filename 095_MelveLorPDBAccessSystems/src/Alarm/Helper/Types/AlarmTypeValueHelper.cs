@@ -79,7 +79,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 talaMessageClassesAll = alarmSystemHelper.AlarmSystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TalaMessageClasses>();
                 // This is the class named exactly "Alarm". It is null when the table is missing or
                 // has no row with that name, and then every later fallback to it is null too.
-                defaultAlarmcClass = talaMessageClassesAll?.Rows.FirstOrDefault(row => (string)(object)row[TalaMessageClassesColumns.Name] == "Alarm");
+                defaultAlarmcClass = talaMessageClassesAll?.Rows.FirstOrDefault(row => (string)row[TalaMessageClassesColumns.Name] == "Alarm");
                 talaTypeValuesAll = alarmSystemHelper.AlarmSystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TalaTypeValues>();
                 tidxGroupsAll = alarmSystemHelper.AlarmSystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TidxGroups>();
                 tidxTextsAll = alarmSystemHelper.AlarmSystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TidxTexts>();
@@ -273,7 +273,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                 Row<TidxTextsColumns> infoText = Global.GetText(alarmTypeValue.ParentRows);
                 // The text is rewritten only when the name actually changes. Other edits leave an
                 // existing text key untouched.
-                if ((string)(object)alarmTypeValue[TalaTypeValuesColumns.Name] != (string)dataRowInfo.GetValue(ConstDataRowInfoNames.Name, string.Empty))
+                if ((string)alarmTypeValue[TalaTypeValuesColumns.Name] != (string)dataRowInfo.GetValue(ConstDataRowInfoNames.Name, string.Empty))
                 {
                     alarmTypeValue[TalaTypeValuesColumns.Name] = dataRowInfo.GetValue(ConstDataRowInfoNames.Name, string.Empty);
                     if (infoText != null)
@@ -327,7 +327,7 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.Types
                     // The class is matched by comparing its Id with the entry's ClassID. Only
                     // message-class rows among the parents are considered. When none matches, the
                     // "Alarm" default is used.
-                    messageClass = dataList.FirstOrDefault(x => (int)(object)x[TalaMessageClassesColumns.ID] == (int)(object)alarmTypeValue[TalaTypeValuesColumns.ClassID]);
+                    messageClass = dataList.FirstOrDefault(x => (int)x[TalaMessageClassesColumns.ID] == (int)alarmTypeValue[TalaTypeValuesColumns.ClassID]);
                 }
                 return messageClass ?? defaultAlarmcClass;
             }

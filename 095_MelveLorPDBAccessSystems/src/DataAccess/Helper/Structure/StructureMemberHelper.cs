@@ -158,14 +158,14 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Structure
                 editorTable.Columns.Add("DataType", 2, false);
                 // Hidden column. Zero means a plain data type, and any other value is the ID of
                 // the structure used as the type.
-                editorTable.Columns.Add("StructID", (int)0, false);
+                editorTable.Columns.Add("StructID", 0, false);
                 editorTable.Columns.Add("FieldSize", 0, false);
                 editorTable.Columns.Add("DefaultVal", string.Empty, false);
                 editorTable.Columns.Add("MaxVal", 0.0, false);
                 editorTable.Columns.Add("MinVal", 0.0, false);
                 editorTable.Columns.Add("MaxValItem", string.Empty, false);
                 editorTable.Columns.Add("MinValItem", string.Empty, false);
-                editorTable.Columns.Add("Options", (int)0, false);
+                editorTable.Columns.Add("Options", 0, false);
                 editorTable.Columns.Add("OrderNum", (float)0.0, false);
                 editorTable.Columns.Add("UnitClassIDDisplayDependent", 0, false);
                 editorTable.Columns.Add("UnitClassIDItemDependent", 0, false);

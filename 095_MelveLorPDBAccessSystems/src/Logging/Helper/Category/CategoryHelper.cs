@@ -401,8 +401,8 @@ namespace MelveLor.PDB.Access.Systems.Logging.Helper.Category
                 // each added before the relationships are set, and the editor row is bound to the
                 // category last.
                 _CategoryRow category = tlogCategories.NewRow();
-                category       [_CategoryColumns.CatID]            = (object)GetNewCatID();
-                category       [_CategoryColumns.PlugInOptions]    = (object)0;
+                category       [_CategoryColumns.CatID]            = GetNewCatID();
+                category       [_CategoryColumns.PlugInOptions]    = 0;
                 tlogCategories.AddRow(category);
 
                 // The parent group is looked up once per new category by the id cached in the

@@ -35,8 +35,8 @@ namespace MelveLor.PDB.Access
             // The root key must stay unique across systems; other code can find the root by this
             // constant.
             _systemRoot = new RootNode(this.SystemType, _resTexts.GetText("MainNode"), ROOTNODE_KEY);
-            _systemRoot.Symbol = (string)@"LoggingSystem closed";
-            _systemRoot.SymbolSelected = (string)@"LoggingSystem open";
+            _systemRoot.Symbol = @"LoggingSystem closed";
+            _systemRoot.SymbolSelected = @"LoggingSystem open";
 
             // Read once here; later changes to the global setting are not seen by this instance.
             _meyerFlag = MelveLor.Development.Services.Settings.GlobalSettings.GetValue<bool>("Development/LanguageSystem", "SystemTextsEditable", false, true);

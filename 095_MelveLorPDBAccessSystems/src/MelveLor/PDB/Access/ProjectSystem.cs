@@ -41,8 +41,8 @@ namespace MelveLor.PDB.Access
             _resTexts = new MelveLor.PDB.Helper.ResourceHelper(@"Resources.Project", this.projectEngine.ProjectInfo.LCID);
 
             _systemRoot = new RootNode(this.SystemType, _resTexts.GetText("MainNode"), ROOTNODE_KEY);
-            _systemRoot.Symbol = (string)@"ProjectConfiguration closed";
-            _systemRoot.SymbolSelected = (string)@"ProjectConfiguration open";
+            _systemRoot.Symbol = @"ProjectConfiguration closed";
+            _systemRoot.SymbolSelected = @"ProjectConfiguration open";
 
             // Created after the root node exists, since the helper is given this system.
             projectSystemHelper = new MelveLor.PDB.Access.Systems.Project.ProjectSystemHelper(this,_resTexts);

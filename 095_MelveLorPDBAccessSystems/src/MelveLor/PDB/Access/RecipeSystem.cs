@@ -33,8 +33,8 @@ namespace MelveLor.PDB.Access
 
             // The root key stays fixed because the helper and other systems find the root by it.
             _systemRoot = new RootNode(this.SystemType, _resTexts.GetText("MainNode"), ROOTNODE_KEY);
-            _systemRoot.Symbol = (string)@"RecipeSystem closed";
-            _systemRoot.SymbolSelected = (string)@"RecipeSystem open";
+            _systemRoot.Symbol = @"RecipeSystem closed";
+            _systemRoot.SymbolSelected = @"RecipeSystem open";
             // Built last so it gets a system whose root and texts are already set.
             recipeSystemHelper = new MelveLor.PDB.Access.Systems.Recipe.RecipeSystemHelper(this, _resTexts);
         }

@@ -34,8 +34,8 @@ namespace MelveLor.PDB.Access
             _resTexts = new MelveLor.PDB.Helper.ResourceHelper(@"Resources.Security", this.projectEngine.ProjectInfo.LCID);
 
             _systemRoot = new RootNode(this.SystemType, _resTexts.GetText("MainNode"), ROOTNODE_KEY);
-            _systemRoot.Symbol = (string)@"UserSystem closed";
-            _systemRoot.SymbolSelected = (string)@"UserSystem open";
+            _systemRoot.Symbol = @"UserSystem closed";
+            _systemRoot.SymbolSelected = @"UserSystem open";
 
             // Created after the root node so the helper can attach nodes to it.
             securitySystemHelper = new MelveLor.PDB.Access.Systems.Security.SecuritySystemHelper(this, _resTexts);

@@ -36,8 +36,8 @@ namespace MelveLor.PDB.Access
             _resTexts = new MelveLor.PDB.Helper.ResourceHelper(@"Resources.Trend", this.projectEngine.ProjectInfo.LCID);
 
             _systemRoot = new RootNode(this.SystemType, _resTexts.GetText("MainNode"), ROOTNODE_KEY);
-            _systemRoot.Symbol = (string)@"TrendSystem closed";
-            _systemRoot.SymbolSelected = (string)@"TrendSystem open";
+            _systemRoot.Symbol = @"TrendSystem closed";
+            _systemRoot.SymbolSelected = @"TrendSystem open";
 
             // Built last so the helper gets a system with root and texts in place.
             trendSystemHelper = new MelveLor.PDB.Access.Systems.Trend.TrendSystemHelper(this, _resTexts);

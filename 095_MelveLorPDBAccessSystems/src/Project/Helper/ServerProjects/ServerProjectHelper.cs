@@ -317,18 +317,18 @@ namespace MelveLor.PDB.Access.Systems.Project.Helper.ServerProjects
             internal override void WriteInObject(Row<TcfgServerProjectsColumns> serverProject, DataRowInfo dataRowInfo, object dummyName)
             {
                 serverProject[TcfgServerProjectsColumns.Name] = (string)dataRowInfo.GetValue("Name", string.Empty);
-                serverProject[TcfgServerProjectsColumns.ConnectionAttempts] = (int)dataRowInfo.GetValue("ConnectionAttempts", (int)1);
+                serverProject[TcfgServerProjectsColumns.ConnectionAttempts] = (int)dataRowInfo.GetValue("ConnectionAttempts", 1);
                 serverProject[TcfgServerProjectsColumns.ConnectionTimeout] = (int)dataRowInfo.GetValue("ConnectionTimeout", 60);
                 serverProject[TcfgServerProjectsColumns.ConnectSlaveAtStartUp] = (bool)dataRowInfo.GetValue("ConnectSlaveAtStartUp", false);
-                serverProject[TcfgServerProjectsColumns.MaxReconnect] = (int)dataRowInfo.GetValue("MaxReconnect", (int)3);
-                serverProject[TcfgServerProjectsColumns.RPCTimeOut] = (int)dataRowInfo.GetValue("RPCTimeOut", (int)20);
+                serverProject[TcfgServerProjectsColumns.MaxReconnect] = (int)dataRowInfo.GetValue("MaxReconnect", 3);
+                serverProject[TcfgServerProjectsColumns.RPCTimeOut] = (int)dataRowInfo.GetValue("RPCTimeOut", 20);
                 serverProject[TcfgServerProjectsColumns.ServerComputerName] = (string)dataRowInfo.GetValue("ServerComputerName", string.Empty);
-                serverProject[TcfgServerProjectsColumns.ServerPort] = (int)dataRowInfo.GetValue("ServerPort", (int)7100);
+                serverProject[TcfgServerProjectsColumns.ServerPort] = (int)dataRowInfo.GetValue("ServerPort", 7100);
                 serverProject[TcfgServerProjectsColumns.ServerProject] = (string)dataRowInfo.GetValue("ServerProject", string.Empty);
                 serverProject[TcfgServerProjectsColumns.SlaveComputerName] = (string)dataRowInfo.GetValue("SlaveComputerName", string.Empty);
-                serverProject[TcfgServerProjectsColumns.SlaveConnectDelay] = (int)dataRowInfo.GetValue("SlaveConnectDelay", (int)500);
-                serverProject[TcfgServerProjectsColumns.SlaveServerPort] = (int)dataRowInfo.GetValue("SlaveServerPort", (int)7100);
-                serverProject[TcfgServerProjectsColumns.VariableInitializationDelay] = (int)dataRowInfo.GetValue("VariableInitializationDelay", (int)5000);
+                serverProject[TcfgServerProjectsColumns.SlaveConnectDelay] = (int)dataRowInfo.GetValue("SlaveConnectDelay", 500);
+                serverProject[TcfgServerProjectsColumns.SlaveServerPort] = (int)dataRowInfo.GetValue("SlaveServerPort", 7100);
+                serverProject[TcfgServerProjectsColumns.VariableInitializationDelay] = (int)dataRowInfo.GetValue("VariableInitializationDelay", 5000);
             }
 
             /// <summary>
