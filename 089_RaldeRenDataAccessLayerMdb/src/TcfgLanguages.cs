@@ -96,9 +96,9 @@ namespace RaldeRen.DataAccessLayerMdb
                 // read.
                 if (table.Value.IsValueCreated)
                 {
-                    foreach (var row2 in table.Value.Value.Rows)
+                    foreach (var tableRow in table.Value.Value.Rows)
                     {
-                        row2.AddDynamicValue("L" + row[TcfgLanguagesColumns.LCID], null);
+                        tableRow.AddDynamicValue("L" + row[TcfgLanguagesColumns.LCID], null);
                     }
                 }
             }

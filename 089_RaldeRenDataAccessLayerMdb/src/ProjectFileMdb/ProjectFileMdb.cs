@@ -931,11 +931,11 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
             });
         }
 
-        private static XElement CustomSerializationStep(object arg1, XElement arg2)
+        private static XElement CustomSerializationStep(object value, XElement element)
         {
-            if (!(arg1 is SerializeRow serializeRow))
+            if (!(value is SerializeRow serializeRow))
             {
-                return arg2;
+                return element;
             }
 
             // The array can keep trailing null entries for the skipped values, and XElement
@@ -953,7 +953,7 @@ namespace RaldeRen.DataAccessLayerMdb.ProjectFileMdb
                     index++;
                 }
             }
-            var node = new XElement(arg2.Name, attributes);
+            var node = new XElement(element.Name, attributes);
             return node;
 
         }
