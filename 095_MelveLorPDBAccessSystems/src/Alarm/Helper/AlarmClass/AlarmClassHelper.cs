@@ -412,8 +412,8 @@ namespace MelveLor.PDB.Access.Systems.Alarm.Helper.AlarmClass
 
                     // Index -1 selects the class's main text, whose infos fill the editor's text
                     // columns.
-                    var text1 = Global.GetSignTextRow( alarmSystemHelper.AlarmSystem.ProjectEngine, alarmClass, -1); 
-                    Global.SetTextInfosToDataRow( alarmSystemHelper.AlarmSystem.ProjectEngine, text1, dataRow);
+                    var mainText = Global.GetSignTextRow( alarmSystemHelper.AlarmSystem.ProjectEngine, alarmClass, -1); 
+                    Global.SetTextInfosToDataRow( alarmSystemHelper.AlarmSystem.ProjectEngine, mainText, dataRow);
 
                     Global.SetSignTextInfosToDataRow( alarmSystemHelper.AlarmSystem.ProjectEngine, alarmClass, dataRow);
                 }

@@ -382,10 +382,10 @@ namespace MelveLor.PDB.Access
                     FreeParametersLanguagesHasChanged = false;
 
                     freeParametersLanguages = new List<Tuple<string, int>>();
-                    var t = projectFileMdb.TableContainer.Tables.GetTable<TcfgLanguages>();
-                    if (t != null)
+                    var languagesTable = projectFileMdb.TableContainer.Tables.GetTable<TcfgLanguages>();
+                    if (languagesTable != null)
                     {
-                        foreach (var row in t.Rows)
+                        foreach (var row in languagesTable.Rows)
                         {
                             var id = (int)row[TcfgLanguagesColumns.LCID];
 
@@ -408,10 +408,10 @@ namespace MelveLor.PDB.Access
                     TextsLanguagesHasChanged = false;
 
                     textsLanguages = new List<Tuple<string, int>>();
-                    var t = projectFileMdb.TableContainer.Tables.GetTable<TcfgLanguages>();
-                    if (t != null)
+                    var languagesTable = projectFileMdb.TableContainer.Tables.GetTable<TcfgLanguages>();
+                    if (languagesTable != null)
                     {
-                        foreach (var row in t.Rows)
+                        foreach (var row in languagesTable.Rows)
                         {
                             var id = (int)row[TcfgLanguagesColumns.LCID];
                             
