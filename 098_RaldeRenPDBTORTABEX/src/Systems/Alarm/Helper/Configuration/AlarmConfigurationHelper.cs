@@ -62,7 +62,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Configuration
         internal void SetParameterFromView(Node viewNode, EditorTable editorTable)
         {
             // Anything other than exactly one row is ignored and nothing is written back.
-            if (editorTable != null && editorTable.Rows.Count == (int)1)
+            if (editorTable != null && editorTable.Rows.Count == 1)
             {
                 // The string names a column handled by the storage helper, passed through as it
                 // stands.
@@ -70,7 +70,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Alarm.Helper.Configuration
 
                 // Writes back only when the single row was changed; an untouched row leaves the
                 // model as it is.
-                if (EditorTableHelper.ModifiedRows.Count == (int)1)
+                if (EditorTableHelper.ModifiedRows.Count == 1)
                 {
                     this.WriteInObject(EditorTableHelper.ModifiedRows[0]);
                 }

@@ -275,7 +275,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.Adaptor
                         definition.Name = (string)dummyName;
                     else if (string.IsNullOrEmpty(definition.Name) || definition.Name != dataRowInfo.Name)
                         definition.Name = (string)dataRowInfo.GetValue(AdaptorItemConsts.Columns.Name, "");
-                    definition.Enabled = (bool)dataRowInfo.GetValue(AdaptorItemConsts.Columns.Enabled, (object)variableAdaptorItemDefaultValues.Enabled);
+                    definition.Enabled = (bool)dataRowInfo.GetValue(AdaptorItemConsts.Columns.Enabled, variableAdaptorItemDefaultValues.Enabled);
                     definition.Comment = (string)dataRowInfo.GetValue(AdaptorItemConsts.Columns.GetCommentName(definition.Parent.Name), "");
                     foreach (DataColumn dataColumn in dataRowInfo.DataRow.Table.Columns)
                         if (dataColumn.ColumnName.StartsWith(AdaptorItemConsts.Columns.GetStateNamePrefix(definition.Parent.Name)) || dataColumn.ColumnName == "DefaultItem")

@@ -103,7 +103,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.DataAccess.Helper.UnitClass
               RaldeRen.ProjectFileModel.Unit unit = new RaldeRen.ProjectFileModel.Unit();
               // The switch id is set before Add because the collection is looked up by switch id;
               // a missing value falls back to 0.
-              unit.SwitchId = (int)dataRowInfo.GetValue("SwitchID", (object)0);
+              unit.SwitchId = (int)dataRowInfo.GetValue("SwitchID", 0);
               definitionParent.Units.Add(unit);
 
               this.WriteInObject(unit, dataRowInfo, null);

@@ -313,7 +313,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.Font
                         else if ((string.IsNullOrEmpty(definition.Name)) ||
                             (definition.Name != dataRowInfo.Name))
                         {
-                            definition.Name = (string)dataRowInfo.Name;
+                            definition.Name = dataRowInfo.Name;
                         }
                         // Each column falls back to the default FontType value when the row gives
                         // none, and the casts expect string, float and bool cell types.

@@ -70,14 +70,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.TextGroup
             if (systemType == SystemTypes.RaldeRen)
             {
                 ProjectFileModel.TextGroup textGroup = GlobalFunctions.GetHierarchicalItemFromViewNode(this.languageSystemHelper.LanguageSystem.DBConnect, viewNode) as ProjectFileModel.TextGroup;
-                editorTableText = (EditorTable)this.groupDefinitionHelper.GetDefinition(viewNode, textGroup);
+                editorTableText = this.groupDefinitionHelper.GetDefinition(viewNode, textGroup);
             }
             else
             { 
                 ProjectFileModel.TextGroup textGroup = new ProjectFileModel.TextGroup();
                 // Get name from viewNode text
                 textGroup.Name = viewNode.Text;
-                editorTableText = (EditorTable)this.groupDefinitionHelper.GetDefinition(viewNode, textGroup);
+                editorTableText = this.groupDefinitionHelper.GetDefinition(viewNode, textGroup);
             }
             if (editorTableText != null)
             {
@@ -114,14 +114,14 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Language.Helper.TextGroup
             {
                 ProjectFileModel.TextGroup textGroup = GlobalFunctions.GetHierarchicalItemFromViewNode(this.languageSystemHelper.LanguageSystem.DBConnect, viewNode) as ProjectFileModel.TextGroup;
                 ProjectFileModel.TextGroupCollection textGroupCollection = textGroup == null ? this.languageSystemHelper.NewPdbLanguageSystem.TextGroups : textGroup.TextGroups;
-                editorTableDef = (EditorTable)this.groupDefinitionHelper.GetDefinitions(viewNode, textGroupCollection);
+                editorTableDef = this.groupDefinitionHelper.GetDefinitions(viewNode, textGroupCollection);
             }
             else
             { 
                 ProjectFileModel.TextGroup textGroup = new ProjectFileModel.TextGroup();
                 // Get name from viewNode text
                 textGroup.Name = viewNode.Text;
-                editorTableDef = (EditorTable)this.groupDefinitionHelper.GetDefinitions(viewNode, textGroup.TextGroups);
+                editorTableDef = this.groupDefinitionHelper.GetDefinitions(viewNode, textGroup.TextGroups);
             }
             if (editorTableDef != null)
             {

@@ -71,7 +71,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.Runtime
 
       // ProjectName is shown for display only. SetParameterEditorTableToProjectFile never reads
       // this column, so editing it does not rename the project.
-      dataRow["ProjectName"] = ((RaldeRen.ProjectFileModel.Internals.ItemDefinitionBase<RaldeRen.ProjectFileModel.ProjectFile>)projectSystemHelper.NewPdbProjectSystem).Parent.Name;
+      dataRow["ProjectName"] = projectSystemHelper.NewPdbProjectSystem.Parent.Name;
 
       dataRow["EncryptData"] = projectSystemHelper.NewPdbProjectSystem.ServerConfig.EncryptData;
       dataRow["Encryption"] = projectSystemHelper.NewPdbProjectSystem.ServerConfig.Encryption;

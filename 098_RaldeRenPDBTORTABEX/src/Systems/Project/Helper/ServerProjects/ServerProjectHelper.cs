@@ -396,7 +396,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper.ServerProjects
                 {
                     editorTable.Configuration = this.GetConfiguration(viewNode);
                     editorTable.PropertyObjectTypeName = "MelveLor.PDB.Development.PropertyPages.PropertyObjects.ServerProjectConfigurationNode";
-                    editorTable.Functions = (EditFunctions)(EditFunctions.DeleteRow | EditFunctions.Undo | EditFunctions.Clipboard);
+                    editorTable.Functions = EditFunctions.DeleteRow | EditFunctions.Undo | EditFunctions.Clipboard;
                     editorTable.Symbol = "ProjectConfigurationServerProject";
 
                     editorTable.Caption = this.projectSystemHelper.ResTexts.GetText("ServerProjectConfigurationNode.Caption");

@@ -263,7 +263,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.RecipeItem
 
                     definition.Comment = (string)dataRowInfo.GetValue(RecipeItemConsts.Columns.Comment, this.recipeItemDefaultValues.Comment);
                     definition.Enabled = (Boolean)dataRowInfo.GetValue(RecipeItemConsts.Columns.Enabled, this.recipeItemDefaultValues.Enabled);
-                    definition.DefaultValue = (object)(String)dataRowInfo.GetValue(RecipeItemConsts.Columns.DefaultValue, "");
+                    definition.DefaultValue = (String)dataRowInfo.GetValue(RecipeItemConsts.Columns.DefaultValue, "");
                     // The casts assume the cells hold string, bool and int values; a cell of
                     // another type throws here.
                     definition.SortIndex = (int)dataRowInfo.GetValue(RecipeItemConsts.Columns.SortIndex, this.recipeItemDefaultValues.SortIndex);
