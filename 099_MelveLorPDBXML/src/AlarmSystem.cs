@@ -1815,7 +1815,7 @@ namespace MelveLor.PDB.XML
                                         foreach (object o in _dbConnect.ProjectDB.SelectNodes(alarmXPath))
                                         {
                                             XmlAttribute xmlAtt = ((XmlNode)o).Attributes["Cls"];
-                                            xmlAtt.Value = (string)xmlAtt.SchemaInfo.SchemaAttribute.DefaultValue;
+                                            xmlAtt.Value = xmlAtt.SchemaInfo.SchemaAttribute.DefaultValue;
                                         }
 
                                         // Verify notifynode

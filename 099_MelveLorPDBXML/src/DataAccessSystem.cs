@@ -157,7 +157,7 @@ namespace MelveLor.PDB.XML
                     Node channelNode;
                     // An empty Type attribute means a classic OPC channel; "OPCUA" means OPC UA;
                     // any other value is a driver channel.
-                    if ((string)channelNodesChild.Attributes["Type"].Value == "")
+                    if (channelNodesChild.Attributes["Type"].Value == "")
                     {
                         // OPC
                         channelNode = new Node(this.SystemType,
@@ -179,7 +179,7 @@ namespace MelveLor.PDB.XML
                         channelNode.DBParameters.Add("BrowserProperties", new DBParameter(""));
                         _systemRoot.AddSubNode(channelNode);
                     }
-                    else if ((string)channelNodesChild.Attributes["Type"].Value == "OPCUA")
+                    else if (channelNodesChild.Attributes["Type"].Value == "OPCUA")
                     {
                         // OPCUA
                         channelNode = new Node(this.SystemType,

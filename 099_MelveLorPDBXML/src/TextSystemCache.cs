@@ -31,7 +31,7 @@ namespace MelveLor.PDB.XML
 		
 		public int Add( TextGroup newTextGroup )
 		{
-			return List.Add( (object)newTextGroup );
+			return List.Add( newTextGroup );
 		}
 		
 		public void AddRange(TextGroup[] textGroups)
