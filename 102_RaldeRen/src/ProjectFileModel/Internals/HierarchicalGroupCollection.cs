@@ -39,7 +39,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 
 		protected override void InsertItem(int index, TElement item)
 		{
-			((TElement)item).SetParent(Parent, PropertyName);
+			item.SetParent(Parent, PropertyName);
 			base.InsertItem(index, item);
 		}
 

@@ -28,7 +28,7 @@ namespace RaldeRen.ProjectFileModel.Internals
                                  // key.
                                  string previousName = this.GetName();
                                  name = value; 
-                                 ((NodeBase)this).NodeNameHasChanged(previousName);
+                                 NodeNameHasChanged(previousName);
                              }
                            }
 
