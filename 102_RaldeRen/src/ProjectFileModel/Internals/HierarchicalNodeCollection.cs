@@ -177,8 +177,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 				// full key == <leaf or node>
 				if (!leaf) //element itself
 				{
-					var lastNode = OnGetNodeByName(node, treeFullKey);
-					return lastNode;
+					return OnGetNodeByName(node, treeFullKey);
 
 				}
 				else

@@ -145,8 +145,7 @@ namespace RaldeRen.Runtime.RuntimeFile
             {
                 // The comparer matches by XML name only, so an existing entry with the same name
                 // is kept and the new one is ignored.
-                var list2 = list.Union(new[] { subElement }, XObjectEqualityComparer.Default);
-                this[element] = list2;
+                this[element] = list.Union(new[] { subElement }, XObjectEqualityComparer.Default);
             }
             else
             {
@@ -169,8 +168,7 @@ namespace RaldeRen.Runtime.RuntimeFile
             {
                 // Union keeps the first attribute with a given name, so a later value for the same
                 // name is discarded, including a second state marker.
-                var list2 = list.Union(new[] { attribute }, XObjectEqualityComparer.Default);
-                this[element] = list2;
+                this[element] = list.Union(new[] { attribute }, XObjectEqualityComparer.Default);
             }
             else
             {
