@@ -334,7 +334,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 				// first and then leaves.
 				var result = new string[ElementCount];
 
-				IterateThroughTreeItems2(this, 0,
+				IterateThroughTreeItems(this, 0,
 				  (idx, itm) => { result[idx] = itm.Key; });
 
 				return result;
@@ -407,7 +407,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 		protected virtual int GetElementCount(int count, INode currentNode)
 		{
 			// Child nodes are counted first, then the leaves of this node; the order matches
-			// IterateThroughTreeItems2, so indexes agree.
+			// IterateThroughTreeItems, so indexes agree.
 			if (currentNode.Nodes != null)
 			{
 				foreach (var node in currentNode.Nodes)
@@ -428,7 +428,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 		{
 			var result = new TElement[ElementCount];
 
-			IterateThroughTreeItems2(this, 0,
+			IterateThroughTreeItems(this, 0,
 				(idx, itm) => { result[idx] = itm; });
 
 			return result;
@@ -447,13 +447,13 @@ namespace RaldeRen.ProjectFileModel.Internals
 		/// <summary>
 		/// iterates through all nodes of the collection and invokes the delegate
 		/// </summary>
-		private static int IterateThroughTreeItems2(INode currentNode, int idx, Action<int, TElement> invokeWithElement)
+		private static int IterateThroughTreeItems(INode currentNode, int idx, Action<int, TElement> invokeWithElement)
 		{
 			if (currentNode.Nodes != null)
 			{
 				foreach (var node in currentNode.Nodes)
 				{
-					idx = IterateThroughTreeItems2(node, idx, invokeWithElement);
+					idx = IterateThroughTreeItems(node, idx, invokeWithElement);
 				}
 			}
 			if (currentNode.Leafs != null)
@@ -474,7 +474,7 @@ namespace RaldeRen.ProjectFileModel.Internals
 		/// <param name="invokeWithElement"></param>
 		public void ForEach(Action<TElement> invokeWithElement)
 		{
-			IterateThroughTreeItems2(this, 0, (idx, itm) => { invokeWithElement(itm); });
+			IterateThroughTreeItems(this, 0, (idx, itm) => { invokeWithElement(itm); });
 		}
 
 		#region Node overwrites
