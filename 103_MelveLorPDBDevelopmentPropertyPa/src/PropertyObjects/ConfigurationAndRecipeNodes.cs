@@ -166,12 +166,12 @@ namespace MelveLor.PDB.Development.PropertyPages.PropertyObjects {
    if (base.Project?.ProjectInfo != null && ((IProjectInfo)base.Project.ProjectInfo).PlugInSupportOption.IsClientServerMultiServer() && ((IProjectInfo)base.Project.ProjectInfo).ProjectType == ProjectTypes.ServerProject && !ManageProjectConfiguration && (bool)BaseService.GetServerProjectsConfigValue(base.Project.Communicator, "IsMultiServer", false)) {
     // The user server name is read before IsMultiServer is cleared; it defaults to an empty
     // string, and an empty string matches neither name below.
-    string text = (string)BaseService.GetServerProjectsConfigValue(base.Project.Communicator, "UserServerName", string.Empty);
+    string userServerName = (string)BaseService.GetServerProjectsConfigValue(base.Project.Communicator, "UserServerName", string.Empty);
     BaseService.SetServerProjectsConfigValue(base.Project.Communicator, "IsMultiServer", false);
     // "UserServer" is the name that IsMultiServer = true forces on
     // ServerProjectsConfigurationNode. Resetting it to "Server1" mirrors what that setter does
     // when multi-server is turned off. Any other user server name is left as it is.
-    if (text == "UserServer") {
+    if (userServerName == "UserServer") {
      BaseService.SetServerProjectsConfigValue(base.Project.Communicator, "UserServerName", "Server1");
     }
    }
@@ -864,18 +864,18 @@ public class ServerProjectConfigurationNode : DataRowObjectBase {
     // other case, and when there is no project info, the result is null rather than an empty
     // array, so callers must handle null.
     if ((object)base.Project?.ProjectInfo != null && ((IProjectInfo)base.Project.ProjectInfo).PlugInSupportOption.IsClientServerMultiServer()) {
-     List<Type> list = new List<Type>();
+     List<Type> dialogTypes = new List<Type>();
      if (((IProjectInfo)base.Project.ProjectInfo).ProjectType == ProjectTypes.ClientProject) {
-      list.Add(typeof(EditDialogs.Project.Configuration.Server.ServerProjects));
-      return list.ToArray();
+      dialogTypes.Add(typeof(EditDialogs.Project.Configuration.Server.ServerProjects));
+      return dialogTypes.ToArray();
      }
      // A server project gets the page only while the Plug-In system configuration says the Plug-In
      // manages the project configuration; the value defaults to false when it is not found. This
      // is the same switch whose clearing turns multi-server off in
      // PlugInSystemConfigurationNode.OnChangesApplied.
      if (((IProjectInfo)base.Project.ProjectInfo).ProjectType == ProjectTypes.ServerProject && (bool)BaseService.GetPlugInSystemConfigurationValue(base.Project.Communicator, "ManageProjectConfiguration", false)) {
-      list.Add(typeof(EditDialogs.Project.Configuration.Server.ServerProjects));
-      return list.ToArray();
+      dialogTypes.Add(typeof(EditDialogs.Project.Configuration.Server.ServerProjects));
+      return dialogTypes.ToArray();
      }
     }
     // Every other project type, including a server project whose project configuration the Plug-In
