@@ -108,16 +108,14 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 
 		internal void SetControlsDisabled(string[] disableControls)
 		{
-			string[] array = disableControls;
-			foreach (string c in array)
+			foreach (string c in disableControls)
 			{
 			}
 		}
 
 		internal void SetControlsInvisible(string[] disableControls)
 		{
-			string[] array = disableControls;
-			foreach (string c in array)
+			foreach (string c in disableControls)
 			{
 			}
 		}
