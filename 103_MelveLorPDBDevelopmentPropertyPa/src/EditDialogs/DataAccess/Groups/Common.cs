@@ -252,7 +252,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Groups
 							cbx.Value = (string)e.PreviousValue;
 						}
 					}
-					catch (System.Data.ConstraintException exception1)
+					catch (System.Data.ConstraintException)
 					{
 						// A duplicate name surfaces as a ConstraintException from the table; the
 						// user is told and the old name is restored.
