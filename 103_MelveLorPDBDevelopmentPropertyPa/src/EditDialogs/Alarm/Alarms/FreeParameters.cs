@@ -276,10 +276,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 			}
 			else if (comboBoxFreeParameterItem.FreeParameter.DataType == FreeParameterDataTypes.DB_DOUBLE)
 			{
-				object freeParamaterValue2 = _alarm.GetFreeParamaterValue(comboBoxFreeParameterItem.FreeParameter.Name);
-				if (freeParamaterValue2 != null && freeParamaterValue2 != DBNull.Value)
+				object freeParamaterValue = _alarm.GetFreeParamaterValue(comboBoxFreeParameterItem.FreeParameter.Name);
+				if (freeParamaterValue != null && freeParamaterValue != DBNull.Value)
 				{
-					txtValueDouble.Value = freeParamaterValue2;
+					txtValueDouble.Value = freeParamaterValue;
 				}
 				else
 				{
@@ -288,10 +288,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 			}
 			else if (comboBoxFreeParameterItem.FreeParameter.DataType == FreeParameterDataTypes.DB_STRING)
 			{
-				object freeParamaterValue3 = _alarm.GetFreeParamaterValue(comboBoxFreeParameterItem.FreeParameter.Name);
-				if (freeParamaterValue3 != null && freeParamaterValue3 != DBNull.Value)
+				object freeParamaterValue = _alarm.GetFreeParamaterValue(comboBoxFreeParameterItem.FreeParameter.Name);
+				if (freeParamaterValue != null && freeParamaterValue != DBNull.Value)
 				{
-					txtValueString.Value = freeParamaterValue3;
+					txtValueString.Value = freeParamaterValue;
 				}
 				else
 				{
@@ -300,8 +300,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 			}
 			else if (comboBoxFreeParameterItem.FreeParameter.DataType == FreeParameterDataTypes.DB_FILE)
 			{
-				object freeParamaterValue4 = _alarm.GetFreeParamaterValue(comboBoxFreeParameterItem.FreeParameter.Name);
-				if (freeParamaterValue4 != null && freeParamaterValue4 != DBNull.Value)
+				object freeParamaterValue = _alarm.GetFreeParamaterValue(comboBoxFreeParameterItem.FreeParameter.Name);
+				if (freeParamaterValue != null && freeParamaterValue != DBNull.Value)
 				{
 					txtValueByteArray.Value = GetText("infoFileSelected");
 				}
@@ -312,8 +312,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Alarm.Alarms
 			}
 			else if (comboBoxFreeParameterItem.FreeParameter.DataType == FreeParameterDataTypes.DB_IMAGE)
 			{
-				object freeParamaterValue5 = _alarm.GetFreeParamaterValue(comboBoxFreeParameterItem.FreeParameter.Name);
-				if (freeParamaterValue5 != null && freeParamaterValue5 != DBNull.Value)
+				object freeParamaterValue = _alarm.GetFreeParamaterValue(comboBoxFreeParameterItem.FreeParameter.Name);
+				if (freeParamaterValue != null && freeParamaterValue != DBNull.Value)
 				{
 					txtValueByteArray.Value = GetText("infoImageSelected");
 				}
