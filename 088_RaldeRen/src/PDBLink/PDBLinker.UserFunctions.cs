@@ -120,7 +120,7 @@ namespace RaldeRen.PDBLink
         }
 
 #if false
-        // Another copy of RemoveRightAsync: the one built is in PDBLinker.10.cs (a missing answer
+        // Another copy of RemoveRightAsync: the one built is in PDBLinker.RemoveFunctionsAndDialogs.cs (a missing answer
         // gives MethodCallFailed there).
         /// <summary>
         /// Same fallback as AddRightAsync: a null or empty result becomes MethodCallFailed.

@@ -27,7 +27,7 @@ namespace RaldeRen.PDBLink
         }
 
 #if PDBLINKER_DIALOGS_107
-        // Built from 088's PDBLinker.10.cs, which holds the same codes; this copy stays out.
+        // Built from 088's PDBLinker.RemoveFunctionsAndDialogs.cs, which holds the same codes; this copy stays out.
         /// <summary>
         /// Dialog codes: positive values are trace or progress notices, negative values are errors.
         /// </summary>

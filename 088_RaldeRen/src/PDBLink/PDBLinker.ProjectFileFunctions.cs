@@ -32,7 +32,7 @@ namespace RaldeRen.PDBLink
 
 #if false
     // Another copy of ChangeRightAsync/AddRightAsync/RemoveRightAsync: the ones built are in
-    // PDBLinker.UserFunctions.cs (add, change) and PDBLinker.10.cs (remove).
+    // PDBLinker.UserFunctions.cs (add, change) and PDBLinker.RemoveFunctionsAndDialogs.cs (remove).
     /// <summary>
     /// Changes an existing user right on the server
     /// </summary>
