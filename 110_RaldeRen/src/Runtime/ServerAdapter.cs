@@ -514,7 +514,7 @@ namespace RaldeRen.Runtime
                 await Task.WhenAll(activeAlarms.Select(aa => this.CreateAlarmAsync(com, aa))));
         }
 
-        // Older form of CreateAlarmAsync (ServerAdapter.10.cs), written against an ActiveAlarm with
+        // Older form of CreateAlarmAsync (ServerAdapter.RecipeMembersAndExtendedAlarms.cs), written against an ActiveAlarm with
         // Number and Values and a Communicator.SetAlarmWithParameter that this version lacks; the
         // alarms are created by CreateAlarmAsync, so this copy is not built.
 #if ACTIVE_ALARM_BY_NUMBER
