@@ -11,18 +11,18 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
         public static object ArrayToString(this Array array)
         {
             StringBuilder builder = new StringBuilder();
-            bool flag = true;
-            foreach (object obj2 in array)
+            bool isFirst = true;
+            foreach (object element in array)
             {
-                if (!flag)
+                if (!isFirst)
                 {
                     builder.Append(",");
                 }
                 else
                 {
-                    flag = false;
+                    isFirst = false;
                 }
-                builder.Append(obj2);
+                builder.Append(element);
             }
             return builder.ToString();
         }
@@ -37,9 +37,9 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
                     return command.CreateParameter(fieldName, array.GetValue(0));
                 }
                 Collection<SqlLiteral> values = new Collection<SqlLiteral>();
-                foreach (object obj2 in array)
+                foreach (object element in array)
                 {
-                    values.Add(command.CreateParameter(fieldName, obj2));
+                    values.Add(command.CreateParameter(fieldName, element));
                 }
                 return values.ToArray<SqlLiteral>();
             }

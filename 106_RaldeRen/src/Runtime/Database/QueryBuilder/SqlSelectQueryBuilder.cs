@@ -48,9 +48,9 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
             }
             else
             {
-                foreach (string str2 in selectQuery.SelectedColumns)
+                foreach (string column in selectQuery.SelectedColumns)
                 {
-                    sqlString += (str2 + ",");
+                    sqlString += (column + ",");
                 }
                 sqlString = sqlString.TrimEnd(new char[] { ',' });
                 sqlString += " ";
@@ -58,9 +58,9 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
             if (selectQuery.SelectedTables.Count() > 0)
             {
                 sqlString += " FROM ";
-                foreach (string str3 in selectQuery.SelectedTables)
+                foreach (string table in selectQuery.SelectedTables)
                 {
-                    sqlString += (str3 + ",");
+                    sqlString += (table + ",");
                 }
                 sqlString = sqlString.TrimEnd(new char[] { ',' });
                 sqlString += " ";
@@ -69,36 +69,36 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
             {
                 foreach (IJoinClause clause in selectQuery.Joins)
                 {
-                    string str4 = "";
+                    string joinText = "";
                     switch (clause.JoinType)
                     {
                         case JoinType.InnerJoin:
-                            str4 = "INNER JOIN";
+                            joinText = "INNER JOIN";
                             break;
 
                         case JoinType.OuterJoin:
-                            str4 = "OUTER JOIN";
+                            joinText = "OUTER JOIN";
                             break;
 
                         case JoinType.LeftJoin:
-                            str4 = "LEFT JOIN";
+                            joinText = "LEFT JOIN";
                             break;
 
                         case JoinType.RightJoin:
-                            str4 = "RIGHT JOIN";
+                            joinText = "RIGHT JOIN";
                             break;
                     }
                     if (clause.Select != null)
                     {
-                        string str5 = SqlSelectQueryBuilder.Build(clause.Select, null);
-                        if (!string.IsNullOrEmpty(str5))
+                        string subQuery = SqlSelectQueryBuilder.Build(clause.Select, null);
+                        if (!string.IsNullOrEmpty(subQuery))
                         {
-                            str4 = str4 + "(" + str5 + ") AS";
+                            joinText = joinText + "(" + subQuery + ") AS";
                         }
                     }
-                    str4 = str4 + " " + clause.ToTable + " ON ";
-                    str4 += SqlSelectQueryBuilder.CreateComparisonClause(clause.FromTable + "." + clause.FromColumn, clause.ComparisonOperator, (object)new SqlLiteral(clause.ToTable + "." + clause.ToColumn));
-                    sqlString += (str4 + " ");
+                    joinText = joinText + " " + clause.ToTable + " ON ";
+                    joinText += SqlSelectQueryBuilder.CreateComparisonClause(clause.FromTable + "." + clause.FromColumn, clause.ComparisonOperator, (object)new SqlLiteral(clause.ToTable + "." + clause.ToColumn));
+                    sqlString += (joinText + " ");
                 }
             }
             if (selectQuery.WhereStatements.ClauseLevels > 0)
@@ -108,9 +108,9 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
             if (selectQuery.GroupByColumns.Count() > 0)
             {
                 sqlString += " GROUP BY ";
-                foreach (string str6 in selectQuery.GroupByColumns)
+                foreach (string column in selectQuery.GroupByColumns)
                 {
-                    sqlString += (str6 + ",");
+                    sqlString += (column + ",");
                 }
                 sqlString = sqlString.TrimEnd(new char[] { ',' });
                 sqlString += " ";
@@ -126,20 +126,20 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
             if (selectQuery.OrderByStatements.Count() > 0)
             {
                 sqlString += " ORDER BY ";
-                foreach (IOrderByClause clause2 in selectQuery.OrderByStatements)
+                foreach (IOrderByClause orderByClause in selectQuery.OrderByStatements)
                 {
-                    string str7 = "";
-                    switch (clause2.SortOrder)
+                    string orderByText = "";
+                    switch (orderByClause.SortOrder)
                     {
                         case Sorting.Ascending:
-                            str7 = clause2.FieldName + " ASC";
+                            orderByText = orderByClause.FieldName + " ASC";
                             break;
 
                         case Sorting.Descending:
-                            str7 = clause2.FieldName + " DESC";
+                            orderByText = orderByClause.FieldName + " DESC";
                             break;
                     }
-                    sqlString += (str7 + ",");
+                    sqlString += (orderByText + ",");
                 }
                 sqlString = sqlString.TrimEnd(new char[] { ',' });
                 sqlString += " ";
@@ -164,70 +164,70 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
 
         public static string BuildWhereStatement(IWhereStatementCollection whereStatements, DbCommand command)
         {
-            SqlString str = new SqlString();
+            SqlString whereText = new SqlString();
             foreach (IEnumerable<IWhereClause> statement in whereStatements)
             {
-                string str2 = "";
+                string statementText = "";
                 foreach (IWhereClause clause in statement)
                 {
-                    string str3 = "";
+                    string clauseText = "";
                     if (!string.IsNullOrEmpty(clause.FieldName))
                     {
-                        object obj2;
+                        object value;
                         if (command != null)
                         {
-                            obj2 = command.AddParameter(clause.FieldName, clause.Value);
+                            value = command.AddParameter(clause.FieldName, clause.Value);
                         }
                         else
                         {
-                            obj2 = clause.Value;
+                            value = clause.Value;
                         }
-                        str3 = str3 + SqlSelectQueryBuilder.CreateComparisonClause(clause.FieldName, clause.ComparisonOperator, obj2);
+                        clauseText = clauseText + SqlSelectQueryBuilder.CreateComparisonClause(clause.FieldName, clause.ComparisonOperator, value);
                         foreach (ISubClause subClause in clause.SubClauses)
                         {
                             switch (subClause.LogicOperator)
                             {
                                 case LogicOperator.And:
-                                    str3 = str3 + " AND ";
+                                    clauseText = clauseText + " AND ";
                                     break;
 
                                 case LogicOperator.Or:
-                                    str3 = str3 + " OR ";
+                                    clauseText = clauseText + " OR ";
                                     break;
                             }
                             if (command != null)
                             {
-                                obj2 = command.AddParameter(clause.FieldName, subClause.Value);
+                                value = command.AddParameter(clause.FieldName, subClause.Value);
                             }
                             else
                             {
-                                obj2 = subClause.Value;
+                                value = subClause.Value;
                             }
-                            str3 += SqlSelectQueryBuilder.CreateComparisonClause(clause.FieldName, subClause.ComparisonOperator, obj2);
+                            clauseText += SqlSelectQueryBuilder.CreateComparisonClause(clause.FieldName, subClause.ComparisonOperator, value);
                         }
                         if (clause.Not)
                         {
-                            str2 = str2 + "NOT ";
+                            statementText = statementText + "NOT ";
                         }
-                        str2 += "(";
-                        str2 += str3;
-                        str2 += ")";
-                        str2 = str2 + " " + "AND" + " ";
+                        statementText += "(";
+                        statementText += clauseText;
+                        statementText += ")";
+                        statementText = statementText + " " + "AND" + " ";
                     }
                 }
-                str2 = str2.Substring(0, str2.Length - 5);
+                statementText = statementText.Substring(0, statementText.Length - 5);
                 if (statement.Count() > 1)
                 {
-                    str += " ( " + str2 + " ) ";
+                    whereText += " ( " + statementText + " ) ";
                 }
                 else
                 {
-                    str += " " + str2 + " ";
+                    whereText += " " + statementText + " ";
                 }
-                str += " OR";
+                whereText += " OR";
             }
-            str.Builder.Remove(str.Builder.Length - 2, 2);
-            return str;
+            whereText.Builder.Remove(whereText.Builder.Length - 2, 2);
+            return whereText;
         }
 
         public static string CreateComparisonClause(string fieldName, Comparison comparisonOperator, object value)
@@ -318,13 +318,13 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
             {
                 return "NULL";
             }
-            string str = string.Empty;
-            foreach (object obj2 in arrayValue)
+            string valueList = string.Empty;
+            foreach (object element in arrayValue)
             {
-                str = str + SqlSelectQueryBuilder.FormatSQLValue(obj2);
-                str += ",";
+                valueList = valueList + SqlSelectQueryBuilder.FormatSQLValue(element);
+                valueList += ",";
             }
-            return str.TrimEnd(new char[] { ',' });
+            return valueList.TrimEnd(new char[] { ',' });
         }
 
         internal static string FormatSQLValue(object someValue)
