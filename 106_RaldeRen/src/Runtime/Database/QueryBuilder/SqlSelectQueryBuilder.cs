@@ -97,7 +97,7 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
                         }
                     }
                     joinText = joinText + " " + clause.ToTable + " ON ";
-                    joinText += SqlSelectQueryBuilder.CreateComparisonClause(clause.FromTable + "." + clause.FromColumn, clause.ComparisonOperator, (object)new SqlLiteral(clause.ToTable + "." + clause.ToColumn));
+                    joinText += SqlSelectQueryBuilder.CreateComparisonClause(clause.FromTable + "." + clause.FromColumn, clause.ComparisonOperator, new SqlLiteral(clause.ToTable + "." + clause.ToColumn));
                     sqlString += (joinText + " ");
                 }
             }
@@ -329,7 +329,6 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
 
         internal static string FormatSQLValue(object someValue)
         {
-            string str = string.Empty;
             if (someValue == null)
             {
                 return "NULL";
