@@ -64,9 +64,9 @@ namespace RaldeRen.Runtime.System.Logging
 		{
 			// At the end this returns an empty array; the position moves only by the number
 			// actually read.
-			HistoricalLoggingEntry[] array = data.Skip((int)Position).Take(count).ToArray();
-			Position += array.Length;
-			return Task.FromResult(array);
+			HistoricalLoggingEntry[] entries = data.Skip((int)Position).Take(count).ToArray();
+			Position += entries.Length;
+			return Task.FromResult(entries);
 		}
 
 		/// <summary>

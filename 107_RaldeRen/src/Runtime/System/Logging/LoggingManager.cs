@@ -107,7 +107,7 @@ namespace RaldeRen.Runtime.System.Logging
 		public Task<IEnumerable<HistoricalLoggingEntry>> GetHistoricalLoggingEntriesAsync(HistoricalLoggingFilter filter = null)
 		{
 			// With no filter, an empty clause array asks for the whole history.
-			RemClause[] array = Array.Empty<RemClause>();
+			RemClause[] clauses = Array.Empty<RemClause>();
 			if (filter != null)
 			{
 				string[] categoryNames = filter.CategoryNames?.ToArray();
@@ -117,9 +117,9 @@ namespace RaldeRen.Runtime.System.Logging
 				DateTime? maxTime = filter.MaxTime;
 				DateTime? minTime = filter.MinTime;
 				string[] users = filter.Users?.ToArray();
-				array = LogFilterClauseBuilder.BuildClauses(categoryNames, clientMachines, eventNames, fileNames, maxTime, minTime, users);
+				clauses = LogFilterClauseBuilder.BuildClauses(categoryNames, clientMachines, eventNames, fileNames, maxTime, minTime, users);
 			}
-			return GetHistoricalLoggingEntriesAsync(array);
+			return GetHistoricalLoggingEntriesAsync(clauses);
 		}
 
 		/// <summary>
@@ -182,9 +182,9 @@ namespace RaldeRen.Runtime.System.Logging
                 Timestamp = DateTime.Now,
                 ParameterValues = remParameterValueCollection.ToArray()
             };
-            RemLogSuccess[] array = await serverRuntimeClient.ExecuteServerAdapterFunction((IServerAdapter adapter, RemClientInformation clientInfo) => ((ILoggingAdapter)adapter).LogAsync(clientInfo, new RemLoggingEntry[] { loggingEntry })).ConfigureAwait(continueOnCapturedContext: false);
+            RemLogSuccess[] results = await serverRuntimeClient.ExecuteServerAdapterFunction((IServerAdapter adapter, RemClientInformation clientInfo) => ((ILoggingAdapter)adapter).LogAsync(clientInfo, new RemLoggingEntry[] { loggingEntry })).ConfigureAwait(continueOnCapturedContext: false);
 			// One entry is sent, so the server's first result is its result.
-			return array[0];
+			return results[0];
 		}
 
 		public Task<string[]> GetLogCategoryFullNamesAsync()
@@ -231,11 +231,11 @@ namespace RaldeRen.Runtime.System.Logging
 
 		public async Task<RemLoggingCategory> GetLogCategoryAsync(string categoryFullName)
 		{
-			RemLoggingCategory[] obj = await serverRuntimeClient.ExecuteServerAdapterFunction((IServerAdapter adapter, RemClientInformation clientInfo) => ((ILoggingAdapter)adapter).GetLogCategoriesAsync(clientInfo, new string[] { categoryFullName })).ConfigureAwait(continueOnCapturedContext: false);
+			RemLoggingCategory[] categories = await serverRuntimeClient.ExecuteServerAdapterFunction((IServerAdapter adapter, RemClientInformation clientInfo) => ((ILoggingAdapter)adapter).GetLogCategoriesAsync(clientInfo, new string[] { categoryFullName })).ConfigureAwait(continueOnCapturedContext: false);
 			// Matched on Name against the full name or its last segment: the project runtime names a
 			// category by its own name, the MDB runtime by its full name.
 			string shortName = categoryFullName?.Substring(categoryFullName.LastIndexOf('.') + 1);
-			return obj?.FirstOrDefault((RemLoggingCategory cat) => cat.Name == categoryFullName || cat.Name == shortName);
+			return categories?.FirstOrDefault((RemLoggingCategory cat) => cat.Name == categoryFullName || cat.Name == shortName);
 		}
 
 		public async Task<RemLoggingEvent[]> GetLogEventsAsync(string categoryFullName)
