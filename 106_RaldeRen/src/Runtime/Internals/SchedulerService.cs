@@ -188,8 +188,7 @@ namespace RaldeRen.Runtime.Internals
                     // it and may add or remove events themselves.
                     eventsToInvoke = events.Where((ScheduleEvent entry) => entry.ExecutionTime <= currentTime).ToArray();
                 }
-                ScheduleEvent[] array = eventsToInvoke;
-                foreach (ScheduleEvent invokedEvent in array)
+                foreach (ScheduleEvent invokedEvent in eventsToInvoke)
                 {
                     if (cancelScheduling)
                     {
