@@ -75,14 +75,14 @@ namespace RaldeRen.Runtime
                 var acknowledgeTime = state.AcknowledgeTime;
                 // Stored times are offsets and are sent to clients as local time; a missing time
                 // stays null.
-                storedAlarm.AcknowledgeTime = !acknowledgeTime.HasValue ? (System.DateTime?) null : new System.DateTime?(acknowledgeTime.GetValueOrDefault().LocalDateTime);
+                storedAlarm.AcknowledgeTime = !acknowledgeTime.HasValue ? null : new System.DateTime?(acknowledgeTime.GetValueOrDefault().LocalDateTime);
 
                 storedAlarm.ActivationCounter = state.ActivationCounter;
                 storedAlarm.ActivationOrder = state.ActivationOrder;
                 storedAlarm.ActivationTime = state.ActivationTime.LocalDateTime;
                 storedAlarm.ClassName = classDefinition?.Name;
                 var deactivationTime = state.DeactivationTime;
-                storedAlarm.DeactivationTime = !deactivationTime.HasValue ? (System.DateTime?) null : new System.DateTime?(deactivationTime.GetValueOrDefault().LocalDateTime);
+                storedAlarm.DeactivationTime = !deactivationTime.HasValue ? null : new System.DateTime?(deactivationTime.GetValueOrDefault().LocalDateTime);
                 storedAlarm.GroupFullName = groupFullName;
                 storedAlarm.HasNotes = state.HasNotes;
                 storedAlarm.Machine = state.Machine;

@@ -110,7 +110,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
         /// inserts. Each Id cached here adds its undo to uncommittedIdResets.
         /// </summary>
         private async Task<int> SaveLoggingEntryAsync(StorableLoggingEntry storableLoggingEntry, DbConnection connection, CancellationToken ct, List<Action> uncommittedIdResets) {
-            if ((object)storableLoggingEntry == null) return -1;
+            if (storableLoggingEntry == null) return -1;
 
             List<TextTableEntry> textEntries = new List<TextTableEntry>();
 

@@ -232,7 +232,7 @@ namespace RaldeRen.Runtime.StorageServer
 			}
 			string typeName = array[0].Trim();
 			Type type = assembly.GetType(typeName);
-			if ((object)type == null)
+			if (type == null)
 			{
 				throw new global::System.NotSupportedException(text + " does not support " + typeof(ISqlClientFactory).FullName);
 			}

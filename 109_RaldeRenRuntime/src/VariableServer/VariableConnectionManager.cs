@@ -116,7 +116,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 	public async Task<long> GetStateAsync(uint variableHandle)
 	{
 		// A null value counts as state 0.
-		return Convert.ToInt64(await GetValueAsync(variableHandle).ConfigureAwait(continueOnCapturedContext: false) ?? ((object)0));
+		return Convert.ToInt64(await GetValueAsync(variableHandle).ConfigureAwait(continueOnCapturedContext: false) ?? 0);
 	}
 
 	public async Task<object> GetValueAsync(string variableName)

@@ -94,9 +94,9 @@ internal class XmlRecipeNote : XmlPropertyTableBase<XmlRecipeNote>, IRecipeNote
 
     protected override void OnGetValues(IList<object> values)
     {
-        values.Add((object)Timestamp);
-        values.Add((object)Text);
-        values.Add((object)User);
-        values.Add((object)Machine);
+        values.Add(Timestamp);
+        values.Add(Text);
+        values.Add(User);
+        values.Add(Machine);
     }
 }
