@@ -300,11 +300,11 @@ namespace RaldeRen.Runtime.SqlFileStorage
                                 // The id is captured as text before it is incremented. The
                                 // parameter names and the "X" placeholders must use the same
                                 // suffix, e.g. @MetadataId5, @Key5 and @Value5.
-                                var num = nextId.ToString();
+                                var idSuffix = nextId.ToString();
                                 metadataEntry.MetadataId = nextId++;
-                                insertCommand.Parameters.AddWithValue("MetadataId" + num, metadataEntry.MetadataId);
-                                insertCommand.Parameters.AddWithValue("Key" + num, metadataEntry.Key);
-                                insertCommand.Parameters.AddWithValue("Value" + num, metadataEntry.Value);
+                                insertCommand.Parameters.AddWithValue("MetadataId" + idSuffix, metadataEntry.MetadataId);
+                                insertCommand.Parameters.AddWithValue("Key" + idSuffix, metadataEntry.Key);
+                                insertCommand.Parameters.AddWithValue("Value" + idSuffix, metadataEntry.Value);
 
                                 // The first new entry supplies the INSERT ... VALUES head. Each
                                 // later one appends ",(...)". With ids 5 and 6 this gives "INSERT
@@ -312,11 +312,11 @@ namespace RaldeRen.Runtime.SqlFileStorage
                                 // (@MetadataId5,@Key5,@Value5),(@MetadataId6,@Key6,@Value6)".
                                 if (first)
                                 {
-                                    insertCommand.CommandText = Commands.InsertMetadataCommand.Replace("X", num);
+                                    insertCommand.CommandText = Commands.InsertMetadataCommand.Replace("X", idSuffix);
                                 }
                                 else
                                 {
-                                    insertCommand.CommandText += Commands.InsertMetadataValues.Replace("X", num);
+                                    insertCommand.CommandText += Commands.InsertMetadataValues.Replace("X", idSuffix);
                                 }
 
                                 first = false;

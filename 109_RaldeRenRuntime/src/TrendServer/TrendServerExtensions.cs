@@ -215,33 +215,33 @@ namespace RaldeRen.Runtime.StorageServer
 			}
 			// The setting must be "type full name, assembly name"; the assembly is loaded as
 			// "<name>.dll" from the project's assembly directory.
-			string text = ConfigurationManager.AppSettings["StorageServer.SqlClientFactoryTypeFullName"] ?? "RaldeRen.Runtime.Database.SQLiteClientFactory, SybeRen.SQLiteProviderFactory";
-			RuntimeServerAsync<ProjectSystem, StorageManagerTraceGroups>.TraceSource.TraceInformation(StorageManagerTraceGroups.Start, "Loading database factory '" + text + "'");
-			string[] array = text.Split(',');
+			string factorySetting = ConfigurationManager.AppSettings["StorageServer.SqlClientFactoryTypeFullName"] ?? "RaldeRen.Runtime.Database.SQLiteClientFactory, SybeRen.SQLiteProviderFactory";
+			RuntimeServerAsync<ProjectSystem, StorageManagerTraceGroups>.TraceSource.TraceInformation(StorageManagerTraceGroups.Start, "Loading database factory '" + factorySetting + "'");
+			string[] parts = factorySetting.Split(',');
 			// A comma inside either part, such as a version or culture suffix, makes more than two
 			// parts and is rejected.
-			if (array.Length != 2)
+			if (parts.Length != 2)
 			{
 				throw new global::System.FormatException("SqlClientFactoryTypeFullName must be in format '<fulltypename>, <assemblyname>'");
 			}
-			string path = Path.Combine(ProjectManager.AssemblyDirectory, array[1].Trim() + ".dll");
+			string path = Path.Combine(ProjectManager.AssemblyDirectory, parts[1].Trim() + ".dll");
 			Assembly assembly = Assembly.LoadFrom(path);
 			if (assembly == null)
 			{
 				throw new global::System.NotSupportedException("Assembly '" + path + "' not found");
 			}
-			string typeName = array[0].Trim();
+			string typeName = parts[0].Trim();
 			Type type = assembly.GetType(typeName);
 			if (type == null)
 			{
-				throw new global::System.NotSupportedException(text + " does not support " + typeof(ISqlClientFactory).FullName);
+				throw new global::System.NotSupportedException(factorySetting + " does not support " + typeof(ISqlClientFactory).FullName);
 			}
 			// Activator.CreateInstance needs a public parameterless constructor; a type that does
 			// not implement ISqlClientFactory gives null here.
 			sqlClientFactory = Activator.CreateInstance(type) as ISqlClientFactory;
 			if (sqlClientFactory == null)
 			{
-				throw new global::System.TypeLoadException(text + " has no implementation of " + typeof(ISqlClientFactory).FullName);
+				throw new global::System.TypeLoadException(factorySetting + " has no implementation of " + typeof(ISqlClientFactory).FullName);
 			}
 		}
 	}

@@ -59,12 +59,12 @@ public class VariableConnectionManager : IVariableConnectionManager
 			VariableConnectionManager.TraceSource.WriteLine(DebugTraceLevel.Detail, VariableConnectionManagerDebugFlags.AddConnection, "Add internal client connection to " + variableConnection.VariableName);
 			// Only the first client of a connection reports isNewConnection; later clients share
 			// the existing attachment.
-			var (num, result) = variableConnection.AddClient(objectReference);
-			if (result)
+			var (variableHandle, attach) = variableConnection.AddClient(objectReference);
+			if (attach)
 			{
-				await VariableServer.AttachAsync(ClientInfo.ClientId, new uint[1] { num }).ConfigureAwait(continueOnCapturedContext: false);
+				await VariableServer.AttachAsync(ClientInfo.ClientId, new uint[1] { variableHandle }).ConfigureAwait(continueOnCapturedContext: false);
 			}
-			return num;
+			return variableHandle;
 		}
 	}
 
@@ -73,27 +73,27 @@ public class VariableConnectionManager : IVariableConnectionManager
 		using (VariableConnectionManager.TraceSource.GetTracker(VariableConnectionManagerDebugFlags.AddConnection, "AddConnection"))
 		{
 			// Handles come back in the order of variableNames, one per name, duplicates included.
-			var array = (from variableName in variableNames
+			var connections = (from variableName in variableNames
 				select variableConnections.GetOrAdd(variableName, delegate(string varName)
 				{
 					VariableConnectionManager.TraceSource.WriteLine(DebugTraceLevel.Detail, VariableConnectionManagerDebugFlags.AddConnection, "Create internal variable connection on variable " + varName);
 					return new VariableConnection(this, varName);
 				})).ToArray();
-			if (array.IsNullOrEmpty())
+			if (connections.IsNullOrEmpty())
 			{
 				return Array.Empty<uint>();
 			}
-			var array2 = array.Select(delegate(VariableConnection c)
+			var addResults = connections.Select(delegate(VariableConnection c)
 			{
 				VariableConnectionManager.TraceSource.WriteLine(DebugTraceLevel.Detail, VariableConnectionManagerDebugFlags.AddConnection, "Add internal client connection to " + c.VariableName);
 				return c.AddClient(clientReference);
 			}).ToArray();
 			// Only connections that got their first client are attached, in one call. The array is
 			// empty when every variable already had a client.
-			await VariableServer.AttachAsync(ClientInfo.ClientId, (from c in array2
+			await VariableServer.AttachAsync(ClientInfo.ClientId, (from c in addResults
 				where c.Attach
 				select c.VariableHandle).ToArray()).ConfigureAwait(continueOnCapturedContext: false);
-			return (from c in array2
+			return (from c in addResults
 				select c.VariableHandle).ToArray();
 		}
 	}
@@ -162,15 +162,15 @@ public class VariableConnectionManager : IVariableConnectionManager
 
 	public async Task<IEnumerable<VariableValue>> GetVariableValuesAsync(IEnumerable<string> variableFullNames, bool avoidCache)
 	{
-		string[] array = variableFullNames as string[] ?? variableFullNames.ToArray();
+		string[] names = variableFullNames as string[] ?? variableFullNames.ToArray();
 		if (!avoidCache)
 		{
 			// Connected names are answered from their connections and the rest are read in one
 			// server call. The result lists cached values first, in input order, then the server's
 			// values, so it does not follow the input order.
-			List<VariableValue> resultValue = (from connection in array.Select((string varName) => variableConnections[varName]).Where((VariableConnection connection) => connection != null)
+			List<VariableValue> resultValue = (from connection in names.Select((string varName) => variableConnections[varName]).Where((VariableConnection connection) => connection != null)
 				select connection.GetCurrentValue()).ToList();
-			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, array.Where((string varName) => !variableConnections.Contains(varName)).ToArray(), avoidCache: false, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
+			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, names.Where((string varName) => !variableConnections.Contains(varName)).ToArray(), avoidCache: false, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 			if (remReadVariableValuesResult.Succeeded && remReadVariableValuesResult.VariableValues.Length != 0)
 			{
 				resultValue.AddRange(remReadVariableValuesResult.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue()));
@@ -179,32 +179,32 @@ public class VariableConnectionManager : IVariableConnectionManager
 		}
 		// With avoidCache the whole set is read from the server. A failed or empty read returns
 		// null, while the cached path returns a possibly empty list.
-		RemReadVariableValuesResult remReadVariableValuesResult2 = await VariableServer.ReadAsync(ClientInfo, array, avoidCache: true, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
-		if (remReadVariableValuesResult2.Succeeded && remReadVariableValuesResult2.VariableValues.Length != 0)
+		RemReadVariableValuesResult uncachedReadResult = await VariableServer.ReadAsync(ClientInfo, names, avoidCache: true, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
+		if (uncachedReadResult.Succeeded && uncachedReadResult.VariableValues.Length != 0)
 		{
-			return remReadVariableValuesResult2.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue());
+			return uncachedReadResult.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue());
 		}
 		return null;
 	}
 
 	public async Task<IEnumerable<VariableValue>> GetVariableValuesAsync(IEnumerable<uint> variableHandles, bool avoidCache)
 	{
-		uint[] array = variableHandles as uint[] ?? variableHandles.ToArray();
+		uint[] handles = variableHandles as uint[] ?? variableHandles.ToArray();
 		if (!avoidCache)
 		{
-			List<VariableValue> resultValue = (from connection in array.Select((uint variableHandle) => variableConnections[variableHandle]).Where((VariableConnection connection) => connection != null)
+			List<VariableValue> resultValue = (from connection in handles.Select((uint variableHandle) => variableConnections[variableHandle]).Where((VariableConnection connection) => connection != null)
 				select connection.GetCurrentValue()).ToList();
-			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, array.Where((uint handle) => !variableConnections.Contains(handle)).ToArray(), avoidCache: false, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
+			RemReadVariableValuesResult remReadVariableValuesResult = await VariableServer.ReadAsync(ClientInfo, handles.Where((uint handle) => !variableConnections.Contains(handle)).ToArray(), avoidCache: false, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
 			if (remReadVariableValuesResult.Succeeded && remReadVariableValuesResult.VariableValues.Length != 0)
 			{
 				resultValue.AddRange(remReadVariableValuesResult.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue()));
 			}
 			return resultValue;
 		}
-		RemReadVariableValuesResult remReadVariableValuesResult2 = await VariableServer.ReadAsync(ClientInfo, array, avoidCache: true, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
-		if (remReadVariableValuesResult2.Succeeded && remReadVariableValuesResult2.VariableValues.Length != 0)
+		RemReadVariableValuesResult uncachedReadResult = await VariableServer.ReadAsync(ClientInfo, handles, avoidCache: true, useSyncDriverFunction: true).ConfigureAwait(continueOnCapturedContext: false);
+		if (uncachedReadResult.Succeeded && uncachedReadResult.VariableValues.Length != 0)
 		{
-			return remReadVariableValuesResult2.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue());
+			return uncachedReadResult.VariableValues.Select((RemVariableValue variableValue) => variableValue.ToVariableValue());
 		}
 		return null;
 	}

@@ -10,8 +10,8 @@ public static class VariableValueExtensions
 	/// </summary>
 	internal static bool GetBit(this long state, int nBit)
 	{
-		long num = 1L << nBit;
-		return (state & num) == num;
+		long mask = 1L << nBit;
+		return (state & mask) == mask;
 	}
 
 	/// <summary>
@@ -19,14 +19,14 @@ public static class VariableValueExtensions
 	/// </summary>
 	internal static long SetBit(this long value, int bitNo, bool bitState)
 	{
-		long num = 1L << bitNo;
+		long mask = 1L << bitNo;
 		if (bitState)
 		{
-			value |= num;
+			value |= mask;
 		}
 		else
 		{
-			value &= ~num;
+			value &= ~mask;
 		}
 		return value;
 	}
