@@ -115,9 +115,8 @@ namespace RaldeRen.Runtime.VariableServer
         public static OPCUAChannelConfig FromXMLString(this string channelConfigString)
         {
             // Create new XML document and fill it with the string
-            string xmlString = (string)channelConfigString;
             // Setting InnerXml throws XmlException on malformed input.
-            XmlDocument xmlDoc = new XmlDocument { InnerXml = xmlString };
+            XmlDocument xmlDoc = new XmlDocument { InnerXml = channelConfigString };
 
             // Select the 'Line1' element of the 'OPCUA' element
             XmlElement line1Element = xmlDoc.SelectSingleNode("Configuration/OPCUA/Line1") as XmlElement;

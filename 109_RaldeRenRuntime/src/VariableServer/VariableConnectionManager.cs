@@ -446,13 +446,11 @@ public class VariableConnectionManager : IVariableConnectionManager
 			}
 			// If a handle occurs twice in the input, the last value for it is used.
 			Dictionary<uint, RemValueHandle> valueHandleDictionary = new Dictionary<uint, RemValueHandle>(valueHandles.Length);
-			RemValueHandle[] array = valueHandles;
-			foreach (RemValueHandle remValueHandle in array)
+			foreach (RemValueHandle remValueHandle in valueHandles)
 			{
 				valueHandleDictionary[remValueHandle.VariableHandle] = remValueHandle;
 			}
-			RemVariableErrorCode[] errorCodes = remWriteVariableValuesResult.ErrorCodes;
-			foreach (RemVariableErrorCode remVariableErrorCode in errorCodes)
+			foreach (RemVariableErrorCode remVariableErrorCode in remWriteVariableValuesResult.ErrorCodes)
 			{
 				// Failed items are only traced; callers of SetValueAsync never see the error.
 				if (remVariableErrorCode.ErrorCode != 0)
