@@ -9,7 +9,7 @@ using RaldeRen.Runtime.Internals;
 namespace RaldeRen.Runtime.RecipeServer
 {
     // The sub-recipe and default-value steps that the set, get, set-values and set-default-values
-    // paths of the recipe server call (written from those callers).
+    // paths of the recipe server call.
     public partial class RecipeServer
     {
         /// <summary>
