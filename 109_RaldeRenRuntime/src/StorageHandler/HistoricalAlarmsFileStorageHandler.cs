@@ -28,7 +28,7 @@ namespace RaldeRen.Runtime.StorageHandler
 
         protected override string GetFileExtension()
         {
-            return ".vwa";
+            return AlarmsFileStorageHandler.Constants.FILE_EXTENSION;
         }
 
         protected override IFilePathFactory GetIFilePathFactory()
@@ -43,7 +43,7 @@ namespace RaldeRen.Runtime.StorageHandler
 
         protected override string GetIndexFileName()
         {
-            return "AlarmFiles.idx";
+            return AlarmsFileStorageHandler.Constants.ALARM_INDEX_FILE;
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace RaldeRen.Runtime.StorageHandler
 		{
 			// Must match the extension and index file name used by LoggingFileStorageHandler, or
 			// archives written there are not found here.
-			return ".vwl";
+			return LoggingFileStorageHandler.Constants.FILE_EXTENSION;
 		}
 
 		protected override string GetName()
@@ -43,7 +43,7 @@ namespace RaldeRen.Runtime.StorageHandler
 
 		protected override string GetIndexFileName()
 		{
-			return "LogFiles.idx";
+			return LoggingFileStorageHandler.Constants.LOGGING_INDEX_FILE;
 		}
 
 		protected override async Task<RemHistoricalLoggingEntry[]> OnGetInternalEntriesFromFileAsync(StoredLoggingEntriesFile file, int maxData, System.Collections.Generic.IEnumerable<IClause> dataFilter)

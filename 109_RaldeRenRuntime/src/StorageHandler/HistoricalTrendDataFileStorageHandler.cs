@@ -30,7 +30,7 @@ namespace RaldeRen.Runtime.StorageHandler
 
 		protected override string GetFileExtension()
 		{
-			return ".vwa";
+			return TrendDataFileStorageHandler.Constants.FILE_EXTENSION;
 		}
 
 		protected override string GetName()
@@ -45,7 +45,7 @@ namespace RaldeRen.Runtime.StorageHandler
 
 		protected override string GetIndexFileName()
 		{
-			return "TrendFiles.idx";
+			return TrendDataFileStorageHandler.Constants.TREND_INDEX_FILE;
 		}
 
 		/// <summary>

@@ -29,13 +29,11 @@ namespace RaldeRen.Runtime.StorageHandler
 
 		protected override string GetFileExtension()
 		{
-			// Literal duplicates Constants.FILE_EXTENSION; both must stay equal, as must the index
-			// name below.
-			return ".vwl";
+			return Constants.FILE_EXTENSION;
 		}
 		protected override string GetIndexFileName()
 		{
-			return "LogFiles.idx";
+			return Constants.LOGGING_INDEX_FILE;
 		}
 
 		protected override async Task<RemHistoricalLoggingEntry[]> OnGetInternalEntriesFromFileAsync(StoredLoggingEntriesFile file, int maxData, IEnumerable<IClause> dataFilter)
