@@ -113,7 +113,7 @@ namespace RaldeRen.Runtime.VariableServer
             {
                 ChangeSource = RemChangeSources.System,
                 Value = value,
-                UserName = "system",
+                UserName = ServerSideConstants.UserName,
                 ClientMachine = ServerSideConstants.MachineName,
                 ErrorCode = RemVariableValueErrorCode.Succeeded,
                 Quality = (ushort)quality,

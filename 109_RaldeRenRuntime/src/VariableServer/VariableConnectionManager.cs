@@ -25,7 +25,7 @@ public class VariableConnectionManager : IVariableConnectionManager
 		// are all keyed by it.
 		this.ClientInfo = new RemClientInformation
 		{
-			CurrentUser = "system",
+			CurrentUser = ServerSideConstants.UserName,
 			ProjectName = "internal",
 			ClientId = Guid.NewGuid(),
 			CurrentLcid = 1031,
