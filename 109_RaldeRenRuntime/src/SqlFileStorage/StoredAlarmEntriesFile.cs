@@ -317,8 +317,8 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 }
 
                 // The schema version is passed so the insert matches the file's columns.
-                int id2 = await connection.ExecuteCommandScalarAsync<int>(con => con.GetInsertStateEntryCommand(state, this.SchemaVersion), cancellation).ConfigureAwait(false);
-                state.Id = id2;
+                int stateId = await connection.ExecuteCommandScalarAsync<int>(con => con.GetInsertStateEntryCommand(state, this.SchemaVersion), cancellation).ConfigureAwait(false);
+                state.Id = stateId;
 
                 await connection.ExecuteInsertParameterValuesAsync(state.Id, state.ParameterValues, cancellation).ConfigureAwait(false);
             }

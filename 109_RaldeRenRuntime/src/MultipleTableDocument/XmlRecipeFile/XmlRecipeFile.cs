@@ -493,11 +493,11 @@ namespace RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile
                 {
                     var idx = new T();
                     int nColumns = row.Count();
-                    int nColumns2 = headerColumns.Length;
+                    int nHeaderColumns = headerColumns.Length;
                     for (int j = 0; j < nColumns; j++)
                     {
                         object value = row.ElementAtOrDefault(j);
-                        if (j < nColumns2)
+                        if (j < nHeaderColumns)
                         {
                             idx.TrySetPropertyByName(headerColumns[j], value);
                         }
