@@ -117,7 +117,7 @@ namespace RaldeRen.WebGateway.Handler
             // the stream already open.
             if (this.historicalLoggingEntriesStreams.ContainsKey(q.RequestID))
             {
-                DebugTrace.WriteLine(DebugTraceLevel.Warning, "WebGateway", (Enum)WebGatewayTraceGroups.Logging, "Historical alarm items stream with given guid already exists");
+                DebugTrace.WriteLine(DebugTraceLevel.Warning, "WebGateway", WebGatewayTraceGroups.Logging, "Historical alarm items stream with given guid already exists");
                 return new RGetHistoricalLoggingEntriesStream
                 {
                     Result = "Stream already exists;",
@@ -181,7 +181,7 @@ namespace RaldeRen.WebGateway.Handler
             // position and no exception.
             if (!this.historicalLoggingEntriesStreams.ContainsKey(q.RequestID))
             {
-                DebugTrace.WriteLine(DebugTraceLevel.Warning, "WebGateway", (Enum)WebGatewayTraceGroups.Logging, "Historical alarm items stream with given guid does not exist");
+                DebugTrace.WriteLine(DebugTraceLevel.Warning, "WebGateway", WebGatewayTraceGroups.Logging, "Historical alarm items stream with given guid does not exist");
                 return new RReadHistoricalLoggingEntriesStream
                 {
                     LoggingEntries = null,
@@ -215,7 +215,7 @@ namespace RaldeRen.WebGateway.Handler
             // Closing an unknown request ID only writes a trace, so closing twice is harmless.
             if (!this.historicalLoggingEntriesStreams.ContainsKey(q.RequestID))
             {
-                DebugTrace.WriteLine(DebugTraceLevel.Warning, "WebGateway", (Enum)WebGatewayTraceGroups.Logging, "Historical alarm items stream with given guid does not exist");
+                DebugTrace.WriteLine(DebugTraceLevel.Warning, "WebGateway", WebGatewayTraceGroups.Logging, "Historical alarm items stream with given guid does not exist");
                 return;
             }
 

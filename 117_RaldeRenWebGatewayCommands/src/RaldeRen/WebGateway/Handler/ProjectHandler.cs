@@ -56,7 +56,7 @@ namespace RaldeRen.WebGateway.Handler
 
         public async Task<RRunProject> StartProjectAsync(QRunProject qrp)
         {
-            DebugTrace.WriteLine(DebugTraceLevel.Information, "WebGateway", (Enum)WebGatewayTraceGroups.Handler, "starting project '{0}'", (object)qrp.ProjectName);
+            DebugTrace.WriteLine(DebugTraceLevel.Information, "WebGateway", WebGatewayTraceGroups.Handler, "starting project '{0}'", qrp.ProjectName);
 
             if (runProjectAlreadyCalled)
             {
@@ -64,7 +64,7 @@ namespace RaldeRen.WebGateway.Handler
                 // running; any other repeat is refused.
                 if (raldeRenClient.ProjectName == qrp.ProjectName && raldeRenClient.IsRunning)
                 {
-                    DebugTrace.WriteLine(DebugTraceLevel.Verbose, "WebGateway", (Enum)WebGatewayTraceGroups.Handler, "runproject-cmd('{0}') already executed before; already running", (object)qrp.ProjectName);
+                    DebugTrace.WriteLine(DebugTraceLevel.Verbose, "WebGateway", WebGatewayTraceGroups.Handler, "runproject-cmd('{0}') already executed before; already running", qrp.ProjectName);
 
                     return new RRunProject
                     {
@@ -73,7 +73,7 @@ namespace RaldeRen.WebGateway.Handler
                     };
                 }
 
-                DebugTrace.WriteLine(DebugTraceLevel.Verbose, "WebGateway", (Enum)WebGatewayTraceGroups.Handler, "runproject-cmd('{0}') already executed before in current session; ignoring", (object)qrp.ProjectName);
+                DebugTrace.WriteLine(DebugTraceLevel.Verbose, "WebGateway", WebGatewayTraceGroups.Handler, "runproject-cmd('{0}') already executed before in current session; ignoring", qrp.ProjectName);
 
                 return new RRunProject
                 {
@@ -95,7 +95,7 @@ namespace RaldeRen.WebGateway.Handler
                 // OperationCanceledException, which is reported as a timeout.
                 using (var cts = new CancellationTokenSource(TimeSpan.FromSeconds(qrp.Timeout)))
                 {
-                    startInfo = await raldeRenClient.StartWithWebAccessModeAsync(qrp.ProjectName, qrp.RuntimeVersion, webClientIp, qrp.IsViewer, (string)null, 7100, cts.Token).ConfigureAwait(false);
+                    startInfo = await raldeRenClient.StartWithWebAccessModeAsync(qrp.ProjectName, qrp.RuntimeVersion, webClientIp, qrp.IsViewer, null, 7100, cts.Token).ConfigureAwait(false);
                 }
 
                 // The language is changed only after a successful start with a positive LCID; if
@@ -112,7 +112,7 @@ namespace RaldeRen.WebGateway.Handler
                     timeout = true;
                 }
 
-                DebugTrace.WriteLine(DebugTraceLevel.Error, "WebGateway", (Enum)WebGatewayTraceGroups.Handler, e.ToString());
+                DebugTrace.WriteLine(DebugTraceLevel.Error, "WebGateway", WebGatewayTraceGroups.Handler, e.ToString());
             }
 
             // Called even when startInfo is null, so StartProjectSucceeded has to handle a null
@@ -122,7 +122,7 @@ namespace RaldeRen.WebGateway.Handler
             string result = startInfo != null ? startInfo.Success.ToString() : (timeout == true ? "starting project timed out" : "exception occurred");
 
             string debugMessage = "RunProject " + (startProjectSucceeded ? "succeeded" : "failed") + " (result: " + result + ", requestId: " + runRequestId + ")";
-            DebugTrace.WriteLine(DebugTraceLevel.Verbose, "WebGateway", (Enum)WebGatewayTraceGroups.Handler, debugMessage);
+            DebugTrace.WriteLine(DebugTraceLevel.Verbose, "WebGateway", WebGatewayTraceGroups.Handler, debugMessage);
 
             if (startProjectSucceeded)
             {
