@@ -10,9 +10,7 @@ namespace RaldeRen.TextImExport {
 		/// </summary>
 		public static void Start(string projectFileName)
 		{
-			// The value 3 is cast to StartTypes in the two-argument overload; which start mode it
-			// selects depends on that enum.
-			Connect.Start(projectFileName, 3);
+			Connect.Start(projectFileName, (int)StartTypes.All);
 		}
 
 		public static void Start( string projectFileName, int startType ){ 
