@@ -103,12 +103,12 @@ namespace RaldeRen.TextImExport
 			foreach (ColumnHeader column in lvwErrors.Columns)
 			{
 				column.AutoResize(ColumnHeaderAutoResizeStyle.HeaderSize);
-				var width1 = column.Width;
+				var headerWidth = column.Width;
 				column.AutoResize(ColumnHeaderAutoResizeStyle.ColumnContent);
-				var width2 = column.Width;
+				var contentWidth = column.Width;
 				// Uses the wider of header and content width, so neither the header text nor the
 				// cell text gets cut off.
-				column.Width = Math.Max(width1, width2);
+				column.Width = Math.Max(headerWidth, contentWidth);
 			}
 		}
 
