@@ -91,12 +91,10 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
             {
                 this._client = (value as ClientConfigurationNode);
                 this.DeleteGridRefreshEvents();
-                bool flag = this._client != null;
-                if (flag)
+                if (this._client != null)
                 {
                     this.InitMe();
-                    bool flag2 = this._client.RPCTimeOut == 0 || this._client.ConnectionTimeout == 0;
-                    if (flag2)
+                    if (this._client.RPCTimeOut == 0 || this._client.ConnectionTimeout == 0)
                     {
                         this.chkTimeOutWatch.Checked = false;
                     }
@@ -106,8 +104,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                         this.numConnectionTimeout.Value = this._client.ConnectionTimeout / 1000;
                         this.numRPCTimeOut.Value = this._client.RPCTimeOut / 1000;
                     }
-                    bool flag3 = this._client.MaxReconnect == -1;
-                    if (flag3)
+                    if (this._client.MaxReconnect == -1)
                     {
                         this.chkMaxReconnect.Checked = true;
                     }
@@ -122,8 +119,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                     this.chkDisableF10.Checked = this._client.EatsF10;
                     this.numBlinkCycle.Value = this._client.BlinkCycle;
                     this.numToggleAlarmLineCycle.Value = this._client.ToggleAlarmLineCycle;
-                    bool flag4 = this._client.ClientType == 0;
-                    if (flag4)
+                    if (this._client.ClientType == 0)
                     {
                         this.rdbClientTypeFull.Checked = true;
                     }
@@ -132,8 +128,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
                         this.rdbClientTypeFull.Checked = false;
                     }
                     this.rdbClientTypeRead.Checked = !this.rdbClientTypeFull.Checked;
-                    bool flag5 = this._client.ConnectionAttempts == -1;
-                    if (flag5)
+                    if (this._client.ConnectionAttempts == -1)
                     {
                         this.chkCountAttemptByReconnectOnStart.Checked = true;
                     }
@@ -158,8 +153,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 
         private void DisposeObjects(bool disposing)
         {
-            bool flag = disposing;
-            if (flag)
+            if (disposing)
             {
                 this.DeleteEvents();
             }
@@ -186,79 +180,68 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         {
             foreach (string controlName in disableControls)
             {
-                bool flag = controlName == "TimeOutWatch";
-                if (flag)
+                if (controlName == "TimeOutWatch")
                 {
                     this.chkTimeOutWatch.Enabled = false;
                 }
                 else
                 {
-                    bool flag2 = controlName == "ConnectionTimeout";
-                    if (flag2)
+                    if (controlName == "ConnectionTimeout")
                     {
                         this.numConnectionTimeout.Enabled = false;
                     }
                     else
                     {
-                        bool flag3 = controlName == "RPCTimeOut";
-                        if (flag3)
+                        if (controlName == "RPCTimeOut")
                         {
                             this.numRPCTimeOut.Enabled = false;
                         }
                         else
                         {
-                            bool flag4 = controlName == "ReconnectOnError";
-                            if (flag4)
+                            if (controlName == "ReconnectOnError")
                             {
                                 this.chkReconnectOnError.Enabled = false;
                             }
                             else
                             {
-                                bool flag5 = controlName == "MaxReconnect";
-                                if (flag5)
+                                if (controlName == "MaxReconnect")
                                 {
                                     this.numMaxReconnect.Enabled = false;
                                     this.chkMaxReconnect.Enabled = false;
                                 }
                                 else
                                 {
-                                    bool flag6 = controlName == "DisableF1";
-                                    if (flag6)
+                                    if (controlName == "DisableF1")
                                     {
                                         this.chkDisableF1.Enabled = false;
                                     }
                                     else
                                     {
-                                        bool flag7 = controlName == "DisableF10";
-                                        if (flag7)
+                                        if (controlName == "DisableF10")
                                         {
                                             this.chkDisableF10.Enabled = false;
                                         }
                                         else
                                         {
-                                            bool flag8 = controlName == "BlinkCycle";
-                                            if (flag8)
+                                            if (controlName == "BlinkCycle")
                                             {
                                                 this.numBlinkCycle.Enabled = false;
                                             }
                                             else
                                             {
-                                                bool flag9 = controlName == "ToggleAlarmLineCycle";
-                                                if (flag9)
+                                                if (controlName == "ToggleAlarmLineCycle")
                                                 {
                                                     this.numToggleAlarmLineCycle.Enabled = false;
                                                 }
                                                 else
                                                 {
-                                                    bool flag10 = controlName == "ClientTypeFull";
-                                                    if (flag10)
+                                                    if (controlName == "ClientTypeFull")
                                                     {
                                                         this.rdbClientTypeFull.Enabled = false;
                                                     }
                                                     else
                                                     {
-                                                        bool flag11 = controlName == "ClientTypeRead";
-                                                        if (flag11)
+                                                        if (controlName == "ClientTypeRead")
                                                         {
                                                             this.rdbClientTypeRead.Enabled = false;
                                                         }
@@ -279,79 +262,68 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         {
             foreach (string controlName in InvisibleControls)
             {
-                bool flag = controlName == "TimeOutWatch";
-                if (flag)
+                if (controlName == "TimeOutWatch")
                 {
                     this.chkTimeOutWatch.Visible = false;
                 }
                 else
                 {
-                    bool flag2 = controlName == "ConnectionTimeout";
-                    if (flag2)
+                    if (controlName == "ConnectionTimeout")
                     {
                         this.numConnectionTimeout.Visible = false;
                     }
                     else
                     {
-                        bool flag3 = controlName == "RPCTimeOut";
-                        if (flag3)
+                        if (controlName == "RPCTimeOut")
                         {
                             this.numRPCTimeOut.Visible = false;
                         }
                         else
                         {
-                            bool flag4 = controlName == "ReconnectOnError";
-                            if (flag4)
+                            if (controlName == "ReconnectOnError")
                             {
                                 this.chkReconnectOnError.Visible = false;
                             }
                             else
                             {
-                                bool flag5 = controlName == "MaxReconnect";
-                                if (flag5)
+                                if (controlName == "MaxReconnect")
                                 {
                                     this.numMaxReconnect.Visible = false;
                                     this.chkMaxReconnect.Visible = false;
                                 }
                                 else
                                 {
-                                    bool flag6 = controlName == "DisableF1";
-                                    if (flag6)
+                                    if (controlName == "DisableF1")
                                     {
                                         this.chkDisableF1.Visible = false;
                                     }
                                     else
                                     {
-                                        bool flag7 = controlName == "DisableF10";
-                                        if (flag7)
+                                        if (controlName == "DisableF10")
                                         {
                                             this.chkDisableF10.Visible = false;
                                         }
                                         else
                                         {
-                                            bool flag8 = controlName == "BlinkCycle";
-                                            if (flag8)
+                                            if (controlName == "BlinkCycle")
                                             {
                                                 this.numBlinkCycle.Visible = false;
                                             }
                                             else
                                             {
-                                                bool flag9 = controlName == "ToggleAlarmLineCycle";
-                                                if (flag9)
+                                                if (controlName == "ToggleAlarmLineCycle")
                                                 {
                                                     this.numToggleAlarmLineCycle.Visible = false;
                                                 }
                                                 else
                                                 {
-                                                    bool flag10 = controlName == "ClientTypeFull";
-                                                    if (flag10)
+                                                    if (controlName == "ClientTypeFull")
                                                     {
                                                         this.rdbClientTypeFull.Visible = false;
                                                     }
                                                     else
                                                     {
-                                                        bool flag11 = controlName == "ClientTypeRead";
-                                                        if (flag11)
+                                                        if (controlName == "ClientTypeRead")
                                                         {
                                                             this.rdbClientTypeRead.Visible = false;
                                                         }
@@ -370,8 +342,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 
         public void SaveData()
         {
-            bool flag = this._client != null;
-            if (flag)
+            if (this._client != null)
             {
                 this._client.ApplyChanges();
             }
@@ -394,8 +365,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         private void EnableCountAttemptByReconnectOnStart(bool enable)
         {
             this.numCountAttemptByReconnectOnStart.Enabled = !enable;
-            bool flag = enable;
-            if (flag)
+            if (enable)
             {
                 this.numCountAttemptByReconnectOnStart.Value = -1;
             }
@@ -413,8 +383,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         private void EnableMaxReconnect(bool enable)
         {
             this.numMaxReconnect.Enabled = !enable;
-            bool flag = enable;
-            if (flag)
+            if (enable)
             {
                 this.numMaxReconnect.Value = -1;
             }
@@ -432,8 +401,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         private void EnableReconnectOnError(bool enable)
         {
             this.chkMaxReconnect.Enabled = enable;
-            bool flag = enable;
-            if (flag)
+            if (enable)
             {
                 this.numMaxReconnect.Enabled = !this.chkMaxReconnect.Checked;
             }
@@ -452,21 +420,18 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         {
             this.numConnectionTimeout.Enabled = enable;
             this.numRPCTimeOut.Enabled = enable;
-            bool flag = !enable;
-            if (flag)
+            if (!enable)
             {
                 this.numConnectionTimeout.Value = 0;
                 this.numRPCTimeOut.Value = 0;
             }
             else
             {
-                bool flag2 = (int)this.numConnectionTimeout.Value == 0;
-                if (flag2)
+                if ((int)this.numConnectionTimeout.Value == 0)
                 {
                     this.numConnectionTimeout.Value = 60;
                 }
-                bool flag3 = (int)this.numRPCTimeOut.Value == 0;
-                if (flag3)
+                if ((int)this.numRPCTimeOut.Value == 0)
                 {
                     this.numRPCTimeOut.Value = 20;
                 }
@@ -518,46 +483,39 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         private void TextBoxChanged(object sender, ValueChangedEventArgs e)
         {
             EditControl editControl = sender as EditControl;
-            bool flag = editControl != null;
-            if (flag)
+            if (editControl != null)
             {
-                bool flag2 = editControl == this.numBlinkCycle;
-                if (flag2)
+                if (editControl == this.numBlinkCycle)
                 {
                     this._client.BlinkCycle = CGlobal.GetNumericValue(editControl.Value, 0);
                 }
                 else
                 {
-                    bool flag3 = editControl == this.numConnectionTimeout;
-                    if (flag3)
+                    if (editControl == this.numConnectionTimeout)
                     {
                         this._client.ConnectionTimeout = 1000 * CGlobal.GetNumericValue(editControl.Value, 0);
                     }
                     else
                     {
-                        bool flag4 = editControl == this.numRPCTimeOut;
-                        if (flag4)
+                        if (editControl == this.numRPCTimeOut)
                         {
                             this._client.RPCTimeOut = 1000 * CGlobal.GetNumericValue(editControl.Value, 0);
                         }
                         else
                         {
-                            bool flag5 = editControl == this.numMaxReconnect;
-                            if (flag5)
+                            if (editControl == this.numMaxReconnect)
                             {
                                 this._client.MaxReconnect = CGlobal.GetNumericValue(editControl.Value, 0);
                             }
                             else
                             {
-                                bool flag6 = editControl == this.numToggleAlarmLineCycle;
-                                if (flag6)
+                                if (editControl == this.numToggleAlarmLineCycle)
                                 {
                                     this._client.ToggleAlarmLineCycle = CGlobal.GetNumericValue(editControl.Value, 0);
                                 }
                                 else
                                 {
-                                    bool flag7 = editControl == this.numCountAttemptByReconnectOnStart;
-                                    if (flag7)
+                                    if (editControl == this.numCountAttemptByReconnectOnStart)
                                     {
                                         this._client.ConnectionAttempts = CGlobal.GetNumericValue(editControl.Value, 0);
                                     }
@@ -571,8 +529,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 
         private void OptionButtonChanged(object sender, EventArgs e)
         {
-            bool flag = this.rdbClientTypeFull.Checked;
-            if (flag)
+            if (this.rdbClientTypeFull.Checked)
             {
                 this._client.ClientType = 0;
             }
@@ -585,32 +542,27 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
         private void CheckBoxChanged(object sender, EventArgs e)
         {
             CheckBox checkBox = sender as CheckBox;
-            bool flag = checkBox != null;
-            if (flag)
+            if (checkBox != null)
             {
-                bool flag2 = checkBox == this.chkDisableF1;
-                if (flag2)
+                if (checkBox == this.chkDisableF1)
                 {
                     this._client.EatsF1 = checkBox.Checked;
                 }
                 else
                 {
-                    bool flag3 = checkBox == this.chkDisableF10;
-                    if (flag3)
+                    if (checkBox == this.chkDisableF10)
                     {
                         this._client.EatsF10 = checkBox.Checked;
                     }
                     else
                     {
-                        bool flag4 = checkBox == this.chkReconnectOnError;
-                        if (flag4)
+                        if (checkBox == this.chkReconnectOnError)
                         {
                             this._client.ReconnectOnError = checkBox.Checked;
                         }
                         else
                         {
-                            bool flag5 = checkBox == this.chkTopAlarmToggleNormal;
-                            if (flag5)
+                            if (checkBox == this.chkTopAlarmToggleNormal)
                             {
                                 this._client.TopAlarmToggleNormal = !checkBox.Checked;
                             }
@@ -622,8 +574,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configurati
 
         protected override void Dispose(bool disposing)
         {
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }
