@@ -86,7 +86,7 @@ namespace MelveLor.PDB.Access
                      // BlobMode 13 (binary 1101) with StructureAccess 2 gives (13 & ~7) + 2 = 8 +
                      // 2 = 10. The value must stay within 0..7, because a larger value would carry
                      // into bit 3 and above.
-                     row["BlobMode"] = ((int)row["BlobMode"] & ~7) + (int)row["StructureAccess"]; // Bug 5586 Handling of StructureAccess            
+                     row["BlobMode"] = ((int)row["BlobMode"] & ~7) + (int)row["StructureAccess"]; // Handling of StructureAccess            
                      row["BlobMode"] = BlobModeHelper.SetBlobModeBit((int)row["BlobMode"], 18, (bool)row["IgnoreBadQualityValues"]);
                      row["BlobMode"] = BlobModeHelper.SetBlobModeBit((int)row["BlobMode"], 22, (bool)row["BooleanSizeOneByte"]);
                      row["BlobMode"] = BlobModeHelper.SetBlobModeBit((int)row["BlobMode"], 28, (bool)row["StartSuspended"]);

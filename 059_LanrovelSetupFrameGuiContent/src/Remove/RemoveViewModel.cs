@@ -49,8 +49,6 @@ public class RemoveViewModel : BindableBase
     /// </summary>
     public ICommand StartRemovingCommand => this.removeInstallationCommand;
 
-    // ANL-ISS-INST-SETUP-FILE-REMOVE-00010
-    // ANL-ISS-INST-SETUP-FILE-REMOVE-00020
     private bool CanExecuteRemove() => this.controller?.State == ControllerState.Ready;
 
     private void OnStartRemove()

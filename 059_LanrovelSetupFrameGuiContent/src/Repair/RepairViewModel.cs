@@ -56,9 +56,6 @@ public class RepairViewModel : BindableBase
     /// </summary>
     public ICommand StartRepairingCommand => this.repairInstallationCommand;
 
-    // ANF-ISS-INST-SETUP-FILE-REPAIR-00010
-    // ANF-ISS-INST-SETUP-FILE-REPAIR-00020
-    // ANF-ISS-INST-SETUP-FILE-REPAIR-00030
     private bool CanExecuteRepair() => this.controller?.State == ControllerState.Ready;
 
     private void OnStartRepair()

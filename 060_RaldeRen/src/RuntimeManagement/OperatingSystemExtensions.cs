@@ -17,5 +17,5 @@ public static class OperatingSystemExtensions
   public static bool IsCrossPlatform(this OperatingSystem os) =>
     // AOT compatible, only cross platform is unix.
     // AOT is currently only active for cross platform .NET 8
-    os.Platform == PlatformID.Unix; // difference 7.30NetStd2.1 to 7.32NetStd2.1 (VW-58500)
+    os.Platform == PlatformID.Unix; // difference 7.30NetStd2.1 to 7.32NetStd2.1
 }

@@ -313,7 +313,6 @@ namespace RaldeRen.Runtime.RecipeServer
             return result;
         }
 
-        /// <remarks>TCP-9799</remarks>
         private static bool CheckRecursionDepth(ExecutingUserInfo executingUserInfo, Recipe r, int depth,
             out RemRecipeResultData errorResult)
         {
@@ -357,7 +356,7 @@ namespace RaldeRen.Runtime.RecipeServer
             // taking a lock.
             if (IsServerSideRecipe(recipe))
             {
-                // For server side recipes only apply default values that have been loaded previously (TCP-15006)
+                // For server side recipes only apply default values that have been loaded previously
 
                 (bool lockTaken, ((RemRecipeResultData resultData, IBufferInfo bufferInfo) localRecipeData, RemRecipeResultData[] subRecipeData) recipeDataSet) = await recipeLock.TryInvokeLockedAsync(recipe, executingUserInfo.ClientId, async () => await LoadFromStorageAndApplyDefaultValuesAsync(executingUserInfo, recipe, defaultValueSource, recursive).ConfigureAwait(false)).ConfigureAwait(false);
 
@@ -374,7 +373,7 @@ namespace RaldeRen.Runtime.RecipeServer
             }
             else
             {
-                // For client side recipes apply default values for all recipe members (TCP-14359)
+                // For client side recipes apply default values for all recipe members
 
                 var subResult = new List<RemRecipeResultData>();
                 localRecipeData = await ApplyDefaultValuesAsync(recipe, subResult, 0).ConfigureAwait(false);

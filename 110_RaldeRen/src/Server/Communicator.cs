@@ -740,7 +740,7 @@ namespace RaldeRen.Server
          {
 
             // Thread sicher machen
-            // Gemäß #1332965 kann manchmal mehr als nur ein ProjectRunning-Event gefeuert werden
+            // Manchmal kann mehr als nur ein ProjectRunning-Event gefeuert werden
             // Deswegen wird das Event ignoriert, falls der Client schon läuft
             lock (startLock)
             {
@@ -789,7 +789,6 @@ namespace RaldeRen.Server
 
             try
             {
-               // Fixes #1009958
                if (m_Control != null)
                {
                   try

@@ -169,7 +169,7 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess
                     this.txty1.Value = CGlobal.GetStringValue(this._unit.y1);
                     this.txty2.Value = CGlobal.GetStringValue(this._unit.y2);
 
-                    // Events should be the last statement (Bug 278465)
+                    // Events should be the last statement
                     CreateGridRefreshEvents();
                 }
             }
