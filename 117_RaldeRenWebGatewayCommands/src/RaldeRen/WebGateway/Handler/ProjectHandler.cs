@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
+using RaldeRen.Communication;
 using RaldeRen.Diagnostics;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.Runtime.System;
@@ -95,7 +96,7 @@ namespace RaldeRen.WebGateway.Handler
                 // OperationCanceledException, which is reported as a timeout.
                 using (var cts = new CancellationTokenSource(TimeSpan.FromSeconds(qrp.Timeout)))
                 {
-                    startInfo = await raldeRenClient.StartWithWebAccessModeAsync(qrp.ProjectName, qrp.RuntimeVersion, webClientIp, qrp.IsViewer, null, 7100, cts.Token).ConfigureAwait(false);
+                    startInfo = await raldeRenClient.StartWithWebAccessModeAsync(qrp.ProjectName, qrp.RuntimeVersion, webClientIp, qrp.IsViewer, null, Constants.DefaultTcpPort, cts.Token).ConfigureAwait(false);
                 }
 
                 // The language is changed only after a successful start with a positive LCID; if
