@@ -41,7 +41,7 @@ namespace RaldeRen.PDBLink
             // Only a non-local machine or a port other than 7100 gets its own connection; the
             // local server on port 7100 reuses the client already held by the local server
             // manager.
-            if (!IPAddressHelper.IsLocalhost(serverMachineName) || (port != 7100))
+            if (!IPAddressHelper.IsLocalhost(serverMachineName) || (port != Constants.DefaultTcpPort))
             {
                 var con = new RemoteServerConnection(Settings.ClientInfoId, serverMachineName, port, this.Configuration.GetCommunicationSettings(), Settings.ProjectName, Configuration.ServerProjectName, Configuration.ServerProjectVersion);
                 con.Reconnected += this.OnReconnected;

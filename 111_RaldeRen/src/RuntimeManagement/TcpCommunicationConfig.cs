@@ -1,3 +1,5 @@
+using RaldeRen.Communication;
+
 namespace RaldeRen.RuntimeManagement
 {
     /// <summary>
@@ -15,7 +17,7 @@ namespace RaldeRen.RuntimeManagement
 
         public bool TcpEnabled => settings?.Communication?.TcpEnabled ?? false;
 
-        public int Port => settings?.Communication?.Port ?? 7100;
+        public int Port => settings?.Communication?.Port ?? Constants.DefaultTcpPort;
 
         public bool SslEnabled => settings?.Communication?.SslEnabled ?? false;
 

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
 
 using RaldeRen.Async;
+using RaldeRen.Communication;
 using System.Collections.Concurrent;
 
 namespace RaldeRen.Runtime.System.AspNetCore
@@ -39,7 +40,7 @@ namespace RaldeRen.Runtime.System.AspNetCore
 				{
 					return runtimeClient;
 				}
-				await runtimeClient.StartAsync(projectName, "7.3", cancellationToken, false, null, 7100).ConfigureAwait(false);
+				await runtimeClient.StartAsync(projectName, "7.3", cancellationToken, false, null, Constants.DefaultTcpPort).ConfigureAwait(false);
 				return runtimeClient;
 			}
 		}
