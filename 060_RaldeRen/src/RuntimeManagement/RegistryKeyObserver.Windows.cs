@@ -107,10 +107,6 @@ namespace RaldeRen.RuntimeManagement
       if (!IsRunningOnWindows)
         return;
 
-      // Clearing the flag makes the watcher thread leave its loop on the next wake-up, even when
-      // other keys stay registered.
-      this.running = false;
-
       lock (this.syncRoot)
       {
         var item = this.observedRegistryKeys.FirstOrDefault(itm => itm.RegistryKey?.Name == registryKey && itm.NotificationTypesFilter == notificationTypes);
