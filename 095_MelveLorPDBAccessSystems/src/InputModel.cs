@@ -178,10 +178,13 @@ namespace MelveLor.PDB.Access.Systems
                     foreach (Tuple<string, int> language in projectEngine.TextsLanguages)
                     {
                         string signColumnName = GetColumnNameAlarmClassSign(projectEngine, language, i);
-                        // GetSignTextRow can return null when no parent text row has the matching
-                        // ID. Indexing that null result then throws, because this loop does not
-                        // check for it, unlike SetSignTextInfosToDataRow.
-                        GetSignTextRow(projectEngine, alarmClass, i)[language.Item1] = dataRowInfo.GetValue(signColumnName, string.Empty);
+                        Row<TidxTextsColumns> signText = GetSignTextRow(projectEngine, alarmClass, i);
+
+                        // As in SetSignTextInfosToDataRow, a sign with no text row is skipped.
+                        if (signText != null)
+                        {
+                            signText[language.Item1] = dataRowInfo.GetValue(signColumnName, string.Empty);
+                        }
                     }
                 }
             }

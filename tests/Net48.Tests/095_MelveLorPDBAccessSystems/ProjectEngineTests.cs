@@ -165,6 +165,24 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
         }
 
         [Fact]
+        public void AnAlarmClassWithoutSignTexts_IsSavedFromTheEditor()
+        {
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            {
+                connection.Open();
+                MdbProjectFile.Run(connection, "INSERT INTO TalaMessageClasses (ID, Name, Comment, Acknowledge, Event, Handling, Print, Save, TextID, Sign1, Sign2, Sign3, Sign4, PlugInOptions, PlugInSourceProjectID) VALUES (2, 'Info', '', 1, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0)");
+            }
+            using (var engine = new ProjectEngine(new Info { ProjectPath = _dir }))
+            {
+                ISystem alarm = engine.Systems[SystemTypes.Alarm];
+                SystemDataPage page = alarm.GetDataPage("AlarmClasses", EditorTableTypes.ItemTable);
+                Row(page.Items, "Name", "Info")["Comment"] = "no signs";
+                alarm.SetDataPage("AlarmClasses", page);
+                Assert.Equal("no signs", Row(alarm.GetDataPage("AlarmClasses", EditorTableTypes.ItemTable).Items, "Name", "Info")["Comment"]);
+            }
+        }
+
+        [Fact]
         public void TwoUsersWithTheSameFullName_AreBothListed()
         {
             using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
