@@ -267,7 +267,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
                     foreach (GroupToElementConnection groupConnection in groups)
                     {
                         var tusrUserGroup = tusrUserGroupsAll.Rows.FirstOrDefault((Row<TusrUserGroupsColumns> r) => { return (int)r[TusrUserGroupsColumns.ID] == groupConnection.ID; });
-                        var tusrConnection = tusrConnectionsAll.Rows.FirstOrDefault((Row<TusrConnectionsColumns> x) => { return (int)x[TusrConnectionsColumns.UserGroupID] == groupConnection.ID && (int)x[TusrConnectionsColumns.RightID] == (int)right[TusrRightsColumns.ID]; });
+                        var tusrConnection = tusrConnectionsAll.Rows.Where(x => x.State != RowState.Deleted).FirstOrDefault((Row<TusrConnectionsColumns> x) => { return (int)x[TusrConnectionsColumns.UserGroupID] == groupConnection.ID && (int)x[TusrConnectionsColumns.RightID] == (int)right[TusrRightsColumns.ID]; });
 
                         if (tusrUserGroup != null)
                         {

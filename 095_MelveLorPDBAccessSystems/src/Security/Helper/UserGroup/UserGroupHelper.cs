@@ -567,11 +567,11 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                     {
                         var availableRight = (GroupToElementConnection)item;
                         var right = this.tusrRightsAll.Rows.FirstOrDefault(r => (int)r[TusrRightsColumns.ID] == availableRight.ID);
-                        // This lookup includes deleted rows, so a right that is checked again
-                        // after a delete gets a new connection row instead of restoring the old
-                        // one.
-                        var usrConection = this.tusrConnectionsAll.Rows.FirstOrDefault(r => (int)r[TusrConnectionsColumns.RightID] == availableRight.ID &&
-                                                                                        (int)r[TusrConnectionsColumns.UserGroupID] == (int)userGroup[TusrUserGroupsColumns.ID]);
+                        // Deleted rows are left out, so a right that is checked again after a
+                        // delete gets a new connection row instead of restoring the old one.
+                        var usrConection = this.tusrConnectionsAll.Rows.Where(x => x.State != RowState.Deleted)
+                                                                       .FirstOrDefault(r => (int)r[TusrConnectionsColumns.RightID] == availableRight.ID &&
+                                                                                       (int)r[TusrConnectionsColumns.UserGroupID] == (int)userGroup[TusrUserGroupsColumns.ID]);
 
                         if (right != null)
                         {
