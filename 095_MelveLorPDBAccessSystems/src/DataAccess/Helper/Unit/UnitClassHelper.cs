@@ -535,9 +535,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
                     if (nodeUpdated != null)
                     {
                         nodeUpdated.Text = (string)unitClass[TpdbUnitClassesColumns.Name];
-                        // The DB parameter key is the enum name of TypeName, while
-                        // CreateNewViewNode stores the parameter under "Name". This lookup depends
-                        // on those two keys matching.
+                        // The DB parameter key is the enum name of the Name column, "Name", the
+                        // key CreateNewViewNode stores the parameter under.
                         nodeUpdated.DBParameters[TpdbUnitClassesColumns.Name.ToString()].Value = (string)unitClass[TpdbUnitClassesColumns.Name];
                         this.dataAccessSystemHelper.DataAccessSystem.ProjectEngine.PlugInHelper.UpdatePlugInFlagsInNodeParameters(nodeUpdated, dataRowInfoModified.DataRow);
                         this.dataAccessSystemHelper.DataAccessSystem.OnAfterNodeUpdated(new NodeEventArgs(SystemTypes.UnitClasses, nodeUpdated.Key));
