@@ -5,6 +5,7 @@ using System.Linq;
 using System.Collections.Generic;
 using MelveLor.Development;
 using MelveLor.PDB;
+using MelveLor.PDB.Collections;
 using Microsoft.Data.Sqlite;
 using Net48.Tests.DataAccessLayerMdb;
 using SybeRen.PDB;
@@ -179,6 +180,55 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
                 Row(page.Items, "Name", "Info")["Comment"] = "no signs";
                 alarm.SetDataPage("AlarmClasses", page);
                 Assert.Equal("no signs", Row(alarm.GetDataPage("AlarmClasses", EditorTableTypes.ItemTable).Items, "Name", "Info")["Comment"]);
+            }
+        }
+
+        /// <summary>
+        /// The connection of the group Operators and the right Operate, switched off, on, on and off
+        /// again in the group editor or in the right editor, one save each, ends switched off.
+        /// </summary>
+        [Theory]
+        [InlineData("UserGroups", EditorTableTypes.GroupTable, "Operators", "Rights", "Operate")]
+        [InlineData("Rights", EditorTableTypes.ItemTable, "Operate", "Groups", "Operators")]
+        public void AConnectionSwitchedOffOnOnAndOff_EndsOff(string key, EditorTableTypes type, string name, string column, string other)
+        {
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            {
+                connection.Open();
+                MdbProjectFile.Run(connection,
+                    "INSERT INTO TcfgSystem (ParentID, Section, Entry, DataType, Value) VALUES (0, 'User_Server', 'AuthorizationMode', 1, '3');" +
+                    "INSERT INTO TusrRights (ID, Name, TextID, Checksum, Deleted, Comment, PlugInOptions, PlugInSourceProjectID) VALUES (1, 'Operate', 0, 0, 0, '', 0, 0);" +
+                    "INSERT INTO TusrConnections (UserGroupID, RightID, Checksum, Deleted) VALUES (1, 1, 0, 0)");
+            }
+            using (var engine = new ProjectEngine(new Info { ProjectPath = _dir }))
+            {
+                ISystem security = engine.Systems[SystemTypes.Security];
+                Func<SystemDataPage> page = () => security.GetDataPage(key, type);
+                Func<SystemDataPage, DataRow> row = p => Row(type == EditorTableTypes.GroupTable ? p.SubGroups : p.Items, "Name", name);
+                int save = 0;
+                foreach (bool connected in new[] { false, true, true, false })
+                {
+                    SystemDataPage edited = page();
+                    ((GroupToElementsConnections)row(edited)[column])[other].Connected = connected;
+                    row(edited)["Comment"] = "save " + ++save;
+                    security.SetDataPage(key, edited);
+                }
+                Assert.False(((GroupToElementsConnections)row(page())[column])[other].Connected);
+            }
+        }
+
+        [Fact]
+        public void AUserAddedToAGroup_IsListedInIt()
+        {
+            using (var engine = new ProjectEngine(new Info { ProjectPath = _dir }))
+            {
+                ISystem security = engine.Systems[SystemTypes.Security];
+                SystemDataPage page = security.GetDataPage("UserGroup1", EditorTableTypes.ItemTable);
+                DataRow user = page.Items.NewRow();
+                user["Name"] = "max";
+                page.Items.Rows.Add(user);
+                security.SetDataPage("UserGroup1", page);
+                Assert.NotNull(Row(security.GetDataPage("UserGroup1", EditorTableTypes.ItemTable).Items, "Name", "max"));
             }
         }
 
