@@ -21,12 +21,6 @@ namespace FAST.UI.Communication.CallBacks
             public string XmlAssetManager { get; set; }
         }
 
-        /// <summary>
-        /// Static, so every instance and every concurrent callback shares this buffer; only element
-        /// 0 is read as the byte count.
-        /// </summary>
-        public static int[] length = new int[1];
-        public static byte[] data;
         private string assetManager;
 
         private readonly ILogger _logger;
@@ -42,12 +36,13 @@ namespace FAST.UI.Communication.CallBacks
 
         public int CallBackAssetManagerFunction(IntPtr pLength, IntPtr pData)
         {
+            int[] length = new int[1];
             // Reads one 32-bit length from native memory; the pointer must stay valid for the
             // whole call.
             Marshal.Copy(pLength, length, 0, length.Length);
             // A zero length gives an empty array, an empty string and a -1 return; a negative
             // length makes the allocation throw.
-            data = new byte[length[0]];
+            byte[] data = new byte[length[0]];
             Marshal.Copy(pData, data, 0, data.Length);
             // Bytes are decoded as UTF-8, so a length of 5 with bytes 68 69 gives a 2-character
             // string only if the other 3 are counted too.

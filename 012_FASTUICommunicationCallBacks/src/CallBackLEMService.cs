@@ -9,8 +9,8 @@ using System.Threading.Tasks;
 namespace FAST.UI.Communication.CallBacks
 {
     /// <summary>
-    /// Receives alarm and logging XML from the native engine; the two callbacks share the static
-    /// buffers below.
+    /// Receives alarm and logging XML from the native engine; each call reads its length and data
+    /// into buffers of its own.
     /// </summary>
     public class CallBackLEMService : ICallBackLEMService
     {
@@ -25,12 +25,6 @@ namespace FAST.UI.Communication.CallBacks
             public string XmlLoggingHandling { get; set; }
         }
 
-        /// <summary>
-        /// Static and shared by both callbacks of every instance, so an alarm and a logging
-        /// callback running at once can overwrite each other's length or data.
-        /// </summary>
-        public static int[] length = new int[1];
-        public static byte[] data;
         private string alarmHandling;
         private Task alarmHandlingHandled = Task.CompletedTask;
         private string loggingHandling;
@@ -50,9 +44,10 @@ namespace FAST.UI.Communication.CallBacks
 
         public int CallBackAlarmHandlingFunction(IntPtr pLength, IntPtr pData)
         {
+            int[] length = new int[1];
             Marshal.Copy(pLength, length, 0, length.Length);
             // A zero length returns -1 without raising anything; a negative length throws.
-            data = new byte[length[0]];
+            byte[] data = new byte[length[0]];
             Marshal.Copy(pData, data, 0, data.Length);
             var xml = Encoding.UTF8.GetString(data);
             if (!string.IsNullOrEmpty(xml))
@@ -146,9 +141,10 @@ namespace FAST.UI.Communication.CallBacks
 
         public int CallBackLoggingHandlingFunction(IntPtr pLength, IntPtr pData)
         {
+            int[] length = new int[1];
             Marshal.Copy(pLength, length, 0, length.Length);
             // A zero length gives -1, as with alarms.
-            data = new byte[length[0]];
+            byte[] data = new byte[length[0]];
             Marshal.Copy(pData, data, 0, data.Length);
             loggingHandling = Encoding.UTF8.GetString(data);
             if (!string.IsNullOrEmpty(loggingHandling))

@@ -20,12 +20,6 @@ namespace FAST.UI.Communication.CallBacks
             public string XmlLicenseManager { get; set; }
         }
 
-        /// <summary>
-        /// Static buffers shared by all instances; concurrent callbacks can overwrite one another's
-        /// length and data.
-        /// </summary>
-        public static int[] length = new int[1];
-        public static byte[] data;
         private string licenseManager;
 
         private readonly ILogger _logger;
@@ -41,9 +35,10 @@ namespace FAST.UI.Communication.CallBacks
 
         public int CallBackLicenseManagerFunction(IntPtr pLength, IntPtr pData)
         {
+            int[] length = new int[1];
             Marshal.Copy(pLength, length, 0, length.Length);
             // A zero length decodes to an empty string and returns -1; a negative length throws.
-            data = new byte[length[0]];
+            byte[] data = new byte[length[0]];
             Marshal.Copy(pData, data, 0, data.Length);
             licenseManager = Encoding.UTF8.GetString(data);
             if (!string.IsNullOrEmpty(licenseManager))

@@ -20,12 +20,6 @@ namespace FAST.UI.Communication.CallBacks
             public string XmlFunctionView { get; set; }
         }
 
-        /// <summary>
-        /// Shared across all instances and calls, so overlapping callbacks can mix up length and
-        /// data.
-        /// </summary>
-        public static int[] length = new int[1];
-        public static byte[] data;
         private string functionView;
         private Task functionViewHandled = Task.CompletedTask;
 
@@ -42,9 +36,10 @@ namespace FAST.UI.Communication.CallBacks
 
         public int CallBackFunctionViewFunction(IntPtr pLength, IntPtr pData)
         {
+            int[] length = new int[1];
             Marshal.Copy(pLength, length, 0, length.Length);
             // A zero length gives -1; a negative length throws before any decoding.
-            data = new byte[length[0]];
+            byte[] data = new byte[length[0]];
             Marshal.Copy(pData, data, 0, data.Length);
             var xml = Encoding.UTF8.GetString(data);
             if (!string.IsNullOrEmpty(xml))

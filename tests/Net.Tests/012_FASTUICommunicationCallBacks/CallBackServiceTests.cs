@@ -180,5 +180,39 @@ namespace Net.Tests.FASTUICommunicationCallBacks
                 service.CloseLoggingCallBackInterface();
             }
         }
+
+        /// <summary>
+        /// Two function-view services (as the frame calls back on threads of its own) receive their views at the same
+        /// time: each provider gets its own view, whole, once per callback.
+        /// </summary>
+        [Fact]
+        public void FunctionViewsCalledBackAtOnceReachEachProviderWhole()
+        {
+            var logger = new Logger(new FileHandling());
+            string[] views = { "<V/>", "<View>" + new string('x', 20000) + "</View>" };
+            var start = new Barrier(views.Length);
+            var received = views.Select(view =>
+            {
+                var (lmh, calls) = ProviderRecorder.Create<ILMHServiceProvider>();
+                var service = new CallBackLMHService(logger, lmh);
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(view);
+                IntPtr length = Marshal.AllocHGlobal(sizeof(int)), data = Marshal.AllocHGlobal(20100);
+                Marshal.WriteInt32(length, bytes.Length);
+                Marshal.Copy(new byte[20100], 0, data, 20100);
+                Marshal.Copy(bytes, 0, data, bytes.Length);
+                var results = Task.Factory.StartNew(() =>
+                {
+                    start.SignalAndWait();
+                    return Enumerable.Range(0, 2000).Select(_ => service.CallBackFunctionViewFunction(length, data)).ToArray();
+                }, TaskCreationOptions.LongRunning);
+                return (Results: results, Calls: calls);
+            }).ToArray();
+
+            for (int i = 0; i < views.Length; i++)
+            {
+                Assert.All(received[i].Results.Result, result => Assert.Equal(1, result));
+                Assert.All(Enumerable.Range(0, 2000), _ => Assert.Equal(views[i], received[i].Calls.Next(nameof(ILMHServiceProvider.LMHChangedFunction))));
+            }
+        }
     }
 }
