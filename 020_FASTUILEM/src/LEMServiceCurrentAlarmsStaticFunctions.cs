@@ -33,10 +33,10 @@ namespace FAST.UI.LEM
                     var allLEMComponentEntries = currentAlarms.SelectMany(lemComponent =>
                         lemComponent.E.Where(lemComponentEntry =>
                             lemComponentEntry.ETRID == 0
-                                ? (remAlarm as RemValueAlarm).AssignmentName.Contains($"Err_{lemComponent.TRID}_{Convert.ToInt32(lemComponentEntry.EID, 16)}")
-                                : (remAlarm as RemValueAlarm).AssignmentName.Contains($"Err_{lemComponentEntry.ETRID}_{Convert.ToInt32(lemComponentEntry.EID, 16)}")));
-                    // Contains is a substring test, so "Err_12_2" also matches a name holding
-                    // "Err_12_26".
+                                ? ((remAlarm as RemValueAlarm).AssignmentName + "_").Contains($"Err_{lemComponent.TRID}_{Convert.ToInt32(lemComponentEntry.EID, 16)}_")
+                                : ((remAlarm as RemValueAlarm).AssignmentName + "_").Contains($"Err_{lemComponentEntry.ETRID}_{Convert.ToInt32(lemComponentEntry.EID, 16)}_")));
+                    // The event id must end the name or be followed by "_" (the instance id), so
+                    // "Err_12_2" does not match a name holding "Err_12_26".
                     existsVW7AlarmInLEMAlarms = allLEMComponentEntries.Any();
                 }
                 else
