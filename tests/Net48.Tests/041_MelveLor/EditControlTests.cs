@@ -52,5 +52,23 @@ namespace Net48.Tests.RuntimeConfigurator
             Assert.Equal(1, limits);
             Assert.Equal("50", edit.Text);
         }
+
+        [Fact]
+        public void MinusOnANegativeNumber_CommitsTheNumberTheBoxShows()
+        {
+            var edit = new TypedEditControl();
+            ((System.ComponentModel.ISupportInitialize)edit).BeginInit();
+            edit.DataType = DataTypes.Integer;
+            ((System.ComponentModel.ISupportInitialize)edit).EndInit();
+            edit.Value = -5;
+            edit.SelectionStart = edit.Text.Length;
+
+            Assert.True(edit.Type('-'));
+            Assert.Equal("-5", edit.Text);
+            edit.StopEdit(true);
+
+            Assert.Equal(-5, edit.Value);
+            Assert.Equal("-5", edit.Text);
+        }
     }
 }

@@ -817,10 +817,10 @@ namespace MelveLor.Development.EditControl
             {
                 return false;
             }
-            // A sign key toggles the sign instead of being inserted. When the text already has
-            // '-', typing '-' removes the first character and is accepted, while '+' removes it
-            // and is rejected. With a selection, the whole text is cleared. This assumes the sign
-            // is the first character.
+            // A sign key sets the sign. When the text already has '-', typing '-' removes it and
+            // is accepted, so the key puts it back in front (setting Text leaves the caret at 0)
+            // and the number stays negative, while '+' removes it and is rejected. With a
+            // selection, the whole text is cleared. This assumes the sign is the first character.
             if(m_bSigned)
             {
                 if((c == '-') || (c == '+'))
@@ -833,6 +833,7 @@ namespace MelveLor.Development.EditControl
                                 Text = "";
                             else
                             Text = Text.Substring(1);
+                            newText = c.ToString() + Text;
                             return true;
                         }
                         if(SelectionLength > 0)
