@@ -39,9 +39,8 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
                     version = "-";
                 }
             }
-            // The display name comes from the resource text, not the manifest name, so all
-            // parameter-hint packages share it.
-            return string.Format(CultureInfo.InvariantCulture, "{0} ({1})", Properties.Resources.ParameterHints, version);
+            // The package name is shown with the help version, not the package version.
+            return string.Format(CultureInfo.InvariantCulture, "{0} ({1})", packageManifest.Name, version);
         }
 
         /// <summary>

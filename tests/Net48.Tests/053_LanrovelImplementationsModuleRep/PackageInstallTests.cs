@@ -105,6 +105,15 @@ namespace Net48.Tests.LanrovelPackages
         }
 
         [Fact]
+        public void ParameterHintsAreShownByTheirPackageNameAndHelpVersion()
+        {
+            IPackage hints = packageManager.OpenPackage(MakePackage("Inverter hints", "Hints", "ParameterHintsStrategy", "hints.xml", "hints"));
+            hints.Manifest.Properties["HelpVersion"] = "2.1";
+
+            Assert.Equal("Inverter hints (2.1)", new ParameterHintsInstallStrategy().GetDisplayName(hints.Manifest));
+        }
+
+        [Fact]
         public void StandardStrategyRefusesModulesOutsideTheRepository()
         {
             var root = folder.CreateSubdirectory("Repository");
