@@ -92,7 +92,15 @@ namespace MelveLor.DeviceManager
 						{
 							DeploymentFileInfo info = deploymentFiles[i];
 
-							result &= DeployFile(info);
+							if (!DeployFile(info))
+							{
+								result = false;
+
+								// The manifest goes last, so a file that was not sent is taken out
+								// of it first, and a later differential run sends it again.
+								deploymentFile.RemoveFileInfo(PathHelper.GetRelativPath(remoteRootFolder, info.RemoteFile));
+								deploymentFile.Document.Save(deploymentFileInfo.LocalFile);
+							}
 
 							// Count includes the manifest entry. Example: 2 files plus the
 							// manifest give 33, 66, 100.
