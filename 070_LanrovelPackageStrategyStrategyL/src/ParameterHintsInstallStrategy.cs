@@ -60,10 +60,10 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
             if (moduleRepositoryRootFolder == null)
                 throw new ArgumentNullException(nameof(moduleRepositoryRootFolder));
 
-            // The layout is <Content>/ParameterHints, plus a <ProductFamily> subfolder when that
-            // property is non-null.
+            // The layout is <Content>/ParameterHints, plus a <ProductFamily> subfolder when the
+            // manifest has that property.
             var installDirectory = DirectoryInfoExtension.Combine(DirectoryInfoExtension.Combine(moduleRepositoryRootFolder, package.Manifest.Content), "ParameterHints");
-            string productFamily = package.Manifest.Properties["ProductFamily"];
+            string productFamily = package.Manifest.Properties.Contains("ProductFamily") ? package.Manifest.Properties["ProductFamily"] : null;
             if (productFamily != null)
             {
                 installDirectory = DirectoryInfoExtension.Combine(installDirectory, productFamily);
@@ -102,7 +102,7 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
             // folder.
             var parameterHintsDirectory = EnsureInsideFolder(DirectoryInfoExtension.Combine(DirectoryInfoExtension.Combine(moduleRepositoryRootFolder, packageManifest.Content), "ParameterHints"), moduleRepositoryRootFolder);
             DirectoryInfo installDirectory = parameterHintsDirectory;
-            string productFamily = packageManifest.Properties["ProductFamily"];
+            string productFamily = packageManifest.Properties.Contains("ProductFamily") ? packageManifest.Properties["ProductFamily"] : null;
             if (productFamily != null)
             {
                 installDirectory = EnsureInsideFolder(DirectoryInfoExtension.Combine(parameterHintsDirectory, productFamily), moduleRepositoryRootFolder);
@@ -135,7 +135,7 @@ namespace Lanrovel.PackageStrategy.StrategyLibrary
             if (moduleRepositoryRootFolder == null)
                 throw new ArgumentNullException(nameof(moduleRepositoryRootFolder));
             var installDirectory = DirectoryInfoExtension.Combine(DirectoryInfoExtension.Combine(moduleRepositoryRootFolder, packageManifest.Content), "ParameterHints");
-            string productFamily = packageManifest.Properties["ProductFamily"];
+            string productFamily = packageManifest.Properties.Contains("ProductFamily") ? packageManifest.Properties["ProductFamily"] : null;
             if (productFamily != null)
             {
                 installDirectory = DirectoryInfoExtension.Combine(installDirectory, productFamily);

@@ -114,6 +114,21 @@ namespace Net48.Tests.LanrovelPackages
         }
 
         [Fact]
+        public void ParameterHintsWithoutProductFamilyInstallIntoTheParameterHintsFolder()
+        {
+            var root = folder.CreateSubdirectory("Repository");
+            IPackage hints = packageManager.OpenPackage(MakePackage("Inverter hints", "Hints", "ParameterHintsStrategy", "hints.xml", "hints"));
+            var strategy = new ParameterHintsInstallStrategy();
+
+            FileInfo file = strategy.InstallModule(hints, hints.Modules[0], root);
+
+            Assert.Equal(Path.Combine(root.FullName, "Hints", "ParameterHints", "hints.xml"), file.FullName);
+            Assert.Equal(file.FullName, strategy.GetModuleFile(hints.Manifest, hints.Modules[0], root).FullName);
+            strategy.RemoveModule(hints.Manifest, hints.Modules[0], root);
+            Assert.False(Directory.Exists(Path.Combine(root.FullName, "Hints", "ParameterHints")));
+        }
+
+        [Fact]
         public void StandardStrategyRefusesModulesOutsideTheRepository()
         {
             var root = folder.CreateSubdirectory("Repository");
