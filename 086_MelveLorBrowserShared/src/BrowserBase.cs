@@ -245,11 +245,11 @@ namespace MelveLor.Browser.Shared
 		{
 			BrowseCompletedEventArgs e = new BrowseCompletedEventArgs(
 				result, exception, canceled, asyncOp.UserSuppliedState);
-			asyncOp.PostOperationCompleted(onBrowseCompletedDelegate, e);
-			// These resets run after the completion is posted. Until _asyncOperation is null,
-			// another BrowseAsync call throws the busy exception.
+			// The browser is free again before the completion is posted, so a BrowseCompleted
+			// handler may start the next browse.
 			_bCancelationPending = false;
 			_asyncOperation = null;
+			asyncOp.PostOperationCompleted(onBrowseCompletedDelegate, e);
 		}
 
 		private delegate void BrowseWorkerEventHandler(IBranch branch, bool bDeep, AsyncOperation asyncOperation);
