@@ -247,8 +247,8 @@ namespace RaldeRen.PDBLink
 			).ConfigureAwait(false);
 
 			// Fetches every user and filters by group on the client. A null result from the server
-			// makes this line throw.
-			return users.Where(usr => usr.Group == strGroup).Select(usr => usr.Name).ToArray();
+			// gives null, as GetUsersAsync does.
+			return users?.Where(usr => usr.Group == strGroup).Select(usr => usr.Name).ToArray();
 		}
 
 		[ServerProxyTraceSource(Group = ServerProxyTraceGroups.UserFunctions)]
@@ -325,10 +325,9 @@ namespace RaldeRen.PDBLink
 				false,
 				null,
 				nameof(LogOnWithCodeAsync)
-			).ConfigureAwait(false);
+			).ConfigureAwait(false) ?? new RemLogOnResult { Result = RemLogOnVerifySuccess.MethodCallFailed };
 
-			// On a null result from the user manager this dereference throws, since null is the
-			// fallback value passed above.
+			// A user manager that gave no answer is reported as a failed call, as in LogOnAsync.
 			if (retval.Result != RemLogOnVerifySuccess.Succeeded &&
 				retval.Result != RemLogOnVerifySuccess.SucceededChangePasswordSoon)
 				return retval;

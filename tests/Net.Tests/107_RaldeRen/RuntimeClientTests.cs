@@ -108,6 +108,25 @@ namespace Net.Tests.RaldeRenRuntimeClient
         }
 
         [Fact]
+        public async Task LogOnWithoutAnAnsweringUserManagerReportsAFailedCall()
+        {
+            // A client whose server does not answer: the start fails and leaves no user manager.
+            var config = new RaldeRen.ProjectFileModel.ClientConfig { DefaultServerName = "Server" };
+            config.ServerProjectConfigs.Add(new RaldeRen.ProjectFileModel.ServerProjectConfig
+            {
+                Name = "Server", ServerMachine = "127.0.0.1", ServerPort = Net.Tests.RuntimeHost.RuntimeHostStartTests.FreePort(), ConnectionTimeout = TimeSpan.FromSeconds(2)
+            });
+            var linker = new PDBLinker();
+            Assert.Equal(StartResult.ExceptionStartingServer, await linker.StartAsync(new ClientSettings { ProjectName = "Plant", ProjectDirectory = Path.GetTempPath() }, config));
+
+            var withCode = await linker.LogOnWithCodeAsync("1234", "secret");
+            Assert.Equal(RemLogOnVerifySuccess.MethodCallFailed, withCode.Result);
+#pragma warning disable CS0612
+            Assert.Null(await linker.GetUserNamesAsync("Operators"));
+#pragma warning restore CS0612
+        }
+
+        [Fact]
         public async Task ActiveAlarmIsListedAndAcknowledged()
         {
             var client = CreateClient(out var server);
