@@ -59,6 +59,9 @@ namespace Net.Tests.RaldeRenRuntimeClient
             Assert.True(await client.LanguageManager.ChangeLanguageAsync(1031));
             Assert.Equal(1031, client.LanguageManager.CurrentLcid);
 
+            // Log-on with a code: the project runs no user manager, so the call is reported as failed.
+            Assert.Equal(RemLogOnVerifySuccess.MethodCallFailed, (await client.UserManager.LogOnWithCodeAsync("1234", "secret")).Result);
+
             await client.StopAsync();
             Assert.False(client.IsRunning);
         }

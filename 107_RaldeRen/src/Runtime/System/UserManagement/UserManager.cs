@@ -308,7 +308,8 @@ namespace RaldeRen.Runtime.System.UserManagement
             var logOnResult = await client.ExecuteServerAdapterFunction((adapter, clientInfo) =>
             {
                 return adapter.LogOnWithCodeAsync( clientInfo, code, password );
-            });
+            }) ?? new RemLogOnResult { Result = RemLogOnVerifySuccess.MethodCallFailed };
+            // A user manager that gave no answer is reported as a failed call, as in PDBLinker.
             // The server reports which user the code belongs to, so that name is used to load the
             // user info rather than anything the caller passed.
             await HandleLogOnResultAsync(logOnResult.Result, logOnResult.UserName).ConfigureAwait(false);
