@@ -273,10 +273,10 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
                         {
                             if (groupConnection.Connected)
                             {
-                                // A connection that exists only in deleted state counts as
-                                // missing, so a new row is created instead of reviving the old
-                                // one.
-                                if (tusrConnection == null || tusrConnection.State == RowState.Deleted)
+                                // A connection that exists only in deleted state is left out
+                                // by the lookup above, so a new row is created instead of
+                                // reviving the old one.
+                                if (tusrConnection == null)
                                 {
                                     var newConnection = tusrConnectionsAll.NewRow();
                                     tusrConnectionsAll.AddRow(newConnection, false);

@@ -577,7 +577,7 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                         {
                             if (availableRight.Connected)
                             {
-                                if ((usrConection == null) || (usrConection.State == RowState.Deleted))
+                                if (usrConection == null)
                                 {
                                     // insert a new usrConnections table row.
                                     var newUsrConections = this.tusrConnectionsAll.NewRow();
