@@ -11,6 +11,8 @@ using Xunit;
 using EditControl = MelveLor.Development.EditControl.EditControl;
 using LoggingFileFormatPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Logging.Configurations.Extended;
 using PlugInSystemPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.Project.Configuration.PlugInSystemConfiguration;
+using ItemLimitsPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items.Limits;
+using MemberLimitsPage = MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.StructureItems.Limits;
 
 namespace Net48.Tests.PropertyPages
 {
@@ -34,11 +36,11 @@ namespace Net48.Tests.PropertyPages
             DevelopmentProject.Current = null;
         }
 
-        private DataAccessItemRowObject OpenVariable()
+        private DataAccessItemRowObject OpenVariable(params (string Name, Type Type, object Value)[] columns)
         {
             project.AddNode(SystemTypes.DataAccess, NodeTypes.Channel, "Chan1", null);
             EditorTable items = project.SetTable(SystemTypes.DataAccess, NodeTypes.Channel, "Chan1", true,
-                ("TpdbItems.Name", typeof(string), "Pump1"), ("FieldSize", typeof(int), 0));
+                new[] { ("TpdbItems.Name", typeof(string), (object)"Pump1"), ("FieldSize", typeof(int), (object)0) }.Concat(columns).ToArray());
             foreach (string column in new[] { "AccessRights", "CalculatedDataType", "UnitClassIDDisplayDependent", "UnitClassIDItemDependent", "OPCUAAccessRights" })
             {
                 StudioProject.Enumeration(items, column, (0, "-"));
@@ -80,6 +82,29 @@ namespace Net48.Tests.PropertyPages
                 pages[0].DataSource = null;
                 PropertyWindow.Find<EditControl>(form, "numFieldSize").Increment(5);
                 Assert.Equal(0, item.FieldSize);
+            }
+        }
+
+        [Fact]
+        public void LimitsPages_AWinFormsProjectShowsTheStoredDefaults()
+        {
+            // A WinForms project has no dynamic limits, but the fixed defaults are still the node's own.
+            project.UIType = UITypes.WinForms;
+            var item = OpenVariable(("MaxVal", typeof(double), 80.0), ("MinVal", typeof(double), -5.0));
+            project.AddNode(SystemTypes.DataAccess, NodeTypes.DAStructure, "Motor", null);
+            project.SetTable(SystemTypes.DataAccess, NodeTypes.DAStructure, "Motor", true,
+                ("Name", typeof(string), "Speed"), ("MaxVal", typeof(double), 90.0), ("MinVal", typeof(double), -10.0));
+            var member = project.Open(SystemTypes.DataAccess, "Motor", true, (p, r) => new DataAccessStrucMembersRowObject(p, r));
+
+            using (var itemLimits = new ItemLimitsPage())
+            using (var memberLimits = new MemberLimitsPage())
+            {
+                itemLimits.DataSource = item;
+                memberLimits.DataSource = member;
+                Assert.Equal(80.0, Convert.ToDouble(PropertyWindow.Find<EditControl>(itemLimits, "txtMaximum").Value));
+                Assert.Equal(-5.0, Convert.ToDouble(PropertyWindow.Find<EditControl>(itemLimits, "txtMinimal").Value));
+                Assert.Equal(90.0, Convert.ToDouble(PropertyWindow.Find<EditControl>(memberLimits, "txtMaximum").Value));
+                Assert.Equal(-10.0, Convert.ToDouble(PropertyWindow.Find<EditControl>(memberLimits, "txtMinimal").Value));
             }
         }
 

@@ -90,6 +90,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
          
 					txtMaxValItem.Value = _item.MaxValItem;
 					txtMinValItem.Value = _item.MinValItem;
+					txtMaximum.Value = _item.MaxVal;
+					txtMinimal.Value = _item.MinVal;
 
 					panLimitMaxDynamic.Enabled = true;
 					panLimitMinDynamic.Enabled = true;
@@ -99,9 +101,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
 					toolTip1.SetToolTip(this.picLimitMaxDynamic, null);
 					toolTip1.SetToolTip(this.picLimitMinDynamic, null);
 
-					// Only non-WIN32 interfaces load the fixed defaults and the dynamic choice.
-					// For WIN32, both dynamic panels stay disabled and the info icons show the
-					// WinForms hint.
+					// Only non-WIN32 interfaces load the dynamic choice. For WIN32, both dynamic
+					// panels stay disabled and the info icons show the WinForms hint.
 					if (_item.Project.ProjectInfo.UIType != UITypes.WIN32)
                     {
                         // The info icons and server hints appear only for server projects. For
@@ -113,9 +114,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
                             picLimitMaxDynamic.Visible = true;
                             picLimitMinDynamic.Visible = true;
                         }
-                        txtMaximum.Value = _item.MaxVal;
-                        txtMinimal.Value = _item.MinVal;
-
                         // A limit counts as dynamic whenever a limit item name is stored. Setting
                         // Checked raises CheckedChanged, which runs SetMaxStates and may open the
                         // selection dialog.

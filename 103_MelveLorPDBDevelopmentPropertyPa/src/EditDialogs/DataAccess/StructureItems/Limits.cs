@@ -129,6 +129,8 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
                     // that does not reach the member.
                     this.txtMaxValItem.Value = this._struMember.MaxValItem;
                     this.txtMinValItem.Value = this._struMember.MinValItem;
+                    this.txtMaximum.Value = this._struMember.MaxVal;
+                    this.txtMinimal.Value = this._struMember.MinVal;
                     // These reset the hint icons and panels to a neutral state, so a member from a
                     // different project type does not inherit the previous member's hints.
                     this.panLimitMaxDynamic.Enabled = true;
@@ -152,9 +154,6 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Structur
                             this.picLimitMaxDynamic.Visible = true;
                             this.picLimitMinDynamic.Visible = true;
                         }
-                        this.txtMaximum.Value = this._struMember.MaxVal;
-                        this.txtMinimal.Value = this._struMember.MinVal;
-
                         if (string.IsNullOrEmpty(this._struMember.MaxValItem) == false
                          && this._struMember.MaxValItem.Length > 0)
                         {
