@@ -109,6 +109,40 @@ namespace Net48.Tests.PropertyPages
         }
 
         [Fact]
+        public void DataTracePage_AnEditAfterAnEntryOfTheWrongFormGoesToItsOwnEntry()
+        {
+            var traces = new ConfigEntryDictionary();
+            traces["DataTracing0"] = "DB1;0;4";
+            traces["DataTracing1"] = "DB5";
+            traces["DataTracing2"] = "DB2;8;2";
+            project.AddNode(SystemTypes.DataAccess, NodeTypes.ChannelDRV, "Drv1", null);
+            project.SetTable(SystemTypes.DataAccess, NodeTypes.ChannelDRV, "Drv1", false,
+                ("Configuration", typeof(ConfigEntryDictionary), traces), ("Name", typeof(string), "Drv1"), ("Enabled", typeof(bool), true));
+            var channel = project.Open(SystemTypes.DataAccess, "Drv1", false, (p, r) => new DRVChannelNode(p, r));
+
+            using (Form form = new Form())
+            {
+                // The channel's first page sets up the driver configuration the trace page writes.
+                var common = new MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDriver.Common();
+                var page = new MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDriver.DataTrace();
+                form.Controls.Add(common);
+                form.Controls.Add(page);
+                common.DataSource = channel;
+                page.DataSource = channel;
+                form.Show();
+
+                // The user changes the address of the last entry.
+                DataGridView view = PropertyWindow.Find<C1.Win.C1FlexGrid.C1FlexGrid>(form, "grdTracesData").Controls.OfType<DataGridView>().Single();
+                view.CurrentCell = view.Rows[view.RowCount - 1].Cells[1];
+                view.BeginEdit(true);
+                view.EditingControl.Text = "DB9";
+                view.EndEdit();
+            }
+            Assert.Equal("DB5", channel.DriverConfiguration["DataTracing1"]);
+            Assert.Equal("DB9;8;2", channel.DriverConfiguration["DataTracing2"]);
+        }
+
+        [Fact]
         public void LoggingFileFormatPage_BackToSqlServerKeepsTheWindowsLoginCredentialsDisabled()
         {
             project.AddNode(SystemTypes.Logging, NodeTypes.LoggingConfiguration, "Logging", null);

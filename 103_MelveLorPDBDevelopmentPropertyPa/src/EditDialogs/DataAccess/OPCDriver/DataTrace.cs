@@ -179,11 +179,11 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.OPCDrive
 					if (!_drv.DriverConfiguration.ContainsKey(sKey))
 						break;
 					string[] sValues = ((string)_drv.DriverConfiguration[sKey]).Split(";".ToCharArray());
-					// Values that do not split into exactly three fields are skipped, but reading
-					// still continues with the next index.
+					// Each key gets its row, so row i stays at key i-1 for the edit handler; a
+					// value that does not split into exactly three fields leaves its row empty.
+					Row row = this.grdTracesData.Rows.Add();
 					if (sValues.Length == 3)
 					{
-						Row row = this.grdTracesData.Rows.Add();
 						this.grdTracesData.SetData(row.Index, "colItemAdress", sValues[0]);
 						this.grdTracesData.SetData(row.Index, "colByteOffset", sValues[1]);
 						this.grdTracesData.SetData(row.Index, "colByteCount", sValues[2]);
