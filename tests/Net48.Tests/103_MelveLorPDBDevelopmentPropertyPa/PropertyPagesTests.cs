@@ -45,6 +45,7 @@ namespace Net48.Tests.PropertyPages
             {
                 StudioProject.Enumeration(items, column, (0, "-"));
             }
+            StudioProject.Enumeration(items, "SimulationFunction", (0, "-"), (3, "Sine"));
 
             return project.Open(SystemTypes.DataAccess, "Chan1", true, (p, r) => new DataAccessItemRowObject(p, r));
         }
@@ -83,6 +84,19 @@ namespace Net48.Tests.PropertyPages
                 PropertyWindow.Find<EditControl>(form, "numFieldSize").Increment(5);
                 Assert.Equal(0, item.FieldSize);
             }
+        }
+
+        [Fact]
+        public void SimulationPage_TheChosenFunctionIsWrittenToTheVariable()
+        {
+            var item = OpenVariable(("SimulationFunction", typeof(string), "0"));
+            using (var page = new MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items.Simulation())
+            {
+                page.DataSource = item;
+                PropertyWindow.Find<ComboBox>(page, "cboSimulationFunction").SelectedIndex = 1;
+                page.SaveData();
+            }
+            Assert.Equal("3", item.DataRow["SimulationFunction"]);
         }
 
         [Fact]

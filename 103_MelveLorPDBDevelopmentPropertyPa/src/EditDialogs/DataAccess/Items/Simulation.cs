@@ -79,7 +79,17 @@ namespace MelveLor.PDB.Development.PropertyPages.EditDialogs.DataAccess.Items
 
 		public void SaveData()
 		{
-			if (_item != null) _item.ApplyChanges();
+			if (_item != null)
+			{
+				// The chosen function goes into the item's SimulationFunction column before the
+				// changes are applied; with nothing chosen the stored function stays.
+				if (cboSimulationFunction.SelectedIndex >= 0)
+				{
+					_item.DataRow["SimulationFunction"] = ComboBoxItemInt32.GetComboBoxValue(cboSimulationFunction);
+					_item.DataRowHasChanged();
+				}
+				_item.ApplyChanges();
+			}
 		}
 
 		internal void SetControlsDisabled(string[] disableControls)
