@@ -579,7 +579,7 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.Recipe
             {
                 Node viewNodeDummyParent = new Node(
                     this.reciepSystemHelper.RecipeSystem.SystemType,
-                    NodeTypes.RECIPE_RECIPE_NODE,
+                    NodeTypes.RecipeDefinition,
                     definition.Name,
                     "Recipe" + (RecipeHelper.keyIndexForViewNode++).ToString(),
                     viewNodeParent.Key)
