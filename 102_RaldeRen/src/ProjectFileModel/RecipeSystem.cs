@@ -170,6 +170,8 @@ namespace RaldeRen.ProjectFileModel
     /// </summary>
     public partial class SubRecipe : ItemDefinitionBase<Recipe>
     {
+        private string recipeName;
+
         public bool Enabled { get; set; }
 
         public string RecipeFileNameVariableFullName { get; set; }
@@ -177,7 +179,11 @@ namespace RaldeRen.ProjectFileModel
         /// <summary>
         /// Name of the recipe type; it is the key within the sub-recipes of a recipe.
         /// </summary>
-        public string RecipeName { get; set; }
+        public string RecipeName
+        {
+            get { return this.recipeName; }
+            set { var oldName = GetName(); this.recipeName = value; this.NameHasChanged(oldName); }
+        }
 
         public override string GetName() => RecipeName;
     }

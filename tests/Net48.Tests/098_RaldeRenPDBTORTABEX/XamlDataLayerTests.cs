@@ -107,5 +107,51 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
                 Assert.Equal("", page.Parameter.Rows[0]["DefaultServerName"]);
             }
         }
+
+        private sealed class Info : IProjectInfo
+        {
+            public string ProjectName { get; set; }
+            public string ProjectPath { get; set; }
+            public string Version => "7.1";
+            public ProjectTypes ProjectType => ProjectTypes.Single;
+            public ProductTypes ProductType => ProductTypes.SybeRen;
+            public FrameworkTypes FrameworkType => FrameworkTypes.DotNet;
+            public DatabaseTypes DatabaseType => DatabaseTypes.Tortabex;
+            public string DBVersion => "7.1.0.0";
+            public int LCID => 1031;
+            public UITypes UIType => UITypes.WPF;
+            public PlugInSupportOptions PlugInSupportOption => PlugInSupportOptions.None;
+        }
+
+        /// <summary>
+        /// Recipe Main holds sub-recipe A; in one edit A is renamed to B and a new row takes the freed name A.
+        /// </summary>
+        [Fact]
+        public void SubRecipeRenamed_AndItsOldNameAddedInTheSameEdit_KeepsBothRows()
+        {
+            string file = Path.Combine(_dir, _name + ".vw7");
+            Pfm.ProjectFile projectFile = new Pfm.ProjectFileFactoryXaml().LoadProjectFile(file);
+            projectFile.GetSystem<Pfm.ProjectSystem>().ServerConfig.ServerComponents.Add(new Pfm.ServerComponent { Name = "RecipeServer", Active = true });
+            var recipes = new Pfm.RecipeSystem();
+            foreach (string name in new[] { "Main", "A", "B" }) recipes.Recipes.Add(new Pfm.Recipe { Name = name });
+            recipes.Recipes["Main"].SubRecipes.Add(new Pfm.SubRecipe { RecipeName = "A" });
+            projectFile.Systems.Add(recipes);
+            projectFile.Save();
+
+            using (var db = new DBConnectTORTABEX(new Info { ProjectName = _name, ProjectPath = _dir }))
+            {
+                ISystem system = db.Systems[SystemTypes.Recipe];
+                system.InitializeGroups();
+                string key = system.SystemRoot.FlatNodes.Cast<Node>().Single(n => n.Text == "Main").Key;
+                SystemDataPage page = system.GetDataPage(key, EditorTableTypes.GroupTable);
+                page.SubGroups.Rows[0]["Type"] = "B";
+                DataRow added = page.SubGroups.NewRow();
+                added["Type"] = "A";
+                page.SubGroups.Rows.Add(added);
+                system.SetDataPage(key, page);
+
+                Assert.Equal(new[] { "A", "B" }, system.GetDataPage(key, EditorTableTypes.GroupTable).SubGroups.Rows.Cast<DataRow>().Select(r => (string)r["Type"]).OrderBy(t => t));
+            }
+        }
     }
 }

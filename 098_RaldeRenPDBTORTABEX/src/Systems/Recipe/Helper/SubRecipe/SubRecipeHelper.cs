@@ -40,9 +40,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Recipe.Helper.SubRecipe
         }
 
         /// <summary>
-        /// Writes the edits back in a fixed order: deletions first, so a recipe removed and added
-        /// again in the same edit does not fail the Contains check in AddDefinitions; then
-        /// additions; then renames and value changes.
+        /// Writes the edits back in a fixed order: deletions, then renames and value changes, then
+        /// additions, so a name deleted or renamed away and added again in the same edit does not
+        /// fail the Contains check in AddDefinitions.
         /// </summary>
         internal override void SetItemsFromView(MelveLor.PDB.Node viewNode, MelveLor.PDB.EditorTable editorTable)
         {
