@@ -124,7 +124,7 @@ namespace MelveLor.PDB.XML
 
 			_ldbRootName = projectPath + @"\" + projectName;
 
-			_root = new TextGroup("TextSystem", null, "TextSystem");
+			_root = new TextGroup("TextSystem", "", "TextSystem");
 
 			XPathNavigator groupsNavi = pdb.CreateNavigator().SelectSingleNode("/child::MelveLorProjectFile/child::LanguageSwitching/child::TextSystem");
 

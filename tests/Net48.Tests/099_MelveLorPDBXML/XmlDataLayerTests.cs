@@ -4,6 +4,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using MelveLor.PDB;
 using SybeRen.PDB;
 using Xunit;
@@ -150,6 +151,17 @@ namespace Net48.Tests.MelveLorPDBXML
                 Assert.NotNull(type);
                 Assert.Equal(type.Text, type.DBParameters["LanguageText"].Value);
             }
+        }
+
+        [Fact]
+        public void TextSystemCache_OfTheProject_HoldsItsTextGroups()
+        {
+            var pdb = new System.Xml.XmlDocument();
+            pdb.Load(Path.Combine(_dir, _name + ".vw7"));
+            Type cacheType = typeof(DBConnectXML).Assembly.GetType("MelveLor.PDB.XML.TextSystemCache");
+            object cache = Activator.CreateInstance(cacheType, pdb, _dir, _name);
+            var groups = (System.Collections.IDictionary)cacheType.GetField("_flatNodes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cache);
+            Assert.Equal(new[] { "TextSystem.Application", "TextSystem.ItemSystem", "TextSystem.ItemSystem.Plc1" }, groups.Keys.Cast<string>().OrderBy(k => k));
         }
     }
 }
