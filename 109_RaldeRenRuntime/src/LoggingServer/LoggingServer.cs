@@ -88,7 +88,7 @@ namespace RaldeRen.Runtime.LoggingServer
         historicalStorageHandlers.Add(fileManager);
       }
 
-      return RemServerRuntimeStatus.ErrorOnStarting;
+      return RemServerRuntimeStatus.Started;
     }
 
     /// <summary>

@@ -111,6 +111,8 @@ namespace Net.Tests.RaldeRenRuntimeClient
 
             var client = new ServerRuntimeClient();
             Assert.True((await client.StartAsync("Plant", "7.3", serverName: "127.0.0.1", serverPort: port)).StartProjectSucceeded());
+            // The runtime's status pings (each second) keep the project running: its logging server started without error.
+            Assert.False(Host.WaitFor(() => !client.IsRunning, TimeSpan.FromSeconds(3)), "the project no longer runs");
 
             Assert.Equal("Plant", (await client.LoggingManager.GetLogCategoryAsync("Plant"))?.Name);
             Assert.Equal("Kiln", (await client.LoggingManager.GetLogCategoryAsync("Plant.Kiln"))?.Name);
