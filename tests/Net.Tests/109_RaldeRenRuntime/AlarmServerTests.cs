@@ -48,5 +48,21 @@ namespace Net.Tests.RaldeRenRuntime
 
             Assert.Equal(new[] { "Motor1.OverloadState" }, statusVariables.Keys.ToArray());
         }
+
+        // The refresh forced by an alarm's first valid event value stores the group's new maximum priority, so the
+        // parent group, refreshed next, combines it and not the old one.
+        [Fact]
+        public void A_forced_refresh_stores_the_priority_the_parent_combines()
+        {
+            var server = new RaldeRen.Runtime.AlarmServer.AlarmServer();
+            var plant = new AlarmGroupInstance(new AlarmGroup { Name = "Plant" }, null, server);
+            var line = new AlarmGroupInstance(new AlarmGroup { Name = "Line" }, plant, server);
+            plant.Groups.Add(line);
+            server.ActivatedAlarms.Add(new ActivatedAlarm { AlarmId = 1, Parent = line, Priority = 5 });
+
+            line.RefreshStateAsync(true);
+
+            Assert.True(SpinWait.SpinUntil(() => plant.MaxPriority == 5, TimeSpan.FromSeconds(5)), $"Line {line.MaxPriority}, Plant {plant.MaxPriority}");
+        }
     }
 }

@@ -274,9 +274,9 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				}
 			}
 			
-			// firstValidEventValue forces a write even when the state is unchanged. The || also
-			// skips StateHasChanged, so the stored bits are not updated on that pass.
-			if (p.firstValidEventValue || StateHasChanged(internalState))
+			// firstValidEventValue forces a write even when the state is unchanged. StateHasChanged
+			// runs first, so the stored bits are updated on that pass too.
+			if (StateHasChanged(internalState) || p.firstValidEventValue)
 			{
 				if (!string.IsNullOrEmpty(GroupDefinition.StateVariableFullName))
 				{
@@ -294,9 +294,8 @@ namespace RaldeRen.Runtime.AlarmServer.Internals
 				}
 			}
 
-			// As with the state above, a forced write skips PriorityHasChanged and leaves the
-			// stored maximum as it was.
-			if (p.firstValidEventValue || PriorityHasChanged(internalPriority))
+			// As with the state above, a forced write still stores the new maximum.
+			if (PriorityHasChanged(internalPriority) || p.firstValidEventValue)
 			{
 				if (!string.IsNullOrEmpty(GroupDefinition.PriorityVariableFullName))
 				{
