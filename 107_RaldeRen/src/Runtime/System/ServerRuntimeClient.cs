@@ -328,7 +328,7 @@ namespace RaldeRen.Runtime.System
                         {
                             projectStartInfo = await StartServerProjectAsync().ConfigureAwait(false);
                         }
-                        catch (Exception e)
+                        catch (NetCommandsServerDisconnectException e)
                         {
                             // The failed connection is dropped so the next
                             // CreateRuntimeConnectionAsync can install a new one.
