@@ -167,6 +167,29 @@ namespace Net.Tests.ProjectFileModel
         }
 
         [Fact]
+        public void RuntimeChangesAllRevertedLeaveNothingToReplay()
+        {
+            var path = Path.Combine(directory, "Demo.vw7");
+            CreateProject(path).Save();
+            var runtimePath = Path.Combine(directory, "Demo.rtvw7");
+            var running = ProjectFileFactory.CreateProjectFile(path);
+            var changes = new RuntimeObjectFile(runtimePath);
+            var carl = new User { Name = "carl", GroupName = "Operators" };
+            running.GetSystem<UserManagerSystem>().Users.Add(carl);
+            changes.Add(carl);
+            changes.Save();
+            changes.Remove(carl);
+            changes.Save();
+
+            var restarted = ProjectFileFactory.CreateProjectFile(path);
+            var customAttributes = new CustomAttributeDictionary();
+            var runtimeFile = ProjectFileFactory.CreateRuntimeFile(runtimePath, customAttributes.DeserializeCustomAttributes);
+            new RuntimeObjectFile(runtimePath).Initialize(customAttributes, runtimeFile, restarted);
+
+            Assert.Equal(new[] { "anna" }, restarted.GetSystem<UserManagerSystem>().Users.Select(u => u.Name));
+        }
+
+        [Fact]
         public void RuntimeRemovalOfAnItemTheProjectNoLongerHasIsSkipped()
         {
             var path = Path.Combine(directory, "Demo.vw7");

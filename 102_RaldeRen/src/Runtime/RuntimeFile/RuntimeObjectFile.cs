@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using RaldeRen.ProjectFileModel;
@@ -338,8 +339,13 @@ namespace RaldeRen.Runtime.RuntimeFile
         /// </summary>
         public async Task SaveAsync()
         {
-            // An empty list never touches the file, so an existing runtime file is left as it is.
-            if (runtimeObjectList == null || runtimeObjectList.Count == 0) return;
+            // An empty list has nothing to keep: a runtime file from an earlier save is deleted, so
+            // changes that were all reverted are not replayed on the next start.
+            if (runtimeObjectList == null || runtimeObjectList.Count == 0)
+            {
+                if (File.Exists(FilePath)) File.Delete(FilePath);
+                return;
+            }
 
             using (fileOperation.Enter())
             {
