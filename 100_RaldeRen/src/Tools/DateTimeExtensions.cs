@@ -12,9 +12,9 @@ namespace RaldeRen.Tools
         /// <returns>Der Datum/Zeit-Wert als Zeichenkette im Format <c>yyyy-MM-dd HH:mm:ss</c>.</returns>
         public static string ToInvariantString(this System.DateTime dateTime)
         {
-            // The format string uses the current culture, so ':' and '-' are literal here but
-            // digits follow the thread culture's calendar; e.g. 2024-03-05 14:07:09.
-            return dateTime.ToString("yyyy-MM-dd HH:mm:ss");
+            // The invariant culture keeps the Gregorian year and ':' as the time separator in
+            // every thread culture; e.g. 2024-03-05 14:07:09.
+            return dateTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace RaldeRen.Tools
         {
             // 'Z' is written as a literal letter with no conversion, so the caller must pass a
             // value that is already UTC.
-            return utcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ");
+            return utcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

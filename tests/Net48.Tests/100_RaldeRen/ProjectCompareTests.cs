@@ -2,8 +2,10 @@ extern alias pdbxml;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using RaldeRen.ProjectCompare.Model;
 using RaldeRen.ProjectCompare.Services;
 using RaldeRen.ProjectCompare.ViewModel;
@@ -298,6 +300,28 @@ namespace Net48.Tests.RaldeRenProjectCompare
             // The provider refuses the writes while the licence keeps the left project read-only.
             viewModel.Save(new NestableProgress());
             Assert.Empty(viewModel.ProjectLeft.GetSystem<IRecipeSystem>().GetRecipes());
+        }
+
+        [Fact]
+        public void InvariantTimeStrings_AreTheSameInEveryThreadCulture()
+        {
+            // RaldeRen.Tools stands in 100 and in 113 (which writes DateLastModified with it), so it is reached by name.
+            Type tools = typeof(CompareState).Assembly.GetType("RaldeRen.Tools.DateTimeExtensions");
+            var time = new DateTime(2024, 3, 5, 14, 7, 9);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                foreach (string name in new[] { "th-TH", "fi-FI" })    // Buddhist calendar; '.' as time separator
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+                    Assert.Equal("2024-03-05 14:07:09", tools.GetMethod("ToInvariantString").Invoke(null, new object[] { time }));
+                    Assert.Equal("2024-03-05T14:07:09Z", tools.GetMethod("ToISO8601String").Invoke(null, new object[] { time }));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
