@@ -340,10 +340,14 @@ namespace RaldeRen.Runtime.RuntimeFile
         public async Task SaveAsync()
         {
             // An empty list has nothing to keep: a runtime file from an earlier save is deleted, so
-            // changes that were all reverted are not replayed on the next start.
+            // changes that were all reverted are not replayed on the next start. The delete is a
+            // file operation like the write below, so it is refused in the power-fail safe state.
             if (runtimeObjectList == null || runtimeObjectList.Count == 0)
             {
-                if (File.Exists(FilePath)) File.Delete(FilePath);
+                using (fileOperation.Enter())
+                {
+                    if (File.Exists(FilePath)) File.Delete(FilePath);
+                }
                 return;
             }
 
