@@ -65,9 +65,10 @@ public class ProjectRegistrationService
     public (RegisterProjectSuccess registered, RegisteredProjectSettings projectRegistration) GetOrAddProjectRegistrationFromFile(
         ProjectFileInfo getProjectFileInfo, ProjectsSearchDirectory? projectsSearchDirectory)
     {
-        // The factory below runs only when the key is new. The result is Unchanged for a new entry
-        // and Unchanged_PreferdValuesNotChanged for an existing one, which is returned as is.
-        var registered = RegisterProjectSuccess.Unchanged_PreferdValuesNotChanged;
+        // The factory below runs only when the key is new. The result is AlreadyRegistered for a new
+        // entry and RegistrationChanged for an existing one, so that RegisterProject tells the
+        // callbacks of a change and not of a second project.
+        var registered = RegisterProjectSuccess.RegistrationChanged;
         var projectRegistration = this.RegisteredProjects.GetOrAdd(
             getProjectFileInfo.CreateKey(),
             (key) =>

@@ -48,6 +48,21 @@ namespace Net.Tests.ServerManager
         }
 
         [Fact]
+        public void Registering_a_registered_project_again_keeps_its_host()
+        {
+            var manager = CreateManager();
+            var registration = new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = CreateServerProject("Plant", "7.4") };
+            manager.ProjectRegistration.RegisterProject(registration);
+            var host = manager.ServerProjectHosts.Values.Single(h => h.ProjectName == "Plant");
+
+            // The folder registered once more (as 038 does on a second run) changes the registration; the host
+            // that holds the project's runtime stays.
+            manager.ProjectRegistration.RegisterProject(registration);
+
+            Assert.Same(host, manager.ServerProjectHosts.Values.Single(h => h.ProjectName == "Plant"));
+        }
+
+        [Fact]
         public async Task Started_runtime_is_stopped_with_status_changes_to_a_subscriber()
         {
             var manager = CreateManager();
