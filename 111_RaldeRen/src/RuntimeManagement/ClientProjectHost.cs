@@ -45,42 +45,53 @@ internal class ClientProjectHost : ClientProjectHostBase<ISingleProcessManager>
     }
 
     /// <summary>
-    /// async void, so any exception thrown here is not observed by AttachInstance's caller.
+    /// async void, so no exception may leave it: one thrown here is traced and the attach ends as
+    /// failed, since AttachInstance's caller does not observe it.
     /// </summary>
     private async void AttachInstanceAsync(Guid runtimeId)
     {
-        // Check if the application is really running
-        if (ProcessManager is ISingleProcessManager processManager &&
-            await processManager.GetStatusAsync() == ProcessStatus.ProjectHostRunning)
+        try
         {
-            // An already running process manager is reused and the id is bound without creating a
-            // new manager.
-            Status = RemServerRuntimeStatus.Running;
-            SetRuntimeInstanceGuid(runtimeId);
-        }
-        else
-        {
-            Status = RemServerRuntimeStatus.Starting;
-            // Raised before the awaits so listeners see ProjectStarting while the attach is
-            // pending.
-            ServerProjectManager.FireServerProjectChanged(this);
-
-            // A null result from initialization is treated like a failed attach below.
-            processManager = await InitializeProcessManagerAsync(ProjectKey, false, false);
-            // Try to attach process manager to process
-            if (await (processManager?.AttachIfRunningAsync(runtimeId) ?? Task.FromResult(false)))
+            // Check if the application is really running
+            if (ProcessManager is ISingleProcessManager processManager &&
+                await processManager.GetStatusAsync() == ProcessStatus.ProjectHostRunning)
             {
+                // An already running process manager is reused and the id is bound without creating
+                // a new manager.
                 Status = RemServerRuntimeStatus.Running;
                 SetRuntimeInstanceGuid(runtimeId);
             }
             else
             {
-                Status = RemServerRuntimeStatus.Stopped;
+                Status = RemServerRuntimeStatus.Starting;
+                // Raised before the awaits so listeners see ProjectStarting while the attach is
+                // pending.
+                ServerProjectManager.FireServerProjectChanged(this);
 
-                // A failed attach is reported as an invalid executable path, because the process
-                // is looked up from that path.
-                ServerProjectManager.TraceSource.TraceError(RuntimeManagementTraceGroups.ApplicationProcessStart, $"Cannot attach instance to projectHost '{ProjectKey}'. Executable path ('{Configuration.ExecutablePath}') is invalid.");
+                // A null result from initialization is treated like a failed attach below.
+                processManager = await InitializeProcessManagerAsync(ProjectKey, false, false);
+                // Try to attach process manager to process
+                if (await (processManager?.AttachIfRunningAsync(runtimeId) ?? Task.FromResult(false)))
+                {
+                    Status = RemServerRuntimeStatus.Running;
+                    SetRuntimeInstanceGuid(runtimeId);
+                }
+                else
+                {
+                    Status = RemServerRuntimeStatus.Stopped;
+
+                    // A failed attach is reported as an invalid executable path, because the
+                    // process is looked up from that path.
+                    ServerProjectManager.TraceSource.TraceError(RuntimeManagementTraceGroups.ApplicationProcessStart, $"Cannot attach instance to projectHost '{ProjectKey}'. Executable path ('{Configuration.ExecutablePath}') is invalid.");
+                }
             }
+        }
+        catch (Exception ex)
+        {
+            // An attach that throws ends as a failed attach: the host is left stopped and the
+            // final status below is still raised.
+            Status = RemServerRuntimeStatus.Stopped;
+            ServerProjectManager.TraceSource.Write(ex);
         }
 
         // Raised on every outcome so listeners always receive the final status.

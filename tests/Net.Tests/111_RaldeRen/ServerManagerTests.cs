@@ -63,6 +63,24 @@ namespace Net.Tests.ServerManager
         }
 
         [Fact]
+        public async Task Attach_of_a_client_application_that_cannot_be_managed_ends_stopped_and_is_told()
+        {
+            var manager = CreateManager();
+            string dir = Directory.CreateDirectory(Path.Combine(root, "projects", "Viewer")).FullName;
+            File.WriteAllText(Path.Combine(dir, "Viewer.vw7"),
+                "<ProjectFile><ProjectSystem><GlobalConfig ProjectType=\"Client\" RaldeRenVersion=\"7.4\" /></ProjectSystem></ProjectFile>");
+            manager.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Viewer", RuntimeVersion = "7.4", ProjectDirectory = dir });
+            var final = new TaskCompletionSource<RemServerRuntimeStatus>();
+            manager.ServerProjectChanged += (_, e) => { if (e.Project!.Status != RemServerRuntimeStatus.Starting) final.TrySetResult(e.Project.Status); };
+
+            // These settings name no process manager for client applications (the program adds one), so the
+            // attach of the starting application fails inside the host.
+            manager.AttachSingleProject(new RemClientInformation { ProjectName = "Viewer", Version = "7.4", MachineName = Environment.MachineName, ClientId = Guid.NewGuid() }, dir);
+
+            Assert.Equal(RemServerRuntimeStatus.Stopped, await final.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+        }
+
+        [Fact]
         public async Task Started_runtime_is_stopped_with_status_changes_to_a_subscriber()
         {
             var manager = CreateManager();
