@@ -1,6 +1,7 @@
 using RaldeRen.License;
 using RaldeRen.LicenseManagement;
 using RaldeRen.NetCommands.Extensions;
+using RaldeRen.ProjectDeployment;
 using RaldeRen.RuntimeManagement;
 using Xunit;
 
@@ -78,6 +79,21 @@ namespace Net.Tests.ServerManager
             manager.AttachSingleProject(new RemClientInformation { ProjectName = "Viewer", Version = "7.4", MachineName = Environment.MachineName, ClientId = Guid.NewGuid() }, dir);
 
             Assert.Equal(RemServerRuntimeStatus.Stopped, await final.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+        }
+
+        [Fact]
+        public async Task File_moved_onto_a_folder_holding_one_of_its_name_replaces_it_when_asked()
+        {
+            var manager = CreateManager();
+            using var deployment = await manager.InProcChannelClient.CreateProxyAsync<IProjectDeployment>();
+            string source = Path.Combine(root, "Plant.vw7");
+            File.WriteAllText(source, "new");
+            string folder = Directory.CreateDirectory(Path.Combine(root, "backup")).FullName;
+            File.WriteAllText(Path.Combine(folder, "Plant.vw7"), "old");
+
+            Assert.Equal(RemMoveSuccess.Succeeded, await deployment.Interface.MoveAsync(RemPathTargetType.File, new RemPath { Path = source }, new RemPath { Path = folder }, true));
+            Assert.Equal("new", File.ReadAllText(Path.Combine(folder, "Plant.vw7")));
+            Assert.False(File.Exists(source));
         }
 
         [Fact]

@@ -32,8 +32,9 @@ namespace RaldeRen.RuntimeManagement.RuntimeManagement.ProjectDeployment
                     target = Path.Combine(target, Path.GetFileName(source));
                 }
 
-                // assert: target does not exist
-                File.Move(source, target);
+                // A file of the source's name inside a target directory is checked only here: it is
+                // replaced when overwrite is asked for, else the move throws.
+                File.Move(source, target, overwriteExisting);
             }
             else
             {
