@@ -18,14 +18,18 @@ namespace RaldeRen.ServerManager
 
         protected override async System.Threading.Tasks.Task OnRunAutoStart()
         {
-            // With no delay cycles configured the flag is never set here, so autostart waits for a
-            // later change of configuration.
+            // With no delay cycles configured there is no wait for the desktop, and autostart runs
+            // at once.
             if (await ServerProjectManager.GetConfigurationValueAsync(cfg => cfg.RunInActiveUserSession).ConfigureAwait(false))
             {
                 // Run in Desktop --> We have to wait until the Desktop is running
                 if (this.AutostartDelayCycles > 0) // Do this only if we should wait before starting the processes.
+                {
                     if (!runAutoStart)
                         runAutoStart = this.GetCurrentProcessSnapshot().IsDesktopRunning;
+                }
+                else
+                    runAutoStart = true;
             }
             else
                 runAutoStart = true;

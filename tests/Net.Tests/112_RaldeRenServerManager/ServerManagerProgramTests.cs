@@ -199,6 +199,37 @@ namespace Net.Tests.ServerManagerProgram
                 "The autostart project's runtime was not started");
             Assert.Equal(0, Stop());
         }
+
+        [Fact]
+        public void Started_as_service_to_run_in_the_user_session_starts_the_autostart_project_without_delay_cycles()
+        {
+            string project = Path.Combine(root, "projects", "Plant");
+            Directory.CreateDirectory(project);
+            File.WriteAllText(Path.Combine(project, "Plant.vw7"),
+                "<ProjectFile><ProjectSystem><GlobalConfig ProjectType=\"Server\" RaldeRenVersion=\"7.4\" /></ProjectSystem></ProjectFile>");
+            var settings = new ServerManagerSettings
+            {
+                CommonDataDirectory = Path.Combine(root, "data"),
+                LicenseDirectory = Path.Combine(root, "license"),
+                RuntimeDirectory = BinDirectory(Path.Combine("stubs", "ProjectServer")),
+            };
+            settings.Communication.Port = FreePort();
+            settings.Communication.TcpEnabled = false;
+            settings.Communication.SslEnabled = false;
+            var registration = new ServerProjectManager(settings, null);
+            registration.Create();
+            registration.Initialize();
+            registration.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = project, AutostartEnabled = true });
+            var configuration = registration.GetServerManagerConfiguration();
+            configuration.RunInActiveUserSession = true;
+            registration.SetServerManagerConfiguration(configuration);
+            registration.Exit();
+
+            Start("/start", "/autostart");
+            Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.Server", "/projectkey:Plant(V7.4)", "/autostart").Length == 1, TimeSpan.FromSeconds(30)),
+                "The autostart project's runtime was not started");
+            Assert.Equal(0, Stop());
+        }
     
         [Fact]
         public async Task Starts_the_executable_of_a_registered_client_project()
