@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using RaldeRen.Communication;
+using RaldeRen.RemoteService;
 using RaldeRen.Runtime;
 using RaldeRen.RuntimeManagement;
 using RaldeRen.Server.Native;
@@ -42,6 +43,15 @@ namespace Net48.Tests.MdbRuntime
             {
                 adapter.Dispose();
             }
+        }
+
+        [Fact]
+        public void RecipeMemberErrorKeepsTheServersReason()
+        {
+            var toMemberError = typeof(ServerAdapter).Assembly.GetType("RaldeRen.Runtime.CommunicatorExtensions.CommunicatorExtensions").GetMethod("ToRecipeMemberErrorCode");
+
+            Assert.Equal(RemRecipeMemberErrorCode.RE_LIMITVIOLATION, toMemberError.Invoke(null, new object[] { 0xFFFFFFF3u }));
+            Assert.Equal(RemRecipeMemberErrorCode.MemberNotFound, toMemberError.Invoke(null, new object[] { 0xFFFFFFF5u }));
         }
     }
 }

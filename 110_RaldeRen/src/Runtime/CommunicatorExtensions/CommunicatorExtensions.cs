@@ -136,13 +136,11 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
                 case RE_DATATYPE_ERROR:
                     return RemRecipeMemberErrorCode.DatatypeConversionError;
                 case RE_LIMIT_VIOLATION:
-                    return RemRecipeMemberErrorCode.DatatypeConversionError;
+                    return RemRecipeMemberErrorCode.RE_LIMITVIOLATION;
                 case RE_NO_RECIPEMEMBER:
                     return RemRecipeMemberErrorCode.NoMember;
                 case RE_MEMBER_NOT_FOUND:
-                    // Member-not-found is reported as a limit violation, and the limit-violation
-                    // code above as a type conversion error.
-                    return RemRecipeMemberErrorCode.RE_LIMITVIOLATION;
+                    return RemRecipeMemberErrorCode.MemberNotFound;
                 case RE_READWRITE_VALUE_FAILED:
                     return RemRecipeMemberErrorCode.CommunicationError;
                 default:
