@@ -121,14 +121,15 @@ namespace RaldeRen.Runtime
                 var result = com.ChangePassword(userName, oldPassword, newPassword);
                 // Verification works by really changing the password and, on success, changing it
                 // back with the arguments swapped. For a moment the new password is in force. If
-                // the second call fails, the user is left with the new password, because its
-                // result is not checked.
-                if (result.Result == RemChangePasswordSuccess.Succeeded) // reset old password back to the original one
-                    com.ChangePassword(userName, newPassword, oldPassword);
+                // the second call fails (e.g. a policy against reusing a recent password), the
+                // user is left with the new password, and the verify reports a failed call.
+                if (result.Result == RemChangePasswordSuccess.Succeeded // reset old password back to the original one
+                    && com.ChangePassword(userName, newPassword, oldPassword).Result != RemChangePasswordSuccess.Succeeded)
+                    return new RemVerifyPasswordResult { Result = RemVerifyPasswordSuccess.MethodCallFailed, PasswordCompliance = result.PasswordCompliance };
 
-                // Only the first change call decides the reported outcome. A rejected old password
-                // or a compliance failure is mapped to the verify result along with the compliance
-                // details.
+                // Otherwise the first change call decides the reported outcome. A rejected old
+                // password or a compliance failure is mapped to the verify result along with the
+                // compliance details.
                 return new RemVerifyPasswordResult { Result = result.Result.ToVerifyPasswordSuccess(), PasswordCompliance = result.PasswordCompliance };
             });
         }
