@@ -349,12 +349,12 @@ namespace RaldeRen.Server {
                 return;
 
             try {
-                ComHelper<uint>.PtrToArray(plItemHandles, lItems);
+                var serverHandles = ComHelper<uint>.PtrToArray(plItemHandles, lItems);
                 ComHelper<int>.PtrToArray(plClientHandles, lItems);
-                ComHelper<object>.PtrToArray(pvValues, lItems);
-                ComHelper<ushort>.PtrToArray(pwQualities, lItems);
+                var values = ComHelper<object>.PtrToArray(pvValues, lItems);
+                var qualities = ComHelper<ushort>.PtrToArray(pwQualities, lItems);
                 var timestamps = ComHelper<_FILETIME>.PtrToArray(pftTimestamps, lItems);
-                ComHelper<int>.PtrToArray(pErrors, lItems);
+                var errors = ComHelper<int>.PtrToArray(pErrors, lItems);
 
                 var lastRead = new DateTime[timestamps.Length];
 
@@ -367,7 +367,23 @@ namespace RaldeRen.Server {
                         .ToLocalTime();
                 }
 
-                var args = new RemAsyncReadEventArgs();
+                // The ticket is the transaction id the request passed, which the waiting read
+                // matches; the values pair up with the handles as in SyncReadItems.
+                var args = new RemAsyncReadEventArgs {
+                    Success = hr >= 0,
+                    Ticket = lTransactionID,
+                    VariableValues = new RemVariableValue[lItems],
+                };
+
+                for (int i = 0; i < lItems; i++) {
+                    args.VariableValues[i] = new RemVariableValue {
+                        Timestamp = lastRead[i],
+                        Quality = qualities[i],
+                        Value = values[i],
+                        ErrorCode = HRESULT.ToVariableValueErrorCode(errors[i], fromRead: true),
+                        VariableHandle = serverHandles[i],
+                    };
+                }
 
                 EnqueueEventAction(nameof(IVWItemControlEvents.OnReadItemsResult),
                     sender => AsyncReadEvent.Invoke(sender, args));

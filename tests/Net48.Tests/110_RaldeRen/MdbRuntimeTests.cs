@@ -1,10 +1,13 @@
 using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using RaldeRen.Communication;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime;
 using RaldeRen.RuntimeManagement;
+using RaldeRen.Server;
 using RaldeRen.Server.Native;
 using Xunit;
 
@@ -41,6 +44,44 @@ namespace Net48.Tests.MdbRuntime
             }
             finally
             {
+                adapter.Dispose();
+            }
+        }
+
+        [Fact]
+        public async Task AsyncReadResultCarriesItsRequestsTicketAndValues()
+        {
+            var adapter = new ServerAdapter();
+            var hostClient = (ClientInfo)Activator.CreateInstance(typeof(ClientInfo), true);
+            try
+            {
+                await adapter.DiagnosticStartAsync(hostClient, ProjectShutdownMode.ShutDownAfterLastClientOffline);
+                // The running session's communicator, which the native server calls back.
+                var communicators = typeof(ServerAdapter).GetField("communicators", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(adapter);
+                var communicator = (Communicator)communicators.GetType().GetMethod("GetOrAddDiagnosticCommunicator", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(communicators, new object[] { hostClient });
+                RemAsyncReadEventArgs result = null;
+                var arrived = new ManualResetEventSlim();
+                communicator.AsyncReadEvent += (sender, e) => { result = e; arrived.Set(); };
+
+                // The native server's answer to read request 7: handle 3 holds 42, quality good.
+                var handle = Marshal.AllocCoTaskMem(4); Marshal.WriteInt32(handle, 3);
+                var value = Marshal.AllocCoTaskMem(16); Marshal.GetNativeVariantForObject(42, value);
+                var quality = Marshal.AllocCoTaskMem(2); Marshal.WriteInt16(quality, (short)NativeProject.QualityGood);
+                var timestamp = Marshal.AllocCoTaskMem(8); Marshal.WriteInt64(timestamp, DateTime.UtcNow.ToFileTimeUtc());
+                var error = Marshal.AllocCoTaskMem(4); Marshal.WriteInt32(error, 0);
+                communicator.OnReadItemsResult(0, 1, handle, handle, value, quality, timestamp, error, 7);
+
+                Assert.True(arrived.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Equal(7, result.Ticket);
+                Assert.True(result.Success);
+                Assert.Equal(42, result.VariableValues[0].Value);
+            }
+            finally
+            {
+                var stopped = new ManualResetEventSlim();
+                adapter.ShutdownCompleted += (sender, e) => stopped.Set();
+                ((IRuntimeControlExecution)adapter).InitiateStopBy(hostClient, false);
+                stopped.Wait(TimeSpan.FromSeconds(10));
                 adapter.Dispose();
             }
         }
