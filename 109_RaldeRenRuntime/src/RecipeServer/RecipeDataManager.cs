@@ -214,8 +214,9 @@ namespace RaldeRen.Runtime.RecipeServer
                variableValues,
                (recipeData, variableValue) =>
                {
-                   // An invalid result is sorted out later by InvokeGetOrSet into "variable not
-                   // found" or "not in buffer".
+                   // Only a member the buffer lacks (OldValueForMember) is invalid; InvokeGetOrSet
+                   // sorts it into "variable not found" or "not in buffer". A failed conversion
+                   // keeps its own error code.
                    var (errorCode, newValue) = recipeData.SetNewValue(executingUserInfo, variableValue.variableName, variableValue.value, RecipeValueChangeSource.Application);
 
                    return ((RemRecipeMemberResult) new RemRecipeValue
@@ -223,7 +224,7 @@ namespace RaldeRen.Runtime.RecipeServer
                        VariableName = variableValue.variableName,
                        Value = newValue,
                        ErrorCode = errorCode,
-                   }, errorCode == RemRecipeMemberErrorCode.Succeeded);
+                   }, errorCode != RemRecipeMemberErrorCode.OldValueForMember);
                },
                data => data.UpdateBufferInfo(executingUserInfo, true, true));
         }

@@ -1,7 +1,11 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
+using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.RecipeServer;
+using RaldeRen.RuntimeManagement;
 using Xunit;
 
 namespace Net.Tests.RaldeRenRuntime
@@ -26,6 +30,45 @@ namespace Net.Tests.RaldeRenRuntime
 
             Assert.Equal(1, scaled.GetLowerBound(0));
             Assert.Equal(new object[] { 10, 20, 30 }, new[] { scaled.GetValue(1), scaled.GetValue(2), scaled.GetValue(3) });
+        }
+
+        // A client sets the Int32 recipe member "Speed", which is in the recipe's buffer, to the text "fast": the
+        // member's result is the conversion error, and the member is not reported as missing from the buffer.
+        [Fact]
+        public async Task A_value_that_cannot_be_converted_reports_the_conversion_error()
+        {
+            var projectFile = new ProjectFile();
+            var variableSystem = new VariableSystem();
+            projectFile.Systems.Add(variableSystem);
+            projectFile.Systems.Add(new LanguageSystem());
+            variableSystem.VariableGroups.Add(new VariableGroup { Name = "Default", ActivationMode = VariableGroupActivationMode.Always });
+            var channel = new Channel { Name = "Internal", ChannelType = ChannelType.Intern };
+            variableSystem.Channels.Add(channel);
+            channel.Variables.Add("Speed", new Variable { Name = "Speed", DataType = VariableDataType.Int32, GroupName = "Default" });
+            var objects = new InterfaceObjectDictionary(null);
+            var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
+            var variableServer = new RaldeRen.Runtime.VariableServer.VariableServer();
+            await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
+            await variableServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
+            await languageServer.InitializeAsync(CancellationToken.None);
+            await variableServer.InitializeAsync(CancellationToken.None);
+            try
+            {
+                var recipe = new Recipe { Name = "Mixer" };
+                recipe.Items.Add(new RecipeItem { Name = "Speed" });
+                var manager = new RecipeDataManager(new RecipeServer());
+                manager.InitializeServices(objects);
+                var user = ExecutingUserInfo.Create(new RemClientInformation { ClientId = Guid.NewGuid(), CurrentUser = "Operator", MachineName = "HMI1" });
+
+                var (_, results, notInBuffer) = await manager.SetValuesAsync(user, recipe, new[] { ("Speed", (object)"fast") });
+
+                Assert.Equal(RemRecipeMemberErrorCode.DatatypeConversionError, Assert.Single(results).ErrorCode);
+                Assert.Null(notInBuffer);
+            }
+            finally
+            {
+                await variableServer.ExitAsync();
+            }
         }
 
         // The note filter "ClassName = Mixer AND NOT (User = a OR User = b)": the class part stays in the server, the
