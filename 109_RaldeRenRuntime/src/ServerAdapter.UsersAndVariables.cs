@@ -535,7 +535,9 @@ namespace RaldeRen.Runtime
                         case VariableProperties.UnitID:
                             return info.DisplayUnitClass.ID;
                         case VariableProperties.DecPoint:
-                            return info.DisplayUnitClass.ID;
+                            // The decimal places of the display unit class's default unit (switch
+                            // state 0), the unit the class shows until its switch selects another.
+                            return server.GetUnit(info.DisplayUnitClass.ID, 0)?.DecimalPoint;
                         case VariableProperties.Unit:
                             return info.DisplayUnitClass.Name;
                         case VariableProperties.Comment:

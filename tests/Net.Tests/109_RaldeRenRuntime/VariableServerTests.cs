@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
 using RaldeRen.Runtime;
+using RaldeRen.Runtime.RuntimeFile;
 using RaldeRen.Runtime.VariableServer;
 using RaldeRen.RuntimeManagement;
 using Xunit;
@@ -56,6 +58,40 @@ namespace Net.Tests.RaldeRenRuntime
             finally
             {
                 await variableServer.ExitAsync();
+            }
+        }
+
+        // A client asks by handle for the decimal places ("DecPoint") of a variable shown in the unit class
+        // "Temperature", whose unit has 2 decimal places: the answer is 2, not the unit class's id.
+        [Fact]
+        public async Task The_decimal_point_property_of_a_variable_is_its_display_units_decimal_places()
+        {
+            var projectFile = new ProjectFile();
+            projectFile.Systems.Add(new ProjectSystem { ServerConfig = new ServerConfig(), ClientConfig = new ClientConfig() });
+            var variableSystem = new VariableSystem();
+            projectFile.Systems.Add(variableSystem);
+            projectFile.Systems.Add(new LanguageSystem());
+            var unitClass = new UnitClass { Name = "Temperature" };
+            unitClass.Units.Add(new Unit { SwitchId = 0, DecimalPoint = 2, UnitText = "°C", X1 = 0, X2 = 100, Y1 = 0, Y2 = 100 });
+            variableSystem.UnitClasses.Add(unitClass);
+            variableSystem.VariableGroups.Add(new VariableGroup { Name = "Default", ActivationMode = VariableGroupActivationMode.Always });
+            var channel = new Channel { Name = "Internal", ChannelType = ChannelType.Intern };
+            variableSystem.Channels.Add(channel);
+            channel.Variables.Add("Level", new Variable { Name = "Level", DataType = VariableDataType.Int32, GroupName = "Default", UnitClassDisplayName = "Temperature" });
+
+            var adapter = new ServerAdapter();
+            var directory = Path.Combine(Path.GetTempPath(), "rt109-units-" + Guid.NewGuid().ToString("N"));
+            await adapter.EnterSingleProject(projectFile, new RuntimeObjectFile(Path.Combine(directory, "Plant.rt")), directory);
+            try
+            {
+                var client = new RemClientInformation { ClientId = Guid.NewGuid() };
+                var handle = Assert.Single(await adapter.GetVariableHandlesAsync(client, new[] { "Level" }));
+
+                Assert.Equal(2, Assert.Single(await adapter.GetPropertiesAsync(client, new[] { handle }, "DecPoint")));
+            }
+            finally
+            {
+                adapter.Dispose();
             }
         }
 
