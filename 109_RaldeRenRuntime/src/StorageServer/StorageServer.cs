@@ -109,8 +109,8 @@ namespace RaldeRen.Runtime.StorageServer
         return RemServerRuntimeStatus.ErrorOnStarting;
       }
 
-      // Success also reports Deactivated, the same status as after initialization.
-      return RemServerRuntimeStatus.Loaded;
+      // Success reports Running, as the other server modules do once activated.
+      return RemServerRuntimeStatus.Running;
     }
 
     /// <summary>

@@ -131,6 +131,20 @@ namespace Net.Tests.RaldeRenRuntime
             }
         }
 
+        // The runtime activates the storage server after its archive handler was made: the handler starts and the
+        // server reports running, as the other server modules do.
+        [Fact]
+        public async Task An_activated_storage_server_reports_running()
+        {
+            var (_, storageServer) = await CreateServersAsync();
+            var configuration = new HistoricalFileStorageHandlerConfiguration { Name = "Archive1", Directory = Path.Combine(root, "Archive1") };
+            Assert.NotNull(await storageServer.CreateStorageHandlerAsync<ITrendDataStorageHandler>(new TrendServer(), configuration));
+            await storageServer.InitializeAsync(CancellationToken.None);
+
+            Assert.Equal(RemServerRuntimeStatus.Running, (await storageServer.ActivateAsync(CancellationToken.None)).Status);
+            await storageServer.DeactivateAsync();
+        }
+
         private static RemSample Sample(int minute) =>
             new RemSample { Timestamp = new DateTime(2026, 3, 1, 10, minute, 0, DateTimeKind.Utc), Value = (double)minute };
 
