@@ -121,9 +121,7 @@ namespace RaldeRen.Runtime.StorageHandler
                 await file.AddAsync(storableData.RecipeInfo, storableData.Values, storableData.Notes, storableData.Changes).ConfigureAwait(false);
             }
 
-            await file.SaveAsync(this.EnableDataValidation).ConfigureAwait(false);
-
-            return RemRecipeActionSuccess.Succeeded;
+            return await file.SaveAsync(this.EnableDataValidation).ConfigureAwait(false);
         }
 
         protected override async Task<RemDeleteStorageSuccess> OnDeleteAsync(ExecutingUserInfo userInfo, string contextName, string filePath)

@@ -7,6 +7,8 @@ using System.Threading.Tasks;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.Runtime;
 using RaldeRen.Runtime.Database;
+using RaldeRen.Runtime.MultipleTableDocument.XmlRecipeFile;
+using RaldeRen.Runtime.RecipeServer;
 using RaldeRen.Runtime.StorageHandler;
 using RaldeRen.Runtime.TrendServer;
 using RaldeRen.RuntimeManagement;
@@ -143,6 +145,27 @@ namespace Net.Tests.RaldeRenRuntime
 
             Assert.Equal(RemServerRuntimeStatus.Running, (await storageServer.ActivateAsync(CancellationToken.None)).Status);
             await storageServer.DeactivateAsync();
+        }
+
+        // A recipe is saved to "Batch1" while a folder of that file's name stands where the recipe file goes, so the
+        // file cannot be written: the save says the file was not created, not that it succeeded.
+        [Fact]
+        public async Task A_recipe_file_that_cannot_be_written_is_not_reported_saved()
+        {
+            var (_, storageServer) = await CreateServersAsync();
+            var directory = Path.Combine(root, "Recipes");
+            Directory.CreateDirectory(Path.Combine(directory, "Batch1.xml"));
+            var configuration = new RecipeFileStorageHandlerConfiguration { Directory = directory, Extension = "xml" };
+            var handler = await storageServer.CreateStorageHandlerAsync<IRecipeStorageHandler>(new RecipeServer(), configuration);
+            Assert.NotNull(handler);
+
+            var data = new StorableRecipeDataFromFile
+            {
+                RecipeInfo = new RecipeIndex { ClassName = "Mixer", Name = "Batch1", LastSavedByUser = "Operator", LastSavedFromMachine = "HMI1", LastSaved = new DateTimeOffset(2026, 3, 1, 10, 0, 0, TimeSpan.Zero) },
+                Values = new IRecipeValue[] { new XmlRecipeValue { VariableName = "Mixer.Speed", Value = 1200, DefinitionValueType = typeof(int) } },
+            };
+            var user = ExecutingUserInfo.Create(new RemClientInformation { ClientId = Guid.NewGuid(), CurrentUser = "Operator", MachineName = "HMI1" });
+            Assert.Equal(RaldeRen.RemoteService.RemRecipeActionSuccess.FileNotCreated, await handler.SaveAsync(user, "Batch1", new IStoredRecipeData[] { data }, false));
         }
 
         private static RemSample Sample(int minute) =>
