@@ -18,6 +18,7 @@ namespace RaldeRen.Runtime.TrendServer
         public TrendDataFilterObject(TrendValueFilterConfiguration dataFilter)
         {
             filterMode = dataFilter.Mode;
+            filterDepth = (int)dataFilter.Depth;
         }
 
         /// <summary>

@@ -31,5 +31,18 @@ namespace Net.Tests.RaldeRenRuntime
                 CultureInfo.CurrentCulture = culture;
             }
         }
+
+        // A mean filter of depth 3 averages the last three samples: 1, 2, 3, 4 give (2+3+4)/3.
+        [Fact]
+        public void A_mean_filter_averages_the_configured_number_of_samples()
+        {
+            var filter = new TrendDataFilterObject(new TrendValueFilterConfiguration { Mode = TrendValueFilterMode.AverageValue, Depth = 3 });
+
+            filter.Filter(1);
+            filter.Filter(2);
+            filter.Filter(3);
+
+            Assert.Equal(3.0, filter.Filter(4));
+        }
     }
 }
