@@ -75,14 +75,14 @@ namespace RaldeRen.Runtime.VariableServer
                 return connectionReferences.Count;
             }
 
-            // Any removal clears Attached, even when other clients remain, so SetValueChangeAsync
-            // stops notifying until a later AddClient or SetInitialValueAsync sets it again.
-            if (Attached && this.VariableHandle != 0)
+            connectionReferences.TryRemove(connectionReference, out _);
+
+            // Only the removal of the last client clears Attached; while other clients remain,
+            // SetValueChangeAsync keeps notifying them.
+            if (Attached && this.VariableHandle != 0 && connectionReferences.IsEmpty)
             {
                 Attached = false;
             }
-
-            connectionReferences.TryRemove(connectionReference, out _);
 
             return connectionReferences.Count;
         }

@@ -95,6 +95,61 @@ namespace Net.Tests.RaldeRenRuntime
             }
         }
 
+        // Two internal clients watch one variable and one of them lets go; the other is still told of a write.
+        [Fact]
+        public async Task AnInternalClientIsStillNotifiedAfterAnotherReleasesTheSameVariable()
+        {
+            var projectFile = new ProjectFile();
+            var variableSystem = new VariableSystem();
+            projectFile.Systems.Add(variableSystem);
+            projectFile.Systems.Add(new LanguageSystem());
+            variableSystem.VariableGroups.Add(new VariableGroup { Name = "Default", ActivationMode = VariableGroupActivationMode.Always });
+            var channel = new Channel { Name = "Internal", ChannelType = ChannelType.Intern };
+            variableSystem.Channels.Add(channel);
+            channel.Variables.Add("Level", new Variable { DataType = VariableDataType.Int32, GroupName = "Default" });
+
+            var objects = new InterfaceObjectDictionary(null);
+            var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
+            var variableServer = new VariableServer();
+            await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
+            await variableServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
+            await languageServer.InitializeAsync(CancellationToken.None);
+            await variableServer.InitializeAsync(CancellationToken.None);
+            await variableServer.ActivateAsync(CancellationToken.None);
+            try
+            {
+                var connections = objects.GetObject<IVariableConnectionManager>();
+                var staying = new ValueCallback();
+                var leaving = new ValueCallback();
+                await connections.AddConnectionAsync("Level", staying);
+                await connections.AddConnectionAsync("Level", leaving);
+                await connections.ReleaseConnectionAsync("Level", leaving);
+
+                await connections.SetValueAsync("Level", 42, RemChangeSources.System);
+
+                Assert.Same(staying.Changed.Task, await Task.WhenAny(staying.Changed.Task, Task.Delay(10000)));
+            }
+            finally
+            {
+                await variableServer.ExitAsync();
+            }
+        }
+
+        // Completes when the variable is reported to hold 42.
+        private class ValueCallback : IValueChangeCallback
+        {
+            public TaskCompletionSource<bool> Changed { get; } = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+            public Task OnValueChangedAsync(RemVariableValueChange variableValueChange, object previousValue)
+            {
+                if (Equals(variableValueChange.Value, 42))
+                {
+                    Changed.TrySetResult(true);
+                }
+                return Task.CompletedTask;
+            }
+        }
+
         // The update cycle is cancelled (a forced stop) while its enter step still runs; stopping it must not hang.
         [Fact]
         public async Task StoppingAnUpdateCycleCancelledBeforeItsLoopDoesNotHang()
