@@ -384,7 +384,13 @@ namespace RaldeRen.Runtime.UserManagerServer
                 return verifySuccess;
             }
 
-            Log.UserLoggedOn(null, null, user.Name, user.FullName, clientMachine, user?.GetRightNames());
+            Log.UserLoggedOn(null, null, user?.Name ?? userName, user?.FullName, clientMachine, user?.GetRightNames());
+            if (user == null)
+            {
+                // No local account (a user verified by Windows alone): nothing to deactivate or register.
+                return verifySuccess;
+            }
+
             await this.EnsureUserDeactivationTimeAsync(user).ConfigureAwait(false);
 
             return await this.logOnManager.RegisterLogOnAsync(user, clientMachine, verifySuccess).ConfigureAwait(false);
