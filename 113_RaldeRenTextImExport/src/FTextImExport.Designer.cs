@@ -1882,15 +1882,17 @@ namespace RaldeRen.TextImExport
                 if (!Program.Settings.TreatSourceLanguageAsTargetLanguage)
                 {
                     lstTargetLanguages.Items.Remove(language);
-                    lstTargetLanguages.Sorted = true;
-                    lstTargetLanguages.Sorted = false;
                     lstAdditionalLanguages.Items.Remove(language);
-                    lstAdditionalLanguages.Sorted = true;
-                    lstAdditionalLanguages.Sorted = false;
-
-                    DisplayTargetLanguagesCount();
-                    DisplayAdditionalLanguagesCount();
                 }
+                // Sorted is switched off again after sorting, so that MoveLanguage inserts at the
+                // index it gives, whether or not the source language was taken out.
+                lstTargetLanguages.Sorted = true;
+                lstTargetLanguages.Sorted = false;
+                lstAdditionalLanguages.Sorted = true;
+                lstAdditionalLanguages.Sorted = false;
+
+                DisplayTargetLanguagesCount();
+                DisplayAdditionalLanguagesCount();
             }
         }
 

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Windows.Forms;
+using RaldeRen.TextImExport;
 using Xunit;
 
 namespace Net48.Tests.TextImExport
@@ -118,6 +120,32 @@ namespace Net48.Tests.TextImExport
                 bool exited = process.WaitForExit(8000);
                 if (!exited) process.Kill();
                 Assert.False(exited, exited ? process.StandardError.ReadToEnd() : string.Empty);
+            }
+        }
+
+        [Fact]
+        public void TargetLanguageMovedUpWhileTheSourceIsATargetKeepsItsCheckAndSelection()
+        {
+            // As Connect.Start prepares the dialog, with the setting that treats the source
+            // language as a target. The notification class stands in both 100 and 113, so it is
+            // taken from 113 by name.
+            typeof(Program).GetProperty("Notification").SetValue(null, Activator.CreateInstance(typeof(Program).Assembly.GetType("RaldeRen.Tools.NotificationToConsole"), true));
+            Program.Init();
+            Program.Settings.TreatSourceLanguageAsTargetLanguage = true;
+            using (var dialog = new FTextImExport(_project))
+            {
+                dialog.Show();
+                ((TabControl)dialog.Controls.Find("tabExport", true)[0]).SelectedTab = (TabPage)dialog.Controls.Find("tpgExportLanguages", true)[0];
+                var targets = (CheckedListBox)dialog.Controls.Find("lstTargetLanguages", true)[0];
+                object second = targets.Items[1];
+                targets.SelectedIndex = 1;
+                targets.SetItemChecked(1, true);
+
+                ((Button)dialog.Controls.Find("cmdMoveUp", true)[0]).PerformClick();
+
+                Assert.Equal(second, targets.Items[0]);
+                Assert.True(targets.GetItemChecked(0));
+                Assert.Equal(0, targets.SelectedIndex);
             }
         }
 
