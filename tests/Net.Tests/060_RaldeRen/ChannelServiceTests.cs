@@ -49,6 +49,36 @@ namespace Net.Tests.RaldeRenCore
         public MeasuredValue Scale(MeasuredValue value, int factor) => new MeasuredValue { Name = value.Name + "*" + factor, Value = value.Value * factor };
     }
 
+    public interface IEntryHistory
+    {
+        Task<IDynamicReadOnlyStream<int>> GetEntriesAsync();
+    }
+
+    /// <summary>
+    /// Hands out a stream that fills while entries come in, as the runtime's historical storage
+    /// does, and tells when the stream let go of its source (it was closed).
+    /// </summary>
+    public class EntryHistory : IEntryHistory, IObservable<IEnumerable<int>>
+    {
+        public TaskCompletionSource<bool> Released { get; } = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+        public Task<IDynamicReadOnlyStream<int>> GetEntriesAsync()
+        {
+            return Task.FromResult<IDynamicReadOnlyStream<int>>(new RaldeRen.Async.DynamicReadOnlyInMemoryStream<int>(this, null));
+        }
+
+        public IDisposable Subscribe(IObserver<IEnumerable<int>> observer) => new Subscription(Released);
+
+        private sealed class Subscription : IDisposable
+        {
+            private readonly TaskCompletionSource<bool> released;
+
+            public Subscription(TaskCompletionSource<bool> released) => this.released = released;
+
+            public void Dispose() => released.TrySetResult(true);
+        }
+    }
+
     /// <summary>
     /// The Server Manager's part: the hub (channel manager) with its in-process endpoint and a
     /// client that serves the calculator through a generated stub.
@@ -221,6 +251,36 @@ namespace Net.Tests.RaldeRenCore
             {
                 client.Disconnect();
                 fixture.Host.RemoveTransportChannelEndpoint(endpoint);
+            }
+        }
+
+        [Fact]
+        public async Task DynamicStreamOfAClientThatLeftKeepsNoChangeRelay()
+        {
+            var history = new EntryHistory();
+            var stub = StubBuilder.CreateStub<IEntryHistory>(history);
+            stub.Initialize(fixture.ServerClient);
+            var client = new LocalChannelClient(Guid.NewGuid(), CommunicationSettings.Default, "logbook");
+            try
+            {
+                await client.ConnectAsync(ChannelManagerFixture.Timeout());
+                var entries = ProxyBuilder.CreateProxy<IEntryHistory>();
+                await ((INetCommandServiceClient)entries).InitializeAsync(client, ChannelManagerFixture.Timeout());
+                // The client's stream listens to the stream's changes from here on; the client
+                // goes away without unsubscribing, and the server closes the stream it held.
+                await entries.GetEntriesAsync();
+                client.Disconnect();
+                await history.Released.Task.WaitAsync(TimeSpan.FromSeconds(30));
+
+                // The server's table of change relays, which holds each relay's stream.
+                var relays = (System.Collections.ICollection)stub.GetType().BaseType
+                    .GetField("streamChangedEventHandlers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .GetValue(stub);
+                Assert.Empty(relays);
+            }
+            finally
+            {
+                stub.Exit();
             }
         }
 

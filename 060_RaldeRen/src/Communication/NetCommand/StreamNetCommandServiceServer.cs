@@ -62,6 +62,18 @@ namespace RaldeRen.Communication.NetCommand
 
         protected override void OnClientDisconnected(ClientInfo clientInfo)
         {
+            // The leaving client stops listening as an unsubscribe would; a change relay goes with
+            // its last listener, or with the stream it was kept for if that is the client's own.
+            foreach (var relay in this.streamChangedEventHandlers)
+            {
+                var listened = relay.Value.ContainsClient(clientInfo.Id);
+                relay.Value.RemoveClient(clientInfo);
+                if ((listened && !relay.Value.HasClient) || this.pendingStreams.ContainsKey(Tuple.Create(clientInfo.Id, relay.Key)))
+                {
+                    this.streamChangedEventHandlers.TryRemove(relay.Key, out _);
+                }
+            }
+
             this.pendingStreams.ClosePendigClientStreams(clientInfo);
             base.OnClientDisconnected(clientInfo);
         }
@@ -153,6 +165,17 @@ namespace RaldeRen.Communication.NetCommand
             // any other dispatch.
             if (this.pendingStreams.TryHandleAsyncRequest(this, client, receivedCommand))
             {
+                // A closed stream's change relay goes with it unless a client still listens; then
+                // that client's unsubscribe (which follows its close) or its leaving takes it.
+                if (receivedCommand.Header.Command.Equals(StreamCommandEnumValues<TCmd>.CloseAsync))
+                {
+                    var closedId = ((INetCommandGeneric)receivedCommand).GetTypedParameter<Guid>(0);
+                    if (this.streamChangedEventHandlers.TryGetValue(closedId, out var relay) && !relay.HasClient)
+                    {
+                        this.streamChangedEventHandlers.TryRemove(closedId, out _);
+                    }
+                }
+
                 return;
             }
 
@@ -199,7 +222,8 @@ namespace RaldeRen.Communication.NetCommand
                                 {
                                     // TryAdd keeps the first relay if the id already exists; the
                                     // relay hooks the stream's event only once a client
-                                    // subscribes.
+                                    // subscribes. It is dropped when the stream is closed or its
+                                    // client leaves (see OnClientDisconnected).
                                     this.streamChangedEventHandlers.TryAdd(streamId, new RemEventHandler<StreamChangedEventArgs>(StreamCommandEnumValues<TCmd>.StreamChanged, stream, (TCmd command, IEnumerable<ClientInfo> receivers, object sender, StreamChangedEventArgs arg) => this.SendStreamChangedEvent(receivers, arg, streamId)));
 
                                 }
