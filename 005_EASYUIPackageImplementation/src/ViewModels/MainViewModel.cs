@@ -41,6 +41,9 @@ namespace EASY.UI.PackageImplementation.ViewModels
       // of construction.
       _messageService = messageService ?? throw new ArgumentNullException(nameof(messageService));
       ShowCustomMessageBoxCommand = new RelayCommand(ShowCustomMessageBox);
+      // The selection dialog is the one ShowCustomMessageBox shows: it offers OptionsText with the
+      // selection dialog's title and message and writes the choice to SelectedOptionResult.
+      ShowSelectionDialogCommand = new RelayCommand(ShowCustomMessageBox);
     }
 
     public string MessageText
