@@ -487,14 +487,15 @@ namespace EASY.UI.Wizard.ProjectService
                                 //To made up DA2.0 server
                                 if ((channelConfig as OPCChannelConfig).ComputerName.Contains("localhost"))
                                 {
-                                    (channelConfig as OPCChannelConfig).ComputerName.Replace("localhost","127.0.0.1");
+                                    (channelConfig as OPCChannelConfig).ComputerName = (channelConfig as OPCChannelConfig).ComputerName.Replace("localhost","127.0.0.1");
                                 }
                                 if ((channelConfig as OPCChannelConfig).ComputerName.Contains("4840"))
                                 {
-                                    (channelConfig as OPCChannelConfig).ComputerName.Replace("4840", "4855");
+                                    (channelConfig as OPCChannelConfig).ComputerName = (channelConfig as OPCChannelConfig).ComputerName.Replace("4840", "4855");
                                 }
-                                // Here the existing computer name and access path are kept, and
-                                // the two field-element flags come from the caller.
+                                // Here the existing computer name (with the host and port rewritten
+                                // above) and access path are kept, and the two field-element flags
+                                // come from the caller.
                                 providerServices.UpdateChannelSettings(project.RaldeRenProject.GetSystem<IVariableSystem>(), (channelConfig as OPCUAChannelConfig).ComputerName, (channelConfig as OPCUAChannelConfig).DefaultAccesspath, singleAccessFieldElementsWithIndexRange, writeSingleFieldElements);
                             }
                             else
