@@ -172,8 +172,12 @@ namespace Net.Tests.ServerManagerProgram
             Assert.Equal(0, Stop());
         }
 
-        [Fact]
-        public void Starts_the_registered_autostart_project()
+        // The second case starts the program as the service that runs the projects in the user's session,
+        // with no autostart delay cycles (the default): autostart runs at once, without waiting for a desktop.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Starts_the_registered_autostart_project(bool asServiceInTheUserSession)
         {
             string project = Path.Combine(root, "projects", "Plant");
             Directory.CreateDirectory(project);
@@ -192,40 +196,15 @@ namespace Net.Tests.ServerManagerProgram
             registration.Create();
             registration.Initialize();
             registration.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = project, AutostartEnabled = true });
-            registration.Exit();
-
-            Start("/autostart");
-            Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.Server", "/projectkey:Plant(V7.4)", "/autostart").Length == 1, TimeSpan.FromSeconds(30)),
-                "The autostart project's runtime was not started");
-            Assert.Equal(0, Stop());
-        }
-
-        [Fact]
-        public void Started_as_service_to_run_in_the_user_session_starts_the_autostart_project_without_delay_cycles()
-        {
-            string project = Path.Combine(root, "projects", "Plant");
-            Directory.CreateDirectory(project);
-            File.WriteAllText(Path.Combine(project, "Plant.vw7"),
-                "<ProjectFile><ProjectSystem><GlobalConfig ProjectType=\"Server\" RaldeRenVersion=\"7.4\" /></ProjectSystem></ProjectFile>");
-            var settings = new ServerManagerSettings
+            if (asServiceInTheUserSession)
             {
-                CommonDataDirectory = Path.Combine(root, "data"),
-                LicenseDirectory = Path.Combine(root, "license"),
-                RuntimeDirectory = BinDirectory(Path.Combine("stubs", "ProjectServer")),
-            };
-            settings.Communication.Port = FreePort();
-            settings.Communication.TcpEnabled = false;
-            settings.Communication.SslEnabled = false;
-            var registration = new ServerProjectManager(settings, null);
-            registration.Create();
-            registration.Initialize();
-            registration.ProjectRegistration.RegisterProject(new RemProjectRegistration { ProjectName = "Plant", RuntimeVersion = "7.4", ProjectDirectory = project, AutostartEnabled = true });
-            var configuration = registration.GetServerManagerConfiguration();
-            configuration.RunInActiveUserSession = true;
-            registration.SetServerManagerConfiguration(configuration);
+                var configuration = registration.GetServerManagerConfiguration();
+                configuration.RunInActiveUserSession = true;
+                registration.SetServerManagerConfiguration(configuration);
+            }
             registration.Exit();
 
-            Start("/start", "/autostart");
+            Start(asServiceInTheUserSession ? new[] { "/start", "/autostart" } : new[] { "/autostart" });
             Assert.True(WaitFor(() => ChildProcessesWith("SybeRen.Server", "/projectkey:Plant(V7.4)", "/autostart").Length == 1, TimeSpan.FromSeconds(30)),
                 "The autostart project's runtime was not started");
             Assert.Equal(0, Stop());
