@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using System.Threading.Tasks;
 using RaldeRen.ProjectFileModel;
 using RaldeRen.RemoteService;
@@ -37,21 +36,7 @@ namespace Net.Tests.RaldeRenRuntime
         [Fact]
         public async Task A_value_that_cannot_be_converted_reports_the_conversion_error()
         {
-            var projectFile = new ProjectFile();
-            var variableSystem = new VariableSystem();
-            projectFile.Systems.Add(variableSystem);
-            projectFile.Systems.Add(new LanguageSystem());
-            variableSystem.VariableGroups.Add(new VariableGroup { Name = "Default", ActivationMode = VariableGroupActivationMode.Always });
-            var channel = new Channel { Name = "Internal", ChannelType = ChannelType.Intern };
-            variableSystem.Channels.Add(channel);
-            channel.Variables.Add("Speed", new Variable { Name = "Speed", DataType = VariableDataType.Int32, GroupName = "Default" });
-            var objects = new InterfaceObjectDictionary(null);
-            var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
-            var variableServer = new RaldeRen.Runtime.VariableServer.VariableServer();
-            await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
-            await variableServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
-            await languageServer.InitializeAsync(CancellationToken.None);
-            await variableServer.InitializeAsync(CancellationToken.None);
+            var (objects, variableServer) = await VariableServerTests.StartWithInternalInt32VariableAsync("Speed");
             try
             {
                 var recipe = new Recipe { Name = "Mixer" };

@@ -16,8 +16,11 @@ namespace Net.Tests.RaldeRenRuntime
 {
     public class VariableServerTests
     {
-        [Fact]
-        public async Task ClientWritesReadsAndIsNotifiedOfAProjectVariable()
+        /// <summary>
+        /// The language and variable servers of a project whose internal channel holds the Int32 variable
+        /// <paramref name="name"/>, created, initialized and activated as the runtime does.
+        /// </summary>
+        internal static async Task<(InterfaceObjectDictionary objects, VariableServer variableServer)> StartWithInternalInt32VariableAsync(string name)
         {
             var projectFile = new ProjectFile();
             var variableSystem = new VariableSystem();
@@ -26,7 +29,7 @@ namespace Net.Tests.RaldeRenRuntime
             variableSystem.VariableGroups.Add(new VariableGroup { Name = "Default", ActivationMode = VariableGroupActivationMode.Always });
             var channel = new Channel { Name = "Internal", ChannelType = ChannelType.Intern };
             variableSystem.Channels.Add(channel);
-            channel.Variables.Add("Level", new Variable { DataType = VariableDataType.Int32, GroupName = "Default" });
+            channel.Variables.Add(name, new Variable { Name = name, DataType = VariableDataType.Int32, GroupName = "Default" });
 
             var objects = new InterfaceObjectDictionary(null);
             var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
@@ -36,6 +39,13 @@ namespace Net.Tests.RaldeRenRuntime
             await languageServer.InitializeAsync(CancellationToken.None);
             Assert.Equal(RemServerRuntimeStatus.Started, (await variableServer.InitializeAsync(CancellationToken.None)).Status);
             Assert.Equal(RemServerRuntimeStatus.Running, (await variableServer.ActivateAsync(CancellationToken.None)).Status);
+            return (objects, variableServer);
+        }
+
+        [Fact]
+        public async Task ClientWritesReadsAndIsNotifiedOfAProjectVariable()
+        {
+            var (objects, variableServer) = await StartWithInternalInt32VariableAsync("Level");
             try
             {
                 var server = objects.GetObject<IVariableServer>();
@@ -99,23 +109,7 @@ namespace Net.Tests.RaldeRenRuntime
         [Fact]
         public async Task AnInternalClientIsStillNotifiedAfterAnotherReleasesTheSameVariable()
         {
-            var projectFile = new ProjectFile();
-            var variableSystem = new VariableSystem();
-            projectFile.Systems.Add(variableSystem);
-            projectFile.Systems.Add(new LanguageSystem());
-            variableSystem.VariableGroups.Add(new VariableGroup { Name = "Default", ActivationMode = VariableGroupActivationMode.Always });
-            var channel = new Channel { Name = "Internal", ChannelType = ChannelType.Intern };
-            variableSystem.Channels.Add(channel);
-            channel.Variables.Add("Level", new Variable { DataType = VariableDataType.Int32, GroupName = "Default" });
-
-            var objects = new InterfaceObjectDictionary(null);
-            var languageServer = new RaldeRen.Runtime.LanguageServer.LanguageServer();
-            var variableServer = new VariableServer();
-            await languageServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
-            await variableServer.CreateAsync(objects, null, projectFile, CancellationToken.None);
-            await languageServer.InitializeAsync(CancellationToken.None);
-            await variableServer.InitializeAsync(CancellationToken.None);
-            await variableServer.ActivateAsync(CancellationToken.None);
+            var (objects, variableServer) = await StartWithInternalInt32VariableAsync("Level");
             try
             {
                 var connections = objects.GetObject<IVariableConnectionManager>();
