@@ -113,6 +113,28 @@ namespace Net.Tests.RaldeRenRuntimeShared
         }
 
         [Fact]
+        public void NullValueWithCommandFindsTheRowWithoutValue()
+        {
+            using var connection = new SQLiteConnection("Data Source=:memory:");
+            connection.Open();
+            using (var create = connection.CreateCommand())
+            {
+                create.CommandText = "CREATE TABLE Alarms (ClassName TEXT, UserName TEXT); INSERT INTO Alarms VALUES ('Alarm', NULL), ('Warn', 'b');";
+                create.ExecuteNonQuery();
+            }
+            var query = new SelectQuery();
+            query.SelectColumns("ClassName");
+            query.SelectFromTable("Alarms");
+            query.Where("UserName", Comparison.Equals, null);
+
+            using var command = connection.CreateCommand();
+            command.BuildQuery(query);
+
+            Assert.Contains("UserName IS NULL", command.CommandText);
+            Assert.Equal("Alarm", command.ExecuteScalar());
+        }
+
+        [Fact]
         public void SkippedWhereLevelIsRefused()
         {
             var query = new SelectQuery();

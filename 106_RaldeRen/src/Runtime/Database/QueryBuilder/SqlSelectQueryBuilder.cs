@@ -174,7 +174,8 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
                     if (!string.IsNullOrEmpty(clause.FieldName))
                     {
                         object value;
-                        if (command != null)
+                        // A null compared by Equals or NotEquals is not made a parameter, so it is written as IS NULL or NOT ... IS NULL.
+                        if (command != null && ((clause.Value != null && clause.Value != DBNull.Value) || (clause.ComparisonOperator != Comparison.Equals && clause.ComparisonOperator != Comparison.NotEquals)))
                         {
                             value = command.AddParameter(clause.FieldName, clause.Value);
                         }
@@ -195,7 +196,7 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
                                     clauseText = clauseText + " OR ";
                                     break;
                             }
-                            if (command != null)
+                            if (command != null && ((subClause.Value != null && subClause.Value != DBNull.Value) || (subClause.ComparisonOperator != Comparison.Equals && subClause.ComparisonOperator != Comparison.NotEquals)))
                             {
                                 value = command.AddParameter(clause.FieldName, subClause.Value);
                             }
