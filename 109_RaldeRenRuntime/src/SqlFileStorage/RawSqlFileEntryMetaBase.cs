@@ -336,7 +336,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 });
         }
 
-        private static Task UpdateMetadataEntryAsync(DbConnection connection, DbMetadata metadataEntry, CancellationToken token)
+        private static async Task UpdateMetadataEntryAsync(DbConnection connection, DbMetadata metadataEntry, CancellationToken token)
         {
             using (var command = connection.CreateCommand())
             {
@@ -344,7 +344,7 @@ namespace RaldeRen.Runtime.SqlFileStorage
                 command.Parameters.AddWithValue("MetadataId", metadataEntry.MetadataId);
                 command.Parameters.AddWithValue("Key", metadataEntry.Key);
                 command.Parameters.AddWithValue("Value", metadataEntry.Value);
-                return command.ExecuteNonQueryAsync(token);
+                await command.ExecuteNonQueryAsync(token).ConfigureAwait(false);
             }
         }
 
