@@ -54,7 +54,7 @@ namespace Net48.Tests.RuntimeConfigurator
         }
 
         [Fact]
-        public void MinusOnANegativeNumber_CommitsTheNumberTheBoxShows()
+        public void SignKeysOnANegativeNumber_CommitTheNumberTheBoxShows()
         {
             var edit = new TypedEditControl();
             ((System.ComponentModel.ISupportInitialize)edit).BeginInit();
@@ -69,6 +69,13 @@ namespace Net48.Tests.RuntimeConfigurator
 
             Assert.Equal(-5, edit.Value);
             Assert.Equal("-5", edit.Text);
+
+            // Plus makes the negative number positive: the box and the committed value agree.
+            edit.Select(edit.Text.Length, 0);
+            Assert.True(edit.Type('+'));
+            edit.StopEdit(true);
+            Assert.Equal(5, edit.Value);
+            Assert.Equal("5", edit.Text);
         }
     }
 }

@@ -817,10 +817,10 @@ namespace MelveLor.Development.EditControl
             {
                 return false;
             }
-            // A sign key sets the sign. When the text already has '-', typing '-' removes it and
-            // is accepted, so the key puts it back in front (setting Text leaves the caret at 0)
-            // and the number stays negative, while '+' removes it and is rejected. With a
-            // selection, the whole text is cleared. This assumes the sign is the first character.
+            // A sign key sets the sign. When the text already has '-', a sign key removes it and
+            // is accepted, so the key is put in front (setting Text leaves the caret at 0): '-'
+            // keeps the number negative and '+' makes it positive. With a selection, the whole
+            // text is cleared. This assumes the sign is the first character.
             if(m_bSigned)
             {
                 if((c == '-') || (c == '+'))
@@ -840,7 +840,8 @@ namespace MelveLor.Development.EditControl
                             Text = "";
                         else
                         Text = Text.Substring(1);
-                        return false;
+                        newText = c.ToString() + Text;
+                        return true;
                     }
                     if(Text.IndexOf('+') >= 0)
                     {
