@@ -201,8 +201,8 @@ namespace MelveLor.DeviceManager
 					if (remoteFileInfo != null)
 					{
 						// An entry is dropped only when a manifest record exists and the local
-						// file is not newer. Files with no record are always sent.
-						if (this.CompareFileInfos(localFileInfo, remoteFileInfo) <= 0)
+						// file counts as unchanged. Files with no record are always sent.
+						if (this.CompareFileInfos(localFileInfo, remoteFileInfo) == 0)
 						{
 							deploymentFiles.Remove(info);
 						}

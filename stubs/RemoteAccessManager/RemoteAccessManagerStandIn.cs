@@ -1,7 +1,7 @@
 // Stands in for the Remote Access Manager agent (MelveLor.RemoteAccessManager.exe) that runs on the target device and
-// that 051's TCPCommunicator connects to: it answers the handshake (protocol 02.01), receives files (VWDM_SFI),
-// starts "processes" (VWDM_SPC, answered with id 4711) and ends a session on VWDM_QUI; files and processes are kept in
-// memory and written to the console. Started alone: MelveLor.RemoteAccessManager.exe PORT.
+// that 051's TCPCommunicator connects to: it answers the handshake (protocol 02.01), receives files (VWDM_SFI) and
+// hands them back (VWDM_GFI), starts "processes" (VWDM_SPC, answered with id 4711) and ends a session on VWDM_QUI;
+// files and processes are kept in memory and written to the console. Started alone: MelveLor.RemoteAccessManager.exe PORT.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -82,6 +82,22 @@ namespace MelveLor.RemoteAccessManager
                     Files[name] = ReadBytes(length);
                     Write("+");
                     Console.WriteLine("file " + name + " (" + length + " bytes)");
+                }
+                else if (command == "VWDM_GFI")
+                {
+                    string name = ReadUntil("\0").TrimEnd('\0');
+                    byte[] data;
+                    if (!Files.TryGetValue(name, out data))
+                    {
+                        Write("-");
+                        continue;
+                    }
+                    string ticks = DateTime.Now.Ticks.ToString();
+                    Write("+I0" + name + "\0I1" + ticks + "\0I2" + ticks + "\0I3" + ticks + "\0I40\0I5" + data.Length + "\0IXOK");
+                    ReadUntil("+");
+                    stream.Write(data, 0, data.Length);
+                    ReadUntil("+");
+                    Console.WriteLine("file sent " + name);
                 }
                 else if (command == "VWDM_SPC")
                 {

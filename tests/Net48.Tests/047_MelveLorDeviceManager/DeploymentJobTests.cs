@@ -40,11 +40,7 @@ namespace Net48.Tests.DeviceManagerDeployment
             try
             {
                 var agent = new RemoteAccessManagerStandIn();
-                new Settings(Path.Combine(dir, "Settings.xml"));
-                MelveLor.MelveLorSettings.Instance.Culture = new CultureInfo("en-US");
-                var handler = new DeviceHandler(new DeviceSettingsSection(new XElement("DeviceSettings")));
-                Assert.True(handler.LoadDeviceCommunicator("TCP/IP"));
-                Assert.True(handler.ConnectDeviceAsync(new ConnectionInfo { HostName = "127.0.0.1", Port = agent.Port, Timeout = 5 }).Result);
+                DeviceHandler handler = Connect(dir, agent);
                 var done = new TaskCompletionSource<bool>();
                 var files = new List<DeploymentFileInfo>
                 {
@@ -71,6 +67,52 @@ namespace Net48.Tests.DeviceManagerDeployment
                 MelveLor.MelveLorSettings.Instance.Culture = culture;
                 Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void AFileReplacedByAnOlderVersionOfAnotherSizeIsSentAgain()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "deploy047-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "a.txt");
+            File.WriteAllText(file, "new version");
+            CultureInfo culture = MelveLor.MelveLorSettings.Instance.Culture;
+            try
+            {
+                var agent = new RemoteAccessManagerStandIn();
+                DeviceHandler handler = Connect(dir, agent);
+                Func<DeploymentOption, bool> deploy = option =>
+                {
+                    var done = new TaskCompletionSource<bool>();
+                    var files = new List<DeploymentFileInfo> { new DeploymentFileInfo { LocalFile = file, RemoteFile = @"\Project\a.txt" } };
+                    new DeploymentJob(files, handler, done, option, @"\Project").Run();
+                    return done.Task.Result;
+                };
+                Assert.True(deploy(DeploymentOption.DeployAll));
+
+                File.WriteAllText(file, "old");
+                File.SetLastWriteTime(file, DateTime.Now.AddDays(-1));
+                Assert.True(deploy(DeploymentOption.DeployDifferences));
+                handler.DisconnectDevice();
+                Assert.True(agent.WaitForSessionEnd(TimeSpan.FromSeconds(5)));
+
+                Assert.Equal("old", Encoding.UTF8.GetString(agent.Files[@"\Project\a.txt"]));
+            }
+            finally
+            {
+                MelveLor.MelveLorSettings.Instance.Culture = culture;
+                Directory.Delete(dir, true);
+            }
+        }
+
+        private static DeviceHandler Connect(string dir, RemoteAccessManagerStandIn agent)
+        {
+            new Settings(Path.Combine(dir, "Settings.xml"));
+            MelveLor.MelveLorSettings.Instance.Culture = new CultureInfo("en-US");
+            var handler = new DeviceHandler(new DeviceSettingsSection(new XElement("DeviceSettings")));
+            Assert.True(handler.LoadDeviceCommunicator("TCP/IP"));
+            Assert.True(handler.ConnectDeviceAsync(new ConnectionInfo { HostName = "127.0.0.1", Port = agent.Port, Timeout = 5 }).Result);
+            return handler;
         }
     }
 }
