@@ -507,6 +507,7 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Adaptor
                     dataRow["DefaultItem"] = mappingOut[TpdbMappingOutsColumns.DefaultItem];
                     dataRow["OutItem"] = mappingOut[TpdbMappingOutsColumns.OutItem];
                     dataRow["Enabled"] = mappingOut[TpdbMappingOutsColumns.Enabled];
+                    dataRow["DataTypeDefaultItem"] = mappingOut[TpdbMappingOutsColumns.DataTypeDefaultItem];
 
                     var adaptor = definitionViewNodeHelper.GetDefinition(viewNode);
                     foreach (var state in this.GetAdaptorStates(adaptor))
