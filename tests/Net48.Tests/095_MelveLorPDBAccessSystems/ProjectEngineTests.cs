@@ -218,6 +218,30 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
         }
 
         [Fact]
+        public void AnOpcUaChannelEditedInTheChannelsList_KeepsItsFlagsAndEncryption()
+        {
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            {
+                connection.Open();
+                MdbProjectFile.Run(connection, "UPDATE TpdbDevices SET BlobMode = 2053, Encryption = 2 WHERE ID = 9");
+            }
+            using (var engine = new ProjectEngine(new Info { ProjectPath = _dir }))
+            {
+                ISystem dataAccess = engine.Systems[SystemTypes.DataAccess];
+                SystemDataPage page = dataAccess.GetDataPage("Channels", EditorTableTypes.GroupTable);
+                Row(page.SubGroups, "Name", "Ua9")["Comment"] = "line 9";
+                dataAccess.SetDataPage("Channels", page);
+                engine.Save();
+            }
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            using (var command = new SqliteCommand("SELECT Comment || ' ' || BlobMode || ' ' || Encryption FROM TpdbDevices WHERE ID = 9", connection))
+            {
+                connection.Open();
+                Assert.Equal("line 9 2053 2", command.ExecuteScalar());
+            }
+        }
+
+        [Fact]
         public void AUserAddedToAGroup_IsListedInIt()
         {
             using (var engine = new ProjectEngine(new Info { ProjectPath = _dir }))

@@ -560,7 +560,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                 iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 28, (bool)dataRowInfo.GetValue("StartSuspended", false));
 
                 // Each branch below writes BlobMode itself. Any type not handled here keeps its
-                // stored BlobMode.
+                // stored BlobMode. A flag whose column the table lacks, as in the channels list,
+                // keeps its stored value.
                 if (channelType == MelveLor.Development.DeviceDescriptions.ChannelTypes.DRV)
                 {
                     string driverName = dataRowInfo.GetValue("DriverName", dataRowInfo.DataRow.Table.Columns["DriverName"].DefaultValue) as string;
@@ -582,8 +583,8 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                         channel[TpdbDevicesColumns.DriverConfiguration] = (browserProperties != null && !string.IsNullOrEmpty(browserProperties.InnerXml) ? browserProperties.InnerXml : null);
                     }
 
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 12, (bool)dataRowInfo.GetValue("DontReadStartValuesSynchronous", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 18, (bool)dataRowInfo.GetValue("IgnoreBadQualityValues", false));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 12, (bool)dataRowInfo.GetValue("DontReadStartValuesSynchronous", BlobModeHelper.GetBlobModeBit(iBlobMode, 12)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 18, (bool)dataRowInfo.GetValue("IgnoreBadQualityValues", BlobModeHelper.GetBlobModeBit(iBlobMode, 18)));
 
                     channel[TpdbDevicesColumns.BlobMode] = iBlobMode;
                 }
@@ -593,28 +594,28 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                     string serverName = dataRowInfo.GetValue("OpcServerName", dataRowInfo.DataRow.Table.Columns["OpcServerName"].DefaultValue) as string;
                     channel[TpdbDevicesColumns.ProgID] = ProgIDHelper.CreateProgID(computerName, serverName);
 
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 3, (bool)dataRowInfo.GetValue("Byteswapping", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 4, (bool)dataRowInfo.GetValue("WordSwappingVT_R4__VT_R8", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 5, (bool)dataRowInfo.GetValue("WordSwappingVT_I4__VT_UI4", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 6, (bool)dataRowInfo.GetValue("FloatingpointConversionIEEE_S5_S7", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 9, (bool)dataRowInfo.GetValue("SaveConfigurationInOPCServerProject", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 10, (bool)dataRowInfo.GetValue("ReadDataDirectFromPLC", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 11, (bool)dataRowInfo.GetValue("ActivateItemsStatic", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 12, (bool)dataRowInfo.GetValue("DontReadStartValuesSynchronous", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 13, (bool)dataRowInfo.GetValue("UseOnlyDataCallbackInterfaceV1_0", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 14, (bool)dataRowInfo.GetValue("DontConnectOPCShutdownInterface", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 15, (bool)dataRowInfo.GetValue("OPCServerUsesUnicodeStrings", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 16, (bool)dataRowInfo.GetValue("RepeatReadingInCaseOfReadWriteConflict", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 17, (bool)dataRowInfo.GetValue("RetryConnectingAfterInitialization", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 30, (bool)dataRowInfo.GetValue("ReconnectUnavailableVariables", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 18, (bool)dataRowInfo.GetValue("IgnoreBadQualityValues", false));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 3, (bool)dataRowInfo.GetValue("Byteswapping", BlobModeHelper.GetBlobModeBit(iBlobMode, 3)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 4, (bool)dataRowInfo.GetValue("WordSwappingVT_R4__VT_R8", BlobModeHelper.GetBlobModeBit(iBlobMode, 4)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 5, (bool)dataRowInfo.GetValue("WordSwappingVT_I4__VT_UI4", BlobModeHelper.GetBlobModeBit(iBlobMode, 5)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 6, (bool)dataRowInfo.GetValue("FloatingpointConversionIEEE_S5_S7", BlobModeHelper.GetBlobModeBit(iBlobMode, 6)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 9, (bool)dataRowInfo.GetValue("SaveConfigurationInOPCServerProject", BlobModeHelper.GetBlobModeBit(iBlobMode, 9)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 10, (bool)dataRowInfo.GetValue("ReadDataDirectFromPLC", BlobModeHelper.GetBlobModeBit(iBlobMode, 10)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 11, (bool)dataRowInfo.GetValue("ActivateItemsStatic", BlobModeHelper.GetBlobModeBit(iBlobMode, 11)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 12, (bool)dataRowInfo.GetValue("DontReadStartValuesSynchronous", BlobModeHelper.GetBlobModeBit(iBlobMode, 12)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 13, (bool)dataRowInfo.GetValue("UseOnlyDataCallbackInterfaceV1_0", BlobModeHelper.GetBlobModeBit(iBlobMode, 13)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 14, (bool)dataRowInfo.GetValue("DontConnectOPCShutdownInterface", BlobModeHelper.GetBlobModeBit(iBlobMode, 14)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 15, (bool)dataRowInfo.GetValue("OPCServerUsesUnicodeStrings", BlobModeHelper.GetBlobModeBit(iBlobMode, 15)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 16, (bool)dataRowInfo.GetValue("RepeatReadingInCaseOfReadWriteConflict", BlobModeHelper.GetBlobModeBit(iBlobMode, 16)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 17, (bool)dataRowInfo.GetValue("RetryConnectingAfterInitialization", BlobModeHelper.GetBlobModeBit(iBlobMode, 17)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 30, (bool)dataRowInfo.GetValue("ReconnectUnavailableVariables", BlobModeHelper.GetBlobModeBit(iBlobMode, 30)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 18, (bool)dataRowInfo.GetValue("IgnoreBadQualityValues", BlobModeHelper.GetBlobModeBit(iBlobMode, 18)));
                     // The lowest three bits are replaced by the StructureAccess number. Values of
                     // 3 or above would turn into another channel type on reload: 3 reads as
                     // KEPServerEX, 4 as DRV and 5 to 7 as OPC UA. For example, 0x0801 with
                     // StructureAccess 2 becomes 0x0802.
                     iBlobMode = (iBlobMode & ~7) +
-                                (int)dataRowInfo.GetValue("StructureAccess", Enums.OPC_StructureAccess.NoAccessElements); //0x00000007 StructureAccess
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 22, (bool)dataRowInfo.GetValue("BooleanSizeOneByte", false));
+                                (int)dataRowInfo.GetValue("StructureAccess", iBlobMode & 7); //0x00000007 StructureAccess
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 22, (bool)dataRowInfo.GetValue("BooleanSizeOneByte", BlobModeHelper.GetBlobModeBit(iBlobMode, 22)));
 
                     channel[TpdbDevicesColumns.BlobMode] = iBlobMode;
                 }
@@ -651,50 +652,50 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Channel
                         iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 1, true);
                         iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 2, true);
                     }
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 11, (bool)dataRowInfo.GetValue("ActivateItemsStatic", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 12, (bool)dataRowInfo.GetValue("DontReadStartValuesSynchronous", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 16, (bool)dataRowInfo.GetValue("RepeatReadingInCaseOfReadWriteConflict", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 17, (bool)dataRowInfo.GetValue("RetryConnectingAfterInitialization", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 30, (bool)dataRowInfo.GetValue("ReconnectUnavailableVariables", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 31, (bool)dataRowInfo.GetValue("AcceptCompatibleStructureExtensions", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 18, (bool)dataRowInfo.GetValue("IgnoreBadQualityValues", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 19, (bool)dataRowInfo.GetValue("SampleInactiveItems", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 20, (bool)dataRowInfo.GetValue("ValueChangeByTimeStamp", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 21, (bool)dataRowInfo.GetValue("UseHalfScanTime", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 23, (bool)dataRowInfo.GetValue("OnCreateMonitorItemsDoNotUseRegisterNodes", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 24, (bool)dataRowInfo.GetValue("OnReadingWritingVariablesUseNodeId", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 25, (bool)dataRowInfo.GetValue("SingleAccessFieldElementsWithIndexRange", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 26, (bool)dataRowInfo.GetValue("AutodetectSingleAccessToStructureElements", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 27, (bool)dataRowInfo.GetValue("DetermineEncodingInfoOfStructuresOnSystemStart", false));
-                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 29, (bool)dataRowInfo.GetValue("InsertComputerNameInApplicationURI", false));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 11, (bool)dataRowInfo.GetValue("ActivateItemsStatic", BlobModeHelper.GetBlobModeBit(iBlobMode, 11)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 12, (bool)dataRowInfo.GetValue("DontReadStartValuesSynchronous", BlobModeHelper.GetBlobModeBit(iBlobMode, 12)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 16, (bool)dataRowInfo.GetValue("RepeatReadingInCaseOfReadWriteConflict", BlobModeHelper.GetBlobModeBit(iBlobMode, 16)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 17, (bool)dataRowInfo.GetValue("RetryConnectingAfterInitialization", BlobModeHelper.GetBlobModeBit(iBlobMode, 17)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 30, (bool)dataRowInfo.GetValue("ReconnectUnavailableVariables", BlobModeHelper.GetBlobModeBit(iBlobMode, 30)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 31, (bool)dataRowInfo.GetValue("AcceptCompatibleStructureExtensions", BlobModeHelper.GetBlobModeBit(iBlobMode, 31)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 18, (bool)dataRowInfo.GetValue("IgnoreBadQualityValues", BlobModeHelper.GetBlobModeBit(iBlobMode, 18)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 19, (bool)dataRowInfo.GetValue("SampleInactiveItems", BlobModeHelper.GetBlobModeBit(iBlobMode, 19)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 20, (bool)dataRowInfo.GetValue("ValueChangeByTimeStamp", BlobModeHelper.GetBlobModeBit(iBlobMode, 20)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 21, (bool)dataRowInfo.GetValue("UseHalfScanTime", BlobModeHelper.GetBlobModeBit(iBlobMode, 21)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 23, (bool)dataRowInfo.GetValue("OnCreateMonitorItemsDoNotUseRegisterNodes", BlobModeHelper.GetBlobModeBit(iBlobMode, 23)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 24, (bool)dataRowInfo.GetValue("OnReadingWritingVariablesUseNodeId", BlobModeHelper.GetBlobModeBit(iBlobMode, 24)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 25, (bool)dataRowInfo.GetValue("SingleAccessFieldElementsWithIndexRange", BlobModeHelper.GetBlobModeBit(iBlobMode, 25)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 26, (bool)dataRowInfo.GetValue("AutodetectSingleAccessToStructureElements", BlobModeHelper.GetBlobModeBit(iBlobMode, 26)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 27, (bool)dataRowInfo.GetValue("DetermineEncodingInfoOfStructuresOnSystemStart", BlobModeHelper.GetBlobModeBit(iBlobMode, 27)));
+                    iBlobMode = BlobModeHelper.SetBlobModeBit(iBlobMode, 29, (bool)dataRowInfo.GetValue("InsertComputerNameInApplicationURI", BlobModeHelper.GetBlobModeBit(iBlobMode, 29)));
                     // The message filter is merged after the single bits, so it is the last change
                     // before BlobMode is stored.
-                    iBlobMode = ChannelMessageFilterHelper.SetChannelMessageFilterinBlobMode(iBlobMode, (int)dataRowInfo.GetValue("MessageFilter", Enums.ChannelMessageFilter.None));
+                    iBlobMode = ChannelMessageFilterHelper.SetChannelMessageFilterinBlobMode(iBlobMode, (int)dataRowInfo.GetValue("MessageFilter", ChannelMessageFilterHelper.GetChannelMessageFilterFromBlobMode(iBlobMode)));
                     channel[TpdbDevicesColumns.BlobMode] = iBlobMode;
 
 
                     // This starts from the raw Encryption value, so bits above 9 are kept. Bits 0
-                    // to 9 are then set from the check boxes.
+                    // to 9 are then set from the check boxes, where the table has them.
                     int iEncryption = (int)dataRowInfo.GetValue("Encryption", 0);
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 0, (bool)dataRowInfo.GetValue("EncryptionNone", false));
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 1, (bool)dataRowInfo.GetValue("EncryptionBasic128", false));
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 2, (bool)dataRowInfo.GetValue("EncryptionBasic128Rsa15", false));
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 3, (bool)dataRowInfo.GetValue("EncryptionBasic192", false));
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 4, (bool)dataRowInfo.GetValue("EncryptionBasic192Rsa15", false));
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 5, (bool)dataRowInfo.GetValue("EncryptionBasic256", false));
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 6, (bool)dataRowInfo.GetValue("EncryptionBasic256Rsa15", false));
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 7, (bool)dataRowInfo.GetValue("EncryptionBasic256Sha256", false));
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 8, (bool)dataRowInfo.GetValue("EncryptionAes128Sha256RsaOaep", false));
-                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 9, (bool)dataRowInfo.GetValue("EncryptionAes256Sha256RsaPss", false));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 0, (bool)dataRowInfo.GetValue("EncryptionNone", BlobModeHelper.GetBlobModeBit(iEncryption, 0)));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 1, (bool)dataRowInfo.GetValue("EncryptionBasic128", BlobModeHelper.GetBlobModeBit(iEncryption, 1)));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 2, (bool)dataRowInfo.GetValue("EncryptionBasic128Rsa15", BlobModeHelper.GetBlobModeBit(iEncryption, 2)));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 3, (bool)dataRowInfo.GetValue("EncryptionBasic192", BlobModeHelper.GetBlobModeBit(iEncryption, 3)));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 4, (bool)dataRowInfo.GetValue("EncryptionBasic192Rsa15", BlobModeHelper.GetBlobModeBit(iEncryption, 4)));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 5, (bool)dataRowInfo.GetValue("EncryptionBasic256", BlobModeHelper.GetBlobModeBit(iEncryption, 5)));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 6, (bool)dataRowInfo.GetValue("EncryptionBasic256Rsa15", BlobModeHelper.GetBlobModeBit(iEncryption, 6)));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 7, (bool)dataRowInfo.GetValue("EncryptionBasic256Sha256", BlobModeHelper.GetBlobModeBit(iEncryption, 7)));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 8, (bool)dataRowInfo.GetValue("EncryptionAes128Sha256RsaOaep", BlobModeHelper.GetBlobModeBit(iEncryption, 8)));
+                    iEncryption = BlobModeHelper.SetBlobModeBit(iEncryption, 9, (bool)dataRowInfo.GetValue("EncryptionAes256Sha256RsaPss", BlobModeHelper.GetBlobModeBit(iEncryption, 9)));
                     channel[TpdbDevicesColumns.Encryption] = iEncryption;
 
                     // Only bits 0, 1, 2 and 8 are rewritten. All other bits of the Security value
                     // are kept.
                     int iSecurity = (int)dataRowInfo.GetValue("Security", 0);
-                    iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 0, (bool)dataRowInfo.GetValue("SecurityUnsafe", false));
-                    iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 1, (bool)dataRowInfo.GetValue("SecurityIdentifire", false));
-                    iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 2, (bool)dataRowInfo.GetValue("SecurityIdentifireAndCrypt", false));
-                    iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 8, (bool)dataRowInfo.GetValue("SecurityTrustAll", false));
+                    iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 0, (bool)dataRowInfo.GetValue("SecurityUnsafe", BlobModeHelper.GetBlobModeBit(iSecurity, 0)));
+                    iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 1, (bool)dataRowInfo.GetValue("SecurityIdentifire", BlobModeHelper.GetBlobModeBit(iSecurity, 1)));
+                    iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 2, (bool)dataRowInfo.GetValue("SecurityIdentifireAndCrypt", BlobModeHelper.GetBlobModeBit(iSecurity, 2)));
+                    iSecurity = BlobModeHelper.SetBlobModeBit(iSecurity, 8, (bool)dataRowInfo.GetValue("SecurityTrustAll", BlobModeHelper.GetBlobModeBit(iSecurity, 8)));
                     channel[TpdbDevicesColumns.Security] = iSecurity;
                 }
 
