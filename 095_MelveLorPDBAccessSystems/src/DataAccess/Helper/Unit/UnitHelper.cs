@@ -157,9 +157,9 @@ namespace MelveLor.PDB.Access.Systems.DataAccess.Helper.Unit
                 editorTable.Configuration = GetConfiguration(viewNode);
                 // ChildDelete is allowed together with insert, update and delete.
                 editorTable.Functions = EditFunctions.Insert | EditFunctions.Update | EditFunctions.Delete | EditFunctions.ChildDelete;
-                // Both unit object views use the VD property object; every other view node type
-                // uses the LD one.
-                if (viewNode.NodeType == NodeTypes.ModelUnitLDView || viewNode.NodeType == NodeTypes.ModelUnitLDObjectView)
+                // The unit object view uses the VD property object, as GetConfiguration gives it
+                // the free-text SwitchID; every other view node type uses the LD one.
+                if (viewNode.NodeType == NodeTypes.ModelUnitLDObjectView)
                 {
                     editorTable.PropertyObjectTypeName = "MelveLor.PDB.Development.PropertyPages.PropertyObjects.DataAccessUnitVD";
                 }
