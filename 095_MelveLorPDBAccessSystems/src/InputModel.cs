@@ -31,8 +31,8 @@ namespace MelveLor.PDB.Access.Systems
         internal static int GetAlarmClassIDForAlarm(TalaMessageClasses talaMessageClasses)
         {
             // The name is compared as exact, case-sensitive text. A ClassName of DBNull makes the
-            // string cast give null, and that row simply does not match.
-            Row<TalaMessageClassesColumns> alarmClasses = talaMessageClasses?.Rows.FirstOrDefault(x => (string)x[TalaMessageClassesColumns.Name] == "Alarm");
+            // "as string" give null, and that row simply does not match.
+            Row<TalaMessageClassesColumns> alarmClasses = talaMessageClasses?.Rows.FirstOrDefault(x => (x[TalaMessageClassesColumns.Name] as string) == "Alarm");
 
             if (alarmClasses != null)
             {
