@@ -241,6 +241,32 @@ namespace Net48.Tests.PDBDataAccessLayerMdb
             }
         }
 
+        /// <summary>
+        /// The project has no text groups, so neither the rights nor the user groups text group.
+        /// </summary>
+        [Theory]
+        [InlineData("Rights", EditorTableTypes.ItemTable)]
+        [InlineData("UserGroups", EditorTableTypes.GroupTable)]
+        public void ARightOrUserGroupAdded_WithoutItsTextGroup_IsListed(string key, EditorTableTypes type)
+        {
+            using (var connection = new SqliteConnection("Data Source=" + _file + ";Pooling=False"))
+            {
+                connection.Open();
+                MdbProjectFile.Run(connection, "INSERT INTO TcfgSystem (ParentID, Section, Entry, DataType, Value) VALUES (0, 'User_Server', 'AuthorizationMode', 1, '3')");
+            }
+            using (var engine = new ProjectEngine(new Info { ProjectPath = _dir }))
+            {
+                ISystem security = engine.Systems[SystemTypes.Security];
+                Func<SystemDataPage, DataTable> table = p => type == EditorTableTypes.GroupTable ? p.SubGroups : p.Items;
+                SystemDataPage page = security.GetDataPage(key, type);
+                DataRow added = table(page).NewRow();
+                added["Name"] = "Maintain";
+                table(page).Rows.Add(added);
+                security.SetDataPage(key, page);
+                Assert.NotNull(Row(table(security.GetDataPage(key, type)), "Name", "Maintain"));
+            }
+        }
+
         [Fact]
         public void AUserAddedToAGroup_IsListedInIt()
         {

@@ -327,8 +327,9 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.Right
                     text[TidxTextsColumns.Name] = dataRowInfo.Name;
                     tidxTextsAll.AddRow(text, false);
                     text.Table.SetRelationShipToFirstMatch(text, newRight);
-                    // The new text is placed under the rights text group found at construction.
-                    rootRightsTextGroup.Table.SetRelationShipToFirstMatch(rootRightsTextGroup, text);
+                    // The new text is placed under the rights text group found at construction;
+                    // without that group it stays in no group.
+                    rootRightsTextGroup?.Table.SetRelationShipToFirstMatch(rootRightsTextGroup, text);
                 }
 
                 // Links the editor row to the new database row so later saves resolve it through

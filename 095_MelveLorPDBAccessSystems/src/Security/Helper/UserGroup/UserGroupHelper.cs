@@ -158,8 +158,8 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                 this.tidxTextsAll =
                     this.securitySystemHelper.SecuritySystem.ProjectEngine.ProjectFileMdb.TableContainer.Tables.GetTable<TidxTexts>();
 
-                // This may be null when the project has no matching text groups;
-                // CreateNewUserGroup dereferences it without a check.
+                // This may be null when the project has no matching text groups; CreateNewUserGroup
+                // then leaves the new group's text in no text group.
                 this.rootUserGroupsTextGroup = this.GetUserGropsRootTextGroup();
                 this.definitionDefaultPrefix = this.securitySystemHelper.ResTexts.GetText("UserGroup.New");
                 // Read once at construction, so it decides node type and property page for the
@@ -528,8 +528,8 @@ namespace MelveLor.PDB.Access.Systems.Security.Helper.UserGroup
                 tidxTextsRow.Table.SetRelationShipToFirstMatch<TusrUserGroupsColumns>(tidxTextsRow, result);
 
                 // Hangs the new text under the user group text group so it appears with the other
-                // group names.
-                this.rootUserGroupsTextGroup.Table.SetRelationShipToFirstMatch<TidxTextsColumns>(this.rootUserGroupsTextGroup, tidxTextsRow);
+                // group names; without that group the text stays in no group.
+                this.rootUserGroupsTextGroup?.Table.SetRelationShipToFirstMatch<TidxTextsColumns>(this.rootUserGroupsTextGroup, tidxTextsRow);
 
                 // Links the editor row to the new database row for later modify and remove calls.
                 this.definitionDataRowInfoHelper.SetDefinition(dataRow, result);
