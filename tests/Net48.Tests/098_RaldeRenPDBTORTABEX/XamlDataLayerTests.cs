@@ -113,7 +113,7 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
             public string ProjectName { get; set; }
             public string ProjectPath { get; set; }
             public string Version => "7.1";
-            public ProjectTypes ProjectType => ProjectTypes.Single;
+            public ProjectTypes ProjectType { get; set; } = ProjectTypes.Single;
             public ProductTypes ProductType => ProductTypes.SybeRen;
             public FrameworkTypes FrameworkType => FrameworkTypes.DotNet;
             public DatabaseTypes DatabaseType => DatabaseTypes.Tortabex;
@@ -121,6 +121,17 @@ namespace Net48.Tests.RaldeRenPDBTORTABEX
             public int LCID => 1031;
             public UITypes UIType => UITypes.WPF;
             public PlugInSupportOptions PlugInSupportOption => PlugInSupportOptions.None;
+        }
+
+        [Fact]
+        public void ServerProjectsContainer_OfAServerProject_OffersAddingAServerProject()
+        {
+            using (var db = new DBConnectTORTABEX(new Info { ProjectName = _name, ProjectPath = _dir, ProjectType = ProjectTypes.Server }))
+            {
+                ISystem system = db.Systems[SystemTypes.Project];
+                Assert.Equal(EditFunctions.Add, system.SystemRoot.FlatNodes["ServerProjectConfigurations"].Functions);
+                Assert.NotNull(system.AddNode("ServerProjectConfigurations"));
+            }
         }
 
         /// <summary>

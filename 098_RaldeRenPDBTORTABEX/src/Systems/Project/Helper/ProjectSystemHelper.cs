@@ -144,9 +144,9 @@ namespace RaldeRen.PDB.TORTABEX.Systems.Project.Helper
 				serverProjTreeNode = new Node(ProjectSystem.SystemType, NodeTypes.ServerProjectConfiguration,
                     ResTexts.GetText("DefinitionNode.ServerProjectConfigurations"), "ServerProjectConfigurations", ROOTNODE_KEY);
                 serverProjTreeNode.Symbol = "ProjectConfigurationServerProject";
-                // This container allows Delete instead of Edit, unlike the other configuration
-                // nodes.
-                serverProjTreeNode.Functions = EditFunctions.Delete;
+                // This container allows Add instead of Edit, unlike the other configuration
+                // nodes: AddNode creates server projects under it.
+                serverProjTreeNode.Functions = EditFunctions.Add;
 				ProjectSystem.SystemRoot.AddSubNode(serverProjTreeNode);
 
 				//SubTreeNodes for ServerProjectView
