@@ -129,9 +129,7 @@ namespace RaldeRen.Runtime.Internals
             ObjectService = objectService;
             HostConfiguration = objectService.GetObject<IHostConfiguration>();
 
-            // Create always reports Created; the status returned by OnCreateAsync is discarded.
-            await OnCreateAsync(cancellation).ConfigureAwait(false);
-            status = RemServerRuntimeStatus.Loaded;
+            status = await OnCreateAsync(cancellation).ConfigureAwait(false);
             return new StatusInfo() { ServerName = Name, Status = status };
         }
 

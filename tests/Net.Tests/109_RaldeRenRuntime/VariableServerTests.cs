@@ -129,6 +129,15 @@ namespace Net.Tests.RaldeRenRuntime
             }
         }
 
+        // A project without a variable system: creating the variable server reports the missing configuration.
+        [Fact]
+        public async Task CreatingTheVariableServerWithoutItsSystemReportsNoConfiguration()
+        {
+            var created = await new VariableServer().CreateAsync(new InterfaceObjectDictionary(null), null, new ProjectFile(), CancellationToken.None);
+
+            Assert.Equal(RemServerRuntimeStatus.ErrorNoConfiguration, created.Status);
+        }
+
         // Completes when the variable is reported to hold 42.
         private class ValueCallback : IValueChangeCallback
         {
