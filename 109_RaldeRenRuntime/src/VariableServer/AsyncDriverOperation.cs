@@ -63,7 +63,8 @@ namespace RaldeRen.Runtime.VariableServer
                     }
 
                     this.channelsRegistered = true;
-                    allCompleted = this.completionRequested && this.AllChannelsCompleted();
+                    // With no channel to read, no channel will complete, so the result is ready now.
+                    allCompleted = (this.completionRequested || this.dataChannelObjectsToRead.Count == 0) && this.AllChannelsCompleted();
                 }
 
                 if (allCompleted)

@@ -138,6 +138,24 @@ namespace Net.Tests.RaldeRenRuntime
             Assert.Equal(RemServerRuntimeStatus.ErrorNoConfiguration, created.Status);
         }
 
+        // An asynchronous read of a variable on the internal channel, which no channel read takes, ends with its value.
+        [Fact]
+        public async Task AnAsynchronousReadThatNoChannelTakesEnds()
+        {
+            var (_, variableServer) = await StartWithInternalInt32VariableAsync("Level");
+            try
+            {
+                var read = new AsyncDriverOperationCollection().RunAsync(RemVariableValueResultCollection.Create(variableServer.ChannelManager, new[] { "Level" }, false));
+
+                Assert.Same(read, await Task.WhenAny(read, Task.Delay(10000)));
+                Assert.Single(read.Result.VariableValues);
+            }
+            finally
+            {
+                await variableServer.ExitAsync();
+            }
+        }
+
         // Completes when the variable is reported to hold 42.
         private class ValueCallback : IValueChangeCallback
         {
