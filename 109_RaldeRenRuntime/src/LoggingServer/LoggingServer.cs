@@ -278,13 +278,17 @@ namespace RaldeRen.Runtime.LoggingServer
             item.AttachedParameters.AddRange(logEvent.AttachedParameters.Select(p => p.ToParameterBase()));
           parentCategory.Events.Add(item);
           eventItems.Add(item);
-          // Only the item is registered here. The caller path saves nothing itself, unlike
-          // AddCategoryAsync, which calls Save.
+          // Only the item is registered here; the save runs once after the lock.
           if (store)
           {
             RuntimeObjects.Add(item);
           }
         }
+      }
+
+      if (store)
+      {
+        RuntimeObjects.Save();
       }
 
       // The notification is raised outside the lock, so handlers can call back into this server.
