@@ -243,7 +243,8 @@ namespace RaldeRen.Runtime.UserManagerServer
             var result = await this.InternalVerifyPasswordAsync(userName, oldPassword, newPassword).ConfigureAwait(false);
             Action logStateChanged = null;
 
-            if (result.Result == RemVerifyPasswordSuccess.Succeeded)
+            // A user changed by Windows alone (no local account) has nothing to store here.
+            if (result.Result == RemVerifyPasswordSuccess.Succeeded && result.User != null)
             {
                 var previousState = result.User.State;
 
