@@ -74,14 +74,14 @@ namespace RaldeRen.Runtime.UserManagerServer.WindowsUserAccess
             changePasswordSuccess = RemVerifyPasswordSuccess.MethodCallFailed;
             if (this.DomainUserAccess != null && this.DomainUserAccess.IsDomainAccessable)
             {
-                changePasswordSuccess = ValidateChangeWindowsPassword(this.DomainUserAccess, userName, newPassword, oldPassword);
+                changePasswordSuccess = ValidateChangeWindowsPassword(this.DomainUserAccess, userName, oldPassword, newPassword);
             }
 
             if (this.LocalUserAccess != null)
             {
                 if (changePasswordSuccess == RemVerifyPasswordSuccess.MethodCallFailed || changePasswordSuccess == RemVerifyPasswordSuccess.PasswordFault || changePasswordSuccess == RemVerifyPasswordSuccess.UnknownUser)
                 {
-                    changePasswordSuccess = ValidateChangeWindowsPassword(this.LocalUserAccess, userName, newPassword, oldPassword);
+                    changePasswordSuccess = ValidateChangeWindowsPassword(this.LocalUserAccess, userName, oldPassword, newPassword);
                 }
             }
             switch (changePasswordSuccess)
