@@ -42,6 +42,11 @@ namespace RaldeRen.ProcessManagement
         private bool? isNetCoreProcess;
         private Process process;
         private string assemblyFullPath;
+        /// <summary>
+        /// The reads of a started process's redirected standard output, begun at its start and
+        /// awaited when it has exited.
+        /// </summary>
+        private readonly ConditionalWeakTable<Process, Task<string>> standardOutputReads = new ConditionalWeakTable<Process, Task<string>>();
 
         /// <summary>
         /// Gets the name of the process manager.
@@ -307,7 +312,7 @@ namespace RaldeRen.ProcessManagement
                     // Works only when standard output was redirected, which happens only with
                     // ShowConsole false. Otherwise this throws InvalidOperationException, and the
                     // catch then skips the trace line.
-                    var output = await proc.StandardOutput.ReadToEndAsync().ConfigureAwait(false);
+                    var output = await (standardOutputReads.TryGetValue(proc, out var outputRead) ? outputRead : proc.StandardOutput.ReadToEndAsync()).ConfigureAwait(false);
                     StandardOutput = output;
                     TrackMethod($"{proc.ProcessName} - code:{exitCode}, time:{exitTime:O}, id:{processId}, {proc.HasExited}");
                 }
@@ -516,7 +521,7 @@ namespace RaldeRen.ProcessManagement
             if (!ShowConsole)
             {
                 processInfo.UseShellExecute = false;
-                // Output must be redirected because OnProcessHasExitedAsync reads StandardOutput
+                // Output must be redirected because OnProcessHasExitedAsync hands on StandardOutput
                 // after the exit.
                 processInfo.RedirectStandardOutput = true; // required for intercepting the message box
                 processInfo.RedirectStandardInput = true;
@@ -600,6 +605,12 @@ namespace RaldeRen.ProcessManagement
                 };
                 proc.Exited += process_Exited;
                 proc.Start();
+                // Both pipes are read while the child runs, so a child writing more than a pipe
+                // holds does not block.
+                if (startInfo.RedirectStandardOutput)
+                    standardOutputReads.Add(proc, proc.StandardOutput.ReadToEndAsync());
+                if (startInfo.RedirectStandardError)
+                    proc.BeginErrorReadLine();
                 return proc;
             });
         }

@@ -18,9 +18,9 @@ namespace Net.Tests.RaldeRenCore
 
         private class SleepProcessManager : ProcessManager<SleepParameters>
         {
-            public SleepProcessManager(string directory)
+            public SleepProcessManager(string directory, string name = "sleep")
             {
-                Name = "sleep";
+                Name = name;
                 SetAssemblyDirectory(directory);
                 Parameters = new SleepParameters();
             }
@@ -89,6 +89,22 @@ namespace Net.Tests.RaldeRenCore
                     (ProcessStatus.Running, ProcessStatus.Terminated),
                 }, changes);
             }
+        }
+
+        [Fact]
+        public async Task HiddenChildWritingMoreThanAPipeHoldsRunsToItsEnd()
+        {
+            // "seq 100000" writes some 600 kB, far more than a pipe holds.
+            var manager = new SleepProcessManager(SleepDirectory, "seq");
+            var exited = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            manager.ProcessHasExit = id => exited.TrySetResult(true);
+            manager.Parameters.Seconds = "100000";
+            Assert.Equal(ProcessStatus.Running, await manager.StartAsync());
+            var ended = exited.Task == await Task.WhenAny(exited.Task, Task.Delay(TimeSpan.FromSeconds(10)));
+            var childId = manager.Process?.Id;
+            if (!ended) await manager.ShutdownAsync(TimeSpan.FromMilliseconds(500));
+            Assert.True(ended, $"child {childId} blocked");
+            Assert.EndsWith("99999\n100000\n", manager.StandardOutput);
         }
 
         private class PortParameters
