@@ -28,6 +28,7 @@ namespace Net.Tests.RaldeRenRuntimeClient
         public Action<RemVariableValueChange[]> ChangeHandler;
         public Action<RemAlarmStateInfo[]> AlarmHandler;
         public List<string> Acknowledged = new();
+        public RemAlarmClass[] AlarmClasses = new RemAlarmClass[0];
 
         public static FakeRuntimeServer Create(out IServerAdapter adapter)
         {
@@ -92,7 +93,7 @@ namespace Net.Tests.RaldeRenRuntimeClient
                 case nameof(IAlarmAdapter.GetAlarmDefsAsync):
                     return Task.FromResult<RaldeRen.Communication.NetCommand.IReadOnlyStream<RemAlarmDef>>(new RaldeRen.Async.ReadOnlyInMemoryStream<RemAlarmDef>(new RemAlarmDef[0]));
                 case nameof(IAlarmAdapter.GetAlarmClassesAsync):
-                    return Task.FromResult<RaldeRen.Communication.NetCommand.IReadOnlyStream<RemAlarmClass>>(new RaldeRen.Async.ReadOnlyInMemoryStream<RemAlarmClass>(new RemAlarmClass[0]));
+                    return Task.FromResult<RaldeRen.Communication.NetCommand.IReadOnlyStream<RemAlarmClass>>(new RaldeRen.Async.ReadOnlyInMemoryStream<RemAlarmClass>(AlarmClasses));
                 case nameof(IAlarmAdapter.GetAlarmGroupsAsync):
                     return Task.FromResult<RaldeRen.Communication.NetCommand.IReadOnlyStream<RemAlarmGroup>>(new RaldeRen.Async.ReadOnlyInMemoryStream<RemAlarmGroup>(new RemAlarmGroup[0]));
                 case nameof(IAlarmAdapter.RegisterAlarmsChangeHandler):

@@ -161,5 +161,28 @@ namespace Net.Tests.RaldeRenRuntimeClient
 
             Assert.Empty(active);
         }
+
+        [Fact]
+        public async Task ClassFilterWithoutServerPartFindsTheClassOnADesiredServer()
+        {
+            var client = CreateClient(out var server);
+            server.AlarmClasses = new[] { new RemAlarmClass { Name = "B:Warn" }, new RemAlarmClass { Name = "B:Info" } };
+            var alarms = new AlarmManager(client);
+            client.AlarmManager = alarms;
+            await alarms.StartAsync(CancellationToken.None);
+            server.AlarmHandler(new RemAlarmStateInfo[]
+            {
+                new RemValueAlarm { ID = 1, Name = "Tank.Overflow", State = RemAlarmStates.Active, Timestamp = DateTime.Now, Class = "B:Warn", GroupFullName = "Tank" },
+                new RemValueAlarm { ID = 2, Name = "Tank.Low", State = RemAlarmStates.Active, Timestamp = DateTime.Now, Class = "B:Info", GroupFullName = "Tank" }
+            });
+            for (var i = 0; i < 100 && (await alarms.GetActiveAlarmsAsync()).Length < 2; i++)
+            {
+                await Task.Delay(20);
+            }
+
+            var current = await alarms.GetCurrentAlarmsAsync(new AlarmFilter { DesiredServers = "A;B", DesiredClasses = "Warn" });
+
+            Assert.Equal(new uint[] { 1 }, current.Alarms.Select(a => a.ID));
+        }
     }
 }

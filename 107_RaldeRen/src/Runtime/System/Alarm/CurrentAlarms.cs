@@ -95,12 +95,12 @@ namespace RaldeRen.Runtime.System.Alarm
 			if (!string.IsNullOrEmpty(this.filter.DesiredClasses))
 				SortFilterElements(this.filter.DesiredClasses.Split(';'), this.serverNames,
 					(serverName, fullClassName)
-						=> this.client.AlarmManager.GetClassAsync(fullClassName).Result,
+						=> this.client.AlarmManager.GetClassAsync(Helper.ServerTools.BuildAddress(serverName, fullClassName)).Result,
 					this.desiredClasses);
 			if (!string.IsNullOrEmpty(this.filter.DesiredGroups))
 				SortFilterElements(this.filter.DesiredGroups.Split(';'), this.serverNames,
 					(server, grpName)
-						=> this.client.AlarmManager.GetGroupAsync(grpName).Result,
+						=> this.client.AlarmManager.GetGroupAsync(Helper.ServerTools.BuildAddress(server, grpName)).Result,
 					this.desiredGroups);
 		}
 
