@@ -184,5 +184,14 @@ namespace Net.Tests.RaldeRenRuntimeClient
 
             Assert.Equal(new uint[] { 1 }, current.Alarms.Select(a => a.ID));
         }
+
+        [Fact]
+        public async Task TextsAskedOfAClientWithoutAProjectAreNull()
+        {
+            var client = new RaldeRen.Runtime.System.ServerRuntimeClient();
+
+            Assert.Null(await client.GetServerTextObjectsAsync(null, 1031, new[] { "@Text1", "@Text2" }));
+            Assert.Null(await client.GetServerValueAsync(1031, "@Text1"));
+        }
     }
 }

@@ -491,8 +491,8 @@ namespace RaldeRen.Runtime.System
                     // asked.
                     return new[] { textKeys[0] == null ? null : await getLocalizedTextObjectsDeferrer.GetLocalizedTextObjectAsync(textKeys[0], lcid).ConfigureAwait(false) };
                 default:
-                    return await ExecuteServerAdapterFunction((adapter, ci) => adapter.GetLocalizedTextObjectsAsync(ci, lcid, textKeys))
-                        .ConfigureAwait(false);
+                    return await (ExecuteServerAdapterFunction((adapter, ci) => adapter.GetLocalizedTextObjectsAsync(ci, lcid, textKeys))
+                        ?? Task.FromResult<RemLocalizedTextObject[]>(null)).ConfigureAwait(false);
             }
         }
 
@@ -500,9 +500,10 @@ namespace RaldeRen.Runtime.System
         {
             // The lcid parameter is not used here; the manager's current LCID is sent instead.
             // This returns only the first value, or null if there is none.
-            var textObjects = await ExecuteServerAdapterFunction((adapter, ci) => adapter.GetLocalizedValuesAsync(ci, LanguageManager.CurrentLcid, new[] { localizableTextKey })).ConfigureAwait(false);
+            var textObjects = await (ExecuteServerAdapterFunction((adapter, ci) => adapter.GetLocalizedValuesAsync(ci, LanguageManager.CurrentLcid, new[] { localizableTextKey }))
+                ?? Task.FromResult<object[]>(null)).ConfigureAwait(false);
 
-            return textObjects.FirstOrDefault();
+            return textObjects?.FirstOrDefault();
         }
 
         #endregion
