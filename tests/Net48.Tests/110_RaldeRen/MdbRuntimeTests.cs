@@ -94,5 +94,13 @@ namespace Net48.Tests.MdbRuntime
             Assert.Equal(RemRecipeMemberErrorCode.RE_LIMITVIOLATION, toMemberError.Invoke(null, new object[] { 0xFFFFFFF3u }));
             Assert.Equal(RemRecipeMemberErrorCode.MemberNotFound, toMemberError.Invoke(null, new object[] { 0xFFFFFFF5u }));
         }
+
+        [Fact]
+        public void RecipeSavedWithErrorsIsReportedWithMemberErrors()
+        {
+            var toSaveSuccess = typeof(ServerAdapter).Assembly.GetType("RaldeRen.Runtime.CommunicatorExtensions.CommunicatorExtensions").GetMethod("ToSaveRecipeSuccess");
+
+            Assert.Equal(RemRecipeActionSuccess.HasMemberErrors, toSaveSuccess.Invoke(null, new object[] { 11u }));
+        }
     }
 }

@@ -228,7 +228,7 @@ namespace RaldeRen.Runtime.CommunicatorExtensions
                 case ERROR_FILE_EXISTS:
                     return RemRecipeActionSuccess.ACCESS_DENIED;
                 case RE_SAVED_WITH_ERRORS:
-                    return RemRecipeActionSuccess.FileNotCreated;
+                    return RemRecipeActionSuccess.HasMemberErrors;
                 case RE_FILE_NOT_CREATED:
                     return RemRecipeActionSuccess.FileNotCreated;
                 case RE_FILE_NOT_FOUND:
