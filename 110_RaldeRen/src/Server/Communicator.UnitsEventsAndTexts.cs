@@ -556,7 +556,7 @@ namespace RaldeRen.Server {
                         // The element pointer sits after the 8-byte header plus the 2-byte count
                         // and 2 skipped bytes, matching the layout read in VISIVARIANT2Object.
                         var pVariant = new IntPtr(*(int*)(pvvValue + sizeof(ulong) + 2 * sizeof(ushort)));
-                        var vArray = ComHelper<VISIVARIANT>.PtrToArrayFree(pVariant, wSize);
+                        var vArray = ComHelper<VISIVARIANT>.PtrToArray(pVariant, wSize);
 
                         for (ushort wElem = 0; wElem < wSize; wElem++) ClearVISIVARIANT(ref vArray![wElem]);
 
