@@ -174,8 +174,7 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
                     if (!string.IsNullOrEmpty(clause.FieldName))
                     {
                         object value;
-                        // A null compared by Equals or NotEquals is not made a parameter, so it is written as IS NULL or NOT ... IS NULL.
-                        if (command != null && ((clause.Value != null && clause.Value != DBNull.Value) || (clause.ComparisonOperator != Comparison.Equals && clause.ComparisonOperator != Comparison.NotEquals)))
+                        if (command != null && !IsNullComparison(clause.ComparisonOperator, clause.Value))
                         {
                             value = command.AddParameter(clause.FieldName, clause.Value);
                         }
@@ -196,7 +195,7 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
                                     clauseText = clauseText + " OR ";
                                     break;
                             }
-                            if (command != null && ((subClause.Value != null && subClause.Value != DBNull.Value) || (subClause.ComparisonOperator != Comparison.Equals && subClause.ComparisonOperator != Comparison.NotEquals)))
+                            if (command != null && !IsNullComparison(subClause.ComparisonOperator, subClause.Value))
                             {
                                 value = command.AddParameter(clause.FieldName, subClause.Value);
                             }
@@ -229,6 +228,15 @@ namespace RaldeRen.Runtime.Database.QueryBuilder
             }
             whereText.Builder.Remove(whereText.Builder.Length - 2, 2);
             return whereText;
+        }
+
+        /// <summary>
+        /// A null compared by Equals or NotEquals is not made a parameter, so CreateComparisonClause
+        /// writes it as IS NULL or NOT ... IS NULL.
+        /// </summary>
+        private static bool IsNullComparison(Comparison comparisonOperator, object value)
+        {
+            return (value == null || value == DBNull.Value) && (comparisonOperator == Comparison.Equals || comparisonOperator == Comparison.NotEquals);
         }
 
         public static string CreateComparisonClause(string fieldName, Comparison comparisonOperator, object value)
